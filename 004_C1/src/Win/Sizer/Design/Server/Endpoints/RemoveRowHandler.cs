@@ -1,0 +1,26 @@
+using C1.Win.Design.Protocol.Endpoints.Sizer;
+using C1.Win.Sizer.Design.Server.Designers;
+using C1.Win.Sizer.Design.Server.Util;
+using Microsoft.DotNet.DesignTools.Protocol.Endpoints;
+using System.Composition;
+
+namespace C1.Win.Sizer.Design.Server.Endpoints
+{
+    [Shared]
+    [ExportRequestHandler("Sizer/RemoveRow")]
+    internal class RemoveRowHandler : RequestHandler<RemoveRowRequest, RemoveRowResponse>
+    {
+        /// <summary>
+        /// Removes a row through the designer using the request parameter; no-op without a sizer.
+        /// </summary>
+        public override RemoveRowResponse HandleRequest(RemoveRowRequest request)
+        {
+            var sizer = request.Instance.GetSizer();
+            if (sizer != null)
+            {
+                (GetDesigner(sizer) as C1SizerDesigner).RemoveRow(request.Param);
+            }
+            return RemoveRowResponse.Empty;
+        }
+    }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Kinds of design host.
+/// </summary>
+internal enum HostType
+{
+    Expression, VisualStudio
+}

@@ -1,0 +1,7 @@
+internal class VersionInfo
+{
+	/// <summary>
+	/// A compile-time constant, so referencing assemblies embed this value when built.
+	/// </summary>
+	internal const string Version = "20223.777";
+}

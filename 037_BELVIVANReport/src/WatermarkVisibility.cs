@@ -1,0 +1,13 @@
+namespace BELVIVAN.Report
+{
+	public enum WatermarkVisibility
+	{
+		/// <summary>
+		/// Hidden is pinned to 0, so an unset watermark is not shown.
+		/// </summary>
+		Hidden = 0,
+		AllPages,
+		FirstPage,
+		AllButFirstPage
+	}
+}

@@ -1,0 +1,13 @@
+namespace C1.Util.Licensing
+{
+    internal static class VersionConst
+    {
+        /// <summary>
+        /// Both version strings equal the major-minor part followed by the build part.
+        /// </summary>
+        internal const string VersionStr = "4.8.20223.584";
+        internal const string VerString = "4.8.20223.584";
+        private const string _majorMinor = "4.8";
+        private const string _build = ".20223.584";
+    }
+}

@@ -1,0 +1,13 @@
+namespace BELVIVAN.Theming.Ribbon
+{
+    public class C1ThemeRibbonOffice2013LightGray : C1ThemeRibbonBase
+    {
+        #region ctors
+        /// <summary>
+        /// The resource name must match the embedded XAML file name exactly.
+        /// </summary>
+        public C1ThemeRibbonOffice2013LightGray() : base(typeof(C1ThemeRibbonBase).Assembly, "BELVIVAN.Theming.Ribbon.Office2013LightGray.xaml") { }
+
+        #endregion ctors
+    }
+}

@@ -1,0 +1,168 @@
+using System;
+using System.Reflection;
+using System.Windows.Forms;
+using System.ComponentModel;
+using SmartAssembly.Attributes;
+using C1.Win.Themes;
+using GardeRel.Controls.BackgroundEditor;
+using C1.Win.Input.Base;
+using GardeRel.Classes;
+using C1.Win.Localization;
+
+namespace GardeRel.Controls.ThemeTree.Editors
+{
+    /// <summary>
+    /// Drop down for ColorBlendEditor
+    /// </summary>
+    [DoNotObfuscateType]
+    [Obfuscation(Exclude = true, ApplyToMembers = true)]
+    public class ColorBlendDropDownForm : ThemeTreeDropDownForm
+    {
+        private ColorBlendDropDownControl _settingsControl;
+
+        private IContainer components = null;
+
+        /// <summary>
+        /// None commits null and OK commits the colour blend read from the editor; both close the
+        /// drop-down with true.
+        /// </summary>
+        public ColorBlendDropDownForm(C1DropDownControlBase dropDownOwner)
+            : base(dropDownOwner)
+        {
+            _settingsControl = new ColorBlendDropDownControl();
+            _editorDockingTab.SetCustomControl(_settingsControl, 0, "Value");
+            Control = _editorDockingTab;
+            StringsManager.LocalizeControl(typeof(Strings), this, typeof(ThemeTreeDropDownForm));
+
+            ReferenceControl.ReferenceSelected += referenceControl_ReferenceSelected;
+            _settingsControl.btnNone.Click += btnNone_Click;
+            _settingsControl.btnOk.Click += btnOk_Click;
+        }
+
+        #region Keyboard & Mouse Handling
+
+        protected override void OnVisibleChanged(EventArgs e)
+        {
+            base.OnVisibleChanged(e);
+            if (!Visible)
+                return;
+
+            // The prop bag stays null when there is no link or the link has no section, and the
+            // editor is then initialised with null.
+            ThemeSectionPropBag tsPropBag = null;
+            if (OwnerControl.Link != null && OwnerControl.Link.ThemeSection != null)
+            {
+                tsPropBag = OwnerControl.Link.ThemeSection;
+            }
+
+            // Init runs every time the drop-down shows and before the colour blend is loaded into
+            // the editor.
+            _settingsControl.cbeMain.Init(ThemeHandler, tsPropBag);
+
+            // Updates are suspended while the colour blend is loaded and the tab is chosen.
+            BeginUpdate();
+            ThemeColorBlend colorBlend;
+            // Reading Value casts the stored object and can throw. Any exception falls back to
+            // null, so the drop-down still opens.
+            try
+            {
+                colorBlend = OwnerControl.Value;
+            }
+            catch
+            {
+                colorBlend = null;
+            }
+
+            _settingsControl.cbeMain.SetColorBlend(colorBlend);
+
+            // The reference tab opens only when references are allowed and the current value is a
+            // non-null reference.
+            if (this.AllowReference && OwnerControl.ThemeValueInfo.ValueType == ThemeValueType.Ref
+                && OwnerControl.ThemeValueInfo.Ref != null)
+            {
+                _editorDockingTab.SelectedTab = _editorDockingTab.ReferenceTab;
+                ReferenceControl.Focus();
+            }
+            else
+            {
+                _editorDockingTab.SelectedTab = _editorDockingTab.ValueTab;
+                _settingsControl.Focus();
+            }
+            EndUpdate();
+        }
+
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public new ColorBlendEditor OwnerControl
+        {
+            get
+            {
+                return (ColorBlendEditor)base.OwnerControl;
+            }
+        }
+
+        #region ReferenceControl events
+
+        private void referenceControl_ReferenceSelected(object sender, EventArgs e)
+        {
+            OwnerControl.SetRef(ReferenceControl.Reference);
+            CloseDropDown(true);
+        }
+
+        #endregion
+
+        #region Button events
+
+        /// <summary>
+        /// The colour blend is read from the editor at click time, not when the drop-down opened.
+        /// </summary>
+        private void btnOk_Click(object sender, EventArgs e)
+        {
+            OwnerControl.SetValue(_settingsControl.cbeMain.GetColorBlend());
+            CloseDropDown(true);
+        }
+
+        /// <summary>
+        /// Clears the value to null rather than setting an empty colour blend.
+        /// </summary>
+        private void btnNone_Click(object sender, EventArgs e)
+        {
+            OwnerControl.SetValue(null);
+            CloseDropDown(true);
+        }
+
+        #endregion
+
+        #endregion
+
+        #region Designer
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && (components != null))
+            {
+                components.Dispose();
+            }
+            base.Dispose(disposing);
+        }
+
+        #region Component Designer generated code
+
+        /// <summary>
+        /// Required method for Designer support - do not modify
+        /// the contents of this method with the code editor.
+        /// </summary>
+        private void InitializeComponent()
+        {
+            this.SuspendLayout();
+            this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.None;
+            this.ClientSize = new System.Drawing.Size(300, 380);
+            this.Name = "ColorBlendDropDownForm";
+            this.Text = "EnumDropDownForm";
+        }
+        #endregion
+
+        #endregion
+
+    }
+}

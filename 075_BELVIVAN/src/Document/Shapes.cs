@@ -1,0 +1,34 @@
+using BELVIVAN.Document.Util;
+using System.Windows;
+using System.Windows.Media;
+
+namespace BELVIVAN.Document
+{
+    public enum WritingMode
+    {
+        Horizontal, VerticalRightToLeft, VerticalLeftToRight
+    }
+
+    public enum ShapeType
+    {
+        None, Line, IsoscelesTriangle, RightTriangle, Rectangle, Ellipse, Arc, Pie, Polygon
+    }
+
+    public enum StretchEnum
+    {
+        None, 
+        Uniform, 
+        Stretch
+    }
+
+    /// <summary>
+    /// NoLine draws nothing, while NoSlant draws a line with no slant.
+    /// </summary>
+    public enum LineSlantEnum
+    {
+        NoLine, 
+        NoSlant, 
+        Down, 
+        Up
+    }
+}

@@ -1,0 +1,71 @@
+using System.Windows;
+
+namespace BELVIVAN.Word.Canvas
+{
+	/// <summary>
+	/// Second elliptical ribbon shape defined by two corner points.
+	/// </summary>
+	internal class EllipseRibbon2Shape : FilledShape
+	{
+		#region Ctors
+
+		/// <summary>
+		/// Creates an instance of the <see cref="EllipseRibbon2Shape"/> class.
+		/// </summary>
+		public EllipseRibbon2Shape()
+			: this(null, 0, 0, -1, -1)
+		{
+		}
+
+		/// <summary>
+		/// Creates an instance of the <see cref="EllipseRibbon2Shape"/> class.
+		/// </summary>
+		/// <param name="pt1">x, y-coordinates of the first corner of the <see cref="EllipseRibbon2Shape"/> object.</param>
+		/// <param name="pt2">x, y-coordinates of the second corner of the <see cref="EllipseRibbon2Shape"/> object.</param>
+		public EllipseRibbon2Shape(Point pt1, Point pt2)
+			: this(null, (int)pt1.X, (int)pt1.Y, (int)pt2.X, (int)pt2.Y)
+		{
+		}
+
+		/// <summary>
+		/// Creates an instance of the <see cref="EllipseRibbon2Shape"/> class.
+		/// </summary>
+		/// <param name="x1">x-coordinate of the first corner of the <see cref="EllipseRibbon2Shape"/> object.</param>
+		/// <param name="y1">y-coordinate of the first corner of the <see cref="EllipseRibbon2Shape"/> object.</param>
+		/// <param name="x2">x-coordinate of the second corner of the <see cref="EllipseRibbon2Shape"/> object.</param>
+		/// <param name="y2">y-coordinate of the second corner of the <see cref="EllipseRibbon2Shape"/> object.</param>
+		public EllipseRibbon2Shape(int x1, int y1, int x2, int y2)
+			: this(null, x1, y1, x2, y2)
+		{
+		}
+		/// <summary>
+		/// Creates an instance of the <see cref="EllipseRibbon2Shape"/> class.
+		/// </summary>
+		/// <param name="container">Containing <see cref="IShapeContainer"/> object.</param>
+		/// <param name="x1">x-coordinate of the first corner of the <see cref="EllipseRibbon2Shape"/> object.</param>
+		/// <param name="y1">y-coordinate of the first corner of the <see cref="EllipseRibbon2Shape"/> object.</param>
+		/// <param name="x2">x-coordinate of the second corner of the <see cref="EllipseRibbon2Shape"/> object.</param>
+		/// <param name="y2">y-coordinate of the second corner of the <see cref="EllipseRibbon2Shape"/> object.</param>
+		public EllipseRibbon2Shape(IShapeContainer container, int x1, int y1, int x2, int y2)
+			: base(container)
+		{
+			// The corners are stored as given, with no ordering or size check.
+			this.StartPoint = new Point(x1, y1);
+			this.EndPoint = new Point(x2, y2);
+		}
+		#endregion Ctors
+
+		#region Internal Methods
+
+		internal override ShapeType ShapeType
+		{
+			get { return ShapeType.EllipseRibbon2; }
+		}
+
+		internal override AnchorType AnchorType
+		{
+			get { return AnchorType.Default; }
+		}
+		#endregion Internal Methods
+	}
+}

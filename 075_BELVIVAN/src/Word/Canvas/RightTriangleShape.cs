@@ -1,0 +1,55 @@
+using System.Windows;
+
+namespace BELVIVAN.Word.Canvas
+{
+    // Defines a RightTriangle.
+    internal class RightTriangleShape : FilledShape
+    {
+        #region Public Consructors
+
+        /// <summary>
+        /// The parameterless form uses a null container, start (0,0) and end (-1,-1), leaving the
+        /// end one unit before the start.
+        /// </summary>
+        public RightTriangleShape()
+            : this(null, 0, 0, -1, -1)
+        {
+        }
+
+        /// <summary>
+        /// The int casts drop fractions toward zero, so (6.7, -0.9) becomes (6, 0).
+        /// </summary>
+        public RightTriangleShape(Point pt1, Point pt2)
+            : this(null, (int)pt1.X, (int)pt1.Y, (int)pt2.X, (int)pt2.Y)
+        {
+        }
+
+        public RightTriangleShape(int x1, int y1, int x2, int y2)
+            : this(null, x1, y1, x2, y2)
+        {
+        }
+
+        /// <summary>
+        /// This is the shared target of every overload and the only place the two points are set.
+        /// </summary>
+        public RightTriangleShape(IShapeContainer container, int x1, int y1, int x2, int y2)
+            : base(container)
+        {
+            this.StartPoint = new Point(x1, y1);
+            this.EndPoint = new Point(x2, y2);
+        }
+        #endregion
+
+        #region Public Properties
+        internal override ShapeType ShapeType
+        {
+            get { return ShapeType.RightTriangle; }
+        }
+
+        internal override AnchorType AnchorType
+        {
+            get { return AnchorType.Default; }
+        }
+        #endregion
+    }
+}

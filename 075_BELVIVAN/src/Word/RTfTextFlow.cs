@@ -1,0 +1,21 @@
+using System.Diagnostics.CodeAnalysis;
+
+namespace BELVIVAN.Word {
+    /// <summary>
+    /// Specifies the text flow in the layout rectangle.
+    /// </summary>
+    internal enum RtfTextFlow {
+        /// <summary>
+        /// The left to right.
+        /// </summary>
+        LeftToRight, 
+        /// <summary>
+        /// The top to bottom.
+        /// </summary>
+        TopToBottom, 
+        /// <summary>
+        /// The bottom to top.
+        /// </summary>
+        BottomToTop
+    }
+}

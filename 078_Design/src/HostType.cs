@@ -1,0 +1,8 @@
+/// <summary>
+/// The two supported design hosts.
+/// </summary>
+internal enum HostType
+{
+	Expression,
+	VisualStudio
+}

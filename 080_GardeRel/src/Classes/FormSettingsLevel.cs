@@ -1,0 +1,8 @@
+namespace GardeRel.Classes
+{
+	public enum FormSettingsLevel
+	{
+		Doc,
+		Form
+	}
+}

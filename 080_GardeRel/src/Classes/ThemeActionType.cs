@@ -1,0 +1,16 @@
+namespace GardeRel.Classes
+{
+	public enum ThemeActionType
+	{
+		ThemeCreated,
+		ThemeOpened,
+		ThemeSaved,
+		ThemeClosed,
+		ThemePropertiesChanged,
+		UndoRedo,
+		ItemsAdded,
+		ItemsRemoved,
+		ItemsChanged,
+		ItemsPasted
+	}
+}

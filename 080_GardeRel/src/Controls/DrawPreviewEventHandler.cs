@@ -1,0 +1,4 @@
+namespace GardeRel.Controls
+{
+	public delegate void DrawPreviewEventHandler(object sender, DrawPreviewEventArgs e);
+}

@@ -1,0 +1,8 @@
+namespace GardeRel.Controls
+{
+	public enum GradientType
+	{
+		Blend,
+		InterpolationColors
+	}
+}

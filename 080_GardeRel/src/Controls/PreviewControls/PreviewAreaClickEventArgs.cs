@@ -1,0 +1,4 @@
+namespace GardeRel.Controls.PreviewControls
+{
+	public delegate void PreviewAreaClickEventHandler(object sender, PreviewAreaClickEventArgs e);
+}

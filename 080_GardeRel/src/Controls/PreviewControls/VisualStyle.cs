@@ -1,0 +1,7 @@
+namespace GardeRel.Controls.PreviewControls
+{
+	public enum VisualStyle
+	{
+		Custom
+	}
+}

@@ -1,0 +1,8 @@
+namespace GardeRel.Controls
+{
+	public enum PreviewOrientation
+	{
+		Horizontal,
+		Vertical
+	}
+}

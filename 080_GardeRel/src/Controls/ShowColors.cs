@@ -1,0 +1,9 @@
+namespace GardeRel.Controls
+{
+	public enum ShowColors
+	{
+		Custom,
+		SystemColors,
+		Web
+	}
+}

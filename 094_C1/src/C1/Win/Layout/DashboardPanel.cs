@@ -1,0 +1,13 @@
+using C1.Win.Layout.Interop;
+using C1.Win.Layout.Styles;
+using System.Windows.Forms;
+using ElementStylePanel = C1.Win.Layout.Styles.DashboardTheme.ElementStylePanel;
+
+
+namespace C1.Win.Layout
+{
+    /// <summary>
+    /// Represents the method that will handle the <see cref="C1.Win.Layout.DashboardPanel.HeaderPaint"/> event.
+    /// </summary>
+    public delegate void HeaderPaintEventHandler(object sender, HeaderPaintEventArgs e);
+}

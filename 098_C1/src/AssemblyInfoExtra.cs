@@ -1,0 +1,3 @@
+using SmartAssembly.Attributes;
+
+[assembly: DoNotObfuscate]

@@ -1,0 +1,19 @@
+using System.Windows.Forms;
+using C1.Util.Localization;
+using System.Drawing.Design;
+
+namespace C1.Win.C1Chart3D
+{
+	/// <summary>
+	/// Internal usage only.
+	/// </summary>
+	class GradientStyleEditor : C1.Win.C1Chart3DBase.GradientStyleEditor
+	{
+		/// <summary>
+		/// Lets the attribute in this namespace refer to the base gradient editor.
+		/// </summary>
+		public GradientStyleEditor() : base()
+		{
+		}
+	}
+}

@@ -1,0 +1,6 @@
+namespace BELVIVAN.Calendar
+{
+	partial class C1Calendar
+	{
+	}
+}

@@ -1,0 +1,20 @@
+namespace C1.Win.Themes.Shared
+{
+	/// <summary>
+	/// Hide is 0, so a default value shows no image placement.
+	/// </summary>
+	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+	[SmartAssembly.Attributes.DoNotObfuscateType]
+	internal enum Chart_AlignImageEnum
+	{
+		Hide,
+		Left,
+		Right,
+		Top,
+		Bottom,
+		Center,
+		Scale,
+		Stretch,
+		Tile
+	}
+}

@@ -1,0 +1,10 @@
+// Purpose: To identify host application type.
+
+internal enum HostType
+{
+    /// <summary>
+    /// The values identify the host application that runs this design code.
+    /// </summary>
+    Expression,
+    VisualStudio
+}

@@ -1,0 +1,11 @@
+namespace C1.Win.Input
+{
+    /// <summary>
+    /// ValuesAndIntervals is 0, so it is the value of any unset field of this type.
+    /// </summary>
+    public enum PostValidationType
+    {
+        ValuesAndIntervals,
+        PostValidatingEvent
+    }
+}

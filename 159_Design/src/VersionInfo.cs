@@ -1,0 +1,10 @@
+using System;
+
+internal class VersionInfo
+{
+    /// <summary>
+    /// Version string carried by the design assembly; kept as a constant so it is fixed at compile
+    /// time.
+    /// </summary>
+    internal const string Version = "20223.777";
+}

@@ -1,0 +1,10 @@
+using System;
+
+internal class VersionInfo
+{
+    /// <summary>
+    /// Version string kept as a compile-time constant, so it is baked into any assembly that
+    /// references it.
+    /// </summary>
+    internal const string Version = "20223.777";
+}

@@ -1,0 +1,62 @@
+namespace C1.Win.InputPanel
+{
+    /// <summary>
+    /// Identifiers for the styles of each panel element part, such as check and radio boxes,
+    /// buttons, menus, track bars, progress bars, spin boxes and combo boxes. Each value comes from
+    /// member order, so inserting a member shifts all that follow.
+    /// </summary>
+    enum XElementStyles
+    {
+		InputPanel,
+		InnerPanel,
+		CheckRadio,
+		CheckRadioLeft,
+		CheckRadioRight,
+		CheckRadioTop,
+		CheckImage,
+		RadioButtonImage,
+		RadioInnerImage,
+		ButtonInner,
+		MenuDockPanel,
+		MenuImageCell,
+		MenuTextCell,
+		MenuDropDownCell,
+		SplitOuter,
+		SplitButton,
+		SplitDropDown,
+		InputSeparator,
+		GroupHeaderOuter,
+		GroupHeaderInner,
+		CollapsingCell,
+		CollapsingGlyph,
+		HeaderTextCell,
+		OptionElement,
+		OptionText,
+		TrackBarHorizontal,
+		TrackBarVertical,
+		TrackBarDockHorizontal,
+		TrackBarDockVertical,
+		TrackBarButton,
+		TrackBarSliderHorizontal,
+		TrackBarSliderVertical,
+		TrackBarThumb,
+		ProgressBarOuter,
+		ProgressBarInner,
+		ProgressBarProgress,
+		TextBoxElement,
+		UpDownElement,
+		UpDownTextBox,
+		SpinPanel,
+		SpinUpButton,
+		SpinDownButton,
+		SpinUpArrow,
+		SpinDownArrow,
+		ComboTextBox,
+		ComboDropDown,
+		DatePickerDropDown,
+		InputImage,
+		ImageElement,
+		NavigatorButton,
+    }
+
+}

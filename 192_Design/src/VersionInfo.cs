@@ -1,0 +1,5 @@
+#if DESIGN
+internal class VersionInfo {
+	internal const string Version = "20223.777";
+}
+#endif

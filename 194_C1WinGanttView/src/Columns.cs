@@ -1,0 +1,924 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Windows.Forms;
+using System.Xml;
+
+namespace C1.Win.GanttView
+{
+    /// <summary>
+    /// Specifies the base class for columns of <see cref="RenvaLin"/>.
+    /// </summary>
+    public abstract class BaseColumn : INotifyPropertyChanged
+    {
+        #region fields
+        /// <summary>
+        /// Every instance gets a generated ID up front. CopyTo does not copy the ID, so a clone
+        /// keeps its own.
+        /// </summary>
+        private int _id = Util.GenerateID();
+        private string _caption = string.Empty;
+        /// <summary>
+        /// -1 means no explicit width. The Width setter maps any value of zero or below to -1.
+        /// </summary>
+        private int _width = -1;
+        private bool _visible = true;
+        /// <summary>
+        /// Internal so the subclass CopyTo overrides can copy it. BaseColumn.CopyTo leaves it out.
+        /// </summary>
+        internal string _format = string.Empty;
+
+        private RenvaLin _view;
+        private HorizontalAlignment _textAlign;
+        private bool _allowMerging;
+        #endregion
+
+        #region xml
+
+        internal abstract string GetXmlNodeName();
+
+        /// <summary>
+        /// Copies the shared display settings onto another column. ID and owning view are not
+        /// copied, so the target stays detached and keeps its own ID. Throws InvalidCastException
+        /// if obj is not a BaseColumn.
+        /// </summary>
+        internal virtual void CopyTo(object obj)
+        {
+            BaseColumn column = (BaseColumn)obj;
+            column._caption = _caption;
+            column._textAlign = _textAlign;
+            column._width = _width;
+            column._visible = _visible;
+            column._allowMerging = _allowMerging;
+        }
+
+        /// <summary>
+        /// Writes one element named by the subclass. The attributes have to be written before any
+        /// child elements.
+        /// </summary>
+        internal void Save(XmlWriter writer)
+        {
+            writer.WriteStartElement(GetXmlNodeName());
+            SaveAttributes(writer);
+            SaveElements(writer);
+            writer.WriteEndElement();
+        }
+
+        /// <summary>
+        /// Properties are not reset first. Attributes missing from the node fall back to the
+        /// defaults passed to XmlUtil.Read.
+        /// </summary>
+        internal void Load(XmlNode node)
+        {
+            LoadAttributes(node);
+            LoadElements(node);
+        }
+
+        /// <summary>
+        /// Keep each default equal to the one LoadAttributes uses for the same attribute, so a save
+        /// and load restores the same value.
+        /// </summary>
+        internal virtual void SaveAttributes(XmlWriter writer)
+        {
+            XmlUtil.Write(writer, "id", ID, 0);
+            XmlUtil.Write(writer, "caption", Caption, string.Empty);
+            XmlUtil.WriteEnum<HorizontalAlignment>(writer, "textAlign", TextAlign, HorizontalAlignment.Left);
+            XmlUtil.Write(writer, "width", Width, -1);
+            XmlUtil.Write(writer, "visible", Visible, true);
+            XmlUtil.Write(writer, "allowMerging", AllowMerging, false);
+        }
+
+        internal virtual void LoadAttributes(XmlNode node)
+        {
+            // A missing id reads as 0. SetColumnView treats 0 as unset and replaces it with a
+            // generated ID.
+            ID = XmlUtil.Read(node, "id", 0);
+            Caption = XmlUtil.Read(node, "caption", string.Empty);
+            TextAlign = XmlUtil.ReadEnum<HorizontalAlignment>(node, "textAlign", HorizontalAlignment.Left);
+            // Goes through the setter, so a stored 0 or negative width loads as -1.
+            Width = XmlUtil.Read(node, "width", -1);
+            Visible = XmlUtil.Read(node, "visible", true);
+            AllowMerging = XmlUtil.Read(node, "allowMerging", false);
+        }
+
+        internal virtual void SaveElements(XmlWriter writer)
+        {
+        }
+
+        internal virtual void LoadElements(XmlNode node)
+        {
+        }
+        #endregion
+
+        #region properties
+        /// <summary>
+        /// Gets the owner <see cref="RenvaLin"/> of the column.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public RenvaLin View
+        {
+            get {return this._view;}
+        }
+
+        /// <summary>
+        /// Ignore this method.
+        /// </summary>
+        /// <param name="view"> gantt view </param>
+        [EditorBrowsable(EditorBrowsableState.Never)]
+        public void SetView(RenvaLin view)
+        {
+            // ColumnCollection calls this when the column is added or removed. A null view makes
+            // Initializing report true.
+            this._view = view;
+        }
+
+        #region public properties
+        /// <summary>
+        /// Gets the column's autogenerated ID.
+        /// </summary>
+        [Localization.C1Description("BaseColumn.ID", "Gets the column's autogenerated ID.")]
+        [Browsable(false)]
+        public int ID
+        {
+            get { return _id; }
+            set { _id = value; }
+        }
+
+        /// <summary>
+        /// Specifies the caption of the grid column.
+        /// </summary>
+        [Localization.C1Description("BaseColumn.Caption", "Specifies the caption of the grid column.")]
+        [Localizable(true)]
+        public string Caption
+        {
+            get { return _caption; }
+            set 
+            {
+                // Null is stored as an empty string, so Caption never returns null.
+                if (value == null)
+                {
+                    value = string.Empty;
+                }
+
+                if (_caption != value)
+                {
+                    _caption = value;
+                    RaisePropertyChanged("Caption"); 
+                }
+            }
+        }
+
+        /// <summary>
+        /// Specifies whether adjacent cells with similar contents will be merged.
+        /// </summary>
+        [Localization.C1Description("BaseColumn.AllowMerging", "Specifies whether adjacent cells with similar contents will be merged.")]
+        [DefaultValue(false)]
+        [Localizable(true)]
+        public bool AllowMerging
+        {
+            get { return _allowMerging; }
+            set 
+            {
+                if (_allowMerging != value)
+                {
+                    _allowMerging = value;
+                    RaisePropertyChanged("AllowMerging"); 
+                }
+            }
+        }
+
+        /// <summary>
+        /// Specifies text alignment of the column data.
+        /// </summary>
+        [Localization.C1Description("BaseColumn.TextAlign", "Specifies text alignment of the column data.")]
+        [DefaultValue(HorizontalAlignment.Left)]
+        [Localizable(true)]
+        public HorizontalAlignment TextAlign
+        {
+            get { return _textAlign; }
+            set 
+            {
+                if (_textAlign != value)
+                {
+                    _textAlign = value;
+                    RaisePropertyChanged("TextAlign"); 
+                }
+            }
+        }
+
+        /// <summary>
+        /// Specifies the width of the grid column.
+        /// </summary>
+        [Localization.C1Description("BaseColumn.Width", "Specifies the width of the grid column.")]
+        [DefaultValue(-1)]
+        [Localizable(true)]
+        public int Width
+        {
+            get { return _width; }
+            set
+            {
+                // Zero and negatives collapse to -1. For example, Width = 0 and Width = -20 both
+                // store -1, and neither raises an event if the width is already -1.
+                if (value <= 0)
+                {
+                    value = -1;
+                }
+                if (_width != value)
+                {
+                    // SetWidth writes the field without an event, and the event is raised here.
+                    SetWidth(value);
+                    RaisePropertyChanged("Width");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Indicates whether the grid column is visible.
+        /// </summary>
+        [Localization.C1Description("BaseColumn.Visible", "Indicates whether the grid column is visible.")]
+        [DefaultValue(true)]
+        public bool Visible
+        {
+            get { return _visible; }
+            set
+            {
+                if (_visible != value)
+                {
+                    _visible = value;
+                    RaisePropertyChanged("Visible");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Specifies the format string for this column.
+        /// </summary>
+        [Localization.C1Description("CustomFieldColumn.Format", "Specifies the format string for this column.")]
+        [DefaultValue("")]
+        [Localizable(true)]
+        public string Format
+        {
+            get => _format;
+            set 
+            {
+                if (value == null) value = string.Empty;
+                if (_format != value)
+                {
+                    _format = value;
+                    RaisePropertyChanged("Format");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Returns the column's caption.
+        /// </summary>
+        /// <returns>System.String.</returns>
+        public override string ToString()
+        {
+            string s = _caption;
+            // With no caption, falls back to the type name from object.ToString.
+            if (string.IsNullOrEmpty(s))
+            {
+                s = base.ToString();
+            }
+            return s;
+        }
+
+        /// <summary>
+        /// Serves as a hash function for a particular type.
+        /// </summary>
+        /// <returns>int GetHashCode.</returns>
+        public override int GetHashCode()
+        {
+            // The hash follows the caption. It changes whenever Caption changes, and columns with
+            // equal captions hash alike. Equals is not overridden, so equality stays by reference.
+            return ToString().GetHashCode();
+        }
+
+        #endregion
+        #endregion
+
+        #region INotifyPropertyChanged Members
+
+        /// <summary>
+        /// Occurs when a property value changes.
+        /// </summary>
+        public event PropertyChangedEventHandler PropertyChanged;
+        /// <summary>
+        /// Raises INotifyPropertyChanged.PropertyChanged event 
+        /// </summary>
+        /// <param name="e">EventArgs</param>
+        protected virtual void OnPropertyChanged(PropertyChangedEventArgs e)
+        {
+            if (PropertyChanged != null) PropertyChanged(this, e);
+        }
+
+        internal void RaisePropertyChanged(string propertyName)
+        {
+            this.OnPropertyChanged(new PropertyChangedEventArgs(propertyName));
+        }
+        #endregion
+
+        #region internal members
+        internal void SetWidth(int width)
+        {
+            _width = width;
+        }
+
+        internal bool Initializing
+        {
+            // True while the column has no owning view or the view is still initializing.
+            // TaskPropertyColumn skips its caption and alignment defaults in that case.
+            get { return _view == null || _view.Initializing; }
+        }
+
+        #endregion
+    }
+
+    /// <summary>
+    /// Specifies a column that displays the value of a selected Task property.
+    /// </summary>
+    [TypeConverter(typeof(TaskPropertyColumnConverter))]
+    public class TaskPropertyColumn : BaseColumn, ICloneable
+    {
+        #region ctor
+        /// <summary>
+        /// Creates a TaskPropertyColumn instance that is used to display the column.
+        /// </summary>
+        public TaskPropertyColumn()
+        {
+        }
+        #endregion
+
+        #region ICloneable Members
+
+        object ICloneable.Clone()
+        {
+            // The copy gets a fresh ID from the field initializer and has no view.
+            TaskPropertyColumn target = new TaskPropertyColumn();
+            CopyTo(target);
+            return target;
+        }
+
+        #endregion
+
+        #region fields
+        private TaskProperty _property;
+        #endregion
+
+        #region xml
+
+        internal override void CopyTo(object obj)
+        {
+            base.CopyTo(obj);
+            TaskPropertyColumn column = (TaskPropertyColumn)obj;
+            column._property = _property;
+            // Format lives in the base class but is copied here, not in BaseColumn.CopyTo.
+            column._format = _format;
+        }
+
+        internal override string GetXmlNodeName()
+        {
+            return "taskPropertyColumn";
+        }
+
+        internal override void SaveAttributes(XmlWriter writer)
+        {
+            XmlUtil.WriteEnum<TaskProperty>(writer, "property", Property, TaskProperty.None);
+            base.SaveAttributes(writer);
+        }
+
+        internal override void LoadAttributes(XmlNode node)
+        {
+            // Property must be read before the base attributes. Setting it can run InitColumn,
+            // which overwrites Caption and TextAlign, and the base load then restores the saved
+            // values.
+            Property = XmlUtil.ReadEnum<TaskProperty>(node, "property", TaskProperty.None);
+            base.LoadAttributes(node);
+        }
+
+        #endregion
+        #region public members
+
+        /// <summary>
+        /// Selects a property of the Task object.
+        /// </summary>
+        [Localization.C1Description("TaskPropertyColumn.Property", "Selects a property of the Task object.")]
+        [RefreshProperties(RefreshProperties.Repaint)]
+        [DefaultValue(TaskProperty.None)]
+        public TaskProperty Property
+        {
+            get { return _property; }
+            set
+            {
+                if (_property != value)
+                {
+                    _property = value;
+                    // Detached columns, and loads during view initialization, keep their caption
+                    // and alignment. Otherwise choosing a property replaces both.
+                    if (!Initializing)
+                    {
+                        InitColumn();
+                    }
+                    // Listeners receive the name "TaskProperty", not "Property".
+                    RaisePropertyChanged("TaskProperty");
+                }
+            }
+        }
+
+        #endregion
+
+        #region internal members
+
+        /// <summary>
+        /// Resets TextAlign and Caption to the defaults for the current property. Any caption
+        /// already set is replaced.
+        /// </summary>
+        internal void InitColumn()
+        {
+            PropertyDescriptor p1 = TypeDescriptor.GetProperties(this).Find("TextAlign", false);
+            // Duration and PercentComplete are right-aligned. Every other property, None included,
+            // is left-aligned.
+            if (_property == TaskProperty.Duration || _property == TaskProperty.PercentComplete)
+            {
+                p1.SetValue(this, HorizontalAlignment.Right);
+            }
+            else
+            {
+                p1.SetValue(this, HorizontalAlignment.Left);
+            }
+
+            p1 = TypeDescriptor.GetProperties(this).Find("Caption", false);
+            // A property with no case here keeps its current caption. None clears it.
+            switch (_property)
+            {
+                case TaskProperty.None:
+                    p1.SetValue(this, string.Empty);
+                    break;
+                case TaskProperty.Name:
+                    p1.SetValue(this, Localization.Strings.TaskProperty.TaskName);
+                    break;
+                case TaskProperty.Mode:
+                    p1.SetValue(this, Localization.Strings.TaskProperty.TaskMode);
+                    break;
+                case TaskProperty.Calendar:
+                    p1.SetValue(this, Localization.Strings.TaskProperty.Calendar);
+                    break;
+                case TaskProperty.Duration:
+                    p1.SetValue(this, Localization.Strings.TaskProperty.Duration);
+                    break;
+                case TaskProperty.DurationUnits:
+                    p1.SetValue(this, Localization.Strings.TaskProperty.DurationUnits);
+                    break;
+                case TaskProperty.Start:
+                    p1.SetValue(this, Localization.Strings.TaskProperty.Start);
+                    break;
+                case TaskProperty.Finish:
+                    p1.SetValue(this, Localization.Strings.TaskProperty.Finish);
+                    break;
+                case TaskProperty.PercentComplete:
+                    p1.SetValue(this, Localization.Strings.TaskProperty.PercentComplete);
+                    break;
+                case TaskProperty.Deadline:
+                    p1.SetValue(this, Localization.Strings.TaskProperty.Deadline);
+                    break;
+                case TaskProperty.ConstraintType:
+                    p1.SetValue(this, Localization.Strings.TaskProperty.ConstraintType);
+                    break;
+                case TaskProperty.ConstraintDate:
+                    p1.SetValue(this, Localization.Strings.TaskProperty.ConstraintDate);
+                    break;
+                case TaskProperty.Predecessors:
+                    p1.SetValue(this, Localization.Strings.TaskProperty.Predecessors);
+                    break;
+                case TaskProperty.ResourceNames:
+                    p1.SetValue(this, Localization.Strings.TaskProperty.ResourceNames);
+                    break;
+                case TaskProperty.Notes:
+                    p1.SetValue(this, Localization.Strings.TaskProperty.Notes);
+                    break;
+            }
+        }
+        #endregion
+    }
+
+    /// <summary>
+    /// Specifies a column that displays the value of a selected custom field.
+    /// </summary>
+    [TypeConverter(typeof(CustomFieldColumnConverter))]
+    public class CustomFieldColumn : BaseColumn, ICloneable
+    {
+        #region ctor
+        /// <summary>
+        /// Creates a CustomFieldColumn instance that is used to display the column.
+        /// </summary>
+        public CustomFieldColumn()
+        {
+        }
+        #endregion
+
+        #region ICloneable Members
+
+        object ICloneable.Clone()
+        {
+            CustomFieldColumn target = new CustomFieldColumn();
+            CopyTo(target);
+            return target;
+        }
+
+        #endregion
+
+        #region fields
+        private string _name = string.Empty;
+        private Type _dataType = typeof(object);
+        /// <summary>
+        /// Cached descriptor. Cleared whenever Name or DataType changes and rebuilt on next access.
+        /// </summary>
+        private CustomTaskPropertyDescriptor _prop;
+        #endregion
+
+        #region xml
+
+        internal override void CopyTo(object obj)
+        {
+            base.CopyTo(obj);
+            CustomFieldColumn column = (CustomFieldColumn)obj;
+            column._name = _name;
+            column._dataType = _dataType;
+            column._format = _format;
+        }
+
+        internal override string GetXmlNodeName()
+        {
+            return "customFieldColumn";
+        }
+
+        internal override void SaveAttributes(XmlWriter writer)
+        {
+            // Base attributes are written first here, the reverse of TaskPropertyColumn. Attribute
+            // order carries no meaning in the XML.
+            base.SaveAttributes(writer);
+            XmlUtil.Write(writer, "name", Name, string.Empty);
+            // dataType is written only when it differs from object, so an absent attribute means
+            // object.
+            if (ShouldSerializeDataType())
+            {
+                writer.WriteAttributeString("dataType", DataType.ToString());
+            }
+            XmlUtil.Write(writer, "format", Format, string.Empty);
+        }
+
+        internal override void LoadAttributes(XmlNode node)
+        {
+            base.LoadAttributes(node);
+            Name = XmlUtil.Read(node, "name", string.Empty);
+            string s = XmlUtil.Read(node, "dataType", string.Empty);
+            if (s.Length > 0)
+            {
+                // Type.GetType returns null for a name it cannot resolve, and the setter turns
+                // null into object.
+                DataType = Type.GetType(s);
+            }
+            else
+            {
+                ResetDataType();
+            }
+            // Format is read last through its setter, so a missing attribute loads as an empty
+            // string.
+            Format = XmlUtil.Read(node, "format", string.Empty);
+        }
+
+        #endregion
+
+        #region public members
+
+        /// <summary>
+        /// Specifies the name of the custom field.
+        /// </summary>
+        [Localization.C1Description("CustomFieldColumn.Name", "Specifies the name of the custom field.")]
+        [DefaultValue("")]
+        public string Name
+        {
+            get { return _name; }
+            set 
+            {
+                if (value == null)
+                {
+                    value = string.Empty;
+                }
+                if (_name != value)
+                {
+                    _name = value;
+                    // Drops the cached descriptor so it is rebuilt with the new name.
+                    _prop = null;
+                    RaisePropertyChanged("Name");
+                }
+            }
+        }
+
+        /// <summary>
+        /// Specifies the data type of the custom field.
+        /// </summary>
+        [Localization.C1Description("CustomFieldColumn.DataType", "Specifies the data type of the custom field.")]
+        [TypeConverter(typeof(ColumnDataTypeConverter))]
+        public Type DataType
+        {
+            get { return _dataType; }
+            set 
+            {
+                // Null means object. ResetDataType and an unresolved loaded type both reach object
+                // this way.
+                if (value == null)
+                {
+                    value = typeof(object);
+                }
+                if (_dataType != value)
+                {
+                    _dataType = value;
+                    _prop = null;
+                    RaisePropertyChanged("DataType");
+                }
+            }
+        }
+        // This member may be removed by obfuscation if it's declared as public. Therefore declaring it as private.
+        [System.Reflection.Obfuscation(Exclude = true)]
+        [SmartAssembly.Attributes.DoNotObfuscate]
+        private bool ShouldSerializeDataType()
+        {
+            // The component model finds ShouldSerializeDataType and ResetDataType by name, so both
+            // must keep these names. SaveAttributes also uses this to leave out dataType when it
+            // is object.
+            return _dataType != typeof(object);
+        }
+
+        public void ResetDataType()
+        {
+            // Null goes through the setter, which stores object and raises the event only if the
+            // type changed.
+            DataType = null;
+        }
+
+        #endregion
+
+        #region internal members
+
+        internal CustomTaskPropertyDescriptor PropertyDescriptor
+        {
+            get
+            {
+                // Stays null while Name is empty, so callers have to handle a missing descriptor.
+                if (_prop == null && !string.IsNullOrEmpty(this.Name))
+                {
+                    _prop = new CustomTaskPropertyDescriptor(this.Name, this.DataType);
+                }
+                return _prop;
+            }
+        }
+        #endregion
+    }
+
+    /// <summary>
+    /// Represents the collection of columns of <see cref="RenvaLin"/>.
+    /// </summary>
+	[ListBindable(false)]
+    public class ColumnCollection : System.ComponentModel.BindingList<BaseColumn>
+    {
+        #region private members
+        private RenvaLin _view;
+        #endregion
+
+        #region ctor
+        internal ColumnCollection(RenvaLin view)
+            : base()
+        {
+            // Each column added gets this view, and each column removed gets null.
+            _view = view;
+        }
+        #endregion
+
+        #region xml
+
+        internal void Save(XmlWriter writer, string elementName)
+        {
+            // An empty collection writes no element at all.
+            if (this.Count > 0)
+            {
+                writer.WriteStartElement(elementName);
+                foreach (BaseColumn column in this.Items)
+                {
+                    column.Save(writer);
+                }
+                writer.WriteEndElement();
+            }
+        }
+
+        internal void Load(XmlNode node)
+        {
+            // Clear detaches the current columns before the loaded ones are added.
+            Clear();
+            foreach (XmlNode column in node.ChildNodes)
+            {
+                // Whitespace, comments and other non-element nodes are skipped, as are elements
+                // with unknown names.
+                if (column.NodeType == XmlNodeType.Element)
+                {
+                    BaseColumn c = null;
+                    switch (column.Name)
+                    {
+                        case "taskPropertyColumn":
+                            c = new TaskPropertyColumn();
+                            break;
+                        case "customFieldColumn":
+                            c = new CustomFieldColumn();
+                            break;
+                    }
+                    if (c != null)
+                    {
+                        // Loaded before Add, so the saved ID is in place when SetColumnView checks
+                        // it. A duplicate ID is replaced with a new one.
+                        c.Load(column);
+                        Add(c);
+                    }
+                }
+            }
+        }
+        #endregion
+
+        #region public members
+        /// <summary>
+        /// Searches for a column with the specified ID.
+        /// </summary>
+        /// <param name="id">The ID of the column to search for.</param>
+        /// <returns>The BaseColumn found in the collection or <b>null</b> if the element is not contained in the collection.</returns>
+        public BaseColumn Search(int id)
+        {
+            IList<BaseColumn> list = this.Items;
+            for (int i = 0; i < list.Count; i++)
+            {
+                // SetColumnView keeps IDs unique, so at most one column matches.
+                if (list[i].ID == id)
+                {
+                    return list[i];
+                }
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Searches for a task property column that contains the specified property.
+        /// </summary>
+        /// <param name="property">The task property to search for.</param>
+        /// <returns>The task property column found in the collection or <b>null</b> if the element is not contained in the collection.</returns>
+        public TaskPropertyColumn Search(TaskProperty property)
+        {
+            IList<BaseColumn> list = this.Items;
+            for (int i = 0; i < list.Count; i++)
+            {
+                TaskPropertyColumn tpc = list[i] as TaskPropertyColumn;
+                // Several columns can show the same property. The first one found is returned.
+                if (tpc != null && tpc.Property == property)
+                {
+                    return tpc;
+                }
+            }
+            return null;
+        }
+
+        /// <summary>Returns the index of the first occurrence of a column with the specified ID in the collection.</summary>
+        /// <returns>The index of the first occurrence of the element in the collection if id is found; otherwise, -1.</returns>
+        public int IndexOf(int id)
+        {
+            IList<BaseColumn> list = this.Items;
+            for (int i = 0; i < list.Count; i++)
+            {
+                if (list[i].ID == id)
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+
+        /// <summary>
+        /// Returns the index of the task property column that contains the specified property.
+        /// </summary>
+        /// <returns>The index of the first occurrence of the element in the collection if the column is found; otherwise, -1.</returns>
+        public int IndexOf(TaskProperty property)
+        {
+            IList<BaseColumn> list = this.Items;
+            for (int i = 0; i < list.Count; i++)
+            {
+                TaskPropertyColumn tpc = list[i] as TaskPropertyColumn;
+                if (tpc != null && tpc.Property == property)
+                {
+                    return i;
+                }
+            }
+            return -1;
+        }
+        #endregion
+
+        #region protected members
+        protected override void InsertItem(int index, BaseColumn newItem)
+        {
+            // The view and a unique ID are set before the base raises ListChanged, so handlers see
+            // an attached column.
+            SetColumnView(newItem);
+            base.InsertItem(index, newItem);
+        }
+
+        protected override void SetItem(int index, BaseColumn newItem)
+        {
+            BaseColumn oldItem = this.Items[index];
+            // Replacing a column with itself does nothing and raises no event.
+            if (oldItem != newItem)
+            {
+                SetColumnView(newItem);
+                base.SetItem(index, newItem);
+                // The old column is detached only after it has left the list.
+                ClearColumnView(oldItem);
+            }
+        }
+        
+        protected override void RemoveItem(int index)
+        {
+            BaseColumn oldItem = this.Items[index];
+            base.RemoveItem(index);
+            ClearColumnView(oldItem);
+        }
+
+        protected override void ClearItems()
+        {
+            // Copied first because base.ClearItems empties Items before the columns can be
+            // detached.
+            BaseColumn[] oldItems = new BaseColumn[this.Count];
+            this.Items.CopyTo(oldItems, 0);
+            base.ClearItems();
+            for (int i = 0; i < oldItems.Length; i++)
+            {
+                ClearColumnView(oldItems[i]);
+            }
+        }
+        #endregion
+
+        #region private members
+        private void ClearColumnView(BaseColumn column)
+        {
+            column.SetView(null);
+        }
+
+        private void SetColumnView(BaseColumn column)
+        {
+            IList<BaseColumn> columns = this.Items;
+            // 0 counts as no ID, and a missing id attribute loads as 0.
+            if (column.ID == 0)
+            {
+                column.ID = Util.GenerateID();
+            }
+            bool again;
+            // Generates new IDs until none matches a column already in the list. The column being
+            // added is not in Items yet, so it cannot clash with itself. In SetItem the column
+            // being replaced still counts.
+            do
+            {
+                again = false;
+                int id = column.ID;
+                for (int i = columns.Count - 1; i >= 0; i--)
+                {
+                    if (columns[i].ID == id)
+                    {
+                        column.ID = Util.GenerateID();
+                        again = true;
+                        break;
+                    }
+                }
+            }
+            while (again);
+            column.SetView(_view);
+        }
+        #endregion
+
+        #region internal members
+
+        internal CustomFieldColumn FindCustomFieldColumnByName(string name)
+        {
+             foreach (var item in this)
+            {
+                if (item is CustomFieldColumn)
+                {
+                    var customColumn = item as CustomFieldColumn;
+                    // Ordinal, case-sensitive match. Returns the first column with that name.
+                    if (customColumn.Name == name)
+                    {
+                        return customColumn;
+                    }
+                }
+            }
+            return null;
+        }
+
+        #endregion
+    }
+}

@@ -1,0 +1,56 @@
+using System;
+
+namespace C1.Win.GanttView
+{
+    /// <summary>
+    /// Links two tasks. Edit events are raised only for the destination task.
+    /// </summary>
+    internal class CreateLinkTaskCommand : BaseChangeTaskCommand
+    {
+        private ChartView _chart;
+        private BaseTask _srcTask;
+        private BaseTask _dstTask;
+        private ConstraintType _prevSrcConstraintType;
+        private DateTime? _prevSrcConstraintDate;
+        private ConstraintType _prevDstConstraintType;
+        private DateTime? _prevDstConstraintDate;
+
+        /// <summary>
+        /// Both tasks' dates and constraints are captured, because creating the link can change
+        /// them; Undo passes all of them back to restore the earlier schedule.
+        /// </summary>
+        private DateTime? _srcStartDate;
+        private DateTime? _srcFinishDate;
+        private DateTime? _dstStartDate;
+        private DateTime? _dstFinishDate;
+
+        public CreateLinkTaskCommand(RenvaLin view, BaseTask srcTask, BaseTask dstTask)
+            : base(view, dstTask)
+        {
+            _chart = view.Chart;
+            _srcTask = srcTask;
+            _srcStartDate = srcTask.Start;
+            _srcFinishDate = srcTask.Finish;
+            _dstTask = dstTask;
+            _dstStartDate = dstTask.Start;
+            _dstFinishDate = dstTask.Finish;
+            _prevSrcConstraintType = srcTask.ConstraintType;
+            _prevSrcConstraintDate = Util.CloneNullable(srcTask.ConstraintDate);
+            _prevDstConstraintType = dstTask.ConstraintType;
+            _prevDstConstraintDate = Util.CloneNullable(dstTask.ConstraintDate);
+        }
+
+        protected override void Do()
+        {
+            _chart.CreateLinkTaskAction(_srcTask, _dstTask);
+        }
+
+        protected override void Undo()
+        {
+            _chart.UndoCreateLinkTaskAction(_srcTask, _dstTask,
+                _prevSrcConstraintType, _prevSrcConstraintDate,
+                _prevDstConstraintType, _prevDstConstraintDate,
+                _srcStartDate, _srcFinishDate, _dstStartDate, _dstFinishDate);
+        }
+    }
+}

@@ -1,0 +1,41 @@
+using System;
+using System.ComponentModel;
+
+namespace C1.Win.GanttView
+{
+    [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+    [SmartAssembly.Attributes.DoNotObfuscateType()]
+    internal class TaskPropertyColumnConverter : TypeConverter
+    {
+        public override bool GetPropertiesSupported(ITypeDescriptorContext context)
+        {
+            return true;
+        }
+
+        public override PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value, Attribute[] attributes)
+        {
+            PropertyDescriptorCollection properties = null;
+
+            // A null value gives null, which the grid takes as no properties.
+            if (value != null)
+            {
+                properties = TypeDescriptor.GetProperties(value, attributes);
+            }
+
+            if (properties != null)
+            {
+                properties = properties.Sort(new string[] 
+                    { 
+                        "Property",
+                        "Caption",
+                        "Format",
+                        "TextAlign",
+                        "Width",
+                        "Visible"
+                    });
+            }
+
+            return properties;
+        }
+    }
+}

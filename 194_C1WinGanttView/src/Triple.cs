@@ -1,0 +1,37 @@
+using System;
+
+namespace C1.Win.GanttView
+{
+	/// <summary>
+	/// Identifies a filterable field. Custom fields are matched by name and type, all other fields
+	/// by field and type.
+	/// </summary>
+	public class Triple
+	{
+		public FilterField Field { get; set; }
+
+		public string Name { get; set; }
+
+		public Type Type { get; set; }
+
+		public override bool Equals(object obj)
+		{
+			// Equality compares hash codes only, so two different triples with colliding hashes
+			// count as equal.
+			return obj != null && GetHashCode() == obj.GetHashCode();
+		}
+
+		public override int GetHashCode()
+		{
+			if (Field != FilterField.Custom)
+				return Tuple.Create(Field, Type).GetHashCode();
+			else
+				return Tuple.Create(Name, Type).GetHashCode();
+		}
+
+		public override string ToString()
+		{
+			return Field.ToString();
+		}
+	}
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Identifies which design environment is hosting the designer.
+/// </summary>
+internal enum HostType
+{
+    Expression, VisualStudio
+}

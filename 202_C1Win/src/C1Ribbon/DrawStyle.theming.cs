@@ -1,0 +1,64 @@
+using System;
+using System.Drawing.Drawing2D;
+using System.Windows.Forms;
+using System.Windows.Forms.VisualStyles;
+#if !DOTNET11
+#endif
+
+namespace C1.Win.C1Ribbon
+{
+	#region ThemeBrushColor
+
+	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+	[SmartAssembly.Attributes.DoNotObfuscateType]
+	enum ThemeBrushColor
+	{
+		InnerText,
+		OuterText,
+		TextBoxText,
+		DisabledText,
+		GroupLabelText,
+		TextArea,
+		TextAreaHot,
+		TextAreaDisabled,
+		ParentFormText,
+		ChildFormText,
+		InactiveFormText,
+		FormBackground,
+		AppMenuLeftPane,
+		AppMenuRightPane,
+	}
+
+	#endregion
+
+	#region ThemeTextBrush
+
+	internal enum ThemeTextBrush
+	{
+		DefaultInner,
+		DefaultOuter,
+		DefaultTextBox,
+		Disabled,
+		GroupLabel,
+		TextArea,
+		TextAreaDisabled,
+		TextAreaHot,
+	}
+
+	#endregion
+
+	#region ToolBarItemPosition
+
+	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
+	[SmartAssembly.Attributes.DoNotObfuscateType]
+	enum ToolBarItemPosition
+	{
+		Default,
+		Single,
+		First,
+		Last,
+		Middle,
+	}
+
+	#endregion
+}

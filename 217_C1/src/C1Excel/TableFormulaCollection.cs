@@ -1,0 +1,43 @@
+using System.Collections.ObjectModel;
+
+namespace C1.C1Excel
+{
+  /// <summary>
+  /// Table formulas of one sheet. Book is reached through the sheet and is null when the sheet is
+  /// null.
+  /// </summary>
+  internal class TableFormulaCollection : Collection<BiffFormula>
+  {
+    // holds a reference to the sheet to which this collection belongs.
+    internal XLSheet _sheet;
+
+    /// <summary>
+    /// Returns a TableFormulaCollection object representing all the Table Formula objects of the specified sheet.
+    /// </summary>
+    /// <param name="sheet">XLSheet where the Formulas are located</param>
+    internal TableFormulaCollection(XLSheet sheet)
+    {
+      _sheet = sheet;
+    }
+
+    /// <summary>
+    /// Public property to access the worksheet.
+    /// </summary>
+    public XLSheet Sheet
+    {
+      get { return _sheet; }
+    }
+
+    /// <summary>
+    /// Public property to access the book.
+    /// </summary>
+    public C1XLBook Book
+    {
+      get
+      {
+        // A null sheet gives a null book instead of throwing.
+        return _sheet == null ? null : _sheet.Book;
+      }
+    }
+  }
+}

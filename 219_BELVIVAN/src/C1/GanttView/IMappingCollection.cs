@@ -1,0 +1,14 @@
+using System.Collections.Generic;
+using C1.Schedule;
+
+namespace C1.GanttView
+{
+    /// <summary>
+    /// Gives a caption for the collection and a caption for each mapping.
+    /// </summary>
+    internal interface IMappingCollection
+    {
+        string Caption { get; }
+        Dictionary<MappingInfo, string> Captions { get; }
+    }
+}

@@ -1,0 +1,25 @@
+namespace C1.GanttView
+{
+    using BELVIVAN.GanttView;
+    using System;
+
+    /// <summary>
+    /// Moves the task to the given dates; Undo restores the captured schedule snapshot.
+    /// </summary>
+    internal class MoveTaskCommand : BaseTaskScheduleCommand
+    {
+        public MoveTaskCommand(RenvaLin view, BaseTask task, DateTime start, DateTime finish) : base(view, task, start, finish)
+        {            
+        }
+
+        protected override void Do()
+        {
+            Task.MoveTaskAction(Start, Finish);
+        }
+
+        protected override void Undo()
+        {
+            Task.UndoMoveTaskAction(PrevState);
+        }
+    }
+}

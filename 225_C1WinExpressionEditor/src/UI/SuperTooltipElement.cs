@@ -1,0 +1,16 @@
+using C1.Framework;
+using C1.Win.SuperTooltip;
+
+namespace C1.Win.ExpressionEditor.UI
+{
+    /// <summary>
+    /// Exposes the base ApplyStyle to this assembly.
+    /// </summary>
+    internal class SuperTooltipElement : C1SuperTooltipBase
+    {
+        internal void ApplyStyle(Style style)
+        {
+            base.ApplyStyle(style);
+        }
+    }
+}

@@ -1,0 +1,7 @@
+internal class VersionInfo
+{
+    /// <summary>
+    /// Product version string for this design-time assembly.
+    /// </summary>
+    internal const string Version = "20223.777";
+}

@@ -1,0 +1,3 @@
+namespace C1.Win.TouchToolKit
+{
+}

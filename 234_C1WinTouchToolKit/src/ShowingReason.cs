@@ -1,0 +1,11 @@
+namespace C1.Win.TouchToolKit {
+
+    /// <summary>
+    /// Why the element is being shown.
+    /// </summary>
+    public enum ShowingReason {
+
+        FocusChanged,
+        ScreenKeyboardShown
+    }
+}

@@ -1,0 +1,15 @@
+using C1.Chart;
+using C1.Chart.Finance;
+using C1.Chart._Axis;
+
+namespace C1.Chart.Finance
+{
+    /// <summary>
+    /// Members shared by the Fibonacci retracement and extension tools.
+    /// </summary>
+    internal interface IFibonacciBase : ISeries
+    {
+        LabelPosition LabelPosition { get; }
+        double[] Levels { get; }
+    }
+}

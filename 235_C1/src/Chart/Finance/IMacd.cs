@@ -1,0 +1,15 @@
+using C1.PullParser;
+
+namespace C1.Chart.Finance
+{
+    /// <summary>
+    /// MACD and signal lines each carry their own X array, so their lengths may differ.
+    /// </summary>
+    internal interface IMacd : IOverlayIndicator
+    {
+        double[] MacdXVals { get; }
+        double[] MacdVals { get; }
+        double[] SignalXVals { get; }
+        double[] SignalVals { get; }
+    }
+}

@@ -1,0 +1,15 @@
+using System;
+
+namespace SmartAssembly.Attributes
+{
+	/// <summary>
+	/// Marker attribute limited to whole types; it carries no data.
+	/// </summary>
+	[AttributeUsage(AttributeTargets.Class | AttributeTargets.Struct | AttributeTargets.Enum | AttributeTargets.Interface)]
+	internal sealed class DoNotPruneTypeAttribute : Attribute
+	{
+		public DoNotPruneTypeAttribute()
+		{
+		}
+	}
+}

@@ -1,0 +1,10 @@
+using System;
+
+namespace C1.LiveLinq.Threading
+{
+	internal interface IPoolItem
+	{
+		event EventHandler IsFreeChanged;
+		bool IsFree { get; }
+	}
+}

@@ -1,0 +1,4 @@
+/// <summary>
+/// Identifies which designer host the design-time code runs under.
+/// </summary>
+internal enum HostType { Expression, VisualStudio }

@@ -1,0 +1,8 @@
+/// <summary>
+/// Marks which designer host the design-time code runs under.
+/// </summary>
+internal enum HostType
+{
+    Expression,
+    VisualStudio,
+}
