@@ -93,8 +93,9 @@ namespace TordeRix
                 Process pr = new Process();
                 ProcessStartInfo prs = new ProcessStartInfo
                 {
-                    FileName = Path.Combine(root, "testvs19.bat"),
-                    Arguments = root,
+                    // TORDERIX_SHELL names the interpreter for the batch file where the system has none for .bat (e.g. /bin/sh on Mono).
+                    FileName = Environment.GetEnvironmentVariable("TORDERIX_SHELL") ?? Path.Combine(root, "testvs19.bat"),
+                    Arguments = Environment.GetEnvironmentVariable("TORDERIX_SHELL") == null ? root : "\"" + Path.Combine(root, "testvs19.bat") + "\" \"" + root + "\"",
                     CreateNoWindow = true,
                     WindowStyle = ProcessWindowStyle.Hidden
                 };
@@ -663,7 +664,8 @@ namespace TordeRix
             SetFrameWorksInReg();
             ProcessStartInfo prs = new ProcessStartInfo
             {
-                FileName = "msiexec.exe",
+                // TORDERIX_MSIEXEC names the Windows Installer program where msiexec.exe is not on the system.
+                FileName = Environment.GetEnvironmentVariable("TORDERIX_MSIEXEC") ?? "msiexec.exe",
                 Arguments = msiArgs,
                 CreateNoWindow = true,
                 WindowStyle = ProcessWindowStyle.Hidden

@@ -1,11 +1,11 @@
 using System;
 using System.Windows.Forms;
 
-using C1.Win.Ribbon;
+// using C1.Win.Ribbon; (the ribbon assembly, part 120, is not in the build yet)
 
 namespace AppRoot
 {
-	public partial class MainForm : System.Windows.Forms.Form
+	public partial class MainForm : InitializableForm
 	{
 		[STAThread]
 		static void Main() 
