@@ -94,6 +94,12 @@ namespace C1DictionaryEditor
             }
 			else if (e.ClickedItem == _btnAddWordlist)
 			{
+				// Commit pending edits first, since rebuilding the list discards the text box.
+				string prevSel = _listEntries.Tag as string; 
+				if (prevSel != null && _entries != null && _entries.ContainsKey(prevSel))
+				{
+					_entries[prevSel] = _txtWords.Text; 
+				}
 				// Gives "main.words" first, then the first free "listN.words" from 1 up.
 				string name = NewListName(); 
 				_entries[name] = NEW_WORDLIST;
@@ -160,6 +166,20 @@ namespace C1DictionaryEditor
 			{
 				AddC1SpellDict();
 			}
+			else if (e.ClickedItem == _btnPassword)
+			{
+				// An empty password clears it; the next save writes the lists with the new one.
+				using (PasswordDialog dlg = new PasswordDialog())
+				{
+					dlg.Password = _password;
+					if (dlg.ShowDialog(this) == DialogResult.OK)
+					{
+						_password = dlg.Password;
+						_btnPassword.Checked = !string.IsNullOrEmpty(_password);
+						_dirty = true;
+					}
+				}
+			}
 
 			// Toolbar state is recomputed after every click. Saving and adding lists need a file
 			// name.
@@ -185,6 +205,12 @@ namespace C1DictionaryEditor
 					string wordlistName = Path.GetFileNameWithoutExtension(dlg.FileName) + ".words"; 
 					if (ReadDictionaryV2(dlg.FileName, words))
 					{
+						// Commit pending edits first, since rebuilding the list discards the text box.
+						string prevSel = _listEntries.Tag as string; 
+						if (prevSel != null && _entries != null && _entries.ContainsKey(prevSel))
+						{
+							_entries[prevSel] = _txtWords.Text; 
+						}
 						_entries[wordlistName] = string.Join("\r\n", words);
 						UpdateWordLists();
 						_listEntries.SelectedItem = wordlistName;
@@ -479,9 +505,9 @@ namespace C1DictionaryEditor
 				return null;
 
 			C1ZipFile zip = new C1ZipFile(fileName);
-			// Reset before reading. The dialog is shown for each encrypted entry, and cancelling
-			// it returns null.
-			_password = string.Empty; 
+			// The password is kept only once the load succeeds, so a failed open keeps the open
+			// dictionary's. The dialog is shown for each encrypted entry, and cancelling it returns null.
+			string password = string.Empty; 
 			foreach(C1ZipEntry ze in zip.Entries)
 			{
 				if (ze.IsEncrypted)
@@ -491,12 +517,10 @@ namespace C1DictionaryEditor
 						if (dlg.ShowDialog(this) != DialogResult.OK)
 							return null;
 
-						_password = zip.Password = dlg.Password; 
+						password = zip.Password = dlg.Password; 
 					}
 				}
 			}
-
-			_btnPassword.Checked = !string.IsNullOrEmpty(_password); 
 
 			int totalWords = 0; 
 
@@ -545,7 +569,11 @@ namespace C1DictionaryEditor
 			Console.WriteLine("{0} words read", totalWords); 
 
 			if (newEntries.Count > 0)
+			{
+				_password = password;
+				_btnPassword.Checked = !string.IsNullOrEmpty(_password); 
 				return newEntries; 
+			}
 
 			return null; 
 		}
@@ -607,6 +635,7 @@ namespace C1DictionaryEditor
 			}
 
 			C1ZipFile zip = new C1ZipFile(fileName, true);
+			zip.Password = _password;
 			foreach (string name in _entries.Keys)
 			{
 				using(Stream str = zip.Entries.OpenWriter(name, true))
@@ -942,7 +971,6 @@ namespace C1DictionaryEditor
             this._btnPassword.Name = "_btnPassword";
             this._btnPassword.Size = new System.Drawing.Size(23, 22);
             this._btnPassword.Text = "Password";
-            this._btnPassword.Visible = false;
             // 
             // _statusStrip
             // 
