@@ -131,7 +131,7 @@ namespace C1.DataCollection.AdoNet
 
         protected override async Task ConnectAsyncOverride(CancellationToken cancellationToken)
         {
-            if (Connection.State == ConnectionState.Open)
+            if (Connection.State == System.Data.ConnectionState.Open)
             {
                 return;
             }

@@ -1,4 +1,3 @@
-using C1.DataCollection.AdoNet.Helper;
 using System;
 using System.Collections.Generic;
 using System.Data.Common;
@@ -39,7 +38,7 @@ namespace C1.DataCollection.AdoNet
         protected override void DetermineItemType(DbDataReader dataReader)
         {
             if (ItemType == null)
-                ItemType = Helper.Helper.CreateItemType(dataReader);
+                ItemType = Helper.CreateItemType(dataReader);
         }
     }
 }

@@ -1,4 +1,3 @@
-using C1.DataCollection.AdoNet.Helper;
 using System;
 using System.Collections.Generic;
 using System.Data;
@@ -24,7 +23,7 @@ namespace C1.DataCollection.AdoNet
             Connection = connection;
             TableName = tableName;
             Fields = fields;
-            Columns = Array.Empty<ColumnInfo>();
+            Columns = Array.Empty<Helper.ColumnInfo>();
         }
 
 
@@ -32,7 +31,7 @@ namespace C1.DataCollection.AdoNet
         private string TableName { get; set; }
         private int? CountRecords { get; set; }
         private IEnumerable<string> Fields { get; set; }
-        private IReadOnlyCollection<ColumnInfo> Columns { get; set; }
+        private IReadOnlyCollection<Helper.ColumnInfo> Columns { get; set; }
         private string[] PrimaryKeys
         {
             get
@@ -79,15 +78,15 @@ namespace C1.DataCollection.AdoNet
             IReadOnlyList<SortDescription> sortDescriptions = null, FilterExpression filterExpression = null,
             CancellationToken cancellationToken = default(CancellationToken))
         {
-            if (Connection.State != ConnectionState.Open)
+            if (Connection.State != System.Data.ConnectionState.Open)
                 await Connection.OpenAsync(cancellationToken);
 
-            string orderBy = Helper.Helper.BuildOrderByString(sortDescriptions);
-            string where = Helper.Helper.BuildWhereString(filterExpression);
-            if (!CountRecords.HasValue)
+            string orderBy = Helper.BuildOrderByString(sortDescriptions);
+            string where = Helper.BuildWhereString(filterExpression);
+            // Counted with every page: the filter and the edits change the count.
             {
                 var dbCountCommand = Connection.CreateCommand();
-                dbCountCommand.CommandText = $"SELECT COUNT(*) FROM {Helper.Helper.EscapeTable(TableName)} {where}";
+                dbCountCommand.CommandText = $"SELECT COUNT(*) FROM {Helper.EscapeTable(TableName)} {where}";
                 var b = await dbCountCommand.ExecuteScalarAsync(cancellationToken);
                 CountRecords = Convert.ToInt32(b);
             }
@@ -97,12 +96,12 @@ namespace C1.DataCollection.AdoNet
             {
                 // see: https://msdn.microsoft.com/de-de/library/ms188385.aspx
                 orderBy = string.IsNullOrWhiteSpace(orderBy) ? "ORDER BY @@VERSION" : orderBy;
-                dbCommand.CommandText = $"SELECT {Helper.Helper.BuildSelectString(Fields)} FROM {Helper.Helper.EscapeTable(TableName)} {where} {orderBy} OFFSET {startingIndex} ROWS FETCH NEXT {count} ROWS ONLY";
+                dbCommand.CommandText = $"SELECT {Helper.BuildSelectString(Fields)} FROM {Helper.EscapeTable(TableName)} {where} {orderBy} OFFSET {startingIndex} ROWS FETCH NEXT {count} ROWS ONLY";
             }
             else
             {
                 // default LIMIT
-                dbCommand.CommandText = $"SELECT {Helper.Helper.BuildSelectString(Fields)} FROM {Helper.Helper.EscapeTable(TableName)} {where} {orderBy} LIMIT {count} OFFSET {startingIndex}";
+                dbCommand.CommandText = $"SELECT {Helper.BuildSelectString(Fields)} FROM {Helper.EscapeTable(TableName)} {where} {orderBy} LIMIT {count} OFFSET {startingIndex}";
             }
 
             List<T> items = new List<T>();
@@ -112,18 +111,18 @@ namespace C1.DataCollection.AdoNet
                 {
                     try
                     {
-                        Columns = Helper.Helper.GetTableColumns(dataReader).ToArray();
+                        Columns = Helper.GetTableColumns(dataReader).ToArray();
                     }
                     catch
                     {
-                        Columns = Array.Empty<ColumnInfo>();
+                        Columns = Array.Empty<Helper.ColumnInfo>();
                     }
                     DetermineItemType(dataReader);
                 }
 
                 while (await dataReader.ReadAsync(cancellationToken))
                 {
-                    items.Add((T)Helper.Helper.CreateItem(GetItemType(), dataReader));
+                    items.Add((T)Helper.CreateItem(GetItemType(), dataReader));
                 }
             }
 
@@ -163,7 +162,7 @@ namespace C1.DataCollection.AdoNet
 
             var keyColumns = PrimaryKeys.Length > 0 ? PrimaryKeys : AllColumns;
 
-            dbCommand.CommandText = $"UPDATE {Helper.Helper.EscapeTable(TableName)} {Helper.Helper.BuildSetString(columns, item)} {Helper.Helper.BuildWhereString(Helper.Helper.BuildWhereFromItem(keyColumns, refItem))}";
+            dbCommand.CommandText = $"UPDATE {Helper.EscapeTable(TableName)} {Helper.BuildSetString(columns, item)} {Helper.BuildWhereString(Helper.BuildWhereFromItem(keyColumns, refItem))}";
             await dbCommand.ExecuteNonQueryAsync(cancellationToken);
 
             return index;
@@ -187,7 +186,7 @@ namespace C1.DataCollection.AdoNet
             T refItem = base[index];
 
             var dbCommand = Connection.CreateCommand();
-            dbCommand.CommandText = "DELETE FROM " + Helper.Helper.EscapeTable(TableName) + " " + Helper.Helper.BuildWhereString(Helper.Helper.BuildWhereFromItem(PrimaryKeys, refItem));
+            dbCommand.CommandText = "DELETE FROM " + Helper.EscapeTable(TableName) + " " + Helper.BuildWhereString(Helper.BuildWhereFromItem(PrimaryKeys, refItem));
             await dbCommand.ExecuteNonQueryAsync(cancellationToken);
         }
 
@@ -213,7 +212,7 @@ namespace C1.DataCollection.AdoNet
             var writableColumns = Columns.Where(c => !c.IsReadOnly).Select(c => c.Name).ToArray();
             IEnumerable<string> columns = Fields == null ? writableColumns : writableColumns.Intersect(Fields);
 
-            var dbDataInsertCommandText = $"INSERT INTO {Helper.Helper.EscapeTable(TableName)} ({string.Join(", ", columns)}) {Helper.Helper.BuildValuesString(columns, item)}";
+            var dbDataInsertCommandText = $"INSERT INTO {Helper.EscapeTable(TableName)} ({string.Join(", ", columns)}) {Helper.BuildValuesString(columns, item)}";
             if (Connection.IsSQLServer())
             {
                 var identityColumns = Columns.Where(c => c.IsIdentity).ToArray();
@@ -235,7 +234,7 @@ namespace C1.DataCollection.AdoNet
                                     {
                                         var prop = this.GetItemType().GetProperties().Where(p => identityColumns[i].Name.Equals(p.Name, System.StringComparison.InvariantCultureIgnoreCase)).FirstOrDefault();
                                         if (prop != null)
-                                            Helper.Helper.SetItemProperty(dataReader, i, item, prop);
+                                            Helper.SetItemProperty(dataReader, i, item, prop);
                                     }
                                 }
                             }
@@ -250,13 +249,13 @@ namespace C1.DataCollection.AdoNet
             {
                 var primaryKeyColumns = Columns.Where(c => c.IsPrimaryKey).ToArray();
 
-                var dbRefreshCommand = $"SELECT * FROM {Helper.Helper.EscapeTable(TableName)} WHERE {string.Join(" AND ", primaryKeyColumns.Select(pkc => $"[{pkc.Name}] = last_insert_rowid()"))}";
+                var dbRefreshCommand = $"SELECT * FROM {Helper.EscapeTable(TableName)} WHERE {string.Join(" AND ", primaryKeyColumns.Select(pkc => $"[{pkc.Name}] = last_insert_rowid()"))}";
                 dbCommand.CommandText = dbDataInsertCommandText + "; " + dbRefreshCommand;
                 using (var dataReader = await dbCommand.ExecuteReaderAsync(cancellationToken))
                 {
                     if (await dataReader.ReadAsync(cancellationToken))
                     {
-                        Helper.Helper.SetItemProperties(this.GetItemType().GetProperties(), dataReader, item);
+                        Helper.SetItemProperties(this.GetItemType().GetProperties(), dataReader, item);
                     }
                 }
             }

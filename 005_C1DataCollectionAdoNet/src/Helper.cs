@@ -249,7 +249,7 @@ namespace C1.DataCollection.AdoNet
 
 					switch (uOperationExpression.FilterOperation)
 					{
-						case FilterOperation.NotEquals:
+						case FilterOperation.NotEqual:
 							return key + " <> " + literalStr;
 						case FilterOperation.GreaterThan:
 							return key + " > " + literalStr;
@@ -259,19 +259,19 @@ namespace C1.DataCollection.AdoNet
 							return key + " < " + literalStr;
 						case FilterOperation.LessThanOrEqual:
 							return key + " <= " + literalStr;
-						case FilterOperation.StringIsExactly:
+						case FilterOperation.EqualText:
 							return key + " = '" + quotedStr + "'";
-						case FilterOperation.StringIsNotExactly:
+						case FilterOperation.NotEqualText:
 							return key + " <> '" + quotedStr + "'";
-						case FilterOperation.StringContains:
+						case FilterOperation.Contains:
 							return key + " LIKE '%" + quotedStr + "%'";
-						case FilterOperation.StringStartsWith:
+						case FilterOperation.StartsWith:
 							return key + " LIKE '" + quotedStr + "%'";
-						case FilterOperation.StringEndsWith:
+						case FilterOperation.EndsWith:
 							return key + " LIKE '%" + quotedStr + "'";
-						case FilterOperation.In:
+						case FilterOperation.IsOneOf:
 							return key + " IN (" + string.Join(",", (uOperationExpression.Value as System.Collections.IEnumerable)?.Cast<object>().Select(i => FormatLiteral(i)).ToArray()) + ")";
-						case FilterOperation.Equals:
+						case FilterOperation.Equal:
 						default:
 							if (uOperationExpression.Value == DBNull.Value || uOperationExpression.Value == null)
 							{
@@ -331,7 +331,7 @@ namespace C1.DataCollection.AdoNet
 			var list = new List<FilterExpression>();
 			foreach (var field in fields)
 			{
-				list.Add(new FilterOperationExpression(field, FilterOperation.StringIsExactly, item?.GetPropertyValue<object>(field)));
+				list.Add(new FilterOperationExpression(field, FilterOperation.EqualText, item?.GetPropertyValue<object>(field)));
 			}
 			return FilterExpression.Combine(FilterCombination.And, list.ToArray());
 		}
