@@ -4,3 +4,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Framework")]
 [assembly: InternalsVisibleTo("C1.Win.Themes.Shared")]
 [assembly: InternalsVisibleTo("C1.Win.Input.DbNavigator")]
+[assembly: InternalsVisibleTo("C1.Util.Licensing")]

@@ -45,7 +45,7 @@ namespace BELVIVAN.Menu.DesignTools
       // API.
       this.AddGroup(new ActionGroup(MenuCommonSuggestedActionProvider.Token_Group_Link, new ActionBase[1]
       {
-        new LinkAction("View All Properties", (Action) (() => Simulation.Keyboard.Press(Key.F4)))
+        new LinkAction("View All Properties", (Action) (() => Core.DesignTools.Simulation.Keyboard.Press(Key.F4)))
       }));
     }
 

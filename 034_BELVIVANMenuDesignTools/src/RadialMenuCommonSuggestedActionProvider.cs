@@ -43,7 +43,7 @@ namespace BELVIVAN.Menu.DesignTools
       // Opens the full Properties window by simulating F4.
       this.AddGroup(new ActionGroup(RadialMenuCommonSuggestedActionProvider.Token_Group_Link, new ActionBase[1]
       {
-        new LinkAction("View All Properties", (Action) (() => Simulation.Keyboard.Press(Key.F4)))
+        new LinkAction("View All Properties", (Action) (() => Core.DesignTools.Simulation.Keyboard.Press(Key.F4)))
       }));
     }
 

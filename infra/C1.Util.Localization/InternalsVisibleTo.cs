@@ -2,3 +2,6 @@
 using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("Infrastructure.Tests")]
 [assembly: InternalsVisibleTo("AppRoot")]
+[assembly: InternalsVisibleTo("BELVIVAN.Schedule.Design")]
+[assembly: InternalsVisibleTo("C1.Win.Input.DbNavigator")]
+[assembly: InternalsVisibleTo("BELVIVAN.PrintDocument.VisualStudio.Design")]

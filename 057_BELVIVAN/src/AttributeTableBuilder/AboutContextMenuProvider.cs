@@ -5,8 +5,6 @@ using Microsoft.VisualStudio.DesignTools.Extensibility;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Interaction;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Metadata;
 
-namespace AttributeTableBuilder
-{
     class AboutContextMenuProvider : Microsoft.VisualStudio.DesignTools.Extensibility.Interaction.PrimarySelectionContextMenuProvider
     {
         public AboutContextMenuProvider()
@@ -94,4 +92,3 @@ namespace AttributeTableBuilder
             }
         }
     }
-}

@@ -2,9 +2,7 @@ using System;
 using System.Text;
 using System.Windows;
 using System.Windows.Controls;
-using C1.Schedule;
 using Microsoft.VisualStudio.DesignTools.Extensibility.PropertyEditing;
-using CalendarHelper = BELVIVAN.Schedule.CalendarHelper;
 using C1.Util.Localization;
 
 namespace BELVIVAN.Schedule.Design

@@ -1,10 +1,8 @@
 using Microsoft.VisualStudio.DesignTools.Extensibility;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Features;
-using Microsoft.VisualStudio.DesignTools.Extensibility.Registration;
 using System.ComponentModel;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Model;
 using System.Windows;
-using Microsoft.VisualStudio.DesignTools.Extensibility.Future;
 using System.Resources;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Metadata;
 

@@ -6,7 +6,6 @@ using Microsoft.VisualStudio.DesignTools.Extensibility.Model;
 using System.Windows.Input;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Metadata;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Features;
-using Microsoft.VisualStudio.DesignTools.Extensibility.Attributes;
 using System.Collections.ObjectModel;
 using System.Runtime.InteropServices;
 

@@ -4,7 +4,6 @@ using Microsoft.VisualStudio.DesignTools.Extensibility.Actions;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Model;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Metadata;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Features;
-using Microsoft.VisualStudio.DesignTools.Extensibility.Attributes;
 using System.Runtime.InteropServices;
 
 namespace BELVIVAN.DataFilter.Design

@@ -2,7 +2,6 @@ using Microsoft.VisualStudio.DesignTools.Extensibility;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Actions;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Features;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Metadata;
-using Microsoft.VisualStudio.DesignTools.Extensibility.Attributes;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Model;
 using System.Runtime.InteropServices;
 

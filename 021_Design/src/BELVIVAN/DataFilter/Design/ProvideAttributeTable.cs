@@ -1,7 +1,6 @@
 namespace BELVIVAN.DataFilter.Design
 {
     using Microsoft.VisualStudio.DesignTools.Extensibility;
-    using Microsoft.VisualStudio.DesignTools.Extensibility.Attributes;
     using System.CodeDom;
     using Microsoft.VisualStudio.DesignTools.Extensibility.Features;
     using Microsoft.VisualStudio.DesignTools.Extensibility.Metadata;
