@@ -228,7 +228,7 @@ namespace BELVIVAN.TabControl.DesignTools
 
             // The link sends an F4 key press, which opens the full property window in the
             // designer.
-            LinkAction linkAction = new LinkAction("View All Properties", () => Simulation.Keyboard.Press(Key.F4));
+            LinkAction linkAction = new LinkAction("View All Properties", () => Core.DesignTools.Simulation.Keyboard.Press(Key.F4));
             AddGroup(new ActionGroup(Token_Group_Link, linkAction));
         }
     }
@@ -260,7 +260,7 @@ namespace BELVIVAN.TabControl.DesignTools
 
             // Here the link sits inside the same group as the properties instead of a separate
             // group, so it appears after the last property.
-            LinkAction linkAction = new LinkAction("View All Properties", () => Simulation.Keyboard.Press(Key.F4));
+            LinkAction linkAction = new LinkAction("View All Properties", () => Core.DesignTools.Simulation.Keyboard.Press(Key.F4));
             AddGroup(new ActionGroup(Token_Group_Behaviour,
                                      new PropertyAction(Token_Property_CanUserClose, "CanUserClose"),
                                      new PropertyAction(Token_Property_CanUserPin, "CanUserPin"),

@@ -3,9 +3,6 @@ using System.Windows.Controls;
 using Microsoft.Windows.Design.Metadata;
 using BELVIVAN.Core.DesignTools;
 using Microsoft.Windows.Design.PropertyEditing;
-using BELVIVAN.Core.Utility;
-using C1.DesignTools;
-using MS.Internal.Designer.PropertyEditing;
 
 namespace BELVIVAN.DataPager.DesignTools
 {

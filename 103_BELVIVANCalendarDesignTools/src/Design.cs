@@ -144,7 +144,7 @@ namespace BELVIVAN.Calendar.DesignTools
 			// The link only simulates pressing F4, so it opens whatever the designer binds to that
 			// key, normally the full Properties window.
 			AddGroup(new ActionGroup(Token_Group_Link,
-				new LinkAction("View All Properties", () => Keyboard.Press(Key.F4))
+				new LinkAction("View All Properties", () => Core.DesignTools.Simulation.Keyboard.Press(Key.F4))
 			));
 		}
 	}
@@ -247,7 +247,7 @@ namespace BELVIVAN.Calendar.DesignTools
 
 			// Same F4 shortcut as the calendar panel.
 			AddGroup(new ActionGroup(Token_Group_Link,
-				new LinkAction("View All Properties", () => Keyboard.Press(Key.F4))
+				new LinkAction("View All Properties", () => Core.DesignTools.Simulation.Keyboard.Press(Key.F4))
 			));
 		}
 	}

@@ -92,7 +92,7 @@ namespace BELVIVAN.Schedule.DesignTools
                     {
                       // Simulates pressing F4, the key that opens the Properties window for the
                       // current selection.
-                      Keyboard.Press(Key.F4);
+                      Core.DesignTools.Simulation.Keyboard.Press(Key.F4);
                     })
                }));
         }

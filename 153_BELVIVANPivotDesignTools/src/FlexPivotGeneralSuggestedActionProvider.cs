@@ -96,7 +96,7 @@ namespace BELVIVAN.Pivot.DesignTools
             // the properties the panel leaves out.
             var DesignTimeToLayoutLink = new LinkAction("View All Properties", () =>
             {
-                Keyboard.Press(Key.F4);
+                Core.DesignTools.Simulation.Keyboard.Press(Key.F4);
             });
 
             // Layout properties sit after the pivot options. The fill command and the link come

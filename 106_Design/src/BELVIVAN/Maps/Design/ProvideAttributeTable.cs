@@ -2,9 +2,7 @@ using System;
 
 using Microsoft.VisualStudio.DesignTools.Extensibility;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Metadata;
-using Microsoft.VisualStudio.DesignTools.Extensibility.Action;
 
-using Microsoft.VisualStudio.DesignTools.Interaction;
 
 namespace BELVIVAN.Maps.Design
 {
