@@ -32,7 +32,7 @@ namespace BELVIVAN.Ribbon.DesignTools
                 new PropertyAction(Token_Property_VerticalAlignment, "VerticalAlignment")));
 
             // Opens the full property window by simulating the F4 key press.
-            var viewAllPropertiesLink = new LinkAction("View All Properties", () => { Simulation.Keyboard.Press(Key.F4); });
+            var viewAllPropertiesLink = new LinkAction("View All Properties", () => { Core.DesignTools.Simulation.Keyboard.Press(Key.F4); });
 
             AddGroup(new ActionGroup(Token_Group_Appearence,
                 new CommandAction("Fill Parent Container", new FillParentContainerCommand(), ModelItem),

@@ -44,7 +44,7 @@ namespace BELVIVAN.Maps.DesignTools
           // properties.
           this.AddGroup(new ActionGroup(Token_Group_Link,new ActionBase[]
           {
-              new LinkAction("View All Properties", () => Keyboard.Press(Key.F4))
+              new LinkAction("View All Properties", () => Core.DesignTools.Simulation.Keyboard.Press(Key.F4))
           }));
       }
       #region Token Constants

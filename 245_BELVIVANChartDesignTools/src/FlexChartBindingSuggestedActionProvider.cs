@@ -2,9 +2,7 @@ using Microsoft.VisualStudio.DesignTools.Extensibility;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Actions;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Model;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Services;
-using Microsoft.VisualStudio.DesignTools.Framework.Client.PropertyEditing;
 using BELVIVAN.Core.DesignTools;
-using BELVIVAN.Core.DesignTools.PropertyEditors;
 
 namespace BELVIVAN.Chart.DesignTools
 {

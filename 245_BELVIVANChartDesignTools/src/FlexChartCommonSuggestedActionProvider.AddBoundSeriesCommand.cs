@@ -3,7 +3,6 @@ using Microsoft.VisualStudio.DesignTools.Extensibility.Actions;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Metadata;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Model;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Services;
-using Microsoft.VisualStudio.DesignTools.Framework.Client.PropertyEditing;
 using System;
 using System.Windows;
 using System.Windows.Input;

@@ -4,7 +4,6 @@ using Microsoft.VisualStudio.DesignTools.Extensibility.Model;
 using BELVIVAN.Core.DesignTools;
 using System.Windows.Input;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Services;
-using Microsoft.VisualStudio.DesignTools.Framework.Client.PropertyEditing;
 
 namespace BELVIVAN.Chart.DesignTools
 {
@@ -98,7 +97,7 @@ namespace BELVIVAN.Chart.DesignTools
                 new LinkAction("View All Properties", () =>
                 {
                     // Relies on F4 opening the property window in the designer.
-                    Simulation.Keyboard.Press(Key.F4);
+                    Core.DesignTools.Simulation.Keyboard.Press(Key.F4);
                 }),
             }));
         }

@@ -1,7 +1,6 @@
 using Microsoft.VisualStudio.DesignTools.Extensibility;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Model;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Metadata;
-using BELVIVAN.Core.DesignTools.Converter;
 using System.Windows.Media;
 using System.Windows;
 

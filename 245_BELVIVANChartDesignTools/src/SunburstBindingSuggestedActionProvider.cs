@@ -6,7 +6,6 @@ namespace BELVIVAN.Chart.DesignTools
     using Microsoft.VisualStudio.DesignTools.Extensibility;
     using Microsoft.VisualStudio.DesignTools.Extensibility.Actions;
     using Microsoft.VisualStudio.DesignTools.Extensibility.Model;
-    using Microsoft.VisualStudio.DesignTools.Extensibility.Properties;
 
     //-------------------------------------------------------------------
     public class SunburstBindingSuggestedActionProvider : SuggestedActionProvider

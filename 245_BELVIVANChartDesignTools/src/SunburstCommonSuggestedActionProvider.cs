@@ -5,7 +5,6 @@ using System.Windows.Input;
 using Microsoft.VisualStudio.DesignTools.Extensibility;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Actions;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Model;
-using Microsoft.VisualStudio.DesignTools.Extensibility.Properties;
 
 
 using BELVIVAN.Core.DesignTools.Simulation;

@@ -165,6 +165,7 @@ namespace BELVIVAN.Extended.Design
                 // Attaches the selection task provider, which is activated when an accordion is
                 // the primary selection.
                 AddCustomAttributes("C1Accordion", new Microsoft.VisualStudio.DesignTools.Extensibility.Features.FeatureAttribute(typeof(AccordeonPrimarySelectionTaskProvider)));
+                AddCustomAttributes("C1Accordion", new Microsoft.VisualStudio.DesignTools.Extensibility.Features.FeatureAttribute(typeof(AccordionSuggestedActionProvider)));
                 AddCustomAttributes("C1PropertyGrid", "CategoryContainerStyle", BrowsableAttribute.No);
                 AddCustomAttributes("C1PropertyGrid", "LabelStyle", BrowsableAttribute.No);
                 AddCustomAttributes("C1PropertyGrid", "MethodsPanel", BrowsableAttribute.No);

@@ -43,7 +43,7 @@ namespace BELVIVAN.DataGrid.Design
 					{
 						// The new column has the same runtime type as the generated one it
 						// replaces.
-						var newModelItemObj = System.Activator.CreateInstance(item.GetType());
+						var newModelItemObj = System.Activator.CreateInstance(item.GetCurrentValue().GetType());
 						var newModelItem = columnModel.Collection.Add(newModelItemObj);
 
 						var binding = item.Properties["Binding"].Value.GetCurrentValue();

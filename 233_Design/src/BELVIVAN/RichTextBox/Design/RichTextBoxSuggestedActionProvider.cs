@@ -8,7 +8,6 @@ using Microsoft.VisualStudio.DesignTools.Extensibility.Actions;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Metadata;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Model;
 using System.Linq;
-using Microsoft.VisualStudio.DesignTools.Extensibility.Validation;
 using System.Collections.Generic;
 
 namespace BELVIVAN.RichTextBox.Design
