@@ -5,3 +5,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Themes.Shared")]
 [assembly: InternalsVisibleTo("C1.Win.Input.DbNavigator")]
 [assembly: InternalsVisibleTo("C1.Util.Licensing")]
+[assembly: InternalsVisibleTo("BELVIVAN.Themes")]

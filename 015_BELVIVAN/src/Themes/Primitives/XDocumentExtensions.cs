@@ -220,7 +220,7 @@ namespace BELVIVAN.Themes.Primitives
 		/// An x:Key or Name wins over TargetType; a keyless style yields the loaded Type as its
 		/// key, or false when the type cannot be loaded.
 		/// </summary>
-		public static bool TryGetUniqueKey(XDocument motherDocument, XElement element, out object key)
+		public static bool TryGetUniqueKey(this XDocument motherDocument, XElement element, out object key)
 		{
 			if (element.HasKey())
 			{
