@@ -6,3 +6,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Input.DbNavigator")]
 [assembly: InternalsVisibleTo("C1.Util.Licensing")]
 [assembly: InternalsVisibleTo("BELVIVAN.Themes")]
+[assembly: InternalsVisibleTo("BELVIVAN.BarCode")]

@@ -229,10 +229,9 @@ namespace C1.DataEngine
                         }
                         else
                         {
-                            // Later operands are chained onto the condition built so far rather
-                            // than onto the column. This relies on the chained condition carrying
-                            // the Or between operands.
-                            columnCondition = GetCondition(expression, columnCondition);
+                            // Later operands are chained onto the condition built so far, after
+                            // an Or, rather than onto the column.
+                            columnCondition = GetCondition(expression, columnCondition.Or());
                         }
                     }
 

@@ -13,6 +13,11 @@ namespace C1.DataCollection
     /// </summary>
     public abstract class C1CursorDataCollection<T, TPageToken> : C1DataCollectionBase<T>, ISupportIncrementalLoading, ISupportSorting, ISupportFiltering, ISupportConnection
     {
+        /// <summary>
+        /// The items of the collection, as the list this collection keeps them in.
+        /// </summary>
+        protected new List<T> InternalList => (List<T>)base.InternalList;
+
         private readonly SemaphoreSlim _loading = new SemaphoreSlim(1);
         private TPageToken _pageToken;
         private bool _hasMoreItems = true;

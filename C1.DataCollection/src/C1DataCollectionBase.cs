@@ -16,7 +16,7 @@ namespace C1.DataCollection
         /// <summary>
         /// The items of the collection as they are shown.
         /// </summary>
-        protected List<T> InternalList { get; } = new List<T>();
+        protected IList<T> InternalList { get; set; } = new List<T>();
 
         public event NotifyCollectionChangedEventHandler CollectionChanged;
 

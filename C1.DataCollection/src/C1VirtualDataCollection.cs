@@ -14,6 +14,11 @@ namespace C1.DataCollection
     public abstract class C1VirtualDataCollection<T> : C1DataCollectionBase<T>, ISupportSorting, ISupportFiltering, ISupportVirtualization, ISupportConnection
         where T : class
     {
+        /// <summary>
+        /// The items of the collection, as the list this collection keeps them in.
+        /// </summary>
+        protected new List<T> InternalList => (List<T>)base.InternalList;
+
         private readonly SemaphoreSlim _parallelRequests;
         private readonly int _maxActiveRequests;
         private readonly TimeSpan? _requestDelay;

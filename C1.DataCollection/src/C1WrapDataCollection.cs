@@ -43,7 +43,7 @@ namespace C1.DataCollection
             lock (InternalList)
             {
                 InternalList.Clear();
-                InternalList.AddRange(items);
+                ((List<T>)InternalList).AddRange(items);
             }
         }
 
@@ -383,7 +383,7 @@ namespace C1.DataCollection
             Group = group;
             Level = level;
             GroupDescription = groupDescription;
-            InternalList.AddRange(items);
+            ((List<object>)InternalList).AddRange(items);
         }
 
         public object Group { get; }

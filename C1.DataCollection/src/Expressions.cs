@@ -163,6 +163,32 @@ namespace C1.DataCollection
     }
 
     /// <summary>
+    /// Combines two expressions with And or Or.
+    /// </summary>
+    public class FilterBinaryExpression : FilterExpression
+    {
+        public FilterBinaryExpression(FilterCombination filterCombination, FilterExpression leftExpression, FilterExpression rightExpression)
+        {
+            FilterCombination = filterCombination;
+            LeftExpression = leftExpression;
+            RightExpression = rightExpression;
+        }
+
+        public FilterCombination FilterCombination { get; }
+
+        public FilterExpression LeftExpression { get; }
+
+        public FilterExpression RightExpression { get; }
+
+        public override bool Matches(object item)
+        {
+            return FilterCombination == FilterCombination.Or
+                ? LeftExpression.Matches(item) || RightExpression.Matches(item)
+                : LeftExpression.Matches(item) && RightExpression.Matches(item);
+        }
+    }
+
+    /// <summary>
     /// Negates an expression.
     /// </summary>
     public class FilterNotExpression : FilterExpression

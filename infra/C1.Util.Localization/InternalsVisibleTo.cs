@@ -5,3 +5,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("BELVIVAN.Schedule.Design")]
 [assembly: InternalsVisibleTo("C1.Win.Input.DbNavigator")]
 [assembly: InternalsVisibleTo("BELVIVAN.PrintDocument.VisualStudio.Design")]
+[assembly: InternalsVisibleTo("C1.Win.Input.DbNavigator")]

@@ -50,7 +50,8 @@ namespace C1.Util.Licensing
 				assemblyName.StartsWith(start) && assemblyName.EndsWith("PublicKeyToken=" + end);
 
 			// Only a host whose name prefix and public key token both match counts as design time.
-			string assemblyName = Assembly.GetEntryAssembly().FullName;
+			// No entry assembly (a secondary AppDomain, an unmanaged host) is no designer host either.
+			string assemblyName = Assembly.GetEntryAssembly()?.FullName ?? string.Empty;
 			bool designTime = isAssembly(assemblyName, "DesignToolsServer", "31bf3856ad364e35") ||
 				              isAssembly(assemblyName, "testhost", "b03f5f7f11d50a3a");
 
@@ -132,6 +133,17 @@ namespace C1.Util.Licensing
             }
         }
 
+        /// <summary>
+        /// For controls created with a runtime key: only a call from a product assembly with a key of
+        /// this suite is validated; any other caller gets no-license data.
+        /// </summary>
+        internal static ILicenseData<C1Product> Validate(Type type, object instance, Assembly callingAsm, string runtimeKey)
+        {
+            if (!IsC1Assembly(callingAsm) || !runtimeKey.StartsWith("c1v01"))
+                return C1GCLicenseManager.GetNoLicenseData(_product, true);
+            return Validate(type, instance);
+        }
+
         [System.Reflection.Obfuscation(Exclude = true)]
         internal static string GetAboutBoxLicenseData(Type type, object instance)
         {
@@ -175,6 +187,8 @@ namespace C1.Util.Licensing
 
         internal static void ShowAboutBox(Type type, ILicenseData<C1Product> licInfo, bool designTime)
         {
+            // Designers call this with no license data: show the state found so far, or no license.
+            licInfo = licInfo ?? _gcLicenseInfo ?? C1GCLicenseManager.GetNoLicenseData(_product, !designTime);
             ShowLicenseDialogCore(_product, licInfo.State, licInfo);
         }
 

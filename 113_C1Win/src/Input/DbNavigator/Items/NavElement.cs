@@ -859,7 +859,7 @@ namespace C1.Win.Input.DbNavigator.Items
 					state |= AccessibleStates.Selectable;
 					if (this.IsHot)
 					{
-						state |= AccessibleStates.Hot;
+						state |= AccessibleStates.HotTracked;
 					}
 				}
 

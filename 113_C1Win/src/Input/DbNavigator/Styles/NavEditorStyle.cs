@@ -2,7 +2,6 @@ namespace C1.Win.Input.DbNavigator.Styles
 {
   using C1.Win.Input.DbNavigator.Localization;
   using System.ComponentModel;
-  using C1.Win.Input.DbNavigator.Interfaces;
   using System.Diagnostics.CodeAnalysis;
   using C1.Win.Themes;
   

@@ -1,0 +1,5 @@
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("C1.Win.Themes.Shared")]
+[assembly: InternalsVisibleTo("C1.Win.Input.DbNavigator")]
+[assembly: InternalsVisibleTo("C1.Win.Accordion")]

@@ -1,0 +1,75 @@
+using System;
+using System.Drawing;
+
+namespace C1.Framework
+{
+    /// <summary>An element that only holds and places children.</summary>
+    public abstract class BasePanel : Element
+    {
+    }
+
+    /// <summary>Children overlap in the content area, placed by the panel's alignment.</summary>
+    public class StackPanel : BasePanel
+    {
+    }
+
+    /// <summary>
+    /// Children side by side (a row) or one under another (a column), ChildSpacing apart; the
+    /// cross direction follows the panel's alignment.
+    /// </summary>
+    public abstract class LinePanel : BasePanel
+    {
+        private readonly bool _row;
+
+        protected LinePanel(bool row)
+        {
+            _row = row;
+        }
+
+        protected override void LayoutChildren(Graphics g)
+        {
+            int spacing = Style == null ? 0 : (_row ? RenderStyle.ChildSpacing.Width : RenderStyle.ChildSpacing.Height);
+            int along = 0, across = 0, count = 0;
+            foreach (Element e in Children)
+            {
+                if (!e.Visible) continue;
+                e.Layout(g);
+                along += (_row ? e.Width : e.Height) + (count++ > 0 ? spacing : 0);
+                across = Math.Max(across, _row ? e.Height : e.Width);
+            }
+            FitContent(_row ? new Size(along, across) : new Size(across, along));
+        }
+
+        protected override void AlignChildren(Graphics g)
+        {
+            Rectangle c = ContentBounds;
+            Style s = RenderStyle;
+            int spacing = _row ? s.ChildSpacing.Width : s.ChildSpacing.Height;
+            int pos = _row ? c.X : c.Y;
+            foreach (Element e in Children)
+            {
+                if (!e.Visible) continue;
+                if (_row)
+                {
+                    e.SetLocation(pos, Align(c.Y, c.Height, e.Height, s.HasVerticalAlignment ? s.VerticalAlignment : Alignment.Center));
+                    pos += e.Width + spacing;
+                }
+                else
+                {
+                    e.SetLocation(Align(c.X, c.Width, e.Width, s.HasHorizontalAlignment ? s.HorizontalAlignment : Alignment.Center), pos);
+                    pos += e.Height + spacing;
+                }
+            }
+        }
+    }
+
+    public class RowPanel : LinePanel
+    {
+        public RowPanel() : base(true) { }
+    }
+
+    public class ColumnPanel : LinePanel
+    {
+        public ColumnPanel() : base(false) { }
+    }
+}

@@ -1,0 +1,137 @@
+using System;
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace C1.Framework
+{
+    /// <summary>Draws a string in the inherited font and fore color.</summary>
+    public class TextElement : Element
+    {
+        private string _text = string.Empty;
+
+        public TextElement()
+        {
+        }
+
+        public TextElement(string text)
+        {
+            _text = text ?? string.Empty;
+        }
+
+        public string Text
+        {
+            get => _text;
+            set
+            {
+                value = value ?? string.Empty;
+                if (_text != value)
+                {
+                    _text = value;
+                    SetDirty();
+                }
+            }
+        }
+
+        protected override Size MeasureContent(Graphics g)
+        {
+            return string.IsNullOrEmpty(_text) ? Size.Empty : Measure(Style == null ? null : RenderStyle, g, _text, int.MaxValue / 2);
+        }
+
+        public override void RenderContent(Graphics g, Rectangle r)
+        {
+            if (string.IsNullOrEmpty(_text) || r.Width <= 0 || r.Height <= 0)
+                return;
+            Style s = Style == null ? null : RenderStyle;
+            Color color = IsEnabled ? EffectiveForeColor : SystemColors.GrayText;
+            if (!IsEnabled)
+                for (var e = (Element)this; e != null; e = e.Parent)
+                    if (e.Style != null && e.RenderStyle.HasForeColor) { color = e.RenderStyle.ForeColor; break; }
+            using (var sf = CreateStringFormat(s))
+            using (var b = new SolidBrush(color))
+            {
+                sf.Alignment = ToStringAlignment(s != null && s.HasHorizontalAlignment ? s.HorizontalAlignment : Alignment.Near);
+                sf.LineAlignment = ToStringAlignment(s != null && s.HasVerticalAlignment ? s.VerticalAlignment : Alignment.Center);
+                g.DrawString(_text, s?.Font ?? EffectiveFont, b, r, sf);
+            }
+        }
+
+        private static StringAlignment ToStringAlignment(Alignment a)
+        {
+            switch (a)
+            {
+                case Alignment.Center: return StringAlignment.Center;
+                case Alignment.Far:
+                case Alignment.FarAway: return StringAlignment.Far;
+                default: return StringAlignment.Near;
+            }
+        }
+    }
+
+    /// <summary>
+    /// Hosts a Windows Forms TextBox on the host control over the element's content area.
+    /// </summary>
+    public class TextBoxElement : Element
+    {
+        public TextBoxElement()
+        {
+            TextBox = new TextBox { BorderStyle = BorderStyle.None };
+            TextBox.TextChanged += (s, e) => OnTextChanged(e);
+            TextBox.KeyPress += (s, e) => OnKeyPress(e);
+        }
+
+        public TextBox TextBox { get; }
+
+        public string Text
+        {
+            get => TextBox.Text;
+            set => TextBox.Text = value ?? string.Empty;
+        }
+
+        public virtual void OnTextChanged(EventArgs e)
+        {
+        }
+
+        protected override Size MeasureContent(Graphics g)
+        {
+            Size sz = Measure(null, g, string.IsNullOrEmpty(Text) ? "0" : Text, int.MaxValue / 2);
+            Padding p = TextBox.Padding;
+            return new Size(sz.Width + p.Horizontal + 4, sz.Height + p.Vertical);
+        }
+
+        public override void Layout(Graphics g)
+        {
+            base.Layout(g);
+            Place();
+        }
+
+        public override void Render(Graphics g, Rectangle r)
+        {
+            base.Render(g, r);
+            Place();
+        }
+
+        /// <summary>Puts the text box on the host control over the content area.</summary>
+        private void Place()
+        {
+            Control host = HostControl;
+            if (host == null || host.IsDisposed)
+                return;
+            if (TextBox.Parent != host)
+                host.Controls.Add(TextBox);
+            Rectangle r = GetBounds(null, true);
+            if (TextBox.Bounds != r)
+                TextBox.Bounds = r;
+            TextBox.Font = EffectiveFont;
+            Color fore = EffectiveForeColor;
+            if (TextBox.ForeColor != fore) TextBox.ForeColor = fore;
+            Color back = Color.Empty;
+            for (var e = (Element)this; e != null && back.IsEmpty; e = e.Parent)
+                if (e.Style != null && !e.RenderStyle.BackColor.IsEmpty && e.RenderStyle.BackColor.A == 255)
+                    back = e.RenderStyle.BackColor;
+            if (!back.IsEmpty && TextBox.BackColor != back) TextBox.BackColor = back;
+            TextBox.Enabled = IsEnabled;
+            bool visible = IsVisible && r.Width > 0 && r.Height > 0;
+            if (TextBox.Visible != visible) TextBox.Visible = visible;
+        }
+    }
+}

@@ -1,0 +1,82 @@
+using System.Drawing;
+using System.Windows.Forms;
+
+namespace C1.Framework
+{
+    /// <summary>
+    /// Widths of the four sides of a frame (margins, border, padding) in pixels.
+    /// </summary>
+    public struct Thickness
+    {
+        public static readonly Thickness Empty = new Thickness();
+
+        public Thickness(int all) : this(all, all, all, all) { }
+        public Thickness(int horizontal, int vertical) : this(horizontal, vertical, horizontal, vertical) { }
+        public Thickness(int left, int top, int right, int bottom)
+        {
+            Left = left; Top = top; Right = right; Bottom = bottom;
+        }
+
+        public int Left { get; set; }
+        public int Top { get; set; }
+        public int Right { get; set; }
+        public int Bottom { get; set; }
+
+        /// <summary>Left plus right.</summary>
+        public int Width => Left + Right;
+        /// <summary>Top plus bottom.</summary>
+        public int Height => Top + Bottom;
+        public bool IsEmpty => Left == 0 && Top == 0 && Right == 0 && Bottom == 0;
+
+        public static explicit operator Thickness(int all) => new Thickness(all);
+        public static explicit operator Thickness(Padding p) => new Thickness(p.Left, p.Top, p.Right, p.Bottom);
+        public static explicit operator Padding(Thickness t) => new Padding(t.Left, t.Top, t.Right, t.Bottom);
+
+        public static bool operator ==(Thickness a, Thickness b) => a.Left == b.Left && a.Top == b.Top && a.Right == b.Right && a.Bottom == b.Bottom;
+        public static bool operator !=(Thickness a, Thickness b) => !(a == b);
+        public override bool Equals(object obj) => obj is Thickness t && t == this;
+        public override int GetHashCode() => Left ^ (Top << 8) ^ (Right << 16) ^ (Bottom << 24);
+        public override string ToString() => $"{Left}, {Top}, {Right}, {Bottom}";
+
+        internal Rectangle Deflate(Rectangle r) => new Rectangle(r.X + Left, r.Y + Top, r.Width - Width, r.Height - Height);
+        internal Rectangle Inflate(Rectangle r) => new Rectangle(r.X - Left, r.Y - Top, r.Width + Width, r.Height + Height);
+    }
+
+    /// <summary>
+    /// Radii of the four corners of an element frame.
+    /// </summary>
+    public struct Corners
+    {
+        public static readonly Corners Empty = new Corners();
+
+        public Corners(int all) : this(all, all, all, all) { }
+        public Corners(int leftTop, int rightTop, int rightBottom, int leftBottom)
+        {
+            LeftTop = leftTop; RightTop = rightTop; RightBottom = rightBottom; LeftBottom = leftBottom;
+        }
+
+        public int LeftTop { get; set; }
+        public int RightTop { get; set; }
+        public int RightBottom { get; set; }
+        public int LeftBottom { get; set; }
+        public bool IsEmpty => LeftTop == 0 && RightTop == 0 && RightBottom == 0 && LeftBottom == 0;
+
+        public static bool operator ==(Corners a, Corners b) => a.LeftTop == b.LeftTop && a.RightTop == b.RightTop && a.RightBottom == b.RightBottom && a.LeftBottom == b.LeftBottom;
+        public static bool operator !=(Corners a, Corners b) => !(a == b);
+        public override bool Equals(object obj) => obj is Corners c && c == this;
+        public override int GetHashCode() => LeftTop ^ (RightTop << 8) ^ (RightBottom << 16) ^ (LeftBottom << 24);
+        public override string ToString() => $"{LeftTop}, {RightTop}, {RightBottom}, {LeftBottom}";
+    }
+
+    public enum Alignment { Near, Center, Far, Spread, FarAway }
+
+    public enum ImageAlignment { TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight }
+
+    public enum ImageScaling { Auto, Centered, Stretched, Tiled, UniformContained, UniformCovered, UniformHorizontal, UniformVertical }
+
+    public enum TextDirection { Normal, Up, Down, Left, Horizontal = Normal, VerticalAscending = Up, VerticalDescending = Down }
+
+    public enum ShowAsMonochrome { Default, Auto, Always, Never }
+
+    public enum Stretch { Default, None, Fill, Uniform, UniformToFill }
+}

@@ -1,0 +1,209 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using C1.Win.SuperTooltip;
+
+namespace C1.Framework
+{
+    /// <summary>An element that shows a tool tip while the mouse is over it.</summary>
+    public interface IToolTipElement
+    {
+        string ToolTipText { get; }
+    }
+
+    /// <summary>An element that reacts to its mnemonic key.</summary>
+    public interface IMnemonicElement
+    {
+        bool HandleMnemonic();
+    }
+
+    /// <summary>
+    /// A control that lays out, draws and routes mouse input to a tree of elements.
+    /// </summary>
+    [ToolboxItem(false)]
+    public class XViewLight : Control
+    {
+        private Element _element;
+        private Element _hot, _pressed, _focused;
+        private C1SuperTooltipBase _tooltip;
+        private string _tooltipText;
+
+        public XViewLight()
+        {
+            SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.UserPaint
+                | ControlStyles.ResizeRedraw | ControlStyles.Selectable, true);
+        }
+
+        /// <summary>The root element, sized to the client area unless it sizes itself.</summary>
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public Element Element
+        {
+            get => _element;
+            set
+            {
+                if (_element != null)
+                    _element._host = null;
+                _element = value;
+                if (_element != null)
+                {
+                    _element._host = this;
+                    _element.SetLocation(0, 0);
+                    FitElement();
+                }
+                Invalidate();
+            }
+        }
+
+        [DefaultValue(false)]
+        public virtual bool ShowToolTips { get; set; }
+
+        /// <summary>The tool tip used for element tool tips.</summary>
+        [Browsable(false)]
+        public C1SuperTooltipBase EffectiveTooltip => _tooltip ?? (_tooltip = new C1SuperTooltipBase());
+
+        internal Element FocusedElement
+        {
+            get => _focused;
+            set
+            {
+                if (_focused == value)
+                    return;
+                var old = _focused;
+                _focused = value;
+                old?.OnLostFocus(EventArgs.Empty);
+                if (value != null)
+                {
+                    if (!Focused && CanFocus)
+                        Focus();
+                    value.OnGotFocus(EventArgs.Empty);
+                }
+            }
+        }
+
+        private void FitElement()
+        {
+            if (_element == null || AutoSize)
+                return;
+            if (_element.Width != ClientSize.Width || _element.Height != ClientSize.Height || _element.AutoWidth || _element.AutoHeight)
+                _element.Size = ClientSize;
+        }
+
+        protected override void OnSizeChanged(EventArgs e)
+        {
+            FitElement();
+            base.OnSizeChanged(e);
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            if (_element == null)
+                return;
+            FitElement();
+            if (_element.IsDirty)
+                _element.Layout(e.Graphics);
+            _element.Render(e.Graphics, _element.Bounds);
+        }
+
+        protected override void OnPaintBackground(PaintEventArgs e)
+        {
+            base.OnPaintBackground(e);
+        }
+
+        #region mouse routing
+
+        private Element HitTest(Point p) => _element?.HitTest(p);
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            base.OnMouseMove(e);
+            SetHot(_pressed ?? HitTest(e.Location));
+            _hot?.OnMouseMove(e);
+        }
+
+        protected override void OnMouseLeave(EventArgs e)
+        {
+            base.OnMouseLeave(e);
+            if (_pressed == null)
+                SetHot(null);
+        }
+
+        private void SetHot(Element element)
+        {
+            if (_hot == element)
+                return;
+            var old = _hot;
+            _hot = element;
+            if (old != null)
+            {
+                old.OnMouseLeaveHover(EventArgs.Empty);
+                old.OnMouseLeave(EventArgs.Empty);
+            }
+            if (element != null)
+            {
+                element.OnMouseEnterHover(EventArgs.Empty);
+                element.OnMouseEnter(EventArgs.Empty);
+                Cursor = element.RenderStyle.Cursor ?? Cursors.Default;
+            }
+            else
+                Cursor = Cursors.Default;
+            UpdateToolTip(element as IToolTipElement);
+        }
+
+        private void UpdateToolTip(IToolTipElement element)
+        {
+            string text = ShowToolTips ? element?.ToolTipText : null;
+            if (text == _tooltipText)
+                return;
+            _tooltipText = text;
+            EffectiveTooltip.SetToolTip(this, text);
+        }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            base.OnMouseDown(e);
+            var hit = HitTest(e.Location);
+            if (hit == null || !hit.IsEnabled)
+                return;
+            SetHot(hit);
+            _pressed = hit;
+            if (e.Clicks > 1)
+                hit.OnDoubleClick(EventArgs.Empty);
+            hit.OnMouseDown(e);
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            base.OnMouseUp(e);
+            var pressed = _pressed;
+            _pressed = null;
+            if (pressed == null)
+                return;
+            pressed.OnMouseUp(e);
+            if (pressed.IsEnabled && HitTest(e.Location) == pressed)
+                pressed.OnClick(EventArgs.Empty);
+            SetHot(HitTest(e.Location));
+        }
+
+        #endregion
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing)
+                _tooltip?.Dispose();
+            base.Dispose(disposing);
+        }
+    }
+
+    /// <summary>An element view with the frame and scroll settings of a standalone view.</summary>
+    [ToolboxItem(false)]
+    public class XView : XViewLight
+    {
+        [DefaultValue(BorderStyle.None)]
+        public BorderStyle BorderStyle { get; set; }
+
+        [DefaultValue(ScrollBars.None)]
+        public ScrollBars ScrollBars { get; set; }
+    }
+}
