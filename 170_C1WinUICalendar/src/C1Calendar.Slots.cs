@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using C1.WinUI.Core;
 
 namespace C1.WinUI.Calendar
 {

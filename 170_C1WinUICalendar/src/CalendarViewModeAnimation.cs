@@ -19,7 +19,11 @@ namespace C1.WinUI.Calendar
         /// <summary>
         /// No animation is used.
         /// </summary>
-        None
+        None,
+        /// <summary>
+        /// The view zooms out and straight back in to the target mode, in one step.
+        /// </summary>
+        ZoomOutIn
     }
 
     /// <summary>

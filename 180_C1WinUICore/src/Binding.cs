@@ -76,7 +76,7 @@ namespace C1.WinUI.Core
         // Sets a binding (if not already set) and marks it with bindingMarker to indicate that
         // this element needs its binding update, when switching styles.
         // Allows control of how "greedy" {Binding something} is in a Style.
-        public static void SetBinding(this FrameworkElement target, DependencyProperty dp, object source, string sourcePropertyName, BindingMode mode = BindingModeEx.Default, IValueConverter converter = null, bool overwriteIfAlreadySet = true)
+        public static void SetBinding(this FrameworkElement target, DependencyProperty dp, object source, string sourcePropertyName, BindingMode BindingMode = BindingModeEx.Default, IValueConverter converter = null, bool overwriteIfAlreadySet = true)
         {
             if (!overwriteIfAlreadySet)
             {
@@ -94,7 +94,7 @@ namespace C1.WinUI.Core
             target.SetBinding(dp, new Binding()
             {
                 Path = new PropertyPath(sourcePropertyName),
-                Mode = mode,
+                Mode = BindingMode,
                 Source = source,
                 Converter = converter,
                 ConverterParameter = _bindingMarker

@@ -191,7 +191,7 @@ namespace C1.WinUI.Core
 
         private void OnPointerWheelChanged(object sender, PointerRoutedEventArgs e)
         {
-            if (!this._ctrlRequired || KeyboardEx.IsCtrlPressed())
+            if (!this._ctrlRequired || KeyboardEx.IsCtrlPressed(null))
             {
                 if (!_zoomStarted)
                     Start(e);

@@ -24,6 +24,19 @@ namespace BELVIVAN.Input
 		/// Gets host <see cref="C1CheckList"/>.
 		/// </summary>
 		public C1CheckList C1CheckList { get; private set; }
+
+		/// <summary>
+		/// Initializes the new instance with the edited tag's current text (raised by C1Tag).
+		/// </summary>
+		public TagEditedEventArgs(string text)
+		{
+			Text = text;
+		}
+
+		/// <summary>
+		/// Gets the edited tag's text.
+		/// </summary>
+		public string Text { get; private set; }
 	}
 	/// <summary>
 	/// Represents the method that will handle the TagEdited event of a C1CheckList.
