@@ -18,6 +18,8 @@ using Microsoft.VisualStudio.Shell.Interop;
 using Newtonsoft.Json.Linq;
 using VSLangProj;
 using Task = System.Threading.Tasks.Task;
+using Process = System.Diagnostics.Process;
+using Thread = System.Threading.Thread;
 
 namespace GrapeCity.Tools.CyriRia
 {
