@@ -390,7 +390,7 @@ namespace C1.C1Excel
                     }
                 }
                 // A row joins the rectangle only when every column in the width matched; a
-                // partially matching row still has its matching links cleared.
+                // partially matching row keeps its links for a rectangle of its own.
                 int deltaRow = 1;
                 for (int rowTo = rowIndex + 1; rowTo < sheet.Rows.Count; rowTo++)
                 {
@@ -399,12 +399,13 @@ namespace C1.C1Excel
                     {
                         if (c.Hyperlink.Equals(sheet[rowTo, col].Hyperlink))
                         {
-                            sheet[rowTo, col].Hyperlink = null;
                             count++;
                         }
                     }
                     if (count != deltaCol)
                         break;
+                    for (int col = colIndex; col < colIndex + deltaCol; col++)
+                        sheet[rowTo, col].Hyperlink = null;
                     deltaRow++;
                 }
                 XLHyperlink link = new XLHyperlink(rowIndex, colIndex, deltaRow, deltaCol, c.Hyperlink);

@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("FenleVelExample")]
+[assembly: InternalsVisibleTo("FenleVel.Tests")]

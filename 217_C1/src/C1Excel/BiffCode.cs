@@ -1,0 +1,57 @@
+// Written from the callers in this folder (no file of the tree holds these types): BIFF8 record
+// codes, BOF substream types, FORMULA option bits and the progress delegate.
+namespace C1.C1Excel
+{
+  /// <summary>
+  /// BIFF8 record identifiers.
+  /// </summary>
+  internal enum BiffCode : ushort
+  {
+    FORMULA = 0x0006,
+    EOF = 0x000A,
+    CONTINUE = 0x003C,
+    MULRK = 0x00BD,
+    MULBLANK = 0x00BE,
+    LABELSST = 0x00FD,
+    HLINK = 0x01B8,
+    BLANK = 0x0201,
+    NUMBER = 0x0203,
+    LABEL = 0x0204,
+    BOOLERR = 0x0205,
+    STRINGRESULT = 0x0207,
+    ARRAY = 0x0221,
+    RK = 0x027E,
+    STYLE = 0x0293,
+    SHRFMLA = 0x04BC,
+    BOF = 0x0809,
+  }
+
+  /// <summary>
+  /// Substream type of a BOF record.
+  /// </summary>
+  internal enum StreamType : short
+  {
+    WORKBOOKGLOBALS = 0x0005,
+    WORKSHEET = 0x0010,
+  }
+
+  /// <summary>
+  /// Option bits of a FORMULA record.
+  /// </summary>
+  [System.Flags]
+  internal enum FormulaFlags : ushort
+  {
+    RecalcAlways = 0x0001,
+  }
+
+  /// <summary>
+  /// How formulas of a book are calculated.
+  /// </summary>
+  internal enum CalculationMode
+  {
+    Manual = 0,
+    Auto = 1,
+  }
+
+  internal delegate void BiffProgressEventHandler(object sender, BiffProgressEventArgs e);
+}
