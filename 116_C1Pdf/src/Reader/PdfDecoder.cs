@@ -442,7 +442,7 @@ namespace C1.Pdf.Reader
             if (columns <= 0 || rows < 0)
                 throw new PdfParserException("Invalid CCITTFax image size.");
             long byteCount = (long)rows * ((columns + 7L) >> 3);
-            if (byteCount > Array.MaxLength)
+            if (byteCount > 0x7FFFFFC7) // the largest byte array length
                 throw new PdfParserException("Invalid CCITTFax image size.");
 
             var bytes = (int)byteCount;

@@ -1483,13 +1483,17 @@ namespace C1.Pdf.Reader
             {
                 char ch = ReadChar(br);
 
-                if (ch == '\n')
+                // White space between the digits is ignored (PDF 1.7, 7.3.4.3).
+                if (char.IsWhiteSpace(ch))
                 {
                     continue;
                 }
 
                 string ch2 = ch.ToString();
-                peek = PeekChar(br);
+                for (peek = PeekChar(br); peek > 0 && char.IsWhiteSpace((char)peek); peek = PeekChar(br))
+                {
+                    ReadChar(br);
+                }
 
                 ch2 += peek > 0 && peek != '>' ? ReadChar(br).ToString() : "0";
 

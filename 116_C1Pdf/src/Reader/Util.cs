@@ -10,7 +10,7 @@ namespace C1.Pdf.Reader
     /// <summary>
     /// Provides static the utility methods
     /// </summary>
-    internal static class Util
+    internal static partial class Util
     {
         /// <summary>
         /// Resolution of PDF user space, in units per inch

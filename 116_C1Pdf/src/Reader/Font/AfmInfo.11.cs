@@ -1,4 +1,3 @@
-using C1.Util;
 using C1.Zip;
 
 namespace C1.Pdf.Reader.Font

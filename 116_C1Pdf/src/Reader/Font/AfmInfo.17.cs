@@ -1,6 +1,6 @@
 namespace C1.Pdf.Reader.Font
 {
-    internal class AfmInfo
+    internal partial class AfmInfo
     {
         public class GlyphMetrics
         {

@@ -6,7 +6,6 @@ using System.Windows.Forms;
 {
     internal partial class AfmInfo
     {
-        static Dictionary<string, AfmInfo> s_Infos;
 
         /// <summary>
         /// Runs once before AfmInfo is first used; an exception here, such as a duplicate key from

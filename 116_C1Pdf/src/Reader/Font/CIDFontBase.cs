@@ -188,6 +188,11 @@ namespace C1.Pdf.Reader.Font
 
         public abstract bool TryCIDToGID(UInt32 cid, out UInt16 glyphId);
 
+        // A CIDFont is shown only through its Type 0 parent, which reads the codes (PDF 1.7, 9.7.1).
+        public override string GetString(byte[] str) { throw new NotSupportedException(); }
+
+        public override void MeasureString(byte[] str, out double width, out int charCount, out int spaceCount) { throw new NotSupportedException(); }
+
         public override FontAttributes GetAttributes()
         {
             return FontBase.GetFontAttributes(this.BaseFont, this.Descriptor);

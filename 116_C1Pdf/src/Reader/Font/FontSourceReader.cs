@@ -1,5 +1,6 @@
 using System;
 using System.Text;
+using C1.Pdf.Reader.Parser;
 
 namespace C1.Pdf.Reader.Font
 {

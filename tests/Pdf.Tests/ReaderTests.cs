@@ -1,0 +1,143 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Text;
+using C1.Pdf.Reader;
+using Xunit;
+
+namespace Pdf.Tests
+{
+    /// <summary>
+    /// Collects the text the page parser shows, one line per text line.
+    /// </summary>
+    class TextCollector : PdfPageParserBase
+    {
+        public readonly StringBuilder Text = new StringBuilder();
+
+        public TextCollector(PdfPage page) : base(page, 72, 72) { }
+
+        protected override void ShowText(byte[] str)
+        {
+            Text.Append(GraphicsState.TextState.Tf.GetString(str));
+        }
+
+        protected override void T_MoveToNextLine(double tx, double ty)
+        {
+            if (ty != 0 && Text.Length > 0)
+                Text.Append('\n');
+            base.T_MoveToNextLine(tx, ty);
+        }
+    }
+
+    public class ReaderTests
+    {
+        internal static PdfParser Open(string name, string password = null)
+        {
+            var parser = new PdfParser(password);
+            parser.Parse(new MemoryStream(File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", name))));
+            return parser;
+        }
+
+        internal static string PageText(PdfPage page)
+        {
+            var collector = new TextCollector(page);
+            collector.Execute();
+            return collector.Text.ToString();
+        }
+
+        [Fact]
+        public void ParsesPagesOutlinesAndInfo()
+        {
+            var parser = Open("hello.pdf");
+            Assert.Equal(2, parser.Pages.Count);
+            // The first page inherits the tree's media box, the second has its own and a rotation.
+            Assert.Equal(612, parser.Pages[0].PageRectangle.Width);
+            Assert.Equal(842, parser.Pages[1].PageRectangle.Height);
+            Assert.Equal(90, parser.Pages[1].Rotate);
+            Assert.Equal("Chapter 1", parser.Outlines.Single().Title);
+            Assert.Equal("Sample", parser.Info.GetString("/Title"));
+        }
+
+        [Fact]
+        public void ExtractsPageText()
+        {
+            var parser = Open("hello.pdf");
+            Assert.Equal("Hello PDF\nCafé au lait", PageText(parser.Pages[0]));
+            // The ' operator moves to the next line; Differences maps 39 to quoteright.
+            Assert.Equal("Page two\nsecond line", PageText(parser.Pages[1]));
+        }
+
+        [Fact]
+        public void ReadsLinksWithNamedDestinations()
+        {
+            var parser = Open("hello.pdf");
+            var links = new TextCollector(parser.Pages[0]).LoadAnnotations().Cast<PdfLink>().ToList();
+            // /Dest (p2) is looked up in the catalog's /Dests name tree.
+            Assert.Same(parser.Pages[1], links[0].Dest.Page);
+            Assert.Equal(842, links[0].Dest.Top);
+            Assert.Equal(72, links[0].Rect.X);
+            Assert.Equal("http://localhost/", ((PdfActionUri)links[1].Action).Uri);
+            Assert.Null(new TextCollector(parser.Pages[1]).LoadAnnotations());
+        }
+
+        [Fact]
+        public void ReadsObjectStreamsAndFlateContent()
+        {
+            var parser = Open("hello-objstm.pdf");
+            Assert.Equal(2, parser.Pages.Count);
+            Assert.Equal("Hello PDF\nCafé au lait", PageText(parser.Pages[0]));
+        }
+
+        [Fact]
+        public void DecryptsRc4WithEmptyUserPassword()
+        {
+            var parser = Open("hello-rc4.pdf");
+            Assert.Equal("Page two\nsecond line", PageText(parser.Pages[1]));
+        }
+
+        [Fact]
+        public void AesFileNeedsItsUserPassword()
+        {
+            Assert.Throws<PdfPasswordException>(() => Open("hello-aes.pdf"));
+            Assert.Throws<PdfPasswordException>(() => Open("hello-aes.pdf", "wrong"));
+            var parser = Open("hello-aes.pdf", "secret");
+            Assert.Equal("Hello PDF\nCafé au lait", PageText(parser.Pages[0]));
+        }
+    
+        [Fact]
+        public void ScansObjectsWhenXrefIsBroken()
+        {
+            var text = Encoding.GetEncoding(1252).GetString(File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "hello.pdf")));
+            int at = text.LastIndexOf("startxref\n") + "startxref\n".Length;
+            text = text.Substring(0, at) + "9" + text.Substring(text.IndexOf('\n', at));
+            var parser = new PdfParser();
+            parser.Parse(new MemoryStream(Encoding.GetEncoding(1252).GetBytes(text)));
+            Assert.Equal(2, parser.Pages.Count);
+            Assert.Equal("Hello PDF\nCafé au lait", PageText(parser.Pages[0]));
+
+            var noEof = new MemoryStream(Encoding.ASCII.GetBytes("%PDF-1.4\n1 0 obj\n<< >>\nendobj\n"));
+            Assert.Throws<PdfParserException>(() => new PdfParser().Parse(noEof));
+        }
+
+        [Fact]
+        public void ParsesObjectSyntax()
+        {
+            var br = new BinaryReader(new MemoryStream(Encoding.ASCII.GetBytes("<< /S (a\\(b\\)\\101 (c)) /H <48 69> /A [1 2.5 /X] /R 3 0 R >>")));
+            var dict = (System.Collections.Generic.Dictionary<string, object>)new PdfParser().GetObject(br);
+            Assert.Equal("a(b)A (c)", Encoding.ASCII.GetString((byte[])dict["/S"]));
+            Assert.Equal("Hi", Encoding.ASCII.GetString((byte[])dict["/H"]));
+            Assert.Equal(new object[] { "1", "2.5", "/X" }, ((System.Collections.Generic.List<object>)dict["/A"]).ToArray());
+            Assert.Equal(3, ((C1.Pdf.PdfObject)dict["/R"]).ID);
+        }
+
+        [Fact]
+        public void DecodesAsciiAndRunLengthFilters()
+        {
+            Assert.Equal("Hello", Encoding.ASCII.GetString(PdfDecoder.ASCIIHexDecode(Encoding.ASCII.GetBytes("48 65 6C6C 6F>"))));
+            // A final group of 4 characters gives 3 bytes.
+            Assert.Equal("Hello World", Encoding.ASCII.GetString(PdfDecoder.ASCII85Decode(new MemoryStream(Encoding.ASCII.GetBytes("87cURD]i,\"Ebo7~>")))));
+            // 2 literal bytes, then 'z' repeated 3 times, then end of data.
+            Assert.Equal("abzzz", Encoding.ASCII.GetString(PdfDecoder.RunLengthDecode(new byte[] { 1, (byte)'a', (byte)'b', 254, (byte)'z', 128 })));
+        }
+    }
+}
