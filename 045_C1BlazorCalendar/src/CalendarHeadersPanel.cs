@@ -1,5 +1,5 @@
 using C1.Blazor.Core;
-using C1Calendar;
+using static C1.Blazor.Calendar.C1Calendar;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;

@@ -1,7 +1,7 @@
 using System;
 using System.Linq;
 using C1.Blazor.Core;
-using C1Calendar;
+using static C1.Blazor.Calendar.C1Calendar;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;

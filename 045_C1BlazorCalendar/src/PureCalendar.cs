@@ -2,6 +2,7 @@ using System;
 
 using Microsoft.AspNetCore.Components;
 using C1.Blazor.Core;
+using static C1.Blazor.Calendar.C1Calendar;
 using System.Linq;
 using System.Collections.Generic;
 using System.Collections.Concurrent;

@@ -56,7 +56,7 @@ namespace C1.Blazor.Accordion
             {
                 builder.AddAttribute(11, "Style", new C1Style(HeaderStyle)
                 {
-                    JustifyContent = C1StyleJustifyContent.Start,
+                    JustifyContent = C1StyleJustifyContent.FlexStart,
                     GridRow = isUp ? 2 : 1,
                 });
 
@@ -155,7 +155,7 @@ namespace C1.Blazor.Accordion
             // The header column width comes from HeaderStyle.Width, or 50px when none is set. For
             // example, Left gives "auto 50px", with the content column first and the header on the
             // right.
-            var width = HeaderStyle?.Width ?? new C1StyleLength(50, C1StyleLengthUnit.Pixel);
+            var width = HeaderStyle?.Width ?? new C1StyleLength(50, C1StyleLengthUnit.PX);
             builder.OpenElement(0, "div");
             builder.AddAttribute(1, "style", new C1Style(Style)
             {
@@ -171,7 +171,7 @@ namespace C1.Blazor.Accordion
                 // the icon in a constant-height band inside the narrow column.
                 builder.AddAttribute(11, "Style", new C1Style(HeaderStyle)
                 {
-                    JustifyContent = C1StyleJustifyContent.Start,
+                    JustifyContent = C1StyleJustifyContent.FlexStart,
                     GridColumn = isLeft ? 2 : 1,
                     Display = C1StyleDisplay.Grid,
                     GridTemplateRows = "auto 25px",
@@ -227,7 +227,7 @@ namespace C1.Blazor.Accordion
                 {
                     GridColumn = isLeft ? 1 : 2,
                     GridRow = 1,
-                    TextAlign = isLeft ? C1StyleTextAlign.End : C1StyleTextAlign.Start
+                    TextAlign = isLeft ? C1StyleTextAlign.Right : C1StyleTextAlign.Left
                 });
                 builder.AddContent(32, ChildContent);
                 builder.CloseElement();

@@ -83,7 +83,7 @@ namespace C1.Blazor.Accordion
             {
                 FontWeight = C1StyleFontWeight.Bold,
                 Padding = 8,
-                JustifyContent = C1StyleJustifyContent.Start,
+                JustifyContent = C1StyleJustifyContent.FlexStart,
             });
             builder.AddContent(2, header);
             builder.CloseElement();

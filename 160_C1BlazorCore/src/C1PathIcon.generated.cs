@@ -19,7 +19,7 @@ namespace C1.Blazor.Core
 		public C1PathIcon() : base()
 		{
 			//LicenseManager validate
-			Theme = C1.Blazor.ThemeEx.ForContext(this);
+			Theme = ThemeEx.ForContext(this);
 			// Unlike the base class, this constructor checks the license.
 			LicenseManager.Validate();
 		}
@@ -32,7 +32,7 @@ namespace C1.Blazor.Core
 		/// <summary>
 		/// Theme object to lookup for the values needed on runtime.
 		/// </summary>
-		internal C1.Blazor.ThemeEx Theme { get; set; }
+		internal ThemeEx Theme { get; set; }
 		
 		/// <summary>
 		/// Override OnAfterRender (host:UI/js)

@@ -26,7 +26,7 @@ namespace C1.Blazor.Core
 		public C1PolygonIcon() : base()
 		{
 			//LicenseManager validate
-			Theme = C1.Blazor.ThemeEx.ForContext(this);
+			Theme = ThemeEx.ForContext(this);
 			// Validates the license on every construction.
 			LicenseManager.Validate();
 		}
@@ -39,7 +39,7 @@ namespace C1.Blazor.Core
 		/// <summary>
 		/// Theme object to lookup for the values needed on runtime.
 		/// </summary>
-		internal C1.Blazor.ThemeEx Theme { get; set; }
+		internal ThemeEx Theme { get; set; }
 		
 		/// <summary>
 		/// Override OnAfterRender (host:UI/js)

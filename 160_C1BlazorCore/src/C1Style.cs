@@ -9,7 +9,7 @@ namespace C1.Blazor.Core
     /// <summary>
     /// Represents styles of HTML elements.
     /// </summary>
-    public class C1Style : ICloneable
+    public partial class C1Style : ICloneable
     {
         private Dictionary<string, List<AttributeValue>> _attributes = new Dictionary<string, List<AttributeValue>>();
 

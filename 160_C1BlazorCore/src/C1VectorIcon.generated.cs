@@ -18,7 +18,7 @@ namespace C1.Blazor.Core
 		public C1VectorIcon() : base()
 		{
 			// The theme is resolved per instance from this control's context.
-			Theme = C1.Blazor.ThemeEx.ForContext(this);
+			Theme = ThemeEx.ForContext(this);
 			InitializeModel();
 		}
 
@@ -30,7 +30,7 @@ namespace C1.Blazor.Core
 		/// <summary>
 		/// Theme object to lookup for the values needed on runtime.
 		/// </summary>
-		internal C1.Blazor.ThemeEx Theme { get; set; }
+		internal ThemeEx Theme { get; set; }
 		
 		/// <summary>
 		/// Override OnAfterRender (host:UI/js)

@@ -1,0 +1,84 @@
+using System.ComponentModel;
+using System.Linq;
+using Bunit;
+using C1.Blazor.Core;
+using Xunit;
+
+namespace Blazor.Tests
+{
+    public class CoreTests
+    {
+        [Fact]
+        public void ActivityIndicatorRendersItsStyle()
+        {
+            using var ctx = new BunitContext();
+            var cut = ctx.Render<C1ActivityIndicator>(p => p
+                .Add(c => c.Class, "busy")
+                .Add(c => c.Style, new C1Style { Width = 32, BackgroundColor = C1Color.Parse("rgb(255,0,0)") }));
+
+            var img = cut.Find("img.busy");
+            Assert.Equal("width:32px;background-color:#FF0000;", img.GetAttribute("style"));
+            Assert.EndsWith("_content/C1.Blazor.Core/activity_indicator.gif", img.GetAttribute("src"));
+        }
+
+        [Fact]
+        public void OrderedSetMergesAndSplitsRanges()
+        {
+            C1OrderedSet set = "1-3,7";
+            set.Add(4);
+            set.AddRange(9, 8);
+            Assert.Equal("1,2,3,4,7,8,9", set.ToString());
+            Assert.Equal(7, set.Count);
+            Assert.Equal(7, set[4]);
+
+            set.RemoveRange(2, 8);
+            Assert.Equal(new[] { 1, 9 }, set.ToArray());
+            Assert.False(C1OrderedSet.TryParse("1,1", out _));
+        }
+
+        [Fact]
+        public void ColorsParseAndWriteCss()
+        {
+            Assert.Equal("#112233", C1Color.Parse("#123").ToString());
+            Assert.Equal(C1Color.FromArgb(0x80, 255, 0, 0), C1Color.Parse("#80ff0000"));
+            Assert.Equal("rgba(255,0,0,0.502)", C1Color.Parse("#80ff0000").ToString());
+            Assert.Equal(C1Color.FromArgb(0, 0, 0, 0), C1Color.Parse("no colour"));
+            Assert.Equal("#102030", C1Color.FromArgb(255, 16, 32, 48).ToHexString(false));
+        }
+
+        private class Source : INotifyPropertyChanged
+        {
+            private string _name;
+            public event PropertyChangedEventHandler PropertyChanged;
+            public string Name
+            {
+                get => _name;
+                set { _name = value; PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(Name))); }
+            }
+        }
+
+        private class Target : IDependencyObject
+        {
+            public static readonly DependencyProperty TextProperty = DependencyPropertyEx.Register<Target, string>("Text", "none");
+        }
+
+        [Fact]
+        public void BindingFollowsSourceAndWritesBackTwoWay()
+        {
+            var source = new Source { Name = "a" };
+            IDependencyObject target = new Target();
+            Assert.Equal("none", target.GetValue(Target.TextProperty));
+
+            target.SetBinding(Target.TextProperty, source, s => s.Name, mode: BindingMode.TwoWay);
+            Assert.Equal("a", target.GetValue(Target.TextProperty));
+            source.Name = "b";
+            Assert.Equal("b", target.GetValue(Target.TextProperty));
+            target.SetValue(Target.TextProperty, "c");
+            Assert.Equal("c", source.Name);
+
+            target.ClearValue(Target.TextProperty);
+            source.Name = "d";
+            Assert.Equal("none", target.GetValue(Target.TextProperty));
+        }
+    }
+}
