@@ -11,7 +11,7 @@ namespace C1.DataCollection
     /// A collection that reads its source forward, a page at a time: each page returns a token for the next one,
     /// and the default token means there are no more pages.
     /// </summary>
-    public abstract class C1CursorDataCollection<T, TPageToken> : C1DataCollectionBase<T>, ISupportIncrementalLoading, ISupportSorting, ISupportFiltering, ISupportConnection
+    public abstract class C1CursorDataCollection<T, TPageToken> : C1DataCollectionBase<T>, ISupportIncrementalLoading, ISupportSorting, ISupportFiltering, ISupportConnection, ISupportRefreshing
     {
         /// <summary>
         /// The items of the collection, as the list this collection keeps them in.

@@ -32,6 +32,15 @@ namespace C1.DataCollection
             return typeof(T);
         }
 
+        /// <summary>
+        /// Gets the items the collection holds now, without loading any.
+        /// </summary>
+        protected internal virtual IEnumerable<ILoadedItem<T>> GetLoadedItems()
+        {
+            for (int i = 0; i < Count; i++)
+                yield return new LoadedItem<T>(this[i], i);
+        }
+
         protected virtual void OnCollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
             CollectionChanged?.Invoke(sender, e);

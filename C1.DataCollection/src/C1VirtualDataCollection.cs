@@ -11,7 +11,7 @@ namespace C1.DataCollection
     /// A collection whose items are loaded page by page from a source as they are read. Items not loaded yet are null;
     /// reading one through the indexer starts loading its page, and <see cref="LoadAsync"/> loads a range.
     /// </summary>
-    public abstract class C1VirtualDataCollection<T> : C1DataCollectionBase<T>, ISupportSorting, ISupportFiltering, ISupportVirtualization, ISupportConnection
+    public abstract class C1VirtualDataCollection<T> : C1DataCollectionBase<T>, ISupportSorting, ISupportFiltering, ISupportVirtualization, ISupportConnection, ISupportRefreshing
         where T : class
     {
         /// <summary>
@@ -72,6 +72,17 @@ namespace C1.DataCollection
                     RequestPage(index / PageSize);
                 return item;
             }
+        }
+
+        /// <summary>
+        /// Gets the items loaded so far; items whose page is not loaded are left out.
+        /// </summary>
+        protected internal override IEnumerable<ILoadedItem<T>> GetLoadedItems()
+        {
+            List<T> items;
+            lock (InternalList)
+                items = InternalList.ToList();
+            return items.Select((item, index) => (ILoadedItem<T>)new LoadedItem<T>(item, index)).Where(li => li.Item != null).ToList();
         }
 
         private async void RequestPage(int pageIndex)

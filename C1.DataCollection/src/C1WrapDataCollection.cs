@@ -33,6 +33,16 @@ namespace C1.DataCollection
         public bool RunSynchronously { get; set; }
 
         /// <summary>
+        /// Gets the type of the items: <typeparamref name="T"/>, or for a view of objects the item type of its source.
+        /// </summary>
+        public override Type GetItemType()
+        {
+            if (typeof(T) != typeof(object))
+                return typeof(T);
+            return Source is IDataCollection<T> collection ? collection.GetItemType() : Source.GetItemType();
+        }
+
+        /// <summary>
         /// Turns the source items into the items of the view.
         /// </summary>
         protected virtual IEnumerable<T> Project(IEnumerable<T> items) => items;
@@ -50,12 +60,13 @@ namespace C1.DataCollection
         /// <summary>
         /// Rebuilds the view (on a worker thread unless <see cref="RunSynchronously"/>) and raises a reset.
         /// </summary>
-        protected async Task RebuildAsync()
+        protected async Task RebuildAsync(Action rebuilt = null)
         {
             if (RunSynchronously)
                 Rebuild();
             else
                 await Task.Run(Rebuild);
+            rebuilt?.Invoke();
             await RaiseCollectionChangedAsync(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
         }
 
@@ -298,10 +309,12 @@ namespace C1.DataCollection
 
         public virtual bool CanGroup(params GroupDescription[] groupDescriptions) => typeof(T).IsAssignableFrom(typeof(C1DataCollectionGroup));
 
-        public Task GroupAsync(GroupDescription[] groupDescriptions, CancellationToken cancellationToken = default(CancellationToken))
+        public event EventHandler GroupChanged;
+
+        public async Task GroupAsync(GroupDescription[] groupDescriptions, CancellationToken cancellationToken = default(CancellationToken))
         {
             _groupDescriptions = groupDescriptions ?? Array.Empty<GroupDescription>();
-            return RebuildAsync();
+            await RebuildAsync(() => GroupChanged?.Invoke(this, EventArgs.Empty));
         }
 
         public override bool CanInsert(int index, T item) => _groupDescriptions.Count == 0 && base.CanInsert(index, item);

@@ -44,6 +44,8 @@ namespace C1.DataCollection
         StartsWith,
         EndsWith,
         IsOneOf,
+        /// <summary>The name the grids use for <see cref="IsOneOf"/>.</summary>
+        In = IsOneOf,
     }
 
     /// <summary>
@@ -102,16 +104,6 @@ namespace C1.DataCollection
         public override int GetHashCode()
         {
             return GroupPath?.GetHashCode() ?? 0;
-        }
-    }
-
-    /// <summary>
-    /// A group description by property path.
-    /// </summary>
-    public class PropertyGroupDescription : GroupDescription
-    {
-        public PropertyGroupDescription(string groupPath) : base(groupPath)
-        {
         }
     }
 
@@ -334,5 +326,60 @@ namespace C1.DataCollection
         internal override bool IsMatchCase => MatchCase;
 
         internal override bool IsMatchWholeWord => MatchWholeWord;
+    }
+
+    /// <summary>
+    /// Edits the filter of a collection by scope: the filter is an And of parts, and a part is in the scope of a
+    /// path when every operation in it filters that path (for instance a grid column's filter).
+    /// </summary>
+    public static class FilterExpressionEx
+    {
+        /// <summary>
+        /// Removes the parts in the scope of <paramref name="scope"/>; the parts of other scopes stay.
+        /// </summary>
+        public static FilterExpression RemoveExpressionInScope(this FilterExpression expression, string scope)
+        {
+            return FilterExpression.Combine(FilterCombination.And, GetParts(expression).Where(part => !IsInScope(part, scope)).ToArray());
+        }
+
+        /// <summary>
+        /// Puts <paramref name="scopeExpression"/> in place of the parts in the scope of <paramref name="scope"/>.
+        /// </summary>
+        public static FilterExpression ReplaceExpressionInScope(this FilterExpression expression, string scope, FilterExpression scopeExpression)
+        {
+            return FilterExpression.Combine(FilterCombination.And, expression.RemoveExpressionInScope(scope), scopeExpression);
+        }
+
+        private static IEnumerable<FilterExpression> GetParts(FilterExpression expression)
+        {
+            switch (expression)
+            {
+                case null:
+                    return Enumerable.Empty<FilterExpression>();
+                case FilterNaryExpression nary when nary.FilterCombination == FilterCombination.And:
+                    return nary.Expressions.SelectMany(GetParts);
+                case FilterBinaryExpression binary when binary.FilterCombination == FilterCombination.And:
+                    return GetParts(binary.LeftExpression).Concat(GetParts(binary.RightExpression));
+                default:
+                    return new[] { expression };
+            }
+        }
+
+        private static bool IsInScope(FilterExpression expression, string scope)
+        {
+            switch (expression)
+            {
+                case FilterOperationExpression operation:
+                    return operation.FilterPath == scope;
+                case FilterNaryExpression nary:
+                    return nary.Expressions.Count > 0 && nary.Expressions.All(e => IsInScope(e, scope));
+                case FilterBinaryExpression binary:
+                    return IsInScope(binary.LeftExpression, scope) && IsInScope(binary.RightExpression, scope);
+                case FilterNotExpression not:
+                    return IsInScope(not.NotExpression, scope);
+                default:
+                    return false;
+            }
+        }
     }
 }

@@ -66,6 +66,34 @@ namespace C1.DataCollection
         IReadOnlyList<GroupDescription> GroupDescriptions { get; }
 
         Task GroupAsync(GroupDescription[] groupDescriptions, CancellationToken cancellationToken);
+
+        /// <summary>
+        /// Occurs when the group descriptions changed and the groups were rebuilt, before the collection raises its reset.
+        /// </summary>
+        event EventHandler GroupChanged;
+    }
+
+    /// <summary>
+    /// An item that a collection has loaded, with its index.
+    /// </summary>
+    public interface ILoadedItem<out T>
+    {
+        T Item { get; }
+
+        int Index { get; }
+    }
+
+    internal class LoadedItem<T> : ILoadedItem<T>
+    {
+        public LoadedItem(T item, int index)
+        {
+            Item = item;
+            Index = index;
+        }
+
+        public T Item { get; }
+
+        public int Index { get; }
     }
 
     /// <summary>
@@ -103,6 +131,14 @@ namespace C1.DataCollection
         /// Loads the items from <paramref name="startIndex"/> to <paramref name="endIndex"/> (inclusive).
         /// </summary>
         Task LoadAsync(int startIndex, int endIndex, CancellationToken cancellationToken);
+    }
+
+    /// <summary>
+    /// A collection that can drop the items it loaded from its source and load them again.
+    /// </summary>
+    public interface ISupportRefreshing
+    {
+        Task RefreshAsync(CancellationToken cancellationToken);
     }
 
     public enum ConnectionState

@@ -1,14 +1,18 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using System.Threading;
 using System.Threading.Tasks;
+using C1.Core;
 
 namespace C1.DataCollection
 {
     /// <summary>
     /// Operations of any <see cref="IDataCollection{T}"/>, answered by the ISupport* interfaces it implements.
     /// </summary>
-    public static class DataCollectionExtensions
+    public static class IDataCollectionEx
     {
         public static int IndexOf<T>(this IReadOnlyList<T> list, T item)
         {
@@ -19,6 +23,83 @@ namespace C1.DataCollection
                     return i;
             }
             return -1;
+        }
+
+        /// <summary>
+        /// Gets the type of the items of the collection.
+        /// </summary>
+        public static Type GetItemType<T>(this IDataCollection<T> collection)
+        {
+            return collection is C1DataCollectionBase<T> dataCollection ? dataCollection.GetItemType() : ((IEnumerable)collection).GetItemType();
+        }
+
+        /// <summary>
+        /// Gets the type of the items of a sequence: the element type it declares, else the type of its first item.
+        /// </summary>
+        public static Type GetItemType(this IEnumerable source)
+        {
+            var elementType = source?.GetType().GetTypeInfo().ImplementedInterfaces
+                .Where(i => i.GetTypeInfo().IsGenericType && i.GetGenericTypeDefinition() == typeof(IEnumerable<>))
+                .Select(i => i.GenericTypeArguments[0])
+                .FirstOrDefault(t => t != typeof(object));
+            return elementType ?? source?.Cast<object>().FirstOrDefault(item => item != null)?.GetType() ?? typeof(object);
+        }
+
+        /// <summary>
+        /// Creates an item of the collection's item type, for adding to it.
+        /// </summary>
+        public static T CreateNewItem<T>(this IDataCollection<T> collection)
+        {
+            return (T)TypeEx.New(collection.GetItemType());
+        }
+
+        /// <summary>
+        /// Gets the items the collection holds now with their indices, without loading any: the loaded items of a
+        /// virtual collection, all the items of the others.
+        /// </summary>
+        public static IEnumerable<ILoadedItem<T>> GetLoadedItems<T>(this IReadOnlyList<T> collection)
+        {
+            if (collection is C1DataCollectionBase<T> dataCollection)
+                return dataCollection.GetLoadedItems();
+            return collection.Select((item, index) => (ILoadedItem<T>)new LoadedItem<T>(item, index));
+        }
+
+        /// <summary>
+        /// Gets the sequence a collection shows in the end: the source under its in-memory views, else the collection.
+        /// </summary>
+        public static IEnumerable GetSource<T>(this IDataCollection<T> collection)
+        {
+            IEnumerable source = collection;
+            while (source is C1WrapDataCollection<T> view)
+                source = view.Source;
+            return source;
+        }
+
+        /// <summary>
+        /// Shows a sequence as a data collection: a data collection as it is, any other sequence through a view that
+        /// edits it when it is a list.
+        /// </summary>
+        public static IDataCollection<T> AsDataCollection<T>(this IEnumerable<T> source)
+        {
+            return source as IDataCollection<T> ?? new C1WrapDataCollection<T>(source);
+        }
+
+        public static IDataCollection<T> ToDataCollection<T>(this IEnumerable<T> source)
+        {
+            return source.AsDataCollection();
+        }
+
+        public static bool CanRefresh<T>(this IDataCollection<T> collection)
+        {
+            return collection is ISupportRefreshing;
+        }
+
+        /// <summary>
+        /// Drops the items a collection loaded from its source and loads them again.
+        /// </summary>
+        public static Task RefreshAsync<T>(this IDataCollection<T> collection, CancellationToken cancellationToken = default(CancellationToken))
+        {
+            return (collection as ISupportRefreshing)?.RefreshAsync(cancellationToken) ?? Task.CompletedTask;
         }
 
         public static Task<int> AddAsync<T>(this IDataCollection<T> collection, T item, CancellationToken cancellationToken = default(CancellationToken))
@@ -85,6 +166,18 @@ namespace C1.DataCollection
         public static Task GroupAsync<T>(this IDataCollection<T> collection, params string[] groupPaths)
         {
             return collection.GroupAsync(Array.ConvertAll(groupPaths, p => new GroupDescription(p)));
+        }
+
+        public static void AttachGroupChanged<T>(this IDataCollection<T> collection, EventHandler handler)
+        {
+            if (collection is ISupportGrouping grouping)
+                grouping.GroupChanged += handler;
+        }
+
+        public static void DetachGroupChanged<T>(this IDataCollection<T> collection, EventHandler handler)
+        {
+            if (collection is ISupportGrouping grouping)
+                grouping.GroupChanged -= handler;
         }
 
         public static int GetCurrentPage<T>(this IDataCollection<T> collection)

@@ -6,3 +6,7 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Input.DbNavigator")]
 [assembly: InternalsVisibleTo("BELVIVAN.PrintDocument.VisualStudio.Design")]
 [assembly: InternalsVisibleTo("C1.Win.Input.DbNavigator")]
+[assembly: InternalsVisibleTo("C1.Win.C1Themes")]
+[assembly: InternalsVisibleTo("C1.Win.ExpressionEditor")]
+[assembly: InternalsVisibleTo("C1.Win.Accordion")]
+[assembly: InternalsVisibleTo("C1.Win.C1Chart3D")]

@@ -9,3 +9,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.WinUI.Accordion")]
 [assembly: InternalsVisibleTo("C1.WinUI.Calendar")]
 [assembly: InternalsVisibleTo("BELVIVAN.Input")]
+[assembly: InternalsVisibleTo("BELVIVAN.ExpressionEditor")]
+[assembly: InternalsVisibleTo("C1.Win.ExpressionEditor")]

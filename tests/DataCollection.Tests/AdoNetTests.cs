@@ -38,6 +38,7 @@ namespace DataCollection.Tests
             Assert.Equal(500, collection.Count);
             Assert.Equal(new[] { 0 }, collection.Pages);
             Assert.Equal("Item 001", collection[0].GetPropertyValue<string>("Name"));
+            Assert.Equal(Enumerable.Range(0, 50), collection.GetLoadedItems().Select(li => li.Index));
 
             var loaded = new TaskCompletionSource<bool>();
             collection.CollectionChanged += (s, e) => loaded.TrySetResult(e.Action == NotifyCollectionChangedAction.Replace && e.NewStartingIndex == 300);

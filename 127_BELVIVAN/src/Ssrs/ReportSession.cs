@@ -1027,7 +1027,7 @@ namespace BELVIVAN.Ssrs
 							{
 								ExecutionID = _executionID
 							};
-						request.Clear = false;
+						request.Clear = clear;
 						request.Direction = direction;
 						request.SortItem = sortID;
 

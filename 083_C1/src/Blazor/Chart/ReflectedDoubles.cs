@@ -335,12 +335,12 @@ namespace C1.Blazor.Chart
                     foreach (object o in items)
                     {
                         object s = first.pgObject(o);
-                        if (s != null)
+                        double v = double.NaN;
+                        if (s != null && !double.TryParse((string)s, out v))
                         {
-                            double v = double.NaN;
-                            double.TryParse((string)vo, out v);
+                            v = double.NaN;
                         }
-                        tvalues[++i] = double.NaN;
+                        tvalues[++i] = v;
                     }
                 }
                 else return null;

@@ -18,7 +18,7 @@ namespace C1.ExpressionEditor.Engine
         /// </summary>
         /// <param name="name">Name of argument.</param>
         /// <param name="availableTypes">Argument available types.</param>
-        public Argument(string name, Type[] availableTypes)
+        public Argument(string name, params Type[] availableTypes)
         {
             // The full dotted name is the resource key for the description, while Name keeps only
             // the text after the last dot, e.g. "Format.date" gives Name "date". A null name

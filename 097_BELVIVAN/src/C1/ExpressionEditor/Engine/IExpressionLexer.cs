@@ -47,7 +47,11 @@ namespace C1.ExpressionEditor.Engine
 		/// <summary>
 		/// Convert functions item.
 		/// </summary>
-		ConvertFuncs	= 1 << 9
+		ConvertFuncs	= 1 << 9,
+		/// <summary>
+		/// Any function item.
+		/// </summary>
+		Functions		= AggregateFuncs | TextFuncs | DateTimeFuncs | LogicalFuncs | MathFuncs | ConvertFuncs
 	}
 
 	/// <summary>

@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("ExpressionEditor.Tests")]
+[assembly: InternalsVisibleTo("ExpressionEditor.Example")]
