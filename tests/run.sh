@@ -3,7 +3,6 @@
 # console runner under Xvfb, the others with `dotnet test`. Ends with "N passed, N failed".
 set -uo pipefail
 cd "$(dirname "$0")/.."
-export MONO_IOMAP=all
 dotnet build All.sln -nologo -v:q -m:4 || exit 1
 runner=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe
 results=$(mktemp -d)
