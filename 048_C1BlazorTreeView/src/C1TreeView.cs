@@ -315,7 +315,7 @@ namespace C1.Blazor.TreeView
 			// A2, and root B collapsed, the list is A, A1, A2, B. Because expansion is read while
 			// the list is built, every change to IsExpanded needs a new display list before it
 			// shows.
-			return new C1SelectManyDataCollection<TreeViewItem, TreeViewItem>(tree, 
+			return new C1SelectManyDataCollection<TreeViewItem, TreeViewItem>(tree.AsDataCollection(), 
 				delegate (int index, TreeViewItem item)
 			{
 				C1SequenceDataCollection<TreeViewItem> sequenceDataCollection = new C1SequenceDataCollection<TreeViewItem>(null);
@@ -333,7 +333,7 @@ namespace C1.Blazor.TreeView
 		    get
             {
 				var len = ItemStyle?.Height;
-				if (len != null && len.Value.Kind == C1StyleLengthKind.Number && len.Value.Unit == C1StyleLengthUnit.Pixel)
+				if (len != null && len.Value.Kind == C1StyleLengthKind.Length && len.Value.Unit == C1StyleLengthUnit.PX)
                 {
 					return len.Value.Value;
                 }
@@ -950,7 +950,7 @@ namespace C1.Blazor.TreeView
 					}
 				}
 			}
-			else if (SelectionMode == C1.Blazor.Core.C1SelectionMode.ExtendedMultiple)
+			else if (SelectionMode == C1.Blazor.Core.C1SelectionMode.Extended)
 			{
 				if (item.IsSelected != null && item.IsSelected.Value)
 				{

@@ -214,7 +214,7 @@ namespace C1.Blazor.TreeView
             {
                 GridTemplateColumns = "21px auto",
                 Position = C1StylePosition.Relative,
-                WhiteSpace = C1StyleWhiteSpace.Nowrap
+                WhiteSpace = C1StyleWhiteSpace.NoWrap
             };
             dynamicStyle["cursor"] = "pointer";
 
@@ -430,8 +430,8 @@ namespace C1.Blazor.TreeView
             C1Style dynamicStyle = new C1Style
             {
                 Position = C1StylePosition.Absolute,
-                Width = (100, C1StyleLengthUnit.Percent),
-                Height = (7, C1StyleLengthUnit.Pixels),
+                Width = new C1StyleLength(100, C1StyleLengthUnit.PERCENTAGE),
+                Height = new C1StyleLength(7, C1StyleLengthUnit.PX),
             };
 
             if (isTop)

@@ -47,7 +47,7 @@ namespace C1.Blazor.TreeView
                     C1Style dynamicStyle = new C1Style
                     {
                         Display = C1StyleDisplay.Grid,
-                        GridTemplateRows = $"repeat({Items.Count}, {new C1StyleLength(itemHeight, C1StyleLengthUnit.Pixels)})",
+                        GridTemplateRows = $"repeat({Items.Count}, {new C1StyleLength(itemHeight, C1StyleLengthUnit.PX)})",
                         GridTemplateColumns = "1fr"
                     };
                     builder.AddAttribute(1, "class", "c1-tree-view-item-container" + (TreeView.AllowDragDrop ? " draggable-container" : ""));

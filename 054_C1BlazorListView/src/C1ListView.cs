@@ -244,7 +244,7 @@ namespace C1.Blazor.ListView
         {
             if (ScrollViewer == null)
                 return Task.CompletedTask;
-            return ScrollViewer.ChangeViewAsync(verticalOffset: verticalOffset);
+            return ScrollViewer.ChangeViewAsync(horizontalOffset: null, verticalOffset: verticalOffset);
         }
 
         public async override Task<bool> FocusAsync()
@@ -268,8 +268,8 @@ namespace C1.Blazor.ListView
             get
             {
                 if (ItemStyle?.Height is C1StyleLength h &&
-                    h.Kind == C1StyleLengthKind.Absolute &&
-                    h.Unit == C1StyleLengthUnit.Pixel)
+                    h.Kind == C1StyleLengthKind.Length &&
+                    h.Unit == C1StyleLengthUnit.PX)
                     return h.Value;
                 else
                     return 40;

@@ -96,8 +96,8 @@ namespace C1.Blazor.ListView
 					{
 						// Half the separator width as margin so adjacent rows share the gap
 						// evenly.
-						itemStyle.BorderWidth = new C1Thickness(0, ListView.SeparatorWidth);
-						itemStyle.Margin = new C1Thickness(0, ListView.SeparatorWidth / 2);
+						itemStyle.BorderWidth = new C1Thickness(0, ListView.SeparatorWidth, 0, ListView.SeparatorWidth);
+						itemStyle.Margin = new C1Thickness(0, ListView.SeparatorWidth / 2, 0, ListView.SeparatorWidth / 2);
 					}
 					PrepareItemStyle(index, itemStyle);
 					// Cleared after the owner's customization, so a custom height cannot break

@@ -40,7 +40,7 @@ namespace C1.Blazor.Accordion
         /// <summary>
         /// ExpandDirection defaults to Down and, like Fill, only triggers a re-render when changed.
         /// </summary>
-        public static readonly DependencyProperty ExpandDirectionProperty = DependencyPropertyEx.Register<AccordionPanel, ExpandDirection>(nameof(ExpandDirection), Accordion.ExpandDirection.Down, null,
+        public static readonly DependencyProperty ExpandDirectionProperty = DependencyPropertyEx.Register<AccordionPanel, ExpandDirection>(nameof(ExpandDirection), ExpandDirection.Down, null,
             (c, o, n) =>
             {
                 c.OnExpandDirectionChanged();

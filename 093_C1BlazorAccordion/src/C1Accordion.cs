@@ -313,7 +313,7 @@ namespace C1.Blazor.Accordion
                 Height = 14,
                 Margin = 4
             };
-            Items = new AccordionItemsCollection(new System.Collections.ObjectModel.ObservableCollection<AccordionItem>().AsDataCollection()); 
+            Items = new AccordionItemsCollection(new System.Collections.ObjectModel.ObservableCollection<AccordionItem>().AsDataCollection<object>()); 
             Items.CollectionChanged += OnAccordionItemsCollectionChanged;
         }
 

@@ -9,7 +9,7 @@ namespace C1.Blazor.Core
         /// casts throw if the stored value is not of type P, or is null when P is a value type.
         /// </summary>
         public static DependencyProperty Register<C, P>(string propertyName, P defaultValue,
-            Action<C, P, P> propertyChanging = null, Action<C, P, P> propertyChanged = null, bool bindsTwoWayByDefault = false)
+            Action<C, P, P> propertyChanging = null, Action<C, P, P> propertyChanged = null, bool effectsLayout = false)
             where C : IDependencyObject =>
             new DependencyProperty(defaultValue,
                 (b, o, n) => propertyChanging?.Invoke((C)b, (P)o, (P)n),

@@ -11,3 +11,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("BELVIVAN.Input")]
 [assembly: InternalsVisibleTo("BELVIVAN.ExpressionEditor")]
 [assembly: InternalsVisibleTo("C1.Win.ExpressionEditor")]
+[assembly: InternalsVisibleTo("C1.Win.C1Chart")]

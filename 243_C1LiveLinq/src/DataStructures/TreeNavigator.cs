@@ -223,7 +223,7 @@ namespace C1.LiveLinq.DataStructures
                 if (keyCompare == 0)
                     return keyCompare;
 
-                if (keyCompare < 0)
+                if (keyCompare > 0)
                 {
                     if (MoveLeft())
                         continue;

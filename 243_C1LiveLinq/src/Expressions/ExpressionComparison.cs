@@ -1,6 +1,5 @@
 using System;
 using System.Linq.Expressions;
-using Microsoft.Linq.Expressions;
 using SmartAssembly.Attributes;
 
 namespace C1.LiveLinq.Expressions

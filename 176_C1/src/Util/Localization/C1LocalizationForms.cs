@@ -7,7 +7,7 @@ namespace C1.Util.Localization
     /// Root object that XmlSerializer writes to the localization file. Each array holds
     /// key/translation pairs, and Forms holds one table per form.
     /// </summary>
-    internal class C1ChartLocalization
+    public class C1ChartLocalization
     {
         /// <summary>
         /// Parameterless constructors are required by XmlSerializer.
@@ -29,7 +29,7 @@ namespace C1.Util.Localization
         { get; set; }
     }
 
-    internal class C1ChartFormLocalization
+    public class C1ChartFormLocalization
     {
         public C1ChartFormLocalization()
         {
@@ -83,7 +83,7 @@ namespace C1.Util.Localization
     /// <summary>
     /// Ordered by KeyStr so that saved arrays list entries sorted by key.
     /// </summary>
-    internal class C1ChartTranslation : IComparable
+    public class C1ChartTranslation : IComparable
     {
         public C1ChartTranslation()
         {

@@ -174,7 +174,7 @@ namespace C1.Util.Styles
         /// <param name="name">The style name.</param>
         public Style AddStyle(string name)
         {	
-            return AddStyle(name, null);
+            return AddStyle(name, (Style)null);
         }
 
         /// <summary>
@@ -182,7 +182,7 @@ namespace C1.Util.Styles
         /// </summary>
         public Style AddStyle()
         {		
-            return AddStyle(null, null);
+            return AddStyle(null, (Style)null);
         }
 
         /// <summary>
@@ -343,7 +343,7 @@ namespace C1.Util.Styles
             }
             // color2 is the hatch line color and color1, the BackColor, is the background. A hatch
             // is drawn only when HatchStyle is set and BackColor2 is not Color.Empty.
-            return new HatchBrush(hatchstyle, color2, color1);
+            return new HatchBrush((HatchStyle)hatchstyle, color2, color1);
         }
 
         /// <summary>

@@ -1038,7 +1038,7 @@ namespace C1.Util.VisualEffects
 						g.SetClip(et.ClipRect);
 					else
 						if (et.ClipRegion != null)
-						g.SetClip(et.ClipRegion);
+						g.SetClip(et.ClipRegion, CombineMode.Replace);
 					else g.ResetClip();
 					switch (et.Type)
 					{
@@ -1125,7 +1125,7 @@ namespace C1.Util.VisualEffects
 					g.SetClip(et.ClipRect);
 				else
 					if (et.ClipRegion != null)
-					g.SetClip(et.ClipRegion);
+					g.SetClip(et.ClipRegion, CombineMode.Replace);
 				else g.ResetClip();
 				switch (et.Type)
 				{

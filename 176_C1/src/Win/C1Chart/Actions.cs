@@ -6,7 +6,6 @@ using System.ComponentModel.Design;
 using System.Collections;
 using System.Xml.Serialization;
 using System.Collections.Generic;
-using C1.Win.C1Chart.Localization;
 
 using C1.Win.C1ChartBase;
 using C1.Util.Localization;

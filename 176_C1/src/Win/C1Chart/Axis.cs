@@ -7,7 +7,6 @@ using System.Windows.Forms.Design;
 using System.Xml.Serialization;
 using System.Collections.Generic;
 using System.Resources;
-using C1.Chart.Interaction;
 using C1.Util.Licensing;
 using C1.Util.Localization;
 using C1.Win.C1Chart;

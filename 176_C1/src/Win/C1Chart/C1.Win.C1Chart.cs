@@ -482,7 +482,7 @@ namespace C1.Win.C1Chart
             ArrayList res = new ArrayList();
 
             foreach (ChartGroup i in this._chart.ChartGroups.ChartGroupsCollection)
-                if (i.ChartType == ChartTypeEnum.XYPlot)
+                if (i.ChartType == Chart2DTypeEnum.XYPlot)
                 {
                     xyCache rcache = i._plotCache as xyCache;
                     if (rcache != null)

@@ -1,4 +1,5 @@
 #nullable disable
+using Localization = C1.Util.Localization;
 using System;
 using System.Drawing;
 using System.Drawing.Drawing2D;

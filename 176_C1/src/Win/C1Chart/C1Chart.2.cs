@@ -204,7 +204,7 @@ namespace C1.Win.C1Chart
 			return (_ss.Color != DefaultColor
 					||	!_ss.OutlineColor.IsEmpty
 					||	_ss.OutlineWidth != 1
-					||	_ss.Shape != SymbolEnum.None
+					||	_ss.Shape != SymbolShapeEnum.None
 					||	_ss.Size != 10);
 		}
 
@@ -236,7 +236,7 @@ namespace C1.Win.C1Chart
 							||	_ls.Pattern != LinePatternEnum.None 
 							|| _ls.Thickness != 2 
 							|| _ls.MiterLimit != 10.0F 
-							|| _ls.LineJoin != LineJoinEnum.Miter);
+							|| _ls.LineJoin != System.Drawing.Drawing2D.LineJoin.Miter);
 		}
 
 		/// <summary>
@@ -619,7 +619,7 @@ namespace C1.Win.C1Chart
 					// hit-tested against its own size: with Size 10, (10 + 2) / 2 = 6, so a point
 					// counts as hit when dist is 5 or less. With Shape None nothing is drawn and
 					// this path is skipped.
-					if (seriesIndex == _si && _aps.SymbolStyle.Shape != SymbolEnum.None && ((_aps.SymbolStyle.Size + 2) / 2) > dist)
+					if (seriesIndex == _si && _aps.SymbolStyle.Shape != SymbolShapeEnum.None && ((_aps.SymbolStyle.Size + 2) / 2) > dist)
 					{
 						si = _si;
 						return true;
@@ -653,7 +653,7 @@ namespace C1.Win.C1Chart
 				int pointIndex = -1;
 				if (_cg.CoordToDataIndex(x, y, CoordinateFocusEnum.XandYCoord, ref seriesIndex, ref pointIndex, ref dist))
 				{
-					if (seriesIndex == _si && pointIndex == _pi && _aps.SymbolStyle.Shape != SymbolEnum.None && ((_aps.SymbolStyle.Size + 2) / 2) > dist)
+					if (seriesIndex == _si && pointIndex == _pi && _aps.SymbolStyle.Shape != SymbolShapeEnum.None && ((_aps.SymbolStyle.Size + 2) / 2) > dist)
 					{
 						si = _si;
 						pi = _pi;

@@ -1030,7 +1030,7 @@ namespace C1.Win.C1Chart {
 		public bool ShouldSerializeLineStyle() {
 			// Serialized when color, thickness or pattern differs from black, 1 and solid.
 			return _lineStyle.m_color != Color.Black ||
-				_lineStyle.m_thickness != 1 || _lineStyle.m_pattern != ChartDashStyleEnum.Solid;
+				_lineStyle.m_thickness != 1 || _lineStyle.m_pattern != LinePatternEnum.Solid;
 		}
 		public FillStyle FillStyle {
 			get { return _fillStyle; }

@@ -1776,7 +1776,7 @@ namespace C1.Win.C1Chart
 		/// <param name="style"></param>
 		/// <param name="compass"></param>
 		/// <returns></returns>
-		protected override baseChartTitle createTitle(baseChartStyle style, CompassEnum compass)
+		protected override baseChartTitle createTitle(baseChartStyle style, C1.Win.C1ChartBase.CompassEnum compass)
 		{
 			return new ChartTitle(style, this, compass);
 		}

@@ -9,7 +9,6 @@ using System.Drawing.Drawing2D;
 using System.Xml.Serialization;
 using C1.Util;
 using C1.Util.Localization;
-using C1.Util.TypeConverters;
 using C1.Util.VisualEffects;
 using C1.Win.C1ChartBase;
 using umath = System.Math;
@@ -527,7 +526,7 @@ namespace C1.Win.C1Chart
                         {
 							// HatchBrush takes foreground then background, so Color2 draws the
 							// hatch lines over a Color1 background.
-							_hbrush = new HatchBrush(_hs,color2,color1);
+							_hbrush = new HatchBrush((HatchStyle)_hs,color2,color1);
                         }
                         return _hbrush;
 					}
@@ -689,6 +688,16 @@ namespace C1.Win.C1Chart
 	}
 	internal class Utils
 	{
+		/// <summary>Moves the form, if needed, so that it lies within the working area of the chart's screen.</summary>
+		internal static void AdjustFormPosition(Control chart, Form form)
+		{
+			Rectangle wa = Screen.FromControl(chart).WorkingArea;
+			Rectangle r = new Rectangle(form.DesktopLocation, form.Size);
+			r.X = Math.Max(wa.Left, Math.Min(r.X, wa.Right - r.Width));
+			r.Y = Math.Max(wa.Top, Math.Min(r.Y, wa.Bottom - r.Height));
+			form.DesktopLocation = r.Location;
+		}
+
 		#region Hit Detection Code
 
 		public static bool Test(ChartGroup cg, int x, int y, ref int si, ref int pi)

@@ -90,7 +90,7 @@ namespace C1.Win.C1Chart
                     IDesignerHost designerHost = (IDesignerHost)_provider.GetService(typeof(IDesignerHost));
                     if (designerHost != null)
                     {
-                        object des = designerHost.GetDesigner(c1chart.m_webChart);
+                        object des = designerHost.GetDesigner((IComponent)c1chart.m_webChart);
                         if (des != null)
                         {
                             IDataFieldProvider dataFieldProvider = des as IDataFieldProvider;

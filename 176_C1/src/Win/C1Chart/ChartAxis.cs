@@ -6675,7 +6675,7 @@ namespace C1.Win.C1Chart
 			get
 			{
 				return ((m_sb != null) &&
-					(m_sb.ScrollKeys != ScrollKeysEnum.None) &&
+					(m_sb.ScrollKeys != ScrollKeyFlags.None) &&
 					m_sb.IsVisible);
 			}
 		}

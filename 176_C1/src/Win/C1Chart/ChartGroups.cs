@@ -11,17 +11,12 @@ using System.Drawing.Drawing2D;
 using System.Drawing.Imaging;
 using System.Xml.Serialization;
 
-using C1.Win.C1Chart.Util;
-using C1.Util.Win;
-using C1.Util.Editors;
-using C1.Util.Common;
 using C1.Util.Localization;
 
 using C1.Win.C1ChartBase;
 #if GRAPECITY
 using GrapeCity.Windows.ChartHelpers;
 #else
-using C1.Win.C1Chart.Helpers;
 #endif
 
 namespace C1.Win.C1Chart
@@ -1002,6 +997,7 @@ namespace C1.Win.C1Chart
 	[TypeConverter(typeof(c1ChartTypeConverter))]
 	public class ChartGroups
 	{
+		internal const int PRIMARY_GROUP = 0, SECONDARY_GROUP = 1;
 		C1Chart m_chart;
 		internal ChartGroupsCollection m_groups;
 

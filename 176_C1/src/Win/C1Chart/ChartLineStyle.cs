@@ -1,6 +1,7 @@
 namespace C1.Win.C1Chart
 {
 	using System;
+	using C1.Util.Localization;
 	using System.ComponentModel;
 	using System.Drawing;
 	using System.Xml.Serialization;
@@ -187,8 +188,8 @@ namespace C1.Win.C1Chart
 			else
 			{
 				p = new Pen(m_color, m_thickness);
-				// This assignment relies on LinePatternEnum values converting to DashStyle.
-				p.DashStyle = m_pattern;
+				// LinePatternEnum shares its values with DashStyle.
+				p.DashStyle = (Drawing2D.DashStyle)m_pattern;
 				p.LineJoin = this.LineJoin;
 				p.MiterLimit = this.MiterLimit;
 			}

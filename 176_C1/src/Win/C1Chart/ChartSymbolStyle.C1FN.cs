@@ -9,7 +9,6 @@ using System.Security.Permissions;
 using System.Drawing.Text;
 using C1.Util;
 using C1.Util.Licensing;
-using C1.Util.Internal;
 using C1.Util.Localization;
 using C1.Win.C1ChartBase;
 using System.Xml.Serialization;

@@ -11,7 +11,7 @@ namespace C1.Win.C1Chart
   /// </summary>
   internal class ChartTitle : baseChartTitle
   {
-    public ChartTitle(baseChartStyle c1Style, iChartRect ctrl, CompassEnum compass)
+    public ChartTitle(baseChartStyle c1Style, iChartRect ctrl, C1.Win.C1ChartBase.CompassEnum compass)
       : base(c1Style, ctrl, compass)
     {
     }

@@ -1656,7 +1656,7 @@ public class ChartDataSeries : iNotifyChanges, ICloneable, ILegendEntry
 
 		// Direct polyline drawing is used only without symbols and without holes, since a single
 		// DrawLines call would bridge gaps and could not place markers.
-		if (SymbolStyle.Shape == SymbolEnum.None && !m_cpdata.m_hasHoles)
+		if (SymbolStyle.Shape == SymbolShapeEnum.None && !m_cpdata.m_hasHoles)
 		{
 			// no symbols:
 			if (m_filterMethod == PlotFilterMethodEnum.Alternative && m_cpdata.m_xInc == true)

@@ -10,7 +10,7 @@ namespace C1.Win.C1Chart
 	/// <summary>
 	/// Enum uses to determine the code kind.
 	/// </summary>
-	internal enum FunctionCodeTypeEnum
+	public enum FunctionCodeTypeEnum
 	{
 		Expr = 0,
 		Statements = 1,

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing;
 using System.ComponentModel;
 using C1.Util.Localization;
-using C1.Win.C1Chart.Design;
 
 namespace C1.Win.C1Chart
 {
@@ -205,10 +204,10 @@ namespace C1.Win.C1Chart
 			}
 		}
 
-		protected FunctionCodeTypeEnum m_codeType = FunctionCodeTypeEnum.Formula;
+		protected FunctionCodeTypeEnum m_codeType = FunctionCodeTypeEnum.Expr;
         [
         C1Category("Code"),
-        DefaultValue(FunctionCodeTypeEnum.Formula),
+        DefaultValue(FunctionCodeTypeEnum.Expr),
         RefreshProperties(RefreshProperties.All),
         C1Description("Gets or sets whether the code will be compiled as formula, a method or as full compile unit.")
         ]
@@ -501,7 +500,7 @@ namespace C1.Win.C1Chart
 					// The pen is created once and updated on each draw. Only the dash style comes
 					// from the line style's pattern.
 					_pen = new Pen(LineStyle.Color, (float)LineStyle.Thickness);
-					_pen.DashStyle = LineStyle.Pattern;
+					_pen.DashStyle = (System.Drawing.Drawing2D.DashStyle)LineStyle.Pattern;
 					_pen.LineJoin = System.Drawing.Drawing2D.LineJoin.Round;
 				}
 				else
@@ -509,7 +508,7 @@ namespace C1.Win.C1Chart
 					_pen.Color = LineStyle.Color;
 					_pen.Width = (float)LineStyle.Thickness;
 				}
-				_pen.DashStyle = LineStyle.Pattern;
+				_pen.DashStyle = (System.Drawing.Drawing2D.DashStyle)LineStyle.Pattern;
 				
 				//draw function
 				ArrayList tpt = new ArrayList(pts.Length);

@@ -274,10 +274,10 @@ namespace C1.Win.C1Chart
                             pp[0].Y = pp[1].Y;
                             pp[1].Y = temp;
                         }
-                        RectangleD r = new RectangleD(pp[0].X, pp[0].Y, pp[1].X - pp[0].X, pp[1].Y - pp[0].Y);
+                        RectangleD rd = new RectangleD(pp[0].X, pp[0].Y, pp[1].X - pp[0].X, pp[1].Y - pp[0].Y);
 
                         // draw rectangle
-                        RectangleF rf = r.ToRectangleF();
+                        RectangleF rf = rd.ToRectangleF();
 
                         FillStyle fps = null;
 						// A matching point style overrides the series fill, and a brush set by a

@@ -3,7 +3,6 @@ using System.Windows.Forms.Design;
 using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using C1.Win.C1Chart;
-using Stb = C1.Win.C1ChartBase.StringTable;
 
 namespace C1.Win.C1Chart
 {

@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Drawing;
 using C1.Util;
 using C1.Util.Localization;
-using C1.Win.C1Chart.Styles;
 using C1.Win.C1ChartBase;
 using C1.Win.C1Chart.Designer;
 using System.Xml.Serialization;

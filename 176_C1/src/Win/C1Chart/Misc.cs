@@ -8,7 +8,6 @@ using System.Drawing.Drawing2D;
 using C1.Win.C1ChartBase;
 using C1.Util.Licensing;
 using System.CodeDom;
-using C1.Win.C1Chart.Localization;
 using C1.Util.Localization;
 
 namespace C1.Win.C1Chart

@@ -82,9 +82,9 @@ namespace C1.Win.C1Chart
 			// pie; e.g. 5 pies in 2 columns need (5+2-1)/2 = 3 rows.
 			for (int i = 1; i <= nPies; i ++)
 			{
-				int nr = C1Common.MathExt.intDiv((nPies + i - 1), i);
-				int width = C1Common.MathExt.intDiv(r.Width, i);
-				int height = C1Common.MathExt.intDiv(r.Height, nr);
+				int nr = intDiv((nPies + i - 1), i);
+				int width = intDiv(r.Width, i);
+				int height = intDiv(r.Height, nr);
 				// Stacked rings share one pie, so no per-pie value label space is reserved.
 				Size valRect = stacked ? Size.Empty : getPieValueLabelMaxRect(g, new Size(width, height));
 				if (!valRect.IsEmpty)
@@ -108,7 +108,7 @@ namespace C1.Win.C1Chart
 			}
 
 			// adjust gaps (prefer evenly sizes gaps to increased radius)
-			rpieSize = new Size(C1Common.MathExt.intDiv(r.Width, nCols), C1Common.MathExt.intDiv(r.Height, nRows));
+			rpieSize = new Size(intDiv(r.Width, nCols), intDiv(r.Height, nRows));
 			// Recompute the size from the chosen grid so leftover space becomes even gaps instead
 			// of a larger radius.
 			rpie = (rpieSize.Width < rpieSize.Height) ? rpieSize.Width : rpieSize.Height;
@@ -418,7 +418,7 @@ namespace C1.Win.C1Chart
 					    thisRect.X += (pie % cols) * pieInterval.Width + gap.Width - (maxValRect.X < 0 ? maxValRect.X - valuePadding : 0);
 					    thisRect.Y += (pie / cols) * pieInterval.Height + gap.Height - (maxValRect.Y < 0 ? maxValRect.Y - valuePadding : 0);
 					    // 5% of the radius is trimmed on each side as a margin between pies.
-					    thisRect.Inflate(C1Common.MathExt.intDiv(-radius, 20), C1Common.MathExt.intDiv(-radius, 20));
+					    thisRect.Inflate(intDiv(-radius, 20), intDiv(-radius, 20));
 					}
 
 					cache.m_centers[pie].X = thisRect.X + thisRect.Width / 2;

@@ -511,6 +511,7 @@ namespace C1.Win.C1Chart
 	public class PointStylesCollection : CollectionBase
 	{
 		private ChartData _cdata;
+		private bool notify = true;
 
 		internal ChartData ChartData
 		{

@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Drawing.Design;
 using C1.Util;
 using C1.Util.Localization;
-using C1.Win.C1Chart.Styles;
 using C1.Util.Styles;
 
 namespace C1.Win.C1Chart
@@ -400,7 +399,7 @@ namespace C1.Win.C1Chart
 			// The reset writes the values None, Transparent and thickness 1 through the Border
 			// wrapper rather than clearing the local value, so the border stays set locally with
 			// those values.
-			Border.BorderStyle = BorderStyleEnum.None;
+			Border.BorderStyle = C1.Win.C1ChartBase.BorderStyleEnum.None;
 			Border.Color = Color.Transparent;
 			Border.Thickness = 1;
 		}

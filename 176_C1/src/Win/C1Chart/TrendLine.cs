@@ -485,7 +485,7 @@ namespace C1.Win.C1Chart
 			if(pts != null && _lstyle.Pattern!=LinePatternEnum.None)
 			{
 				Pen  p = new Pen(_lstyle.Color, (float)_lstyle.Thickness);
-				p.DashStyle = _lstyle.Pattern;
+				p.DashStyle = (System.Drawing.Drawing2D.DashStyle)_lstyle.Pattern;
 				p.LineJoin = LineJoin.Round;
 
 				// Far off-scale values would go past GDI+ coordinate limits, so the points are cut

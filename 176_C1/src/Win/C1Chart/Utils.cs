@@ -137,7 +137,7 @@ namespace C1.Win.C1Chart
 					ChartAxis axis = (ChartAxis)labels.m_owner;
 					// GanttChart.LabelsSource = Auto and AxisType = Value
 					if (axis.AnnoMethod == AnnotationMethodEnum.Values && axis._chart.ChartGroups[0].ChartType == Chart2DTypeEnum.Gantt
-						&& axis._chart.ChartGroups[0].Gantt.AxisLabelsSource == GanttAxisLabelsSourceEnum.Auto)
+						&& axis._chart.ChartGroups[0].Gantt.AxisLabelsSource == AxisLabelsSourceEnum.Auto)
 						return value;
 
 					SaveItems(value);

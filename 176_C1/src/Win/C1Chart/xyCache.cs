@@ -2,7 +2,6 @@ using System;
 using System.Drawing;
 using C1.Win.C1Chart;
 using System.Windows.Forms;
-using C1.Win.C1Chart.Localization;
 using C1.Win.C1ChartBase;
 
 namespace C1.Win.C1Chart

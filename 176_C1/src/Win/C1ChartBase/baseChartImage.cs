@@ -338,7 +338,7 @@ namespace C1.Win.C1ChartBase
 			}
 			else
 			{
-				Image bm = CreateImage(DrawFunc);
+				Image bm = CreateImage(DrawFunc, imgfmt);
 				if (bm != null)
 				{
 					try

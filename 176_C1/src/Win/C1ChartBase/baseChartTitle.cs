@@ -199,7 +199,7 @@ namespace C1.Win.C1ChartBase
 						RtfRenderer.Rtf = _rtf;
 						RtfRenderer.BackColor = m_ChartStyle.BackColor;
 						Rectangle valueRect = _innerRect;
-						RtfRenderer.DrawThroughMetafile(g, valueRect.X, valueRect.Y, valueRect.Width, valueRect.Height);
+						RtfRenderer.Draw(g, valueRect.X, valueRect.Y, valueRect.Width, valueRect.Height);
 						this.RtfRenderer.CleanUp();
 					}
 				}

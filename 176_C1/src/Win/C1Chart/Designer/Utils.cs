@@ -272,7 +272,7 @@ namespace C1.Win.C1Chart.Designer
 						: ds.LineStyle.Thickness;
 
 					Pen pen = new Pen(ds.LineStyle.Color, (float)th);
-					pen.DashStyle = ds.LineStyle.Pattern;
+					pen.DashStyle = (System.Drawing.Drawing2D.DashStyle)ds.LineStyle.Pattern;
 					g.DrawLine(pen, r.X, r.Y + r.Height / 2, 
 						r.X + r.Width, r.Y + r.Height / 2);
 					pen.Dispose();

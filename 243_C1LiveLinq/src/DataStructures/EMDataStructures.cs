@@ -1,0 +1,9 @@
+// Written for the build: the data-structure messages (no .resx or designer file in the part).
+namespace C1.LiveLinq.DataStructures
+{
+    internal static class EMDataStructures
+    {
+        internal const string DuplicateKeyNode = "A node with the same key already exists in the tree.";
+        internal const string KeyNotFound = "The key '{0}' was not found.";
+    }
+}
