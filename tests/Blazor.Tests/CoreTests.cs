@@ -4,6 +4,9 @@ using Bunit;
 using C1.Blazor.Core;
 using Xunit;
 
+// The licence state is per process: the tests that meet it run one at a time.
+[assembly: Xunit.CollectionBehavior(DisableTestParallelization = true)]
+
 namespace Blazor.Tests
 {
     public class CoreTests

@@ -1,0 +1,104 @@
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using C1.Win.Input.DbNavigator;
+using Xunit;
+
+public class DbNavigatorTests
+{
+    static DataTable Table()
+    {
+        var t = new DataTable();
+        t.Columns.Add("Name");
+        t.Rows.Add("a");
+        t.Rows.Add("b");
+        t.Rows.Add("c");
+        return t;
+    }
+
+    static AccessibleObject Item(C1DbNavigator nav, string name)
+    {
+        var acc = nav.AccessibilityObject;
+        return Enumerable.Range(0, acc.GetChildCount()).Select(acc.GetChild).First(c => c.Name == name);
+    }
+
+    [Fact]
+    public void NavigatesAndEditsBoundTable()
+    {
+        var table = Table();
+        var nav = Controls.Create(() => new C1DbNavigator());
+        nav.Size = new Size(400, 30);
+        nav.DataSource = table;
+        nav.ConfirmDelete = false;
+
+        Item(nav, "Next record").DoDefaultAction();
+        Assert.Equal(1, nav.RecordPosition);
+        Item(nav, "Last record").DoDefaultAction();
+        Assert.Equal(2, nav.RecordPosition);
+
+        // The position editor takes a 1-based record number.
+        var acc = nav.AccessibilityObject;
+        var editor = Enumerable.Range(0, acc.GetChildCount()).Select(acc.GetChild).First(c => c.Role == AccessibleRole.Text);
+        Assert.Equal("3", editor.Value);
+        editor.Value = "1";
+        Assert.Equal(0, nav.RecordPosition);
+
+        Item(nav, "Add record").DoDefaultAction();
+        Assert.Equal(4, nav.RecordCount);
+        ((DataRowView)nav.Record)["Name"] = "d";
+        Item(nav, "Apply").DoDefaultAction();
+        Assert.Equal("d", table.Rows[3]["Name"]);
+
+        Item(nav, "First record").DoDefaultAction();
+        Item(nav, "Delete record").DoDefaultAction();
+        Assert.Equal(3, table.Rows.Count);
+        Assert.Equal("b", table.Rows[0]["Name"]);
+    }
+
+    [Fact]
+    public void NavigationButtonsFollowPosition()
+    {
+        var nav = Controls.Create(() => new C1DbNavigator());
+        nav.DataSource = Table();
+        nav.RecordPosition = 2;
+        Assert.True(Item(nav, "Next record").State.HasFlag(AccessibleStates.Unavailable));
+        Assert.False(Item(nav, "Previous record").State.HasFlag(AccessibleStates.Unavailable));
+        nav.RecordPosition = 0;
+        Assert.True(Item(nav, "Previous record").State.HasFlag(AccessibleStates.Unavailable));
+        Assert.False(Item(nav, "Next record").State.HasFlag(AccessibleStates.Unavailable));
+    }
+
+    [Fact]
+    public void StateStylesInheritAndResetToTheDefaultTheme()
+    {
+        var nav = Controls.Create(() => new C1DbNavigator());
+        var editor = nav.Styles.Editor;
+        // Hot sets only a border color; its back color comes from Default.
+        Assert.Equal(SystemColors.Window, editor.Hot.BackColor);
+        editor.Default.BackColor = Color.Yellow;
+        Assert.Equal(Color.Yellow, editor.Hot.BackColor);
+        Assert.False(nav.Styles.IsDefault);
+
+        nav.Styles.Editor.Reset();
+        Assert.Equal(SystemColors.Window, editor.Default.BackColor);
+        Assert.True(nav.Styles.IsDefault);
+    }
+
+    [Fact]
+    public void NarrowNavigatorMovesOverflowingItemsOffscreen()
+    {
+        var nav = Controls.Create(() => new C1DbNavigator());
+        nav.DataSource = Table();
+        nav.Size = new Size(160, 30);
+        using (var bmp = new Bitmap(160, 30))
+            nav.DrawToBitmap(bmp, new Rectangle(0, 0, 160, 30));
+        Assert.False(Item(nav, "First record").State.HasFlag(AccessibleStates.Offscreen));
+        Assert.True(Item(nav, "Refresh").State.HasFlag(AccessibleStates.Offscreen));
+
+        nav.Size = new Size(600, 30);
+        using (var bmp = new Bitmap(600, 30))
+            nav.DrawToBitmap(bmp, new Rectangle(0, 0, 600, 30));
+        Assert.False(Item(nav, "Refresh").State.HasFlag(AccessibleStates.Offscreen));
+    }
+}
