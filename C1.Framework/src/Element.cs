@@ -64,7 +64,7 @@ namespace C1.Framework
     /// focused) and mouse/keyboard handlers. Bounds are relative to the parent's outer top-left
     /// corner; a width or height of -1 means the element sizes itself to its content.
     /// </summary>
-    public class Element
+    public partial class Element
     {
         private static readonly Style s_emptyStyle = new Style();
 

@@ -9,7 +9,7 @@ namespace C1.Framework
     /// are taken from the parent element when the element renders; the state styles (Hot,
     /// Pressed, HotPressed, Disabled) replace this style while the element is in that state.
     /// </summary>
-    public class Style : IDisposable
+    public partial class Style : IDisposable
     {
         private Font _font;
         private Color? _foreColor;

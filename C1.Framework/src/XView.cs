@@ -198,7 +198,7 @@ namespace C1.Framework
 
     /// <summary>An element view with the frame and scroll settings of a standalone view.</summary>
     [ToolboxItem(false)]
-    public class XView : XViewLight
+    public partial class XView : XViewLight
     {
         [DefaultValue(BorderStyle.None)]
         public BorderStyle BorderStyle { get; set; }

@@ -12,3 +12,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("BELVIVAN.ExpressionEditor")]
 [assembly: InternalsVisibleTo("C1.Win.ExpressionEditor")]
 [assembly: InternalsVisibleTo("C1.Win.C1Chart")]
+[assembly: InternalsVisibleTo("C1.Win.Accordion")]
+[assembly: InternalsVisibleTo("C1.Win.C1Themes")]

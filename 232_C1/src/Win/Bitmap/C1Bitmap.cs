@@ -1609,7 +1609,7 @@ namespace C1.Win.Bitmap
             {
                 return false;
             }
-            using (FormatConverter fc = _wicFactory.CreateFormatConverter())
+            using (var fc = _wicFactory.CreateFormatConverter())
             {
                 return fc.CanConvert(_formatGuids[(int)_pixelFormat], _formatGuids[(int)pixelFormat]);
             }
