@@ -10,7 +10,7 @@ using System.ComponentModel.Design;
 using System.Collections.ObjectModel;
 using System.IO;
 using C1.Win.C1Themes.Design;
-using C1.Win.C1Themes.Localization;
+using C1.Win.C1Themes;
 using C1.Win.C1Themes.Utils;
 using System.Linq;
 using C1.Util.Licensing;

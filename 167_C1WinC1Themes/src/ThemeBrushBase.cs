@@ -21,9 +21,9 @@ namespace C1.Win.C1Themes
 
         protected abstract void SerializeWrite(Serializer serializer);
 
-        protected abstract void EncodeValues(ValuesStore store);
+        private protected abstract void EncodeValues(ValuesStore store);
 
-        protected abstract bool DecodeValues(ValuesStore store);
+        private protected abstract bool DecodeValues(ValuesStore store);
 
         public abstract void AssignFrom(ThemeBrushBase source);
 

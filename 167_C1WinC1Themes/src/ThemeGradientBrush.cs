@@ -78,7 +78,7 @@ namespace C1.Win.C1Themes
             }
         }
 
-        protected override void EncodeValues(ValuesStore store)
+        private protected override void EncodeValues(ValuesStore store)
         {
             store.Add(Utils.Utils.BoolToString(_gammaCorrection));
             // Invariant culture keeps the decimal separator stable across machine locales, e.g.
@@ -86,7 +86,7 @@ namespace C1.Win.C1Themes
             store.Add(_angle.ToString(CultureInfo.InvariantCulture));
         }
 
-        protected override bool DecodeValues(ValuesStore store)
+        private protected override bool DecodeValues(ValuesStore store)
         {
             if (!store.Next() || !Utils.Utils.TryBoolFromString(store.Value, out _gammaCorrection))
             {
@@ -202,7 +202,7 @@ namespace C1.Win.C1Themes
         /// Token order: alias, gamma, angle, start color, end color, blend; DecodeValues must read
         /// in the same order.
         /// </summary>
-        protected override void EncodeValues(ValuesStore store)
+        private protected override void EncodeValues(ValuesStore store)
         {
             base.EncodeValues(store);
 
@@ -211,7 +211,7 @@ namespace C1.Win.C1Themes
             store.Add(Utils.Utils.BlendToString(_blend));
         }
 
-        protected override bool DecodeValues(ValuesStore store)
+        private protected override bool DecodeValues(ValuesStore store)
         {
             if (!base.DecodeValues(store))
             {
@@ -351,14 +351,14 @@ namespace C1.Win.C1Themes
             }
         }
 
-        protected override void EncodeValues(ValuesStore store)
+        private protected override void EncodeValues(ValuesStore store)
         {
             base.EncodeValues(store);
 
             store.Add(Utils.Utils.ColorBlendToString(_interpolationColors));
         }
 
-        protected override bool DecodeValues(ValuesStore store)
+        private protected override bool DecodeValues(ValuesStore store)
         {
             if (!base.DecodeValues(store))
             {

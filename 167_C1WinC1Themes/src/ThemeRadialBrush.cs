@@ -67,12 +67,12 @@ namespace C1.Win.C1Themes
             return pgb;
         }
 
-        protected override void EncodeValues(ValuesStore store)
+        private protected override void EncodeValues(ValuesStore store)
         {
             store.Add(Utils.Utils.PointToString(_center));
         }
 
-        protected override bool DecodeValues(ValuesStore store)
+        private protected override bool DecodeValues(ValuesStore store)
         {
             if (!store.Next() || !Utils.Utils.TryPointFromString(store.Value, out _center))
             {
@@ -178,7 +178,7 @@ namespace C1.Win.C1Themes
         /// <summary>
         /// Token order: alias, center point, center color, surround color, blend.
         /// </summary>
-        protected override void EncodeValues(ValuesStore store)
+        private protected override void EncodeValues(ValuesStore store)
         {
             base.EncodeValues(store);
 
@@ -187,7 +187,7 @@ namespace C1.Win.C1Themes
             store.Add(Utils.Utils.BlendToString(_blend));
         }
 
-        protected override bool DecodeValues(ValuesStore store)
+        private protected override bool DecodeValues(ValuesStore store)
         {
             if (!base.DecodeValues(store))
             {
@@ -328,14 +328,14 @@ namespace C1.Win.C1Themes
             }
         }
 
-        protected override void EncodeValues(ValuesStore store)
+        private protected override void EncodeValues(ValuesStore store)
         {
             base.EncodeValues(store);
 
             store.Add(Utils.Utils.ColorBlendToString(_interpolationColors));
         }
 
-        protected override bool DecodeValues(ValuesStore store)
+        private protected override bool DecodeValues(ValuesStore store)
         {
             if (!base.DecodeValues(store))
             {

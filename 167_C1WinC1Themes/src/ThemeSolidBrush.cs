@@ -53,7 +53,7 @@ namespace C1.Win.C1Themes
             }
         }
 
-        protected override void EncodeValues(ValuesStore store)
+        private protected override void EncodeValues(ValuesStore store)
         {
             store.Add(Utils.Utils.ColorToString(_color));
         }
@@ -62,7 +62,7 @@ namespace C1.Win.C1Themes
         /// Fails on a missing or unparsable token, and _color may already be overwritten when that
         /// happens.
         /// </summary>
-        protected override bool DecodeValues(ValuesStore store)
+        private protected override bool DecodeValues(ValuesStore store)
         {
             if (!store.Next() || !Utils.Utils.TryColorFromString(store.Value, out _color))
             {

@@ -202,7 +202,7 @@ namespace C1.Win.C1Themes.Design
 					// designer.
 					var configFileMap = new ExeConfigurationFileMap() { ExeConfigFilename = item.FileName };
 					Configuration appConfig = ConfigurationManager.OpenMappedExeConfiguration(configFileMap, ConfigurationUserLevel.None);
-					var theme = C1ThemeController.GetApplicationTheme(appConfig, true);
+					C1ThemeController.GetApplicationTheme(appConfig, true);
 				}
 				catch
 				{

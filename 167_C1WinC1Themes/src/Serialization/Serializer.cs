@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Collections.Generic;
 using C1.Win.C1Themes.Utils;
-using C1.Win.C1Themes.Localization;
+using C1.Win.C1Themes;
 
 namespace C1.Win.C1Themes.Serialization
 {

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Res = C1.Win.C1Themes.Localization;
+using Res = C1.Win.C1Themes;
 using System.Diagnostics;
 using System.Windows.Forms;
 using C1.Win.C1Themes.Serialization;

@@ -4,7 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Diagnostics;
-using Res = C1.Win.C1Themes.Localization;
+using Res = C1.Win.C1Themes;
 using System.Reflection;
 using C1.Win.C1Themes.Serialization;
 

@@ -780,7 +780,7 @@ namespace C1.Design
     /// Wraps an automation project item. Its build action is found by scanning the item's property
     /// collection by name.
     /// </summary>
-    public struct ProjectItem
+    public partial struct ProjectItem
     {
         public static readonly ProjectItem Empty = new ProjectItem(null);
 
