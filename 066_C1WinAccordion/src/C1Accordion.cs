@@ -661,7 +661,7 @@ namespace C1.Win.Accordion
                     // so the layout is rebuilt with matching headers.
                     foreach (C1AccordionPage page in this.Pages)
                     {
-                        page.SetDirection(_expandDirection, updateView: true);
+                        page.SetDirection(_expandDirection, stopOnEquality: true);
                     }
 
                     // Up and Down share the vertical orientation, and Left and Right share the

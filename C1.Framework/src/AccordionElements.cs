@@ -25,6 +25,77 @@ namespace C1.Framework
     public partial class Element
     {
         private bool _rightToLeft;
+        private ElementFlags _flags;
+
+        internal static int ScreenDpi => Dpi;
+
+        /// <summary>State bits of an element; AutoWidth and AutoHeight are the automatic sizing settings.</summary>
+        [Flags]
+        public enum ElementFlags
+        {
+            None = 0,
+            /// <summary>Children are stacked horizontally.</summary>
+            Orientation = 1,
+            /// <summary>The element keeps to its minimum and maximum size when stretched.</summary>
+            MinMax = 2,
+            AutoWidth = 4,
+            AutoHeight = 8,
+        }
+
+        public bool GetFlags(ElementFlags flags)
+        {
+            if (_autoWidth) _flags |= ElementFlags.AutoWidth; else _flags &= ~ElementFlags.AutoWidth;
+            if (_autoHeight) _flags |= ElementFlags.AutoHeight; else _flags &= ~ElementFlags.AutoHeight;
+            return (_flags & flags) == flags;
+        }
+
+        /// <summary>Sets or clears the flags; true when that changed them (then the element is made dirty if asked).</summary>
+        public bool SetFlags(ElementFlags flags, bool value, bool setDirty = false)
+        {
+            bool all = GetFlags(flags), none = (_flags & flags) == 0;
+            if (value ? all : none)
+                return false;
+            _flags = value ? _flags | flags : _flags & ~flags;
+            if ((flags & ElementFlags.AutoWidth) != 0) _autoWidth = value;
+            if ((flags & ElementFlags.AutoHeight) != 0) _autoHeight = value;
+            if (setDirty) SetDirty();
+            return true;
+        }
+
+        /// <summary>Position in the parent's coordinates.</summary>
+        public Point Location
+        {
+            get => new Point(_x, _y);
+            set => SetLocation(value.X, value.Y);
+        }
+
+        public int Left => _x;
+        public int Top => _y;
+
+        /// <summary>True when either dimension follows the content.</summary>
+        public bool AutoSize => _autoWidth || _autoHeight;
+
+        /// <summary>The nearest ancestor of the given type.</summary>
+        public T GetParent<T>() where T : Element
+        {
+            for (var p = Parent; p != null; p = p.Parent)
+                if (p is T t) return t;
+            return null;
+        }
+
+        /// <summary>
+        /// Takes the automatic width and height from the given content size (and, when
+        /// <paramref name="measure"/> is set, the element's own measured content) plus the style frame.
+        /// </summary>
+        protected void SizeToContent(Graphics g, bool measure, Size content)
+        {
+            if (measure)
+            {
+                Size own = MeasureContent(g);
+                content = new Size(Math.Max(own.Width, content.Width), Math.Max(own.Height, content.Height));
+            }
+            FitContent(content);
+        }
 
         /// <summary>Mirrors the element; children follow their parent's value.</summary>
         public bool RightToLeft
@@ -71,11 +142,19 @@ namespace C1.Framework
             SetDirty();
         }
 
+        /// <summary>Adds a child docked on the given side.</summary>
+        public void AddChild(Element e, DockStyle dock)
+        {
+            Children.Add(e);
+            SetDock(e, dock);
+        }
+
         public DockStyle GetDock(Element e) => _docks.TryGetValue(e, out var d) ? d : DockStyle.Fill;
 
         protected override void LayoutChildren(Graphics g)
         {
-            int w = 0, h = 0;
+            // Side children take their width (height) from what the earlier ones left; Fill takes the rest.
+            int usedW = 0, usedH = 0, w = 0, h = 0;
             foreach (Element e in Children)
             {
                 if (!e.Visible) continue;
@@ -84,14 +163,16 @@ namespace C1.Framework
                 {
                     case DockStyle.Top:
                     case DockStyle.Bottom:
-                        h += e.Height; w = Math.Max(w, e.Width); break;
+                        w = Math.Max(w, usedW + e.Width); usedH += e.Height; break;
                     case DockStyle.Left:
                     case DockStyle.Right:
-                        w += e.Width; h = Math.Max(h, e.Height); break;
+                        h = Math.Max(h, usedH + e.Height); usedW += e.Width; break;
                     default:
-                        w = Math.Max(w, e.Width); h = Math.Max(h, e.Height); break;
+                        w = Math.Max(w, usedW + e.Width); h = Math.Max(h, usedH + e.Height); break;
                 }
             }
+            w = Math.Max(w, usedW);
+            h = Math.Max(h, usedH);
             FitContent(new Size(w, h));
         }
 
@@ -120,10 +201,53 @@ namespace C1.Framework
         }
     }
 
+    public partial class StackPanel
+    {
+        public StackPanel() { }
+
+        public StackPanel(Style style)
+        {
+            Style = style;
+        }
+    }
+
+    public partial class TextElement
+    {
+        public TextElement(Style style)
+        {
+            Style = style;
+        }
+    }
+
     /// <summary>A clickable element that shows a text.</summary>
-    public class ButtonElement : BasePanel
+    public class ButtonElement : BasePanel, IToolTipElement
     {
         private TextElement _text;
+        protected string _toolTipText;
+
+        /// <summary>Raised when the button is clicked.</summary>
+        public event EventHandler Click;
+
+        /// <summary>The text of the button's text element.</summary>
+        public string Text
+        {
+            get => GetTextElement(false)?.Text ?? string.Empty;
+            set { GetTextElement(true).Text = value; SetDirty(); }
+        }
+
+        public string ToolTipText
+        {
+            get => _toolTipText;
+            set => _toolTipText = value;
+        }
+
+        protected override void AlignChildren(Graphics g) => AlignInContent(g);
+
+        public override void OnClick(EventArgs e)
+        {
+            base.OnClick(e);
+            Click?.Invoke(this, e);
+        }
 
         public ButtonElement()
         {
@@ -146,10 +270,115 @@ namespace C1.Framework
 
     public partial class XView
     {
+        private Color _borderColor = SystemColors.ControlDark;
+
+        /// <summary>Pixels per inch of the screen the view draws on (Control.DeviceDpi is not on every runtime).</summary>
+        [System.ComponentModel.Browsable(false)]
+        public new int DeviceDpi => C1.Framework.Element.ScreenDpi;
+
+        /// <summary>When set, a click moves the focus to the nearest focusable element under the mouse.</summary>
+        [System.ComponentModel.DefaultValue(false)]
+        public bool HandleElementFocus { get; set; }
+
+        /// <summary>Color of the single-line frame (BorderStyle.FixedSingle).</summary>
+        public Color BorderColor
+        {
+            get => _borderColor;
+            set { _borderColor = value; Invalidate(); }
+        }
+
+        /// <summary>Themed scroll bars of the view; none while the view draws no scroll bars of its own.</summary>
+        protected ThemeScrollBars ThemeScrollBars { get; set; }
+
+        /// <summary>
+        /// Offset of the element from the client area's origin: zero or negative, down to the part of
+        /// the element that does not fit.
+        /// </summary>
+        [System.ComponentModel.Browsable(false)]
+        public Point ScrollPosition
+        {
+            get => Element == null ? Point.Empty : Element.Location;
+            set
+            {
+                if (Element == null) return;
+                var p = new Point(Math.Min(0, Math.Max(value.X, ClientSize.Width - Element.Width)),
+                    Math.Min(0, Math.Max(value.Y, ClientSize.Height - Element.Height)));
+                if (p == Element.Location) return;
+                ScrollBars sb = p.X != Element.Left ? (p.Y != Element.Top ? ScrollBars.Both : ScrollBars.Horizontal) : ScrollBars.Vertical;
+                Element.Location = p;
+                OnScroll(sb);
+            }
+        }
+
+        /// <summary>Scrolls so the element's bounds lie in the client area (its top-left corner when it is larger).</summary>
+        public void ScrollIntoView(Element e)
+        {
+            if (Element == null || e == null) return;
+            if (Element.IsDirty) Element.Layout();
+            Rectangle r = e.GetBounds(null);
+            int dx = 0, dy = 0;
+            if (r.Right > ClientSize.Width) dx = ClientSize.Width - r.Right;
+            if (r.X + dx < 0) dx = -r.X;
+            if (r.Bottom > ClientSize.Height) dy = ClientSize.Height - r.Bottom;
+            if (r.Y + dy < 0) dy = -r.Y;
+            Point s = ScrollPosition;
+            s.Offset(dx, dy);
+            ScrollPosition = s;
+        }
+
+        /// <summary>The deepest hit-testable element at a point of the client area.</summary>
+        public Element HitTest(Point p) => Element?.HitTest(p);
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            if (HandleElementFocus)
+            {
+                var el = HitTest(e.Location);
+                while (el != null && !el.Focusable)
+                    el = el.Parent;
+                if (el != null)
+                    FocusedElement = el;
+            }
+            base.OnMouseDown(e);
+        }
+
+        protected override void OnPaint(PaintEventArgs e)
+        {
+            base.OnPaint(e);
+            if (BorderStyle == BorderStyle.FixedSingle)
+                using (var pen = new Pen(_borderColor))
+                    e.Graphics.DrawRectangle(pen, 0, 0, ClientSize.Width - 1, ClientSize.Height - 1);
+        }
+
         /// <summary>Which dimension of the element follows the view.</summary>
         public AutoSizeElement AutoSizeElement { get; set; }
 
         /// <summary>Called after the content was scrolled by the given bars.</summary>
         protected virtual void OnScroll(ScrollBars sb) => Invalidate();
+    }
+}
+
+namespace C1.Framework
+{
+    /// <summary>
+    /// The theme set on a view's scroll bars: the theme object and the path of the scroll bar
+    /// settings in it; the view's scroll bars read them when they draw.
+    /// </summary>
+    public class ThemeScrollBars
+    {
+        public object Theme { get; private set; }
+        public string Path { get; private set; }
+
+        public void ApplyScrollBarsStyle(object theme, string path)
+        {
+            Theme = theme;
+            Path = path;
+        }
+
+        public void ResetScrollBarsStyle()
+        {
+            Theme = null;
+            Path = null;
+        }
     }
 }

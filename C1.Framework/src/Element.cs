@@ -435,7 +435,9 @@ namespace C1.Framework
         /// Places the children in the content area by the style's alignment; an unset alignment
         /// stretches the child over the content area.
         /// </summary>
-        protected virtual void AlignChildren(Graphics g)
+        protected virtual void AlignChildren(Graphics g) => AlignInContent(g);
+
+        internal void AlignInContent(Graphics g)
         {
             if (!HasChildren)
                 return;
@@ -463,6 +465,8 @@ namespace C1.Framework
             {
                 case Alignment.Center: return start + (space - size) / 2;
                 case Alignment.Far:
+                case Alignment.Right:
+                case Alignment.Bottom:
                 case Alignment.FarAway: return start + space - size;
                 default: return start;
             }

@@ -24,6 +24,8 @@ namespace C1.Framework
         public ImageList ImageList { get; set; }
         public int ImageIndex { get; set; } = -1;
         public string ImageKey { get; set; }
+        /// <summary>Name the icon is known by to its owner.</summary>
+        public string Key { get; set; }
         public ShowAsMonochrome ShowAsMonochrome { get; set; }
         public Stretch Stretch { get; set; }
 
@@ -65,11 +67,14 @@ namespace C1.Framework
         public string Data { get; set; }
         public bool AllowSmoothing { get; set; } = true;
         public Rectangle ViewBox { get; set; }
+        /// <summary>Space left free around the path inside the icon bounds.</summary>
+        public Thickness Padding { get; set; }
 
         public override void Render(Graphics g, Rectangle r, Color color)
         {
             if (string.IsNullOrEmpty(Data))
                 return;
+            r = Padding.Deflate(r);
             using (var path = ParsePath(Data))
             {
                 Rectangle vb = ViewBox.IsEmpty ? new Rectangle(Point.Empty, Size.IsEmpty ? r.Size : Size) : ViewBox;

@@ -3,14 +3,16 @@ using System.Drawing;
 
 namespace C1.Framework
 {
-    /// <summary>An element that only holds and places children.</summary>
+    /// <summary>An element that only holds and places children; a panel places them in its LayoutChildren.</summary>
     public abstract class BasePanel : Element
     {
+        protected override void AlignChildren(Graphics g) { }
     }
 
     /// <summary>Children overlap in the content area, placed by the panel's alignment.</summary>
-    public class StackPanel : BasePanel
+    public partial class StackPanel : BasePanel
     {
+        protected override void AlignChildren(Graphics g) => AlignInContent(g);
     }
 
     /// <summary>

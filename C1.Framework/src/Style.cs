@@ -97,6 +97,13 @@ namespace C1.Framework
         public Color BackColor2 { get; set; }
         public Image BackImage { get; set; }
 
+        public BackgroundBrushProvider Clone()
+        {
+            var c = new BackgroundBrushProvider();
+            c.Copy(this);
+            return c;
+        }
+
         public void Copy(BackgroundBrushProvider source)
         {
             if (source == null)

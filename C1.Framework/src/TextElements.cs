@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace C1.Framework
 {
     /// <summary>Draws a string in the inherited font and fore color.</summary>
-    public class TextElement : Element
+    public partial class TextElement : Element
     {
         private string _text = string.Empty;
 
@@ -61,6 +61,8 @@ namespace C1.Framework
             {
                 case Alignment.Center: return StringAlignment.Center;
                 case Alignment.Far:
+                case Alignment.Right:
+                case Alignment.Bottom:
                 case Alignment.FarAway: return StringAlignment.Far;
                 default: return StringAlignment.Near;
             }

@@ -28,9 +28,9 @@ namespace C1.Framework
         public int Height => Top + Bottom;
         public bool IsEmpty => Left == 0 && Top == 0 && Right == 0 && Bottom == 0;
 
-        public static explicit operator Thickness(int all) => new Thickness(all);
+        public static implicit operator Thickness(int all) => new Thickness(all);
         public static explicit operator Thickness(Padding p) => new Thickness(p.Left, p.Top, p.Right, p.Bottom);
-        public static explicit operator Padding(Thickness t) => new Padding(t.Left, t.Top, t.Right, t.Bottom);
+        public static implicit operator Padding(Thickness t) => new Padding(t.Left, t.Top, t.Right, t.Bottom);
 
         public static bool operator ==(Thickness a, Thickness b) => a.Left == b.Left && a.Top == b.Top && a.Right == b.Right && a.Bottom == b.Bottom;
         public static bool operator !=(Thickness a, Thickness b) => !(a == b);
@@ -68,9 +68,14 @@ namespace C1.Framework
         public override string ToString() => $"{LeftTop}, {RightTop}, {RightBottom}, {LeftBottom}";
     }
 
-    public enum Alignment { Near, Center, Far, Spread, FarAway }
+    // Left/Top/Right/Bottom name the sides on one axis (the accordion switches on them beside Near/Far, so they
+    // have values of their own); Stretch is Spread.
+    public enum Alignment { Near, Center, Far, Spread, FarAway, Left, Right, Bottom, Stretch = Spread }
 
-    public enum ImageAlignment { TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight }
+    public enum ImageAlignment { TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight,
+        // Horizontal then vertical Near/Center/Far names of the same corners.
+        NearNear = TopLeft, CenterNear = TopCenter, FarNear = TopRight, NearCenter = MiddleLeft, CenterCenter = MiddleCenter,
+        FarCenter = MiddleRight, NearFar = BottomLeft, CenterFar = BottomCenter, FarFar = BottomRight }
 
     public enum ImageScaling { Auto, Centered, Stretched, Tiled, UniformContained, UniformCovered, UniformHorizontal, UniformVertical }
 

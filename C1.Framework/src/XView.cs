@@ -85,8 +85,12 @@ namespace C1.Framework
         {
             if (_element == null || AutoSize)
                 return;
-            if (_element.Width != ClientSize.Width || _element.Height != ClientSize.Height || _element.AutoWidth || _element.AutoHeight)
-                _element.Size = ClientSize;
+            // A dimension named by XView.AutoSizeElement follows the element's content, not the view.
+            var auto = (this as XView)?.AutoSizeElement ?? AutoSizeElement.None;
+            if (auto != AutoSizeElement.Width && (_element.Width != ClientSize.Width || _element.AutoWidth))
+                _element.Width = ClientSize.Width;
+            if (auto != AutoSizeElement.Height && (_element.Height != ClientSize.Height || _element.AutoHeight))
+                _element.Height = ClientSize.Height;
         }
 
         protected override void OnSizeChanged(EventArgs e)

@@ -174,6 +174,11 @@ namespace C1.Win.Themes
         {
         }
 
+        /// <summary>A style of the given name that belongs to no theme provider.</summary>
+        protected BaseC1FrameworkStyle(string name, params StyledPropertyInfo[] props) : base(null, name, props)
+        {
+        }
+
         /// <summary>A brush that gives the background; its BackColor stands for this style's.</summary>
         [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden), ExcludeFromStyledProperty]
         public BackgroundBrushProvider BackBrushProvider { get; set; }

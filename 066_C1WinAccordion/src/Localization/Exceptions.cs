@@ -24,6 +24,12 @@ namespace C1.Win.Accordion.Localization
         {
         }
 
+        // Key-only form: the text comes from DesignStrings' resources (the key when none is set).
+        public C1DescriptionAttribute(string key)
+            : base(typeof(DesignStrings), key, key)
+        {
+        }
+
     }
 
     [AttributeUsage(AttributeTargets.All), Obfuscation(Exclude = true, ApplyToMembers = true)]

@@ -55,7 +55,7 @@ namespace C1.Win.Accordion.Styles
         /// </summary>
         internal void SetBackBrush(BackgroundBrushProvider bbp)
         {
-            BackBrushProvider.Copy(bbp);
+            (BackBrushProvider ?? (BackBrushProvider = new BackgroundBrushProvider())).Copy(bbp);
         }
         /// <summary>
         /// Gets or sets the thickness of the padding between the element edges and its content.

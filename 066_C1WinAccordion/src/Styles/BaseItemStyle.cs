@@ -15,12 +15,11 @@ namespace C1.Win.Accordion.Styles
         {
         }
         /// <summary>
-        /// The brush provider must exist before this call, because this only copies into it.
-        /// Calling it after BackColor has been set would use a provider that BackColor set to null.
+        /// Copies into the brush provider, creating it when BackColor has cleared it.
         /// </summary>
         internal void SetBackBrush(BackgroundBrushProvider bbp)
         {
-            BackBrushProvider.Copy(bbp);
+            (BackBrushProvider ?? (BackBrushProvider = new BackgroundBrushProvider())).Copy(bbp);
         }
         /// <summary>
         /// Gets or sets the Color used to paint the background.

@@ -22,7 +22,7 @@ namespace C1.Win.Accordion.Styles
 
         internal void SetBackBrush(BackgroundBrushProvider bbp)
         {
-            BackBrushProvider.Copy(bbp);
+            (BackBrushProvider ?? (BackBrushProvider = new BackgroundBrushProvider())).Copy(bbp);
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 using System.ComponentModel;
 using C1.Framework;
 using C1.Win.Themes;
+using C1.Win.Input.Styles;
 
 namespace C1.Win.Accordion.Styles
 {
