@@ -84,12 +84,10 @@ namespace C1.DataCollection.AdoNet
             string orderBy = Helper.BuildOrderByString(sortDescriptions);
             string where = Helper.BuildWhereString(filterExpression);
             // Counted with every page: the filter and the edits change the count.
-            {
-                var dbCountCommand = Connection.CreateCommand();
-                dbCountCommand.CommandText = $"SELECT COUNT(*) FROM {Helper.EscapeTable(TableName)} {where}";
-                var b = await dbCountCommand.ExecuteScalarAsync(cancellationToken);
-                CountRecords = Convert.ToInt32(b);
-            }
+            var dbCountCommand = Connection.CreateCommand();
+            dbCountCommand.CommandText = $"SELECT COUNT(*) FROM {Helper.EscapeTable(TableName)} {where}";
+            var b = await dbCountCommand.ExecuteScalarAsync(cancellationToken);
+            CountRecords = Convert.ToInt32(b);
 
             var dbCommand = Connection.CreateCommand();
             if (Connection.IsSQLServer())
