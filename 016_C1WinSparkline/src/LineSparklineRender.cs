@@ -154,11 +154,12 @@ namespace C1.Win.Sparkline
 
         /// <summary>
         /// Spacing divides by the gaps between values rather than by the value count, so the first
-        /// and last values touch both edges; a width of 94 with 5 values gives 23.5.
+        /// and last values touch both edges; a width of 94 with 5 values gives 23.5. A single value
+        /// has no gap and gets 0, so it sits on the starting edge.
         /// </summary>
         internal static double GetHorizontalSegment(int width, List<double> data)
         {
-            return Convert.ToDouble(width) / (data.Count - 1);
+            return data.Count > 1 ? Convert.ToDouble(width) / (data.Count - 1) : 0;
         }
 
         /// <summary>

@@ -297,16 +297,16 @@ namespace C1.Blazor.Grid
         #region DependencyProperties
 
         public static readonly DependencyProperty SelectedBrushProperty =
-            DependencyPropertyEx.Register<GridControlCellView, C1Color>("SelectedBrush", null, null, (c, o, n) => { }, isPrivileged: false);
+            DependencyPropertyEx.Register<GridControlCellView, C1Color>("SelectedBrush", null, null, (c, o, n) => { });
 
         public static readonly DependencyProperty MouseOverBrushProperty =
-            DependencyPropertyEx.Register<GridControlCellView, C1Color>("MouseOverBrush", null, null, (c, o, n) => { }, isPrivileged: false);
+            DependencyPropertyEx.Register<GridControlCellView, C1Color>("MouseOverBrush", null, null, (c, o, n) => { });
 
         public static readonly DependencyProperty IsMouseOverProperty =
-            DependencyPropertyEx.Register<GridControlCellView, bool>("IsMouseOver", false, null, (c, o, n) => { }, isPrivileged: false);
+            DependencyPropertyEx.Register<GridControlCellView, bool>("IsMouseOver", false, null, (c, o, n) => { });
 
         public static readonly DependencyProperty IsSelectedProperty =
-            DependencyPropertyEx.Register<GridControlCellView, bool>("IsSelected", false, null, (c, o, n) => { }, isPrivileged: false);
+            DependencyPropertyEx.Register<GridControlCellView, bool>("IsSelected", false, null, (c, o, n) => { });
 
         #endregion DependencyProperties
 

@@ -1180,7 +1180,7 @@ namespace C1.Blazor.Grid
         /// </summary>
         /// <param name="l1"></param>
         /// <param name="l2"></param>
-        public static GridLength Sum(GridLength l1, GridLength l2)
+        public static GridLength Sum(this GridLength l1, GridLength l2)
         {
             // Any star operand makes the sum a star of weight 1, dropping both values. For
             // example, 2* + 3* gives 1*, and 10 + 20 gives 30.

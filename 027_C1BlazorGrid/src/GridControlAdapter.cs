@@ -325,8 +325,8 @@ namespace C1.Blazor.Grid
                 if (a is null || b is null) return false;
 
                 return GridLengthEx.IsSame(a.Width, b.Width) && 
-                    a.MinWidth.EqualsOrBothNanOrInfinity(b.MinWidth) && 
-                    a.MaxWidth.EqualsOrBothNanOrInfinity(b.MaxWidth) &&
+                    DoubleEx.EqualsOrBothNanOrInfinity(a.MinWidth, b.MinWidth) && 
+                    DoubleEx.EqualsOrBothNanOrInfinity(a.MaxWidth, b.MaxWidth) &&
                     a.IsVisible == b.IsVisible;
             }
 
@@ -464,8 +464,8 @@ namespace C1.Blazor.Grid
                 if (a is null || b is null) return false;
 
                 return GridLengthEx.IsSame(a.Height, b.Height) && 
-                    a.MinHeight.EqualsOrBothNanOrInfinity(b.MinHeight) &&
-                    a.MaxHeight.EqualsOrBothNanOrInfinity(b.MaxHeight) &&
+                    DoubleEx.EqualsOrBothNanOrInfinity(a.MinHeight, b.MinHeight) &&
+                    DoubleEx.EqualsOrBothNanOrInfinity(a.MaxHeight, b.MaxHeight) &&
                     a.IsVisible == b.IsVisible;
             }
 
@@ -753,7 +753,7 @@ namespace C1.Blazor.Grid
             // The guess is clamped into the display range, so a position outside it still starts
             // the walk from a valid row.
             int defRow = MathEx.Between(displayRange.Row, displayRange.Row + displayRange.RowsCount,
-                (int)Math.Floor(position / DefaultRow.Height.Value), clamp: true);
+                (int)Math.Floor(position / DefaultRow.Height.Value));
             double offset = GetRowOffset(displayRange.Row, defRow);
 
             if(position >= offset)
@@ -805,7 +805,7 @@ namespace C1.Blazor.Grid
         internal int GetColumnAtPosition(GridControlRange displayRange, double position, bool floor)
         {
             int defCol = MathEx.Between(displayRange.Column, displayRange.Column + displayRange.ColumnsCount,
-                (int)Math.Floor(position / DefaultColumn.Width.Value), clamp: true);
+                (int)Math.Floor(position / DefaultColumn.Width.Value));
             double offset = GetColumnOffset(displayRange.Column, defCol);
 
             if(position >= offset)

@@ -556,12 +556,12 @@ namespace C1.Blazor.Grid
                 string frValue = $"{length.Value}fr";
                 if(min > 0)
                 {
-                    frValue = $"minmax({new C1StyleLength(min, C1StyleLengthUnit.px)},{frValue})";
+                    frValue = $"minmax({new C1StyleLength(min, C1StyleLengthUnit.PX)},{frValue})";
                 }
 
                 return frValue;
             }
-            return new C1StyleLength(length.Value, C1StyleLengthUnit.px).ToString();
+            return new C1StyleLength(length.Value, C1StyleLengthUnit.PX).ToString();
         }
 
         private void OnClick(MouseEventArgs originalArgs, GridControlRange range)

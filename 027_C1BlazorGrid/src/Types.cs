@@ -102,7 +102,10 @@ namespace C1.Blazor.Grid
 
         // Size is specified in relative units.
         // The available space is proportionally distributed between rows or columns.
-        Star
+        Star,
+
+        // Size is not set (see GridLengthEx.IsDefault).
+        Auto
     }
 
     // Determines whether the column allows resizing.

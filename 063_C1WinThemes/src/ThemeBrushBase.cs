@@ -70,8 +70,8 @@ namespace C1.Win.Themes
 		protected abstract void SerializeReadProp(Serializer serializer, string propName, Type type, string objectName);
 		protected abstract void SerializeWrite(Serializer serializer);
 
-		protected abstract void EncodeValues(ValuesStore store);
-		protected abstract bool DecodeValues(ValuesStore store);
+		private protected abstract void EncodeValues(ValuesStore store);
+		private protected abstract bool DecodeValues(ValuesStore store);
 
 		public string EncodeToString()
 		{

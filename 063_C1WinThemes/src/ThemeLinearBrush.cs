@@ -51,7 +51,7 @@ namespace C1.Win.Themes
 				serializer.WriteFloatProp(c_propAngle, _angle);
 		}
 
-		protected override void EncodeValues(ValuesStore store)
+		private protected override void EncodeValues(ValuesStore store)
 		{
 			store.Add(Utils.Utils.BoolToString(_gammaCorrection));
 			// The invariant culture keeps the decimal point stable. For example, 45.5 is always
@@ -59,7 +59,7 @@ namespace C1.Win.Themes
 			store.Add(_angle.ToString(CultureInfo.InvariantCulture));
 		}
 
-		protected override bool DecodeValues(ValuesStore store)
+		private protected override bool DecodeValues(ValuesStore store)
 		{
 			if (!store.Next() || !Utils.Utils.TryBoolFromString(store.Value, out _gammaCorrection))
 				return false;

@@ -39,13 +39,13 @@ namespace C1.Win.Themes
 				serializer.WriteColorBlendProp(c_propInterpolationColors, _interpolationColors);
 		}
 
-		protected override void EncodeValues(ValuesStore store)
+		private protected override void EncodeValues(ValuesStore store)
 		{
 			base.EncodeValues(store);
 			store.Add(Utils.Utils.ColorBlendToString(_interpolationColors));
 		}
 
-		protected override bool DecodeValues(ValuesStore store)
+		private protected override bool DecodeValues(ValuesStore store)
 		{
 			if (!base.DecodeValues(store))
 				return false;

@@ -40,13 +40,13 @@ namespace C1.Win.Themes
 				serializer.WriteColorBlendProp(c_propInterpolationColors, _interpolationColors);
 		}
 
-		protected override void EncodeValues(ValuesStore store)
+		private protected override void EncodeValues(ValuesStore store)
 		{
 			base.EncodeValues(store);
 			store.Add(Utils.Utils.ColorBlendToString(_interpolationColors));
 		}
 
-		protected override bool DecodeValues(ValuesStore store)
+		private protected override bool DecodeValues(ValuesStore store)
 		{
 			// The center is decoded first, matching the encode order.
 			if (!base.DecodeValues(store))

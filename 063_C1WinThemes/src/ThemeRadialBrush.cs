@@ -57,13 +57,13 @@ namespace C1.Win.Themes
 		}
 		#endregion
 
-		protected override void EncodeValues(ValuesStore store)
+		private protected override void EncodeValues(ValuesStore store)
 		{
 			// The center is the first radial value, ahead of the subclass colors.
 			store.Add(Utils.Utils.PointToString(_center));
 		}
 
-		protected override bool DecodeValues(ValuesStore store)
+		private protected override bool DecodeValues(ValuesStore store)
 		{
 			if (!store.Next() || !Utils.Utils.TryPointFromString(store.Value, out _center))
 				return false;

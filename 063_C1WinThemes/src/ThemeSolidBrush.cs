@@ -39,12 +39,12 @@ namespace C1.Win.Themes
 				serializer.WriteColorProp(c_propColor, _color);
 		}
 
-		protected override void EncodeValues(ValuesStore store)
+		private protected override void EncodeValues(ValuesStore store)
 		{
 			store.Add(Utils.Utils.ColorToString(_color));
 		}
 
-		protected override bool DecodeValues(ValuesStore store)
+		private protected override bool DecodeValues(ValuesStore store)
 		{
 			if (!store.Next() || !Utils.Utils.TryColorFromString(store.Value, out _color))
 				return false;

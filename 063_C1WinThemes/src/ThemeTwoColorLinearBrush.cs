@@ -66,7 +66,7 @@ namespace C1.Win.Themes
 				serializer.WriteBlendProp(c_propBlend, _blend);
 		}
 
-		protected override void EncodeValues(ValuesStore store)
+		private protected override void EncodeValues(ValuesStore store)
 		{
 			base.EncodeValues(store);
 			store.Add(Utils.Utils.ColorToString(_startColor));
@@ -74,7 +74,7 @@ namespace C1.Win.Themes
 			store.Add(Utils.Utils.BlendToString(_blend));
 		}
 
-		protected override bool DecodeValues(ValuesStore store)
+		private protected override bool DecodeValues(ValuesStore store)
 		{
 			if (!base.DecodeValues(store))
 				return false;

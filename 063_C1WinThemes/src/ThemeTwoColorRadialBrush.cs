@@ -65,7 +65,7 @@ namespace C1.Win.Themes
 				serializer.WriteBlendProp(c_propBlend, _blend);
 		}
 
-		protected override void EncodeValues(ValuesStore store)
+		private protected override void EncodeValues(ValuesStore store)
 		{
 			base.EncodeValues(store);
 			store.Add(Utils.Utils.ColorToString(_centerColor));
@@ -73,7 +73,7 @@ namespace C1.Win.Themes
 			store.Add(Utils.Utils.BlendToString(_blend));
 		}
 
-		protected override bool DecodeValues(ValuesStore store)
+		private protected override bool DecodeValues(ValuesStore store)
 		{
 			if (!base.DecodeValues(store))
 				return false;

@@ -28,6 +28,21 @@ namespace GardeRel
 
 		#endregion
 
+		#region Overrides
+
+		// Designer files hold no references.
+		protected override string GetReferencePath(object refValue)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		protected override object GetReferenceValue(string refPath)
+		{
+			throw new System.NotImplementedException();
+		}
+
+		#endregion
+
 		#region Interface (properties)
 
 		//---------------------------------------------------------------------

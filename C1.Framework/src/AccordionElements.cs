@@ -69,7 +69,7 @@ namespace C1.Framework
             set => SetLocation(value.X, value.Y);
         }
 
-        public int Left => _x;
+        public int Left { get => _x; set => _x = value; }
         public int Top => _y;
 
         /// <summary>True when either dimension follows the content.</summary>
@@ -220,7 +220,7 @@ namespace C1.Framework
     }
 
     /// <summary>A clickable element that shows a text.</summary>
-    public class ButtonElement : BasePanel, IToolTipElement
+    public partial class ButtonElement : BasePanel, IToolTipElement
     {
         private TextElement _text;
         protected string _toolTipText;
@@ -288,7 +288,8 @@ namespace C1.Framework
         }
 
         /// <summary>Themed scroll bars of the view; none while the view draws no scroll bars of its own.</summary>
-        protected ThemeScrollBars ThemeScrollBars { get; set; }
+        [System.ComponentModel.Browsable(false)]
+        public ThemeScrollBars ThemeScrollBars { get; protected set; }
 
         /// <summary>
         /// Offset of the element from the client area's origin: zero or negative, down to the part of
@@ -364,7 +365,7 @@ namespace C1.Framework
     /// The theme set on a view's scroll bars: the theme object and the path of the scroll bar
     /// settings in it; the view's scroll bars read them when they draw.
     /// </summary>
-    public class ThemeScrollBars
+    public partial class ThemeScrollBars
     {
         public object Theme { get; private set; }
         public string Path { get; private set; }

@@ -13,12 +13,27 @@ namespace C1.Framework
     {
         private readonly Element _owner;
 
-        internal ElementList(Element owner)
+        public ElementList(Element owner)
         {
             _owner = owner;
         }
 
-        public new Element this[int index] => (Element)base[index];
+        public new Element this[int index]
+        {
+            get => (Element)base[index];
+            set
+            {
+                if (base[index] is Element old && old.Parent == _owner)
+                    old.Parent = null;
+                value.Parent = _owner;
+                base[index] = value;
+                _owner.SetDirty();
+            }
+        }
+
+        public Element Owner => _owner;
+
+        public Element Last => Count > 0 ? this[Count - 1] : null;
 
         public override int Add(object value)
         {
@@ -46,7 +61,12 @@ namespace C1.Framework
 
         public override void RemoveAt(int index)
         {
-            Remove(base[index]);
+            // ArrayList.Remove calls RemoveAt, so this must not call Remove back.
+            var e = this[index];
+            if (e.Parent == _owner)
+                e.Parent = null;
+            base.RemoveAt(index);
+            _owner.SetDirty();
         }
 
         public override void Clear()
@@ -68,7 +88,7 @@ namespace C1.Framework
     {
         private static readonly Style s_emptyStyle = new Style();
 
-        private ElementList _children;
+        protected internal ElementList _children;
         private Style _style;
         private int _x, _y, _width, _height;
         private bool _autoWidth = true, _autoHeight = true;
@@ -132,7 +152,9 @@ namespace C1.Framework
             get
             {
                 for (var e = this; e != null; e = e.Parent)
-                    if (e._style != null && e.RenderStyle.HasForeColor)
+                    if (!e._dynamicForeColor.IsEmpty)
+                        return e._dynamicForeColor;
+                    else if (e._style != null && e.RenderStyle.HasForeColor)
                         return e.RenderStyle.ForeColor;
                 return HostControl?.ForeColor ?? Control.DefaultForeColor;
             }
@@ -271,7 +293,7 @@ namespace C1.Framework
             }
         }
 
-        public bool IsEnabled => _enabled && (Parent == null || Parent.IsEnabled);
+        public virtual bool IsEnabled => _enabled && (Parent == null || Parent.IsEnabled);
 
         public bool HitTestable { get; set; }
 
@@ -649,7 +671,7 @@ namespace C1.Framework
         /// The deepest visible hit-testable element at a point given in this element's parent
         /// coordinates.
         /// </summary>
-        internal Element HitTest(Point p)
+        public virtual Element HitTest(Point p)
         {
             if (!_visible || !Bounds.Contains(p))
                 return null;

@@ -62,7 +62,7 @@ namespace C1.Framework
     /// A vector icon from path data in the SVG path syntax (M, L, H, V, C, Q, Z and their relative
     /// forms), filled with the fore color; ViewBox maps path coordinates to the icon size.
     /// </summary>
-    public class C1PathIcon : C1Icon
+    public partial class C1PathIcon : C1Icon
     {
         public string Data { get; set; }
         public bool AllowSmoothing { get; set; } = true;
@@ -158,7 +158,7 @@ namespace C1.Framework
     }
 
     /// <summary>Path data of the built-in glyphs, in a 16 by 16 box.</summary>
-    public static class C1IconTemplate
+    public partial class C1IconTemplate
     {
         public const string ArrowLeft = "M10 3 L10 13 L4 8 Z";
         public const string ArrowRight = "M6 3 L6 13 L12 8 Z";

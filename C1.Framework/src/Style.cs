@@ -91,7 +91,7 @@ namespace C1.Framework
     }
 
     /// <summary>Background brush settings of a style.</summary>
-    public class BackgroundBrushProvider
+    public partial class BackgroundBrushProvider
     {
         public Color BackColor { get; set; }
         public Color BackColor2 { get; set; }

@@ -205,7 +205,7 @@ namespace C1.Framework
     public partial class XView : XViewLight
     {
         [DefaultValue(BorderStyle.None)]
-        public BorderStyle BorderStyle { get; set; }
+        public virtual BorderStyle BorderStyle { get; set; }
 
         [DefaultValue(ScrollBars.None)]
         public ScrollBars ScrollBars { get; set; }

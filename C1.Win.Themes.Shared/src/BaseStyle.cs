@@ -22,6 +22,10 @@ namespace C1.Win.Themes
             Name = name;
         }
 
+        protected BaseStyle(BaseThemeProvider provider) : this(provider, null)
+        {
+        }
+
         protected BaseStyle() : base()
         {
         }

@@ -1,9 +1,12 @@
 using System;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using C1.Win.Accordion;
+using C1.Win.Themes;
 
-// Fills a C1Accordion with three pages, styles it and, once shown, expands the second page.
+// Fills a C1Accordion with three pages, themes it with the Sea theme through C1ThemeController
+// (C1.Win.Themes) and, once shown, expands the second page.
 // With an argument the form is drawn into that PNG file and closed.
 static class Program
 {
@@ -26,15 +29,17 @@ static class Program
             page.Controls.Add(new Label { Text = name + " content", Dock = DockStyle.Fill });
             acc.Pages.Add(page);
         }
-        acc.Styles.Pages.Header.Default.BackColor = Color.LightSteelBlue;
-        acc.Styles.ActivePage.Header.Default.BackColor = Color.SteelBlue;
         form.Controls.Add(acc);
+        var theme = new C1Theme();
+        theme.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sea.c1theme"));
+        C1ThemeController.ApplyThemeToControlTree(form, theme);
 
         form.Shown += (s, e) =>
         {
             acc.ExpandAt(1);
             for (int i = 0; i < acc.Pages.Count; i++)
                 Console.WriteLine($"{acc.Pages[i].HeaderText}: {(acc.Pages[i].IsExpanded ? "expanded" : "collapsed")}");
+            Console.WriteLine($"Theme {theme.Name}: headers {acc.Styles.Pages.Header.Default.BackColor.Name}, active {acc.Styles.ActivePage.Header.Default.BackColor.Name}");
             if (args.Length > 0)
             {
                 Application.DoEvents();

@@ -1,10 +1,13 @@
 using System;
 using System.Data;
 using System.Drawing;
+using System.IO;
 using System.Windows.Forms;
 using C1.Win.Input.DbNavigator;
+using C1.Win.Themes;
 
-// Binds a C1DbNavigator and a grid to one table; once shown, moves, adds and edits a record
+// Binds a C1DbNavigator and a grid to one table and themes the form with the Sea theme through
+// C1ThemeController (C1.Win.Themes); once shown, moves, adds and edits a record
 // through the navigator. With an argument the form is drawn into that PNG file and closed.
 static class Program
 {
@@ -31,10 +34,11 @@ static class Program
         nav.Dock = DockStyle.Top;
         nav.Height = 30;
         nav.DataSource = table;
-        nav.Styles.Common.BackColor = Color.AliceBlue;
-        nav.Styles.Button.Hot.BackColor = Color.LightSkyBlue;
         form.Controls.Add(grid);
         form.Controls.Add(nav);
+        var theme = new C1Theme();
+        theme.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sea.c1theme"));
+        C1ThemeController.ApplyThemeToControlTree(form, theme);
 
         form.Shown += (s, e) =>
         {
@@ -43,6 +47,7 @@ static class Program
             ((DataRowView)nav.Record)["Name"] = "Chef Anton's Gumbo Mix";
             nav.Apply();
             Console.WriteLine($"Record {nav.RecordPosition + 1} of {nav.RecordCount}: {((DataRowView)nav.Record)["Name"]}");
+            Console.WriteLine($"Theme {theme.Name}: navigator {nav.Styles.Common.BackColor.Name}");
             if (args.Length > 0)
             {
                 Application.DoEvents();

@@ -48,6 +48,14 @@ namespace C1.Win.Localization
       return GetString(stringsType, key, defaultValue, culture);
     }
 
+    /// <summary>As below, with the key prefix given ("Forms.{name}").</summary>
+    internal static void LocalizeControl(Type stringsType, Control control, string prefix)
+    {
+      CultureInfo culture = null;
+      control.Text = GetString(stringsType, prefix + ".Text", control.Text, culture);
+      LocalizeChildren(stringsType, control, prefix + ".", culture);
+    }
+
     internal static void LocalizeControl(Type stringsType, Control control, Type type)
     {
       LocalizeControl(stringsType, control, type, null);

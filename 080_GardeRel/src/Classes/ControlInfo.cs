@@ -7,7 +7,7 @@ namespace GardeRel.Classes
 	/// <summary>
 	/// Describes a control read from data files; these objects are only read, never written.
 	/// </summary>
-	public class ControlInfo : INamedSerializable
+	public class ControlInfo : ISerializable, INamedSerializable
 	{
 		ControlInfoCollection _owner;
 		string _name;

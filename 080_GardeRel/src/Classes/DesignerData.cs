@@ -83,7 +83,7 @@ namespace GardeRel.Classes
         {
             // The default location is ignored, so neither the theme nor the stored setting
             // changes.
-            if (themeLocator.Location == C1ThemeLocator.LocationType.Default)
+            if (themeLocator.Location == C1ThemeLocator.LocationType.Empty)
                 return;
 
             C1Theme theme = themeLocator.GetTheme();
@@ -772,7 +772,7 @@ namespace GardeRel.Classes
 
                 // Reapplying the same file locator is skipped. A built-in locator is always
                 // reapplied, even when it matches the stored name.
-                if (DesignerThemeName == value && theme.Location == C1ThemeLocator.LocationType.File)
+                if (DesignerThemeName == value && theme.Location == C1ThemeLocator.LocationType.ThemesFolder)
                     return; // don't change if this is the same file in the settings
 
                 SetDesignerTheme(theme);

@@ -1,8 +1,6 @@
 using System;
-using Library.Common;
 
 using C1.Win.C1Themes;
-using GardeRel.Library;
 using System.Collections.Generic;
 using C1.Win.C1Themes.Serialization;
 using GardeRel.Classes;

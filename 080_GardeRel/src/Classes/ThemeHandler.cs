@@ -7,6 +7,7 @@ using GardeRel.Dialogs;
 using GardeRel.Utils;
 using C1.Win.C1Themes.Utils;
 using C1.Win.C1Themes.Serialization;
+using ThemeVisualStyle = C1.Win.Themes.Shared.ThemeVisualStyle;
 
 namespace GardeRel.Classes
 {

@@ -1243,7 +1243,7 @@ namespace GardeRel.Utils
 			Color color;
 			switch (tb.BackgroundType)
 			{
-			case ThemeBackgroundType.SolidBackground:
+			case ThemeBackgroundType.Solid:
 				// A solid background with no color value set falls back to the generic type
 				// caption.
 				if (((ThemeSolidBackground)tb).Color.TryGetValue(out color))

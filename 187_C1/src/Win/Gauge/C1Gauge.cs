@@ -1017,7 +1017,7 @@ namespace C1.Win.Gauge
             Graphics g = Graphics.FromImage(bmp);
 
             // Render the image
-            this._container.Render(g, width, height, true, this.BackgroundImage, this.BackgroundImageLayout);
+            this._container.Render(g, width, height, true, this.BackgroundImage, (C1GaugeImageLayout)this.BackgroundImageLayout);
 
             // Clean up temporary GDI+ resource
             g.Dispose();
@@ -1828,7 +1828,7 @@ namespace C1.Win.Gauge
         {
 			if (!this.ShouldPaintStandardBackground())
 			{
-				this._container.Render(g, this.Width, this.Height, false, this.BackgroundImage, this.BackgroundImageLayout);
+				this._container.Render(g, this.Width, this.Height, false, this.BackgroundImage, (C1GaugeImageLayout)this.BackgroundImageLayout);
 			}
 			else
 			{
@@ -1882,7 +1882,7 @@ namespace C1.Win.Gauge
                 if (!this.ShouldPaintStandardBackground())
                 {
                     // Opaque BackColor, prepare fully opaque image
-                    container.Render(bmpGr, width, height, suppressCaching, this.BackgroundImage, this.BackgroundImageLayout);
+                    container.Render(bmpGr, width, height, suppressCaching, this.BackgroundImage, (C1GaugeImageLayout)this.BackgroundImageLayout);
                     // LastImageOpaque records which form the buffer holds. DrawTransitional uses
                     // it to decide whether the captured pixels need alpha conversion.
                     container.LastImageOpaque = true;
@@ -1966,7 +1966,7 @@ namespace C1.Win.Gauge
 					// through.
 					if (!this.ShouldPaintStandardBackground())
 					{
-						container.Render(bg, width, height, false, this.BackgroundImage, this.BackgroundImageLayout);
+						container.Render(bg, width, height, false, this.BackgroundImage, (C1GaugeImageLayout)this.BackgroundImageLayout);
 						opaqueAfter = true;
 					}
 					else

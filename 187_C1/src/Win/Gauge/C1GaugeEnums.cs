@@ -3,30 +3,6 @@ using System;
 namespace C1.Win.Gauge
 {
     /// <summary>
-    /// Specifies the position of caption in the BulletGraph control.
-    /// </summary>
-    [Serializable]
-    public enum BulletGraphCaptionPosition
-    {
-        /// <summary>
-        /// The caption will be located in the left side of the control.
-        /// </summary>
-        Left,
-        /// <summary>
-        /// The caption will be located in the top of the control.
-        /// </summary>
-        Top,
-        /// <summary>
-        /// The caption will be located in the right side of the control.
-        /// </summary>
-        Right,
-        /// <summary>
-        /// The caption will be located in the bottom of the control.
-        /// </summary>
-        Bottom,
-    }
-
-    /// <summary>
     /// Specifies the alignment of gauge items.
     /// Not all gauge items support all alignment types.
     /// </summary>

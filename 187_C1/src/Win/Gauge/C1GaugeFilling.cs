@@ -389,7 +389,7 @@ namespace C1.Win.Gauge
                             ret = new System.Drawing.SolidBrush(GetColor());
                         break;
                     case C1GaugeBrushType.Hatch:
-                        ret = new System.Drawing.Drawing2D.HatchBrush(HatchStyle, GetColor(), GetColor2());
+                        ret = new System.Drawing.Drawing2D.HatchBrush((System.Drawing.Drawing2D.HatchStyle)HatchStyle, GetColor(), GetColor2());
                         break;
                     // With no texture image this case leaves ret null, so callers must handle a
                     // null brush.
@@ -432,7 +432,7 @@ namespace C1.Win.Gauge
                             ret = new System.Drawing.SolidBrush(GetColor(baseColor));
                         break;
                     case C1GaugeBrushType.Hatch:
-                        ret = new System.Drawing.Drawing2D.HatchBrush(HatchStyle, GetColor(baseColor), GetColor2(baseColor));
+                        ret = new System.Drawing.Drawing2D.HatchBrush((System.Drawing.Drawing2D.HatchStyle)HatchStyle, GetColor(baseColor), GetColor2(baseColor));
                         break;
                 }
             }

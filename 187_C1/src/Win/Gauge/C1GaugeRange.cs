@@ -683,7 +683,7 @@ namespace C1.Win.Gauge
 			}
 			else if (
 				(lgi.YAxisInverted && this.Alignment == C1GaugeAlignment.Out)
-				|| (!lgi.YAxisInverted && this.Alignment == C1GaugeAlignment.Inner))
+				|| (!lgi.YAxisInverted && this.Alignment == C1GaugeAlignment.In))
 			{
 				startLocation -= startWidth;
 				endLocation -= endWidth;
@@ -1328,7 +1328,7 @@ namespace C1.Win.Gauge
 			startLocation += deltaLocation * beginAlpha;
 			startWidth += deltaWidth * beginAlpha;
 
-			if (this.Alignment == C1GaugeAlignment.Inner)
+			if (this.Alignment == C1GaugeAlignment.In)
 			{
 				startLocation -= startWidth;
 				endLocation -= endWidth;

@@ -823,7 +823,7 @@ namespace C1.Win.Gauge {
 						C1GaugeValueColor vc1 = l[0];
 						C1GaugeValueColor vc2 = vc1;
 
-						ColorData cd1 = new ColorData(vc1.ColorIntFore);
+						ColorData cd1 = new ColorData(vc1.ColorIntFore, 0);
 						ColorData cd2 = cd1;
 
 						double v1 = 0;
@@ -839,7 +839,7 @@ namespace C1.Win.Gauge {
 
 								if (i >= l.Count) break;
 								vc2 = l[i];
-								cd2 = new ColorData(vc2.ColorIntFore);
+								cd2 = new ColorData(vc2.ColorIntFore, 0);
 
 							} while (alpha >= vc2.InnerValue);
 
@@ -898,7 +898,7 @@ namespace C1.Win.Gauge {
 			// around that anchor.
 			if (!IsRotated) {
 
-				angle *= GaugeConst.DegToRad;
+				angle *= GaugeUtil.DegToRad;
 
 				// Shifts the anchor sideways by T without changing the direction. The polar angle
 				// grows by atan2(T, R) and the radius becomes the hypotenuse. For example, R 100
@@ -1113,7 +1113,7 @@ namespace C1.Win.Gauge {
 						al2 = C1GaugeAlignment.Out;
 				}
 
-				angle *= GaugeConst.DegToRad;
+				angle *= GaugeUtil.DegToRad;
 
 				if (T != 0) {
 					angle += Math.Atan2(T, R);
@@ -1258,7 +1258,7 @@ namespace C1.Win.Gauge {
 						int i = 0;
 						C1GaugeValueColor vc1 = l[0], vc2 = vc1;
 
-						ColorData cd1 = new ColorData(vc1.ColorIntFore);
+						ColorData cd1 = new ColorData(vc1.ColorIntFore, 0);
 						ColorData cd2 = cd1;
 
 						double v1 = 0;
@@ -1271,7 +1271,7 @@ namespace C1.Win.Gauge {
 
 								if (i >= l.Count) break;
 								vc2 = l[i];
-								cd2 = new ColorData(vc2.ColorIntFore);
+								cd2 = new ColorData(vc2.ColorIntFore, 0);
 							} while (alpha >= vc2.InnerValue);
 
 							v1 = vc2.InnerValue - vc1.InnerValue;

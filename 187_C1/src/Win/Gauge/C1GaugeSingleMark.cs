@@ -1589,7 +1589,7 @@ namespace C1.Win.Gauge
                                     // When v is below the first colour, past the last one, or
                                     // between two equal values, mt stays 0 and the colour at vc is
                                     // used without blending.
-                                    if (falloff == C1GaugeValueColorFalloff.Separate || mt == 0d)
+                                    if (falloff == C1GaugeValueColorFalloff.None || mt == 0d)
                                     {
                                         i = vc.ColorIntBack.ToArgb();
                                     }
@@ -2034,7 +2034,7 @@ namespace C1.Win.Gauge
                                             mt = 1d / mt;
                                         }
                                     }
-                                    if (falloff == C1GaugeValueColorFalloff.Separate || mt == 0d)
+                                    if (falloff == C1GaugeValueColorFalloff.None || mt == 0d)
                                     {
                                         i = vc.ColorIntBack.ToArgb();
                                     }

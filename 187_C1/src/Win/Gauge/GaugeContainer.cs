@@ -1717,7 +1717,7 @@ namespace C1.Win.Gauge
                     color2 = Color.FromArgb(alpha, color2);
                 }
 
-                Brush brush = new HatchBrush(hotBrush.HatchStyle, color1, color2);
+                Brush brush = new HatchBrush((HatchStyle)hotBrush.HatchStyle, color1, color2);
                 g.FillRegion(brush, spot.Region);
                 brush.Dispose();
                 #endregion Draw HotRegion

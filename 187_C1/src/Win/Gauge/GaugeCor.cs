@@ -1132,7 +1132,7 @@ namespace C1.Win.Gauge
 		internal void SwitchTo(HotSpotListType listType)
 		{
 			// Any other list type leaves no current list, so Add would then fail.
-			if (listType == HotSpotListType.MainSpots)
+			if (listType == HotSpotListType.Spots)
 				_currentSpots = _spots;
 			else if (listType == HotSpotListType.BackSpots)
 				_currentSpots = _backSpots;
@@ -1145,7 +1145,7 @@ namespace C1.Win.Gauge
 		internal void ClearSpots(HotSpotListType listType)
 		{
 			List<HitTestSpot> spots = null;
-			if (listType == HotSpotListType.MainSpots)
+			if (listType == HotSpotListType.Spots)
 				spots = _spots;
 			else if (listType == HotSpotListType.BackSpots)
 				spots = _backSpots;

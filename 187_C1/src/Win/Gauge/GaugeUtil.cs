@@ -13,7 +13,7 @@ using System.Resources;
 
 namespace C1.Win.Gauge
 {
-    internal static class GaugeUtil
+    internal static partial class GaugeUtil
     {
         internal static void Swap(ref double x, ref double y)
         {

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using C1.Util.Licensing;
-using C1.Win.Layout.Designer;
+using C1.Win.Layout.Design;
 using C1.Win.Layout.Localization;
 using C1.Win.Layout.Styles;
 using C1.Win.Layout.Utils;
@@ -1144,7 +1144,7 @@ namespace C1.Win.Layout
     /// <summary>
     /// Provides data for events which handle item container state change, such as <see cref="ItemContainerActions"/>.
     /// </summary>
-    public class ItemContainerActionEventArgs : EventArgs
+    public partial class ItemContainerActionEventArgs : EventArgs
     {
         /// <summary>
         /// Gets corresponding action.

@@ -248,7 +248,7 @@ namespace C1.Win.Layout
 
         internal ContextMenuStrip GetContextMenu()
         {
-            if (Options.ToolIconAppearance != ToolIconAppearance.Hover)
+            if (Options.ToolIconAppearance != ToolIconAppearance.None)
                 return null;
 
             return GetContextMenuForToolIcon();
@@ -616,7 +616,7 @@ namespace C1.Win.Layout
             Point tpt = TranslatePoint(control, pt);
             // Check whether is ToolIcon location
             if (Theme.ItemContainer.ToolIcon != null && 
-                !HasCaptionPanel(control) && Options.ToolIconAppearance != ToolIconAppearance.Hover)
+                !HasCaptionPanel(control) && Options.ToolIconAppearance != ToolIconAppearance.None)
             {
                 // need to be seperate with border resizing.
                 if (control.GetChildAtPoint(tpt, GetChildAtPointSkip.Invisible) is ToolIconBox)
@@ -875,7 +875,7 @@ namespace C1.Win.Layout
             return container;
         }
 
-        internal Control[] GetDetachingControls(Control itemContainer, Type[] exclude)
+        internal Control[] GetDetachingControls(Control itemContainer, params Type[] exclude)
         {
             List<Control> controls = new List<Control>();
             foreach (Control control in itemContainer.Controls)

@@ -7,7 +7,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 using C1.Win.Layout.Styles;
 using C1.Win.SplitContainer;
-using C1.Win.SplitContainer.Base;
 using System.Windows.Forms.Layout;
 using C1.Win.Layout.Properties;
 using System.ComponentModel.Design;
@@ -193,6 +192,12 @@ namespace C1.Win.Layout
         {
             this._layout = layout;
         }
+
+        internal DashboardLayoutControlCollection(Control owner) : base(owner)
+        {
+        }
+
+        internal ILayout Layout { set { _layout = value; } }
 
         public override void Add(Control value)
         {

@@ -1,7 +1,5 @@
-using C1.Win.Layout.Interop;
 using C1.Win.Layout.Styles;
 using System.Windows.Forms;
-using ElementStylePanel = C1.Win.Layout.Styles.DashboardTheme.ElementStylePanel;
 
 
 namespace C1.Win.Layout

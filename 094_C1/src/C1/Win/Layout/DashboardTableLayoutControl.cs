@@ -12,11 +12,13 @@ namespace C1.Win.Layout
         public DashboardTableLayoutControl(ILayout layout)
         {
             _layout = layout;
+            ((DashboardTableLayoutControlCollection)Controls).Layout = layout;
         }
 
         protected override ControlCollection CreateControlsInstance()
         {
-            return new DashboardTableLayoutControlCollection(_layout);
+            // Mono builds the collection inside Control's constructor, before _layout is set.
+            return new DashboardTableLayoutControlCollection(this);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never), 
@@ -42,6 +44,12 @@ namespace C1.Win.Layout
         {
             _layout = layout;
         }
+
+        internal DashboardTableLayoutControlCollection(TableLayoutPanel owner) : base(owner)
+        {
+        }
+
+        internal ILayout Layout { set { _layout = value; } }
 
         /// <summary>
         /// Panels, including the placeholder and item containers, are added directly. Any other

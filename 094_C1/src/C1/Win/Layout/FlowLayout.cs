@@ -206,9 +206,9 @@ namespace C1.Win.Layout
 			// Resizing is allowed only on the trailing edges for the flow direction, with the side
 			// mirrored when RightToLeft is Yes. For example, TopDown without right-to-left allows
 			// Bottom and Right. The result is intersected with what the helper permits.
-			dragType |= _container.FlowDirection == FlowDirection.BottomUp ? DragType.Top | (_container.RightToLeft == RightToLeft.Yes ? DragType.Left : DragType.Right) :
-					_container.FlowDirection == FlowDirection.RightToLeft ? DragType.Bottom | (_container.RightToLeft == RightToLeft.Yes ? DragType.Right : DragType.Left) :
-					DragType.Bottom | (_container.RightToLeft == RightToLeft.Yes ? DragType.Left : DragType.Right);
+			dragType |= _container.FlowDirection == FlowDirection.BottomUp ? DragType.ResizeTop | (_container.RightToLeft == RightToLeft.Yes ? DragType.ResizeLeft : DragType.ResizeRight) :
+					_container.FlowDirection == FlowDirection.RightToLeft ? DragType.ResizeBottom | (_container.RightToLeft == RightToLeft.Yes ? DragType.ResizeRight : DragType.ResizeLeft) :
+					DragType.ResizeBottom | (_container.RightToLeft == RightToLeft.Yes ? DragType.ResizeLeft : DragType.ResizeRight);
 
 			return _helper.CanDrag(itemContainer, pt) & dragType;
 		}
@@ -391,6 +391,7 @@ namespace C1.Win.Layout
 		public DashboardFlowLayoutControl(ILayout layout)
 		{
 			_layout = layout;
+			((DashboardLayoutControlCollection)Controls).Layout = layout;
 		}
 
 		/// <summary>
@@ -398,7 +399,8 @@ namespace C1.Win.Layout
 		/// </summary>
 		protected override ControlCollection CreateControlsInstance()
 		{
-			return new DashboardLayoutControlCollection(_layout);
+			// Mono builds the collection inside Control's constructor, before _layout is set.
+			return new DashboardLayoutControlCollection(this);
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]

@@ -71,7 +71,7 @@ namespace C1.Win.Layout
         DragType ILayout.CanDrag(object itemContainer, Point pt)
         {
             DragType dragType = DragType.Drag;
-            dragType |= _container.RightToLeft == RightToLeft.Yes ? DragType.SizeW | DragType.SizeNW : DragType.SizeE | DragType.SizeNE;
+            dragType |= _container.RightToLeft == RightToLeft.Yes ? DragType.ResizeLeft | DragType.ResizeBottom : DragType.ResizeRight | DragType.ResizeBottom;
             return _helper.CanDrag(itemContainer, pt) & dragType;
         }
 

@@ -201,7 +201,7 @@ namespace C1.Win.Layout
     /// <summary>
     /// Provides general information for the item container action event.
     /// </summary>
-    public class ItemContainerActionEventArgs : EventArgs
+    public partial class ItemContainerActionEventArgs : EventArgs
     {
         /// <summary>
         /// String id of the <see cref="ItemContainer"/>.

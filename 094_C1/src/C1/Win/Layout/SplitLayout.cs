@@ -234,7 +234,7 @@ namespace C1.Win.Layout
 
         void ILayout.SetPlaceholderAt(object itemContainer, Point pt)
         {
-            if (_helper.Options.Cues == CuesType.NoCues)
+            if (_helper.Options.Cues == CuesType.None)
             {
                 SetPlaceholderAtNoCues(itemContainer, pt);
                 return;

@@ -10,7 +10,7 @@ using U = C1.Win.Themes.Shared.Utils.Utils;
 
 namespace C1.Win.Themes.Shared
 {
-	internal class ThemeSolidBrush : ThemeBrushBase
+	internal partial class ThemeSolidBrush : ThemeBrushBase
 	{
 		internal Color _color = Color.Transparent;
 
@@ -61,7 +61,7 @@ namespace C1.Win.Themes.Shared
 		}
 	}
 
-	internal class ThemeTwoColorLinearBrush : ThemeLinearBrushBase
+	internal partial class ThemeTwoColorLinearBrush : ThemeLinearBrushBase
 	{
 		internal Color _start, _end;
 		internal Blend _blend;
@@ -96,7 +96,7 @@ namespace C1.Win.Themes.Shared
 		}
 	}
 
-	internal class ThemeMultiColorLinearBrush : ThemeLinearBrushBase
+	internal partial class ThemeMultiColorLinearBrush : ThemeLinearBrushBase
 	{
 		internal ColorBlend _colors;
 
@@ -147,7 +147,7 @@ namespace C1.Win.Themes.Shared
 		}
 	}
 
-	internal class ThemeTwoColorRadialBrush : ThemeRadialBrushBase
+	internal partial class ThemeTwoColorRadialBrush : ThemeRadialBrushBase
 	{
 		internal Color _centerColor, _surround;
 		internal Blend _blend;
@@ -186,7 +186,7 @@ namespace C1.Win.Themes.Shared
 		}
 	}
 
-	internal class ThemeMultiColorRadialBrush : ThemeRadialBrushBase
+	internal partial class ThemeMultiColorRadialBrush : ThemeRadialBrushBase
 	{
 		internal ColorBlend _colors;
 

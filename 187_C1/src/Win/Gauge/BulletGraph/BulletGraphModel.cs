@@ -216,7 +216,7 @@ namespace C1.Win.Gauge.BulletGraph
             if (g == null)
                 throw new ArgumentNullException("g");
 
-            _container.Render(g, x, y, width, height, suppressCaching, bcImage, imglayout);
+            _container.Render(g, x, y, width, height, suppressCaching, bcImage, (C1GaugeImageLayout)imglayout);
         }
 
         public void ApplyTheme(object newTheme)

@@ -574,6 +574,12 @@ namespace C1.Win.Gauge.Design
 			_sh = sh;
 		}
 
+		// Points over the gauge control go to the selection behavior.
+		public override Cursor GetHitTest(Point p)
+		{
+			return _sh.BelongsToGauge(p) ? Cursors.Default : null;
+		}
+
 		public override void Paint(PaintEventArgs pe)
 		{
 			Graphics g = pe.Graphics;

@@ -18,6 +18,14 @@ namespace C1.Win.Gauge.Localization
 		/// Resolves the description through DesignStrings using key. The description argument is
 		/// the fallback text.
 		/// </summary>
+		/// <summary>
+		/// Resolves the description through DesignStrings using key, with no fallback text.
+		/// </summary>
+		public C1DescriptionAttribute(string key)
+			: this(key, string.Empty)
+		{
+		}
+
 		public C1DescriptionAttribute(string key, string description)
 			: base(typeof(DesignStrings), key, description)
 		{

@@ -19,7 +19,8 @@ namespace C1.Win.Layout.Styles
 
         internal void SetBackBrush(BackgroundBrushProvider bbp)
         {
-            BackBrushProvider.Copy(bbp);
+            // Setting BackColor drops the provider, so one is made again when missing.
+            (BackBrushProvider ?? (BackBrushProvider = new BackgroundBrushProvider())).Copy(bbp);
         }
 
         #region Properties

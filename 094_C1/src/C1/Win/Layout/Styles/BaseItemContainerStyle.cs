@@ -19,8 +19,8 @@ namespace C1.Win.Layout.Styles
 
         internal void SetBackBrush(BackgroundBrushProvider bbp)
         {
-            // Needs an existing brush provider; after BackColor is set it is null.
-            BackBrushProvider.Copy(bbp);
+            // Setting BackColor drops the provider, so one is made again when missing.
+            (BackBrushProvider ?? (BackBrushProvider = new BackgroundBrushProvider())).Copy(bbp);
         }
 
         #region Properties

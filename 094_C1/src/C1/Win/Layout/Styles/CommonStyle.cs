@@ -26,9 +26,8 @@ namespace C1.Win.Layout.Styles
 
         internal void SetBackBrush(BackgroundBrushProvider bbp)
         {
-            // Copies into the existing brush provider, so it needs one to be present; after
-            // BackColor is set it is null and this throws.
-            BackBrushProvider.Copy(bbp);
+            // Setting BackColor drops the provider, so one is made again when missing.
+            (BackBrushProvider ?? (BackBrushProvider = new BackgroundBrushProvider())).Copy(bbp);
         }
 
         #region Properties

@@ -1,0 +1,17 @@
+// Base of the preview controls (their files need controls in no built assembly, so they are out):
+// the members DesignerData calls.
+using System;
+
+namespace GardeRel.Controls.PreviewControls
+{
+    public class ThemePreviewBase : ThemeHandlerControl
+    {
+        public int PreviewGroup { get; set; }
+
+        public event PreviewAreaClickEventHandler PreviewAreaClick;
+    }
+
+    public class PreviewAreaClickEventArgs : EventArgs
+    {
+    }
+}

@@ -1,0 +1,144 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using C1.Win.Layout;
+using Xunit;
+
+public class LayoutTests
+{
+    // A layout of the given type on a 640x420 form, holding items "a", "b", "c" (200x100 each).
+    static C1DashboardLayout Dashboard(LayoutType type)
+    {
+        C1DashboardLayout layout;
+        // The split layout's container checks its licence: the first of a process reports it, later ones run unlicensed.
+        try { layout = new C1DashboardLayout(); }
+        catch (LicenseException) { layout = new C1DashboardLayout(); }
+        var form = new Form { ClientSize = new Size(640, 420) };
+        layout.Dock = DockStyle.Fill;
+        form.Controls.Add(layout);
+        layout.LayoutType = type;
+        foreach (var id in new[] { "a", "b", "c" })
+            layout.Items.Add(id, new Control[] { new Label { Text = id } });
+        form.CreateControl();
+        Application.DoEvents();
+        return layout;
+    }
+
+    static Point At(C1DashboardLayout layout, string id)
+    {
+        var c = (Control)layout.Items[id].ItemContainer;
+        c.Parent.PerformLayout();
+        return c.Location;
+    }
+
+    static string[] Order(C1DashboardLayout layout) => layout.Items.Select(i => i.Id).ToArray();
+
+    [Fact]
+    public void FlowLaysOutItemsAlongTheFlowDirection()
+    {
+        var layout = Dashboard(LayoutType.Flow);
+        Assert.Equal(At(layout, "a").Y, At(layout, "b").Y);
+        Assert.True(At(layout, "b").X > At(layout, "a").X);
+
+        layout.FlowLayoutControl.FlowDirection = FlowDirection.TopDown;
+        Assert.Equal(At(layout, "a").X, At(layout, "b").X);
+        Assert.True(At(layout, "b").Y > At(layout, "a").Y);
+    }
+
+    [Fact]
+    public void GridPlacesEachItemInItsOwnCell()
+    {
+        var layout = Dashboard(LayoutType.Grid);
+        var grid = layout.GridLayoutControl;
+        var cells = layout.Items.Select(i => grid.GetPositionFromControl((Control)i.ItemContainer)).ToArray();
+        Assert.Equal(3, cells.Distinct().Count());
+        Assert.All(cells, c => Assert.True(c.Row >= 0 && c.Column >= 0));
+    }
+
+    [Fact]
+    public void SplitStacksItemsAcrossTheWholeWidth()
+    {
+        var layout = Dashboard(LayoutType.Split);
+        var bounds = layout.Items.Select(i => ((Control)i.ItemContainer).Bounds).ToArray();
+        Assert.All(bounds, b => Assert.Equal(layout.SplitLayoutControl.ClientSize.Width, b.Width));
+        Assert.True(bounds[0].Bottom <= bounds[1].Top && bounds[1].Bottom <= bounds[2].Top);
+    }
+
+    [Fact]
+    public void SwitchingLayoutKeepsTheItems()
+    {
+        var layout = Dashboard(LayoutType.Flow);
+        layout.SetCaption(layout.Items["b"].ItemContainer, "Bee");
+        foreach (var type in new[] { LayoutType.Grid, LayoutType.Split, LayoutType.Flow })
+        {
+            layout.LayoutType = type;
+            Assert.Equal(new[] { "a", "b", "c" }, Order(layout));
+            Assert.Equal("Bee", layout.GetCaption(layout.Items["b"].ItemContainer));
+        }
+    }
+
+    [Fact]
+    public void MovesAndRemovesItems()
+    {
+        var layout = Dashboard(LayoutType.Flow);
+        layout.Items.MoveAfter("c", layout.Items["a"]);
+        Assert.Equal(new[] { "b", "c", "a" }, Order(layout));
+        layout.Items.MoveBefore("b", layout.Items["c"]);
+        Assert.Equal(new[] { "c", "b", "a" }, Order(layout));
+        Assert.True(layout.Items.Remove("b"));
+        Assert.Equal(new[] { "c", "a" }, Order(layout));
+        // Both exception types are internal.
+        Assert.Equal("DuplicateIdException", Assert.ThrowsAny<Exception>(() => layout.Items.Add("a", new Control[0])).GetType().Name);
+        Assert.Equal("IdNotFoundException", Assert.ThrowsAny<Exception>(() => layout.Items.MoveAfter("zz", layout.Items["a"])).GetType().Name);
+    }
+
+    [Fact]
+    public void SavedLayoutIsRestored()
+    {
+        var layout = Dashboard(LayoutType.Flow);
+        var saved = new MemoryStream();
+        layout.SaveLayout(saved);
+        layout.Items.MoveAfter("c", layout.Items["a"]);
+        saved.Position = 0;
+        layout.LoadLayout(saved);
+        Assert.Equal(new[] { "a", "b", "c" }, Order(layout));
+        Assert.Equal(new Point(3, 3), At(layout, "a"));
+    }
+
+    [Fact]
+    public void MaximizeAndRestoreRaiseActions()
+    {
+        var layout = Dashboard(LayoutType.Grid);
+        var actions = new System.Collections.Generic.List<string>();
+        layout.ItemContainerAction += (s, e) => actions.Add(e.Action + " " + e.DashboardItem.Id);
+        layout.Maximize(layout.Items["b"]);
+        Assert.True(layout.Items["b"].IsMaximized);
+        layout.Restore();
+        Assert.False(layout.Items["b"].IsMaximized);
+        Assert.Equal(new[] { "Maximize b", "Restore b" }, actions);
+    }
+
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void ResizingIsOfferedOnTheTrailingEdgesOnly(bool flow)
+    {
+        var layout = Dashboard(LayoutType.Flow);
+        ILayout custom = flow ? (ILayout)new FlowLayout(new FlowLayoutPanel()) : new GridLayout(new TableLayoutPanel());
+        layout.AttachToLayout(custom);
+        var item = layout.Items.Add("d", new Control[0]);
+        Application.DoEvents();
+        var r = custom.GetBounds(item.ItemContainer);
+        Assert.Equal(DragType.ResizeBottom | DragType.ResizeRight, custom.CanDrag(item.ItemContainer, new Point(r.Right - 1, r.Bottom - 1)));
+        Assert.Equal(DragType.None, custom.CanDrag(item.ItemContainer, new Point(r.Left + 1, r.Top + 1)));
+        Assert.Equal(DragType.Drag, custom.CanDrag(item.ItemContainer, new Point(r.Left + r.Width / 2, r.Top + r.Height / 2)));
+        if (flow)
+        {
+            ((FlowLayoutPanel)custom.Container).FlowDirection = FlowDirection.BottomUp;
+            Assert.Equal(DragType.ResizeTop | DragType.ResizeRight, custom.CanDrag(item.ItemContainer, new Point(r.Right - 1, r.Top + 1)));
+        }
+    }
+}
