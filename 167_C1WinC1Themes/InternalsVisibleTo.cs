@@ -1,3 +1,4 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("GardeRel")]
+[assembly: InternalsVisibleTo("C1.Win.C1Ribbon")]

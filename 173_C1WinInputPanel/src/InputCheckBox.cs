@@ -135,7 +135,7 @@ namespace C1.Win.InputPanel
 
         [C1Category("Appearance")]
         [C1Description("InputCheckBox.CheckAlign", "Specifies where the checkbox should be placed within the component.")]
-        [DefaultValue(HorizontalAlignment.Left)]
+        [DefaultValue(System.Windows.Forms.HorizontalAlignment.Left)]
         [Localizable(true)]
         public HorizontalAlignment CheckAlign
         {

@@ -1204,7 +1204,7 @@ namespace C1.Win.InputPanel
 		/// </summary>
 		[C1Category("Appearance")]
 		[C1Description("InputComboBox.TextAlign", "Specifies how text is aligned in the InputComboBox.")]
-		[DefaultValue(HorizontalAlignment.Left)]
+		[DefaultValue(System.Windows.Forms.HorizontalAlignment.Left)]
 		[Localizable(true)]
 		public HorizontalAlignment TextAlign
 		{

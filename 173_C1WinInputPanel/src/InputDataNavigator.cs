@@ -268,7 +268,7 @@ namespace C1.Win.InputPanel
 		/// <summary>
 		/// Gets or sets how text is aligned in the text box that displays the current position.
 		/// </summary>
-		[DefaultValue(HorizontalAlignment.Left)]
+		[DefaultValue(System.Windows.Forms.HorizontalAlignment.Left)]
 		[Localizable(true)]
 		[C1Category("Appearance")]
 		[C1Description("InputDataNavigator.TextAlign", "Gets or sets how text is aligned in the text box that displays the current position.")]

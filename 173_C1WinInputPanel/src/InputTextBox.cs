@@ -126,7 +126,7 @@ namespace C1.Win.InputPanel
         /// Gets or sets how text is aligned in the InputTextBox control.
         /// </summary>
         [C1Category("Appearance"), C1Description("InputTextBox.TextAlign", "Gets or sets how text is aligned in the InputTextBox.")]
-        [DefaultValue(HorizontalAlignment.Left), Localizable(true)]
+        [DefaultValue(System.Windows.Forms.HorizontalAlignment.Left), Localizable(true)]
         public HorizontalAlignment TextAlign
         {
             get

@@ -127,7 +127,9 @@ namespace C1.Win.TouchToolKit
             if (ReferenceCounter.Count > 0)
             {
                 FormCollection forms = Application.OpenForms;
-                foreach (Form form in forms)
+                // Attaching creates the zoom's own forms (scroll indicators), which join OpenForms,
+                // so the loop runs over a copy.
+                foreach (Form form in new System.Collections.ArrayList(forms))
                 {
                     if (form != null && !BlockedForms.ContainsKey(form) && !GobleCache.ContainsKey(form) && !AttachingCache.ContainsKey(form))
                     {

@@ -6,5 +6,7 @@ namespace C1.Win.TouchToolKit {
     public enum InnerPanelLayoutMode {
         None,
         MiddleCenter,
+        TopLeft,
+        Scroll,
     }
 }

@@ -8,7 +8,7 @@ namespace C1.Win.TouchToolKit
     /// </summary>
     internal static class IntPtrHelper
     {
-        public static int ToInt32Unsafe(IntPtr ptr)
+        public static int ToInt32Unsafe(this IntPtr ptr)
         {
             if (IntPtr.Size == 4)
             {

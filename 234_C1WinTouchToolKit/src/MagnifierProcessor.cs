@@ -251,7 +251,7 @@ namespace C1.Win.TouchToolKit
     public void OnPointerPressed(PointerEventArgs e)
     {
       // Only touch starts a lens; pen and mouse presses are ignored.
-      if (e.DeviceType != POINTER_INPUT_TYPE.PT_TOUCH)
+      if (e.DeviceType != PointerDeviceType.Touch)
       {
         return;
       }

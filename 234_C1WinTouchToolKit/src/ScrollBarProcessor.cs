@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Drawing;
 using System.Windows.Forms;
-using C1.Win.Ribbon;
 
 namespace C1.Win.TouchToolKit
 {

@@ -239,7 +239,7 @@ namespace C1.Win.TouchToolKit
         /// Factors below 1 are raised to 1, so zooming never shrinks below the original size. A
         /// request equal to the current factor returns at once.
         /// </summary>
-        public void ZoomControls(float zoomFactor, Point center)
+        public void ZoomControls(float zoomFactor, Point center = default(Point))
         {
             if (zoomFactor == CurrentZoomFactor)
                 return;

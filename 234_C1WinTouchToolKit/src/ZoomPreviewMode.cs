@@ -45,5 +45,9 @@ namespace C1.Win.TouchToolKit {
         /// because this control has a specified behavior that can be out of its original bounds.
         /// </remarks>
         AlternativeContent,
+        /// <summary>
+        /// The preview mode is chosen for the content (alternative content where it is set).
+        /// </summary>
+        AutoDetect,
     }
 }

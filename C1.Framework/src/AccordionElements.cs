@@ -20,6 +20,8 @@ namespace C1.Framework
         None,
         Width,
         Height,
+        /// <summary>Neither follows the content: the element takes the view's size (views that fill their control, and controls that size themselves around the element).</summary>
+        Both,
     }
 
     public partial class Element
@@ -40,6 +42,9 @@ namespace C1.Framework
             MinMax = 2,
             AutoWidth = 4,
             AutoHeight = 8,
+            HeightAuto = AutoHeight,
+            /// <summary>The parent does not align the element vertically (it is stretched instead).</summary>
+            NoVerticalAlignment = 16,
         }
 
         public bool GetFlags(ElementFlags flags)

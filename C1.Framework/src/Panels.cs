@@ -51,16 +51,16 @@ namespace C1.Framework
             foreach (Element e in Children)
             {
                 if (!e.Visible) continue;
-                if (_row)
-                {
+                // Stretch across: the child takes the content's height in a row, its width in a column.
+                if (_row && s.HasVerticalAlignment && s.VerticalAlignment == Alignment.Stretch)
+                    e.SetBounds(g, new Rectangle(pos, c.Y, e.Width, c.Height));
+                else if (!_row && s.HasHorizontalAlignment && s.HorizontalAlignment == Alignment.Stretch)
+                    e.SetBounds(g, new Rectangle(c.X, pos, c.Width, e.Height));
+                else if (_row)
                     e.SetLocation(pos, Align(c.Y, c.Height, e.Height, s.HasVerticalAlignment ? s.VerticalAlignment : Alignment.Center));
-                    pos += e.Width + spacing;
-                }
                 else
-                {
                     e.SetLocation(Align(c.X, c.Width, e.Width, s.HasHorizontalAlignment ? s.HorizontalAlignment : Alignment.Center), pos);
-                    pos += e.Height + spacing;
-                }
+                pos += _row ? e.Width + spacing : e.Height + spacing;
             }
         }
     }

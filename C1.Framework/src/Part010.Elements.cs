@@ -81,7 +81,12 @@ namespace C1.Framework
         public Image Image
         {
             get => _image;
-            set { _image = value; SetDirty(); }
+            set
+            {
+                if (_image == value) return;
+                _image = value;
+                SetDirty();
+            }
         }
 
         protected override Size MeasureContent(Graphics g) => _image?.Size ?? Size.Empty;

@@ -1,3 +1,4 @@
+using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
@@ -26,12 +27,107 @@ namespace C1.Framework
         }
     }
 
+    public partial class Element
+    {
+        /// <summary>True when the element lies (at any depth) inside parent.</summary>
+        public bool IsChildOf(Element parent)
+        {
+            for (var e = Parent; e != null; e = e.Parent)
+                if (e == parent)
+                    return true;
+            return false;
+        }
+
+        /// <summary>Screen point of a point in this element's own coordinates.</summary>
+        public Point PointToScreen(Point p)
+        {
+            var o = GetBounds(null).Location;
+            return HostControl.PointToScreen(new Point(p.X + o.X, p.Y + o.Y));
+        }
+
+        /// <summary>Point in this element's own coordinates of a screen point.</summary>
+        public Point PointToClient(Point p)
+        {
+            var o = GetBounds(null).Location;
+            p = HostControl.PointToClient(p);
+            return new Point(p.X - o.X, p.Y - o.Y);
+        }
+
+        protected static Point MousePosition => Control.MousePosition;
+
+        /// <summary>The fore colour the element draws with: its own, else (unless ownOnly) its parents' or the host's.</summary>
+        public static Color GetForeColor(Element e, bool ownOnly)
+        {
+            if (ownOnly)
+                return e._style != null ? e.RenderStyle.ForeColor : Color.Empty;
+            return e.EffectiveForeColor;
+        }
+
+        /// <summary>The back colour the element shows: the first set in it or its parents, else the host's.</summary>
+        public static Color GetBackColor(Element e)
+        {
+            for (var p = e; p != null; p = p.Parent)
+                if (p._style != null && !p.RenderStyle.BackColor.IsEmpty && p.RenderStyle.BackColor != Color.Transparent)
+                    return p.RenderStyle.BackColor;
+            return e.HostControl?.BackColor ?? Control.DefaultBackColor;
+        }
+
+        /// <summary>The font the element draws with.</summary>
+        public static Font GetFont(Element e) => e.EffectiveFont;
+
+        /// <summary>Moves the visible children index..index+count-1 vertically, each on its own, within content.</summary>
+        protected void AlignVertically(Rectangle content, Alignment a, int index, int count)
+        {
+            for (int i = index; i < index + count; i++)
+            {
+                var e = Children[i];
+                if (e.Visible)
+                    e.Location = new Point(e.Left, Align(content.Y, content.Height, e.Height, a));
+            }
+        }
+
+        /// <summary>Moves the visible children index..index+count-1 horizontally, as one group, within content.</summary>
+        protected void AlignHorizontally(Rectangle content, Alignment a, int index, int count)
+        {
+            int left = int.MaxValue, right = int.MinValue;
+            for (int i = index; i < index + count; i++)
+            {
+                var e = Children[i];
+                if (!e.Visible) continue;
+                left = Math.Min(left, e.Left);
+                right = Math.Max(right, e.Left + e.Width);
+            }
+            if (left > right)
+                return;
+            int d = Align(content.X, content.Width, right - left, a) - left;
+            for (int i = index; i < index + count; i++)
+            {
+                var e = Children[i];
+                if (e.Visible)
+                    e.Location = new Point(e.Left + d, e.Top);
+            }
+        }
+    }
+
+    /// <summary>A control that shows a tree of elements.</summary>
+    public interface IView
+    {
+        Element Element { get; }
+    }
+
+    public partial class XView : IView
+    {
+    }
+
     /// <summary>
     /// An element that shows a child control of the host view over its content area.
     /// </summary>
     public class ControlHostElement : Element
     {
         private Control _control;
+
+        /// <summary>Set while the element gives its font to the control, so the control's font change does not restyle it again.</summary>
+        public bool SettingFont { get; set; }
 
         /// <summary>The hosted control; it joins the host view's controls once the element is in a view.</summary>
         public Control Control

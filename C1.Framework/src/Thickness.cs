@@ -50,6 +50,7 @@ namespace C1.Framework
         public static readonly Corners Empty = new Corners();
 
         public Corners(int all) : this(all, all, all, all) { }
+        public static implicit operator Corners(int all) => new Corners(all);
         public Corners(int leftTop, int rightTop, int rightBottom, int leftBottom)
         {
             LeftTop = leftTop; RightTop = rightTop; RightBottom = rightBottom; LeftBottom = leftBottom;
@@ -70,14 +71,15 @@ namespace C1.Framework
 
     // Left/Top/Right/Bottom name the sides on one axis (the accordion switches on them beside Near/Far, so they
     // have values of their own); Stretch is Spread.
-    public enum Alignment { Near, Center, Far, Spread, FarAway, Left, Right, Bottom, Stretch = Spread }
+    public enum Alignment { Near, Center, Far, Spread, FarAway, Left, Right, Bottom, Default, Stretch = Spread }
 
     public enum ImageAlignment { TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight,
         // Horizontal then vertical Near/Center/Far names of the same corners.
         NearNear = TopLeft, CenterNear = TopCenter, FarNear = TopRight, NearCenter = MiddleLeft, CenterCenter = MiddleCenter,
-        FarCenter = MiddleRight, NearFar = BottomLeft, CenterFar = BottomCenter, FarFar = BottomRight }
+        FarCenter = MiddleRight, NearFar = BottomLeft, CenterFar = BottomCenter, FarFar = BottomRight, Center = MiddleCenter }
 
-    public enum ImageScaling { Auto, Centered, Stretched, Tiled, UniformContained, UniformCovered, UniformHorizontal, UniformVertical }
+    // Fit shrinks a larger image (Auto); Clip keeps the image size and clips it (Centered).
+    public enum ImageScaling { Auto, Centered, Stretched, Tiled, UniformContained, UniformCovered, UniformHorizontal, UniformVertical, Fit = Auto, Clip = Centered }
 
     public enum TextDirection { Normal, Up, Down, Left, Horizontal = Normal, VerticalAscending = Up, VerticalDescending = Down }
 

@@ -45,8 +45,33 @@ namespace C1.Util.Win
         [DllImport("user32.dll")]
         public static extern bool GetWindowRect(IntPtr hWnd, ref RECT rect);
 
-        [DllImport("user32.dll")]
-        public static extern bool SetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int x, int y, int cx, int cy, uint flags);
+        [DllImport("user32.dll", EntryPoint = "SetWindowPos")]
+        private static extern bool NativeSetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int x, int y, int cx, int cy, uint flags);
+
+        // Mono: the window's control takes the position, size, topmost state and visibility asked for
+        // (the layout control's drag cues raise themselves as topmost windows).
+        public static bool SetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int x, int y, int cx, int cy, uint flags)
+        {
+            if (!IsMono)
+                return NativeSetWindowPos(hWnd, hWndInsertAfter, x, y, cx, cy, flags);
+            Control c = Control.FromHandle(hWnd);
+            if (c == null)
+                return false;
+            if ((flags & 0x0002) == 0) // SWP_NOMOVE
+                c.Location = new Point(x, y);
+            if ((flags & 0x0001) == 0) // SWP_NOSIZE
+                c.Size = new Size(cx, cy);
+            if ((flags & 0x0004) == 0) // SWP_NOZORDER
+            {
+                if (c is Form f && (hWndInsertAfter == new IntPtr(-1) || hWndInsertAfter == new IntPtr(-2)))
+                    f.TopMost = hWndInsertAfter == new IntPtr(-1); // HWND_TOPMOST / HWND_NOTOPMOST
+                else if (hWndInsertAfter == IntPtr.Zero)
+                    c.BringToFront(); // HWND_TOP
+            }
+            if ((flags & 0x0040) != 0) // SWP_SHOWWINDOW
+                c.Visible = true;
+            return true;
+        }
 
         #region window device contexts
 

@@ -86,7 +86,7 @@ namespace C1.Win.Themes
         }
 
         [Browsable(false), ExcludeFromStyledProperty]
-        public bool IsDefault
+        public virtual bool IsDefault
         {
             get
             {
@@ -136,7 +136,7 @@ namespace C1.Win.Themes
         /// Makes every value equal to the source's; nested styles are copied into the existing
         /// instances.
         /// </summary>
-        public void Copy(BaseStyle source)
+        public virtual void Copy(BaseStyle source)
         {
             if (source == null || source == this)
                 return;

@@ -46,8 +46,28 @@ namespace C1.Win.Themes
 
         public event PropertyChangedEventHandler PropertyChanged;
 
+        private int _updateCount;
+        private bool _changedInUpdate;
+
+        /// <summary>Holds the change notices back until the matching EndUpdate, which raises one.</summary>
+        public void BeginUpdate() => _updateCount++;
+
+        public void EndUpdate()
+        {
+            if (--_updateCount == 0 && _changedInUpdate)
+            {
+                _changedInUpdate = false;
+                OnCurrentThemeChanged(this, null);
+            }
+        }
+
         private void OnCurrentThemeChanged(object sender, PropertyChangedEventArgs e)
         {
+            if (_updateCount > 0)
+            {
+                _changedInUpdate = true;
+                return;
+            }
             PropertyChanged?.Invoke(this, new PropertyChangedEventArgs(nameof(CurrentTheme)));
         }
 

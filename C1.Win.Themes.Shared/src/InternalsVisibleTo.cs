@@ -18,3 +18,6 @@ using System.Runtime.CompilerServices;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Sparkline")]
 [assembly: InternalsVisibleTo("C1.Win.InputPanel")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.DataFilter")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Schedule")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Calendar")]
+[assembly: InternalsVisibleTo("C1.Win.RulesManager")]

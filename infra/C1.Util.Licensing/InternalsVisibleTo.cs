@@ -29,3 +29,7 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.InputPanel")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.DataFilter")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.TouchToolKit")]
+[assembly: InternalsVisibleTo("C1.Win.C1Ribbon")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Schedule")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Calendar")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.RulesManager")]

@@ -21,3 +21,6 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Gauge")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Sparkline")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.TouchToolKit")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.DataFilter")]
+[assembly: InternalsVisibleTo("C1.Win.Input")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Schedule")]

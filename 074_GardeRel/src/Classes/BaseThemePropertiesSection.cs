@@ -20,7 +20,7 @@ namespace GardeRel.Classes
 
       public override ThemeSectionPropBag GetThemeItem(C1Theme theme)
       {
-         ThemeSectionPropBag b = theme.Children["BaseThemeProperties"];
+         ThemeSectionPropBag b = (ThemeSectionPropBag)theme.Children["BaseThemeProperties"];
          return b;
       }
 

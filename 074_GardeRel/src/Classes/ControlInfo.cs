@@ -6,7 +6,7 @@ namespace GardeRel.Classes
    /// <summary>
    /// Write emits nothing, so this class only loads control descriptions and never saves them.
    /// </summary>
-   public class ControlInfo : INamedSerializable
+   public class ControlInfo : ISerializable, INamedSerializable
    {
       private ControlInfoCollection _owner;
       private string _name;

@@ -12,7 +12,6 @@ using C1.Win.Themes.Serialization;
 using GardeRel.Utils;
 using C1.Win.Themes.Utils;
 using GardeRel.Controls.PreviewControls;
-using C1.Win.Controls;
 using System.Reflection;
 using System.Windows.Forms.Design;
 using System.Configuration.Assemblies;
@@ -510,7 +509,7 @@ namespace GardeRel.Classes
 				var dt = new C1ThemeLocator(value);
 				// Reselecting the same built-in theme does nothing. Other locations reload even
 				// when the name is unchanged, so edits to a theme file are picked up.
-				if (DesignerThemeName == value && dt.Location == C1ThemeLocator.LocationType.BuiltIn)
+				if (DesignerThemeName == value && dt.Location == C1ThemeLocator.LocationType.Builtin)
 					return;
 				SetDesignerTheme(dt);
 			}

@@ -261,12 +261,12 @@ namespace GardeRel.Classes
             {
                 if (di.LinkedItems.Count > 0)
                 {
-                    var visualStyleItem = Theme.Children.GetItemByPath(di.Path) as C1.Win.Themes.EnumProp<C1.Win.Themes.ThemeVisualStyle>;
+                    var visualStyleItem = Theme.Children.GetItemByPath(di.Path) as C1.Win.Themes.EnumProp<C1.Win.Themes.Shared.ThemeVisualStyle>;
                     if (visualStyleItem != null)
                     {
                         // A linked item is disabled whenever the visual style has a value other
                         // than Native; an item with no value counts as Native.
-                        bool isDisabled = visualStyleItem.HasValue && visualStyleItem.Value != C1.Win.Themes.ThemeVisualStyle.Native;
+                        bool isDisabled = visualStyleItem.HasValue && visualStyleItem.Value != default(C1.Win.Themes.Shared.ThemeVisualStyle);
                         foreach (string linkedItemPath in di.LinkedItems)
                         {
                             C1.Win.Themes.ThemeItem linkedItem = Theme.Children.GetItemByPath(linkedItemPath);

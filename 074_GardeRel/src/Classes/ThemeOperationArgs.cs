@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using C1.Win.Themes;
-using GardeRel.Resources;
 using System.Windows.Forms;
 
 namespace GardeRel.Classes

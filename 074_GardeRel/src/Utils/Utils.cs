@@ -5,6 +5,7 @@ namespace GardeRel.Utils
     using System.Drawing;
     using C1.Win.SuperTooltip;
     using GardeRel.Classes;
+    using Strings = GardeRel.Strings;
     using System.IO;
     using System.Windows.Forms;
     using C1.Win.Themes;
@@ -1142,7 +1143,7 @@ namespace GardeRel.Utils
             }
             switch (tb.BackgroundType)
             {
-                case ThemeBackgroundType.SolidLinear:
+                case ThemeBackgroundType.Solid:
                     {
                         Color c;
                         // A solid background whose colour is not set gets the generic caption

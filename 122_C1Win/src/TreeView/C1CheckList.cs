@@ -283,7 +283,7 @@ namespace C1.Win.TreeView
                 styles.Border = 0;
                 styles.BorderStyle = C1TreeViewBorderStyle.None;
                 styles.ShowLines = false;
-                styles.CheckBoxStyle = C1.Win.TreeView.Styles.CheckBoxStyle.Windows10;
+                styles.CheckBoxStyle = CheckBoxStyle.Windows10;
 
                 // DefaultBackColorInternal is refreshed on every style load, including theme
                 // loads, so the outer control's BackColor serialization and reset follow the

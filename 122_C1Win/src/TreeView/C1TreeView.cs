@@ -7,7 +7,7 @@ using System.Xml;
 using System.IO;
 using System.Text;
 using C1.Framework;
-using ControlStyle = C1.Win.TreeView.Style;
+using ControlStyle = C1.Framework.Style;
 using C1.Win.TreeView.Util;
 using C1.Win.TreeView.Localization;
 using C1.Util.Licensing;
@@ -100,7 +100,11 @@ namespace C1.Win.TreeView
             #region TreeView element initialization
 
             // The presenter becomes the root element that the base view lays out and draws.
-            Element = _treePresenter;
+            // It sits in a scrollable panel that the view sizes to its client area; the presenter
+            // takes its size from its rows and columns.
+            var scrollPanel = new ScrollablePanel();
+            scrollPanel.Children.Add(_treePresenter);
+            Element = scrollPanel;
             // The presenter is assigned before the property, so the overridden BorderStyle setter
             // finds it non-null and sets it again. FixedSingle matches the DefaultValue attribute
             // on BorderStyle.

@@ -1,7 +1,7 @@
 using System.Drawing;
 using System.Windows.Forms;
 using C1.Framework;
-using C1CheckList;
+using static C1.Win.TreeView.C1CheckList;
 
 namespace C1.Win.TreeView
 {

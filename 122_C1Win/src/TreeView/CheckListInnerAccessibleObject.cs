@@ -1,5 +1,5 @@
 using System.Windows.Forms;
-using C1CheckList;
+using static C1.Win.TreeView.C1CheckList;
 
 namespace C1.Win.TreeView
 {

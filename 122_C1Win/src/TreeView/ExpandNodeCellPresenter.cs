@@ -36,7 +36,7 @@ namespace C1.Win.TreeView
 
 		public override void SetFocus(bool needScroll = true)
 		{
-			var element = this.ContentPresenter;
+			var element = (Element)this.ContentPresenter;
 
 			if (needScroll)
 			{

@@ -118,7 +118,7 @@ namespace C1.Win.TreeView
         {
             get
             {
-                return Control.ModifierKeys == Keys.Shift && _treeModel.SelectionMode != SelectionMode.None;
+                return Control.ModifierKeys == Keys.Shift && _treeModel.SelectionMode != C1TreeViewSelectionMode.None;
             }
         }
 

@@ -7,6 +7,7 @@ using System.Drawing;
 
 namespace C1.Win.TouchToolKit.Common
 {
+	using Process = System.Diagnostics.Process;
 	/// <summary>
 	/// Touch Keyboard Helper Class.
 	/// </summary>

@@ -8,7 +8,6 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.ComponentModel;
 using SmartAssembly.Attributes;
-using Obfuscation = System.Reflection.ObfuscationAttribute;
 
 namespace C1.Win.TouchToolKit.Design
 {

@@ -9,7 +9,6 @@ using System.Windows.Forms;
 using System.Reflection;
 using C1.Win.TouchToolKit.Localization;
 using SmartAssembly.Attributes;
-using Obfuscation = System.Reflection.ObfuscationAttribute;
 
 namespace C1.Win.TouchToolKit.Design
 {

@@ -1,0 +1,151 @@
+// Stand-in for the editor interfaces and input controls of C1.Win.Input (144_C1) and C1.Win.Calendar
+// (240_C1), which no project builds yet: the tree's in-place editors (BaseC1Editor.cs) derive from
+// these. Each is the standard Windows Forms control; the value is the edited text or the control's
+// own value. Drop this file once those assemblies build and are referenced.
+using System;
+using System.Collections;
+using System.Drawing;
+using System.Drawing.Design;
+using System.Windows.Forms;
+using C1.Win.Themes;
+
+namespace C1.Win.Input
+{
+    internal interface IInputEditor
+    {
+        object GetValue();
+        object SetValue(object value);
+        void Initialize(object value, IDictionary attrs);
+        void SetFormat(string format);
+        bool IsValueValid();
+        BaseStyle GetStyles();
+        UITypeEditorEditStyle GetEditStyle();
+    }
+
+    internal interface IEmbeddedEditor
+    {
+        bool HandleFinishEdit(KeyEventArgs e);
+        void UpdateBounds(Rectangle rc);
+    }
+
+    /// <summary>Editor members shared by the stand-in controls.</summary>
+    internal static class InputEditorHelper
+    {
+        public static void Initialize(Control c, object value, IDictionary attrs)
+        {
+            c.AutoSize = false;
+            c.TabStop = false;
+            if (attrs.Contains("BackColor")) c.BackColor = (Color)attrs["BackColor"];
+            if (attrs.Contains("Font")) c.Font = (Font)attrs["Font"];
+            if (attrs.Contains("ForeColor")) c.ForeColor = (Color)attrs["ForeColor"];
+        }
+
+        public static bool HandleFinishEdit(KeyEventArgs e) => e.KeyData == Keys.Return || e.KeyData == Keys.Escape;
+    }
+
+    internal class C1TextBox : TextBox, IInputEditor, IEmbeddedEditor
+    {
+        public virtual object GetValue() => Text;
+        public virtual object SetValue(object value) { Text = value?.ToString() ?? string.Empty; return Text; }
+        public virtual void Initialize(object value, IDictionary attrs)
+        {
+            InputEditorHelper.Initialize(this, value, attrs);
+            if (attrs.Contains("ReadOnly")) ReadOnly = (bool)attrs["ReadOnly"];
+            SetValue(value);
+        }
+        public virtual void SetFormat(string format) { }
+        public virtual bool IsValueValid() => true;
+        public BaseStyle GetStyles() => null;
+        public UITypeEditorEditStyle GetEditStyle() => UITypeEditorEditStyle.None;
+        public bool HandleFinishEdit(KeyEventArgs e) => InputEditorHelper.HandleFinishEdit(e);
+        public new void UpdateBounds(Rectangle rc) => Bounds = rc;
+        public void ThemeChanged(object theme) { }
+    }
+
+    internal class C1NumericEdit : C1TextBox
+    {
+        public override object GetValue() => decimal.TryParse(Text, out var d) ? (object)d : null;
+        public override bool IsValueValid() => Text.Length == 0 || decimal.TryParse(Text, out _);
+    }
+
+    internal class C1ComboBox : ComboBox, IInputEditor, IEmbeddedEditor
+    {
+        private IDictionary _items;
+
+        /// <summary>Key/value pairs listed by their value; the key is the edited value when TranslateValue is set.</summary>
+        public object ItemsDataSource
+        {
+            get => _items;
+            set
+            {
+                _items = value as IDictionary;
+                Items.Clear();
+                if (_items != null)
+                    foreach (DictionaryEntry de in _items)
+                        Items.Add(de.Value);
+            }
+        }
+        public string ItemsDisplayMember { get; set; }
+        public string ItemsValueMember { get; set; }
+        public bool TranslateValue { get; set; }
+
+        public object GetValue()
+        {
+            if (TranslateValue && _items != null)
+                foreach (DictionaryEntry de in _items)
+                    if (Equals(de.Value?.ToString(), Text))
+                        return de.Key;
+            return Text;
+        }
+        public object SetValue(object value)
+        {
+            Text = TranslateValue && _items != null && value != null && _items.Contains(value)
+                ? _items[value]?.ToString() : value?.ToString() ?? string.Empty;
+            return GetValue();
+        }
+        public void Initialize(object value, IDictionary attrs)
+        {
+            InputEditorHelper.Initialize(this, value, attrs);
+            SetValue(value);
+        }
+        public void SetFormat(string format) { }
+        public bool IsValueValid() => true;
+        public BaseStyle GetStyles() => null;
+        public UITypeEditorEditStyle GetEditStyle() => UITypeEditorEditStyle.DropDown;
+        public bool HandleFinishEdit(KeyEventArgs e) => InputEditorHelper.HandleFinishEdit(e);
+        public new void UpdateBounds(Rectangle rc) => Bounds = rc;
+        public void ThemeChanged(object theme) { }
+    }
+}
+
+namespace C1.Win.Calendar
+{
+    using C1.Win.Input;
+
+    internal class C1DateEdit : DateTimePicker, IInputEditor, IEmbeddedEditor
+    {
+        public object GetValue() => Value;
+        public object SetValue(object value)
+        {
+            if (value is DateTime d) Value = d;
+            else if (value != null && DateTime.TryParse(value.ToString(), out d)) Value = d;
+            return Value;
+        }
+        public virtual void Initialize(object value, IDictionary attrs)
+        {
+            InputEditorHelper.Initialize(this, value, attrs);
+            SetValue(value);
+        }
+        public void SetFormat(string format)
+        {
+            Format = DateTimePickerFormat.Custom;
+            CustomFormat = format;
+        }
+        public bool IsValueValid() => true;
+        public BaseStyle GetStyles() => null;
+        public UITypeEditorEditStyle GetEditStyle() => UITypeEditorEditStyle.DropDown;
+        public bool HandleFinishEdit(KeyEventArgs e) => InputEditorHelper.HandleFinishEdit(e);
+        public new void UpdateBounds(Rectangle rc) => Bounds = rc;
+        public void ThemeChanged(object theme) { }
+    }
+}

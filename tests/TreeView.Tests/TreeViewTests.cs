@@ -1,0 +1,119 @@
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.Windows.Forms;
+using System.Linq;
+using C1.Win.TreeView;
+using Xunit;
+
+public class TreeViewTests
+{
+    static C1TreeView Tree()
+    {
+        var tree = Controls.Create(() => new C1TreeView());
+        foreach (var name in new[] { "A", "B" })
+        {
+            var node = new C1TreeNode(name);
+            tree.Nodes.Add(node);
+            node.Nodes.Add(new C1TreeNode(name + "1"));
+            node.Nodes.Add(new C1TreeNode(name + "2"));
+        }
+        return tree;
+    }
+
+    [Fact]
+    public void FillsNodesAndChildNodes()
+    {
+        var tree = Tree();
+        Assert.Equal(new object[] { "A", "B" }, tree.Nodes.Select(n => n.GetValue()).ToArray());
+        Assert.Equal(new object[] { "B1", "B2" }, tree.Nodes[1].Nodes.Select(n => n.GetValue()).ToArray());
+        Assert.Equal(1, tree.Nodes[1].Nodes[0].Level);
+        Assert.True(tree.Nodes[0].HasChildren);
+    }
+
+    [Fact]
+    public void ExpandsAndCollapsesNodes()
+    {
+        var tree = Tree();
+        var expanded = new List<object>();
+        tree.Expanded += (s, e) => expanded.Add(e.Node.GetValue());
+        tree.Nodes[0].Expand();
+        Assert.True(tree.Nodes[0].Expanded);
+        Assert.False(tree.Nodes[1].Expanded);
+        Assert.Equal(new object[] { "A" }, expanded.ToArray());
+
+        tree.Nodes[0].Collapse();
+        Assert.False(tree.Nodes[0].Expanded);
+
+        tree.ExpandAll();
+        Assert.True(tree.Nodes.All(n => n.Expanded));
+    }
+
+    [Fact]
+    public void SelectsOneNodeAtATime()
+    {
+        var tree = Tree();
+        int changed = 0;
+        tree.SelectionChanged += (s, e) => changed++;
+        tree.Nodes[0].Nodes[1].Selected = true;
+        Assert.Equal(new object[] { "A2" }, tree.SelectedNodes.Select(n => n.GetValue()).ToArray());
+
+        // Single selection: selecting another node deselects the first.
+        tree.Nodes[1].Selected = true;
+        Assert.Equal(new object[] { "B" }, tree.SelectedNodes.Select(n => n.GetValue()).ToArray());
+        Assert.False(tree.Nodes[0].Nodes[1].Selected);
+        Assert.True(changed >= 2);
+    }
+
+    // Routes a left click through the control's own mouse handling.
+    class ClickableTree : C1TreeView
+    {
+        public void Click(Point p)
+        {
+            var e = new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0);
+            OnMouseDown(e);
+            OnMouseUp(e);
+            OnMouseClick(e);
+        }
+    }
+
+    [Fact]
+    public void ClickSelectsTheNodeAndItsButtonExpandsIt()
+    {
+        var tree = Controls.Create(() => new ClickableTree());
+        tree.Size = new Size(300, 300);
+        var a = new C1TreeNode("A");
+        tree.Nodes.Add(a);
+        a.Nodes.Add(new C1TreeNode("A1"));
+        tree.Nodes.Add(new C1TreeNode("B"));
+        tree.CreateControl();
+        using (var bmp = new Bitmap(300, 300))
+            tree.DrawToBitmap(bmp, new Rectangle(0, 0, 300, 300));
+
+        var pb = Enumerable.Range(0, 300).Select(y => new Point(100, y)).First(pt => tree.GetNodeAtPoint(pt) == tree.Nodes[1]);
+        tree.Click(pb);
+        Assert.Equal(new[] { tree.Nodes[1] }, tree.SelectedNodes);
+
+        // The expand button sits in the indent left of the node's cell.
+        var pa = Enumerable.Range(0, 300).Select(y => new Point(100, y)).First(pt => tree.GetNodeAtPoint(pt) == a);
+        tree.Click(new Point(8, pa.Y));
+        Assert.True(a.Expanded);
+    }
+
+    [Fact]
+    public void BindsSelfReferencingTable()
+    {
+        var table = new DataTable("Items");
+        table.Columns.Add("Id", typeof(int));
+        table.Columns.Add("ParentId", typeof(int));
+        table.Columns.Add("Name", typeof(string));
+        table.Rows.Add(1, null, "Root");
+        table.Rows.Add(2, 1, "Child");
+        var tree = Controls.Create(() => new C1TreeView());
+        tree.KeyField = "Id";
+        tree.ParentKeyField = "ParentId";
+        tree.DataSource = table;
+        Assert.Single(tree.Nodes);
+        Assert.Single(tree.Nodes[0].Nodes);
+    }
+}
