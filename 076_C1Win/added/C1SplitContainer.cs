@@ -33,6 +33,7 @@ namespace C1.Win.SplitContainer
     /// A container split into panels; each panel but the last docks to a side of the space the
     /// panels before it leave, the last fills the rest. Splitters between them resize and collapse them.
     /// </summary>
+    [Designer("C1.Win.SplitContainer.Design.C1SplitContainerDesigner")]
     public class C1SplitContainer : XView, ISupportInitialize, C1.Win.Themes.Shared.IC1ThemeControl
     {
         private readonly C1SplitterPanelCollection _panels;
@@ -222,8 +223,20 @@ namespace C1.Win.SplitContainer
         {
             base.OnPaint(e);
             foreach (C1SplitterPanel panel in _panels)
-                if (panel.Shown && panel.HasHeader)
-                    panel.PaintHeader(e.Graphics);
+                if (panel.Shown)
+                    panel.PaintFrame(e.Graphics);
+        }
+
+        /// <summary>A click on a panel's close button hides the panel.</summary>
+        protected override void OnMouseClick(MouseEventArgs e)
+        {
+            base.OnMouseClick(e);
+            foreach (C1SplitterPanel panel in _panels)
+                if (panel.Shown && panel.CloseButtonBounds.Contains(e.Location))
+                {
+                    panel.Visible = false;
+                    break;
+                }
         }
 
         /// <summary>The root element: the splitters keep the bounds LayoutPanels gives them.</summary>
@@ -403,6 +416,7 @@ namespace C1.Win.SplitContainer
     /// are its outer size, header included.
     /// </summary>
     [ToolboxItem(false)]
+    [Designer("C1.Win.SplitContainer.Design.C1SplitterPanelDesigner")]
     public class C1SplitterPanel : ThemeScrollableControl
     {
         private PanelDockStyle _dock = PanelDockStyle.Top;
@@ -416,6 +430,8 @@ namespace C1.Win.SplitContainer
         private PanelTextAlign _headerTextAlign;
         private int _avail;
         private bool _shown = true;
+        private int _borderWidth;
+        private bool _showCloseButton;
 
         /// <summary>The container that holds the panel.</summary>
         [Browsable(false)]
@@ -519,6 +535,22 @@ namespace C1.Win.SplitContainer
             set { _headerTextAlign = value; SplitContainer?.Invalidate(); }
         }
 
+        /// <summary>Width of the frame drawn around the panel below its header, in its BorderColor.</summary>
+        [DefaultValue(0)]
+        public int BorderWidth
+        {
+            get => _borderWidth;
+            set { _borderWidth = Math.Max(0, value); Relayout(); }
+        }
+
+        /// <summary>Whether the header shows a button that hides the panel.</summary>
+        [DefaultValue(false)]
+        public bool ShowCloseButton
+        {
+            get => _showCloseButton;
+            set { _showCloseButton = value; SplitContainer?.Invalidate(); }
+        }
+
         [Browsable(true)]
         public override string Text
         {
@@ -585,8 +617,40 @@ namespace C1.Win.SplitContainer
             OuterBounds = outer;
             int h = HeaderHeight;
             // A collapsed or squeezed panel is hidden, not sized to nothing (Mono keeps no empty windows).
-            base.SetVisibleCore(_shown && outer.Width > 0 && outer.Height > h);
-            SetBounds(outer.X, outer.Y + h, outer.Width, Math.Max(0, outer.Height - h));
+            int b = _borderWidth;
+            base.SetVisibleCore(_shown && outer.Width > 2 * b && outer.Height > h + 2 * b);
+            SetBounds(outer.X + b, outer.Y + h + b, Math.Max(0, outer.Width - 2 * b), Math.Max(0, outer.Height - h - 2 * b));
+        }
+
+        /// <summary>The close button at the right end of the header; empty without one.</summary>
+        internal Rectangle CloseButtonBounds
+        {
+            get
+            {
+                int h = HeaderHeight;
+                if (!_showCloseButton || h <= 0)
+                    return Rectangle.Empty;
+                return new Rectangle(OuterBounds.Right - h, OuterBounds.Top, h, h);
+            }
+        }
+
+        /// <summary>Paints the header and the frame of BorderWidth.</summary>
+        internal void PaintFrame(Graphics g)
+        {
+            if (HasHeader)
+                PaintHeader(g);
+            if (_borderWidth > 0 && LaidOut)
+            {
+                Rectangle r = OuterBounds;
+                r.Y += HeaderHeight;
+                r.Height -= HeaderHeight;
+                using (var b = new SolidBrush(BorderColor.IsEmpty ? _headerLineColor : BorderColor))
+                using (var inner = new Region(r))
+                {
+                    inner.Exclude(Rectangle.Inflate(r, -_borderWidth, -_borderWidth));
+                    g.FillRegion(b, inner);
+                }
+            }
         }
 
         internal void PaintHeader(Graphics g)
@@ -600,7 +664,13 @@ namespace C1.Win.SplitContainer
             var flags = TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis | TextFormatFlags.SingleLine
                 | (_headerTextAlign == PanelTextAlign.Center ? TextFormatFlags.HorizontalCenter
                 : _headerTextAlign == PanelTextAlign.Right ? TextFormatFlags.Right : TextFormatFlags.Left);
-            TextRenderer.DrawText(g, Text, Font, Rectangle.Inflate(r, -4, 0), _headerForeColor, flags);
+            Rectangle close = CloseButtonBounds, text = r;
+            if (!close.IsEmpty)
+            {
+                text.Width -= close.Width;
+                TextRenderer.DrawText(g, "\u00D7", Font, close, _headerForeColor, TextFormatFlags.HorizontalCenter | TextFormatFlags.VerticalCenter);
+            }
+            TextRenderer.DrawText(g, Text, Font, Rectangle.Inflate(text, -4, 0), _headerForeColor, flags);
             if (SplitContainer.LineBelowHeader)
                 using (var p = new Pen(_headerLineColor))
                     g.DrawLine(p, r.Left, r.Bottom - 1, r.Right - 1, r.Bottom - 1);

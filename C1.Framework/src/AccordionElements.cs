@@ -22,6 +22,8 @@ namespace C1.Framework
         Height,
         /// <summary>Neither follows the content: the element takes the view's size (views that fill their control, and controls that size themselves around the element).</summary>
         Both,
+        /// <summary>The element takes the view's size (the view is kept at least as large as the element needs).</summary>
+        MinimumSize,
     }
 
     public partial class Element
@@ -350,6 +352,7 @@ namespace C1.Framework
 
         protected override void OnPaint(PaintEventArgs e)
         {
+            e.Graphics.TextRenderingHint = TextRenderingHint;
             base.OnPaint(e);
             if (BorderStyle == BorderStyle.FixedSingle)
                 using (var pen = new Pen(_borderColor))

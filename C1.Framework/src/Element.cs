@@ -33,6 +33,13 @@ namespace C1.Framework
 
         public Element Owner => _owner;
 
+        /// <summary>Enumerates the children as elements.</summary>
+        public new System.Collections.Generic.IEnumerator<Element> GetEnumerator()
+        {
+            foreach (object o in (ArrayList)this)
+                yield return (Element)o;
+        }
+
         public Element Last => Count > 0 ? this[Count - 1] : null;
 
         public override int Add(object value)

@@ -9,7 +9,7 @@ using System.Windows.Forms;
 namespace C1.Framework
 {
     /// <summary>Colors an ancestor sets for one descendant while it renders (see <see cref="Element.UpdateStyle"/>).</summary>
-    public class DynamicStyle
+    public partial class DynamicStyle
     {
         public BackgroundBrushProvider BackBrushProvider { get; set; }
         public Color ForeColor { get; set; }
@@ -28,7 +28,7 @@ namespace C1.Framework
         /// <summary>Asks the ancestors, nearest first, for this element's dynamic style.</summary>
         internal DynamicStyle GetDynamicStyle()
         {
-            var ds = new DynamicStyle();
+            var ds = new DynamicStyle { Name = Style?.Name, Owner = this };
             for (var p = Parent; p != null; p = p.Parent)
                 if (p.UpdateStyle(ds, this))
                     return ds;
@@ -103,13 +103,13 @@ namespace C1.Framework
     {
     }
 
-    public class GridColumnCollection : List<GridColumn>
+    public partial class GridColumnCollection : List<GridColumn>
     {
         public GridColumn Last => Count > 0 ? this[Count - 1] : null;
     }
 
     /// <summary>The cell of a row in one column.</summary>
-    public class GridCell
+    public partial class GridCell
     {
         private readonly GridRow _row;
         private readonly int _index;
@@ -122,7 +122,7 @@ namespace C1.Framework
 
         public Element Element
         {
-            get => _index < _row.Children.Count ? _row.Children[_index] : null;
+            get => _index < _row.Children.Count && !(_row.Children[_index] is GridPlaceholder) ? _row.Children[_index] : null;
             set
             {
                 if (_index < _row.Children.Count)
@@ -137,7 +137,7 @@ namespace C1.Framework
     }
 
     /// <summary>A row of a <see cref="GridPanel"/>; its children are the cells, in column order.</summary>
-    public class GridRow : BasePanel
+    public partial class GridRow : BasePanel
     {
         public GridCell this[int index] => new GridCell(this, index);
 
@@ -156,7 +156,7 @@ namespace C1.Framework
         }
     }
 
-    public class GridRowCollection : List<GridRow>
+    public partial class GridRowCollection : List<GridRow>
     {
         private readonly GridPanel _owner;
 
@@ -173,7 +173,7 @@ namespace C1.Framework
     }
 
     /// <summary>Places its rows one under another and each row's cells in the panel's columns.</summary>
-    public class GridPanel : BasePanel
+    public partial class GridPanel : BasePanel
     {
         private readonly GridColumnCollection _columns = new GridColumnCollection();
         private GridRowCollection _rows;
@@ -199,9 +199,11 @@ namespace C1.Framework
                     bool visible = CellVisible(i) && e.Visible;
                     if (!visible) continue;
                     e.Layout(g);
-                    if (i < _columns.Count && _columns[i].AutoWidth)
+                    Size span = row.GetSpan(i);
+                    if (i < _columns.Count && _columns[i].AutoWidth && span.Width <= 1)
                         _columns[i].SetWidth(Math.Max(_columns[i].Width, e.Width));
-                    rowHeight = Math.Max(rowHeight, e.Height);
+                    if (span.Height <= 1)
+                        rowHeight = Math.Max(rowHeight, e.Height);
                 }
                 row.SetHeight(row.Style == null ? rowHeight : row.RenderStyle.Inflate(new Rectangle(0, 0, 0, rowHeight)).Height);
                 height += row.Height;
@@ -245,8 +247,10 @@ namespace C1.Framework
                         continue;
                     }
                     int w = i < _columns.Count ? _columns[i].Width : e.Width;
+                    Size span = row.GetSpan(i);
+                    int sw = SpanWidth(i, span.Width, w);
                     if (RightToLeft) x -= w;
-                    e.SetBounds(g, new Rectangle(x, rc.Y, w, rc.Height));
+                    e.SetBounds(g, new Rectangle(RightToLeft ? x + w - sw : x, rc.Y, sw, SpanHeight(row, span.Height, rc.Height)));
                     if (!RightToLeft) x += w;
                 }
                 y += rowHeight;
@@ -298,7 +302,7 @@ namespace C1.Framework
         private BackgroundBrushProvider _backBrushProvider;
 
         /// <summary>The background brush settings of the style.</summary>
-        public object BackBrushProvider => _backBrushProvider ?? (_backBrushProvider = new BackgroundBrushProvider());
+        public BackgroundBrushProvider BackBrushProvider => _backBrushProvider ?? (_backBrushProvider = new BackgroundBrushProvider());
 
         /// <summary>Format string for <see cref="FormatValue"/>.</summary>
         public string Format { get; set; }
@@ -416,7 +420,7 @@ namespace C1.Framework
     }
 
     /// <summary>A panel whose content scrolls inside it.</summary>
-    public class ScrollablePanel : BasePanel
+    public partial class ScrollablePanel : BasePanel
     {
     }
 }

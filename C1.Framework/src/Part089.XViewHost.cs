@@ -165,7 +165,7 @@ namespace C1.Framework
         /// <summary>Places the hosted control over the element's content area in the view.</summary>
         public virtual void UpdateControlBounds()
         {
-            if (_control == null)
+            if (_control == null || _control.IsDisposed)
                 return;
             AttachControl();
             _control.Bounds = GetBounds(null, true);
@@ -180,10 +180,18 @@ namespace C1.Framework
             base.Layout(g);
         }
 
+        /// <summary>
+        /// Places the control once the view has drawn: placing it can move focus into it, and
+        /// focus handlers may change the elements the view is still drawing.
+        /// </summary>
         public override void Render(Graphics g, Rectangle r)
         {
             base.Render(g, r);
-            UpdateControlBounds();
+            var host = HostControl;
+            if (host != null && host.IsHandleCreated)
+                host.BeginInvoke((Action)UpdateControlBounds);
+            else
+                UpdateControlBounds();
         }
     }
 }

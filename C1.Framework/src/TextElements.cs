@@ -72,7 +72,7 @@ namespace C1.Framework
     /// <summary>
     /// Hosts a Windows Forms TextBox on the host control over the element's content area.
     /// </summary>
-    public class TextBoxElement : Element
+    public partial class TextBoxElement : Element
     {
         public TextBoxElement()
         {
@@ -102,14 +102,15 @@ namespace C1.Framework
 
         public override void Layout(Graphics g)
         {
+            ApplyStyle();
             base.Layout(g);
-            Place();
+            UpdateControlBounds();
         }
 
         public override void Render(Graphics g, Rectangle r)
         {
             base.Render(g, r);
-            Place();
+            UpdateControlBounds();
         }
 
         /// <summary>Puts the text box on the host control over the content area.</summary>

@@ -40,6 +40,9 @@ namespace C1.Framework
 
         internal Rectangle Deflate(Rectangle r) => new Rectangle(r.X + Left, r.Y + Top, r.Width - Width, r.Height - Height);
         internal Rectangle Inflate(Rectangle r) => new Rectangle(r.X - Left, r.Y - Top, r.Width + Width, r.Height + Height);
+
+        /// <summary>The thickness grown by the given amount on every side.</summary>
+        public Thickness Inflate(int value) => new Thickness(Left + value, Top + value, Right + value, Bottom + value);
     }
 
     /// <summary>
@@ -76,10 +79,14 @@ namespace C1.Framework
     public enum ImageAlignment { TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight,
         // Horizontal then vertical Near/Center/Far names of the same corners.
         NearNear = TopLeft, CenterNear = TopCenter, FarNear = TopRight, NearCenter = MiddleLeft, CenterCenter = MiddleCenter,
-        FarCenter = MiddleRight, NearFar = BottomLeft, CenterFar = BottomCenter, FarFar = BottomRight, Center = MiddleCenter }
+        FarCenter = MiddleRight, NearFar = BottomLeft, CenterFar = BottomCenter, FarFar = BottomRight, Center = MiddleCenter,
+        // Vertical-then-horizontal and single-edge names (240).
+        LeftTop = TopLeft, Left = MiddleLeft, Stretch = MiddleCenter }
 
     // Fit shrinks a larger image (Auto); Clip keeps the image size and clips it (Centered).
-    public enum ImageScaling { Auto, Centered, Stretched, Tiled, UniformContained, UniformCovered, UniformHorizontal, UniformVertical, Fit = Auto, Clip = Centered }
+    public enum ImageScaling { Auto, Centered, Stretched, Tiled, UniformContained, UniformCovered, UniformHorizontal, UniformVertical, Fit = Auto, Clip = Centered,
+        // The image at its own size (240).
+        None = Centered, Native = Centered }
 
     public enum TextDirection { Normal, Up, Down, Left, Horizontal = Normal, VerticalAscending = Up, VerticalDescending = Down }
 

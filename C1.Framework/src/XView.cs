@@ -119,6 +119,15 @@ namespace C1.Framework
 
         private Element HitTest(Point p) => _element?.HitTest(p);
 
+        /// <summary>The element the mouse button went down on, until it is released.</summary>
+        public Element CapturedElement { get => _pressed; set => _pressed = value; }
+
+        /// <summary>The element under the mouse.</summary>
+        public Element HoveredElement => _hot;
+
+        /// <summary>Makes the element under the mouse the hot one.</summary>
+        public virtual void CheckHover() => SetHot(_pressed ?? HitTest(PointToClient(MousePosition)));
+
         protected override void OnMouseMove(MouseEventArgs e)
         {
             base.OnMouseMove(e);

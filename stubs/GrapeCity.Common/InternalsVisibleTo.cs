@@ -24,3 +24,4 @@ using System.Runtime.CompilerServices;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.DataFilter")]
 [assembly: InternalsVisibleTo("C1.Win.Input")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Schedule")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Calendar")]

@@ -14,7 +14,7 @@ public class SplitContainerTests
         public void Down(int x, int y) => OnMouseDown(Args(x, y));
         public void Move(int x, int y) => OnMouseMove(Args(x, y));
         public void Up(int x, int y) => OnMouseUp(Args(x, y));
-        public void Click(int x, int y) { Down(x, y); Up(x, y); }
+        public void Click(int x, int y) { Down(x, y); Up(x, y); OnMouseClick(Args(x, y)); }
         static MouseEventArgs Args(int x, int y) => new MouseEventArgs(MouseButtons.Left, 1, x, y, 0);
     }
 
@@ -71,6 +71,24 @@ public class SplitContainerTests
         Assert.Equal(new Rectangle(104, 64, 296, 236), rest.Bounds);
         Assert.Same(nav, split.HitTestPanel(new Point(10, 5)));
         Assert.Null(split.HitTestPanel(new Point(102, 150)));
+    }
+
+    [Fact]
+    public void BorderInsetsThePanelAndTheCloseButtonHidesIt()
+    {
+        var nav = Left(100);
+        nav.Text = "Navigation";
+        nav.BorderWidth = 2;
+        nav.ShowCloseButton = true;
+        var rest = new C1SplitterPanel();
+        var split = Split(nav, rest);
+
+        Assert.Equal(new Rectangle(2, 23, 96, 275), nav.Bounds);
+        split.Click(50, 10); // on the header's text: nothing happens
+        Assert.True(nav.Visible);
+        split.Click(90, 10); // on the close button at the header's right end
+        Assert.False(nav.Visible);
+        Assert.Equal(new Rectangle(0, 0, 400, 300), rest.Bounds);
     }
 
     [Fact]

@@ -1,0 +1,121 @@
+// Schedule data layer: no part of the tree holds the C1.Schedule classes; written from the callers in
+// 053_C1 and 081_C1WinSchedule (C1Schedule, AppointmentForm, C1Calendar).
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+
+namespace C1.Schedule
+{
+    /// <summary>
+    /// A list of appointments, e.g. the occurrences in a time range.
+    /// </summary>
+    public class AppointmentList : List<Appointment>
+    {
+    }
+
+    /// <summary>
+    /// The appointments of a storage. Adding, changing and removing raise events.
+    /// </summary>
+    public class AppointmentCollection : Collection<Appointment>
+    {
+        public event EventHandler<AppointmentEventArgs> AppointmentAdded;
+        public event EventHandler<AppointmentEventArgs> AppointmentChanged;
+        public event EventHandler<AppointmentEventArgs> AppointmentRemoved;
+        public event CancelAppointmentEventHandler AppointmentCustomAction;
+
+        /// <summary>
+        /// Creates an appointment, adds it and returns it.
+        /// </summary>
+        public Appointment Add(DateTime start, TimeSpan duration)
+        {
+            Appointment app = new Appointment(start, duration);
+            Add(app);
+            return app;
+        }
+
+        /// <summary>
+        /// Returns the appointments that overlap [start, end), ordered by start.
+        /// </summary>
+        public AppointmentList GetOccurrences(DateTime start, DateTime end)
+        {
+            AppointmentList list = new AppointmentList();
+            foreach (Appointment app in this)
+            {
+                if (app.Start < end && (app.End > start || (app.Duration == TimeSpan.Zero && app.Start >= start)))
+                    list.Add(app);
+            }
+            list.Sort((a, b) => a.Start.CompareTo(b.Start));
+            return list;
+        }
+
+        /// <summary>
+        /// Reports every appointment changed, e.g. after the system time zone or date changed.
+        /// </summary>
+        public void RefreshData(bool clear)
+        {
+            if (clear)
+            {
+                Clear();
+                return;
+            }
+            foreach (Appointment app in new List<Appointment>(this))
+                OnAppointmentChanged(app);
+        }
+
+        protected override void InsertItem(int index, Appointment item)
+        {
+            if (item == null)
+                throw new ArgumentNullException("item");
+            if (item._parentCollection != null && item._parentCollection != this)
+                item._parentCollection.Remove(item);
+            else if (Contains(item))
+                return;
+            base.InsertItem(index, item);
+            item._parentCollection = this;
+            var eh = AppointmentAdded;
+            if (eh != null)
+                eh(this, new AppointmentEventArgs(item));
+        }
+
+        protected override void SetItem(int index, Appointment item)
+        {
+            RemoveItem(index);
+            InsertItem(index, item);
+        }
+
+        protected override void RemoveItem(int index)
+        {
+            Appointment item = this[index];
+            base.RemoveItem(index);
+            item._parentCollection = null;
+            var eh = AppointmentRemoved;
+            if (eh != null)
+                eh(this, new AppointmentEventArgs(item));
+        }
+
+        protected override void ClearItems()
+        {
+            while (Count > 0)
+                RemoveItem(Count - 1);
+        }
+
+        internal void OnAppointmentChanged(Appointment app)
+        {
+            var eh = AppointmentChanged;
+            if (eh != null)
+                eh(this, new AppointmentEventArgs(app));
+        }
+
+        /// <summary>
+        /// Raises AppointmentCustomAction for the appointment; returns false when a handler canceled it.
+        /// </summary>
+        internal bool OnAppointmentCustomAction(Appointment app)
+        {
+            var eh = AppointmentCustomAction;
+            CancelAppointmentEventArgs e = new CancelAppointmentEventArgs(app);
+            if (eh != null)
+                eh(this, e);
+            return !e.Cancel;
+        }
+    }
+}
