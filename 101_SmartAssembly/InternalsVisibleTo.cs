@@ -34,3 +34,4 @@ using System.Runtime.CompilerServices;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.RulesManager")]
 [assembly: InternalsVisibleTo("C1.Win.TreeView.Design.Server")]
 [assembly: InternalsVisibleTo("C1.Win.SplitContainer.Design.Server")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Input.MultiSelect")]

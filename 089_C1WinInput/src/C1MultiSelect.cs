@@ -11,7 +11,6 @@ namespace C1.Win.Input
     using System.Reflection;
     using C1.Util.Licensing;
     using C1.Util;
-    using C1.Util.Localization;
     using C1.Win;
     using C1.Win.Input.MultiSelect.Localization;
     using C1.Win.TreeView;

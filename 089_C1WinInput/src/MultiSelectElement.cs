@@ -715,7 +715,7 @@ namespace C1.Win.Input
         /// </summary>
         public void SetRightToLeft(RightToLeft rightToLeft)
         {
-            this.RightToLeft = (rightToLeft == RightToLeft.Yes) ? true : false;
+            this.RightToLeft = (rightToLeft == System.Windows.Forms.RightToLeft.Yes) ? true : false;
             this._multiSelectEditorElement.TagEditor.UpdateRightToLeft();
         }
     }

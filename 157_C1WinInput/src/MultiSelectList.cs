@@ -10,6 +10,8 @@ using C1.Framework;
 
 namespace C1.Win.Input
 {
+    using C1TreeView = C1.Win.TreeView.C1TreeView;
+
     /// <summary> UI drop-down component of <see cref="C1.Win.Input.C1MultiSelect"/>.</summary>
     internal class MultiSelectList : C1CheckList
     {

@@ -27,3 +27,4 @@ using System.Runtime.CompilerServices;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Schedule")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Calendar")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.RulesManager")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Input.MultiSelect")]

@@ -25,3 +25,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Input")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Schedule")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Calendar")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Input.MultiSelect")]

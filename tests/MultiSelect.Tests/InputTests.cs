@@ -1,0 +1,118 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using C1.Win.Input;
+using Xunit;
+
+public class InputTests
+{
+    class Fruit
+    {
+        public string Name { get; set; }
+    }
+
+    // Shows the control in a form, so its views lay out and draw as in a program.
+    static T Shown<T>(Func<T> create) where T : Control
+    {
+        var c = Controls.Create(create);
+        c.SetBounds(0, 0, 300, 30);
+        var form = new Form { ClientSize = new Size(320, 60) };
+        form.Controls.Add(c);
+        form.Show();
+        Application.DoEvents();
+        return c;
+    }
+
+    static C1MultiSelect MultiSelect(params string[] items)
+    {
+        var ms = Shown(() => new C1MultiSelect());
+        foreach (var item in items)
+            ms.Items.Add(item);
+        return ms;
+    }
+
+    [Fact]
+    public void MultiSelectSelectsSeveralItemsAndShowsThemAsTags()
+    {
+        var ms = MultiSelect("Apple", "Banana", "Cherry");
+        int changes = 0;
+        ms.SelectionChanged += (s, e) => changes++;
+        ms.Items[0].Selected = true;
+        ms.Items[2].Selected = true;
+
+        Assert.Equal(new[] { "Apple", "Cherry" }, ms.SelectedItems.Select(i => i.DisplayText).ToArray());
+        Assert.Equal("Apple,Cherry,", ms.Text);
+        Assert.True(changes >= 2);
+
+        ms.Items[0].Selected = false;
+        Assert.Equal("Cherry,", ms.Text);
+    }
+
+    [Fact]
+    public void MultiSelectSelectsAndUnselectsAll()
+    {
+        var ms = MultiSelect("Apple", "Banana", "Cherry");
+        ms.SelectAll();
+        Assert.Equal(3, ms.SelectedItems.Count);
+        ms.UnselectAll();
+        Assert.Empty(ms.SelectedItems);
+        Assert.Equal("", ms.Text);
+    }
+
+    [Fact]
+    public void MultiSelectTextSelectsTheItemsItNames()
+    {
+        var ms = MultiSelect("Apple", "Banana", "Cherry");
+        ms.Text = "Banana,Cherry,";
+        Assert.Equal(new[] { "Banana", "Cherry" }, ms.SelectedItems.Select(i => i.DisplayText).ToArray());
+    }
+
+    [Fact]
+    public void MultiSelectTakesItsItemsFromABoundList()
+    {
+        var ms = MultiSelect();
+        var table = new DataTable();
+        table.Columns.Add("Name");
+        table.Rows.Add("Kiwi");
+        table.Rows.Add("Lime");
+        ms.BindingInfo.DisplayMemberPath = "Name";
+        ms.BindingInfo.DataSource = table;
+        Assert.Equal(new[] { "Kiwi", "Lime" }, ms.Items.Select(i => i.DisplayText).ToArray());
+    }
+
+    [Fact]
+    public void TagEditorTurnsTextIntoTags()
+    {
+        var te = Shown(() => new C1TagEditor());
+        te.Text = "red,green,blue,";
+        Assert.Equal(new[] { "red", "green", "blue" }, te.Tags.ToArray());
+
+        te.Tags.RemoveAt(1);
+        te.Tags.Add("black");
+        Assert.Equal("red,blue,black,", te.Text);
+    }
+
+    [Fact]
+    public void TagEditorWritesTagsBackToItsBoundList()
+    {
+        var te = Shown(() => new C1TagEditor());
+        var names = new BindingList<Fruit> { new Fruit { Name = "Kiwi" } };
+        te.BindingInfo.DisplayMemberPath = "Name";
+        te.BindingInfo.DataSource = names;
+        Assert.Equal(new[] { "Kiwi" }, te.Tags.ToArray());
+
+        te.Tags.Add("Lime");
+        Assert.Equal(new[] { "Kiwi", "Lime" }, names.Select(f => f.Name).ToArray());
+    }
+
+    [Fact]
+    public void EmptySeparatorIsRefused()
+    {
+        var te = Shown(() => new C1TagEditor());
+        Assert.Throws<ArgumentException>(() => te.Separator = "");
+    }
+}
