@@ -3,9 +3,10 @@ using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using C1.Win.Bitmap;
+using C1.Win.Themes;
 
 // Draws a small picture into a PNG, loads it with C1Bitmap, rotates, scales and crops it, shows
-// the result in a PictureBox and saves it as PNG and JPEG. With an argument the files go to that
+// the result in a PictureBox on a panel themed with the Sea theme and saves it as PNG and JPEG. With an argument the files go to that
 // folder and the form closes once shown.
 static class Program
 {
@@ -37,8 +38,14 @@ static class Program
                 result.SaveAsJpeg(Path.Combine(dir, "result.jpg"), new JpegOptions { ImageQuality = 0.8f });
                 Console.WriteLine("Saved result.png and result.jpg in " + dir);
 
-                var form = new Form { Text = "C1Bitmap", ClientSize = new Size(220, 320) };
-                form.Controls.Add(new PictureBox { Dock = DockStyle.Fill, Image = result.ToGdiBitmap() });
+                var form = new Form { Text = "C1Bitmap", ClientSize = new Size(240, 340) };
+                var panel = new Panel { Dock = DockStyle.Fill, Padding = new Padding(10) };
+                panel.Controls.Add(new PictureBox { Dock = DockStyle.Fill, Image = result.ToGdiBitmap() });
+                form.Controls.Add(panel);
+                var theme = new C1Theme();
+                theme.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sea.c1theme"));
+                C1ThemeController.ApplyThemeToControlTree(form, theme);
+                Console.WriteLine($"Theme {theme.Name}: panel {panel.BackColor.Name}");
                 if (args.Length > 0)
                     form.Shown += (s, e) => form.Close();
                 Application.Run(form);
