@@ -35,3 +35,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.TreeView.Design.Server")]
 [assembly: InternalsVisibleTo("C1.Win.SplitContainer.Design.Server")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Input.MultiSelect")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.TrueDBGrid")]
+[assembly: InternalsVisibleTo("C1.Win.Chart")]

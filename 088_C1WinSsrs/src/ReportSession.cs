@@ -3,16 +3,17 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Threading;
-using C1.Win.ImportServices.ReportingService4;
-using C1.Win.ImportServices.ReportExecution4;
-using ReportingService4 = C1.Win.ImportServices.ReportingService4;
-using ReportExecution4 = C1.Win.ImportServices.ReportExecution4;
-using ExecutionInfo = C1.Win.ImportServices.ReportExecution4.ExecutionInfo;
-using ParameterValue = C1.Win.ImportServices.ReportExecution4.ParameterValue;
-using ReportParameter = C1.Win.ImportServices.ReportExecution4.ReportParameter;
-using ValidValue = C1.Win.ImportServices.ReportExecution4.ValidValue;
-using ParameterStateEnum = C1.Win.ImportServices.ReportExecution4.ParameterStateEnum;
-using ParameterTypeEnum = C1.Win.ImportServices.ReportExecution4.ParameterTypeEnum;
+using BELVIVAN.Ssrs;
+using BELVIVAN.ImportServices.ReportingServiceWPF;
+using BELVIVAN.ImportServices.ReportExecutionWPF;
+using ReportingService4 = BELVIVAN.ImportServices.ReportingServiceWPF;
+using ReportExecution4 = BELVIVAN.ImportServices.ReportExecutionWPF;
+using ExecutionInfo = BELVIVAN.ImportServices.ReportExecutionWPF.ExecutionInfo;
+using ParameterValue = BELVIVAN.ImportServices.ReportExecutionWPF.ParameterValue;
+using ReportParameter = BELVIVAN.ImportServices.ReportExecutionWPF.ReportParameter;
+using ValidValue = BELVIVAN.ImportServices.ReportExecutionWPF.ValidValue;
+using ParameterStateEnum = BELVIVAN.ImportServices.ReportExecutionWPF.ParameterStateEnum;
+using ParameterTypeEnum = BELVIVAN.ImportServices.ReportExecutionWPF.ParameterTypeEnum;
 
 namespace C1.Win.Ssrs
 {

@@ -235,7 +235,7 @@ namespace C1.Win.RulesManager
             GradientPoint lastPoint = Gradient.HistogramPoints[Gradient.HistogramPoints.Length - 1];
             // When neither end point has a validation type there is no range to scale against, so
             // no bar is drawn.
-            if (firstPoint.Type == default(ValidationPointsType) && lastPoint.Type == default(ValidationPointsType))
+            if (firstPoint.Type == default(GradientPointType) && lastPoint.Type == default(GradientPointType))
             {
                 return null;
             }
@@ -245,9 +245,9 @@ namespace C1.Win.RulesManager
             {
                 // An untyped first point counts as 0 and an untyped last point gives a zero span,
                 // which fills the bar fully.
-                float minValue = firstPoint.Type == default(ValidationPointsType) ? 0 : firstPoint.ActualValue;
+                float minValue = firstPoint.Type == default(GradientPointType) ? 0 : firstPoint.ActualValue;
                 float dVal = Gradient.CurrentValue - minValue;
-                float maxDVal = lastPoint.Type == default(ValidationPointsType) ? 0 : lastPoint.ActualValue - minValue;
+                float maxDVal = lastPoint.Type == default(GradientPointType) ? 0 : lastPoint.ActualValue - minValue;
                 // Values above the maximum are clamped to a full bar; for example min 10, max 50
                 // and current 30 give 20/40, half the width. Values below the minimum are not
                 // clamped from below, but the width is kept at no less than 1 pixel.
@@ -328,7 +328,7 @@ namespace C1.Win.RulesManager
                 }
             }
             // An untyped middle point sits halfway; for example first 0 and last 100 give 50.
-            float mValue = middlePoint.Type != default(ValidationPointsType) ? middlePoint.ActualValue : (firstPoint.ActualValue + lastPoint.ActualValue) / 2f;
+            float mValue = middlePoint.Type != default(GradientPointType) ? middlePoint.ActualValue : (firstPoint.ActualValue + lastPoint.ActualValue) / 2f;
             if (Gradient.CurrentValue == mValue)
             {
                 return mColor;
@@ -362,14 +362,14 @@ namespace C1.Win.RulesManager
 
             GradientPoint firstPoint = Gradient.IconPoints[0];
             GradientPoint lastPoint = Gradient.IconPoints[Gradient.IconPoints.Length - 1];
-            if (firstPoint.Type == default(ValidationPointsType) && lastPoint.Type == default(ValidationPointsType))
+            if (firstPoint.Type == default(GradientPointType) && lastPoint.Type == default(GradientPointType))
             {
                 return null;
             }
 
-            float minValue = firstPoint.Type == default(ValidationPointsType) ? 0 : firstPoint.ActualValue;
+            float minValue = firstPoint.Type == default(GradientPointType) ? 0 : firstPoint.ActualValue;
             float dVal = Gradient.CurrentValue - minValue;
-            float maxDVal = lastPoint.Type == default(ValidationPointsType) ? 0 : lastPoint.ActualValue - minValue;
+            float maxDVal = lastPoint.Type == default(GradientPointType) ? 0 : lastPoint.ActualValue - minValue;
 
             var icons = ImageHolder.Instance.GetIcons(Gradient.IconList);
             // The fraction is scaled to the icon count and rounded up, with at least 1; for

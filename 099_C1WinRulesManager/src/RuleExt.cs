@@ -22,7 +22,7 @@ namespace C1.Win.RulesManager
 			if (!gradient.HistogramColor.IsEmpty && gradient.HistogramPoints != null && gradient.HistogramPoints.Length > 0)
 				return RuleTypes.Gradient;
 			
-			if (gradient.IconList != IconList.None && gradient.IconPoints != null && gradient.IconPoints.Length > 0)
+			if (gradient.IconList != IconListKey.None && gradient.IconPoints != null && gradient.IconPoints.Length > 0)
 				return RuleTypes.Gradient;
 
 			return RuleTypes.Solid;

@@ -51,6 +51,7 @@ namespace C1.Framework
     public struct Corners
     {
         public static readonly Corners Empty = new Corners();
+        public static readonly Corners None = new Corners();
 
         public Corners(int all) : this(all, all, all, all) { }
         public static implicit operator Corners(int all) => new Corners(all);
@@ -86,7 +87,9 @@ namespace C1.Framework
     // Fit shrinks a larger image (Auto); Clip keeps the image size and clips it (Centered).
     public enum ImageScaling { Auto, Centered, Stretched, Tiled, UniformContained, UniformCovered, UniformHorizontal, UniformVertical, Fit = Auto, Clip = Centered,
         // The image at its own size (240).
-        None = Centered, Native = Centered }
+        None = Centered, Native = Centered,
+        // The input editors' names (144): Hide draws no image; the Tile variants tile the image.
+        Hide = 100, Scale = UniformContained, Stretch = Stretched, Tile = Tiled, TileStretch = 101, TileFlipX = 102, TileFlipY = 103 }
 
     public enum TextDirection { Normal, Up, Down, Left, Horizontal = Normal, VerticalAscending = Up, VerticalDescending = Down }
 

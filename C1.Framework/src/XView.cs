@@ -22,7 +22,7 @@ namespace C1.Framework
     /// A control that lays out, draws and routes mouse input to a tree of elements.
     /// </summary>
     [ToolboxItem(false)]
-    public class XViewLight : Control
+    public partial class XViewLight : Control
     {
         private Element _element;
         private Element _hot, _pressed, _focused;
@@ -117,7 +117,7 @@ namespace C1.Framework
 
         #region mouse routing
 
-        private Element HitTest(Point p) => _element?.HitTest(p);
+        public Element HitTest(Point p) => _element?.HitTest(p);
 
         /// <summary>The element the mouse button went down on, until it is released.</summary>
         public Element CapturedElement { get => _pressed; set => _pressed = value; }

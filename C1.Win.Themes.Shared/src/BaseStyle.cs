@@ -174,6 +174,10 @@ namespace C1.Win.Themes
         {
         }
 
+        protected BaseC1FrameworkStyle(BaseThemeProvider provider) : base(provider)
+        {
+        }
+
         protected BaseC1FrameworkStyle() : base()
         {
         }

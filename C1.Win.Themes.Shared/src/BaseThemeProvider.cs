@@ -20,7 +20,12 @@ namespace C1.Win.Themes
             Control = control;
         }
 
-        public Control Control { get; }
+        /// <summary>A provider whose control is set afterwards (the input editors set it to themselves).</summary>
+        protected BaseThemeProvider()
+        {
+        }
+
+        public Control Control { get; set; }
 
         protected abstract BaseStyle CreateEmptyTheme();
 

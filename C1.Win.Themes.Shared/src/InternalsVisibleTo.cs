@@ -22,3 +22,5 @@ using System.Runtime.CompilerServices;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Calendar")]
 [assembly: InternalsVisibleTo("C1.Win.RulesManager")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Input.MultiSelect")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.TrueDBGrid")]
+[assembly: InternalsVisibleTo("C1.Win.Chart")]

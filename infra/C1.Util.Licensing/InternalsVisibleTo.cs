@@ -34,3 +34,6 @@ using System.Runtime.CompilerServices;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Calendar")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.RulesManager")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Input.MultiSelect")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.TrueDBGrid")]
+[assembly: InternalsVisibleTo("C1.Win.Chart")]
+[assembly: InternalsVisibleTo("C1.WinUI.Grid")]

@@ -6,7 +6,7 @@ using System.ComponentModel;
 using C1.Win.RulesManager.Localization;
 using System.Drawing;
 using System.Drawing.Drawing2D;
-using C1.Win.RulesManager.Util;
+using static C1.Win.RulesManager.Util;
 using C1.Win.Themes;
 using SmartAssembly.Attributes;
 

@@ -103,7 +103,7 @@ namespace C1.DataFilter
                 return new OperationExpression
                 {
                     Value = Value,
-                    FilterOperation = FilterOperation.EqualTo,
+                    FilterOperation = FilterOperation.Equal,
                     PropertyName = PropertyName
                 };
             }

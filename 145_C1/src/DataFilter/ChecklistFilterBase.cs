@@ -185,7 +185,7 @@ namespace C1.DataFilter
                     var expression = new OperationExpression() 
                     { Not = true, 
                         PropertyName = PropertyName,
-                        FilterOperation = FilterOperation.ListContains, 
+                        FilterOperation = FilterOperation.IsOneOf, 
                         Value = Items.Select(x => x.Value).ToArray() };
                     return expression;
                 }
@@ -195,7 +195,7 @@ namespace C1.DataFilter
                     var expression = new OperationExpression() 
                     { 
                         PropertyName = PropertyName, 
-                        FilterOperation = FilterOperation.ListContains, 
+                        FilterOperation = FilterOperation.IsOneOf, 
                         Value = SelectedItems.Select(x => x.Value).ToArray() 
                     };
                     return expression;
@@ -206,7 +206,7 @@ namespace C1.DataFilter
                 var comExpr = value as CombinationExpression;
                 if (comExpr != null)
                 {
-                    if (comExpr.FilterCombination == FilterCombination.AND)
+                    if (comExpr.FilterCombination == FilterCombination.And)
                     {
                         // Grid filter condition is AND, will select all data, this case should not be happened.
                         UnselectAll();
@@ -225,7 +225,7 @@ namespace C1.DataFilter
                 }
                 else
                 {
-                    // Operatoin expression: FilterOperation.ListContains or FilterOperation.ListContainsWithoutDuplicate
+                    // Operatoin expression: FilterOperation.IsOneOf
                     if (value is OperationExpression opExpr)
                     {
                         // An array of a value type, such as int[], is not an IEnumerable<object>,

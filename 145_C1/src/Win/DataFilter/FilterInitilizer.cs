@@ -4,7 +4,7 @@ using System.ComponentModel.DataAnnotations;
 using System.Globalization;
 
 using C1.DataFilter;
-using C1.DataFilter.Localization;
+using C1.Win.DataFilter.Localization;
 
 namespace C1.Win.DataFilter
 {

@@ -1,0 +1,21 @@
+// Native methods the input editors (part 144) call.
+using System;
+using System.Runtime.InteropServices;
+
+namespace C1.Util.Win
+{
+    internal static partial class Win32
+    {
+        /// <summary>The low 16 bits of a message parameter, unsigned.</summary>
+        public static int LOWORDU(IntPtr value) => (int)((ulong)value.ToInt64() & 0xFFFF);
+
+        /// <summary>Bits 16..31 of a message parameter, unsigned.</summary>
+        public static int HIWORDU(IntPtr value) => (int)(((ulong)value.ToInt64() >> 16) & 0xFFFF);
+
+        [DllImport("user32.dll", EntryPoint = "GetKeyState")]
+        private static extern short GetKeyStateNative(int nVirtKey);
+
+        /// <summary>The state of a key (sign bit set while it is down); on Mono, where user32 is absent, keys read as up.</summary>
+        public static short GetKeyState(int nVirtKey) => IsMono ? (short)0 : GetKeyStateNative(nVirtKey);
+    }
+}
