@@ -2572,7 +2572,7 @@ namespace C1.WinUI.Grid
                         {
                             if (f == null || (!((f) is Popup)) && !f.GetParents(true, false).Any(p => p == cell))
                             {
-                                Focus();
+                                this.Focus();
                             }
                         }
                     }

@@ -148,7 +148,7 @@ namespace C1.WinUI.Grid
 
         void InitializeModel()
         {
-            BorderAlignment = BorderAlignment.Outside;
+            BorderAlignment = BorderAlignment.Outer;
             // Layout rounding is on only at screen density 1; at other densities it is off.
             UseLayoutRounding = DeviceEx.ForContext(this).ScreenDensity == 1;
         }

@@ -29,7 +29,7 @@ namespace C1.WinUI.Grid
             MoveSelection(selection, true);
         }
 
-        internal void MoveSelection(GridControlRange selection, bool repaintSelection)
+        internal void MoveSelection(GridControlRange selection, bool repaintSelection = false)
         {
             // Handlers may cancel or replace the range; the stored selection is the range from the
             // args, not the one passed in.

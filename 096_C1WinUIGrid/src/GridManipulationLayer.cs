@@ -70,8 +70,8 @@ namespace C1.WinUI.Grid
 			VerticalFreezingSeparator.RenderTransform = new TranslateTransform();
 			HorizontalFreezingSeparator.RenderTransform = new TranslateTransform();
 
-			AddChild(VerticalFreezingSeparator);
-			AddChild(HorizontalFreezingSeparator);
+			this.AddChild(VerticalFreezingSeparator);
+			this.AddChild(HorizontalFreezingSeparator);
 
 			UpdateFreezingLinesBrushes();
 			UpdateFreezingLinesVisibility();
@@ -334,7 +334,7 @@ namespace C1.WinUI.Grid
 					// Starts fully clipped (empty rect) until OnRendering sets a real clip on the
 					// first frame.
 					ret.SetClipToRect(new Rect());
-					AddChild(ret);
+					this.AddChild(ret);
 				}
 			}
 
@@ -605,12 +605,12 @@ namespace C1.WinUI.Grid
 			{
 				// Added only while a resize is in progress; removing it keeps it out of the visual
 				// tree otherwise.
-				AddChild(ResizingLine);
+				this.AddChild(ResizingLine);
 				InvalidateArrange();
 			}
 			else
 			{
-				RemoveChild(ResizingLine);
+				this.RemoveChild(ResizingLine);
 			}
 		}
 
@@ -620,20 +620,20 @@ namespace C1.WinUI.Grid
 
 		private void AddDraggingElements()
 		{
-			AddChild(DragCoverView);
-			AddChild(DraggingRowColumnView);
+			this.AddChild(DragCoverView);
+			this.AddChild(DraggingRowColumnView);
 		}
 
 		private void RemoveDraggingElements()
 		{
-			RemoveChild(DragCoverView);
-			RemoveChild(DraggingRowColumnView);
+			this.RemoveChild(DragCoverView);
+			this.RemoveChild(DraggingRowColumnView);
 			// Views are thrown away at drag end; without clearing, the queue would hand out views
 			// that are no longer children.
 			_recycledRowColViews.Clear();
 			foreach (var view in this.Children().OfType<GridDisplacedRowColumnView>().ToArray())
 			{
-				RemoveChild(view);
+				this.RemoveChild(view);
 			}
 		}
 

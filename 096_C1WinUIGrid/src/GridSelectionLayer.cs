@@ -111,7 +111,7 @@ namespace C1.WinUI.Grid
             });
 
             // Interaction is disabled so clicks on the border pass through to the cells.
-            Marquee = new C1Border() { BorderAlignment = BorderAlignment.Inside };
+            Marquee = new C1Border() { BorderAlignment = BorderAlignment.Inner };
             Marquee.SetUserInteractionEnabled(false);
             Marquee.BorderThickness = ThicknessEx.Create(borderThickness);
             this.SetClipToBounds(false);

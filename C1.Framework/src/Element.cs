@@ -517,6 +517,8 @@ namespace C1.Framework
         internal StringFormat CreateStringFormat(Style style)
         {
             var sf = new StringFormat(StringFormat.GenericDefault);
+            if (style != null)
+                sf.HotkeyPrefix = style.HotkeyPrefix;
             StringTrimming trimming = StringTrimming.None;
             bool wrap = false;
             TextDirection dir = TextDirection.Normal;
@@ -549,6 +551,9 @@ namespace C1.Framework
         /// </summary>
         public virtual void Render(Graphics g, Rectangle r)
         {
+            // A named style takes the colors its ancestors compute for it (Element.UpdateStyle).
+            if (_style?.Name != null)
+                ApplyDynamicStyle(g, r);
             Rectangle content = r;
             if (_style != null)
             {

@@ -302,7 +302,8 @@ namespace C1.Framework
         private BackgroundBrushProvider _backBrushProvider;
 
         /// <summary>The background brush settings of the style.</summary>
-        public BackgroundBrushProvider BackBrushProvider => _backBrushProvider ?? (_backBrushProvider = new BackgroundBrushProvider());
+        // A provider made on first use starts from the style's own background.
+        public BackgroundBrushProvider BackBrushProvider => _backBrushProvider ?? (_backBrushProvider = new BackgroundBrushProvider { BackColor = BackColor, BackColor2 = BackColor2, BackImage = BackImage });
 
         /// <summary>Format string for <see cref="FormatValue"/>.</summary>
         public string Format { get; set; }

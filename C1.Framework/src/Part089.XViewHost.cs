@@ -113,6 +113,9 @@ namespace C1.Framework
     public interface IView
     {
         Element Element { get; }
+
+        /// <summary>Whether a key pressed in a child control of the view is an input key there (the view may claim it).</summary>
+        bool IsInputKey(Control control, Keys keyData);
     }
 
     public partial class XView : IView

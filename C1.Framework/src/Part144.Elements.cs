@@ -89,3 +89,23 @@ namespace C1.Framework
         public const string Minus = "M0 3 L8 3 L8 5 L0 5 Z";
     }
 }
+
+namespace C1.Framework
+{
+    public partial class TextBoxElement
+    {
+        /// <summary>Set while the element gives its font to the text box, so the box's font change does not restyle it again.</summary>
+        public bool SettingFont { get; set; }
+    }
+}
+
+namespace C1.Framework
+{
+    using System.Windows.Forms;
+
+    public partial class XView
+    {
+        /// <summary>The view claims no keys of its child controls.</summary>
+        public virtual bool IsInputKey(Control control, Keys keyData) => true;
+    }
+}

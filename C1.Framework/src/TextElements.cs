@@ -76,12 +76,15 @@ namespace C1.Framework
     {
         public TextBoxElement()
         {
-            TextBox = new TextBox { BorderStyle = BorderStyle.None };
+            TextBox = CreateTextBoxControl();
             TextBox.TextChanged += (s, e) => OnTextChanged(e);
             TextBox.KeyPress += (s, e) => OnKeyPress(e);
         }
 
         public TextBox TextBox { get; }
+
+        /// <summary>Creates the hosted text box; derived elements host their own kind.</summary>
+        protected virtual TextBox CreateTextBoxControl() => new TextBox { BorderStyle = BorderStyle.None };
 
         public string Text
         {

@@ -19,3 +19,39 @@ namespace C1.Util.Win
         public static short GetKeyState(int nVirtKey) => IsMono ? (short)0 : GetKeyStateNative(nVirtKey);
     }
 }
+
+namespace C1.Util.Win
+{
+    internal static partial class Win32
+    {
+        [DllImport("user32.dll", EntryPoint = "MessageBeep")]
+        private static extern bool MessageBeepNative(int type);
+
+        /// <summary>Plays the system beep; on Mono, where user32 is absent, through System.Media.</summary>
+        public static bool MessageBeep(int type)
+        {
+            if (!IsMono)
+                return MessageBeepNative(type);
+            System.Media.SystemSounds.Beep.Play();
+            return true;
+        }
+    }
+}
+
+namespace C1.Util.Win
+{
+    internal static partial class Win32
+    {
+        [DllImport("user32.dll", EntryPoint = "HideCaret")]
+        private static extern bool HideCaretNative(IntPtr hWnd);
+
+        [DllImport("user32.dll", EntryPoint = "ShowCaret")]
+        private static extern bool ShowCaretNative(IntPtr hWnd);
+
+        /// <summary>Hides the caret of a window; on Mono, where user32 is absent, the caret stays as Mono's text box draws it.</summary>
+        public static bool HideCaret(IntPtr hWnd) => !IsMono && HideCaretNative(hWnd);
+
+        /// <summary>Shows the caret of a window again; on Mono the caret stays as Mono's text box draws it.</summary>
+        public static bool ShowCaret(IntPtr hWnd) => !IsMono && ShowCaretNative(hWnd);
+    }
+}

@@ -30,3 +30,5 @@ using System.Runtime.CompilerServices;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Input.MultiSelect")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.TrueDBGrid")]
 [assembly: InternalsVisibleTo("C1.Win.Chart")]
+[assembly: InternalsVisibleTo("C1.Win.GanttView")]
+[assembly: InternalsVisibleTo("C1.Win.Document")]

@@ -26,3 +26,5 @@ using System.Runtime.CompilerServices;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Schedule")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Calendar")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Input.MultiSelect")]
+[assembly: InternalsVisibleTo("C1.WinUI.Grid")]
+[assembly: InternalsVisibleTo("C1.Win.Document")]
