@@ -70,7 +70,7 @@ namespace C1.Win.Input
     /// Represents a text box whose items are shown as tags.
     /// </summary>
     [C1Description("C1TagEditor", "Represents a text box whose items are shown as tags.")]
-    [ToolboxItem(true), Designer("C1.Win.Input.Design.C1TagEditorDesigner")]
+    [ToolboxItem(true), Designer("C1.Win.Input.MultiSelect.Design.C1TagEditorDesigner")]
     public class C1TagEditor : XViewHost, IC1ThemeControl
     {
         static bool? s_licensed;

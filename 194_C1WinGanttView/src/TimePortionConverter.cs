@@ -1,7 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Globalization;
-using SR = C1.Win.GanttView.Localization.Strings.Calendar;
+using SR = C1.Win.GanttView.Localization.Strings.Calendars;
 
 namespace C1.Win.GanttView
 {

@@ -172,7 +172,21 @@ namespace C1.Framework
     {
         public C1Icon Icon { get; set; }
 
-        public static IconElement CreateElement(C1Icon icon) => icon == null ? null : new IconElement { Icon = icon };
+        public static IconElement CreateElement(C1Icon icon)
+        {
+            if (icon == null)
+                return null;
+            // A composite icon gets one child element per layer, drawn over each other, so each
+            // layer can take a style of its own (the input editors' check box glyphs).
+            if (icon is C1CompositeIcon composite && composite.Icons.Count > 0)
+            {
+                var e = new IconElement();
+                foreach (var layer in composite.Icons)
+                    e.Children.Add(new IconElement { Icon = layer });
+                return e;
+            }
+            return new IconElement { Icon = icon };
+        }
 
         public static IconElement CreateElement(C1Icon icon, Style style)
         {

@@ -29,7 +29,7 @@ namespace Microsoft.DotNet.DesignTools.Services
         bool EditProperty(object instance, PropertyDescriptor property);
     }
 
-    public sealed class DesignerHost : IDesignerHost, IComponentChangeService, IComponentSelectionService, IPropertyEditorService
+    public sealed partial class DesignerHost : IDesignerHost, IComponentChangeService, IComponentSelectionService, IPropertyEditorService
     {
         private sealed class Change
         {
@@ -68,6 +68,7 @@ namespace Microsoft.DotNet.DesignTools.Services
             _services.AddService(typeof(IComponentSelectionService), this);
             _services.AddService(typeof(INotificationService), new NotificationService());
             _services.AddService(typeof(IPropertyEditorService), this);
+            _services.AddService(typeof(ITypeDescriptorFilterService), this);
             _services.AddService(typeof(DesignerActionUIService), new DesignerActionUIService());
         }
 
@@ -320,6 +321,12 @@ namespace Microsoft.DotNet.DesignTools.Services
             var editor = property.Attributes.OfType<EditorAttribute>()
                 .Concat(TypeDescriptor.GetAttributes(property.PropertyType).OfType<EditorAttribute>())
                 .FirstOrDefault(a => a.EditorBaseTypeName.StartsWith(typeof(System.Drawing.Design.UITypeEditor).FullName + ","));
+            // A list property with no [Editor] gets the default collection editor, as its intrinsic editor.
+            if (editor == null && typeof(IList).IsAssignableFrom(property.PropertyType))
+            {
+                new CollectionEditor(this, property.PropertyType).EditValue(new EditorContext(this, instance, property), property.GetValue(instance));
+                return true;
+            }
             if (editor == null) return false;
             var name = editor.EditorTypeName.Split(',')[0].Trim();
             // A client editor rerouted from the [Editor] name asks the server for the editor of its own name.

@@ -36,7 +36,7 @@ namespace Microsoft.DotNet.DesignTools.Designers
         Locked = unchecked((int)0x80000000),
     }
 
-    public class ComponentDesigner : IDesigner
+    public partial class ComponentDesigner : IDesigner
     {
         public IComponent Component { get; private set; }
 

@@ -6,7 +6,7 @@ using C1.Win.Calendar.UI;
 using C1.Win.Calendar;
 using System.ComponentModel;
 using System.Windows.Forms;
-using C1.Win.Calendar.Localization.Strings;
+using static C1.Win.Calendar.Localization.Strings;
 using System.Diagnostics.CodeAnalysis;
 using System.Globalization;
 using C1.Globalization;

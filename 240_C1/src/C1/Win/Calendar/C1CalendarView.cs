@@ -17,6 +17,9 @@ using System.Linq;
 
 namespace C1.Win.Calendar
 {
+	using Calendar = System.Globalization.Calendar;
+	using Day = System.Windows.Forms.Day;
+
 	/// <summary>
 	/// <para>The <see cref="C1CalendarView"/> provides a user interface to select date (or dates) interactively and provides
 	/// quick navigation through months and years.</para>

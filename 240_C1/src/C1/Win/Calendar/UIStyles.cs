@@ -110,7 +110,7 @@ namespace C1.Win.Calendar
 						Font result = new Font(fnt.FontFamily, Math.Max(1, fnt.Size - FontSizeOffset), fs);
 						// Caches the derived font keyed by the source font, so repeated reads
 						// return the same instance while the source is unchanged.
-						_customFont = new KeyValuePair<Font, Font>(fnt, result);
+						_customFont = new KeyValuePair<Font, Font>((Font)GetProperty("Font"), result);
 						return result;
 					}
 					return fnt;

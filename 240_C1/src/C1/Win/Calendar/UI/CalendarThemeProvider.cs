@@ -46,7 +46,7 @@ namespace C1.Win.Calendar.UI
 		/// Creates an empty theme of this theme provider type.
 		/// </summary>
 		/// <returns>Empty theme.</returns>
-		protected override BaseStyle CreateEmptyTheme()
+		protected override C1.Win.Themes.BaseStyle CreateEmptyTheme()
 		{
 			// Builds the default theme from system colours, so the control follows the Windows
 			// colour scheme unless a theme overrides it.

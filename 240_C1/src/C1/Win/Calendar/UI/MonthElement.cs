@@ -5,10 +5,10 @@ using C1.CalendarView;
 using C1.Framework;
 using C1.Framework.Accessibility;
 using C1.Win.Calendar.Localization;
-using Win = System.Windows.Forms;
 
 namespace C1.Win.Calendar.UI
 {
+    using Win = System.Windows.Forms;
     /// <summary>
     /// Month grid of one calendar month: a row or column of day names, one line of seven days per
     /// week, an optional line of week numbers and a title cell that spans the whole grid.

@@ -3,10 +3,10 @@ using System.Collections.Generic;
 using C1.CalendarView;
 using C1.Framework;
 using C1.Framework.Accessibility;
-using Win = System.Windows.Forms;
 
 namespace C1.Win.Calendar.UI
 {
+    using Win = System.Windows.Forms;
     /// <summary>
     /// Month title: previous and next arrows around a panel holding the era, year and month
     /// pickers, laid out in the order the caption format gives.

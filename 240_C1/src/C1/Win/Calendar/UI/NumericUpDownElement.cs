@@ -29,7 +29,7 @@ namespace C1.Win.Calendar.UI
         public void ApplyStyle(MonthTitleStyle style)
         {
             _numeric.Font = style.Font;
-            _numeric.RightToLeft = this.RightToLeft ? RightToLeft.Yes : RightToLeft.No;
+            _numeric.RightToLeft = this.RightToLeft ? System.Windows.Forms.RightToLeft.Yes : System.Windows.Forms.RightToLeft.No;
         }
     }
 }

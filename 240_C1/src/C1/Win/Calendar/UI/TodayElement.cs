@@ -4,10 +4,10 @@ using System.Drawing;
 using System.Drawing.Text;
 using C1.Framework;
 using C1.Framework.Accessibility;
-using Win = System.Windows.Forms;
 
 namespace C1.Win.Calendar.UI
 {
+    using Win = System.Windows.Forms;
     /// <summary>
     /// Today button: a circle styled like the current day, followed by the caption text.
     /// </summary>

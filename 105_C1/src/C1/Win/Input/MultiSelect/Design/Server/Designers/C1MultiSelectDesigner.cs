@@ -6,12 +6,10 @@ using System.Reflection;
 using C1.Framework;
 using C1.Win;
 using C1.Win.Design.Server.Designers.Generic;
-using C1.Win.Design.Server.Util;
 using C1.Win.Input.MultiSelect.Design;
 using C1.Win.Input.MultiSelect.Localization;
 using Microsoft.DotNet.DesignTools.Designers;
 using Microsoft.DotNet.DesignTools.Designers.Actions;
-using Microsoft.WinForms.Utilities.Shared;
 using SmartAssembly.Attributes;
 
 namespace C1.Win.Input.MultiSelect.Design.Server.Designers

@@ -5,8 +5,6 @@ using System.Reflection;
 using C1.Win.Design.Server.Designers.Generic;
 using Microsoft.DotNet.DesignTools.Designers;
 using Microsoft.DotNet.DesignTools.Designers.Actions;
-using C1.Win.Design.Server.Util;
-using C1.Win.Design.Server.Designers.Generic.Behaviors;
 using C1.Win.Input.MultiSelect.Localization;
 using SmartAssembly.Attributes;
 

@@ -1,0 +1,91 @@
+using System;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Framework;
+using C1.Win.Calendar;
+using Xunit;
+
+public class CalendarTests
+{
+    static C1CalendarView Calendar(DateTime selected)
+    {
+        var cal = Controls.Create(() => new C1CalendarView());
+        cal.Size = new Size(520, 260);
+        cal.CalendarDimensions = 2;
+        cal.MaxSelectionCount = 7;
+        cal.SelectedDates = new[] { selected };
+        // Shown on a form, as a program shows it: the control finishes its setup when it first becomes visible.
+        var form = new Form { ClientSize = cal.Size, ShowInTaskbar = false };
+        form.Controls.Add(cal);
+        form.Show();
+        Draw(cal);
+        return cal;
+    }
+
+    // The calendar draws in its view, a child control.
+    static Bitmap Draw(C1CalendarView cal)
+    {
+        Control view = cal.Controls[0];
+        var bmp = new Bitmap(view.Width, view.Height);
+        view.DrawToBitmap(bmp, new Rectangle(0, 0, view.Width, view.Height));
+        return bmp;
+    }
+
+    // A key pressed in the view, routed as the control routes it.
+    static void Press(C1CalendarView cal, Keys key)
+    {
+        typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(cal.Controls[0], new object[] { new KeyEventArgs(key) });
+    }
+
+    [Fact]
+    public void ShowsTheMonthsOfTheSelection()
+    {
+        var cal = Calendar(new DateTime(2026, 12, 14));
+        // Two months from the selected one, each laid out as a grid of day cells.
+        Assert.Equal(new DateTime(2026, 12, 1), cal.GetDisplayRange(false).Start);
+        Assert.Equal(new DateTime(2027, 1, 31), cal.GetDisplayRange(false).End);
+        Element root = ((XView)cal.Controls[0]).Element;
+        var months = root.Children.Cast<Element>().Where(e => e is GridPanel).ToList();
+        Assert.Equal(2, months.Count);
+        Assert.All(months, m => Assert.True(m.Width > 0 && m.Height > 0));
+        using (var bmp = Draw(cal))
+            Assert.Contains(Enumerable.Range(0, bmp.Width), x => bmp.GetPixel(x, bmp.Height / 3).GetBrightness() < 0.5f);
+    }
+
+    [Fact]
+    public void SelectsDatesAndRanges()
+    {
+        var cal = Calendar(new DateTime(2026, 12, 14));
+        int changes = 0;
+        cal.SelectionChanged += (s, e) => changes++;
+
+        Press(cal, Keys.Right);
+        Assert.Equal(new[] { new DateTime(2026, 12, 15) }, cal.SelectedDates);
+        Assert.True(changes > 0);
+
+        // A range is cut to MaxSelectionCount days.
+        cal.SelectedDates = Enumerable.Range(0, 10).Select(i => new DateTime(2026, 12, 1).AddDays(i)).ToArray();
+        cal.MaxSelectionCount = 3;
+        Assert.Equal(new[] { 1, 2, 3 }, cal.SelectedDates.Select(d => d.Day));
+    }
+
+    [Fact]
+    public void NavigatesMonths()
+    {
+        var cal = Calendar(new DateTime(2026, 12, 14));
+        DateTime? shown = null;
+        cal.DisplayRangeChanged += (s, e) => shown = e.Start;
+
+        Press(cal, Keys.PageDown);
+        Assert.Equal(new[] { new DateTime(2027, 1, 14) }, cal.SelectedDates);
+
+        Press(cal, Keys.PageUp);
+        Press(cal, Keys.PageUp);
+        Assert.Equal(new[] { new DateTime(2026, 11, 14) }, cal.SelectedDates);
+        Assert.Equal(new DateTime(2026, 11, 1), cal.GetDisplayRange(false).Start);
+        Assert.NotNull(shown);
+    }
+}
