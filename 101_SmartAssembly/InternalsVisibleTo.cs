@@ -40,3 +40,6 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Input.MultiSelect.Design.Server")]
 [assembly: InternalsVisibleTo("C1.Win.GanttView")]
 [assembly: InternalsVisibleTo("C1.Win.Document")]
+[assembly: InternalsVisibleTo("C1.Win.Command")]
+[assembly: InternalsVisibleTo("C1.Win.Map")]
+[assembly: InternalsVisibleTo("C1.Win.Tile")]

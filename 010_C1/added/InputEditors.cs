@@ -1,7 +1,8 @@
-// Stand-in for the editor interfaces and input controls of C1.Win.Input (144_C1) and C1.Win.Calendar
-// (240_C1), which no project builds yet: the tree's in-place editors (BaseC1Editor.cs) derive from
-// these. Each is the standard Windows Forms control; the value is the edited text or the control's
-// own value. Drop this file once those assemblies build and are referenced.
+// Stand-ins for the input controls the tree's in-place editors (BaseC1Editor.cs) derive from and no
+// project builds yet: C1.Win.Input's C1NumericEdit (no part holds its class) and C1ComboBox (its
+// drop-down base classes are in no part), and C1.Win.Calendar's C1DateEdit (240_C1). The editor
+// interfaces and C1TextBox come from C1.Win.Input (144_C1/C1.Win.Input.csproj). Each stand-in is the
+// standard Windows Forms control; the value is the edited text or the control's own value.
 using System;
 using System.Collections;
 using System.Drawing;
@@ -11,23 +12,6 @@ using C1.Win.Themes;
 
 namespace C1.Win.Input
 {
-    internal interface IInputEditor
-    {
-        object GetValue();
-        object SetValue(object value);
-        void Initialize(object value, IDictionary attrs);
-        void SetFormat(string format);
-        bool IsValueValid();
-        BaseStyle GetStyles();
-        UITypeEditorEditStyle GetEditStyle();
-    }
-
-    internal interface IEmbeddedEditor
-    {
-        bool HandleFinishEdit(KeyEventArgs e);
-        void UpdateBounds(Rectangle rc);
-    }
-
     /// <summary>Editor members shared by the stand-in controls.</summary>
     internal static class InputEditorHelper
     {
@@ -43,29 +27,23 @@ namespace C1.Win.Input
         public static bool HandleFinishEdit(KeyEventArgs e) => e.KeyData == Keys.Return || e.KeyData == Keys.Escape;
     }
 
-    internal class C1TextBox : TextBox, IInputEditor, IEmbeddedEditor
+    internal class C1NumericEdit : TextBox, IInputEditor, IEmbeddedEditor
     {
-        public virtual object GetValue() => Text;
-        public virtual object SetValue(object value) { Text = value?.ToString() ?? string.Empty; return Text; }
+        public object GetValue() => decimal.TryParse(Text, out var d) ? (object)d : null;
+        public object SetValue(object value) { Text = value?.ToString() ?? string.Empty; return GetValue(); }
         public virtual void Initialize(object value, IDictionary attrs)
         {
             InputEditorHelper.Initialize(this, value, attrs);
             if (attrs.Contains("ReadOnly")) ReadOnly = (bool)attrs["ReadOnly"];
             SetValue(value);
         }
-        public virtual void SetFormat(string format) { }
-        public virtual bool IsValueValid() => true;
+        public void SetFormat(string format) { }
+        public bool IsValueValid() => Text.Length == 0 || decimal.TryParse(Text, out _);
         public BaseStyle GetStyles() => null;
         public UITypeEditorEditStyle GetEditStyle() => UITypeEditorEditStyle.None;
         public bool HandleFinishEdit(KeyEventArgs e) => InputEditorHelper.HandleFinishEdit(e);
         public new void UpdateBounds(Rectangle rc) => Bounds = rc;
         public void ThemeChanged(object theme) { }
-    }
-
-    internal class C1NumericEdit : C1TextBox
-    {
-        public override object GetValue() => decimal.TryParse(Text, out var d) ? (object)d : null;
-        public override bool IsValueValid() => Text.Length == 0 || decimal.TryParse(Text, out _);
     }
 
     internal class C1ComboBox : ComboBox, IInputEditor, IEmbeddedEditor

@@ -45,7 +45,7 @@ namespace C1.Util.Win
         [Flags] public enum PEN_FLAGS : uint { PEN_FLAG_NONE = 0, PEN_FLAG_BARREL = 1, PEN_FLAG_INVERTED = 2, PEN_FLAG_ERASER = 4 }
 
         [StructLayout(LayoutKind.Sequential)]
-        public struct POINT { public int x; public int y; }
+        public partial struct POINT { public int x; public int y; }
 
         [StructLayout(LayoutKind.Sequential)]
         public struct tagRECT { public int left; public int top; public int right; public int bottom; }

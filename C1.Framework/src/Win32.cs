@@ -33,7 +33,7 @@ namespace C1.Util.Win
         public const int LWA_ALPHA = 0x0002;
 
         [StructLayout(LayoutKind.Sequential)]
-        public struct RECT
+        public partial struct RECT
         {
             public int left;
             public int top;

@@ -25,3 +25,6 @@ using System.Runtime.CompilerServices;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.TrueDBGrid")]
 [assembly: InternalsVisibleTo("C1.Win.Chart")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.GanttView")]
+[assembly: InternalsVisibleTo("C1.Win.Command")]
+[assembly: InternalsVisibleTo("C1.Win.Map")]
+[assembly: InternalsVisibleTo("C1.Win.Tile")]

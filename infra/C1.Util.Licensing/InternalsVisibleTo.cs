@@ -38,4 +38,6 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Chart")]
 [assembly: InternalsVisibleTo("C1.WinUI.Grid")]
 [assembly: InternalsVisibleTo("C1.Win.GanttView")]
-[assembly: InternalsVisibleTo("C1.Win.Document")]
+[assembly: InternalsVisibleTo("C1.Win.Command")]
+[assembly: InternalsVisibleTo("C1.Win.Map")]
+[assembly: InternalsVisibleTo("C1.Win.Tile")]

@@ -1,5 +1,8 @@
-// Stand-in for the zip library the theme code calls (C1.Zip is in no part): only the members
-// C1Theme uses, handing the work on to System.IO.Compression.ZipArchive.
+// Stand-in for the maker's zip library (C1.Zip is in no part and not served): only the members the
+// theme code (C1Theme) and the map's KMZ reading call, handing the work on to
+// System.IO.Compression.ZipArchive.
+using System.Collections;
+using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 
@@ -15,6 +18,21 @@ namespace C1.Zip
             Entries = new C1ZipEntryCollection(_archive);
         }
 
+        public C1ZipFile(Stream stream)
+            : this(stream, false)
+        {
+        }
+
+        /// <summary>True when the stream starts with a zip local-file header ("PK\3\4"); the position is kept.</summary>
+        public static bool IsZipFile(Stream stream)
+        {
+            long pos = stream.Position;
+            var sig = new byte[4];
+            int n = stream.Read(sig, 0, 4);
+            stream.Position = pos;
+            return n == 4 && sig[0] == 0x50 && sig[1] == 0x4B && sig[2] == 3 && sig[3] == 4;
+        }
+
         public C1ZipEntryCollection Entries { get; }
 
         public void Close()
@@ -23,7 +41,7 @@ namespace C1.Zip
         }
     }
 
-    public class C1ZipEntryCollection
+    public class C1ZipEntryCollection : IEnumerable<C1ZipEntry>
     {
         private readonly ZipArchive _archive;
 
@@ -41,6 +59,14 @@ namespace C1.Zip
         {
             return _archive.CreateEntry(entryName, compress ? CompressionLevel.Optimal : CompressionLevel.NoCompression).Open();
         }
+
+        public IEnumerator<C1ZipEntry> GetEnumerator()
+        {
+            foreach (var entry in _archive.Entries)
+                yield return new C1ZipEntry(entry);
+        }
+
+        IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
     public class C1ZipEntry
@@ -50,6 +76,11 @@ namespace C1.Zip
         internal C1ZipEntry(ZipArchiveEntry entry)
         {
             _entry = entry;
+        }
+
+        public string FileName
+        {
+            get { return _entry.FullName; }
         }
 
         public Stream OpenReader()

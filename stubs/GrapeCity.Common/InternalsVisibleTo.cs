@@ -27,5 +27,7 @@ using System.Runtime.CompilerServices;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Calendar")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Input.MultiSelect")]
 [assembly: InternalsVisibleTo("C1.WinUI.Grid")]
-[assembly: InternalsVisibleTo("C1.Win.Document")]
 [assembly: InternalsVisibleTo("C1.Win.Chart")]
+[assembly: InternalsVisibleTo("C1.Win.Command")]
+[assembly: InternalsVisibleTo("C1.Win.Map")]
+[assembly: InternalsVisibleTo("C1.Win.Tile")]

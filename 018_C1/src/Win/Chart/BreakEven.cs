@@ -221,7 +221,7 @@ namespace C1.Win.Chart
         protected override ChartType? GetChartType()
         {
             // The series always asks for a line chart, whatever chart type the control uses.
-            return ChartType.Line;
+            return C1.Chart.ChartType.Line;
         }
 
         /// <summary>

@@ -756,7 +756,7 @@ namespace C1.Win.Chart
                             nameBinding = bindingName;
                             // Only the last segment of a dotted name is kept, because the
                             // CurrencyManager is already positioned on the member path.
-                            if (nameBinding.Contains('.'))
+                            if (nameBinding.Contains("."))
                                 nameBinding = nameBinding.Substring(nameBinding.LastIndexOf('.') + 1);
                         }
                     }

@@ -81,7 +81,7 @@ namespace C1.Win.Chart
         /// </summary>
         protected override ChartType? GetChartType()
         {
-            return ChartType.Histogram;
+            return C1.Chart.ChartType.Histogram;
         }
 
         INormalCurve IHistogramSeries.NormalCurve { get { return this.NormalCurve; } }

@@ -130,7 +130,7 @@ namespace C1.Win.Chart
         /// </summary>
         protected override ChartType? GetChartType()
         {
-            return ChartType.RangedHistogram;
+            return C1.Chart.ChartType.RangedHistogram;
         }
 
         /// <summary>

@@ -8,7 +8,7 @@ using System.Reflection;
 using System.Dynamic;
 
 using C1.Chart;
-using C1.Chart.Extended;
+
 using System.Linq.Expressions;
 using System.Runtime.CompilerServices;
 using Microsoft.CSharp.RuntimeBinder;

@@ -7,9 +7,7 @@ using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using C1.Chart;
-using C1.Chart.Extended;
 using C1.Win.Chart;
-using C1.Win.Chart.Extended;
 using C1.Win.Chart.Localization;
 
 namespace C1.Win.Chart

@@ -10,6 +10,7 @@ using System.Drawing.Design;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 using C1.Win.Chart.Localization;
+using ImageFormat = C1.Chart.ImageFormat;
 
 namespace C1.Win.Chart
 {

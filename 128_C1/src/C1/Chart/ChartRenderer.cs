@@ -1185,8 +1185,8 @@ namespace C1.Chart
 						if (h > xSizeMax.Height)
 							h = xSizeMax.Height;
 
-						_Size size = new _Size(xSizeMax.Width, h);
-						ax.DesiredSize = size;
+						_Size axSize = new _Size(xSizeMax.Width, h);
+						ax.DesiredSize = axSize;
 
 						// Edge label padding applies only to the outermost columns.
 						if (col == 0)
@@ -1228,12 +1228,12 @@ namespace C1.Chart
 
 					if (ShowAxis(ax))
 					{
-						_Size size = new _Size(ySizeMax.Width,
+						_Size axSize = new _Size(ySizeMax.Width,
 							ax.GetHeight(engine, ax.AxisType == AxisType.X ? cw : ch));
-						if (size.Height > ySizeMax.Height)
-							size.Height = ySizeMax.Height;
+						if (axSize.Height > ySizeMax.Height)
+							axSize.Height = ySizeMax.Height;
 
-						ax.DesiredSize = size;
+						ax.DesiredSize = axSize;
 
 						if (row == 0)
 						{

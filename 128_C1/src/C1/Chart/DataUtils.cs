@@ -12,7 +12,7 @@ namespace C1.Chart
 	using SmartAssembly.Attributes;
 
 	[DoNotObfuscateType]
-	internal class DataUtils
+	internal partial class DataUtils
 	{
 		/// <summary>
 		/// Rejects NaN and both infinities.

@@ -67,7 +67,8 @@ namespace C1.Chart
         /// run time.
         /// </summary>
         Pixel = Absolute,
-        Relative
+        Relative,
+        Percentage
 #pragma warning restore CS1591
     }
 }

@@ -420,7 +420,7 @@ namespace C1.Win.Input
           // with the invariant culture so the result does not depend on the user's locale.
           // Conversion happens before _dataType changes, so a failing conversion throws and leaves
           // DataType as it was.
-          if (!Util.IsObjectDbNull(_value) && !value.Equals(typeof(object)))
+          if (!Utils.Util.IsObjectDbNull(_value) && !value.Equals(typeof(object)))
           {
             _value = ObjectEx.ChangeType(_value, value, System.Globalization.CultureInfo.InvariantCulture);
           }
@@ -567,7 +567,7 @@ namespace C1.Win.Input
       }
 
       // Null or DBNull source, or empty member, leaves the control unbound but keeps the source.
-      if (!Util.IsObjectDbNull(dataSource) && !string.IsNullOrEmpty(dataMember))
+      if (!Utils.Util.IsObjectDbNull(dataSource) && !string.IsNullOrEmpty(dataMember))
       {
         DataBindings.Add(new Binding("Value", dataSource, dataMember));
         UpdateEnabled();

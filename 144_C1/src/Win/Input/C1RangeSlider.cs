@@ -6,6 +6,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using C1.Framework;
 using C1.Win.Input.Base;
+using C1.Win.Input.Base.Views;
 using C1.Win.Input.Views;
 using C1.Win.Input.Theming;
 using C1.Win.Input.Localization;
@@ -153,7 +154,7 @@ namespace C1.Win.Input
             // The flag passed to each ThumbElement marks the thumb as upper (true) or lower
             // (false); the lower thumb is passed first.
             View = new RangeSliderView(new ThumbElement(false), new ThumbElement(true));
-            Element = View;
+            Element = (Element)View;
             // Without this subscription, changes made by dragging or by keys would raise none of
             // this control's value events.
             SubscribeOnView();

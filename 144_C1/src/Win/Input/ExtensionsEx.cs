@@ -184,9 +184,8 @@ namespace C1.Win.Input
 		/// </summary>
 		internal static Size InflateBorder(this XView control, Size size)
 		{
-			// The control must also be a C1.Framework.ScrollableControl, or the cast throws. With
-			// a 1-pixel system border, width 100 becomes 102.
-			if (((C1.Framework.ScrollableControl)control).BorderStyle == BorderStyle.FixedSingle)
+			// With a 1-pixel system border, width 100 becomes 102.
+			if (control.BorderStyle == BorderStyle.FixedSingle)
 			{
 				return new Size(size.Width + SystemInformation.BorderSize.Width * 2, InflateBorderHeight(control, size.Height));
 			}
@@ -198,7 +197,7 @@ namespace C1.Win.Input
 		/// </summary>
 		internal static int InflateBorderHeight(this XView control, int height)
 		{
-			if (((C1.Framework.ScrollableControl)control).BorderStyle == BorderStyle.FixedSingle)
+			if (control.BorderStyle == BorderStyle.FixedSingle)
 			{
 				// Adds one border thickness for the top edge and one for the bottom.
 				return height + SystemInformation.BorderSize.Height * 2;

@@ -84,7 +84,7 @@ namespace C1.Win.Input
                 TypeConverter tc = TypeDescriptor.GetConverter(_host.GetType());
                 if (tc != null && tc.GetPropertiesSupported())
                 {
-                    PropertyDescriptor pdRO = tc.GetProperties(_host, new Attribute[] { BrowsableAttribute.Yes }).Find(_pd.Name, false);
+                    PropertyDescriptor pdRO = tc.GetProperties(null, _host, new Attribute[] { BrowsableAttribute.Yes }).Find(_pd.Name, false);
                     if (pdRO != null)
                     {
                         return pdRO.IsReadOnly;

@@ -16,6 +16,10 @@ namespace C1.Win.Input
         /// <summary>
         /// Caret is placed at text end.
         /// </summary>
-        CaretAtEnd
+        CaretAtEnd,
+        /// <summary>
+        /// The selection is left as it is.
+        /// </summary>
+        None
     }
 }

@@ -4,7 +4,7 @@ using System.Data;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
-using C1.Win.Input.Localization.Strings;
+using static C1.Win.Input.Localization.Strings;
 using C1.Framework;
 using C1.Win.Input;
 using C1.Win.Input.Utils;

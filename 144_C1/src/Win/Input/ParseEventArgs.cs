@@ -54,7 +54,7 @@ namespace C1.Win.Input
                 // and a failed conversion yields DBNull from ChangeType.
                 if (value != _value)
                 {
-                    if (!Util.IsObjectDbNull(value))
+                    if (!Utils.Util.IsObjectDbNull(value))
                     {
                         if (value.GetType().Equals(DestinationType) || DestinationType.Equals(typeof(object)))
                         {

@@ -7,6 +7,8 @@ namespace C1.Win.Input
     {
         Default,
         UpLeftDownRight,
-        UpRightDownLeft
+        UpRightDownLeft,
+        /// <summary>Both buttons stacked in one panel on the right.</summary>
+        InsideUpDown
     }
 }

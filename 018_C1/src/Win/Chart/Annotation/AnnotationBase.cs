@@ -204,7 +204,7 @@ namespace C1.Win.Chart.Annotation
         /// Raises the <see cref="PropertyChanged"/> event.
         /// </summary>
         /// <param name="propertyName">The property name of the value that has changed.</param>
-        protected virtual void OnPropertyChanged(string propertyName)
+        protected virtual void OnPropertyChanged([System.Runtime.CompilerServices.CallerMemberName] string propertyName = "")
         {
             // With no subscribers, as before the annotation joins a layer, the change is simply
             // dropped.
@@ -390,7 +390,7 @@ namespace C1.Win.Chart.Annotation
         protected C1.Chart._Point Convert(C1.Chart._Point pt)
         {
             // Maps data coordinates to pixels through the chart axes; _chart must already be set.
-            return new C1.Chart._Point(_chart.AxisX.Convert<double>(pt.X), _chart.AxisY.Convert<double>(pt.Y));
+            return new C1.Chart._Point(_chart.AxisX.Convert(pt.X), _chart.AxisY.Convert(pt.Y));
         }
         #endregion
     }

@@ -3,7 +3,6 @@ using System.Drawing;
 using C1.Chart;
 using C1.Chart.Annotation;
 using C1.Win.Chart.Localization;
-using C1.Chart.ThemeConverters;
 
 namespace C1.Win.Chart.Annotation
 {
@@ -57,7 +56,7 @@ namespace C1.Win.Chart.Annotation
                 // Widen to doubles first, so the comparison below matches how the point is stored
                 // and an unchanged value raises no change notice.
                 var newPoint = new _Point(value.X, value.Y);
-                if (_start == newPoint)
+                if (_start.Equals(newPoint))
                 {
                     return;
                 }
@@ -80,7 +79,7 @@ namespace C1.Win.Chart.Annotation
             set
             {
                 var newPoint = new _Point(value.X, value.Y);
-                if (_end == newPoint)
+                if (_end.Equals(newPoint))
                 {
                     return;
                 }

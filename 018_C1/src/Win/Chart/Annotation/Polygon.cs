@@ -6,9 +6,7 @@ using C1.Win.Chart.Localization;
 using System.Collections.ObjectModel;
 using System.Linq;
 using C1.Chart;
-using C1.Chart.Extended.Functions;
 using System.Xml.Serialization;
-using C1.Chart.ThemeConverters;
 
 namespace C1.Win.Chart.Annotation
 {

@@ -1,7 +1,6 @@
 using C1.Chart.Annotation;
 using C1.Win.Chart.Localization;
 using C1.Chart;
-using C1.Chart.ThemeConverters;
 
 namespace C1.Win.Chart.Annotation
 {

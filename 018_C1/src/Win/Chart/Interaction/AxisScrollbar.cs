@@ -8,6 +8,7 @@ using System.Drawing;
 
 using C1.Chart;
 using C1.Win.Chart.Localization;
+using Orientation = System.Windows.Forms.Orientation;
 
 namespace C1.Win.Chart.Interaction
 {
@@ -369,14 +370,14 @@ namespace C1.Win.Chart.Interaction
 				Left = (int)_parentChart.PlotRect.Left;
 				// Sits on the chart edge beside the axis: a chart 400 high with a 30-high
 				// scrollbar puts Top at 370, or at 0 for a top axis.
-				Top = (_parentAxis.Position == Chart.Position.Top) ? 0 : (_parentChart.Height - Height);
+				Top = (_parentAxis.Position == C1.Chart.Position.Top) ? 0 : (_parentChart.Height - Height);
 				Width = (int)_parentChart.PlotRect.Width;
 			}
 			else
 			{
 				if (Height == _parentChart.PlotRect.Height)
 					return;
-				Left = (_parentAxis.Position == Chart.Position.Right) ? (_parentChart.Width - Width) : 0;
+				Left = (_parentAxis.Position == C1.Chart.Position.Right) ? (_parentChart.Width - Width) : 0;
 				Top = (int)_parentChart.PlotRect.Top;
 				Height = (int)_parentChart.PlotRect.Height;
 			}

@@ -23,6 +23,11 @@ namespace C1.Win.Chart.Localization
 			: base(typeof(DesignStrings), key, description)
 		{
 		}
+
+		public C1DescriptionAttribute(string key)
+			: this(key, string.Empty)
+		{
+		}
 	}
 
 	/// <summary>

@@ -274,7 +274,7 @@ namespace C1.Win.Input.Editors
       if (_holder.MaskInfo.IsAnyMaskedMode)
       {
         _holder.MaskInfo.Suppress(false);
-        if (!Util.IsObjectDbNull(rightValue))
+        if (!Utils.Util.IsObjectDbNull(rightValue))
         {
           // A non-null value is shown via the edit format; DBNull clears the mask content instead.
           SetBaseText(Holder.EditFormat.Format(rightValue), false);

@@ -99,7 +99,7 @@ namespace C1.Win.Input.Editors
         // Reference comparison, so a boxed equal value still goes through conversion.
         if (_increment != value)
         {
-          if (Util.IsObjectDbNull(value))
+          if (Utils.Util.IsObjectDbNull(value))
           {
             throw new InvalidCastException(Localization.Strings.ExceptionMessages.DBNullArg);
           }
@@ -516,7 +516,7 @@ namespace C1.Win.Input.Editors
         return;
       }
       // A null or DBNull value cannot be stepped, so the spin is ignored.
-      if (Util.IsObjectDbNull(value))
+      if (Utils.Util.IsObjectDbNull(value))
       {
         return;
       }

@@ -365,7 +365,7 @@ namespace C1.Win.Input.Formating
 				maskInfo.TextErroneous = false;
 			}
 
-			if (Util.IsObjectDbNull(value))
+			if (Utils.Util.IsObjectDbNull(value))
 			{
 				text = NullText;
 			}
@@ -474,7 +474,7 @@ namespace C1.Win.Input.Formating
 				return "-";
 			}
 
-			if (Util.IsObjectDbNull(value))
+			if (Utils.Util.IsObjectDbNull(value))
 			{
 				return NullText;
 			}

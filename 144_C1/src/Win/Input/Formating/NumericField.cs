@@ -198,7 +198,7 @@ namespace C1.Win.Input.Formating
 		{
 			ResetFields();
 
-			if (Util.IsObjectDbNull(value))
+			if (Utils.Util.IsObjectDbNull(value))
 			{
 				_isDbNull = true;
 			}

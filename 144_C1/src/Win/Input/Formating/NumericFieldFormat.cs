@@ -4,7 +4,7 @@ using System.Diagnostics.CodeAnalysis;
 using System.Diagnostics.Contracts;
 using System.Globalization;
 using System.Text;
-using C1.Win.Input.Localization.Strings;
+using static C1.Win.Input.Localization.Strings;
 
 namespace C1.Win.Input.Formating
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Windows.Forms;
-using C1.Win.Input.Localization.Strings;
+using static C1.Win.Input.Localization.Strings;
 
 namespace C1.Win.Input.Utils
 {

@@ -127,7 +127,7 @@ namespace C1.Win.Input.Validation
                 // through conversion.
                 if (value != _valueOnError)
                 {
-                    if (!Util.IsObjectDbNull(value))
+                    if (!Utils.Util.IsObjectDbNull(value))
                     {
                         // The stored value always matches DataType unless DataType is object; a
                         // failed conversion throws and leaves the old value.
@@ -155,7 +155,7 @@ namespace C1.Win.Input.Validation
         /// </summary>
 		protected bool ShouldSerializeValueOnError()
 		{
-			return !Util.IsObjectDbNull(_valueOnError);
+			return !Utils.Util.IsObjectDbNull(_valueOnError);
 		}
 
         /// <summary>
@@ -169,7 +169,7 @@ namespace C1.Win.Input.Validation
 		{
 			get
 			{
-				return Util.IsObjectDbNull(_valueOnError);
+				return Utils.Util.IsObjectDbNull(_valueOnError);
 			}
 			set
 			{
@@ -253,7 +253,7 @@ namespace C1.Win.Input.Validation
         	{
 				// A DBNull fallback has nothing to convert, and object DataType accepts any value
 				// as it is.
-				if(!Util.IsObjectDbNull(_valueOnError) && !dataType.Equals(typeof(object)))
+				if(!Utils.Util.IsObjectDbNull(_valueOnError) && !dataType.Equals(typeof(object)))
 				{
 					try
 					{

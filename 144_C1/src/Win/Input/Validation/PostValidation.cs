@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Drawing.Design;
 using System.Globalization;
 using C1.Win.Input.Utils;
-using C1.Win.TypeConverter;
 
 namespace C1.Win.Input.Validation
 {
@@ -397,7 +396,7 @@ namespace C1.Win.Input.Validation
 		/// <returns>Valid or not.</returns>
 		public bool ValidateValuesAndIntervals(object value, ErrorInfo errorInfo)
 		{
-            if (Util.IsObjectDbNull(value))  // Processing DBNull
+            if (Utils.Util.IsObjectDbNull(value))  // Processing DBNull
 			{
                 // The error message is only filled in when empty, so the first error recorded
                 // wins. The same rule applies throughout this method.
@@ -469,7 +468,7 @@ namespace C1.Win.Input.Validation
 				{
 					val = ValuesExcluded[i];
                     // DBNull entries in these lists never match and are skipped.
-                    if (Util.IsObjectDbNull(val)) continue;
+                    if (Utils.Util.IsObjectDbNull(val)) continue;
                     if (comparableValue.CompareTo(val) == 0)
 					{
 						isForbidden = true;
@@ -482,7 +481,7 @@ namespace C1.Win.Input.Validation
 				for (var i = 0; i < count; i++)
 				{
 					val = ValuesExcluded[i];
-                    if (Util.IsObjectDbNull(val)) continue;
+                    if (Utils.Util.IsObjectDbNull(val)) continue;
                     if (compareInfo.Compare(stringValue, (string)val, options) == 0)
 					{
 						isForbidden = true;
@@ -515,7 +514,7 @@ namespace C1.Win.Input.Validation
 				for (var i = 0; i < count; i++)
 				{
 					val = Values[i];
-                    if (Util.IsObjectDbNull(val)) continue;
+                    if (Utils.Util.IsObjectDbNull(val)) continue;
                     if (comparableValue.CompareTo(val) == 0)
 					{
 						return true;
@@ -557,7 +556,7 @@ namespace C1.Win.Input.Validation
 				for (var i = 0; i < count; i++)
 				{
 					val = Values[i];
-                    if (Util.IsObjectDbNull(val)) continue;
+                    if (Utils.Util.IsObjectDbNull(val)) continue;
                     if (compareInfo.Compare(stringValue, (string)val, options) == 0)
 					{
 						return true;

@@ -122,9 +122,9 @@ namespace C1.Win.Input.Validation
 				if (value != _dataType)
 				{
 					CultureInfo ci = _holder.CultureInfo;
-					if (!Util.IsObjectDbNull(_minValue) && !value.Equals(typeof(object)))
+					if (!Utils.Util.IsObjectDbNull(_minValue) && !value.Equals(typeof(object)))
 						_minValue = ObjectEx.ChangeType(_minValue, value, ci);
-					if (!Util.IsObjectDbNull(_maxValue) && !value.Equals(typeof(object)))
+					if (!Utils.Util.IsObjectDbNull(_maxValue) && !value.Equals(typeof(object)))
 						_maxValue = ObjectEx.ChangeType(_maxValue, value, ci);
 					_dataType = value;
 				}
@@ -143,7 +143,7 @@ namespace C1.Win.Input.Validation
 				{
 					// Null or DBNull clears the bound. Any other value is converted to DataType
 					// unless it already has that type or DataType is object.
-					if (!Util.IsObjectDbNull(value))
+					if (!Utils.Util.IsObjectDbNull(value))
 					{
 						_minValue = value.GetType().Equals(_dataType) || _dataType.Equals(typeof(object))
 							? value : ObjectEx.ChangeType(value, _dataType, _holder.CultureInfo);
@@ -183,7 +183,7 @@ namespace C1.Win.Input.Validation
 			{
 				if (value != _maxValue)
 				{
-					if (!Util.IsObjectDbNull(value))
+					if (!Utils.Util.IsObjectDbNull(value))
 					{
 						_maxValue = value.GetType().Equals(_dataType) || _dataType.Equals(typeof(object))
 							? value : ObjectEx.ChangeType(value, _dataType, _holder.CultureInfo);
@@ -215,7 +215,7 @@ namespace C1.Win.Input.Validation
 		[C1Description("ValueInterval.UseMinValue", "Indicates whether to use the MinValue property or whether the lower bound is negative infinity."), DefaultValue(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public bool UseMinValue
 		{
-			get { return !Util.IsObjectDbNull(_minValue); }
+			get { return !Utils.Util.IsObjectDbNull(_minValue); }
 			set
 			{
 				// Setting true has no effect. A bound becomes used only by assigning a value to
@@ -230,7 +230,7 @@ namespace C1.Win.Input.Validation
 		[C1Description("ValueInterval.UseMaxValue", "Indicates whether to use the MaxValue property or whether the upper bound is positive infinity."), DefaultValue(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		public bool UseMaxValue
 		{
-			get { return !Util.IsObjectDbNull(_maxValue); }
+			get { return !Utils.Util.IsObjectDbNull(_maxValue); }
 			set
 			{
 				if (!value)

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Windows.Forms;
 
 using C1.Framework;
+using C1.Win.Input.Utils;
 
 using C1.Win.Input.Resources;
 using C1.Win.Input.Styles;

@@ -8,6 +8,7 @@ using System.Drawing.Drawing2D;
 using System.Linq;
 using System.Windows.Forms;
 using C1.Framework;
+using C1.Win.Input.Utils;
 using C1.Framework.Accessibility;
 
 namespace C1.Win.Input.Views

@@ -234,14 +234,14 @@ namespace C1.Win.Input.Base.Editors
           // changes. UpdateDataType relies on this and retries after clearing the value.
           if (!value.Equals(typeof(object)))
           {
-            if (!Util.IsObjectDbNull(_value))
+            if (!Utils.Util.IsObjectDbNull(_value))
             {
               _lastParsedText = null;
               _value = ObjectEx.ChangeType(_value, value, CultureInfo);
               _lastSetValue = _value;
             }
 
-            if (EditMode && !Util.IsObjectDbNull(ValueBeforeEdit))
+            if (EditMode && !Utils.Util.IsObjectDbNull(ValueBeforeEdit))
               ValueBeforeEdit = ObjectEx.ChangeType(ValueBeforeEdit, value, CultureInfo);
 
             _lastValueBeforeNull = null;
@@ -317,7 +317,7 @@ namespace C1.Win.Input.Base.Editors
                 _lastParsedText = txt;
 
                 // Special handling for null.
-                if (Util.IsObjectDbNull(parsedValue) && !Util.IsObjectDbNull(ValueBeforeEdit))
+                if (Utils.Util.IsObjectDbNull(parsedValue) && !Utils.Util.IsObjectDbNull(ValueBeforeEdit))
                   _lastValueBeforeNull = ValueBeforeEdit;
               }
               else
@@ -340,7 +340,7 @@ namespace C1.Win.Input.Base.Editors
         // An input is a change to null when it is DBNull or null, or, with EmptyAsNull, when its
         // string form is empty. While the value is locked, which happens in design mode with a
         // binding, only such changes are accepted.
-        var isInputChangeToNull = Util.IsObjectDbNull(value)
+        var isInputChangeToNull = Utils.Util.IsObjectDbNull(value)
             || (EmptyAsNull && value.ToString().Length == 0);
         if (_valueIsLocked && !isInputChangeToNull)
           return;
@@ -349,9 +349,9 @@ namespace C1.Win.Input.Base.Editors
         if (!isInputChangeToNull)
           newValue = ChangeType(value);
 
-        var valueChanged = Util.IsReallyChanged(_value, newValue);
+        var valueChanged = Utils.Util.IsReallyChanged(_value, newValue);
 
-        var lastNull = Util.IsObjectDbNull(_lastSetValue);
+        var lastNull = Utils.Util.IsObjectDbNull(_lastSetValue);
         // The first branch runs when null-ness flips, or when a non-null value differs from the
         // last set value by reference or by string form. Comparing string forms means a value that
         // only changed type but prints the same is treated as unchanged.
@@ -364,10 +364,10 @@ namespace C1.Win.Input.Base.Editors
           {
             if (EditMode)
             {
-              if (!Util.IsObjectDbNull(ValueBeforeEdit))
+              if (!Utils.Util.IsObjectDbNull(ValueBeforeEdit))
                 _lastValueBeforeNull = ValueBeforeEdit;
             }
-            else if (!Util.IsObjectDbNull(_value))
+            else if (!Utils.Util.IsObjectDbNull(_value))
               _lastValueBeforeNull = _value;
 
             _value = DBNull.Value;
@@ -376,7 +376,7 @@ namespace C1.Win.Input.Base.Editors
           _lastSetValue = _value;
 
           // In edit mode, restarting editing reloads the edit text from the new value and resets
-          // ValueBeforeEdit to it; ValueChanged is raised only when Util.IsReallyChanged reports a
+          // ValueBeforeEdit to it; ValueChanged is raised only when Utils.Util.IsReallyChanged reports a
           // real difference.
           if (EditMode)
           {
@@ -753,7 +753,7 @@ namespace C1.Win.Input.Base.Editors
       if (binding != null)
         Holder.DataBindings.Remove(binding);
 
-      if (!Util.IsObjectDbNull(dataSource) && !string.IsNullOrEmpty(dataMember))
+      if (!Utils.Util.IsObjectDbNull(dataSource) && !string.IsNullOrEmpty(dataMember))
       {
         Holder.DataBindings.Add(new Binding("Value", dataSource, dataMember));
         UpdateEnabled();
@@ -964,7 +964,7 @@ namespace C1.Win.Input.Base.Editors
     public virtual void EndInit()
     {
       Initialization = false;
-      if (!Util.IsObjectDbNull(_dataSource))
+      if (!Utils.Util.IsObjectDbNull(_dataSource))
         CausesValidation = true;
       UpdateText();
     }
@@ -1035,7 +1035,7 @@ namespace C1.Win.Input.Base.Editors
         {
           // workaround: we must stop editing first to nvalidates fiexedEdit when we raise events 
           // (when setting the value)
-          resetValue = Util.IsObjectDbNull(parsedValue) && !Util.IsObjectDbNull(ValueBeforeEdit)
+          resetValue = Utils.Util.IsObjectDbNull(parsedValue) && !Utils.Util.IsObjectDbNull(ValueBeforeEdit)
                           ? ValueBeforeEdit
                           : _lastValueBeforeNull;
           StopEditing();
@@ -1656,7 +1656,7 @@ namespace C1.Win.Input.Base.Editors
     {
       // separate double-byte char.
       if (MaxLengthUnit == LengthUnit.Byte
-          && MaxLength - Win.Input.Formating.JpnHelper.GetByteLength(Text) == 1
+          && MaxLength - JpnHelper.GetByteLength(Text) == 1
           && JpnHelper.IsDBCS(e.KeyChar))
       {
         e.Handled = true;

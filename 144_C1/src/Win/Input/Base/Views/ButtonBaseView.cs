@@ -10,12 +10,6 @@ using C1.Win.Input;
 
 namespace C1.Win.Input.Base.Views
 {
-	interface IButtonBaseView : IContentView
-	{
-		bool IsPressed { get; set; }
-		bool IsHot { get; set; }
-		void Invalidate();
-	}
 	internal abstract partial class ButtonBaseView : InputPanel, IButtonBaseView
 	{
 		private bool _isDefault;

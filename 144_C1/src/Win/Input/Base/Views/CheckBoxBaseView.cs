@@ -2,18 +2,13 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using C1.Framework;
+using C1.Win.Input.Utils;
 using C1.Win.Themes;
 using C1.Win.Input.Styles;
 using System.Linq;
 
 namespace C1.Win.Input.Base.Views
 {
-	interface ICheckBoxBaseView : IButtonBaseView
-	{
-		ContentAlignment CheckAlign { get; set; }
-		Appearance Appearance { get; set; }
-	}
-
 	internal abstract class CheckBoxBaseView : ButtonBaseView, ICheckBoxBaseView
 	{
 		private ContentAlignment _checkAlign;

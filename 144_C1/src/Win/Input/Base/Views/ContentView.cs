@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Text;
 using System.Windows.Forms;
 using C1.Framework;
+using C1.Win.Input.Utils;
 
 namespace C1.Win.Input.Base.Views
 {

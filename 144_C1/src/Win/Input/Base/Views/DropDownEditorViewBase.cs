@@ -231,7 +231,7 @@ namespace C1.Win.Input.Base.Views
     /// Element wrapping a real TextBox; read-only is stored separately so a disabled owner can
     /// force read-only without losing the requested value.
     /// </summary>
-    public class InputTextBoxElement : TextBoxElement, IInputTextBoxElement
+    public class InputTextBoxElement : TextBoxElement, IInputTextBoxElement, IAccessibleElement
     {
         private bool _deferredReadOnly;
         private IInputTextEditor _textBox;
@@ -332,6 +332,32 @@ namespace C1.Win.Input.Base.Views
                 TextBox.Select(0, 0);
                 _textBox.UpdateSelection();
             }
+        }
+
+        /// <summary>
+        /// Puts the text box on the host over the content area: a single-line box keeps its own
+        /// height, centred vertically, and the box is clipped to the host's client area.
+        /// </summary>
+        private void UpdateTextBoxBounds()
+        {
+            TextBox textBox = TextBox;
+            Control host = HostControl;
+            if (textBox == null || host == null || host.IsDisposed)
+                return;
+            if (textBox.Parent != host)
+                host.Controls.Add(textBox);
+            Rectangle r = GetBounds(null, true);
+            if (!textBox.Multiline && textBox.PreferredHeight < r.Height)
+                r = new Rectangle(r.X, r.Y + (r.Height - textBox.PreferredHeight) / 2, r.Width, textBox.PreferredHeight);
+            if (r != _lastBoundsNotClipped)
+            {
+                _lastBoundsNotClipped = r;
+                _lastBoundsClipped = Rectangle.Intersect(r, host.ClientRectangle);
+                textBox.Bounds = _lastBoundsClipped;
+            }
+            bool visible = IsVisible && _lastBoundsClipped.Width > 0 && _lastBoundsClipped.Height > 0;
+            if (textBox.Visible != visible)
+                textBox.Visible = visible;
         }
 
         public override void UpdateControlBounds()

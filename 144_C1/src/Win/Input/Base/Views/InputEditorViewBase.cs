@@ -214,7 +214,7 @@ namespace C1.Win.Input.Base.Views
         /// <summary>
         /// Gets a <see cref="StackPanel"/> instance containing icons.
         /// </summary>
-        protected StackPanel IconPanel { get; }
+        protected RowPanel IconPanel { get; }
 
         /// <summary>
         /// Gets or sets the horizontal alignment of the text.

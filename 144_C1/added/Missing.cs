@@ -1,0 +1,173 @@
+// Types of C1.Win.Input that its files use and no part holds, written from their callers.
+using System;
+using System.Windows.Forms;
+using C1.Framework;
+
+namespace C1.Win.Input
+{
+    /// <summary>Formats a value can be shown or edited in.</summary>
+    public enum FormatType
+    {
+        DefaultFormat, UseEvent, CustomFormat, GeneralNumber, Currency, FixedPoint, StandardNumber, Percent,
+        Scientific, Integer, Hexadecimal, YesNo, TrueFalse, OnOff, GeneralDate, LongDate, MediumDate, ShortDate,
+        LongTime, MediumTime, ShortTime, LongDateShortTime, LongDateLongTime, ShortDateShortTime, ShortDateLongTime,
+        DateTimeSortable, GMTSortable, DateAndTimeGMT, LongDateTimeGMT, MonthAndDay, YearAndMonth, RoundTrip
+    }
+
+    /// <summary>Whether a format is used for display or for editing.</summary>
+    public enum FormatTarget { ForDisplay, ForEdit }
+
+    /// <summary>The properties of a format taken from the owner.</summary>
+    [Flags]
+    public enum FormatInfoInheritProperties
+    {
+        None = 0, FormatType = 1, CustomFormat = 2, NullText = 4, EmptyAsNull = 8, TrimStart = 16, TrimEnd = 32,
+        All = FormatType | CustomFormat | NullText | EmptyAsNull | TrimStart | TrimEnd
+    }
+
+    /// <summary>Why a value was refused.</summary>
+    public enum ErrorReason
+    {
+        None, EditMaskError, PreValidationError, ParsingError, DataTypeConversionError, PostValidationError, DataSourceError
+    }
+
+    /// <summary>What happens when a value is refused.</summary>
+    public enum ErrorAction { Default, None, SetValueOnError, ThrowException }
+
+    /// <summary>Whether the left/right arrow keys move the focus out of the control at its ends.</summary>
+    /// <summary>Splits a string at a separator (the string overload .NET Framework lacks).</summary>
+    internal static class StringSplitEx
+    {
+        public static string[] Split(this string s, string separator) => s.Split(new[] { separator }, StringSplitOptions.None);
+    }
+
+    public enum ExitOnLeftRightKey { None, Left, Right, Both }
+
+    /// <summary>The characters a text box accepts.</summary>
+    [Flags]
+    public enum CharCategories
+    {
+        None = 0, Letter = 1, Number = 2, Symbol = 4, UpperCase = 8, LowerCase = 16, SingleByte = 32,
+        DoubleByte = 64, Hiragana = 128, Katakana = 256, BigKana = 512, AutoConvert = 1024
+    }
+
+    /// <summary>How a list is searched while typing.</summary>
+    public enum AutoSuggestMode { Default, Contains }
+
+    /// <summary>How the GMT offset is adjusted for daylight saving time.</summary>
+    public enum DaylightTimeAdjustment { None, AdvanceGMTOffsetForTheDaylightSavingTime, SetGMTOffsetBackForTheStandardTime }
+
+    /// <summary>Flag values that stand for all or none of the others.</summary>
+    internal enum FlagsSpecial { None, IsNone, IsAll }
+
+    /// <summary>How one flag of a flags property is shown in the property grid.</summary>
+    internal enum FlagsItem { EachFlagAsProperty, ExpandableList, DropDownList, Hide }
+
+    internal interface IFlagsUpdateValidator
+    {
+        bool NeedsUpdate(object oldValue, object newValue);
+    }
+
+    internal interface IFlagsUpdateValidatorHost
+    {
+        IFlagsUpdateValidator GetValidator(string propertyName);
+    }
+
+    internal interface ILabel { }
+
+    internal interface ICheckBox { }
+
+    /// <summary>An editor a host (the tree view's cells) puts in place to edit a value.</summary>
+    internal interface IInputEditor
+    {
+        object GetValue();
+        object SetValue(object value);
+        void Initialize(object value, System.Collections.IDictionary attrs);
+        void SetFormat(string format);
+        bool IsValueValid();
+        C1.Win.Themes.BaseStyle GetStyles();
+        System.Drawing.Design.UITypeEditorEditStyle GetEditStyle();
+    }
+
+    /// <summary>An editor shown inside another control's cell.</summary>
+    internal interface IEmbeddedEditor
+    {
+        bool HandleFinishEdit(KeyEventArgs e);
+        void UpdateBounds(System.Drawing.Rectangle rc);
+    }
+
+    /// <summary>An error provider that shows its messages as super tooltips.</summary>
+    public interface ISuperErrorProvider
+    {
+        ContainerControl ContainerControl { get; set; }
+        void SetError(Control control, string value);
+    }
+}
+
+namespace C1.Win.Input.Views
+{
+    internal interface ILabelView : C1.Win.Input.Base.Views.IContentView, IDisposable
+    {
+        void ApplyStyle(C1.Win.Themes.BaseStyle style);
+    }
+}
+
+namespace C1.Win.Input.Base
+{
+    /// <summary>A <see cref="GaldaZoControl"/> whose element hosts a Windows control (the text box of the editors).</summary>
+    [System.ComponentModel.ToolboxItem(false)]
+    public abstract class GaldaZoHost : GaldaZoControl
+    {
+        private Control _hostedControl;
+
+        protected GaldaZoHost(C1.Win.Themes.BaseThemeProvider provider) : base(provider)
+        {
+        }
+
+        /// <summary>The hosted control; setting it hands the old one to <see cref="DisposeHostedControl"/>.</summary>
+        protected internal Control HostedControl
+        {
+            get { return _hostedControl; }
+            set
+            {
+                if (_hostedControl == value) return;
+                if (_hostedControl != null) DisposeHostedControl();
+                SetHostedControl(value);
+            }
+        }
+
+        /// <summary>The hosted control as a text box.</summary>
+        protected internal TextBox TextBox => _hostedControl as TextBox;
+
+        protected virtual void SetHostedControl(Control control)
+        {
+            _hostedControl = control;
+            if (control != null && !Controls.Contains(control)) Controls.Add(control);
+        }
+
+        protected virtual void DisposeHostedControl()
+        {
+            var c = _hostedControl;
+            _hostedControl = null;
+            if (c != null && !c.IsDisposed)
+            {
+                Controls.Remove(c);
+                c.Dispose();
+            }
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && !IsDisposed) DisposeHostedControl();
+            base.Dispose(disposing);
+        }
+    }
+}
+
+namespace C1.Win.Input.Base.Views
+{
+    /// <summary>The view of a drop-down editor: a drop-down control view with a text box.</summary>
+    public interface IDropDownEditorViewBase : IDropDownControlViewBase, ITextBoxBaseView
+    {
+    }
+}

@@ -1,0 +1,97 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Drawing;
+using C1.Chart;
+using C1.Win.Chart;
+using Xunit;
+
+public class ChartTests
+{
+    public class Sale
+    {
+        public string Month { get; set; }
+        public double Sales { get; set; }
+        public double Costs { get; set; }
+    }
+
+    static FlexChart Chart(ChartType type)
+    {
+        FlexChart chart;
+        // The first control of a process reports the missing licence; later ones run unlicensed.
+        try { chart = new FlexChart(); }
+        catch (LicenseException) { chart = new FlexChart(); }
+        chart.Size = new Size(400, 300);
+        chart.DataSource = new List<Sale>
+        {
+            new Sale { Month = "Jan", Sales = 120, Costs = 80 },
+            new Sale { Month = "Feb", Sales = 150, Costs = 95 },
+            new Sale { Month = "Mar", Sales = 90, Costs = 70 },
+        };
+        chart.BindingX = "Month";
+        chart.ChartType = type;
+        chart.Series.Add(new Series { Name = "Sales", Binding = "Sales" });
+        chart.Series.Add(new Series { Name = "Costs", Binding = "Costs" });
+        Draw(chart);
+        return chart;
+    }
+
+    static void Draw(FlexChart chart)
+    {
+        using (var bmp = new Bitmap(chart.Width, chart.Height))
+            chart.DrawToBitmap(bmp, new Rectangle(0, 0, chart.Width, chart.Height));
+    }
+
+    static Point At(FlexChart chart, double x, double y)
+    {
+        return new Point((int)Math.Round(chart.AxisX.Convert(x)), (int)Math.Round(chart.AxisY.Convert(y)));
+    }
+
+    [Fact]
+    public void SeriesTakeValuesFromTheirBindings()
+    {
+        var chart = Chart(ChartType.Column);
+        Assert.Equal(new[] { 120d, 150, 90 }, ((ISeries)chart.Series[0]).GetValues(0));
+        Assert.Equal(new[] { 80d, 95, 70 }, ((ISeries)chart.Series[1]).GetValues(0));
+    }
+
+    [Fact]
+    public void ColumnChartHitTestFindsTheBar()
+    {
+        var chart = Chart(ChartType.Column);
+        // Two series share each category: Sales takes the left half of the 70% cluster, Costs the right.
+        var hti = chart.HitTest(At(chart, 1 - 0.175, 75));
+        Assert.Equal("Sales", hti.Series.Name);
+        Assert.Equal(1, hti.PointIndex);
+        Assert.Equal(0, hti.Distance);
+        hti = chart.HitTest(At(chart, 1 + 0.175, 45));
+        Assert.Equal("Costs", hti.Series.Name);
+        Assert.Equal(1, hti.PointIndex);
+    }
+
+    [Fact]
+    public void ChangedChartTypeDrawsLines()
+    {
+        var chart = Chart(ChartType.Column);
+        chart.ChartType = ChartType.Line;
+        Draw(chart);
+        // A point of the Sales line is hit; the top of the Costs column it replaced is not a bar any more.
+        var hti = chart.HitTest(At(chart, 2, 90));
+        Assert.Equal("Sales", hti.Series.Name);
+        Assert.Equal(2, hti.PointIndex);
+        hti = chart.HitTest(At(chart, 2 + 0.175, 35));
+        Assert.NotEqual(0, hti.Distance);
+    }
+
+    [Fact]
+    public void AxisTitleTakesRoomFromThePlot()
+    {
+        var chart = Chart(ChartType.Line);
+        double left = chart.AxisX.Convert(0), bottom = chart.AxisY.Convert(80);
+        chart.AxisY.Title = "Amount";
+        chart.AxisX.Title = "Month";
+        Draw(chart);
+        Assert.True(chart.AxisX.Convert(0) > left);
+        Assert.True(chart.AxisY.Convert(80) < bottom);
+    }
+}
