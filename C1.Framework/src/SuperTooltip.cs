@@ -10,7 +10,7 @@ namespace C1.Win.SuperTooltip
     /// Tool tip window with its own colors: drawn by the owner with BackColor, ForeColor and
     /// BorderColor.
     /// </summary>
-    public class C1SuperTooltipBase : IDisposable
+    public partial class C1SuperTooltipBase : IDisposable
     {
         private readonly ToolTip _toolTip = new ToolTip { OwnerDraw = true };
 

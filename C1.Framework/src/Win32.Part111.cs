@@ -40,11 +40,11 @@ namespace C1.Util.Win
         public const int WS_EX_LAYERED = 0x00080000;
         public const int WS_EX_NOACTIVATE = 0x08000000;
 
-        [Flags]
-        public enum SWP_FLAGS : uint
+        // SetWindowPos flags as the command library names them (plain values, so calls with 0 stay unambiguous).
+        public static class SWP_FLAGS
         {
-            SWP_NOSIZE = 0x0001, SWP_NOMOVE = 0x0002, SWP_NOZORDER = 0x0004, SWP_NOACTIVATE = 0x0010,
-            SWP_SHOWWINDOW = 0x0040, SWP_HIDEWINDOW = 0x0080,
+            public const uint SWP_NOSIZE = 0x0001, SWP_NOMOVE = 0x0002, SWP_NOZORDER = 0x0004, SWP_NOACTIVATE = 0x0010,
+                SWP_SHOWWINDOW = 0x0040, SWP_HIDEWINDOW = 0x0080;
         }
 
         public enum MONITOR_DPI_TYPE { MDT_EFFECTIVE_DPI = 0, MDT_ANGULAR_DPI = 1, MDT_RAW_DPI = 2 }
@@ -95,18 +95,6 @@ namespace C1.Util.Win
             public NCLOGFONT lfMenuFont, lfStatusFont, lfMessageFont;
         }
 
-        // Mono: SetWindowPos as above, also hiding the window for SWP_HIDEWINDOW.
-        public static bool SetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int x, int y, int cx, int cy, SWP_FLAGS flags)
-        {
-            bool res = SetWindowPos(hWnd, hWndInsertAfter, x, y, cx, cy, (uint)flags);
-            if (IsMono && (flags & SWP_FLAGS.SWP_HIDEWINDOW) != 0)
-            {
-                Control c = Control.FromHandle(hWnd);
-                if (c != null)
-                    c.Visible = false;
-            }
-            return res;
-        }
 
         [DllImport("user32.dll", EntryPoint = "AnimateWindow")]
         private static extern bool NativeAnimateWindow(IntPtr hWnd, int time, uint flags);
@@ -177,7 +165,34 @@ namespace C1.Util.Win
         [DllImport("user32.dll", EntryPoint = "LoadBitmap")]
         private static extern IntPtr NativeLoadBitmap(IntPtr hInstance, IntPtr name);
 
-        public static IntPtr LoadBitmap(IntPtr hInstance, int resId) => IsMono ? IntPtr.Zero : NativeLoadBitmap(hInstance, new IntPtr(resId));
+        // Mono: the system glyph drawn black on white: OBM_CHECK (32760) a check mark, OBM_MNARROW
+        // (32739) a right-pointing arrow, OBM_COMBO (32738) a down-pointing arrow.
+        public static IntPtr LoadBitmap(IntPtr hInstance, IntPtr resId)
+        {
+            if (!IsMono)
+                return NativeLoadBitmap(hInstance, resId);
+            using (var bmp = new Bitmap(13, 13))
+            {
+                using (var g = Graphics.FromImage(bmp))
+                {
+                    g.Clear(Color.White);
+                    switch (resId.ToInt32())
+                    {
+                        case 32760:
+                            g.DrawLines(Pens.Black, new[] { new Point(3, 6), new Point(5, 8), new Point(9, 3) });
+                            g.DrawLines(Pens.Black, new[] { new Point(3, 7), new Point(5, 9), new Point(9, 4) });
+                            break;
+                        case 32739:
+                            g.FillPolygon(Brushes.Black, new[] { new Point(4, 2), new Point(8, 6), new Point(4, 10) });
+                            break;
+                        case 32738:
+                            g.FillPolygon(Brushes.Black, new[] { new Point(2, 4), new Point(10, 4), new Point(6, 8) });
+                            break;
+                    }
+                }
+                return bmp.GetHbitmap();
+            }
+        }
 
         [DllImport("user32.dll", EntryPoint = "GetKeyboardLayout")]
         private static extern IntPtr NativeGetKeyboardLayout(IntPtr threadId);
@@ -196,6 +211,14 @@ namespace C1.Util.Win
 
         [DllImport("shcore.dll")]
         public static extern int GetDpiForMonitor(IntPtr hmonitor, MONITOR_DPI_TYPE dpiType, out int dpiX, out int dpiY);
+
+        public partial struct RECT
+        {
+            public Rectangle ToRectangle() => Rectangle.FromLTRB(left, top, right, bottom);
+        }
+
+        [DllImport("user32.dll")]
+        public static extern int GetSysColor(int index);
 
         public static IntPtr CreateIC(string driver, string device, IntPtr output, IntPtr devMode)
             => IsMono ? IntPtr.Zero : NativeCreateICDevice(driver, device, output, devMode);

@@ -49,7 +49,7 @@ namespace C1.Util.Win
         private static extern bool NativeSetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int x, int y, int cx, int cy, uint flags);
 
         // Mono: the window's control takes the position, size, topmost state and visibility asked for
-        // (the layout control's drag cues raise themselves as topmost windows).
+        // (the layout control's drag cues raise themselves as topmost windows; tooltips show and hide).
         public static bool SetWindowPos(IntPtr hWnd, IntPtr hWndInsertAfter, int x, int y, int cx, int cy, uint flags)
         {
             if (!IsMono)
@@ -70,6 +70,8 @@ namespace C1.Util.Win
             }
             if ((flags & 0x0040) != 0) // SWP_SHOWWINDOW
                 c.Visible = true;
+            else if ((flags & 0x0080) != 0) // SWP_HIDEWINDOW
+                c.Visible = false;
             return true;
         }
 

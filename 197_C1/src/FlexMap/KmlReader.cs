@@ -587,7 +587,7 @@ namespace C1.FlexMap
                     double.TryParse(parts[2], NumberStyles.Number, CultureInfo.InvariantCulture, out var altitude) &&
                     altitude != 0)
                 {
-                    return new GeoPoint(longitude, latitude, altitude);
+                    return new GeoPoint(longitude, latitude, altitude, null);
                 }
                 else
                 {

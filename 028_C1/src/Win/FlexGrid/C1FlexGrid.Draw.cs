@@ -37,7 +37,7 @@ namespace C1.Win.FlexGrid
 			Region oldClip = e.Graphics.Clip;
 			// Scrollable cells are drawn first under a clip to the scrollable area. Fixed and
 			// frozen cells are then drawn over them without the clip and without SkipBrush.
-			e.Graphics.IntersectClip(BuildScrollableRectangle(GridGraphicsType.Scrollable, 0));
+			e.Graphics.IntersectClip(BuildScrollableRectangle(1, 0));
 			int left = LeftCol, right = RightCol;
 			if (left > -1 && right > -1)
 				for (int c = left; c <= right; c++)
@@ -216,7 +216,7 @@ namespace C1.Win.FlexGrid
 				if (treeWidth > 0 && (Tree.Style & TreeStyleFlags.ButtonBar) != 0)
 					maxSize = treeWidth + Tree.Indent - extra;
 				int sortGlyphWidth = 0;
-				if (col.AllowSorting && ShowSortPosition != ShowSortEnum.None)
+				if (col.AllowSorting && ShowSortPosition != ShowSortPositionEnum.None)
 				{
 					// The sort glyph is measured in GlyphRow, or in the last fixed row when
 					// GlyphRow is -1.

@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using C1.Win.FlexGrid.Util.Styles;
-using C1.Win.FlexGrid.Util.Expressions;
 
 namespace C1.Win.FlexGrid
 {

@@ -8,11 +8,8 @@ using System.Drawing.Printing;
 using System.Reflection;
 using System.Windows.Forms;
 using C1.Win.FlexGrid.Util;
-using C1.Win.FlexGrid.Classic;
-using C1.Win.FlexGrid.Util.Expressions;
 using System.Drawing.Drawing2D;
 using C1.Win.FlexGrid.Util.Styles;
-using C1.Win.FlexGrid.Design;
 using System.Runtime.InteropServices;
 namespace C1.Win.FlexGrid
 {

@@ -14,19 +14,14 @@ using System.Data;
 using System.Data.Common;
 using System.Drawing.Imaging;
 using System.Linq;
-using C1.Win.C1FlexGrid.Util;
 using C1.Win.FlexGrid.Util;
 using System.Reflection;
 #if DEBUG
-using C1.Win.C1FlexGrid.Diagnostic;
 #endif
 using C1.Util.Localization;
 using SmartAssembly.Attributes;
 using C1.Win.FlexGrid.MultiRow;
-using C1.Win.FlexGrid.Util.Serializers;
-using C1.Win.FlexGrid.ExportModel;
 using C1.Win.CoditionalFormatting;
-using C1.Win.FlexGrid.Util.Constraints;
 using System.ComponentModel.Design;
 using System.Xml.Serialization;
 

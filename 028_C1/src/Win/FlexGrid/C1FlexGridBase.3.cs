@@ -10,14 +10,12 @@ using C1.Win.FlexGrid.Util;
 using C1.Win.FlexGrid.Util.Styles;
 using C1.Win.FlexGrid.MultiRow;
 using C1.Win.FlexGrid.Util.BaseControls;
-using C1.Win.FlexGrid.Serialization;
 using System.Xml;
 using System.IO;
 using C1.Util.Win;
 using System.Runtime.CompilerServices;
 using C1.Win.CoditionalFormatting;
 using C1.Util.Localization;
-using C1.Util.Design;
 
 namespace C1.Win.FlexGrid
 {

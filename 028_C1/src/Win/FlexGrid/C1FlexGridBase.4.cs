@@ -953,7 +953,7 @@ namespace C1.Win.FlexGrid
                 throw new ArgumentException(RuntimeStrings.Errors.InvalidAggregateEnumValue, "aggType");
             }
 
-            return _gridModel.Aggregate(aggType, rg, flags);
+            return (double)_gridModel.Aggregate(aggType, rg, flags);
         }
 
         /// <summary>
@@ -999,7 +999,7 @@ namespace C1.Win.FlexGrid
 
             // With more than one selection, the aggregate covers all of the normalized selection
             // ranges.
-            return _gridModel.Aggregate(aggType, GetSelectionsNormalized(), flags);
+            return (double)_gridModel.Aggregate(aggType, GetSelectionsNormalized(), flags);
         }
 
         /// <summary>

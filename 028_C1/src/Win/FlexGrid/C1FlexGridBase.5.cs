@@ -14,6 +14,7 @@ using System.Resources;
 using System.Reflection;
 using System.Collections;
 using C1.Win.FlexGrid.Util;
+using C1.Util.Win;
 using C1.Util.Localization;
 using C1.Win.FlexGrid.Util.BaseControls;
 using C1.Win.FlexGrid.Util.Styles;
@@ -457,8 +458,8 @@ namespace C1.Win.FlexGrid
                         ForeColor = c;
                     // Selected header inversion is enabled only when the matching style actually
                     // defines some element.
-                    _invColHeaders = Styles.SelectedColumnHeader.DefinedElements != CellElements.None;
-                    _invRowHeaders = Styles.SelectedRowHeader.DefinedElements != CellElements.None;
+                    _invColHeaders = Styles.SelectedColumnHeader.DefinedElements != StyleElementFlags.None;
+                    _invRowHeaders = Styles.SelectedRowHeader.DefinedElements != StyleElementFlags.None;
                     // It is not repainted while owner drawing or inside a BeginUpdate block, to
                     // avoid recursive or wasted invalidation.
                     if (!_inOwnerDraw && UpdateCount <= 0)
@@ -902,7 +903,7 @@ namespace C1.Win.FlexGrid
                 // font, so no style's text gets clipped.
                 int row = CalculateDefaultRowSize(Styles.Normal.Font, Styles.Normal.Margins);
                 int col = CalculateDefaultColSize(Styles.Normal.Font, Styles.Normal.Margins);
-                IList styles = Styles._styleCtx.GetStyles();
+                ICollection styles = Styles._styleCtx.GetStyles();
                 foreach (object os in styles)
                 {
                     Style s = os as Style;

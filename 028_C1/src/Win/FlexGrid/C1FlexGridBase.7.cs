@@ -1068,7 +1068,7 @@ namespace C1.Win.FlexGrid
         }
         private void UpdateEditorPostionForErrorInfo(int rowIndex, int columnIndex, int errorImageWidth)
         {
-            if (IsCellEditing( rowIndex, columnIndex) && _editorValidationFailedReason != ValidateReasonEnum.None)
+            if (IsCellEditing( rowIndex, columnIndex) && _editorValidationFailedReason != EditorValidationFailedReason.None)
             {
                 var rc = GetCellRectEditor(rowIndex, columnIndex);
                 // The editor shrinks by the error image width plus 4 pixels so the icon shows

@@ -18,9 +18,6 @@ using System.Security.Principal;
 using System.Resources;
 using System.Diagnostics.CodeAnalysis;
 
-using C1.Win.FlexGrid.BindingHandler;
-using C1.Win.FlexGrid.EditHandler;
-using C1.Win.FlexGrid.SelHandler;
 using C1.Win.FlexGrid.Util;
 using C1.Win.FlexGrid.Util.Styles;
 
@@ -35,7 +32,7 @@ namespace C1.Win.FlexGrid
     public abstract partial class C1FlexGridBase
         : Util.BaseControls.ScrollableControl, MultiRow.IFlexGridMultiRow
         , C1.Util.Localization.ICustomLocalizer
-        , CoditionalFormatting.IFormattableView
+        , C1.Win.CoditionalFormatting.IFormattableView
         , IFlexDataGrid
         , ISupportInitialize
     {

@@ -14,7 +14,6 @@ using C1.Util.Win;
 
 using System.Collections;
 
-using C1.Win.FlexGrid.Editor;
 using C1.Win.FlexGrid.Util.BaseControls;
 
 namespace C1.Win.FlexGrid

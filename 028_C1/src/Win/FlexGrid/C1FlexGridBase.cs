@@ -1,7 +1,5 @@
 using C1.Win.CoditionalFormatting;
 using C1.Win.FlexGrid.MultiRow;
-using C1.Win.FlexGrid.Calendar;
-using C1.Win.FlexGrid.Calendar.Designer;
 using C1.Win.FlexGrid.ColumnPicker;
 using C1.Win.FlexGrid.Util;
 using C1.Win.FlexGrid.Util.BaseControls;
@@ -23,9 +21,6 @@ using System.Windows.Automation;
 
 namespace C1.Win.FlexGrid
 {
-    using C1.Win.FlexGrid.CellFactory;
-    using C1.Win.FlexGrid.RowDetails;
-    using C1.Win.FlexGrid.VisualStyles;
     using C1.Win.FlexGrid.Util.BaseControls;
 
     [ComplexBindingProperties("DataSource", "DataMember")]
@@ -224,8 +219,6 @@ namespace C1.Win.FlexGrid
 		#endregion
 
 		#region User-draw renderer property
-		/// <summary>Renderer for override label and/or user-draw cell data.</summary>
-		private C1FlexGridRenderer _userRenderer;
 		#endregion
 
 		#region Caption
@@ -311,7 +304,6 @@ namespace C1.Win.FlexGrid
 
         private C1.Win.FlexGrid.ColumnPicker.IColumnPickerView _columnPickerView;
         private Color? _dBCursorColor;
-        private Cursor _saveCursor;
         private Dictionary<GridCursors, Cursor> _customCursors;
         private string _newRowWatermark;
         private ClipboardCopyModeEnum _clipboardCopyMode;
@@ -454,7 +446,9 @@ namespace C1.Win.FlexGrid
 
 		internal void CreateColumnPickerListView()
 		{
+#if COLUMN_PICKER // the column picker UI (ColumnPicker/) is left out of this build
 			SetColumnPickerView(new C1.Win.FlexGrid.ColumnPicker.ColumnPickerListView(this));
+#endif
 		}
 
 		[System.Reflection.Obfuscation(Exclude = true)]
@@ -501,7 +495,7 @@ namespace C1.Win.FlexGrid
                 StyleInfo = _styleInfo;
 
             if (AllowAddNew)
-                ((NewRowHandler)AddNewHandler).UpdateAddRow();
+                AddNewHandler.UpdateAddRow();
 
             // Footers, scroll size and expressions are recomputed after the layout and styles
             // above, because they depend on both.
@@ -538,7 +532,7 @@ namespace C1.Win.FlexGrid
             // where UpdateCount is zero or less.
             if(UpdateCount <= 0 && AddNewHandler != null)
             {
-                NewRowHandler newRowHandler = ((NewRowHandler)AddNewHandler);
+                GridAddNewHandler newRowHandler = AddNewHandler;
                 newRowHandler.UpdateAddRow();
                 UpdateScrollSize();
                 Invalidate();
@@ -818,6 +812,7 @@ namespace C1.Win.FlexGrid
             // item or button.
             if (DateTime.UtcNow.Ticks - _columnPickerClosedTicks > COLUMN_PICKER_CLOSE_INTERVAL)
             {
+#if COLUMN_PICKER // the column picker UI (ColumnPicker/) is left out of this build
                 var owner = new C1.Win.FlexGrid.ColumnPicker.ColumnPickerOwner();
                 owner.Initialize(this, ColumnPickerView, theme);
                 owner.ColumnPickerFormClosed += (o, e) =>
@@ -825,6 +820,7 @@ namespace C1.Win.FlexGrid
                     _columnPickerClosedTicks = DateTime.UtcNow.Ticks;
                 };
                 owner.Show();
+#endif
             }
         }
 

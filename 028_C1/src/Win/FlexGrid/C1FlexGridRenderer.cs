@@ -192,7 +192,7 @@ namespace C1.Win.FlexGrid
                     if (!(cs != null && (cs.DefinedElements & StyleElementFlags.ForeColor) != 0))
                     {
                         if (_csHeaderforeground == null)
-                            _csHeaderforeground = flex.Styles.Add(null);
+                            _csHeaderforeground = flex.Styles.Add((string)null);
 
                         // Assigned only when it differs, which avoids changing the shared style on
                         // every paint.
@@ -285,8 +285,8 @@ namespace C1.Win.FlexGrid
         private bool StyleHasCustomBackground(CellStyle cs)
         {
             // Inherited attributes count too, given the second argument true.
-            return cs != null && (cs._style.HasAttribute(nameof(Style.BackColor), true)
-                            || cs._style.HasAttribute(nameof(Style.BackImage), true));
+            return cs != null && (cs._style.HasAttribute("BackColor", true)
+                            || cs._style.HasAttribute("BackImage", true));
         }
         /// <summary>
         /// If the style has a Border attribute, the renderer shouldn't draw borders. Let the cell do it.

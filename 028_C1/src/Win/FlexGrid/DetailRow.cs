@@ -170,7 +170,7 @@ namespace C1.Win.FlexGrid
             if (colsToPin >= grid.Cols.Count) // no need to wrap the control at all
                 return;
 
-            var lockedBounds = Size.Empty; // size of bounds of the grid which are above or to the left of the current cell location
+            var lockedBounds = System.Drawing.Size.Empty; // size of bounds of the grid which are above or to the left of the current cell location
 
             // hide the view-layer of the grid which is obscured by the row detail ("stamp mask")
             var cellRect = grid.GetCellRectDisplay(index, grid.Cols.Fixed);

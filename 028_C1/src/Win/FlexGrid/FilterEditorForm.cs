@@ -8,7 +8,6 @@ using SmartAssembly.Attributes;
 using ToolStripRenderer = System.Windows.Forms.ToolStripRenderer;
 using RightToLeft = System.Windows.Forms.RightToLeft;
 using C1.Win.FlexGrid.Util;
-using C1.Win.FlexGrid.Design;
 using System.Drawing.Design;
 using XpTheme = C1.Win.FlexGrid.Util.XpTheme;
 

@@ -743,7 +743,7 @@ namespace C1.Win.FlexGrid
 			// A null or non-bool value counts as false, so the first toggle stores true.
 			if (value == null || !(value is bool))
 				value = false;
-			_view.SetDataEdit(row, col, !(bool)value);
+			_view.SetDataEdit(row, col, !(bool)value, true);
 
 			_view.OnAfterEdit(args);
 			return true;

@@ -118,8 +118,8 @@ namespace C1.Win.FlexGrid
                     // Up ends the edit only from the first line and Down only from the last, so
                     // arrows move between lines of multi-line text; Ctrl keeps the edit open at
                     // those edges.
-                    int lineCount = Win32.SendMessage(ctl.Handle, EM_GETLINECOUNT, IntPtr.Zero, IntPtr.Zero);
-                    int line = Win32.SendMessage(ctl.Handle, EM_LINEFROMCHAR, (IntPtr)ctl.SelectionStart, IntPtr.Zero);
+                    int lineCount = (int)Win32.SendMessage(ctl.Handle, EM_GETLINECOUNT, IntPtr.Zero, IntPtr.Zero);
+                    int line = (int)Win32.SendMessage(ctl.Handle, EM_LINEFROMCHAR, (IntPtr)ctl.SelectionStart, IntPtr.Zero);
                     if (key == Keys.Up)
                     {
                         if (line == 0) return !ctrl;

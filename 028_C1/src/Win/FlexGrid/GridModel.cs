@@ -345,7 +345,7 @@ namespace C1.Win.FlexGrid
             Style s = e.style;
             if (s != null && _view != null)
             {
-                if (s.GetName() == CellStyleCollection.NormalStyleName)
+                if (s.GetName() == "Normal")
                 {
                     // update style related parameters
                     if (s.HasAttribute(StyleElements.Font))
@@ -2448,16 +2448,16 @@ namespace C1.Win.FlexGrid
                 UpdateCount++;
 
                 // Existing node and footer rows are removed. The index steps back after each
-                // removal because the next row moves into position r.
+                // removal because the next row moves into position i.
                 if (function == AggregateEnum.Clear)
                 {
                     // Clear node rows
-                    for (int r = _rows.Fixed; r < _rows.Count; r++)
+                    for (int i = _rows.Fixed; i < _rows.Count; i++)
                     {
-                        if (_rows[r].IsNode || _rows[r].IsFooter)
+                        if (_rows[i].IsNode || _rows[i].IsFooter)
                         {
-                            _rows.RemoveInternal(r, outline: false, massUpdate: false);
-                            r--;
+                            _rows.RemoveInternal(i, false);
+                            i--;
                         }
                     }
 

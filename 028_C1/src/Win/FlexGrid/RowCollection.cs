@@ -2,9 +2,7 @@ using System;
 using System.Collections;
 using System.ComponentModel;
 using C1.Win.FlexGrid.MultiRow;
-using C1.Win.FlexGrid.Subclassing;
 using C1.Win.FlexGrid.Util;
-using C1.Win.FlexGrid.Util.Rendering;
 using C1.Win.FlexGrid.Util.Styles;
 namespace C1.Win.FlexGrid
 {

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing.Design;
-using C1.Win.FlexGrid.MultiSelExtension;
 
 namespace C1.Win.FlexGrid
 {

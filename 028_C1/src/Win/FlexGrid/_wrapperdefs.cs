@@ -705,6 +705,7 @@ namespace C1.Win.FlexGrid
 		/// Display nothing.
 		/// </summary>
 		None = 4,
+		ImageAndText = 5,
 	}
 
 	/// <summary>
@@ -895,6 +896,17 @@ namespace C1.Win.FlexGrid
 		/// ToggleText control.
 		/// </summary>
 		ToggleText = 10,
+		ComboBox = 11,
+		ComboList = 12,
+		Calendar = 13,
+		Calculator = 14,
+		TimeSpan = 15,
+		MaskedEdit = 16,
+		AbstractControl = 17,
+		CommandButton = 18,
+		CommandLink = 19,
+		ToggleSwitch = 20,
+		ToggleLink = 21,
 	}
 
     /// <summary>
@@ -925,7 +937,8 @@ namespace C1.Win.FlexGrid
 		/// <summary>
 		/// The value is invalid from custom perspective.
 		/// </summary>
-		Custom = 5
+		Custom = 5,
+		Unknown = 6,
 	}
 
 	///<summary>
@@ -940,7 +953,8 @@ namespace C1.Win.FlexGrid
 		///<summary>
 		///Always displays filter icon.
         ///</summary>
-		Always = 1
+		Always = 1,
+		OnHover = 2
 	}
 
 	/// <summary>
@@ -1731,6 +1745,12 @@ namespace C1.Win.FlexGrid
 		/// Move past the last column
 		/// </summary>
 		EndRight = 14,
+		// Other names of the moves above (keyboard handler).
+		CellPrevious = CellPrev,
+		CellTop = HomeUp,
+		CellBottom = EndDown,
+		CellHome = HomeLeft,
+		CellEnd = EndRight,
 	};
 
 	/// <summary>
@@ -1935,6 +1955,8 @@ namespace C1.Win.FlexGrid
         /// 0x1000 is the highest flag used. Later flags can go up to 0x4000, because 0x8000 is the
         /// sign bit of a short.
         /// </summary>
-        GroupHeader= 0x1000// for subtotal column header
+        GroupHeader= 0x1000,// for subtotal column header
+        Subtotal = 0x2000, // subtotal row
+        WasAdded = 0x4000, // row added through the new-row template
     }
 }

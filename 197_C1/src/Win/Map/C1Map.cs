@@ -17,6 +17,8 @@ using SmartAssembly.Attributes;
 using C1.Win.Themes.Shared;
 using PointF = C1.Win.Interop.Point;
 using Point = System.Drawing.Point;
+using Size = System.Drawing.Size;
+using MapRenderer = C1.Win.Map.Rendering.MapRenderer;
 
 namespace C1.Win.Map
 {

@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using C1.Win.Map.Localization;
 using SmartAssembly.Attributes;
 
 namespace C1.Win.Map

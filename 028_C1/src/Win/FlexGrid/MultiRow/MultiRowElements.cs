@@ -95,7 +95,7 @@ namespace C1.Win.FlexGrid.MultiRow
 
             var owner = _model.View;
             RefreshingData = true;
-            _model.RefreshData(owner, resetTopRow: true);
+            _model.RefreshData(owner, true);
             RefreshingData = false;
             var groupDescriptions = owner.GroupDescriptions;
             if (groupDescriptions != null && groupDescriptions.Count > 0)
@@ -651,10 +651,10 @@ namespace C1.Win.FlexGrid.MultiRow
                 _fieldsPos.Clear();
                 if (value != null && value.Count() != 0)
                 {
-                    foreach (var field in value)
+                    foreach (var @field in value)
                     {
-                        if (!string.IsNullOrEmpty(field.Name))
-                            _fieldsPos.Add(field.Name, field);
+                        if (!string.IsNullOrEmpty(@field.Name))
+                            _fieldsPos.Add(@field.Name, @field);
                     }
                 }
 

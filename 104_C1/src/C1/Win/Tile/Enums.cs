@@ -61,7 +61,11 @@ namespace C1.Win.Tile
     ScaleInner,
     ScaleOuter,
     Tile,
-    TileStretch
+    TileStretch,
+    /// <summary>
+    /// Not drawn; a panel sizes the element by its fixed size only.
+    /// </summary>
+    None
   }
 
   /// <summary>

@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Xml;
 using System.ComponentModel;
 using C1.Framework;
+using C1.Win.Tile.Localization;
 using System.Drawing.Design;
 
 namespace C1.Win.Tile

@@ -121,7 +121,7 @@ namespace C1.Win.Tile
             {
                 Font = null;
             }
-            FontSize = XmlUtil.Read(node, "fontSize", 0.0f);
+            FontSize = (float)XmlUtil.Read(node, "fontSize", 0.0f);
             s = XmlUtil.Read(node, "fontBold", string.Empty);
             if (s.Length > 0)
             {

@@ -1,6 +1,4 @@
 using C1.FlexMap;
-using C1.FlexMap.WebMercator;
-using C1.FlexMap.WebMercator.Surface;
 using C1.Win.Interop;
 using System;
 using System.Drawing;

@@ -200,7 +200,7 @@ namespace C1.Win.Map.Rendering
 		{
 			return new Pen(ApplyTransparency(style.Stroke.Color, opacity), style.Stroke.Width)
 			{
-				DashStyle = style.Stroke.Style
+				DashStyle = (System.Drawing.Drawing2D.DashStyle)style.Stroke.Style
 			};
 		}
 
@@ -208,7 +208,7 @@ namespace C1.Win.Map.Rendering
 		{
 			return new Pen(line.Color, line.Width)
 			{
-				DashStyle = line.Style
+				DashStyle = (System.Drawing.Drawing2D.DashStyle)line.Style
 			};
 		}
 

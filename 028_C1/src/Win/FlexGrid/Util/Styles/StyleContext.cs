@@ -207,7 +207,7 @@ namespace C1.Win.FlexGrid.Util.Styles
 
         internal Style AddStyle(string name)
         {
-            return AddStyle(name, null);
+            return AddStyle(name, (Style)null);
         }
 
         /// <summary>
@@ -219,7 +219,7 @@ namespace C1.Win.FlexGrid.Util.Styles
         /// </remarks>
         public Style AddStyle()
         {
-            return AddStyle(null, null);
+            return AddStyle(null, (Style)null);
         }
 
         // remove style and change style's children to point to its parent

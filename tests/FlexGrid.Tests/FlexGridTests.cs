@@ -1,0 +1,104 @@
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using C1.Win.FlexGrid;
+using Xunit;
+
+public class FlexGridTests
+{
+    // Routes a left click through the grid's own mouse handling.
+    class ClickableGrid : C1FlexGrid
+    {
+        public void Click(Point p)
+        {
+            var e = new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0);
+            OnMouseDown(e);
+            OnMouseUp(e);
+        }
+    }
+
+    static DataTable Products()
+    {
+        var table = new DataTable();
+        table.Columns.Add("Name", typeof(string));
+        table.Columns.Add("Price", typeof(decimal));
+        table.Rows.Add("Chai", 18m);
+        table.Rows.Add("Chang", 19m);
+        table.Rows.Add("Aniseed Syrup", 10m);
+        return table;
+    }
+
+    static ClickableGrid Grid(DataTable table, Form form)
+    {
+        var grid = Controls.Create(() => new ClickableGrid());
+        grid.Dock = DockStyle.Fill;
+        form.Controls.Add(grid);
+        grid.DataSource = table;
+        form.Show();
+        Application.DoEvents();
+        return grid;
+    }
+
+    static string[] Column(C1FlexGrid grid, string name) =>
+        Enumerable.Range(grid.Rows.Fixed, grid.Rows.Count - grid.Rows.Fixed).Select(r => grid[r, name]?.ToString()).ToArray();
+
+    [Fact]
+    public void BindsToDataTable()
+    {
+        using (var form = new Form { ClientSize = new Size(300, 200) })
+        {
+            var table = Products();
+            var grid = Grid(table, form);
+            Assert.Equal(new[] { "Chai", "Chang", "Aniseed Syrup" }, Column(grid, "Name"));
+
+            // Rows added to the table show in the grid.
+            table.Rows.Add("Ikura", 31m);
+            Assert.Equal("Ikura", Column(grid, "Name").Last());
+        }
+    }
+
+    [Fact]
+    public void SortsColumn()
+    {
+        using (var form = new Form { ClientSize = new Size(300, 200) })
+        {
+            var grid = Grid(Products(), form);
+            grid.Sort(SortFlags.Descending, grid.Cols["Price"].Index);
+            Assert.Equal(new[] { "19", "18", "10" }, Column(grid, "Price"));
+
+            // A click on the header sorts ascending, a second click descending.
+            Rectangle rc = grid.GetCellRect(0, grid.Cols["Name"].Index, false);
+            var center = new Point(rc.X + rc.Width / 2, rc.Y + rc.Height / 2);
+            Assert.Equal(HitTestTypeEnum.ColumnHeader, grid.HitTest(center).Type);
+            grid.Click(center);
+            Assert.Equal(new[] { "Aniseed Syrup", "Chai", "Chang" }, Column(grid, "Name"));
+            grid.Click(center);
+            Assert.Equal(new[] { "Chang", "Chai", "Aniseed Syrup" }, Column(grid, "Name"));
+        }
+    }
+
+    [Fact]
+    public void EditsCellIntoDataTable()
+    {
+        using (var form = new Form { ClientSize = new Size(300, 200) })
+        {
+            var table = Products();
+            var grid = Grid(table, form);
+            int row = grid.Rows.Fixed + 1, col = grid.Cols["Price"].Index;
+            Assert.True(grid.StartEditing(row, col));
+            grid.Editor.Text = "21.5";
+            Assert.True(grid.FinishEditing());
+            Assert.Equal(21.5m, table.Rows[1]["Price"]);
+
+            // A value the column can't hold is refused: the editor stays open and, once the edit
+            // is cancelled, the table keeps its value.
+            grid.StartEditing(row, col);
+            grid.Editor.Text = "cheap";
+            Assert.False(grid.FinishEditing());
+            Assert.True(grid.Editor != null);
+            grid.FinishEditing(true);
+            Assert.Equal(21.5m, table.Rows[1]["Price"]);
+        }
+    }
+}
