@@ -34,6 +34,7 @@ namespace C1.Chart
         string Binding { get; set; }
         IChart Chart { get; set; }
         double Convert(double val);
+        double ConvertBack(double val);
         string Format { get; set; }
         string GroupNames { get; set; }
         IAxisGroupProvider GroupProvider { get; set; }
@@ -319,7 +320,7 @@ namespace C1.Chart
         void DrawString(string s, _Point pos);
         void DrawString(string s, _Rect area, TextWrapping textWrapping = TextWrapping.None);
         void DrawStringRotated(string s, _Point pos, _Point center, double angle);
-        void SetClipRect(_Rect? clipRect);
+        void SetClipRect(_Rect? clipRect = null);
         void DrawPieSegment(double cx, double cy, double radius, double angle, double sweep);
         void DrawDonutSegment(double cx, double cy, double radius, double innerRadius, double angle, double sweep);
     }
@@ -491,7 +492,7 @@ namespace C1.Chart
 
     internal interface IStyleConverter
     {
-        void Convert(IAxis axis, _Style style, string name);
+        _Style Convert(IStyleProvider provider, _Style style, string name);
     }
 
     public interface IAxesProvider

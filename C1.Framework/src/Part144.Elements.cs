@@ -45,6 +45,9 @@ namespace C1.Framework
 
         /// <summary>Gives the focus to an element of the view.</summary>
         public void Focus(Element element) => FocusedElement = element;
+
+        /// <summary>Pixels per inch of the screen the view draws on (Control.DeviceDpi is not on every runtime).</summary>
+        public new int DeviceDpi => Element.ScreenDpi;
     }
 }
 

@@ -1,6 +1,5 @@
 using C1.Chart;
 using C1.Chart.Finance;
-using C1.Chart._Axis;
 
 namespace C1.Chart.Finance
 {

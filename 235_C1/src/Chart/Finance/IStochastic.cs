@@ -1,4 +1,3 @@
-using C1.PullParser;
 
 namespace C1.Chart.Finance
 {

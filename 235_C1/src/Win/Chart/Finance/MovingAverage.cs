@@ -77,7 +77,7 @@ namespace C1.Win.Chart.Finance
     {
       // The average is recomputed from the base Y and X values on every call, and its results
       // replace the raw values for this series.
-      _calc.Calculate(base.GetValues((int)ExtOhlcDim.Y), base.GetValues((int)ExtOhlcDim.X));
+      _calc.Calculate(base.GetValues((int)ExtOhlcDim.X), base.GetValues((int)ExtOhlcDim.Y));
       // Dimension 0 is the averaged Y values, 1 is their X values, and any other dimension returns
       // null.
       if (dim == 0)
