@@ -14,8 +14,15 @@ for proj in $(dotnet sln All.sln list | grep '^tests/.*\.csproj$'); do
   tfm=${tfm:-net48}
   echo "== $name ($tfm)"
   if [[ $tfm == net4* ]]; then
-    (cd "$dir/bin/Debug/$tfm" && timeout 900 xvfb-run -a mono "$runner" "$name.dll" -noshadow -parallel none \
-      -xml "$results/$name.xml") || status=1
+    # Mono can hang while unloading the test domain after the run; such a run (no result file) goes once more.
+    for try in 1 2; do
+      (cd "$dir/bin/Debug/$tfm" && timeout 300 xvfb-run -a mono "$runner" "$name.dll" -noshadow -parallel none \
+        -xml "$results/$name.xml")
+      rc=$?
+      [[ $rc == 124 && ! -s "$results/$name.xml" && $try == 1 ]] || break
+      echo "== $name hung without results; running it again"
+    done
+    [[ $rc == 0 ]] || status=1
   else
     timeout 900 dotnet test "$proj" --no-build -nologo -v:q \
       --logger "trx;LogFileName=$results/$name.trx" || status=1

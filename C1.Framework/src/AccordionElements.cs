@@ -24,6 +24,8 @@ namespace C1.Framework
         Both,
         /// <summary>The element takes the view's size (the view is kept at least as large as the element needs).</summary>
         MinimumSize,
+        /// <summary>A scrolled column: the element takes the view's width, its height follows the content.</summary>
+        Column,
     }
 
     public partial class Element
@@ -47,6 +49,16 @@ namespace C1.Framework
             HeightAuto = AutoHeight,
             /// <summary>The parent does not align the element vertically (it is stretched instead).</summary>
             NoVerticalAlignment = 16,
+            /// <summary>The mouse is over the element (state, see OnStateChanged).</summary>
+            Hot = 32,
+            /// <summary>The element is pressed (state, see OnStateChanged).</summary>
+            Pressed = 64,
+            /// <summary>Layout directions the element supports, and its focus settings (225's editor host).</summary>
+            LeftToRight = 128,
+            RightToLeft = 256,
+            Focusable = 512,
+            IsFocused = 1024,
+            TabStop = 2048,
         }
 
         public bool GetFlags(ElementFlags flags)
@@ -186,7 +198,13 @@ namespace C1.Framework
         protected override void AlignChildren(Graphics g)
         {
             Rectangle c = ContentBounds;
+            // Fill children take what the docked ones leave, whatever their order.
+            var order = new List<Element>();
             foreach (Element e in Children)
+                if (GetDock(e) != DockStyle.Fill) order.Add(e);
+            foreach (Element e in Children)
+                if (GetDock(e) == DockStyle.Fill) order.Add(e);
+            foreach (Element e in order)
             {
                 if (!e.Visible) continue;
                 DockStyle d = GetDock(e);
@@ -242,7 +260,7 @@ namespace C1.Framework
             set { GetTextElement(true).Text = value; SetDirty(); }
         }
 
-        public string ToolTipText
+        public virtual string ToolTipText
         {
             get => _toolTipText;
             set => _toolTipText = value;

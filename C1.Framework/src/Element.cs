@@ -58,6 +58,13 @@ namespace C1.Framework
             _owner.SetDirty();
         }
 
+        /// <summary>Adds each element as Add does, so each gets its parent.</summary>
+        public override void AddRange(ICollection c)
+        {
+            foreach (object o in c)
+                Add(o);
+        }
+
         public override void Remove(object obj)
         {
             if (obj is Element e && e.Parent == _owner)
@@ -315,7 +322,9 @@ namespace C1.Framework
             {
                 if (_hot != value)
                 {
+                    var old = StateFlags;
                     _hot = value;
+                    OnStateChanged(old);
                     Invalidate();
                 }
             }
@@ -328,7 +337,9 @@ namespace C1.Framework
             {
                 if (_pressed != value)
                 {
+                    var old = StateFlags;
                     _pressed = value;
+                    OnStateChanged(old);
                     Invalidate();
                 }
             }

@@ -28,3 +28,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Map")]
 [assembly: InternalsVisibleTo("C1.Win.Tile")]
 [assembly: InternalsVisibleTo("C1.Win.Chart.Finance")]
+[assembly: InternalsVisibleTo("C1.Win.ExpressionEditor")]
+[assembly: InternalsVisibleTo("ExpressionEditor.Tests")]

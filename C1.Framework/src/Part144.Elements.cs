@@ -1,5 +1,6 @@
 // Members of the element layer the input editors (part 144) use.
 using System.ComponentModel;
+using System.Windows.Forms;
 
 namespace C1.Framework
 {
@@ -34,6 +35,20 @@ namespace C1.Framework
             style.Border = ScaleToDeviceDPI(style.Border);
             var c = style.Corners;
             style.Corners = new Corners(ScaleToDeviceDPI(c.LeftTop), ScaleToDeviceDPI(c.RightTop), ScaleToDeviceDPI(c.RightBottom), ScaleToDeviceDPI(c.LeftBottom));
+        }
+    }
+
+    public partial class Element
+    {
+        /// <summary>The element's flags with its hot and pressed state.</summary>
+        private ElementFlags StateFlags => _flags | (_hot ? ElementFlags.Hot : 0) | (_pressed ? ElementFlags.Pressed : 0);
+
+        /// <summary>Handles the mouse wheel over the element; true when it was used (else it goes to the parent).</summary>
+        public virtual bool OnMouseWheel(MouseEventArgs e) => false;
+
+        /// <summary>Called when the hot or pressed state changed, with the flags before the change.</summary>
+        protected virtual void OnStateChanged(ElementFlags oldFlags)
+        {
         }
     }
 
@@ -110,5 +125,26 @@ namespace C1.Framework
     {
         /// <summary>The view claims no keys of its child controls.</summary>
         public virtual bool IsInputKey(Control control, Keys keyData) => true;
+    }
+}
+
+namespace C1.Framework
+{
+    using System.Drawing;
+
+    // Sizing a content measure out to the outer one (and back) along one axis: the combo box's list.
+    public partial class Style
+    {
+        /// <summary>Adds padding, border and margins to a content size.</summary>
+        public Size Inflate(Size size) => Inflate(new Rectangle(Point.Empty, size)).Size;
+
+        /// <summary>Adds the horizontal padding, border and margins to a content width.</summary>
+        public int InflateWidth(int width) => Inflate(new Size(width, 0)).Width;
+
+        /// <summary>Adds the vertical padding, border and margins to a content height.</summary>
+        public int InflateHeight(int height) => Inflate(new Size(0, height)).Height;
+
+        /// <summary>Removes the horizontal padding, border and margins from an outer width.</summary>
+        public int DeflateWidth(int width) => Deflate(new Rectangle(0, 0, width, 0)).Width;
     }
 }

@@ -89,7 +89,7 @@ namespace C1.Framework
             var auto = (this as XView)?.AutoSizeElement ?? AutoSizeElement.None;
             if (auto != AutoSizeElement.Width && (_element.Width != ClientSize.Width || _element.AutoWidth))
                 _element.Width = ClientSize.Width;
-            if (auto != AutoSizeElement.Height && (_element.Height != ClientSize.Height || _element.AutoHeight))
+            if (auto != AutoSizeElement.Height && auto != AutoSizeElement.Column && (_element.Height != ClientSize.Height || _element.AutoHeight))
                 _element.Height = ClientSize.Height;
         }
 

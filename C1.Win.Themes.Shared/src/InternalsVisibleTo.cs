@@ -28,3 +28,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Command")]
 [assembly: InternalsVisibleTo("C1.Win.Map")]
 [assembly: InternalsVisibleTo("C1.Win.Tile")]
+[assembly: InternalsVisibleTo("C1.Win.ExpressionEditor")]

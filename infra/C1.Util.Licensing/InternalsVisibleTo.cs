@@ -42,3 +42,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Map")]
 [assembly: InternalsVisibleTo("C1.Win.Tile")]
 [assembly: InternalsVisibleTo("C1.Win.Chart.Finance")]
+[assembly: InternalsVisibleTo("C1.Win.ExpressionEditor")]

@@ -526,8 +526,8 @@ namespace C1.Win.Command
                 if (!CalviNixStack.CurrentStack.Contains(cm))
                     InvokeCommandLink(CurrentCL, InvokedBy.KeyDown);
                 else
-                    cm.BarAddIn.NavigateToFirstItem();
-                return cm.BarAddIn.CurrentCL;
+                    ((IBarInternal)cm).BarAddIn.NavigateToFirstItem();
+                return ((IBarInternal)cm).BarAddIn.CurrentCL;
             }
             else
             {
@@ -566,8 +566,8 @@ namespace C1.Win.Command
                 if (!CalviNixStack.CurrentStack.Contains(cm))
                     InvokeCommandLink(CurrentCL, InvokedBy.KeyDown);
                 else
-                    cm.BarAddIn.NavigateToFirstItem();
-                return cm.BarAddIn.CurrentCL;
+                    ((IBarInternal)cm).BarAddIn.NavigateToFirstItem();
+                return ((IBarInternal)cm).BarAddIn.CurrentCL;
             }
             else
             {		// move right and pass-thru to root bar if possible
@@ -802,7 +802,7 @@ namespace C1.Win.Command
                     if ((invokedBy == InvokedBy.KeyDown || invokedBy == InvokedBy.MouseUp || invokedBy == InvokedBy.ToolBarItemMouseUp) && !drawOpen)
                     {
                         ContextInfo ci = CalviNixStack.CurrentStack.ContextInfo;
-                        if (cc.ServiceFlag == ServiceFlags.None)
+                        if (cc.ServiceFlag == ServiceFlagEnum.None)
                         {
                             cl.IncClickCount();
                             bool popdown = true;

@@ -10,7 +10,6 @@ using System.Security;
 
 using C1.Win.Command;
 using C1.Win.Command.Localization;
-using CalviNix;
 
 using C1.Win.Themes.Shared;
 

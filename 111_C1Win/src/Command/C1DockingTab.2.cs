@@ -413,7 +413,7 @@ namespace C1.Win.Command
 			if (_selectedIndex != _oldIndex && _tabPageMoving)
 			{
 				TabPageMovedEventArgs exe = new TabPageMovedEventArgs(SelectedTab, _oldIndex, _selectedIndex);
-				DockingManager dockingManager = DockingManagers.For(this);
+				DockingManagers dockingManager = DockingManagers.For(this);
 				if(dockingManager != null)
 					dockingManager.OnTabPageMoved(exe);
 				OnTabPageMoved(exe);
@@ -549,7 +549,7 @@ namespace C1.Win.Command
 
 			// Allow resizing a docking tab created directly on the form
 			if (_docking &&
-				this.Resizing && _updatingLayout == 0 && !_suspendLayoutParent && _masterDock != null && !((ILayoutable)_masterDock).Resizing)
+				Resizing && _updatingLayout == 0 && !_suspendLayoutParent && _masterDock != null && !((ILayoutable)_masterDock).Resizing)
 			{
 				Resizing = false;
 
@@ -767,7 +767,7 @@ namespace C1.Win.Command
 
 			switch (m.Msg)
 			{
-				case WindowsConstants.WM_NCHITTEST:
+				case C1.Util.Win.Win32.WM_NCHITTEST:
 					base.WndProc(ref m);
 					// The hit-test result is left as it is; this only records the edge under the
 					// cursor, which OnMouseMove uses for the cursor and OnMouseDown uses to start
@@ -1527,7 +1527,7 @@ namespace C1.Win.Command
 			_masterDock.SuspendLayout();
 
 			_locked = true;
-			_pages.CloseButton(_canCloseTabs && ((CloseBox == C1CloseBoxAlignment.Near) || !_locked));
+			_pages.CloseButton(_canCloseTabs && ((CloseBox == CloseBoxPositionEnum.Default) || !_locked));
 			UseRatio = true;
 			Bounds = OldBounds;
 			_masterDock.UpdateLayout();

@@ -14,7 +14,6 @@ namespace C1.Win.Command
     using C1.Win.Command.Docking;
     using C1.Win.Command.Docking.Drawing;
     using C1.Win.Command.Localization;
-    using C1.Win.Command.Internal;
     using C1.Win.Themes.Shared;
 
 

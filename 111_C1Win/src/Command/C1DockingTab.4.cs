@@ -6,16 +6,8 @@ using System.Drawing.Design;
 
 using C1.Win.Command.Docking;
 using C1.Win.Localization;
-using MenuItemEvent = C1.Win.Command.Docking.MenuItemEvent;
-using MenuItemBase = C1.Win.Command.Docking.MenuItemBase;
 using C1.Win.Command.Docking.Drawing;
-using C1.Win.Command.Merging;
-using TextFormatFlags = C1.Win.Command.Docking.Drawing.TextFormatFlags;
-using C1.Win.ThemeBase;
 using C1.Win.Themes.Shared;
-using C1.Win.Command.Shared;
-using C1.Win.Appearance;
-using C1.Win.Themes.ThemeInspectors.Services;
 using Font = System.Drawing.Font;
 
 namespace C1.Win.Command

@@ -7,7 +7,6 @@ using C1.Win.Command.Docking;
 using System.Drawing.Imaging;
 using C1.Win.SuperTooltip;
 using C1.Win.Command.Docking.Style;
-using C1.Win.Command.Docking.Theming;
 using C1.Win.Command.Docking.Drawing;
 using System.Collections.Generic;
 using C1.Win.Themes.Shared;
@@ -270,7 +269,7 @@ namespace C1.Win.Command
 		{
             int indent = 0;
 
-			if (_canCloseTabs && !_showCaption && CloseBox == AllowedArea.BothHeaderAndTab)
+			if (_canCloseTabs && !_showCaption && CloseBox == CloseBoxPositionEnum.Default)
 			{
                 if (_vert)
                     _closeRect = new Rectangle(_tabsArea.Left, _tabsArea.Bottom - _scrollW, _tabsArea.Width, _scrollW);
@@ -433,7 +432,7 @@ namespace C1.Win.Command
             _floating = (Parent is DockingTabDragger || Parent is TabDummyForm || Parent == null);
             if (_floating != flag)
             {
-                _pages.CloseButton(!Floating && _canCloseTabs && (CloseBox == AllowedArea.BothHeaderAndTab || !_locked));
+                _pages.CloseButton(!Floating && _canCloseTabs && (CloseBox == CloseBoxPositionEnum.Default || !_locked));
                 OnFloatingChanged(EventArgs.Empty);
             }
 
@@ -447,9 +446,9 @@ namespace C1.Win.Command
             }
 
             // Pin buttons appear only for an auto-hide tab hosted in a dock. A locked tab gets the
-            // Eyes pin instead.
+            // unpin state (On) instead.
             if (_canAutoHide && _docking)
-                _pages.Pin((_locked) ? C1DockingTabPage.PinEnum.Eyes : C1DockingTabPage.PinEnum.Pin);
+                _pages.Pin((_locked) ? C1DockingTabPage.PinEnum.On : C1DockingTabPage.PinEnum.Off);
             else
                 _pages.Pin(C1DockingTabPage.PinEnum.Hide);
         }

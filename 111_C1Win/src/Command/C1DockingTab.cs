@@ -934,7 +934,7 @@ namespace C1.Win.Command
 
 		AnchorStyles _direction = AnchorStyles.None;
 
-		TabTextDirectionEnum _textDirection = TabTextDirectionEnum.RotateLeft;
+		TabTextDirectionEnum _textDirection = TabTextDirectionEnum.Default;
 
 		bool _sliding;
 
@@ -1045,7 +1045,7 @@ namespace C1.Win.Command
 
 		#region UI Strings
 
-		readonly UIStrings _uistrings;
+		readonly UIStrings _uistrings = new UIStrings();
 
 		#endregion
 		#endregion
@@ -1086,7 +1086,6 @@ namespace C1.Win.Command
 		/// <summary>
 		/// Nullable so that not set can be told apart from an explicit true or false.
 		/// </summary>
-		bool? _canDrag;
 		bool _tabPageMoving;
 		#endregion
 

@@ -1391,7 +1391,7 @@ namespace C1.Win.Command
 				{
 					// The image cell is scaled by the parent's DPI, except on the main menu. For
 					// example, ItemSize 16 at 144 DPI gives 144 / 96 * 16 = 24.
-					fullImgSize = (int)(ParentControl.DeviceDpi / 96d * fullImgSize);
+					fullImgSize = (int)(ParentControl.GetDeviceDPI() / 96d * fullImgSize);
 				}
 				bool barLikeMenu = bar.BarLikeMenu;
 				_canShowImage = CanShowImage(bar);
@@ -1772,7 +1772,7 @@ namespace C1.Win.Command
 				{
 					// On toolbars, rm is scaled by DPI only at this point, after tw and the
 					// alignment were computed with the unscaled size.
-					rm = (int) (((IC1StyledControl) bar).Control.DeviceDpi / 96d * rm);
+					rm = (int) (((IC1StyledControl) bar).Control.GetDeviceDPI() / 96d * rm);
 				}
 				_imgRect = bounds;
 				_imgRect.Size = new Size(rm, rm);

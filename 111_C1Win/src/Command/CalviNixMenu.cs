@@ -122,7 +122,7 @@ namespace C1.Win.Command
                 // stack keeps no reference to a disposed bar.
                 if (CalviNixStack.CurrentStack.Contains(this))
                 {
-                    this.BarAddIn.PopDownAll(false);
+                    BarAddIn.PopDownAll(false);
                 }
             }
             base.Dispose(disposing);

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing.Text;
 using System.Text;
 using System.Resources;
 using System.Windows.Forms;
@@ -446,7 +447,7 @@ namespace C1.Win.Command
 		/// </summary>
 		public int GetExtArrowWidth()
 		{
-			return (int)(12d * new Control().DeviceDpi / 96d);
+			return (int)(12d * new Control().GetDeviceDPI() / 96d);
 		}
 
 		public bool HasMenuTab()

@@ -9,7 +9,6 @@ using System.Reflection;
 using SmartAssembly.Attributes;
 using C1.Win.Command.Docking.Drawing;
 using C1.Win.Command.Localization;
-using C1.Win.Command.Utils;
 
 namespace C1.Win.Command
 {
@@ -46,7 +45,11 @@ namespace C1.Win.Command
         /// <summary>
         /// Rounded tabs.
         /// </summary>
-        Rounded
+        Rounded,
+        /// <summary>
+        /// Sloping tabs.
+        /// </summary>
+        Sloping
     }
 
     /// <summary>
@@ -73,7 +76,15 @@ namespace C1.Win.Command
         /// <summary>
         /// Proper vertical drawing direction - used on docked tabs (reads top-down).
         /// </summary>
-        ProperVertical = 4
+        ProperVertical = 4,
+        /// <summary>Chosen from the tab alignment.</summary>
+        Auto = 5,
+        /// <summary>Rotated to the left.</summary>
+        RotateLeft = 6,
+        /// <summary>Vertical, read from the bottom.</summary>
+        VerticalLeft = 7,
+        /// <summary>Vertical, read from the top.</summary>
+        VerticalRight = 8
     }
 
     /// <summary>
@@ -257,7 +268,7 @@ namespace C1.Win.Command
                     _canCloseTabs = value;
                     // The close button is shown on pages only when closing is enabled and either
                     // the pointer is over the close box or the pages are not locked.
-                    _pages.CloseButton(_canCloseTabs && (ButtonBox.MouseOver == CloseBox || !_locked));
+                    _pages.CloseButton(_canCloseTabs && (CloseBoxPositionEnum.Default == CloseBox || !_locked));
                     Refresh(false, false);
                     OnCanCloseTabsChanged(EventArgs.Empty);
                 }
@@ -327,8 +338,8 @@ namespace C1.Win.Command
                     if (_canAutoHide && _docking)
                     {
                         // Pin buttons appear only on docked controls that can auto-hide. They show
-                        // Unpin when the control is locked and Pin otherwise.
-                        _pages.Pin((_locked) ? C1DockingTabPage.PinEnum.Unpin : C1DockingTabPage.PinEnum.Pin);
+                        // the unpin state (On) when the control is locked and the pin state (Off) otherwise.
+                        _pages.Pin((_locked) ? C1DockingTabPage.PinEnum.On : C1DockingTabPage.PinEnum.Off);
                     }
                     else
                     {
@@ -462,9 +473,9 @@ namespace C1.Win.Command
                     // A rounded shape with zero-size corners would look rectangular, so a default
                     // corner size is applied. Switching back to Rectangle leaves the corner
                     // setting unchanged.
-                    if (_tabShape == TabShape.Rounded && _style.Corners.Tab == CornerSizeEnum.Zero)
+                    if (_tabShape == TabShape.Rounded && _style.Corners.Tab == 0)
                     {
-                        _style.Corners.Tab = CornerSizeEnum.Eight;
+                        _style.Corners.Tab = 8;
                     }
                     Refresh(false, false);
                 }
@@ -1160,7 +1171,7 @@ namespace C1.Win.Command
                 if (_tabPageList != null)
                 {
                     _tabPageList.CloseMenu();
-                    _tabPageList.Dispose();
+                    ((IDisposable)_tabPageList).Dispose();
                     _tabPageList = null;
                 }
 

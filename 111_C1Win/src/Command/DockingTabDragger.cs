@@ -168,7 +168,7 @@ namespace C1.Win.Command
 		/// </summary>
 		internal void CorrectOutlineModeIfNeed()
 		{
-			if ((this.MasterDock.DockingStyle == DockingStyleEnum.Classic) && !XPTheme.IsAero() &&
+			if ((this.MasterDock.DockingStyle == DockingStyle.Classic) && !XPTheme.IsAero() &&
 				(Environment.OSVersion.Version.Major < 6))
 			{
 				OutlineMode = OutlineModeEnum.Reversible;
@@ -355,7 +355,7 @@ namespace C1.Win.Command
                 }
 
 				// drop it somewhere
-				if (_sourceDock != null && _sourceDock.DockingStyle != DockingStyleEnum.Classic)
+				if (_sourceDock != null && _sourceDock.DockingStyle != DockingStyle.Classic)
 				{
 					DropFloatingDockingTabVs2005(pt);
 				}
@@ -440,7 +440,7 @@ namespace C1.Win.Command
 
 			// Classic transparent outlines need the region as soon as a handle exists, so the
 			// window never shows as a filled rectangle.
-			bool styled = (_sourceDock != null && _sourceDock.DockingStyle != DockingStyleEnum.Classic);
+			bool styled = (_sourceDock != null && _sourceDock.DockingStyle != DockingStyle.Classic);
 			if (_transparent && !styled)
 			{
 				SetRegion(_wtab, _htab, false, false);
@@ -560,7 +560,7 @@ namespace C1.Win.Command
 				
 				// Classic style draws a plain outline over docks and tab groups. The other styles
 				// use the two anchor windows and their highlighted anchors instead.
-				if (_sourceDock == null || _sourceDock.DockingStyle == DockingStyleEnum.Classic)
+				if (_sourceDock == null || _sourceDock.DockingStyle == DockingStyle.Classic)
 				{
 					if (_sourceDock == null || !CanDropOnNewPlace(pt))
 					{
@@ -693,7 +693,7 @@ namespace C1.Win.Command
 					if (closeSingleTab && tab.SelectedTab != null && tab.SelectedTab.TabVisible)
 					{
 						C1DockingTabPage page = tab.SelectedTab;
-						if (page.CloseTabBehavior == CloseTabBehaviorEnum.RemoveTab)
+						if (page.CloseTabBehavior == CloseTabBehavior.Close)
 							tab.Close(page);
 						else
 							page.TabVisible = false;
@@ -706,7 +706,7 @@ namespace C1.Win.Command
 						{
 							if (page.TabVisible)
 							{
-								if (page.CloseTabBehavior == CloseTabBehaviorEnum.RemoveTab)
+								if (page.CloseTabBehavior == CloseTabBehavior.Close)
 									tab.Close(page);
 								else
 									page.TabVisible = false;
@@ -1904,7 +1904,7 @@ namespace C1.Win.Command
 			TransparencyKey = DockingTabRenderer.s_frameTransparencyKey;
 			AllowTransparency = true;
 
-			if (_sourceDock.DockingStyle != DockingStyleEnum.Classic)
+			if (_sourceDock.DockingStyle != DockingStyle.Classic)
 			{
 				BackgroundImage = null;
 				_savColor = BackColor;
@@ -1930,7 +1930,7 @@ namespace C1.Win.Command
 		{
 			Bounds = new Rectangle(x, y, w, h);
 
-			bool fill = (_sourceDock != null && _sourceDock.DockingStyle != DockingStyleEnum.Classic);
+			bool fill = (_sourceDock != null && _sourceDock.DockingStyle != DockingStyle.Classic);
 			SetRegion(w, h, tab, fill);
 		}
 

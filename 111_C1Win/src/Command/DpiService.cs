@@ -52,11 +52,19 @@ namespace C1.Win.Command
         {
             // A non-null control always returns its own DeviceDpi; the cached value is used only
             // for a null control.
-            if(control!=null)
-                return control.DeviceDpi;
+            // Mono's Windows Forms has no Control.DeviceDpi: there the screen DPI is used.
+            if(control!=null && !Win32.IsMono)
+                return ControlDeviceDpi(control);
             if (s_currentDpi == 0)
                 UpdateDeviceDpi(control);
             return s_currentDpi;
+        }
+
+        // Kept apart so that Mono never compiles the call to the member it lacks.
+        [System.Runtime.CompilerServices.MethodImpl(System.Runtime.CompilerServices.MethodImplOptions.NoInlining)]
+        private static int ControlDeviceDpi(Control control)
+        {
+            return control.DeviceDpi;
         }
 
         internal static void SetScaleFactor(this IScalableControl control, SizeF factor)

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
-using C1.Win.Command.UI;
 
 namespace C1.Win.Command
 {

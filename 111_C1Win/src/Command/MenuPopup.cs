@@ -113,7 +113,7 @@ namespace C1.Win.Command
 			{
 				// Outside design mode the popup is forced topmost without taking activation.
 				if (!C1.Win.Design.DesignUtil.IsInDesignMode())
-					Win32.SetWindowPos(Handle, new IntPtr(Win32.HWND_TOPMOST), Left, Top, Width, Height, Win32.SWP_NOACTIVATE);
+					Win32.SetWindowPos(Handle, Win32.HWND_TOPMOST, Left, Top, Width, Height, Win32.SWP_NOACTIVATE);
 				Win32.ShowWindow(this.Handle, Win32.SW_SHOWNOACTIVATE);
 			}
 			OnInternalShow();

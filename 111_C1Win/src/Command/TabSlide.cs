@@ -95,7 +95,9 @@ namespace C1.Win.Command
 				r.Width -= bw;
 				r.Height -= bw;
 
-				switch(this.MasterDock.Dock)
+				// Mono lays the slide out when it is sized in the tab's constructor, before the tab
+				// is in a dock; it then has no dock side.
+				switch(this.MasterDock == null ? DockStyle.None : this.MasterDock.Dock)
 				{
 					case DockStyle.Left:
 						r.Y += bw;

@@ -1,6 +1,5 @@
 using C1.Win.Themes;
 using C1.Win.Themes.Shared;
-using C1.Win.Command.Map;
 using System.Windows.Forms;
 
 namespace C1.Win.Command

@@ -149,7 +149,7 @@ namespace C1.Win.Command
 			{
 				base.CustMode = value;
 				// Dropping onto the bar is only allowed while customizing with drag-clone enabled.
-				_toolbar.AllowDrop = base.CustMode && (_toolbar.CustomizeOptions & CustomizationOptionsEnum.AllowDragClone) > 0;
+				_toolbar.AllowDrop = base.CustMode && (_toolbar.CustomizeOptions & CustomizeOptionsFlags.AllowDragClone) > 0;
 			}
 		}
 
@@ -361,7 +361,7 @@ namespace C1.Win.Command
 				_bar.VisibleLinks.AddRange(_bar.CommandLinks);
 				return;
 			}
-			_scale = _toolbar.Parent.DeviceDpi / 96.0;
+			_scale = _toolbar.Parent.GetDeviceDPI() / 96.0;
 			// While the command holder is missing or initializing, layout is skipped at run time
 			// but still done in the designer.
 			if (_bar.CommandHolder == null || _bar.CommandHolder.Initializing)
@@ -1271,9 +1271,9 @@ namespace C1.Win.Command
 			{
 				return;
 			}
-			if (this._bar.DesignMode || ((_toolbar.CustomizeOptions & CustomizationOptionsEnum.AllowDragControl) > 0))
+			if (this._bar.DesignMode || ((_toolbar.CustomizeOptions & CustomizeOptionsFlags.AllowDragControl) > 0))
 			{
-				ToolbarDragControl dco = ToolbarDragControl.CreateDrag(cl);
+				ToolbarDragControl.CreateDrag(cl);
 			}
 		}
 

@@ -331,7 +331,7 @@ namespace C1.Win.Command
                 return FindBrush(color1, color2, r, gradHorz);
             }
         }
-        public System.Drawing.Brush CreateTopDownBrush(VsdOffice2007.BtnColors btnColors, Rectangle r, bool gradHorz)
+        public System.Drawing.Brush CreateTopDownBrush(VsdOffice2007.BtnColors btnColors, Rectangle r, bool gradHorz = false)
         {
             // A zero-sized rectangle gets a new uncached brush, which the caller must dispose;
             // cached brushes from the other paths must not be disposed by callers.
@@ -362,7 +362,7 @@ namespace C1.Win.Command
         {
             return this.FindBrush(new Color[] { c1, c2 }, new float[] { 0f, 1f }, r, gradHorz);
         }
-        public System.Drawing.Brush CreateBrush(Color[] c, float[] koef, Rectangle r, bool gradHorz)
+        public System.Drawing.Brush CreateBrush(Color[] c, float[] koef, Rectangle r, bool gradHorz = false)
         {
             return this.FindBrush(c, koef, r, gradHorz);
         }

@@ -7,7 +7,6 @@ using C1.Win;
 using C1.Win.Themes.Shared;
 using C1.Win.Themes;
 using System.Windows.Forms;
-using C1.Win.Command.Map;
 
 namespace C1.Win.Command
 {

@@ -177,7 +177,7 @@ namespace C1.Olap
                     CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             }
         }
-        public void Refresh(ListChangedEventArgs e)
+        public void Refresh(System.ComponentModel.ListChangedEventArgs e)
         {
             if (_updating <= 0)
             {
@@ -188,7 +188,7 @@ namespace C1.Olap
                 }
                 ApplySort();
                 if (CollectionChanged != null)
-                    if(e.ListChangedType == ListChangedType.Reset)
+                    if(e.ListChangedType == System.ComponentModel.ListChangedType.Reset)
                         CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
                     else
                         CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, new List<object>()));

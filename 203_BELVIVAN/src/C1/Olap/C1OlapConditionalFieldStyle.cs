@@ -70,9 +70,9 @@ namespace C1.Olap
         [Browsable(false)]
         public override bool IsEmpty
         {
-            // A conditional style with ConditionType.None is empty even when colours are set, so
+            // A conditional style with ConditionType.NotSet is empty even when colours are set, so
             // it is neither applied nor saved.
-            get { return ConditionType == ConditionType.None || base.IsEmpty; }
+            get { return ConditionType == ConditionType.NotSet || base.IsEmpty; }
         }
         #endregion
 

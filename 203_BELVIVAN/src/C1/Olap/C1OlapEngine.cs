@@ -1,5 +1,4 @@
 using C1.Olap.SSAS;
-using BELVIVAN.FlexGrid;
 using Microsoft.AnalysisServices.AdomdClient;
 using System;
 using System.Collections;
@@ -98,14 +97,14 @@ namespace C1.Olap
                 if (value != _dataSource)
                 {
                     // disconnect old data source
-                    var old = _dataSource as IBindingList;
+                    var old = _dataSource as System.ComponentModel.IBindingList;
                     if (old != null) old.ListChanged -= _dataSource_ListChanged;
 
                     // set new data source
                     _dataSource = value;
 
                     // connect new data source
-                    var nds = _dataSource as IBindingList;
+                    var nds = _dataSource as System.ComponentModel.IBindingList;
                     if (nds != null) nds.ListChanged += _dataSource_ListChanged;
 
                     // refresh
@@ -260,7 +259,7 @@ namespace C1.Olap
             {
                 if (value != ShowTotalsRow)
                 {
-                    _showTotalsRows = value ? ShowTotals.GrandTotals : ShowTotals.NoTotals;
+                    _showTotalsRows = value ? ShowTotals.GrandTotals : ShowTotals.None;
                     Update();
                 }
             }
@@ -280,7 +279,7 @@ namespace C1.Olap
             {
                 if (value != ShowTotalsColumn)
                 {
-                    _showTotalsCols = value ? ShowTotals.GrandTotals : ShowTotals.NoTotals;
+                    _showTotalsCols = value ? ShowTotals.GrandTotals : ShowTotals.None;
                     Update();
                 }
             }
@@ -1345,14 +1344,14 @@ namespace C1.Olap
         {
             // NoTotals starts at the deepest level, so only leaf keys are built. Any other setting
             // starts at level 0, which is the grand total.
-            var rkStart = this._showTotalsRows == ShowTotals.NoTotals ? _rowFields.Count : 0;
+            var rkStart = this._showTotalsRows == ShowTotals.None ? _rowFields.Count : 0;
             // GrandTotals steps by the field count, so only level 0 and the leaf level are
             // visited. With 3 row fields the levels are 0 and 3, and subtotal levels 1 and 2 are
             // skipped. Math.Max keeps the step at least 1 so the loop ends when there are no
             // fields.
             var rkStep = this._showTotalsRows == ShowTotals.GrandTotals ? Math.Max(1, _rowFields.Count) : 1;
 
-            var ckStart = this._showTotalsCols == ShowTotals.NoTotals ? _columnFields.Count : 0;
+            var ckStart = this._showTotalsCols == ShowTotals.None ? _columnFields.Count : 0;
             var ckStep = this._showTotalsCols == ShowTotals.GrandTotals ? Math.Max(1, _columnFields.Count) : 1;
 
             if (_dataSource != null)
@@ -1687,11 +1686,11 @@ namespace C1.Olap
                                 // for backward compatibility
                                 if (xr.MoveToAttribute("ShowTotalsRow"))
                                 {
-                                    ShowTotalsRows = (bool.Parse(xr.Value) == true) ? ShowTotals.GrandTotals : ShowTotals.NoTotals;
+                                    ShowTotalsRows = (bool.Parse(xr.Value) == true) ? ShowTotals.GrandTotals : ShowTotals.None;
                                 }
                                 if (xr.MoveToAttribute("ShowTotalsColumn"))
                                 {
-                                    ShowTotalsColumns = (bool.Parse(xr.Value) == true) ? ShowTotals.GrandTotals : ShowTotals.NoTotals;
+                                    ShowTotalsColumns = (bool.Parse(xr.Value) == true) ? ShowTotals.GrandTotals : ShowTotals.None;
                                 }
                                 if (xr.MoveToAttribute("ShowZeros"))
                                 {

@@ -32,6 +32,36 @@ namespace C1.Win.Command.Docking.Drawing
 		internal static StringFormat s_tabFormatHorz;
 		internal static StringFormat s_tabFormatVert;
 
+		// The string formats and the caption/tab-area button glyphs (drawn: no image of them is in the tree).
+		static DockingTabRenderer()
+		{
+			dim = 9;
+			s_captionFormat = new StringFormat(StringFormatFlags.NoWrap);
+			s_captionFormat.LineAlignment = StringAlignment.Center;
+			s_captionFormat.Trimming = StringTrimming.EllipsisCharacter;
+			s_captionFormatR = (StringFormat)s_captionFormat.Clone();
+			s_captionFormatR.FormatFlags |= StringFormatFlags.DirectionRightToLeft;
+			s_tabFormatHorz = new StringFormat(StringFormatFlags.NoWrap);
+			s_tabFormatHorz.LineAlignment = StringAlignment.Center;
+			s_tabFormatHorz.Trimming = StringTrimming.EllipsisCharacter;
+			s_tabFormatVert = (StringFormat)s_tabFormatHorz.Clone();
+			s_tabFormatVert.FormatFlags |= StringFormatFlags.DirectionVertical;
+			s_frameTransparencyKey = Color.Magenta;
+
+			s_imgClose = Glyph(g => { g.DrawLine(Pens.Black, 1, 1, dim - 2, dim - 2); g.DrawLine(Pens.Black, 1, dim - 2, dim - 2, 1); });
+			s_imgList = Glyph(g => g.FillPolygon(Brushes.Black, new[] { new Point(1, 3), new Point(dim - 1, 3), new Point(dim / 2, dim - 2) }));
+			s_imgPinOn = Glyph(g => { g.DrawRectangle(Pens.Black, 2, 0, dim - 5, dim - 4); g.DrawLine(Pens.Black, 0, dim - 4, dim - 1, dim - 4); g.DrawLine(Pens.Black, dim / 2, dim - 4, dim / 2, dim - 1); });
+			s_imgPinOff = Glyph(g => { g.DrawRectangle(Pens.Black, 3, 2, dim - 4, dim - 5); g.DrawLine(Pens.Black, 3, 0, 3, dim - 1); g.DrawLine(Pens.Black, 0, dim / 2, 3, dim / 2); });
+		}
+
+		private static Image Glyph(Action<Graphics> draw)
+		{
+			Bitmap b = new Bitmap(dim, dim);
+			using (Graphics g = Graphics.FromImage(b))
+				draw(g);
+			return b;
+		}
+
 		public static Rectangle SInflateBorder(IDockingTab owner, Rectangle r)
 		{
 			Rectangle rc = r;

@@ -5,7 +5,6 @@ using System.Drawing.Imaging;
 #if GRAPECITY
 using GrapeCity.Win.CommandBars.Win32;
 #else
-using C1.Win.Command.Win32;
 #endif
 
 #if GRAPECITY

@@ -1,0 +1,146 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using C1.Win.Command;
+using Xunit;
+
+public class CommandTests
+{
+    // A toolbar that takes mouse clicks as the window would deliver them.
+    class ClickableToolBar : C1ToolBar
+    {
+        public void ClickAt(Point p)
+        {
+            var e = new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0);
+            OnMouseMove(e);
+            OnMouseDown(e);
+            OnMouseUp(e);
+        }
+    }
+
+    // A main menu that takes mouse clicks as the window would deliver them.
+    class ClickableMainMenu : C1MainMenu
+    {
+        public void ClickAt(Point p)
+        {
+            var e = new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0);
+            OnMouseMove(e);
+            OnMouseDown(e);
+            OnMouseUp(e);
+        }
+    }
+
+    // The first control of a process reports the missing licence; later ones run unlicensed.
+    static T Create<T>(Func<T> create)
+    {
+        try { return create(); }
+        catch (LicenseException) { return create(); }
+    }
+
+    class Ui : IDisposable
+    {
+        public readonly Form Form = new Form { ClientSize = new Size(400, 300) };
+        public readonly CalviNixHolder Holder;
+        public readonly CalviNix Open = new CalviNix { Text = "Open" };
+        public readonly CalviNix Bold = new CalviNix { Text = "Bold", CheckAutoToggle = true };
+        public readonly CalviNixMenu File = new CalviNixMenu { Text = "File" };
+        public readonly ClickableToolBar ToolBar;
+        public readonly ClickableMainMenu MainMenu;
+
+        public Ui()
+        {
+            Holder = Create(() => new CalviNixHolder());
+            Holder.Owner = Form;
+            foreach (var c in new CalviNix[] { Open, Bold, File })
+                Holder.Commands.Add(c);
+            File.CommandLinks.Add(new CalviNixLink(Open));
+            ToolBar = Create(() => new ClickableToolBar());
+            ToolBar.CommandHolder = Holder;
+            ToolBar.CommandLinks.Add(new CalviNixLink(Open));
+            ToolBar.CommandLinks.Add(new CalviNixLink(Bold));
+            MainMenu = Create(() => new ClickableMainMenu());
+            MainMenu.CommandHolder = Holder;
+            MainMenu.CommandLinks.Add(new CalviNixLink(File));
+            var dock = new CalviNixDock { Dock = DockStyle.Top };
+            dock.Controls.Add(ToolBar);
+            Form.Controls.Add(dock);
+            Form.Controls.Add(MainMenu);
+            Form.Show();
+            Application.DoEvents();
+        }
+
+        public void Click(CalviNixLink link)
+        {
+            var r = link.Bounds;
+            ToolBar.ClickAt(new Point(r.X + r.Width / 2, r.Y + r.Height / 2));
+        }
+
+        public void Dispose() => Form.Dispose();
+    }
+
+    [Fact]
+    public void ToolbarLinkClickRaisesCommandClick()
+    {
+        using (var ui = new Ui())
+        {
+            int clicks = 0;
+            ui.Open.Click += (s, e) => clicks++;
+            var link = ui.ToolBar.CommandLinks[0];
+            Assert.Same(ui.Open, link.Command);
+            Assert.False(link.Bounds.IsEmpty);
+            Assert.Same(ui.File, ui.MainMenu.CommandLinks[0].Command);
+
+            ui.Click(link);
+            Assert.Equal(1, clicks);
+
+            int popups = 0;
+            ui.File.Popup += (s, e) => popups++;
+            var r = ui.MainMenu.CommandLinks[0].Bounds;
+            ui.MainMenu.ClickAt(new Point(r.X + r.Width / 2, r.Y + r.Height / 2));
+            Assert.Equal(1, popups);
+        }
+    }
+
+    [Fact]
+    public void DisablingAndCheckingCommandUpdatesItsLinks()
+    {
+        using (var ui = new Ui())
+        {
+            int clicks = 0;
+            ui.Open.Click += (s, e) => clicks++;
+            ui.Open.Enabled = false;
+            Assert.False(ui.ToolBar.CommandLinks[0].Enabled);
+            Assert.False(ui.File.CommandLinks[0].Enabled);
+            ui.Click(ui.ToolBar.CommandLinks[0]);
+            Assert.Equal(0, clicks);
+
+            ui.Click(ui.ToolBar.CommandLinks[1]);
+            Assert.True(ui.Bold.Checked);
+        }
+    }
+
+    [Fact]
+    public void DockingTabSelectsPage()
+    {
+        using (var form = new Form { ClientSize = new Size(300, 200) })
+        {
+            var tab = Create(() => new C1DockingTab());
+            tab.Dock = DockStyle.Fill;
+            for (int i = 0; i < 3; i++)
+                tab.TabPages.Add(new C1DockingTabPage { Text = "Page " + i });
+            form.Controls.Add(tab);
+            form.Show();
+            int changed = 0;
+            tab.SelectedIndexChanged += (s, e) => changed++;
+
+            tab.SelectedIndex = 2;
+            Application.DoEvents();
+
+            Assert.Equal(1, changed);
+            Assert.Same(tab.TabPages[2], tab.SelectedTab);
+            Assert.True(tab.TabPages[2].Visible);
+            Assert.False(tab.TabPages[0].Visible);
+        }
+    }
+}
