@@ -29,7 +29,26 @@ namespace C1.Framework
         public ShowAsMonochrome ShowAsMonochrome { get; set; }
         public Stretch Stretch { get; set; }
 
-        private Image Image => Source ?? (ImageList != null && ImageIndex >= 0 && ImageIndex < ImageList.Images.Count ? ImageList.Images[ImageIndex] : null);
+        public C1BitmapIcon()
+        {
+        }
+
+        /// <summary>An icon of the given size from an image list, by key or else by index.</summary>
+        public C1BitmapIcon(string imageKey, Size size, Color transparentColor, ImageList imageList, int imageIndex)
+        {
+            ImageKey = imageKey;
+            Size = size;
+            TransparentColor = transparentColor;
+            ImageList = imageList;
+            ImageIndex = imageIndex;
+        }
+
+        /// <summary>A color drawn transparent (none when transparent or empty).</summary>
+        public Color TransparentColor { get; set; }
+
+        private Image Image => Source ?? (ImageList == null ? null
+            : !string.IsNullOrEmpty(ImageKey) && ImageList.Images.ContainsKey(ImageKey) ? ImageList.Images[ImageKey]
+            : ImageIndex >= 0 && ImageIndex < ImageList.Images.Count ? ImageList.Images[ImageIndex] : null);
 
         public override void Render(Graphics g, Rectangle r, Color color)
         {
@@ -38,7 +57,14 @@ namespace C1.Framework
                 return;
             if (ShowAsMonochrome != ShowAsMonochrome.Always)
             {
-                g.DrawImage(img, r);
+                if (TransparentColor.A == 0)
+                    g.DrawImage(img, r);
+                else
+                    using (var key = new ImageAttributes())
+                    {
+                        key.SetColorKey(TransparentColor, TransparentColor);
+                        g.DrawImage(img, r, 0, 0, img.Width, img.Height, GraphicsUnit.Pixel, key);
+                    }
                 return;
             }
             // Monochrome: every pixel takes the fore color and keeps its alpha.
@@ -210,6 +236,16 @@ namespace C1.Framework
             Color color = EffectiveForeColor;
             if (!IsEnabled && color.A > 0)
                 color = Color.FromArgb(color.A / 2, color);
+            if (Style != null && RenderStyle.ImageAllowFlip && RightToLeft)
+            {
+                // Mirrored about the icon's vertical middle (arrows that point the reading way).
+                var state = g.Save();
+                g.TranslateTransform(2 * x + sz.Width, 0);
+                g.ScaleTransform(-1, 1);
+                Icon.Render(g, new Rectangle(x, y, sz.Width, sz.Height), color);
+                g.Restore(state);
+                return;
+            }
             Icon.Render(g, new Rectangle(x, y, sz.Width, sz.Height), color);
         }
     }

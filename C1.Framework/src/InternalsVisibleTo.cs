@@ -29,4 +29,3 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Tile")]
 [assembly: InternalsVisibleTo("C1.Win.Chart.Finance")]
 [assembly: InternalsVisibleTo("C1.Win.ExpressionEditor")]
-[assembly: InternalsVisibleTo("ExpressionEditor.Tests")]

@@ -43,6 +43,28 @@ namespace C1.Framework
         /// <summary>The element's flags with its hot and pressed state.</summary>
         private ElementFlags StateFlags => _flags | (_hot ? ElementFlags.Hot : 0) | (_pressed ? ElementFlags.Pressed : 0);
 
+        /// <summary>
+        /// The first visible, enabled element under root that handles the mnemonic: the nearest
+        /// IMnemonicElement holding a text with that access key.
+        /// </summary>
+        public static IMnemonicElement FindMnemonic(Element root, char mnemonicChar)
+        {
+            if (root == null || !root.IsVisible || !root.IsEnabled)
+                return null;
+            var text = root as TextElement;
+            if (text != null && text.Text != null && Control.IsMnemonic(mnemonicChar, text.Text)
+                && text.GetParentOfType(typeof(IMnemonicElement)) is IMnemonicElement found)
+                return found;
+            if (root.HasChildren)
+                foreach (Element child in root.Children)
+                {
+                    var m = FindMnemonic(child, mnemonicChar);
+                    if (m != null)
+                        return m;
+                }
+            return null;
+        }
+
         /// <summary>Handles the mouse wheel over the element; true when it was used (else it goes to the parent).</summary>
         public virtual bool OnMouseWheel(MouseEventArgs e) => false;
 
@@ -135,6 +157,9 @@ namespace C1.Framework
     // Sizing a content measure out to the outer one (and back) along one axis: the combo box's list.
     public partial class Style
     {
+        /// <summary>Gets or sets whether an icon is mirrored in right-to-left layout.</summary>
+        public bool ImageAllowFlip { get; set; }
+
         /// <summary>Adds padding, border and margins to a content size.</summary>
         public Size Inflate(Size size) => Inflate(new Rectangle(Point.Empty, size)).Size;
 

@@ -1,9 +1,13 @@
-// Evaluates expressions with the expression editor's engine model (the one the WinForms editor
-// control drives) against a small list of orders; the editor's UI is not in the build yet.
+// Shows a C1ExpressionEditor (the WinForms expression editor control) bound to a small list of
+// orders: each expression is typed into the editor, which validates it (its error bar shows why a
+// bad one fails) and evaluates it against the first order.
+// With a .png argument the form is drawn into that file and closed; other arguments are expressions.
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
-using C1.ExpressionEditor.Model;
+using System.Windows.Forms;
+using C1.Win.ExpressionEditor;
 
 class Order
 {
@@ -14,6 +18,7 @@ class Order
 
 static class Program
 {
+    [STAThread]
     static void Main(string[] args)
     {
         var orders = new List<Order>
@@ -21,25 +26,61 @@ static class Program
             new Order { Customer = "Alice", Price = 12.5, Quantity = 4 },
             new Order { Customer = "Bob", Price = 3, Quantity = 10 },
         };
-        var model = new ExpressionEditorModel { DataSource = orders, ItemContext = orders[0] };
-        Console.WriteLine("Fields: " + string.Join(", ", model.GetExpressionItems().Where(i => i.ItemType == C1.ExpressionEditor.Engine.ItemType.Field).Select(i => i.Name)));
+        string png = args.FirstOrDefault(a => a.EndsWith(".png", StringComparison.OrdinalIgnoreCase));
+        var expressions = args.Where(a => a != png).ToArray();
+        if (expressions.Length == 0)
+            expressions = new[]
+            {
+                "[Price] * [Quantity]",
+                "UCase([Customer]) & \" ordered \" & [Quantity]",
+                "Sum([Price] * [Quantity])",
+                "Iif([Price] > 10, \"expensive\", \"cheap\")",
+                "1 + (2 * ",
+            };
 
-        var expressions = args.Length > 0 ? args : new[]
+        var form = new Form { Text = "C1ExpressionEditor", ClientSize = new Size(420, 120) };
+        C1ExpressionEditor editor;
+        try { editor = new C1ExpressionEditor(); }
+        catch (System.ComponentModel.LicenseException ex)
         {
-            "[Price] * [Quantity]",
-            "UCase([Customer]) & \" ordered \" & [Quantity]",
-            "Sum([Price] * [Quantity])",
-            "Iif([Price] > 10, \"expensive\", \"cheap\")",
-            "1 + (2 * ",
-        };
-        foreach (var text in expressions)
-        {
-            model.Expression = text;
-            object result;
-            if (model.TryEvaluate(out result))
-                Console.WriteLine("{0} = {1}", text, result);
-            else
-                Console.WriteLine("{0} : {1}", text, string.Join("; ", model.GetErrors().Select(e => e.FullMessage)));
+            // The first control of a process reports the missing licence; later ones run unlicensed.
+            Console.WriteLine("Licence: " + ex.Message);
+            editor = new C1ExpressionEditor();
         }
+        editor.Dock = DockStyle.Fill;
+        editor.DataSource = orders;
+        editor.ItemContext = orders[0];
+        form.Controls.Add(editor);
+
+        form.Shown += (s, e) =>
+        {
+            foreach (var text in expressions)
+            {
+                editor.Expression = text;
+                object result;
+                if (editor.TryEvaluate(out result))
+                    Console.WriteLine("{0} = {1}", text, result);
+                else
+                    Console.WriteLine("{0} : {1}", text, string.Join("; ", editor.GetErrors().Select(x => x.FullMessage)));
+            }
+            if (png != null)
+            {
+                Application.DoEvents();
+                using (var bmp = new Bitmap(form.ClientSize.Width, form.ClientSize.Height))
+                {
+                {
+                    // Mono draws a control without its children, so the editor's view and its
+                    // text box are drawn one after the other.
+                    var view = editor.Controls[0];
+                    view.DrawToBitmap(bmp, view.Bounds);
+                    foreach (Control c in view.Controls)
+                        c.DrawToBitmap(bmp, c.Bounds);
+                }
+                    bmp.Save(png);
+                }
+                form.Close();
+            }
+        };
+        Application.Run(form);
     }
 }

@@ -99,7 +99,7 @@ namespace C1.Win.ExpressionEditor.UI
         {
             // Only RightToLeft.Yes counts as right-to-left; No and Inherit both give
             // left-to-right.
-            _textErrorElement.RightToLeft = Editor.RightToLeft == RightToLeft.Yes ? true : false;
+            _textErrorElement.RightToLeft = Editor.RightToLeft == System.Windows.Forms.RightToLeft.Yes ? true : false;
         }            
     }
 }

@@ -12,7 +12,7 @@ namespace C1.Win.ExpressionEditor.UI
 	/// Supplies the editor theme and its defaults, and follows the same copy-or-reset rule as the
 	/// panel provider.
 	/// </summary>
-	internal class EditorThemeProvider : BaseThemeProvider
+	internal partial class EditorThemeProvider : BaseThemeProvider
 	{
 		public EditorThemeProvider(Control control)
 			: base(control)
@@ -35,7 +35,7 @@ namespace C1.Win.ExpressionEditor.UI
 			}
 		}
 
-		protected override BaseStyle CreateEmptyTheme()
+		protected override C1.Win.Themes.BaseStyle CreateEmptyTheme()
 		{
 			var theme = new ExpressionEditorTheme(this);
 

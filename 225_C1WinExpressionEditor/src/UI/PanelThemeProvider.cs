@@ -41,7 +41,7 @@ namespace C1.Win.ExpressionEditor.UI
 		/// The defaults use system colours wherever possible, so the panel follows the Windows
 		/// colour scheme.
 		/// </summary>
-		protected override BaseStyle CreateEmptyTheme()
+		protected override C1.Win.Themes.BaseStyle CreateEmptyTheme()
 		{
 			var theme = new ExpressionEditorPanelTheme(this);
 

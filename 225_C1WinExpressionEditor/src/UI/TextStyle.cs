@@ -24,6 +24,11 @@ namespace C1.Win.ExpressionEditor.UI
         {
         }
 
+        internal BaseStyle(BaseThemeProvider provider)
+            : base(provider)
+        {
+        }
+
         /// <summary>
         /// Reduces a theme brush to one representative color: the solid color, start color, center
         /// color, or first interpolation color. Unknown brush types give SystemColors.Control.

@@ -1,0 +1,82 @@
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Framework;
+using C1.Win.ExpressionEditor;
+using C1.Win.ExpressionEditor.UI;
+using Xunit;
+
+namespace ExpressionEditor.Tests
+{
+    // The WinForms editor control: text typed into its text box drives validation, the error bar,
+    // evaluation and the completion list.
+    public class EditorControlTests
+    {
+        public class Order
+        {
+            public string Customer { get; set; }
+            public double Price { get; set; }
+            public int Quantity { get; set; }
+        }
+
+        static C1ExpressionEditor Create(out RichTextBox box)
+        {
+            var orders = new List<Order> { new Order { Customer = "Ann", Price = 2.5, Quantity = 4 } };
+            var editor = new C1ExpressionEditor(false) { DataSource = orders, ItemContext = orders[0] };
+            box = (RichTextBox)Field(editor, "_editor");
+            return editor;
+        }
+
+        static object Field(object o, string name) =>
+            o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
+
+        static void Raise(Control c, string method, EventArgs e) =>
+            typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { e });
+
+        [Fact]
+        public void TypedExpressionEvaluatesAgainstBoundItem()
+        {
+            using (var editor = Create(out var box))
+            {
+                box.Text = "[Price] * [Quantity]";
+                Assert.Equal("[Price] * [Quantity]", editor.Expression);
+                Assert.True(editor.IsValid);
+                Assert.Equal(10.0, Convert.ToDouble(editor.Evaluate()));
+            }
+        }
+
+        [Fact]
+        public void BadExpressionShowsErrorInErrorBar()
+        {
+            using (var editor = Create(out var box))
+            {
+                box.Text = "[Price] * (2 + ";
+                Assert.False(editor.IsValid);
+                var panel = (EditorPanel)Field(editor, "_panel");
+                var bar = (TextElement)Field(panel, "_textErrorElement");
+                Assert.Equal(editor.GetErrors()[0].FullMessage, bar.Text);
+                box.Text = "[Price]";
+                Assert.Equal(string.Empty, bar.Text);
+            }
+        }
+
+        [Fact]
+        public void CompletionListInsertsFieldIntoText()
+        {
+            using (var form = new Form())
+            using (var editor = Create(out var box))
+            {
+                form.Controls.Add(editor);
+                form.Show();
+                box.Text = "1 + ";
+                box.SelectionStart = box.Text.Length;
+                Raise(box, "OnKeyPress", new KeyPressEventArgs('Q'));
+                box.SelectedText = "Q";
+                Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Enter));
+                Assert.Equal("1 + [Quantity]", editor.Expression);
+                Assert.Equal(5.0, Convert.ToDouble(editor.Evaluate()));
+            }
+        }
+    }
+}
