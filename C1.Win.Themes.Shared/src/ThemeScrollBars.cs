@@ -1,33 +1,42 @@
-// The themed scroll bars of a scrollable control (namespace C1.Win.Themes.Shared), which no part holds:
-// written from ThemeScrollableControl, its only caller here. It keeps the scroll size and positions
-// and draws the bars into the control's frame; the hidden system bars stay off.
+// The themed scroll bars of a scrollable control (namespace C1.Win.Themes.Shared), which no part
+// holds: written from its callers (the split container's ThemeScrollableControl, the grid). It keeps
+// the scroll size and positions and draws the bars into the control's frame; the frame's other
+// messages are left to the system bars (the same result as unthemed bars).
 using System;
 using System.Drawing;
 using System.Windows.Forms;
 
 namespace C1.Win.Themes.Shared
 {
-    internal partial class ThemeScrollBars
+    public class ThemeScrollBars
     {
         private readonly Control _owner;
         private Size _scrollSize;
         private int _hPos, _vPos;
 
-        public ThemeScrollBars(Control owner, bool autoScroll)
+        public ThemeScrollBars(Control owner, bool ownerDrawsFrame)
         {
             _owner = owner;
         }
 
         public ScrollBars ScrollBars { get; set; }
         public bool Use { get; set; }
+        public bool ForceVerticalScrollBar { get; set; }
+        public bool ForceHorizontalScrollBar { get; set; }
         public object Theme { get; private set; }
         public string ThemePath { get; private set; }
 
-        public void ApplyScrollBarsStyle(object theme, string path)
+        public void ApplyScrollBarsStyle(object theme, string path, params object[] args)
         {
             Theme = theme;
             ThemePath = path;
-            _owner.Invalidate();
+            _owner?.Invalidate();
+        }
+
+        public void ResetScrollBarsStyle()
+        {
+            Theme = null;
+            ThemePath = null;
         }
 
         public void SetScrollSize(Size size)
@@ -37,8 +46,8 @@ namespace C1.Win.Themes.Shared
             VerticalPosition = _vPos;
         }
 
-        private int MaxH => Math.Max(0, _scrollSize.Width - _owner.ClientSize.Width);
-        private int MaxV => Math.Max(0, _scrollSize.Height - _owner.ClientSize.Height);
+        private int MaxH => Math.Max(0, _scrollSize.Width - (_owner?.ClientSize.Width ?? 0));
+        private int MaxV => Math.Max(0, _scrollSize.Height - (_owner?.ClientSize.Height ?? 0));
 
         public int HorizontalPosition
         {
@@ -54,11 +63,23 @@ namespace C1.Win.Themes.Shared
 
         public int HorizontalTrackPosition => _hPos;
         public int VerticalTrackPosition => _vPos;
+        public bool HorizontalScrollBarIsVisible => ForceHorizontalScrollBar || (ScrollBars & ScrollBars.Horizontal) != 0 && _scrollSize.Width > 0;
+        public bool VerticalScrollBarIsVisible => ForceVerticalScrollBar || (ScrollBars & ScrollBars.Vertical) != 0 && _scrollSize.Height > 0;
+        public int VerticalScrollBarWidth => SystemInformation.VerticalScrollBarWidth;
+
+        public void NcCalcSize(ref Message m) { }
+        public void NcHitTest(ref Message m) { }
+        public void NcMouseHover(ref Message m) { }
+        public void MouseMove(ref Message m) { }
+        public void NcMouseMove(ref Message m) { }
+        public void NcMouseLeave(ref Message m) { }
+        public void NcLButtonDown(ref Message m) { }
+        public void LButtonUp(ref Message m) { }
 
         /// <summary>Draws the visible bars (track and thumb) along the right and bottom edges of the window DC.</summary>
         public void NcPaint(IntPtr hdc)
         {
-            if (hdc == IntPtr.Zero || !Use)
+            if (hdc == IntPtr.Zero || !Use || _owner == null)
                 return;
             int w = SystemInformation.VerticalScrollBarWidth, h = SystemInformation.HorizontalScrollBarHeight;
             Size size = _owner.Size;
