@@ -1,7 +1,7 @@
 // Stand-ins for the input controls the tree's in-place editors (BaseC1Editor.cs) derive from and no
-// project builds yet: C1.Win.Input's C1NumericEdit (no part holds its class) and C1ComboBox (its
-// drop-down base classes are in no part), and C1.Win.Calendar's C1DateEdit (240_C1). The editor
-// interfaces and C1TextBox come from C1.Win.Input (144_C1/C1.Win.Input.csproj). Each stand-in is the
+// project builds yet: C1.Win.Input's C1NumericEdit (no part holds its class) and C1.Win.Calendar's
+// C1DateEdit (240_C1). The editor interfaces, C1TextBox and C1ComboBox come from C1.Win.Input
+// (144_C1/C1.Win.Input.csproj). Each stand-in is the
 // standard Windows Forms control; the value is the edited text or the control's own value.
 using System;
 using System.Collections;
@@ -46,54 +46,6 @@ namespace C1.Win.Input
         public void ThemeChanged(object theme) { }
     }
 
-    internal class C1ComboBox : ComboBox, IInputEditor, IEmbeddedEditor
-    {
-        private IDictionary _items;
-
-        /// <summary>Key/value pairs listed by their value; the key is the edited value when TranslateValue is set.</summary>
-        public object ItemsDataSource
-        {
-            get => _items;
-            set
-            {
-                _items = value as IDictionary;
-                Items.Clear();
-                if (_items != null)
-                    foreach (DictionaryEntry de in _items)
-                        Items.Add(de.Value);
-            }
-        }
-        public string ItemsDisplayMember { get; set; }
-        public string ItemsValueMember { get; set; }
-        public bool TranslateValue { get; set; }
-
-        public object GetValue()
-        {
-            if (TranslateValue && _items != null)
-                foreach (DictionaryEntry de in _items)
-                    if (Equals(de.Value?.ToString(), Text))
-                        return de.Key;
-            return Text;
-        }
-        public object SetValue(object value)
-        {
-            Text = TranslateValue && _items != null && value != null && _items.Contains(value)
-                ? _items[value]?.ToString() : value?.ToString() ?? string.Empty;
-            return GetValue();
-        }
-        public void Initialize(object value, IDictionary attrs)
-        {
-            InputEditorHelper.Initialize(this, value, attrs);
-            SetValue(value);
-        }
-        public void SetFormat(string format) { }
-        public bool IsValueValid() => true;
-        public BaseStyle GetStyles() => null;
-        public UITypeEditorEditStyle GetEditStyle() => UITypeEditorEditStyle.DropDown;
-        public bool HandleFinishEdit(KeyEventArgs e) => InputEditorHelper.HandleFinishEdit(e);
-        public new void UpdateBounds(Rectangle rc) => Bounds = rc;
-        public void ThemeChanged(object theme) { }
-    }
 }
 
 namespace C1.Win.Calendar

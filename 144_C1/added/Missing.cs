@@ -147,13 +147,14 @@ namespace C1.Win.Input.Base
 
         protected virtual void DisposeHostedControl()
         {
+            // The box still answers HostedControl while it is destroyed: its last messages reach the holder.
             var c = _hostedControl;
-            _hostedControl = null;
             if (c != null && !c.IsDisposed)
             {
                 Controls.Remove(c);
                 c.Dispose();
             }
+            _hostedControl = null;
         }
 
         protected override void Dispose(bool disposing)

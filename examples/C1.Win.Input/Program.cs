@@ -4,7 +4,9 @@ using System.Windows.Forms;
 using C1.Win.Input;
 
 // A form with the input editors: a C1TextBox holding a decimal value shown in currency format,
-// a C1Label showing a date in a custom format, a C1CheckBox and a C1Button that counts its clicks.
+// a C1Label showing a date in a custom format, a C1CheckBox, a C1Button that counts its clicks and a
+// C1DropDownControl whose drop-down holds a list (selecting a list item closes it and sets its text)
+// and a C1ComboBox filled with items, one selected.
 // With an argument the form is drawn into that PNG file and closed.
 static class Program
 {
@@ -22,7 +24,7 @@ static class Program
     [STAThread]
     static void Main(string[] args)
     {
-        var form = new Form { Text = "C1.Win.Input", ClientSize = new Size(320, 200) };
+        var form = new Form { Text = "C1.Win.Input", ClientSize = new Size(320, 220) };
 
         var textBox = Create(() => new C1TextBox());
         textBox.SetBounds(10, 10, 200, 24);
@@ -47,13 +49,32 @@ static class Program
         button.SetBounds(10, 112, 100, 28);
         button.Click += (s, e) => { clicks++; check.Checked = !check.Checked; };
 
-        form.Controls.AddRange(new Control[] { textBox, label, check, button });
+        var dropDown = Create(() => new C1DropDownControl());
+        dropDown.SetBounds(10, 150, 200, 24);
+        var list = new ListBox { Width = 200, Height = 80 };
+        list.Items.AddRange(new object[] { "Red", "Green", "Blue" });
+        list.SelectedIndexChanged += (s, e) => { dropDown.Text = (string)list.SelectedItem; dropDown.DroppedDown = false; };
+        dropDown.Control = list;
+        dropDown.DropDownClosed += (s, e) => Console.WriteLine($"DropDown: closed, text '{dropDown.Text}'");
+
+        var combo = Create(() => new C1ComboBox());
+        combo.SetBounds(10, 184, 200, 24);
+        combo.Items.AddRange(new[] { "Small", "Medium", "Large" });
+        combo.SelectedIndex = 2;
+
+        form.Controls.AddRange(new Control[] { textBox, label, check, button, dropDown, combo });
         form.Shown += (s, e) =>
         {
             button.PerformClick();
             Console.WriteLine($"TextBox: value {textBox.Value} text '{textBox.Text}'");
             Console.WriteLine($"Label: '{label.Text}'");
             Console.WriteLine($"Button clicks {clicks}, check box {(check.Checked ? "checked" : "unchecked")}");
+            dropDown.DroppedDown = true;
+            Console.WriteLine($"DropDown: open {dropDown.DroppedDown}");
+            list.SelectedIndex = 1;
+            combo.DroppedDown = true;
+            Console.WriteLine($"ComboBox: item {combo.SelectedIndex} text '{combo.Text}', list open {combo.DroppedDown}");
+            combo.DroppedDown = false;
             if (args.Length > 0)
             {
                 Application.DoEvents();

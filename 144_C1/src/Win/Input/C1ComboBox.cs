@@ -3,10 +3,8 @@
 using C1.Framework;
 using C1.Win.Input.Base;
 using C1.Win.Input.Base.Views;
-using C1.Win.Input.Designer;
 using C1.Win.Input.DropDownForms;
 using C1.Win.Input.Editors;
-using C1.Win.Input.Events;
 using C1.Win.Input.Localization;
 using C1.Win.Input.Styles;
 using C1.Win.Input.Theming;

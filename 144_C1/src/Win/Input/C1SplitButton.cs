@@ -48,7 +48,7 @@ namespace C1.Win.Input
 
         public C1SplitButton() : base(new SplitButtonThemeProvider())
         {
-            Licensing.ProviderInfo.Validate(typeof(C1SplitButton), this);
+            C1.Util.Licensing.ProviderInfo.Validate(typeof(C1SplitButton), this);
 
             // The control acts as its own drop-down owner; DroppedDown reaches
             // HandleDropDownClosed through this interface field.

@@ -1,6 +1,5 @@
 using C1.Framework;
 using C1.Win.Input.Base.DropDownForms;
-using C1.Win.Input.Models;
 using C1.Win.Input.Styles;
 using C1.Win.Input.Views;
 using System;
@@ -101,7 +100,7 @@ namespace C1.Win.Input.DropDownForms
             // becomes both the scroll extent and the default size of the list.
             var newSize = XViewEx.InflateBorder(XView, _view.Style.Inflate(_view.Bounds.Size));
 
-            XView.ScrollSize = newSize;
+            // The view's scroll extent is its element, whose height follows the items (AutoSizeElement.Column).
             // A DropDownWidth of -1 sizes the list to its measured content, and any other value is
             // used as the pixel width as it is.
             if (_combobox.DropDownWidth == -1)
@@ -273,10 +272,7 @@ namespace C1.Win.Input.DropDownForms
                 {
                     _view.Items.AddRange(_itemFactory.CreateViews().Select(x => x.GetElement()).ToArray());
                 }
-                if (_itemFactory.GetElement(item) is C1.Framework.Html.HtmlElement ele)
-                {
-                    return ele.GetInnerImage();
-                }
+                // HTML item images need the HTML element layer, which no part holds.
             }
 
             return null;
@@ -422,11 +418,11 @@ namespace C1.Win.Input.DropDownForms
                 .Where(x => x.Visible);
             var hlItem = visibleItems
                     .Skip(hlIndex + 1)
-                    .FirstOrDefault(x => x.Text.StartsWith(prefix));
+                    .FirstOrDefault(x => x.Text.StartsWith(prefix.ToString()));
             if (hlItem == null)
             {
                 hlItem = visibleItems
-                    .FirstOrDefault(x => x.Text.StartsWith(prefix));
+                    .FirstOrDefault(x => x.Text.StartsWith(prefix.ToString()));
             }
             if(hlItem == null)
                 return null;

@@ -5,7 +5,6 @@ namespace C1.Win.Input.DropDownForms
     using C1.Framework;
     using C1.Win.Input.Views;
     using C1.Win.Themes;
-    using Drawing2D;
 
     internal interface IComboDropDownForm : IDropDownForm, IDisposable
     {
@@ -27,7 +26,7 @@ namespace C1.Win.Input.DropDownForms
         /// These overloads look up a visible item by position or by a leading character.
         /// </summary>
         ComboBoxItem GetVisibleItem(Char prefix);
-        (IComboBoxItemView, int) GetHighlightItem();
+        (IComboBoxItemView item, int index) GetHighlightItem();
         void ClearCache();
 
         event EventHandler<ItemTooltipShowingEventArgs> TooltipShowing;

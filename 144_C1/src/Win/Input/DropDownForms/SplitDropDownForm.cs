@@ -190,7 +190,7 @@ namespace C1.Win.Input.DropDownForms
         if (item.Visible && item.Enabled)
         {
           Items.Add(item);
-          (item.ContentElement as ISplitButtonItemView).HotChanged += Item_HotChanged;
+          (((IDropDownOwnerExtended)item).ContentElement as ISplitButtonItemView).HotChanged += Item_HotChanged;
         }
       }
       DeselectCurrentItem();

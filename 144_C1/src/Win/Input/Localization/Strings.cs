@@ -20,7 +20,7 @@ namespace C1.Win.Input.Localization
 	/// Localized string resource access helper.
 	/// </summary>
 	[System.Reflection.Obfuscation(Exclude=true,ApplyToMembers=true)]
-	public static class Strings
+	public static partial class Strings
 	{
 		private static System.Resources.ResourceManager s_ResourceManager;
 

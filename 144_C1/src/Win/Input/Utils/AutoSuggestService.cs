@@ -35,7 +35,7 @@ namespace C1.Win.Input.Utils
         public void UpdateTextSelection()
         {
             //fix an issue when select all works incorrectly in htmlcontainer after handling text box changing
-            if (_inAutoSuggestMode && _holder.Text.Contains(_autoSuggestText, StringComparison.CurrentCultureIgnoreCase))
+            if (_inAutoSuggestMode && _holder.Text.IndexOf(_autoSuggestText, StringComparison.CurrentCultureIgnoreCase) >= 0)
             {
                 _holder.Select(_holder.Text.Length, 0);
             }

@@ -8,7 +8,6 @@ using C1.Win.Input.Resources;
 using C1.Win.Input.Utils;
 
 using C1.Framework;
-using C1.Framework.TextFormatting;
 using System.Windows.Forms.VisualStyles;
 
 namespace C1.Win.Input.Views
@@ -17,7 +16,7 @@ namespace C1.Win.Input.Views
     /// Drop-down row made of an icon panel followed by single-line text. The row is laid out from
     /// the right edge when RightToLeft is set.
     /// </summary>
-    internal class ComboBoxItemView : ButtonElement, IComboBoxItemView, IDisposable, Accessibility.IAccessibleElement
+    internal class ComboBoxItemView : ButtonElement, IComboBoxItemView, IDisposable, C1.Framework.Accessibility.IAccessibleElement
     {
         readonly TextElement _textElement;
         readonly StackPanel _iconPanel;
@@ -30,7 +29,7 @@ namespace C1.Win.Input.Views
 
         public ComboBoxItemView(ComboBoxItem owner)
         {
-            AccessibleObject = new Accessibility.ElementAccessibleObject(this);
+            AccessibleObject = new C1.Framework.Accessibility.ElementAccessibleObject(this);
             _owner = owner;
 
             Style = new Style(this)
@@ -165,23 +164,23 @@ namespace C1.Win.Input.Views
 
         #region IAccessibleElement
 
-        Element Accessibility.IAccessibleElement.Element => this;
+        Element C1.Framework.Accessibility.IAccessibleElement.Element => this;
 
-        public AccessibilityObject AccessibleObject { get; }
-        AccessibleRole Accessibility.IAccessibleElement.Role {
+        public AccessibleObject AccessibleObject { get; }
+        AccessibleRole C1.Framework.Accessibility.IAccessibleElement.Role {
             get { return AccessibleRole.ListItem; }
         }
 
-        string Accessibility.IAccessibleElement.Name {
+        string C1.Framework.Accessibility.IAccessibleElement.Name {
             get { return _owner.DisplayText; }
         }
 
-        string Accessibility.IAccessibleElement.Value {
+        string C1.Framework.Accessibility.IAccessibleElement.Value {
             get { return _owner.Value?.ToString(); }
             set { _owner.Value = value; }
         }
 
-        AccessibleStates Accessibility.IAccessibleElement.State {
+        AccessibleStates C1.Framework.Accessibility.IAccessibleElement.State {
             get {
                 var state = AccessibleStates.Selectable;
                 if (IsHot)
@@ -190,20 +189,20 @@ namespace C1.Win.Input.Views
             }
         }
 
-        List<Accessibility.IAccessibleElement> Accessibility.IAccessibleElement.Children {
+        List<C1.Framework.Accessibility.IAccessibleElement> C1.Framework.Accessibility.IAccessibleElement.Children {
             get { return null; }
         }
 
-        string Accessibility.IAccessibleElement.DefaultAction {
+        string C1.Framework.Accessibility.IAccessibleElement.DefaultAction {
             get { return "Click"; }
         }
 
-        void Accessibility.IAccessibleElement.DoDefaultAction()
+        void C1.Framework.Accessibility.IAccessibleElement.DoDefaultAction()
         {
             OnClick();
         }
 
-        void Accessibility.IAccessibleElement.Focus()
+        void C1.Framework.Accessibility.IAccessibleElement.Focus()
         {
             Focus();
         }

@@ -17,7 +17,7 @@ namespace C1.Win.Input.Views
     /// Drop-down panel that stacks item views vertically and picks each item's style from its
     /// state.
     /// </summary>
-    internal class ComboDropDownView : InputPanel, IComboDropDownView, IDisposable, Accessibility.IAccessibleElementsHolder
+    internal class ComboDropDownView : InputPanel, IComboDropDownView, IDisposable, C1.Framework.Accessibility.IAccessibleElementsHolder
     {
         public ComboDropDownView()
         {
@@ -207,9 +207,9 @@ namespace C1.Win.Input.Views
         }
         #endregion
         #region IAccessibleElementsHolder
-        List<Accessibility.IAccessibleElement> Accessibility.IAccessibleElementsHolder.GetAccessibleElements()
+        List<C1.Framework.Accessibility.IAccessibleElement> C1.Framework.Accessibility.IAccessibleElementsHolder.GetAccessibleElements()
         {
-            return Items.Cast<Accessibility.IAccessibleElement>().ToList();
+            return Items.Cast<C1.Framework.Accessibility.IAccessibleElement>().ToList();
         }
         #endregion
         #region IComboDropDownView

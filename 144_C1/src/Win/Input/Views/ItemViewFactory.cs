@@ -8,7 +8,6 @@ using C1.Win.Input.Resources;
 using C1.Win.Input.Utils;
 
 using C1.Framework;
-using C1.Framework.TextFormatting;
 
 namespace C1.Win.Input.Views
 {
@@ -97,7 +96,8 @@ namespace C1.Win.Input.Views
                             {
                                 images = GetImages(item.ImageList);
                             }
-                            view = new ComboBoxHtmlItemView(item, _combobox, images, _combobox.IsRtl);
+                            // The HTML item view needs an HTML element layer that no part holds.
+                            throw new NotSupportedException("HTML items are not available in this build.");
                             break;
                         default:
                             view = new ComboBoxItemView(item);

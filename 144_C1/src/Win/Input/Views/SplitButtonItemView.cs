@@ -4,6 +4,7 @@ using System.Windows.Forms;
 using System.Collections.Generic;
 using C1.Framework;
 using C1.Framework.Accessibility;
+using C1.Win.Input.Localization;
 using C1.Win.Input.Utils;
 using C1.Framework.Theming;
 

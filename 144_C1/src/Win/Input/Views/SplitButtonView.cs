@@ -6,6 +6,7 @@ using C1.Framework.Accessibility;
 using C1.Framework.Theming;
 using C1.Win.Input.Base.Views;
 using C1.Win.Input.Styles;
+using C1.Win.Input.Localization;
 using C1.Win.Input.Utils;
 using C1.Win.Themes;
 

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using C1.Framework;
 using C1.Framework.Accessibility;
 using C1.Win.Input.Base;
-using C1.Win.Input.Base.Utils;
+using C1.Win.Input.Utils;
 using C1.Win.Input.Base.Views;
 
 namespace C1.Win.Input.Views

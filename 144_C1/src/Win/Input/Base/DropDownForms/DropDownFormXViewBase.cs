@@ -154,12 +154,12 @@ namespace C1.Win.Input.Base.DropDownForms
 		{
 			if (element.IsVisible && element.IsEnabled)
 			{
-				ContentElement ce;
+				TextElement ce;
 
-				ce = element as ContentElement;
+				ce = element as TextElement;
 				if (ce != null && ce.RenderStyle.HotkeyPrefix != HotkeyPrefix.None)
 				{
-					var content = ce.GetValue() as string;
+					var content = ce.Text;
 
 					if (content != null && Control.IsMnemonic(mnemonicChar, content))
 					{
