@@ -4,3 +4,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.TreeView")]
 [assembly: InternalsVisibleTo("C1.Win.Input.MultiSelect")]
 [assembly: InternalsVisibleTo("Input.Tests")]
+[assembly: InternalsVisibleTo("C1.Win.Input.Pickers")]

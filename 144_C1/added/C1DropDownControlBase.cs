@@ -118,12 +118,13 @@ namespace C1.Win.Input.Base
                 {
                     if (!Visible || !Enabled)
                         return;
+                    // The form exists before Opening, so handlers can fill it.
+                    if (_form == null || _form.IsDisposed)
+                        _form = CreateDropDownForm();
                     var e = new CancelEventArgs();
                     OnDropDownOpening(e);
                     if (e.Cancel)
                         return;
-                    if (_form == null || _form.IsDisposed)
-                        _form = CreateDropDownForm();
                     DropDownFormOpening();
                 }
                 else if (!IsClosing)
@@ -175,7 +176,7 @@ namespace C1.Win.Input.Base
         /// <summary>The width of the drop-down; -1 uses the default width.</summary>
         [C1Category("Appearance")]
         [C1Description("C1DropDownControlBase.DropDownWidth", "The width of the drop-down.")]
-        public int DropDownWidth
+        public virtual int DropDownWidth
         {
             get { return _dropDownWidth; }
             set { _dropDownWidth = value; }

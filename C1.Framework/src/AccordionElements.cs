@@ -26,6 +26,8 @@ namespace C1.Framework
         MinimumSize,
         /// <summary>A scrolled column: the element takes the view's width, its height follows the content.</summary>
         Column,
+        /// <summary>The pickers' name (166) of Column.</summary>
+        VertBounds = Column,
     }
 
     public partial class Element

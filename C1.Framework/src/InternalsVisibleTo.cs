@@ -29,3 +29,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Tile")]
 [assembly: InternalsVisibleTo("C1.Win.Chart.Finance")]
 [assembly: InternalsVisibleTo("C1.Win.ExpressionEditor")]
+[assembly: InternalsVisibleTo("C1.Win.Input.Pickers")]

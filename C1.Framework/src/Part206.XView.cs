@@ -11,7 +11,11 @@ namespace C1.Framework
 
         /// <summary>Size of the scrolled content: the root element, or the client area while there is none.</summary>
         [System.ComponentModel.Browsable(false)]
-        public Size ScrollSize => Element?.Size ?? ClientSize;
+        public Size ScrollSize
+        {
+            get => Element?.Size ?? ClientSize;
+            set { if (Element != null) Element.Size = value; }
+        }
 
         /// <summary>The part of the client area the content scrolls in; the view draws no scroll bars of its own, so all of it.</summary>
         [System.ComponentModel.Browsable(false)]

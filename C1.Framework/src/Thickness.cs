@@ -75,21 +75,27 @@ namespace C1.Framework
 
     // Left/Top/Right/Bottom name the sides on one axis (the accordion switches on them beside Near/Far, so they
     // have values of their own); Stretch is Spread.
-    public enum Alignment { Near, Center, Far, Spread, FarAway, Left, Right, Bottom, Default, Stretch = Spread }
+    public enum Alignment { Near, Center, Far, Spread, FarAway, Left, Right, Bottom, Default, Stretch = Spread,
+        // The pickers' (166) corner names, read on the axis they are set on.
+        LeftCenter = Left, CenterBottom = Center }
 
     public enum ImageAlignment { TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight,
         // Horizontal then vertical Near/Center/Far names of the same corners.
         NearNear = TopLeft, CenterNear = TopCenter, FarNear = TopRight, NearCenter = MiddleLeft, CenterCenter = MiddleCenter,
         FarCenter = MiddleRight, NearFar = BottomLeft, CenterFar = BottomCenter, FarFar = BottomRight, Center = MiddleCenter,
         // Vertical-then-horizontal and single-edge names (240).
-        LeftTop = TopLeft, Left = MiddleLeft, Stretch = MiddleCenter }
+        LeftTop = TopLeft, Left = MiddleLeft, Stretch = MiddleCenter,
+        // The pickers' name (166).
+        CenterRight = MiddleRight }
 
     // Fit shrinks a larger image (Auto); Clip keeps the image size and clips it (Centered).
     public enum ImageScaling { Auto, Centered, Stretched, Tiled, UniformContained, UniformCovered, UniformHorizontal, UniformVertical, Fit = Auto, Clip = Centered,
         // The image at its own size (240).
         None = Centered, Native = Centered,
         // The input editors' names (144): Hide draws no image; the Tile variants tile the image.
-        Hide = 100, Scale = UniformContained, Stretch = Stretched, Tile = Tiled, TileStretch = 101, TileFlipX = 102, TileFlipY = 103 }
+        Hide = 100, Scale = UniformContained, Stretch = Stretched, Tile = Tiled, TileStretch = 101, TileFlipX = 102, TileFlipY = 103,
+        // The pickers' names (166): SizeToFit scales the image into the box; ShrinkOnly only shrinks a larger one.
+        SizeToFit = UniformContained, ShrinkOnly = Auto }
 
     public enum TextDirection { Normal, Up, Down, Left, Horizontal = Normal, VerticalAscending = Up, VerticalDescending = Down }
 

@@ -24,7 +24,7 @@ namespace C1.Win.Input.Pickers.ColorPicker
         private bool _allowEmpty = false;
         private Color _color = Color.Transparent;
         private string _emptyColorCaption = String.Empty;
-        private ColorFormatType _format = ColorFormatType.Html;
+        private ColorFormatType _format = ColorFormatType.Default;
 
         #endregion
 
@@ -151,7 +151,7 @@ namespace C1.Win.Input.Pickers.ColorPicker
                 return "#" + color.ToArgb().ToString("X").PadLeft(8, '0');
             else if (Format == ColorFormatType.ARGB)
                 return String.Format("{0}; {1}; {2}; {3}", color.A, color.R, color.G, color.B);
-            else if (Format == ColorFormatType.Html || Format == ColorFormatType.Name)
+            else if (Format == ColorFormatType.Default || Format == ColorFormatType.Name)
             {
                 if (color.IsEmpty)
                 {

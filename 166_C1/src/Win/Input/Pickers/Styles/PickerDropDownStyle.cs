@@ -10,7 +10,7 @@ namespace C1.Win.Input.Pickers.Styles
     /// <summary>
     /// Lets you get or set styles for the drop down.
     /// </summary>
-    public class PickerDropDownStyle : DropDownStyle
+    public class PickerDropDownStyle : C1.Win.Input.Styles.DropDownStyle
     {
         #region Ctor and override
         /// <summary>
