@@ -1,8 +1,7 @@
-// Stand-ins for the input controls the tree's in-place editors (BaseC1Editor.cs) derive from and no
-// project builds yet: C1.Win.Input's C1NumericEdit (no part holds its class) and C1.Win.Calendar's
-// C1DateEdit (240_C1). The editor interfaces, C1TextBox and C1ComboBox come from C1.Win.Input
-// (144_C1/C1.Win.Input.csproj). Each stand-in is the
-// standard Windows Forms control; the value is the edited text or the control's own value.
+// Stand-in for the input control the tree's in-place editors (BaseC1Editor.cs) derive from and no
+// project builds yet: C1.Win.Input's C1NumericEdit (no part holds its class). The editor interfaces,
+// C1TextBox and C1ComboBox come from C1.Win.Input (144_C1/C1.Win.Input.csproj), C1DateEdit from
+// C1.Win.Calendar (240_C1). The stand-in is the standard Windows Forms text box; the value is the edited text.
 using System;
 using System.Collections;
 using System.Drawing;
@@ -46,36 +45,4 @@ namespace C1.Win.Input
         public void ThemeChanged(object theme) { }
     }
 
-}
-
-namespace C1.Win.Calendar
-{
-    using C1.Win.Input;
-
-    internal class C1DateEdit : DateTimePicker, IInputEditor, IEmbeddedEditor
-    {
-        public object GetValue() => Value;
-        public object SetValue(object value)
-        {
-            if (value is DateTime d) Value = d;
-            else if (value != null && DateTime.TryParse(value.ToString(), out d)) Value = d;
-            return Value;
-        }
-        public virtual void Initialize(object value, IDictionary attrs)
-        {
-            InputEditorHelper.Initialize(this, value, attrs);
-            SetValue(value);
-        }
-        public void SetFormat(string format)
-        {
-            Format = DateTimePickerFormat.Custom;
-            CustomFormat = format;
-        }
-        public bool IsValueValid() => true;
-        public BaseStyle GetStyles() => null;
-        public UITypeEditorEditStyle GetEditStyle() => UITypeEditorEditStyle.DropDown;
-        public bool HandleFinishEdit(KeyEventArgs e) => InputEditorHelper.HandleFinishEdit(e);
-        public new void UpdateBounds(Rectangle rc) => Bounds = rc;
-        public void ThemeChanged(object theme) { }
-    }
 }

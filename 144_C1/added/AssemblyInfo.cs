@@ -5,3 +5,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Input.MultiSelect")]
 [assembly: InternalsVisibleTo("Input.Tests")]
 [assembly: InternalsVisibleTo("C1.Win.Input.Pickers")]
+[assembly: InternalsVisibleTo("C1.Win.Calendar")]

@@ -11,7 +11,10 @@ namespace C1.Win.Input
         DefaultFormat, UseEvent, CustomFormat, GeneralNumber, Currency, FixedPoint, StandardNumber, Percent,
         Scientific, Integer, Hexadecimal, YesNo, TrueFalse, OnOff, GeneralDate, LongDate, MediumDate, ShortDate,
         LongTime, MediumTime, ShortTime, LongDateShortTime, LongDateLongTime, ShortDateShortTime, ShortDateLongTime,
-        DateTimeSortable, GMTSortable, DateAndTimeGMT, LongDateTimeGMT, MonthAndDay, YearAndMonth, RoundTrip
+        DateTimeSortable, GMTSortable, DateAndTimeGMT, LongDateTimeGMT, MonthAndDay, YearAndMonth, RoundTrip,
+        // the date edit's formats
+        Standard, Custom, DateTime, ShortDateTime, LongDateLong, LongTimeLong, LongDateTime, LongDateTimeLong,
+        MonthDayShort, ShortDayRFC1123, DateSortable, UniversalSortableDateTime1, UniversalSortableDateTime2, YearMonthDateTime
     }
 
     /// <summary>Whether a format is used for display or for editing.</summary>
@@ -28,7 +31,8 @@ namespace C1.Win.Input
     /// <summary>Why a value was refused.</summary>
     public enum ErrorReason
     {
-        None, EditMaskError, PreValidationError, ParsingError, DataTypeConversionError, PostValidationError, DataSourceError
+        None, EditMaskError, PreValidationError, ParsingError, DataTypeConversionError, PostValidationError, DataSourceError,
+        EditValidation, TypeConvert
     }
 
     /// <summary>What happens when a value is refused.</summary>

@@ -56,31 +56,6 @@ namespace C1.Win.Calendar
 		UmAlQuraCalendar
 	}
 
-	public class BeforeDayTooltipShowEventArgs : CancelEventArgs
-	{
-		internal BeforeDayTooltipShowEventArgs(DateTime day)
-			: base()
-		{
-			this.Day = day;
-		}
-
-		public DateTime Day { get; private set; }
-
-		public string Text { get; set; } = string.Empty;
-	}
-
-	public class DayFormattingEventArgs : EventArgs
-	{
-		public DayFormattingEventArgs(DateTime day, DayStyle dayStyle)
-		{
-			this.Day = day;
-			this.DayStyle = dayStyle;
-		}
-
-		public DateTime Day { get; private set; }
-
-		public DayStyle DayStyle { get; private set; }
-	}
 }
 
 namespace C1.CalendarView
@@ -240,5 +215,18 @@ namespace C1.Win.Calendar.UI
 			CloseAllPopups();
 			return true;
 		}
+	}
+}
+
+namespace C1.Win.Calendar.Accessibility
+{
+	/// <summary>Accessible object of the date edit: a drop-down control named after the date edit.</summary>
+	internal class DateEditAccessibleObject : C1.Win.Input.Accessibility.DropDownControlBaseAccessibleObject
+	{
+		public DateEditAccessibleObject(C1DateEdit owner) : base(owner)
+		{
+		}
+
+		protected override string DefaultName => "DateEdit";
 	}
 }

@@ -129,6 +129,16 @@ namespace C1.Framework
     {
         private Control _control;
 
+        public ControlHostElement()
+        {
+        }
+
+        /// <summary>An element hosting the given control.</summary>
+        public ControlHostElement(Control control)
+        {
+            Control = control;
+        }
+
         /// <summary>Set while the element gives its font to the control, so the control's font change does not restyle it again.</summary>
         public bool SettingFont { get; set; }
 

@@ -86,7 +86,9 @@ namespace C1.Framework
         // Vertical-then-horizontal and single-edge names (240).
         LeftTop = TopLeft, Left = MiddleLeft, Stretch = MiddleCenter,
         // The pickers' name (166).
-        CenterRight = MiddleRight }
+        CenterRight = MiddleRight,
+        // The date edit's name (240): the image is not aligned, it keeps the top left.
+        Manually = TopLeft }
 
     // Fit shrinks a larger image (Auto); Clip keeps the image size and clips it (Centered).
     public enum ImageScaling { Auto, Centered, Stretched, Tiled, UniformContained, UniformCovered, UniformHorizontal, UniformVertical, Fit = Auto, Clip = Centered,

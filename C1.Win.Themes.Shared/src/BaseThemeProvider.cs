@@ -114,11 +114,19 @@ namespace C1.Win.Themes
             }
         }
 
+        /// <summary>The theme object last applied, for providers that pass it on.</summary>
+        protected object InnerTheme => Theme;
+
         public void Dispose()
         {
             if (IsDisposed)
                 return;
             IsDisposed = true;
+            Dispose(true);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
             if (_current != null)
                 _current.PropertyChanged -= OnCurrentThemeChanged;
             _current?.Dispose();

@@ -10,7 +10,6 @@ using C1.Framework;
 using C1.Win.Calendar.Localization;
 using C1.Util.Localization;
 using C1.Win.Calendar.UI;
-using C1.Win.Calendar.Util;
 using C1.Win.Calendar.Accessibility;
 using C1.Util.Licensing;
 using System.Runtime.CompilerServices;
@@ -23,6 +22,10 @@ using C1.Win.Input.Base.Views;
 using C1.Win.Input.Styles;
 
 #if !MOBILE
+using C1DescriptionAttribute = C1.Util.Localization.C1DescriptionAttribute;
+using C1CategoryAttribute = C1.Util.Localization.C1CategoryAttribute;
+using BaseStyle = C1.Win.Themes.BaseStyle;
+using DropDownStyle = C1.Win.Input.DropDownStyle;
 namespace C1.Win.Calendar
 {
     #region Declarations

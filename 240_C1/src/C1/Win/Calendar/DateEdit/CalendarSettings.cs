@@ -11,6 +11,7 @@ using System.Globalization;
 using System.Windows.Forms.Design;
 using C1.CalendarView;
 
+using Day = System.Windows.Forms.Day;
 namespace C1.Win.Calendar.DateEdit
 {
     /// <summary>

@@ -2,7 +2,6 @@ using C1.Framework;
 using C1.Win.Input;
 using C1.Win.Input.Base;
 using C1.Win.Input.Base.Views;
-using C1.Win.Interface;
 using C1.Win.Themes;
 
 namespace C1.Win.Calendar.DateEdit

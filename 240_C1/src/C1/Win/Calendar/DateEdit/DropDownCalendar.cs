@@ -7,7 +7,6 @@ using C1.Win.Input.Base;
 using C1.Util;
 using System.Resources;
 using System.Windows.Forms.Design;
-using Button = C1.Win.Input.Styles.Button;
 using System.Windows.Forms;
 using System.Security.Permissions;
 using C1.Win.Input.Styles;

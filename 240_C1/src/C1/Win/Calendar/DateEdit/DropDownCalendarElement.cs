@@ -10,6 +10,7 @@ using C1.Win.Input.Base;
 using C1.Win.Input.Styles;
 using C1.Win.Themes;
 
+using BaseStyle = C1.Win.Themes.BaseStyle;
 namespace C1.Win.Calendar.DateEdit
 {
 	/// <summary>

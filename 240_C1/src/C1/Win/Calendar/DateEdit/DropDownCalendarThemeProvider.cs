@@ -4,6 +4,8 @@ using C1.Framework;
 using C1.Win.Calendar.UI;
 using C1.Win.Themes;
 
+using BaseStyle = C1.Win.Themes.BaseStyle;
+using ButtonStyle = C1.Win.Calendar.DateEdit.ClearButtonStyle;
 namespace C1.Win.Calendar.DateEdit
 {
 	/// <summary>

@@ -6,6 +6,7 @@ using C1.Win.Calendar.UI;
 using C1.Win.Input.Base;
 using C1.Win.Themes;
 
+using BaseStyle = C1.Win.Themes.BaseStyle;
 namespace C1.Win.Calendar.DateEdit
 {
 	/// <summary>
