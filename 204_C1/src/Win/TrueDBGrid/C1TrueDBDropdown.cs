@@ -9,6 +9,7 @@ using C1.Win.TrueDBGrid.BaseGrid;
 using C1.Win.TrueDBGrid.Util;
 using C1.Win.TrueDBGrid.Localization;
 
+using View = C1.Win.TrueDBGrid.BaseGrid.View;
 namespace C1.Win.TrueDBGrid
 {
 	[ToolboxItem(true), Designer("C1.Win.Design.C1ControlDesigner, C1.Win.Design.6, Version=6.0.20223.584"), ToolboxBitmap(typeof(C1TrueDBDropdown), "C1TrueDBDropdown.png"), C1Description("C1TrueDBDropdown", "Represents a multicolumn drop-down list box for a grid column.")]

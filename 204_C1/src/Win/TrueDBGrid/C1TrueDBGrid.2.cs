@@ -19,14 +19,6 @@ using View = C1.Win.TrueDBGrid.BaseGrid.View;
 
 namespace C1.Win.TrueDBGrid
 {
-	[Designer("C1.Win.TrueDBGrid.Design.C1TrueDBGridDesigner, C1.Win.TrueDBGrid.6.Design, Version=6.0.20223.584")]
-	[ToolboxBitmap(typeof(C1TrueDBGrid), "C1TrueDBGrid.png")]
-	[ToolboxItem(typeof(C1.Win.Util.Toolbox.LegacyItem))]
-	[Localizable(true)]
-	[DefaultProperty("DataSource")]
-	[ComplexBindingProperties("DataSource", "DataMember")]
-	[Docking(DockingBehavior.Ask)]
-	[C1Description("C1ControlLegacy", "This is a legacy control; use C1.Win.FlexGrid.C1FlexGrid instead.")]
 	public partial class C1TrueDBGrid : Frame, IC1ThemeControl
 	{
 		/// <summary>

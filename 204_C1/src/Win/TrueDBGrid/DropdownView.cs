@@ -9,6 +9,7 @@ namespace C1.Win.TrueDBGrid
 
 	using C1.Win.TrueDBGrid.Internal;
 	using C1.Win.TrueDBGrid.BaseGrid;
+	using View = C1.Win.TrueDBGrid.BaseGrid.View;
 
 	public class DropdownView : Split
 	{

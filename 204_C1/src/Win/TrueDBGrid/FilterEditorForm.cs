@@ -156,7 +156,7 @@ namespace C1.Win.TrueDBGrid
 			}
 		}
 
-		protected override void OnClosing(CancelEventArgs e)
+		protected override void OnClosing(System.ComponentModel.CancelEventArgs e)
 		{
 			base.OnClosing(e);
 

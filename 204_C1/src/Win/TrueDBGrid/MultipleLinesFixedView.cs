@@ -734,7 +734,7 @@ namespace C1.Win.TrueDBGrid
 			return this.m_rightColumn;
 		}
 
-		internal override BaseGrid.RowSizingEnum getRowSizing()
+		internal override RowSizingEnum getRowSizing()
 		{
 			if (m_allowRowSizing != RowSizingEnum.None)
 				return BaseGrid.RowSizingEnum.AllRows;

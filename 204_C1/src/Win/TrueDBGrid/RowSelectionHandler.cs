@@ -1,6 +1,7 @@
 using System.Windows.Forms;
 using C1.Win.TrueDBGrid.BaseGrid;
 
+using View = C1.Win.TrueDBGrid.BaseGrid.View;
 namespace C1.Win.TrueDBGrid {
 
 	// ***********************************************************************

@@ -370,7 +370,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 			base.OnLeave(e);
 			Invalidate();
 		}
-		protected override void OnValidating(CancelEventArgs e)
+		protected override void OnValidating(System.ComponentModel.CancelEventArgs e)
 		{
 			base.OnValidating(e);
 			if (!e.Cancel)

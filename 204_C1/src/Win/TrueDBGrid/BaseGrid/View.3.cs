@@ -8,9 +8,8 @@ using System.Drawing.Drawing2D;
 using C1.Win.TrueDBGrid.Util;
 namespace C1.Win.TrueDBGrid.BaseGrid
 {
-	[System.ComponentModel.TypeConverter(typeof(GenericTypeConverter))]
 	#region View
-	public class View : System.IDisposable, IDropDownConsumer, IGridBase
+	public partial class View : System.IDisposable, IDropDownConsumer, IGridBase
 	{
 		#region DrawColumnHeader
 		internal void DrawColumnHeader(Graphics g, int col, Rectangle clip)

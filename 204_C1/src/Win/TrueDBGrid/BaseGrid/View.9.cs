@@ -65,7 +65,6 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 			}
 		}
 		
-		internal bool EditorModified { get; set; }
 		
 		internal void OnCaptionStyleChanged(object sender, GridStyleEventArgs e)
                   {

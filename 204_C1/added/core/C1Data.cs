@@ -1,0 +1,23 @@
+// Data-source interfaces the grid's binding code (Frame) names and no part of the tree holds.
+using System.ComponentModel;
+
+namespace C1.Data
+{
+	/// <summary>A data source that follows the control bound to it (told of scrolling).</summary>
+	[EditorBrowsable(EditorBrowsableState.Never)]
+	public interface IC1DataSource
+	{
+		void SetBoundControl(object control, string name);
+		void BoundControlScrolled();
+	}
+
+	/// <summary>Finds the IC1DataSource behind a bound list, when the list offers one.</summary>
+	internal static class LateBindingIC1DataSource
+	{
+		public static IC1DataSource GetDataSource(object list)
+		{
+			IC1GetDataSource gds = list as IC1GetDataSource;
+			return gds != null ? gds.GetDataSource() : null;
+		}
+	}
+}
