@@ -8,8 +8,9 @@ namespace C1.BarCode
 	{
 		double GetElementCount()
 		{
-			// Element count across the symbol, seven more when a composite is present.
-			return GS1CompositeType == GS1CompositeType.Plain ? 50 : 57;
+			// Element count across the symbol, seven more when a composite is present (no composite is
+			// GS1CompositeType.None in this edition's enum).
+			return GS1CompositeType == GS1CompositeType.None ? 50 : 57;
 		}
 
 		protected override void CalculateAutoModuleSize()
@@ -37,7 +38,7 @@ namespace C1.BarCode
 		protected override Size OnCalculateSize()
 		{
 			var elementCount = GetElementCount();
-			var compositeBarHeight = GS1CompositeType == GS1CompositeType.Plain ? 0 : 1;
+			var compositeBarHeight = GS1CompositeType == GS1CompositeType.None ? 0 : 1;
 			m_DataWidth = elementCount * InnerModuleSize;
 			var dataWidth = m_DataWidth;
 
@@ -65,7 +66,7 @@ namespace C1.BarCode
 		{
 			var yModule = m_yModule;
 
-			var compositeStartHeight = GS1CompositeType == GS1CompositeType.Plain ? 0 : InnerModuleSize;
+			var compositeStartHeight = GS1CompositeType == GS1CompositeType.None ? 0 : InnerModuleSize;
 			var x = InnerModuleSize;
 
 			var y = 0.0;
@@ -119,7 +120,7 @@ namespace C1.BarCode
 						for (int j = 0; j < m; j += 2)
 						{
 							DrawBar(dc, fillColor, px, y + MinHeight + compositeStartHeight, px + InnerModuleSize, y + MinHeight + yModule + compositeStartHeight);
-							if (GS1CompositeType != GS1CompositeType.Plain)
+							if (GS1CompositeType != GS1CompositeType.None)
 							{
 								DrawCompositeSeperatorBar(dc, fillColor,
 									px, y + compositeStartHeight - CalcBarRatio(InnerModuleSize),
@@ -151,7 +152,7 @@ namespace C1.BarCode
 					if (lm != 0)
 					{
 						DrawBar(dc, fillColor, lm, y + MinHeight + compositeStartHeight, rm, y + MinHeight + yModule + compositeStartHeight);
-						if (GS1CompositeType != GS1CompositeType.Plain)
+						if (GS1CompositeType != GS1CompositeType.None)
 						{
 							DrawCompositeSeperatorBar(dc, fillColor,
 								lm, y + compositeStartHeight - CalcBarRatio(InnerModuleSize),

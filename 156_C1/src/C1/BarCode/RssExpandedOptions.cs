@@ -11,10 +11,10 @@ namespace C1.BarCode
 
         public static char GetCheckDigit(string val)
         {
-            // Leading zeros are removed first, so the 3 and 1 weights start from the first nonzero
-            // digit.
+            // Leading zeros add nothing, so they are removed; the weights run 3, 1, 3, ... from the
+            // last digit, so the first digit left weighs 3 only when an odd number of digits remain.
             val = val.TrimStart('0');
-            bool pos = true;
+            bool pos = val.Length % 2 == 1;
             int parity = 0;
             foreach (char digit in val)
             {

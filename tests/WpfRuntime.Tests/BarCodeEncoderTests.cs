@@ -1,0 +1,132 @@
+using C1.BarCode;
+using Xunit;
+using ZXing;
+using ZXing.Common;
+
+// The encoders behind the barcode engines use no WPF type, so they run here; a served reader
+// (ZXing.Net) reads back what they build.
+public class BarCodeEncoderTests
+{
+    private static BitMatrix ToBitMatrix(bool[,] modules)
+    {
+        var bits = new BitMatrix(modules.GetLength(1), modules.GetLength(0));
+        for (int y = 0; y < modules.GetLength(0); y++)
+            for (int x = 0; x < modules.GetLength(1); x++)
+                if (modules[y, x])
+                    bits[x, y] = true;
+        return bits;
+    }
+
+    private static ZXing.Common.DecoderResult DecodeQr(InnerQRCodeCore qr)
+    {
+        return new ZXing.QrCode.Internal.Decoder().decode(ToBitMatrix(qr.DrawBar()), null);
+    }
+
+    [Fact]
+    public void QrCodeOfTextReadsBack()
+    {
+        var qr = new InnerQRCodeCore { Value = "HELLO 123" };
+        qr.CodeConv();
+
+        Assert.Equal(21, qr.DrawBar().GetLength(0));
+        var result = DecodeQr(qr);
+        Assert.Equal("HELLO 123", result.Text);
+        Assert.Equal(0, result.ErrorsCorrected);
+    }
+
+    [Fact]
+    public void LongQrCodeInterleavesItsBlocks()
+    {
+        // Version 22 at level H: 25 blocks of two lengths.
+        string text = new string('x', 400);
+        var qr = new InnerQRCodeCore { Value = text, ErrorLevel = QRCodeErrorLevel.High };
+        qr.CodeConv();
+
+        var result = DecodeQr(qr);
+        Assert.Equal(text, result.Text);
+        Assert.Equal(0, result.ErrorsCorrected);
+    }
+
+    [Fact]
+    public void ConnectedQrCodeHoldsItsShareOfTheText()
+    {
+        string text = new string('7', 60);
+        var qr = new InnerQRCodeCore { Value = text, Version = 1, Connection = true, ConnectionNo = 1 };
+        qr.CodeConv();
+
+        // Version 1-L holds 35 digits after the structured append header, so 60 take two symbols.
+        Assert.Equal(2, qr.SymbolCount);
+        var result = DecodeQr(qr);
+        Assert.Equal(text.Substring(35), result.Text);
+        Assert.Equal(1, result.StructuredAppendSequenceNumber >> 4);
+    }
+
+    [Fact]
+    public void QrCodeTooLongForItsVersionIsRefused()
+    {
+        var qr = new InnerQRCodeCore { Value = "HELLO WORLD, HELLO WORLD", Version = 1, ErrorLevel = QRCodeErrorLevel.High };
+
+        var ex = Assert.Throws<BarCodeException>(() => qr.CodeConv());
+        Assert.Equal(BarCodeException.EnumErrorCode.TooBigValue, ex.ErrorCode);
+    }
+
+    [Fact]
+    public void Rss14OfGtinReadsBackWithItsCheckDigit()
+    {
+        var rss = new InnerRSS14Core { Value = "0123456789012" };
+        rss.CodeConv();
+        bool[,] row = rss.DrawBar();
+        Assert.Equal(96, row.GetLength(1));
+
+        // A 3-pixel module, 33 modules high, with a quiet zone.
+        int width = (96 + 20) * 3, height = 40 * 3;
+        var pixels = new byte[width * height];
+        for (int i = 0; i < pixels.Length; i++)
+            pixels[i] = 255;
+        for (int y = 10; y < height - 10; y++)
+            for (int x = 0; x < 96 * 3; x++)
+                if (row[0, x / 3])
+                    pixels[y * width + 30 + x] = 0;
+        var reader = new BarcodeReaderGeneric();
+        reader.Options.PossibleFormats = new[] { BarcodeFormat.RSS_14 };
+        var result = reader.Decode(new RGBLuminanceSource(pixels, width, height, RGBLuminanceSource.BitmapFormat.Gray8));
+
+        Assert.Equal("01234567890128", result.Text);
+        Assert.Equal("(01)01234567890128", rss.Label);
+    }
+
+    [Fact]
+    public void Rss14RefusesAWrongCheckDigit()
+    {
+        var rss = new InnerRSS14Core { Value = "01234567890120" };
+
+        var ex = Assert.Throws<BarCodeException>(() => rss.CodeConv());
+        Assert.Equal(BarCodeException.EnumErrorCode.BadValue, ex.ErrorCode);
+    }
+
+    [Fact]
+    public void Gs1128SeparatesVariableFieldsWithFnc1()
+    {
+        // (10) is a variable-length field, so FNC1 (U+2000, byte 0xF0) ends it before (21).
+        byte[] symbol = System.Text.Encoding.ASCII.GetBytes("10ABC_21123");
+        symbol[5] = 0xF0;
+        var code = new InnerCode128Core { Fnc1Start = true };
+        code.CodeConv(symbol);
+        bool[,] row = code.DrawBar();
+
+        int width = (row.GetLength(1) + 24) * 2, height = 40;
+        var pixels = new byte[width * height];
+        for (int i = 0; i < pixels.Length; i++)
+            pixels[i] = 255;
+        for (int y = 5; y < height - 5; y++)
+            for (int x = 0; x < row.GetLength(1) * 2; x++)
+                if (row[0, x / 2])
+                    pixels[y * width + 24 + x] = 0;
+        var reader = new BarcodeReaderGeneric();
+        reader.Options.PossibleFormats = new[] { BarcodeFormat.CODE_128 };
+        reader.Options.AssumeGS1 = true;
+        var result = reader.Decode(new RGBLuminanceSource(pixels, width, height, RGBLuminanceSource.BitmapFormat.Gray8));
+
+        Assert.Equal("]C110ABC\u001d21123", result.Text);
+    }
+}
