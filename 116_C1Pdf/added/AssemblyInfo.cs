@@ -1,4 +1,4 @@
-// The reader's classes are internal (its public document class is not in the tree); the example and tests reach them here.
+// The reader's classes and the writer's inner parts are internal; the example and tests reach them here.
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("Pdf.Tests")]

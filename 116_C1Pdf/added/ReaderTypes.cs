@@ -5,16 +5,6 @@ using System.IO;
 using System.Security.Cryptography;
 using C1.Win.Interop;
 
-namespace C1.Pdf
-{
-    /// <summary>
-    /// The writing document engine is not in the tree; the reader's object collection only keeps a reference.
-    /// </summary>
-    internal class C1PdfDocumentBase
-    {
-    }
-}
-
 namespace C1.Pdf.Reader
 {
     /// <summary>
@@ -58,29 +48,6 @@ namespace C1.Pdf.Reader
     internal enum PdfTextRenderingMode
     {
         Fill, Stroke, FillStroke, Invisible, FillClip, StrokeClip, FillStrokeClip, Clip
-    }
-
-    /// <summary>
-    /// The state saved by q and restored by Q.
-    /// </summary>
-    internal class PdfGraphicsState
-    {
-        public Matrix Matrix = Matrix.Identity;
-        public PdfTextState TextState = PdfTextState.Default;
-        public PdfColor FillColor = new PdfColor { ColorSpace = ColorSpace.Gray, Color = C1Colors.Black };
-        public PdfColor StrokeColor = new PdfColor { ColorSpace = ColorSpace.Gray, Color = C1Colors.Black };
-        public double LineWidth = 1;
-        public PdfLineCapStyle LineCapStyle;
-        public PdfLineJoinStyle LineJoinStyle;
-        public double MiterLimit = 10;
-        public double LineDashPhase;
-        public float[] LineDashPattern;
-        public int ClipPathCount;
-
-        public PdfGraphicsState Clone()
-        {
-            return (PdfGraphicsState)MemberwiseClone();
-        }
     }
 
     /// <summary>

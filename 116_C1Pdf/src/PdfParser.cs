@@ -4,6 +4,7 @@ using System.IO;
 using C1.Pdf.Reader;
 
 namespace C1.Pdf;
+using Util = C1.Pdf.Reader.Util;
 
 /// <summary>
 /// Thrown by GetDouble and GetInt when the key is missing or its value is null.
@@ -524,6 +525,7 @@ internal class PdfObject
 			}
 
 			_content = Parser.GetObject(br);
+			_content = Parser.DecryptStrings(this, _content);
 
 			string token;
 			token = Parser.GetToken(br);

@@ -51,7 +51,7 @@ namespace C1.Pdf
 	/// <summary>
 	/// Opacity values are transparency percentages in 0..100, so 0 means fully opaque.
 	/// </summary>
-	internal class PdfGraphicsState 
+	internal partial class PdfGraphicsState 
 	{
 		internal int _objID;
         internal bool _used;
@@ -132,11 +132,11 @@ namespace C1.Pdf
 			doc.AddDictEntry("BM", String.Format("/{0}", GetBlendModeText(BlendMode)));
 			// The alpha entry is written when it is non-zero, when the whole state is empty, or
 			// under any conformance level; BackOpacity 30 gives "0.70".
-			if ((IsEmpty) || (BackOpacity != 0) || (doc.ConformanceLevel != ConformanceLevel.None))
+			if ((IsEmpty) || (BackOpacity != 0) || (doc.ConformanceLevel != PdfAConformanceLevel.None))
 			{
 				doc.AddDictEntry("ca", ((100.0f - BackOpacity) / 100.0f).ToString("F", CultureInfo.InvariantCulture));
 			}
-			if ((IsEmpty) || (ForeOpacity != 0) || (doc.ConformanceLevel != ConformanceLevel.None))
+			if ((IsEmpty) || (ForeOpacity != 0) || (doc.ConformanceLevel != PdfAConformanceLevel.None))
 			{
 				doc.AddDictEntry("CA", ((100.0f - ForeOpacity) / 100.0f).ToString("F", CultureInfo.InvariantCulture));
 			}

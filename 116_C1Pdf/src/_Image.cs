@@ -110,7 +110,7 @@ namespace C1.Pdf
 			}
 			// JPEG is tried only for images without transparency and not in CMYK; when the encoder
 			// is missing or fails, the Flate path follows.
-			if (!ImageHasTransparency(doc,bmp) && (bmp == null || bmp.PixelFormat != PixelFormat.Format32bppCmyk))
+			if (!ImageHasTransparency(doc,bmp) && (bmp == null || bmp.PixelFormat != (PixelFormat)0x200F)) // 0x200F: Format32bppCmyk, which the net48 enum does not name
 			{
 				// no transparency, try JPEG:
 				MemoryStream st = new MemoryStream();

@@ -44,3 +44,7 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Chart.Finance")]
 [assembly: InternalsVisibleTo("C1.Win.ExpressionEditor")]
 [assembly: InternalsVisibleTo("C1.Win.Input.Pickers")]
+[assembly: InternalsVisibleTo("C1.Win.Editor")]
+[assembly: InternalsVisibleTo("BELVIVAN.Core")]
+[assembly: InternalsVisibleTo("C1.Pdf")]
+[assembly: InternalsVisibleTo("C1.Win.Sizer")]

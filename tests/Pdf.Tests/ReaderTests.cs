@@ -105,6 +105,18 @@ namespace Pdf.Tests
         }
     
         [Fact]
+        public void DecryptsStringsOfInfoAndOutline()
+        {
+            // Strings are encrypted with the key of the object that holds them, like streams.
+            var rc4 = Open("hello-rc4.pdf");
+            Assert.Equal("Sample", rc4.Info.GetString("/Title"));
+            Assert.Equal("Chapter 1", rc4.Outlines.Single().Title);
+            var aes = Open("hello-aes.pdf", "secret");
+            Assert.Equal("Sample", aes.Info.GetString("/Title"));
+            Assert.Equal("Chapter 1", aes.Outlines.Single().Title);
+        }
+
+        [Fact]
         public void ScansObjectsWhenXrefIsBroken()
         {
             var text = Encoding.GetEncoding(1252).GetString(File.ReadAllBytes(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data", "hello.pdf")));

@@ -10,7 +10,7 @@ using System.Text;
 namespace C1.Pdf.Reader
 {
 
-    internal class PdfParser : IDisposable
+    internal partial class PdfParser : IDisposable
     {
 
         internal const string PARENT = "/Parent";
