@@ -504,10 +504,5 @@ namespace C1.Chart
     {
         bool IsBrowsable(string name);
     }
-
-    internal interface ILegendItemsProvider
-    {
-        ChartType GetChartType(int index);
-    }
 }
 

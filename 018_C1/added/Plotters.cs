@@ -151,6 +151,12 @@ namespace C1.Chart.Plotters
     [DoNotObfuscateType]
     internal class FinancialPlotter : BasePlotter
     {
+        // The quotes of the series being plotted, in the series' binding order "High,Low,Open,Close,Volume":
+        // values 0 high, 2 low, 3 open, 4 close, 5 volume (1 is x). Calculate may replace them.
+        protected double[] _highs, _lows, _opens, _closes, _volumes;
+        // True when the symbol width given to DrawSymbol is in pixels, false when it is in x-axis units.
+        protected bool _isPixel;
+
         public FinancialPlotter(IChart chart, DataInfo info) : base(chart, info)
         {
         }
@@ -160,55 +166,169 @@ namespace C1.Chart.Plotters
             double dx = _dataInfo.getDeltaX();
             if (dx <= 0)
                 dx = 1;
-            return new _Rect(plotRect.Left - 0.5 * dx, plotRect.Top, plotRect.Width + dx, plotRect.Height);
+            // The data analysis reads only the first bound value (the highs); the value range has to cover
+            // the lows, opens and closes of the financial series too. A rotated chart has the values on x.
+            bool rotated = Chart.IsRotated();
+            double top = rotated ? plotRect.Left : plotRect.Top, bottom = rotated ? plotRect.Right : plotRect.Bottom;
+            foreach (var s in GetSeries())
+            {
+                if (s.Visibility == SeriesVisibility.Hidden || s.Visibility == SeriesVisibility.Legend || s.AxisY != null || !IsFinancialSeries(s))
+                    continue;
+                foreach (int dim in new[] { 0, 2, 3, 4 })
+                {
+                    var values = s.GetValues(dim);
+                    if (values == null)
+                        continue;
+                    foreach (var v in values)
+                    {
+                        if (!DataUtils.IsValid(v))
+                            continue;
+                        if (double.IsNaN(top) || v < top) top = v;
+                        if (double.IsNaN(bottom) || v > bottom) bottom = v;
+                    }
+                }
+            }
+            if (rotated)
+                return new _Rect(top, plotRect.Top - 0.5 * dx, bottom - top, plotRect.Height + dx);
+            return new _Rect(plotRect.Left - 0.5 * dx, top, plotRect.Width + dx, bottom - top);
         }
 
-        // Values: 0 high, 1 x, 2 low, 3 open, 4 close (the series' binding order "High,Low,Open,Close").
+        /// <summary>
+        /// Tells whether the series binds high, low, open and close values drawn by a financial plotter.
+        /// </summary>
+        protected virtual bool IsFinancialSeries(ISeries series)
+        {
+            var ct = series.ChartType ?? _chart.ChartType;
+            return ct == ChartType.Candlestick || ct == ChartType.HighLowOpenClose;
+        }
+
+        /// <summary>
+        /// Lets a derived plotter replace the quotes (_highs, _lows, _opens, _closes) of the first len
+        /// points before they are drawn.
+        /// </summary>
+        protected virtual void Calculate(int len)
+        {
+        }
+
+        /// <summary>
+        /// The quote of point i at x.
+        /// </summary>
+        protected virtual FinItem GetItem(int i, double x)
+        {
+            return new FinItem
+            {
+                X = x,
+                High = _highs[i],
+                Low = _lows[i],
+                Open = _opens != null && i < _opens.Length ? _opens[i] : double.NaN,
+                Close = _closes != null && i < _closes.Length ? _closes[i] : double.NaN
+            };
+        }
+
+        /// <summary>
+        /// The width of the symbol of point i, in x-axis units (or pixels when _isPixel is set); w is the
+        /// width every point gets by default.
+        /// </summary>
+        protected virtual double GetSymbolWidth(int i, double w)
+        {
+            return w;
+        }
+
+        /// <summary>
+        /// True when the quotes draw as columns from the bottom of the y axis up to the close.
+        /// </summary>
+        protected virtual bool DrawsColumns
+        {
+            get { return false; }
+        }
+
+        // Values: 0 high, 1 x, 2 low, 3 open, 4 close, 5 volume (the series' binding order "High,Low,Open,Close,Volume").
         public override void PlotSeries(IRenderEngine engine, ISeries series)
         {
             var axx = GetAxisX(series);
             var axy = GetAxisY(series);
-            var fx = GetConvertFuncX(axx, axy);
-            var fy = GetConvertFuncY(axx, axy);
             int si = GetSeries().IndexOf(series);
-            double[] hi = series.GetValues(0), xs = series.GetValues(1), lo = series.GetValues(2), op = series.GetValues(3), cl = series.GetValues(4);
-            if (hi == null || lo == null)
+            _highs = series.GetValues(0);
+            _lows = series.GetValues(2);
+            _opens = series.GetValues(3);
+            _closes = series.GetValues(4);
+            _volumes = series.GetValues(5);
+            double[] xs = series.GetValues(1);
+            if (_highs == null || _lows == null)
                 return;
+            int len = Math.Min(_highs.Length, _lows.Length);
+            Calculate(len);
             _Style sty = GetStyle(series);
             object stroke = sty.Stroke ?? _chart.GetColor(si);
             double dx = _dataInfo.getDeltaX();
             if (dx <= 0)
                 dx = 1;
-            double hw = 0.35 * dx;
+            double w = 0.7 * dx;
             bool candle = (Flags & PlotterFlags.Candle) != 0;
-            int len = Math.Min(hi.Length, lo.Length);
             for (int i = 0; i < len; i++)
             {
                 double x = xs == null ? i : xs[i];
-                if (!DataUtils.IsValid(x, hi[i]) || !DataUtils.IsValid(x, lo[i]))
+                if (!DataUtils.IsValid(x, _highs[i]) || !DataUtils.IsValid(x, _lows[i]))
                     continue;
-                double o = op != null && i < op.Length ? op[i] : double.NaN, c = cl != null && i < cl.Length ? cl[i] : double.NaN;
+                var item = GetItem(i, x);
                 engine.SetStroke(stroke);
+                engine.SetFill(item.Close >= item.Open ? (sty.Fill ?? stroke) : stroke);
                 engine.SetStrokeThickness(sty.StrokeThickness);
-                engine.DrawLine(fx(x, hi[i]), fy(x, hi[i]), fx(x, lo[i]), fy(x, lo[i]));
-                if (candle && !double.IsNaN(o) && !double.IsNaN(c))
-                {
-                    double l = fx(x - hw, o), r = fx(x + hw, o), t = fy(x, Math.Max(o, c)), b = fy(x, Math.Min(o, c));
-                    engine.SetFill(c >= o ? (sty.Fill ?? stroke) : stroke);
-                    engine.DrawRect(Math.Min(l, r), Math.Min(t, b), Math.Abs(r - l), Math.Abs(b - t));
-                }
-                else
-                {
-                    if (!double.IsNaN(o))
-                        engine.DrawLine(fx(x - hw, o), fy(x, o), fx(x, o), fy(x, o));
-                    if (!double.IsNaN(c))
-                        engine.DrawLine(fx(x, c), fy(x, c), fx(x + hw, c), fy(x, c));
-                }
-                double top = fy(x, hi[i]), bot = fy(x, lo[i]), left = fx(x - hw, hi[i]), right = fx(x + hw, hi[i]);
-                var area = new RectArea(new _Rect(Math.Min(left, right), Math.Min(top, bot), Math.Abs(right - left), Math.Abs(bot - top)));
-                area.Tag = new DataPoint(si, i, x, hi[i]);
-                HitTester.Add(area, si);
+                DrawSymbol(engine, axx, axy, si, i, GetSymbolWidth(i, w), item, candle);
             }
+        }
+
+        /// <summary>
+        /// Draws the quote of point pi as a candle (a body from open to close, in the fill set) or as a bar with open and close ticks, w wide, with the high-low line,
+        /// and adds its hit area.
+        /// </summary>
+        protected virtual void DrawSymbol(IRenderEngine engine, IAxis ax, IAxis ay, int si, int pi, double w, FinItem item, bool isCandle)
+        {
+            double x = ax.Convert(item.X);
+            double l, r;
+            if (_isPixel)
+            {
+                l = x - 0.5 * w;
+                r = x + 0.5 * w;
+            }
+            else
+            {
+                l = ax.Convert(item.X - 0.5 * w);
+                r = ax.Convert(item.X + 0.5 * w);
+            }
+            if (l > r)
+            {
+                var t = l;
+                l = r;
+                r = t;
+            }
+            double hi = ay.Convert(item.High), lo = ay.Convert(item.Low);
+            double o = item.Open, c = item.Close;
+            if (DrawsColumns)
+            {
+                double bottom = ay.Convert(ay.GetMin()), top = ay.Convert(double.IsNaN(c) ? item.High : c);
+                engine.DrawRect(l, Math.Min(top, bottom), r - l, Math.Abs(bottom - top));
+                var column = new RectArea(new _Rect(l, Math.Min(top, bottom), r - l, Math.Abs(bottom - top)));
+                column.Tag = new DataPoint(si, pi, item.X, double.IsNaN(c) ? item.High : c);
+                HitTester.Add(column, si);
+                return;
+            }
+            engine.DrawLine(x, hi, x, lo);
+            if (isCandle && !double.IsNaN(o) && !double.IsNaN(c))
+            {
+                double t = ay.Convert(Math.Max(o, c)), b = ay.Convert(Math.Min(o, c));
+                engine.DrawRect(l, Math.Min(t, b), r - l, Math.Abs(b - t));
+            }
+            else
+            {
+                if (!double.IsNaN(o))
+                    engine.DrawLine(l, ay.Convert(o), x, ay.Convert(o));
+                if (!double.IsNaN(c))
+                    engine.DrawLine(x, ay.Convert(c), r, ay.Convert(c));
+            }
+            var area = new RectArea(new _Rect(l, Math.Min(hi, lo), r - l, Math.Abs(lo - hi)));
+            area.Tag = new DataPoint(si, pi, item.X, item.High);
+            HitTester.Add(area, si);
         }
     }
 

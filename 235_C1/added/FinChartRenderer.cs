@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using C1.Chart.Plotters;
 
@@ -40,13 +41,12 @@ namespace C1.Chart.Finance
                 case FinancialChartType.Line: return GetPlotter(ChartType.Line);
                 case FinancialChartType.LineSymbols: return GetPlotter(ChartType.LineSymbols);
                 case FinancialChartType.Area: return GetPlotter(ChartType.Area);
-                case FinancialChartType.HighLowOpenClose: return GetPlotter(ChartType.HighLowOpenClose);
                 case FinancialChartType.Kagi: return Get("Kagi");
                 case FinancialChartType.Renko: return Get("Renko");
                 case FinancialChartType.LineBreak: return Get("LineBreak");
                 case FinancialChartType.PointAndFigure: return Get("PointAndFigure");
-                // Heikin-Ashi and the volume types need the ExtendedFinancialPlotter, left out of this build.
-                default: return GetPlotter(ChartType.Candlestick);
+                // The OHLC types: one financial plotter per type, which draws the quotes as that type.
+                default: return Get(type.ToString());
             }
         }
 
@@ -76,8 +76,14 @@ namespace C1.Chart.Finance
                 case "Kagi": return new KagiPlotter(_finChart, info);
                 case "Renko": return new RenkoPlotter(_finChart, info);
                 case "LineBreak": return new LineBreakPlotter(_finChart, info);
-                default: return new PointAndFigurePlotter(_finChart, info);
+                case "PointAndFigure": return new PointAndFigurePlotter(_finChart, info);
             }
+            var type = (FinancialChartType)Enum.Parse(typeof(FinancialChartType), name);
+            return new ExtendedFinancialPlotter(_finChart, info)
+            {
+                ChartType = type,
+                Flags = type == FinancialChartType.HighLowOpenClose ? PlotterFlags.None : PlotterFlags.Candle
+            };
         }
 
         protected override void ClearPlotters()

@@ -17,7 +17,7 @@ namespace C1.Util.DX
         protected virtual void Dispose(bool disposing) { }
     }
 
-    public static class DXUtil
+    public static partial class DXUtil
     {
         public static void Dispose<T>(ref T obj) where T : class, IDisposable
         {
@@ -44,7 +44,7 @@ namespace C1.Util.DX
     }
 
     /// <summary>Color with float components 0..1.</summary>
-    public struct ColorF
+    public partial struct ColorF
     {
         public float R, G, B, A;
 
@@ -70,5 +70,6 @@ namespace C1.Util.DX.DXGI
     public enum Format
     {
         FormatUnknown = 0, FormatR8G8B8A8Unorm = 28, FormatA8Unorm = 65, FormatB8G8R8A8Unorm = 87, FormatB8G8R8X8Unorm = 88,
+        B8G8R8A8Unorm = FormatB8G8R8A8Unorm,
     }
 }

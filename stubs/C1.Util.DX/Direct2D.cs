@@ -30,16 +30,20 @@ namespace C1.Util.DX.Direct2D
 
     public class Bitmap1 : ComObject
     {
+        // A bitmap made on a DXGI surface shares the surface's pixels and does not dispose them.
+        readonly bool _ownsImage = true;
         internal Bitmap1(SD.Bitmap image, BitmapProperties1 props) { Image = image; Properties = props; }
+        internal Bitmap1(SD.Bitmap image, BitmapProperties1 props, bool ownsImage) : this(image, props) { _ownsImage = ownsImage; }
         public SD.Bitmap Image { get; private set; }
         public BitmapProperties1 Properties { get; }
         protected override void Dispose(bool disposing)
         {
-            if (Image != null) { Image.Dispose(); Image = null; }
+            if (Image != null && _ownsImage) Image.Dispose();
+            Image = null;
         }
     }
 
-    public class DeviceContext : ComObject
+    public partial class DeviceContext : ComObject
     {
         public Bitmap1 CreateBitmap1FromWicBitmap(WIC.BitmapSource source, BitmapProperties1 props)
         {

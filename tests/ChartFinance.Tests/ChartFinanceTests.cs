@@ -17,6 +17,7 @@ public class ChartFinanceTests
         public double Low { get; set; }
         public double Open { get; set; }
         public double Close { get; set; }
+        public double Volume { get; set; }
     }
 
     static List<Quote> Quotes()
@@ -26,12 +27,12 @@ public class ChartFinanceTests
         for (int i = 0; i < closes.Length; i++)
         {
             double open = i == 0 ? 9 : closes[i - 1];
-            list.Add(new Quote { Day = i, Open = open, Close = closes[i], High = Math.Max(open, closes[i]) + 1, Low = Math.Min(open, closes[i]) - 1 });
+            list.Add(new Quote { Day = i, Open = open, Close = closes[i], High = Math.Max(open, closes[i]) + 1, Low = Math.Min(open, closes[i]) - 1, Volume = i == 1 ? 50 : 100 });
         }
         return list;
     }
 
-    static FinancialChart Chart(FinancialChartType type)
+    static FinancialChart Chart(FinancialChartType type, string binding = "High,Low,Open,Close")
     {
         FinancialChart chart;
         // The first control of a process reports the missing licence; later ones run unlicensed.
@@ -41,7 +42,7 @@ public class ChartFinanceTests
         chart.DataSource = Quotes();
         chart.BindingX = "Day";
         chart.ChartType = type;
-        chart.Series.Add(new FinancialSeries { Name = "Quotes", Binding = "High,Low,Open,Close" });
+        chart.Series.Add(new FinancialSeries { Name = "Quotes", Binding = binding });
         Draw(chart);
         return chart;
     }
@@ -50,6 +51,16 @@ public class ChartFinanceTests
     {
         using (var bmp = new Bitmap(chart.Width, chart.Height))
             chart.DrawToBitmap(bmp, new Rectangle(0, 0, chart.Width, chart.Height));
+    }
+
+    static Color PixelAt(FinancialChart chart, double x, double y)
+    {
+        using (var bmp = new Bitmap(chart.Width, chart.Height))
+        {
+            chart.DrawToBitmap(bmp, new Rectangle(0, 0, chart.Width, chart.Height));
+            var pt = At(chart, x, y);
+            return bmp.GetPixel(pt.X, pt.Y);
+        }
     }
 
     static Point At(FinancialChart chart, double x, double y)
@@ -94,5 +105,41 @@ public class ChartFinanceTests
         Assert.Equal(-40, ys[0], 9);
         Assert.Equal(-20, ys[1], 9);
         Assert.Equal(2, wr.GetValues(1)[0]);
+    }
+
+    [Fact]
+    public void YAxisCoversTheLows()
+    {
+        // The lowest high is 11 (day 0), the lowest low 8.
+        var chart = Chart(FinancialChartType.Candlestick);
+        Assert.True(chart.AxisY.ActualMin <= 8, "axis starts at " + chart.AxisY.ActualMin);
+        Assert.True(chart.AxisY.ActualMax >= 20);
+    }
+
+    [Fact]
+    public void HeikinAshiDrawsSmoothedBodies()
+    {
+        // Day 1 (open 10, close 12, high 13, low 9): the candle body spans 10-12, the Heikin-Ashi body
+        // 9.5-11 (open: mean of day 0's Heikin-Ashi open and close, 9.5; close: mean of the four values, 11).
+        var candle = PixelAt(Chart(FinancialChartType.Candlestick), 1.2, 11.7);
+        var heikinAshi = Chart(FinancialChartType.HeikinAshi);
+        Assert.NotEqual(candle.ToArgb(), PixelAt(heikinAshi, 1.2, 11.7).ToArgb());
+        Assert.Equal(candle.ToArgb(), PixelAt(heikinAshi, 1.2, 9.8).ToArgb());
+    }
+
+    [Fact]
+    public void VolumeTypesScaleTheSymbolsByVolume()
+    {
+        const string binding = "High,Low,Open,Close,Volume";
+        // Day 1 has half the largest volume, so its candle is half as wide (0.35 of the day).
+        var candle = Chart(FinancialChartType.Candlestick, binding);
+        Assert.Equal(0, candle.HitTest(At(candle, 1.25, 11)).Distance);
+        var candleVolume = Chart(FinancialChartType.CandleVolume, binding);
+        Assert.NotEqual(0, candleVolume.HitTest(At(candleVolume, 1.25, 11)).Distance);
+        Assert.Equal(0, candleVolume.HitTest(At(candleVolume, 1.1, 11)).Distance);
+        // EquiVolume fills a box from high to low: day 2 (high 13, body 11-12) is drawn above its body.
+        var equiVolume = Chart(FinancialChartType.EquiVolume, binding);
+        Assert.NotEqual(PixelAt(candle, 2.2, 12.7).ToArgb(), PixelAt(equiVolume, 2.2, 12.7).ToArgb());
+        Assert.Equal(PixelAt(candle, 2.2, 11.5).ToArgb(), PixelAt(equiVolume, 2.2, 12.7).ToArgb());
     }
 }

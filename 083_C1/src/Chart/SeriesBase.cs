@@ -5,12 +5,19 @@ namespace C1.Chart
     /// <summary>
     /// The base class for Series.
     /// </summary>
+#if ASPNETCORE
     public class SeriesBase : Microsoft.AspNetCore.Components.ComponentBase, ISeries, IStyleProvider
+#else
+    public class SeriesBase : ISeries, IStyleProvider
+#endif
     {
+#if ASPNETCORE
         private object parent;
+#endif
         protected IAxis _axisX;
         protected IAxis _axisY;
         protected object _itemsSource;
+#if ASPNETCORE
         /// <summary>
         /// Blazor supplies this from the enclosing component. Only a FlexChart parent registers the
         /// series, and a parent of any other type is just stored.
@@ -38,13 +45,16 @@ namespace C1.Chart
                 }
             }
         }
+#endif
 
         private Nullable<ChartType> _chartType;
         /// <summary>
         /// Gets or sets the type of the series.
         /// </summary>
         [System.ComponentModel.DefaultValue(null)]
+#if ASPNETCORE
         [Microsoft.AspNetCore.Components.Parameter]
+#endif
         public Nullable<ChartType> ChartType
         {
             get
@@ -74,7 +84,9 @@ namespace C1.Chart
         /// Gets or sets the visibility of the series.
         /// </summary>
         [System.ComponentModel.DefaultValue(SeriesVisibility.Visible)]
+#if ASPNETCORE
         [Microsoft.AspNetCore.Components.Parameter]
+#endif
         public SeriesVisibility Visibility
         {
             get
@@ -111,7 +123,9 @@ namespace C1.Chart
         /// Gets or sets the name of the series to display in legends and tooltips.
         /// </summary>
         [System.ComponentModel.DefaultValue("")]
+#if ASPNETCORE
         [Microsoft.AspNetCore.Components.Parameter]
+#endif
         public string Name
         {
             get { return _name; }
@@ -130,7 +144,9 @@ namespace C1.Chart
         /// Gets or sets the size in pixels of the symbols used to render this series.
         /// </summary>
         [System.ComponentModel.DefaultValue(10)]
+#if ASPNETCORE
         [Microsoft.AspNetCore.Components.Parameter]
+#endif
         public int SymbolSize
         {
             get { return _symbolSize; }
@@ -146,7 +162,9 @@ namespace C1.Chart
 
         private SymbolMarker _symbolMarker = SymbolMarker.Dot;
         [System.ComponentModel.DefaultValue(SymbolMarker.Dot)]
+#if ASPNETCORE
         [Microsoft.AspNetCore.Components.Parameter]
+#endif
         public SymbolMarker SymbolMarker
         {
             get { return _symbolMarker; }
@@ -175,7 +193,9 @@ namespace C1.Chart
         ///     [-1] SeriesBase objects belong to no stacking group. No stacking happens.
         /// </remarks>
         [System.ComponentModel.DefaultValue(0)]
+#if ASPNETCORE
         [Microsoft.AspNetCore.Components.Parameter]
+#endif
         public int StackingGroup
         {
             get { return _stackingGroup; }
@@ -196,7 +216,9 @@ namespace C1.Chart
         /// Gets or sets the name of the legend group, to which this serie is associated.
         /// </summary>
         [System.ComponentModel.DefaultValue("")]
+#if ASPNETCORE
         [Microsoft.AspNetCore.Components.Parameter]
+#endif
         public string LegendGroup
         {
             get { return _legendGroup; }

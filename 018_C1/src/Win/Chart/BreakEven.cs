@@ -10,7 +10,7 @@ namespace C1.Win.Chart
     /// Represents the Break-Even series of a <see cref="FlexChart"/> control.
     /// <para>Calculates and renders Break-Even  data</para>
     /// </summary>
-    public class BreakEven : Series, IBreakEven, ISeries, ILegendItemsProvider
+    public partial class BreakEven : Series, IBreakEven, ISeries, ILegendItemsProvider
     {
         private double _fixedCost, _variableCost, _salesPrice;
         private BreakEvenHelper _helper;

@@ -3,7 +3,7 @@ using C1.Chart.Plotters;
 
 namespace C1.Chart.Finance
 {
-    internal class ExtendedFinancialPlotter : FinancialPlotter
+    internal partial class ExtendedFinancialPlotter : FinancialPlotter
     {
         public FinancialChartType ChartType { get; set; }
 
