@@ -475,7 +475,7 @@ namespace C1.Blazor.Menu
         // Only an explicit pixel height in px is honoured. Any other unit, a relative length, or
         // no ItemStyle at all falls back to 40 pixels per item.
         var height = ItemStyle?.Height;
-        if (height.HasValue && height.Value.Kind == C1StyleLengthKind.Pixel && height.Value.Unit == C1StyleLengthUnit.Px)
+        if (height.HasValue && height.Value.Kind == C1StyleLengthKind.Length && height.Value.Unit == C1StyleLengthUnit.PX)
           return height.Value.Value;
         return 40;
       }
@@ -897,9 +897,9 @@ namespace C1.Blazor.Menu
     #region Properties helpers
     private void SetValue(DependencyProperty dp, object? value)
     {
-      // forceSetDefaultValue makes an assignment of the default value still store and notify. A
-      // parameter reset to its default is therefore not skipped.
-      dp.SetValue(this, value, forceSetDefaultValue: true);
+      // Core's SetValue stores and notifies only a value that differs from the current one; the
+      // third argument writes a local value back to a two-way binding source.
+      dp.SetValue(this, value, true);
     }
 
     private object? GetValue(DependencyProperty dp)

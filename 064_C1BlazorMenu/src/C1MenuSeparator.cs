@@ -95,9 +95,9 @@ namespace C1.Blazor.Menu
     #region Properties helpers
     private void SetValue(DependencyProperty dp, object? value)
     {
-      // forceSetDefaultValue stores the value even when it equals the default, so the Horizontal
-      // default can still be set explicitly from markup.
-      dp.SetValue(this, value, forceSetDefaultValue: true);
+      // Core's SetValue stores and notifies only a value that differs from the current one; the
+      // third argument writes a local value back to a two-way binding source.
+      dp.SetValue(this, value, true);
     }
 
     private object? GetValue(DependencyProperty dp)

@@ -2,7 +2,7 @@ using C1.Blazor.Core;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web.Virtualization;
-using Orientation = System.ComponentModel.Orientation;
+using Orientation = C1.Blazor.Menu.Orientation;
 
 namespace C1.Blazor.Menu
 {
@@ -26,7 +26,7 @@ namespace C1.Blazor.Menu
 
             // A vertical separator is 1px wide and fills the height; a horizontal one is 1px high
             // and fills the width.
-            var sepStyle = Orientation == System.ComponentModel.Orientation.Vertical ?
+            var sepStyle = Orientation == C1.Blazor.Menu.Orientation.Vertical ?
                 new C1Style() { Width = "1px", Height = "100%" } :
                 new C1Style() { Width = "100%", Height = "1px" };
 

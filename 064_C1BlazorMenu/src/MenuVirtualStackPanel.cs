@@ -4,7 +4,7 @@ using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
 using System;
-using Orientation = System.ComponentModel.Orientation;
+using Orientation = C1.Blazor.Menu.Orientation;
 
 namespace C1.Blazor.Menu
 {

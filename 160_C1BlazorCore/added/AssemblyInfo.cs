@@ -13,3 +13,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Blazor.Chart")]
 [assembly: InternalsVisibleTo("C1.Blazor.DataFilter")]
 [assembly: InternalsVisibleTo("Blazor.Tests")]
+[assembly: InternalsVisibleTo("C1.Blazor.Input")]

@@ -34,14 +34,21 @@ namespace C1.Framework
 
         protected override Size MeasureContent(Graphics g)
         {
-            return string.IsNullOrEmpty(_text) ? Size.Empty : Measure(Style == null ? null : RenderStyle, g, _text, int.MaxValue / 2);
+            if (string.IsNullOrEmpty(_text))
+                return Size.Empty;
+            Size sz = Measure(Style == null ? null : RenderStyle, g, _text, int.MaxValue / 2);
+            // FontPadding keeps the font's side padding (a sixth of its height on each side), as GDI draws text.
+            return new Size(sz.Width + 2 * FontSidePadding(), sz.Height);
         }
+
+        private int FontSidePadding() => Style != null && RenderStyle.FontPadding ? (int)Math.Ceiling((RenderStyle.Font ?? EffectiveFont).Height / 6f) : 0;
 
         public override void RenderContent(Graphics g, Rectangle r)
         {
             if (string.IsNullOrEmpty(_text) || r.Width <= 0 || r.Height <= 0)
                 return;
             Style s = Style == null ? null : RenderStyle;
+            r.Inflate(-FontSidePadding(), 0);
             Color color = IsEnabled ? EffectiveForeColor : SystemColors.GrayText;
             if (!IsEnabled)
                 for (var e = (Element)this; e != null; e = e.Parent)

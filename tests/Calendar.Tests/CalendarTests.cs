@@ -88,4 +88,33 @@ public class CalendarTests
         Assert.Equal(new DateTime(2026, 11, 1), cal.GetDisplayRange(false).Start);
         Assert.NotNull(shown);
     }
+
+    // The month title shows year and month as two pickers side by side ("2026 December" in the invariant culture,
+    // "December 2026" in others); their texts must not run together: no dark pixel at the border between the two.
+    [Fact]
+    public void MonthTitleSeparatesYearAndMonth()
+    {
+        var cal = Calendar(new DateTime(2026, 12, 14));
+        Element root = ((XView)cal.Controls[0]).Element;
+        var texts = new[] { Texts(root).First(t => t.Text == "2026"), Texts(root).First(t => t.Text == "December") }
+            .OrderBy(t => Offset(t).X).ToArray();
+        Point left = Offset(texts[0]), right = Offset(texts[1]);
+        Assert.True(right.X >= left.X + texts[0].Width);
+        using (var bmp = Draw(cal))
+            for (int x = left.X + texts[0].Width - 1; x <= right.X; x++)
+                for (int row = right.Y; row < right.Y + texts[1].Height; row++)
+                    Assert.True(bmp.GetPixel(x, row).GetBrightness() > 0.5f, $"text at ({x},{row})");
+    }
+
+    static System.Collections.Generic.IEnumerable<TextElement> Texts(Element e) =>
+        (e as TextElement != null ? new[] { (TextElement)e } : Enumerable.Empty<TextElement>())
+            .Concat(e.Children.Cast<Element>().SelectMany(Texts));
+
+    static Point Offset(Element e)
+    {
+        var p = Point.Empty;
+        for (; e != null; e = e.Parent)
+            p.Offset(e.X, e.Y);
+        return p;
+    }
 }

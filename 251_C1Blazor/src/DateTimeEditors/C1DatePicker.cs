@@ -299,7 +299,7 @@ namespace C1.Blazor.DateTimeEditors
                     return;
                 }
 
-                C1Calendar?.Select(dateValue.Value);
+                C1Calendar?.Select(dateValue.Value, false, false, false);
             }
             else
             {

@@ -183,7 +183,7 @@ namespace C1.Blazor.DateTimeEditors.Views
                 builder.OpenComponent<TimeListView>(0);
                 var styles = new C1Style
                 {
-                    MaxHeight = this.IsFullScreen ? new C1StyleLength(95, C1StyleLengthUnit.ViewHeight) : 200d,
+                    MaxHeight = this.IsFullScreen ? new C1StyleLength(95, C1StyleLengthUnit.VH) : 200d,
                     Width = C1StyleLength.FitParent,
                     ["overscroll-behavior"] = "none"
                 };

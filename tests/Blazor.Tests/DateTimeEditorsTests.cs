@@ -1,0 +1,49 @@
+using System;
+using Bunit;
+using BlazorHost;
+using BlazorHost.Components.Pages;
+using C1.Blazor.DateTimeEditors;
+using Xunit;
+
+namespace Blazor.Tests
+{
+    public class DateTimeEditorsTests
+    {
+        // The date picker shows its value in its format; a typed date that parses becomes the value, and text that
+        // doesn't brings the last accepted value back. (The controls redraw in batches, so each step waits for them.)
+        [Fact]
+        public void DatePickerShowsAndTakesTypedDates()
+        {
+            using var ctx = new BunitContext();
+            DateTime? changed = null;
+            var cut = ctx.Render<C1DatePicker>(p => p
+                .Add(c => c.Format, "yyyy-MM-dd")
+                .Add(c => c.Value, new DateTime(2026, 12, 24))
+                .Add(c => c.OnValueChanged, (s, e) => changed = e.Value));
+            Assert.Equal("2026-12-24", cut.Find("input").GetAttribute("value"));
+
+            cut.Find("input").Input("2027-01-05");
+            cut.Find("input").Change("2027-01-05");
+            cut.WaitForAssertion(() => Assert.Equal(new DateTime(2027, 1, 5), cut.Instance.Value));
+            Assert.Equal(new DateTime(2027, 1, 5), changed);
+
+            cut.Find("input").Input("no date");
+            cut.WaitForAssertion(() => Assert.Equal("no date", cut.Find("input").GetAttribute("value")));
+            cut.Find("input").Change("no date");
+            cut.WaitForAssertion(() => Assert.Equal("2027-01-05", cut.Find("input").GetAttribute("value")));
+            Assert.Equal(new DateTime(2027, 1, 5), cut.Instance.Value);
+        }
+
+        // The drop-down button opens the calendar, which refuses its licence; the host page shows the refusal.
+        [Fact]
+        public void OpeningTheCalendarShowsLicenceMessage()
+        {
+            using var ctx = new BunitContext();
+            ctx.Services.AddLicenceRefusalActivator();
+            var cut = ctx.Render<DateTimeEditorsPage>();
+            Assert.Equal("2026-12-24", cut.Find("input").GetAttribute("value"));
+            cut.Find("button.c1-dropdown-button").Click();
+            cut.WaitForAssertion(() => Assert.Equal("The VelteNor license key is invalid or missing.", cut.Find("p.licence-error").TextContent));
+        }
+    }
+}
