@@ -45,3 +45,8 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Tile")]
 [assembly: InternalsVisibleTo("C1.Win.Chart.Finance")]
 [assembly: InternalsVisibleTo("C1.Win.Input.Pickers")]
+[assembly: InternalsVisibleTo("C1.Win.Map.Design.Server")]
+[assembly: InternalsVisibleTo("C1.Win.Tile.Design.Server")]
+[assembly: InternalsVisibleTo("C1.Win.Editor.Design.Server")]
+[assembly: InternalsVisibleTo("C1.Win.Sizer.Design.Server")]
+[assembly: InternalsVisibleTo("C1.Win.FlexGrid.GroupPanel")]

@@ -17,6 +17,7 @@ namespace C1.Win.Tile
 	/// their templates; the control scrolls, hit-tests, navigates and animates them.
 	/// </summary>
 	[ToolboxItem(true)]
+	[Designer("C1.Win.Tile.Design.C1TileControlDesigner, C1.Win.TileControl.6.Design")]
 	public class C1TileControl : Control, ITouchDestination
 	{
 		#region Fields
@@ -108,10 +109,12 @@ namespace C1.Win.Tile
 
 		/// <summary>Gets the collection of groups.</summary>
 		[C1Category("Data"), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		[Editor("C1.Win.Tile.Design.GroupCollectionEditor, C1.Win.TileControl.6.Design", typeof(System.Drawing.Design.UITypeEditor))]
 		public GroupCollection Groups { get { return _groups; } }
 
 		/// <summary>Gets the collection of templates.</summary>
 		[C1Category("Data"), DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+		[Editor("C1.Win.Tile.Design.TemplateCollectionEditor, C1.Win.TileControl.6.Design", typeof(System.Drawing.Design.UITypeEditor))]
 		public TemplateCollection Templates { get { return _templates; } }
 
 		/// <summary>Gets the template used by tiles that have none.</summary>

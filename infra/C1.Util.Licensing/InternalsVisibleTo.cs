@@ -48,3 +48,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("BELVIVAN.Core")]
 [assembly: InternalsVisibleTo("C1.Pdf")]
 [assembly: InternalsVisibleTo("C1.Win.Sizer")]
+[assembly: InternalsVisibleTo("C1.Win.FlexGrid.GroupPanel")]

@@ -38,3 +38,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Chart.Finance")]
 [assembly: InternalsVisibleTo("C1.Win.Input.Pickers")]
 [assembly: InternalsVisibleTo("C1.Pdf")]
+[assembly: InternalsVisibleTo("C1.Win.FlexGrid.GroupPanel")]

@@ -6,7 +6,7 @@ using Microsoft.DotNet.DesignTools.Services;
 namespace C1.Win.Design.Server.Designers.Generic
 {
     /// <summary>Base of the designers of controls that hold child controls, with the property helpers of the other bases.</summary>
-    internal class C1ParentControlDesigner : ParentControlDesigner
+    internal partial class C1ParentControlDesigner : ParentControlDesigner
     {
         protected IComponentSelectionService SelectionService => GetService<IComponentSelectionService>();
 

@@ -33,3 +33,7 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Tile")]
 [assembly: InternalsVisibleTo("C1.Win.Chart.Finance")]
 [assembly: InternalsVisibleTo("C1.Win.Input.Pickers")]
+[assembly: InternalsVisibleTo("C1.Win.Editor")]
+[assembly: InternalsVisibleTo("BELVIVAN.Core")]
+[assembly: InternalsVisibleTo("C1.Win.Sizer")]
+[assembly: InternalsVisibleTo("C1.Win.FlexGrid.GroupPanel")]

@@ -38,7 +38,7 @@ namespace Microsoft.DotNet.DesignTools.Designers.Actions
 
         public string DisplayName { get; }
         public string Category { get; }
-        public string Description { get; }
+        public string Description { get; protected set; }
         public IComponent RelatedComponent { get; set; }
     }
 
@@ -57,6 +57,15 @@ namespace Microsoft.DotNet.DesignTools.Designers.Actions
             MemberName = memberName;
             IncludeAsDesignerVerb = includeAsDesignerVerb;
         }
+
+        public DesignerActionMethodItem(DesignerActionList actionList, string memberName, string displayName, string category)
+            : this(actionList, memberName, displayName, category, false)
+        {
+        }
+
+        public DesignerActionMethodItem(DesignerActionList actionList, string memberName, string displayName, string category, string description, bool includeAsDesignerVerb)
+            : this(actionList, memberName, displayName, category, includeAsDesignerVerb)
+            => Description = description;
 
         public string MemberName { get; }
         public bool IncludeAsDesignerVerb { get; }

@@ -34,6 +34,10 @@ namespace Microsoft.DotNet.DesignTools.Services
         private sealed class Change
         {
             public object Component; public PropertyDescriptor Property; public object OldValue;
+            /// <summary>Undoes a change recorded as a snapshot (see Snapshot.cs) instead of one property value.</summary>
+            public Action Restore;
+            /// <summary>A snapshot change is put back by Undo only: a designer that cancels its transaction puts back what it changed.</summary>
+            public bool UndoOnly;
         }
 
         private sealed class UndoUnit
@@ -67,6 +71,7 @@ namespace Microsoft.DotNet.DesignTools.Services
             _services.AddService(typeof(ISelectionService), this);
             _services.AddService(typeof(IComponentSelectionService), this);
             _services.AddService(typeof(INotificationService), new NotificationService());
+            _services.AddService(typeof(IUIService), new UIService());
             _services.AddService(typeof(IPropertyEditorService), this);
             _services.AddService(typeof(ITypeDescriptorFilterService), this);
             _services.AddService(typeof(DesignerActionUIService), new DesignerActionUIService());
@@ -98,6 +103,7 @@ namespace Microsoft.DotNet.DesignTools.Services
                 if (component is Control root)
                     _services.AddService(typeof(BehaviorService), new BehaviorService(root));
             }
+            RecordCreation(component);
             var designer = CreateDesigner(component);
             _designers[component] = designer;
             designer.Initialize(component);
@@ -169,9 +175,9 @@ namespace Microsoft.DotNet.DesignTools.Services
         public void MouseDrag(Control control, Point screenFrom, Point screenTo)
         {
             if (!(GetDesigner(control) is ControlDesigner designer)) return;
-            designer.OnMouseDragBegin(screenFrom.X, screenFrom.Y);
+            designer.OnMouseDragBegin(screenFrom.X, screenFrom.Y, Keys.None);
             designer.OnMouseDragMove(screenTo.X, screenTo.Y);
-            designer.OnMouseDragEnd(false);
+            designer.OnMouseDragEnd(false, Keys.None);
         }
 
         public Type GetType(string typeName) => Type.GetType(typeName);
@@ -208,10 +214,10 @@ namespace Microsoft.DotNet.DesignTools.Services
             TransactionClosing?.Invoke(this, new DesignerTransactionCloseEventArgs(commit, _transactions.Count == 1));
             _transactions.Pop();
             if (!commit)
-                Revert(transaction.Unit);
+                Revert(transaction.Unit, true);
             else if (_transactions.Count > 0)
                 _transactions.Peek().Unit.Changes.AddRange(transaction.Unit.Changes);
-            else if (transaction.Unit.Changes.Count > 0)
+            else if (transaction.Unit.Changes.Count > 0 && !_undoing)
                 _undo.Add(transaction.Unit);
             TransactionClosed?.Invoke(this, new DesignerTransactionCloseEventArgs(commit, _transactions.Count == 0));
         }
@@ -222,16 +228,21 @@ namespace Microsoft.DotNet.DesignTools.Services
             if (_undo.Count == 0) return;
             var unit = _undo[_undo.Count - 1];
             _undo.RemoveAt(_undo.Count - 1);
-            Revert(unit);
+            Revert(unit, false);
         }
 
-        private void Revert(UndoUnit unit)
+        private void Revert(UndoUnit unit, bool cancel)
         {
             _undoing = true;
             try
             {
                 for (int i = unit.Changes.Count - 1; i >= 0; i--)
-                    unit.Changes[i].Property.SetValue(unit.Changes[i].Component, unit.Changes[i].OldValue);
+                    if (cancel && unit.Changes[i].UndoOnly)
+                        continue;
+                    else if (unit.Changes[i].Restore != null)
+                        unit.Changes[i].Restore();
+                    else
+                        unit.Changes[i].Property.SetValue(unit.Changes[i].Component, unit.Changes[i].OldValue);
             }
             finally { _undoing = false; }
         }
@@ -261,7 +272,10 @@ namespace Microsoft.DotNet.DesignTools.Services
         #region IComponentChangeService
 
         public void OnComponentChanging(object component, MemberDescriptor member)
-            => ComponentChanging?.Invoke(this, new ComponentChangingEventArgs(component, member));
+        {
+            TakeSnapshot(component, member);
+            ComponentChanging?.Invoke(this, new ComponentChangingEventArgs(component, member));
+        }
 
         /// <summary>A property change with its values is recorded for undo, in the open transaction or as its own step.</summary>
         public void OnComponentChanged(object component, MemberDescriptor member, object oldValue, object newValue)
@@ -269,12 +283,20 @@ namespace Microsoft.DotNet.DesignTools.Services
             if (!_undoing && component != null && member is PropertyDescriptor pd && !pd.IsReadOnly && (oldValue != null || newValue != null))
             {
                 var change = new Change { Component = component, Property = pd, OldValue = oldValue };
-                if (_transactions.Count > 0)
-                    _transactions.Peek().Unit.Changes.Add(change);
-                else
-                    _undo.Add(new UndoUnit { Description = "Set " + pd.Name, Changes = { change } });
+                Record(change, "Set " + pd.Name);
             }
+            else if (!_undoing && TakeRestore(component, member) is Action restore)
+                Record(new Change { Component = component, Restore = restore, UndoOnly = true }, "Change " + (member?.Name ?? (component as IComponent)?.Site?.Name));
             ComponentChanged?.Invoke(this, new ComponentChangedEventArgs(component, member, oldValue, newValue));
+        }
+
+        /// <summary>A change goes into the open transaction, or is an undo step of its own.</summary>
+        private void Record(Change change, string description)
+        {
+            if (_transactions.Count > 0)
+                _transactions.Peek().Unit.Changes.Add(change);
+            else
+                _undo.Add(new UndoUnit { Description = description, Changes = { change } });
         }
 
         public event ComponentEventHandler ComponentAdded;

@@ -86,7 +86,7 @@ namespace Microsoft.DotNet.DesignTools.Designers
         protected virtual void Dispose(bool disposing) => IsDisposed = true;
     }
 
-    public class ControlDesigner : ComponentDesigner
+    public partial class ControlDesigner : ComponentDesigner
     {
         public virtual Control Control => (Control)Component;
 
@@ -105,7 +105,7 @@ namespace Microsoft.DotNet.DesignTools.Designers
         protected internal virtual void OnMouseDragEnd(bool cancel) { }
     }
 
-    public class ParentControlDesigner : ControlDesigner
+    public partial class ParentControlDesigner : ControlDesigner
     {
         public virtual bool CanParent(ControlDesigner controlDesigner) => CanParent(controlDesigner.Control);
 

@@ -24,7 +24,6 @@ namespace Microsoft.DotNet.DesignTools.Editors
         private readonly IServiceProvider _serviceProvider;
         private Type _itemType;
         private Type[] _newItemTypes;
-        private List<object> _created;
 
         public CollectionEditor(IServiceProvider serviceProvider, Type collectionType)
         {
@@ -36,8 +35,11 @@ namespace Microsoft.DotNet.DesignTools.Editors
 
         public ITypeDescriptorContext Context { get; private set; }
 
+        /// <summary>The edit session the client's editor window works on; null between sessions.</summary>
+        public CollectionEditorViewModel ViewModel { get; private set; }
+
         /// <summary>The items being edited; the collection gets them when the edit is committed.</summary>
-        public List<object> Items { get; private set; }
+        public List<object> Items => ViewModel?.Items;
 
         protected Type CollectionItemType => _itemType ?? (_itemType = CreateCollectionItemType());
 
@@ -60,6 +62,39 @@ namespace Microsoft.DotNet.DesignTools.Editors
             return Activator.CreateInstance(itemType);
         }
 
+        /// <summary>Gets rid of an item taken out of the collection: the host destroys a component, other items are disposed.</summary>
+        protected virtual void DestroyInstance(object instance)
+        {
+            if (instance is IComponent component && GetService(typeof(IDesignerHost)) is IDesignerHost host && component.Site != null)
+                host.DestroyComponent(component);
+            else
+                (instance as IDisposable)?.Dispose();
+        }
+
+        /// <summary>The items of the edited collection, as the editor's list shows them first.</summary>
+        protected virtual object[] GetItems(object editValue)
+            => editValue is ICollection collection ? collection.Cast<object>().ToArray() : new object[0];
+
+        /// <summary>Puts the edited items into the collection; returns the value the property gets.</summary>
+        protected virtual object SetItems(object editValue, object[] value)
+        {
+            if (editValue is IList list)
+            {
+                list.Clear();
+                foreach (var item in value)
+                    list.Add(item);
+            }
+            return editValue;
+        }
+
+        /// <summary>Called when the user cancels the edit, before the collection gets its first items back.</summary>
+        protected virtual void CancelChanges() { }
+
+        /// <summary>The objects the editor's property grid shows for a selected item.</summary>
+        protected virtual IList GetObjectsFromInstance(object instance) => new ArrayList { instance };
+
+        protected virtual bool CanSelectMultipleInstances() => true;
+
         protected virtual string GetDisplayText(object value)
         {
             if (value == null) return string.Empty;
@@ -75,56 +110,104 @@ namespace Microsoft.DotNet.DesignTools.Editors
         public object AddNew(Type itemType)
         {
             var item = CreateInstance(itemType);
-            _created.Add(item);
+            ViewModel.Created.Add(item);
             Items.Add(item);
             return item;
         }
 
         public string GetItemText(object item) => GetDisplayText(item);
 
-        /// <summary>
-        /// Lets the editor window edit a copy of the list; on OK the collection is refilled in one transaction
-        /// and removed components are destroyed, on Cancel the components made meanwhile are destroyed.
-        /// </summary>
-        public object EditValue(ITypeDescriptorContext context, object value)
+        /// <summary>Opens an edit session on the collection: the view model holds a copy of its items.</summary>
+        protected virtual CollectionEditorViewModel BeginEditValue(ITypeDescriptorContext context, object value)
         {
-            if (!(value is IList list) || !(GetService(typeof(ICollectionEditorUI)) is ICollectionEditorUI ui))
-                return value;
-            var host = GetService(typeof(IDesignerHost)) as IDesignerHost;
-            var changes = GetService(typeof(IComponentChangeService)) as IComponentChangeService;
-            var original = list.Cast<object>().ToList();
             Context = context;
-            Items = new List<object>(original);
-            _created = new List<object>();
-            var transaction = host?.CreateTransaction("Edit " + (context?.PropertyDescriptor?.Name ?? CollectionType.Name));
+            var original = GetItems(value);
+            ViewModel = new CollectionEditorViewModel(this, value, original);
+            return ViewModel;
+        }
+
+        /// <summary>
+        /// Ends the edit session. On commit the collection gets the edited items (one component change) and the
+        /// items taken out are destroyed; on cancel it gets its first items back and the items made meanwhile are destroyed.
+        /// </summary>
+        protected virtual object EndEditValue(bool commitChange)
+        {
+            var viewModel = ViewModel;
+            var changes = GetService(typeof(IComponentChangeService)) as IComponentChangeService;
+            object result;
             try
             {
-                if (ui.Edit(this))
+                if (commitChange)
                 {
-                    changes?.OnComponentChanging(context?.Instance, context?.PropertyDescriptor);
-                    list.Clear();
-                    foreach (var item in Items)
-                        list.Add(item);
-                    changes?.OnComponentChanged(context?.Instance, context?.PropertyDescriptor, null, null);
-                    foreach (var removed in original.Except(Items).OfType<IComponent>())
-                        host?.DestroyComponent(removed);
-                    transaction?.Commit();
+                    changes?.OnComponentChanging(Context?.Instance, Context?.PropertyDescriptor);
+                    result = SetItems(viewModel.EditValue, viewModel.Items.ToArray());
+                    changes?.OnComponentChanged(Context?.Instance, Context?.PropertyDescriptor, null, null);
+                    foreach (var removed in viewModel.OriginalItems.Except(viewModel.Items))
+                        DestroyInstance(removed);
                 }
                 else
                 {
-                    foreach (var item in _created.OfType<IComponent>())
-                        host?.DestroyComponent(item);
-                    transaction?.Cancel();
+                    CancelChanges();
+                    result = SetItems(viewModel.EditValue, viewModel.OriginalItems);
+                    foreach (var created in viewModel.Created.Except(viewModel.OriginalItems))
+                        DestroyInstance(created);
                 }
             }
             finally
             {
                 Context = null;
-                Items = null;
-                _created = null;
+                ViewModel = null;
+            }
+            return result;
+        }
+
+        /// <summary>
+        /// Lets the editor window edit the session's copy of the list, in one transaction that is committed on OK
+        /// and cancelled on Cancel.
+        /// </summary>
+        public object EditValue(ITypeDescriptorContext context, object value)
+        {
+            if (!(value is IList) || !(GetService(typeof(ICollectionEditorUI)) is ICollectionEditorUI ui))
+                return value;
+            var host = GetService(typeof(IDesignerHost)) as IDesignerHost;
+            var transaction = host?.CreateTransaction("Edit " + (context?.PropertyDescriptor?.Name ?? CollectionType.Name));
+            BeginEditValue(context, value);
+            bool ok = false;
+            try
+            {
+                ok = ui.Edit(this);
+            }
+            finally
+            {
+                EndEditValue(ok);
+                if (ok) transaction?.Commit();
+                else transaction?.Cancel();
             }
             return value;
         }
+    }
+
+    /// <summary>An edit session of a collection editor: the edited value, its first items and the edited copy.</summary>
+    public sealed class CollectionEditorViewModel
+    {
+        internal CollectionEditorViewModel(CollectionEditor editor, object editValue, object[] originalItems)
+        {
+            Editor = editor;
+            EditValue = editValue;
+            OriginalItems = originalItems;
+            Items = new List<object>(originalItems);
+        }
+
+        /// <summary>The server editor of the session (not part of what the client sees).</summary>
+        internal CollectionEditor Editor { get; }
+
+        public object EditValue { get; }
+
+        public object[] OriginalItems { get; }
+
+        public List<object> Items { get; }
+
+        internal List<object> Created { get; } = new List<object>();
     }
 
     public abstract class CollectionEditorFactory

@@ -31,12 +31,13 @@ static class Host
         catch (LicenseException) { return (T)host.CreateToolboxComponent(typeof(T)); }
     }
 
-    /// <summary>The client's editor window: runs the given edit and answers OK.</summary>
+    /// <summary>The client's editor window: runs the given edit and answers OK (or Cancel).</summary>
     public class EditorUI : ICollectionEditorUI
     {
         private readonly Action<CollectionEditor> _edit;
-        public EditorUI(Action<CollectionEditor> edit) => _edit = edit;
+        private readonly bool _ok;
+        public EditorUI(Action<CollectionEditor> edit, bool ok = true) { _edit = edit; _ok = ok; }
         public CollectionEditor Editor;
-        public bool Edit(CollectionEditor editor) { Editor = editor; _edit(editor); return true; }
+        public bool Edit(CollectionEditor editor) { Editor = editor; _edit(editor); return _ok; }
     }
 }

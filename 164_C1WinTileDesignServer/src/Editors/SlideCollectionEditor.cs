@@ -136,7 +136,7 @@ namespace C1.Win.Tile.Design.Server.Editors
                             // If the designer refuses the change, the error is shown and the items
                             // are not written here; the fallback below still writes them.
                             canceled = true;
-                            IUIService ui = (IUIService)site.GetService(typeof(IUIService));
+                            Microsoft.DotNet.DesignTools.Services.IUIService ui = (Microsoft.DotNet.DesignTools.Services.IUIService)site.GetService(typeof(Microsoft.DotNet.DesignTools.Services.IUIService));
                             if (ui != null)
                                 ui.ShowError(ex);
                         }

@@ -61,7 +61,7 @@ namespace C1.Win.Map.Design.Server.Designers
 
             using (var pen = new Pen(color))
             {
-                pen.DashStyle = DashStyle.Dash;
+                pen.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
                 graphics.DrawRectangle(pen, rect);
             }
         }
@@ -268,8 +268,8 @@ namespace C1.Win.Map.Design.Server.Designers
                     vector = new VectorPolygon();
                     break;
 
-                case GeoGeometryType.Line:
-                case GeoGeometryType.MultiLine:
+                case GeoGeometryType.LineString:
+                case GeoGeometryType.MultiLineString:
                     vector = new VectorPolyline();
                     break;
 

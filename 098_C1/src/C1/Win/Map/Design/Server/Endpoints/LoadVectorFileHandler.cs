@@ -6,6 +6,7 @@ using Microsoft.DotNet.DesignTools.Protocol.Endpoints;
 
 namespace C1.Win.Map.Design.Server.Endpoints
 {
+    [ExportRequestHandler("Map/LoadVectorFile")]
     internal class LoadVectorFileHandler : RequestHandler<LoadVectorFileRequest, LoadVectorFileResponse>
     {
         public override LoadVectorFileResponse HandleRequest(LoadVectorFileRequest request)

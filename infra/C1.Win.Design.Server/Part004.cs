@@ -1,0 +1,21 @@
+using System;
+using System.ComponentModel.Design;
+using Microsoft.DotNet.DesignTools.Designers;
+using Microsoft.DotNet.DesignTools.Services;
+
+namespace C1.Win.Design.Server.Designers.Generic
+{
+    /// <summary>Base of the designers of components (not controls): the host and its change service.</summary>
+    internal class C1ComponentDesigner : ComponentDesigner
+    {
+        protected IDesignerHost Host => GetService<IDesignerHost>();
+
+        protected IComponentChangeService ComponentChangeService => GetService<IComponentChangeService>();
+    }
+
+    internal partial class C1ParentControlDesigner
+    {
+        /// <summary>Shows an error through the host.</summary>
+        internal void DisplayError(Exception e) => GetService<IUIService>()?.ShowError(e);
+    }
+}
