@@ -4,7 +4,7 @@ using C1.BarCode;
 namespace BarCodeExample
 {
     /// <summary>
-    /// Encodes "HELLO 123" as QR Code and a GTIN as GS1 DataBar (RSS-14) and GS1-128 with the encoders the
+    /// Encodes "HELLO 123" as QR Code and PDF417 and a GTIN as GS1 DataBar (RSS-14) and GS1-128 with the encoders the
     /// barcode control draws from, and prints the module matrix of each symbol. The control and
     /// its engines take WPF types, which Mono lacks, so the encoders are used directly.
     /// </summary>
@@ -42,7 +42,14 @@ namespace BarCodeExample
                 gs1.CodeConv(System.Text.Encoding.ASCII.GetBytes("01" + rss.Gtin));
                 Console.WriteLine("GS1-128 \"(01){0}\": {1} x 1 modules", rss.Gtin, gs1.ModuleCount);
 
-                Console.WriteLine("PDF417 and MaxiCode: no encoder yet (see README).");
+                // PDF417 at error correction level 2, columns and rows picked from the length.
+                InnerPDF417Core pdf = new InnerPDF417Core { Value = text, ErrorLevel = 2 };
+                pdf.CodeConv();
+                bool[,] rows = pdf.DrawBar();
+                Console.WriteLine("PDF417 \"{0}\": {1} x {2} modules ({3} data columns, {4} rows, each {5} modules high)",
+                    text, rows.GetLength(1), rows.GetLength(0), pdf.SymbolColumn, pdf.SymbolRow, InnerPDF417Core.RowHeight);
+
+                Console.WriteLine("MaxiCode: no encoder yet (see README).");
                 return 0;
             }
             catch (BarCodeException ex)

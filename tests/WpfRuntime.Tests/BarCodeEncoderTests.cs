@@ -129,4 +129,55 @@ public class BarCodeEncoderTests
 
         Assert.Equal("]C110ABC\u001d21123", result.Text);
     }
+    private static Result ReadPdf417(InnerPDF417Core pdf)
+    {
+        // Modules 2 pixels wide, rows InnerPDF417Core.RowHeight modules high, a 10-module quiet zone.
+        bool[,] rows = pdf.DrawBar();
+        int module = 2, margin = 20, rowHeight = InnerPDF417Core.RowHeight * module;
+        int width = rows.GetLength(1) * module + 2 * margin, height = rows.GetLength(0) * rowHeight + 2 * margin;
+        var pixels = new byte[width * height];
+        for (int i = 0; i < pixels.Length; i++)
+            pixels[i] = 255;
+        for (int y = 0; y < rows.GetLength(0) * rowHeight; y++)
+            for (int x = 0; x < rows.GetLength(1) * module; x++)
+                if (rows[y / rowHeight, x / module])
+                    pixels[(y + margin) * width + margin + x] = 0;
+        var reader = new BarcodeReaderGeneric();
+        reader.Options.PossibleFormats = new[] { BarcodeFormat.PDF_417 };
+        return reader.Decode(new RGBLuminanceSource(pixels, width, height, RGBLuminanceSource.BitmapFormat.Gray8));
+    }
+
+    [Fact]
+    public void Pdf417OfTextReadsBack()
+    {
+        var pdf = new InnerPDF417Core { Value = "HELLO 123", ErrorLevel = 3 };
+        pdf.CodeConv();
+
+        var result = ReadPdf417(pdf);
+        Assert.Equal("HELLO 123", result.Text);
+        Assert.Equal("3", result.ResultMetadata[ResultMetadataType.ERROR_CORRECTION_LEVEL].ToString());
+        // Start pattern, left row indicator, the data columns, right row indicator, stop pattern.
+        Assert.Equal(17 * pdf.SymbolColumn + 69, pdf.DrawBar().GetLength(1));
+    }
+
+    [Fact]
+    public void CompactPdf417TallerThanWideStaysUpright()
+    {
+        // One data column of a compact symbol is 52 modules across, fewer than its 60 rows.
+        var pdf = new InnerPDF417Core { Value = "PDF417", Type = PDF417Type.Simple, Col = 1, Row = 60 };
+        pdf.CodeConv();
+
+        Assert.Equal(60, pdf.SymbolRow);
+        Assert.Equal(52, pdf.GetElementCount());
+        Assert.Equal("PDF417", ReadPdf417(pdf).Text);
+    }
+
+    [Fact]
+    public void Pdf417TooLongForItsColumnsAndRowsIsRefused()
+    {
+        var pdf = new InnerPDF417Core { Value = new string('x', 100), Col = 1, Row = 3 };
+
+        var ex = Assert.Throws<BarCodeException>(() => pdf.CodeConv());
+        Assert.Equal(BarCodeException.EnumErrorCode.TooBigValue, ex.ErrorCode);
+    }
 }
