@@ -23,6 +23,8 @@ namespace C1.WinUI.Grid
         /// <summary>
         /// Display both horizontal and vertical lines between the cells.
         /// </summary>
-        All = 3
+        All = 3,
+        // The name the FlexGrid layer (163) uses for All.
+        Both = All
     }
 }

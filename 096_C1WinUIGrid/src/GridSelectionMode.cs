@@ -32,6 +32,10 @@ namespace C1.WinUI.Grid
         /// <summary>
         /// One or more full columns are selected. The active range of columns is extended each time the user holds the SHIFT key and clicks another column. The selection is extended when the user selects more columns by holding the CTRL key while clicking a empty cell. Each time the user selects a new set of columns, the previous selection is lost.
         /// </summary>
-        ColumnRange
+        ColumnRange,
+        // The names the FlexGrid layer (163) uses: Range for CellRange, ListBox for its row-by-row mode, which this
+        // grid control layer selects as RowRange.
+        Range = CellRange,
+        ListBox = RowRange
     }
 }

@@ -173,7 +173,7 @@ namespace C1.WinUI.Grid
                     CellFactory.OnRowsChanging(GridCellFactoryNotifyChange.CreateRemoveChange(isHeader, e.OldStartingIndex, e.OldItems.Count, coll.AnimationsEnabled));
 
                     if (_editingRow >= e.OldStartingIndex && _editingRow < (e.OldStartingIndex + e.OldItems.Count) && _editingRowState == GridRowEditingState.Editing)
-                        FinishRowEditing(abort: true, animate: false).GetAwaiter().GetResult();
+                        FinishRowEditing(true, false).GetAwaiter().GetResult();
                     break;
                 case NotifyCollectionChangedAction.Replace:
                     // A replaced row gets the same treatment as a removed one: an edit on any
@@ -181,7 +181,7 @@ namespace C1.WinUI.Grid
                     CellFactory.OnRowsChanging(GridCellFactoryNotifyChange.CreateReplaceChange(isHeader, e.OldStartingIndex, e.OldItems.Count, e.NewItems.Count));
 
                     if (_editingRow >= e.OldStartingIndex && _editingRow < (e.OldStartingIndex + e.OldItems.Count) && _editingRowState == GridRowEditingState.Editing)
-                        FinishRowEditing(abort: true, animate: false).GetAwaiter().GetResult();
+                        FinishRowEditing(true, false).GetAwaiter().GetResult();
                     break;
                 case NotifyCollectionChangedAction.Reset:
                     CellFactory.OnRowsChanging(GridCellFactoryNotifyChange.CreateResetChange(isHeader));
@@ -189,7 +189,7 @@ namespace C1.WinUI.Grid
                     // A reset discards every row, so any active edit is aborted whatever its
                     // index.
                     if (_editingRow != -1 && _editingRowState == GridRowEditingState.Editing)
-                        FinishRowEditing(abort: true, animate: false).GetAwaiter().GetResult();
+                        FinishRowEditing(true, false).GetAwaiter().GetResult();
                     break;
             }
         }

@@ -11,7 +11,7 @@ namespace C1.WinUI.Grid
     /// <summary>
     /// Implements a base class for adapting grid cells in a GridControl.
     /// </summary>
-    public class GridCellFactory : GridControlAdapter
+    public partial class GridCellFactory : GridControlAdapter
     {
         #region constructors
 
@@ -1007,10 +1007,10 @@ namespace C1.WinUI.Grid
         /// example, with 1 header row and 2 header columns, global (3,5) maps to Cell (2,3) and
         /// global (0,4) maps to ColumnHeader (0,2). Only the starting corner picks the panel, so a
         /// range that crosses a header boundary is assigned entirely to the panel of its top-left
-        /// cell. Returns (null, null) for a null or empty range. Callers that read CellType.Value
+        /// cell. Returns (null, null) for a null or empty range. Callers that read type.Value
         /// right away expect a non-empty range.
         /// </summary>
-        internal (GridCellType? CellType, GridCellRange Range) ConvertToPanelRange(GridControlRange range)
+        internal (GridCellType? type, GridCellRange range) ConvertToPanelRange(GridControlRange range)
         {
             if (range == null || range.IsEmpty)
                 return (null, null);

@@ -21,7 +21,7 @@ namespace C1.WinUI.Grid
 	[C1TemplatePart(Name = "TitleLabel", Type = typeof(TextBlock))]
 	[C1TemplatePart(Name = "SortButton", Type = typeof(C1ToggleButton))]
 	[C1TemplatePart(Name = "OutlinesPanel", Type = typeof(StackPanel))]
-	public class GridColumnHeaderCell : C1View
+	public partial class GridColumnHeaderCell : C1View
 	{
 		#region ** fields
 

@@ -136,6 +136,8 @@ namespace C1.WinUI.Grid
         Editing = 2,
         Removing = 3,
         Finishing = 4,
+        // The name GridRowHeaderColumn uses for Normal.
+        None = Normal,
     }
 
     /// <summary>

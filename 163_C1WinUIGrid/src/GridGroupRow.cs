@@ -13,6 +13,8 @@ using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 namespace C1.WinUI.Grid
 {
+    // A repeat of GridGroupRowPosition in GridEnums.cs, which also has None; left out.
+#if GRIDGROUPROW_POSITION
     /// <summary>
     /// Specifies the position of group rows.
     /// </summary>
@@ -27,6 +29,7 @@ namespace C1.WinUI.Grid
         /// </summary>
         BelowData
     }
+#endif
 
     /// <summary>
     /// Represents a row that groups other rows together based on the value of one of the columns.

@@ -3,6 +3,7 @@ using System.Reflection;
 using Microsoft.UI.Xaml;
 using Microsoft.UI.Xaml.Controls;
 using C1.WinUI.Core;
+using C1.DataCollection;
 
 namespace C1.WinUI.Grid
 {

@@ -13,7 +13,7 @@ namespace C1.WinUI.Grid
     /// <summary>
     /// Represents a row within a grid.
     /// </summary>
-    public class GridRow : GridRowCol, INotifyPropertyChanged
+    public partial class GridRow : GridRowCol, INotifyPropertyChanged
     {
         internal const double DEFAULT_ROW_HEIGHT = 40.0d;
         internal const double DEFAULT_ROW_MINHEIGHT = 0;

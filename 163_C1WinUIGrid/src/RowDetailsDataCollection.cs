@@ -27,7 +27,7 @@ namespace C1.WinUI.Grid
     public RowDetailsDataCollection(IReadOnlyList<GridBoundRow> source, Func<GridRow, GridRow>? createDetails)
       : base(source)
     {
-      _detailRows = new C1DynamicList<GridRow>(source.Count);
+      _detailRows = new C1DynamicList<GridRow>(source.Count, 1000);
       _createDetails = createDetails;
     }
 
@@ -196,7 +196,7 @@ namespace C1.WinUI.Grid
           using (e.GetDeferral())
           {
             // A new cache sized to the source drops every stale details row.
-            _detailRows = new C1DynamicList<GridRow>(Source.Count);
+            _detailRows = new C1DynamicList<GridRow>(((IReadOnlyList<GridBoundRow>)Source).Count, 1000);
 
             var args = new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset);
             OnCollectionChanged(sender, args);

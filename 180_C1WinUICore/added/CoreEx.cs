@@ -8,19 +8,19 @@ using Microsoft.UI.Xaml.Media;
 
 namespace C1.WinUI.Core
 {
-    internal static class TypeEx
+    internal static partial class TypeEx
     {
-        public static Type GetNonNullableType(Type type) => C1.Core.TypeEx.GetNonNullableType(type);
+        public static Type GetNonNullableType(this Type type) => C1.Core.TypeEx.GetNonNullableType(type);
     }
 
-    internal static class ObjectEx
+    internal static partial class ObjectEx
     {
         public static object Convert(object value, Type type) => C1.Core.ObjectEx.Convert(value, type);
 
         /// <summary>
         /// Gets the value at a dotted property path, passed through the converter when one is given.
         /// </summary>
-        public static T GetPropertyValue<T>(this object item, string path, IValueConverter converter, object converterParameter, string language)
+        public static T GetPropertyValue<T>(this object item, string path, IValueConverter converter, object converterParameter = null, string language = null)
         {
             if (converter == null)
                 return C1.Core.ObjectEx.GetPropertyValue<T>(item, path);
@@ -29,7 +29,7 @@ namespace C1.WinUI.Core
         }
     }
 
-    internal static class ExpressionEx
+    internal static partial class ExpressionEx
     {
         /// <summary>
         /// The dotted member path of a lambda such as o => o.A.B (conversions to object skipped).

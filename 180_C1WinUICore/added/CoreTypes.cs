@@ -72,7 +72,9 @@ namespace C1.WinUI.Core
     {
         HighLightAll,
         HighLightFirst,
-        HighLightLast
+        HighLightLast,
+        /// <summary>The name the WinUI grid's full-text filter uses: every match of every part is highlighted.</summary>
+        PasteHighlights = HighLightAll,
     }
 
     /// <summary>
@@ -84,6 +86,11 @@ namespace C1.WinUI.Core
         WordWrap,
         CharacterWrap,
         TailTruncation,
+        // The names the WinUI grid (163) uses for the same modes.
+        Wrap = WordWrap,
+        Clip = NoWrap,
+        Truncate = TailTruncation,
+        WordEllipsis = TailTruncation,
     }
 
     internal enum DeviceOrientation

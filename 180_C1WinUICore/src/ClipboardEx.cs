@@ -4,7 +4,7 @@ using Windows.ApplicationModel.DataTransfer;
 
 namespace C1.WinUI.Core
 {
-    internal static class ClipboardEx
+    internal static partial class ClipboardEx
     {
         public static bool HasText()
         {

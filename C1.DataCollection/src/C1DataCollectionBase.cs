@@ -11,7 +11,7 @@ namespace C1.DataCollection
     /// Base of the data collections: holds the items in <see cref="InternalList"/>, raises the change
     /// notifications and runs the edit operations through the *Override methods of derived classes.
     /// </summary>
-    public abstract class C1DataCollectionBase<T> : IDataCollection<T>
+    public abstract partial class C1DataCollectionBase<T> : IDataCollection<T>
     {
         /// <summary>
         /// The items of the collection as they are shown.

@@ -11,7 +11,7 @@ namespace C1.DataCollection
     /// A list over a data collection, for code and markup that add and remove items synchronously: each edit runs
     /// the collection's asynchronous operation and waits for it; the collection's changes are raised as the list's.
     /// </summary>
-    public class C1DataCollectionList<T> : IList<T>, IList, IReadOnlyList<T>, INotifyCollectionChanged
+    public partial class C1DataCollectionList<T> : IList<T>, IList, IReadOnlyList<T>, INotifyCollectionChanged
     {
         private IDataCollection<T> _source;
 

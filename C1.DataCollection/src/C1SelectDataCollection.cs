@@ -12,7 +12,7 @@ namespace C1.DataCollection
     /// A view that shows, for each item of a source, the item a selector makes of its index and the source item.
     /// Items are made each time they are read; edits go to the source with source items.
     /// </summary>
-    public class C1SelectDataCollection<TSource, T> : C1DataCollectionBase<T>, IDisposable
+    public partial class C1SelectDataCollection<TSource, T> : C1DataCollectionBase<T>, IDisposable
     {
         private readonly Func<int, TSource, T> _selector;
 

@@ -110,7 +110,7 @@ namespace C1.DataCollection
     /// <summary>
     /// Base class of filter expressions.
     /// </summary>
-    public abstract class FilterExpression
+    public abstract partial class FilterExpression
     {
         /// <summary>
         /// Combines expressions; null ones are dropped, a single one is returned as is and none gives null.

@@ -31,7 +31,7 @@ namespace C1.CodeGeneration
         public string Condition { get; set; }
     }
     [AttributeUsage(AttributeTargets.Field)]
-    sealed internal class C1DependencyPropertyAttribute : Attribute
+    sealed internal partial class C1DependencyPropertyAttribute : Attribute
     {
         /// <summary>
         /// These name callback methods to be called when the property changes. The NeedsValues
