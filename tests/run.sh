@@ -2,6 +2,8 @@
 # Builds All.sln, then runs every test project of All.sln under tests/: net48 ones on Mono with the xunit
 # console runner under Xvfb, the others with `dotnet test`. Ends with "N passed, N failed".
 set -uo pipefail
+# One X server for the whole run (a server per suite can race for a display number).
+[[ -n "${DISPLAY:-}" ]] || exec xvfb-run -a bash "$(readlink -f "$0")" "$@"
 cd "$(dirname "$0")/.."
 dotnet build All.sln -nologo -v:q -m:4 || exit 1
 runner=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe
@@ -16,7 +18,7 @@ for proj in $(dotnet sln All.sln list | grep '^tests/.*\.csproj$'); do
   if [[ $tfm == net4* ]]; then
     # Mono can hang while unloading the test domain after the run; such a run (no result file) goes once more.
     for try in 1 2; do
-      (cd "$dir/bin/Debug/$tfm" && timeout 300 xvfb-run -a mono "$runner" "$name.dll" -noshadow -parallel none \
+      (cd "$dir/bin/Debug/$tfm" && timeout 300 mono "$runner" "$name.dll" -noshadow -parallel none \
         -xml "$results/$name.xml")
       rc=$?
       [[ $rc == 124 && ! -s "$results/$name.xml" && $try == 1 ]] || break

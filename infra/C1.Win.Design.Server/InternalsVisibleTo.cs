@@ -10,3 +10,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Tile.Design.Server")]
 [assembly: InternalsVisibleTo("C1.Win.Editor.Design.Server")]
 [assembly: InternalsVisibleTo("C1.Win.Sizer.Design.Server")]
+[assembly: InternalsVisibleTo("C1.Win.DataFilter.Design.Server")]
+[assembly: InternalsVisibleTo("C1.Win.ExpressionEditor.Design.Server")]

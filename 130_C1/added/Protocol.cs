@@ -1,0 +1,24 @@
+// The expression editor's messages between design client and server (protocol classes no part holds): the
+// client's categories collection editor asks the server for the texts it shows (its reset button and its
+// title); the request carries nothing.
+using Microsoft.DotNet.DesignTools.Protocol.Endpoints;
+
+namespace C1.Win.Design.Protocol.Endpoints.ExpressionEditor
+{
+    internal sealed class GetExpressionItemCategoriesCollectionEditorStringsRequest : Request
+    {
+    }
+
+    internal sealed class GetExpressionItemCategoriesCollectionEditorStringsResponse : Response
+    {
+        public GetExpressionItemCategoriesCollectionEditorStringsResponse(string resetCategories, string title)
+        {
+            ResetCategories = resetCategories;
+            Title = title;
+        }
+
+        /// <summary>The text of the editor's button that puts back the default categories.</summary>
+        public string ResetCategories { get; }
+        public string Title { get; }
+    }
+}
