@@ -5,7 +5,7 @@ using System.ComponentModel;
 using System.Windows;
 using C1.Schedule;
 using BELVIVAN.Core;
-using C1Calendar;
+using static BELVIVAN.Calendar.C1Calendar;
 
 namespace BELVIVAN.Calendar
 {

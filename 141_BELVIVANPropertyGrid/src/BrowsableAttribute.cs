@@ -288,7 +288,7 @@ namespace BELVIVAN.PropertyGrid
     /// </summary>
     internal static class BindingHelper
     {
-        public static void BindEditor(System.Windows.Controls.Control editor, string DependencyPropertyName, System.Windows.DependencyProperty dp, PropertyGroup group, IValueConverter converter)
+        public static void BindEditor(System.Windows.Controls.Control editor, string DependencyPropertyName, System.Windows.DependencyProperty dp, PropertyGroup group, IValueConverter converter = null)
         {
             // Reading the first entry throws when the group is empty, so a group must always hold
             // at least one property.

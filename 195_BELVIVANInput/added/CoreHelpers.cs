@@ -1,5 +1,5 @@
-// Helpers of the WPF core that no part of this assembly holds (the tree has no BELVIVAN core assembly);
-// only the members the BELVIVAN.Input parts call.
+// Helpers of the WPF core that no part of this assembly holds; only the members the BELVIVAN.Input parts call.
+// (The licence call, LicenseHelper, is the core's: BELVIVAN.Core.)
 using System;
 using System.Globalization;
 using System.Windows;
@@ -64,20 +64,6 @@ namespace BELVIVAN.Input
             return e.StylusDevice.TabletDevice != null && e.StylusDevice.TabletDevice.Type == TabletDeviceType.Touch
                 ? C1PointerDeviceType.Touch
                 : C1PointerDeviceType.Stylus;
-        }
-    }
-}
-
-namespace C1.Util.Licensing
-{
-    /// <summary>
-    /// The WPF controls' licence call; runs the shared licensing check (infra/C1.Util.Licensing).
-    /// </summary>
-    internal static class LicenseHelper
-    {
-        internal static void License(Type type, object instance)
-        {
-            ProviderInfo.Validate(type, instance);
         }
     }
 }

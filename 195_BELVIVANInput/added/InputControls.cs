@@ -6,7 +6,7 @@ namespace BELVIVAN.Input
     /// Text editor base of the input controls; C1Tag's editor part uses only TextBox members
     /// (Text, Select, SelectAll, SelectionStart, TextChanged, SelectionChanged).
     /// </summary>
-    public class C1TextBoxBase : System.Windows.Controls.TextBox
+    public partial class C1TextBoxBase : System.Windows.Controls.TextBox
     {
     }
 

@@ -1,3 +1,4 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("WpfRuntime.Tests")]
+[assembly: InternalsVisibleTo("BELVIVAN.ColorPicker")]

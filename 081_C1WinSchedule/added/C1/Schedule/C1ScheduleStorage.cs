@@ -21,7 +21,7 @@ namespace C1.Schedule
     /// <summary>
     /// Calendar settings of a storage: culture and the kind of the stored times.
     /// </summary>
-    public class CalendarInfo
+    public partial class CalendarInfo
     {
         private CultureInfo _cultureInfo = CultureInfo.CurrentCulture;
 
