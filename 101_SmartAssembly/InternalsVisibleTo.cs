@@ -52,3 +52,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.FlexGrid.GroupPanel")]
 [assembly: InternalsVisibleTo("C1.Win.DataFilter.Design.Server")]
 [assembly: InternalsVisibleTo("C1.Win.ExpressionEditor.Design.Server")]
+[assembly: InternalsVisibleTo("C1.Win.FlexPivot")]

@@ -171,7 +171,10 @@ namespace C1.Win.TreeView
         public static bool IsDragBefore(Rectangle rect, Point pt) => pt.Y < rect.Top + rect.Height / 4;
     }
 
-    /// <summary>Chooses the data connector for the bound source: self-referencing when key fields are set, else by relations.</summary>
+    /// <summary>
+    /// Chooses the data connector for the bound source: self-referencing when key fields are set, else
+    /// by relations (tables) or by child-list properties (lists of objects).
+    /// </summary>
     internal class TreeDataConnetorProvider : IDisposable
     {
         private readonly BindingInfo _bindingInfo;
@@ -192,16 +195,22 @@ namespace C1.Win.TreeView
         {
             DataConnector?.UnbindDataSource();
             DataConnector = null;
+            bool selfReferencing = !string.IsNullOrEmpty(_bindingInfo.KeyField) && !string.IsNullOrEmpty(_bindingInfo.ParentKeyField);
             string table = DefaultTable(dataSource);
             if (table == null)
+            {
+                // Any other source is a list of objects (or an object holding one).
+                if (dataSource != null)
+                    DataConnector = selfReferencing ? (BaseDataConnector)new ListSelfReferencingDataConnector() : new ListDataConnector();
                 return;
-            if (!string.IsNullOrEmpty(_bindingInfo.KeyField) && !string.IsNullOrEmpty(_bindingInfo.ParentKeyField))
+            }
+            if (selfReferencing)
                 DataConnector = new DataViewSelfReferencingDataConnector(table);
             else
                 DataConnector = new DataViewDataConnector(table);
         }
 
-        /// <summary>The first table's name for a DataSet, empty for other data sources; null where no connector serves the source.</summary>
+        /// <summary>The first table's name for a DataSet, empty for a table or view; null for other sources (lists of objects).</summary>
         private static string DefaultTable(object dataSource)
         {
             if (dataSource is BindingSource bs)

@@ -149,6 +149,15 @@ namespace C1.Win.SplitContainer
 
         internal bool Initializing => _initializing > 0;
 
+        protected override void OnParentChanged(EventArgs e)
+        {
+            // Placed in another parent (as a dashboard places its split layout, filled while apart), the
+            // panels take their shares anew from their sizes at the next layout.
+            foreach (C1SplitterPanel panel in _panels)
+                panel.ResetDerivedShare();
+            base.OnParentChanged(e);
+        }
+
         protected override void OnLayout(LayoutEventArgs e)
         {
             LayoutPanels();
@@ -422,6 +431,7 @@ namespace C1.Win.SplitContainer
         private PanelDockStyle _dock = PanelDockStyle.Top;
         private int _width = 100, _height = 100;
         private double _sizeRatio;
+        private bool _derivedShare;
         private bool _keepRelativeSize = true, _resizable = true, _collapsed;
         private int _minWidth, _minHeight;
         private Color _headerBackColor = SystemColors.ControlDark;
@@ -462,7 +472,7 @@ namespace C1.Win.SplitContainer
         public double SizeRatio
         {
             get => _sizeRatio;
-            set { _sizeRatio = Math.Max(0, Math.Min(100, value)); Relayout(); }
+            set { _sizeRatio = Math.Max(0, Math.Min(100, value)); _derivedShare = false; Relayout(); }
         }
 
         [DefaultValue(true)]
@@ -583,7 +593,10 @@ namespace C1.Win.SplitContainer
         {
             bool horizontal = _dock == PanelDockStyle.Left || _dock == PanelDockStyle.Right;
             if (horizontal == width && _avail > 0 && SplitContainer != null && !SplitContainer.Initializing)
+            {
                 _sizeRatio = Math.Min(100, value * 100.0 / _avail);
+                _derivedShare = false;
+            }
             Relayout();
         }
 
@@ -596,10 +609,21 @@ namespace C1.Win.SplitContainer
             if (_keepRelativeSize)
             {
                 if (_sizeRatio <= 0 && avail > 0)
+                {
                     _sizeRatio = Math.Min(100, size * 100.0 / avail);
+                    _derivedShare = true;
+                }
                 size = (int)Math.Round(avail * _sizeRatio / 100);
             }
             return Math.Max(horizontal ? _minWidth : _minHeight, size);
+        }
+
+        /// <summary>Forgets a share taken from the layout (not one set or dragged), so the next layout takes it again.</summary>
+        internal void ResetDerivedShare()
+        {
+            if (_derivedShare)
+                _sizeRatio = 0;
+            _derivedShare = false;
         }
 
         /// <summary>Sets the size along the docking direction, as a drag of the splitter does.</summary>

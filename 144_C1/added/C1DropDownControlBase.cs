@@ -70,6 +70,21 @@ namespace C1.Win.Input.Base
             _view.DropDownButtonClick += (s, e) => OnDropDownButtonClick(e);
         }
 
+        /// <summary>
+        /// The text of the hosted editor (the control's own text while there is none), as C1TextBoxBase.
+        /// </summary>
+        public override string Text
+        {
+            get { return HostedControl != null ? HostedControl.Text : base.Text; }
+            set
+            {
+                if (HostedControl != null)
+                    HostedControl.Text = value;
+                else
+                    base.Text = value;
+            }
+        }
+
         protected override void ApplyStyle()
         {
             _view?.ApplyStyle(ThemeProvider.CurrentTheme);

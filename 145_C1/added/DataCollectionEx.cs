@@ -64,7 +64,10 @@ namespace C1.DataCollection.BindingList
 
         public static IDataCollection<object> AsDataCollection(this IBindingListView list)
         {
-            return new C1FilterDataCollection<object>(new BindingListRows(list));
+            // Filtering reads the rows on the caller's thread: the table is not safe to read from a
+            // worker, and ApplyFilter waits for the filtering on the thread a worker's continuation
+            // would be posted to (the UI thread), so it would never return.
+            return new C1FilterDataCollection<object>(new BindingListRows(list)) { RunSynchronously = true };
         }
 
         private class BindingListRows : IEnumerable, INotifyCollectionChanged

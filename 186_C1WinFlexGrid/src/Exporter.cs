@@ -627,12 +627,12 @@ namespace C1.Win.FlexGrid
                     cell.Value = value;
                     ApplyStyleFromFlex(sheet.Workbook, cell, cs, value);
 
-					// With merging on, the image is placed only at the merge origin and spans the
-					// whole merged block. Other cells of the block get no image.
-					if (saveMergedRanges && _grid is C1FlexGrid flexGrid)
+					// With merging on, the image of a merged block is placed only at the merge origin and
+					// spans the whole block. Other cells of the block get no image; a cell outside any block keeps its own.
+					if (saveMergedRanges && _grid is C1FlexGrid flexGrid && !flexGrid.GetMergedRange(r, c).IsSingleCell)
 					{
 						CellRange range = flexGrid.GetMergedRange(r, c);
-						if (!range.IsSingleCell && r == range.r1 && c == range.c1)
+						if (r == range.r1 && c == range.c1)
 						{
 							int rowLength = range.r2 - range.r1 + 1;
 							int colLength = range.c2 - range.c1 + 1;

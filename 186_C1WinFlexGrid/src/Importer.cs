@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.Text;
 using System.Text.RegularExpressions;
 using System.Drawing;
+using System.Drawing.Printing;
 using System.Reflection;
 using GrapeCity.Documents.Excel;
 

@@ -61,6 +61,8 @@ namespace C1.Framework
             Focusable = 512,
             IsFocused = 1024,
             TabStop = 2048,
+            /// <summary>Only the children in view need layout (081's date list picker).</summary>
+            Virtualized = 4096,
         }
 
         public bool GetFlags(ElementFlags flags)
@@ -222,8 +224,12 @@ namespace C1.Framework
                     default: r = c; break;
                 }
                 e.SetLocation(r.X, r.Y);
+                bool resized = e.Width != Math.Max(0, r.Width) || e.Height != Math.Max(0, r.Height);
                 e.SetWidth(Math.Max(0, r.Width));
                 e.SetHeight(Math.Max(0, r.Height));
+                // A child measured in another size (a content view arranges its text for its own size) is laid out again.
+                if (resized && g != null)
+                    e.LayoutInBounds(g);
             }
         }
     }
@@ -329,6 +335,7 @@ namespace C1.Framework
             set
             {
                 if (Element == null) return;
+                FitScrollableRoot(); // a scrolled root takes its content's current size first (Part010.Scrolling.cs)
                 var p = new Point(Math.Min(0, Math.Max(value.X, ClientSize.Width - Element.Width)),
                     Math.Min(0, Math.Max(value.Y, ClientSize.Height - Element.Height)));
                 if (p == Element.Location) return;

@@ -101,6 +101,8 @@ namespace C1.Framework
             if (string.IsNullOrEmpty(Data))
                 return;
             r = Padding.Deflate(r);
+            if (r.Width <= 0 || r.Height <= 0)
+                return;
             using (var path = ParsePath(Data))
             {
                 Rectangle vb = ViewBox.IsEmpty ? new Rectangle(Point.Empty, Size.IsEmpty ? r.Size : Size) : ViewBox;

@@ -68,6 +68,7 @@ namespace C1.Framework
     public class RowPanel : LinePanel
     {
         public RowPanel() : base(true) { }
+        public RowPanel(Style style) : base(true) { Style = style; }
     }
 
     public class ColumnPanel : LinePanel

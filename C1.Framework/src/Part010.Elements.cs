@@ -400,8 +400,8 @@ namespace C1.Framework
 
         public bool IsUpdating => _updateCount > 0;
 
-        /// <summary>True while the view is changing its scroll size (the view draws no scroll bars, so never).</summary>
-        protected bool SettingScrollSize => false;
+        /// <summary>True while the view is setting its scroll bars to its content (see Part010.Scrolling.cs).</summary>
+        protected bool SettingScrollSize => _settingScrollBars;
 
         /// <summary>Moves the focus to the element; null takes it off every element.</summary>
         public void Focus(Element element) => FocusedElement = element;

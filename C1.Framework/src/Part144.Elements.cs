@@ -6,6 +6,20 @@ namespace C1.Framework
 {
     public partial class Element
     {
+        /// <summary>
+        /// Lays the element out again in the size its parent has given it, keeping its automatic
+        /// sizing for later layouts (a panel places its children in LayoutChildren for its own size).
+        /// </summary>
+        internal void LayoutInBounds(System.Drawing.Graphics g)
+        {
+            bool autoWidth = _autoWidth, autoHeight = _autoHeight;
+            _autoWidth = _autoHeight = false;
+            _dirty = true;
+            Layout(g);
+            _autoWidth = autoWidth;
+            _autoHeight = autoHeight;
+        }
+
         /// <summary>Rescales the element's DPI-dependent values; passes the change on to the children.</summary>
         protected virtual void RescaleConstantsForDpi(int deviceDpiOld, int deviceDpiNew)
         {

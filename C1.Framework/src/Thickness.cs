@@ -88,7 +88,9 @@ namespace C1.Framework
         // The pickers' name (166).
         CenterRight = MiddleRight,
         // The date edit's name (240): the image is not aligned, it keeps the top left.
-        Manually = TopLeft }
+        Manually = TopLeft,
+        // The group panel's compass name (189).
+        North = TopCenter }
 
     // Fit shrinks a larger image (Auto); Clip keeps the image size and clips it (Centered).
     public enum ImageScaling { Auto, Centered, Stretched, Tiled, UniformContained, UniformCovered, UniformHorizontal, UniformVertical, Fit = Auto, Clip = Centered,
@@ -97,7 +99,9 @@ namespace C1.Framework
         // The input editors' names (144): Hide draws no image; the Tile variants tile the image.
         Hide = 100, Scale = UniformContained, Stretch = Stretched, Tile = Tiled, TileStretch = 101, TileFlipX = 102, TileFlipY = 103,
         // The pickers' names (166): SizeToFit scales the image into the box; ShrinkOnly only shrinks a larger one.
-        SizeToFit = UniformContained, ShrinkOnly = Auto }
+        SizeToFit = UniformContained, ShrinkOnly = Auto,
+        // The group panel's names (069, 189): Uniform fits keeping the proportions, ScaleToFill stretches, Position keeps the size.
+        Uniform = UniformContained, ScaleToFill = Stretched, Position = Centered }
 
     public enum TextDirection { Normal, Up, Down, Left, Horizontal = Normal, VerticalAscending = Up, VerticalDescending = Down }
 

@@ -1,6 +1,7 @@
 // Native members the grid (028_C1, C1.Win.FlexGrid) calls. On Mono, where user32/gdi32 are absent,
-// the window scroll bars are kept per window here (range, page, position) and the other members the
-// grid reaches answer from Windows Forms and System.Drawing.
+// the window scroll bars are kept per window here (range, page, position) and shown in the window's
+// frame by Win32.MonoScrollBars.cs; the other members the grid reaches answer from Windows Forms and
+// System.Drawing.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -125,6 +126,7 @@ namespace C1.Util.Win
             old.nTrackPos = old.nPos;
             lock (s_monoScroll)
                 s_monoScroll[new KeyValuePair<IntPtr, uint>(hWnd, nBar)] = old;
+            MonoScrollInfoChanged(hWnd, nBar, (si.fMask & (SIF_RANGE | SIF_PAGE)) != 0 ? (si.fMask & SIF_DISABLENOSCROLL) != 0 : (bool?)null);
             return old.nPos;
         }
 
@@ -161,8 +163,7 @@ namespace C1.Util.Win
         {
             if (!IsMono)
                 return (GetWindowLong(hWnd, GWL_STYLE) & (nBar == 0 ? WS_HSCROLL : WS_VSCROLL)) != 0;
-            SCROLLINFO si = GetInfo(hWnd, (uint)nBar);
-            return si.nMax - si.nMin + 1 > si.nPage;
+            return MonoScrollBars.For(hWnd)?.IsShown((uint)nBar) ?? false;
         }
 
         /// <summary>Moves the window contents; on Mono the rectangle is repainted instead.</summary>

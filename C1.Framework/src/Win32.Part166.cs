@@ -1,14 +1,25 @@
 // Native font enumeration the font picker (166_C1, C1.Win.Input.Pickers) calls. On Mono, where gdi32
 // is absent, the installed families are read from System.Drawing and handed to the callback the same way.
+// Also Control.LogicalToDeviceUnits, which Mono's Windows Forms lacks: there the value is scaled to the screen's DPI.
 using System;
 using System.Drawing;
 using System.Drawing.Text;
+using System.Runtime.CompilerServices;
 using System.Runtime.InteropServices;
+using System.Windows.Forms;
 
 namespace C1.Util.Win
 {
     internal static partial class Win32
     {
+        /// <summary>The control's <c>LogicalToDeviceUnits</c>: a 96-DPI size in the pixels of the control's screen.</summary>
+        public static int LogicalToDeviceUnits(Control control, int value)
+            => IsMono ? (int)Math.Round(value * C1.Framework.Element.ScreenDpi / 96.0) : NativeLogicalToDeviceUnits(control, value);
+
+        // Kept out of line, so Mono never compiles the call it lacks.
+        [MethodImpl(MethodImplOptions.NoInlining)]
+        private static int NativeLogicalToDeviceUnits(Control control, int value) => control.LogicalToDeviceUnits(value);
+
         [StructLayout(LayoutKind.Sequential, CharSet = CharSet.Unicode)]
         public struct LOGFONTW
         {

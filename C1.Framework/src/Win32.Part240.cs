@@ -28,6 +28,8 @@ namespace C1.Util.Win
         {
             if (!IsMono)
                 return NativeGetWindowLong(hWnd, index);
+            if (index == GWL_STYLE)
+                return MonoScrollStyle(hWnd); // the frame scroll bars shown (Win32.MonoScrollBars.cs)
             if (index != GWL_EXSTYLE_240 || !(Control.FromHandle(hWnd) is Form f))
                 return 0;
             int style = f.TopMost ? 0x8 : 0; // WS_EX_TOPMOST

@@ -83,7 +83,9 @@ namespace C1.Framework
 
         private void FitElement()
         {
-            if (_element == null || AutoSize)
+            // An auto-sized control takes its size from the element (GetPreferredSize); the element
+            // still fills the control's client area (a text box sizes only its height).
+            if (_element == null || (this as XView)?.FitScrollableRoot() == true)
                 return;
             // A dimension named by XView.AutoSizeElement follows the element's content, not the view.
             var auto = (this as XView)?.AutoSizeElement ?? AutoSizeElement.None;
@@ -104,7 +106,10 @@ namespace C1.Framework
             base.OnPaint(e);
             if (_element == null)
                 return;
-            FitElement();
+            // Only a changed element is fitted again: one that sizes itself in its layout (the group
+            // panel) would otherwise be resized, and repainted, on every paint.
+            if (_element.IsDirty)
+                FitElement();
             if (_element.IsDirty)
                 _element.Layout(e.Graphics);
             _element.Render(e.Graphics, _element.Bounds);

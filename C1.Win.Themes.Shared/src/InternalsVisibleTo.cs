@@ -30,3 +30,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Tile")]
 [assembly: InternalsVisibleTo("C1.Win.ExpressionEditor")]
 [assembly: InternalsVisibleTo("C1.Win.Input.Pickers")]
+[assembly: InternalsVisibleTo("C1.Win.FlexGrid.GroupPanel")]
+[assembly: InternalsVisibleTo("C1.Win.FlexPivot")]

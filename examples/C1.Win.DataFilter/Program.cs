@@ -50,13 +50,14 @@ static class Program
         ShowRows();
         Console.WriteLine("Filters: " + string.Join(", ", filter.Filters.Select(f => f.PropertyName + " (" + f.GetType().Name + ")")));
 
-        form.Shown += async (s, e) =>
+        form.Shown += (s, e) =>
         {
             var color = filter.Filters.OfType<ChecklistFilter>().First(f => f.PropertyName == "Color");
             color.Items.First(i => "Red".Equals(i.Value)).Selected = true;
             var price = filter.Filters.OfType<RangeFilter>().First(f => f.PropertyName == "Price");
             price.LowerValue = 10;
-            await filter.ApplyFilterAsync();
+            // Applies the filters and returns when they are applied (here, on the UI thread).
+            filter.ApplyFilter();
             ShowRows();
             foreach (var item in rows.Items)
                 Console.WriteLine(item);

@@ -5,8 +5,9 @@ using System.Windows.Forms;
 using C1.Win.FlexGrid;
 
 // Binds a C1FlexGrid to a DataTable of products, sorts it by price (descending) and, once shown,
-// edits the first product's name through the grid's editor.
-// With an argument the form is drawn into that PNG file and closed.
+// edits the first product's name through the grid's editor, then scrolls to the last product (the
+// rows don't fit, so the grid shows a vertical scroll bar).
+// With an argument the form (with the grid's scroll bar) is saved to that PNG file and closed.
 static class Program
 {
     [STAThread]
@@ -20,6 +21,8 @@ static class Program
         table.Rows.Add("Chang", 19m, false);
         table.Rows.Add("Aniseed Syrup", 10m, true);
         table.Rows.Add("Ikura", 31m, true);
+        foreach (var name in new[] { "Konbu", "Tofu", "Pavlova", "Tunnbrod", "Ipoh Coffee", "Chocolade", "Maxilaku", "Gnocchi" })
+            table.Rows.Add(name, 5m + name.Length, name.Length % 2 == 0);
 
         var form = new Form { Text = "C1FlexGrid", ClientSize = new Size(420, 240) };
         C1FlexGrid grid;
@@ -47,12 +50,18 @@ static class Program
             grid.FinishEditing();
             Console.WriteLine($"Edited: {grid[row, name]} (table: {table.Select("Price = 31")[0]["Name"]})");
 
+            Console.WriteLine("Scroll bars: " + grid.ScrollBarsVisible);
+            grid.ShowCell(grid.Rows.Count - 1, name);
+            Console.WriteLine($"Top row after scrolling to the last: {grid.TopRow} ({grid[grid.TopRow, name]})");
+
             if (args.Length > 0)
             {
                 Application.DoEvents();
+                // Taken from the screen: the scroll bar is drawn in the grid's frame, outside what DrawToBitmap paints.
                 using (var bmp = new Bitmap(form.ClientSize.Width, form.ClientSize.Height))
                 {
-                    grid.DrawToBitmap(bmp, grid.Bounds);
+                    using (var g = Graphics.FromImage(bmp))
+                        g.CopyFromScreen(form.PointToScreen(Point.Empty), Point.Empty, bmp.Size);
                     bmp.Save(args[0]);
                 }
                 form.Close();

@@ -35,6 +35,10 @@ static class Program
                 using (var bmp = new Bitmap(form.ClientSize.Width, form.ClientSize.Height))
                 {
                     picker.DrawToBitmap(bmp, picker.Bounds);
+                    // Mono's DrawToBitmap draws the control alone: the picker's hosted text box is drawn after it.
+                    foreach (Control child in picker.Controls)
+                        if (child.Visible)
+                            child.DrawToBitmap(bmp, new Rectangle(picker.Left + child.Left, picker.Top + child.Top, child.Width, child.Height));
                     bmp.Save(args[0]);
                 }
                 form.Close();

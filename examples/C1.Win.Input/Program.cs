@@ -21,6 +21,16 @@ static class Program
         }
     }
 
+    // Mono's DrawToBitmap draws the control alone, so the editors' hosted text boxes are drawn after it.
+    static void Draw(Control c, Bitmap bmp, Point origin)
+    {
+        var bounds = new Rectangle(origin.X + c.Left, origin.Y + c.Top, c.Width, c.Height);
+        c.DrawToBitmap(bmp, bounds);
+        foreach (Control child in c.Controls)
+            if (child.Visible)
+                Draw(child, bmp, bounds.Location);
+    }
+
     [STAThread]
     static void Main(string[] args)
     {
@@ -81,7 +91,7 @@ static class Program
                 using (var bmp = new Bitmap(form.ClientSize.Width, form.ClientSize.Height))
                 {
                     foreach (Control c in form.Controls)
-                        c.DrawToBitmap(bmp, c.Bounds);
+                        Draw(c, bmp, Point.Empty);
                     bmp.Save(args[0]);
                 }
                 form.Close();

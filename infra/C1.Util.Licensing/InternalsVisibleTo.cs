@@ -49,3 +49,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Pdf")]
 [assembly: InternalsVisibleTo("C1.Win.Sizer")]
 [assembly: InternalsVisibleTo("C1.Win.FlexGrid.GroupPanel")]
+[assembly: InternalsVisibleTo("C1.Win.FlexPivot")]

@@ -68,6 +68,28 @@ public class LayoutTests
     }
 
     [Fact]
+    public void SplitShowsEveryItemAddedInAnotherLayout()
+    {
+        // The split layout's panels are made while it is not shown; once shown they share its height.
+        C1DashboardLayout layout;
+        try { layout = new C1DashboardLayout(); }
+        catch (LicenseException) { layout = new C1DashboardLayout(); }
+        layout.Dock = DockStyle.Fill;
+        layout.LayoutType = LayoutType.Flow;
+        foreach (var id in new[] { "a", "b", "c", "d" })
+            layout.Items.Add(id, new Control[] { new Label { Text = id } });
+        using (var form = new Form { ClientSize = new Size(640, 420), ShowInTaskbar = false })
+        {
+            form.Controls.Add(layout);
+            form.Show();
+            layout.LayoutType = LayoutType.Split;
+            Application.DoEvents();
+            var heights = layout.Items.Select(i => ((Control)i.ItemContainer).Height).ToArray();
+            Assert.All(heights, h => Assert.True(h > 50, "heights " + string.Join(", ", heights)));
+        }
+    }
+
+    [Fact]
     public void SwitchingLayoutKeepsTheItems()
     {
         var layout = Dashboard(LayoutType.Flow);

@@ -122,7 +122,8 @@ namespace C1.DataFilter
                     }
                     else if (ItemsSource != null)
                     {
-                        _dataCollection = new C1FilterDataCollection<object>(ItemsSource);
+                        // Filters on the caller's thread: ApplyFilter waits for it there (on the UI thread a worker's continuation would wait for ApplyFilter).
+                        _dataCollection = new C1FilterDataCollection<object>(ItemsSource) { RunSynchronously = true };
                     }
                     // Recomputes existing summaries for the new data. Filters regenerated below
                     // get theirs when they are added.

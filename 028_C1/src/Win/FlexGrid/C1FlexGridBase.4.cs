@@ -546,7 +546,7 @@ namespace C1.Win.FlexGrid
                                     throw new ArgumentException("Property not found: " + group.PropertyName);
                                 }
                                 int c = col.SafeIndex;
-                                Subtotal(AggregateEnum.None, level++, c, c, c, _groupHeaderFormat, AggregateFlags.ExcludeHiddenRows, RowColFlags.GroupHeader);
+                                Subtotal(AggregateEnum.None, level++, c, c, c, _groupHeaderFormat, AggregateFlags.ExcludeHiddenRows, RowColFlags.Node | RowColFlags.GroupHeader);
                             }
                         }
 

@@ -89,7 +89,7 @@ namespace C1.Win.FlexGrid
         private bool _disposed;
 
 		#region Services
-		private ImageWorkerService _imageWorker;
+		private Util.ImageWorkerService _imageWorker;
 		#endregion
 
 		#region Model
@@ -383,7 +383,7 @@ namespace C1.Win.FlexGrid
             Initialized = false;
 
 			// Create services
-			_imageWorker = new ImageWorkerService();
+			_imageWorker = new Util.ImageWorkerService();
 			// It seems silly to create this all at once when we'd benefit by lazy evaluation
 			// when the grid is small, but we have far less to gain when the grid is large.
 			_gridModel = new GridModel(this, 50, 10, 1, 1);

@@ -511,17 +511,17 @@ namespace C1.Win.FlexGrid
 
 		/// <summary>
 		/// Starts a header drag: records the field name of a scrollable column header cell under a
-		/// right-button press. Fixed columns, non-header rows and cells with no field name are
+		/// left-button press. Fixed columns, non-header rows and cells with no field name are
 		/// ignored.
 		/// </summary>
 		private void FlexGrid_BeforeMouseDown(object sender, BeforeMouseDownEventArgs e)
 		{
-			if(e.Button == MouseButtons.Right)
+			if(e.Button == MouseButtons.Left)
 			{
 				var flexGrid = sender as C1FlexGrid;
 				if (flexGrid != null)
 				{
-					if ((e.Button & MouseButtons.Right) == 0)
+					if ((e.Button & MouseButtons.Left) == 0)
 					{
 						return; 
 					}
@@ -623,9 +623,9 @@ namespace C1.Win.FlexGrid
 
 		private void FlexGridGroupPanel_GroupMouseDown(object sender, GroupMouseEventArgs e)
 		{
-			// Only the right button starts a group drag, matching the right-button check at
+			// Only the left button starts a group drag, matching the left-button check at
 			// mouse-down on the grid.
-			if(Control.MouseButtons == MouseButtons.Right)
+			if(Control.MouseButtons == MouseButtons.Left)
 			{ 
 				_propertyName = e.GroupName; 
 			}

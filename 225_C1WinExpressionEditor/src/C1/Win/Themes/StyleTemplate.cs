@@ -7,7 +7,7 @@ namespace C1.Win.Themes
 	/// Groups one visual state's values; the hot, pressed, hot-pressed and disabled variants are
 	/// optional and stay null when not given.
 	/// </summary>
-	class StyleTemplate
+	partial class StyleTemplate
 	{
 		BackgroundBrushProvider _background;
 

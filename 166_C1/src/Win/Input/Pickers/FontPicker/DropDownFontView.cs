@@ -366,7 +366,7 @@ namespace C1.Win.Input.Pickers.FontPicker
             // rows at 20 logical px and 144 DPI gives 10 * 30 = 300. No items gives 0.
             Control.Height = Consts.MaxFontsRowsCount *
                                 ( _fontDialog.Element.HasChildren ?
-                                  Control.LogicalToDeviceUnits((_fontDialog.Element.Children[0] as FontItemElement).ItemHeight)
+                                  C1.Util.Win.Win32.LogicalToDeviceUnits(Control, (_fontDialog.Element.Children[0] as FontItemElement).ItemHeight)
                                   : 0
                                 );
 	        return base.GetContentSize();

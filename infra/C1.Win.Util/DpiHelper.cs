@@ -1,5 +1,5 @@
-// DpiHelper (namespace C1.Win.Util) is in no part of this assembly: the pickers scale their style
-// measures and sizes with it. Internal, so each assembly keeps its own (as 144 and 066 do).
+// DpiHelper (namespace C1.Win.Util) is in no part: the input editors, the pickers and the accordion scale
+// their style measures and sizes with it. Internal; written once here for the three of them.
 using System;
 using System.Drawing;
 using C1.Framework;

@@ -1,0 +1,5 @@
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("C1.Win.Input")]
+[assembly: InternalsVisibleTo("C1.Win.Input.Pickers")]
+[assembly: InternalsVisibleTo("C1.Win.Accordion")]
