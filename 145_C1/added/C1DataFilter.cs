@@ -14,6 +14,7 @@ namespace C1.Win.DataFilter
     /// source and applies its filters to the source's view.
     /// </summary>
     [ToolboxItem(true)]
+    [Designer("C1.Win.DataFilter.Design.C1DataFilterDesigner, C1.Win.DataFilter.6.Design")]
     public class C1DataFilter : Control, ISupportInitialize
     {
         private readonly DataFilterModel _model;

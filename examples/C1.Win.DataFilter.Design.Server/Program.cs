@@ -29,9 +29,6 @@ static class Program
     [STAThread]
     static void Main()
     {
-        // The data filter of the build does not name its designer yet: it is given the name the server reroutes.
-        TypeDescriptor.AddAttributes(typeof(C1DataFilter),
-            new DesignerAttribute("C1.Win.DataFilter.Design.C1DataFilterDesigner, C1.Win.DataFilter.6.Design", typeof(IDesigner)));
         WindowsFormsSynchronizationContext.AutoInstall = false;
         var server = Assembly.Load("C1.Win.DataFilter.Design.Server");
         var host = new DesignerHost(server);

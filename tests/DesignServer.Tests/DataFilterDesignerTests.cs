@@ -22,10 +22,6 @@ public class DataFilterDesignerTests
 
     static (DesignerHost host, C1DataFilter filter) Create()
     {
-        // The data filter of the build (145_C1/added) does not name its designer yet: it is given the name the
-        // design server reroutes.
-        TypeDescriptor.AddAttributes(typeof(C1DataFilter),
-            new DesignerAttribute("C1.Win.DataFilter.Design.C1DataFilterDesigner, C1.Win.DataFilter.6.Design", typeof(IDesigner)));
         WindowsFormsSynchronizationContext.AutoInstall = false;
         var host = new DesignerHost(typeof(C1.Win.DataFilter.Design.Server.Designers.C1DataFilterDesigner).Assembly);
         ((Form)host.CreateComponent(typeof(Form))).ClientSize = new Size(400, 400);
