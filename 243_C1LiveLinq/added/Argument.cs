@@ -12,6 +12,36 @@ namespace C1
                 throw new ArgumentNullException(name);
         }
 
+        public static T ArgNotNull<T>(T value, string name)
+        {
+            NotNull(value, name);
+            return value;
+        }
+
+        public static void NotLess<T>(T value, T min, string name) where T : IComparable<T>
+        {
+            if (value.CompareTo(min) < 0)
+                throw new ArgumentOutOfRangeException(name, value, null);
+        }
+
+        public static void NotGreater<T>(T value, T max, string name) where T : IComparable<T>
+        {
+            if (value.CompareTo(max) > 0)
+                throw new ArgumentOutOfRangeException(name, value, null);
+        }
+
+        public static void Between<T>(T value, T min, T max, string name) where T : IComparable<T>
+        {
+            NotLess(value, min, name);
+            NotGreater(value, max, name);
+        }
+
+        public static void ThrowIf(bool condition, string name)
+        {
+            if (condition)
+                throw new ArgumentException(null, name);
+        }
+
         public static void NotNullOrEmpty<T>(ICollection<T> value, string name)
         {
             NotNull(value, name);
@@ -26,6 +56,13 @@ namespace C1
     [Serializable]
     internal class InternalException : Exception
     {
+        public InternalException() : base("An internal check of the library failed.") { }
+
         public InternalException(string message) : base(message) { }
+
+        public InternalException(string message, Exception innerException) : base(message, innerException) { }
+
+        protected InternalException(System.Runtime.Serialization.SerializationInfo info, System.Runtime.Serialization.StreamingContext context)
+            : base(info, context) { }
     }
 }

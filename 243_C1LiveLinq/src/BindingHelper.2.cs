@@ -80,7 +80,7 @@ namespace C1.LiveLinq
 			}
 		}
 
-		internal static ReadOnlyCollection<ItemPropertyInfo> ToItemPropertyInfos(PropertyDescriptorCollection propertyDescriptors)
+		internal static ReadOnlyCollection<ItemPropertyInfo> ToItemPropertyInfos(this PropertyDescriptorCollection propertyDescriptors)
 		{
 			// The descriptor itself is passed as the third argument so the property stays
 			// reachable through it.

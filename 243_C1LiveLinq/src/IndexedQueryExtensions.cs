@@ -203,7 +203,7 @@ namespace C1.LiveLinq
         {
             // The operator tree is optimized at construction, so the returned source is the
             // optimized plan, not the raw selection.
-            return new Selection<T>(source.AsLogicalOperator(), predicate, preserveOriginalOrder).Optimize();
+            return new Selection<T>(source.AsLogicalOperator(), predicate, preserveOriginalOrder, null).Optimize();
         }
 
         /// <summary>

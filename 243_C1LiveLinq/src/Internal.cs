@@ -155,7 +155,7 @@ namespace C1.LiveLinq
         /// True when the two objects are equal, or when left is an ISourceProvider that reports
         /// sharing a source with right; the check is not symmetric.
         /// </summary>
-        internal static bool HasSameSourceAs(object left, object right)
+        internal static bool HasSameSourceAs(this object left, object right)
         {
             if (Equals(left, right)) return true;
 

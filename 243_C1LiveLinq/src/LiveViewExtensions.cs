@@ -1397,7 +1397,7 @@ namespace C1.LiveLinq
       View<T> lbView = source as View<T>;
       if (lbView != null)
         return lbView;
-      else if (order == ViewOrder.PreserveWinFirst)
+      else if (order == ViewOrder.NotPreserved)
         return new BaseDataSetView<T>(source, false).Wrapper;
       else
         return new BaseDataListView<T>(source, order, false).Wrapper;

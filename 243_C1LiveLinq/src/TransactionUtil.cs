@@ -3,9 +3,9 @@ using C1.LiveLinq.Utils;
 
 namespace C1.LiveLinq
 {
-	internal class TransactionUtil
+	internal static class TransactionUtil
 	{
-		internal static ITransaction CombineScope(IEnumerable<ITransaction> transactions)
+		internal static ITransaction CombineScope(this IEnumerable<ITransaction> transactions)
 		{
 			return new CombinedTransactionScope(transactions);
 		}

@@ -34,4 +34,13 @@ public class StringFilterTests
         Assert.False(filter.PassesFilter(new Product { Name = null }));
         Assert.True(filter.PassesFilter(new Product { Name = "y" }));
     }
+
+    [Fact]
+    public void LikeBindsTighterThanAnd()
+    {
+        // "Price > 10 And Name Like 'a*'" is (Price > 10) And (Name Like 'a*').
+        var filter = new StringFilter(null) { Filter = "Price > 10 And Name Like 'a*'" };
+        Assert.True(filter.PassesFilter(new Product { Name = "Apple", Price = 12 }));
+        Assert.False(filter.PassesFilter(new Product { Name = "Pear", Price = 12 }));
+    }
 }

@@ -37,7 +37,7 @@ namespace C1.LiveLinq.DataStructures
             return null;
         }
 
-        public IEnumerable<RBNodeBase<TKey>> Nodes(Order order)
+        public IEnumerable<RBNodeBase<TKey>> Nodes(Order order = Order.Unordered)
         {
             switch (order)
             {
@@ -101,6 +101,184 @@ namespace C1.LiveLinq.DataStructures
                     while (hasInner && (c = Compare(inner.Current.Key, node.Key, ascending)) < 0)
                         hasInner = inner.MoveNext();
                     yield return new NodePair(node, hasInner && c == 0 ? inner.Current : null);
+                }
+            }
+        }
+
+        /// <summary>
+        /// The pairs of nodes of both trees that have equal keys, in key order.
+        /// </summary>
+        public IEnumerable<NodePair> MergeJoinNodes(RBTreeBase<TKey> other, bool ascending)
+        {
+            foreach (var pair in LeftMergeJoinNodes(other, ascending))
+            {
+                if (pair.Node2 != null)
+                    yield return pair;
+            }
+        }
+
+        /// <summary>
+        /// The same pairs as <see cref="MergeJoinNodes(RBTreeBase{TKey}, bool)"/>; used where both sides are whole trees.
+        /// </summary>
+        public IEnumerable<NodePair> TreeMergeJoinNodes(RBTreeBase<TKey> other, bool ascending)
+        {
+            return MergeJoinNodes(other, ascending);
+        }
+
+        /// <summary>
+        /// The same pairs as <see cref="LeftMergeJoinNodes(RBTreeBase{TKey}, bool)"/>; used where both sides are whole trees.
+        /// </summary>
+        public IEnumerable<NodePair> LeftTreeMergeJoinNodes(RBTreeBase<TKey> other, bool ascending)
+        {
+            return LeftMergeJoinNodes(other, ascending);
+        }
+
+        /// <summary>Removes every node.</summary>
+        public void Clear()
+        {
+            Root = null;
+            Count = 0;
+        }
+
+        /// <summary>
+        /// Finds the node of key and removes it from the tree when predicate returns true for it; true when
+        /// the node was removed. (The node's place may be taken by another node's contents, copied into it
+        /// with CopyFrom, as top-down red-black deletion does.)
+        /// </summary>
+        public bool RemoveIf(TKey key, Func<RBNodeBase<TKey>, bool> predicate)
+        {
+            var node = FindNode(key);
+            if (node == null || !predicate(node))
+                return false;
+            Remove(key);
+            return true;
+        }
+
+        private sealed class HeadNode : RBNodeBase<TKey>
+        {
+            public HeadNode() : base(default(TKey)) { }
+        }
+
+        /// <summary>Top-down red-black deletion of the node with key.</summary>
+        private void Remove(TKey key)
+        {
+            if (Root == null)
+                return;
+            RBNodeBase<TKey> head = new HeadNode();
+            RBNodeBase<TKey> q = head, p = null, g = null, found = null;
+            bool dir = true;
+            head.Right = Root;
+            while (q[dir] != null)
+            {
+                bool last = dir;
+                g = p;
+                p = q;
+                q = q[dir];
+                int cmp = Comparer.Compare(q.Key, key);
+                dir = cmp < 0;
+                if (cmp == 0)
+                    found = q;
+
+                // Push a red node down.
+                if (!IsRed(q) && !IsRed(q[dir]))
+                {
+                    if (IsRed(q[!dir]))
+                    {
+                        p = p[last] = q.SingleRotation(dir);
+                    }
+                    else
+                    {
+                        var s = p[!last];
+                        if (s != null)
+                        {
+                            if (!IsRed(s[!last]) && !IsRed(s[last]))
+                            {
+                                // Color flip.
+                                p.Color = NodeColor.Black;
+                                s.Color = NodeColor.Red;
+                                q.Color = NodeColor.Red;
+                            }
+                            else
+                            {
+                                bool dir2 = g.Right == p;
+                                if (IsRed(s[last]))
+                                    g[dir2] = p.DoubleRotation(last);
+                                else if (IsRed(s[!last]))
+                                    g[dir2] = p.SingleRotation(last);
+                                q.Color = g[dir2].Color = NodeColor.Red;
+                                g[dir2].Left.Color = NodeColor.Black;
+                                g[dir2].Right.Color = NodeColor.Black;
+                            }
+                        }
+                    }
+                }
+            }
+
+            if (found != null)
+            {
+                if (found != q)
+                    found.CopyFrom(q);
+                p[p.Right == q] = q[q.Left == null];
+                Count--;
+            }
+            Root = head.Right;
+            if (Root != null)
+                Root.Color = NodeColor.Black;
+        }
+
+        public bool ContainsKey(TKey key)
+        {
+            return FindNode(key) != null;
+        }
+
+        internal struct NodeItemPair<TItem>
+        {
+            public readonly RBNodeBase<TKey> Node;
+            public readonly TItem Item;
+
+            public NodeItemPair(RBNodeBase<TKey> node, TItem item)
+            {
+                Node = node;
+                Item = item;
+            }
+        }
+
+        /// <summary>
+        /// Each item of the sequence whose key is in this tree, with that key's node, in key order.
+        /// </summary>
+        public IEnumerable<NodeItemPair<TItem>> MergeJoinNodes<TItem>(IEnumerable<TItem> items, Function<TItem, TKey> keySelector, bool ascending)
+        {
+            foreach (var pair in RightMergeJoinNodes(items, keySelector, ascending))
+            {
+                if (pair.Node != null)
+                    yield return pair;
+            }
+        }
+
+        /// <summary>
+        /// Every item of the sequence, in key order, with the node of its key in this tree or null.
+        /// </summary>
+        public IEnumerable<NodeItemPair<TItem>> RightMergeJoinNodes<TItem>(IEnumerable<TItem> items, Function<TItem, TKey> keySelector, bool ascending)
+        {
+            var selector = keySelector.AsDelegate();
+            var keyed = new List<KeyValuePair<TKey, TItem>>();
+            foreach (var item in items)
+                keyed.Add(new KeyValuePair<TKey, TItem>(selector(item), item));
+            // A stable sort keeps items with equal keys in their sequence order.
+            var sorted = System.Linq.Enumerable.ToList(ascending
+                ? System.Linq.Enumerable.OrderBy(keyed, p => p.Key, Comparer)
+                : System.Linq.Enumerable.OrderByDescending(keyed, p => p.Key, Comparer));
+
+            var order = ascending ? Order.Ascending : Order.Descending;
+            using (var nodes = Nodes(order).GetEnumerator())
+            {
+                bool hasNode = nodes.MoveNext();
+                foreach (var pair in sorted)
+                {
+                    int c = 0;
+                    while (hasNode && (c = Compare(nodes.Current.Key, pair.Key, ascending)) < 0)
+                        hasNode = nodes.MoveNext();
+                    yield return new NodeItemPair<TItem>(hasNode && c == 0 ? nodes.Current : null, pair.Value);
                 }
             }
         }

@@ -37,6 +37,42 @@ namespace C1.LiveLinq.Threading
         }
 
         /// <summary>
+        /// Runs the function as <see cref="EnsureRunning(Action)"/> runs an action and returns its result;
+        /// when the trampoline is already running, the queued work is run at once so the result is there.
+        /// </summary>
+        public TResult EnsureRunning<TResult>(Func<TResult> function)
+        {
+            TResult result = default(TResult);
+            bool ran = false;
+            EnsureRunning(() => { result = function(); ran = true; });
+            if (!ran)
+                ExecutePostedTasks();
+            return result;
+        }
+
+        /// <summary>
+        /// Runs the action after the work the trampoline is running now (at once when it runs nothing).
+        /// </summary>
+        public void Post(Action action)
+        {
+            EnsureRunning(action);
+        }
+
+        /// <summary>
+        /// Runs the posted actions that are waiting now; true when there were any.
+        /// </summary>
+        public bool ExecutePostedTasks()
+        {
+            bool any = false;
+            while (_posted.Count > 0)
+            {
+                any = true;
+                _posted.Dequeue()();
+            }
+            return any;
+        }
+
+        /// <summary>
         /// Wraps an action so that, run later (from another thread's queue), it runs through this
         /// trampoline.
         /// </summary>

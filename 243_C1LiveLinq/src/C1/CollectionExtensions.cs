@@ -285,7 +285,7 @@ namespace C1
 
         #region Internal
 
-        internal static void CheckCopyToArgs(Array array, int arrayIndex, int actualCount)
+        internal static void CheckCopyToArgs(this Array array, int arrayIndex, int actualCount)
         {
             Argument.NotNull(array, "array");
             Argument.NotLess(arrayIndex, 0, "arrayIndex");
@@ -299,7 +299,7 @@ namespace C1
                 Argument.NotGreater(arrayIndex, array.Length - 1, "arrayIndex");
         }
 
-        internal static void CopyToArray<T>(ICollection<T> collection, Array array, int arrayIndex)
+        internal static void CopyToArray<T>(this ICollection<T> collection, Array array, int arrayIndex)
         {
             CheckCopyToArgs(array, arrayIndex, collection.Count);
             foreach (var item in collection) array.SetValue(item, arrayIndex++);

@@ -151,7 +151,7 @@ namespace C1.LiveLinq.LiveViews
 
 		internal override ViewImpl<T2> Clone<T2>(LambdaExpression resultSelector)
 		{
-			var function = new Expressions.Function<TOuter, TInner, T2>(resultSelector);
+			var function = new Function<TOuter, TInner, T2>(resultSelector);
 			// The cast assumes the transformation of every binary view is a BinaryTransformation
 			// over the same outer, inner and result types.
 			var transformation = ((Transformation.BinaryTransformation<TOuter, TInner, TResult>)Transformation).Clone(function);

@@ -77,7 +77,7 @@ namespace C1.LiveLinq.LiveViews
 
 		public override IEnumerator<ViewRow<T>> GetEnumerator()
 		{
-			return _view.AsRowSequence().GetEnumerator();
+			return _view.AsRowSequence().Cast<ViewRow<T>>().GetEnumerator();
 		}
 	}
 
@@ -114,7 +114,7 @@ namespace C1.LiveLinq.LiveViews
 
 		public override IEnumerator<T> GetEnumerator()
 		{
-			return _view.AsRowSequence().Select(v => v.Item).GetEnumerator();
+			return _view.AsRowSequence().Cast<ViewRow<T>>().Select(v => v.Item).GetEnumerator();
 		}
 	}
 }

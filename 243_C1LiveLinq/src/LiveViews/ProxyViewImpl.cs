@@ -6,7 +6,7 @@ using C1.LiveLinq.DataStructures;
 using C1.LiveLinq.Expressions;
 using C1.LiveLinq.LiveViews.Transformation;
 using C1.LiveLinq.Optimization.LogicalOperators;
-using C1.LiveLinq.Optimization.OperatorToXml;
+using static C1.LiveLinq.Optimization.OperatorToXml;
 using C1.LiveLinq.Utils;
 using C1.Util;
 using SmartAssembly.Attributes;
@@ -87,7 +87,7 @@ namespace C1.LiveLinq.LiveViews
                 // A swap away from an unbuilt view raises nothing; otherwise the new view is
                 // brought to the same state as the old one (built, or only initialized) and
                 // subscribers get a Reset, since all rows may differ.
-                if (oldReal != null && oldReal.State != ViewState.Unbuilt) 
+                if (oldReal != null && oldReal.State != ViewState.NotInitialized) 
                 {
                     _real.EnsureInitialized(oldReal.State == ViewState.Built);
                     OnChanged(null, RowChangeType.Reset);

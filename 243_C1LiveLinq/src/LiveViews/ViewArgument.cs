@@ -175,7 +175,7 @@ namespace C1.LiveLinq.LiveViews
 			// the item's own properties.
 			var newPath = path.AddFirst(TypeInfo.GetProperties<ViewRow<T>>()["Value"]);
 
-			IPropertyChangeListener<ViewRow> pathListener = new WithDeferredModeListener<ViewRow>(new PropertyPathChangeListener(newPath, size: 2, copy: true));
+			IPropertyChangeListener<ViewRow> pathListener = new WithDeferredModeListener<ViewRow>(new PropertyPathChangeListener(newPath, 2, true));
 			// Keyed by the caller's path, not the extended one, so the ContainsKey check above
 			// dedupes on the path as requested.
 			_propertyPathListeners[path] = pathListener;

@@ -78,11 +78,11 @@ namespace C1.LiveLinq.Metadata
 				return false;
 			return true;
 		}
-		public static IEnumerable<ClrMember> GetClrPropertiesAndFields(Type componentType)
+		public static IEnumerable<ClrMember> GetClrPropertiesAndFields(this Type componentType)
 		{
 			return GetClrPropertiesAndFields(componentType, false);
 		}
-		public static IEnumerable<ClrMember> GetClrPropertiesAndFields(Type componentType, bool declaredOnly)
+		public static IEnumerable<ClrMember> GetClrPropertiesAndFields(this Type componentType, bool declaredOnly)
 		{
 			// Each level of the hierarchy is scanned with DeclaredOnly, so members come
 			// most-derived first. The name set keeps the first member seen, which means a derived
@@ -232,7 +232,7 @@ namespace C1.LiveLinq.Metadata
 			Default,
 			CompareTypeNames,
 		}
-		internal static IComparer<T> CreateItemComparer<T>(PropertyDescriptor property, bool ascending, DifferentTypeComparison options)
+		internal static IComparer<T> CreateItemComparer<T>(this PropertyDescriptor property, bool ascending, DifferentTypeComparison options)
 		{
 			// The result of this call is discarded.
 			TypeInfo.IsComparable(property.PropertyType);

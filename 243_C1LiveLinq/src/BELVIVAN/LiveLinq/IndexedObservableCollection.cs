@@ -28,7 +28,7 @@ namespace BELVIVAN.LiveLinq
         /// </summary>
         internal IndexedObservableCollection(INotifyCollectionChanged source,
             PropertyChangeListener<T> itemPropertyChangeListener)
-            : base((IList<T>)Argument.ArgNotNull(source, "source"), itemPropertyChangeListener)
+            : base((IList<T>)C1.Argument.ArgNotNull(source, "source"), itemPropertyChangeListener)
         {
             Source = source;
             _listeners = new EventWeakListenerManager();

@@ -11,7 +11,7 @@ namespace C1.LiveLinq.Indexing.Search
   ///   Represents the results of an index search on a <see cref="LiveLinq.Indexing.INotifyCollection{T}" />.
   /// </summary>
   /// <typeparam name="T">Type of the indexed objects.</typeparam>
-  public abstract class IndexQuery<T> : IIndexedSource<T>
+  public abstract class IndexQuery<T> : IIndexedSource<T>, IOrderedSequence<T>
   {
     /// <summary>
     /// Created on first access to Indexes and reused afterwards, so one instance tracks definition
@@ -268,7 +268,7 @@ namespace C1.LiveLinq.Indexing.Search
 
     #region Subtypes
 
-    private sealed class BoxedGroupingQuery : GroupingQuery<T>
+    private sealed class BoxedGroupingQuery : GroupingQuery<T>, IEnumerable
     {
       private readonly GroupingQuery<TKey, T> _source;
 

@@ -544,7 +544,7 @@ namespace C1.LiveLinq.Indexing.Search
                     {
                         // Result order is only maintained for inner joins (for other joins, it's not
                         // the result sequences would not be a superset of the source).
-                        if (_options.Operator == JoinOperator.Inner)
+                        if (_options.Operator == JoinOperator.Equal)
                             _resultOrder = _owner.GetEquiJoinQueryOrder(_options.KeyOrder, _options.ResultSelectorFunc);
 
                         _resultOrderComputed = true;

@@ -575,7 +575,7 @@ namespace C1.LiveLinq.LiveViews.Aggregation
 			_kind = kind;
 		}
 
-		internal AggregationKey(AggregationKind kind, LambdaExpression[] expressions)
+		internal AggregationKey(AggregationKind kind, params LambdaExpression[] expressions)
 		{
 			_kind = kind;
 			_expressions = expressions;

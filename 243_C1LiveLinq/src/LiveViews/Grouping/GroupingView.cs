@@ -516,7 +516,7 @@ namespace C1.LiveLinq.LiveViews.Grouping
 
     IList<IKeyComponent> IGrouping.Keys
     {
-      get { return new IKeyComponent[] { new Grouping<TSource, TKey, TElement>.KeyComponent<TKey>(_keySelector, Order.Unordered) }; }
+      get { return new IKeyComponent[] { new Grouping<TSource, TKey, TElement>.KeyComponent<TKey>(_keySelector, C1.LiveLinq.Order.Unordered) }; }
     }
 
     protected sealed override UnaryView<TSource, GroupView<TKey, TElement>> Clone(UnaryViewArguments<TSource> args)

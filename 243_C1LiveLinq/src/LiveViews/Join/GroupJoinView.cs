@@ -364,7 +364,7 @@ namespace C1.LiveLinq.LiveViews.Join
 
 			// With ordinals needed, a full pass over Rows gives each match its position; otherwise
 			// the key index is used and the ordinal is passed as -1.
-			if (_provideItemOrdinals && Type == ViewType.Live)
+			if (_provideItemOrdinals && Type == ViewType.List)
 			{
 				// it's faster to traverse whole result set than to query linked list index
 				var ordinal = 0;

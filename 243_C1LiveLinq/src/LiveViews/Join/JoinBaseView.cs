@@ -63,7 +63,7 @@ namespace C1.LiveLinq.LiveViews.Join
 
 		Order IJoin.KeyOrder
 		{
-			get { return Order.Unordered; }
+			get { return C1.LiveLinq.Order.Unordered; }
 		}
 
 		LambdaExpression IJoin.OuterKeySelector

@@ -42,9 +42,9 @@ namespace C1.LiveLinq.LiveViews.Projection
             ViewOrder order
         )
         {
-            // When the order is None, the source arguments drop their order, so the source does
+            // When the order is NotPreserved, the source arguments drop their order, so the source does
             // not have to keep its ordering.
-            if (order == ViewOrder.None)
+            if (order == ViewOrder.NotPreserved)
             {
                 args = args.DestroyOrder();
             }

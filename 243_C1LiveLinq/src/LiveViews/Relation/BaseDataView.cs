@@ -210,13 +210,13 @@ namespace C1.LiveLinq.LiveViews.Relation
             // initialized view only has its rows rebuilt.
             switch (_state)
             {
-                case ViewState.Uninitialized:
+                case ViewState.NotInitialized:
                     {
                         EnsureInitialized(true);
                         return;
                     }
                 case ViewState.Initialized:
-                case ViewState.Subscribed:
+                case ViewState.Built:
                     {
                         _rows.Rebuild();
                         return;

@@ -563,7 +563,7 @@ namespace C1.LiveLinq.LiveViews.SelectMany
                 // row's Item property, so the current item is read at evaluation time.
                 var body = Lambda.ExtractBody(
                     original.Expression,
-                    Expression.Property(Expression.Constant(arg), ViewRow<TSource>.ItemPropertyInfo),
+                    System.Linq.Expressions.Expression.Property(System.Linq.Expressions.Expression.Constant(arg), ViewRow<TSource>.ItemPropertyInfo),
                     original.Parameter2);
 
                 return Lambda.Function<TCollection, TResult>(body, original.Parameter2);

@@ -132,7 +132,7 @@ namespace C1.LiveLinq.LiveViews.Selection
 				return;
 			}
 
-			Trace.WriteLineIf(Tracing, $"{nameof(RowChange<T>.Item)} = {row}, {nameof(RowChange<T>.Ordinal)} = {realOrdinal}");
+			Trace.WriteLineIf(Tracing, $"{nameof(RowChange<T>.Row)} = {row}, {nameof(RowChange<T>.Ordinal)} = {realOrdinal}");
 
 			// After the insert the mirror is one longer, so realOrdinal equal to its old count is
 			// still valid; only larger values are rejected.
@@ -288,7 +288,7 @@ namespace C1.LiveLinq.LiveViews.Selection
 			// stays aligned with the source.
 			_simultaneousList.RemoveAt(realOrdinal);
 
-			Trace.WriteLineIf(Tracing, $"{nameof(RowChange<T>.Item)} = {row}, {nameof(RowChange<T>.Ordinal)} = {realOrdinal}");
+			Trace.WriteLineIf(Tracing, $"{nameof(RowChange<T>.Row)} = {row}, {nameof(RowChange<T>.Ordinal)} = {realOrdinal}");
 
 			// The mirror is already one shorter here, so a removed ordinal equal to its new count
 			// is still accepted.

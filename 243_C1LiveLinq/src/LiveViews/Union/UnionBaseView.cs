@@ -22,7 +22,7 @@ namespace C1.LiveLinq.LiveViews.Union
 			// Only operands that share rows with the outer view need the extra detaching layer.
 			if (!inner.HasRowsOf(args.Outer.View))
 				return args;
-			if (inner.OpType == OperatorType.ViewSource)
+			if (inner.OpType == OperatorType.Relation)
 				args.Inner = inner.Clone().ToArg();
 			else
 			{

@@ -284,7 +284,7 @@ namespace C1.LiveLinq.LiveViews.Union
                 ++_skipPinnedRowsMaintenance;
                 try
                 {
-                    foreach (var row in Outer.View.AddNewOpInternal(output))
+                    foreach (ViewRow<T> row in Outer.View.AddNewOpInternal(output))
                     {
                         _pinnedRows.Add(row, row.Item);
                         OnChanged(row, RowChangeType.Add);

@@ -5,7 +5,7 @@ using C1.LiveLinq.Optimization.LogicalOperators;
 
 namespace C1.LiveLinq.LiveViews.Union
 {
-    internal abstract class UnionView<T> : UnionBaseView<T>
+    internal abstract partial class UnionView<T> : UnionBaseView<T>
     {
         /// <summary>
         /// Union result order is not kept, so the argument's ordering is discarded.

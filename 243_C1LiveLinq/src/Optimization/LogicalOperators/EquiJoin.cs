@@ -154,7 +154,7 @@ namespace C1.LiveLinq.Optimization.LogicalOperators
         {
           // Without indexes and with no key order required, LINQ's hash Join is enough; its output
           // follows the outer sequence, not the key order.
-          if (KeyOrder == C1.LiveLinq.Order.None)
+          if (KeyOrder == C1.LiveLinq.Order.Unordered)
           {
             return outer.Source.Join(inner.Source, outer.KeySelector.AsDelegate(),
               inner.KeySelector.AsDelegate(), ResultSelector.AsDelegate());

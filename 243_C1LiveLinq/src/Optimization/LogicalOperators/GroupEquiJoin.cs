@@ -222,7 +222,7 @@ namespace C1.LiveLinq.Optimization.LogicalOperators
 				if (innerContext.Index == null)
 				{
 					// The default implementation:
-					if (KeyOrder == C1.LiveLinq.Order.Unspecified)
+					if (KeyOrder == C1.LiveLinq.Order.Unordered)
 					{
 						// Enumerable.GroupJoin keeps the outer order and yields every outer
 						// element, including those with an empty group. _order stays null because

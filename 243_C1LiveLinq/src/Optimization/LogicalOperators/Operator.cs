@@ -79,7 +79,7 @@ namespace C1.LiveLinq.Optimization.LogicalOperators
     {
       // The optimizer result is cast with "as", so a result that is not a LogicalOperator<T> comes
       // back as null.
-      return OperatorOptimizer.Instance.Optimize(this, forCache: false) as LogicalOperator<T>;
+      return OperatorOptimizer.Instance.Optimize(this, false) as LogicalOperator<T>;
     }
 
     /// <summary>

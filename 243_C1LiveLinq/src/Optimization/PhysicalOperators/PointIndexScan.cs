@@ -23,7 +23,7 @@ namespace C1.LiveLinq.Optimization.PhysicalOperators
 		private TKey _lastKey;
 
 		public PointIndexScan(IndexSource<T> indexSource, Constant<TKey> keySource)
-			: base(indexSource, Order.Unordered)
+			: base(indexSource, C1.LiveLinq.Order.Unordered)
 		{
 			Debug.Assert(keySource != null);
 
@@ -206,7 +206,7 @@ namespace C1.LiveLinq.Optimization.PhysicalOperators
 
 		public PointsIndexScan<T, TKey> UnionMerge(PointIndexScan<T, TKey> another)
 		{
-			var pts = new PointsIndexScan<T, TKey>(IndexSource, Value, Order.Unordered);
+			var pts = new PointsIndexScan<T, TKey>(IndexSource, Value, C1.LiveLinq.Order.Unordered);
 			pts.AddValue(another.Value);
 			return pts;
 		}

@@ -233,7 +233,7 @@ namespace C1.LiveLinq.Optimization.PhysicalOperators
 					thisBounds,
 					limitIncluding,
 					thisPredicate,
-					Order.Unordered).GetEnumerator();
+					C1.LiveLinq.Order.Unordered).GetEnumerator();
 			}
 			else
 			{
@@ -241,7 +241,7 @@ namespace C1.LiveLinq.Optimization.PhysicalOperators
 					thisBounds,
 					limitIncluding,
 					thisPredicate,
-					Order.Unordered).GetEnumerator();
+					C1.LiveLinq.Order.Unordered).GetEnumerator();
 			}
 		}
 

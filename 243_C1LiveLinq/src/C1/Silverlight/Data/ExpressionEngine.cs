@@ -59,9 +59,8 @@ namespace C1.Silverlight.Data
         // (from low to high)
         private Expression ParseExpression()    { GetToken(); return ParseLogical(); }
         private Expression ParseLogical()       { Expression e = ParseCompare();
-                                                    // Like is typed LOGICAL, so it binds as loosely as
-                                                    // And/Or, and "a Like 'x*' And b" is evaluated from
-                                                    // left to right.
+                                                    // Like is typed COMPARE, so "b And a Like 'x*'" is
+                                                    // b And (a Like 'x*').
                                                     while (_token._type == TKTYPE.LOGICAL)
                                                     {
                                                         Token tk = _token;

@@ -85,7 +85,7 @@ namespace C1.Silverlight.Data
                 AddKeyword("Or", TKID.OR, TKTYPE.LOGICAL);
                 AddKeyword("Not", TKID.NOT, TKTYPE.LOGICAL);
                 AddKeyword("In", TKID.IN, TKTYPE.LOGICAL);
-                AddKeyword("Like", TKID.LIKE, TKTYPE.LOGICAL);
+                AddKeyword("Like", TKID.LIKE, TKTYPE.COMPARE);
 
                 // literals
                 AddKeyword("True", new Token(true, TKID.BOOL));

@@ -1,0 +1,117 @@
+using System.Collections.ObjectModel;
+using System.ComponentModel;
+using System.Data;
+using System.Linq;
+using System.Runtime.CompilerServices;
+using System.Xml.Linq;
+using BELVIVAN.LiveLinq;
+using C1.LiveLinq;
+using C1.LiveLinq.AdoNet;
+using C1.LiveLinq.Collections;
+using C1.LiveLinq.LiveViews;
+using C1.LiveLinq.LiveViews.Xml;
+using Xunit;
+
+public class LiveViewTests
+{
+    public class Order : INotifyPropertyChanged
+    {
+        private int _customerId;
+        private decimal _amount;
+
+        public int Id { get; set; }
+
+        public static int CustomerIdReads;
+
+        public int CustomerId
+        {
+            get { CustomerIdReads++; return _customerId; }
+            set { _customerId = value; OnPropertyChanged(); }
+        }
+
+        public decimal Amount
+        {
+            get { return _amount; }
+            set { _amount = value; OnPropertyChanged(); }
+        }
+
+        public event PropertyChangedEventHandler PropertyChanged;
+
+        private void OnPropertyChanged([CallerMemberName] string name = null)
+        {
+            var handler = PropertyChanged;
+            if (handler != null) handler(this, new PropertyChangedEventArgs(name));
+        }
+    }
+
+    [Fact]
+    public void IndexedWhereReturnsTheRowsOfLinqToObjects()
+    {
+        var orders = new IndexedCollection<Order>();
+        for (int i = 0; i < 1000; i++)
+            orders.Add(new Order { Id = i, CustomerId = i % 37, Amount = i % 100 });
+        orders.Indexes.Add(o => o.CustomerId);
+
+        Order.CustomerIdReads = 0;
+        var indexed = orders.Where(o => o.CustomerId == 5).Select(o => o.Id).OrderBy(id => id).ToList();
+        // The index answers the query: no order's CustomerId is read again.
+        Assert.Equal(0, Order.CustomerIdReads);
+        var expected = orders.AsEnumerable().Where(o => o.CustomerId == 5).Select(o => o.Id).OrderBy(id => id).ToList();
+
+        Assert.Equal(expected, indexed);
+        Assert.Equal(27, indexed.Count);
+    }
+
+    [Fact]
+    public void LiveViewFollowsAddChangeAndRemove()
+    {
+        var orders = new ObservableCollection<Order>();
+        for (int i = 0; i < 10; i++)
+            orders.Add(new Order { Id = i, CustomerId = i % 3, Amount = i * 10 });
+        View<Order> big = orders.AsLive().Where(o => o.Amount >= 50);
+        Assert.Equal(5, big.Count);
+
+        var added = new Order { Id = 10, Amount = 500 };
+        orders.Add(added);
+        Assert.Equal(6, big.Count);
+        Assert.Contains(added, big);
+
+        orders[0].Amount = 1000;
+        Assert.Equal(7, big.Count);
+        Assert.Contains(orders[0], big);
+
+        orders.Remove(added);
+        Assert.Equal(6, big.Count);
+        Assert.DoesNotContain(added, big);
+    }
+
+    [Fact]
+    public void XmlLiveViewSeesAnAddedElement()
+    {
+        var doc = XDocument.Parse("<orders><order id='1'/><order id='2'/></orders>");
+        var view = doc.AsLive().Descendants("order");
+        Assert.Equal(2, view.Count);
+
+        doc.Root.Add(new XElement("order", new XAttribute("id", 3)));
+
+        Assert.Equal(3, view.Count);
+        Assert.Equal(new[] { "1", "2", "3" }, view.Select(e => (string)e.Attribute("id")).ToArray());
+    }
+
+    [Fact]
+    public void DataTableLiveViewFollowsAnAddedRow()
+    {
+        var table = new DataTable("Orders");
+        table.Columns.Add("Id", typeof(int));
+        table.Columns.Add("Amount", typeof(decimal));
+        table.Rows.Add(1, 10m);
+        table.Rows.Add(2, 60m);
+        var view = table.AsLive().Where(r => r.Field<decimal>("Amount") > 50m);
+        Assert.Equal(1, view.Count);
+
+        table.Rows.Add(3, 70m);
+
+        Assert.Equal(2, view.Count);
+        Assert.Equal(new[] { 2, 3 }, view.Select(r => r.Field<int>("Id")).OrderBy(i => i).ToArray());
+    }
+}
