@@ -28,7 +28,7 @@ namespace C1.Schedule
     /// A scheduled event: subject, time span and reminder.
     /// </summary>
     [Serializable]
-    public class Appointment
+    public partial class Appointment
     {
         private Guid _id = Guid.NewGuid();
         private string _subject = string.Empty;
@@ -126,7 +126,7 @@ namespace C1.Schedule
         public Action Action { get { return _action; } }
         public object Tag { get; set; }
 
-        public AppointmentCollection ParentCollection { get { return _parentCollection; } }
+        public AppointmentCollection ParentCollection { get { return _parentCollection; } internal set { _parentCollection = value; } }
         public bool IsEdit { get { return _isEdit; } }
 
         /// <summary>
@@ -137,6 +137,7 @@ namespace C1.Schedule
             if (_isEdit)
                 return;
             _saved = (Appointment)MemberwiseClone();
+            BeginEditDetails(_saved);
             _isEdit = true;
             _dirty = false;
         }
@@ -159,6 +160,7 @@ namespace C1.Schedule
             _subject = s._subject; _location = s._location; _body = s._body;
             _start = s._start; _duration = s._duration; _allDayEvent = s._allDayEvent;
             _reminderSet = s._reminderSet; _reminderTimeBeforeStart = s._reminderTimeBeforeStart;
+            CancelEditDetails(s);
             _isEdit = false;
             _saved = null;
             _dirty = false;
@@ -174,6 +176,7 @@ namespace C1.Schedule
                 _dirty = true;
                 return;
             }
+            OnChangedDetails();
             if (_parentCollection != null)
                 _parentCollection.OnAppointmentChanged(this);
         }
@@ -183,6 +186,8 @@ namespace C1.Schedule
         /// </summary>
         public void Delete()
         {
+            if (RemoveFromRecurrence())
+                return;
             if (_parentCollection != null)
                 _parentCollection.Remove(this);
         }

@@ -9,6 +9,7 @@ namespace C1.Schedule
     /// <summary>
     /// A list of appointments, e.g. the occurrences in a time range.
     /// </summary>
+    [Serializable]
     public class AppointmentList : List<Appointment>
     {
     }
@@ -22,6 +23,31 @@ namespace C1.Schedule
         public event EventHandler<AppointmentEventArgs> AppointmentChanged;
         public event EventHandler<AppointmentEventArgs> AppointmentRemoved;
         public event CancelAppointmentEventHandler AppointmentCustomAction;
+
+        /// <summary>
+        /// Gets the labels the appointments of the storage choose from.
+        /// </summary>
+        public LabelCollection Labels { get; internal set; }
+
+        /// <summary>
+        /// Gets the statuses the appointments of the storage choose from.
+        /// </summary>
+        public StatusCollection Statuses { get; internal set; }
+
+        /// <summary>
+        /// Gets the categories the appointments of the storage choose from.
+        /// </summary>
+        public CategoryCollection Categories { get; internal set; }
+
+        /// <summary>
+        /// Gets the resources the appointments of the storage choose from.
+        /// </summary>
+        public ResourceCollection Resources { get; internal set; }
+
+        /// <summary>
+        /// Gets the contacts the appointments of the storage link to.
+        /// </summary>
+        public ContactCollection Contacts { get; internal set; }
 
         /// <summary>
         /// Creates an appointment, adds it and returns it.
@@ -41,7 +67,9 @@ namespace C1.Schedule
             AppointmentList list = new AppointmentList();
             foreach (Appointment app in this)
             {
-                if (app.Start < end && (app.End > start || (app.Duration == TimeSpan.Zero && app.Start >= start)))
+                if (app.RecurrenceState == RecurrenceStateEnum.Master)
+                    list.AddRange(app.GetRecurrencePattern().GetOccurrences(start, end));
+                else if (app.Start < end && (app.End > start || (app.Duration == TimeSpan.Zero && app.Start >= start)))
                     list.Add(app);
             }
             list.Sort((a, b) => a.Start.CompareTo(b.Start));
