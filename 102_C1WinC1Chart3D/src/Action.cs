@@ -18,7 +18,7 @@ namespace C1.Win.C1Chart3D
 		private bool m_enabled = true;
 		private ActionCollection m_parent;
 
-		internal Action(ActionCollection parent, string name, ActionEnum action, MouseButtons mb, Keys modifier, char keychar)
+		internal Action(ActionCollection parent, string name, ActionEnum action, MouseButtons mb, Keys modifier, char keychar = '\0')
 		{
 			this.m_parent = parent;
 			this.m_name = name;

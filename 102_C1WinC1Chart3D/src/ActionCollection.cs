@@ -1,4 +1,4 @@
-using C1.Win.C1Chart3DBase;
+using C1.Win.C1ChartBase;
 using System;
 using System.Collections;
 using System.ComponentModel;

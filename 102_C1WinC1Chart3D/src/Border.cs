@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using C1.Util.Licensing;
 using C1.Util.Localization;
-using C1.Win.C1Chart3DBase;
+using C1.Win.C1ChartBase;
 using C1.Win.C1Chart3D;
 using C1.Util.Styles;
 
@@ -13,16 +13,16 @@ namespace C1.Win.C1Chart3D
 	/// <summary>
 	/// Encapsulates border data for a chart style.
 	/// </summary>
-	[TypeConverter(typeof(C1.Win.C1Chart3DBase.c1ChartTypeConverter))]
+	[TypeConverter(typeof(C1.Win.C1ChartBase.c1ChartTypeConverter))]
 	public class Border
 	{
 		/// <summary>
 		/// The wrapped style is shared, not copied: Style._style reassigns this field so the border
 		/// keeps following the owning style.
 		/// </summary>
-		internal C1.Win.C1Chart3DBase.baseChartStyle m_style;
+		internal C1.Win.C1ChartBase.baseChartStyle m_style;
 		private Rounding m_rounding;
-		internal Border( C1.Win.C1Chart3DBase.baseChartStyle style )
+		internal Border( C1.Win.C1ChartBase.baseChartStyle style )
 		{
 			m_style = style;
 			// Rounding captures the style passed here and is not updated when m_style is later
@@ -48,7 +48,7 @@ namespace C1.Win.C1Chart3D
 			}
 			set
 			{
-				m_style.Border.BorderStyle = (C1.Win.C1Chart3DBase.BorderStyleEnum)value;
+				m_style.Border.BorderStyle = (C1.Win.C1ChartBase.BorderStyleEnum)value;
 			}
 		}
 

@@ -7,7 +7,8 @@ using System.Drawing;
 using System.Drawing.Design;
 using System.Drawing.Printing;
 using System.Drawing.Imaging;
-using C1.Win.C1Chart3DBase;
+using C1.Win.C1ChartBase;
+using C1.Win.Themes.Shared;
 using System.ComponentModel;
 using System.ComponentModel.Design.Serialization;
 using System.ComponentModel.Design;
@@ -1041,7 +1042,7 @@ namespace C1.Win.C1Chart3D
 		}
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		public class C1Chart3DAccessibleObject : C1.Win.C1Chart3DBase.baseChart.baseChartAccessibleObject
+		public class C1Chart3DAccessibleObject : C1.Win.C1ChartBase.baseChart.baseChartAccessibleObject
 		{
 			C1Chart3D _chart;
 
@@ -1084,20 +1085,20 @@ namespace C1.Win.C1Chart3D
 						// area follow them. With 3 labels, index 3 is the header and index 6 is
 						// the chart area, for 7 children in all.
 						Chart3DLabel label = _chart.ChartLabels[index - baseCounts];
-						return new C1.Win.C1Chart3DBase.baseChart.baseChartRectAccessibleObject(label.Name, label, _chart);
+						return new C1.Win.C1ChartBase.baseChart.baseChartRectAccessibleObject(label.Name, label, _chart);
 					}
 
 					// add Chart3D children section
 					switch (index -= baseCounts + chart3DCounts)
 					{
 						case 0:
-							return new C1.Win.C1Chart3DBase.baseChart.baseChartRectAccessibleObject("Header", ((baseChart)_chart).Header, _chart);
+							return new C1.Win.C1ChartBase.baseChart.baseChartRectAccessibleObject("Header", ((baseChart)_chart).Header, _chart);
 						case 1:
-							return new C1.Win.C1Chart3DBase.baseChart.baseChartRectAccessibleObject("Footer", ((baseChart)_chart).Footer, _chart);
+							return new C1.Win.C1ChartBase.baseChart.baseChartRectAccessibleObject("Footer", ((baseChart)_chart).Footer, _chart);
 						case 2:
-							return new C1.Win.C1Chart3DBase.baseChart.baseChartRectAccessibleObject("Legend", _chart.Legend, _chart);
+							return new C1.Win.C1ChartBase.baseChart.baseChartRectAccessibleObject("Legend", _chart.Legend, _chart);
 						case 3:
-							return new C1.Win.C1Chart3DBase.baseChart.baseChartRectAccessibleObject("ChartArea", _chart.ChartArea, _chart);
+							return new C1.Win.C1ChartBase.baseChart.baseChartRectAccessibleObject("ChartArea", _chart.ChartArea, _chart);
 					}
 				}
 

@@ -17,7 +17,7 @@ namespace C1.Win.C1Chart3D
 	/// Object designed to hold all the C1Chart3D settings.
 	/// </summary>
 	[TypeConverter(typeof(ExpandableObjectConverter))]
-	public class Chart3DArea : C1.Win.C1Chart3DBase.baseChartArea, INotifyChanges
+	public class Chart3DArea : C1.Win.C1ChartBase.baseChartArea, INotifyChanges
 	{
 		//--------------------------------------------------------------------------------
 		// Private instance members
@@ -54,7 +54,7 @@ namespace C1.Win.C1Chart3D
             m_view.CalculateTransformation();
             m_chart.Interaction.View = view;
 		}
-		internal Chart3DArea(C1.Win.C1Chart3DBase.baseChartStyle c1Style, C1Chart3D ctrl) : base (c1Style, ctrl)
+		internal Chart3DArea(C1.Win.C1ChartBase.baseChartStyle c1Style, C1Chart3D ctrl) : base (c1Style, ctrl)
 		{
 			m_chart = ctrl;
 			m_view = new Chart3DView(c1Style, this);
@@ -73,7 +73,7 @@ namespace C1.Win.C1Chart3D
 			m_groups = m_chart.ChartGroups;
         }
 
-		internal override void OnStyleChanged(object sender, C1.Win.C1Chart3DBase.baseChartStyleEventArgs e)
+		internal override void OnStyleChanged(object sender, C1.Win.C1ChartBase.baseChartStyleEventArgs e)
 		{
 			if (m_chart != null && m_chart.IsInit == false)
 			{
@@ -191,7 +191,7 @@ namespace C1.Win.C1Chart3D
 		private void drawDataSurface(Graphics g, Chart3DGroup group, Chart3DDataSet s)
 		{
 			// Contours need grid data, so XYZ sets are not drawn as a surface.
-			if (s.DataLayout == Chart3DDataSet.Chart3DDataSetEnum.XYZ)
+			if (s.DataLayout == DataLayoutEnum.PointData)
 				return;		// No contour data in XYZ format !!!
 
 			Chart3DDataSetGrid gset = (Chart3DDataSetGrid)s;
@@ -350,7 +350,7 @@ namespace C1.Win.C1Chart3D
 		private void drawDataPoints(Graphics g, Chart3DGroup group, Chart3DDataSet s)
 		{
 			// if XYZ data and a bar chart
-			if (s.DataLayout == Chart3DDataSet.Chart3DDataSetEnum.XYZ && group.ChartType == Chart3DTypeEnum.Bar)
+			if (s.DataLayout == DataLayoutEnum.PointData && group.ChartType == Chart3DTypeEnum.Bar)
 				return; // kein darstellbares Format							
 
 			if (s.PointData == null)
@@ -439,7 +439,7 @@ namespace C1.Win.C1Chart3D
 					case Chart3DTypeEnum.Scatter:
 						bool visible = true;
 						C1Chart3DPoint p = null;
-						if(s.DataLayout == Chart3DDataSet.Chart3DDataSetEnum.XYZ)
+						if(s.DataLayout == DataLayoutEnum.PointData)
 						{
 							Chart3DDataSetPoint sp = (Chart3DDataSetPoint)s;
 							int id = a[i].Id;
@@ -577,7 +577,7 @@ namespace C1.Win.C1Chart3D
 					// the same key is added twice during one draw.
 					if (m_size3dCache != null)
 					{
-						if(group.ChartData.Set.DataLayout ==  Chart3DDataSet.Chart3DDataSetEnum.XYZ)
+						if(group.ChartData.Set.DataLayout ==  DataLayoutEnum.PointData)
 							m_size3dCache.Add(group.ChartData.SetPoint.GetPointHash(p.Id, p.Num), symbolDraw2.Size);
 						else
 							m_size3dCache.Add(p.Id, symbolDraw2.Size);
@@ -852,7 +852,7 @@ namespace C1.Win.C1Chart3D
 
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
 		[Browsable(false)]
-		internal C1.Win.C1Chart3DBase.baseChartStyle baseStyle
+		internal C1.Win.C1ChartBase.baseChartStyle baseStyle
 		{
 			get { return base.Style; }
 		}
@@ -979,7 +979,7 @@ namespace C1.Win.C1Chart3D
                 if (m_groups[0].ChartData.Set == null)
 					return false;
 				// XYZ point data always shows a legend.
-				if (m_groups[0].ChartData.Set.DataLayout == Chart3DDataSet.Chart3DDataSetEnum.XYZ)
+				if (m_groups[0].ChartData.Set.DataLayout == DataLayoutEnum.PointData)
 					return true;
 				if (m_groups[0].Contour == null || m_groups[0].Elevation == null)
 					return false;

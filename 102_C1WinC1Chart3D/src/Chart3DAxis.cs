@@ -3,7 +3,7 @@ using System.ComponentModel;
 using System.Windows.Forms;
 using System.Drawing;
 using C1.Util.Localization;
-using C1.Win.C1Chart3DBase;
+using C1.Win.C1ChartBase;
 
 namespace C1.Win.C1Chart3D
 {
@@ -1810,7 +1810,7 @@ namespace C1.Win.C1Chart3D
 		bool	m_vertical = false;
 		string	m_text = "";
 		Chart3DGridLines m_grid; //!< major grids
-		C1.Win.C1Chart3DBase.baseChartAnnotation m_anno = new C1.Win.C1Chart3DBase.baseChartAnnotation();
+		C1.Win.C1ChartBase.baseChartAnnotation m_anno = new C1.Win.C1ChartBase.baseChartAnnotation();
 		Chart3DLineStyle	m_lineStyle = null;
 		AnnoPositionEnum m_annoPos = AnnoPositionEnum.Both;
 		

@@ -1,5 +1,5 @@
 using System.ComponentModel;
-using C1.Win.C1Chart3DBase;
+using C1.Win.C1ChartBase;
 
 namespace C1.Win.C1Chart3D
 {

@@ -1126,7 +1126,7 @@ namespace C1.Win.C1Chart3D
     /// <summary>
     /// Represents level in contour collection
     /// </summary>
-    [TypeConverter(typeof(C1Chart3DBase.c1ChartTypeConverter))]
+    [TypeConverter(typeof(C1ChartBase.c1ChartTypeConverter))]
     public class Chart3DContourLevel : IComparable
     {
         internal Chart3DContourStyle m_style = null;

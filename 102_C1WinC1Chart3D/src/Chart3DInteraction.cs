@@ -243,7 +243,7 @@ namespace C1.Win.C1Chart3D
 				rotAxis = AxisTypeEnum.None;
 				// In Virtual preview mode the chart is marked dirty so the full chart is rendered
 				// again once interaction stops.
-				if(m_area.View.PreviewMethod == Chart3DView.PreviewTypeEnum.Virtual)
+				if(m_area.View.PreviewMethod == PreviewMethodEnum.Virtual)
 					m_area.mChart.Dirty = true;
 				m_area.mChart.Invalidate();
 			}

@@ -4,7 +4,7 @@ using System.Drawing;
 using C1.Util.Localization;
 using C1.Util.Styles;
 
-using C1.Win.C1Chart3DBase;
+using C1.Win.C1ChartBase;
 
 namespace C1.Win.C1Chart3D
 {
@@ -29,7 +29,7 @@ namespace C1.Win.C1Chart3D
 		/// Detaches the handler before swapping the style and attaches it again afterwards, so it
 		/// is never subscribed twice.
 		/// </summary>
-		internal void setDefaultStyle(Style defStyle)
+		internal void setDefaultStyle(C1.Util.Styles.Style defStyle)
 		{
 			if (m_defStyle != null) {
 				m_defStyle.StyleChanged -= new baseChartStyleEventHandler(onDefStyleChanged);

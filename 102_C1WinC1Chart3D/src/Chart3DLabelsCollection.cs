@@ -9,7 +9,7 @@ using C1.Util;
 using C1.Util.Localization;
 using C1.Util.Styles;
 
-using C1.Win.C1Chart3DBase;
+using C1.Win.C1ChartBase;
 
 namespace C1.Win.C1Chart3D
 {
@@ -119,7 +119,7 @@ namespace C1.Win.C1Chart3D
 			// to the default-style branch below.
 			if (!label.StyleName.Equals(string.Empty) && label.baseStyle == null) {
 				try {
-					Style s = mChart.StyleContext.GetStyle(label.StyleName);
+					C1.Util.Styles.Style s = mChart.StyleContext.GetStyle(label.StyleName);
 					bool b = s.HasAttribute(StyleAttributesEnum.Border);
 					Util.Styles.Borders.Border bord = (Util.Styles.Borders.Border)s.GetAttribute(StyleAttributesEnum.Border);
 
@@ -128,7 +128,7 @@ namespace C1.Win.C1Chart3D
 					// Border settings are copied only when the style defines its own border;
 					// otherwise the border is reset.
 					if (b) {
-						bStyle.Border.BorderStyle = (C1.Win.C1Chart3DBase.BorderStyleEnum)bord.BorderStyle;
+						bStyle.Border.BorderStyle = (C1.Win.C1ChartBase.BorderStyleEnum)bord.BorderStyle;
 						bStyle.Border.Color = bord.Color;
 						bStyle.Border.Thickness = bord.Thickness;
 						bStyle.Border.RadLeftTop = bord.m_rad0;
@@ -146,7 +146,7 @@ namespace C1.Win.C1Chart3D
 
 			//if the style has not Border attr, use border working currently
 			if (label.baseStyle == null) {
-				Style border = mChart.AddStyle(null, m_labels.DefaultLabelStyle);
+				C1.Util.Styles.Style border = mChart.AddStyle(null, m_labels.DefaultLabelStyle);
 				label.StyleName = border.GetName();
 				baseChartStyle Bstyle = new baseChartStyle(border);
 				Bstyle.Border.Reset();

@@ -8,14 +8,14 @@ using C1.Util.Localization;
 using C1.Util.Styles;
 
 using C1.Win.C1ChartBase;
-using C1.Win.C1Chart3DBase;
+using C1.Win.C1ChartBase;
 
 namespace C1.Win.C1Chart3D {
 	/// <summary>
 	/// Chart3DLegend represents a legend.
 	/// </summary>
 	[TypeConverterAttribute(typeof(System.ComponentModel.ExpandableObjectConverter))]
-	public class Chart3DLegend : C1.Win.C1Chart3DBase.baseChartLegend {
+	public class Chart3DLegend : C1.Win.C1ChartBase.baseChartLegend {
 		private Chart3DArea m_area = null;
 		private bool _visible;
 
@@ -23,7 +23,7 @@ namespace C1.Win.C1Chart3D {
 		private LegendTypeEnum m_type = LegendTypeEnum.Continuous;
 		private string m_format = string.Empty;
 
-		internal Chart3DLegend( C1.Win.C1Chart3DBase.baseChartStyle c1Style, C1Chart3D ctrl ) : base (c1Style, ctrl) {
+		internal Chart3DLegend( C1.Win.C1ChartBase.baseChartStyle c1Style, C1Chart3D ctrl ) : base (c1Style, ctrl) {
 			m_area = ctrl.ChartArea;
 		}
 
@@ -31,8 +31,8 @@ namespace C1.Win.C1Chart3D {
 		/// Gets the series info used to draw the legend.
 		/// </summary>
 		/// <returns></returns>
-		protected override C1.Win.C1Chart3DBase.IChartSeriesInfo GetSeriesInfo() {
-			C1.Win.C1Chart3DBase.IChartSeriesInfo info = base.GetSeriesInfo();
+		protected override C1.Win.C1ChartBase.IChartSeriesInfo GetSeriesInfo() {
+			C1.Win.C1ChartBase.IChartSeriesInfo info = base.GetSeriesInfo();
 			if (info == null) {
 				if (m_area != null) {
 					info = new c1SeriesList(((C1Chart3D)m_owner).ChartGroups[0].ChartData, m_area, this);
@@ -61,7 +61,7 @@ namespace C1.Win.C1Chart3D {
 			// Only the first chart group is used for legend images.
 			Chart3DDataSet set = ((C1Chart3D)m_owner).ChartGroups[0].ChartData.Set;
 
-			if (set.DataLayout == Chart3DLayoutEnum.Basic) {
+			if (set.DataLayout == DataLayoutEnum.PointData) {
 				// series layout
 				Chart3DDataSetPoint pset = (Chart3DDataSetPoint)set;
 
@@ -174,7 +174,7 @@ namespace C1.Win.C1Chart3D {
 			int add = 0;
 			// Continuous grid legends reserve extra width so the color bar can extend past the
 			// last entry; m_dx grows by one and a half column widths.
-			if (m_type == LegendTypeEnum.Continuous && m_area.m_groups[0].ChartData.Layout != Chart3DLayoutEnum.Basic) {
+			if (m_type == LegendTypeEnum.Continuous && m_area.m_groups[0].ChartData.Layout != DataLayoutEnum.PointData) {
 				if (m_row > 1) {
 					add = m_colw + baseChartUtils.Half(m_colw);
 				} else add = baseChartUtils.Half(m_colw);
@@ -184,7 +184,7 @@ namespace C1.Win.C1Chart3D {
 		}
 		protected override int GetContentHeightVert(Graphics g, int height) {
 			int h = base.GetContentHeightVert(g, height);
-			if (m_type == LegendTypeEnum.Continuous && m_col > 1 && m_area.m_groups[0].ChartData.Layout != Chart3DLayoutEnum.Basic
+			if (m_type == LegendTypeEnum.Continuous && m_col > 1 && m_area.m_groups[0].ChartData.Layout != DataLayoutEnum.PointData
 				&& m_area.isLegendZoned) {
 				// Adds one row of height for a zoned continuous grid legend that spans several
 				// columns.
@@ -193,7 +193,7 @@ namespace C1.Win.C1Chart3D {
 		}
 
 		protected override int AdjustRowHeight(int rh) {
-			if (getOrientation() == C1.Win.C1Chart3DBase.LegendOrientationEnum.Horizontal && m_type == LegendTypeEnum.Continuous && m_area.m_groups[0].ChartData.Layout != Chart3DLayoutEnum.Basic) {
+			if (getOrientation() == C1.Win.C1ChartBase.LegendOrientationEnum.Horizontal && m_type == LegendTypeEnum.Continuous && m_area.m_groups[0].ChartData.Layout != DataLayoutEnum.PointData) {
 				// Doubles the row height for a horizontal continuous grid legend, making room for
 				// the text above and the bar below.
 				return 2 * rh;
@@ -203,7 +203,7 @@ namespace C1.Win.C1Chart3D {
 
 		protected override int GetImageWidth(Graphics g, int height) {
 			int ih = base.GetImageWidth(g, height);
-			if (getOrientation() == C1.Win.C1Chart3DBase.LegendOrientationEnum.Horizontal && m_type == LegendTypeEnum.Continuous && m_area.m_groups[0].ChartData.Layout != Chart3DLayoutEnum.Basic) {
+			if (getOrientation() == C1.Win.C1ChartBase.LegendOrientationEnum.Horizontal && m_type == LegendTypeEnum.Continuous && m_area.m_groups[0].ChartData.Layout != DataLayoutEnum.PointData) {
 				// Halves the image width in that same layout.
 				return baseChartUtils.Half(ih);
 			}
@@ -218,12 +218,12 @@ namespace C1.Win.C1Chart3D {
 		/// <param name="r">Drawing rectangle.</param>
 		[EditorBrowsable(EditorBrowsableState.Never), Browsable(false)]
 		public override void Draw(Graphics g, Rectangle r) {
-			C1.Win.C1Chart3DBase.LegendOrientationEnum o = getOrientation();
+			C1.Win.C1ChartBase.LegendOrientationEnum o = getOrientation();
 			// Row content is centred unless the legend is horizontal continuous over a grid, where
 			// it is aligned to the top to match the doubled rows.
 			m_alignvert = C1.Util.Styles.AlignVertEnum.Center;
-			if (o == C1.Win.C1Chart3DBase.LegendOrientationEnum.Horizontal && (m_type == LegendTypeEnum.Continuous) &&
-				m_area.m_groups[0].ChartData.Layout != Chart3DLayoutEnum.Basic)
+			if (o == C1.Win.C1ChartBase.LegendOrientationEnum.Horizontal && (m_type == LegendTypeEnum.Continuous) &&
+				m_area.m_groups[0].ChartData.Layout != DataLayoutEnum.PointData)
 				m_alignvert = C1.Util.Styles.AlignVertEnum.Top;
 			Region oldclip = g.Clip;
 			// Clips to the legend bounds while drawing and restores the previous clip afterwards.
@@ -321,7 +321,7 @@ namespace C1.Win.C1Chart3D {
 		]
 		public new LegendOrientationEnum Orientation {
 			get { return (LegendOrientationEnum)base.Orientation; }
-			set { base.Orientation = (C1.Win.C1Chart3DBase.LegendOrientationEnum)value; }
+			set { base.Orientation = (C1.Win.C1ChartBase.LegendOrientationEnum)value; }
 		}
 
 		/// <summary>
@@ -335,7 +335,7 @@ namespace C1.Win.C1Chart3D {
 		]
 		public new CompassEnum Compass {
 			get { return (CompassEnum)base.Compass; }
-			set { base.Compass = (C1.Win.C1Chart3DBase.CompassEnum)value; }
+			set { base.Compass = (C1.Win.C1ChartBase.CompassEnum)value; }
 		}
 
 		#endregion public properties
@@ -415,7 +415,7 @@ namespace C1.Win.C1Chart3D {
 				get {
 					int num = 0;
 					if (m_data.Set != null) {
-						if (m_data.Set.DataLayout == Chart3DLayoutEnum.Basic) {
+						if (m_data.Set.DataLayout == DataLayoutEnum.PointData) {
 							num = ((Chart3DDataSetPoint)m_data.Set).SeriesCollection.Count;
 						} else {
 							Chart3DDataSetGrid set1 = null;
@@ -433,7 +433,7 @@ namespace C1.Win.C1Chart3D {
 			public string[] GetLabels() {
 				int num = 0;
 				string[] labels = null;
-				if (m_data.Set.DataLayout == Chart3DLayoutEnum.Basic) {
+				if (m_data.Set.DataLayout == DataLayoutEnum.PointData) {
 					Chart3DDataSetPoint set = (Chart3DDataSetPoint)m_data.Set;
 					num = set.SeriesCollection.Count;
 					labels = (string[])System.Array.CreateInstance(typeof(string), num);

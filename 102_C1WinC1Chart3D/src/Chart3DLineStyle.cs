@@ -116,7 +116,7 @@ namespace C1.Win.C1Chart3D
 		{
 			// The pattern is assigned straight to DashStyle, so LinePatternEnum values must line
 			// up with System.Drawing.Drawing2D.DashStyle.
-			return new Pen(m_color, m_thickness) { DashStyle = m_pattern };
+			return new Pen(m_color, m_thickness) { DashStyle = (DashStyle)m_pattern };
 		}
 
 		///// <summary>

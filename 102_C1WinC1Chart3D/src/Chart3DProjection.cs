@@ -3,7 +3,7 @@ using System.Windows.Forms;
 using System.Drawing.Imaging;
 using System.Drawing.Drawing2D;
 using System.ComponentModel;
-using C1.Win.C1Chart3DBase;
+using C1.Win.C1ChartBase;
 using C1.Util.Localization;
 using System.Xml;
 using System.Xml.Serialization;

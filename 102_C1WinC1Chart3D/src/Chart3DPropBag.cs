@@ -5,7 +5,7 @@ using System.Drawing;
 using System.Xml;
 using System.Xml.Serialization;
 using System.Globalization;
-using C1.Win.C1Chart3DBase;
+using C1.Win.C1ChartBase;
 using C1.Win.C1ChartBase;
 
 namespace C1.Win.C1Chart3D

@@ -4,6 +4,7 @@ using System.Xml.Serialization;
 using System.Drawing;
 using System.Drawing.Design;
 using System.Globalization;
+using C1.Win.C1ChartBase;
 
 namespace C1.Win.C1Chart3D
 {

@@ -1,6 +1,6 @@
 using System;
 using System.ComponentModel;
-using C1.Win.C1Chart3DBase;
+using C1.Win.C1ChartBase;
 using System.ComponentModel.Design;
 
 namespace C1.Win.C1Chart3D

@@ -7,6 +7,7 @@ using System.Xml.Serialization;
 using C1.Win.C1Chart3D.MD;
 using Chart3DSerializer;
 using C1.Util.Localization;
+using C1.Win.C1ChartBase;
 
 namespace C1.Win.C1Chart3D
 {

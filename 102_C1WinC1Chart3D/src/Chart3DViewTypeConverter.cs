@@ -4,7 +4,7 @@ using System.ComponentModel.Design.Serialization;
 
 namespace C1.Win.C1Chart3D
 {
-	internal class Chart3DViewTypeConverter : C1.Win.C1Chart3DBase.c1ChartTypeConverter
+	internal class Chart3DViewTypeConverter : C1.Win.C1ChartBase.c1ChartTypeConverter
 	{
 		/// <summary>
 		/// Property names matched exactly and case-sensitively, and hidden when the view is not for

@@ -6,7 +6,7 @@ using System.Drawing.Design;
 using System.Drawing.Drawing2D;
 using System.Windows.Forms;
 
-using C1.Win.C1Chart3DBase;
+using C1.Win.C1ChartBase;
 using C1.Util.Styles;
 using C1.Util.Styles.Borders;
 

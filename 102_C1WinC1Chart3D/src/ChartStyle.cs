@@ -8,7 +8,7 @@ using System.Drawing.Printing;
 using System.Globalization;
 using System.Xml.Serialization;
 
-using C1.Win.C1Chart3DBase;
+using C1.Win.C1ChartBase;
 using C1.Util.Styles;
 using C1.Util.Styles.Borders;
 
@@ -20,7 +20,7 @@ namespace C1.Win.C1Chart3D
 	/// </summary>
 	internal class NamedStyle
 	{
-		private Style m_style;
+		private C1.Util.Styles.Style m_style;
 		private string m_name = string.Empty;
 		private string m_styleData = string.Empty;
 		private string m_parentName = string.Empty;
@@ -28,7 +28,7 @@ namespace C1.Win.C1Chart3D
 		public NamedStyle()
 		{
 		}
-		public NamedStyle(string name, Style style)
+		public NamedStyle(string name, C1.Util.Styles.Style style)
 		{
 			m_name = name;
 			m_style = style;
@@ -54,7 +54,7 @@ namespace C1.Win.C1Chart3D
 			{
 				if(m_style != null)
 				{
-					Style p = m_style.GetParent();
+					C1.Util.Styles.Style p = m_style.GetParent();
 					if(p != null)
 						return p.GetName();
 				}
@@ -89,7 +89,7 @@ namespace C1.Win.C1Chart3D
 		/// </summary>
 		internal string buildBorder(object val)
 		{
-			Border bdr = (Border)val;
+			C1.Util.Styles.Borders.Border bdr = (C1.Util.Styles.Borders.Border)val;
 			StringBuilder sb = new StringBuilder();
 			if( bdr != null )
 			{
@@ -101,7 +101,7 @@ namespace C1.Win.C1Chart3D
 			}
 			return sb.ToString();
 		}
-		internal string buildString(Style style)
+		internal string buildString(C1.Util.Styles.Style style)
 		{
 			string str = "";
 			string rounding = string.Empty;
@@ -114,9 +114,9 @@ namespace C1.Win.C1Chart3D
 				// Every key must parse as a StyleAttributesEnum name, or Enum.Parse throws.
 				if((StyleAttributesEnum)Enum.Parse(typeof(StyleAttributesEnum),key) == StyleAttributesEnum.Border)
 				{
-					if(val is Border)
+					if(val is C1.Util.Styles.Borders.Border)
 					{
-						Border bdr = (Border)val;
+						C1.Util.Styles.Borders.Border bdr = (C1.Util.Styles.Borders.Border)val;
 						if(bdr.IsRounded)
 						{
 							rounding = string.Format("{0} {1} {2} {3}",bdr.Rad0,bdr.Rad1,bdr.Rad2,bdr.Rad3);
@@ -149,7 +149,7 @@ namespace C1.Win.C1Chart3D
 		{
 			string[] arr = str.Split(',');
 			// First comes the border style
-			BorderStyleEnum bs = (BorderStyleEnum)fromString(arr[0],typeof(BorderStyleEnum));
+			C1.Util.Styles.Borders.BorderStyleEnum bs = (C1.Util.Styles.Borders.BorderStyleEnum)fromString(arr[0],typeof(C1.Util.Styles.Borders.BorderStyleEnum));
 			// Followed by the border color
 			string colStr = arr[1];
 			if(arr.Length > 3)
@@ -168,7 +168,7 @@ namespace C1.Win.C1Chart3D
 		/// <summary>
 		/// Expects exactly four whitespace-separated integers; any other count is ignored.
 		/// </summary>
-		internal void createRounding(Border b, string s)
+		internal void createRounding(C1.Util.Styles.Borders.Border b, string s)
 		{
 			string[] arr = s.Split(null);   // split based on whitespace
 			if(arr.Length == 4)
@@ -179,10 +179,10 @@ namespace C1.Win.C1Chart3D
 				b.Rad3 = Int32.Parse(arr[3]);
 			}
 		}
-		internal void populateStyle(Style style)
+		internal void populateStyle(C1.Util.Styles.Style style)
 		{
 			string str = StyleData;
-			Border b = null;
+			C1.Util.Styles.Borders.Border b = null;
 			string rounding = string.Empty;
 			// Each pass consumes one "key=value;" entry. A value containing ';' or '=' would split
 			// wrongly, and a missing ';' makes Substring throw.
@@ -232,7 +232,7 @@ namespace C1.Win.C1Chart3D
 							break;
 						case StyleAttributesEnum.Border:
 							val = createBorder(valStr);
-							b = (Border)val;
+							b = (C1.Util.Styles.Borders.Border)val;
 							break;
 						case StyleAttributesEnum.AlignHorz:
 							val = fromString(valStr,typeof(AlignHorzEnum));
@@ -315,7 +315,7 @@ namespace C1.Win.C1Chart3D
 		public NamedStyleCollection()
 		{
 			m_styleContext = new baseStyleContext();
-			Style baseStyle = m_styleContext.GetBaseStyle();
+			C1.Util.Styles.Style baseStyle = m_styleContext.GetBaseStyle();
 			baseStyle.SetAttribute(StyleAttributesEnum.AlignVert,AlignVertEnum.Center);
 			baseStyle.SetAttribute(StyleAttributesEnum.AlignHorz,AlignHorzEnum.Center);
 			baseStyle.SetAttribute(StyleAttributesEnum.AlignImage,AlignImageEnum.Center);
@@ -330,7 +330,7 @@ namespace C1.Win.C1Chart3D
 			System.Collections.IEnumerator enumerator = StyleContext.GetStyles().GetEnumerator();
 			while(enumerator.MoveNext())
 			{
-				Style baseStyle = (Style)enumerator.Current;
+				C1.Util.Styles.Style baseStyle = (C1.Util.Styles.Style)enumerator.Current;
 				List.Add(new NamedStyle(baseStyle.GetName(),baseStyle));
 			}
 		}
@@ -365,7 +365,7 @@ namespace C1.Win.C1Chart3D
 				NamedStyle ns = (NamedStyle)enumerator.Current;
 				if(ns != null	&& ns.Name != null && ns.Name.Length > 0)
 				{
-					Style s = StyleContext.AddStyle(ns.Name);
+					C1.Util.Styles.Style s = StyleContext.AddStyle(ns.Name);
 					ns.populateStyle(s);
 				}
 			}
@@ -376,8 +376,8 @@ namespace C1.Win.C1Chart3D
 				NamedStyle ns = (NamedStyle)enumerator.Current;
 				if(ns != null && ns.ParentName != null && ns.ParentName.Length > 0)
 				{
-					Style s = StyleContext.GetStyle(ns.Name);
-					Style p = StyleContext.GetStyle(ns.ParentName);
+					C1.Util.Styles.Style s = StyleContext.GetStyle(ns.Name);
+					C1.Util.Styles.Style p = StyleContext.GetStyle(ns.ParentName);
 					s.SetParent(p, false);
 				}
 			}

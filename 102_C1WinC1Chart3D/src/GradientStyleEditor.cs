@@ -7,7 +7,7 @@ namespace C1.Win.C1Chart3D
 	/// <summary>
 	/// Internal usage only.
 	/// </summary>
-	class GradientStyleEditor : C1.Win.C1Chart3DBase.GradientStyleEditor
+	class GradientStyleEditor : C1.Win.C1ChartBase.GradientStyleEditor
 	{
 		/// <summary>
 		/// Lets the attribute in this namespace refer to the base gradient editor.

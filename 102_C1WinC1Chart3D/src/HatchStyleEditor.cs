@@ -7,7 +7,7 @@ namespace C1.Win.C1Chart3D
 	/// <summary>
 	/// Internal usage only.
 	/// </summary>
-	class HatchStyleEditor : C1.Win.C1Chart3DBase.HatchStyleEditor
+	class HatchStyleEditor : C1.Win.C1ChartBase.HatchStyleEditor
 	{
 		/// <summary>
 		/// Lets the attribute in this namespace refer to the base hatch editor.

@@ -2,7 +2,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using C1.Util.Licensing;
 using C1.Util.Localization;
-using C1.Win.C1Chart3DBase;
+using C1.Win.C1ChartBase;
 using C1.Win.C1Chart3D;
 using C1.Util.Styles;
 
@@ -11,15 +11,15 @@ namespace C1.Win.C1Chart3D
 	/// <summary>
 	/// Encapsulates rounding information for the border.
 	/// </summary>
-	[TypeConverter(typeof(C1.Win.C1Chart3DBase.c1ChartTypeConverter))]
+	[TypeConverter(typeof(C1.Win.C1ChartBase.c1ChartTypeConverter))]
 	public class Rounding
 	{
 		/// <summary>
 		/// Only the constructor sets this style, so every property reads and writes the base border
 		/// of that style.
 		/// </summary>
-		C1.Win.C1Chart3DBase.baseChartStyle m_style;
-		internal Rounding( C1.Win.C1Chart3DBase.baseChartStyle style )
+		C1.Win.C1ChartBase.baseChartStyle m_style;
+		internal Rounding( C1.Win.C1ChartBase.baseChartStyle style )
 		{
 			m_style = style;
 		}

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using C1.Util.Licensing;
 using C1.Util.Localization;
-using C1.Win.C1Chart3DBase;
+using C1.Win.C1ChartBase;
 using C1.Win.C1Chart3D;
 using C1.Util.Styles;
 
@@ -13,24 +13,24 @@ namespace C1.Win.C1Chart3D
 	/// <summary>
 	/// Encapsulates style data for a chart.
 	/// </summary>
-	[TypeConverter(typeof(C1.Win.C1Chart3DBase.c1ChartTypeConverter))]
+	[TypeConverter(typeof(C1.Win.C1ChartBase.c1ChartTypeConverter))]
 	public class Style
 	{
 		/// <summary>
 		/// All properties forward to this base style, so changes made here are seen by every other
 		/// wrapper of the same style.
 		/// </summary>
-		private C1.Win.C1Chart3DBase.baseChartStyle m_style;
+		private C1.Win.C1ChartBase.baseChartStyle m_style;
 		private Border m_border;
 
 		#region Object Lifetime
 
-		internal Style( C1.Win.C1Chart3DBase.baseChartStyle style )
+		internal Style( C1.Win.C1ChartBase.baseChartStyle style )
 		{
 			m_style = style;
 			m_border = new Border(m_style);
 		}
-		internal C1.Win.C1Chart3DBase.baseChartStyle _style
+		internal C1.Win.C1ChartBase.baseChartStyle _style
 		{
 			get
 			{
@@ -44,7 +44,7 @@ namespace C1.Win.C1Chart3D
 				m_border.m_style = m_style;
 			}
 		}
-		internal static C1.Win.C1Chart3D.Style newStyleFromBaseStyle(C1.Win.C1Chart3DBase.baseChartStyle style)
+		internal static C1.Win.C1Chart3D.Style newStyleFromBaseStyle(C1.Win.C1ChartBase.baseChartStyle style)
 		{
 			// Returns null for a null base style, so callers must handle a missing style.
 			return (style != null) ? new Style(style) : null;

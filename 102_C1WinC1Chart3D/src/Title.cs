@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.ComponentModel;
 using C1.Util.Licensing;
 using C1.Util.Localization;
-using C1.Win.C1Chart3DBase;
+using C1.Win.C1ChartBase;
 using C1.Win.C1Chart3D;
 using C1.Util.Styles;
 
@@ -13,16 +13,16 @@ namespace C1.Win.C1Chart3D
 	/// <summary>
 	/// Encapsulates the data about a title.
 	/// </summary>
-	[TypeConverter(typeof(C1.Win.C1Chart3DBase.c1ChartTypeConverter))]
+	[TypeConverter(typeof(C1.Win.C1ChartBase.c1ChartTypeConverter))]
 	public class Title
 	{
-		private C1.Win.C1Chart3DBase.baseChartTitle m_title;
+		private C1.Win.C1ChartBase.baseChartTitle m_title;
 		/// <summary>
 		/// Created on first access to Style and then reused, so the wrapper stays the same object
 		/// for the designer.
 		/// </summary>
 		private C1.Win.C1Chart3D.Style l_style;
-		internal Title( C1.Win.C1Chart3DBase.baseChartTitle title )
+		internal Title( C1.Win.C1ChartBase.baseChartTitle title )
 		{
 			m_title = title;
 		}
@@ -34,7 +34,7 @@ namespace C1.Win.C1Chart3D
 		/// </summary>
 		[C1Description("Gets or sets the general positioning of the object")]
 		[RefreshProperties(RefreshProperties.Repaint)]
-		public C1.Win.C1Chart3D.CompassEnum Compass
+		public C1.Win.C1ChartBase.CompassEnum Compass
 		{
 			get
 			{
@@ -43,7 +43,7 @@ namespace C1.Win.C1Chart3D
 			}
 			set
 			{
-				m_title.Compass = (C1.Win.C1Chart3DBase.CompassEnum)value;
+				m_title.Compass = (C1.Win.C1ChartBase.CompassEnum)value;
 			}
 		}
 		/// <summary>
@@ -203,7 +203,7 @@ namespace C1.Win.C1Chart3D
 		/// <summary>
 		/// Direct access to m_title.  Use with extreme caution.
 		/// </summary>
-		internal C1.Win.C1Chart3DBase.baseChartTitle baseTitle
+		internal C1.Win.C1ChartBase.baseChartTitle baseTitle
 		{
 			get{ return m_title; }
 		}

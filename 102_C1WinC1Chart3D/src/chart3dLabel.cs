@@ -1,6 +1,6 @@
 namespace C1.Win.C1Chart3D
 {
-    using C1.Win.C1Chart3DBase;
+    using C1.Win.C1ChartBase;
     using System;
     using System.ComponentModel;
     using System.Drawing;
@@ -600,7 +600,7 @@ namespace C1.Win.C1Chart3D
             }
         }
 
-        internal C1Chart3DBase.baseChartStyle baseStyle
+        internal C1ChartBase.baseChartStyle baseStyle
         {
             get { return base.Style; }
         }

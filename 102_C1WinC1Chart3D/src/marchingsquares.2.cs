@@ -792,15 +792,15 @@ namespace C1.Win.C1Chart3D
                             p1 = Approximate(p3p00, p3p10, g00, g10, l2);
                             p2 = Approximate(p3p01, p3p11, g01, g11, l2);
                             P3 p12 = Approximate(p3p01, p3p11, g01, g11, l1);
-                            P3 p11 = Approximate(p3p00, p3p10, g00, g10, l1);
-                            result.Zones.Add(new Zone(new P3[] { p1, p2, p12, p11 }, new int[] { 0, 1, 2, 3 }));
+                            P3 p11Crossing = Approximate(p3p00, p3p10, g00, g10, l1);
+                            result.Zones.Add(new Zone(new P3[] { p1, p2, p12, p11Crossing }, new int[] { 0, 1, 2, 3 }));
                             break;
                         case "2002": // 2 0 0 2
                             p1 = Approximate(p3p00, p3p01, g00, g01, l2);
-                            p11 = Approximate(p3p00, p3p01, g00, g01, l1);
+                            p11Crossing = Approximate(p3p00, p3p01, g00, g01, l1);
                             P3 p21 = Approximate(p3p10, p3p11, g10, g11, l1);
                             p2 = Approximate(p3p10, p3p11, g10, g11, l2);
-                            result.Zones.Add(new Zone(new P3[] { p1, p11, p21, p2 }, new int[] { 0, 3, 1, 2 }));
+                            result.Zones.Add(new Zone(new P3[] { p1, p11Crossing, p21, p2 }, new int[] { 0, 3, 1, 2 }));
                             break;
                         case "0022": // 0 0 2 2
                             p1 = Approximate(p3p00, p3p10, g00, g10, l1);
@@ -852,12 +852,12 @@ namespace C1.Win.C1Chart3D
                             break;
                         case "2011": // 2 0 1 1
                             p2 = Approximate(p3p00, p3p01, g00, g01, l2);
-                            p11 = Approximate(p3p00, p3p01, g00, g01, l1);
+                            p11Crossing = Approximate(p3p00, p3p01, g00, g01, l1);
                             P3 pc11 = Approximate(p3p01, p3p11, g01, g11, l1);
 
                             p21 = Approximate(p3p00, p3p10, g00, g10, l2);
 
-                            result.Zones.Add(new Zone(new P3[] { p2, p11, pc11, p3p11, p3p10, p21 }, new int[] { 0, 5, 1, 2 }));
+                            result.Zones.Add(new Zone(new P3[] { p2, p11Crossing, pc11, p3p11, p3p10, p21 }, new int[] { 0, 5, 1, 2 }));
                             break;
                         case "0112": // 0 1 1 2
                             p1 = Approximate(p3p00, p3p01, g00, g01, l1);

@@ -2,12 +2,13 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.ComponentModel.Design;
-using C1.Win.C1Chart3DBase;
+using C1.Win.C1ChartBase;
 using C1.Win.C1Chart3D;
+using C1.Win.C1Chart.Designer;
 
 namespace C1.Win.C1Chart3D.Designer
 {
-	public class DesignerUI : C1.Win.C1Chart3DBase.Designer.BaseDesignerUI
+	public class DesignerUI : C1.Win.C1ChartBase.Designer.BaseDesignerUI
 	{
 		private ChartDesigner _designer;
 		private ChartRegionEnum _chartRegion;
@@ -35,7 +36,7 @@ namespace C1.Win.C1Chart3D.Designer
       Chart.ChartChanged +=new EventHandler(Chart_Changed);
 		}
 
-    private C1.Win.C1Chart3DBase.Designer.ElementAdornment ea = new C1.Win.C1Chart3DBase.Designer.ElementAdornment();
+    private C1.Win.C1ChartBase.Designer.ElementAdornment ea = new C1.Win.C1ChartBase.Designer.ElementAdornment();
     private Rectangle r = Rectangle.Empty;
 
     private bool IsSelected
@@ -188,33 +189,33 @@ namespace C1.Win.C1Chart3D.Designer
 
     private void CreateToolbars()
     {
-      _toolBar = new C1.Win.C1Chart3DBase.Designer.ChToolBar(Chart);
+      _toolBar = new C1.Win.C1ChartBase.Designer.ChToolBar(Chart);
       _toolBar.Location = new Point(8, 8);
 
 			// The text ">" or "<" is the open/closed state read by toolBar_Click, not just a
 			// label.
-			C1.Win.C1Chart3DBase.Designer.ChToolBarButton b = new C1.Win.C1Chart3DBase.Designer.ChToolBarButton(">");
+			C1.Win.C1ChartBase.Designer.ChToolBarButton b = new C1.Win.C1ChartBase.Designer.ChToolBarButton(">");
 			b.StatusText = C1.Util.Localization.C1Localizer.GetString("Open toolbar");
 			b.Images = ImageStore.ToolbarButton;
 			b.ImageIndex = 0;
 			b.Click +=new EventHandler( toolBar_Click);
 			_toolBar.Buttons.Add(b);
 
-			b = new C1.Win.C1Chart3DBase.Designer.ChToolBarButton(ImageStore.ChartTypes32x32, true);
+			b = new C1.Win.C1ChartBase.Designer.ChToolBarButton(ImageStore.ChartTypes32x32, true);
 			b.StatusText = C1.Util.Localization.C1Localizer.GetString("Chart type"); 
 			b.ContextMenuStrip = ChartTypeMenu;
       b.ImageSize = new Size(32,32);
 			b.Visible = false;
 			_toolBar.Buttons.Add(b);
 
-			b = new C1.Win.C1Chart3DBase.Designer.ChToolBarButton(ImageStore.Bar32x32, true);
+			b = new C1.Win.C1ChartBase.Designer.ChToolBarButton(ImageStore.Bar32x32, true);
 			b.StatusText = C1.Util.Localization.C1Localizer.GetString("Chart sub-type"); 
       b.ContextMenuStrip = ChartSubTypeMenu;
       b.ImageSize = new Size(32, 32);
 			b.Visible = false;
 			_toolBar.Buttons.Add(b);
 
-			b = new C1.Win.C1Chart3DBase.Designer.ChToolBarButton(ImageStore.CtxToolbar, true);
+			b = new C1.Win.C1ChartBase.Designer.ChToolBarButton(ImageStore.CtxToolbar, true);
 			b.ImageIndex = 5;
 			b.ImageSize = new Size(24, 24);
 			b.StatusText = C1.Util.Localization.C1Localizer.GetString("Layout"); 
@@ -225,20 +226,20 @@ namespace C1.Win.C1Chart3D.Designer
 			_toolBar.BeforePaint +=new EventHandler(toolBar_BeforePaint);
 
       //Context Buttons
-      _ctxToolBar = new C1.Win.C1Chart3DBase.Designer.ChToolBar(Chart);
-      b = new C1.Win.C1Chart3DBase.Designer.ChToolBarButton(ImageStore.CtxToolbar, false);
+      _ctxToolBar = new C1.Win.C1ChartBase.Designer.ChToolBar(Chart);
+      b = new C1.Win.C1ChartBase.Designer.ChToolBarButton(ImageStore.CtxToolbar, false);
 			b.StatusText = C1.Util.Localization.C1Localizer.GetString("Font"); 
       b.ImageIndex = 2;
       b.Click += new EventHandler(ctxToolBar_Click);
       _ctxToolBar.Buttons.Add(b);
 
-      b = new C1.Win.C1Chart3DBase.Designer.ChToolBarButton(ImageStore.CtxToolbar, false);
+      b = new C1.Win.C1ChartBase.Designer.ChToolBarButton(ImageStore.CtxToolbar, false);
 			b.StatusText = C1.Util.Localization.C1Localizer.GetString("Background"); 
       b.ImageIndex = 3;
       b.Click += new EventHandler(ctxToolBar_Click);
       _ctxToolBar.Buttons.Add(b);
 
-      b = new C1.Win.C1Chart3DBase.Designer.ChToolBarButton(ImageStore.CtxToolbar, false);
+      b = new C1.Win.C1ChartBase.Designer.ChToolBarButton(ImageStore.CtxToolbar, false);
 			b.StatusText = C1.Util.Localization.C1Localizer.GetString("Border"); 
       b.ImageIndex = 4;
       b.Click += new EventHandler(ctxToolBar_Click);
@@ -246,19 +247,19 @@ namespace C1.Win.C1Chart3D.Designer
 
       // The compass button has no image of its own; only its menu matters, and it must stay fourth
       // for PaintSelection's Buttons[3].
-      b=new C1.Win.C1Chart3DBase.Designer.ChToolBarButton("",true);
+      b=new C1.Win.C1ChartBase.Designer.ChToolBarButton("",true);
       b.ContextMenuStrip = CompassMenu;
       _ctxToolBar.Buttons.Add(b);
 
       // Buttons with a menu also get menu_Click, which on the web fixes the menu's screen point
       // before it opens.
-      foreach (C1.Win.C1Chart3DBase.Designer.ChToolBarButton butt in _toolBar.Buttons)
+      foreach (C1.Win.C1ChartBase.Designer.ChToolBarButton butt in _toolBar.Buttons)
       {
         if (butt.ContextMenuStrip != null)
           butt.Click += new EventHandler(menu_Click);
       }
 
-      foreach (C1.Win.C1Chart3DBase.Designer.ChToolBarButton butt in _ctxToolBar.Buttons)
+      foreach (C1.Win.C1ChartBase.Designer.ChToolBarButton butt in _ctxToolBar.Buttons)
       {
         if (butt.ContextMenuStrip != null)
           butt.Click += new EventHandler(menu_Click);
@@ -270,7 +271,7 @@ namespace C1.Win.C1Chart3D.Designer
     {
       if(m_isweb)
       {
-        C1.Win.C1Chart3DBase.Designer.ChToolBarButton button = sender as C1.Win.C1Chart3DBase.Designer.ChToolBarButton;
+        C1.Win.C1ChartBase.Designer.ChToolBarButton button = sender as C1.Win.C1ChartBase.Designer.ChToolBarButton;
         if (button != null)
         {
           // The caption height is subtracted so the menu opens just under the button in screen
@@ -334,7 +335,7 @@ namespace C1.Win.C1Chart3D.Designer
     
     private void toolBar_Click(object sender, EventArgs e)
     {
-      C1.Win.C1Chart3DBase.Designer.ChToolBarButton button = sender as C1.Win.C1Chart3DBase.Designer.ChToolBarButton;
+      C1.Win.C1ChartBase.Designer.ChToolBarButton button = sender as C1.Win.C1ChartBase.Designer.ChToolBarButton;
       if (button != null)
       {
         string opt = button.Text;
@@ -357,14 +358,14 @@ namespace C1.Win.C1Chart3D.Designer
 
     private void ctxToolBar_Click(object sender, EventArgs e)
     {
-      C1.Win.C1Chart3DBase.Designer.ChToolBarButton button = sender as C1.Win.C1Chart3DBase.Designer.ChToolBarButton;
+      C1.Win.C1ChartBase.Designer.ChToolBarButton button = sender as C1.Win.C1ChartBase.Designer.ChToolBarButton;
       if (button != null)
       {
         int index = _ctxToolBar.Buttons.IndexOf(button);
         switch (index)
         {
           case 0:
-            C1.Win.C1Chart3DBase.baseChartRect crect = this.Selection;
+            C1.Win.C1ChartBase.baseChartRect crect = this.Selection;
             if (crect != null)
             {
               // m_inUI stays set for the modal dialog so hit tests and clicks pass through until
@@ -395,8 +396,8 @@ namespace C1.Win.C1Chart3D.Designer
 
               dlg.Color1 = crect.Style.BackColor;
               dlg.Color2 = crect.Style.BackColor2;
-              dlg.GradientStyle = (C1.Win.C1Chart3D.GradientStyleEnum)crect.Style.GradientStyle;
-              dlg.HathcStyle = (C1.Win.C1Chart3D.HatchStyleEnum)crect.Style.HatchStyle;
+              dlg.GradientStyle = (C1.Win.C1Chart.GradientStyleEnum)crect.Style.GradientStyle;
+              dlg.HathcStyle = (C1.Win.C1Chart.HatchStyleEnum)crect.Style.HatchStyle;
               dlg.Opaque = crect.Style.Opaque;
               
               // The picker's Closing handler writes back to m_crect, not to the selection at that
@@ -423,7 +424,7 @@ namespace C1.Win.C1Chart3D.Designer
               // the border accepts.
               dlg.setLimits(crect.Style.Border._thicknessMax, crect.Style.Border._roundingMax);
               dlg.Height = dlg.Height + 8;
-              dlg.BorderStyle = (C1.Win.C1Chart3D.BorderStyleEnum)crect.Style.Border.BorderStyle;
+              dlg.BorderStyle = (C1.Win.C1ChartBase.BorderStyleEnum)crect.Style.Border.BorderStyle;
               dlg.Color = crect.Style.Border.Color;
               dlg.Thickness = crect.Style.Border.Thickness;
               dlg.R0 = crect.Style.Border.RadLeftTop;
@@ -479,7 +480,7 @@ namespace C1.Win.C1Chart3D.Designer
         if (this.m_crect != null)
         {
           Chart.StartBatchUpdate();
-          m_crect.Style.Border.BorderStyle = (C1.Win.C1Chart3DBase.BorderStyleEnum)dlg.BorderStyle;
+          m_crect.Style.Border.BorderStyle = (C1.Win.C1ChartBase.BorderStyleEnum)dlg.BorderStyle;
           m_crect.Style.Border.Color = dlg.Color;
           m_crect.Style.Border.Thickness = dlg.Thickness;
           m_crect.Style.Border.RadLeftTop = dlg.R0;

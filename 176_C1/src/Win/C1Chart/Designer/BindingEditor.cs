@@ -5,6 +5,7 @@ using System.Windows.Forms;
 
 namespace C1.Win.C1Chart.Designer
 {
+	using Label = System.Windows.Forms.Label;
 	internal class BindingEditor : System.Windows.Forms.UserControl
 	{
 		#region UI Definition

@@ -6,9 +6,11 @@ using C1.Util.Localization;
 using C1.Util.Styles;
 using C1.Util.Styles.Borders;
 using C1.Win.C1ChartBase;
+using BorderStyleEnum = C1.Win.C1ChartBase.BorderStyleEnum;
 
 namespace C1.Win.C1Chart.Designer
 {
+	using Label = System.Windows.Forms.Label;
 	/// <summary>
 	/// Dialog that edits a border's style, color, thickness and four corner radii, drawing a live
 	/// preview on btnSample. Values go in and out through the public properties.

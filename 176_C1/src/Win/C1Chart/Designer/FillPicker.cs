@@ -155,7 +155,7 @@ namespace C1.Win.C1Chart.Designer
 				if (_gs != GradientStyleEnum.None)
 					brush = baseChartUtils.CreateGradientBrush(Color1, Color2, r, (C1.Util.Styles.GradientStyleEnum)_gs);
 				else if (_hs != HatchStyleEnum.None)
-					brush = new System.Drawing.Drawing2D.HatchBrush(_hs, Color2, Color1);
+					brush = new System.Drawing.Drawing2D.HatchBrush((System.Drawing.Drawing2D.HatchStyle)_hs, Color2, Color1);
 				if (brush == null)
 				{
 					brush = new SolidBrush(Color1);

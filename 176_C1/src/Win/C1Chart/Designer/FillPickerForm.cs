@@ -115,7 +115,7 @@ namespace C1.Win.C1Chart.Designer
 						Rectangle r = new Rectangle(Point.Empty, b.Size);
 						// Foreground is Color2 and background is Color1, the same order
 						// FillPicker.OnPaint uses, so the swatch matches the button.
-						Brush brush = new System.Drawing.Drawing2D.HatchBrush(hs, Color2, Color1);
+						Brush brush = new System.Drawing.Drawing2D.HatchBrush((System.Drawing.Drawing2D.HatchStyle)hs, Color2, Color1);
 						if (brush == null) brush = new SolidBrush(Color1);
 						Graphics g = Graphics.FromImage(b);
 						g.FillRectangle(brush, r);

@@ -53,7 +53,7 @@ namespace C1.Win.C1Chart.Designer
 			if (_pat != LinePatternEnum.None)
 			{
 				int pw = LineEditorForm.LimitPen(this, _w);
-				return new Pen(_clr, pw) { DashStyle = _pat };
+				return new Pen(_clr, pw) { DashStyle = (System.Drawing.Drawing2D.DashStyle)_pat };
 			}
 			return null;
 		}

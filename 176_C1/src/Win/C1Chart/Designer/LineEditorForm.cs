@@ -174,7 +174,7 @@ namespace C1.Win.C1Chart.Designer
 				// The width is limited against the sample button, not this form.
 				int pw = LimitPen(sender as Control, LineWidth);
 				Pen p = new Pen(LineColor, pw);
-				p.DashStyle = LinePattern;
+				p.DashStyle = (System.Drawing.Drawing2D.DashStyle)LinePattern;
 
 				int ycenter = this.button1.ClientRectangle.Y + this.button1.ClientRectangle.Height/2;
 				e.Graphics.DrawLine(p, this.button1.ClientRectangle.Left + 5, 

@@ -6,6 +6,7 @@ using C1.Util.Localization;
 
 namespace C1.Win.C1Chart.Designer
 {
+	using Label = System.Windows.Forms.Label;
 	/// <summary>
 	/// Popup for a symbol's shape, colour, size and optional outline, with a live sample on
 	/// btnSample.

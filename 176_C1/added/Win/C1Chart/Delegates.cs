@@ -44,7 +44,7 @@ namespace C1.Win.C1Chart
 
 	public interface IDataFieldProvider
 	{
-		string[] GetFieldNames(string dataMember);
+		string[] GetFieldNames(object dataSource);
 	}
 
 	public interface ICustomTrendLine
