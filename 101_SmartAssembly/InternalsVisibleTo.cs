@@ -53,3 +53,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.DataFilter.Design.Server")]
 [assembly: InternalsVisibleTo("C1.Win.ExpressionEditor.Design.Server")]
 [assembly: InternalsVisibleTo("C1.Win.FlexPivot")]
+[assembly: InternalsVisibleTo("BELVIVAN.Data.Entity.6")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.TrueDBGrid.Design.Server")]

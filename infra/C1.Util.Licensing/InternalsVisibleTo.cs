@@ -50,3 +50,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Sizer")]
 [assembly: InternalsVisibleTo("C1.Win.FlexGrid.GroupPanel")]
 [assembly: InternalsVisibleTo("C1.Win.FlexPivot")]
+[assembly: InternalsVisibleTo("BELVIVAN.Data.Entity.6")]

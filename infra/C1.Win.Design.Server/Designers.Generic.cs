@@ -42,7 +42,7 @@ namespace C1.Win.Design.Server.Designers.Generic
             => service.SetSelectedComponents(new[] { component }, selectionType);
     }
 
-    internal class C1ControlDesigner : ControlDesigner
+    internal partial class C1ControlDesigner : ControlDesigner
     {
         protected ISelectionService SelectionService => GetService<ISelectionService>();
 

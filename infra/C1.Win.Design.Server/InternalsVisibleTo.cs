@@ -12,3 +12,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Sizer.Design.Server")]
 [assembly: InternalsVisibleTo("C1.Win.DataFilter.Design.Server")]
 [assembly: InternalsVisibleTo("C1.Win.ExpressionEditor.Design.Server")]
+[assembly: InternalsVisibleTo("C1.Win.TrueDBGrid.Design.Server")]

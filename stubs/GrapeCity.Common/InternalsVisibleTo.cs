@@ -37,3 +37,7 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("BELVIVAN.Core")]
 [assembly: InternalsVisibleTo("C1.Win.Sizer")]
 [assembly: InternalsVisibleTo("C1.Win.FlexGrid.GroupPanel")]
+[assembly: InternalsVisibleTo("C1.Win.FlexPivot")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.TrueDBGrid")]
+[assembly: InternalsVisibleTo("BELVIVAN.Data.Entity.6")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.RulesManager")]

@@ -11,6 +11,19 @@ namespace C1.Data
 		void BoundControlScrolled();
 	}
 
+	/// <summary>Finds the IC1DataView behind a bound list, when the list offers one.</summary>
+	internal static class LateBindingIC1DataView
+	{
+		public static IC1DataView GetDataView(object list)
+		{
+			IC1DataView dv = list as IC1DataView;
+			if (dv != null)
+				return dv;
+			IC1GetDataSource gds = list as IC1GetDataSource;
+			return gds != null ? gds.GetDataView() : null;
+		}
+	}
+
 	/// <summary>Finds the IC1DataSource behind a bound list, when the list offers one.</summary>
 	internal static class LateBindingIC1DataSource
 	{

@@ -27,7 +27,9 @@ namespace C1.Win.TrueDBGrid
 	public enum GroupIntervalEnum { Default, Alphabetical, Date, DateSpan, Month, Year, Custom }
 	public enum GroupPositionEnum { Header, Footer, HeaderAndFooter }
 	public enum HeaderButtonEnum { None, Header, Footer }
-	public enum LayoutEnum { None, AutoLayout, Regular, Modified, Dynamic }
+	/// <summary>How the grid's columns were made: None (= Dynamic) derives them from each data source bound; a
+	/// Modified layout (designer-edited) is kept; Regular rebuilds them on rebind; AutoLayout derives them once bound.</summary>
+	public enum LayoutEnum { None = 0, Dynamic = 0, AutoLayout, Regular, Modified }
 	public enum LineStyleEnum { None, Single, Double, Raised, Inset }
 	public enum MarqueeEnum
 	{
@@ -50,15 +52,28 @@ namespace C1.Win.TrueDBGrid
 	public enum ScrollBarEnum { Horizontal, Vertical }
 	public enum ScrollBarStyleEnum { None, Always, Automatic }
 	public enum SizeModeEnum { Scalable, Exact, NumberOfColumns, Custom }
-	public enum SortDirEnum { None, Ascending, Descending, Unsorted }
+	/// <summary>Sort direction of a column; Unsorted is another name of None.</summary>
+	public enum SortDirEnum { None = 0, Unsorted = 0, Ascending, Descending }
 	public enum TabActionEnum { ControlNavigation, ColumnNavigation }
 	public enum TextWrapping { NoWrap, WrapWord, WrapWithOverflow }
+	/// <summary>The grid's mouse cursors (Frame._cursors).</summary>
+	internal enum CursorType { ColMovingCursor, ColSelectCursor, RowSelectCursor, ColSizeCursor, ColSizeDownCursor }
+	/// <summary>What a mouse drag in the grid is doing (sizing, moving or selecting).</summary>
+	public enum ResizeType { None, Horizontal, Vertical, PreHorizontal, ColMove, ColMoving, PreSelecting, Selecting }
+	/// <summary>Operator of a filter condition (ConditionFilter).</summary>
+	public enum ConditionOperator
+	{
+		None = 0, Equals = 1, NotEquals = 2, GreaterThan = 3, LessThan = 4, GreaterThanOrEqualTo = 5,
+		LessThanOrEqualTo = 6, Contains = 7, DoesNotContain = 8, BeginsWith = 9, EndsWith = 10
+	}
+	/// <summary>Type of a value BaseIOFile reads.</summary>
+	internal enum ValueType { vBool, vInt, vLong, vShort, vSingle, vDouble, vByte, vChar, vBytes, vChars }
 }
 
 namespace C1.Win.TrueDBGrid.BaseGrid
 {
 	public enum ExpressionType { Grid, Footer }
-	public enum ResizeType { None, Horizontal, Vertical, PreHorizontal, ColMove, ColMoving, PreSelecting, Selecting }
+
 }
 
 namespace C1.Win.TrueDBGrid.Styles
@@ -75,6 +90,9 @@ namespace C1.Win.TrueDBGrid.Styles
 		Margins = 1 << 16, MarqueeBorderColor = 1 << 17, Opaque = 1 << 18, Padding = 1 << 19,
 		RTL = 1 << 20, Spacing = 1 << 21, Trimming = 1 << 22, Wrap = 1 << 23, WrapText = 1 << 24
 	}
+
+	/// <summary>How a style draws its background image (the values of BackgroundPictureDrawModeEnum, and Left).</summary>
+	public enum AlignImageEnum { Left = 0, Center = 5, Stretch = 7, Tile = 8, Fill = 9 }
 
 	/// <summary>Parts of a cell a style draws.</summary>
 	[Flags]

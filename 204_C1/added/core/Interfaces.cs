@@ -40,6 +40,7 @@ namespace C1.Win.TrueDBGrid
 		ValueItems DataMap { get; }
 		Type DataType { get; }
 		int Index { get; }
+		string Name { get; }
 		string Format { get; }
 		bool CanFilterHeader { get; }
 		void ResetFilterText();

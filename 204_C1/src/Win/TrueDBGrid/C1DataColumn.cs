@@ -731,7 +731,7 @@ namespace C1.Win.TrueDBGrid
 					if (m_owner.IsDirty(this) && 
 						m_owner.m_curCellModified != null && m_owner.m_views.CurrentView.m_editActive) 
 					{ 
-						if (((C1.Win.TrueDBGrid.CellInfo)m_owner.m_curCellModified).dc == this) 
+						if (((C1.Win.TrueDBGrid.ModifiedCellData)m_owner.m_curCellModified).dc == this) 
 						{ 
 							m_owner.ResetData(this); 
 							if (m_owner.m_views.CurrentView.m_editActive)

@@ -3,7 +3,6 @@ using System.Collections;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using System.Drawing;
-using C1.Win.TrueDBGrid.Exceptions;
 using C1.Win.TrueDBGrid.Localization;
 using C1.Win.TrueDBGrid.Styles;
 using C1.Win.TrueDBGrid.Util;
@@ -104,14 +103,14 @@ namespace C1.Win.TrueDBGrid
 		///<summary> Nullary constructor for design-time assembly serialization. </summary>
         internal C1DisplayColumn():base()
         {
-            this.m_styleCaption = new Style(null);
-            this.m_styleCurrentCaption = new Style(null);
-            this.m_styleCaptionHot = new Style(null);
-            this.m_styleColumn = new Style(null);
-            this.m_styleFooter = new Style(null);
-            this.m_styleEditor = new Style(null);
-            this._groupFooterStyle = new Style(null);
-            this._groupHeaderStyle = new Style(null);
+            this.m_styleCaption = new Style((BaseGrid.Frame)null);
+            this.m_styleCurrentCaption = new Style((BaseGrid.Frame)null);
+            this.m_styleCaptionHot = new Style((BaseGrid.Frame)null);
+            this.m_styleColumn = new Style((BaseGrid.Frame)null);
+            this.m_styleFooter = new Style((BaseGrid.Frame)null);
+            this.m_styleEditor = new Style((BaseGrid.Frame)null);
+            this._groupFooterStyle = new Style((BaseGrid.Frame)null);
+            this._groupHeaderStyle = new Style((BaseGrid.Frame)null);
             // This constructor is for deserialization, so the styles have no parent and the data
             // column is not yet set. Attach must run before the column is used, because it
             // resolves the data column from the stored index and clears m_serializing.

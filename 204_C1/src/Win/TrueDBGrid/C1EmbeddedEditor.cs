@@ -413,7 +413,7 @@ namespace C1.Win.TrueDBGrid {
 		/// <param name="lParam"></param>
 		/// <returns></returns>
 		public IntPtr PostMessage(Int32 wMsg, IntPtr wParam, IntPtr lParam) {
-			return Win32.PostMessage(_editor.Handle, wMsg, wParam, lParam);
+			return Win32.PostMessage(_editor.Handle, wMsg, wParam, lParam) ? new IntPtr(1) : IntPtr.Zero;
 		}
 
 		private MethodInfo GetMethodInfo(string name, Type returnType, Type[] args) {

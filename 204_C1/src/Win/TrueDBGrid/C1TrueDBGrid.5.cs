@@ -9,10 +9,8 @@ using System.Drawing.Drawing2D;
 using C1.Win.Util;
 using C1.Win.TrueDBGrid;
 using C1.Win.TrueDBGrid.Util;
-using C1.Win.TrueDBGrid.Serialization;
 using C1.Win.Localization;
 using C1.Win.Themes.Shared;
-using C1.Win.TrueDBGrid.Export;
 
 namespace C1.Win.TrueDBGrid
 {

@@ -11,7 +11,6 @@ namespace C1.Win.TrueDBGrid
     using System.Resources;
     using System.Text;
 
-    using C1.Win.TrueDBGrid.Resources;
     using C1.Win.TrueDBGrid.Util;
     using C1.Win.TrueDBGrid.BaseGrid;
     using C1.Win.TrueDBGrid.Util.Localization;

@@ -7,7 +7,6 @@ using C1.Win.TrueDBGrid.Util;
 using C1.Win.TrueDBGrid.Styles;
 using C1.Win.TrueDBGrid.Localization;
 using C1.Win.TrueDBGrid.Util.Xml.Serialization;
-using C1.Win.TrueDBGrid.Resources;
 using System.Xml.Serialization;
 using System.ComponentModel.Design;
 using C1.Win.TrueDBGrid.Design;
@@ -296,7 +295,7 @@ namespace C1.Win.TrueDBGrid
            // Number of text lines that fit. Example: a cell 40 high with a 13-pixel font gives 40
            // / 15 = 2 lines, so items are stacked. WrapEnum.None forces a single horizontal row.
            int totallines = cellRect.Height / (style.Font.Height + 2);
-           if (style.Wrap == WrapEnum.None)
+           if (style.Wrap == TextWrapping.NoWrap)
                totallines = 1;
            if (totallines < 1)
                totallines = 1;

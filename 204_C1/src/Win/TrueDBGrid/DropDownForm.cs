@@ -13,7 +13,6 @@ namespace C1.Win.TrueDBGrid
     using C1.Win.TrueDBGrid;
   
     using C1.Win.TrueDBGrid.BaseGrid;
-    using C1.Win.TrueDBGrid.Internal;
     using C1.Util.Win;
 
 

@@ -7,7 +7,6 @@ namespace C1.Win.TrueDBGrid
 	using System.ComponentModel;
 	using C1.Win.TrueDBGrid;
 
-	using C1.Win.TrueDBGrid.Internal;
 	using C1.Win.TrueDBGrid.BaseGrid;
 	using View = C1.Win.TrueDBGrid.BaseGrid.View;
 

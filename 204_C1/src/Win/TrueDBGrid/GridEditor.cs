@@ -451,13 +451,13 @@ namespace C1.Win.TrueDBGrid
                     finish = true;
                     break;
                 case Keys.Down:
-                    i = Win32.SendMessage(ctl.Handle, Win32.EM_GETLINECOUNT, IntPtr.Zero, IntPtr.Zero);
+                    i = (int)Win32.SendMessage(ctl.Handle, Win32.EM_GETLINECOUNT, IntPtr.Zero, IntPtr.Zero);
                     // Down ends the edit on the last line and Up on the first, so arrows move
                     // within multiline text first.
-                    finish = (Win32.SendMessage(ctl.Handle, Win32.EM_LINEFROMCHAR, new IntPtr(ctl.SelectionStart), IntPtr.Zero) >= (i - 1));
+                    finish = ((int)Win32.SendMessage(ctl.Handle, Win32.EM_LINEFROMCHAR, new IntPtr(ctl.SelectionStart), IntPtr.Zero) >= (i - 1));
                     break;
                 case Keys.Up:
-                    finish = (Win32.SendMessage(ctl.Handle, Win32.EM_LINEFROMCHAR, new IntPtr(ctl.SelectionStart), IntPtr.Zero) == 0);
+                    finish = ((int)Win32.SendMessage(ctl.Handle, Win32.EM_LINEFROMCHAR, new IntPtr(ctl.SelectionStart), IntPtr.Zero) == 0);
                     break;
                 case Keys.PageUp:
                     finish = true;

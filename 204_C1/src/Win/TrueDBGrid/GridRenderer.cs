@@ -243,7 +243,7 @@ namespace C1.Win.TrueDBGrid
 		/// </summary>
 		/// <param name="style"></param>
 		/// <returns></returns>
-		public bool StyleHasCustomBackground(Styles.Style style)
+		public bool StyleHasCustomBackground(Style style)
 		{
 			if (style == null)
 			{
@@ -258,7 +258,7 @@ namespace C1.Win.TrueDBGrid
 		/// </summary>
 		/// <param name="style"></param>
 		/// <returns></returns>
-		public bool StyleHasCustomBorder(Styles.Style style)
+		public bool StyleHasCustomBorder(Style style)
 		{
 			if (style == null)
 			{
@@ -273,7 +273,7 @@ namespace C1.Win.TrueDBGrid
 		/// <param name="style"></param>
 		/// <param name="rtl"></param>
 		/// <returns></returns>
-		public bool StyleHasRightBorder(Styles.Style style, bool rtl)
+		public bool StyleHasRightBorder(Style style, bool rtl)
 		{
 			if (style == null)
 			{

@@ -18,7 +18,6 @@ using Control = System.Windows.Forms.Control;
 using C1.Win.TrueDBGrid.Styles;
 using static C1.Win.TrueDBGrid.Style;
 
-using C1.Win.TrueDBGrid.Resources;
 using C1.Win.TrueDBGrid.Localization;
 
 namespace C1.Win.TrueDBGrid

@@ -282,7 +282,7 @@ namespace C1.Win.TrueDBGrid
 					C1DisplayColumn col = this.m_columns[j] as C1DisplayColumn;
 					if (col.Visible)
 					{
-						if (col.Merge == C1.Win.TrueDBGrid.MergeEnum.None)
+						if (col.Merge == C1.Win.TrueDBGrid.ColumnMergeEnum.None)
 						{
 							// Merged columns count only as the leading run; a merged column placed
 							// after any non-merged visible column is laid out as a normal column.
@@ -399,7 +399,7 @@ namespace C1.Win.TrueDBGrid
 				var col = this.m_columns[i];
 				if (col.Visible && col.SubLine == subline)
 				{
-					if (!ignoreMerge || col.Merge == C1.Win.TrueDBGrid.MergeEnum.None)
+					if (!ignoreMerge || col.Merge == C1.Win.TrueDBGrid.ColumnMergeEnum.None)
 					{
 						return i;
 					}
@@ -737,7 +737,7 @@ namespace C1.Win.TrueDBGrid
 		internal override RowSizingEnum getRowSizing()
 		{
 			if (m_allowRowSizing != RowSizingEnum.None)
-				return BaseGrid.RowSizingEnum.AllRows;
+				return RowSizingEnum.AllRows;
 			else
 				return m_allowRowSizing;
 		}

@@ -428,9 +428,9 @@ namespace C1.Win.TrueDBGrid
 					
 				switch (this.HorizontalAlignment) 
 				{
-					// General, Left and any other horizontal value map to the left column.
+					// General, Near and any other horizontal value map to the left column.
 					case AlignHorzEnum.General :
-					case AlignHorzEnum.Left :
+					case AlignHorzEnum.Near :
 					default :
 						switch (this.VerticalAlignment) 
 						{

@@ -1,14 +1,8 @@
 using C1.Framework;
 using C1.Util;
 using C1.Win.TrueDBGrid;
-using C1.Win.TrueDBGrid.DataFilters;
-using C1.Win.TrueDBGrid.Export;
-using C1.Win.TrueDBGrid.Print;
-using C1.Win.TrueDBGrid.Rendering;
-using C1.Win.TrueDBGrid.Resources;
 using C1.Win.TrueDBGrid.Styles;
 using C1.Win.TrueDBGrid.Util;
-using C1.Win.TrueDBGrid.VS;
 using System;
 using System.Collections;
 using System.ComponentModel;
@@ -19,7 +13,6 @@ using System.Resources;
 using System.Security.Cryptography;
 using System.Security.Permissions;
 using System.Windows.Forms;
-using C1.Win.TrueDBGrid.Associations;
 using System.Linq;
 
 namespace C1.Win.TrueDBGrid.BaseGrid
@@ -582,7 +575,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 				case Keys.Right: res = m_allowArrows; break;
 				case Keys.F2: return true;
 				case Keys.Tab: res = tabKeyHandled(shift); break;
-				case Keys.Enter: res = (m_enterDirection != EnterMovesEnum.None); break;
+				case Keys.Enter: res = (m_enterDirection != DirectionAfterEnterEnum.MoveNone); break;
 				default: res = base.IsInputKey(keyData); break;
 			}
 			return res;

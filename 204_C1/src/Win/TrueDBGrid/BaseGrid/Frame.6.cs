@@ -14,7 +14,6 @@ using C1.Win.TrueDBGrid.Localization;
 using C1.Win.TrueDBGrid.Data;
 using C1.Win.TrueDBGrid.Util;
 using C1.Data;
-using C1.Addons;
 using System.Collections.Generic;
 using System.Linq;
 using C1.Win.TrueDBGrid.Util.Xml.Serialization;

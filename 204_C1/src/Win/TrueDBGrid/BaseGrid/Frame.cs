@@ -432,7 +432,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 				}
 
 				m_cellTipTimer.Stop();
-				if (m_cellTipType != CellTipEnum.None)
+				if (m_cellTipType != CellTipEnum.NoCellTips)
 					m_cellToolTip.Visible = false;
 				m_cellTipTimer.Tick -= new EventHandler(ShowCellTips);
 
@@ -613,15 +613,15 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 				// Cursors are loaded only by the first caller; later grids reuse them.
 				if (_cursors.Count == 0)
 				{
-					_cursors.Add(Frame.CursorType.ColMovingCursor,
+					_cursors.Add(CursorType.ColMovingCursor,
 						new Cursor(asm.GetManifestResourceStream(typeof(C1TrueDBGrid), "Resources.colmove.cur")));
-					_cursors.Add(Frame.CursorType.ColSelectCursor,
+					_cursors.Add(CursorType.ColSelectCursor,
 						new Cursor(asm.GetManifestResourceStream(typeof(C1TrueDBGrid), "Resources.colsel.cur")));
-					_cursors.Add(Frame.CursorType.RowSelectCursor,
+					_cursors.Add(CursorType.RowSelectCursor,
 						new Cursor(asm.GetManifestResourceStream(typeof(C1TrueDBGrid), "Resources.rowsel.cur")));
-					_cursors.Add(Frame.CursorType.ColSizeCursor,
+					_cursors.Add(CursorType.ColSizeCursor,
 						new Cursor(asm.GetManifestResourceStream(typeof(C1TrueDBGrid), "Resources.colsize.cur")));
-					_cursors.Add(Frame.CursorType.ColSizeDownCursor,
+					_cursors.Add(CursorType.ColSizeDownCursor,
 						new Cursor(asm.GetManifestResourceStream(typeof(C1TrueDBGrid), "Resources.colsizedown.cur")));
 				}
 
@@ -762,7 +762,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 
 			On_Init(EventArgs.Empty);
 
-			if (m_cellTipType != CellTipEnum.None)
+			if (m_cellTipType != CellTipEnum.NoCellTips)
 				m_cellTipTimer.Start();
 
 			// Columns are attached before m_initComplete is set, so work gated on that flag sees
@@ -1009,7 +1009,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 				m_cellTipView.ShowCellTips(p);
 				// ShowCellTips on the view may run user handlers that set the tip type to None; in
 				// that case the tip just shown is removed.
-				if (this.m_cellTipType == CellTipEnum.None)
+				if (this.m_cellTipType == CellTipEnum.NoCellTips)
 					HideCellTips();
 			}
 		}
@@ -1022,7 +1022,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 
 		private void CheckCellTips(Point p)
 		{
-			if (m_cellTipType != CellTipEnum.None)	// not NONE'
+			if (m_cellTipType != CellTipEnum.NoCellTips)	// not NONE'
 			{
 				if (m_cellToolTip.Visible && p.Equals(m_cellTipPoint))
 					return;
@@ -1051,7 +1051,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 
 		internal void HideCellTips()
 		{
-			if(m_cellTipType != CellTipEnum.None || m_cellToolTip.Visible)
+			if(m_cellTipType != CellTipEnum.NoCellTips || m_cellToolTip.Visible)
 			{
 				_canDisplayTips = true;
 				m_cellToolTip.Visible = false;

@@ -10,10 +10,7 @@ using System.Globalization;
 using System.Text.RegularExpressions;
 
 using C1.Win.TrueDBGrid;
-using C1.Win.TrueDBGrid.RowLookupInfo;
 using C1.Win.TrueDBGrid.Util;
-using C1.Win.TrueDBGrid.FilteredDataProvider;
-using C1.Win.TrueDBGrid.Summaries;
 using C1.Util.Licensing;
 using C1.Win.TrueDBGrid.Util.Localization;
 

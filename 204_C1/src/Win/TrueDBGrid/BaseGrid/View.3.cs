@@ -33,7 +33,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 				if ((_mouseOverGrid)
 					&& (r.Contains(point))
 					&& (clip.Contains(point))
-					&& (m_resizeType != C1.Win.TrueDBGrid.BaseGrid.ResizeType.ColMoving))
+					&& (m_resizeType != C1.Win.TrueDBGrid.ResizeType.ColMoving))
 				{
 					hot = true;
 					if (Control.MouseButtons == MouseButtons.Left)

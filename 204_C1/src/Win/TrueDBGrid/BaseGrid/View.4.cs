@@ -1384,7 +1384,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
                     break;
             }
 
-            CancelEventArgs e = new CancelEventArgs();
+            C1.Win.TrueDBGrid.CancelEventArgs e = new C1.Win.TrueDBGrid.CancelEventArgs();
             m_owner.NotifyRowResize(e);
 
             // If a listener cancels, the earlier height is put back and nothing is laid out again.

@@ -5,7 +5,6 @@ using System.Drawing.Drawing2D;
 using System.Resources;
 using System.Windows.Forms;
 using C1.Win.TrueDBGrid;
-using C1.Win.TrueDBGrid.Resources;
 using C1.Win.TrueDBGrid.Util;
 using C1.Win.TrueDBGrid.Styles;
 
@@ -490,7 +489,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 
 				Graphics gr = m_owner.CreateGraphics();
 				sz = Size.Ceiling(MeasureCellTip(gr, got.m_style, e.CellTip,
-					rectScreen.Size, m_owner.m_cellTipWidth, got.Wrap == BoolEnum.True, got.Font));
+					rectScreen.Size, m_owner.m_cellTipWidth, got.Wrap != TextWrapping.NoWrap, got.Font));
 				gr.Dispose();
 
 				/*
@@ -528,7 +527,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
                     }
 				}
 
-				tool.ReadyDisplay(e.CellTip, p, got.getBaseStyle(), rectScreen.Size, cellWidth, m_owner.m_cellTipWidth, got.Wrap == BoolEnum.True);
+				tool.ReadyDisplay(e.CellTip, p, got.getBaseStyle(), rectScreen.Size, cellWidth, m_owner.m_cellTipWidth, got.Wrap != TextWrapping.NoWrap);
 				tool.Show();
 			}
 		}

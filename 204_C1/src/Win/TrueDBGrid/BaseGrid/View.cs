@@ -1017,14 +1017,14 @@ namespace C1.Win.TrueDBGrid.BaseGrid
         {
             if (m_owner != null)
             {
-                _internalTextEditor = new C1EmbeddedEditor(new C1.Win.TrueDBGrid.BaseGrid.GridEditor());
+                _internalTextEditor = new C1EmbeddedEditor(new C1.Win.TrueDBGrid.GridEditor());
                 
                 if (_internalDateEditor != null)
                 {
                     m_owner.Controls.Remove(_internalDateEditor.control);
                     _internalDateEditor.control.Dispose();
                 }
-                _internalDateEditor = new C1EmbeddedEditor(new C1.Win.TrueDBGrid.BaseGrid.GridEditorDatePicker());
+                _internalDateEditor = new C1EmbeddedEditor(new C1.Win.TrueDBGrid.GridEditorDatePicker());
             }
         }
 

@@ -5,10 +5,8 @@ using System.Data;
 using System.Windows.Forms;
 using System.Resources;
 
-using C1.Utility;
 using C1.Win.TrueDBGrid;
 using C1.Win.TrueDBGrid.Styles;
-using C1.Win.TrueDBGrid.Resources;
 using C1.Win.TrueDBGrid.Design;
 using C1.Util.Win;
 using C1.Win.TrueDBGrid.Util;

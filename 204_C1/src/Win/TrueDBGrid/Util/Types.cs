@@ -107,7 +107,7 @@ namespace C1.Win.TrueDBGrid.Util
 
             double d;
             if (!double.TryParse(s, NumberStyles.Any, CultureInfo.CurrentCulture, out d))
-                throw new InvalidCastException(Localization.Strings.NotANumber);
+                throw new InvalidCastException(C1.Win.TrueDBGrid.Localization.Strings.NotANumber);
 
             if (percent)
                 d /= 100;

@@ -145,7 +145,10 @@ namespace C1.Win.TrueDBGrid.Util.Localization
 		public static CultureInfo GetCultureInfo(Language language)
 		{
 			// Throws CultureNotFoundException when the mapped code is not a culture known to the
-			// system.
+			// system. The invariant UI culture's code ("iv") is no culture name, so it maps to the
+			// invariant culture itself.
+			if (language == Language.Default && CultureInfo.CurrentUICulture.Equals(CultureInfo.InvariantCulture))
+				return CultureInfo.InvariantCulture;
 			return CultureInfo.GetCultureInfo(GetCulture(language));
 		}
 

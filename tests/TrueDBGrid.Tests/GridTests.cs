@@ -1,0 +1,136 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+using System.Globalization;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using C1.Win.TrueDBGrid;
+using Xunit;
+
+/// <summary>A grid clicked and dragged on as the user does it: the grid reads the pointer position and the
+/// pressed buttons (Mono's X11 driver keeps those in XplatUIX11.MouseState).</summary>
+class ClickableGrid : C1TrueDBGrid
+{
+    public void ClickAt(Point p)
+    {
+        Cursor.Position = PointToScreen(p);
+        OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
+        OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0));
+        OnClick(EventArgs.Empty);
+    }
+
+    static void PressedButtons(MouseButtons buttons)
+    {
+        typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11")
+            .GetField("MouseState", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, buttons);
+    }
+
+    /// <summary>Presses the left button at <paramref name="from"/>, moves to <paramref name="to"/> and
+    /// releases it there (over the drag image window, which holds the mouse while a column is dragged).</summary>
+    public void Drag(Point from, Point to)
+    {
+        Cursor.Position = PointToScreen(from);
+        OnMouseMove(new MouseEventArgs(MouseButtons.None, 0, from.X, from.Y, 0));
+        PressedButtons(MouseButtons.Left);
+        OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+        for (int i = 1; i <= 4; i++)
+        {
+            Point p = new Point(from.X + (to.X - from.X) * i / 4, from.Y + (to.Y - from.Y) * i / 4);
+            Cursor.Position = PointToScreen(p);
+            OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, p.X, p.Y, 0));
+            Application.DoEvents();
+        }
+        PressedButtons(MouseButtons.None);
+        Control capture = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Capture) ?? (Control)this;
+        typeof(Control).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance)
+            .Invoke(capture, new object[] { new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0) });
+        if (capture != this)
+            OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
+    }
+}
+
+/// <summary>The grid bound to a DataTable of orders, shown on a form.</summary>
+public class GridTests : IDisposable
+{
+    readonly DataTable _orders = new DataTable("Orders");
+    readonly Form _form = new Form { Width = 500, Height = 300 };
+    readonly ClickableGrid _grid;
+
+    public GridTests()
+    {
+        _orders.Columns.Add("OrderID", typeof(int));
+        _orders.Columns.Add("Customer", typeof(string));
+        _orders.Columns.Add("Amount", typeof(decimal));
+        _orders.Rows.Add(3, "Carol", 30m);
+        _orders.Rows.Add(1, "Alice", 10m);
+        _orders.Rows.Add(2, "Bob", 20m);
+        // The first control of a process reports the missing licence; later ones run unlicensed.
+        try { _grid = new ClickableGrid(); }
+        catch (LicenseException) { _grid = new ClickableGrid(); }
+        _grid.Dock = DockStyle.Fill;
+        _form.Controls.Add(_grid);
+        _grid.DataSource = _orders;
+        _form.Show();
+        Application.DoEvents();
+    }
+
+    public void Dispose() { _form.Dispose(); }
+
+    string Customers()
+    {
+        string s = "";
+        for (int i = 0; i < _grid.Splits[0].Rows.Count; i++)
+            s += (s.Length > 0 ? "," : "") + _grid[i, 1];
+        return s;
+    }
+
+    [Fact]
+    public void BoundRowsShow()
+    {
+        Assert.Equal(3, _grid.Columns.Count);
+        Assert.Equal("Carol,Alice,Bob", Customers());
+        Assert.Equal(30m, _grid[0, 2]);
+    }
+
+    [Fact]
+    public void HeaderClickSortsAscending()
+    {
+        Rectangle cell = _grid.Splits[0].GetCellBounds(0, 0);
+        _grid.ClickAt(new Point(cell.X + 5, cell.Y - 5));
+        Application.DoEvents();
+        Assert.Equal(SortDirEnum.Ascending, _grid.Columns[0].SortDirection);
+        Assert.Equal("Alice,Bob,Carol", Customers());
+    }
+
+    [Fact]
+    public void EditedCellReachesTable()
+    {
+        _grid[1, 2] = 15m;
+        _grid.UpdateData();
+        Assert.Equal(15m, _orders.Rows[1]["Amount"]);
+    }
+
+    [Fact]
+    public void FilterBarSelectsRows()
+    {
+        // Under the invariant UI culture (no LANG) the filter's culture lookup must not fail.
+        CultureInfo ui = Thread.CurrentThread.CurrentUICulture;
+        Thread.CurrentThread.CurrentUICulture = CultureInfo.InvariantCulture;
+        try
+        {
+            _grid.FilterBar = true;
+            _grid.Columns["Customer"].FilterText = "Bob";
+            Application.DoEvents();
+            Assert.Equal("Bob", Customers());
+            _grid.Columns["Customer"].FilterText = "";
+            Assert.Equal(3, _grid.Splits[0].Rows.Count);
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentUICulture = ui;
+        }
+    }
+}
