@@ -23,7 +23,7 @@ namespace C1.Win.FlexPivot
     /// Represents a custom grid control for visualizing FlexPivot data.
     /// </summary>
     [System.ComponentModel.Designer("C1.Win.Design.C1ControlDesigner, C1.Win.Design.6, Version=6.0.20223.584", typeof(System.ComponentModel.Design.IDesigner)), DefaultProperty("DataSource"), System.Drawing.ToolboxBitmap(typeof(C1.Win.FlexPivot.C1FlexPivotGrid), "C1FlexPivotGrid.png"), C1.Win.FlexPivot.Localization.C1Description("C1FlexPivotGrid", "Represents a custom grid control for visualizing FlexPivot data.")]
-    public class C1FlexPivotGrid : C1.Win.FlexGrid.C1FlexGrid
+    public partial class C1FlexPivotGrid : C1.Win.FlexGrid.C1FlexGrid
     {
         #region Fields
 
@@ -491,8 +491,8 @@ namespace C1.Win.FlexPivot
                 valueField.StyleLow.ConditionType == ConditionType.PercentOfDifference)
             {
                 PivotTally tallyCol = GetColumnTally(dc);
-                maxCol = tallyCol.GetAggregate(Subtotal.MaxValue);
-                minCol = tallyCol.GetAggregate(Subtotal.MinValue);
+                maxCol = tallyCol.GetAggregate(C1.PivotEngine.Subtotal.MaxValue);
+                minCol = tallyCol.GetAggregate(C1.PivotEngine.Subtotal.MinValue);
             }
 
             double val = GetDouble(this[e.Row, e.Col]);

@@ -74,7 +74,9 @@ namespace C1.Win.FlexPivot
             StringsManager.LocalizeControl(typeof(Localization.Strings), this, typeof(C1FlexPivotPanel));
 
 			_dataMember = string.Empty;
-			_fp = new C1PivotEngine();
+			// The engine is made as its earlier-named subclass, which the obsolete FlexPivotEngine and
+			// ShowTotalsRows/Columns properties cast it to (a plain C1PivotEngine failed that cast).
+			_fp = new C1.FlexPivot.C1FlexPivotEngine();
 			_fp.ShowKeyColumns = false;
 			_fp.Updating += _fp_Updating;
 			_fp.Updated += _fp_Updated;

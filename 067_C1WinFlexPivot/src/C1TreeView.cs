@@ -13,7 +13,7 @@ namespace C1.Win.FlexPivot
     /// Owner-drawn field tree: only leaf nodes get checkboxes, and check states are kept per node
     /// Tag, not per node.
     /// </summary>
-    internal class C1TreeView : TreeView
+    internal class C1TreeView : System.Windows.Forms.TreeView
     {
         private TextFormatFlags _fmt;
         static private Size _chkSize = Size.Empty;

@@ -16,6 +16,7 @@ namespace C1.Win.FlexPivot
     using C1.Win.Chart;
     using C1.Win.Chart.Interaction;
     using C1.Win.FlexPivot.Localization;
+    using C1.PivotEngine;
 
     /// <summary>
     /// Represents a custom chart control for visualizing FlexPivot data.
@@ -885,7 +886,9 @@ namespace C1.Win.FlexPivot
             }
             if (ChartType == ChartType.Bar)
             {
-                data.Reverse();
+                // The labels are reversed (SetupAxes); the points carry their X, so their X values
+                // are reversed to match (reversing the list alone left each bar under another row's label).
+                data = data.ConvertAll(p => new PointF(iData - 1 - p.X, p.Y));
             }
             series.DataSource = data;
             series.Binding = "Y";

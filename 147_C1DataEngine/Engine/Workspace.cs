@@ -14,7 +14,7 @@ namespace C1.DataEngine
     /// (see <see cref="ColumnFile"/>); the tables, their columns and the query definitions are listed in
     /// the metadata file "workspace.json".
     /// </summary>
-    public class Workspace : IDisposable
+    public partial class Workspace : IDisposable
     {
         const string MetaFileName = "workspace.json";
         static readonly JsonSerializerOptions JsonOptions = new JsonSerializerOptions { IncludeFields = true, WriteIndented = true };
@@ -46,6 +46,7 @@ namespace C1.DataEngine
             Meta = File.Exists(path) ? JsonSerializer.Deserialize<WorkspaceMeta>(File.ReadAllText(path), JsonOptions) : new WorkspaceMeta();
             Meta.Folder = folder;
             _memory.Clear();
+            OnInitialize();
         }
 
         /// <summary>

@@ -137,7 +137,7 @@ namespace C1.Data
             if (!_views.TryGetValue(baseQuery, out view))
             {
                 var clientTable = ClientCache.Database.GetTable(baseQuery);
-                var activeObjects = new BaseDataSetView<T>(clientTable.Entities);
+                var activeObjects = new BaseDataSetView<T>(clientTable.Entities, true);
                 // The updater is attached after construction because it needs the view instance
                 // itself.
                 activeObjects._updater = clientTable.CreateViewUpdater(activeObjects);

@@ -11,6 +11,7 @@ using C1.Data.ClientViews;
 using C1.LiveLinq;
 using C1.LiveLinq.LiveViews;
 using C1.LiveLinq.Utils;
+using C1.LiveLinq.Expressions;
 using C1.Data.DataSource;
 
 namespace C1.Data

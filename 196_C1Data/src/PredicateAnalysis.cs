@@ -37,7 +37,7 @@ namespace C1.Data
 		{
 			var filtersLhs = lhs.Select(f => f.Expression);
 			var filtersRhs = rhs.Select(f => f.Expression);
-			var comparer = new ExpressionEqualityComparer(ExpressionComparisonOptions.IgnoreLambdaParameterNames);
+			var comparer = new ExpressionEqualityComparer(ExpressionComparisonOptions.ParametersByIndex);
 			// Duplicate expressions collapse in the set, so lists that differ only in repeats or
 			// order still match.
 			var hashSet = new HashSet<Expression>(filtersLhs, comparer);
@@ -46,7 +46,7 @@ namespace C1.Data
 
 		class PredicateIncludes : ExpressionVisitor<bool>
 		{
-			private ExpressionEqualityComparer _equalityComparer = new ExpressionEqualityComparer(ExpressionComparisonOptions.IgnoreLambdaParameterNames);
+			private ExpressionEqualityComparer _equalityComparer = new ExpressionEqualityComparer(ExpressionComparisonOptions.ParametersByIndex);
 			private Dictionary<ParameterExpression, int> _predicateParameterMap;
 			private Dictionary<ParameterExpression, int> _subPredicateParameterMap;
 			private Stack<Expression> _currentSubPredicateExpression = new Stack<Expression>();

@@ -45,7 +45,7 @@ namespace C1.Data
 		}
 
 		internal static IQueryResult<T> CreateCompleted<T>(IEnumerable<T> items, int totalItemCount,
-			IEnumerable<ValidationResult> validationErrors)
+			IEnumerable<ValidationResult> validationErrors = null)
 		{
 			var ret = new ResultImpl<T>()
 				{
@@ -62,7 +62,7 @@ namespace C1.Data
 			return ret;
 		}
 
-		internal static IQueryResult<T> CreateFailed<T>(Exception error, IEnumerable<ValidationResult> validationErrors,
+		internal static IQueryResult<T> CreateFailed<T>(Exception error, IEnumerable<ValidationResult> validationErrors = null,
 			bool isCanceled = false)
 		{
 			var ret = new ResultImpl<T>()

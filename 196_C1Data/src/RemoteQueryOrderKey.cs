@@ -53,7 +53,7 @@ namespace C1.Data
 		/// </summary>
 		public IRemoteQuery<T> OrderBy(IRemoteQuery<T> query, bool useThenBy)
 		{
-			return query.OrderBy(KeySelector, Ascending, useThenBy);
+			return query.OrderBy(KeySelectorFunc.Expression, Ascending, useThenBy);
 		}
 	}
 }

@@ -42,6 +42,13 @@ namespace C1
                 throw new ArgumentException(null, name);
         }
 
+        public static void NotNullOrEmpty(string value, string name)
+        {
+            NotNull(value, name);
+            if (value.Length == 0)
+                throw new ArgumentException(name);
+        }
+
         public static void NotNullOrEmpty<T>(ICollection<T> value, string name)
         {
             NotNull(value, name);

@@ -92,7 +92,7 @@ namespace C1.LiveLinq
     /// <summary>
     /// A key of type TKey of an order over elements of type T.
     /// </summary>
-    public sealed class OrderKey<T, TKey> : OrderKey<T>
+    public class OrderKey<T, TKey> : OrderKey<T>
     {
         private readonly Function<T, TKey> _keySelector;
 

@@ -296,7 +296,7 @@ namespace C1.Win.FlexPivot
 
     bool ShouldSerializeCheckListHeaderFont()
     {
-      HeaderStyle headerStyle = _themeProvider.CheckList.Styles.Header;
+      C1.Win.TreeView.Styles.HeaderStyle headerStyle = _themeProvider.CheckList.Styles.Header;
       if (_shouldSerializeCheckListHeaderFont == null)
       {
         _shouldSerializeCheckListHeaderFont = headerStyle.GetType().GetMethod("ShouldSerializeFont",

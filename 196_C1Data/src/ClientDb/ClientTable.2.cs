@@ -3,7 +3,7 @@ using C1.Data.Util;
 using C1.LiveLinq;
 using C1.LiveLinq.LiveViews;
 using C1.LiveLinq.LiveViews.Relation;
-using C1.LiveLinq.LiveViews.ViewImpl;
+using static C1.LiveLinq.LiveViews.ViewImpl;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -177,7 +177,7 @@ namespace C1.Data.ClientDb {
             public CurrentEntitySet() : base(false) { }
 
             internal void TriggerModified(T entity, string propertyName) {
-                OnChanged(entity, SourceChangeType.Replace, propertyName);
+                OnChanged(entity, SourceChangeType.Modify, propertyName);
             }
         }
 

@@ -6,6 +6,7 @@ using Expression = System.Linq.Expressions.Expression;
 using System.Windows;
 using System.Windows.Data;
 using C1.Data.Collections;
+using C1.Data.ClientDb;
 using C1.Data.DataSource;
 using C1.LiveLinq;
 using C1.LiveLinq.Expressions;

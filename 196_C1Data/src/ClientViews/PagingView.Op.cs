@@ -351,7 +351,7 @@ namespace C1.Data.ClientViews
 				onTotalItemCountChanged();
 			}
 
-			var rows = this.Wrapper.Rows;
+			var rows = this.Wrapper.CollectionView;
 
 			// Start a new transation, abandon any current ones.
 			// This is needed to prevent one pending transaction - 
@@ -363,7 +363,7 @@ namespace C1.Data.ClientViews
 
 			// Preserve the current item so that the updates of the view below
 			// do not mess up the current position.
-			using (BindingHelper.PreserveCurrentItem(this.Wrapper.Rows))
+			using (BindingHelper.PreserveCurrentItem(rows))
 			{
 				// Mirrors the result into the collection the base view reads, including resets.
 				var contentSync = result.AsNotifyCollectionChanged().SyncOneWay(_currentPageContent, synchronizeReset: true);
@@ -426,7 +426,7 @@ namespace C1.Data.ClientViews
 							// will be added after next load
 							_paging._currentPageContent.Remove(item);
 						}
-					}, waitForCompletion: false);
+					}, false);
 				};
 			}
 

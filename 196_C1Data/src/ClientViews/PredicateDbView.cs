@@ -13,13 +13,13 @@ namespace C1.Data.ClientViews
 	/// </summary>
 	internal class PredicateDbView<T> : UnaryClientViewOp<T>
 	{
-		private LiveLinq.Expressions.Function<T, bool> _predicate;
+		private Function<T, bool> _predicate;
 		private IItemFilter<T> _itemFilter;
 
 		public Function<T, bool> Predicate
 		{
 			get { return _predicate; }
-			private set { _predicate = value; }
+			private set { _predicate = value; _itemFilter = ItemFilter.Create<T>(value); }
 		}
 
 		public override ClientViewOperatorType ClientOpType

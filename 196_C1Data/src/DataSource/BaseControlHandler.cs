@@ -12,6 +12,7 @@ using System.Windows;
 using System.Windows.Data;
 using C1.Data.DataSource.Loaders;
 using C1.LiveLinq.Utils;
+using C1.LiveLinq;
 using SmartAssembly.Attributes;
 using System.Windows.Markup;
 using System.IO;

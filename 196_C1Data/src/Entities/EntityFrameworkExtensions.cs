@@ -6,6 +6,7 @@ using System.Data.Entity.Core.Objects.DataClasses;
 using C1.LiveLinq;
 using C1.LiveLinq.Collections;
 using C1.LiveLinq.LiveViews;
+using Relation = C1.LiveLinq.LiveViews.Relation;
 using C1.LiveLinq.Utils.DataBinding;
 
 namespace C1.Data.Entities

@@ -81,9 +81,11 @@ namespace C1.LiveLinq.LiveViews
             CollectionView.MoveCurrentToFirst();
         }
 
-        /// <summary>Builds the view now: its rows are read before the caller goes on.</summary>
+        /// <summary>Builds the view now: its rows are read before the caller goes on. A view whose operators load
+        /// their data (the client views of C1.Data) starts loading first.</summary>
         internal void OnExpectedToBeLoaded()
         {
+            _rootOp.OnExpectedToBeLoaded();
             _rootOp.EnsureInitialized(true);
         }
 
@@ -127,12 +129,19 @@ namespace C1.LiveLinq.LiveViews
             }
         }
 
+        /// <summary>The type of the view's items.</summary>
+        public Type ItemType
+        {
+            get { return _rootOp.ItemType; }
+        }
+
         public bool IsReadOnly
         {
             get { return !_rootOp.CanAddNew && !_rootOp.CanDelete; }
         }
 
-        private ICollectionView CollectionView
+        /// <summary>The collection view of the view (the rows as bound controls see them, with their current item).</summary>
+        internal ICollectionView CollectionView
         {
             get { return _collectionView ?? (_collectionView = CreateCollectionView()); }
         }

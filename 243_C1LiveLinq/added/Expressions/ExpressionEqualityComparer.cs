@@ -27,6 +27,24 @@ namespace C1.LiveLinq.Expressions
             return Flatten(x).SequenceEqual(Flatten(y));
         }
 
+        /// <summary>
+        /// Compares two trees whose free parameters are numbered by the given maps (a parameter of x and one of
+        /// y are equal when they have the same number), as predicates over the same arguments are compared.
+        /// </summary>
+        public bool Equals(Expression x, Dictionary<ParameterExpression, int> xParameters, Expression y, Dictionary<ParameterExpression, int> yParameters)
+        {
+            if (x == null || y == null)
+                return ReferenceEquals(x, y);
+            return Flatten(x, xParameters).SequenceEqual(Flatten(y, yParameters));
+        }
+
+        private List<object> Flatten(Expression expression, Dictionary<ParameterExpression, int> parameters)
+        {
+            var flattener = new Flattener(true, parameters);
+            flattener.Visit(expression);
+            return flattener.Tokens;
+        }
+
         public int GetHashCode(Expression obj)
         {
             if (obj == null)
@@ -69,6 +87,13 @@ namespace C1.LiveLinq.Expressions
             public Flattener(bool parametersByIndex)
             {
                 _parametersByIndex = parametersByIndex;
+            }
+
+            public Flattener(bool parametersByIndex, Dictionary<ParameterExpression, int> parameterIndexes)
+                : this(parametersByIndex)
+            {
+                foreach (var pair in parameterIndexes)
+                    _parameterIndexes[pair.Key] = pair.Value;
             }
 
             public override Expression Visit(Expression node)
@@ -171,6 +196,18 @@ namespace C1.LiveLinq.Expressions
         public static bool DeepEquals(this Expression expression, Expression other, ExpressionComparisonOptions options)
         {
             return new ExpressionEqualityComparer(options).Equals(expression, other);
+        }
+    }
+
+    internal static class LambdaParameterExtensions
+    {
+        /// <summary>The parameters of a lambda numbered by their position.</summary>
+        public static Dictionary<ParameterExpression, int> GetParametersMap(this LambdaExpression lambda)
+        {
+            var map = new Dictionary<ParameterExpression, int>();
+            for (int i = 0; i < lambda.Parameters.Count; i++)
+                map[lambda.Parameters[i]] = i;
+            return map;
         }
     }
 }

@@ -39,6 +39,7 @@ namespace Microsoft.Windows.Design
     public class EditingContext : IDisposable
     {
         public ServiceManager Services { get; } = new ServiceManager();
+        public ContextItemManager Items { get; } = new ContextItemManager();
         public void Dispose() { }
     }
 }

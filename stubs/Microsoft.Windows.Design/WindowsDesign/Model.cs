@@ -42,6 +42,9 @@ namespace Microsoft.Windows.Design.Model
 
         public object GetCurrentValue() => _instance;
 
+        public event System.ComponentModel.PropertyChangedEventHandler PropertyChanged;
+        internal void OnPropertyChanged(string name) => PropertyChanged?.Invoke(this, new System.ComponentModel.PropertyChangedEventArgs(name));
+
         public IEnumerable<object> GetAttributes(Type attributeType) =>
             MetadataStore.GetAttributes(ItemType).Where(attributeType.IsInstanceOfType).Cast<object>().ToList();
 
@@ -82,6 +85,7 @@ namespace Microsoft.Windows.Design.Model
         {
             _value = value is ModelItem ? Wrap(value) : value;
             IsSet = true;
+            Parent.OnPropertyChanged(Name);
             return Value;
         }
 
@@ -114,6 +118,9 @@ namespace Microsoft.Windows.Design.Model
         }
 
         public ModelProperty this[PropertyIdentifier propertyName] => this[propertyName.Name];
+
+        /// <summary>The property if the item's type has it (or it was set), else null.</summary>
+        public ModelProperty Find(string propertyName) => _props.ContainsKey(propertyName) || _owner.ItemType.GetProperty(propertyName) != null ? this[propertyName] : null;
 
         public IEnumerator<ModelProperty> GetEnumerator() => _props.Values.ToList().GetEnumerator();
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();

@@ -267,11 +267,11 @@ namespace C1.Win.FlexPivot.Internals
 
         class CheckListHost : C1CheckList
         {
-            private C1TreeView _tree;
+            private C1.Win.TreeView.C1TreeView _tree;
 
             public CheckListHost(string key) : base()
             {
-                var tree = XView as C1TreeView;
+                var tree = XView as C1.Win.TreeView.C1TreeView;
                 if (tree != null)
                 {
                     _tree = tree;

@@ -141,7 +141,7 @@ namespace BELVIVAN.Data
             RoutedEventHandler onControlLoaded = (e, o) => onSourceChanged();
             ctl.Loaded += onControlLoaded;
 
-            var itemsSourceObserver = BindingObserver.Subscribe(ctl, "ItemsSource", onSourceChanged);
+            var itemsSourceObserver = C1.BindingObserver.Subscribe(ctl, "ItemsSource", onSourceChanged);
 
 			// Picks up the current source right away, before any Loaded or binding event fires.
 			onSourceChanged();

@@ -94,7 +94,7 @@ namespace C1.Data.DataSource.Loaders
 			onViewChanged = (s, e) =>
 			{
 				if (e.ChangeType == SourceChangeType.Reset ||
-					e.ChangeType == SourceChangeType.Removed)
+					e.ChangeType == SourceChangeType.Remove)
 				{
 					onViewLoaded();
 				}
