@@ -299,7 +299,9 @@ namespace C1.Util.Win
         public static extern IntPtr CreateFont(int height, int width, int escapement, int orientation, int weight, byte italic, byte underline,
             byte strikeOut, byte charSet, byte outPrecision, byte clipPrecision, byte quality, byte pitchAndFamily, string faceName);
 
-        [DllImport("gdi32.dll")] public static extern IntPtr SelectObject(IntPtr hdc, IntPtr obj);
+        [DllImport("gdi32.dll", EntryPoint = "SelectObject")] private static extern IntPtr NativeSelectObject(IntPtr hdc, IntPtr obj);
+        // Mono: no GDI device contexts to select into; nothing was selected before.
+        public static IntPtr SelectObject(IntPtr hdc, IntPtr obj) => IsMono ? IntPtr.Zero : NativeSelectObject(hdc, obj);
         [DllImport("gdi32.dll")] public static extern bool GetViewportOrgEx(IntPtr hdc, ref POINT pt);
         [DllImport("gdi32.dll")] public static extern bool LPtoDP(IntPtr hdc, [In, Out] POINT[] points, int count);
         [DllImport("gdi32.dll", EntryPoint = "GetTextMetricsW", CharSet = CharSet.Unicode)] private static extern bool NativeGetTextMetrics(IntPtr hdc, out TEXTMETRIC tm);

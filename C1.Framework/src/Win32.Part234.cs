@@ -170,7 +170,9 @@ namespace C1.Util.Win
         {
             if (!IsMono)
                 return NativeShowWindow(hWnd, nCmdShow);
-            Control c = Control.FromHandle(hWnd);
+            Control c;
+            try { c = Control.FromHandle(hWnd); }
+            catch (InvalidCastException) { c = null; } // Mono: the handle of a bare NativeWindow (not a control)
             if (c == null)
                 return false;
             bool was = c.Visible;

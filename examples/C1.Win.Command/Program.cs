@@ -6,7 +6,8 @@ using C1.Win.Command;
 
 // Builds a main menu (File: Open, Bold, Exit) and a toolbar (Open, Bold) from the commands of a
 // command holder, and a docking tab with three pages. Once shown it clicks Open through the toolbar
-// link, toggles Bold, disables Open, and selects the last page of the docking tab.
+// link, toggles Bold, disables Open, selects the last page of the docking tab and opens a radial menu
+// (Cut, Copy, Paste) in the middle of the form; a right click on a page opens it at the mouse.
 // With an argument the form is drawn into that PNG file and closed.
 static class Program
 {
@@ -56,6 +57,23 @@ static class Program
         form.Controls.Add(dock);
         form.Controls.Add(mainMenu);
 
+        // A radial menu with three items: a right click on a page opens it at the mouse; choosing an item
+        // prints its text.
+        var radial = new C1RadialMenu { UseAnimation = false };
+        foreach (var name in new[] { "Cut", "Copy", "Paste" })
+        {
+            var item = new RadialMenuItem { Text = name };
+            item.Click += (s, e) => Console.WriteLine("Radial item clicked: " + ((RadialMenuItem)s).Text);
+            radial.Items.Add(item);
+        }
+        radial.MenuClosed += (s, e) => Console.WriteLine("Radial menu closed");
+        foreach (C1DockingTabPage page in tab.TabPages)
+            page.Controls[0].MouseUp += (s, e) =>
+            {
+                if (e.Button == MouseButtons.Right)
+                    radial.ShowMenu(form, Cursor.Position, expand: true);
+            };
+
         form.Shown += (s, e) =>
         {
             open.PerformClick();
@@ -64,8 +82,11 @@ static class Program
             Console.WriteLine("Open link enabled: " + openLink.Enabled);
             tab.SelectedIndex = 2;
             Console.WriteLine("Selected page: " + tab.SelectedTab.Text);
+            radial.ShowMenu(form, form.PointToScreen(new Point(210, 150)), expand: true);
+            Console.WriteLine("Radial menu shown: " + radial.Visible + ", expanded: " + radial.Expanded + ", items: " + radial.Items.Count);
             if (args.Length > 0)
             {
+                radial.HideMenu();
                 Application.DoEvents();
                 using (var bmp = new Bitmap(form.ClientSize.Width, form.ClientSize.Height))
                 {

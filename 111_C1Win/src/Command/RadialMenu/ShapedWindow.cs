@@ -103,7 +103,7 @@ namespace C1.Win.Command.RadialMenu
 
             Bounds = bounds;
 
-            CreateParams cp = new CreateParams();
+            CreateParams cp = new CreateParams() { Caption = string.Empty }; // Mono's window creation needs a caption
 
             if (Owner != null)
             {

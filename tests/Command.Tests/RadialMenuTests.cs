@@ -1,0 +1,69 @@
+using System;
+using System.ComponentModel;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Win.Command;
+using Xunit;
+
+public class RadialMenuTests
+{
+    const int WM_MOUSEMOVE = 0x0200, WM_LBUTTONDOWN = 0x0201, WM_LBUTTONUP = 0x0202;
+
+    // Delivers a mouse message to the menu's popup window as the system would, with the pointer at p.
+    static void Mouse(C1RadialMenu menu, Point p, int msg)
+    {
+        Cursor.Position = p;
+        var window = (NativeWindow)typeof(C1RadialMenu).GetProperty("Window", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu);
+        var args = new object[] { Message.Create(window.Handle, msg, IntPtr.Zero, IntPtr.Zero) };
+        typeof(NativeWindow).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(window, args);
+    }
+
+    [Fact]
+    public void ChoosingAnItemRaisesItsClick()
+    {
+        using (var form = new Form { ClientSize = new Size(500, 500) })
+        {
+            C1RadialMenu menu;
+            try { menu = new C1RadialMenu(); }
+            catch (LicenseException) { menu = new C1RadialMenu(); }
+            menu.UseAnimation = false;
+            var items = new RadialMenuItem[4];
+            for (int i = 0; i < items.Length; i++)
+            {
+                items[i] = new RadialMenuItem { Text = "Item " + i };
+                menu.Items.Add(items[i]);
+            }
+            int topClicks = 0, rightClicks = 0;
+            object clicked = null;
+            items[0].Click += (s, e) => topClicks++;
+            items[1].Click += (s, e) => rightClicks++;
+            menu.ItemClick += (s, e) => clicked = e.Item;
+            form.Show();
+            Application.DoEvents();
+
+            var center = form.PointToScreen(new Point(250, 250));
+            menu.ShowMenu(form, center, expand: true);
+            Assert.True(menu.Visible);
+            Assert.True(menu.Expanded);
+
+            // The first item is the sector above the centre, the second the one to its right.
+            var onSecond = new Point(center.X + 110, center.Y);
+            Mouse(menu, onSecond, WM_MOUSEMOVE);
+            Mouse(menu, onSecond, WM_LBUTTONDOWN);
+            Mouse(menu, onSecond, WM_LBUTTONUP);
+
+            Assert.Equal(0, topClicks);
+            Assert.Equal(1, rightClicks);
+            Assert.Same(items[1], clicked);
+
+            // The centre button collapses the top-level menu.
+            Mouse(menu, center, WM_MOUSEMOVE);
+            Mouse(menu, center, WM_LBUTTONDOWN);
+            Mouse(menu, center, WM_LBUTTONUP);
+            Assert.False(menu.Expanded);
+            menu.HideMenu();
+        }
+    }
+}
