@@ -5,7 +5,7 @@ using C1.Win.Interop;
 
 namespace C1.Win.Document
 {
-    internal static partial class FloatExtensions
+    internal static partial class FC
     {
         public static bool LEQ(double a, double b) { return a < b || EQ(a, b); }
         public static bool GEQ(double a, double b) { return a > b || EQ(a, b); }
@@ -18,6 +18,12 @@ namespace C1.Win.Document
         }
 
         public static bool IsEmpty(double value) { return EQ(value, 0); }
+
+        /// <summary>Whether every side of the thickness is zero.</summary>
+        public static bool IsEmpty(Thickness value)
+        {
+            return IsEmpty(value.Left) && IsEmpty(value.Top) && IsEmpty(value.Right) && IsEmpty(value.Bottom);
+        }
 
         /// <summary>Whether the span [start2, end2] lies within [start1, end1].</summary>
         public static bool Contains(double start1, double end1, double start2, double end2)
@@ -45,6 +51,18 @@ namespace C1.Win.Document
     internal class C1DescriptionAttribute : C1.Win.Localization.C1DescriptionAttribute
     {
         public C1DescriptionAttribute(string key, string description) : base(typeof(C1.Win.C1Document.Design.DesignStrings), key, description)
+        {
+        }
+    }
+}
+
+namespace C1.Win.Document
+{
+    /// <summary>The localized category attribute over the part's DesignStrings (as C1DescriptionAttribute above).</summary>
+    [AttributeUsage(AttributeTargets.All), System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true), SmartAssembly.Attributes.DoNotObfuscateType]
+    internal class C1CategoryAttribute : C1.Win.Localization.C1CategoryAttribute
+    {
+        public C1CategoryAttribute(string categoryName) : base(typeof(C1.Win.C1Document.Design.DesignStrings), categoryName)
         {
         }
     }

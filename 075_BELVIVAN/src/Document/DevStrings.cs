@@ -6,7 +6,7 @@ using Res = BELVIVAN.Document.Resources.C1_Document_DevStrings;
 namespace BELVIVAN.Document
 {
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
-	[SmartAssembly.Attributes.DoNotObfuscateTypeAttributeAttribute]
+	[SmartAssembly.Attributes.DoNotObfuscateTypeAttribute]
 	static internal class DevStrings
 	{
 		public static string HtmlFilterFileNameIsEmpty

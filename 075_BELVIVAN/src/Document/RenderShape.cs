@@ -822,7 +822,7 @@ namespace BELVIVAN.Document
       {
         Point = GetPointsByAngle(bounds, endAngle),
         Size = new Size(bounds.Width / 2, bounds.Height / 2),
-        SweepDirection = sweepAngle > 0 ? SweepDirection.Clockwise : SweepDirection.Counterclockwise,
+        SweepDirection = sweepAngle > 0 ? SweepDirection.Clockwise : SweepDirection.CounterClockwise,
         RotationAngle = 0,
         ArcSize = Math.Abs(sweepAngle) < 180 ? ArcSize.Small : ArcSize.Large
       };

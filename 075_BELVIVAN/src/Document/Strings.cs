@@ -6,7 +6,7 @@ namespace BELVIVAN.Document
 	/// Provides localized strings.
 	/// </summary>
 	[System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
-	[SmartAssembly.Attributes.DoNotObfuscateTypeAttributeAttribute]
+	[SmartAssembly.Attributes.DoNotObfuscateTypeAttribute]
 	static internal class Strings
 	{
 		#region Common

@@ -26,7 +26,7 @@ namespace C1.Win.Document
 
         void IC1Serializable.Deserialize(C1ReaderBase reader)
         {
-            while (reader.ReadNextProp())
+            while (reader.ReadProp())
                 ReadProp(reader);
         }
 
@@ -38,6 +38,15 @@ namespace C1.Win.Document
         protected abstract void Serialize(C1WriterBase writer);
 
         protected abstract void ReadProp(C1ReaderBase reader);
+
+        /// <summary>Whether the brush paints the same everywhere, so a fill can be clipped by shrinking its rectangle.</summary>
+        public virtual bool IsSimple
+        {
+            get { return false; }
+        }
+
+        /// <summary>Whether filling the bounds with the brush shows anything.</summary>
+        public abstract bool IsVisible(C1.Win.Interop.Rect bounds);
     }
 
     /// <summary>
@@ -69,6 +78,16 @@ namespace C1.Win.Document
             }
         }
 
+        public override bool IsSimple
+        {
+            get { return true; }
+        }
+
+        public override bool IsVisible(C1.Win.Interop.Rect bounds)
+        {
+            return _color.A != 0 && bounds.Width > 0 && bounds.Height > 0;
+        }
+
         protected override void Serialize(C1WriterBase writer)
         {
             writer.WriteColor("Color", _color, Color.Empty);
@@ -81,4 +100,38 @@ namespace C1.Win.Document
         }
     }
 
+    /// <summary>A colour and its position (0 to 1) along a gradient.</summary>
+    public struct C1GradientStop
+    {
+        public C1GradientStop(Color color, double offset)
+        {
+            Color = color;
+            Offset = offset;
+        }
+
+        public Color Color;
+        public double Offset;
+    }
+
+    /// <summary>The base of the gradient brushes (linear, radial): a list of stops.</summary>
+    public abstract class C1GradientBrush : C1Brush
+    {
+        private readonly System.Collections.ObjectModel.Collection<C1GradientStop> _gradientStops = new System.Collections.ObjectModel.Collection<C1GradientStop>();
+
+        public System.Collections.ObjectModel.Collection<C1GradientStop> GradientStops
+        {
+            get { return _gradientStops; }
+        }
+
+        /// <summary>Shows something when some stop's colour does.</summary>
+        public override bool IsVisible(C1.Win.Interop.Rect bounds)
+        {
+            if (bounds.Width <= 0 || bounds.Height <= 0)
+                return false;
+            foreach (var stop in _gradientStops)
+                if (stop.Color.A != 0)
+                    return true;
+            return false;
+        }
+    }
 }

@@ -85,6 +85,12 @@ namespace C1.Win.Document
             get { return _format; }
         }
 
+        /// <summary>Whether the image has no pixels: no data, or data of zero length.</summary>
+        public bool Empty
+        {
+            get { return _image == null && (_data == null || _data.Length == 0); }
+        }
+
         /// <summary>Gets the image as a System.Drawing image, decoding the data at the first call.</summary>
         public Image Image
         {
@@ -180,6 +186,64 @@ namespace C1.Win.Interop
         public static bool AreColorsEqual(Color c1, Color c2)
         {
             return c1.ToArgb() == c2.ToArgb();
+        }
+
+        public static readonly Color Transparent = Color.Transparent;
+        public static readonly Color Black = Color.Black;
+        public static readonly Color White = Color.White;
+
+        /// <summary>Whether anything of the colour shows: its alpha is not zero.</summary>
+        public static bool IsVisible(Color color)
+        {
+            return color.A != 0;
+        }
+
+        /// <summary>Whether nothing of the colour shows: its alpha is zero (Color.Empty included).</summary>
+        public static bool IsTransparent(Color color)
+        {
+            return color.A == 0;
+        }
+
+        /// <summary>The colour as text: its name when it is a known colour, else "#AARRGGBB".</summary>
+        public static string ColorToString(Color color)
+        {
+            if (color.IsKnownColor)
+                return color.Name;
+            return "#" + color.ToArgb().ToString("X8", System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        /// <summary>Reads what <see cref="ColorToString"/> writes ("#AARRGGBB", "#RRGGBB" or a colour name).</summary>
+        public static bool TryColorFromString(string s, ref Color color)
+        {
+            if (string.IsNullOrEmpty(s))
+                return false;
+            s = s.Trim();
+            if (s[0] == '#')
+            {
+                uint argb;
+                string hex = s.Substring(1);
+                if ((hex.Length != 6 && hex.Length != 8) ||
+                    !uint.TryParse(hex, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out argb))
+                    return false;
+                if (hex.Length == 6)
+                    argb |= 0xFF000000;
+                color = Color.FromArgb(unchecked((int)argb));
+                return true;
+            }
+            Color named = Color.FromName(s);
+            if (!named.IsKnownColor)
+                return false;
+            color = named;
+            return true;
+        }
+    }
+
+    /// <summary>Colour tests called as extensions (line and text colours in the graphics).</summary>
+    internal static class ColorExtensions
+    {
+        public static bool IsVisible(this Color color)
+        {
+            return C1Colors.IsVisible(color);
         }
     }
 }

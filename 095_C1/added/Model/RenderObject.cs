@@ -52,7 +52,7 @@ namespace C1.Win.Document
     /// The base of all the objects that make up a document's content.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public abstract class RenderObject : DocumentObject, IRenderObjectOwner
+    public abstract class RenderObject : DocumentObject, IRenderObjectOwner, IDocumentObjectOwner
     {
         private C1Position _position;
         private C1Hyperlink _hyperlink;

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Text;
 using C1.Win.Interop;
 using FC = C1.Win.Document.FC;
+using LineStyleEnum = C1.Win.Document.DashStyle;
 using D = System.Drawing;
 using C1.Win.Barcode;
 using C1.Win.Document.FlexChart;

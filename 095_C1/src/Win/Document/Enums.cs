@@ -99,6 +99,7 @@ namespace C1.Win.Document
 		/// No split.
 		/// </summary>
 		None = 0,
+		NoSplit = None, // the name the fragments use
 		/// <summary>
 		/// Square split.
 		/// </summary>

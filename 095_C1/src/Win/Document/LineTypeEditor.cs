@@ -23,8 +23,8 @@ namespace C1.Win.Document
                 base.PaintValue(e);
                 return;
             }
-            // Transparent lines paint nothing, leaving the swatch empty.
-            if (line.Style == DashStyle.Transparent)
+            // Lines of style None paint nothing, leaving the swatch empty.
+            if (line.Style == DashStyle.None)
                 return;
             using (System.Drawing.Pen pen = new System.Drawing.Pen(line.Color))
             {

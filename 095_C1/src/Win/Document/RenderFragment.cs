@@ -1,5 +1,6 @@
 using C1.Win.Document.Util;
 using C1.Win.Interop;
+using BorderStyleEnum = C1.Win.Document.DashStyle;
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

@@ -710,14 +710,14 @@ namespace C1.Win.Document
       return v1 == v2;
     }
 
-    public static Rect InflateHalfLine(Rect rect, double left, double top, double right, double bottom)
+    public static Rect InflateHalfLine(this Rect rect, double left, double top, double right, double bottom)
     {
       // Each side grows by half of its line width: (10, 10, 100, 50) with all widths 2 gives (9,
       // 9, 102, 52). DeflateHalfLine undoes this.
       return new Rect(rect.Left - left / 2, rect.Top - top / 2, rect.Width + left / 2 + right / 2, rect.Height + top / 2 + bottom / 2);
     }
 
-    public static Rect DeflateHalfLine(Rect rect, double left, double top, double right, double bottom)
+    public static Rect DeflateHalfLine(this Rect rect, double left, double top, double right, double bottom)
     {
       return new Rect(rect.Left + left / 2, rect.Top + top / 2, rect.Width - left / 2 - right / 2, rect.Height - top / 2 - bottom / 2);
     }

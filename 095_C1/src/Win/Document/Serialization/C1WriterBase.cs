@@ -584,7 +584,7 @@ namespace C1.Win.Document.Serialization
 
         public void WriteThickness(string name, Thickness v, Thickness dv)
         {
-            if (v == dv) return;
+            if (v.Equals(dv)) return;
             WriteThickness(name, v);
         }
         #endregion

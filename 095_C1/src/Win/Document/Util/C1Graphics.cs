@@ -8,7 +8,7 @@ using PointFEx = GrapeCity.Documents.Drawing.PointFExt;
 using RectangleFEx = GrapeCity.Documents.Drawing.RectangleFExt;
 using GD = GrapeCity.Documents.Drawing;
 using GI = GrapeCity.Documents.Imaging;
-using FC = C1.Win.Interop.FCHelper;
+using FC = C1.Win.Document.FC;
 
 namespace C1.Win.Document.Util
 {
