@@ -55,3 +55,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.FlexPivot")]
 [assembly: InternalsVisibleTo("BELVIVAN.Data.Entity.6")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.TrueDBGrid.Design.Server")]
+[assembly: InternalsVisibleTo("C1.Schedule")]
+[assembly: InternalsVisibleTo("C1.Win.RulesManager.Design.Server")]

@@ -13,7 +13,6 @@ namespace BELVIVAN.Schedule
 	using System.Windows.Media.Animation;
 	using BELVIVAN.Calendar;
 	using BELVIVAN.Core;
-	using BELVIVAN.DateTimeEditors;
 	using C1.Schedule;
 
     /// <summary>
@@ -59,7 +58,7 @@ namespace BELVIVAN.Schedule
 			}
 			this._scheduler = owner;
 			this._viewType = type;
-			this.VisibleDates = new DateList();
+			this.VisibleDates = new BELVIVAN.Calendar.DateList();
 			this._totalGroup = SchedulerGroupItem.CreateTotalGroup(this);
 			this._groupItems = new SchedulerGroupItemCollection();
 			var g = new SchedulerGroupItem(this, null);
@@ -178,7 +177,7 @@ namespace BELVIVAN.Schedule
 			get { return this.VisibleDates[this.VisibleDates.Count - 1].AddDays(1); }
 		}
 
-		internal DateList VisibleDates
+		internal BELVIVAN.Calendar.DateList VisibleDates
 		{
 			get; private set;
 		}

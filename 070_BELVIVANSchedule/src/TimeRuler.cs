@@ -6,7 +6,6 @@ using BELVIVAN.Core;
 using BELVIVAN.Schedule;
 using System.Windows;
 using System.Windows.Controls;
-using BELVIVAN.DateTimeEditors;
 
 namespace BELVIVAN.Schedule
 {

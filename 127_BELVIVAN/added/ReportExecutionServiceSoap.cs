@@ -1,9 +1,10 @@
 namespace BELVIVAN.ImportServices.ReportExecutionWPF {
     // The ReportExecution2005 service contract and the message/data contracts ReportSession calls
-    // (the generated contract types are not in the tree; only the called operations and members are here).
+    // (the generated contract types are not in the tree; the operations and members the session calls are here, the rest the
+    // generated client names in ReportExecutionServiceSoap.Contracts.cs).
 
     [System.ServiceModel.ServiceContractAttribute(Namespace = "http://schemas.microsoft.com/sqlserver/2005/06/30/reporting/reportingservices", ConfigurationName = "ReportExecutionWPF.ReportExecutionServiceSoap")]
-    public interface ReportExecutionServiceSoap {
+    public partial interface ReportExecutionServiceSoap {
         
         [System.ServiceModel.OperationContractAttribute(AsyncPattern = true, Action = "http://schemas.microsoft.com/sqlserver/2005/06/30/reporting/reportingservices/LoadReport", ReplyAction = "*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults = true)]

@@ -1,9 +1,10 @@
 namespace BELVIVAN.ImportServices.ReportingServiceWPF {
     // The ReportService2005 service contract and the message/data contracts ServerConnection and ReportSession call
-    // (the generated contract types are not in the tree; only the called operations and members are here).
+    // (the generated contract types are not in the tree; the operations and members the connection and session call are
+    // here, the rest the generated client names in ReportingService2005Soap.Contracts.cs).
 
     [System.ServiceModel.ServiceContractAttribute(Namespace = "http://schemas.microsoft.com/sqlserver/2005/06/30/reporting/reportingservices", ConfigurationName = "ReportingServiceWPF.ReportingService2005Soap")]
-    public interface ReportingService2005Soap {
+    public partial interface ReportingService2005Soap {
         
         [System.ServiceModel.OperationContractAttribute(AsyncPattern = true, Action = "http://schemas.microsoft.com/sqlserver/2005/06/30/reporting/reportingservices/ListChildren", ReplyAction = "*")]
         [System.ServiceModel.XmlSerializerFormatAttribute(SupportFaults = true)]

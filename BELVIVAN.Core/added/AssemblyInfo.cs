@@ -10,3 +10,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("BELVIVAN.PropertyGrid")]
 [assembly: InternalsVisibleTo("BELVIVAN.Accordion")]
 [assembly: InternalsVisibleTo("BELVIVAN.Docking")]
+[assembly: InternalsVisibleTo("BELVIVAN.ImportServices")]
+[assembly: InternalsVisibleTo("BELVIVAN.Schedule")]

@@ -8,7 +8,7 @@ using System.Windows.Media;
 
 namespace BELVIVAN.Core
 {
-    public static class VTreeHelper
+    public static partial class VTreeHelper
     {
         /// <summary>
         /// The nearest parent of the given type (or a type derived from it); null when there is none before

@@ -40,3 +40,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Pdf")]
 [assembly: InternalsVisibleTo("C1.Win.FlexGrid.GroupPanel")]
 [assembly: InternalsVisibleTo("C1.Win.FlexPivot")]
+[assembly: InternalsVisibleTo("C1.Schedule")]
+[assembly: InternalsVisibleTo("BELVIVAN.Schedule")]

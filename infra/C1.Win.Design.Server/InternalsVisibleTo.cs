@@ -13,3 +13,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.DataFilter.Design.Server")]
 [assembly: InternalsVisibleTo("C1.Win.ExpressionEditor.Design.Server")]
 [assembly: InternalsVisibleTo("C1.Win.TrueDBGrid.Design.Server")]
+[assembly: InternalsVisibleTo("C1.Win.RulesManager.Design.Server")]

@@ -1,6 +1,7 @@
 // Stand-in for an SSRS report server (ReportService2005.asmx and ReportExecution2005.asmx): an HttpListener on
-// 127.0.0.1 that answers the SOAP calls a report session makes, from reports held in memory. It has no renderer:
-// a rendered page is the page's text lines, with "{Name}" replaced by the parameter's value, as UTF-8 bytes.
+// 127.0.0.1 that answers the SOAP calls a report session makes, from reports held in memory. It has no real renderer:
+// a rendered page is the page's text lines, with "{Name}" replaced by the parameter's value, as UTF-8 bytes (or, for a
+// report with RenderRpl, in the RPL format: RplRendering.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -21,6 +22,7 @@ namespace ReportServer.StandIn
         public Dictionary<string, string> Parameters = new Dictionary<string, string>();  // name -> default value
         public Dictionary<string, int> Bookmarks = new Dictionary<string, int>();          // id -> line index (also the document map)
         public HashSet<string> Toggles = new HashSet<string>();
+        public bool RenderRpl;  // the RPL format renders the binary page format (RplRendering.cs), not the text lines
         internal int NumPages { get { return Math.Max(1, (Lines.Count + LinesPerPage - 1) / LinesPerPage); } }
     }
 
@@ -144,6 +146,11 @@ namespace ReportServer.StandIn
                     if (start == 0) { start = 1; end = ex.Report.NumPages; }
                     var lines = ex.Lines.Where(l => !ex.Toggled.Contains(l)).Skip((start - 1) * ex.Report.LinesPerPage).Take((end - start + 1) * ex.Report.LinesPerPage)
                         .Select(l => ex.Values.Aggregate(l, (s, v) => s.Replace("{" + v.Key + "}", v.Value)));
+                    if (ex.Report.RenderRpl && Arg(body, "Format") == "RPL")
+                    {
+                        var pages = lines.Select((l, i) => new { l, i }).GroupBy(x => x.i / ex.Report.LinesPerPage, x => x.l).Select(g => g.ToList()).ToList();
+                        return "<Result>" + Convert.ToBase64String(RplRendering.Render(ex.Report, pages, (start - 1) * ex.Report.LinesPerPage)) + "</Result>";
+                    }
                     return "<Result>" + Convert.ToBase64String(Encoding.UTF8.GetBytes(string.Join("\n", lines))) + "</Result>";
                 case "GetDocumentMap":
                     return "<result><Label>" + ex.Report.Path + "</Label></result>";

@@ -519,7 +519,7 @@ namespace C1.Schedule
     /// <summary>
     /// The base of the components that hold the data of a schedule or a Gantt view.
     /// </summary>
-    public class StorageComponent : Component
+    public partial class StorageComponent : Component
     {
     }
 }

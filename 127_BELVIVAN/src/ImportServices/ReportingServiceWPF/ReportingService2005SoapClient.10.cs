@@ -5,8 +5,6 @@ namespace BELVIVAN.ImportServices.ReportingServiceWPF {
     using System.ComponentModel;
     
     
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class ReportingService2005SoapClient : System.ServiceModel.ClientBase<BELVIVAN.ImportServices.ReportingServiceWPF.ReportingService2005Soap>, BELVIVAN.ImportServices.ReportingServiceWPF.ReportingService2005Soap {
         
         public BELVIVAN.ImportServices.ReportingServiceWPF.ServerInfoHeader SetScheduleProperties(BELVIVAN.ImportServices.ReportingServiceWPF.BatchHeader BatchHeader, string Name, string ScheduleID, BELVIVAN.ImportServices.ReportingServiceWPF.ScheduleDefinition ScheduleDefinition) {

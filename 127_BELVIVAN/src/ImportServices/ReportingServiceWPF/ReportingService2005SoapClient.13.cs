@@ -1,8 +1,6 @@
 namespace BELVIVAN.ImportServices.ReportingServiceWPF {
 
 
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class ReportingService2005SoapClient : System.ServiceModel.ClientBase<ReportingService2005Soap>, ReportingService2005Soap {
         private void OnListSubscriptionsUsingDataSourceCompleted(object state) {
             if ((this.ListSubscriptionsUsingDataSourceCompleted != null)) {

@@ -1,6 +1,4 @@
 namespace BELVIVAN.ImportServices.ReportingServiceWPF {
-    [System.Diagnostics.DebuggerStepThrough()]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class ReportingService2005SoapClient : System.ServiceModel.ClientBase<ReportingService2005Soap>, ReportingService2005Soap {
 
         private void OnGetRenderResourceCompleted(object state)

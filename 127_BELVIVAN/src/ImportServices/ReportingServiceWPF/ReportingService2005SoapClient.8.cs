@@ -2,8 +2,6 @@ namespace BELVIVAN.ImportServices.ReportingServiceWPF {
     using System;
     
     
-    [System.Diagnostics.DebuggerStepThroughAttribute()]
-    [System.CodeDom.Compiler.GeneratedCodeAttribute("System.ServiceModel", "4.0.0.0")]
     public partial class ReportingService2005SoapClient : System.ServiceModel.ClientBase<BELVIVAN.ImportServices.ReportingServiceWPF.ReportingService2005Soap>, BELVIVAN.ImportServices.ReportingServiceWPF.ReportingService2005Soap {
         
         [System.ComponentModel.EditorBrowsableAttribute(System.ComponentModel.EditorBrowsableState.Advanced)]

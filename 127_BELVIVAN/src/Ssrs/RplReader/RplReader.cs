@@ -270,7 +270,7 @@ namespace BELVIVAN.Ssrs.RplReader
 				}
 				else
 				{
-					throw new RplParsingException(Strings.RplReaderUnsupportedRPLVersion, _version);
+					throw new RplParsingException(Strings.RplReaderUnsupportedRPLVersion, _version.Minor, _version.Major);
 				}
 
 				page.ReadRec(this);

@@ -229,7 +229,7 @@ namespace BELVIVAN.Ssrs.RplReader.Recs
 
 			if (srpl == null)
 			{
-				throw new RplParsingException(Strings.RplReaderValueNotExists, GetType().Name, childRecType);
+				throw new RplParsingException(Strings.RplReaderValueNotExists, typeof(T).Name, childRecType, GetType().Name);
 			}
 
 			value = srpl.Value;
@@ -254,7 +254,7 @@ namespace BELVIVAN.Ssrs.RplReader.Recs
 
 				if (!Table.TryGetValue(childRecType, out rtai))
 				{
-					throw new RplParsingException(Strings.RplReaderValueNotExists, GetType().Name, childRecType);
+					throw new RplParsingException(Strings.RplReaderValueNotExists, typeof(T).Name, childRecType, GetType().Name);
 				}
 
 				return (T)rtai.DefaultValue;
@@ -265,7 +265,7 @@ namespace BELVIVAN.Ssrs.RplReader.Recs
 
 			if (srpl == null)
 			{
-				throw new RplParsingException(Strings.RplReaderValueNotExists, GetType().Name, childRecType);
+				throw new RplParsingException(Strings.RplReaderValueNotExists, typeof(T).Name, childRecType, GetType().Name);
 			}
 
 			return srpl.Value;
@@ -285,7 +285,7 @@ namespace BELVIVAN.Ssrs.RplReader.Recs
 
 			if (srpl == null)
 			{
-				throw new RplParsingException(Strings.RplReaderValueNotExists, GetType().Name, childRecType);
+				throw new RplParsingException(Strings.RplReaderValueNotExists, typeof(T).Name, childRecType, GetType().Name);
 			}
 
 			return srpl.Value;
