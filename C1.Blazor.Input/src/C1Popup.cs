@@ -4,6 +4,7 @@ using C1.Blazor.Core;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using Microsoft.AspNetCore.Components.Web;
+using Microsoft.JSInterop;
 
 namespace C1.Blazor.Input
 {
@@ -32,12 +33,17 @@ namespace C1.Blazor.Input
     /// A popup shown next to a target element. It shows its <see cref="PopupContent"/> only while open, and reports each
     /// change of its open state through <see cref="IsPopupOpenChanged"/>. Losing focus closes it when
     /// <see cref="CloseTrigger"/> holds <see cref="PopupTrigger.LostFocus"/>; the triggers on the target element itself
-    /// need the controls' page script.
+    /// (click, focus, Enter or Space) reach it from the page script C1Popup.init (_content/C1.Blazor.Input/c1.blazor.input.js).
     /// </summary>
     public class C1Popup : C1View
     {
         private bool _isOpen;
         private PopupPosition _position = PopupPosition.BottomLeft;
+        private readonly string _popupId = Guid.NewGuid().ToString();
+        private DotNetObjectReference<C1Popup> _reference;
+
+        /// <summary>The triggers the page script watches on the target element.</summary>
+        private const PopupTrigger TargetTriggers = PopupTrigger.Click | PopupTrigger.GotFocus | PopupTrigger.KeyboardClick;
 
         /// <summary>Gets or sets the id of the element the popup is placed against.</summary>
         [Parameter]
@@ -128,6 +134,45 @@ namespace C1.Blazor.Input
             builder.AddAttribute(5, "onfocusout", EventCallback.Factory.Create<FocusEventArgs>(this, OnFocusOut));
             builder.AddContent(6, PopupContent);
             builder.CloseElement();
+        }
+
+        /// <summary>Has the page script report the open and close triggers on the target element.</summary>
+        protected override async Task InitializeAsync()
+        {
+            if (((OpenTrigger | CloseTrigger) & TargetTriggers) == 0 || (Target == null && TargetQuery == null))
+                return;
+            _reference = DotNetObjectReference.Create(this);
+            await Js.InvokeVoidAsync("C1Popup.init", _popupId, Target, TargetQuery, (int)((OpenTrigger | CloseTrigger) & TargetTriggers), _reference);
+        }
+
+        /// <summary>Called by the page script on a trigger on the target: opens the closed popup on an open trigger and
+        /// closes the open popup on a close trigger.</summary>
+        [JSInvokable]
+        public void OnTargetTrigger(int trigger)
+        {
+            var t = (PopupTrigger)trigger;
+            if (!_isOpen && (OpenTrigger & t) != 0)
+                Open();
+            else if (_isOpen && (CloseTrigger & t) != 0)
+                Close();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (_reference != null)
+            {
+                try
+                {
+                    // Not awaited: the page may already be gone.
+                    Js.InvokeVoidAsync("C1Popup.dispose", _popupId);
+                }
+                catch
+                {
+                }
+                _reference.Dispose();
+                _reference = null;
+            }
+            base.Dispose(disposing);
         }
 
         private void OnFocusOut(FocusEventArgs e)
