@@ -2934,7 +2934,7 @@ namespace BELVIVAN.Bitmap
       if (!_hasMetadata || pixelFormat == PixelFormat.Unknown)
         return false;
 
-      using (FormatConverter conv = _wicFactory.CreateFormatConverter())
+      using (C1.Util.DX.WIC.FormatConverter conv = _wicFactory.CreateFormatConverter())
       {
         return conv.CanConvert(_formatGuids[(int)_pixelFormat], _formatGuids[(int)pixelFormat]);
       }

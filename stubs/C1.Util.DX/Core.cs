@@ -71,5 +71,6 @@ namespace C1.Util.DX.DXGI
     {
         FormatUnknown = 0, FormatR8G8B8A8Unorm = 28, FormatA8Unorm = 65, FormatB8G8R8A8Unorm = 87, FormatB8G8R8X8Unorm = 88,
         B8G8R8A8Unorm = FormatB8G8R8A8Unorm,
+        A8UNorm = FormatA8Unorm, R8G8B8A8UNorm = FormatR8G8B8A8Unorm, B8G8R8A8UNorm = FormatB8G8R8A8Unorm, B8G8R8X8UNorm = FormatB8G8R8X8Unorm,
     }
 }

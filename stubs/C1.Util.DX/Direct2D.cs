@@ -28,7 +28,7 @@ namespace C1.Util.DX.Direct2D
         public BitmapOptions BitmapOptions;
     }
 
-    public class Bitmap1 : ComObject
+    public partial class Bitmap1 : ComObject
     {
         // A bitmap made on a DXGI surface shares the surface's pixels and does not dispose them.
         readonly bool _ownsImage = true;

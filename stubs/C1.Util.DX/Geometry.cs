@@ -68,7 +68,7 @@ namespace C1.Util.DX
         internal SD.RectangleF ToRectangle() { return new SD.RectangleF(X, Y, Width, Height); }
     }
 
-    public struct RectL
+    public partial struct RectL
     {
         public int Left, Top, Right, Bottom;
     }

@@ -15,7 +15,7 @@ namespace C1.Util.DX.WIC
     [Flags]
     public enum BitmapLockFlags { Read = 1, Write = 2 }
 
-    public class ImagingFactory : ComObject
+    public partial class ImagingFactory : ComObject
     {
         public static ImagingFactory Create() { return new ImagingFactory(); }
 
@@ -42,7 +42,7 @@ namespace C1.Util.DX.WIC
         public Palette CreatePalette() { return new Palette(); }
     }
 
-    public abstract class BitmapSource : ComObject
+    public abstract partial class BitmapSource : ComObject
     {
         internal SD.Bitmap Image;
 
@@ -141,7 +141,7 @@ namespace C1.Util.DX.WIC
         }
     }
 
-    public class BitmapLock : ComObject
+    public partial class BitmapLock : ComObject
     {
         readonly SD.Bitmap _image;
         SDI.BitmapData _data;
@@ -280,7 +280,7 @@ namespace C1.Util.DX.WIC
             _hasAlpha = Colors.Exists(c => (c >> 24) != 0xff);
         }
 
-        public int GetTypeInfo() { return _type; }
+        public PaletteType GetTypeInfo() { return (PaletteType)_type; }
         public bool HasAlpha() { return _hasAlpha; }
         public int GetColorCount() { return Colors.Count; }
 
