@@ -1,6 +1,9 @@
-// Fills a worksheet, saves it as a BIFF8 worksheet stream and loads it back.
+// Fills a worksheet, saves it as a BIFF8 worksheet stream and loads it back; with a path ending
+// in ".xls" it saves the whole book as an .xls file (with a bold row of column titles under the
+// data) and loads that back.
 // The spreadsheet classes are internal to C1.FenleVel (it grants this example access).
 using System;
+using System.Drawing;
 using System.IO;
 using C1.C1Excel;
 
@@ -24,14 +27,33 @@ class Program
         }
         sheet[0, 4].Hyperlink = "http://localhost/paper";
 
-        using (var fs = File.Create(path))
-            sheet.Save(new BiffWriter(fs));
-        Console.WriteLine("Saved {0} ({1} bytes)", path, new FileInfo(path).Length);
+        XLSheet loaded;
+        if (path.EndsWith(".xls", StringComparison.OrdinalIgnoreCase))
+        {
+            sheet.Name = "Supplies";
+            var bold = new XLStyle(book) { Font = new Font(FontFamily.GenericSansSerif, 10, FontStyle.Bold) };
+            string[] titles = { "Item", "Count", "Price", "Ordered" };
+            for (int c = 0; c < titles.Length; c++)
+                sheet[items.Length, c].SetValue(titles[c], bold);
+            book.Save(path);
+            Console.WriteLine("Saved {0} ({1} bytes)", path, new FileInfo(path).Length);
 
-        var loaded = new XLSheet(book);
-        book.Sheets.Add(loaded);
-        using (var fs = File.OpenRead(path))
-            loaded.Load(new BiffReader(fs, fs.Length));
+            var copy = new C1XLBook();
+            copy.Load(path);
+            loaded = copy.Sheets[0];
+            Console.WriteLine("Sheet {0}, bold titles: {1}", loaded.Name, loaded[items.Length, 0].Style.Font.Bold);
+        }
+        else
+        {
+            using (var fs = File.Create(path))
+                sheet.Save(new BiffWriter(fs));
+            Console.WriteLine("Saved {0} ({1} bytes)", path, new FileInfo(path).Length);
+
+            loaded = new XLSheet(book);
+            book.Sheets.Add(loaded);
+            using (var fs = File.OpenRead(path))
+                loaded.Load(new BiffReader(fs, fs.Length));
+        }
         for (int r = 0; r < loaded.Rows.Count; r++)
         {
             var parts = new string[4];

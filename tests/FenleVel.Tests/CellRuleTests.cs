@@ -33,7 +33,7 @@ namespace FenleVel.Tests
             var copy = RoundTrip(sheet, codes);
             Assert.Equal(new object[] { -5.0, (double)(1 << 30), 0.1, 1e300, 7.0 },
                 new[] { copy[0, 0].Value, copy[1, 0].Value, copy[2, 0].Value, copy[3, 0].Value, copy[4, 0].Value });
-            Assert.Equal(new[] { BiffCode.BOF, BiffCode.RK, BiffCode.NUMBER, BiffCode.NUMBER, BiffCode.NUMBER, BiffCode.RK, BiffCode.EOF }, codes.ToArray());
+            Assert.Equal(new[] { BiffCode.BOF, BiffCode.DIMENSIONS, BiffCode.RK, BiffCode.NUMBER, BiffCode.NUMBER, BiffCode.NUMBER, BiffCode.RK, BiffCode.WINDOW2, BiffCode.EOF }, codes.ToArray());
             // RK forms written by the spreadsheet program: integer/100 and a double's high word.
             Assert.Equal(0.02, BiffReader.ToRK(0x0B));
             Assert.Equal(3.5, BiffReader.ToRK(0x400C0000));
@@ -49,7 +49,7 @@ namespace FenleVel.Tests
             sheet[1, 0].Style = style; sheet[1, 1].Style = style; sheet[1, 2].Style = style;
             var codes = new List<BiffCode>();
             var copy = RoundTrip(sheet, codes);
-            Assert.Equal(new[] { BiffCode.BOF, BiffCode.MULRK, BiffCode.MULBLANK, BiffCode.EOF }, codes.ToArray());
+            Assert.Equal(new[] { BiffCode.BOF, BiffCode.DIMENSIONS, BiffCode.MULRK, BiffCode.MULBLANK, BiffCode.WINDOW2, BiffCode.EOF }, codes.ToArray());
             Assert.Equal(3.0, copy[0, 2].Value);
             Assert.Same(style, copy[1, 2].Style);
             Assert.Null(copy.GetCell(2, 0));

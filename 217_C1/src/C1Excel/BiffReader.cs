@@ -337,9 +337,11 @@ namespace C1.C1Excel
           txt += ReadString(book, bytesNeeded, len - txt.Length);
       }
 
+      // Formatting runs (4 bytes each) and extended string data are skipped, not kept.
+      if (cRun > 0)
+        ReadBytes(4 * cRun);
       if (cbExtRst > 0)
       {
-        // Extended string data is skipped, not kept.
         ReadBytes(cbExtRst);
       }
 

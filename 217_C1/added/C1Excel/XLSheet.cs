@@ -18,6 +18,10 @@ namespace C1.C1Excel
     }
 
     public C1XLBook Book { get { return _book; } }
+    /// <summary>
+    /// The sheet's tab name; null gives "Sheet" and the sheet's number when the book is saved.
+    /// </summary>
+    public string Name { get; set; }
     public List<XLRow> Rows { get { return _rows; } }
     public List<XLColumn> Columns { get { return _columns; } }
     public XLCellRangeCollection MergedCells { get { return _mergedCells; } }
@@ -50,9 +54,28 @@ namespace C1.C1Excel
     internal void Save(BiffWriter bw)
     {
       new BiffRecordBOF(StreamType.WORKSHEET).Save(bw);
+      // Used range: first row and column, then one past the last ones.
+      bw.Open(BiffCode.DIMENSIONS);
+      bw.Write(0);
+      bw.Write(_rows.Count);
+      bw.Write((ushort)0);
+      bw.Write((ushort)_columns.Count);
+      bw.Write((ushort)0);
+      bw.Close();
       for (int r = 0; r < _rows.Count; r++)
         for (int c = 0; c < _columns.Count; )
           c += XLCell.WriteRecord(this, bw, r, c);
+      // Window: grid lines, headers, zeros, outline symbols; the first sheet is selected and shown.
+      bool first = _book.Sheets.IndexOf(this) <= 0;
+      bw.Open(BiffCode.WINDOW2);
+      bw.Write((ushort)(first ? 0x06B6 : 0x00B6));
+      bw.Write((ushort)0);    // top row
+      bw.Write((ushort)0);    // left column
+      bw.Write(0x40);         // grid line colour: automatic
+      bw.Write((ushort)0);    // page break preview zoom
+      bw.Write((ushort)0);    // normal zoom
+      bw.Write(0);
+      bw.Close();
       bw.Open(BiffCode.EOF);
       bw.Close();
     }

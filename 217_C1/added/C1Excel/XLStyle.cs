@@ -22,6 +22,11 @@ namespace C1.C1Excel
     public string Format { get; set; }
 
     /// <summary>
+    /// The cell font; null for the book's default font.
+    /// </summary>
+    public System.Drawing.Font Font { get; set; }
+
+    /// <summary>
     /// The text was entered with a leading apostrophe.
     /// </summary>
     public bool QuotePrefix { get; set; }

@@ -1,21 +1,25 @@
 // Written from the callers in this folder: the book that owns sheets, the shared string table and
-// the style (XF) table that cell records index into. Its workbook-globals records and the file
-// container are not in the tree.
+// the style (XF) table that cell records index into. Saving and loading a whole .xls (workbook
+// globals, compound file) is in added/C1Excel.
 using System.Collections.Generic;
 
 namespace C1.C1Excel
 {
-  internal class C1XLBook
+  internal partial class C1XLBook
   {
     internal List<string> _sst = new List<string>();
-    // Entry 0 is the book's default style: cells without a style write XF index 0.
+    // Entry 0 is the book's default style: cells without a style write XF index 0. Entries 1-14
+    // are the other built-in style XFs and 15 the default cell XF that an XF table begins with;
+    // the book's own styles follow.
+    internal const int ReservedStyles = 16;
     internal List<XLStyle> _styles = new List<XLStyle>();
     internal bool _use1904DateSystem;
     private List<XLSheet> _sheets = new List<XLSheet>();
 
     public C1XLBook()
     {
-      _styles.Add(new XLStyle(this));
+      while (_styles.Count < ReservedStyles)
+        _styles.Add(new XLStyle(this));
       _sheets.Add(new XLSheet(this));
     }
 
