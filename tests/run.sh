@@ -16,14 +16,22 @@ for proj in $(dotnet sln All.sln list | grep '^tests/.*\.csproj$'); do
   tfm=${tfm:-net48}
   echo "== $name ($tfm)"
   if [[ $tfm == net4* ]]; then
-    # Mono can hang while unloading the test domain after the run; such a run (no result file) goes once more.
+    # Mono can hang while unloading the test domain after the run (no result file), and a suite can find the
+    # X server not answering; such a run goes once more.
     for try in 1 2; do
       (cd "$dir/bin/Debug/$tfm" && timeout 300 mono "$runner" "$name.dll" -noshadow -parallel none \
-        -xml "$results/$name.xml")
-      rc=$?
-      [[ $rc == 124 && ! -s "$results/$name.xml" && $try == 1 ]] || break
-      echo "== $name hung without results; running it again"
+        -xml "$results/$name.xml") 2>&1 | tee "$results/$name.log"
+      rc=${PIPESTATUS[0]}
+      [[ $try == 1 ]] || break
+      if [[ $rc == 124 && ! -s "$results/$name.xml" ]]; then
+        echo "== $name hung without results; running it again"
+      elif grep -q "Could not open display" "$results/$name.log"; then
+        echo "== $name found no X display; running it again"; sleep 5
+      else
+        break
+      fi
     done
+    rm -f "$results/$name.log"
     [[ $rc == 0 ]] || status=1
   else
     timeout 900 dotnet test "$proj" --no-build -nologo -v:q \

@@ -41,7 +41,9 @@ namespace C1.Chart
     public enum DataType
     {
         Number,
-        Date
+        Date,
+        // The document engine's chart (095) names numeric data so.
+        Numeric = Number
     }
 
     public enum EllipsisFormat
@@ -115,7 +117,10 @@ namespace C1.Chart
     {
         None = 0,
         Histogram = 1,
-        FrequencyPolygon = 2
+        FrequencyPolygon = 2,
+        // The document engine's chart (095) names its default appearance so; the engine draws it as
+        // the histogram bars (no hatch pattern of its own).
+        HatchedLines = Histogram
     }
 
     public enum HistogramBinning
@@ -146,7 +151,10 @@ namespace C1.Chart
         OutsidePlotArea = 1,
         OverlapDataPoints = 2,
         DoNotHideLabelCenter = 4,
-        ClipLabelCenter = 8
+        ClipLabelCenter = 8,
+        // The document engine's chart (095) default; the engine has no resizing of its own, so labels
+        // are laid out as with None.
+        Resize = 16
     }
 
     public enum LabelPosition
@@ -351,7 +359,9 @@ namespace C1.Chart
     public enum Orientation
     {
         Horizontal,
-        Vertical
+        Vertical,
+        // Left to the layout (the document engine's legend default).
+        Auto
     }
 
     public enum MovingAverageType

@@ -1,5 +1,6 @@
 // The chart engine interfaces that the engine and the WinForms chart call and no file holds;
-// members from the explicit implementations in the chart classes and the engine's calls.
+// members from the explicit implementations in the chart classes (this chart's and the document engine's, 095,
+// whose axis and legend settings are read-only through them) and the engine's calls.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -29,40 +30,41 @@ namespace C1.Chart
 
     public interface IAxis : IStyleProvider
     {
-        bool AxisLine { get; set; }
+        bool AxisLine { get; }
         AxisType AxisType { get; }
-        string Binding { get; set; }
+        string Binding { get; }
         IChart Chart { get; set; }
         double Convert(double val);
         double ConvertBack(double val);
-        string Format { get; set; }
+        string Format { get; }
         string GroupNames { get; set; }
+        string GroupItemsPath { get; set; }
         IAxisGroupProvider GroupProvider { get; set; }
         AxisGroupSeparator GroupSeparator { get; set; }
         AxisLabelAlignment GroupTitleAlignment { get; set; }
         int GroupVisibilityLevel { get; set; }
-        AxisLabelAlignment LabelAlignment { get; set; }
-        double LabelAngle { get; set; }
+        AxisLabelAlignment LabelAlignment { get; }
+        double LabelAngle { get; }
         bool LabelMax { get; set; }
         bool LabelMin { get; set; }
-        bool Labels { get; set; }
-        double LogBase { get; set; }
-        bool MajorGrid { get; set; }
-        TickMark MajorTickMarks { get; set; }
-        double MajorUnit { get; set; }
-        double Max { get; set; }
-        double Min { get; set; }
-        bool MinorGrid { get; set; }
-        TickMark MinorTickMarks { get; set; }
-        double MinorUnit { get; set; }
-        double Origin { get; set; }
-        OverlappingLabels OverlappingLabels { get; set; }
-        Position Position { get; set; }
-        bool Reversed { get; set; }
-        int StaggeredLines { get; set; }
+        bool Labels { get; }
+        double LogBase { get; }
+        bool MajorGrid { get; }
+        TickMark MajorTickMarks { get; }
+        double MajorUnit { get; }
+        double Max { get; }
+        double Min { get; }
+        bool MinorGrid { get; }
+        TickMark MinorTickMarks { get; }
+        double MinorUnit { get; }
+        double Origin { get; }
+        OverlappingLabels OverlappingLabels { get; }
+        Position Position { get; }
+        bool Reversed { get; }
+        int StaggeredLines { get; }
         int TickLength { get; set; }
         TimeUnits TimeUnit { get; set; }
-        string Title { get; set; }
+        string Title { get; }
         string FormatValue(double value);
         _Style GetGroupStyle();
         double GetHeight(IRenderEngine engine, double maxWidth);
@@ -213,8 +215,11 @@ namespace C1.Chart
     public interface ILegend : IStyleProvider
     {
         Position Position { get; set; }
-        string Title { get; set; }
-        bool Reversed { get; set; }
+        string Title { get; }
+        bool Reversed { get; }
+        Orientation Orientation { get; }
+        int ItemMaxWidth { get; set; }
+        TextWrapping TextWrapping { get; set; }
         _Size GetDesiredSize(IRenderEngine engine, double w, double h);
         Position GetPosition(double w, double h);
         int HitTest(double x, double y);
@@ -370,6 +375,7 @@ namespace C1.Chart
         object DataSource { get; set; }
         bool HasCustomSymbol { get; }
         string Name { get; set; }
+        string LegendGroup { get; set; }
     }
 
     public interface IStyleProvider

@@ -1,3 +1,4 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("C1.Win.Chart.Finance")]
+[assembly: InternalsVisibleTo("C1.Win.Document")]

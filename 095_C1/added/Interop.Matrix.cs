@@ -33,5 +33,10 @@ namespace C1.Win.Interop
         {
             return new Point(p.X * M11 + p.Y * M21 + OffsetX, p.X * M12 + p.Y * M22 + OffsetY);
         }
+
+        public Point Transform(double x, double y)
+        {
+            return Transform(new Point(x, y));
+        }
     }
 }

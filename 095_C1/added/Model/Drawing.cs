@@ -188,9 +188,28 @@ namespace C1.Win.Interop
             return c1.ToArgb() == c2.ToArgb();
         }
 
+        /// <summary>The colour of a packed ARGB value (the chart engine's colours).</summary>
+        public static Color FromArgb(int argb)
+        {
+            return Color.FromArgb(argb);
+        }
+
+        /// <summary>The packed ARGB value of a colour.</summary>
+        public static int ToArgb(Color color)
+        {
+            return color.ToArgb();
+        }
+
+        /// <summary>The packed ARGB value of the given components.</summary>
+        public static int ToArgb(int a, int r, int g, int b)
+        {
+            return Color.FromArgb(a, r, g, b).ToArgb();
+        }
+
         public static readonly Color Transparent = Color.Transparent;
         public static readonly Color Black = Color.Black;
         public static readonly Color White = Color.White;
+        public static readonly Color Red = Color.Red;
 
         /// <summary>Whether anything of the colour shows: its alpha is not zero.</summary>
         public static bool IsVisible(Color color)

@@ -123,6 +123,13 @@ namespace C1.Win.Document.Util
         /// <summary>Draws the laid out text with its top left corner at (x, y), in pixels.</summary>
         public abstract void Draw(C1Graphics graphics, double x, double y);
 
+        /// <summary>Lays the text out and draws it at (x, y).</summary>
+        public void MeasureAndDraw(C1Graphics graphics, double x, double y)
+        {
+            MeasureLayout();
+            Draw(graphics, x, y);
+        }
+
         /// <summary>What lies at (x, y), in pixels from the top left corner of the text.</summary>
         public abstract HitTestInfo HitTest(double x, double y);
 

@@ -58,7 +58,7 @@ namespace C1.Win.Document.FlexChart
             }
         }
 
-        internal override HitTestInfo HitTest(double x, double y)
+        internal override C1.Chart.HitTestInfo HitTest(double x, double y)
         {
             return Renderer.HitTest(new _Point(x, y));
         }

@@ -54,7 +54,7 @@ namespace C1.Win.Document.FlexChart
                 DrawInt(gre, width, height);
         }
 
-        internal abstract HitTestInfo HitTest(double x, double y);
+        internal abstract C1.Chart.HitTestInfo HitTest(double x, double y);
 
         internal abstract void DrawInt(GraphicsRenderEngine gre, double width, double height);
 
