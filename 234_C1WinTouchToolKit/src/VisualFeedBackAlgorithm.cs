@@ -221,9 +221,9 @@ namespace C1.Win.TouchToolKit
                     Point location = bounds.Location;
                     Size size = bounds.Size;
                     Point originalCenterDelta = new Point(center.X - bounds.X, center.Y - bounds.Y);
-                    size = new Size(ZoomSizeHelper.Zoom(size.Width, currentFactor, targetFactor), ZoomSizeHelper.Zoom(size.Height, currentFactor, targetFactor));
-                    location.Offset(originalCenterDelta.X - ZoomSizeHelper.Zoom(originalCenterDelta.X, currentFactor, targetFactor),
-                        originalCenterDelta.Y - ZoomSizeHelper.Zoom(originalCenterDelta.Y, currentFactor, targetFactor));
+                    size = new Size(ControlScaler.ScaleInt(size.Width, currentFactor, targetFactor), ControlScaler.ScaleInt(size.Height, currentFactor, targetFactor));
+                    location.Offset(originalCenterDelta.X - ControlScaler.ScaleInt(originalCenterDelta.X, currentFactor, targetFactor),
+                        originalCenterDelta.Y - ControlScaler.ScaleInt(originalCenterDelta.Y, currentFactor, targetFactor));
                     bounds = new Rectangle(location, size);
                 }
                 else

@@ -165,7 +165,7 @@ namespace C1.Win.TouchToolKit
 	/// and the single control they belong to, and passes relevant messages to the handler. The
 	/// filter is installed while at least one control with a created handle is registered.
 	/// </summary>
-	internal class TouchMessageFilter : IDisposable, IMessageFilter
+	internal partial class TouchMessageFilter : IDisposable, IMessageFilter
 	{
 		private Timer releaseTimer;
 
@@ -392,7 +392,7 @@ namespace C1.Win.TouchToolKit
 
 		internal void ForwardFlaggedMessage(Message message, bool flag)
 		{
-			handler.ForwardFlag(message, flag);
+			handler.OnMessageProcessed(message, flag);
 		}
 
 		/// <summary>
@@ -535,7 +535,7 @@ namespace C1.Win.TouchToolKit
 		/// Handles messages forwarded from the handler. It pairs each down with a single up per
 		/// window and pointer id, and drops repeated move messages.
 		/// </summary>
-		private class GestureMessageRouter : IWindowMessageHandler
+		private partial class GestureMessageRouter : IWindowMessageHandler
 		{
 			private TouchMessageFilter owner;
 

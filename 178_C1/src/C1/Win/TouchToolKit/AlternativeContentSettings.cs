@@ -10,7 +10,7 @@ namespace C1.Win.TouchToolKit
     /// <summary>
     /// Describes the display properties of the ToolTip.
     /// </summary>
-    [TypeConverterAttribute(typeof(AlternativeContentSettingsConverter))]
+    [TypeConverterAttribute(typeof(AlternativeContentSettingsTypeConverter))]
     public class AlternativeContentSettings
     {
         #region ** fields
@@ -38,7 +38,7 @@ namespace C1.Win.TouchToolKit
         /// To describe a value which is wrapped in { }, { and } both need to be doubled.
         /// </summary>
         [
-          TypeConverter(typeof(FormatConverter)),
+          TypeConverter(typeof(AlternativeContentFormatTypeConverter)),
           C1Description("AlternativeContentSettings.Format", "Represents the format of displayed text when gesture zooming."), 
           NotifyParentProperty(true),
           C1Category("Appearance")

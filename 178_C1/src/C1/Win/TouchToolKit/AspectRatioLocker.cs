@@ -13,7 +13,7 @@ namespace C1.Win.TouchToolKit
   /// Keeps the client area's width-to-height ratio while the user drags a window edge, by rewriting
   /// the proposed size in WM_WINDOWPOSCHANGING.
   /// </summary>
-  internal class AspectRatioLocker : IWindowMessageHandler, IDisposable
+  internal partial class AspectRatioLocker : IWindowMessageHandler, IDisposable
   {
     private const int WM_SIZING = 0x0214;
     private const int WM_WINDOWPOSCHANGING = 0x0046;

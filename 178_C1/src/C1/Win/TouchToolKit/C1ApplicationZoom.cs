@@ -24,7 +24,7 @@ namespace C1.Win.TouchToolKit
 		public C1ApplicationZoom()
 		{
 			// The license is checked before the instance is registered or the timer is started.
-			ProviderInfo.ValidateLicense(typeof(C1ApplicationZoom), this);
+			ProviderInfo.Validate(typeof(C1ApplicationZoom), this);
 			// Instances created in design mode are not counted and do not start the timer.
 			if (!C1.Win.Design.DesignUtil.IsInDesignMode())
 			{
@@ -732,7 +732,9 @@ namespace C1.Win.TouchToolKit
 			{
 				return;
 			}
-			foreach (Form form in Application.OpenForms)
+			// Attaching creates the zoom's own forms (scroll indicators), which join OpenForms, so the loop
+			// runs over a copy.
+			foreach (Form form in new System.Collections.ArrayList(Application.OpenForms))
 			{
 				// A form is skipped if it is already blocked, already registered, or in the middle
 				// of being attached. Only top-level forms or MDI children qualify, so a form
@@ -742,7 +744,7 @@ namespace C1.Win.TouchToolKit
 					// This skips the property grid's drop-down holder, this toolkit's own border,
 					// overlay and overview forms, and any C1ZoomPanel. Without it, the zoom would
 					// attach to its own helper windows.
-					if (form.GetType().FullName != "System.Windows.Forms.PropertyGridInternal.PropertyGridView+DropDownHolder" && form.GetType() != typeof(NonActivatingBorderForm) && form.GetType() != typeof(OverlayForm) && form.GetType() != typeof(OverviewForm) && !form.IsC1Type(typeof(C1ZoomPanel)))
+					if (form.GetType().FullName != "System.Windows.Forms.PropertyGridInternal.PropertyGridView+DropDownHolder" && form.GetType() != typeof(NonActivatingBorderForm) && form.GetType() != typeof(ControlBarHostForm) && form.GetType() != typeof(OverviewForm) && !Common.CommonHelpers.IsControlInChain(form, typeof(C1ZoomPanel)))
 					{
 						bool Thirdparty = false;
 						string AssemblyName = form.GetType().Assembly.GetName().Name;

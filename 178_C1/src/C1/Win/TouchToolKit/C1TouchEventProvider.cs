@@ -156,7 +156,7 @@ namespace C1.Win.TouchToolKit
         /// Every attached control gets the same mode, whatever originalSource is. Per-control modes
         /// would need a check on originalSource here.
         /// </summary>
-        ManipulationModes IManipulationHandler.ManipulationMode(Control originalSource)
+        ManipulationModes IManipulationHandler.GetManipulationMode(Control originalSource)
         {
             return this.ManipulationMode;
         }

@@ -91,7 +91,7 @@ namespace C1.Win.TouchToolKit
           // The content is detached before _form changes so that the core still sees the old form.
           // Passing _disposed tells it whether this detach comes from disposing the component.
           _coreImp.AttachContent(null, _disposed);
-          _controlBars.DetachAll();
+          _controlBars.Detach();
           _fullScreenZoom.SetForm(null);
 
           if (_form != null)
@@ -744,11 +744,11 @@ namespace C1.Win.TouchToolKit
     #endregion
 
     #region IZoomHost
-    void IZoomHost.RaiseControlFontZooming(ControlFontZoomingEventArgs e)
+    void IZoomHost.OnControlZooming(ControlFontZoomingEventArgs e)
     {
       OnControlFontZooming(e);
     }
-    void IZoomHost.RaiseControlBoundsZooming(ControlBoundsZoomingEventArgs e)
+    void IZoomHost.OnControlZooming(ControlBoundsZoomingEventArgs e)
     {
       OnControlBoundsZooming(e);
     }

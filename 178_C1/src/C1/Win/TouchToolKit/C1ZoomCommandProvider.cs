@@ -29,7 +29,7 @@ namespace C1.Win.TouchToolKit
         /// </summary>
         public C1ZoomCommandProvider()
         {
-            ProviderInfo.a(typeof(C1ZoomCommandProvider), this);
+            ProviderInfo.Validate(typeof(C1ZoomCommandProvider), this);
         }
 
         /// <summary>

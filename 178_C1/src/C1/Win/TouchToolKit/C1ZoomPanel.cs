@@ -142,7 +142,7 @@ namespace C1.Win.TouchToolKit
         {
             // The licensing check runs before the zoom host is built, so a failing check leaves no
             // host or handlers behind.
-            C1.Util.Licensing.ProviderInfo.ValidateNonDesignTime(typeof(C1ZoomPanel), this);
+            C1.Util.Licensing.ProviderInfo.Validate(typeof(C1ZoomPanel), this);
             _zoomImplementer = new TouchZoomHost();
             // The host reads its options back through this panel as an IZoomHost, so the font and
             // bounds zooming callbacks below reach this panel's public events.
@@ -1067,7 +1067,7 @@ namespace C1.Win.TouchToolKit
         /// Explicit interface implementation: the host calls this through IZoomHost, and it
         /// forwards to the overridable raiser so derived panels can take part.
         /// </summary>
-        void IZoomHost.OnControlFontZooming(ControlFontZoomingEventArgs e)
+        void IZoomHost.OnControlZooming(ControlFontZoomingEventArgs e)
         {
             OnControlFontZooming(e);
         }
@@ -1081,7 +1081,7 @@ namespace C1.Win.TouchToolKit
         /// Explicit interface implementation forwarding bound zooming from the host to the public
         /// event.
         /// </summary>
-        void IZoomHost.OnControlBoundsZooming(ControlBoundsZoomingEventArgs e)
+        void IZoomHost.OnControlZooming(ControlBoundsZoomingEventArgs e)
         {
             OnControlBoundsZooming(e);
         }

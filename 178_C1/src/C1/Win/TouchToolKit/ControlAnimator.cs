@@ -10,7 +10,7 @@ namespace C1.Win.TouchToolKit
 	/// Drives one scroll or zoom animation at a time from a WinForms timer; starting a new one
 	/// overwrites the state of the previous one.
 	/// </summary>
-	internal class ControlAnimator : IDisposable
+	internal partial class ControlAnimator : IDisposable
 	{
 		internal const int MaxDuration = 200;
 		internal const int ScrollDuration = 150;

@@ -140,7 +140,7 @@ namespace C1.Win.TouchToolKit
 
 		/// <summary>Gets or sets the UserControl type of this control bar.</summary>
 		[C1Description("ControlBar.Content", "Indicates the UserControl type object form the controlbar window.")]
-		[TypeConverter(typeof(ContentTypeConverter))]
+		[TypeConverter(typeof(ContentConverter))]
 		[C1Category("Misc")]
 		[DefaultValue(null)]
 		public Type Content
@@ -164,12 +164,12 @@ namespace C1.Win.TouchToolKit
 		#endregion
 
 		#region ** interface IPenFlickSupport
-		void IPenFlickSupport.OnPointerPressed(PointerEventArgs e)
+		void IPenFlickSupport.OnPointerCanceled(PointerEventArgs e)
 		{
 
 		}
 
-		void IPenFlickSupport.OnPointerReleased(PointerEventArgs e)
+		void IPenFlickSupport.OnPointerCaptureLost(PointerEventArgs e)
 		{
 
 		}
@@ -179,19 +179,19 @@ namespace C1.Win.TouchToolKit
 
 		}
 
-		void IPenFlickSupport.OnPointerLeft(PointerEventArgs e)
+		void IPenFlickSupport.OnPointerExited(PointerEventArgs e)
 		{
 
 		}
 
-		void IPenFlickSupport.OnPointerUpdated(PointerEventArgs e)
+		void IPenFlickSupport.OnPointerMoved(PointerEventArgs e)
 		{
 			// Ignores updates at the point where the touch began.
 			if (PointHelper.IsSamePoint(this._oldPT, e.Position))
 				return;
 
 			// Only touches that began on this bar may drag it.
-			if (!this._points.HasTouchID(e.ID))
+			if (!this._points.HasSingleHandle(e.ID))
 				return;
 
 			if (this._moving && (this._positionMode == PositionMode.Floating))
@@ -207,23 +207,23 @@ namespace C1.Win.TouchToolKit
 				// Goes through the property so the window is relocated immediately.
 				this.Position = oldPT;
 				this._oldClientPT = e.Position;
-				(this._controlBarForm as FormEx).EndWindowMove(true);
+				(this._controlBarForm as ControlBarHostForm).IsReady = true;
 			}
 		}
 
-		void IPenFlickSupport.OnPointerBegun(PointerEventArgs e)
+		void IPenFlickSupport.OnPointerPressed(PointerEventArgs e)
 		{
-			(this._controlBarForm as FormEx).EndWindowMove(false);
-			this._points.DoAdd(e.ID);
+			(this._controlBarForm as ControlBarHostForm).IsReady = false;
+			this._points.AddHandle(e.ID);
 			this._oldPT = e.Position;
 			this._oldClientPT = e.Position;
 			this._moving = true;
 		}
 
-		void IPenFlickSupport.OnPointerEnded(PointerEventArgs e)
+		void IPenFlickSupport.OnPointerReleased(PointerEventArgs e)
 		{
-			(this._controlBarForm as FormEx).EndWindowMove(false);
-			this._points.DoRemove(e.ID);
+			(this._controlBarForm as ControlBarHostForm).IsReady = false;
+			this._points.RemoveHandle(e.ID);
 			this._moving = false;
 		}
 

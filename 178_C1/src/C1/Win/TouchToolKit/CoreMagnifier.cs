@@ -486,7 +486,7 @@ namespace C1.Win.TouchToolKit
             // 200x100 client at (500,400) the form sits at (400,280).
             _magnifyForm.Location = new Point(_initPointerPosition.X - _magnifyForm.ClientSize.Width / 2, _initPointerPosition.Y - _magnifyForm.ClientSize.Height - 20);
 
-            if (_magnify.Shape == MagnifierShape.Ellipse)
+            if (_magnify.Shape == MagnifierShape.Circle)
             {
                 DrawEllipse();
             }

@@ -85,8 +85,8 @@ namespace C1.Win.TouchToolKit
         // Reads the current pointer position from the system rather than a cached one, because no
         // move may have been processed yet.
         NativeMethods.GetPointerInfo(firstContact.Id(), out pointerInfo);
-        System.Drawing.Point position = new Point(pointerInfo.g.a, pointerInfo.g.b);
-        position = NativeMethods.a(null, position);
+        System.Drawing.Point position = new Point(pointerInfo.ptPixelLocation.x, pointerInfo.ptPixelLocation.y);
+        position = NativeMethods.ConvertPoint(null, position);
         if (PointHelper.a(position, firstContact.StartPoint()))
         {
           return GestureKind.None;

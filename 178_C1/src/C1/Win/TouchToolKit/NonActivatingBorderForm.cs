@@ -8,7 +8,7 @@ namespace C1.Win.TouchToolKit
     /// Borderless form kept out of the taskbar; clicking it never activates it, so focus stays in
     /// the window the user was typing in.
     /// </summary>
-    internal class NonActivatingBorderForm : Form
+    internal partial class NonActivatingBorderForm : Form
     {
         private const int WM_MOUSEACTIVATE = 0x21;
         private const int MA_NOACTIVATE = 3;

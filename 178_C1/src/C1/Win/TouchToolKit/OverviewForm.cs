@@ -343,9 +343,9 @@ namespace C1.Win.TouchToolKit
 
     private void _attachedListener_SizeChanged(object sender, EventArgs e)
     {
-      // In AutoResize the content itself changes, so a new snapshot is needed; otherwise only the
+      // In MiddleCenter (where resizing the form zooms) the content itself changes, so a new snapshot is needed; otherwise only the
       // frame moves.
-      if (_zoomHost.LayoutMode == InnerPanelLayoutMode.AutoResize)
+      if (_zoomHost.LayoutMode == InnerPanelLayoutMode.MiddleCenter)
       {
         UpdateImage();
       }

@@ -168,8 +168,8 @@ namespace C1.Win.TouchToolKit
                 ps.ClientRect = new User32Native.NativeRect(windowBounds.X - scrollPoint.X * TwipsPerInch / PixelsPerInch, windowBounds.Y - scrollPoint.Y * TwipsPerInch / PixelsPerInch, windowBounds.X + width, short.MaxValue);
 
                 ps.WindowRect = new User32Native.NativeRect(windowBounds);
-                ps.Origin.a = 0;
-                ps.Origin.b = -1;
+                ps.Origin.X = 0;
+                ps.Origin.Y = -1;
 
                 // wParam 1 renders the text. The second call, with a zero lParam, frees the cached
                 // formatting.

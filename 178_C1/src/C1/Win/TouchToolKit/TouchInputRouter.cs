@@ -11,7 +11,7 @@ namespace C1.Win.TouchToolKit
 	/// input to the registered targets. Each event bubbles from the first registered ancestor up
 	/// through the parent chain until a handler marks it handled.
 	/// </summary>
-	internal class TouchInputRouter : IWindowMessageHandler, EventDispatcher
+	internal partial class TouchInputRouter : IWindowMessageHandler, EventDispatcher
 	{
 		#region static
 		

@@ -7,7 +7,7 @@ using GrapeCity.Manipulation;
 
 namespace C1.Win.TouchToolKit
 {
-	internal class TouchZoomHost: IManipulationHandler, ITouchEventTarget, IZoomPolicyHost, IPenFlickSupport, IAutoShowHost, IDisposable
+	internal partial class TouchZoomHost: IManipulationHandler, ITouchEventTarget, IZoomPolicyHost, IPenFlickSupport, IAutoShowHost, IDisposable
 	{
 		private ZoomContent zoomContent;
 
@@ -410,7 +410,7 @@ namespace C1.Win.TouchToolKit
 
 		public Color IndicatorColor
 		{
-			get { return scrollIndicators.FormatHelper; }
+			get { return scrollIndicators.IndicatorColor; }
 			set { scrollIndicators.IndicatorColor = value; }
 		}
 
@@ -570,7 +570,7 @@ namespace C1.Win.TouchToolKit
 			}
 			else
 			{
-				if (PreviewMode != ZoomPreviewMode.InnerPanelPreview && PreviewMode != ZoomPreviewMode.AlternativeContent)
+				if (PreviewMode != ZoomPreviewMode.Bitmap && PreviewMode != ZoomPreviewMode.AlternativeContent)
 				{
 					return;
 				}
@@ -599,13 +599,13 @@ namespace C1.Win.TouchToolKit
 							// can overshoot and be pulled back on completion. The raw product
 							// stays in manipulationScale, so the damping does not build up from
 							// one delta to the next.
-							previewZoom = MaxZoom + (float)GrapeCity.Manipulation.Container.a.pt(manipulationScale - MaxZoom, MaxZoom);
+							previewZoom = MaxZoom + (float)ManipulationAlgorithm.GetBoundaryFactor(manipulationScale - MaxZoom, MaxZoom);
 						}
 						else if (manipulationScale < 1f)
 						{
 							// Below 1 the same damping applies in the other direction, with 1.0 as
 							// the scale it is measured against.
-							previewZoom = 1f - (float)GrapeCity.Manipulation.Container.a.pt(1f - manipulationScale, 1.0);
+							previewZoom = 1f - (float)ManipulationAlgorithm.GetBoundaryFactor(1f - manipulationScale, 1.0);
 						}
 						else
 						{
@@ -687,11 +687,11 @@ namespace C1.Win.TouchToolKit
 				return;
 			}
 			bool captured = true;
-			if (PreviewMode == ZoomPreviewMode.InnerPanelPreview)
+			if (PreviewMode == ZoomPreviewMode.Bitmap)
 			{
 				captured = CapturePreviewImage();
 			}
-			// InnerPanelPreview returns once its own capture works. If that capture fails, it
+			// Bitmap returns once its own capture works. If that capture fails, it
 			// falls back to the translucent alternative-content capture below, as
 			// AlternativeContent always does.
 			if (PreviewMode != ZoomPreviewMode.AlternativeContent && captured)
@@ -930,7 +930,7 @@ namespace C1.Win.TouchToolKit
 				}
 				return;
 			}
-			if (PreviewMode != ZoomPreviewMode.InnerPanelPreview && PreviewMode != ZoomPreviewMode.AlternativeContent)
+			if (PreviewMode != ZoomPreviewMode.Bitmap && PreviewMode != ZoomPreviewMode.AlternativeContent)
 			{
 				return;
 			}
@@ -1171,7 +1171,7 @@ namespace C1.Win.TouchToolKit
 		{
 			if (container != null)
 			{
-				if (previewMode == ZoomPreviewMode.AlternativeContent || previewMode == ZoomPreviewMode.InnerPanelPreview)
+				if (previewMode == ZoomPreviewMode.AlternativeContent || previewMode == ZoomPreviewMode.Bitmap)
 				{
 					// The preview view is rebuilt if it was disposed or moved to another parent,
 					// so it always lives in the current container.
@@ -1479,9 +1479,9 @@ namespace C1.Win.TouchToolKit
 			{
 				return;
 			}
-			// A running animation of kind b is finished before the move. Any other kind is
+			// A running zoom animation is finished before the move. Any other kind is
 			// cancelled.
-			if (animator.IsRunning && animator.GetMode() == AnimationKind.b)
+			if (animator.IsRunning && animator.GetMode() == AnimationKind.Zoom)
 			{
 				animator.CompleteIfRunning();
 			}

@@ -6,7 +6,7 @@ namespace C1.Win.TouchToolKit
     /// <summary>
     /// Provides functionality to control the management of zooming.
     /// </summary>
-    internal class ZoomPolicyRegistry
+    internal partial class ZoomPolicyRegistry
     {
         // <summary>
         // Data member for default policies collection.

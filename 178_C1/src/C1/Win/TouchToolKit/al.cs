@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace C1.Win.TouchToolKit
 {
-    internal class AlternativeContentView : Control
+    internal partial class AlternativeContentView : Control
     {
         private Rectangle _scaleImageRect;
         private float _lastScaleValue;
