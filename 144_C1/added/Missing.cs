@@ -36,7 +36,12 @@ namespace C1.Win.Input
     }
 
     /// <summary>What happens when a value is refused.</summary>
-    public enum ErrorAction { Default, None, SetValueOnError, ThrowException }
+    public enum ErrorAction
+    {
+        Default, None, SetValueOnError, ThrowException,
+        /// <summary>The name another edition (the colour picker's) gives <see cref="SetValueOnError"/>.</summary>
+        ValueOnError = SetValueOnError
+    }
 
     /// <summary>Whether the left/right arrow keys move the focus out of the control at its ends.</summary>
     /// <summary>Splits a string at a separator (the string overload .NET Framework lacks).</summary>
@@ -142,6 +147,44 @@ namespace C1.Win.Input.Base
 
         /// <summary>The hosted control as a text box.</summary>
         protected internal TextBox TextBox => _hostedControl as TextBox;
+
+        private object _measuredFor;
+        private int _measuredHeight;
+
+        /// <summary>A text box's default size (its width; the height follows its text).</summary>
+        protected override System.Drawing.Size DefaultSize => new System.Drawing.Size(100, 23);
+
+        /// <summary>
+        /// The size an auto-sized editor takes: its width (the default width while it has none) and the height its
+        /// element measures at that width (a line of text in the style's frame).
+        /// </summary>
+        public override System.Drawing.Size GetPreferredSize(System.Drawing.Size proposedSize)
+        {
+            var e = Element;
+            if (e == null)
+                return base.GetPreferredSize(proposedSize);
+            int width = Width > 0 ? Width : DefaultSize.Width;
+            // Measuring marks the element for layout and repaints the control, whose painting places the text box and
+            // asks again: the height is measured once for a width, font and frame.
+            var styles = ThemeProvider.CurrentTheme as C1.Win.Input.Styles.InputEditorStyles;
+            var key = (width, Font, styles?.Font, styles?.Border, styles?.Padding, styles?.Margins);
+            if (_measuredFor != null && _measuredFor.Equals(key))
+                return new System.Drawing.Size(width, _measuredHeight);
+            int oldWidth = e.Width, oldHeight = e.Height;
+            bool autoWidth = e.AutoWidth, autoHeight = e.AutoHeight;
+            e.Width = width;
+            e.Height = -1;
+            e.Layout();
+            var size = new System.Drawing.Size(width, e.Height);
+            _measuredFor = key;
+            _measuredHeight = e.Height;
+            // The element keeps the size it was fitted to; the control's resize fits it again.
+            e.Width = oldWidth;
+            e.Height = oldHeight;
+            e.AutoWidth = autoWidth;
+            e.AutoHeight = autoHeight;
+            return size;
+        }
 
         protected virtual void SetHostedControl(Control control)
         {

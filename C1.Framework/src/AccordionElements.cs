@@ -28,6 +28,8 @@ namespace C1.Framework
         Column,
         /// <summary>The pickers' name (166) of Column.</summary>
         VertBounds = Column,
+        /// <summary>The rules manager's name (099) of Column.</summary>
+        VisibleChildren = Column,
     }
 
     public partial class Element
@@ -63,12 +65,15 @@ namespace C1.Framework
             TabStop = 2048,
             /// <summary>Only the children in view need layout (081's date list picker).</summary>
             Virtualized = 4096,
+            /// <summary>The element takes input (see Enabled); DesignBlocksInput is its opposite (028's column picker).</summary>
+            Enabled = 8192, DesignBlocksInput = 16384,
         }
 
         public bool GetFlags(ElementFlags flags)
         {
             if (_autoWidth) _flags |= ElementFlags.AutoWidth; else _flags &= ~ElementFlags.AutoWidth;
             if (_autoHeight) _flags |= ElementFlags.AutoHeight; else _flags &= ~ElementFlags.AutoHeight;
+            _flags = Enabled ? (_flags | ElementFlags.Enabled) & ~ElementFlags.DesignBlocksInput : (_flags | ElementFlags.DesignBlocksInput) & ~ElementFlags.Enabled;
             return (_flags & flags) == flags;
         }
 
@@ -274,10 +279,14 @@ namespace C1.Framework
             set => _toolTipText = value;
         }
 
-        protected override void AlignChildren(Graphics g) => AlignInContent(g);
+        protected override void AlignChildren(Graphics g) { if (_orientation == null) AlignInContent(g); else AlignStacked(g); }
 
         public override void OnClick(EventArgs e)
         {
+            // A button that overrides the parameterless OnClick (Part099.Elements.cs) gets the view's click there.
+            if (RouteClick())
+                return;
+            ClicksRaised++;
             base.OnClick(e);
             Click?.Invoke(this, e);
         }

@@ -301,7 +301,9 @@ namespace C1.Framework
             {
                 if (_enabled != value)
                 {
+                    var old = (StateFlags & ~(ElementFlags.Enabled | ElementFlags.DesignBlocksInput)) | (value ? ElementFlags.DesignBlocksInput : ElementFlags.Enabled);
                     _enabled = value;
+                    OnStateChanged(old);
                     Invalidate();
                 }
             }

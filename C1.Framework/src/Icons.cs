@@ -196,7 +196,7 @@ namespace C1.Framework
     }
 
     /// <summary>Draws a C1Icon in its content area, placed by the style's image alignment.</summary>
-    public class IconElement : Element
+    public partial class IconElement : Element
     {
         public C1Icon Icon { get; set; }
 
@@ -213,7 +213,12 @@ namespace C1.Framework
                     e.Children.Add(new IconElement { Icon = layer });
                 return e;
             }
-            return new IconElement { Icon = icon };
+            var element = icon is C1BitmapIcon bitmap ? new BitmapIconElement { Icon = bitmap } : new IconElement { Icon = icon };
+            // Before its first layout the element reports the icon's size (its sizing stays automatic),
+            // as the rules manager (099) reads it to scale it.
+            element.SetWidth(icon.Size.Width);
+            element.SetHeight(icon.Size.Height);
+            return element;
         }
 
         public static IconElement CreateElement(C1Icon icon, Style style)
@@ -235,7 +240,7 @@ namespace C1.Framework
             int i = (int)align;
             int x = Align(r.X, r.Width, sz.Width, (Alignment)(i % 3));
             int y = Align(r.Y, r.Height, sz.Height, (Alignment)(i / 3));
-            Color color = EffectiveForeColor;
+            Color color = _color.IsEmpty ? EffectiveForeColor : _color;
             if (!IsEnabled && color.A > 0)
                 color = Color.FromArgb(color.A / 2, color);
             if (Style != null && RenderStyle.ImageAllowFlip && RightToLeft)

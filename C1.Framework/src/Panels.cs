@@ -19,14 +19,17 @@ namespace C1.Framework
     /// Children side by side (a row) or one under another (a column), ChildSpacing apart; the
     /// cross direction follows the panel's alignment.
     /// </summary>
-    public abstract class LinePanel : BasePanel
+    public abstract partial class LinePanel : BasePanel
     {
-        private readonly bool _row;
+        private bool _row;
 
         protected LinePanel(bool row)
         {
             _row = row;
         }
+
+        /// <summary>True for a row (children side by side), false for a column.</summary>
+        internal bool IsRow => _row;
 
         protected override void LayoutChildren(Graphics g)
         {

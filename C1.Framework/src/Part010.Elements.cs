@@ -228,11 +228,24 @@ namespace C1.Framework
             if (stretch != null && content.Width > sum)
                 stretch.SetWidth(stretch.Width + content.Width - sum);
             int y = content.Y;
+            // The height the rows leave in the content area is shared among them (stacked up/down buttons).
+            int visibleRows = 0, rowsHeight = 0, shared = 0;
+            foreach (GridRow row in Rows)
+                if (row.Visible)
+                {
+                    visibleRows++;
+                    rowsHeight += row.Height;
+                }
+            int extra = Math.Max(0, content.Height - rowsHeight);
             foreach (GridRow row in Rows)
             {
                 if (!row.Visible) continue;
                 int rowHeight = row.Height;
-                if (Rows.Count == 1 && content.Height > rowHeight) rowHeight = content.Height;
+                if (extra > 0)
+                {
+                    shared++;
+                    rowHeight += extra * shared / visibleRows - extra * (shared - 1) / visibleRows;
+                }
                 row.SetLocation(content.X, y);
                 row.SetWidth(content.Width);
                 row.SetHeight(rowHeight);

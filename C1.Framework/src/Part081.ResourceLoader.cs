@@ -6,7 +6,7 @@ using System.Reflection;
 
 namespace C1.Framework
 {
-    internal static class ResourceLoader
+    internal static partial class ResourceLoader
     {
         /// <summary>
         /// Returns the stream of the first resource of <paramref name="assembly"/> whose name ends with

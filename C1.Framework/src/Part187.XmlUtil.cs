@@ -8,7 +8,7 @@ using System.Xml;
 
 namespace C1.Framework
 {
-    internal static class XmlUtil
+    internal static partial class XmlUtil
     {
         /// <summary>An element with no attributes or children: every read from it gives the default.</summary>
         internal static readonly XmlNode EmptyNode = new XmlDocument().CreateElement("empty");

@@ -62,7 +62,7 @@ namespace C1.Framework
     }
 
     /// <summary>A scroll bar of a <see cref="ScrollBarPanel"/>: line buttons at the ends, page buttons and the thumb between.</summary>
-    public class ScrollBarElement : BasePanel
+    public partial class ScrollBarElement : BasePanel
     {
         private const int LineStep = 16;
         private readonly ScrollBarPanel _owner;

@@ -43,8 +43,6 @@ namespace C1.Framework
     {
         private Timer _timer;
 
-        public void OnClick() => OnClick(EventArgs.Empty);
-
         public override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
@@ -150,7 +148,8 @@ namespace C1.Framework
             Text = text;
         }
 
-        public void OnClick() => OnClick(EventArgs.Empty);
+        /// <summary>Clicks the button: raises <see cref="Click"/> through OnClick(EventArgs).</summary>
+        protected virtual void OnClick() => OnClick(EventArgs.Empty);
     }
 
     public partial class StackPanel
@@ -294,6 +293,7 @@ namespace C1.Framework
                 _scroll = p;
                 if (c != null)
                     c.SetLocation(b.X + p.X, b.Y + p.Y);
+                ScrollPositionChanged?.Invoke(this, EventArgs.Empty);
                 Invalidate();
             }
         }

@@ -77,7 +77,9 @@ namespace C1.Framework
     // have values of their own); Stretch is Spread.
     public enum Alignment { Near, Center, Far, Spread, FarAway, Left, Right, Bottom, Default, Stretch = Spread,
         // The pickers' (166) corner names, read on the axis they are set on.
-        LeftCenter = Left, CenterBottom = Center }
+        LeftCenter = Left, CenterBottom = Center,
+        // The rules manager's (099) name of the top edge.
+        Top = Near }
 
     public enum ImageAlignment { TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight,
         // Horizontal then vertical Near/Center/Far names of the same corners.
@@ -96,6 +98,8 @@ namespace C1.Framework
     public enum ImageScaling { Auto, Centered, Stretched, Tiled, UniformContained, UniformCovered, UniformHorizontal, UniformVertical, Fit = Auto, Clip = Centered,
         // The image at its own size (240).
         None = Centered, Native = Centered,
+        // The data filter's (145) name of the image at its own size.
+        Normal = Centered,
         // The input editors' names (144): Hide draws no image; the Tile variants tile the image.
         Hide = 100, Scale = UniformContained, Stretch = Stretched, Tile = Tiled, TileStretch = 101, TileFlipX = 102, TileFlipY = 103,
         // The pickers' names (166): SizeToFit scales the image into the box; ShrinkOnly only shrinks a larger one.
@@ -105,7 +109,7 @@ namespace C1.Framework
 
     public enum TextDirection { Normal, Up, Down, Left, Horizontal = Normal, VerticalAscending = Up, VerticalDescending = Down }
 
-    public enum ShowAsMonochrome { Default, Auto, Always, Never }
+    public enum ShowAsMonochrome { Default, Auto, Always, Never, /* the rules manager's (099) names */ ShowAsMonochromeOn = Always, ShowAsMonochromeOff = Never, None = Never }
 
-    public enum Stretch { Default, None, Fill, Uniform, UniformToFill }
+    public enum Stretch { Default, None, Fill, Uniform, UniformToFill, /* the rules manager's (099) name */ NoStretch = None }
 }

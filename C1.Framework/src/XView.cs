@@ -198,8 +198,10 @@ namespace C1.Framework
             _pressed = null;
             if (pressed == null)
                 return;
+            int clicks = ButtonElement.ClicksRaised;
             pressed.OnMouseUp(e);
-            if (pressed.IsEnabled && HitTest(e.Location) == pressed)
+            // A button that raised its click in its own OnMouseUp (Part099.Elements.cs) is not clicked again.
+            if (pressed.IsEnabled && HitTest(e.Location) == pressed && ButtonElement.ClicksRaised == clicks)
                 pressed.OnClick(EventArgs.Empty);
             SetHot(HitTest(e.Location));
         }

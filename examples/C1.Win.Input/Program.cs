@@ -6,7 +6,8 @@ using C1.Win.Input;
 // A form with the input editors: a C1TextBox holding a decimal value shown in currency format,
 // a C1Label showing a date in a custom format, a C1CheckBox, a C1Button that counts its clicks and a
 // C1DropDownControl whose drop-down holds a list (selecting a list item closes it and sets its text)
-// and a C1ComboBox filled with items, one selected.
+// and a C1ComboBox filled with items, one selected; a C1NumericEdit with a value in standard number format,
+// stepped up twice by its increment, and a C1MaskedTextBox with a phone mask given a number that fits it.
 // With an argument the form is drawn into that PNG file and closed.
 static class Program
 {
@@ -34,7 +35,7 @@ static class Program
     [STAThread]
     static void Main(string[] args)
     {
-        var form = new Form { Text = "C1.Win.Input", ClientSize = new Size(320, 220) };
+        var form = new Form { Text = "C1.Win.Input", ClientSize = new Size(320, 290) };
 
         var textBox = Create(() => new C1TextBox());
         textBox.SetBounds(10, 10, 200, 24);
@@ -72,7 +73,19 @@ static class Program
         combo.Items.AddRange(new[] { "Small", "Medium", "Large" });
         combo.SelectedIndex = 2;
 
-        form.Controls.AddRange(new Control[] { textBox, label, check, button, dropDown, combo });
+        var numeric = Create(() => new C1NumericEdit());
+        numeric.SetBounds(10, 218, 200, 24);
+        numeric.DisplayFormat.FormatType = FormatType.StandardNumber;
+        numeric.Increment = 0.25m;
+        numeric.Value = 1234.5m;
+        numeric.UpDownButtonClick += (s, e) => Console.WriteLine($"NumericEdit: spin {(e.Delta > 0 ? "up" : "down")}");
+
+        var masked = Create(() => new C1MaskedTextBox());
+        masked.SetBounds(10, 252, 200, 24);
+        masked.MaskInfo.EditMask = "(999) 000-0000";
+        masked.InvalidInput += (s, e) => Console.WriteLine("MaskedTextBox: character rejected");
+
+        form.Controls.AddRange(new Control[] { textBox, label, check, button, dropDown, combo, numeric, masked });
         form.Shown += (s, e) =>
         {
             button.PerformClick();
@@ -85,6 +98,12 @@ static class Program
             combo.DroppedDown = true;
             Console.WriteLine($"ComboBox: item {combo.SelectedIndex} text '{combo.Text}', list open {combo.DroppedDown}");
             combo.DroppedDown = false;
+            numeric.SpinUp();
+            numeric.SpinUp();
+            Console.WriteLine($"NumericEdit: value {numeric.Value}");
+            masked.Text = "(555) 123-4567";
+            Console.WriteLine($"MaskedTextBox: text '{masked.Text}', value '{masked.Value}'");
+            Console.WriteLine($"NumericEdit: text '{numeric.Text}'");
             if (args.Length > 0)
             {
                 Application.DoEvents();

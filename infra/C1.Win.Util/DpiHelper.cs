@@ -7,7 +7,7 @@ using C1.Framework;
 namespace C1.Win.Util
 {
     /// <summary>Scales style measures from 96 DPI to a device DPI.</summary>
-    internal static class DpiHelper
+    internal static partial class DpiHelper
     {
         private static int s_systemDpi;
 

@@ -446,7 +446,7 @@ namespace C1.Win.FlexGrid
 
 		internal void CreateColumnPickerListView()
 		{
-#if COLUMN_PICKER // the column picker UI (ColumnPicker/) is left out of this build
+#if COLUMN_PICKER // the column picker UI (ColumnPicker/); the project defines COLUMN_PICKER
 			SetColumnPickerView(new C1.Win.FlexGrid.ColumnPicker.ColumnPickerListView(this));
 #endif
 		}
@@ -812,7 +812,7 @@ namespace C1.Win.FlexGrid
             // item or button.
             if (DateTime.UtcNow.Ticks - _columnPickerClosedTicks > COLUMN_PICKER_CLOSE_INTERVAL)
             {
-#if COLUMN_PICKER // the column picker UI (ColumnPicker/) is left out of this build
+#if COLUMN_PICKER // the column picker UI (ColumnPicker/); the project defines COLUMN_PICKER
                 var owner = new C1.Win.FlexGrid.ColumnPicker.ColumnPickerOwner();
                 owner.Initialize(this, ColumnPickerView, theme);
                 owner.ColumnPickerFormClosed += (o, e) =>

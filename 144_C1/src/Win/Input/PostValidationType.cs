@@ -6,6 +6,8 @@ namespace C1.Win.Input
     public enum PostValidationType
     {
         ValuesAndIntervals,
-        PostValidatingEvent
+        PostValidatingEvent,
+        /// <summary>The value must be a number; PostValidated handlers may still refuse it.</summary>
+        Decimal
     }
 }

@@ -12,6 +12,7 @@ namespace C1.Win.FlexGrid.ColumnPicker
     using C1.UIA.ColumnPicker;
     using System.Drawing;
     using C1.Win.Shared.Themes;
+    using Alignment = C1.Framework.Alignment; // both C1.Framework and C1.Win.Themes.Shared name an Alignment
 
     /// <summary>
     /// Scrollable four-column checkbox list of grid columns with an optional search box above it.

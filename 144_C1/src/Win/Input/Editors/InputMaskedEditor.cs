@@ -106,7 +106,7 @@ namespace C1.Win.Input.Editors
     /// <param name="setDbNull">Indicates whether the value should be set with
     /// dbNull.</param>
     /// <returns>Returns the mask error reason.</returns>
-    protected override (bool innerEmpty, bool innerSetDbNull, ErrorReason errorReason) 
+    protected override (bool empty, bool useInternalNull, ErrorReason reason) 
       InitEmptyAndReset(string text, bool empty, bool setDbNull)
     {
       // Returns a tuple of (empty, success, error); in the masked branches the second item is the

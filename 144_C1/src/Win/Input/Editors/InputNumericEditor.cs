@@ -266,7 +266,7 @@ namespace C1.Win.Input.Editors
     /// <param name="setDbNull">Indicates whether the value should be set with
     /// dbNull.</param>
     /// <returns>Returns error reason of the initialization.</returns>
-    protected override (bool innerEmpty, bool innerSetDbNull, ErrorReason errorReason) 
+    protected override (bool empty, bool useInternalNull, ErrorReason reason) 
       InitEmptyAndReset(string text, bool empty, bool setDbNull)
     {
       if (empty)
@@ -283,7 +283,7 @@ namespace C1.Win.Input.Editors
       return !_numericInputHelper.Active;
     }
 
-    protected override (bool propose, ErrorReason errorReason) TypedParsing(
+    protected override (bool isProcessed, ErrorReason reason) TypedParsing(
       ref object parsedValue, ErrorInfo errorInfo, bool raiseEvents)
     {
       try

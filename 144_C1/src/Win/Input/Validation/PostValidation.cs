@@ -641,10 +641,20 @@ namespace C1.Win.Input.Validation
 						errorInfo.ErrorMessage = Localization.Strings.Errors.PostValidationError;
 					}
 					return eventArgs.Succeeded;
+
+				case PostValidationType.Decimal:
+					// A number goes to the Validated handlers, which may still refuse it (Succeeded).
+					if (value is DBNull ? AllowDbNull : decimal.TryParse(Convert.ToString(value, CultureInfo.InvariantCulture), NumberStyles.Any, CultureInfo.InvariantCulture, out _))
+					{
+						var decimalArgs = new PostValidationEventArgs(value, this, errorInfo);
+						OnValidated(decimalArgs);
+						return decimalArgs.Succeeded;
+					}
+					break;
 			}
 
-			// Only the ValuesAndIntervals path reaches this point, because the event path has
-			// already returned. An unknown Validation value leaves validated false.
+			// Only the ValuesAndIntervals path (and a Decimal value that is no number) reaches
+			// this point, because the event path has already returned. An unknown Validation value leaves validated false.
 			if (validated)
 			{
 				OnValidated(new PostValidationEventArgs(value, this, errorInfo));

@@ -498,9 +498,9 @@ namespace C1.Win.Input.Base.Views
                             _mainPanel.Columns[3].Visible = true;
                             _mainPanel[0, 3].Element = _downRightButton;
                         }
-                        // InsideUpDown stacks both buttons in one panel in column 3 and leaves
-                        // column 0 hidden.
-                        if (settings.Alignment == UpDownButtonAlignment.InsideUpDown)
+                        // InsideUpDown, the default, stacks both buttons in one panel in column 3
+                        // and leaves column 0 hidden.
+                        if (settings.Alignment == UpDownButtonAlignment.InsideUpDown || settings.Alignment == UpDownButtonAlignment.Default)
                         {
                             _upDownPanel.Visible = true;
                             _mainPanel.Columns[3].Visible = true;

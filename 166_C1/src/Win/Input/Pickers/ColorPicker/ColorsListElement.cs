@@ -1,4 +1,5 @@
 using C1.Framework;
+using C1.Win.Input.Pickers.ColorPicker.Styles;
 using C1.Win.Input.Styles;
 using C1.Win.Themes;
 using System.Windows.Forms;
