@@ -176,7 +176,7 @@ namespace C1.Win.RulesManager
                 !Options.CanEditName ||
                 !Options.CanChangePriority ||
                 Options.AllowedRules != RuleTypes.All ||
-                Options.PopupPlacement != PopupPlacement.Right ||
+                Options.PopupPlacement != PopupPlacement.Default || // the ViewOptions default (was another edition's Right)
                 !Options.IsExpressionButtonVisible ||
                 !Options.IsRuleNameVisible ||
                 !Options.IsRuleCheckBoxVisible ||

@@ -11,13 +11,19 @@ namespace C1.Win.DataFilter
 {
     /// <summary>
     /// The data filter control (no part holds it): binds a <see cref="DataFilterModel"/> to a data
-    /// source and applies its filters to the source's view.
+    /// source and applies its filters to the source's view. It shows the filters in the drawn view
+    /// (<see cref="View.DataFilterView"/> in an element view, kept in step with the model by the
+    /// <see cref="DataFilterPresenter"/>).
     /// </summary>
     [ToolboxItem(true)]
     [Designer("C1.Win.DataFilter.Design.C1DataFilterDesigner, C1.Win.DataFilter.6.Design")]
     public class C1DataFilter : Control, ISupportInitialize
     {
         private readonly DataFilterModel _model;
+        private readonly InternalXView _xview;
+        private readonly View.DataFilterView _filterView;
+        private readonly Styles.DataFilterThemeProvider _themeProvider;
+        private readonly DataFilterPresenter _presenter;
 
         public C1DataFilter()
         {
@@ -29,7 +35,23 @@ namespace C1.Win.DataFilter
             _model.FilterChanged += (s, e) => FilterChanged?.Invoke(this, e);
             _model.BeforeTooltipShow += (s, e) => BeforeTooltipShow?.Invoke(this, e);
             ProviderInfo.Validate(typeof(C1DataFilter), this);
+
+            _themeProvider = new Styles.DataFilterThemeProvider(this);
+            _filterView = new View.DataFilterView();
+            _xview = new InternalXView
+            {
+                Dock = DockStyle.Fill,
+                BorderStyle = BorderStyle.None,
+                ScrollBars = ScrollBars.Vertical,
+                AutoSizeElement = C1.Framework.AutoSizeElement.Column,
+                Element = _filterView,
+            };
+            Controls.Add(_xview);
+            _presenter = new DataFilterPresenter(_filterView, _model, _themeProvider);
         }
+
+        /// <summary>The element view that draws the filters.</summary>
+        internal C1.Framework.XView FilterView => _xview;
 
         [C1Category("Data"), C1Description("C1DataFilter.DataSource", "Gets or sets the data source the filters apply to.")]
         [DefaultValue(null), AttributeProvider(typeof(IListSource))]
@@ -138,6 +160,8 @@ namespace C1.Win.DataFilter
         {
             if (disposing)
             {
+                _presenter.Dispose();
+                _themeProvider.Dispose();
                 _model.Dispose();
             }
             base.Dispose(disposing);

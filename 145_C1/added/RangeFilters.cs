@@ -56,10 +56,11 @@ namespace C1.DataFilter
         public EditorsType EditorsType { get => _editorsType; set => SetField(ref _editorsType, value); }
 
         [C1Category("Behavior"), C1Description("RangeFilter.LowerValue", "Gets or sets the lower value of the range.")]
-        public double LowerValue { get => _lowerValue; set => SetLowerValue(value, false); }
+        // The drawn view reads the range as numbers: an unset lower (upper) value is the minimum (maximum).
+        public double LowerValue { get => double.IsNaN(_lowerValue) ? Minimum : _lowerValue; set => SetLowerValue(value, false); }
 
         [C1Category("Behavior"), C1Description("RangeFilter.UpperValue", "Gets or sets the upper value of the range.")]
-        public double UpperValue { get => _upperValue; set => SetUpperValue(value, false); }
+        public double UpperValue { get => double.IsNaN(_upperValue) ? Maximum : _upperValue; set => SetUpperValue(value, false); }
 
         [C1Category("Behavior"), C1Description("RangeFilter.Maximum", "Gets or sets the maximum of the range.")]
         public double Maximum
@@ -68,7 +69,7 @@ namespace C1.DataFilter
             set
             {
                 double d = value < Minimum ? Minimum : value;
-                if (SetField(ref _maximum, d) && !double.IsNaN(UpperValue))
+                if (SetField(ref _maximum, d) && !double.IsNaN(_upperValue) && _upperValue > d)
                 {
                     UpperValue = d;
                 }
@@ -82,7 +83,7 @@ namespace C1.DataFilter
             set
             {
                 double d = value > Maximum ? Maximum : value;
-                if (SetField(ref _minimum, d) && !double.IsNaN(LowerValue))
+                if (SetField(ref _minimum, d) && !double.IsNaN(_lowerValue) && _lowerValue < d)
                 {
                     LowerValue = d;
                 }
@@ -94,8 +95,8 @@ namespace C1.DataFilter
         {
             get
             {
-                bool lowerAtMin = double.IsNaN(LowerValue) || LowerValue == Minimum;
-                bool upperAtMax = double.IsNaN(UpperValue) || UpperValue == Maximum;
+                bool lowerAtMin = double.IsNaN(_lowerValue) || LowerValue == Minimum;
+                bool upperAtMax = double.IsNaN(_upperValue) || UpperValue == Maximum;
                 if (lowerAtMin && upperAtMax)
                 {
                     return new CombinationExpression();
@@ -130,7 +131,7 @@ namespace C1.DataFilter
         public void SetLowerValue(double value, bool applyFilter)
         {
             if (_resetting) return;
-            double d = Math.Min(Math.Max(value, Minimum), double.IsNaN(UpperValue) ? Maximum : UpperValue);
+            double d = Math.Min(Math.Max(value, Minimum), UpperValue);
             if (_lowerValue != d)
             {
                 _lowerValue = d;
@@ -142,7 +143,7 @@ namespace C1.DataFilter
         public void SetUpperValue(double value, bool applyFilter)
         {
             if (_resetting) return;
-            double d = Math.Max(Math.Min(value, Maximum), double.IsNaN(LowerValue) ? Minimum : LowerValue);
+            double d = Math.Max(Math.Min(value, Maximum), LowerValue);
             if (_upperValue != d)
             {
                 _upperValue = d;
@@ -204,11 +205,17 @@ namespace C1.DataFilter
         [DefaultValue(true)]
         public bool EditorsVisible { get => _editorsVisible; set => SetField(ref _editorsVisible, value); }
 
+        // The drawn view reads the range as dates: an unset lower (upper) value is the first (last) date.
         [C1Category("Behavior"), C1Description("DateRangeFilter.LowerValue", "Gets or sets the lower date of the range.")]
-        public DateTime? LowerValue { get => _lowerValue; set => SetLowerValue(value, false); }
+        public DateTime LowerValue { get => _lowerValue ?? Minimum; set => SetLowerValue(value, false); }
 
         [C1Category("Behavior"), C1Description("DateRangeFilter.UpperValue", "Gets or sets the upper date of the range.")]
-        public DateTime? UpperValue { get => _upperValue; set => SetUpperValue(value, false); }
+        public DateTime UpperValue { get => _upperValue ?? Maximum; set => SetUpperValue(value, false); }
+
+        /// <summary>Gets the calendar settings of the range's date pickers.</summary>
+        [C1Category("Appearance"), C1Description("DateRangeFilter.CalendarSettings", "Gets the calendar settings of the date pickers.")]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public CalendarSettings CalendarSettings { get; } = new CalendarSettings();
 
         [C1Category("Behavior"), C1Description("DateRangeFilter.Maximum", "Gets or sets the last date of the range.")]
         public DateTime Maximum
@@ -217,7 +224,7 @@ namespace C1.DataFilter
             set
             {
                 var v = value.Date < Minimum ? Minimum : value.Date;
-                if (SetField(ref _maximum, v) && UpperValue != null && v < UpperValue)
+                if (SetField(ref _maximum, v) && _upperValue != null && v < _upperValue)
                 {
                     UpperValue = v;
                 }
@@ -231,7 +238,7 @@ namespace C1.DataFilter
             set
             {
                 var v = value.Date > Maximum ? Maximum : value.Date;
-                if (SetField(ref _minimum, v) && LowerValue != null && v > LowerValue)
+                if (SetField(ref _minimum, v) && _lowerValue != null && v > _lowerValue)
                 {
                     LowerValue = v;
                 }
@@ -243,8 +250,8 @@ namespace C1.DataFilter
         {
             get
             {
-                bool lowerAtMin = LowerValue == null || LowerValue <= Minimum;
-                bool upperAtMax = UpperValue == null || UpperValue >= Maximum;
+                bool lowerAtMin = _lowerValue == null || LowerValue <= Minimum;
+                bool upperAtMax = _upperValue == null || UpperValue >= Maximum;
                 if (lowerAtMin && upperAtMax)
                 {
                     return new CombinationExpression();
@@ -254,9 +261,9 @@ namespace C1.DataFilter
                     FilterCombination = FilterCombination.And,
                     Expressions =
                     {
-                        new OperationExpression { FilterOperation = FilterOperation.GreaterThanOrEqual, Value = lowerAtMin ? Minimum : LowerValue.Value.Date, PropertyName = PropertyName },
+                        new OperationExpression { FilterOperation = FilterOperation.GreaterThanOrEqual, Value = lowerAtMin ? Minimum : LowerValue.Date, PropertyName = PropertyName },
                         // The upper date counts as a whole day.
-                        new OperationExpression { FilterOperation = FilterOperation.LessThan, Value = upperAtMax ? Maximum : UpperValue.Value.Date.AddDays(1), PropertyName = PropertyName },
+                        new OperationExpression { FilterOperation = FilterOperation.LessThan, Value = upperAtMax ? Maximum : UpperValue.Date.AddDays(1), PropertyName = PropertyName },
                     }
                 };
             }
@@ -283,7 +290,7 @@ namespace C1.DataFilter
             if (d != null)
             {
                 if (d < Minimum) d = Minimum;
-                if (UpperValue != null && d > UpperValue) d = UpperValue;
+                if (_upperValue != null && d > _upperValue) d = _upperValue;
             }
             if (_lowerValue != d)
             {
@@ -299,7 +306,7 @@ namespace C1.DataFilter
             if (d != null)
             {
                 if (d > Maximum) d = Maximum;
-                if (LowerValue != null && d < LowerValue) d = LowerValue;
+                if (_lowerValue != null && d < _lowerValue) d = _lowerValue;
             }
             if (_upperValue != d)
             {

@@ -53,7 +53,9 @@ namespace C1.Win.Calendar
 		TaiwanCalendar,
 		TaiwanLunisolarCalendar,
 		ThaiBuddhistCalendar,
-		UmAlQuraCalendar
+		UmAlQuraCalendar,
+		/// <summary>The data filter's (145) name of <see cref="GregorianCalendar"/>.</summary>
+		Gregorian = GregorianCalendar
 	}
 
 }

@@ -115,7 +115,7 @@ namespace C1.Win.Themes
         }
 
         /// <summary>The theme object last applied, for providers that pass it on.</summary>
-        protected object InnerTheme => Theme;
+        protected internal object InnerTheme => Theme;
 
         public void Dispose()
         {

@@ -3,12 +3,15 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
+using C1.Framework;
 using System.Windows.Forms;
 using C1.Win.DataFilter;
 
-// Binds a C1DataFilter to a table of products; the filter generates one filter per column. Once the
-// form is shown, the Color checklist selects "Red" and the Price range is set to 10..100; the list
-// shows the rows the filter lets through. With an argument the form is drawn into that PNG file and closed.
+// Binds a C1DataFilter to a table of products; the filter generates one filter per column and draws
+// them. Once the form is shown, the mouse ticks "Red" in the drawn Color checklist and drags the Price
+// range's lower thumb to the middle of its slider; the list shows the rows the filter lets through.
+// With an argument the form (the drawn filters beside the rows) is drawn into that PNG file and closed.
 static class Program
 {
     [STAThread]
@@ -25,7 +28,7 @@ static class Program
         table.Rows.Add("Shaft", "Green", 75.0, false);
         table.Rows.Add("Wheel", "Red", 90.0, false);
 
-        var form = new Form { Text = "C1DataFilter", ClientSize = new Size(360, 240) };
+        var form = new Form { Text = "C1DataFilter", ClientSize = new Size(520, 620) };
         C1DataFilter filter;
         try { filter = new C1DataFilter(); }
         catch (LicenseException ex)
@@ -35,6 +38,7 @@ static class Program
             filter = new C1DataFilter();
         }
         filter.Dock = DockStyle.Left;
+        filter.Width = 300;
         filter.DataSource = table;
         var rows = new ListBox { Dock = DockStyle.Fill };
         form.Controls.Add(rows);
@@ -52,12 +56,19 @@ static class Program
 
         form.Shown += (s, e) =>
         {
-            var color = filter.Filters.OfType<ChecklistFilter>().First(f => f.PropertyName == "Color");
-            color.Items.First(i => "Red".Equals(i.Value)).Selected = true;
+            var view = filter.Controls.OfType<XView>().Single();
+            var red = Walk(view.Element).First(x => x.Visible && x.GetType().Name == "CheckListItemElement"
+                && Walk(x).OfType<TextElement>().Any(t => t.Text == "Red"));
+            Mouse(view, "OnMouseDown", Middle(view, red));
+            Mouse(view, "OnMouseUp", Middle(view, red));
+            var slider = Walk(view.Element).First(x => x.Visible && x.GetType().Name == "RangeSliderElement");
+            var thumb = slider.Children.Cast<Element>().First();
+            var to = new Point(Middle(view, slider).X, Middle(view, thumb).Y);
+            Mouse(view, "OnMouseDown", Middle(view, thumb));
+            Mouse(view, "OnMouseMove", to);
+            Mouse(view, "OnMouseUp", to);
             var price = filter.Filters.OfType<RangeFilter>().First(f => f.PropertyName == "Price");
-            price.LowerValue = 10;
-            // Applies the filters and returns when they are applied (here, on the UI thread).
-            filter.ApplyFilter();
+            Console.WriteLine("Color: Red ticked; Price from " + price.LowerValue);
             ShowRows();
             foreach (var item in rows.Items)
                 Console.WriteLine(item);
@@ -67,11 +78,35 @@ static class Program
                 using (var bmp = new Bitmap(form.ClientSize.Width, form.ClientSize.Height))
                 {
                     rows.DrawToBitmap(bmp, rows.Bounds);
+                    view.DrawToBitmap(bmp, new Rectangle(filter.Location, view.Size));
                     bmp.Save(args[0]);
                 }
                 form.Close();
             }
         };
         Application.Run(form);
+    }
+
+    static System.Collections.Generic.IEnumerable<Element> Walk(Element e) => new[] { e }.Concat(e.Children.Cast<Element>().SelectMany(Walk));
+
+    static Point Middle(XView view, Element e)
+    {
+        view.Element.Layout();
+        var p = new Point(e.Width / 2, e.Height / 2);
+        for (var a = e; a != null; a = a.Parent)
+            p.Offset(a.X, a.Y);
+        return p;
+    }
+
+    /// <summary>A left-button mouse event on the element view at p; the filter applies as the messages are pumped.</summary>
+    static void Mouse(XView view, string method, Point p)
+    {
+        typeof(XViewLight).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0) });
+        for (int i = 0; i < 10; i++)
+        {
+            Application.DoEvents();
+            System.Threading.Thread.Sleep(20);
+        }
     }
 }

@@ -11,22 +11,21 @@ using Rule = C1.Win.RulesManager.Rule;
 
 // Conditional formatting of a DataGridView bound to a table: two rules (a condition and a style
 // each) are attached to the grid through the rules model, which gives each cell its style.
-// Then one rule is edited and the other removed. The C1RulesManager control itself is not in the
-// build yet (see README), so the rules are listed in a list box.
+// Then one rule is edited and the other removed; the rules are listed in a list box.
 // With an argument the form is drawn into that PNG file and closed.
+// With "control" (and an optional PNG name) the C1RulesManager control is shown beside a C1FlexGrid
+// instead (ControlDemo.cs).
 static class Program
 {
     [STAThread]
     static void Main(string[] args)
     {
-        var table = new DataTable();
-        table.Columns.Add("Product", typeof(string));
-        table.Columns.Add("Price", typeof(double));
-        table.Columns.Add("Stock", typeof(int));
-        table.Rows.Add("Tea", 3.5, 120);
-        table.Rows.Add("Coffee", 12.0, 8);
-        table.Rows.Add("Cocoa", 7.25, 0);
-        table.Rows.Add("Chai", 5.0, 40);
+        if (args.Length > 0 && args[0] == "control")
+        {
+            ControlDemo.Run(Table(), args.Length > 1 ? args[1] : null);
+            return;
+        }
+        var table = Table();
 
         var form = new Form { Text = "Conditional formatting", ClientSize = new Size(420, 260) };
         var grid = new DataGridView { Dock = DockStyle.Fill, DataSource = table, ReadOnly = true, AllowUserToAddRows = false };
@@ -79,6 +78,19 @@ static class Program
             }
         };
         Application.Run(form);
+    }
+
+    static DataTable Table()
+    {
+        var table = new DataTable();
+        table.Columns.Add("Product", typeof(string));
+        table.Columns.Add("Price", typeof(double));
+        table.Columns.Add("Stock", typeof(int));
+        table.Rows.Add("Tea", 3.5, 120);
+        table.Rows.Add("Coffee", 12.0, 8);
+        table.Rows.Add("Cocoa", 7.25, 0);
+        table.Rows.Add("Chai", 5.0, 40);
+        return table;
     }
 
     static Rule NewRule(string name, string expression, ItemStyle style, params string[] fields)

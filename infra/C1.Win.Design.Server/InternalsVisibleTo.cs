@@ -14,3 +14,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.ExpressionEditor.Design.Server")]
 [assembly: InternalsVisibleTo("C1.Win.TrueDBGrid.Design.Server")]
 [assembly: InternalsVisibleTo("C1.Win.RulesManager.Design.Server")]
+[assembly: InternalsVisibleTo("C1.Win.Input.Pickers.Design.Server")]

@@ -11,6 +11,8 @@ namespace C1.Win.Design.Server.Designers.Generic
         protected IDesignerHost Host => GetService<IDesignerHost>();
 
         protected IComponentChangeService ComponentChangeService => GetService<IComponentChangeService>();
+
+        internal void SetPropertyValue(object value, string propName, string transactionName) => DesignerUtil.SetPropertyValue(Component, value, propName, transactionName);
     }
 
     internal partial class C1ParentControlDesigner

@@ -41,3 +41,4 @@ using System.Runtime.CompilerServices;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.TrueDBGrid")]
 [assembly: InternalsVisibleTo("BELVIVAN.Data.Entity.6")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.RulesManager")]
+[assembly: InternalsVisibleTo("C1.Win.GanttView")]

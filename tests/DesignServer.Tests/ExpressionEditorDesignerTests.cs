@@ -29,3 +29,23 @@ public class ExpressionEditorDesignerTests
         Assert.True(editor.SyntaxHighlighting);
     }
 }
+
+public class ExpressionEditorPanelDesignerTests
+{
+    [Fact]
+    public void ResetCategoriesRequestPutsBackTheDefaultTree()
+    {
+        var host = new DesignerHost(typeof(C1ExpressionEditorDesigner).Assembly);
+        ((Form)host.CreateComponent(typeof(Form))).ClientSize = new Size(400, 300);
+        var panel = host.Drop<C1ExpressionEditorPanel>();
+        panel.Categories.RemoveAt(0);
+        Assert.Equal(3, panel.Categories.Count);
+
+        host.SendRequest<C1.Win.Design.Protocol.Endpoints.ExpressionEditor.ResetCategoriesResponse>("ExpressionEditor/ResetCategories",
+            new C1.Win.Design.Protocol.Endpoints.ExpressionEditor.ResetCategoriesRequest(panel));
+
+        Assert.Equal(new[] { CategoryType.Functions, CategoryType.Operator, CategoryType.Field, CategoryType.Constant },
+            panel.Categories.Select(c => c.Type).ToArray());
+        Assert.Equal(6, panel.Categories[0].SubCategories.Count);
+    }
+}

@@ -5,7 +5,7 @@ using C1.Win.RulesManager.Design.Server.Editors;
 using Microsoft.DotNet.DesignTools.Services;
 using Xunit;
 
-// The rules manager control is out of the build; its design server's editors edit the rule model.
+// The rules manager control's designer and its design server's editors of the rule model.
 public class RulesManagerDesignerTests
 {
     [Fact]
@@ -27,5 +27,22 @@ public class RulesManagerDesignerTests
 
         host.Undo();
         Assert.Empty(rule.AppliesTo);
+    }
+
+    [Fact]
+    public void RemoveRulesActionClearsTheRulesAsOneUndoableStep()
+    {
+        var host = new DesignerHost(typeof(SelectionRangeUITypeEditor).Assembly);
+        ((System.Windows.Forms.Form)host.CreateComponent(typeof(System.Windows.Forms.Form))).ClientSize = new System.Drawing.Size(400, 300);
+        var manager = host.Drop<C1RulesManager>();
+        manager.Rules.Add(new Rule { Name = "Expensive", Expression = "=[CurrentValue] > 10" });
+        var designer = (C1.Win.RulesManager.Design.Server.Designers.C1RulesManagerDesigner)host.GetDesigner(manager);
+
+        designer.RemoveRules();
+        Assert.Empty(manager.Rules);
+        Assert.Equal("RemoveRules", host.UndoSteps.Last());
+
+        host.Undo();
+        Assert.Equal("Expensive", manager.Rules.Single().Name);
     }
 }

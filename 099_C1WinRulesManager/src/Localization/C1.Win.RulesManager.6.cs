@@ -758,7 +758,7 @@ namespace C1.Win.RulesManager.View {
 
     using C1.Win.RulesManager.Styles;
     using C1.Framework;
-    using Font = C1.Win.RulesManager.Styles.Font;
+    // No element below names Font; the alias named a Styles.Font of another edition (in no part).
     
     internal static class ElementExt
     {

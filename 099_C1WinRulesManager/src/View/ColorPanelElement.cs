@@ -31,7 +31,7 @@ namespace C1.Win.RulesManager.View
 
             _currentElement = _transparent =  new TransparentBtnElement();
             _palette = new PaletteElement();
-            _otherPalette = new PaletteElement(isOtherPallete: true);
+            _otherPalette = new PaletteElement(null, addBtn: true); // the "other" palette: no preset colours, an add button
             _label = new LabelElement(Strings.Other);
             _transparent.ValueChanged += OnColorChanged;
             _palette.ValueChanged += OnColorChanged;

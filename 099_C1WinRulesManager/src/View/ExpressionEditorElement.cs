@@ -185,7 +185,7 @@ namespace C1.Win.RulesManager.View
             {
                 // Only the normal state is reset; the hot and pressed styles keep whatever
                 // SetInvalid wrote into them.
-                StateElementStyle baseStyle = GetBaseStyle(Theme);
+                StateElementStyle baseStyle = GetBaseStyle(Theme) as StateElementStyle;
                 baseStyle?.ApplyToStyle(Style);
                 if (!IsDirty)
                     SetDirty(true);

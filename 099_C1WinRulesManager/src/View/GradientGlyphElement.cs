@@ -47,7 +47,7 @@ namespace C1.Win.RulesManager.View
             if (provider == null)
                 ds.BackBrushProvider = provider = new BackgroundBrushProvider();
 
-            provider.GradientMode = GradientMode.Vertical;
+            provider.GradientMode = C1.Win.Themes.Shared.GradientMode.Vertical;
             provider.BackColor = src.ForeColor;
             provider.GradientColor = Color.Transparent;
         }

@@ -38,7 +38,7 @@ namespace C1.Win.RulesManager.View
 
 			Style = new Style()
 			{
-				ChildSpacing = HighDpi.GetSize(c_childSpacing)
+				ChildSpacing = Util.HighDpi.GetSize(c_childSpacing)
 			};
 
 			_button = new SplitButtonElement<GradientPointType>()

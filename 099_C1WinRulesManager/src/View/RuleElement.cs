@@ -3,7 +3,7 @@ using C1.Win.RulesManager.Accessibility;
 using C1.Win.RulesManager.Localization;
 using C1.Win.RulesManager.Model;
 using C1.Win.RulesManager.Styles;
-using C1.Win.RulesManager.Util;
+// (C1.Win.RulesManager.Util is the Util class here, not a namespace: its using is dropped.)
 using System;
 using System.Collections;
 using System.Drawing;

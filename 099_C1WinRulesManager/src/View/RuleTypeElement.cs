@@ -157,7 +157,7 @@ namespace C1.Win.RulesManager.View
 
         #region IRuleHandler implementation
 
-        public void UpdateVisibility(Model.IViewOptions options)
+        public void UpdateVisibility(IViewOptions options)
         {
             if (options != null)
             {
@@ -170,7 +170,7 @@ namespace C1.Win.RulesManager.View
             }
         }
 
-        public void UpdateWith(Model.IRule rule)
+        public void UpdateWith(IRule rule)
         {
             if (IsActive)
             {
@@ -206,7 +206,7 @@ namespace C1.Win.RulesManager.View
             }
         }
 
-        public void ApplyTo(Model.IRule rule)
+        public void ApplyTo(IRule rule)
         {
             if (IsActive)
             {
@@ -222,7 +222,7 @@ namespace C1.Win.RulesManager.View
                     }
                     else if (SelectedRule == RuleTypes.Gradient && rule.Style.Gradient == null)
                     {
-                        rule.Style.Gradient = new Model.GradientSettings();
+                        rule.Style.Gradient = new GradientSettings();
                     }
 
                     EndUpdate();

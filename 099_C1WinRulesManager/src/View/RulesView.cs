@@ -132,7 +132,7 @@ namespace C1.Win.RulesManager.View
         private void EditRule(IRule rule)
         {
             // With AllowedRules.None, clicking a rule or the add button does nothing.
-            if (this.Options.AllowedRules != AllowedRules.None)
+            if (this.Options.AllowedRules != RuleTypes.None)
             {
                 if (rule == null)
                 {

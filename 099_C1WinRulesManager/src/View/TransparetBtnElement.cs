@@ -14,6 +14,7 @@ namespace C1.Win.RulesManager.View
     /// Palette entry whose value is Color.Transparent, labelled with the localized "Transparent"
     /// string.
     /// </summary>
+#if RULES_MANAGER_OLDER_EDITION // an older TransparentBtnElement; the built one is TransparentBtnElement.cs's
     internal class TransparentBtnElement : TextItemElement<Color>
     {
         public TransparentBtnElement()
@@ -21,6 +22,7 @@ namespace C1.Win.RulesManager.View
         {
         }
     }
+#endif
 
 
     /// <summary>

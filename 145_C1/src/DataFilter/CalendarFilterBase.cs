@@ -166,7 +166,7 @@ namespace C1.DataFilter
             {
                 // One Equal condition per selected date, joined by OR; an empty selection gives a
                 // combination with no conditions.
-                var expr = new CombinationExpression() { FilterCombination = FilterCombination.OR };
+                var expr = new CombinationExpression() { FilterCombination = FilterCombination.Or };
                 foreach (var dt in SelectedDates)
                 {
                     expr.Expressions.Add(new OperationExpression() { FilterOperation = FilterOperation.Equal,  Value = dt, PropertyName = PropertyName });

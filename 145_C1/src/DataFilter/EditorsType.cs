@@ -16,6 +16,10 @@ namespace C1.DataFilter
         /// <summary>
         /// The C1.Win.Input.C1NumericTextBox control used for editing filter values.
         /// </summary>
-        SpinEditor
+        SpinEditor,
+        /// <summary>
+        /// No editors: the range is set with the slider only (the drawn view's range filter element).
+        /// </summary>
+        Hidden
     }
 }

@@ -288,6 +288,8 @@ namespace C1.Win.ExpressionEditor.UI
 			Padding = Thickness.Empty;
 			Margins = Thickness.Empty;
 			Border = Thickness.Empty;
+			// The rows are measured with this font (TextRenderer), so it starts at the value ResetFont gives.
+			Font = SystemFonts.DefaultFont;
 
 			// All three state styles are created here because ApplyToStyle and the ShouldSerialize
 			// methods use them without null checks.

@@ -10,7 +10,7 @@ namespace C1.Win.DataFilter
         {
             _scaleFactor = 1;
             // Reads the screen DPI once at type load; 96 DPI counts as scale 1.
-            var dc = Win32.CreateIC("DISPLAY", nint.Zero, nint.Zero, nint.Zero);
+            var dc = Win32.CreateIC("DISPLAY", System.IntPtr.Zero, System.IntPtr.Zero, System.IntPtr.Zero);
             var dpiX = Win32.GetDeviceCaps(dc, Win32.LOGPIXELSX);
             var dpiY = Win32.GetDeviceCaps(dc, Win32.LOGPIXELSY);
             Win32.DeleteDC(dc);

@@ -3,7 +3,7 @@ using System;
 using System.Linq;
 using System.Windows.Forms;
 using C1.Framework;
-using C1.DataFilter.View;
+using C1.Win.DataFilter.View;
 
 namespace C1.Win.DataFilter
 {

@@ -82,6 +82,11 @@ namespace C1.ExpressionEditor.Engine
         /// value rather than by name.
         /// </summary>
         IncorrectDateFormat = 15,
+        /// <summary>
+        /// An error that another engine (the rules manager's calculation engine) found in the
+        /// expression, reported at its position without a finer kind.
+        /// </summary>
+        AggregateErr = 16,
     }
 
     /// <summary>

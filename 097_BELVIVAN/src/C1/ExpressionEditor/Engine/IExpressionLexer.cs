@@ -51,7 +51,36 @@ namespace C1.ExpressionEditor.Engine
 		/// <summary>
 		/// Any function item.
 		/// </summary>
-		Functions		= AggregateFuncs | TextFuncs | DateTimeFuncs | LogicalFuncs | MathFuncs | ConvertFuncs
+		Functions		= AggregateFuncs | TextFuncs | DateTimeFuncs | LogicalFuncs | MathFuncs | ConvertFuncs,
+		/// <summary>
+		/// A function of no particular kind (listed with all functions); the name other engines
+		/// (the rules manager's) give their functions.
+		/// </summary>
+		Function		= Functions,
+		/// <summary>
+		/// A field of the data source, by the name other engines give it.
+		/// </summary>
+		Column			= Field,
+		/// <summary>
+		/// A method called on a value.
+		/// </summary>
+		Method			= 1 << 10,
+		/// <summary>
+		/// A number literal.
+		/// </summary>
+		Number			= 1 << 11,
+		/// <summary>
+		/// A date-time literal.
+		/// </summary>
+		DateTime		= 1 << 12,
+		/// <summary>
+		/// A string literal.
+		/// </summary>
+		String			= 1 << 13,
+		/// <summary>
+		/// A key word of the language.
+		/// </summary>
+		KeyWord			= 1 << 14
 	}
 
 	/// <summary>

@@ -292,6 +292,14 @@ namespace C1.ExpressionEditor.Localization
                 }
             }
 
+            public static string AggregateErr
+            {
+                get
+                {
+                    return GetString(MethodBase.GetCurrentMethod());
+                }
+            }
+
             public static string DuplicateAliasError
             {
                 get

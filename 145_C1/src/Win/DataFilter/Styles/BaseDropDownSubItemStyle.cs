@@ -27,7 +27,7 @@ namespace C1.Win.DataFilter.Styles
         /// </summary>
         internal void SetBackBrush(C1.Framework.BackgroundBrushProvider bbp)
         {
-            BackBrushProvider.Copy(bbp);
+            (BackBrushProvider ?? (BackBrushProvider = new C1.Framework.BackgroundBrushProvider())).Copy(bbp); // created when there is none
         }
         #endregion
 

@@ -25,12 +25,12 @@ namespace C1.Win.DataFilter.Styles
 
         #region ** BackBrushProvider
         /// <summary>
-        /// Copies into the existing provider, which must be non-null. Assigning BackColor sets the
+        /// Copies into the provider, created when there is none. Assigning BackColor sets the
         /// provider to null.
         /// </summary>
         internal void SetBackBrush(C1.Framework.BackgroundBrushProvider bbp)
         {
-            BackBrushProvider.Copy(bbp);
+            (BackBrushProvider ?? (BackBrushProvider = new C1.Framework.BackgroundBrushProvider())).Copy(bbp);
         }
         #endregion
 

@@ -26,7 +26,7 @@ namespace C1.Win.DataFilter.Styles
         internal void SetBackBrush(C1.Framework.BackgroundBrushProvider bbp)
         {
             // Copies the settings into the existing provider rather than swapping the reference.
-            base.BackBrushProvider.Copy(bbp);
+            (base.BackBrushProvider ?? (base.BackBrushProvider = new C1.Framework.BackgroundBrushProvider())).Copy(bbp); // created when there is none
         }
 
         /// <summary>

@@ -32,7 +32,7 @@ namespace C1.Win.DataFilter.Styles
         /// </summary>
         internal void SetBackBrush(C1.Framework.BackgroundBrushProvider bbp)
         {
-            base.BackBrushProvider.Copy(bbp);
+            (base.BackBrushProvider ?? (base.BackBrushProvider = new C1.Framework.BackgroundBrushProvider())).Copy(bbp); // created when there is none
         }
         /// <summary>
         /// Gets or sets the Color used to draw the text.

@@ -278,6 +278,10 @@ namespace C1.Win.DataFilter.View
       _thumbUpper.SetDirty(false);
     }
 
+    // The element layer re-aligns (does not lay out again) an element its parent resizes: the thumbs
+    // are placed again for the new width.
+    protected override void AlignChildren(Graphics g) => LayoutChildren(g);
+
     public override void RenderContent(Graphics g, Rectangle r)
     {
       base.RenderContent(g, r);

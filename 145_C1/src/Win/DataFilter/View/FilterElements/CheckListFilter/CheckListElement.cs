@@ -351,6 +351,8 @@ namespace C1.Win.DataFilter.RT.View.FilterElements.CheckListFilter
                         }
                     }
                 }
+                // The list takes the size of the items it placed (the element layer sizes a panel only when asked).
+                SizeToContent(g, false);
             }
         }
     }

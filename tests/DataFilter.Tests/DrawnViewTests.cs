@@ -1,0 +1,95 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Framework;
+using C1.Win.DataFilter;
+using Xunit;
+
+// The data filter's drawn view over a table: ticking an item of a checklist and dragging the range
+// filter's lower thumb to the middle of its slider, with the mouse on the control's element view,
+// filter the bound rows.
+public class DrawnViewTests
+{
+    static IEnumerable<Element> Walk(Element e) => new[] { e }.Concat(e.Children.Cast<Element>().SelectMany(Walk));
+
+    static Point Middle(XView view, Element e)
+    {
+        view.Element.Layout();
+        var p = new Point(e.Width / 2, e.Height / 2);
+        for (var a = e; a != null; a = a.Parent)
+            p.Offset(a.X, a.Y);
+        return p;
+    }
+
+    // The filter is applied on the UI thread: its continuations run as the messages are pumped.
+    static void Pump()
+    {
+        for (int i = 0; i < 20; i++)
+        {
+            Application.DoEvents();
+            System.Threading.Thread.Sleep(20);
+        }
+    }
+
+    static void Mouse(XView view, string method, Point p, MouseButtons button)
+    {
+        typeof(XViewLight).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(view, new object[] { new MouseEventArgs(button, 1, p.X, p.Y, 0) });
+        Application.DoEvents();
+    }
+
+    [Fact]
+    public void TickingAChecklistItemAndDraggingTheRangeThumbFilterTheRows()
+    {
+        var table = new DataTable();
+        table.Columns.Add("Name", typeof(string));
+        table.Columns.Add("Color", typeof(string));
+        table.Columns.Add("Price", typeof(double));
+        table.Rows.Add("Bolt", "Red", 2.0);
+        table.Rows.Add("Nut", "Blue", 1.0);
+        table.Rows.Add("Gear", "Red", 40.0);
+        table.Rows.Add("Wheel", "Red", 100.0);
+        using (var form = new Form { ClientSize = new Size(300, 700) })
+        {
+            C1DataFilter filter;
+            try { filter = new C1DataFilter(); }
+            catch (LicenseException) { filter = new C1DataFilter(); } // the first control reports the missing licence
+            filter.Dock = DockStyle.Fill;
+            filter.DataSource = table;
+            form.Controls.Add(filter);
+            form.Show();
+            Application.DoEvents();
+            var view = filter.Controls.OfType<XView>().Single();
+            view.Element.Layout();
+            string Names() => string.Join(",", filter.View.Select(r => r.GetType().GetProperty("Name").GetValue(r)));
+            Assert.Equal("Bolt,Nut,Gear,Wheel", Names());
+
+            // The Color checklist's Red item.
+            var red = Walk(view.Element).First(e => e.Visible && e.GetType().Name == "CheckListItemElement"
+                && Walk(e).OfType<TextElement>().Any(t => t.Text == "Red"));
+            var p = Middle(view, red);
+            Mouse(view, "OnMouseDown", p, MouseButtons.Left);
+            Mouse(view, "OnMouseUp", p, MouseButtons.Left);
+            Pump();
+            Assert.Equal("Bolt,Gear,Wheel", Names());
+
+            // The Price range's lower thumb, dragged to the middle of its slider.
+            var slider = Walk(view.Element).First(e => e.Visible && e.GetType().Name == "RangeSliderElement");
+            var thumb = slider.Children.Cast<Element>().First(e => e.GetType().Name == "DoubleThumbElement");
+            var from = Middle(view, thumb);
+            var to = new Point(Middle(view, slider).X, from.Y);
+            Mouse(view, "OnMouseDown", from, MouseButtons.Left);
+            Mouse(view, "OnMouseMove", to, MouseButtons.Left);
+            Mouse(view, "OnMouseUp", to, MouseButtons.Left);
+            Pump();
+            var price = filter.Filters.OfType<RangeFilter>().Single();
+            Assert.InRange(price.LowerValue, 45, 55);
+            Assert.Equal("Wheel", Names());
+        }
+    }
+}

@@ -1,0 +1,120 @@
+using System;
+using System.Collections.Generic;
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using C1.Framework;
+using C1.Win.CoditionalFormatting;
+using C1.Win.FlexGrid;
+using C1.Win.RulesManager;
+using Xunit;
+
+namespace RulesManager.Tests
+{
+    // The C1RulesManager control attached to a grid over a table: a rule added through the control's
+    // elements (clicked with the mouse on its element view) styles the grid's cells; its Delete button
+    // takes the style away again.
+    public class RulesManagerControlTests
+    {
+        static IEnumerable<Element> Walk(Element e) => new[] { e }.Concat(e.Children.Cast<Element>().SelectMany(Walk));
+
+        static string NameOf(Element e) => e.GetType().GetProperty("Name", typeof(string))?.GetValue(e) as string;
+
+        static Element Find(XView view, Func<Element, bool> match)
+        {
+            view.Element.Layout();
+            return Walk(view.Element).First(e => e.Visible && match(e));
+        }
+
+        static Point Middle(XView view, Element e)
+        {
+            view.Element.Layout();
+            var p = new Point(e.Width / 2, e.Height / 2);
+            for (var a = e; a != null; a = a.Parent)
+                p.Offset(a.X, a.Y);
+            return p;
+        }
+
+        static void Mouse(XView view, string method, Element e, MouseButtons button)
+        {
+            var p = Middle(view, e);
+            typeof(XViewLight).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(view, new object[] { new MouseEventArgs(button, 1, p.X, p.Y, 0) });
+            Application.DoEvents();
+        }
+
+        static void Click(XView view, Element e)
+        {
+            Mouse(view, "OnMouseDown", e, MouseButtons.Left);
+            Mouse(view, "OnMouseUp", e, MouseButtons.Left);
+        }
+
+        // The font styles the grid's cells take from the rules when it paints, by "row.column".
+        static Dictionary<string, FontStyle> Painted(C1FlexGrid grid)
+        {
+            var styles = new Dictionary<string, FontStyle>();
+            EventHandler<ItemFormattingEventArgs> record = (s, e) => { if (e.Style != null) styles[e.Item + "." + e.Field] = e.Style.FontStyle; };
+            ((IFormattableView)grid).ItemFormatting += record;
+            using (var bmp = new Bitmap(grid.Width, grid.Height))
+                grid.DrawToBitmap(bmp, new Rectangle(Point.Empty, grid.Size));
+            ((IFormattableView)grid).ItemFormatting -= record;
+            return styles;
+        }
+
+        static T Create<T>(Func<T> create)
+        {
+            try { return create(); }
+            catch (System.ComponentModel.LicenseException) { return create(); } // the first control reports the missing licence
+        }
+
+        [Fact]
+        public void RuleAddedThroughTheControlStylesTheGridUntilDeleted()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Product", typeof(string));
+            table.Columns.Add("Price", typeof(double));
+            table.Rows.Add("Tea", 3.5);
+            table.Rows.Add("Coffee", 12.0);
+            using (var form = new Form { ClientSize = new Size(640, 400) })
+            {
+                var grid = Create(() => new C1FlexGrid());
+                grid.Dock = DockStyle.Fill;
+                grid.DataSource = table;
+                var manager = Create(() => new C1RulesManager());
+                manager.Dock = DockStyle.Right;
+                manager.Width = 320;
+                form.Controls.Add(grid);
+                form.Controls.Add(manager);
+                form.Show();
+                manager.SetC1RulesManager(grid, manager);
+                var view = manager.XView;
+
+                Click(view, Find(view, e => NameOf(e) == "AddRule"));
+                var formula = Find(view, e => e.GetType().Name == "ExpressionEditorElement");
+                var editor = (Control)Walk(formula).OfType<ControlHostElement>().First().Control;
+                var box = (RichTextBox)((ControlHostElement)((XView)editor.Controls[0]).Element.Children[0]).Control;
+                box.Focus();
+                box.Text = "[Price] > 10";
+                for (var end = DateTime.Now.AddMilliseconds(1200); DateTime.Now < end; Thread.Sleep(20))
+                    Application.DoEvents(); // the editor takes the text when typing pauses
+                Click(view, Find(view, e => NameOf(e) == "Bold"));
+                Click(view, Find(view, e => NameOf(e) == "Accept"));
+
+                Assert.Equal("=[Price] > 10", manager.Rules.Single().Expression);
+                var painted = Painted(grid);
+                int coffee = grid.Rows.Fixed + 1;
+                Assert.Equal(FontStyle.Bold, painted[coffee + ".Price"]);
+                Assert.Equal(FontStyle.Bold, painted[coffee + ".Product"]);
+                Assert.DoesNotContain((coffee - 1) + ".Price", painted.Keys);
+
+                Mouse(view, "OnMouseMove", Find(view, e => e.GetType().Name == "RuleElement"), MouseButtons.None);
+                Click(view, Find(view, e => NameOf(e) == "Delete"));
+                Assert.Empty(manager.Rules);
+                Assert.Empty(Painted(grid));
+            }
+        }
+    }
+}
