@@ -10,6 +10,12 @@ namespace C1.Win.GanttView
         /// <summary>The day has no working time.</summary>
         NonworkingTime,
         /// <summary>The day uses its own working time intervals.</summary>
-        SpecificTimes
+        SpecificTimes,
+        /// <summary>The name the working-time helpers use for <see cref="UseDefaultTimes"/>.</summary>
+        Default = UseDefaultTimes,
+        /// <summary>The name the MS Project import uses for <see cref="UseDefaultTimes"/>.</summary>
+        DefaultWorkingTime = UseDefaultTimes,
+        /// <summary>The name the MS Project import uses for <see cref="SpecificTimes"/>.</summary>
+        CustomWorkingTime = SpecificTimes
     }
 }

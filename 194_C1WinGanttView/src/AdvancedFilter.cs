@@ -130,7 +130,7 @@ namespace C1.Win.GanttView
 				if (condition.FilterField != FilterField.None && condition.TestOperator != null)
 				{
 					bool flag = condition.TestCondition(task, null);
-					if (condition.CombinationOperator == CombinationOperation.And)
+					if (condition.CombinationOperator == CombinationOperator.And)
 						isVisible &= flag;
 					else
 						isVisible |= flag;

@@ -1018,7 +1018,7 @@ namespace C1.Win.GanttView
 			// The bitmap is 4 pixels taller than the bar and 110 wide. At BarHeight 11 it is 110 x
 			// 15. The bar then sits at Y 1, height 11, X 5, width 100.
 			Rectangle rect = new Rectangle(0, 0, 110, BarHeight + 4);
-			Bitmap bmp = new Bitmap(rect.Width, rect.Height, PixelFormat.Format16bppRgb555);
+			Bitmap bmp = new Bitmap(rect.Width, rect.Height, PixelFormat.Format32bppArgb);
 			using (Graphics g = Graphics.FromImage(bmp))
 			{
 				g.Clear(Color.White);
@@ -1348,12 +1348,14 @@ namespace C1.Win.GanttView
 		/// outline and then with a white pattern limited by the inner mask. The caller owns the
 		/// result.
 		/// </summary>
+		// The bar and shape images are 32-bit ARGB: Util.MagentaToTransparent copies them as 32-bit
+		// pixels and clears the alpha of the key colour (they were made 16-bit RGB, which has neither).
 		private Bitmap PrepareShapeImage(int shapeIndex, HatchPattern pattern, Color color)
 		{
 			Bitmap outerBitmap = Preset.OuterShapes[shapeIndex];
 			int w = outerBitmap.Width;
 			int h = outerBitmap.Height;
-			Bitmap bitmap = new Bitmap(w, h, PixelFormat.Format16bppRgb555);
+			Bitmap bitmap = new Bitmap(w, h, PixelFormat.Format32bppArgb);
 			if (shapeIndex == DiamondRightHollow ||
 				shapeIndex == DiamondLeftHollow)
 			{
@@ -1377,7 +1379,7 @@ namespace C1.Win.GanttView
 				if (pattern != HatchPattern.Gradient)
 				{
 					Bitmap innerBitmap = Preset.InnerShapes[shapeIndex];
-					patternBmp = new Bitmap(w, h, PixelFormat.Format16bppRgb555);
+					patternBmp = new Bitmap(w, h, PixelFormat.Format32bppArgb);
 
 					// default(HatchPattern) takes its white fill from the inner preset bitmap
 					// instead of a HatchBrush.
@@ -1459,7 +1461,7 @@ namespace C1.Win.GanttView
 		{
 			Bitmap outerBitmap = Preset.OuterBars[(int)BarShape];
 			int w = outerBitmap.Width, h = outerBitmap.Height;
-			Bitmap bitmap = new Bitmap(w, h, PixelFormat.Format16bppRgb555);
+			Bitmap bitmap = new Bitmap(w, h, PixelFormat.Format32bppArgb);
 			if (BarPattern == HatchPattern.SolidBrush)
 				Util.MagentaToTransparent(bitmap, outerBitmap, BarColor); // colored out
 			else
@@ -1468,7 +1470,7 @@ namespace C1.Win.GanttView
 				if (BarPattern == default(HatchPattern))
 				{
 					Bitmap innerBitmap = Preset.InnerBars[(int)BarShape];
-					patternBmp = new Bitmap(w, h, PixelFormat.Format16bppRgb555);
+					patternBmp = new Bitmap(w, h, PixelFormat.Format32bppArgb);
 					Util.MagentaToTransparent(patternBmp, innerBitmap, Color.White);
 				}
 				Graphics g = Graphics.FromImage(bitmap);
@@ -1493,7 +1495,7 @@ namespace C1.Win.GanttView
 			if (h == bmp.Height && w == bmp.Width) return (Bitmap)(bmp.Clone());
 			else
 			{
-				Bitmap result = new Bitmap(w, h, PixelFormat.Format16bppRgb555);
+				Bitmap result = new Bitmap(w, h, PixelFormat.Format32bppArgb);
 				using (Graphics g = Graphics.FromImage(result)) g.DrawImage(bmp, 0, 0, w, h);
 				return result;
 			}
@@ -1509,7 +1511,7 @@ namespace C1.Win.GanttView
 			int w = r.Width, h = r.Height;
 			// generate bar image
 			Bitmap outerBitmap = StretchToWidth(Preset.OuterBars[(int)BarShape], w);
-			Bitmap bitmap2 = new Bitmap(w, outerBitmap.Height, PixelFormat.Format16bppRgb555);
+			Bitmap bitmap2 = new Bitmap(w, outerBitmap.Height, PixelFormat.Format32bppArgb);
 			Graphics g2 = Graphics.FromImage(bitmap2);
 			g2.Clear(BarColor);
 			g2.DrawImage(outerBitmap, 0, 0);
@@ -1539,7 +1541,7 @@ namespace C1.Win.GanttView
 
 		private Bitmap StretchToWidth(Bitmap img, int w)
 		{
-			Bitmap bmp = new Bitmap(w, img.Height, PixelFormat.Format16bppRgb555);
+			Bitmap bmp = new Bitmap(w, img.Height, PixelFormat.Format32bppArgb);
 			// decide left, middle, right widths
 			int wl = Math.Min((w >> 1), 12);
 			int wr = Math.Min(w - (w >> 1), 12);

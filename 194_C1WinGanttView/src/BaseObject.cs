@@ -12,7 +12,7 @@ namespace C1.Win.GanttView
     /// <summary>
     /// The BaseObject is the base class for many objects in the GanttView.
     /// </summary>
-    public class BaseObject :  C1.Schedule.BasePersistableObject, INotifyPropertyChanged
+    public partial class BaseObject :  C1.Schedule.BasePersistableObject, INotifyPropertyChanged
     {
         /// <summary>
         /// Each instance gets a generated ID at construction; LoadAttributes replaces it with the

@@ -875,7 +875,7 @@ namespace C1.Win.GanttView
 		/// chain, which would form a cycle, searching 10 levels deep. Past that depth the answer is
 		/// true. The reverse direct link is checked only at depth 0.
 		/// </summary>
-		internal bool CanAddLinkToTask(BaseTask fromTask, BaseTask toTask, int depth)
+		internal bool CanAddLinkToTask(BaseTask fromTask, BaseTask toTask, int depth = 0)
 		{
 			if (depth < 10)
 			{

@@ -8,7 +8,7 @@ namespace C1.Win.GanttView
     /// <summary>
     /// Serves as the base class for the commands of <see cref="RenvaLin"/>.
     /// </summary>
-    public abstract class BaseCommand
+    public abstract partial class BaseCommand
     {
         #region variables
         private RenvaLin _view;
@@ -749,7 +749,7 @@ namespace C1.Win.GanttView
                 // Children are copied into new lists, so undo gets the set as it was, whatever the
                 // outdent does to task.OutlineChildren.
                 _oldChildren[i] = new List<Task>();
-                foreach (var child in task.OutlineChildren)
+                foreach (Task child in task.OutlineChildren)
                 {
                     _oldChildren[i].Add(child);
                 }

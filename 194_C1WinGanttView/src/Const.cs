@@ -8,6 +8,9 @@ namespace C1.Win.GanttView
 	internal static class Const
 	{
 		internal const int BarCount = 10;
+		// Extended window styles of the drag notification window (Win32 WS_EX_TOPMOST, WS_EX_NOACTIVATE).
+		internal const int WS_EX_TOPMOST = 0x00000008;
+		internal const int WS_EX_NOACTIVATE = 0x08000000;
 		internal const int BarHeight = 11;
 		internal const int MinBarHeight = 6;
 		internal const int MaxBarHeight = 50;

@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using System.Globalization;
-using C1.Win.GanttView.Localization.Strings;
+using static C1.Win.GanttView.Localization.Strings;
 
 namespace C1.Win.GanttView
 {

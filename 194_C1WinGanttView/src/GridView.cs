@@ -360,7 +360,7 @@ namespace C1.Win.GanttView
             rc.Width = this.Cols[col].WidthDisplay;
             rc.Height = this.Rows[row].HeightDisplay;
             rc.Y = this.Rows[row].Top;
-            this.GetCellGlyphs(row, col, rc, ref img, ref img2, ref img3);
+            this.GetCellGlyphs(row, col, rc, out img, out img2, out img3);
             return img;
         }
 
@@ -596,7 +596,8 @@ namespace C1.Win.GanttView
 
 			BaseTask t = this.Rows[e.Row].DataSource as BaseTask;
 
-            if (this.IsTaskNameColumn(e.Col, t) && e.Row != 0)
+            // The grid can draw a cell (its cell label) before it is attached to the view.
+            if (this.View != null && this.IsTaskNameColumn(e.Col, t) && e.Row != 0)
             {
                 if (t != null && t.Initialized)
                 {

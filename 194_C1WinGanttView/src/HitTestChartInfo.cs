@@ -180,6 +180,9 @@ namespace C1.Win.GanttView
 		TaskMove,
 		SubtaskMove,
 		SubtaskFinish,
+		// The empty chart area and a drag that creates a task, which the chart view tests for.
+		EmptyArea,
+		TaskCreate,
 	}
 	#endregion
 }

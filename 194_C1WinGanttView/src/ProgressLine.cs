@@ -5,7 +5,6 @@ using System.Drawing.Design;
 using System.Reflection;
 using C1.Win.GanttView.Localization;
 using C1.Win.GanttView.Design;
-using C1.Win.GanttView.Properties;
 using System.Xml;
 using SmartAssembly.Attributes;
 

@@ -9,7 +9,6 @@ namespace C1.Win.GanttView
 	using Drawing = System.Drawing;
 	using System.Windows.Forms;
 	using C1.Util.Licensing;
-	using LinesDrawingOptions = C1.Win.GanttView.Options.LinesDrawingOptions;
 	using C1.Win.GanttView.Localization;
 	using system = System;
 

@@ -6,7 +6,7 @@ using System.Windows.Forms;
 using System.Drawing;
 using C1.Win.FlexGrid;
 using C1.Win.GanttView.Localization;
-using C1.Win.GanttView.MsProjectXml;
+using MsProjectXml;
 using System.Globalization;
 using C1.Win.Themes.Shared;
 

@@ -21,14 +21,7 @@ namespace C1.Win.GanttView
 	/// control, which provides a graphical diagram of a schedule 
 	/// that helps in project management tasks.
 	/// </summary>
-	[
-	ToolboxItem(true),
-	ToolboxBitmap(typeof(RenvaLin), "RenvaLin.png"),
-	LicenseProvider(typeof(LicenseProvider)),
-	C1Description("RenvaLin", "Provides a graphical diagram of schedule that helps in project management tasks.")
-	]
-	[Designer("C1.Win.GanttView.Design.RenvaLinDesigner, C1.Win.GanttView.6.Design, Version=6.0.20223.584")]
-	[ComVisible(true)]
+	// The class attributes stand once, in RenvaLin.2.cs (with the constructor).
 	public partial class RenvaLin : UserControl, ISupportInitialize, ISite, IServiceProvider, IC1ThemeControl
 	{
 		#region Fields
@@ -230,7 +223,6 @@ namespace C1.Win.GanttView
 		/// The field is static, so one value is shared by every instance of the control in the
 		/// process. It stays null until some code assigns it.
 		/// </summary>
-		private static System.Reflection.MethodInfo _ssForeColor = null;
 
 		private bool _themeApplied;
 		#endregion

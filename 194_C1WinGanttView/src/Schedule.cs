@@ -11,7 +11,7 @@ namespace C1.Win.GanttView
     /// Holds the calendar settings of a view. Changes that affect working time reschedule the
     /// tasks, and every change raises PropertyChanged.
     /// </summary>
-    public class Schedule : IKeyName, INotifyPropertyChanged
+    public partial class Schedule : IKeyName, INotifyPropertyChanged
     {
         RenvaLin _view;
 

@@ -50,8 +50,8 @@ namespace C1.Win.GanttView
 		{
 			writer.WriteStartElement(elementName);
 			// Only the time of day of From and To is stored, as minutes, so the date and seconds
-			// are lost.
-			XmlUtil.Write(writer, "empty", false, true);
+			// are lost. The interval's own Empty flag is written (an empty interval writes nothing).
+			XmlUtil.Write(writer, "empty", Empty, true);
 			XmlUtil.Write(writer, "from", FromInMinutes, 0);
 			XmlUtil.Write(writer, "to", ToInMinutes, 0);
 			writer.WriteEndElement();

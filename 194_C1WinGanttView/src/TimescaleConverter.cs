@@ -2,7 +2,6 @@ using System;
 using System.ComponentModel;
 using System.Reflection;
 using C1.Win.GanttView.Localization;
-using SR = C1.Win.GanttView.Localization.Strings.RenvaLin.TimescaleAppearance;
 
 namespace C1.Win.GanttView
 {

@@ -19,7 +19,7 @@ using C1.Win.GanttView.Localization;
 
 namespace C1.Win.GanttView
 {
-	internal static class Util
+	internal static partial class Util
 	{
         private static Random _idGenerator = new Random();
 

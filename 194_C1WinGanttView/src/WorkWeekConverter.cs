@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using SR = C1.Win.GanttView.Localization.Strings.WorkWeek;
 
 namespace C1.Win.GanttView
 {

@@ -4,7 +4,7 @@ namespace C1.Win.GanttView.Localization {
     /// <summary>
     ///   Represents a strongly typed collection of string resources.
     /// </summary>
-    public static class Strings {
+    public static partial class Strings {
         public static class Calendars {
             private static System.Collections.Hashtable _strings;
 

@@ -72,7 +72,7 @@ namespace C1.Win.GanttView.Printing
             _endDate = printInfo.EndDate;
 			_ganttView = ganttView; 
             _printInfo = printInfo;
-		    Chart chart = ganttView.Chart;
+		    ChartView chart = ganttView.Chart;
 
             ScaleTier level = ganttView.Timescale.GetLowestVisibleTier();
 		    if(level != null)

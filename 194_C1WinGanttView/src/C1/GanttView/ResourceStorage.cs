@@ -3,6 +3,7 @@ using C1.Schedule;
 using System.ComponentModel;
 using System.Diagnostics.CodeAnalysis;
 using C1.Win.GanttView;
+using Resource = C1.Win.GanttView.Resource; // C1.Schedule has a Resource too
 using C1.Win.GanttView.Localization;
 
 namespace C1.GanttView
@@ -23,7 +24,7 @@ namespace C1.GanttView
       _caps.Add(ResourceID = Add(typeof(Resource), typeof(int), "ResourceID", true, -1), DesignStrings.ResourceID);
       _caps.Add(Name = Add(typeof(Resource), "Name", false, ""), DesignStrings.Name);
       _caps.Add(Notes = Add(typeof(Resource), typeof(string), "Notes", false, ""), DesignStrings.Notes);
-      _caps.Add(ResourceType = Add(typeof(Resource), typeof(ResourceType), "ResourceType", false, C1.Win.GanttView.ResourceType.Generic), DesignStrings.ResourceType);
+      _caps.Add(ResourceType = Add(typeof(Resource), typeof(ResourceType), "ResourceType", false, C1.Win.GanttView.ResourceType.Work), DesignStrings.ResourceType);
       _caps.Add(Cost = Add(typeof(Resource), typeof(decimal), "Cost", false, (decimal)0.0), DesignStrings.Cost);
       _caps.Add(UnitOfMeasure = Add(typeof(Resource), typeof(string), "UnitOfMeasure", false, ""), DesignStrings.UnitOfMeasure);
     }
