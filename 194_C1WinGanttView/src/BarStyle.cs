@@ -1439,7 +1439,7 @@ namespace C1.Win.GanttView
 				r2.Width = wr;
 				// Source slices index into the cached bar image, whose width is the preset width
 				// and not the target width.
-				r3.X = bmp.Width - wr + 1;
+				r3.X = bmp.Width - wr;
 				r3.Width = wr;
 				g.DrawImage(bmp, r2, r3, GraphicsUnit.Pixel);
 			}
@@ -1449,7 +1449,7 @@ namespace C1.Win.GanttView
 				r2.Width = wm;
 				r3.X = wl;
 				r3.Width = (bmp.Width - wl - wr);
-				g.DrawImage(bmp, r2, r3, GraphicsUnit.Pixel);
+				Util.DrawImagePart(g, bmp, r2, r3);
 			}
 		}
 
@@ -1566,7 +1566,7 @@ namespace C1.Win.GanttView
 				r2.Width = wm;
 				r3.X = wl;
 				r3.Width = (img.Width - wl - wr);
-				g.DrawImage(img, r2, r3, GraphicsUnit.Pixel);
+				Util.DrawImagePart(g, img, r2, r3);
 			}
 			g.Dispose();
 			return bmp;
