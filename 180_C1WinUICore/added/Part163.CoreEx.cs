@@ -16,41 +16,14 @@ namespace C1.WinUI.Core
         /// <summary>
         /// Whether the type (or the type a nullable wraps) is an integral number type.
         /// </summary>
-        public static bool IsNumericIntegral(this Type type)
-        {
-            switch (Type.GetTypeCode(type.GetNonNullableType()))
-            {
-                case TypeCode.SByte:
-                case TypeCode.Byte:
-                case TypeCode.Int16:
-                case TypeCode.UInt16:
-                case TypeCode.Int32:
-                case TypeCode.UInt32:
-                case TypeCode.Int64:
-                case TypeCode.UInt64:
-                    return true;
-                default:
-                    return false;
-            }
-        }
+        public static bool IsNumericIntegral(this Type type) => C1.Core.TypeEx.IsNumericIntegral(type);
 
         /// <summary>
         /// Whether the type (or the type a nullable wraps) is a floating-point or decimal number type.
         /// </summary>
-        public static bool IsNumericNonIntegral(this Type type)
-        {
-            switch (Type.GetTypeCode(type.GetNonNullableType()))
-            {
-                case TypeCode.Single:
-                case TypeCode.Double:
-                case TypeCode.Decimal:
-                    return true;
-                default:
-                    return false;
-            }
-        }
+        public static bool IsNumericNonIntegral(this Type type) => C1.Core.TypeEx.IsNumericNonIntegral(type);
 
-        public static bool IsNumeric(this Type type) => type.IsNumericIntegral() || type.IsNumericNonIntegral();
+        public static bool IsNumeric(this Type type) => C1.Core.TypeEx.IsNumeric(type);
     }
 
     internal static partial class ExpressionEx

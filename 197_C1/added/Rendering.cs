@@ -13,15 +13,6 @@ using System.Net;
 using System.Windows.Forms;
 using C1.FlexMap;
 
-namespace C1.Win.Interop
-{
-    internal static class C1Colors
-    {
-        /// <summary>A color draws nothing when it is fully transparent (Color.Empty included).</summary>
-        public static bool IsTransparent(Color color) { return color.A == 0; }
-    }
-}
-
 namespace C1.Win.Map
 {
     internal class MapEventArgs : EventArgs

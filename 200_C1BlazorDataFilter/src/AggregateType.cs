@@ -120,7 +120,11 @@ namespace C1.Blazor.DataFilter
 		/// <summary>
 		/// Only one value can be selected in the data filter.
 		/// </summary>
-		Single
+		Single,
+		/// <summary>
+		/// Several values can be selected, a range at once with Shift.
+		/// </summary>
+		Extended
 	}
 	/// <summary>
 	/// Represents type of editors that uses to configure filter by it type.

@@ -15,7 +15,7 @@ using System.Xml.Serialization;
 
 namespace C1.Blazor.DataFilter
 {
-    internal class DataFilterModel : DataFilterModelBase
+    internal partial class DataFilterModel : DataFilterModelBase
     {
         private object _itemsSource;
 

@@ -6,7 +6,7 @@ using C1.Blazor.DataFilter.Resources;
 using C1.Blazor.DateTimeEditors;
 using C1.Blazor.Input;
 using C1.Blazor.DateTimeEditors.EventArgs;
-using C1.Blazor.Core.C1View;
+using static C1.Blazor.Core.C1View; // C1View is a class: its nested types are imported statically
 using Microsoft.AspNetCore.Components;
 
 namespace C1.Blazor.DataFilter

@@ -11,7 +11,7 @@ namespace C1.Blazor.DataFilter
     /// <summary>
     /// Abstract class that represents a filter which when applied performs filtering on a column.
     /// </summary>
-    public abstract class Filter : NotifyPropertyChanged, Microsoft.AspNetCore.Components.IComponent
+    public abstract partial class Filter : NotifyPropertyChanged, Microsoft.AspNetCore.Components.IComponent
     {
         /// <summary>
         /// Backing field for <see cref="HeaderText"/> property.

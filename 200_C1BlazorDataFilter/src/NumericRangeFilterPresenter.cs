@@ -5,7 +5,7 @@ using Microsoft.AspNetCore.Components.Rendering;
 
 using C1.Blazor.Core;
 using C1.Blazor.Input;
-using C1.Blazor.Core.C1View;
+using static C1.Blazor.Core.C1View; // C1View is a class: its nested types are imported statically
 using C1.Blazor.DataFilter.Resources;
 
 namespace C1.Blazor.DataFilter

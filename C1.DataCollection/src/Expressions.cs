@@ -46,6 +46,7 @@ namespace C1.DataCollection
         IsOneOf,
         /// <summary>The name the grids use for <see cref="IsOneOf"/>.</summary>
         In = IsOneOf,
+        Equals = Equal, GreaterOrEqualThan = GreaterThanOrEqual, LessOrEqualThan = LessThanOrEqual, IsIn = IsOneOf, NotEquals = NotEqual, LessThanOrEqualTo = LessThanOrEqual, GreaterThanOrEqualTo = GreaterThanOrEqual, // the names of the Blazor data filter (200)
     }
 
     /// <summary>

@@ -1,4 +1,6 @@
-// Data-source interfaces the grid's binding code (Frame) names and no part of the tree holds.
+// Data-source interface and view finder the grid's binding code (Frame) names. IC1DataSource is public here
+// because 204's public IC1GetDataSource returns it; its members are those of 028's internal one, which
+// LateBindingIC1DataSource (built from 028_C1/src/Data/LateBindingIC1DataSource.cs) implements.
 using System.ComponentModel;
 
 namespace C1.Data
@@ -7,8 +9,10 @@ namespace C1.Data
 	[EditorBrowsable(EditorBrowsableState.Never)]
 	public interface IC1DataSource
 	{
-		void SetBoundControl(object control, string name);
+		int GetVirtualSegmentSize();
+		void SetVisibleRowCount(int value, string name);
 		void BoundControlScrolled();
+		void SetBoundControl(object boundControl, string name);
 	}
 
 	/// <summary>Finds the IC1DataView behind a bound list, when the list offers one.</summary>
@@ -21,16 +25,6 @@ namespace C1.Data
 				return dv;
 			IC1GetDataSource gds = list as IC1GetDataSource;
 			return gds != null ? gds.GetDataView() : null;
-		}
-	}
-
-	/// <summary>Finds the IC1DataSource behind a bound list, when the list offers one.</summary>
-	internal static class LateBindingIC1DataSource
-	{
-		public static IC1DataSource GetDataSource(object list)
-		{
-			IC1GetDataSource gds = list as IC1GetDataSource;
-			return gds != null ? gds.GetDataSource() : null;
 		}
 	}
 }

@@ -27,6 +27,61 @@ namespace C1.Core
         {
             return type.IsNullableType() ? Nullable.GetUnderlyingType(type) : type;
         }
+
+        /// <summary>
+        /// Whether the type (or the type a nullable wraps) is an integral number type.
+        /// </summary>
+        public static bool IsNumericIntegral(Type type)
+        {
+            switch (Type.GetTypeCode(type.GetNonNullableType()))
+            {
+                case TypeCode.SByte:
+                case TypeCode.Int16:
+                case TypeCode.Int32:
+                case TypeCode.Int64:
+                    return true;
+                default:
+                    return IsNumericIntegralUnsigned(type);
+            }
+        }
+
+        /// <summary>
+        /// Whether the type (or the type a nullable wraps) is an unsigned integral number type.
+        /// </summary>
+        public static bool IsNumericIntegralUnsigned(Type type)
+        {
+            switch (Type.GetTypeCode(type.GetNonNullableType()))
+            {
+                case TypeCode.Byte:
+                case TypeCode.UInt16:
+                case TypeCode.UInt32:
+                case TypeCode.UInt64:
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>
+        /// Whether the type (or the type a nullable wraps) is a floating-point or decimal number type.
+        /// </summary>
+        public static bool IsNumericNonIntegral(Type type)
+        {
+            switch (Type.GetTypeCode(type.GetNonNullableType()))
+            {
+                case TypeCode.Single:
+                case TypeCode.Double:
+                case TypeCode.Decimal:
+                    return true;
+                default:
+                    return false;
+            }
+        }
+
+        /// <summary>
+        /// Whether the type (or the type a nullable wraps) is a number type.
+        /// </summary>
+        public static bool IsNumeric(Type type) => IsNumericIntegral(type) || IsNumericNonIntegral(type);
     }
 
     /// <summary>

@@ -1,6 +1,6 @@
-// Written for the build: the sparse lists the grid control layer (027's GridControlAdapter) keeps its row and
-// column infos and sizes in; no part holds them. Namespace C1.DataCollection as the callers name it; the WinUI
-// grid (096) uses the same C1LengthList, so they belong in the C1.DataCollection project once it needs them.
+// Written for the build: the sparse lists the grid control layer (027's and 096's GridControlAdapter) keeps its
+// row and column infos and sizes in; no part holds them. Built once here, under the namespace the callers name;
+// the Blazor grid (216) and the WinUI grid (163) are granted access in InternalsVisibleTo.cs.
 using System;
 using System.Collections.Generic;
 using System.Linq;

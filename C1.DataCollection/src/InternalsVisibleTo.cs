@@ -1,0 +1,5 @@
+// The grids that keep their row and column sizes in the sparse lists (Part216.C1DynamicList.cs).
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("C1.Blazor.Grid")]
+[assembly: InternalsVisibleTo("C1.WinUI.Grid")]

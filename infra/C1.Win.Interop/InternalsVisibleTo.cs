@@ -1,0 +1,4 @@
+using System.Runtime.CompilerServices;
+
+[assembly: InternalsVisibleTo("C1.Pdf")]
+[assembly: InternalsVisibleTo("C1.Win.Map")]

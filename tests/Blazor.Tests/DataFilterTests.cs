@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using System.Linq;
+using Bunit;
+using BlazorHost;
+using BlazorHost.Components.Pages;
+using C1.Blazor.DataFilter;
+using Xunit;
+
+namespace Blazor.Tests
+{
+    public class DataFilterTests
+    {
+        public class Product
+        {
+            public string Name { get; set; }
+            public string Category { get; set; }
+            public double Price { get; set; }
+        }
+
+        // The host's category checklist: CheckListFilterPresenter refuses its licence in its constructor, and the page shows why.
+        [Fact]
+        public void DataFilterPageShowsLicenceMessage()
+        {
+            using var ctx = new BunitContext();
+            ctx.Services.AddLicenceRefusalActivator();
+            var cut = ctx.Render<DataFilterPage>();
+            Assert.Equal("The VelteNor license key is invalid or missing.", cut.Find("p.licence-error").TextContent);
+        }
+
+        // The model (145's, read under 200's names) generates a filter per property and applies a checklist choice to the view.
+        [Fact]
+        public void ModelAppliesGeneratedChecklistFilter()
+        {
+            var products = new List<Product>
+            {
+                new Product { Name = "Chai", Category = "Beverages", Price = 18 },
+                new Product { Name = "Chang", Category = "Beverages", Price = 19 },
+                new Product { Name = "Tofu", Category = "Produce", Price = 23.25 },
+            };
+            using var model = new DataFilterModel { AutoGenerateFilters = true, ItemSources = products };
+            Assert.IsType<RangeFilter>(model.Filters.Single(f => f.PropertyName == "Price"));
+            var category = (ChecklistFilter)model.Filters.Single(f => f.PropertyName == "Category");
+            foreach (var item in category.Items)
+            {
+                item.Selected = (string)item.Value == "Beverages";
+            }
+            model.ApplyFilter();
+            Assert.Equal(new[] { "Chai", "Chang" }, model.View.Cast<Product>().Select(p => p.Name));
+        }
+    }
+}
