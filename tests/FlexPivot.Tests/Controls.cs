@@ -16,6 +16,38 @@ namespace FlexPivot.Tests
             catch (LicenseException) { return create(); }
         }
 
+        static readonly System.Collections.Concurrent.BlockingCollection<Action> UiWork = new System.Collections.Concurrent.BlockingCollection<Action>();
+        static readonly System.Threading.Thread UiThread = StartUiThread();
+
+        static System.Threading.Thread StartUiThread()
+        {
+            var thread = new System.Threading.Thread(() => { foreach (var work in UiWork.GetConsumingEnumerable()) work(); });
+            thread.IsBackground = true;
+            thread.SetApartmentState(System.Threading.ApartmentState.STA);
+            thread.Start();
+            return thread;
+        }
+
+        /// <summary>
+        /// Runs a test's body on the one thread that runs every control test. Mono's WinForms posts back to the
+        /// thread that made its first control (the engine's end of update among it); xunit runs tests on pool
+        /// threads, so a test on another thread pumped its own messages and never got the engine's update.
+        /// </summary>
+        public static void OnUiThread(Action body)
+        {
+            System.Runtime.ExceptionServices.ExceptionDispatchInfo failure = null;
+            var finished = new System.Threading.ManualResetEventSlim();
+            UiWork.Add(() =>
+            {
+                try { body(); }
+                catch (Exception e) { failure = System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e); }
+                finally { finished.Set(); }
+            });
+            if (!finished.Wait(TimeSpan.FromMinutes(2)))
+                throw new TimeoutException("the test's body did not end on the UI thread");
+            failure?.Throw();
+        }
+
         public static C1FlexPivotPanel SalesPanel(Form form)
         {
             var panel = Create(() => new C1FlexPivotPanel());

@@ -15,70 +15,79 @@ namespace FlexPivot.Tests
         [Fact]
         public void GridShowsRegionByProductTotalsThatMatchHandSums()
         {
-            using (var form = new Form())
+            Controls.OnUiThread(() =>
             {
-                var panel = Controls.SalesPanel(form);
-                var grid = Controls.Create(() => new C1FlexPivotGrid());
-                form.Controls.Add(grid);
-                grid.DataSource = panel;
-                Controls.BuildView(panel);
-
-                // Header row: the row field's caption, then one column per product and the total.
-                var products = Enumerable.Range(grid.Cols.Fixed, grid.Cols.Count - grid.Cols.Fixed).Select(c => (string)grid[0, c]).ToList();
-                Assert.Equal(new[] { "Apples", "Pears", "Plums", "Total" }, products);
-                for (int r = grid.Rows.Fixed; r < grid.Rows.Count; r++)
+                using (var form = new Form())
                 {
-                    var region = (string)grid[r, 0];
-                    string regionOrAll = region == "Total" ? null : region;
-                    for (int i = 0; i < 3; i++)
-                        Assert.Equal(Sales.Sum(regionOrAll, products[i]), Number(grid[r, grid.Cols.Fixed + i]), 6);
-                    Assert.Equal(Sales.Sum(regionOrAll, null), Number(grid[r, grid.Cols.Fixed + 3]), 6);
+                    var panel = Controls.SalesPanel(form);
+                    var grid = Controls.Create(() => new C1FlexPivotGrid());
+                    form.Controls.Add(grid);
+                    grid.DataSource = panel;
+                    Controls.BuildView(panel);
+
+                    // Header row: the row field's caption, then one column per product and the total.
+                    var products = Enumerable.Range(grid.Cols.Fixed, grid.Cols.Count - grid.Cols.Fixed).Select(c => (string)grid[0, c]).ToList();
+                    Assert.Equal(new[] { "Apples", "Pears", "Plums", "Total" }, products);
+                    for (int r = grid.Rows.Fixed; r < grid.Rows.Count; r++)
+                    {
+                        var region = (string)grid[r, 0];
+                        string regionOrAll = region == "Total" ? null : region;
+                        for (int i = 0; i < 3; i++)
+                            Assert.Equal(Sales.Sum(regionOrAll, products[i]), Number(grid[r, grid.Cols.Fixed + i]), 6);
+                        Assert.Equal(Sales.Sum(regionOrAll, null), Number(grid[r, grid.Cols.Fixed + 3]), 6);
+                    }
+                    Assert.Equal(5, grid.Rows.Count); // header, three regions, total
                 }
-                Assert.Equal(5, grid.Rows.Count); // header, three regions, total
-            }
+            });
         }
 
         [Fact]
         public void BarChartShowsOneSeriesPerProductWithEachRegionsBarAtItsLabel()
         {
-            using (var form = new Form())
+            Controls.OnUiThread(() =>
             {
-                var panel = Controls.SalesPanel(form);
-                var chart = Controls.Create(() => new FlexPivotChart());
-                form.Controls.Add(chart);
-                chart.DataSource = panel;
-                chart.ChartType = C1.Win.FlexPivot.ChartType.Bar;
-                Controls.BuildView(panel);
-                Application.DoEvents();
-
-                var flex = (FlexChart)chart.Chart;
-                Assert.Equal(new[] { "Apples", "Pears", "Plums" }, flex.Series.Cast<Series>().Select(s => s.Name.Trim()));
-                // Bars are plotted bottom-up: each label's index on the category axis is the X of its region's bar.
-                var labels = (System.Collections.Generic.List<string>)flex.AxisY.DataSource;
-                foreach (Series series in flex.Series)
+                using (var form = new Form())
                 {
-                    var points = (System.Collections.Generic.List<System.Drawing.PointF>)series.DataSource;
-                    foreach (var region in new[] { "North", "South", "West" })
+                    var panel = Controls.SalesPanel(form);
+                    var chart = Controls.Create(() => new FlexPivotChart());
+                    form.Controls.Add(chart);
+                    chart.DataSource = panel;
+                    chart.ChartType = C1.Win.FlexPivot.ChartType.Bar;
+                    Controls.BuildView(panel);
+                    Application.DoEvents();
+
+                    var flex = (FlexChart)chart.Chart;
+                    Assert.Equal(new[] { "Apples", "Pears", "Plums" }, flex.Series.Cast<Series>().Select(s => s.Name.Trim()));
+                    // Bars are plotted bottom-up: each label's index on the category axis is the X of its region's bar.
+                    var labels = (System.Collections.Generic.List<string>)flex.AxisY.DataSource;
+                    foreach (Series series in flex.Series)
                     {
-                        var x = labels.IndexOf(region);
-                        var point = points.Single(p => p.X == x);
-                        Assert.Equal(Sales.Sum(region, series.Name.Trim()), point.Y, 3);
+                        var points = (System.Collections.Generic.List<System.Drawing.PointF>)series.DataSource;
+                        foreach (var region in new[] { "North", "South", "West" })
+                        {
+                            var x = labels.IndexOf(region);
+                            var point = points.Single(p => p.X == x);
+                            Assert.Equal(Sales.Sum(region, series.Name.Trim()), point.Y, 3);
+                        }
                     }
                 }
-            }
+            });
         }
 
         [Fact]
         public void ObsoleteTotalsSettingReachesTheEngine()
         {
-            using (var form = new Form())
+            Controls.OnUiThread(() =>
             {
-                var panel = Controls.SalesPanel(form);
+                using (var form = new Form())
+                {
+                    var panel = Controls.SalesPanel(form);
 #pragma warning disable 618
-                panel.ShowTotalsRows = C1.FlexPivot.ShowTotals.Nothing;
+                    panel.ShowTotalsRows = C1.FlexPivot.ShowTotals.Nothing;
 #pragma warning restore 618
-                Assert.Equal(C1.PivotEngine.ShowTotals.None, panel.PivotEngine.ShowTotalsRows);
-            }
+                    Assert.Equal(C1.PivotEngine.ShowTotals.None, panel.PivotEngine.ShowTotalsRows);
+                }
+            });
         }
     }
 }

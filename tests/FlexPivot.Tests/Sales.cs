@@ -51,21 +51,47 @@ namespace FlexPivot.Tests
         }
 
         /// <summary>Runs an engine change and waits for the background pass it starts to end.</summary>
+        /// <summary>
+        /// Runs a change and waits for the engine's update. The engine's background pass posts its end back to
+        /// the thread that started it, as to a UI thread; without such a context it would end on a pool thread
+        /// beside this one (a later update racing the end of the one before). So the change runs under a
+        /// context whose posts this thread runs while it waits.
+        /// </summary>
         public static void UpdateAndWait(C1PivotEngine engine, Action change)
         {
-            using (var done = new ManualResetEventSlim())
+            var previous = SynchronizationContext.Current;
+            var context = new PostedWork();
+            SynchronizationContext.SetSynchronizationContext(context);
+            bool done = false;
+            EventHandler updated = (s, e) => done = true;
+            engine.Updated += updated;
+            try
             {
-                EventHandler updated = (s, e) => done.Set();
-                engine.Updated += updated;
-                try
-                {
-                    change();
-                    Assert.True(done.Wait(TimeSpan.FromSeconds(20)), "the engine did not finish its update");
-                }
-                finally
-                {
-                    engine.Updated -= updated;
-                }
+                change();
+                var until = DateTime.Now.AddSeconds(20);
+                while (!done && context.RunOne(until - DateTime.Now)) { }
+                Assert.True(done, "the engine did not finish its update");
+            }
+            finally
+            {
+                engine.Updated -= updated;
+                SynchronizationContext.SetSynchronizationContext(previous);
+            }
+        }
+
+        /// <summary>A context whose posted callbacks wait in a queue for the waiting thread to run them.</summary>
+        sealed class PostedWork : SynchronizationContext
+        {
+            readonly System.Collections.Concurrent.BlockingCollection<Action> _posted = new System.Collections.Concurrent.BlockingCollection<Action>();
+
+            public override void Post(SendOrPostCallback callback, object state) => _posted.Add(() => callback(state));
+
+            /// <summary>Runs the next posted callback; false when none came within <paramref name="wait"/>.</summary>
+            public bool RunOne(TimeSpan wait)
+            {
+                if (wait < TimeSpan.Zero || !_posted.TryTake(out var next, wait)) return false;
+                next();
+                return true;
             }
         }
     }

@@ -23,32 +23,35 @@ namespace FlexPivot.Tests
         [Fact]
         public void ChoosingOneProductInTheSlicerFiltersTheView()
         {
-            using (var form = new Form())
+            Controls.OnUiThread(() =>
             {
-                var panel = Controls.SalesPanel(form);
-                var slicer = Controls.Create(() => new C1FlexPivotSlicer());
-                form.Controls.Add(slicer);
-                Controls.BuildView(panel);
-                slicer.DataSource = panel;
-                slicer.FieldName = "Product";
-                Application.DoEvents();
-
-                var list = Find<C1CheckList>(slicer);
-                Assert.Equal(new[] { "Apples", "Pears", "Plums" }, list.Items.Select(i => i.DisplayText));
-                Controls.Pump(panel, () =>
+                using (var form = new Form())
                 {
-                    list.SuspendSelection();
-                    list.UnselectAll();
-                    list.Items.Single(i => i.DisplayText == "Pears").Selected = true;
-                    list.ResumeSelection();
-                });
+                    var panel = Controls.SalesPanel(form);
+                    var slicer = Controls.Create(() => new C1FlexPivotSlicer());
+                    form.Controls.Add(slicer);
+                    Controls.BuildView(panel);
+                    slicer.DataSource = panel;
+                    slicer.FieldName = "Product";
+                    Application.DoEvents();
 
-                var engine = panel.PivotEngine;
-                Assert.Equal(new object[] { "Pears" }, engine.Fields["Product"].Filter.ShowValues);
-                var total = engine.PivotTable.Rows.Cast<System.Data.DataRow>().Single(r => engine.GetPivotKey(r).Values.Length == 0);
-                var grand = engine.PivotTable.Columns.Cast<System.Data.DataColumn>().Single(c => engine.GetPivotKey(c).Values.Length == 0);
-                Assert.Equal(Sales.Sum(null, "Pears"), (double)total[grand], 6);
-            }
+                    var list = Find<C1CheckList>(slicer);
+                    Assert.Equal(new[] { "Apples", "Pears", "Plums" }, list.Items.Select(i => i.DisplayText));
+                    Controls.Pump(panel, () =>
+                    {
+                        list.SuspendSelection();
+                        list.UnselectAll();
+                        list.Items.Single(i => i.DisplayText == "Pears").Selected = true;
+                        list.ResumeSelection();
+                    });
+
+                    var engine = panel.PivotEngine;
+                    Assert.Equal(new object[] { "Pears" }, engine.Fields["Product"].Filter.ShowValues);
+                    var total = engine.PivotTable.Rows.Cast<System.Data.DataRow>().Single(r => engine.GetPivotKey(r).Values.Length == 0);
+                    var grand = engine.PivotTable.Columns.Cast<System.Data.DataColumn>().Single(c => engine.GetPivotKey(c).Values.Length == 0);
+                    Assert.Equal(Sales.Sum(null, "Pears"), (double)total[grand], 6);
+                }
+            });
         }
     }
 }

@@ -476,6 +476,18 @@ namespace C1.Olap
                 return;
             }
 
+            // A run in progress is cancelled; both flags make RunWorkerCompleted call Update again once
+            // it ends. The counts, field values and tallies the worker fills are reset only then, never
+            // under the running worker (a reset here raced with it and left the cancelled run's partial
+            // tallies in the restarted one).
+            if (_backgroundWorker.IsBusy)
+            {
+                _internalCancelled = true;
+                _backgroundCancelled = true;
+                _backgroundWorker.CancelAsync();
+                return;
+            }
+
             _itemCount = _filteredItemCount = 0;
 
             // make sure we have fields
@@ -503,21 +515,8 @@ namespace C1.Olap
 
             if (_dataSource != null || (isCubeConnected && IsCubeViewDefined))
             {
-                // try to cancel background processing
-                if (_backgroundWorker.IsBusy)
-                {
-                    // Both flags are set so RunWorkerCompleted restarts the worker once the
-                    // cancelled run ends. Calling RunWorkerAsync while the worker is busy would
-                    // throw.
-                    _internalCancelled = true;
-                    _backgroundCancelled = true;
-                    _backgroundWorker.CancelAsync();
-                }
-                else
-                {
-                    // start background processing
-                    _backgroundWorker.RunWorkerAsync();
-                }
+                // start background processing (the worker is idle: a busy one was cancelled above)
+                _backgroundWorker.RunWorkerAsync();
             }
             else
             {
@@ -1502,12 +1501,12 @@ namespace C1.Olap
             {
                 _backgroundCancelled = false;
                 // An internal cancel means Update was called during a run; the work is restarted
-                // with the current settings. A user cancel raises the events but leaves the output
-                // table untouched.
+                // with the current settings (and reset state). A user cancel raises the events but
+                // leaves the output table untouched.
                 if (_internalCancelled)
                 {
                     _internalCancelled = false;
-                    _backgroundWorker.RunWorkerAsync();
+                    Update();
                 }
                 else
                 {
