@@ -7,6 +7,9 @@ set -uo pipefail
 cd "$(dirname "$0")/.."
 dotnet build All.sln -nologo -v:q -m:4 || exit 1
 runner=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.exe
+# Mono's file dialog reopens the folder an earlier run remembered (~/.mono/mwf_config) and hangs when that
+# folder is gone; each run starts without it, as on a new machine.
+rm -f ~/.mono/mwf_config
 results=$(mktemp -d)
 status=0
 for proj in $(dotnet sln All.sln list | grep '^tests/.*\.csproj$'); do
