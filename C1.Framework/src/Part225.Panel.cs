@@ -71,7 +71,7 @@ namespace C1.Framework.Html
     /// &lt;br&gt;, &lt;p&gt;, &lt;font color=.. style="margin-left:..px"&gt;, &lt;span&gt; and character entities.
     /// Words wrap to the width of the element's parent content area; right-to-left lines are drawn from the right.
     /// </summary>
-    public class HtmlElement : Element
+    public partial class HtmlElement : Element
     {
         private static readonly Regex s_tag = new Regex(@"<(/?)\s*([a-zA-Z0-9]+)([^>]*)>", RegexOptions.Compiled);
         private static readonly Regex s_attr = new Regex(@"([a-zA-Z\-]+)\s*=\s*(""[^""]*""|'[^']*'|[^\s>]+)", RegexOptions.Compiled);
@@ -122,6 +122,7 @@ namespace C1.Framework.Html
             public Color Color;
             public int Indent;
             public bool LineBreak;
+            public string Image;
         }
 
         private struct Placed
@@ -153,6 +154,11 @@ namespace C1.Framework.Html
                 pos = m.Index + m.Length;
                 string tag = m.Groups[2].Value.ToLowerInvariant();
                 bool closing = m.Groups[1].Value == "/";
+                if (tag == "img" && !closing)
+                {
+                    AddImage(m.Groups[3].Value, current);
+                    continue;
+                }
                 if (tag == "br")
                 {
                     _runs.Add(new Run { LineBreak = true });
@@ -169,7 +175,7 @@ namespace C1.Framework.Html
                         while (stack.Pop().Tag != tag) { }
                         current = stack.Count > 0 ? stack.Peek() : plain;
                     }
-                    if (tag == "p")
+                    if (tag == "p" || tag == "div" || tag == "tr")
                         _runs.Add(new Run { LineBreak = true });
                     continue;
                 }
@@ -189,6 +195,8 @@ namespace C1.Framework.Html
                         next.FontStyle |= FontStyle.Underline;
                         break;
                     case "p":
+                    case "div":
+                    case "tr":
                         if (_runs.Count > 0 && !_runs[_runs.Count - 1].LineBreak)
                             _runs.Add(new Run { LineBreak = true });
                         break;
@@ -309,6 +317,8 @@ namespace C1.Framework.Html
                     lineStart = _placed.Count;
                     continue;
                 }
+                if (run.Image != null)
+                    continue;
                 Font font = GetRunFont(baseFont, run.FontStyle);
                 try
                 {

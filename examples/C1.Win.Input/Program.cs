@@ -6,9 +6,10 @@ using C1.Win.Input;
 // A form with the input editors: a C1TextBox holding a decimal value shown in currency format,
 // a C1Label showing a date in a custom format, a C1CheckBox, a C1Button that counts its clicks and a
 // C1DropDownControl whose drop-down holds a list (selecting a list item closes it and sets its text)
-// and a C1ComboBox filled with items, one selected; a C1NumericEdit with a value in standard number format,
-// stepped up twice by its increment, and a C1MaskedTextBox with a phone mask given a number that fits it.
-// With an argument the form is drawn into that PNG file and closed.
+// and a C1ComboBox filled with items drawn from an HTML pattern (bold name, grey "size"), one selected;
+// a C1NumericEdit with a value in standard number format, stepped up twice by its increment, and a
+// C1MaskedTextBox with a phone mask given a number that fits it.
+// With an argument the form, and the combo box's open list beside it, are drawn into that PNG file and closed.
 static class Program
 {
     static T Create<T>(Func<T> create)
@@ -35,7 +36,7 @@ static class Program
     [STAThread]
     static void Main(string[] args)
     {
-        var form = new Form { Text = "C1.Win.Input", ClientSize = new Size(320, 290) };
+        var form = new Form { Text = "C1.Win.Input", ClientSize = new Size(400, 290) };
 
         var textBox = Create(() => new C1TextBox());
         textBox.SetBounds(10, 10, 200, 24);
@@ -70,6 +71,8 @@ static class Program
 
         var combo = Create(() => new C1ComboBox());
         combo.SetBounds(10, 184, 200, 24);
+        combo.ItemMode = ComboBoxItemMode.HtmlPattern;
+        combo.HtmlPattern = "<b>{Text}</b> <font color='gray'>size</font>";
         combo.Items.AddRange(new[] { "Small", "Medium", "Large" });
         combo.SelectedIndex = 2;
 
@@ -111,6 +114,15 @@ static class Program
                 {
                     foreach (Control c in form.Controls)
                         Draw(c, bmp, Point.Empty);
+                    // The combo box's list, opened again, is drawn beside it (its three items).
+                    combo.DroppedDown = true;
+                    var comboList = ((Form)combo.DropDownForm).Controls[0];
+                    using (var listBmp = new Bitmap(comboList.Width, comboList.Height))
+                    using (var g = Graphics.FromImage(bmp))
+                    {
+                        comboList.DrawToBitmap(listBmp, new Rectangle(Point.Empty, comboList.Size));
+                        g.DrawImage(listBmp, new Rectangle(220, 184, 170, 66), new Rectangle(0, 0, 170, 66), GraphicsUnit.Pixel);
+                    }
                     bmp.Save(args[0]);
                 }
                 form.Close();

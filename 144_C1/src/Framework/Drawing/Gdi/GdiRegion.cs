@@ -357,9 +357,9 @@ namespace C1.Framework.Drawing.Gdi
 				throw new ArgumentNullException();
 			}
 
-			using (Bitmap bitmap = new Bitmap(1, 1))
+			using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(1, 1))
 			{
-				using (Graphics graphics = Graphics.FromImage(bitmap))
+				using (System.Drawing.Graphics graphics = System.Drawing.Graphics.FromImage(bitmap))
 				{
 					// GetHrgn needs a Graphics for its world transform, and a 1x1 bitmap supplies
 					// one with no window attached.

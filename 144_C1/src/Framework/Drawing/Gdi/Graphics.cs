@@ -3,6 +3,7 @@ using System.Drawing;
 using System.Drawing.Drawing2D;
 using C1.Framework.Drawing.Gdi.DeviceContexts;
 using C1.Framework.Mathematics;
+using GraphicsUnit = C1.Framework.Drawing.Gdi.DeviceContexts.GraphicsUnit;
 
 namespace C1.Framework.Drawing.Gdi
 {

@@ -1,6 +1,5 @@
 using System;
 
-using C1.Framework.Drawing.Text;
 
 namespace C1.Framework.Drawing.Gdi
 {

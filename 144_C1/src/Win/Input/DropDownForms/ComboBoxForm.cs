@@ -272,7 +272,10 @@ namespace C1.Win.Input.DropDownForms
                 {
                     _view.Items.AddRange(_itemFactory.CreateViews().Select(x => x.GetElement()).ToArray());
                 }
-                // HTML item images need the HTML element layer, which no part holds.
+                if (_itemFactory.GetElement(item) is C1.Framework.Html.HtmlElement ele)
+                {
+                    return ele.GetInnerImage();
+                }
             }
 
             return null;

@@ -1,8 +1,6 @@
-using C1.Win.Calendar;
 using System;
 using System.Globalization;
 using C1.Framework;
-using C1.Win.Input.Base.Utils.Calendar;
 
 namespace C1.Win.Input.Utils
 {

@@ -10,7 +10,7 @@ using C1.Win.Input.Utils;
 
 namespace C1.Win.Input.Views
 {
-  internal class ComboBoxHtmlItemView : HtmlElement, IComboBoxItemView
+  internal class ComboBoxHtmlItemView : C1.Framework.Html.HtmlElement, IComboBoxItemView, IAccessibleElement
   {
     private readonly ComboBoxItem _owner;
     private readonly IComboBoxItemsFactoryHolder _holder;
@@ -55,9 +55,9 @@ namespace C1.Win.Input.Views
       // Html mode formats only the display text; other modes also pass the bound item to the
       // pattern.
       if (_holder.ItemMode == ComboBoxItemMode.Html)
-        Html = Util.GetHtmlString(_owner.DisplayText, _holder.GetActualHtmlPattern());
+        Html = Utils.Util.GetHtmlString(_owner.DisplayText, _holder.GetActualHtmlPattern());
       else
-        Html = Util.GetHtmlPatternString(_owner.BoundItem, _owner.DisplayText, _holder.GetActualHtmlPattern());
+        Html = Utils.Util.GetHtmlPatternString(_owner.BoundItem, _owner.DisplayText, _holder.GetActualHtmlPattern());
     }
 
     public Element GetElement()

@@ -96,8 +96,7 @@ namespace C1.Win.Input.Views
                             {
                                 images = GetImages(item.ImageList);
                             }
-                            // The HTML item view needs an HTML element layer that no part holds.
-                            throw new NotSupportedException("HTML items are not available in this build.");
+                            view = new ComboBoxHtmlItemView(item, _combobox, images, _combobox.IsRtl);
                             break;
                         default:
                             view = new ComboBoxItemView(item);

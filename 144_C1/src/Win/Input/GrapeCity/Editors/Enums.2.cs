@@ -290,7 +290,8 @@ namespace C1.Win.Input.GrapeCity.Editors
     {
         KatakanaHalf,
         Katakana,
-        Hiragana
+        Hiragana,
+        None
     }
     /// <summary>
     /// Bit flags, so several actions can be combined, for example NextField | SpinUp gives 0x44;

@@ -134,6 +134,14 @@ namespace C1.Win.Input.GrapeCity.Framework.Input
 		public IWin32Window FactWindow
 		{
 			get { return _factWindow; }
+			set
+			{
+				if (!object.ReferenceEquals(_factWindow, value))
+				{
+					_factWindow = value;
+					OnFactWindowChanged(EventArgs.Empty);
+				}
+			}
 		}
 
 		/// <include file='doc\WindowWrapper.uex' path='docs/doc[@for="WindowWrapper.GetAssociatedWindowHandle"]/*' />
