@@ -57,3 +57,4 @@ using System.Runtime.CompilerServices;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.TrueDBGrid.Design.Server")]
 [assembly: InternalsVisibleTo("C1.Schedule")]
 [assembly: InternalsVisibleTo("C1.Win.RulesManager.Design.Server")]
+[assembly: InternalsVisibleTo("C1.Blazor.Chart")]

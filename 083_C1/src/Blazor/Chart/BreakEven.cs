@@ -6,7 +6,7 @@ namespace C1.Blazor.Chart
   /// <summary>
   /// Represents the Break-Even series on the FlexChart control
   /// </summary>
-  public class BreakEven : Series, IBreakEven
+  public partial class BreakEven : Series, IBreakEven, ILegendItemsProvider
   {
     /// <summary>
     /// Constructor
@@ -341,7 +341,7 @@ namespace C1.Blazor.Chart
     protected override ChartType? GetChartType()
     {
       // This series always reports Line as its chart type.
-      return ChartType.Line;
+      return C1.Chart.ChartType.Line;
     }
 
     protected override _Style GetStyle(string name = null)

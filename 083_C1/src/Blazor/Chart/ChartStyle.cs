@@ -98,7 +98,7 @@ namespace C1.Blazor.Chart
     /// Listed names are hidden from property grids through IDynamicConverter. Listing "Font" also
     /// stops FromStyle from copying the font.
     /// </summary>
-    internal ChartStyle(string[] hiddenProperties)
+    internal ChartStyle(params string[] hiddenProperties)
     {
       _hiddenProperties = hiddenProperties;
     }

@@ -85,7 +85,7 @@ namespace C1.Blazor.Chart
         /// <inheritdoc/>
         protected override ChartType? GetChartType()
         {
-            return ChartType.Histogram;
+            return C1.Chart.ChartType.Histogram;
         }
 
         INormalCurve IHistogramSeries.NormalCurve

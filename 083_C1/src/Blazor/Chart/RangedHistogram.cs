@@ -127,7 +127,7 @@ namespace C1.Blazor.Chart
         /// <returns>Returns the series type.</returns>
         protected override ChartType? GetChartType()
         {
-            return ChartType.RangedHistogram;
+            return C1.Chart.ChartType.RangedHistogram;
         }
 
         string[] IRangedHistogramSeries.GetXLabels()

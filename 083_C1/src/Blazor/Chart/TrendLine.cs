@@ -129,7 +129,7 @@ namespace C1.Blazor.Chart
         /// <inheritdoc />
         protected override ChartType? GetChartType()
         {
-            return ChartType.Line;
+            return C1.Chart.ChartType.Line;
         }
 
         #endregion

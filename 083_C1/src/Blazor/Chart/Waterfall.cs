@@ -420,7 +420,7 @@ namespace C1.Blazor.Chart
         {
             get
             {
-                return ChartType.Column;
+                return C1.Chart.ChartType.Column;
             }
             set
             {

@@ -10,7 +10,7 @@ namespace C1.Blazor.Chart.Annotation
     /// <summary>
     /// Defines the base class of all annotation classes.
     /// </summary>
-    public abstract class AnnotationBase : IAnnotationBase, IStyleProvider, INotifyPropertyChanged
+    public abstract partial class AnnotationBase : IAnnotationBase, IStyleProvider, INotifyPropertyChanged
     {
         #region properties
         /// <summary>

@@ -74,8 +74,8 @@ namespace C1.Blazor.Chart.Annotation
             var seriesIndex = this.SeriesIndex;
             // An index past the end yields no series rather than an exception.
             var s = _chart.Series == null || seriesIndex > _chart.Series.Count - 1 ? null : _chart.Series[seriesIndex];
-            var dataX = s != null ? s.AxisX ?? _chart.AxisX : null;
-            var dataY = s != null ? s.AxisY ?? _chart.AxisY : null;
+            var dataX = s != null ? ((ISeries)s).AxisX ?? _chart.AxisX : null;
+            var dataY = s != null ? ((ISeries)s).AxisY ?? _chart.AxisY : null;
 
             switch (Attachment)
             {

@@ -34,11 +34,11 @@ namespace C1.Chart
     // from the previous ones.
     internal class PieAnimationHelper : AnimationHelperBase
     {
-        readonly IPieChart _chart;
+        readonly IAnimatedPieChart _chart;
         double[] _last, _from;
         bool _loaded, _isLoad;
 
-        public PieAnimationHelper(IPieChart chart)
+        public PieAnimationHelper(IAnimatedPieChart chart)
         {
             _chart = chart;
             LoadOptions = new PieAnimationOptions();
@@ -48,6 +48,20 @@ namespace C1.Chart
         public PieAnimationOptions LoadOptions { get; private set; }
 
         public double Position { get; private set; }
+
+        /// <summary>Position of a load animation (1 when the running animation is an update).</summary>
+        public double PositionLoad
+        {
+            get { return _isLoad ? Position : 1.0; }
+            set { if (_isLoad) Position = value; }
+        }
+
+        /// <summary>Position of an update animation (1 when the running animation is the load).</summary>
+        public double PositionUpdate
+        {
+            get { return _isLoad ? 1.0 : Position; }
+            set { if (!_isLoad) Position = value; }
+        }
 
         public void StartAnimation()
         {
@@ -138,6 +152,20 @@ namespace C1.Chart
 
         /// <summary>Animation position from 0 (start) to 1 (finished).</summary>
         public double Position { get; private set; }
+
+        /// <summary>Position of a load animation (1 when the running animation is an update).</summary>
+        public double PositionLoad
+        {
+            get { return _isLoad ? Position : 1.0; }
+            set { if (_isLoad) Position = value; }
+        }
+
+        /// <summary>Position of an update animation (1 when the running animation is the load).</summary>
+        public double PositionUpdate
+        {
+            get { return _isLoad ? 1.0 : Position; }
+            set { if (!_isLoad) Position = value; }
+        }
 
         public void StartAnimation()
         {

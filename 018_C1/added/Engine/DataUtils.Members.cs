@@ -1,4 +1,4 @@
-// The WinForms edition's members of the engine's DataUtils (128 holds the WPF copy of the class): reading
+// The members of the engine's DataUtils that 128's copy of the class lacks and the chart editions call: reading
 // a named member of a dynamic item, and the date-type test the series use for DataType.Date.
 using System;
 using System.Dynamic;
