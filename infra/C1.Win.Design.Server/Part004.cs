@@ -13,6 +13,8 @@ namespace C1.Win.Design.Server.Designers.Generic
         protected IComponentChangeService ComponentChangeService => GetService<IComponentChangeService>();
 
         internal void SetPropertyValue(object value, string propName, string transactionName) => DesignerUtil.SetPropertyValue(Component, value, propName, transactionName);
+
+        internal void InvokePropertyEditor(string propName) => DesignerUtil.InvokePropertyEditor(Component, propName);
     }
 
     internal partial class C1ParentControlDesigner

@@ -59,6 +59,7 @@ namespace Microsoft.DotNet.DesignTools.Services
         public DesignerHost(params Assembly[] designAssemblies)
         {
             _container = new DesignContainer(this);
+            _designAssemblies = designAssemblies;
             _composition = new ContainerConfiguration().WithAssemblies(designAssemblies).CreateContainer();
             foreach (var provider in _composition.GetExports<TypeRoutingDefinitionProvider>())
                 foreach (var definition in provider.GetDefinitions())
@@ -273,6 +274,7 @@ namespace Microsoft.DotNet.DesignTools.Services
 
         public void OnComponentChanging(object component, MemberDescriptor member)
         {
+            component = Client.Proxies.ObjectProxy.Unwrap(component);
             TakeSnapshot(component, member);
             ComponentChanging?.Invoke(this, new ComponentChangingEventArgs(component, member));
         }
@@ -280,6 +282,7 @@ namespace Microsoft.DotNet.DesignTools.Services
         /// <summary>A property change with its values is recorded for undo, in the open transaction or as its own step.</summary>
         public void OnComponentChanged(object component, MemberDescriptor member, object oldValue, object newValue)
         {
+            component = Client.Proxies.ObjectProxy.Unwrap(component);
             if (!_undoing && component != null && member is PropertyDescriptor pd && !pd.IsReadOnly && (oldValue != null || newValue != null))
             {
                 var change = new Change { Component = component, Property = pd, OldValue = oldValue };
@@ -351,6 +354,9 @@ namespace Microsoft.DotNet.DesignTools.Services
             }
             if (editor == null) return false;
             var name = editor.EditorTypeName.Split(',')[0].Trim();
+            // A client editor that is no collection editor opens as a modal editor of the client (Part227.cs).
+            if (_clientEditors.TryGetValue(name, out var modalEditor) && !typeof(Client.Editors.CollectionEditor).IsAssignableFrom(modalEditor))
+                return EditInClient(modalEditor, instance, property);
             // A client editor rerouted from the [Editor] name asks the server for the editor of its own name.
             if (_clientEditors.TryGetValue(name, out var clientEditor))
                 name = ((Client.Editors.CollectionEditor)Activator.CreateInstance(clientEditor, property.PropertyType)).Name;

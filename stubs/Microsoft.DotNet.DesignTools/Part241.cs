@@ -13,6 +13,7 @@ namespace Microsoft.DotNet.DesignTools.Client.TypeRouting
     public enum TypeRoutingKind
     {
         Editor,
+        Designer,
     }
 
     public sealed class TypeRoutingDefinition
@@ -35,6 +36,9 @@ namespace Microsoft.DotNet.DesignTools.Client.TypeRouting
 
         protected static TypeRoutingDefinition RerouteEditor<TEditor>(string editorTypeName) where TEditor : UITypeEditor
             => new TypeRoutingDefinition(TypeRoutingKind.Editor, editorTypeName, typeof(TEditor));
+
+        protected static TypeRoutingDefinition RerouteDesigner<TDesigner>(string designerTypeName) where TDesigner : System.ComponentModel.Design.IDesigner
+            => new TypeRoutingDefinition(TypeRoutingKind.Designer, designerTypeName, typeof(TDesigner));
     }
 
     [AttributeUsage(AttributeTargets.Class, AllowMultiple = false)]
@@ -62,7 +66,7 @@ namespace Microsoft.DotNet.DesignTools.Client.Editors
 namespace Microsoft.DotNet.DesignTools.Client
 {
     /// <summary>The client's session with the design server (namespace the client parts import; no member called yet).</summary>
-    public class DesignerSession
+    public partial class DesignerSession
     {
     }
 }
@@ -70,7 +74,7 @@ namespace Microsoft.DotNet.DesignTools.Client
 namespace Microsoft.DotNet.DesignTools.Client.Proxies
 {
     /// <summary>The client's handle of an object in the design server (namespace the client parts import; no member called yet).</summary>
-    public class ObjectProxy
+    public partial class ObjectProxy
     {
     }
 }

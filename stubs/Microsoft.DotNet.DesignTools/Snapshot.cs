@@ -19,6 +19,9 @@ namespace Microsoft.DotNet.DesignTools.Services
         private const int SnapshotDepth = 4;
 
         private readonly Dictionary<(object, MemberDescriptor), Action> _snapshots = new Dictionary<(object, MemberDescriptor), Action>();
+        // Whether the state differs from its snapshot: a change reported after the fact (announced and reported when it
+        // is already done, as the banded view's designer does) differs in nothing and makes no undo step, as in the host.
+        private readonly Dictionary<(object, MemberDescriptor), Func<bool>> _snapshotChanged = new Dictionary<(object, MemberDescriptor), Func<bool>>();
 
         /// <summary>Keeps the state of the component, or of the read-only property's value, before the change.</summary>
         private void TakeSnapshot(object component, MemberDescriptor member)
@@ -29,21 +32,24 @@ namespace Microsoft.DotNet.DesignTools.Services
             var key = (component, member);
             var restore = new List<Action>();
             var visited = new HashSet<object>();
+            var changed = new List<Func<bool>>();
             if (member == null)
-                Snapshot(component, restore, visited, 0);
+                Snapshot(component, restore, visited, 0, changed);
             else if (member is PropertyDescriptor property && Read(property, component) is object value)
-                Snapshot(value, restore, visited, 1);
+                Snapshot(value, restore, visited, 1, changed);
             _snapshots[key] = () =>
             {
                 for (int i = restore.Count - 1; i >= 0; i--)
                     restore[i]();
             };
+            _snapshotChanged[key] = () => changed.Any(c => c());
         }
 
         private Action TakeRestore(object component, MemberDescriptor member)
         {
             if (component == null || !_snapshots.TryGetValue((component, member), out var restore)) return null;
             _snapshots.Remove((component, member));
+            if (_snapshotChanged.TryGetValue((component, member), out var changed) && _snapshotChanged.Remove((component, member)) && !changed()) return null;
             return restore;
         }
 
@@ -53,12 +59,13 @@ namespace Microsoft.DotNet.DesignTools.Services
             catch (Exception) { return null; }
         }
 
-        private static void Snapshot(object target, List<Action> restore, HashSet<object> visited, int depth)
+        private static void Snapshot(object target, List<Action> restore, HashSet<object> visited, int depth, List<Func<bool>> changed)
         {
             if (target == null || depth > SnapshotDepth || !visited.Add(target) || target is Control.ControlCollection) return;
             if (target is IList list && !list.IsReadOnly && !list.IsFixedSize)
             {
                 var items = list.Cast<object>().ToArray();
+                changed.Add(() => !list.Cast<object>().SequenceEqual(items));
                 restore.Add(() =>
                 {
                     if (list.Cast<object>().SequenceEqual(items)) return;
@@ -74,13 +81,16 @@ namespace Microsoft.DotNet.DesignTools.Services
                 if (property.SerializationVisibility == DesignerSerializationVisibility.Hidden) continue;
                 var value = Read(property, target);
                 if (property.SerializationVisibility == DesignerSerializationVisibility.Content)
-                    Snapshot(value, restore, visited, depth + 1);
+                    Snapshot(value, restore, visited, depth + 1, changed);
                 else if (!property.IsReadOnly)
+                {
+                    changed.Add(() => !Equals(Read(property, target), value));
                     restore.Add(() =>
                     {
                         if (!Equals(Read(property, target), value))
                             property.SetValue(target, value);
                     });
+                }
             }
         }
 

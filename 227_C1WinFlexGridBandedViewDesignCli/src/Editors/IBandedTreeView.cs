@@ -15,7 +15,7 @@ namespace C1.Win.FlexGrid.BandedView.Design.Client.Editors
 		BandAspect AddBand();
 
 		/// <summary>
-		/// Returns null when the item's name matches no node in the tree.
+		/// Returns null when the item's name already matches a node in the tree.
 		/// </summary>
 		BandAspect AddBand(ListViewItem item);
 

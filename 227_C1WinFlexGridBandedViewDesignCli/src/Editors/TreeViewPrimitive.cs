@@ -145,14 +145,14 @@ namespace C1.Win.FlexGrid.BandedView.Design.Client.Editors
 		}
 
 		/// <summary>
-		/// Adds a band only when a node with the item's name already exists somewhere in the tree;
-		/// otherwise returns null and adds nothing.
+		/// Adds a root band for the checked field unless a node with the item's name already exists
+		/// somewhere in the tree; then returns null and adds nothing.
 		/// </summary>
 		TreeNode AddNode(ListViewItem item)
 		{
 			var name = item.SubItems[0].Text;
 			var found = Nodes.Find(name, true);
-			if (found == null || found.Length == 0)
+			if (found != null && found.Length > 0)
 				return null;
 
 			return AddNode(Nodes, _aspect.AddBand(name, item.SubItems[1].Text));
