@@ -75,6 +75,10 @@ namespace C1.Blazor.Grid
 
         // Multiple contiguous columns selection allowed.
         ColumnRange,
+
+        // Names of the newer FlexGrid layer (216): ListBox selects rows as RowRange, MultiRange cells as CellRange.
+        ListBox = RowRange,
+        MultiRange = CellRange,
     }
 
     // Represents grid lines visibility.
@@ -91,7 +95,10 @@ namespace C1.Blazor.Grid
         Vertical = 2,
 
         // Grid lines are all visible.
-        All = Horizontal | Vertical
+        All = Horizontal | Vertical,
+
+        // The name the newer FlexGrid layer (216) uses for All.
+        Both = All
     }
 
     // Represents rows or columns size mode.

@@ -4,7 +4,7 @@ using Microsoft.AspNetCore.Components;
 
 namespace C1.Blazor.Core
 {
-    public static class C1IconTemplate
+    public static partial class C1IconTemplate
     {
         public static RenderFragment<C1Style> ChevronDown { get; } = CreatePathIconTemplate("M3 6 L4.5 4.5 L8 8 L11.5 4.5 L13 6 L8 11 Z");
         public static RenderFragment<C1Style> ChevronUp { get; } = CreatePathIconTemplate("M3 10 L8 5 L13 10 L11.5 11.5 L8 8 L4.5 11.5 Z");

@@ -128,7 +128,7 @@ namespace C1.Blazor.Core
     /// <summary>
     /// Property-path helpers for bindings.
     /// </summary>
-    internal static class ExpressionEx
+    internal static partial class ExpressionEx
     {
         public static Expression GetPropertyPathExpression(Expression expression, string path, bool safe) =>
             C1.Core.ExpressionEx.GetPropertyPathExpression(expression, path, safe);

@@ -94,6 +94,16 @@ namespace C1.Blazor.Core
         Left,
         TopLeft,
         Degrees,
+        // The names the grid's export (193) uses.
+        ToTop = Top,
+        ToTopRight = TopRight,
+        ToRight = Right,
+        ToBottomRight = BottomRight,
+        ToBottom = Bottom,
+        ToBottomLeft = BottomLeft,
+        ToLeft = Left,
+        ToTopLeft = TopLeft,
+        Angle = Degrees,
     }
 
     public struct C1StyleLinearGradientDirection

@@ -2,7 +2,7 @@ using System;
 
 namespace C1.Blazor.Core
 {
-    internal static class DependencyPropertyEx
+    internal static partial class DependencyPropertyEx
     {
         /// <summary>
         /// Wraps the typed callbacks in untyped ones, and a null callback becomes a no-op. The

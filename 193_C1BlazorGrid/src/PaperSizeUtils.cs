@@ -1,5 +1,6 @@
 using GrapeCity.Documents.Excel;
 using System.Drawing.Printing;
+using PaperSize = GrapeCity.Documents.Excel.PaperSize;
 
 namespace C1.Blazor.Grid
 {

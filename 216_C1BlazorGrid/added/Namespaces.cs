@@ -4,3 +4,4 @@
 namespace C1.Blazor.GridControl { }
 namespace C1.Blazor.Core.Licensing { }
 namespace C1.Blazor.Core.Util { }
+namespace C1.Blazor.GridControl.Core { }

@@ -11,7 +11,6 @@ namespace C1.Blazor.Grid
   /// <summary>
   /// FlexGrid control allows displaying a sequence of objects in a grid.
   /// </summary>
-  [C1Control]
   public partial class FlexGrid : C1GridControl
   {
     internal GridLength ActualDefaultColumnWidth { get; private set; } = new GridLength(GridColumn.DEFAULT_COLUMN_WIDTH);
@@ -51,7 +50,7 @@ namespace C1.Blazor.Grid
       // The theme is resolved first so that everything built later in the constructor, including
       // the cached styles created by InitializeModel, can read it.
       Theme = ThemeEx.ForContext(this);
-      LicenseManager.Validate();
+      C1.Blazor.Core.LicenseManager.Validate();
       // The font objects take getters rather than values, so each read picks up the current
       // parameter value and later changes need no rebuild of the font.
       _columnHeaderFont = new C1Font(

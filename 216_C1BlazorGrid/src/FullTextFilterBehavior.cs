@@ -15,7 +15,7 @@ namespace C1.Blazor.Grid
 	[C1.CodeGeneration.C1Behavior]
 	public class FullTextFilterBehavior : C1Behavior<FlexGrid>, IDependencyObject
 	{
-		static C1Font DefaultHighlightFont = C1Font.Create(fontWeight: true);
+		static C1Font DefaultHighlightFont = C1Font.Create(isBold: true);
 		static C1Style DefaultHighlightStyle = new C1Style() { ["font-weight"] = "bold" };
 
 		private SemaphoreSlim _semaphore = new SemaphoreSlim(1);
@@ -359,7 +359,7 @@ namespace C1.Blazor.Grid
 
 				// The result is inserted as markup, so the highlighted string is treated as HTML
 				// rather than escaped text.
-				builder.AddMarkupContent(1, LabelEx.GetHighlightedString(text, filterStrings, _behavior.HighlightStyle, HighLightMode.Default, _behavior.MatchCase, _behavior.MatchWholeWord));
+				builder.AddMarkupContent(1, LabelEx.GetHighlightedString(text, filterStrings, _behavior.HighlightStyle, HighLightMode.HighLightAll, _behavior.MatchCase, _behavior.MatchWholeWord));
 			};
 		}
 

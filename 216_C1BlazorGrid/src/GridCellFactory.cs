@@ -85,7 +85,7 @@ namespace C1.Blazor.Grid
 
         public override ColumnInfo GetDefaultColumn()
         {
-            return new ColumnInfo(new C1.Blazor.GridControl.GridLength(GridColumn.DEFAULT_COLUMN_WIDTH),
+            return new ColumnInfo(new GridLength(GridColumn.DEFAULT_COLUMN_WIDTH),
                 Grid.ActualMinColumnWidth, Grid.ActualMaxColumnWidth, true);
         }
 
@@ -98,7 +98,7 @@ namespace C1.Blazor.Grid
             {
                 actualHeight = Grid.ActualDefaultRowHeight.Value;
             }
-            return new RowInfo(new C1.Blazor.GridControl.GridLength(actualHeight),
+            return new RowInfo(new GridLength(actualHeight),
                 Grid.ActualMinRowHeight, Grid.ActualMaxRowHeight, true);
         }
 
@@ -167,7 +167,7 @@ namespace C1.Blazor.Grid
         protected internal virtual void SetColumnWidth(bool isHeader, int column, double width)
         {
             var gridCol = isHeader ? Grid.RowHeaderColumns[column] : Grid.Columns[column];
-            gridCol.Width = new C1.Blazor.GridControl.GridLength(width);
+            gridCol.Width = new GridLength(width);
         }
 
         protected internal sealed override void SetColumnWidth(int column, double width)
@@ -200,7 +200,7 @@ namespace C1.Blazor.Grid
         protected internal virtual void SetRowHeight(bool isHeader, int row, double height)
         {
             var gridRow = isHeader ? Grid.ColumnHeaderRows[row] : Grid.Rows[row];
-            gridRow.Height = new C1.Blazor.GridControl.GridLength(height);
+            gridRow.Height = new GridLength(height);
         }
 
         protected internal sealed override void SetRowHeight(int row, double height)
@@ -238,7 +238,7 @@ namespace C1.Blazor.Grid
         /// </summary>
         public override int GetFrozenRows()
         {
-            return ColumnHeaderRowsCount + MathEx.Between(0, CellsRowsCount, Grid.FrozenRows, endInclusive: true);
+            return ColumnHeaderRowsCount + MathEx.Between(0, CellsRowsCount, Grid.FrozenRows, true);
         }
 
         /// <summary>
@@ -247,7 +247,7 @@ namespace C1.Blazor.Grid
         /// </summary>
         public override int GetFrozenColumns()
         {
-            return RowHeaderColumnsCount + MathEx.Between(0, CellsColumnsCount, Grid.FrozenColumns, endInclusive: true);
+            return RowHeaderColumnsCount + MathEx.Between(0, CellsColumnsCount, Grid.FrozenColumns, true);
         }
 
         /// <summary>

@@ -18,8 +18,8 @@ namespace C1.Blazor.Grid
         public GridCheckBoxColumn()
         {
             // defaults
-            HeaderHorizontalAlignment = HorizontalAlignment.Center;
-            HorizontalAlignment = HorizontalAlignment.Center;
+            HeaderHorizontalAlignment = C1HorizontalAlignment.Center;
+            HorizontalAlignment = C1HorizontalAlignment.Center;
         }
 
         /// <summary>

@@ -937,7 +937,7 @@ namespace C1.Blazor.Grid
         {
             get
             {
-                return (Grid.AllowResizing & GridAllowAction.Columns) == GridAllowAction.Columns && AllowResizing;
+                return (Grid.AllowResizing & GridAllowResizing.Columns) == GridAllowResizing.Columns && AllowResizing;
 
             }
         }
@@ -949,7 +949,7 @@ namespace C1.Blazor.Grid
         {
             get
             {
-                return (Grid.AllowDragging & GridAllowAction.Columns) == GridAllowAction.Columns
+                return (Grid.AllowDragging & GridAllowDragging.Columns) == GridAllowDragging.Columns
                     && AllowDragging;
             }
         }
@@ -1689,7 +1689,7 @@ namespace C1.Blazor.Grid
                 {
                     builder.OpenComponent<C1DataFilter>(0);
 
-                    builder.AddAttribute(10, "ChecklistEmptyFilterBehavior", EmptyFilterBehavior.ConditionTrue);
+                    builder.AddAttribute(10, "ChecklistEmptyFilterBehavior", EmptyFilterBehavior.All);
 
                     builder.AddAttribute(11, "ItemsSource", FilterDataCollection);
                     builder.AddAttribute(12, "HeaderStyle", 

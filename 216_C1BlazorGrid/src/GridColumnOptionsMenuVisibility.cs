@@ -13,6 +13,10 @@ namespace C1.Blazor.Grid
         /// </summary>
         Collapsed = 0,
         /// <summary>
+        /// The name the column header cell uses for Collapsed.
+        /// </summary>
+        Hidden = Collapsed,
+        /// <summary>
         /// Option button is always visible.
         /// </summary>
         Visible = 1,

@@ -5,7 +5,7 @@ namespace C1.Blazor.Grid
     /// <summary>
     /// A public subclass of the generated resource class, whose own constructor is internal.
     /// </summary>
-    public class GridResources : Resources
+    public class GridResources : Resources.Resources
     {
 
     }

@@ -6,6 +6,7 @@ namespace C1.Blazor.Grid
     internal enum GridRowEditingState
     {
         Normal,
+        None = Normal,
         Beginning,
         Editing,
         Removing,

@@ -221,7 +221,7 @@ namespace C1.Blazor.Grid
                     {
                         // Any cached details are dropped and the slots are resized to the new
                         // source count.
-                        _detailRows = new C1DynamicList<GridRow>(this.Source.Count, 1000);
+                        _detailRows = new C1DynamicList<GridRow>(System.Linq.Enumerable.Count(System.Linq.Enumerable.Cast<object>(this.Source)), 1000);
                         var args = new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset);
                         OnCollectionChanged(sender, args);
                     }

@@ -55,11 +55,35 @@ namespace C1.Blazor.Input
         [Parameter]
         public C1Style DropDownStyle { get; set; } = new C1Style();
 
-        /// <summary>Called when <see cref="IsDropDownOpen"/> changes; redraws the control.</summary>
+        /// <summary>Gets or sets what opens the drop-down part: its button only, or a click anywhere on the control.</summary>
+        [Parameter]
+        public DropDownBehavior DropDownBehavior { get; set; }
+
+        /// <summary>Gets or sets whether the drop-down button is shown.</summary>
+        [Parameter]
+        public bool ShowButton { get; set; } = true;
+
+        /// <summary>Gets or sets the icon of the button while the drop-down part is open (a chevron by default).</summary>
+        [Parameter]
+        public RenderFragment<C1Style> ExpandedButtonIcon { get; set; }
+
+        /// <summary>Gets or sets the icon of the button while the drop-down part is closed (a chevron by default).</summary>
+        [Parameter]
+        public RenderFragment<C1Style> CollapsedButtonIcon { get; set; }
+
+        /// <summary>Gets or sets the style of the drop-down button.</summary>
+        [Parameter]
+        public C1Style ButtonStyle { get; set; }
+
+        /// <summary>Occurs when <see cref="IsDropDownOpen"/> changes.</summary>
+        [Parameter]
+        public EventCallback<bool> IsDropDownOpenChanged { get; set; }
+
+        /// <summary>Called when <see cref="IsDropDownOpen"/> changes; redraws the control and raises <see cref="IsDropDownOpenChanged"/>.</summary>
         protected virtual Task OnIsDropDownOpenChanged()
         {
             Invalidate();
-            return Task.CompletedTask;
+            return IsDropDownOpenChanged.InvokeAsync(_isDropDownOpen);
         }
 
         /// <summary>The drop-down button was pressed: opens a closed drop-down part and closes an open one.</summary>
@@ -99,15 +123,22 @@ namespace C1.Blazor.Input
             builder.AddAttribute(12, "style", "display:flex;align-items:center;");
             builder.OpenElement(13, "div");
             builder.AddAttribute(14, "style", "flex:1 1 auto;");
+            if (DropDownBehavior == DropDownBehavior.Clickable)
+                builder.AddAttribute(16, "onclick", EventCallback.Factory.Create(this, OnButtonCheckedChanged));
             builder.AddContent(15, GetHeaderFragment());
             builder.CloseElement();
-            builder.OpenElement(20, "button");
-            builder.AddAttribute(21, "type", "button");
-            builder.AddAttribute(22, "class", "c1-dropdown-button");
-            builder.AddAttribute(23, "aria-expanded", IsDropDownOpen ? "true" : "false");
-            builder.AddAttribute(24, "onclick", EventCallback.Factory.Create(this, OnButtonCheckedChanged));
-            builder.AddContent(25, C1IconTemplate.ChevronDown(new C1Style { Width = 16, Height = 16 }));
-            builder.CloseElement();
+            if (ShowButton)
+            {
+                var icon = (IsDropDownOpen ? ExpandedButtonIcon : CollapsedButtonIcon) ?? C1IconTemplate.ChevronDown;
+                builder.OpenElement(20, "button");
+                builder.AddAttribute(21, "type", "button");
+                builder.AddAttribute(22, "class", "c1-dropdown-button");
+                builder.AddAttribute(26, "style", ButtonStyle?.ToString());
+                builder.AddAttribute(23, "aria-expanded", IsDropDownOpen ? "true" : "false");
+                builder.AddAttribute(24, "onclick", EventCallback.Factory.Create(this, OnButtonCheckedChanged));
+                builder.AddContent(25, icon(new C1Style { Width = 16, Height = 16 }));
+                builder.CloseElement();
+            }
             builder.CloseElement();
 
             if (IsDropDownOpen)
@@ -133,5 +164,16 @@ namespace C1.Blazor.Input
             builder.OpenComponent<RenderSynchronizer>(40);
             builder.CloseComponent();
         }
+    }
+
+    /// <summary>
+    /// What opens a <see cref="C1DropDown"/>.
+    /// </summary>
+    public enum DropDownBehavior
+    {
+        /// <summary>Only a tap on the drop-down button.</summary>
+        ButtonTap,
+        /// <summary>A click anywhere on the control, the header included.</summary>
+        Clickable
     }
 }

@@ -115,7 +115,7 @@ namespace C1.Blazor.Input
             builder.AddAttribute(1, "type", Type.ToString().ToLowerInvariant());
             builder.AddAttribute(2, "class", $"c1-textbox {Class}".TrimEnd());
             builder.AddAttribute(3, "style", GetInputStyle()?.ToString());
-            builder.AddAttribute(4, "value", Text);
+            builder.AddAttribute(4, "value", ShownText ?? Text);
             builder.AddAttribute(5, "placeholder", Placeholder);
             if (TabIndex.HasValue)
                 builder.AddAttribute(6, "tabindex", TabIndex);
@@ -133,7 +133,17 @@ namespace C1.Blazor.Input
 
         private Task OnInput(ChangeEventArgs e)
         {
-            Text = e.Value as string;
+            ShownText = null;
+            return OnTypedAsync(e.Value as string);
+        }
+
+        /// <summary>The text shown in the input in place of <see cref="Text"/>, until the next keystroke.</summary>
+        private protected string ShownText { get; set; }
+
+        /// <summary>Takes a keystroke's text: sets <see cref="Text"/> and raises <see cref="TextChanged"/>.</summary>
+        protected virtual Task OnTypedAsync(string text)
+        {
+            Text = text;
             return TextChanged.InvokeAsync(Text);
         }
 

@@ -26,7 +26,7 @@ namespace GrapeCity.Documents.Excel
         IWorksheet Add();
     }
 
-    public interface IWorksheet
+    public partial interface IWorksheet
     {
         string Name { get; set; }
         IWorkbook Workbook { get; }
@@ -48,7 +48,7 @@ namespace GrapeCity.Documents.Excel
         void Delete();
     }
 
-    public interface IWorksheetView
+    public partial interface IWorksheetView
     {
         bool DisplayGridlines { get; set; }
         Color GridlineColor { get; set; }
@@ -88,14 +88,14 @@ namespace GrapeCity.Documents.Excel
         Color Color { get; set; }
     }
 
-    public interface IInterior
+    public partial interface IInterior
     {
         Color Color { get; set; }
         Pattern Pattern { get; set; }
     }
 
     /// <summary>The borders of a range or style.</summary>
-    public interface IBorders
+    public partial interface IBorders
     {
     }
 
@@ -125,7 +125,7 @@ namespace GrapeCity.Documents.Excel
         bool Delete();
     }
 
-    public interface IRange
+    public partial interface IRange
     {
         /// <summary>First row and column (0-based) and the size of the range.</summary>
         int Row { get; }

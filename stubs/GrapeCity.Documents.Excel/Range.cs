@@ -18,7 +18,7 @@ namespace GrapeCity.Documents.Excel
         Columns,
     }
 
-    internal class Range : IRange
+    internal partial class Range : IRange
     {
         private static readonly Regex _rxRows = new Regex(@"^\$?(\d+):\$?(\d+)$");
         private static readonly Regex _rxColumns = new Regex(@"^\$?([A-Za-z]+):\$?([A-Za-z]+)$");

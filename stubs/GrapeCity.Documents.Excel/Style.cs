@@ -28,7 +28,7 @@ namespace GrapeCity.Documents.Excel
 
         public IFont Font => new FontAccess(_book, _read, _write);
         public IInterior Interior => new InteriorAccess(_book, _read, _write);
-        public IBorders Borders => new BordersAccess();
+        public IBorders Borders => new BordersAccess(_read, _write);
         public bool BuiltIn => _builtIn;
         public string Name => _name;
 
@@ -234,7 +234,7 @@ namespace GrapeCity.Documents.Excel
         }
     }
 
-    internal class InteriorAccess : IInterior
+    internal partial class InteriorAccess : IInterior
     {
         private readonly Workbook _book;
         private readonly Func<IXLStyle> _read;
@@ -262,7 +262,7 @@ namespace GrapeCity.Documents.Excel
     }
 
     /// <summary>The borders of a style; nothing the grids call reads or sets them.</summary>
-    internal class BordersAccess : IBorders
+    internal partial class BordersAccess : IBorders
     {
     }
 }

@@ -15,7 +15,7 @@ namespace GrapeCity.Documents.Excel
     /// <summary>
     /// A workbook; a new one holds one empty sheet named Sheet1, as a new file does.
     /// </summary>
-    public class Workbook : IWorkbook
+    public partial class Workbook : IWorkbook
     {
         private XLWorkbook _book;
 
@@ -43,11 +43,13 @@ namespace GrapeCity.Documents.Excel
 
         public void Save(string fileName, SaveFileFormat format)
         {
+            CheckFormat(format);
             _book.SaveAs(fileName);
         }
 
         public void Save(Stream stream, SaveFileFormat format)
         {
+            CheckFormat(format);
             _book.SaveAs(stream);
         }
 
@@ -103,7 +105,7 @@ namespace GrapeCity.Documents.Excel
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    internal class Worksheet : IWorksheet
+    internal partial class Worksheet : IWorksheet
     {
         /// <summary>
         /// Pixel width of one character of the default font (the widest digit of an 11pt body font);
@@ -181,7 +183,7 @@ namespace GrapeCity.Documents.Excel
         public override int GetHashCode() => Sheet.GetHashCode();
     }
 
-    internal class WorksheetView : IWorksheetView
+    internal partial class WorksheetView : IWorksheetView
     {
         private readonly IXLWorksheet _sheet;
 

@@ -1,0 +1,64 @@
+using System;
+using System.Globalization;
+using System.IO;
+using System.Linq;
+using BlazorHost;
+using BlazorHost.Components.Pages;
+using Bunit;
+using C1.Blazor.Grid;
+using ClosedXML.Excel;
+using GrapeCity.Documents.Excel;
+using Xunit;
+
+namespace BlazorGrid.Tests
+{
+    public class FlexGridTests
+    {
+        // The host's FlexGrid page binds the grid to a list of orders: the grid refuses its licence, so the page shows
+        // why, and neither the grid's column headers (sorting) nor its export button are there.
+        [Fact]
+        public void FlexGridPageShowsLicenceMessage()
+        {
+            using var ctx = new BunitContext();
+            ctx.Services.AddLicenceRefusalActivator();
+            var cut = ctx.Render<FlexGridPage>();
+            Assert.Equal("The VelteNor license key is invalid or missing.", cut.Find("p.licence-error").TextContent);
+            Assert.Empty(cut.FindAll("button.export"));
+        }
+
+        // The export writes each cell with the Excel format the column's .NET format maps to (193's
+        // ExcelCellFormatter) into the export's workbook; the saved .xlsx opens with ClosedXML with the same values
+        // and formats.
+        [Fact]
+        public void ExportedCellsOpenWithTheirColumnFormats()
+        {
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("en-US");
+            try
+            {
+                var book = ExcelUtils.CreateBook();
+                var sheet = book.Worksheets[0];
+                var order = FlexGridPage.Orders[1];
+                sheet.Cells[0, 0].Value = order.Customer;
+                sheet.Cells[0, 1].Value = order.Price;
+                sheet.Cells[0, 1].NumberFormat = ExcelCellFormatter.FormatCell(order.Price, "C2");
+                sheet.Cells[0, 2].Value = 0;
+                sheet.Cells[0, 2].NumberFormat = ExcelCellFormatter.FormatCell(0, "C2");
+                using var stream = new MemoryStream();
+                book.Save(stream, SaveFileFormat.Xlsx);
+
+                stream.Position = 0;
+                using var saved = new XLWorkbook(stream);
+                var row = saved.Worksheet(1).Row(1);
+                Assert.Equal("Bottom-Dollar", row.Cell(1).GetString());
+                Assert.Equal(23.25, row.Cell(2).GetDouble());
+                Assert.Equal("$#,##0.00", row.Cell(2).Style.NumberFormat.Format);
+                Assert.Equal("$0", row.Cell(3).Style.NumberFormat.Format);
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
+        }
+    }
+}
