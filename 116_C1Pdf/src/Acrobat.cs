@@ -323,6 +323,11 @@ namespace C1.Pdf {
         None,
 
         /// <summary>
+        /// No border (the name the field writer, PdfAcrofield, gives it).
+        /// </summary>
+        Zero = None,
+
+        /// <summary>
         /// One pixel.
         /// </summary>
         Thin,

@@ -342,7 +342,7 @@ namespace C1.Pdf
                 doc.AddDictEntry("T", _field.Name, true);
                 if (_field.Value is bool)
                 {
-                    doc.AddDictEntry("DV", (bool)_field.Value ? "/Yes" : "/Off");
+                    doc.AddDictEntry("V", (bool)_field.Value ? "/Yes" : "/Off");
                 }
                 else if (_field is PdfComboListBase && _field.Text.Length > 0)
                 {

@@ -51,13 +51,56 @@ namespace PdfExample
             doc.Save(path);
         }
 
+        // Writes a form with C1PdfDocument: a text box, a check box, a radio group, a combo box and a push button.
+        static void WriteForm(string path)
+        {
+            var doc = new C1PdfDocument();
+            doc.DocumentInfo.Title = "A form written by C1PdfDocument";
+            using (var label = new Font("Arial", 11))
+            {
+                doc.DrawString("Name:", label, Brushes.Black, new PointF(72, 75));
+                doc.AddField(new PdfTextBox { Name = "name", Text = "Ann Smith", BorderColor = Color.Gray, ToolTip = "Your name" }, new RectangleF(150, 72, 200, 20));
+                doc.DrawString("I agree", label, Brushes.Black, new PointF(172, 111));
+                doc.AddField(new PdfCheckBox { Name = "agree", Checked = true, BorderColor = Color.Gray }, new RectangleF(150, 110, 14, 14));
+                string[] sizes = { "Small", "Medium", "Large" };
+                for (int i = 0; i < sizes.Length; i++)
+                {
+                    doc.DrawString(sizes[i], label, Brushes.Black, new PointF(172 + 80 * i, 143));
+                    doc.AddField(new PdfRadioButton { Name = "size", Checked = i == 1 }, new RectangleF(150 + 80 * i, 142, 14, 14));
+                }
+                var fruit = new PdfComboBox { Name = "fruit", BorderColor = Color.Gray };
+                fruit.Items.AddRange(new[] { "Apple", "Pear", "Plum" });
+                fruit.Text = "Pear";
+                doc.AddField(fruit, new RectangleF(150, 175, 120, 20));
+                var reset = new PdfPushButton { Name = "reset", Text = "Reset", BorderColor = Color.Gray, BackColor = Color.LightGray };
+                reset.Actions.Released.Add(new PdfPushButton.Action(ButtonAction.ClearFields, null));
+                doc.AddField(reset, new RectangleF(150, 210, 80, 24));
+            }
+            doc.Save(path);
+        }
+
+        // Prints the form's fields as the reader finds them: name, type and value.
+        static void PrintFields(PdfParser parser)
+        {
+            if (parser.AcroForm == null)
+                return;
+            foreach (C1.Pdf.PdfObject field in parser.AcroForm.GetList("/Fields"))
+                Console.WriteLine("Field: {0} {1} = {2}", field.GetString("/T"), field.GetString("/FT"), field.GetString("/V"));
+        }
+
         // Usage: PdfExample.exe [file.pdf [password]]   reads a PDF
         //        PdfExample.exe write out.pdf            writes a PDF, then reads it
+        //        PdfExample.exe --form out.pdf           writes a form, then reads it
         static int Main(string[] args)
         {
             if (args.Length == 2 && args[0] == "write")
             {
                 Write(args[1]);
+                args = new[] { args[1] };
+            }
+            else if (args.Length == 2 && args[0] == "--form")
+            {
+                WriteForm(args[1]);
                 args = new[] { args[1] };
             }
             string path = args.Length > 0 ? args[0] : Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "sample.pdf");
@@ -82,6 +125,7 @@ namespace PdfExample
                     Console.WriteLine("Title: {0}", parser.Info.GetString("/Title"));
                 foreach (var outline in parser.Outlines)
                     Console.WriteLine("Outline: {0}", outline.Title);
+                PrintFields(parser);
                 foreach (var page in parser.Pages)
                 {
                     var collector = new TextCollector(page);

@@ -7,14 +7,16 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 
-namespace C1.Pdf
+using C1.Pdf.Internal;
+
+namespace C1.Pdf.Internal
 {
     /// <summary>
-    /// One page being drawn: its size and its content stream.
+    /// One page being drawn: its size and its content stream (the page that fields are placed on).
     /// </summary>
-    internal class PdfPageContent
+    internal class PdfPage
     {
-        internal PdfPageContent(SizeF size)
+        internal PdfPage(SizeF size)
         {
             Size = size;
         }
@@ -22,18 +24,20 @@ namespace C1.Pdf
         internal SizeF Size;
         internal readonly MemoryStream Content = new MemoryStream();
     }
+}
 
+namespace C1.Pdf
+{
     /// <summary>
     /// Creates PDF documents: draw text and graphics on its pages, add bookmarks, then save.
     /// </summary>
     [Designer(typeof(Design.PdfDocumentDesigner))]
-    public class C1PdfDocument : C1PdfDocumentBase
+    public partial class C1PdfDocument : C1PdfDocumentBase
     {
         /// <summary>Line spacing of the standard fonts, as a multiple of the font size.</summary>
         internal const float LineSpacing = 1.15f;
 
-        readonly List<PdfPageContent> _pages = new List<PdfPageContent>();
-        readonly List<PdfFont> _fonts = new List<PdfFont>();
+        readonly List<PdfPage> _pages = new List<PdfPage>();
         readonly PdfImageCollection _images;
         readonly List<PdfAnnot> _annots = new List<PdfAnnot>();
         readonly PdfDocumentInfo _documentInfo = new PdfDocumentInfo();
@@ -48,12 +52,12 @@ namespace C1.Pdf
         {
             _viewerPreferences = new PdfViewerPreferences(this);
             _images = new PdfImageCollection(this);
-            _pages.Add(new PdfPageContent(_pageSize));
+            _pages.Add(new PdfPage(_pageSize));
         }
 
         #region object model
 
-        internal List<PdfPageContent> Pages
+        internal List<PdfPage> Pages
         {
             get { return _pages; }
         }
@@ -114,7 +118,7 @@ namespace C1.Pdf
         /// </summary>
         public void NewPage()
         {
-            _pages.Add(new PdfPageContent(_pageSize));
+            _pages.Add(new PdfPage(_pageSize));
             _currentPage = _pages.Count - 1;
         }
 
@@ -424,15 +428,27 @@ namespace C1.Pdf
         public void Save(Stream stream)
         {
             var file = new MemoryStream();
-            _output = file;
-            _objects.Clear();
+            BeginSave();
             try
             {
-                WriteDocument();
+                // A signature asks for a second pass once the file's length is known (its byte
+                // range names it); that pass writes over the first one's bytes, which it reads.
+                for (int pass = 0; pass < 2; pass++)
+                {
+                    _pass.PassRequest = false;
+                    file.Position = 0;
+                    _sw = new StreamWriter(file);
+                    _objects.Clear();
+                    WriteDocument();
+                    if (!_pass.PassRequest)
+                        break;
+                    _pass.FileLength = file.Position;
+                }
+                file.SetLength(file.Position);
             }
             finally
             {
-                _output = null;
+                _sw = null;
             }
             // The catalog's entries may raise the version (SetMinPdfVersion) after the header is
             // written: the header's version, always of the same length, is set last.
@@ -456,6 +472,7 @@ namespace C1.Pdf
             var pageIDs = new int[_pages.Count];
             for (int i = 0; i < pageIDs.Length; i++)
                 pageIDs[i] = NewObjID();
+            _pageIDs = pageIDs;
 
             // Text notes' fonts join first, so that every font has its number before any stream names it.
             foreach (PdfAnnot annot in _annots)
@@ -466,6 +483,7 @@ namespace C1.Pdf
                 // Text notes also write their text color.
                 SetGraphicsState(annot._note.ForeColor);
             }
+            PrepareFields();
             foreach (PdfFont font in _fonts)
                 font._objID = NewObjID();
 
@@ -489,6 +507,7 @@ namespace C1.Pdf
                 annot.Write(this, pageIDs[annot._page]);
             }
             _currentPage = currentPage;
+            WriteFields();
 
             for (int i = 0; i < _pages.Count; i++)
             {
@@ -514,6 +533,11 @@ namespace C1.Pdf
                     if (annot._page == i)
                         annotIDs.Add(FmtReference(annot._objID));
                 }
+                foreach (PdfAcrofield field in _acrofields)
+                {
+                    if (field._page == _pages[i])
+                        annotIDs.Add(FmtReference(field._objID));
+                }
                 if (annotIDs.Count > 0)
                     AddDictEntry("Annots", "[" + string.Join(" ", annotIDs) + "]");
                 EndDict();
@@ -538,11 +562,12 @@ namespace C1.Pdf
             AddDictEntry("Keywords", _documentInfo.Keywords, true);
             AddDictEntry("Creator", _documentInfo.Creator, true);
             AddDictEntry("Producer", _documentInfo.Producer, true);
-            AddDictEntry("CreationDate", "D:" + DateTime.Now.ToString("yyyyMMddHHmmss"), true);
+            AddDictEntry("CreationDate", "D:" + Security.SignedTime.ToString("yyyyMMddHHmmss"), true);
             EndDict();
             EndObj();
 
             _viewerPreferences.WriteDictionary();
+            int acroFormID = WriteAcroForm();
 
             BeginObj(catalogID);
             BeginDict();
@@ -550,6 +575,8 @@ namespace C1.Pdf
             AddDictEntry("Pages", FmtReference(pagesID));
             if (outlinesID > 0)
                 AddDictEntry("Outlines", FmtReference(outlinesID));
+            if (acroFormID > 0)
+                AddDictEntry("AcroForm", FmtReference(acroFormID));
             _viewerPreferences.WriteRootEntries();
             EndDict();
             EndObj();

@@ -15,7 +15,7 @@ namespace C1.Pdf
     /// Writes PDF syntax to the current output: the file while it is saved, or a page's content
     /// buffer while the page is drawn. Objects are numbered from 1 in the order they are begun.
     /// </summary>
-    public abstract class C1PdfDocumentBase : Component
+    public abstract partial class C1PdfDocumentBase : Component
     {
         internal static readonly Encoding AnsiEncoding = Encoding.GetEncoding(1252);
 
@@ -157,7 +157,9 @@ namespace C1.Pdf
             {
                 if (b == '(' || b == ')' || b == '\\')
                     sb.Append('\\').Append((char)b);
-                else if (b < 32)
+                else if (b < 32 || b > 126)
+                    // Bytes above 126 too: written as characters, the Windows-1252 output would
+                    // change those it has no character for (UTF-16 names, for one).
                     sb.Append('\\').Append(Convert.ToString(b, 8).PadLeft(3, '0'));
                 else
                     sb.Append((char)b);
@@ -361,7 +363,7 @@ namespace C1.Pdf
                 else
                     Write("0000000000 65535 f\r\n");
             }
-            string id = Guid.NewGuid().ToString("N");
+            string id = _fileID;
             Write("trailer\r\n<<\r\n/Size {0}\r\n/Root {1}\r\n", size, FmtReference(rootID));
             if (infoID > 0)
                 Write("/Info {0}\r\n", FmtReference(infoID));

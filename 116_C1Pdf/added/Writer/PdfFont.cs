@@ -1,6 +1,7 @@
 // Written for the build: the fonts the document engine draws text with. Each System.Drawing font is
 // written as the standard (base-14) PDF font of its kind, in WinAnsiEncoding, measured with the
 // reader's Adobe font metrics. No part holds the engine's font class.
+using System;
 using System.Drawing;
 using C1.Pdf.Reader.Font;
 
@@ -40,6 +41,31 @@ namespace C1.Pdf
                 || (name.Contains("serif") && !name.Contains("sans")))
                 return bold ? (italic ? "Times-BoldItalic" : "Times-Bold") : (italic ? "Times-Italic" : "Times-Roman");
             return "Helvetica" + (bold ? (italic ? "-BoldOblique" : "-Bold") : (italic ? "-Oblique" : ""));
+        }
+
+        /// <summary>
+        /// The name the form's resources (/DR) give the font, and that the fields' /DA names.
+        /// </summary>
+        internal string GetBaseFontName()
+        {
+            return "/" + FaceName;
+        }
+
+        /// <summary>
+        /// Ascent plus descent, in thousandths of the font size.
+        /// </summary>
+        internal int Height
+        {
+            get { return Ascent + Descent; }
+        }
+
+        /// <summary>
+        /// The space between lines beyond the height, in thousandths of the font size: lines are
+        /// C1PdfDocument.LineSpacing times the size apart.
+        /// </summary>
+        internal int ExternalLeading
+        {
+            get { return (int)Math.Round(1000 * C1PdfDocument.LineSpacing) - Height; }
         }
 
         /// <summary>

@@ -5,7 +5,7 @@ namespace C1.Pdf
     /// <summary>
     /// The security settings of a document.
     /// </summary>
-    public class PdfSecurity
+    public partial class PdfSecurity
     {
         internal PdfSecurity()
         {

@@ -1035,7 +1035,8 @@ namespace C1.Pdf.Reader
         {
             if (bytes.Length > 1 && bytes[0] == 0xFE && bytes[1] == 0xFF)
             {
-                return Encoding.BigEndianUnicode.GetString(bytes, 0, bytes.Length).Trim('\0');
+                // The text starts after the byte-order mark (FE FF), which is no character of it.
+                return Encoding.BigEndianUnicode.GetString(bytes, 2, bytes.Length - 2).Trim('\0');
             }
 
             if (bytes.Length > 0 && bytes[0] == 0)
