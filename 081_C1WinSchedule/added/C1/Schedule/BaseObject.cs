@@ -178,6 +178,31 @@ namespace C1.Schedule
             get { return _owner; }
         }
 
+        /// <summary>
+        /// Adds an item at the end (a derived collection may place it elsewhere) and returns its index.
+        /// </summary>
+        public new int Add(T item)
+        {
+            base.Add(item);
+            return IndexOf(item);
+        }
+
+        /// <summary>
+        /// Set by a derived collection while it rebuilds itself (between its BeginUpdate and EndUpdate), when
+        /// its changes are not data changes.
+        /// </summary>
+        protected bool SuppressedDataChanging { get; set; }
+
+        /// <summary>Starts a batch of changes; a derived collection defers its work until <see cref="EndUpdate"/>.</summary>
+        protected virtual void BeginUpdate()
+        {
+        }
+
+        /// <summary>Ends a batch of changes started with <see cref="BeginUpdate"/>.</summary>
+        protected virtual void EndUpdate()
+        {
+        }
+
         protected override void InsertItem(int index, T item)
         {
             if (item == null)
