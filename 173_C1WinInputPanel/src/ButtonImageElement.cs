@@ -19,7 +19,7 @@ namespace C1.Win.InputPanel
 		}
 		internal void ApplyStyleSet(XStyleSet xss)
 		{
-			this.Style = xss[_allowRtlFlip ? XCoreStyles.RtlFlipImage : XCoreStyles.Image].Clone();
+			this.Style = xss[_allowRtlFlip ? XCoreStyles.ImageElementFlip : XCoreStyles.ImageElement].Clone();
 			// The byte casts assume the holder's enums share the numeric values of the framework
 			// enums.
 			this.Style.ImageAlignment = (ImageAlignment)(byte)_imageHolder.ImageAlign;

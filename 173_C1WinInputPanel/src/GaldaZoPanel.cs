@@ -1378,7 +1378,7 @@ namespace C1.Win.InputPanel
                         // Element narrows the bounds to the content part and ToolTippedElement to
                         // the tooltipped part. Any other type returns the whole component's
                         // bounds.
-                        if (elementType == InputElementType.Element)
+                        if (elementType == InputElementType.ContentElement)
                             e = ((XInputElement)e).ContentElement;
                         else if (elementType == InputElementType.ToolTippedElement)
                             e = ((XInputElement)e).ToolTippedElement;

@@ -72,7 +72,7 @@ namespace C1.Win.InputPanel
                 writer.WriteAttributeString("checkState", this.CheckState.ToString());
             }
             C1.Framework.XmlUtil.Write(writer, "autoEllipsis", this.AutoEllipsis, true);
-            if (this.CheckAlign != HorizontalAlignment.Left)
+            if (this.CheckAlign != System.Windows.Forms.HorizontalAlignment.Left)
             {
                 writer.WriteAttributeString("checkAlign", this.CheckAlign.ToString());
             }

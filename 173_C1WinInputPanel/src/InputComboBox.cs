@@ -185,7 +185,7 @@ namespace C1.Win.InputPanel
 			if (value.Length > 0)
 				this.TextAlign = (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), value);
 			else
-				this.TextAlign = HorizontalAlignment.Left;
+				this.TextAlign = System.Windows.Forms.HorizontalAlignment.Left;
 
 			this.CueBanner = XmlUtil.Read(node, "cueBanner", String.Empty);
 			value = XmlUtil.Read(node, "mismatchValueErrorText", String.Empty);
@@ -229,7 +229,7 @@ namespace C1.Win.InputPanel
 
 			XmlUtil.Write(writer, "readOnly", this.ReadOnly, false);
 
-			if (this.TextAlign != HorizontalAlignment.Left)
+			if (this.TextAlign != System.Windows.Forms.HorizontalAlignment.Left)
 				writer.WriteAttributeString("textAlign", this.TextAlign.ToString());
 
 			XmlUtil.Write(writer, "cueBanner", this.CueBanner, String.Empty);

@@ -1444,7 +1444,7 @@ namespace C1.Win.InputPanel
 			if (val.Length > 0)
 				TextAlign = (HorizontalAlignment)Enum.Parse(typeof(HorizontalAlignment), val);
 			else
-				TextAlign = HorizontalAlignment.Left;
+				TextAlign = System.Windows.Forms.HorizontalAlignment.Left;
 
 			// An empty or missing attribute restores the localized default. A non-empty value
 			// without {0} makes the CountLabelFormat setter throw.
@@ -1519,7 +1519,7 @@ namespace C1.Win.InputPanel
 
 			Framework.XmlUtil.Write(writer, "positionWidth", PositionWidth, 50);
 
-			if (TextAlign != HorizontalAlignment.Left)
+			if (TextAlign != System.Windows.Forms.HorizontalAlignment.Left)
 				writer.WriteAttributeString("textAlign", TextAlign.ToString());
 
 			// The same test as the designer serializer uses, so XML and designer code agree on

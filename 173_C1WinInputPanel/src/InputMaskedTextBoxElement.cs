@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using C1.Framework;
+using C1.Util.Win;
 
 namespace C1.Win.InputPanel
 {
@@ -214,7 +215,7 @@ namespace C1.Win.InputPanel
 				// transparent colours.
 				ctrl.ForeColor = Color.FromArgb(255, GetForeColor(this, false));
 				ctrl.BackColor = Color.FromArgb(255, GetBackColor(this));
-				ctrl.RightToLeft = RightToLeft ? RightToLeft.Yes : RightToLeft.No;
+				ctrl.RightToLeft = RightToLeft ? System.Windows.Forms.RightToLeft.Yes : System.Windows.Forms.RightToLeft.No;
 
 				// SettingFont guards against ApplyStyle running again while the font is being set.
 				if (!SettingFont)

@@ -337,7 +337,7 @@ namespace C1.Win.InputPanel
             }
             else
             {
-                TextAlign = HorizontalAlignment.Left;
+                TextAlign = System.Windows.Forms.HorizontalAlignment.Left;
             }
             CueBanner = XmlUtil.Read(node, "cueBanner", string.Empty);
         }
@@ -362,7 +362,7 @@ namespace C1.Win.InputPanel
             XmlUtil.Write(writer, "readOnly", ReadOnly, false);
             // Left is the default and is left out. Any other value is saved by its enum name,
             // which Load parses back.
-            if (TextAlign != HorizontalAlignment.Left)
+            if (TextAlign != System.Windows.Forms.HorizontalAlignment.Left)
             {
                 writer.WriteAttributeString("textAlign", TextAlign.ToString());
             }

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using C1.Framework;
+using static C1.Util.Win.Win32;
 using System.ComponentModel;
 
 namespace C1.Win.InputPanel

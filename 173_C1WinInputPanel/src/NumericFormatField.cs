@@ -896,6 +896,10 @@ namespace C1.Win.InputPanel
 				iFirst = iDotSep;
 				iSecond = iDotSep;
 			}
+			// As in .NET's custom formats, the integer part takes any number of digits when there is
+			// no exponent ("0" shows 4242), so typing is not cut at the count of placeholders.
+			else if (!_exponentPartAllowable)
+				_maxIntDigitCount = 29;
 
             // With an exponent the number of integer digits is fixed, so the mantissa always fills
             // every integer position.

@@ -47,7 +47,7 @@ namespace C1.Win.InputPanel
 			_toolTip.AutomaticDelay			= 500;
 			_toolTip.AutoPopDelay			= 5000;
 			_toolTip.BorderColor			= _defaultBorderColor;
-			_toolTip.BackgroundGradient		= _defaultGradient;
+			_toolTip.BackgroundGradient		= (BackgroundGradient)_defaultGradient;
 			_toolTip.Font					= defaultFont;
 		}
 		#endregion constructor.
@@ -213,7 +213,7 @@ namespace C1.Win.InputPanel
 			get { return _defaultGradient; }
 			set
 			{
-				if (!_serializeGradient) _toolTip.BackgroundGradient = value;
+				if (!_serializeGradient) _toolTip.BackgroundGradient = (BackgroundGradient)value;
 				_defaultGradient = value;
 			}
 		}
@@ -441,10 +441,10 @@ namespace C1.Win.InputPanel
 		[C1Category("Appearance")]
 		public ToolTipGradient BackgroundGradient
 		{
-			get { return _toolTip.BackgroundGradient; }
+			get { return (ToolTipGradient)_toolTip.BackgroundGradient; }
 			set
 			{
-				_toolTip.BackgroundGradient = value;
+				_toolTip.BackgroundGradient = (BackgroundGradient)value;
 				_serializeGradient = true;
 
 			}
@@ -461,7 +461,7 @@ namespace C1.Win.InputPanel
 		/// </summary>
 		protected void ResetBackgroundGradient()
 		{
-			_toolTip.BackgroundGradient = _defaultGradient;
+			_toolTip.BackgroundGradient = (BackgroundGradient)_defaultGradient;
 			_serializeGradient = false;
 		}
 
@@ -649,8 +649,8 @@ namespace C1.Win.InputPanel
 		[DefaultValue(InputImageLayout.TileStretch)]
 		public InputImageLayout BackgroundImageLayout
 		{
-			get { return _toolTip.BackgroundImageLayout; }
-			set { _toolTip.BackgroundImageLayout = value; }
+			get { return (InputImageLayout)_toolTip.BackgroundImageLayout; }
+			set { _toolTip.BackgroundImageLayout = (ImageLayout)value; }
 		}
 
 		/// <summary>

@@ -287,7 +287,7 @@ namespace C1.Win.InputPanel
 
 			switch (ds.Name)
 			{
-				case XElementStyles.ButtonInner:
+				case nameof(XElementStyles.ButtonInner):
 					ds.Border = new Thickness(1,1,1,1);
 					
 					// Priority order: mouse-held press first, then checked toggle (hot, enabled,
@@ -310,7 +310,7 @@ namespace C1.Win.InputPanel
 							{
 								if (IsEnabled)
 								{
-									ds.BorderBrush = colors.GetBrush(StyleColor.ButtonToggledBorder);
+									ds.BorderBrush = colors.GetBrush(StyleColor.ButtonPressedBorder);
 									ds.BackBrushProvider = inputStyle.BrushSet.GetBrushProvider(StyleBrush.ButtonToggled);
 								}
 								else
@@ -345,13 +345,13 @@ namespace C1.Win.InputPanel
 						}
 					}
 					break;
-				case XMenuStyles.MenuItem:
+				case nameof(XMenuStyles.MenuItem):
 					if (button.IsHot)
 					{
 						ds.BackBrushProvider = inputStyle.BrushSet.GetBrushProvider(StyleBrush.MenuHot);
 					}
 					break;
-				case XCoreStyles.NormalText:
+				case nameof(XCoreStyles.NormalText):
 					if (button.IsPressed)
 					{
 						ds.ForeColor = InputComponent.Style.GetForeColor(
@@ -401,7 +401,7 @@ namespace C1.Win.InputPanel
 						}
 					}
 					break;
-				case XMenuStyles.MenuText:
+				case nameof(XMenuStyles.MenuText):
 					if (IsEnabled)
 					{
 						if (button.IsHot)
@@ -422,7 +422,7 @@ namespace C1.Win.InputPanel
 					break;
 				// The check-mark glyph is drawn only when the item has no image; with an image the
 				// image is framed as a checked box instead.
-				case XMenuStyles.MenuToggleImageCell:
+				case nameof(XMenuStyles.MenuToggleImageCell):
 					if (button.CheckOnClick)
 					{
 						if ((button.Pressed) || button.IsPressed)

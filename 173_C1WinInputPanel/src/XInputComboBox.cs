@@ -480,13 +480,13 @@ namespace C1.Win.InputPanel
 					StyleGlyphSet gs = inputStyle.GlyphSet;
 					StyleColor glyphColor;
 					if (IsDroppedDown)
-						glyphColor = StyleColor.ButtonPressedGlyph;
+						glyphColor = StyleColor.DropDownArrowPressed;
 					else if (dde.IsEnabled != true)
-						glyphColor = StyleColor.ButtonDisabledGlyph;
+						glyphColor = StyleColor.DropDownArrowDisabled;
 					else if (dde.IsHot)
-						glyphColor = StyleColor.ButtonHotGlyph;
+						glyphColor = StyleColor.DropDownArrowHot;
 					else
-						glyphColor = StyleColor.ButtonGlyph;
+						glyphColor = StyleColor.DropDownArrow;
 					ds.BackImage = gs.GetColored(StyleGlyph.SmallArrowDown, cs[glyphColor], false);
 					break;
 

@@ -146,7 +146,7 @@ namespace C1.Win.InputPanel
 
             switch (ds.Name)
             {
-                case XDropDownStyles.VScrollArrow:
+                case nameof(XDropDownStyles.VScrollArrow):
                     // The up and down arrows share one style, so the glyph is chosen by which
                     // element is being drawn.
                     glyph = te == _scrollUpArrow ? StyleGlyph.ArrowUp : StyleGlyph.ArrowDown;
@@ -160,7 +160,7 @@ namespace C1.Win.InputPanel
                     }
                     return true;
 
-                case XDropDownStyles.VScrollBarButton:
+                case nameof(XDropDownStyles.VScrollBarButton):
                     ds.Border = new C1.Framework.Thickness(1);
                     if (te.IsEnabled)
                     {
@@ -188,11 +188,11 @@ namespace C1.Win.InputPanel
                     ds.BorderBrush = cs.GetBrush(border);
                     return true;
 
-                case XDropDownStyles.VScrollBarPage:
+                case nameof(XDropDownStyles.VScrollBarPage):
                     ds.BackBrushProvider = inputStyle.BrushSet.GetBrushProvider(StyleBrush.ScrollBarTrack);
                     return true;
 
-                case XDropDownStyles.VScrollBarThumb:
+                case nameof(XDropDownStyles.VScrollBarThumb):
                     // A disabled thumb gets no border and no brush, so it is effectively hidden.
                     if (te.IsEnabled)
                     {
@@ -216,7 +216,7 @@ namespace C1.Win.InputPanel
                     }
                     return true;
 
-                case XDropDownStyles.ComboGripHandle:
+                case nameof(XDropDownStyles.ComboGripHandle):
                     ds.BackImage = inputStyle.GlyphSet.GetColored(StyleGlyph.PopupResizeGripper, inputStyle.ColorSet[StyleColor.MenuResizeGripper], ds.RightToLeft);
                     return true;
             }
@@ -243,7 +243,7 @@ namespace C1.Win.InputPanel
             vs.PageUpButton.Style = xss[XDropDownStyles.VScrollBarPage];
             vs.PageDownButton.Style = xss[XDropDownStyles.VScrollBarPage];
             vs.Thumb.Style = xss[XDropDownStyles.VScrollBarThumb];
-            ((ImageElement)vs.Thumb).Image = null;
+            if ((Element)vs.Thumb is ImageElement thumbImage) thumbImage.Image = null;
 
             // The base styles the item elements after the scroll bar parts have been set up.
             base.ApplyStyleSet(xss);

@@ -11,7 +11,7 @@ namespace C1.Win.InputPanel
 	/// Hosts an arbitrary child control in the panel and installs a message filter only while the
 	/// control has focus.
 	/// </summary>
-	internal class XInputControlHost : XInputElement
+	internal partial class XInputControlHost : XInputElement
 	{
 		private InputControlHostElement _controlHostElement;
 		private TabHandlingMessageFilter _filter;
@@ -245,7 +245,7 @@ namespace C1.Win.InputPanel
 			}
 			return false;
 		}
-		private class TabHandlingMessageFilter : IMessageFilter
+		private partial class TabHandlingMessageFilter : IMessageFilter
 		{
 			private XInputControlHost _owner;
 			public TabHandlingMessageFilter(XInputControlHost owner)

@@ -380,13 +380,13 @@ namespace C1.Win.InputPanel
 				case "DropDownArrow":
 					StyleColor arrowColor;
 					if (IsDroppedDown)
-						arrowColor = StyleColor.GlyphPressed;
+						arrowColor = StyleColor.CheckMarkPressed;
 					else if (!dropDown.IsEnabled)
-						arrowColor = StyleColor.GlyphDisabled;
+						arrowColor = StyleColor.CheckMarkDisabled;
 					else if (dropDown.IsHot)
-						arrowColor = StyleColor.GlyphHot;
+						arrowColor = StyleColor.CheckMarkHot;
 					else
-						arrowColor = StyleColor.Glyph;
+						arrowColor = StyleColor.CheckMark;
 					ds.BackImage = inputStyle.GlyphSet.GetColored(StyleGlyph.CalendarDropDown, colors[arrowColor], false);
 					return true;
 				default:

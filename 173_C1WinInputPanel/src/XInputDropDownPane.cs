@@ -208,7 +208,7 @@ namespace C1.Win.InputPanel
 
             switch (ds.Name)
             {
-                case XMenuStyles.StackScrollButton:
+                case nameof(XMenuStyles.StackScrollButton):
                     ds.Border = new C1.Framework.Thickness(1, 1, 1, 1);
                     if (te.IsHot)
                     {
@@ -221,15 +221,15 @@ namespace C1.Win.InputPanel
                     }
                     return true;
 
-                case XMenuStyles.StackScrollArrowVPrev:
-                    ds.BackImage = inputStyle.GlyphSet.GetColored(StyleGlyph.SmallArrowUp, cs[_stackPanel.ButtonPrevious.IsHot ? StyleColor.ButtonBoxGlyphHot : StyleColor.ButtonBoxGlyph], false);
+                case nameof(XMenuStyles.StackScrollArrowVPrev):
+                    ds.BackImage = inputStyle.GlyphSet.GetColored(StyleGlyph.SmallArrowUp, cs[_stackPanel.ButtonPrevious.IsHot ? StyleColor.DropDownArrowHot : StyleColor.DropDownArrow], false);
                     return true;
 
-                case XMenuStyles.StackScrollArrowVNext:
-                    ds.BackImage = inputStyle.GlyphSet.GetColored(StyleGlyph.SmallArrowDown, cs[_stackPanel.ButtonNext.IsHot ? StyleColor.ButtonBoxGlyphHot : StyleColor.ButtonBoxGlyph], false);
+                case nameof(XMenuStyles.StackScrollArrowVNext):
+                    ds.BackImage = inputStyle.GlyphSet.GetColored(StyleGlyph.SmallArrowDown, cs[_stackPanel.ButtonNext.IsHot ? StyleColor.DropDownArrowHot : StyleColor.DropDownArrow], false);
                     return true;
 
-                case XDropDownStyles.ComboGripHandle:
+                case nameof(XDropDownStyles.ComboGripHandle):
                     ds.BackImage = inputStyle.GlyphSet.GetColored(StyleGlyph.PopupResizeGripper, inputStyle.ColorSet[StyleColor.MenuResizeGripper], ds.RightToLeft);
                     return true;
             }

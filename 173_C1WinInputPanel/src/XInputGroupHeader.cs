@@ -341,7 +341,7 @@ namespace C1.Win.InputPanel
                     // The glyph shows the action a click would do: Expand when the group is
                     // collapsed, Collapse when it is open.
                     var id = _collapsed ? StyleGlyph.ExpandGroup : StyleGlyph.CollapseGroup;
-                    var ci = this.IsEnabled ? StyleColor.AppMarks : StyleColor.DisabledAppMarks;
+                    var ci = this.IsEnabled ? StyleColor.HeaderGlyph : StyleColor.HeaderGlyphDisabled;
                     ds.BackImage = tss.GlyphSet.GetColored(id, cs[ci], ds.RightToLeft);
                     break;
                 case "HeaderText":
@@ -374,7 +374,7 @@ namespace C1.Win.InputPanel
                     else
                     {
                         ds.BackBrushProvider = tss.BrushSet.GetBrushProvider(this.MenuItemMode
-                            ? StyleBrush.ContextMenu : StyleBrush.Window);
+                            ? StyleBrush.MenuHeader : StyleBrush.Panel);
                     }
                     break;
                 default:

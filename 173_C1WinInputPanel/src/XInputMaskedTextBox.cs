@@ -167,7 +167,7 @@ namespace C1.Win.InputPanel
 					ds.ForeColor = InputComponent.Style.GetForeColor(cs[StyleColor.BoxText]);
 					// The border gets the focus colour while the box is focused or under the
 					// mouse, so a state change has to repaint it.
-					ds.BorderBrush = cs.GetBrush((HasFocus || IsHot) ? StyleColor.BoxFocusBorder : StyleColor.BoxBorder);
+					ds.BorderBrush = cs.GetBrush((HasFocus || IsHot) ? StyleColor.BoxHotBorder : StyleColor.BoxBorder);
 				}
 
 				return true;
@@ -182,7 +182,7 @@ namespace C1.Win.InputPanel
 			// when the new style is applied.
 			UpdateHW();
 
-			XInputStyleSet xiss = xss.InputStyle;
+			InputStyle xiss = xss.InputStyle;
 			CustomStyle cs = InputComponent.Style;
 
 			Style = cs.GetElementStyle(this, xss[XCoreStyles.TopAlignedContents]);

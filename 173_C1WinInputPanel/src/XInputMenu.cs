@@ -338,9 +338,9 @@ namespace C1.Win.InputPanel
 
                 case "DropDownArrow":
                     ds.BackImage = inputStyle.GlyphSet.GetColored(StyleGlyph.SmallArrowDown, colorSet[
-                            IsDroppedDown ? StyleColor.PressedDropDownArrow :
-                            (IsEnabled ? (IsHot ? StyleColor.HotDropDownArrow : StyleColor.DropDownArrow) :
-                                         StyleColor.DisabledDropDownArrow)], false);
+                            IsDroppedDown ? StyleColor.DropDownArrowPressed :
+                            (IsEnabled ? (IsHot ? StyleColor.DropDownArrowHot : StyleColor.DropDownArrow) :
+                                         StyleColor.DropDownArrowDisabled)], false);
                     break;
 
                 case "SubmenuArrowElement":

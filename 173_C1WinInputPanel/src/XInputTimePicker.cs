@@ -1160,15 +1160,15 @@ namespace C1.Win.InputPanel
 					break;
 				case "SpinUpArrow":
 					ds.BackImage = is1.GlyphSet.GetColored(StyleGlyph.SmallArrowUp, cs[
-						!this._spinUpButton.IsEnabled ? StyleColor.ButtonDisabledGlyph :
-						this._spinUpButton.IsPressed ? StyleColor.ButtonPressedGlyph :
-						this._spinUpButton.IsHot ? StyleColor.ButtonHotGlyph : StyleColor.ButtonNormalGlyph], false);
+						!this._spinUpButton.IsEnabled ? StyleColor.DropDownArrowDisabled :
+						this._spinUpButton.IsPressed ? StyleColor.DropDownArrowPressed :
+						this._spinUpButton.IsHot ? StyleColor.DropDownArrowHot : StyleColor.DropDownArrow], false);
 					break;
 				case "SpinDownArrow":
 					ds.BackImage = is1.GlyphSet.GetColored(StyleGlyph.SmallArrowDown, cs[
-						!this._spinDownButton.IsEnabled ? StyleColor.ButtonDisabledGlyph :
-						this._spinDownButton.IsPressed ? StyleColor.ButtonPressedGlyph :
-						this._spinDownButton.IsHot ? StyleColor.ButtonHotGlyph : StyleColor.ButtonNormalGlyph], false);
+						!this._spinDownButton.IsEnabled ? StyleColor.DropDownArrowDisabled :
+						this._spinDownButton.IsPressed ? StyleColor.DropDownArrowPressed :
+						this._spinDownButton.IsHot ? StyleColor.DropDownArrowHot : StyleColor.DropDownArrow], false);
 					break;
 				default:
 					return false;

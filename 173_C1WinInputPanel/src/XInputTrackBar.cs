@@ -472,7 +472,7 @@ namespace C1.Win.InputPanel
 			StyleColor styleColor;
 			switch (ds.Name)
 			{
-				case XElementStyles.TrackBarButton:
+				case nameof(XElementStyles.TrackBarButton):
 					styleColor = !te.IsEnabled ? StyleColor.TrackBarGlyphDisabled :
 						te.IsPressed ? StyleColor.TrackBarGlyphPressed :
 						te.IsHot ? StyleColor.TrackBarGlyphHot :
@@ -483,7 +483,7 @@ namespace C1.Win.InputPanel
 						istyle.ColorSet[styleColor], ds.RightToLeft);
 					return true;
 
-				case XElementStyles.TrackBarSliderHorizontal:
+				case nameof(XElementStyles.TrackBarSliderHorizontal):
 				{
 					int height = _slider.Height;
 					int thickness = xss.Zoom(1);
@@ -499,7 +499,7 @@ namespace C1.Win.InputPanel
 					return true;
 				}
 
-				case XElementStyles.TrackBarSliderVertical:
+				case nameof(XElementStyles.TrackBarSliderVertical):
 				{
 					int width = _slider.Width;
 					int thickness = xss.Zoom(1);
@@ -513,7 +513,7 @@ namespace C1.Win.InputPanel
 					return true;
 				}
 
-				case XElementStyles.TrackBarThumb:
+				case nameof(XElementStyles.TrackBarThumb):
 				{
 					styleColor = !this.IsEnabled ? StyleColor.TrackBarGlyphDisabled :
 						te.IsPressed ? StyleColor.TrackBarGlyphPressed :
@@ -654,8 +654,8 @@ namespace C1.Win.InputPanel
 						if (!thumbBounds.Contains(tickPos, pos) &&
 							!thumbBounds.Contains(tickPos + hSize - 1, pos))
 						{
-							StyleColor styleColor = _slider.IsEnabled ? StyleColor.TrackBarTick :
-								StyleColor.TrackBarTickDisabled;
+							StyleColor styleColor = _slider.IsEnabled ? StyleColor.TrackBarSlider :
+								StyleColor.TrackBarSliderDisabled;
 
 							g.FillRectangle(istyle.ColorSet.GetBrush(styleColor), tickPos, width, hSize, vSize);
 						}
@@ -683,8 +683,8 @@ namespace C1.Win.InputPanel
 						if (!thumbBounds.Contains(pos, tickPos) &&
 							!thumbBounds.Contains(pos, tickPos + vSize - 1))
 						{
-							StyleColor styleColor = _slider.IsEnabled ? StyleColor.TrackBarTick :
-								StyleColor.TrackBarTickDisabled;
+							StyleColor styleColor = _slider.IsEnabled ? StyleColor.TrackBarSlider :
+								StyleColor.TrackBarSliderDisabled;
 
 							g.FillRectangle(istyle.ColorSet.GetBrush(styleColor), height, tickPos, hSize, vSize);
 						}

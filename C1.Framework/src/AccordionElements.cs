@@ -28,6 +28,8 @@ namespace C1.Framework
         Column,
         /// <summary>The pickers' name (166) of Column.</summary>
         VertBounds = Column,
+        /// <summary>The ribbon's (202) name of Column: it spans the view's width and its height follows its content.</summary>
+        Horizontal = Column,
         /// <summary>The rules manager's name (099) of Column.</summary>
         VisibleChildren = Column,
     }
@@ -41,7 +43,7 @@ namespace C1.Framework
 
         /// <summary>State bits of an element; AutoWidth and AutoHeight are the automatic sizing settings.</summary>
         [Flags]
-        public enum ElementFlags
+        public enum ElementFlags : long
         {
             None = 0,
             /// <summary>Children are stacked horizontally.</summary>
@@ -67,6 +69,20 @@ namespace C1.Framework
             Virtualized = 4096,
             /// <summary>The element takes input (see Enabled); DesignBlocksInput is its opposite (028's column picker).</summary>
             Enabled = 8192, DesignBlocksInput = 16384,
+            /// <summary>The input panel's (173) flags: visibility (state), stretching in the parent, a pending layout; and its names of the states above.</summary>
+            Visible = 32768, StretchHorizontal = 65536, StretchVertical = 131072, Dirty = 262144, ForceLayout = Dirty,
+            IsHot = Hot, HotTrack = Hot, IsPressed = Pressed, Active = Pressed, Focused = IsFocused, Disabled = DesignBlocksInput,
+            /// <summary>The ribbon's (202) names of the states and sizing above (its Flag4/Flag8 are the automatic width and height bits).</summary>
+            HotCore = Hot, MouseWithin = Hot, Flag512 = Hot, PressedCore = Pressed, IsDirty = Dirty, DoLayout = Dirty,
+            AutoSize = AutoWidth | AutoHeight, Stretch = StretchHorizontal | StretchVertical, Flag4 = AutoWidth, Flag8 = AutoHeight, Selectable = Focusable,
+            /// <summary>The ribbon's (202) own marks: an image not mirrored in right-to-left layout, elements holding text or an image,
+            /// right-to-left handling of its own, system (not user) items, list and page markers, and layout and hit-test settings.</summary>
+            NotFlippedImgRtl = 1L << 32, NotFlippedRtl = NotFlippedImgRtl, HasText = 1L << 33, HasImage = 1L << 34, RenderOnUIPhase = 1L << 35,
+            System = 1L << 36, SpecifiesHRTL = 1L << 37, SpecifiesVRTL = 1L << 38, OmitSelectableInListItem = 1L << 39, KeepPress = 1L << 40,
+            IsMainPageLevel = 1L << 41, IsListItemButton = 1L << 42, Custom = 1L << 43, Ignored = 1L << 44, HitTestable = 1L << 45,
+            ClientLayout = 1L << 46, Hidden = 1L << 47,
+            /// <summary>The schedule's (081) marks: an appointment in in-place editing, an element drawn untransformed, a docked child.</summary>
+            Editing = 1L << 48, NoTransform = 1L << 49, Dock = 1L << 50,
         }
 
         public bool GetFlags(ElementFlags flags)
@@ -86,7 +102,7 @@ namespace C1.Framework
             _flags = value ? _flags | flags : _flags & ~flags;
             if ((flags & ElementFlags.AutoWidth) != 0) _autoWidth = value;
             if ((flags & ElementFlags.AutoHeight) != 0) _autoHeight = value;
-            if (setDirty) SetDirty();
+            if (setDirty || (value && (flags & ElementFlags.Dirty) != 0)) { _flags &= ~ElementFlags.Dirty; SetDirty(); } // Dirty (173) is a request, not kept
             return true;
         }
 
@@ -98,7 +114,7 @@ namespace C1.Framework
         }
 
         public int Left { get => _x; set => _x = value; }
-        public int Top => _y;
+        public int Top { get => _y; set => _y = value; }
 
         /// <summary>True when either dimension follows the content.</summary>
         public bool AutoSize => _autoWidth || _autoHeight;
@@ -338,7 +354,7 @@ namespace C1.Framework
         /// the element that does not fit.
         /// </summary>
         [System.ComponentModel.Browsable(false)]
-        public Point ScrollPosition
+        public virtual Point ScrollPosition
         {
             get => Element == null ? Point.Empty : Element.Location;
             set

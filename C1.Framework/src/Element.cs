@@ -227,7 +227,7 @@ namespace C1.Framework
         /// <summary>Sets the height while keeping automatic sizing as it is.</summary>
         public void SetHeight(int height) => _height = Math.Max(0, height);
 
-        public Rectangle Bounds => new Rectangle(_x, _y, _width, _height);
+        public Rectangle Bounds { get => new Rectangle(_x, _y, _width, _height); set { SetLocation(value.X, value.Y); SetWidth(value.Width); SetHeight(value.Height); } } // set: the schedule's in-place editor (081)
 
         /// <summary>The area inside margins, border and padding, in the element's own coordinates.</summary>
         public Rectangle ContentBounds
@@ -286,8 +286,10 @@ namespace C1.Framework
             {
                 if (_visible != value)
                 {
+                    var old = StateFlags;
                     _visible = value;
                     SetDirty();
+                    OnStateChanged(old);
                 }
             }
         }
@@ -375,10 +377,12 @@ namespace C1.Framework
                 host.Invalidate();
         }
 
-        public void Focus()
+        /// <summary>Moves the view's focus to the element; true when it has the focus then (173 reads the result).</summary>
+        public bool Focus()
         {
             if (HostControl is XViewLight v)
                 v.FocusedElement = this;
+            return Focused;
         }
 
         #endregion
@@ -435,7 +439,7 @@ namespace C1.Framework
             SetDirty(false);
         }
 
-        public void Layout()
+        public virtual void Layout()
         {
             using (var bmp = new Bitmap(1, 1))
             using (var g = Graphics.FromImage(bmp))
@@ -575,6 +579,14 @@ namespace C1.Framework
                 content = s.Deflate(r);
             }
             RenderContent(g, content);
+            RenderChildren(g, r);
+        }
+
+        /// <summary>
+        /// Draws the visible children, each in its bounds offset by r's origin.
+        /// </summary>
+        public virtual void RenderChildren(Graphics g, Rectangle r)
+        {
             if (HasChildren)
             {
                 foreach (Element e in Children)
@@ -664,6 +676,13 @@ namespace C1.Framework
                 case ImageScaling.Auto:
                     if (sz.Width > r.Width || sz.Height > r.Height)
                         goto case ImageScaling.UniformContained;
+                    break;
+                case ImageScaling.HorSides:
+                case ImageScaling.EdgesBoth:
+                    RenderImageEdges(g, r, img, scaling == ImageScaling.EdgesBoth);
+                    return;
+                case ImageScaling.NearestMiltiple:
+                    sz = ScaleByNearestMultiple(sz, r.Size);
                     break;
             }
             int i = (int)align;

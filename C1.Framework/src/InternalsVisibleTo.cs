@@ -33,3 +33,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.FlexGrid.GroupPanel")]
 [assembly: InternalsVisibleTo("C1.Win.FlexPivot")]
 [assembly: InternalsVisibleTo("C1.Win.Document")]
+[assembly: InternalsVisibleTo("C1.Win.FlexReport")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.FenleVel")]

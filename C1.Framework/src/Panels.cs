@@ -4,7 +4,7 @@ using System.Drawing;
 namespace C1.Framework
 {
     /// <summary>An element that only holds and places children; a panel places them in its LayoutChildren.</summary>
-    public abstract class BasePanel : Element
+    public partial class BasePanel : Element
     {
         protected override void AlignChildren(Graphics g) { }
     }

@@ -11,7 +11,7 @@ namespace C1.Framework
     /// <summary>Colors an ancestor sets for one descendant while it renders (see <see cref="Element.UpdateStyle"/>).</summary>
     public partial class DynamicStyle
     {
-        public BackgroundBrushProvider BackBrushProvider { get; set; }
+        public IBrushProvider BackBrushProvider { get; set; }
         public Color ForeColor { get; set; }
     }
 
@@ -28,11 +28,14 @@ namespace C1.Framework
         /// <summary>Asks the ancestors, nearest first, for this element's dynamic style.</summary>
         internal DynamicStyle GetDynamicStyle()
         {
-            var ds = new DynamicStyle { Name = Style?.Name, Owner = this };
-            for (var p = Parent; p != null; p = p.Parent)
+            // A frozen style (Part173.Elements.cs) starts from its own dynamic style and owner.
+            var frozen = Style?.FrozenDynamicStyle;
+            var ds = DynamicStyle.For(this);
+            // An element whose style belongs to a style set (173) is asked first itself (its UpdateStyle styles it too).
+            for (var p = Style?.Owner != null && !(Style.Owner is Element) ? this : Parent; p != null; p = p.Parent)
                 if (p.UpdateStyle(ds, this))
                     return ds;
-            return null;
+            return frozen != null && frozen != DynamicStyle.Empty ? ds : null;
         }
 
         /// <summary>Paints the dynamic background and sets the dynamic fore color for the content.</summary>
@@ -40,10 +43,7 @@ namespace C1.Framework
         {
             var ds = GetDynamicStyle();
             _dynamicForeColor = ds?.ForeColor ?? Color.Empty;
-            var bb = ds?.BackBrushProvider;
-            if (bb != null && !bb.BackColor.IsEmpty && bb.BackColor.A > 0)
-                using (var b = new SolidBrush(bb.BackColor))
-                    g.FillRectangle(b, r);
+            ds?.RenderBackground(g, r);
         }
 
         /// <summary>The nearest ancestor of the given type.</summary>
@@ -67,7 +67,7 @@ namespace C1.Framework
     }
 
     /// <summary>Draws an image in its content area; its automatic size is the image size.</summary>
-    public class ImageElement : Element
+    public partial class ImageElement : Element
     {
         private Image _image;
 
@@ -125,13 +125,19 @@ namespace C1.Framework
             get => _index < _row.Children.Count && !(_row.Children[_index] is GridPlaceholder) ? _row.Children[_index] : null;
             set
             {
+                if (value == null)
+                    value = new GridPlaceholder(); // an emptied cell (the schedule's calendar months, 081)
                 if (_index < _row.Children.Count)
                 {
                     _row.Children.RemoveAt(_index);
                     _row.Children.Insert(_index, value);
                 }
                 else
+                {
+                    while (_row.Children.Count < _index)
+                        _row.Children.Add(new GridPlaceholder()); // cells set out of order keep their columns
                     _row.Children.Add(value);
+                }
             }
         }
     }
@@ -310,7 +316,7 @@ namespace C1.Framework
         public Style() { }
 
         /// <summary>A style for the given element (the owner is not kept).</summary>
-        public Style(Element owner) { }
+        public Style(Element owner) { Owner = owner; }
 
         private BackgroundBrushProvider _backBrushProvider;
 

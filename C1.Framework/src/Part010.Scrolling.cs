@@ -93,6 +93,7 @@ namespace C1.Framework
                 OnScrollBar(m.Msg == Win32.WM_VSCROLL ? Win32.SB_VERT : Win32.SB_HORZ, (int)((long)m.WParam & 0xFFFF));
                 return;
             }
+            if (m.Msg == Win32.WM_VSCROLL || m.Msg == Win32.WM_HSCROLL) { HandleScrollMessage(m); return; } // other roots: Part081.XView.cs
             base.WndProc(ref m);
         }
 

@@ -19,8 +19,11 @@ namespace C1.Framework
             get { return _checked; }
             set
             {
+                bool changed = _checked != value;
                 _checked = value;
                 IsPressed = value;
+                if (changed)
+                    OnCheckedChanged();
             }
         }
 

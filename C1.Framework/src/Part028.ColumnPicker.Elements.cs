@@ -96,7 +96,7 @@ namespace C1.Framework
         /// The element's text box: Tab and Shift+Tab leave it for the next or previous element of the
         /// host view instead of staying in the text box.
         /// </summary>
-        public class TextBoxWithTabHandling : TextBox
+        public partial class TextBoxWithTabHandling : TextBox
         {
             public TextBoxWithTabHandling()
             {
@@ -128,6 +128,7 @@ namespace C1.Framework
             get => Offset;
             set
             {
+                if (_owner == null) { SetStandaloneValue(value); return; } // a bar of no panel (Part081.Elements.cs)
                 Point p = _owner.ScrollablePanel.ScrollPosition;
                 _owner.ScrollablePanel.ScrollPosition = _vertical ? new Point(p.X, -value) : new Point(-value, p.Y);
                 _owner.SetDirty();
@@ -135,7 +136,7 @@ namespace C1.Framework
         }
 
         /// <summary>The largest <see cref="Value"/>: how much of the content does not fit the view.</summary>
-        public int Maximum => Math.Max(0, ContentLength - ViewLength);
+        public int Maximum { get => Math.Max(0, ContentLength - ViewLength); set => SetStandaloneMaximum(value); } // set: a bar of no panel
 
         /// <summary>The step of a line scroll (one line by default).</summary>
         public int SmallChange
@@ -156,7 +157,7 @@ namespace C1.Framework
         {
             add
             {
-                if (_valueChanged == null)
+                if (_valueChanged == null && _owner != null)
                 {
                     _lastValue = Value;
                     _owner.ScrollablePanel.ScrollPositionChanged += OnScrollPositionChanged;
@@ -166,7 +167,7 @@ namespace C1.Framework
             remove
             {
                 _valueChanged -= value;
-                if (_valueChanged == null)
+                if (_valueChanged == null && _owner != null)
                     _owner.ScrollablePanel.ScrollPositionChanged -= OnScrollPositionChanged;
             }
         }

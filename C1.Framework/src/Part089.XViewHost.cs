@@ -125,7 +125,7 @@ namespace C1.Framework
     /// <summary>
     /// An element that shows a child control of the host view over its content area.
     /// </summary>
-    public class ControlHostElement : Element
+    public partial class ControlHostElement : Element
     {
         private Control _control;
 

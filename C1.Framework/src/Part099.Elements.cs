@@ -84,7 +84,7 @@ namespace C1.Framework
         /// column, else their extent from the content area's corner) and, when <paramref name="measure"/> is set,
         /// the element's own content.
         /// </summary>
-        protected void SizeToContent(Graphics g, bool measure = true)
+        protected virtual void SizeToContent(Graphics g, bool measure = true)
         {
             Rectangle b = ContentBounds;
             var content = Size.Empty;

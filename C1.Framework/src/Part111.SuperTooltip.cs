@@ -9,7 +9,7 @@ namespace C1.Win.SuperTooltip
         private Control _shownOn;
 
         /// <summary>Gets whether the tool tip is shown.</summary>
-        public bool Active => _shownOn != null;
+        public bool Active { get => _shownOn != null; set { if (!value) Hide(); } } // setting false hides the tip (the input panel, 173)
 
         /// <summary>Shows text at a point of the control's client area.</summary>
         public void Show(string text, Control control, Point location)

@@ -55,7 +55,7 @@ namespace C1.Framework
     public partial class Element
     {
         /// <summary>The element's flags with its hot and pressed state.</summary>
-        private ElementFlags StateFlags => _flags | (_hot ? ElementFlags.Hot : 0) | (_pressed ? ElementFlags.Pressed : 0);
+        private ElementFlags StateFlags => _flags | (_hot ? ElementFlags.Hot : 0) | (_pressed ? ElementFlags.Pressed : 0) | (_visible ? ElementFlags.Visible : 0);
 
         /// <summary>
         /// The first visible, enabled element under root that handles the mnemonic: the nearest

@@ -8,7 +8,7 @@ using System.Windows.Forms;
 namespace C1.Win.SuperTooltip
 {
     /// <summary>Data of <see cref="C1SuperTooltipBase.Popup"/>: the text and the screen location of the tip.</summary>
-    public class PopupEventArgs : CancelEventArgs
+    public partial class PopupEventArgs : CancelEventArgs
     {
         public PopupEventArgs(string text, Point location)
         {
@@ -35,7 +35,7 @@ namespace C1.Win.SuperTooltip
         /// <summary>Shows text under the mouse pointer on the control, after <see cref="Popup"/> let it.</summary>
         public void Show(string text, Control control)
         {
-            var e = new PopupEventArgs(text, Cursor.Position + new Size(0, Cursor.Current?.Size.Height ?? 0));
+            var e = new PopupEventArgs(text, Cursor.Position + new Size(0, Cursor.Current?.Size.Height ?? 0)) { Control = control };
             Popup?.Invoke(this, e);
             if (!e.Cancel)
                 Show(e.Text, control, control.PointToClient(e.Location));

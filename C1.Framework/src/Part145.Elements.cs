@@ -38,7 +38,7 @@ namespace C1.Framework
     public partial class ScrollBarElement
     {
         /// <summary>The factor the bar's system thickness is scaled by (the element's DPI scale).</summary>
-        public float ZoomFactor => ScaleToDeviceDPI(96) / 96f;
+        public float ZoomFactor { get => _zoomFactor ?? ScaleToDeviceDPI(96) / 96f; set => _zoomFactor = value; } // set by the input panel (173)
     }
 
     public partial class XViewLight
@@ -55,7 +55,7 @@ namespace C1.Framework
     /// A button with a check state, drawn by a glyph child (the child at <see cref="CheckBoxIndex"/>, whose image
     /// <see cref="GetCheckboxImage"/> gives) before its text; a click toggles it between checked and unchecked.
     /// </summary>
-    public class CheckButtonElement : ButtonElement
+    public partial class CheckButtonElement : ButtonElement
     {
         private CheckState _checkState = CheckState.Unchecked;
         private readonly ImageElement _glyph;
@@ -102,8 +102,8 @@ namespace C1.Framework
             Invalidate();
         }
 
-        /// <summary>The glyph's image for the current state; none by default.</summary>
-        protected virtual Image GetCheckboxImage() => null;
+        /// <summary>The glyph's image for the current state (see GetCheckboxImage(CheckBoxState)).</summary>
+        protected virtual Image GetCheckboxImage() => GetCheckboxImage(CheckBoxStateNow);
 
         /// <summary>Toggles the check state, then raises the click.</summary>
         protected override void OnClick()

@@ -11,7 +11,7 @@ namespace C1.Framework
 
         /// <summary>Size of the scrolled content: the root element, or the client area while there is none.</summary>
         [System.ComponentModel.Browsable(false)]
-        public Size ScrollSize
+        public virtual Size ScrollSize
         {
             get => Element?.Size ?? ClientSize;
             set { if (Element != null) Element.Size = value; }

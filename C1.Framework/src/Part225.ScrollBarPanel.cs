@@ -7,7 +7,7 @@ using System.Windows.Forms;
 namespace C1.Framework
 {
     /// <summary>Shows <see cref="ContentElement"/> scrolled inside, with the scroll bars <see cref="ScrollBars"/> names.</summary>
-    public class ScrollBarPanel : DockPanel
+    public partial class ScrollBarPanel : DockPanel
     {
         private ScrollBars _scrollBars;
 
@@ -66,7 +66,7 @@ namespace C1.Framework
     {
         private const int LineStep = 16;
         private readonly ScrollBarPanel _owner;
-        private readonly bool _vertical;
+        private bool _vertical; // the ribbon (202) sets Orientation after creating a bar
 
         internal ScrollBarElement(ScrollBarPanel owner, bool vertical)
         {
@@ -76,34 +76,35 @@ namespace C1.Framework
             LineDownButton = new RepeatButtonElement();
             PageUpButton = new RepeatButtonElement();
             PageDownButton = new RepeatButtonElement();
-            Thumb = new ThumbElement(this);
+            Thumb = new ScrollBarThumb(this);
             foreach (var b in new ButtonElement[] { PageUpButton, PageDownButton, LineUpButton, LineDownButton, Thumb })
                 Children.Add(b);
-            LineUpButton.Click += (s, e) => _owner.Scroll(_vertical, -LineStep);
-            LineDownButton.Click += (s, e) => _owner.Scroll(_vertical, LineStep);
-            PageUpButton.Click += (s, e) => _owner.Scroll(_vertical, -ViewLength);
-            PageDownButton.Click += (s, e) => _owner.Scroll(_vertical, ViewLength);
+            // A bar of no panel (Part081.Elements.cs) moves its own Value: by SmallChange a line, by its length a page.
+            LineUpButton.Click += (s, e) => ScrollBy(-LineStep, -SmallChange);
+            LineDownButton.Click += (s, e) => ScrollBy(LineStep, SmallChange);
+            PageUpButton.Click += (s, e) => ScrollBy(-ViewLength, -ViewLength);
+            PageDownButton.Click += (s, e) => ScrollBy(ViewLength, ViewLength);
         }
 
         public RepeatButtonElement LineUpButton { get; }
         public RepeatButtonElement LineDownButton { get; }
         public RepeatButtonElement PageUpButton { get; }
         public RepeatButtonElement PageDownButton { get; }
-        public ButtonElement Thumb { get; }
+        public ScrollBarThumb Thumb { get; }
 
         private int ViewLength
         {
-            get { var b = _owner.ScrollablePanel.ContentBounds; return Math.Max(1, _vertical ? b.Height : b.Width); }
+            get { if (_owner == null) return StandaloneViewLength; var b = _owner.ScrollablePanel.ContentBounds; return Math.Max(1, _vertical ? b.Height : b.Width); }
         }
 
         private int ContentLength
         {
-            get { var c = _owner.ContentElement; return c == null ? 0 : _vertical ? c.Height : c.Width; }
+            get { if (_owner == null) return _standaloneMaximum + StandaloneViewLength; var c = _owner.ContentElement; return c == null ? 0 : _vertical ? c.Height : c.Width; }
         }
 
         private int Offset
         {
-            get { var p = _owner.ScrollablePanel.ScrollPosition; return -(_vertical ? p.Y : p.X); }
+            get { if (_owner == null) return _standaloneValue; var p = _owner.ScrollablePanel.ScrollPosition; return -(_vertical ? p.Y : p.X); }
         }
 
         private Rectangle Track
@@ -112,8 +113,8 @@ namespace C1.Framework
             {
                 Rectangle b = ContentBounds;
                 return _vertical
-                    ? new Rectangle(b.X, b.Y + b.Width, b.Width, Math.Max(0, b.Height - 2 * b.Width))
-                    : new Rectangle(b.X + b.Height, b.Y, Math.Max(0, b.Width - 2 * b.Height), b.Height);
+                    ? new Rectangle(b.X, b.Y + LineButtonLength, b.Width, Math.Max(0, b.Height - 2 * LineButtonLength))
+                    : new Rectangle(b.X + LineButtonLength, b.Y, Math.Max(0, b.Width - 2 * LineButtonLength), b.Height);
             }
         }
 
@@ -135,16 +136,16 @@ namespace C1.Framework
             int thumbPos = content <= view ? 0 : (trackLen - thumbLen) * Offset / (content - view);
             if (_vertical)
             {
-                Place(LineUpButton, new Rectangle(b.X, b.Y, b.Width, b.Width));
-                Place(LineDownButton, new Rectangle(b.X, b.Bottom - b.Width, b.Width, b.Width));
+                Place(LineUpButton, new Rectangle(b.X, b.Y, b.Width, LineButtonLength));
+                Place(LineDownButton, new Rectangle(b.X, b.Bottom - LineButtonLength, b.Width, LineButtonLength));
                 Place(PageUpButton, new Rectangle(track.X, track.Y, track.Width, thumbPos));
                 Place(Thumb, new Rectangle(track.X, track.Y + thumbPos, track.Width, thumbLen));
                 Place(PageDownButton, new Rectangle(track.X, track.Y + thumbPos + thumbLen, track.Width, trackLen - thumbPos - thumbLen));
             }
             else
             {
-                Place(LineUpButton, new Rectangle(b.X, b.Y, b.Height, b.Height));
-                Place(LineDownButton, new Rectangle(b.Right - b.Height, b.Y, b.Height, b.Height));
+                Place(LineUpButton, new Rectangle(b.X, b.Y, LineButtonLength, b.Height));
+                Place(LineDownButton, new Rectangle(b.Right - LineButtonLength, b.Y, LineButtonLength, b.Height));
                 Place(PageUpButton, new Rectangle(track.X, track.Y, thumbPos, track.Height));
                 Place(Thumb, new Rectangle(track.X + thumbPos, track.Y, thumbLen, track.Height));
                 Place(PageDownButton, new Rectangle(track.X + thumbPos + thumbLen, track.Y, trackLen - thumbPos - thumbLen, track.Height));
@@ -165,15 +166,15 @@ namespace C1.Framework
             int thumbLen = _vertical ? Thumb.Height : Thumb.Width;
             int range = ContentLength - ViewLength;
             if (range > 0 && trackLen > thumbLen)
-                _owner.Scroll(_vertical, pixels * range / (trackLen - thumbLen));
+                ScrollBy(pixels * range / (trackLen - thumbLen), pixels * range / (trackLen - thumbLen));
         }
 
-        private class ThumbElement : ButtonElement
+        public partial class ScrollBarThumb : ButtonElement
         {
             private readonly ScrollBarElement _bar;
             private Point _last;
 
-            public ThumbElement(ScrollBarElement bar)
+            internal ScrollBarThumb(ScrollBarElement bar)
             {
                 _bar = bar;
             }

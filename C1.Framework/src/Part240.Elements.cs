@@ -39,7 +39,7 @@ namespace C1.Framework
     /// A button that, held down with the left mouse button, clicks again and again after a short delay
     /// (the keyboard's repeat delay and rate) until it is released.
     /// </summary>
-    public class RepeatButtonElement : ButtonElement
+    public partial class RepeatButtonElement : ButtonElement
     {
         private Timer _timer;
 
@@ -54,14 +54,14 @@ namespace C1.Framework
                 _timer.Tick += (s, a) =>
                 {
                     // After the first delay the button repeats at the keyboard rate.
-                    _timer.Interval = Math.Max(1, 400 - SystemInformation.KeyboardSpeed * 12);
+                    _timer.Interval = Interval > 0 ? Interval : Math.Max(1, 400 - SystemInformation.KeyboardSpeed * 12);
                     if (IsPressed && IsEnabled)
                         OnClick();
                     else
                         _timer.Stop();
                 };
             }
-            _timer.Interval = (SystemInformation.KeyboardDelay + 1) * 250;
+            _timer.Interval = Delay > 0 ? Delay : (SystemInformation.KeyboardDelay + 1) * 250;
             _timer.Start();
         }
 
@@ -79,16 +79,16 @@ namespace C1.Framework
     using System.Drawing;
     using System.Drawing.Text;
 
-    /// <summary>Edges of a style's border.</summary>
-    [Flags]
-    public enum BorderEdges
+    /// <summary>Colours of a style's border edges; an empty colour leaves that edge in the border colour
+    /// (the schedule's slots, the command bars and the themes' readers set them edge by edge).</summary>
+    public class BorderEdges
     {
-        None = 0,
-        Left = 1,
-        Top = 2,
-        Right = 4,
-        Bottom = 8,
-        All = Left | Top | Right | Bottom
+        public Color Left { get; set; }
+        public Color Top { get; set; }
+        public Color Right { get; set; }
+        public Color Bottom { get; set; }
+        public bool IsEmpty => Left.IsEmpty && Top.IsEmpty && Right.IsEmpty && Bottom.IsEmpty;
+        public BorderEdges Clone() => (BorderEdges)MemberwiseClone();
     }
 
     public partial class Style
@@ -106,7 +106,7 @@ namespace C1.Framework
         public Brush BorderBrush { get; set; }
 
         /// <summary>The edges the border is drawn on.</summary>
-        public BorderEdges BorderEdges { get; set; } = BorderEdges.All;
+        public BorderEdges BorderEdges { get; set; } = new BorderEdges();
 
         /// <summary>Whether text is measured with the font's own padding.</summary>
         public bool FontPadding { get; set; }
@@ -124,7 +124,7 @@ namespace C1.Framework
         public string Name { get; set; }
 
         /// <summary>The element the style is computed for.</summary>
-        public Element Owner { get; set; }
+        public object Owner { get; set; }
 
         public Thickness Border { get; set; }
         public Image BackImage { get; set; }

@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace C1.Win.SuperTooltip
 {
-    public enum BackgroundGradient { None, Automatic, Silver, Blue, Gold, Olive, Vista }
+    public enum BackgroundGradient { None, Automatic, Silver, Blue, Gold, Olive, Vista, Buttons, Color, Ellipsoid, Horizontal }
 
     /// <summary>
     /// Tool tip window with its own colors: drawn by the owner with BackColor, ForeColor and

@@ -79,7 +79,11 @@ namespace C1.Framework
         // The pickers' (166) corner names, read on the axis they are set on.
         LeftCenter = Left, CenterBottom = Center,
         // The rules manager's (099) name of the top edge.
-        Top = Near }
+        Top = Near,
+        // The input panel's (173) names of the near and far sides.
+        Min = Near, Max = Far,
+        // The schedule's (081) name of the day number's corner, read on the horizontal axis.
+        TopRight = Far }
 
     public enum ImageAlignment { TopLeft, TopCenter, TopRight, MiddleLeft, MiddleCenter, MiddleRight, BottomLeft, BottomCenter, BottomRight,
         // Horizontal then vertical Near/Center/Far names of the same corners.
@@ -92,7 +96,9 @@ namespace C1.Framework
         // The date edit's name (240): the image is not aligned, it keeps the top left.
         Manually = TopLeft,
         // The group panel's compass name (189).
-        North = TopCenter }
+        North = TopCenter,
+        // The ribbon's names (202): Middle is the centre; a zoomed back image is centred, a tiled one starts at the top left.
+        Middle = MiddleCenter, Zoom = MiddleCenter, Tile = TopLeft }
 
     // Fit shrinks a larger image (Auto); Clip keeps the image size and clips it (Centered).
     public enum ImageScaling { Auto, Centered, Stretched, Tiled, UniformContained, UniformCovered, UniformHorizontal, UniformVertical, Fit = Auto, Clip = Centered,
@@ -104,10 +110,19 @@ namespace C1.Framework
         Hide = 100, Scale = UniformContained, Stretch = Stretched, Tile = Tiled, TileStretch = 101, TileFlipX = 102, TileFlipY = 103,
         // The pickers' names (166): SizeToFit scales the image into the box; ShrinkOnly only shrinks a larger one.
         SizeToFit = UniformContained, ShrinkOnly = Auto,
+        // The schedule's (081) names: Proportional scales the image into the box, Shrink only shrinks a larger one, Center keeps its size.
+        Proportional = UniformContained, Shrink = Auto, Center = Centered,
         // The group panel's names (069, 189): Uniform fits keeping the proportions, ScaleToFill stretches, Position keeps the size.
-        Uniform = UniformContained, ScaleToFill = Stretched, Position = Centered }
+        Uniform = UniformContained, ScaleToFill = Stretched, Position = Centered,
+        // The input panel's (173) name of Uniform.
+        Zoom = UniformContained,
+        // The ribbon's theme images (202): HorSides (EdgesLeftRight) keeps the image's left and right edges and stretches
+        // its middle; EdgesBoth keeps all four edges (nine parts); NearestMiltiple scales by the whole factor nearest the fit.
+        HorSides = 104, EdgesLeftRight = HorSides, EdgesBoth = 105, NearestMiltiple = 106, Unscaled = Centered }
 
-    public enum TextDirection { Normal, Up, Down, Left, Horizontal = Normal, VerticalAscending = Up, VerticalDescending = Down }
+    public enum TextDirection { Normal, Up, Down, Left, Horizontal = Normal, VerticalAscending = Up, VerticalDescending = Down,
+        // The schedule's (081) names.
+        Horz = Normal, Vertical = Down, VertUp = Up, VertDown = Down }
 
     public enum ShowAsMonochrome { Default, Auto, Always, Never, /* the rules manager's (099) names */ ShowAsMonochromeOn = Always, ShowAsMonochromeOff = Never, None = Never }
 

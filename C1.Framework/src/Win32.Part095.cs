@@ -70,8 +70,21 @@ namespace C1.Util.Win
             public byte wReserved;
         }
 
-        [DllImport("ntdll.dll")]
-        public static extern int RtlGetVersion(ref OSVERSIONINFOEX versionInfo);
+        [DllImport("ntdll.dll", EntryPoint = "RtlGetVersion")]
+        private static extern int NativeRtlGetVersion(ref OSVERSIONINFOEX versionInfo);
+
+        /// <summary>The system's version; on Mono (no ntdll) the runtime's OS version, with status 0 as on Windows.</summary>
+        public static int RtlGetVersion(ref OSVERSIONINFOEX versionInfo)
+        {
+            if (!IsMono)
+                return NativeRtlGetVersion(ref versionInfo);
+            Version v = Environment.OSVersion.Version;
+            versionInfo.dwMajorVersion = (uint)Math.Max(0, v.Major);
+            versionInfo.dwMinorVersion = (uint)Math.Max(0, v.Minor);
+            versionInfo.dwBuildNumber = (uint)Math.Max(0, v.Build);
+            versionInfo.dwPlatformId = (uint)Environment.OSVersion.Platform;
+            return 0;
+        }
 
         [DllImport("shell32.dll", CharSet = CharSet.Auto)]
         public static extern IntPtr ShellExecute(IntPtr hwnd, string lpOperation, string lpFile, string lpParameters, string lpDirectory, int nShowCmd);

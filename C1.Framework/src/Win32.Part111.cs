@@ -50,7 +50,7 @@ namespace C1.Util.Win
         public enum MONITOR_DPI_TYPE { MDT_EFFECTIVE_DPI = 0, MDT_ANGULAR_DPI = 1, MDT_RAW_DPI = 2 }
 
         [StructLayout(LayoutKind.Sequential)]
-        public struct SIZE
+        public partial struct SIZE
         {
             public int cx;
             public int cy;
@@ -66,7 +66,7 @@ namespace C1.Util.Win
         }
 
         [StructLayout(LayoutKind.Sequential)]
-        public struct TRACKMOUSEEVENT
+        public partial struct TRACKMOUSEEVENT
         {
             public int cbSize;
             public uint dwFlags;

@@ -43,7 +43,7 @@ namespace C1.Util.Win
             public const int SYSCOMMAND = 0x0112;
         }
 
-        public static class WS
+        public static partial class WS
         {
             public const int SIZEBOX = 0x00040000;
             public const int CLIPCHILDREN = 0x02000000;

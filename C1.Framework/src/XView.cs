@@ -70,6 +70,8 @@ namespace C1.Framework
                 if (_focused == value)
                     return;
                 var old = _focused;
+                if (old != null && !ValidateElement(old)) // Part173.Elements.cs: a cancelled validation keeps the focus
+                    return;
                 _focused = value;
                 old?.OnLostFocus(EventArgs.Empty);
                 if (value != null)
@@ -86,6 +88,9 @@ namespace C1.Framework
             // An auto-sized control takes its size from the element (GetPreferredSize); the element
             // still fills the control's client area (a text box sizes only its height).
             if (_element == null || (this as XView)?.FitScrollableRoot() == true)
+                return;
+            // A view not sized yet leaves an auto-sized element its own size (173's popups lay their element out, then size the view to it).
+            if ((ClientSize.Width <= 1 || ClientSize.Height <= 1) && _element.AutoWidth && _element.AutoHeight)
                 return;
             // A dimension named by XView.AutoSizeElement follows the element's content, not the view.
             var auto = (this as XView)?.AutoSizeElement ?? AutoSizeElement.None;
@@ -218,12 +223,12 @@ namespace C1.Framework
 
     /// <summary>An element view with the frame and scroll settings of a standalone view.</summary>
     [ToolboxItem(false)]
-    public partial class XView : XViewLight
+    public partial class XView : ScrollableControl
     {
         [DefaultValue(BorderStyle.None)]
         public virtual BorderStyle BorderStyle { get; set; }
 
         [DefaultValue(ScrollBars.None)]
-        public ScrollBars ScrollBars { get; set; }
+        public virtual ScrollBars ScrollBars { get; set; }
     }
 }

@@ -51,3 +51,6 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.FlexGrid.GroupPanel")]
 [assembly: InternalsVisibleTo("C1.Win.FlexPivot")]
 [assembly: InternalsVisibleTo("BELVIVAN.Data.Entity.6")]
+[assembly: InternalsVisibleTo("C1.Win.FlexReport")]
+[assembly: InternalsVisibleTo("BELVIVAN.Chart")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.FenleVel")]

@@ -42,3 +42,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.FlexPivot")]
 [assembly: InternalsVisibleTo("C1.Schedule")]
 [assembly: InternalsVisibleTo("BELVIVAN.Schedule")]
+[assembly: InternalsVisibleTo("C1.Win.FlexReport")]

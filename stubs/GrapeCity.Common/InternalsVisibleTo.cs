@@ -42,3 +42,6 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("BELVIVAN.Data.Entity.6")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.RulesManager")]
 [assembly: InternalsVisibleTo("C1.Win.GanttView")]
+[assembly: InternalsVisibleTo("C1.Win.InputPanel")]
+[assembly: InternalsVisibleTo("C1.Win.FlexReport")]
+[assembly: InternalsVisibleTo("C1.Win.C1Ribbon")]
