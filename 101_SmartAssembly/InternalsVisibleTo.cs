@@ -58,3 +58,7 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Schedule")]
 [assembly: InternalsVisibleTo("C1.Win.RulesManager.Design.Server")]
 [assembly: InternalsVisibleTo("C1.Blazor.Chart")]
+[assembly: InternalsVisibleTo("BELVIVAN.Chart")]
+[assembly: InternalsVisibleTo("C1.Win.FlexReport")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.FenleVel")]
+[assembly: InternalsVisibleTo("C1.Win.Ribbon")]

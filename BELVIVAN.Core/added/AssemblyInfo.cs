@@ -12,3 +12,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("BELVIVAN.Docking")]
 [assembly: InternalsVisibleTo("BELVIVAN.ImportServices")]
 [assembly: InternalsVisibleTo("BELVIVAN.Schedule")]
+[assembly: InternalsVisibleTo("BELVIVAN.Chart")]
+[assembly: InternalsVisibleTo("BELVIVAN.Chart.Finance")]

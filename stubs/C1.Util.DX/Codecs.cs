@@ -21,7 +21,7 @@ namespace C1.Util.DX.Storage
 
 namespace C1.Util.DX.WIC
 {
-    public class BitmapDecoder : ComObject
+    public partial class BitmapDecoder : ComObject
     {
         readonly Guid _expected;
         SD.Bitmap _image;
@@ -109,9 +109,9 @@ namespace C1.Util.DX.WIC
         }
     }
 
-    public class BitmapEncoder : ComObject
+    public partial class BitmapEncoder : ComObject
     {
-        readonly Stream _stream;
+        Stream _stream;
         readonly SDI.ImageFormat _format;
         internal BitmapFrameEncode Frame;
 
@@ -172,7 +172,7 @@ namespace C1.Util.DX.WIC
         public Enum TiffCompressionMethod { get; set; }
     }
 
-    public class BitmapFrameEncode : ComObject
+    public partial class BitmapFrameEncode : ComObject
     {
         readonly BitmapEncoder _encoder;
         internal SD.Bitmap Image;

@@ -6,7 +6,7 @@ using System.Runtime.InteropServices;
 namespace C1.Util.DX
 {
     /// <summary>Base of every wrapped object; Dispose releases what it holds.</summary>
-    public abstract class ComObject : IDisposable
+    public abstract partial class ComObject : IDisposable
     {
         public void Dispose()
         {
@@ -70,7 +70,7 @@ namespace C1.Util.DX.DXGI
     public enum Format
     {
         FormatUnknown = 0, FormatR8G8B8A8Unorm = 28, FormatA8Unorm = 65, FormatB8G8R8A8Unorm = 87, FormatB8G8R8X8Unorm = 88,
-        B8G8R8A8Unorm = FormatB8G8R8A8Unorm,
+        B8G8R8A8Unorm = FormatB8G8R8A8Unorm, B8G8R8A8_UNorm = FormatB8G8R8A8Unorm, R10G10B10A2_UNorm = 24, R16G16B16A16_Float = 10,
         A8UNorm = FormatA8Unorm, R8G8B8A8UNorm = FormatR8G8B8A8Unorm, B8G8R8A8UNorm = FormatB8G8R8A8Unorm, B8G8R8X8UNorm = FormatB8G8R8X8Unorm,
     }
 }

@@ -29,7 +29,7 @@ namespace C1.Util.DX.Direct2D
     [Flags]
     public enum DrawTextOptions { None = 0, NoSnap = 1, Clip = 2 }
 
-    public struct BitmapProperties
+    public partial struct BitmapProperties
     {
         public BitmapProperties(PixelFormat pixelFormat) { PixelFormat = pixelFormat; }
         public PixelFormat PixelFormat;
@@ -58,7 +58,7 @@ namespace C1.Util.DX.Direct2D
         public Point2F StartPoint, EndPoint;
     }
 
-    public class Factory1 : ComObject
+    public partial class Factory1 : ComObject
     {
         public static Factory1 Create(FactoryType factoryType)
         {
@@ -116,7 +116,7 @@ namespace C1.Util.DX.Direct2D
 
         SolidColorBrush(ColorF color) { _color = color; }
 
-        public static SolidColorBrush Create(DeviceContext context, ColorF color)
+        public static SolidColorBrush Create(RenderTarget context, ColorF color)
         {
             return new SolidColorBrush(color);
         }
@@ -136,7 +136,7 @@ namespace C1.Util.DX.Direct2D
     {
         GradientStopCollection(GradientStop[] stops) { Stops = stops; }
 
-        public static GradientStopCollection Create(DeviceContext context, GradientStop[] stops)
+        public static GradientStopCollection Create(RenderTarget context, GradientStop[] stops)
         {
             return new GradientStopCollection((GradientStop[])stops.Clone());
         }
@@ -196,7 +196,7 @@ namespace C1.Util.DX.Direct2D
         }
     }
 
-    public class StrokeStyle : ComObject
+    public partial class StrokeStyle : ComObject
     {
         internal StrokeStyle(StrokeStyleProperties props, float[] dashes)
         {
@@ -229,7 +229,7 @@ namespace C1.Util.DX.Direct2D
         }
     }
 
-    public class PathGeometry : ComObject
+    public partial class PathGeometry : ComObject
     {
         // Every figure is stroked; only the figures begun as filled are filled.
         internal readonly SDD.GraphicsPath Outline = new SDD.GraphicsPath();
@@ -247,7 +247,7 @@ namespace C1.Util.DX.Direct2D
         }
     }
 
-    public class GeometrySink : ComObject
+    public partial class GeometrySink : ComObject
     {
         readonly PathGeometry _geometry;
         readonly List<SD.PointF> _points = new List<SD.PointF>();

@@ -17,7 +17,7 @@ namespace C1.Util.DX.Direct2D
         public AlphaMode AlphaMode;
     }
 
-    public struct BitmapProperties1
+    public class BitmapProperties1
     {
         public BitmapProperties1(PixelFormat pixelFormat, float dpiX, float dpiY, BitmapOptions bitmapOptions)
         {
@@ -43,7 +43,7 @@ namespace C1.Util.DX.Direct2D
         }
     }
 
-    public partial class DeviceContext : ComObject
+    public partial class DeviceContext : RenderTarget
     {
         public Bitmap1 CreateBitmap1FromWicBitmap(WIC.BitmapSource source, BitmapProperties1 props)
         {

@@ -6,7 +6,7 @@ using System;
 namespace C1.Util.DX
 {
     /// <summary>An HRESULT: negative codes are failures.</summary>
-    public struct HResult
+    public partial struct HResult
     {
         public HResult(int code) { Code = code; }
 
@@ -26,7 +26,7 @@ namespace C1.Util.DX.Direct3D11
     public enum FeatureLevel { Level_9_1 = 0x9100, Level_10_0 = 0xa000, Level_11_0 = 0xb000, Level_11_1 = 0xb100 }
 
     /// <summary>A Direct3D device wrapper around a native pointer (never created here).</summary>
-    public class Device : ComObject
+    public partial class Device : ComObject
     {
         public Device(IntPtr nativePointer) { NativePointer = nativePointer; }
 
@@ -34,7 +34,7 @@ namespace C1.Util.DX.Direct3D11
     }
 
     /// <summary>The immediate context of a device.</summary>
-    public class DeviceContext : ComObject
+    public partial class DeviceContext : ComObject
     {
     }
 
@@ -58,7 +58,7 @@ namespace C1.Util.DX.Direct3D11
 namespace C1.Util.DX.DirectWrite
 {
     /// <summary>A font face: here the System.Drawing font it stands for.</summary>
-    public class FontFace : ComObject
+    public partial class FontFace : ComObject
     {
         public FontFace(System.Drawing.Font font) { Font = font; }
 

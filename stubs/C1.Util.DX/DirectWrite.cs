@@ -7,14 +7,14 @@ namespace C1.Util.DX.DirectWrite
 {
     public enum FactoryType { Shared, Isolated }
 
-    public enum FontWeight { Thin = 100, ExtraLight = 200, Light = 300, Normal = 400, Medium = 500, SemiBold = 600, Bold = 700, ExtraBold = 800, Black = 900 }
+    public enum FontWeight { Thin = 100, ExtraLight = 200, Light = 300, SemiLight = 350, Normal = 400, Medium = 500, SemiBold = 600, DemiBold = 600, Bold = 700, ExtraBold = 800, Black = 900, ExtraBlack = 950 }
 
     public enum FontStyle { Normal, Oblique, Italic }
 
     public enum FontStretch { Undefined, UltraCondensed, ExtraCondensed, Condensed, SemiCondensed, Normal, SemiExpanded, Expanded, ExtraExpanded, UltraExpanded }
 
     /// <summary>A set of fonts; none is given here, the installed fonts serve.</summary>
-    public class FontCollection : ComObject
+    public partial class FontCollection : ComObject
     {
     }
 
@@ -73,7 +73,7 @@ namespace C1.Util.DX.DirectWrite
     }
 
     /// <summary>Text in a format, laid out (wrapped at words) in a box of the maximum width and height.</summary>
-    public class TextLayout : ComObject
+    public partial class TextLayout : ComObject
     {
         TextLayout(string text, TextFormat format, float maxWidth, float maxHeight)
         {

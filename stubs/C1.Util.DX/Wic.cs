@@ -112,7 +112,7 @@ namespace C1.Util.DX.WIC
         }
     }
 
-    public class Bitmap : BitmapSource
+    public partial class Bitmap : BitmapSource
     {
         internal Bitmap(SD.Bitmap image) { Image = image; }
 
@@ -157,7 +157,7 @@ namespace C1.Util.DX.WIC
         }
     }
 
-    public class FormatConverter : BitmapSource
+    public partial class FormatConverter : BitmapSource
     {
         /// <summary>GDI+ converts between the formats it holds.</summary>
         public bool CanConvert(Guid from, Guid to) { return PixelFormat.IsGdi(from) && PixelFormat.IsGdi(to); }

@@ -1,5 +1,5 @@
 using System.Windows;
-using _DataInfo = C1.Chart._DataInfo;
+using _DataInfo = C1.Chart.DataInfo;
 using _Rect = C1.Chart._Rect;
 using _Style = C1.Chart._Style;
 using C1.Chart;

@@ -673,7 +673,7 @@ namespace BELVIVAN.Chart
                     // Orientation follows the parent axis: X axes get a horizontal bar, all other
                     // axes a vertical one.
                     scrollbar.Orientation = scrollbar.ParentAxis.AxisType == C1.Chart.AxisType.X ? 
-                        Orientation.Horizontal : Orientation.Vertical;
+                        System.Windows.Controls.Orientation.Horizontal : System.Windows.Controls.Orientation.Vertical;
                 }
 
                 this._layersCanvas.Children.Add(scrollbar);

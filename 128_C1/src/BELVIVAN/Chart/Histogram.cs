@@ -9,7 +9,7 @@ namespace BELVIVAN.Chart
     /// <summary>
     /// Represents a series in <see cref="FlexChart"/> object with the chart type set to Histogram.
     /// </summary>
-    public class Histogram : Series, IHistogramSeries
+    public class Histogram : Series, ISeries, IHistogramSeries
     {
         /// <summary>
         /// Identifies the <see cref="CumulativeMode" /> dependency property.

@@ -7,7 +7,7 @@ namespace BELVIVAN.Chart
 	/// <summary>
 	/// Represents a normal distribution curve to be shown on the top of <see cref="BELVIVAN.Chart.Histogram" />.
 	/// </summary>
-	public class NormalCurve : DependencyObject, INormalCurve
+	public class NormalCurve : DependencyObject, INormalCurve, IStyleProvider
 	{
         /// <summary>
         /// Identifies the <see cref="Visible" /> dependency property.

@@ -11,18 +11,18 @@ namespace BELVIVAN.Chart
 {
     internal partial class ResourceManager : IDisposable
     {
-        private Util.DX.Direct2D.Factory1 _d2dFactory;
-        private Util.DX.DirectWrite.Factory _dwFactory;
-        private Util.DX.DXGI.Factory2 _dxgiFactory;
+        private C1.Util.DX.Direct2D.Factory1 _d2dFactory;
+        private C1.Util.DX.DirectWrite.Factory _dwFactory;
+        private C1.Util.DX.DXGI.Factory2 _dxgiFactory;
         private BitmapProperties1 _bmpPropsOutput;
         private Bitmap1 _bitmap;
         private Texture2D _texture;
         private Surface _surface;
         private Query _query;
-        private Util.DX.Direct2D.Device _d2dDevice;
-        private Util.DX.Direct2D.DeviceContext _d2dContext;
-        private Util.DX.Direct3D11.Device _d3dDevice;
-        private Util.DX.Direct3D11.DeviceContext _d3dContext;
+        private C1.Util.DX.Direct2D.Device _d2dDevice;
+        private C1.Util.DX.Direct2D.DeviceContext _d2dContext;
+        private C1.Util.DX.Direct3D11.Device _d3dDevice;
+        private C1.Util.DX.Direct3D11.DeviceContext _d3dContext;
         private bool _deviceResourcesCreated;
         private float _dpi = 96;
         private SwapChainPanel _panel;
@@ -32,7 +32,7 @@ namespace BELVIVAN.Chart
             if (!_deviceResourcesCreated)
             {
                 _panel = panel;
-                _d2dFactory = Util.DX.Direct2D.Factory1.Create(Util.DX.Direct2D.FactoryType.MultiThreaded);
+                _d2dFactory = C1.Util.DX.Direct2D.Factory1.Create(C1.Util.DX.Direct2D.FactoryType.MultiThreaded);
                 if (_d2dFactory.IsSupported)
                 {
                     CreateDeviceIndependentResources();
@@ -48,9 +48,9 @@ namespace BELVIVAN.Chart
             // Uses the average of the horizontal and vertical desktop DPI, e.g. 96 and 120 give
             // 108.
             _dpi = (dpiX + dpiY) / 2;
-            _dwFactory = Util.DX.DirectWrite.Factory.Create(Util.DX.DirectWrite.FactoryType.Shared);
+            _dwFactory = C1.Util.DX.DirectWrite.Factory.Create(C1.Util.DX.DirectWrite.FactoryType.Shared);
             var locale = CultureInfo.CurrentUICulture;
-            var pixelFormat = new Util.DX.Direct2D.PixelFormat(Util.DX.DXGI.Format.B8G8R8A8_UNorm, Util.DX.Direct2D.AlphaMode.Premultiplied);
+            var pixelFormat = new C1.Util.DX.Direct2D.PixelFormat(C1.Util.DX.DXGI.Format.B8G8R8A8_UNorm, C1.Util.DX.Direct2D.AlphaMode.Premultiplied);
             // Bitmaps made from these properties can be drawing targets but not sources.
             _bmpPropsOutput = new BitmapProperties1(pixelFormat, _dpi, _dpi, BitmapOptions.CannotDraw | BitmapOptions.Target);
         }
@@ -92,7 +92,7 @@ namespace BELVIVAN.Chart
             var textureDesc = new Texture2DDescription
             {
                 BindFlags = BindFlags.ShaderResource | BindFlags.RenderTarget,
-                Format = Util.DX.DXGI.Format.B8G8R8A8_UNorm,
+                Format = C1.Util.DX.DXGI.Format.B8G8R8A8_UNorm,
                 Width = (int)(renderWidth * DPI / 96),
                 Height = (int)(renderHeight * DPI / 96),
                 MipLevels = 1,
@@ -112,13 +112,13 @@ namespace BELVIVAN.Chart
                 ThreadingMode = ThreadingMode.MultiThreaded
             };
 
-            _d2dContext = Util.DX.Direct2D.DeviceContext.Create(_surface, cp);
+            _d2dContext = C1.Util.DX.Direct2D.DeviceContext.Create(_surface, cp);
             _d2dContext.SetDpi(DPI, DPI);
             // Replaces the factory with the one owning the new context, so resources made from it
             // match the context.
             C1.Util.DX.DXUtil.Dispose(ref _d2dFactory);
             var fa = _d2dContext.GetFactory();
-            _d2dFactory = fa.QueryInterface<Util.DX.Direct2D.Factory1>();
+            _d2dFactory = fa.QueryInterface<C1.Util.DX.Direct2D.Factory1>();
             C1.Util.DX.DXUtil.Dispose(ref fa);
             _bitmap = _d2dContext.CreateBitmap1FromDxgiSurface(_surface, _bmpPropsOutput);
             // The panel must get the new texture after every resize, or it would keep showing the
@@ -134,11 +134,11 @@ namespace BELVIVAN.Chart
             _panel.Dispose();
         }
 
-        public Util.DX.Direct2D.DeviceContext D2dContext => _d2dContext;
-        public Util.DX.Direct2D.Factory1 D2dFactory => _d2dFactory;
-        public Util.DX.DirectWrite.Factory DwFactory => _dwFactory;
-        public Util.DX.Direct3D11.Device D3dDevice => _d3dDevice;
-        public Util.DX.Direct3D11.DeviceContext D3dContext => _d3dContext;
+        public C1.Util.DX.Direct2D.DeviceContext D2dContext => _d2dContext;
+        public C1.Util.DX.Direct2D.Factory1 D2dFactory => _d2dFactory;
+        public C1.Util.DX.DirectWrite.Factory DwFactory => _dwFactory;
+        public C1.Util.DX.Direct3D11.Device D3dDevice => _d3dDevice;
+        public C1.Util.DX.Direct3D11.DeviceContext D3dContext => _d3dContext;
         /// <summary>
         /// Ends the query and spins until the GPU reports it done or the timeout in milliseconds
         /// passes; on timeout it returns without signalling.

@@ -92,7 +92,7 @@ namespace BELVIVAN.Chart.Extended
             // In optimized mode the brush uses absolute pixel coordinates inside r; otherwise pt1
             // and pt2 stay relative (0..1) to the filled shape. For r at (10,20) size 100x8, pt
             // (1,0) becomes (110,20).
-            if (((C1FlexChart)Chart).RenderMode == RenderMode.Optimized)
+            if (((FlexChart)Chart).RenderMode == RenderMode.Optimized)
             {
                 var p1 = new Point(r.Left + r.Width * pt1.X, r.Top + r.Height * pt1.Y);
                 var p2 = new Point(r.Left + r.Width * pt2.X, r.Top + r.Height * pt2.Y);

@@ -127,7 +127,7 @@ namespace BELVIVAN.Chart.Interaction
             if (ParentAxis != null && ParentChart.IsLoaded)  // ParentChart loading time is earlier than axisScrollBar
             {
                 //1 set orientation
-                Orientation = ParentAxis.AxisType == AxisType.X ? Orientation.Horizontal : Orientation.Vertical;
+                Orientation = ParentAxis.AxisType == C1.Chart.AxisType.X ? Orientation.Horizontal : Orientation.Vertical;
 
                 //2 set max and min values
                 UpperValue = Maximum = GetMaximumValue();

@@ -49,7 +49,7 @@ namespace BELVIVAN.Chart.Finance
     /// </para>
     /// </remarks>
     [ContentProperty("Series")]
-    public class C1FinancialChart : FlexChart, IFinancialChart
+    public class C1FinancialChart : FlexChart, IFinancialChart, C1.Chart.IStyleConverter
     {
 
         /// <summary>

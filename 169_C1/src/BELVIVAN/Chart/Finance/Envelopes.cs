@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using C1.Chart;
 using C1.Chart.Finance;
+using MovingAverageType = C1.Chart.Finance.MovingAverageType;
 using System.Dynamic;
 using System.Reflection;
 using System.Windows;

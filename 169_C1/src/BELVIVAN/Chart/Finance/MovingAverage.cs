@@ -1,5 +1,6 @@
 using C1.Chart;
 using C1.Chart.Finance;
+using MovingAverageType = C1.Chart.MovingAverageType;
 using System.Windows;
 using IFinancialSeries = C1.Chart.Finance.IFinancialSeries;
 

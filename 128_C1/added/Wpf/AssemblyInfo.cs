@@ -1,0 +1,5 @@
+using System.Runtime.CompilerServices;
+
+// The financial and extended charts build on the chart engine (namespace C1.Chart) of this assembly.
+[assembly: InternalsVisibleTo("BELVIVAN.Chart.Finance")]
+[assembly: InternalsVisibleTo("BELVIVAN.Chart.Extended")]
