@@ -1,3 +1,4 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("Document.Tests")]
+[assembly: InternalsVisibleTo("C1.Win.FlexReport")]

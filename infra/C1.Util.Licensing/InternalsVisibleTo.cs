@@ -54,3 +54,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.FlexReport")]
 [assembly: InternalsVisibleTo("BELVIVAN.Chart")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.FenleVel")]
+[assembly: InternalsVisibleTo("C1.Win.Ribbon")]
+[assembly: InternalsVisibleTo("BELVIVAN.PrintDocument")]

@@ -43,3 +43,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Schedule")]
 [assembly: InternalsVisibleTo("BELVIVAN.Schedule")]
 [assembly: InternalsVisibleTo("C1.Win.FlexReport")]
+[assembly: InternalsVisibleTo("C1.Win.Ribbon")]
