@@ -471,7 +471,7 @@ namespace C1.Framework
         {
             var r = _style == null ? new Rectangle(Point.Empty, content) : RenderStyle.Inflate(new Rectangle(Point.Empty, content));
             if (_autoWidth) _width = r.Width;
-            if (_autoHeight) _height = r.Height;
+            if (_autoHeight) _height = (_flags & ElementFlags.Dock) != 0 && Parent != null ? Parent.ContentBounds.Height : r.Height; // Dock: the parent's height (081)
         }
 
         /// <summary>Size of the element's own content (text, image), without the style frame.</summary>

@@ -14,6 +14,9 @@ namespace C1.Win.Localization
   /// </summary>
   internal static class StringsManager
   {
+    /// <summary>While set (on this thread), lookups skip the application's resources and return the default texts (the ribbon (202) compares a value with its built-in text).</summary>
+    [ThreadStatic] internal static bool SkipUserResources;
+
     /// <summary>
     /// For a property getter of a strings class or of one of its nested classes.
     /// </summary>
@@ -32,7 +35,7 @@ namespace C1.Win.Localization
     internal static string GetString(Type stringsType, string key, string defaultValue, CultureInfo culture)
     {
       ResourceManager rm = GetStaticValue(stringsType, "ResourceManager") as ResourceManager;
-      if (rm == null)
+      if (rm == null || SkipUserResources)
         return defaultValue;
       string s = rm.GetString(key, culture ?? GetCulture(stringsType));
       return s ?? defaultValue;

@@ -45,3 +45,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.InputPanel")]
 [assembly: InternalsVisibleTo("C1.Win.FlexReport")]
 [assembly: InternalsVisibleTo("C1.Win.C1Ribbon")]
+[assembly: InternalsVisibleTo("C1.Win.Ribbon")]
+[assembly: InternalsVisibleTo("BELVIVAN.PrintDocument")]

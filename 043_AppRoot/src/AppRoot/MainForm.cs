@@ -1,7 +1,7 @@
 using System;
 using System.Windows.Forms;
 
-// using C1.Win.Ribbon; (the ribbon assembly, part 120, is not in the build yet)
+using C1.Win.Ribbon;
 
 namespace AppRoot
 {

@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using C1.Framework;
 using C1.Framework.Theming;
-using C1.Util.Data;
 using C1.Util.Win;
 
 namespace C1.Win.C1Ribbon

@@ -31,6 +31,17 @@ namespace C1.Win.C1Ribbon
         ArrowElement,
         ToggleButtonImageCell,
         ToggleButtonNoImageCell,
-        ToggleButtonRtlNoImageCell
-    }
+        ToggleButtonRtlNoImageCell,
+		// Names some views give to the image styles above (an image and its right-to-left flipped twin).
+		Image = ButtonImage,
+		ImageRtl = ButtonImageFlip,
+		ImageCenter = ButtonImage,
+		ImageCenterRtl = ButtonImageFlip,
+		ImageElement = ButtonImage,
+		ImageElementRightToLeft = ButtonImageFlip,
+		SmallImage = ButtonImage,
+		SmallImageRtl = ButtonImageFlip,
+		LargeImage = ButtonImage,
+		LargeImage_RTL = ButtonImageFlip,
+	}
 }

@@ -20,6 +20,17 @@ namespace C1.Win.C1Ribbon
         SplitButton,
         SplitDropDown,
         ArrowCell,
-        ArrowElement
-    }
+        ArrowElement,
+		// Names some views give to the image styles above (an image and its right-to-left flipped twin).
+		Image = ButtonImage,
+		ImageRtl = ButtonImageFlip,
+		ImageCenter = ButtonImage,
+		ImageCenterRtl = ButtonImageFlip,
+		ImageElementLTR = ButtonImage,
+		ImageElementRTL = ButtonImageFlip,
+		SmallImage = ButtonImage,
+		SmallImageRtl = ButtonImageFlip,
+		LargeImage = ButtonImage,
+		LargeImage_RTL = ButtonImageFlip,
+	}
 }

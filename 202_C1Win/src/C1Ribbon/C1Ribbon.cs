@@ -13,7 +13,7 @@ using C1.Framework;
 using C1.Util.Licensing;
 using C1.Win.C1Ribbon.Design;
 using C1.Win.C1Ribbon.Localization;
-using C1.Win.C1SuperTooltip;
+using C1.Win.SuperTooltip;
 using System.IO;
 using System.Xml;
 using System.Runtime.InteropServices;
@@ -41,7 +41,7 @@ namespace C1.Win.C1Ribbon
 	[ToolboxItem(typeof(C1.Win.Util.Toolbox.ClassicItem))]
 	[LicenseProvider()]
 	[C1Description("C1Ribbon", "Organizes related commands into tabs and groups in the classic ribbon interface.")]
-	[Designer(typeof(C1RibbonDesigner))]
+	[Designer("C1.Win.C1Ribbon.Design.C1RibbonDesigner, C1.Win.C1Ribbon")]
 	[ProvideProperty("ShowInQat", typeof(RibbonItem))]
 	public class C1Ribbon : XView, IC1Ribbon, IRibbonControl, IRibbonItem, IKeyTipGenerator, ISupportInitialize, IExtenderProvider, IC1ThemeControl
 	{
@@ -5105,6 +5105,14 @@ namespace C1.Win.C1Ribbon
 			ps.Width -= _parentControl.Padding.Horizontal;
 			ps.Height -= _parentControl.Padding.Vertical;
 			this.StretchRibbon(ps.Width);
+			// The groups are measured at their natural width; the ribbon then spans the control (the element view
+			// fits its element to the control only when the control is resized).
+			if (this.XRibbon.Width != ps.Width && ps.Width > 0)
+			{
+				this.XRibbon.Width = ps.Width;
+				using (Graphics g = CreateGraphics())
+					this.XRibbon.Layout(g);
+			}
 			ps.Height = this.XRibbon.Height;
 			this.ClientSize = ps;
 		}

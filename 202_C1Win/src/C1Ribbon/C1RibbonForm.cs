@@ -85,10 +85,11 @@ namespace C1.Win.C1Ribbon
 			_restoreBoundsField = typeof(Form).GetField("restoreBounds", BindingFlags.Instance | BindingFlags.NonPublic);
 			_formStateExField = typeof(Form).GetField("formStateEx", BindingFlags.Instance | BindingFlags.NonPublic);
 			_forms_AddMethod = typeof(FormCollection).GetMethod("Add", BindingFlags.Instance | BindingFlags.NonPublic);
+			// A runtime whose Form lacks these sections (Mono) leaves them default, as CanAccessParentFields tells.
 			FieldInfo field = typeof(Form).GetField("FormStateExWindowBoundsHeightIsClientSize", BindingFlags.Static | BindingFlags.NonPublic);
-			HeightIsClientSize = (BitVector32.Section)field.GetValue(null);
+			if (field != null) HeightIsClientSize = (BitVector32.Section)field.GetValue(null);
 			field = typeof(Form).GetField("FormStateExWindowBoundsWidthIsClientSize", BindingFlags.Static | BindingFlags.NonPublic);
-			WidthIsClientSize = (BitVector32.Section)field.GetValue(null);
+			if (field != null) WidthIsClientSize = (BitVector32.Section)field.GetValue(null);
 		}
 
 		/// <summary>

@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Windows.Forms.VisualStyles;
 
 using C1.Util.Localization;
-using C1.Win.CalviNix;
 using C1.Framework;
 using C1.Framework.Theming;
 

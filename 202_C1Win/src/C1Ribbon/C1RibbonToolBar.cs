@@ -4,7 +4,6 @@ using System.Drawing.Drawing2D;
 using System.Drawing;
 
 using C1.Util.Localization;
-using C1.Win.CalviNix;
 using C1.Framework;
 
 namespace C1.Win.C1Ribbon

@@ -34,7 +34,7 @@ namespace C1.Win.C1Ribbon
     [ToolboxBitmap(typeof(C1StatusBar), "C1StatusBar.png")]
     [C1Description("C1StatusBar", "Used with C1Ribbon control to display various types of status information in a classic ribbon-style status bar.")]
     [LicenseProvider()]
-    [Designer(typeof(C1StatusBarDesigner))]
+    [Designer("C1.Win.C1Ribbon.Design.C1StatusBarDesigner, C1.Win.C1Ribbon")]
     [ClassInterface(ClassInterfaceType.AutoDispatch), ComVisible(true)]
     public class C1StatusBar : XView, IC1StatusBar, IRibbonControl, IRibbonItem, ISupportInitialize, IC1ThemeControl
     {
@@ -116,10 +116,10 @@ namespace C1.Win.C1Ribbon
 
             ScrollBars = ScrollBars.None;
             base.BorderStyle = BorderStyle.None;
-            base.AutoSizeElement = AutoSizeElement.Width;
+            base.AutoSizeElement = AutoSizeElement.Horizontal;
             base.AutoSize = true;
             base.Dock = DockStyle.Bottom;
-            Size = new Size(100, Win.Util.Scale(23));
+            Size = new Size(100, Util.Scale(23));
             base.TabStop = false;
             TextRenderingHint = TextRenderingHint.ClearTypeGridFit;
             ShowToolTips = true;
@@ -1244,7 +1244,7 @@ namespace C1.Win.C1Ribbon
         /// <returns>True if ToolTipSettings instance should be serialized, false - otherwise.</returns>
         protected bool ShouldSerializeToolTipSettings()
         {
-            return Win.Util.ShouldSerializeObject(_toolTipSettings);
+            return Util.ShouldSerializeObject(_toolTipSettings);
         }
 
         /// <summary>
@@ -2082,7 +2082,7 @@ namespace C1.Win.C1Ribbon
                 {
                     BasePopupForm.TopForm.CloseAllPopups();
                 }
-                Win.Util.HideTooltip(this, sender as C1SuperTooltip.C1SuperTooltipBase);
+                Util.HideTooltip(this, sender as C1SuperTooltip.C1SuperTooltipBase);
                 OnToolTipLinkClicked(new ToolTipLinkClickedEventArgs(e.Button, e.HRef, e.Target));
             }
         }
@@ -2388,7 +2388,7 @@ namespace C1.Win.C1Ribbon
         /// </returns>
         protected override bool IsMouseInsideXView()
         {
-            return Win.Util.IsMouseInWindow(Handle);
+            return Util.IsMouseInWindow(Handle);
         }
         
         /// <include file='Doc/C1StatusBar.xml' path='docs/Method[@name="OnFontChanged_EventArgs"]/*' />
@@ -2788,7 +2788,7 @@ namespace C1.Win.C1Ribbon
                 RibbonStyle rs = RibbonStyle;
                 tts.DefaultGradient = (ToolTipGradient)rs.ConstSet[StyleConst.TooltipGradient];
                 tts.DefaultFont = rs.FontSet[StyleFont.Tooltip].GetFont(Font);
-                tts.DefaultBackColor = Win.Util.MakeOpaque(rs.ColorSet[StyleColor.TooltipBackground]);
+                tts.DefaultBackColor = Util.MakeOpaque(rs.ColorSet[StyleColor.TooltipBackground]);
                 tts.DefaultForeColor = rs.ColorSet[StyleColor.TooltipText];
                 tts.DefaultBorderColor = rs.ColorSet[StyleColor.TooltipBorder];
                 tts.DefaultBorder = rs.FlagSet[StyleFlag.TooltipBorder];
@@ -2810,7 +2810,7 @@ namespace C1.Win.C1Ribbon
             }
             else // VS2010, VS2007
             {
-                clientSize.Height = Win.Util.Scale(23);
+                clientSize.Height = Util.Scale(23);
                 if (HasAeroBorder)
                 {
                     clientSize.Height -= 1;
@@ -2844,7 +2844,7 @@ namespace C1.Win.C1Ribbon
             }
             if (setDefaultWidth)
             {
-                _xStatusBar.RightPaneArea.Width = Win.Util.Scale(50);
+                _xStatusBar.RightPaneArea.Width = Util.Scale(50);
             }
             else
             {

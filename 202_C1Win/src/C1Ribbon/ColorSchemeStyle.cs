@@ -1383,6 +1383,8 @@ namespace C1.Win.C1Ribbon
             }
         }
 
+        public Image GetColored(StyleGlyph styleGlyph, Color foreColor) => GetColored(styleGlyph, foreColor, false);
+
         public Image GetColored(StyleGlyph styleGlyph, Color foreColor, bool flipRtl)
         {
             int index = (int)styleGlyph;

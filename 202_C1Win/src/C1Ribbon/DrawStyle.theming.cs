@@ -27,6 +27,21 @@ namespace C1.Win.C1Ribbon
 		FormBackground,
 		AppMenuLeftPane,
 		AppMenuRightPane,
+		// The names ThemeImages fills the colour tables by, in the same order as the members above.
+		ControlText = InnerText,
+		CaptionLegacy = OuterText,
+		DropDownArrow = TextBoxText,
+		Focus = DisabledText,
+		FrameDark = GroupLabelText,
+		GalleryItemBackground = TextArea,
+		GlassBlack = TextAreaHot,
+		GroupSeparatorLeft = TextAreaDisabled,
+		HotTrack = ParentFormText,
+		HotTrackGroupText = ChildFormText,
+		HotTrackGroupTextDropped = InactiveFormText,
+		IconBorder = FormBackground,
+		MenuBackgroundRight = AppMenuLeftPane,
+		TabText = AppMenuRightPane,
 	}
 
 	#endregion
@@ -58,6 +73,8 @@ namespace C1.Win.C1Ribbon
 		First,
 		Last,
 		Middle,
+		// The theme's name of a button between others.
+		Center = Middle,
 	}
 
 	#endregion

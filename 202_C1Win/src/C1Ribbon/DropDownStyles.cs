@@ -48,6 +48,16 @@ namespace C1.Win.C1Ribbon
         StackScrollArrowVNext,
         Menu,
         TabPopup,
-        Shevron
-    }
+        Shevron,
+		// Names some views give to the image styles above (an image and its right-to-left flipped twin).
+		Image = ButtonImage,
+		ImageRtl = ButtonImageFlip,
+		MenuImage = ButtonImage,
+		MenuImageRtl = ButtonImageFlip,
+		ImageElementLTR = ButtonImage,
+		ImageElementRTL = ButtonImageFlip,
+		SmallImage = ButtonImage,
+		SmallImageRtl = ButtonImageFlip,
+		SmallImage_RTL = ButtonImageFlip,
+	}
 }

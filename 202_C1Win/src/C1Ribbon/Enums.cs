@@ -312,7 +312,11 @@ namespace C1.Win.C1Ribbon
 		/// <summary>
 		/// Extra items type.
 		/// </summary>
-		ExtraItems = 2
+		ExtraItems = 2,
+		// Names the editors give to the main item list.
+		MainItems = Items,
+		List = Items,
+		RibbonConfigToolBarItemsEditor = Items,
 	}
 
 	/// <summary>
@@ -654,7 +658,31 @@ namespace C1.Win.C1Ribbon
 		/// Status bar style.
 		/// </summary>
 		StatusBar = 73,
-
+		// Names some views give to the image styles above (an image and its right-to-left flipped twin).
+		SmallImage = ButtonImage,
+		SmallImageRtl = ButtonImageFlip,
+		SmallImage_RTL = ButtonImageFlip,
+		LargeImage = LargeButtonImage,
+		LargeImageRtl = LargeButtonImageFlip,
+		LargeImage_RTL = LargeButtonImageFlip,
+		GroupNormalLargeImage = LargeButtonImage,
+		GroupNormalLargeImageRtl = LargeButtonImageFlip,
+		LargeButtonImageCenteredLTR = LargeButtonImage,
+		LargeButtonImageCenteredRTL = LargeButtonImageFlip,
+		SmallButtonImageCenteredLTR = ButtonImage,
+		SmallButtonImageCenteredRTL = ButtonImageFlip,
+		ImageCenter = SplitButtonImage,
+		ImageCenterRtl = SplitButtonImageFlip,
+		MenuImage = SplitButtonImage,
+		MenuImageRtl = SplitButtonImageFlip,
+		ImageSpaceLeft = ButtonImage,
+		ImageSpaceRight = ButtonImageFlip,
+		LeftImage = ButtonImage,
+		RightImage = ButtonImageFlip,
+		TextElementNormalImage = ButtonImage,
+		TextElementRtlFlippedImage = ButtonImageFlip,
+		XObjectLeft = ButtonImage,
+		XObjectRight = ButtonImageFlip,
 	};
 
 	/// <summary>
@@ -1061,7 +1089,10 @@ namespace C1.Win.C1Ribbon
 		/// <summary>
 		/// The yellow tab group color.
 		/// </summary>
-		Yellow = 7
+		Yellow = 7,
+		// Names views give to the default (uncoloured) tab.
+		None = Default,
+		Normal = Default,
 	};
 
 	/// <summary>
@@ -1735,7 +1766,14 @@ namespace C1.Win.C1Ribbon
 		TabGroup_Orange,
 		TabGroup_Red,
 		TabGroup_Violet,
-		TabGroup_Yellow
+		TabGroup_Yellow,
+		// Names views and the style set give to the brushes above (Empty is the stub slot 0).
+		Empty = None,
+		FormBackground3 = FormBackground2,
+		PressedHot = Pressed,
+		ToggledButtonHot = Toggled,
+		ToolBarPressedHot = ToolBarPressed,
+		ToolBarToggledButtonHot = ToolBarToggled,
 	};
 
 	/// <summary>
@@ -2040,7 +2078,75 @@ namespace C1.Win.C1Ribbon
 		TabGroupLine_Orange,
 		TabGroupLine_Red,
 		TabGroupLine_Violet,
-		TabGroupLine_Yellow
+		TabGroupLine_Yellow,
+		// Names views and the style set give to the colours above (Empty is the stub slot 0).
+		Empty = None,
+		AeroConfigArrow = ToolBarArrow,
+		AeroConfigArrowDisabled = ToolBarArrowDisabled,
+		AeroConfigText = ToolBarText,
+		AeroConfigDisabledText = ToolBarDisabledText,
+		AppMenuTabLine = ItemSeparator,
+		StatusBarBorder = StatusBarSeparator,
+		BoxArrow = BoxDropDownArrow,
+		BoxDisabledArrow = BoxDropDownArrowDisabled,
+		BoxArrowHot = DropDownArrowHot,
+		BoxHotArrow = DropDownArrowHot,
+		BoxArrowPressed = DropDownArrowPressed,
+		BoxPressedArrow = DropDownArrowPressed,
+		BoxHotText = HotText,
+		BoxPressedText = PressedText,
+		ButtonBoxFooterBorder = ButtonBoxDisabledBorder,
+		ConfigText = ToolBarText,
+		DisabledTab = ToolBarDisabledText,
+		ContextualTabGroupText = TabGroupTabText,
+		ControlText = BoxText,
+		HotControlText = BoxText,
+		DownControlText = BoxText,
+		DropDownArrowOnBar = ToolBarArrow,
+		DropDownArrowOnBarDisabled = ToolBarArrowDisabled,
+		DropDownArrowOnRibbonShevron = DropDownArrow,
+		DropDownArrowOnRibbonShevronDisabled = DropDownArrowDisabled,
+		DropDownArrowPressedDisabled = DropDownArrowDisabled,
+		EnhancedToolBarText = ToolBarText,
+		EnhancedToolBarDisabledText = ToolBarDisabledText,
+		TopBarText = ToolBarText,
+		TopBarDisabledText = ToolBarDisabledText,
+		FontHigh = StackScrollArrow,
+		Highlight = StackScrollHotArrow,
+		SmallArrow = StackScrollArrow,
+		SmallArrowHot = StackScrollHotArrow,
+		FormAppMenuNormalGlyph = FormAppMenuActiveGlyph,
+		FormNormalGlyph = FormActiveGlyph,
+		FormEnabledGlyph = FormActiveGlyph,
+		FormCaption = FormActiveTitleText,
+		FormCaptionActive = FormActiveTitleText,
+		FormCaptionInactive = FormInactiveTitleText,
+		FormTextActive = FormActiveTitleText,
+		FormTextInactive = FormInactiveTitleText,
+		FormGlowActive = FormActiveBorder,
+		FormGlowInactive = FormInactiveBorder,
+		GroupCaptionTextNormal = GroupCaptionText,
+		GroupCaptionTextDisabled = GroupCaptionDisabledText,
+		OuterBarMainText = Text,
+		OuterBarMainDisabled = DisabledText,
+		OuterBarMenuText = DropDownText,
+		OuterBarMenuDisabled = DropDownDisabledText,
+		QatArrow = ToolBarArrow,
+		QatArrowDisabled = ToolBarArrowDisabled,
+		QatText = ToolBarText,
+		QatDisabledText = ToolBarDisabledText,
+		QatDropDownArrow = ToolBarArrow,
+		QatDropDownArrowDisabled = ToolBarArrowDisabled,
+		QatToolBarText = ToolBarText,
+		QatToolBarDisabledText = ToolBarDisabledText,
+		QatOverflowText = DropDownText,
+		QatOverflowDisabledText = DropDownDisabledText,
+		QatOverflowDropDownArrow = DropDownArrow,
+		QatOverflowDropDownArrowDisabled = DropDownArrowDisabled,
+		ShevronBarText = DropDownText,
+		ShevronBarDisabledText = DropDownDisabledText,
+		ToolBarDropDownArrow = ToolBarArrow,
+		ToolBarDropDownArrowDisabled = ToolBarArrowDisabled,
 	};
 
 	/// <summary>
@@ -2133,7 +2239,16 @@ namespace C1.Win.C1Ribbon
 		/// TooltipGradient is stored as a numeric constant, unlike the on or off tooltip settings
 		/// kept in StyleFlag.
 		/// </summary>
-		TooltipGradient
+		TooltipGradient,
+		// Names views and the style set give to the constants above (Empty is the stub slot 0).
+		Empty = None,
+		AppMenuButtonHeight = TabAreaHeight,
+		AppMenuButtonHeightHideTabHeaderRow = FormTitleHeight,
+		ApplicationMenuBarHeight = SmallItemHeight,
+		QuickAccessBarHeight = QatItemHeight,
+		InnerOuterBoxHeight = SmallItemHeight,
+		InnerOuterSmallItemHeight = QatItemHeight,
+		SimplifiedContentAreaHeight = ContentAreaHeight,
 	};
 
 	/// <summary>
@@ -2163,7 +2278,9 @@ namespace C1.Win.C1Ribbon
 		TabTextFontPadding,
 		GroupTextFontPadding,
 		MenuBoldFontPadding,
-		MenuHeaderFontPadding
+		MenuHeaderFontPadding,
+		// The stub slot 0.
+		Empty = None,
 	};
 
 	/// <summary>
@@ -2191,7 +2308,11 @@ namespace C1.Win.C1Ribbon
 		/// <summary>
 		/// FontSample is the last member and has no FontPadding flag in StyleFlag.
 		/// </summary>
-		FontSample
+		FontSample,
+		// Names the style set gives to the fonts above (Empty is the stub slot 0).
+		Empty = None,
+		AppButtonHotText = AppButtonText,
+		TabHotText = TabText,
 	};
 
 	/// <summary>

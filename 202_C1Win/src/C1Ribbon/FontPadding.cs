@@ -16,6 +16,8 @@ namespace C1.Win.C1Ribbon
         /// <summary>
         /// Font padding is not presented.
         /// </summary>
-        No
-    }
+        No,
+		// The items' name of the inherited setting.
+		Default = Inherit,
+	}
 }

@@ -67,6 +67,17 @@ namespace C1.Win.C1Ribbon
         BottomLeftCornerActive,
         BottomLeftCornerInactive,
         BottomRightCornerActive,
-        BottomRightCornerInactive
-    }
+        BottomRightCornerInactive,
+		// Names the form and its caption views give to the caption images above.
+		CaptionActive = CaptionActiveBackground,
+		CaptionInactive = CaptionInactiveBackground,
+		Active = CaptionActiveBackground,
+		Inactive = CaptionInactiveBackground,
+		ActiveCaption = RibbonCaptionActiveBackground,
+		InactiveCaption = RibbonCaptionInactiveBackground,
+		CaptionBarActive = RibbonCaptionActiveBackground,
+		CaptionBarInactive = RibbonCaptionInactiveBackground,
+		CaptionLeftActive = TopBorderActive,
+		CaptionLeftInactive = TopBorderInactive,
+	}
 }

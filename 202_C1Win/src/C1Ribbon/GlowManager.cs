@@ -166,7 +166,7 @@ namespace C1.Win.C1Ribbon
             internal void BringGlowToFront(bool topMost)
             {
                 Win32.SetWindowPos(Handle,
-                    topMost ? new IntPtr(Win32.HWND_TOPMOST) : IntPtr.Zero,
+                    topMost ? Win32.HWND_TOPMOST : IntPtr.Zero,
                     Left, Top, Width, Height,
                     Win32.SWP_NOSIZE | Win32.SWP_NOMOVE | Win32.SWP_NOACTIVATE | Win32.SWP_NOOWNERZORDER);
             }

@@ -214,7 +214,7 @@ namespace C1.Win.C1Ribbon
 		/// popup. Hovering a group label uses the label. Hovering a group uses its launcher button.
 		/// Anywhere else the position is left unchanged.
 		/// </summary>
-		protected override void HandleToolTipPopup(C1.Win.C1SuperTooltip.PopupEventArgs e)
+		protected override void HandleToolTipPopup(C1.Win.SuperTooltip.PopupEventArgs e)
 		{
 			if (XView.EffectiveTooltip.IsBalloon)
 				return;

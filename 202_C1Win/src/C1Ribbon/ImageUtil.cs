@@ -312,14 +312,17 @@ namespace C1.Win.C1Ribbon
 
 		internal static Cursor ReadCursorFromResource(string resourceName)
 		{
-			return new Cursor(GetStream(resourceName));
+			// An assembly built without the resource gets the default cursor.
+			Stream stream = GetStream(resourceName);
+			return stream == null ? Cursors.Default : new Cursor(stream);
 		}
 
 		internal static Image ReadImageFromResource(string resourceName)
 		{
 			// Image.FromStream needs the stream to stay open for the life of the image, so it is
-			// not disposed here.
-			return Image.FromStream(GetStream(resourceName));
+			// not disposed here. An assembly built without the resource gets no image.
+			Stream stream = GetStream(resourceName);
+			return stream == null ? null : Image.FromStream(stream);
 		}
 
 		/// <summary>

@@ -5,7 +5,7 @@ using System.Drawing;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Windows.Forms;
-using C1.Win.C1SuperTooltip;
+using C1.Win.SuperTooltip;
 using C1.Framework;
 
 namespace C1.Win.C1Ribbon

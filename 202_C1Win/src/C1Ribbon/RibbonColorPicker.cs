@@ -723,7 +723,7 @@ namespace C1.Win.C1Ribbon
 					// 4→5 in unscaled units.
 					int h = Util.Scale(12);
 					int ph = Util.Scale(4);
-					if (Util.DpiMode != Framework.DpiMode.Normal)
+					if (Util.DpiMode != DpiMode.Normal)
 					{
 						h--;
 						ph++;

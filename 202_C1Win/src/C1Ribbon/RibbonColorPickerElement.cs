@@ -1,6 +1,6 @@
 namespace C1.Win.C1Ribbon
 {
-	internal class RibbonColorPickerElement : C1.Framework.GridPanel
+	internal partial class RibbonColorPickerElement : C1.Framework.GridPanel
 	{
 		// ** constants
 
@@ -305,7 +305,7 @@ namespace C1.Win.C1Ribbon
 					// so rows 2 to 6 hold steps 1 to 5.
 					_rows[1].Height = 3;
 					// This appends a 2-pixel spacer row below the last shade row.
-					_rows[_rows.Add()].Height = 2;
+					_rows.Add().Height = 2;
 				}
 			}
 			// This runs after the rebuild so the current Color is checked again on the new

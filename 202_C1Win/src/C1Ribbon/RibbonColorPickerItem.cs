@@ -6,7 +6,6 @@ using C1.Util.Win;
 using C1.Framework;
 using System.Globalization;
 using System.Windows.Forms;
-using C1.Win.C1Ribbon.Elements;
 using C1.Win.C1Ribbon.Localization;
 
 namespace C1.Win.C1Ribbon

@@ -84,6 +84,9 @@ namespace C1.Win.C1Ribbon
 		internal const int StatusBar_RightPaneDesignWidth = 50;
 		internal const int Tab_DefaultFullPadding = 20;
 		internal const int Tab_ImagePadding = 6;
+		// The sizes of an item's small and large images that the views scale (Util.Scale).
+		internal const int RibbonItem_SmallImageSize = 16;
+		internal const int RibbonItem_LargeImageSize = 32;
 		internal const int Tab_MaxPadding = 12;
 		internal const int Tab_MinPadding = 4;
 		internal const int TabBottomArea_Height = 3;

@@ -18,7 +18,7 @@ namespace C1.Win.C1Ribbon
 	[
 	DesignTimeVisible(false),
     ToolboxItem(false),
-    Designer(typeof(RibbonTabGroupDesigner))
+    Designer("C1.Win.C1Ribbon.Design.RibbonTabGroupDesigner, C1.Win.C1Ribbon")
 	]
 	public class RibbonContextualTabGroup : System.ComponentModel.Component, IRibbonItem
 	{
@@ -662,7 +662,7 @@ namespace C1.Win.C1Ribbon
 		[
 		C1Category("Behavior"),
 		C1Description("RibbonContextualTabGroup.ToolTip", "Gets or sets the ToolTip string."),
-		Editor(typeof(ToolTipEditor), typeof(UITypeEditor)),
+		Editor("C1.Win.C1Ribbon.Design.ToolTipEditor, C1.Win.C1Ribbon", typeof(UITypeEditor)),
 		DefaultValue(""),
 		Localizable(true)
 		]

@@ -10,7 +10,7 @@ namespace C1.Win.C1Ribbon
     /// <summary>
     /// Represents a collection of <see cref="RibbonGalleryBaseItem"/> objects.
     /// </summary>
-    [Editor(typeof(RibbonGalleryItemCollectionEditor), typeof(UITypeEditor))]
+    [Editor("C1.Win.C1Ribbon.Design.RibbonGalleryItemCollectionEditor, C1.Win.C1Ribbon", typeof(UITypeEditor))]
     [ListBindable(false)]
     public class RibbonGalleryItemCollection : RibbonItemCollectionBase
     {

@@ -15,7 +15,7 @@ namespace C1.Win.C1Ribbon
     /// </summary>
     [ToolboxItem(false)]
     [DesignTimeVisible(false)]
-    [Designer(typeof(Design.RibbonGroupDesigner))]
+    [Designer("C1.Win.C1Ribbon.Design.RibbonGroupDesigner, C1.Win.C1Ribbon")]
     [DefaultEvent("DialogLauncherClick")]
     public class RibbonGroup : Component, IRibbonItem
     {
@@ -919,7 +919,7 @@ namespace C1.Win.C1Ribbon
         /// </summary>
         [C1Category("Behavior")]
         [C1Description("RibbonGroup.LauncherToolTip", "Specifies the tooltip string for the dialog launcher button.")]
-        [Editor(typeof(Design.ToolTipEditor), typeof(UITypeEditor))]
+        [Editor("C1.Win.C1Ribbon.Design.ToolTipEditor, C1.Win.C1Ribbon", typeof(UITypeEditor))]
         [DefaultValue("")]
         [Localizable(true)]
         public string LauncherToolTip
@@ -939,7 +939,7 @@ namespace C1.Win.C1Ribbon
         /// </summary>
         [C1Category("Behavior")]
         [C1Description("RibbonGroup.GroupToolTip", "Specifies the tooltip string for the collapsed group button.")]
-        [Editor(typeof(Design.ToolTipEditor), typeof(UITypeEditor))]
+        [Editor("C1.Win.C1Ribbon.Design.ToolTipEditor, C1.Win.C1Ribbon", typeof(UITypeEditor))]
         [DefaultValue("")]
         [Localizable(true)]
         public string GroupToolTip
@@ -1272,7 +1272,7 @@ namespace C1.Win.C1Ribbon
         [C1Description("RibbonGroup.Image", "Gets or sets the small image (16 x 16) used when the group is collapsed.")]
         [DefaultValue(null)]
         [RefreshProperties(RefreshProperties.Repaint)]
-        [Editor(typeof(Design.SmallImageUITypeEditor), typeof(UITypeEditor))]
+        [Editor("C1.Win.C1Ribbon.Design.SmallImageUITypeEditor, C1.Win.C1Ribbon", typeof(UITypeEditor))]
         public Image Image
         {
             get

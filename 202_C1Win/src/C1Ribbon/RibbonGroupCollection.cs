@@ -11,7 +11,7 @@ namespace C1.Win.C1Ribbon
     /// <summary>
     /// Represents a collection of <see cref="RibbonGroup"/> objects.
     /// </summary>
-    [Editor(typeof(RibbonGroupCollectionEditor), typeof(UITypeEditor))]
+    [Editor("C1.Win.C1Ribbon.Design.RibbonGroupCollectionEditor, C1.Win.C1Ribbon", typeof(UITypeEditor))]
     [ListBindable(false)]
     public class RibbonGroupCollection : CollectionBase, IList
     {

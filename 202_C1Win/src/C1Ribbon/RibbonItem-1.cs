@@ -398,7 +398,7 @@ namespace C1.Win.C1Ribbon
 		/// </summary>
 		[DefaultValue(null)]
 		[RefreshProperties(RefreshProperties.Repaint)]
-		[Editor(typeof(SmallImageUITypeEditor), typeof(UITypeEditor))]
+		[Editor("C1.Win.C1Ribbon.Design.SmallImageUITypeEditor, C1.Win.C1Ribbon", typeof(UITypeEditor))]
 		[C1Description("RibbonItem.SmallImage", "Gets or sets the small image.")]
 		[C1Category("Appearance")]
 		public virtual Image SmallImage
@@ -490,7 +490,7 @@ namespace C1.Win.C1Ribbon
 		/// </summary>
 		[DefaultValue(null)]
 		[RefreshProperties(RefreshProperties.Repaint)]
-		[Editor(typeof(LargeImageUITypeEditor), typeof(UITypeEditor))]
+		[Editor("C1.Win.C1Ribbon.Design.LargeImageUITypeEditor, C1.Win.C1Ribbon", typeof(UITypeEditor))]
 		[C1Description("RibbonItem.LargeImage", "Gets or sets the large image.")]
 		[C1Category("Appearance")]
 		public virtual Image LargeImage
@@ -619,7 +619,7 @@ namespace C1.Win.C1Ribbon
 		/// <summary>
 		/// Gets or sets the ToolTip string.
 		/// </summary>
-		[Editor(typeof(ToolTipEditor), typeof(UITypeEditor))]
+		[Editor("C1.Win.C1Ribbon.Design.ToolTipEditor, C1.Win.C1Ribbon", typeof(UITypeEditor))]
 		[Localizable(true)]
 		[C1Description("RibbonItem.ToolTip", "Gets or sets the ToolTip string.")]
 		[C1Category("Behavior")]

@@ -14,7 +14,7 @@ namespace C1.Win.C1Ribbon
 	/// <summary>
 	/// Represents the base class for an item in the Ribbon.
 	/// </summary>
-	[Designer(typeof(RibbonItemDesigner))]
+	[Designer("C1.Win.C1Ribbon.Design.RibbonItemDesigner, C1.Win.C1Ribbon")]
 	[ToolboxItem(false)]
 	[DesignTimeVisible(false)]
 	public abstract partial class RibbonItem : Component, IRibbonItem

@@ -10,7 +10,7 @@ namespace C1.Win.C1Ribbon
     /// <summary>
     /// Represents a collection of <see cref="RibbonItem"/> objects.
     /// </summary>
-	[Editor(typeof(RibbonItemCollectionEditor), typeof(UITypeEditor))]
+	[Editor("C1.Win.C1Ribbon.Design.RibbonItemCollectionEditor, C1.Win.C1Ribbon", typeof(UITypeEditor))]
 	[ListBindable(false)]
 	public class RibbonItemCollection : RibbonItemCollectionBase
 	{

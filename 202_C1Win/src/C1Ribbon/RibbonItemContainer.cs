@@ -11,8 +11,8 @@ using C1.Win.C1Ribbon.Localization;
 
 namespace C1.Win.C1Ribbon
 {
-	using C1Category = Localization.C1CategoryAttribute;
-	using C1Description = Localization.C1DescriptionAttribute;
+	using C1CategoryAttribute = Localization.C1CategoryAttribute;
+	using C1DescriptionAttribute = Localization.C1DescriptionAttribute;
 
 	/// <summary>
 	/// Abstract class that acts as base class for items that can contain other items.

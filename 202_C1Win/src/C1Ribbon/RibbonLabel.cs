@@ -8,8 +8,8 @@ using C1.Framework;
 
 namespace C1.Win.C1Ribbon
 {
-	using C1Category = Localization.C1CategoryAttribute;
-	using C1Description = Localization.C1DescriptionAttribute;
+	using C1CategoryAttribute = Localization.C1CategoryAttribute;
+	using C1DescriptionAttribute = Localization.C1DescriptionAttribute;
 
 	/// <summary>
 	/// Represents an item that displays text.

@@ -292,7 +292,7 @@ namespace C1.Win.C1Ribbon
 		[C1Category("Behavior")]
 		[C1Description("RibbonQat.Items", "Gets the collection of items in the QAT.")]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-		[Editor(typeof(QatItemsUITypeEditor), typeof(UITypeEditor))]
+		[Editor("C1.Win.C1Ribbon.Design.QatItemsUITypeEditor, C1.Win.C1Ribbon", typeof(UITypeEditor))]
 		public new RibbonQatItemCollection Items
 		{
 		    get
@@ -318,7 +318,7 @@ namespace C1.Win.C1Ribbon
 		[C1Category("Behavior")]
 		[C1Description("RibbonQat.MenuItems", "Gets the collection of items in the QAT menu.")]
 		[DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
-		[Editor(typeof(QatMenuItemsUITypeEditor), typeof(UITypeEditor))]
+		[Editor("C1.Win.C1Ribbon.Design.QatMenuItemsUITypeEditor, C1.Win.C1Ribbon", typeof(UITypeEditor))]
 		public RibbonQatItemCollection MenuItems
 		{
 			get

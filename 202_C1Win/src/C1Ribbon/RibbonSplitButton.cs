@@ -252,7 +252,7 @@ namespace C1.Win.C1Ribbon
 		C1Description("RibbonItem.SmallPressedImage", "Gets or sets the small image of pressed state."),
 		DefaultValue(null),
 		RefreshProperties(RefreshProperties.Repaint),
-		Editor(typeof(SmallPressedImageUITypeEditor), typeof(UITypeEditor))
+		Editor("C1.Win.C1Ribbon.Design.SmallPressedImageUITypeEditor, C1.Win.C1Ribbon", typeof(UITypeEditor))
 		]
 		public Image SmallPressedImage
 		{
@@ -341,7 +341,7 @@ namespace C1.Win.C1Ribbon
 		C1Description("RibbonItem.LargePressedImage", "Gets or sets the large image of pressed state."),
 		DefaultValue(null),
 		RefreshProperties(RefreshProperties.Repaint),
-		Editor(typeof(LargePressedImageUITypeEditor), typeof(UITypeEditor))
+		Editor("C1.Win.C1Ribbon.Design.LargePressedImageUITypeEditor, C1.Win.C1Ribbon", typeof(UITypeEditor))
 		]
 		public Image LargePressedImage
 		{

@@ -20,7 +20,7 @@ namespace C1.Win.C1Ribbon
     /// </summary>
     [DesignTimeVisible(false)]
     [System.ComponentModel.ToolboxItem(false)]
-    [Designer(typeof(RibbonTabDesigner))]
+    [Designer("C1.Win.C1Ribbon.Design.RibbonTabDesigner, C1.Win.C1Ribbon")]
     public class RibbonTab : Component, IRibbonItem
     {
         private XRibbonTab _xTab;
@@ -854,7 +854,7 @@ namespace C1.Win.C1Ribbon
         [C1Description("RibbonTab.Image", "The small image (16 x 16) that appears on the tab.")]
         [DefaultValue(null)]
         [RefreshProperties(RefreshProperties.Repaint)]
-        [Editor(typeof(SmallImageUITypeEditor), typeof(UITypeEditor))]
+        [Editor("C1.Win.C1Ribbon.Design.SmallImageUITypeEditor, C1.Win.C1Ribbon", typeof(UITypeEditor))]
         public Image Image
         {
             get { return _xTab.SmallImage; }
@@ -923,7 +923,7 @@ namespace C1.Win.C1Ribbon
         /// </summary>
         [C1Category("Behavior")]
         [C1Description("RibbonTab.ToolTip", "Gets or sets the ToolTip string.")]
-        [Editor(typeof(ToolTipEditor), typeof(UITypeEditor))]
+        [Editor("C1.Win.C1Ribbon.Design.ToolTipEditor, C1.Win.C1Ribbon", typeof(UITypeEditor))]
         [DefaultValue("")]
         [Localizable(true)]
         public string ToolTip

@@ -11,7 +11,7 @@ namespace C1.Win.C1Ribbon
 	/// Represents the collection of tabs added to ribbon or contextual tab group.
 	/// </summary>
 	[ListBindable(false)]
-	[Editor(typeof(C1.Win.C1Ribbon.Design.RibbonTabCollectionEditor), typeof(System.Drawing.Design.UITypeEditor))]
+	[Editor("C1.Win.C1Ribbon.Design.RibbonTabCollectionEditor, C1.Win.C1Ribbon", typeof(System.Drawing.Design.UITypeEditor))]
 	public class RibbonTabCollection : CollectionBase
 	{
 		IRibbonItem _owner;

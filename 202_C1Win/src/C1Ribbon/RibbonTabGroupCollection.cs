@@ -10,7 +10,7 @@ namespace C1.Win.C1Ribbon
 	/// Represents the collection of contextual tab group added to ribbon.
 	/// </summary>
 	[ListBindable(false)]
-	[Editor(typeof(C1.Win.C1Ribbon.Design.RibbonTabGroupCollectionEditor), typeof(System.Drawing.Design.UITypeEditor))]
+	[Editor("C1.Win.C1Ribbon.Design.RibbonTabGroupCollectionEditor, C1.Win.C1Ribbon", typeof(System.Drawing.Design.UITypeEditor))]
 	public class RibbonTabGroupCollection : CollectionBase
 	{
 		C1Ribbon _ribbon;

@@ -167,7 +167,7 @@ namespace C1.Win.C1Ribbon
 		[C1Category("Appearance")]
 		[C1Description("RibbonItem.SmallPressedImage", "Gets or sets the small image of pressed state.")]
         [DefaultValue(null)]
-        [RefreshProperties(RefreshProperties.Repaint), Editor(typeof(C1.Win.C1Ribbon.Design.SmallPressedImageUITypeEditor), typeof(UITypeEditor))]
+        [RefreshProperties(RefreshProperties.Repaint), Editor("C1.Win.C1Ribbon.Design.SmallPressedImageUITypeEditor, C1.Win.C1Ribbon", typeof(UITypeEditor))]
 		public Image SmallPressedImage
 		{
 			get { return this.SharedToggleButton.SmallPressedImage; }
@@ -233,7 +233,7 @@ namespace C1.Win.C1Ribbon
 		[C1Category("Appearance")]
 		[C1Description("RibbonItem.LargePressedImage", "Gets or sets the large image of pressed state.")]
         [DefaultValue(null)]
-        [RefreshProperties(RefreshProperties.Repaint), Editor(typeof(C1.Win.C1Ribbon.Design.LargePressedImageUITypeEditor), typeof(UITypeEditor))]
+        [RefreshProperties(RefreshProperties.Repaint), Editor("C1.Win.C1Ribbon.Design.LargePressedImageUITypeEditor, C1.Win.C1Ribbon", typeof(UITypeEditor))]
 		public Image LargePressedImage
 		{
 			get { return this.SharedToggleButton.LargePressedImage; }

@@ -8,11 +8,10 @@ using System.ComponentModel.Design;
 using System.Drawing;
 using System.Drawing.Text;
 using C1.Framework;
-using C1.Hosting;
 
 namespace C1.Win.C1Ribbon
 {
-	internal static class RibbonUtil
+	internal static partial class RibbonUtil
 	{
 		private static Version _version;
 		private static readonly byte[] _c1DocumentSignature;
@@ -906,10 +905,10 @@ namespace C1.Win.C1Ribbon
 		{
 			if (element.IsVisible && element.IsEnabled)
 			{
-				ContentElement mcce = element as ContentElement;
+				TextElement mcce = element as TextElement;
 				if (mcce != null && mcce.RenderStyle.HotkeyPrefix != HotkeyPrefix.None)
 				{
-					string text = mcce.GetValue() as string;
+					string text = mcce.Text;
 
 					if (text != null && Control.IsMnemonic(mnemonicChar, text))
 					{

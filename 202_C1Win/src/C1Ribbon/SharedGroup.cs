@@ -592,9 +592,9 @@ namespace C1.Win.C1Ribbon
 				return true;
 			}
 			// drop-down in QAT
-			if (((XRibbonElement)group).Parent is XRibbonDropDownPane)
+			if (((C1.Framework.Element)group).Parent is XRibbonDropDownPane)
 			{
-				XRibbonDropDownPane paneX = (XRibbonDropDownPane)((XRibbonElement)group).Parent;
+				XRibbonDropDownPane paneX = (XRibbonDropDownPane)((C1.Framework.Element)group).Parent;
 				if (paneX.OwnerDropDown is XRibbonGroupButton)
 				{
 					return true;

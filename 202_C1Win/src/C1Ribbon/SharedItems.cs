@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using System.Globalization;
 using System.Windows.Forms.Design;
-using C1.Win.GaldaZo;
-using C1.Win.GaldaZo.Providers;
 using C1.Framework;
 using C1.Design;
 

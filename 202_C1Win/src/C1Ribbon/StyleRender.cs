@@ -166,6 +166,15 @@ namespace C1.Win.C1Ribbon
 		/// Submenu arrow.
 		/// </summary>
 		SubmenuArrow,
+		// Names views give to the arrows above (scroll, slide and calendar arrows drawn in a colour).
+		ScrollBarUpArrow = ArrowUp,
+		ScrollBarDownArrow = ArrowDown,
+		SlideUpArrow = SmallArrowUp,
+		SlideDownArrow = SmallArrowDown,
+		PrevMonthArrowColored = PrevMonthArrow,
+		NextMonthArrowColored = NextMonthArrow,
+		PrevYearArrowColored = PrevYearArrow,
+		NextYearArrowColored = NextYearArrow,
 	}
 
 	#endregion

@@ -18,6 +18,10 @@ namespace C1.Win.C1Ribbon
 		/// <summary>
 		/// Only the large image size is supported.
 		/// </summary>
-		LargeImageOnly = 2
+		LargeImageOnly = 2,
+		// Names views give to Any (the item follows every sizing of its group).
+		Regular = Any,
+		AllowAll = Any,
+		SmallImageAndLargeImage = Any,
 	}
 }

@@ -78,7 +78,7 @@ namespace C1.Win.C1Ribbon
 
 		internal override AccessibleRole PopupRole { get { return AccessibleRole.Pane; } }
 
-		protected override void HandleToolTipPopup(C1.Win.C1SuperTooltip.PopupEventArgs e)
+		protected override void HandleToolTipPopup(C1.Win.SuperTooltip.PopupEventArgs e)
 		{
 			// Balloon tooltips keep their own position.
 			if (XView.EffectiveTooltip.IsBalloon)

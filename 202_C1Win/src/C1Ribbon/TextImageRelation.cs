@@ -18,6 +18,11 @@ namespace C1.Win.C1Ribbon
 		/// <summary>
 		/// The image is placed before the text.
 		/// </summary>
-		ImageBeforeText = 2
+		ImageBeforeText = 2,
+
+		// Names the views test for: the image drawn over the text, and text only.
+		Overlay = 3,
+
+		Text = 4
 	}
 }

@@ -50,7 +50,7 @@ namespace C1.Win.C1Ribbon
 			_toolTip.AutomaticDelay = 900;
 			_toolTip.AutoPopDelay = 1000000;
 			_toolTip.BorderColor = _defaultBorderColor;
-			_toolTip.BackgroundGradient = _defaultGradient;
+			_toolTip.BackgroundGradient = (C1SuperTooltip.BackgroundGradient)_defaultGradient;
 			_toolTip.Font = defaultFont;
 		}
 
@@ -355,7 +355,7 @@ namespace C1.Win.C1Ribbon
 				// "set" flag instead of comparing values. A value set equal to the default still
 				// counts as set, and the tooltip keeps it.
 				if (!_serializeGradient)
-					_toolTip.BackgroundGradient = value;
+					_toolTip.BackgroundGradient = (C1SuperTooltip.BackgroundGradient)value;
 				_defaultGradient = value; 
 			}
 		}
@@ -641,11 +641,11 @@ namespace C1.Win.C1Ribbon
 		{
 			get
 			{
-				return _toolTip.BackgroundGradient;
+				return (ToolTipGradient)_toolTip.BackgroundGradient;
 			}
 			set
 			{
-					_toolTip.BackgroundGradient = value; 
+					_toolTip.BackgroundGradient = (C1SuperTooltip.BackgroundGradient)value; 
 					// Any assignment, even one equal to the default, marks the gradient as
 					// explicitly set. After that, DefaultGradient no longer changes the tooltip
 					// until ResetBackgroundGradient is called.
@@ -662,7 +662,7 @@ namespace C1.Win.C1Ribbon
 		{
 			// The reset writes to the tooltip directly so the serialize flag stays cleared. Going
 			// through the property setter would set it again.
-			_toolTip.BackgroundGradient = _defaultGradient;
+			_toolTip.BackgroundGradient = (C1SuperTooltip.BackgroundGradient)_defaultGradient;
 			_serializeGradient = false;
 		}
 
@@ -865,11 +865,11 @@ namespace C1.Win.C1Ribbon
 		{
 			get
 			{
-				return _toolTip.BackgroundImageLayout;
+				return (BackgroundImageLayout)_toolTip.BackgroundImageLayout;
 			}
 			set
 			{
-				_toolTip.BackgroundImageLayout = value; 
+				_toolTip.BackgroundImageLayout = (System.Windows.Forms.ImageLayout)value; 
 			}
 		}
 

@@ -46,7 +46,10 @@ namespace C1.Win.C1Ribbon
 		/// <summary>
 		/// The font has size 18.75 or larger, 3.00 or larger scale factor is needed.
 		/// </summary>
-		HighDpi
+		HighDpi,
+		// Names views give to the default and the highest scaling.
+		Normal = Default,
+		HighRes = HighDpi,
 	}
 
     static class Util
@@ -865,7 +868,7 @@ namespace C1.Win.C1Ribbon
 			}
 		}
 
-		internal static void HideTooltip(Control host, C1.Win.C1SuperTooltip.C1SuperTooltipBase tt)
+		internal static void HideTooltip(Control host, C1.Win.SuperTooltip.C1SuperTooltipBase tt)
 		{
 			if (tt != null && tt.TrackingMode)
 			{

@@ -52,6 +52,57 @@ namespace C1.Win.C1Ribbon
 		ToolBar,
 		ToolBarSeparator,
 		ToolBarArrow,
+		// Slots the style set fills that the views read (added at the end, numbering runs on).
+		FarHContents,
+		SpreadContentsIndent,
+		ConfigButtonImage,
+		ConfigButtonImageFlip,
+		OuterButtonImage,
+		OuterButtonImageFlip,
+		MoreSpreadContents,
+		// Names some views give to the image slots above (an image and its right-to-left flipped twin).
+		ImageCenter = ButtonImage,
+		ImageCenterRtl = ButtonImageFlip,
+		ImageSpaceLeftConfig = ConfigButtonImage,
+		ImageSpaceLeftOuter = OuterButtonImage,
+		ImageSpaceRightConfig = ConfigButtonImageFlip,
+		ImageSpaceRightOuter = OuterButtonImageFlip,
+		LargeCenteredImageLTR = ButtonImage,
+		LargeCenteredImageRTL = ButtonImageFlip,
+		LargeImage = ButtonImage,
+		LargeImageRtl = ButtonImageFlip,
+		LargeImage_RTL = ButtonImageFlip,
+		LeftGroupImage = ButtonImage,
+		LeftImage = ButtonImage,
+		LrgImgLtr = ButtonImage,
+		LrgImgRtlReverse = ButtonImageFlip,
+		MenuImage = ButtonImage,
+		MenuImageRtl = ButtonImageFlip,
+		NormalImage = ButtonImage,
+		NormalMenuImage = ButtonImage,
+		PressedImage = ButtonImage,
+		PressedImageRtl = ButtonImageFlip,
+		QsRibbonSmallImage = ButtonImage,
+		QsRibbonSmallImageRtl = ButtonImageFlip,
+		RightGroupImage = ButtonImageFlip,
+		RightImage = ButtonImageFlip,
+		RtlFlippedImage = ButtonImageFlip,
+		RtlFlippedMenuImage = ButtonImageFlip,
+		SmallCenteredImageLTR = ButtonImage,
+		SmallCenteredImageRTL = ButtonImageFlip,
+		SmallImage = ButtonImage,
+		SmallImageLeft = ButtonImage,
+		SmallImageRight = ButtonImageFlip,
+		SmallImageRtl = ButtonImageFlip,
+		SmallImage_RTL = ButtonImageFlip,
+		SmallReadyImage = ButtonImage,
+		SmallReadyImageRtl = ButtonImageFlip,
+		SmlImgLtr = ButtonImage,
+		SmlImgRtl = ButtonImageFlip,
+		ToolBarImage = ButtonImage,
+		ToolBarImageRtl = ButtonImageFlip,
+		XObjectLeft = ButtonImage,
+		XObjectRight = ButtonImageFlip,
 	}
 
 	#endregion
@@ -94,6 +145,12 @@ namespace C1.Win.C1Ribbon
 		ToolBarButton,
 		ToolBarSplitButton,
 		ToolBarSplitDropDown,
+		// Slots the style set fills that the views read (added at the end, numbering runs on).
+		MediumButton,
+		MoreButton,
+		MediumSplit,
+		MediumSplitButton,
+		MediumSplitDropDown,
 	}
 
 	#endregion
@@ -126,6 +183,12 @@ namespace C1.Win.C1Ribbon
 		ChildButtonArea,
 		TopToolBar,
 		BottomToolBar,
+		// Slots the style set fills that the views read (added at the end, numbering runs on).
+		TabScrollableArea,
+		TabHotText,
+		TabArrowPanel,
+		TabArrow,
+		TabArrowButton,
 	}
 
 	#endregion
@@ -167,6 +230,9 @@ namespace C1.Win.C1Ribbon
 
 		Separator,
 		QatText,
+		// Slots the style set fills that the views read (added at the end, numbering runs on).
+		QatButtonImage,
+		QatButtonImageFlip,
 	}
 
 	#endregion
@@ -194,6 +260,8 @@ namespace C1.Win.C1Ribbon
 
 		LauncherOuter,
 		LauncherInner,
+		// Slots the style set fills that the views read (added at the end, numbering runs on).
+		GroupImage,
 	}
 
 	#endregion
@@ -249,6 +317,8 @@ namespace C1.Win.C1Ribbon
 		SpinUpArrow,
 		SpinDownArrow,
 		MenuComboBox,
+		// Slots the style set fills that the views read (added at the end, numbering runs on).
+		MorePaneComboBox,
 	}
 
 	#endregion
@@ -313,6 +383,15 @@ namespace C1.Win.C1Ribbon
 
 		ItemSeparator,
 		LargeItemSeparator,
+		// Slots the style set fills that the views read (added at the end, numbering runs on).
+		AppSubButtonImage,
+		AppSubButtonImageFlip,
+		AppSubSplitButton,
+		MenuButtonImage,
+		MenuButtonImageFlip,
+		// Names some views give to the image slots above (an image and its right-to-left flipped twin).
+		MenuImage = MenuButtonImage,
+		MenuImage_RI = MenuButtonImageFlip,
 	}
 
 	#endregion
@@ -376,6 +455,8 @@ namespace C1.Win.C1Ribbon
 		ListItemHeaderLabel,
 		ListItemLabel,
 		ListItemButton,
+		// Slots the style set fills that the views read (added at the end, numbering runs on).
+		AppButtonHotText,
 	}
 
 	#endregion

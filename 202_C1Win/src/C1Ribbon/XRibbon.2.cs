@@ -13,7 +13,6 @@ using System.Security.Permissions;
 using C1.Util.Win;
 using C1.Framework;
 using C1.Win.C1Ribbon.Localization;
-using C1.Win.C1Ribbon.Collections;
 
 namespace C1.Win.C1Ribbon
 {

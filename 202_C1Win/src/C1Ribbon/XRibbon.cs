@@ -1680,7 +1680,7 @@ namespace C1.Win.C1Ribbon
 		void SetAppMenuPanelStyle(RibbonTheme theme)
 		{
 			Style st = theme[RibbonStyles.AppMenuPanel].Clone();
-			if (!_ribbon.Qat.ZeroQatWidth && HasQatOnTop && Util.DpiMode == DpiSetting.Default)
+			if (!_ribbon.Qat.ZeroQatWidth && HasQatOnTop && Util.DpiMode == DpiMode.Default)
 			{
 				st.BackImage = ThemeImages.GetOldStyleQat(TopQatStyle, QatItem.AppButtonQatBackground, CaptionActive);
 			}

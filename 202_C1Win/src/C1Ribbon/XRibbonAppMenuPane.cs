@@ -30,10 +30,10 @@ namespace C1.Win.C1Ribbon
 		private RowPanel _leftBorder;
 		private RowPanel _rightBorder;
 		private RowPanel _panelSeparator;
-		private StackPanel _leftPane;
-		private StackPanel _rightPane;
+		private LinePanel _leftPane;
+		private LinePanel _rightPane;
 		private DockPanel _rightElementPane;
-		private StackPanel _bottomPane;
+		private LinePanel _bottomPane;
 		private ColumnPanel _topAppButtonPanel;
 		private bool _disposeImage;
 		private int _dropDownWidth = 350;
@@ -128,17 +128,17 @@ namespace C1.Win.C1Ribbon
 			get { return _appButtonElement; }
 		}
 
-		internal StackPanel LeftPane
+		internal LinePanel LeftPane
 		{
 			get { return _leftPane; }
 		}
 
-		internal StackPanel RightPane
+		internal LinePanel RightPane
 		{
 			get { return _rightPane; }
 		}
 
-		internal StackPanel BottomPane
+		internal LinePanel BottomPane
 		{
 			get { return _bottomPane; }
 		}
@@ -225,7 +225,7 @@ namespace C1.Win.C1Ribbon
                 sb.PageUpButton.Style = xss[XDropDownStyles.ScrollBarPage];
                 sb.PageDownButton.Style = xss[XDropDownStyles.ScrollBarPage];
                 sb.Thumb.Style = xss[XDropDownStyles.ScrollBarThumb];
-                ((ImageElement)sb.Thumb).Image = null;
+                if (sb.Thumb.GetImageElement(false) != null) sb.Thumb.GetImageElement(false).Image = null;
             }
 
             public override void Layout(Graphics g)
@@ -928,13 +928,13 @@ namespace C1.Win.C1Ribbon
 					if (AutoSize && HostControl != null && Parent != null)
 					{
 						Rectangle r = HostControl.ClientRectangle;
-						if (AutoWidth && _bounds.Width != r.Width && r.Width != 0)
+						if (AutoWidth && Width != r.Width && r.Width != 0)
 						{
-							_bounds.Width = r.Width;
+							Width = r.Width;
 						}
-						if (AutoHeight && _bounds.Height != r.Height && r.Height != 0)
+						if (AutoHeight && Height != r.Height && r.Height != 0)
 						{
-							_bounds.Height = r.Height;
+							Height = r.Height;
 						}
 					}
 					LayoutChildren(g);

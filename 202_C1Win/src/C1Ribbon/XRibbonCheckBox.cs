@@ -91,7 +91,7 @@ namespace C1.Win.C1Ribbon
 			// sizing of its own is the text hidden. The label then moves into the tooltip if the
 			// tooltip is empty.
 			if ((sizing & GroupSizing.SmallToCG) != 0 && SmallImage != null &&
-				SupportedGroupSizing == GroupSizing.NoChange)
+				SupportedGroupSizing == SupportedGroupSizing.Any)
 			{
 				_textElement.Visible = false;
 
@@ -286,7 +286,7 @@ namespace C1.Win.C1Ribbon
 			}
 
 			if ((sizing & GroupSizing.SmallToCG) != 0 && SmallImage != null &&
-				SupportedGroupSizing == GroupSizing.NoChange)
+				SupportedGroupSizing == SupportedGroupSizing.Any)
 			{
 				_textElement.Visible = false;
 

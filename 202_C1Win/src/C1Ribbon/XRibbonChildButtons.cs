@@ -196,7 +196,7 @@ namespace C1.Win.C1Ribbon
 
 			// Without DPI scaling, the theme images are used as they are and are not owned here.
 			// Otherwise new scaled copies are made and flagged for disposal in CleanImages.
-			if(Util.DpiMode == DpiScaleMode.None)
+			if(Util.DpiMode == DpiMode.Default)
 			{
 				_minimizeButton.Image = theme.ChildWindowMinimize;
 				_restoreButton.Image = theme.ChildWindowRestore;

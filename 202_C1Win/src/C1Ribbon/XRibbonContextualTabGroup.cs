@@ -5,7 +5,6 @@ using System.Windows.Forms;
 using System.Drawing.Drawing2D;
 using System.Collections;
 using C1.Framework;
-using ITextElement = C1.Framework.ITextElement;
 
 namespace C1.Win.C1Ribbon
 {

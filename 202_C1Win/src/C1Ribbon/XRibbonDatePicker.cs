@@ -9,7 +9,6 @@ using System.Drawing.Design;
 using System.ComponentModel;
 using System.Collections.Generic;
 using System.Text;
-using C1.Win.C1Ribbon.ControlUtils;
 
 namespace C1.Win.C1Ribbon
 {
@@ -404,7 +403,7 @@ namespace C1.Win.C1Ribbon
 			// reappears.
 			bool showLabel = 
 				(sizing & GroupSizing.SmallToCG) == 0 ||
-				SupportedGroupSizing != C1.Win.C1Ribbon.GroupSizing.None;
+				SupportedGroupSizing != C1.Win.C1Ribbon.SupportedGroupSizing.Any;
 			_labelElement.Visible = showLabel && Label.Length > 0;
 			if (showLabel)
 			{
@@ -705,7 +704,7 @@ namespace C1.Win.C1Ribbon
 		{
 			bool showLabel =
 				(sizing & GroupSizing.SmallToCG) == 0 ||
-				SupportedGroupSizing != C1.Win.C1Ribbon.GroupSizing.None;
+				SupportedGroupSizing != C1.Win.C1Ribbon.SupportedGroupSizing.Any;
 			_labelElement.Visible = showLabel && Label.Length > 0;
 			if (showLabel)
 			{

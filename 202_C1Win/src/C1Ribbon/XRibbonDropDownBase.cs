@@ -4,7 +4,7 @@ using System.Windows.Forms;
 using System.Collections;
 using System.Collections.Generic;
 using C1.Framework;
-using C1.Win.C1SuperTooltip;
+using C1.Win.SuperTooltip;
 
 namespace C1.Win.C1Ribbon {
 	internal abstract class XRibbonDropDownBase : XRibbonElement, IMnemonicElement, IKeyTipOwner, IKeyTipGenerator {

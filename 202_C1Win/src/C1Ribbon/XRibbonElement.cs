@@ -1183,6 +1183,8 @@ namespace C1.Win.C1Ribbon
         /// Util.Scale(16). DisposeSmallImage tells the caller whether the returned image is a
         /// temporary it must dispose.
         /// </summary>
+        internal Image GetSourceSmallImage() => GetSourceSmallImage(RibbonItem.RibbonControl.RibbonStyle);
+
         internal Image GetSourceSmallImage(RibbonStyle rs, StyleImagePalette pal = StyleImagePalette.RibbonItem)
 		{
 			Image retImg = null;
@@ -1956,7 +1958,7 @@ namespace C1.Win.C1Ribbon
                 // A disabled element under a hot parent stays armed even though it is not hot
                 // itself.
                 if ((!IsHot && (IsEnabled || !RibbonUtil.HasHotParent(this)))
-                    || !HostControl.GetBounds(this).Contains(e.Location))
+                    || !((XView)HostControl).GetBounds(this).Contains(e.Location))
                 {
                     ReadyForRightClick = false;
                 }

@@ -172,7 +172,7 @@ namespace C1.Win.C1Ribbon
 
 		protected override bool UpdateStyle( DynamicStyle ds, Element te  )
 		{
-			RibbonStyle rs = ds.Owner.RibbonStyle;	
+			RibbonStyle rs = ((XStyleSet)ds.Owner).RibbonStyle;	
 			
 			switch ( ds.Name )
 			{

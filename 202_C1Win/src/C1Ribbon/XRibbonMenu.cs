@@ -250,7 +250,7 @@ namespace C1.Win.C1Ribbon
                     if (!value)
                     {
                         UnwrapText();
-                        ((StackPanel)DropDownButton).Orientation = Orientation.Horizontal;
+                        DropDownButton.Orientation = Orientation.Horizontal;
                         _verticalLayout = false;
                     }
                     else
@@ -260,7 +260,7 @@ namespace C1.Win.C1Ribbon
                             // Wrapping needs a Graphics, so it is deferred to the next Layout or
                             // Render through this flag.
                             NeedWrapText = true;
-                            ((StackPanel)DropDownButton).Orientation = Orientation.Vertical;
+                            DropDownButton.Orientation = Orientation.Vertical;
                             _verticalLayout = true;
                         }
                     }
@@ -598,12 +598,12 @@ namespace C1.Win.C1Ribbon
 
                 if (this.TextImageRelation == TextImageRelation.ImageBeforeText)
                 {
-                    ((StackPanel)DropDownButton).Orientation = Orientation.Horizontal;
+                    DropDownButton.Orientation = Orientation.Horizontal;
                     DropDownButton.Style = xss[XElementStyles.SmallButton];
                 }
                 else
                 {
-                    ((StackPanel)DropDownButton).Orientation = Orientation.Vertical;
+                    DropDownButton.Orientation = Orientation.Vertical;
                     DropDownButton.Style = xss[XElementStyles.VerticalButton];
                 }
                 _text2Element.Text = _text;
@@ -1336,11 +1336,11 @@ namespace C1.Win.C1Ribbon
                 DropDownButton.Style = buttonStyle;
                 if (this.TextImageRelation == TextImageRelation.ImageBeforeText)
                 {
-                    ((StackPanel)DropDownButton).Orientation = Orientation.Horizontal;
+                    DropDownButton.Orientation = Orientation.Horizontal;
                 }
                 else
                 {
-                    ((StackPanel)DropDownButton).Orientation = Orientation.Vertical;
+                    DropDownButton.Orientation = Orientation.Vertical;
                     // Vertical image-over-text buttons get tighter top and bottom padding, copied
                     // into every state so the content does not shift on hover or press. This
                     // changes the style returned by CustomizeInnerStyle.
@@ -1382,7 +1382,7 @@ namespace C1.Win.C1Ribbon
             {
                 VerticalLayout = false;
 
-                ((StackPanel)DropDownButton).Orientation = Orientation.Horizontal;
+                DropDownButton.Orientation = Orientation.Horizontal;
                 Style = theme[RibbonStyles.OuterElement];
                 DropDownButton.Style =
                     CustomizeInnerStyle(theme[RibbonStyles.ButtonInner]);

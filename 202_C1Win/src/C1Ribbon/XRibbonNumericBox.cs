@@ -228,7 +228,7 @@ namespace C1.Win.C1Ribbon
         {
             get
             {
-                return base.RibbonItem;
+                return (RibbonItem)base.RibbonItem;
             }
         }
 
@@ -701,7 +701,7 @@ namespace C1.Win.C1Ribbon
         internal override bool UpdateGroupSizing(GroupSizing sizing, XStyleSet xss)
         {
             // hide desc. label:
-            bool opt = (sizing & GroupSizing.SmallToCG) == 0 || SupportedGroupSizing != GroupSizing.NoClipped;
+            bool opt = (sizing & GroupSizing.SmallToCG) == 0 || SupportedGroupSizing != SupportedGroupSizing.Any;
 
             _labelElement.Visible = (opt && Label.Length > 0);
 
@@ -1028,7 +1028,7 @@ namespace C1.Win.C1Ribbon
         internal override bool UpdateGroupSizing(GroupSizing sizing, RibbonTheme theme)
         {
             // hide desc. label:
-            bool opt = (sizing & GroupSizing.SmallToCG) == 0 || SupportedGroupSizing != GroupSizing.NoClipped;
+            bool opt = (sizing & GroupSizing.SmallToCG) == 0 || SupportedGroupSizing != SupportedGroupSizing.Any;
 
             _labelElement.Visible = (opt && Label.Length > 0);
 

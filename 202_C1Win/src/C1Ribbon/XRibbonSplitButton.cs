@@ -285,7 +285,7 @@ namespace C1.Win.C1Ribbon
 						// VerticalLayout guard above ensures.
 						DropDownButton.Children.RemoveAt(0);
 						MainButton.Children.Insert(1, _textElement);
-						((StackPanel)DropDownButton).Orientation = Orientation.Horizontal;
+						DropDownButton.Orientation = Orientation.Horizontal;
 						Orientation = Orientation.Horizontal;
 						_verticalLayout = false;
 					}
@@ -306,7 +306,7 @@ namespace C1.Win.C1Ribbon
 								// sits above the second text line and the arrow.
 								MainButton.Children.RemoveAt(1);
 								DropDownButton.Children.Insert(0, _textElement);
-								((StackPanel)DropDownButton).Orientation = Orientation.Vertical;
+								DropDownButton.Orientation = Orientation.Vertical;
 								Orientation = Orientation.Vertical;
 								_verticalLayout = true;
 							}

@@ -313,7 +313,7 @@ namespace C1.Win.C1Ribbon
       // The item counts as small unless the sizing asks for SmallToCG and the item supports no
       // group sizing. In the compact case the label is hidden and its text moves into the tooltip.
       bool isSmall = 
-        (sizing & GroupSizing.SmallToCG) == 0 || SupportedGroupSizing != GroupSizing.None;
+        (sizing & GroupSizing.SmallToCG) == 0 || SupportedGroupSizing != SupportedGroupSizing.Any;
       _labelElement.Visible = isSmall && Label.Length > 0;
       if (isSmall)
       {
@@ -535,7 +535,7 @@ namespace C1.Win.C1Ribbon
     internal override bool UpdateGroupSizing(GroupSizing sizing, RibbonTheme theme)
     {
       bool isSmall = 
-        (sizing & GroupSizing.SmallToCG) == 0 || SupportedGroupSizing != GroupSizing.None;
+        (sizing & GroupSizing.SmallToCG) == 0 || SupportedGroupSizing != SupportedGroupSizing.Any;
       _labelElement.Visible = isSmall && Label.Length > 0;
       if (isSmall)
       {

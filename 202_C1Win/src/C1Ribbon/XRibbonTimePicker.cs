@@ -1036,7 +1036,7 @@ namespace C1.Win.C1Ribbon
 
         RibbonItem ITextBoxHolder.RibbonItem
         {
-            get { return this.RibbonItem; }
+            get { return (RibbonItem)this.RibbonItem; }
         }
 
         #endregion

@@ -180,7 +180,7 @@ namespace C1.Win.C1Ribbon {
 			// Help and Close get their tooltips here; Minimize and Maximize tooltips depend on
 			// window state and are set when a style set or theme is applied.
 			button = new WindowButtonElement(FormButtonStyle.Help);
-            button.ToolTipText = C1Ribbon.Localization.Strings.WindowButtons.Help;
+            button.ToolTipText = Localization.Strings.WindowButtons.Help;
 			button.Click += new EventHandler(HelpButton_Click);
 			Children.Add(button);
 
@@ -193,7 +193,7 @@ namespace C1.Win.C1Ribbon {
 			Children.Add(button);
 
 			button = new WindowButtonElement(FormButtonStyle.Close);
-            button.ToolTipText = C1Ribbon.Localization.Strings.WindowButtons.Close;
+            button.ToolTipText = Localization.Strings.WindowButtons.Close;
 			button.Click += new EventHandler(CloseButton_Click);
 			Children.Add(button);
 		}
@@ -377,9 +377,9 @@ namespace C1.Win.C1Ribbon {
 				button.Style = xss[XFormAreaStyles.WindowButton];
 				button.Visible = true;
 				if (!_showMinimizeAsRestore) {
-					button.ToolTipText = C1Ribbon.Localization.Strings.WindowButtons.Minimize;
+					button.ToolTipText = Localization.Strings.WindowButtons.Minimize;
 				} else {
-					button.ToolTipText = C1Ribbon.Localization.Strings.WindowButtons.RestoreUp;
+					button.ToolTipText = Localization.Strings.WindowButtons.RestoreUp;
 				}
 			}
 			button = MaximizeButton;
@@ -391,9 +391,9 @@ namespace C1.Win.C1Ribbon {
 				button.Style = xss[XFormAreaStyles.WindowButton];
 				button.Visible = true;
 				if (!_showMaximizeAsRestore) {
-					button.ToolTipText = C1Ribbon.Localization.Strings.WindowButtons.Maximize;
+					button.ToolTipText = Localization.Strings.WindowButtons.Maximize;
 				} else {
-					button.ToolTipText = C1Ribbon.Localization.Strings.WindowButtons.RestoreDown;
+					button.ToolTipText = Localization.Strings.WindowButtons.RestoreDown;
 				}
 			}
 			button = CloseButton;

@@ -52,7 +52,7 @@ namespace C1.Win.C1Ribbon.Design
 			return list;
 		}
 
-		internal static void DrawComboItem(ComboBox comboBox, DrawItemEventArgs e)
+		internal static void DrawComboItem(ComboBox comboBox, System.Windows.Forms.DrawItemEventArgs e)
 		{
 			// Index is -1 when the combo draws with no selected item.
 			if (e.Index < 0)

@@ -41,7 +41,7 @@ namespace C1.Win.C1Ribbon.Design
 			presetImageCombo.SelectionChangeCommitted += new EventHandler(this.presetImageCombo_SelectionChangeCommitted);
 		}
 
-		private void presetImageCombo_DrawItem(object sender, DrawItemEventArgs e)
+		private void presetImageCombo_DrawItem(object sender, System.Windows.Forms.DrawItemEventArgs e)
 		{
 			PresetImageManager.DrawComboItem(presetImageCombo, e);
 		}
@@ -107,7 +107,7 @@ namespace C1.Win.C1Ribbon.Design
 			this.presetImageCombo.Name = "presetImageCombo";
 			this.presetImageCombo.Size = new System.Drawing.Size(172, 28);
 			this.presetImageCombo.TabIndex = 4;
-			this.presetImageCombo.DrawItem += new DrawItemEventHandler(this.presetImageCombo_DrawItem);
+			this.presetImageCombo.DrawItem += new System.Windows.Forms.DrawItemEventHandler(this.presetImageCombo_DrawItem);
 			// 
 			// SmallImagePicker
 			//

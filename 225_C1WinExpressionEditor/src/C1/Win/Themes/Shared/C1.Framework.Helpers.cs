@@ -63,7 +63,7 @@ namespace C1.Win.Themes.Shared
 			{
 				ThemeTwoColorRadialBrush radialBrush = (ThemeTwoColorRadialBrush)themeBrush;
 				style.GradientCenter = radialBrush.Center;
-				style.GradientMode = GradientMode.RadialCenter;
+				style.GradientMode = GradientMode.Radial;
 				style.BackColor = radialBrush.CenterColor;
 				style.BackColor2 = radialBrush.SurroundColor;
 				style.GradientBlend = radialBrush.Blend;
@@ -81,7 +81,7 @@ namespace C1.Win.Themes.Shared
 			{
 				ThemeMultiColorRadialBrush radialBrush = (ThemeMultiColorRadialBrush)themeBrush;
 				style.GradientCenter = radialBrush.Center;
-				style.GradientMode = GradientMode.RadialCenter;
+				style.GradientMode = GradientMode.Radial;
 				style.GradientInterpolationColors = radialBrush.InterpolationColors;
 			}
 
@@ -91,13 +91,13 @@ namespace C1.Win.Themes.Shared
 			{
 				style.BackImage = tp.GetImage(path + "Background\\BackImage");
 				style.BackImageAlignment = tp.GetEnum<ImageAlignment>(path + "Background\\BackImageAlignment", ImageAlignment.TopLeft);
-				style.BackImageScaling = tp.GetEnum<ImageScaling>(path + "Background\\BackImageScaling", ImageScaling.Center);
+				style.BackImageScaling = tp.GetEnum<C1.Framework.ImageScaling>(path + "Background\\BackImageScaling", C1.Framework.ImageScaling.Center);
 			}
 			else
 			{
 				style.BackImage = tp.GetImage(path + "BackImage");
 				style.BackImageAlignment = tp.GetEnum<ImageAlignment>(path + "BackImageAlignment", ImageAlignment.TopLeft);
-				style.BackImageScaling = tp.GetEnum<ImageScaling>(path + "BackImageScaling", ImageScaling.Center);
+				style.BackImageScaling = tp.GetEnum<C1.Framework.ImageScaling>(path + "BackImageScaling", C1.Framework.ImageScaling.Center);
 			}
 
 			style.Padding = GetThickness(tp, path + "Padding\\");
@@ -109,11 +109,11 @@ namespace C1.Win.Themes.Shared
 			// from the theme keep their current colors.
 			GetBorderEdges(tp, path + "Border\\BorderEdges\\", style.BorderEdges);
 
-			style.HorizontalAlignment = tp.GetEnum<Alignment>(path + "HorizontalAlignment", Alignment.Near);
-			style.VerticalAlignment = tp.GetEnum<Alignment>(path + "VerticalAlignment", Alignment.Near);
+			style.HorizontalAlignment = tp.GetEnum<C1.Framework.Alignment>(path + "HorizontalAlignment", C1.Framework.Alignment.Near);
+			style.VerticalAlignment = tp.GetEnum<C1.Framework.Alignment>(path + "VerticalAlignment", C1.Framework.Alignment.Near);
 
 			style.ImageAlignment = tp.GetEnum<ImageAlignment>(path + "ImageAlignment", ImageAlignment.TopLeft);
-			style.ImageScaling = tp.GetEnum<ImageScaling>(path + "ImageScaling", ImageScaling.None);
+			style.ImageScaling = tp.GetEnum<C1.Framework.ImageScaling>(path + "ImageScaling", C1.Framework.ImageScaling.None);
 
 			style.Shadow = tp.GetBool(path + "Shadow", false);
 

@@ -1,17 +1,18 @@
-// ScrollableStackPanel is in no part: the split button's drop-down list (SplitScrollablePanel,
-// SplitDropDownView) scrolls its items with it. Written from those callers.
+// ScrollableStackPanel is in no part: the input editors' split-button list (144's SplitScrollablePanel), the input
+// panel's menus (173's MenuScrollablePanel) and the ribbon's menus, QAT overflow and tab row (202/120's
+// MenuScrollablePanel, QatShevronScrollablePanel, XRibbonScrollableTabArea) derive from it. Written once from those
+// callers, with the orientation the ribbon's tab row sets.
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using C1.Framework;
 
-namespace C1.Win.Input.Utils
+namespace C1.Framework
 {
     /// <summary>
-    /// A column of a "previous" button, a scrolled content panel and a "next" button. The buttons
-    /// show while the content is taller than the panel (always with ForceScrollButtons); a click
-    /// scrolls by ScrollStep, and resting the mouse on a button for ScrollDelayHover ms scrolls on
-    /// every ScrollInterval ms.
+    /// A "previous" button, a scrolled content panel and a "next" button, stacked vertically (or side by side when
+    /// Orientation is Horizontal). The buttons show while the content is longer than the panel (always with
+    /// ForceScrollButtons); a click scrolls by ScrollStep, and resting the mouse on a button for ScrollDelayHover ms
+    /// scrolls on every ScrollInterval ms.
     /// </summary>
     internal class ScrollableStackPanel : BasePanel
     {
@@ -37,11 +38,14 @@ namespace C1.Win.Input.Utils
 
         public ScrollablePanel ScrollablePanel { get; }
 
-        /// <summary>The height of a scroll button.</summary>
+        /// <summary>The length of a scroll button along the scrolling direction.</summary>
         public int ButtonSize { get; set; } = 16;
 
         /// <summary>Whether the scroll buttons show even when the content fits.</summary>
         public bool ForceScrollButtons { get; set; }
+
+        /// <summary>The scrolling direction: vertical (a column) by default.</summary>
+        public Orientation Orientation { get; set; } = Orientation.Vertical;
 
         /// <summary>Pixels scrolled per click or hover tick.</summary>
         public int ScrollStep { get; set; } = 5;
@@ -55,16 +59,27 @@ namespace C1.Win.Input.Utils
         /// <summary>Milliseconds the mouse rests on a button before it scrolls.</summary>
         public int ScrollDelayHover { get; set; } = 200;
 
-        public Element ContentElement
+        /// <summary>Gets or sets how far the content is scrolled (the scrolled panel's position).</summary>
+        public Point ScrollPosition
+        {
+            get => ScrollablePanel.ScrollPosition;
+            set => ScrollablePanel.ScrollPosition = value;
+        }
+
+        internal virtual Element ContentElement
         {
             get => ScrollablePanel.ContentElement;
             set => ScrollablePanel.ContentElement = value;
         }
 
-        private void ScrollBy(int dy)
+        private bool Horizontal => Orientation == Orientation.Horizontal;
+
+        private int Along(Size s) => Horizontal ? s.Width : s.Height;
+
+        private void ScrollBy(int d)
         {
             var p = ScrollablePanel.ScrollPosition;
-            ScrollablePanel.ScrollPosition = new Point(p.X, p.Y + dy);
+            ScrollablePanel.ScrollPosition = Horizontal ? new Point(p.X + d, p.Y) : new Point(p.X, p.Y + d);
             SetDirty();
             Invalidate();
         }
@@ -107,21 +122,34 @@ namespace C1.Win.Input.Utils
         {
             Rectangle b = ContentBounds;
             Element c = ContentElement;
-            bool overflow = c != null && c.Height > b.Height;
+            bool overflow = c != null && Along(c.Size) > Along(b.Size);
             bool show = overflow || ForceScrollButtons;
             ButtonPrevious.Visible = ButtonNext.Visible = show;
             int button = show ? ButtonSize : 0;
-            if (show)
+            if (Horizontal)
             {
-                ButtonPrevious.SetBounds(g, new Rectangle(b.X, b.Y, b.Width, button));
-                ButtonNext.SetBounds(g, new Rectangle(b.X, b.Bottom - button, b.Width, button));
+                if (show)
+                {
+                    ButtonPrevious.SetBounds(g, new Rectangle(b.X, b.Y, button, b.Height));
+                    ButtonNext.SetBounds(g, new Rectangle(b.Right - button, b.Y, button, b.Height));
+                }
+                ScrollablePanel.SetBounds(g, new Rectangle(b.X + button, b.Y, Math.Max(0, b.Width - 2 * button), b.Height));
             }
-            ScrollablePanel.SetBounds(g, new Rectangle(b.X, b.Y + button, b.Width, Math.Max(0, b.Height - 2 * button)));
+            else
+            {
+                if (show)
+                {
+                    ButtonPrevious.SetBounds(g, new Rectangle(b.X, b.Y, b.Width, button));
+                    ButtonNext.SetBounds(g, new Rectangle(b.X, b.Bottom - button, b.Width, button));
+                }
+                ScrollablePanel.SetBounds(g, new Rectangle(b.X, b.Y + button, b.Width, Math.Max(0, b.Height - 2 * button)));
+            }
             // Re-clamps the offset to the new size.
             ScrollablePanel.ScrollPosition = overflow ? ScrollablePanel.ScrollPosition : Point.Empty;
             var p = ScrollablePanel.ScrollPosition;
-            ButtonPrevious.Enabled = p.Y < 0;
-            ButtonNext.Enabled = c != null && c.Height + p.Y > ScrollablePanel.ContentBounds.Height;
+            int offset = Horizontal ? p.X : p.Y;
+            ButtonPrevious.Enabled = offset < 0;
+            ButtonNext.Enabled = c != null && Along(c.Size) + offset > Along(ScrollablePanel.ContentBounds.Size);
         }
 
         private class ScrollButton : RepeatButtonElement
