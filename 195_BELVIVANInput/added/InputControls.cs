@@ -13,7 +13,7 @@ namespace BELVIVAN.Input
     /// <summary>
     /// Host control of the tag and text edit events (TagEditedEventArgs, TextEditedEventArgs).
     /// </summary>
-    public class C1CheckList : System.Windows.Controls.ItemsControl
+    public partial class C1CheckList
     {
     }
 

@@ -47,6 +47,10 @@ namespace Microsoft.Windows.Design.Interaction
     public class MenuAction : MenuBase
     {
         public MenuAction(string displayName) { DisplayName = displayName; }
+        public Uri ImageUri { get; set; }
+        public bool Checkable { get; set; }
+        public bool Checked { get; set; }
+        public bool Enabled { get; set; } = true;
         public event EventHandler<MenuActionEventArgs> Execute;
         /// <summary>Called by the host when the user picks the item.</summary>
         public void Invoke(MenuActionEventArgs e) => Execute?.Invoke(this, e);
@@ -54,6 +58,7 @@ namespace Microsoft.Windows.Design.Interaction
 
     public class MenuGroup : MenuBase
     {
+        public MenuGroup(string groupName) : this(groupName, groupName) { }
         public MenuGroup(string groupName, string displayName)
         {
             Name = groupName;

@@ -3,6 +3,7 @@ using System.Windows;
 using Microsoft.Windows.Design.Features;
 using Microsoft.Windows.Design.Model;
 using Microsoft.Windows.Design.PropertyEditing;
+using BELVIVAN.Controls.Design;
 
 enum HostType
 {
