@@ -3,3 +3,4 @@ using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("Pdf.Tests")]
 [assembly: InternalsVisibleTo("PdfExample")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Document")]

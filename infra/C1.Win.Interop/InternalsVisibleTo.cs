@@ -2,3 +2,4 @@ using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("C1.Pdf")]
 [assembly: InternalsVisibleTo("C1.Win.Map")]
+[assembly: InternalsVisibleTo("C1.Win.Document")]

@@ -13,12 +13,15 @@ namespace C1.Win.Document
         Thin = 100,
         ExtraLight = 200,
         Light = 300,
+        SemiLight = 350,
         Normal = 400,
         Medium = 500,
         SemiBold = 600,
+        DemiBold = 600,
         Bold = 700,
         ExtraBold = 800,
         Black = 900,
+        ExtraBlack = 950,
     }
 
     /// <summary>The stretch of a font (the DirectWrite scale).</summary>
@@ -39,7 +42,7 @@ namespace C1.Win.Document
     /// <summary>
     /// An image of the document: the encoded bytes (with their format) or a bitmap, decoded on demand.
     /// </summary>
-    public class C1Image : IDisposable
+    public partial class C1Image : IDisposable
     {
         private byte[] _data;
         private C1ImageFormat _format;
@@ -179,84 +182,6 @@ namespace C1.Win.Document
 
 namespace C1.Win.Interop
 {
-    /// <summary>Colour comparisons of the maker's shared drawing code.</summary>
-    internal static class C1Colors
-    {
-        /// <summary>Whether two colours have the same ARGB value (a named and an unnamed colour of one value are equal).</summary>
-        public static bool AreColorsEqual(Color c1, Color c2)
-        {
-            return c1.ToArgb() == c2.ToArgb();
-        }
-
-        /// <summary>The colour of a packed ARGB value (the chart engine's colours).</summary>
-        public static Color FromArgb(int argb)
-        {
-            return Color.FromArgb(argb);
-        }
-
-        /// <summary>The packed ARGB value of a colour.</summary>
-        public static int ToArgb(Color color)
-        {
-            return color.ToArgb();
-        }
-
-        /// <summary>The packed ARGB value of the given components.</summary>
-        public static int ToArgb(int a, int r, int g, int b)
-        {
-            return Color.FromArgb(a, r, g, b).ToArgb();
-        }
-
-        public static readonly Color Transparent = Color.Transparent;
-        public static readonly Color Black = Color.Black;
-        public static readonly Color White = Color.White;
-        public static readonly Color Red = Color.Red;
-
-        /// <summary>Whether anything of the colour shows: its alpha is not zero.</summary>
-        public static bool IsVisible(Color color)
-        {
-            return color.A != 0;
-        }
-
-        /// <summary>Whether nothing of the colour shows: its alpha is zero (Color.Empty included).</summary>
-        public static bool IsTransparent(Color color)
-        {
-            return color.A == 0;
-        }
-
-        /// <summary>The colour as text: its name when it is a known colour, else "#AARRGGBB".</summary>
-        public static string ColorToString(Color color)
-        {
-            if (color.IsKnownColor)
-                return color.Name;
-            return "#" + color.ToArgb().ToString("X8", System.Globalization.CultureInfo.InvariantCulture);
-        }
-
-        /// <summary>Reads what <see cref="ColorToString"/> writes ("#AARRGGBB", "#RRGGBB" or a colour name).</summary>
-        public static bool TryColorFromString(string s, ref Color color)
-        {
-            if (string.IsNullOrEmpty(s))
-                return false;
-            s = s.Trim();
-            if (s[0] == '#')
-            {
-                uint argb;
-                string hex = s.Substring(1);
-                if ((hex.Length != 6 && hex.Length != 8) ||
-                    !uint.TryParse(hex, System.Globalization.NumberStyles.HexNumber, System.Globalization.CultureInfo.InvariantCulture, out argb))
-                    return false;
-                if (hex.Length == 6)
-                    argb |= 0xFF000000;
-                color = Color.FromArgb(unchecked((int)argb));
-                return true;
-            }
-            Color named = Color.FromName(s);
-            if (!named.IsKnownColor)
-                return false;
-            color = named;
-            return true;
-        }
-    }
-
     /// <summary>Colour tests called as extensions (line and text colours in the graphics).</summary>
     internal static class ColorExtensions
     {

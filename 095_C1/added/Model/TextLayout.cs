@@ -50,6 +50,44 @@ namespace C1.Win.Document.Util
         }
 
         private readonly List<C1TextLayoutRange> _textRanges = new List<C1TextLayoutRange>();
+        private readonly List<Line> _lines = new List<Line>();
+
+        /// <summary>A line of the laid out text: its size and where it starts and ends in the text.</summary>
+        public class Line
+        {
+            /// <summary>The length of the line along its text, and its height.</summary>
+            public double Width;
+            public double Height;
+            /// <summary>The first position of the line and the position after it.</summary>
+            public TextPos Start;
+            public TextPos End;
+            /// <summary>The position before the spaces that end the line, and before its hard break.</summary>
+            public TextPos BeforeTralingSpaces;
+            public TextPos BeforeHardBreak;
+            /// <summary>Whether the line ends with a hard (paragraph or line) break.</summary>
+            public bool HardBreak;
+
+            /// <summary>The number of characters of the line.</summary>
+            public int Length
+            {
+                get { return End.TextIndex - Start.TextIndex; }
+            }
+        }
+
+        /// <summary>Where laid out text splits: the part before the split and the part after it.</summary>
+        public struct SplitPositionInfo
+        {
+            /// <summary>A part of split text: its size along the lines' flow, its first character and its length.</summary>
+            public struct Part
+            {
+                public double Size;
+                public int FirstCharIndex;
+                public int Length;
+            }
+
+            public Part Before;
+            public Part After;
+        }
 
         public double? MaxWidth { get; set; }
         public double? MaxHeight { get; set; }
@@ -67,6 +105,43 @@ namespace C1.Win.Document.Util
         public double TextIndent { get; set; }
         public WritingMode WritingMode { get; set; }
         public TextFitMode TextFitMode { get; set; }
+
+        /// <summary>Whether the spaces that end a line count in its width.</summary>
+        public bool MeasureTrailingSpaces { get; set; }
+
+        /// <summary>Extra space added after each character.</summary>
+        public double CharPitch { get; set; }
+
+        /// <summary>Whether the font size is fitted to the box (<see cref="TextFitMode"/>).</summary>
+        public bool IsAutoFontSize
+        {
+            get
+            {
+                return TextFitMode == TextFitMode.AutoFontSize || TextFitMode == TextFitMode.AutoFontShrinkOnly || TextFitMode == TextFitMode.AutoFontGrowOnly;
+            }
+        }
+
+        /// <summary>Whether all the text fits in the box, set by measuring.</summary>
+        public bool AllTextFit { get; protected set; }
+
+        /// <summary>The direction the lines of the text follow each other in, set by measuring.</summary>
+        public LinesFlowDirectionEnum LinesFlowDirection { get; protected set; }
+
+        /// <summary>The lines the text is broken into, set by measuring.</summary>
+        public List<Line> Lines
+        {
+            get { return _lines; }
+        }
+
+        /// <summary>
+        /// Finds where to split the laid out text so that the part before takes at most pos (along the lines'
+        /// flow), leaving at least minOrphanLines lines after; false when no line fits. This base does not split.
+        /// </summary>
+        public virtual bool GetSplitPosition(double pos, int minOrphanLines, out SplitPositionInfo spi)
+        {
+            spi = default(SplitPositionInfo);
+            return false;
+        }
 
         /// <summary>The width of the laid out text, set by measuring.</summary>
         public double Width { get; protected set; }
@@ -150,6 +225,33 @@ namespace C1.Win.Document.Util
             if (disposing)
                 _textRanges.Clear();
         }
+    }
+
+    /// <summary>A position in laid out text: the character's index and the index of the glyph it starts.</summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public struct TextPos
+    {
+        public int TextIndex;
+        public int GlyphIndex;
+
+        public override string ToString()
+        {
+            return string.Format("TextIndex={0}, GlyphIndex={1}", TextIndex, GlyphIndex);
+        }
+    }
+
+    /// <summary>
+    /// The direction lines follow each other in. BottomToTop is the bit of lines stacked vertically,
+    /// LeftToRight the bit of lines taken in their order (first line first); TopToBottom has both.
+    /// </summary>
+    [Flags]
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public enum LinesFlowDirectionEnum
+    {
+        RightToLeft = 0,
+        BottomToTop = 1,
+        LeftToRight = 2,
+        TopToBottom = BottomToTop | LeftToRight,
     }
 
     /// <summary>A text format set property by property (a fragment's own text, the barcode caption).</summary>

@@ -199,11 +199,11 @@ namespace C1.Win.Document
                 //------------------ Border rects = drawing bounds deflated by half lines
                 fdp.Borders.BoundsPx = fdp.DrawingBoundsPx.DeflateHalfLine(fdp.Borders.Left.WidthPx, fdp.Borders.Top.WidthPx, fdp.Borders.Right.WidthPx, fdp.Borders.Bottom.WidthPx);
 
-                //------------------ Background bounds
-                fdp.BackgroundBoundsPx = new Rect(fdp.DrawingBoundsPx.X + fdp.Borders.BoundsPx.Left,
-                                                  fdp.DrawingBoundsPx.Y + fdp.Borders.BoundsPx.Top,
-                                                  fdp.DrawingBoundsPx.Width - fdp.Borders.BoundsPx.Left - fdp.Borders.BoundsPx.Right,
-                                                  fdp.DrawingBoundsPx.Height - fdp.Borders.BoundsPx.Top - fdp.Borders.BoundsPx.Bottom);
+                //------------------ Background bounds = drawing bounds deflated by the border widths
+                fdp.BackgroundBoundsPx = new Rect(fdp.DrawingBoundsPx.X + fdp.Borders.Left.WidthPx,
+                                                  fdp.DrawingBoundsPx.Y + fdp.Borders.Top.WidthPx,
+                                                  fdp.DrawingBoundsPx.Width - fdp.Borders.Left.WidthPx - fdp.Borders.Right.WidthPx,
+                                                  fdp.DrawingBoundsPx.Height - fdp.Borders.Top.WidthPx - fdp.Borders.Bottom.WidthPx);
 
                 //------------------ Content bounds = background bounds + padding
                 fdp.ContentBoundsPx = new Rect(fdp.BackgroundBoundsPx.X + paddingPx.Left,

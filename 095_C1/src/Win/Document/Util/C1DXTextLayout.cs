@@ -3711,7 +3711,7 @@ namespace C1.Win.Document.Util
             IntPtr? _localeName;
             internal int TextStart;
 
-            public C1TextLayoutRange2(string text, C1.Win.Document.IC1TextFormat format)
+            public C1TextLayoutRange2(string text, C1.Win.Document.Util.IC1TextFormat format)
               : base(text, format)
             {
             }

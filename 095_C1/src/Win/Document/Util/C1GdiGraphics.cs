@@ -91,15 +91,15 @@ namespace C1.Win.Document.Util
             return valuePix / 96 * DpiY;
         }
 
-        private static System.Drawing.Drawing2D.DashStyle ToDashStyle(C1.Win.Document.Util.DashStyle style)
+        private static System.Drawing.Drawing2D.DashStyle ToDashStyle(C1.Win.Document.DashStyle style)
         {
             switch (style)
             {
-                case C1.Win.Document.Util.DashStyle.Solid: return System.Drawing.Drawing2D.DashStyle.Solid;
-                case C1.Win.Document.Util.DashStyle.Dash: return System.Drawing.Drawing2D.DashStyle.Dash;
-                case C1.Win.Document.Util.DashStyle.Dot: return System.Drawing.Drawing2D.DashStyle.Dot;
-                case C1.Win.Document.Util.DashStyle.DashDot: return System.Drawing.Drawing2D.DashStyle.DashDot;
-                case C1.Win.Document.Util.DashStyle.DashDotDot: return System.Drawing.Drawing2D.DashStyle.DashDotDot;
+                case C1.Win.Document.DashStyle.Solid: return System.Drawing.Drawing2D.DashStyle.Solid;
+                case C1.Win.Document.DashStyle.Dash: return System.Drawing.Drawing2D.DashStyle.Dash;
+                case C1.Win.Document.DashStyle.Dot: return System.Drawing.Drawing2D.DashStyle.Dot;
+                case C1.Win.Document.DashStyle.DashDot: return System.Drawing.Drawing2D.DashStyle.DashDot;
+                case C1.Win.Document.DashStyle.DashDotDot: return System.Drawing.Drawing2D.DashStyle.DashDotDot;
                 default: return System.Drawing.Drawing2D.DashStyle.Custom;
             }
         }
@@ -832,7 +832,7 @@ namespace C1.Win.Document.Util
                     // arcs.
                     root = ((arcSegment.ArcSize == ArcSize.Large && arcSegment.SweepDirection ==
                         SweepDirection.Clockwise) || (arcSegment.ArcSize == ArcSize.Small && arcSegment.SweepDirection ==
-                        SweepDirection.Counterclockwise) ? -1.0 : 1.0) *
+                        SweepDirection.CounterClockwise) ? -1.0 : 1.0) *
                           Math.Sqrt(numerator / (width * width * y1dash * y1dash + height * height * x1dash * x1dash));
                 }
 
@@ -846,7 +846,7 @@ namespace C1.Win.Document.Util
 
                 // dTheta is forced to match the sweep direction: negative for counterclockwise and
                 // positive for clockwise.
-                if (arcSegment.SweepDirection == SweepDirection.Counterclockwise && dTheta > 0)
+                if (arcSegment.SweepDirection == SweepDirection.CounterClockwise && dTheta > 0)
                 {
                     dTheta -= DoublePI;
                 }
@@ -1292,12 +1292,12 @@ namespace C1.Win.Document.Util
 
         public override void SetSmoothingMode(SmoothingMode mode)
         {
-            _graphics.SmoothingMode = mode;
+            _graphics.SmoothingMode = (System.Drawing.Drawing2D.SmoothingMode)mode;
         }
 
         public override SmoothingMode GetSmoothingMode()
         {
-            return _graphics.SmoothingMode;
+            return (SmoothingMode)_graphics.SmoothingMode;
         }
 
         /// <summary>
@@ -1345,8 +1345,8 @@ namespace C1.Win.Document.Util
             baselineOriginX = FromDipX(baselineOriginX);
             baselineOriginY = FromDipY(baselineOriginY);
 
-            // The em size in DIP is scaled by 72/96. For example, 16 becomes 12.
-            using (var font = new Font(format.GdiFontName, (float)(format.FontEmSize / 96f * 72f), format.GdiFontStyle, GraphicsUnit.Document))
+            // The em size in DIP is scaled by 72/96 to points. For example, 16 becomes 12.
+            using (var font = new System.Drawing.Font(format.GdiFontName, (float)(format.FontEmSize / 96f * 72f), format.GdiFontStyle, GraphicsUnit.Point))
             using (StringFormat sf = new StringFormat(StringFormat.GenericTypographic))
             using (SolidBrush sb = new SolidBrush(foreColor))
             {
