@@ -1186,7 +1186,7 @@ namespace C1.Win.Schedule
 				css.BaseFont = Font;
 			}
 
-			css.ToolTipBackgroundGradient = theme.GetEnum("C1Schedule\\C1Calendar\\Common\\ToolTipBackgroundGradient", SuperTooltip.BackgroundGradient.Ellipsoid);
+			css.ToolTipBackgroundGradient = theme.GetEnum("C1Schedule\\C1Calendar\\Common\\ToolTipBackgroundGradient", C1.Win.SuperTooltip.BackgroundGradient.Ellipsoid);
 			css.ToolTipRoundedCorners = theme.GetBool("C1Schedule\\C1Calendar\\Common\\ToolTipRoundedCorners", false);
 
 			C1FrameworkHelper.ApplyStyle(theme, css.Common, "C1Schedule\\C1Calendar\\Common\\Common\\");

@@ -1070,7 +1070,7 @@ namespace C1.Win.Schedule
         /// Displays appropriate date interval.
         /// </summary>
         /// <param name="dates">Array of dates defining desired date range.</param>
-		public void ShowDates(DateTime[] dates)
+		public void ShowDates(params DateTime[] dates)
 		{
 			ShowDates(dates, null);
 		}

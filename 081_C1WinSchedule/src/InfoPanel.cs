@@ -268,7 +268,7 @@ namespace C1.Win.Schedule
 					// The button style is a clone, so the transparent background and Webdings font
 					// apply to the group buttons only, not to the theme's buttons.
 					b.BackColor = b.BackColor2 = Color.Transparent;
-					b.GradientMode = 0;
+					b.GradientMode = GradientMode.None;
 					if (b.Hot == null)
 					{
 						b.Hot = b.Clone();

@@ -36,3 +36,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.FlexReport")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.FenleVel")]
 [assembly: InternalsVisibleTo("C1.Win.Ribbon")]
+[assembly: InternalsVisibleTo("C1.Win.C1ReportDesigner")]

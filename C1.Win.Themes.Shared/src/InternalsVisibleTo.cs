@@ -32,3 +32,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Input.Pickers")]
 [assembly: InternalsVisibleTo("C1.Win.FlexGrid.GroupPanel")]
 [assembly: InternalsVisibleTo("C1.Win.FlexPivot")]
+[assembly: InternalsVisibleTo("C1.Win.C1ReportDesigner")]

@@ -4,76 +4,94 @@ using System.IO;
 using System.Windows.Forms;
 using C1.Schedule;
 using C1.Win.Schedule;
-using C1ScheduleStorage = C1.Win.Schedule.C1ScheduleStorage;
 
-// Fills a C1ScheduleStorage with appointments (one recurring weekly, one with a label and a resource),
-// moves one, deletes one and one occurrence of the weekly series, saves the rest to XML and loads them
-// into a second storage, whose appointments of the next two weeks the form lists (the schedule control itself
-// is not built yet, see README). With an argument the form is drawn into that PNG file and closed.
+// A C1Schedule with five appointments of its storage (one recurring weekly, one with a label and a resource,
+// one all-day event) beside a C1Calendar bound to it: the calendar bolds the days that hold appointments and
+// choosing a day there moves the schedule. The schedule is shown in its day, week and month views.
+// With an argument (a PNG path) each view is drawn into that file with the view's name added
+// (out.png -> out.day.png, out.week.png, out.month.png) and the program closes.
 static class Program
 {
     [STAThread]
     static void Main(string[] args)
     {
-        var storage = new C1ScheduleStorage();
-        var apps = storage.AppointmentStorage.Appointments;
-        DateTime monday = DateTime.Today.AddDays(-(int)DateTime.Today.DayOfWeek + 1);
-        var meeting = apps.Add(monday.AddHours(9), TimeSpan.FromHours(1));
-        meeting.Subject = "Team meeting";
-        meeting.GetRecurrencePattern().DayOfWeekMask = WeekDaysEnum.Monday | WeekDaysEnum.Thursday;
-        var room = new Resource("Room 2");
-        storage.ResourceStorage.Resources.Add(room);
-        var review = apps.Add(monday.AddHours(14), TimeSpan.FromMinutes(90));
-        review.Subject = "Design review";
-        review.Label = storage.LabelStorage.Labels.FindByText("Important");
-        review.Resources.Add(room);
-        var gym = apps.Add(monday.AddHours(18), TimeSpan.FromHours(1));
-        gym.Subject = "Gym";
-        apps.Add(monday.AddDays(2), TimeSpan.FromDays(1)).Subject = "Conference";
-        apps[3].AllDayEvent = true;
-
-        review.Start = review.Start.AddDays(1);   // move to Tuesday, same length
-        gym.Delete();
-        apps.GetOccurrences(monday.AddDays(3), monday.AddDays(4))[0].Delete();   // no meeting this Thursday
-
-        string file = Path.Combine(Path.GetTempPath(), "ScheduleExample.xml");
-        storage.Export(file, FileFormatEnum.XML);
-        var loaded = new C1ScheduleStorage();
-        loaded.Import(file, FileFormatEnum.XML);
-
-        var form = new Form { Text = "C1ScheduleStorage", ClientSize = new Size(520, 200) };
-        var lines = new System.Collections.Generic.List<string>();
-        var list = new Panel { Dock = DockStyle.Fill, BackColor = Color.White };
-        list.Paint += (s, e) =>
+        C1Schedule schedule;
+        try { schedule = new C1Schedule(); }
+        catch (System.ComponentModel.LicenseException ex)
         {
-            for (int i = 0; i < lines.Count; i++)
-                e.Graphics.DrawString(lines[i], form.Font, Brushes.Black, 8, 8 + i * 20);
-        };
-        foreach (Appointment app in loaded.AppointmentStorage.Appointments.GetOccurrences(monday, monday.AddDays(14)))
-        {
-            lines.Add($"{app.Subject}: {app.Start:ddd dd HH:mm} - {app.End:ddd HH:mm}{(app.AllDayEvent ? " (all day)" : "")}"
-                + (app.Label != null ? $" [{app.Label.Text}]" : "") + (app.Resources.Count > 0 ? $" in {app.Resources}" : "")
-                + (app.RecurrenceState == RecurrenceStateEnum.Occurrence ? " (weekly)" : ""));
-            Console.WriteLine(lines[lines.Count - 1]);
+            // The first control of a process reports the missing licence; later ones run unlicensed.
+            Console.WriteLine("Licence: " + ex.Message);
+            schedule = new C1Schedule();
         }
-        Console.WriteLine($"Saved to {file} and loaded {loaded.AppointmentStorage.Appointments.Count} appointments");
-        form.Controls.Add(list);
+        C1Calendar calendar;
+        try { calendar = new C1Calendar(); }
+        catch (System.ComponentModel.LicenseException ex)
+        {
+            Console.WriteLine("Licence: " + ex.Message);
+            calendar = new C1Calendar();
+        }
+
+        DateTime monday = new DateTime(2026, 12, 14);
+        var apps = schedule.DataStorage.AppointmentStorage.Appointments;
+        var standup = apps.Add(monday.AddHours(9), TimeSpan.FromMinutes(30));
+        standup.Subject = "Stand-up";
+        var pattern = standup.GetRecurrencePattern();
+        pattern.RecurrenceType = RecurrenceTypeEnum.ByWeek;
+        pattern.DayOfWeekMask = WeekDaysEnum.Monday | WeekDaysEnum.Wednesday;
+        var room = new Resource("Room 2");
+        schedule.DataStorage.ResourceStorage.Resources.Add(room);
+        var review = apps.Add(monday.AddDays(1).AddHours(14), TimeSpan.FromMinutes(90));
+        review.Subject = "Design review";
+        review.Label = schedule.DataStorage.LabelStorage.Labels.FindByText("Important");
+        review.Resources.Add(room);
+        apps.Add(monday.AddDays(2).AddHours(12), TimeSpan.FromHours(1)).Subject = "Lunch with Ana";
+        apps.Add(monday.AddDays(3).AddHours(16), TimeSpan.FromHours(2)).Subject = "Release";
+        var conference = apps.Add(monday.AddDays(4), TimeSpan.FromDays(1));
+        conference.Subject = "Conference";
+        conference.AllDayEvent = true;
+
+        schedule.Dock = DockStyle.Fill;
+        calendar.Dock = DockStyle.Left;
+        calendar.Width = 200;
+        calendar.Schedule = schedule;
+        var form = new Form { Text = "C1Schedule", ClientSize = new Size(900, 560) };
+        form.Controls.Add(schedule);
+        form.Controls.Add(calendar);
+        schedule.SelectionChanged += (s, e) => Console.WriteLine("Schedule shows " + string.Join(", ", Array.ConvertAll(schedule.SelectedDates, d => d.ToString("d"))));
 
         form.Shown += (s, e) =>
         {
-            if (args.Length > 0)
+            calendar.SelectedDates = new[] { monday.AddDays(1) };
+            Console.WriteLine("Bolded: " + string.Join(", ", Array.ConvertAll(calendar.BoldedDates, d => d.ToString("d"))));
+            if (args.Length == 0)
+                return;
+            foreach (var view in new[] { ScheduleViewEnum.DayView, ScheduleViewEnum.WeekView, ScheduleViewEnum.MonthView })
             {
+                schedule.ViewType = view;
+                schedule.GoToDate(monday.AddDays(1));
                 Application.DoEvents();
+                schedule.EnsureVisibleTime(TimeSpan.FromHours(8));
+                Application.DoEvents();
+                string name = view.ToString().Replace("View", "").ToLowerInvariant();
+                string file = Path.ChangeExtension(args[0], name + ".png");
                 using (var bmp = new Bitmap(form.ClientSize.Width, form.ClientSize.Height))
                 {
-                    list.DrawToBitmap(bmp, list.Bounds);
-                    bmp.Save(args[0]);
+                    Draw(form, bmp, Point.Empty);
+                    bmp.Save(file);
                 }
-                form.Close();
+                Console.WriteLine("Saved " + file);
             }
+            form.Close();
         };
         Application.Run(form);
-        storage.Dispose();
-        loaded.Dispose();
+    }
+
+    // Draws the control and then its children over it (Mono's DrawToBitmap leaves the children out).
+    static void Draw(Control control, Bitmap bmp, Point offset)
+    {
+        control.DrawToBitmap(bmp, new Rectangle(offset, control.Size));
+        foreach (Control child in control.Controls)
+            if (child.Visible)
+                Draw(child, bmp, new Point(offset.X + child.Left, offset.Y + child.Top));
     }
 }

@@ -56,3 +56,5 @@ using System.Runtime.CompilerServices;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.FenleVel")]
 [assembly: InternalsVisibleTo("C1.Win.Ribbon")]
 [assembly: InternalsVisibleTo("BELVIVAN.PrintDocument")]
+[assembly: InternalsVisibleTo("C1.C1Report.CustomFields")]
+[assembly: InternalsVisibleTo("C1.Win.C1ReportDesigner")]

@@ -44,3 +44,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("BELVIVAN.Schedule")]
 [assembly: InternalsVisibleTo("C1.Win.FlexReport")]
 [assembly: InternalsVisibleTo("C1.Win.Ribbon")]
+[assembly: InternalsVisibleTo("C1.Win.C1ReportDesigner")]

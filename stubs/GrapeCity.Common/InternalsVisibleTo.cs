@@ -47,3 +47,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.C1Ribbon")]
 [assembly: InternalsVisibleTo("C1.Win.Ribbon")]
 [assembly: InternalsVisibleTo("BELVIVAN.PrintDocument")]
+[assembly: InternalsVisibleTo("C1.Win.C1ReportDesigner")]

@@ -309,7 +309,7 @@ namespace C1.Win.Schedule.Forms
 			this.txtSubject.Text = this._appointment.Subject;
 			this.MakeTitle();
 			// "None" is index 0 in every single-choice list, and SetAppointment relies on that.
-			var noneLabel = Strings.Labels["None", this._schedule.CalendarInfo.CultureInfo];
+			var noneLabel = Strings.Labels.Item("None", this._schedule.CalendarInfo.CultureInfo);
 			var s = this._schedule.Settings;
 
 			this._categoryList = new CategoryList(this._appointment.Categories.Owner);
@@ -987,8 +987,8 @@ namespace C1.Win.Schedule.Forms
 		private void btnSound_Click(object sender, EventArgs e)
 		{
 			OpenFileDialog dlg = new OpenFileDialog();
-			dlg.Filter = Strings.AppointmentFormStrings["SoundFiles", _schedule.CalendarInfo.CultureInfo] + " (*.wav)|*.wav";
-			dlg.Title = Strings.AppointmentFormStrings["Sound", _schedule.CalendarInfo.CultureInfo];
+			dlg.Filter = Strings.AppointmentFormStrings.Item("SoundFiles", _schedule.CalendarInfo.CultureInfo) + " (*.wav)|*.wav";
+			dlg.Title = Strings.AppointmentFormStrings.Item("Sound", _schedule.CalendarInfo.CultureInfo);
 			dlg.RestoreDirectory = true;
 			dlg.CheckFileExists = true;
 			// Cancelling the dialog keeps the previous sound file.
@@ -1119,7 +1119,7 @@ namespace C1.Win.Schedule.Forms
 					return;
 				}
 				_saving = true;
-				_schedule.Export(_appointment, Strings.AppointmentFormStrings["SaveAppointment", _schedule.CalendarInfo.CultureInfo]);
+				_schedule.Export(_appointment, Strings.AppointmentFormStrings.Item("SaveAppointment", _schedule.CalendarInfo.CultureInfo));
 			}
 			finally
 			{
@@ -1148,7 +1148,7 @@ namespace C1.Win.Schedule.Forms
 			if (!cmbReminder.Validate())
 			{
 				MessageBox.Show(
-					Strings.RecurrenceFormStrings["IncorrectDuration", _schedule.CalendarInfo.CultureInfo],
+					Strings.RecurrenceFormStrings.Item("IncorrectDuration", _schedule.CalendarInfo.CultureInfo),
 					System.Windows.Forms.Application.ProductName,
 					MessageBoxButtons.OK,
 					MessageBoxIcon.Exclamation);
@@ -1174,7 +1174,7 @@ namespace C1.Win.Schedule.Forms
 			catch
 			{
 				MessageBox.Show(
-					Strings.RecurrenceFormStrings["IncorrectStart", _schedule.CalendarInfo.CultureInfo],
+					Strings.RecurrenceFormStrings.Item("IncorrectStart", _schedule.CalendarInfo.CultureInfo),
 					System.Windows.Forms.Application.ProductName,
 					MessageBoxButtons.OK,
 					MessageBoxIcon.Exclamation);
@@ -1188,7 +1188,7 @@ namespace C1.Win.Schedule.Forms
 				if (string.IsNullOrEmpty(this.tpEnd.Text))
 				{
 					MessageBox.Show(
-					Strings.RecurrenceFormStrings["IncorrectEnd", _schedule.CalendarInfo.CultureInfo],
+					Strings.RecurrenceFormStrings.Item("IncorrectEnd", _schedule.CalendarInfo.CultureInfo),
 					System.Windows.Forms.Application.ProductName,
 					MessageBoxButtons.OK,
 					MessageBoxIcon.Exclamation);
@@ -1200,7 +1200,7 @@ namespace C1.Win.Schedule.Forms
 			catch
 			{
 				MessageBox.Show(
-					Strings.RecurrenceFormStrings["IncorrectEnd", _schedule.CalendarInfo.CultureInfo],
+					Strings.RecurrenceFormStrings.Item("IncorrectEnd", _schedule.CalendarInfo.CultureInfo),
 					System.Windows.Forms.Application.ProductName,
 					MessageBoxButtons.OK,
 					MessageBoxIcon.Exclamation);
@@ -1223,7 +1223,7 @@ namespace C1.Win.Schedule.Forms
 			if (end < start)
 			{
 				MessageBox.Show(
-					Strings.AppointmentFormStrings["InvalidTimeError", _schedule.CalendarInfo.CultureInfo],
+					Strings.AppointmentFormStrings.Item("InvalidTimeError", _schedule.CalendarInfo.CultureInfo),
 					System.Windows.Forms.Application.ProductName,
 					MessageBoxButtons.OK,
 					MessageBoxIcon.Exclamation);
@@ -1240,15 +1240,15 @@ namespace C1.Win.Schedule.Forms
 			}
 			else
 			{
-				this.Text = Strings.AppointmentFormStrings["Untitled", _schedule.CalendarInfo.CultureInfo];
+				this.Text = Strings.AppointmentFormStrings.Item("Untitled", _schedule.CalendarInfo.CultureInfo);
 			}
 			if (chkAllDay.Checked)
 			{
-				this.Text += " - " + Strings.AppointmentFormStrings["Event", _schedule.CalendarInfo.CultureInfo];
+				this.Text += " - " + Strings.AppointmentFormStrings.Item("Event", _schedule.CalendarInfo.CultureInfo);
 			}
 			else
 			{
-				this.Text += " - " + Strings.AppointmentFormStrings["Appointment", _schedule.CalendarInfo.CultureInfo];
+				this.Text += " - " + Strings.AppointmentFormStrings.Item("Appointment", _schedule.CalendarInfo.CultureInfo);
 			}
 		}
 

@@ -8,6 +8,7 @@ namespace C1.Win.Schedule.Forms
     using System.Globalization;
     using System.Reflection;
     using System.Windows.Forms;
+    using Label = System.Windows.Forms.Label; // C1.Schedule.Label is the appointment label
     using SmartAssembly.Attributes;
 
     [Obfuscation(Exclude = true, ApplyToMembers = true), DoNotObfuscateType]

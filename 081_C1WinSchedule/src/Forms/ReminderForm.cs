@@ -320,7 +320,7 @@ namespace C1.Win.Schedule.Forms
       {
         if (!cmbReminder.Validate(false))
         {
-          MessageBox.Show(string.Format(Strings.Reminder["InvalidTime", _schedule.CalendarInfo.CultureInfo], cmbReminder.Text),
+          MessageBox.Show(string.Format(Strings.Reminder.Item("InvalidTime", _schedule.CalendarInfo.CultureInfo), cmbReminder.Text),
                         System.Windows.Forms.Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Warning);
           cmbReminder.Focus();
           return;
@@ -357,9 +357,9 @@ namespace C1.Win.Schedule.Forms
 		private void RefreshText()
 		{
 			if (_reminders.Count > 1)
-				Text = string.Format(Strings.Reminder["RemindersNumber", _schedule.CalendarInfo.CultureInfo], _reminders.Count);
+				Text = string.Format(Strings.Reminder.Item("RemindersNumber", _schedule.CalendarInfo.CultureInfo), _reminders.Count);
 			else
-				Text = Strings.Reminder["OneReminder", _schedule.CalendarInfo.CultureInfo];
+				Text = Strings.Reminder.Item("OneReminder", _schedule.CalendarInfo.CultureInfo);
 		}
 
 		private void lstReminders_SelectedIndexChanged(object sender, EventArgs e)
@@ -401,7 +401,7 @@ namespace C1.Win.Schedule.Forms
 			else
 			{
 				// Shown for zero or several selected reminders, with details hidden.
-				lblSubject.Text = string.Format(Strings.Reminder["SelectedRemindersNumber", _schedule.CalendarInfo.CultureInfo], lstReminders.SelectedIndices.Count);
+				lblSubject.Text = string.Format(Strings.Reminder.Item("SelectedRemindersNumber", _schedule.CalendarInfo.CultureInfo), lstReminders.SelectedIndices.Count);
 				lblStartValue.Visible = false;
 				lblLocationValue.Visible = false;
 				lblStart.Visible = false;
@@ -511,7 +511,7 @@ namespace C1.Win.Schedule.Forms
 			string result = "";
 			if (delta <= TimeSpan.FromSeconds(57))
 			{
-				result = Strings.Reminder["Now", _schedule.CalendarInfo.CultureInfo];
+				result = Strings.Reminder.Item("Now", _schedule.CalendarInfo.CultureInfo);
 			}
 			else
 			{
@@ -521,11 +521,11 @@ namespace C1.Win.Schedule.Forms
 				if (count > 0)
 				{
 					if (isExpired)
-						result = count == 1 ? Strings.Reminder["OneDayOverdue", _schedule.CalendarInfo.CultureInfo] :
-															Strings.Reminder["NDaysOverdue", _schedule.CalendarInfo.CultureInfo];
+						result = count == 1 ? Strings.Reminder.Item("OneDayOverdue", _schedule.CalendarInfo.CultureInfo) :
+															Strings.Reminder.Item("NDaysOverdue", _schedule.CalendarInfo.CultureInfo);
 					else
-						result = count == 1 ? Strings.TimeSpanStrings["OneDay", _schedule.CalendarInfo.CultureInfo] :
-															Strings.TimeSpanStrings["NDays", _schedule.CalendarInfo.CultureInfo];
+						result = count == 1 ? Strings.TimeSpanStrings.Item("OneDay", _schedule.CalendarInfo.CultureInfo) :
+															Strings.TimeSpanStrings.Item("NDays", _schedule.CalendarInfo.CultureInfo);
 				}
 				else
 				{
@@ -533,11 +533,11 @@ namespace C1.Win.Schedule.Forms
 					if (count > 0)
 					{
 						if (isExpired)
-							result = count == 1 ? Strings.Reminder["OneHourOverdue", _schedule.CalendarInfo.CultureInfo] :
-																Strings.Reminder["NHoursOverdue", _schedule.CalendarInfo.CultureInfo];
+							result = count == 1 ? Strings.Reminder.Item("OneHourOverdue", _schedule.CalendarInfo.CultureInfo) :
+																Strings.Reminder.Item("NHoursOverdue", _schedule.CalendarInfo.CultureInfo);
 						else
-							result = count == 1 ? Strings.TimeSpanStrings["OneHour", _schedule.CalendarInfo.CultureInfo] :
-																Strings.TimeSpanStrings["NHours", _schedule.CalendarInfo.CultureInfo];
+							result = count == 1 ? Strings.TimeSpanStrings.Item("OneHour", _schedule.CalendarInfo.CultureInfo) :
+																Strings.TimeSpanStrings.Item("NHours", _schedule.CalendarInfo.CultureInfo);
 					}
 					else
 					{
@@ -545,11 +545,11 @@ namespace C1.Win.Schedule.Forms
 						if (count > 0)
 						{
 							if (isExpired)
-								result = count == 1 ? Strings.Reminder["OneMinuteOverdue", _schedule.CalendarInfo.CultureInfo] :
-																	Strings.Reminder["NMinutesOverdue", _schedule.CalendarInfo.CultureInfo];
+								result = count == 1 ? Strings.Reminder.Item("OneMinuteOverdue", _schedule.CalendarInfo.CultureInfo) :
+																	Strings.Reminder.Item("NMinutesOverdue", _schedule.CalendarInfo.CultureInfo);
 							else
-								result = count == 1 ? Strings.TimeSpanStrings["OneMinute", _schedule.CalendarInfo.CultureInfo] :
-																	Strings.TimeSpanStrings["NMinutes", _schedule.CalendarInfo.CultureInfo];
+								result = count == 1 ? Strings.TimeSpanStrings.Item("OneMinute", _schedule.CalendarInfo.CultureInfo) :
+																	Strings.TimeSpanStrings.Item("NMinutes", _schedule.CalendarInfo.CultureInfo);
 						}
 					}
 				}

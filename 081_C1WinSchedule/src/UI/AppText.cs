@@ -27,7 +27,7 @@ namespace C1.Win.Schedule.UI
 		private bool secondClick;
 		private Point _lastPosition;
 		private AppointmentIcons _icons;
-		private HtmlElement _text;
+		private C1.Framework.Html.HtmlElement _text;
 		private DockPanel _image;
 		internal static Style ImageStyle;
 		private Style _imageStyle;
@@ -73,7 +73,7 @@ namespace C1.Win.Schedule.UI
 			Style s = new Style();
 			s.Font = Style.Font;
 			s.ForeColor = Style.ForeColor;
-			_text = new HtmlElement(s, owner.Owner.RightToLeft);
+			_text = new C1.Framework.Html.HtmlElement(s, owner.Owner.RightToLeft);
 			_text.Connected = true;
 			Children.Add(_text);
 		}

@@ -49,7 +49,7 @@ namespace C1.Win.Schedule.UI
         public string ToolTipText
         {
             // The tooltip text follows the schedule's culture, and needs a ScheduleView host.
-            get { return Strings.MiscStrings["MoreAppointments", ((ScheduleView)HostControl).Schedule.CalendarInfo.CultureInfo]; }
+            get { return Strings.MiscStrings.Item("MoreAppointments", ((ScheduleView)HostControl).Schedule.CalendarInfo.CultureInfo); }
         }
     }
 }

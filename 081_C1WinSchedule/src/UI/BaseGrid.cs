@@ -211,11 +211,11 @@ namespace C1.Win.Schedule.UI {
 				// In right-to-left layout the left panel points forward ("Next", MaxValue) and the
 				// right panel points backward.
 				if (this.RightToLeft) {
-					_left = new NavigateLeftPanel(style, Strings.NavigationElements["Next", ci], direction, DateTime.MaxValue);
-					_right = new NavigateRightPanel(style, Strings.NavigationElements["Previous", ci], direction, DateTime.MinValue);
+					_left = new NavigateLeftPanel(style, Strings.NavigationElements.Item("Next", ci), direction, DateTime.MaxValue);
+					_right = new NavigateRightPanel(style, Strings.NavigationElements.Item("Previous", ci), direction, DateTime.MinValue);
 				} else {
-					_left = new NavigateLeftPanel(style, Strings.NavigationElements["Previous", ci], direction, DateTime.MinValue);
-					_right = new NavigateRightPanel(style, Strings.NavigationElements["Next", ci], direction, DateTime.MaxValue);
+					_left = new NavigateLeftPanel(style, Strings.NavigationElements.Item("Previous", ci), direction, DateTime.MinValue);
+					_right = new NavigateRightPanel(style, Strings.NavigationElements.Item("Next", ci), direction, DateTime.MaxValue);
 				}
 				// The direction swap is already done above, so the panels themselves lay out left
 				// to right.

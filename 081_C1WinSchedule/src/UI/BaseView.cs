@@ -62,7 +62,7 @@ namespace C1.Win.Schedule.UI
         #region ** propertties
         internal virtual TimeSpan TimeScale { get { return _calendarInfo.TimeScale; } }
         internal virtual void ScrollAppointmentIntoView(Appointment app) { }
-        internal void ScrollTimeIntoView(DateTime? time)
+        internal void ScrollTimeIntoView(DateTime? time = null)
         {
             if (!time.HasValue)
             {

@@ -341,7 +341,7 @@ namespace C1.Win.Schedule.UI
         {
             // Mirroring needs both the owner's RightToLeft.Yes and RightToLeftLayout. Either one
             // alone leaves the layout left-to-right.
-            bool rightToLeft = value == RightToLeft.Yes && this._rightToLeftLayout;
+            bool rightToLeft = value == System.Windows.Forms.RightToLeft.Yes && this._rightToLeftLayout;
             this.Style.RightToLeft = rightToLeft;
             if (rightToLeft != this.RightToLeft)
             {

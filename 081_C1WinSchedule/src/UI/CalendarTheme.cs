@@ -187,7 +187,7 @@ namespace C1.Win.Schedule.UI
 			lock (_themes.SyncRoot)
 			{
 				if (_themes.Contains(name))
-					return _themes[name].CreateClone();
+					return ((CalendarTheme)_themes[name]).CreateClone();
 			}
 			CalendarTheme calendarTheme;
 			// Unknown names give a new theme with System defaults, marked Custom and given that

@@ -782,7 +782,7 @@ namespace C1.Win.Schedule.UI
 			if (newFirst < _days[0])
 			{
 				newFirst = _days[0];
-				newFirst = newFirst.AddDays(_owner.Owner.ViewType == ViewTypeEnum.Month ? -_days.Count : -7);
+				newFirst = newFirst.AddDays(_owner.Owner.ViewType == ScheduleViewEnum.MonthView ? -_days.Count : -7);
 				DateTime newLast = newFirst.AddDays(_days.Count);
 
 				if (newLast.Subtract(TimeScale) < _ci.FirstDate)
@@ -791,7 +791,7 @@ namespace C1.Win.Schedule.UI
 			else if (newFirst > _days[_days.Count - 1])
 			{
 				newFirst = _days[0];
-				newFirst = newFirst.AddDays(_owner.Owner.ViewType == ViewTypeEnum.Month ? _days.Count : 7);
+				newFirst = newFirst.AddDays(_owner.Owner.ViewType == ScheduleViewEnum.MonthView ? _days.Count : 7);
 
 				if (newFirst > _ci.LastDate)
 					return false;

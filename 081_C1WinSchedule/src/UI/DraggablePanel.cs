@@ -131,7 +131,7 @@ namespace C1.Win.Schedule.UI
 				return false;
 			_host.Cursor = _dragCursor;
 
-			return _owner.IsDragPointValid(e, this);
+			return _owner.IsDragPointValid(e, this as AppElement);
 		}
 
 		protected virtual void StartDragging(MouseEventArgs e)

@@ -260,7 +260,7 @@ namespace C1.Win.Schedule.UI
         {
             if (point.X < this.Columns[2].Left)
                 return this.Slots[0].Date;
-            int left = point.X - this.Columns[2].Left - _ownerView.ScrollPosition;
+            int left = point.X - this.Columns[2].Left - ((SlotsView)_ownerView).ScrollPosition;
             GridColumnCollection columns = this._hoursGrid.Columns;
             for (int i = 0; i < _slots.Count - 1; i++)
             {

@@ -517,7 +517,7 @@ namespace C1.Win.Schedule.UI
 			}
 			else
 			{
-				BasePanel pnl = this.GetParentOfType(typeof(BaseGrid));
+				BasePanel pnl = (BasePanel)this.GetParentOfType(typeof(BaseGrid));
 				pnl.OnKeyDown(e);
 			}
 			base.OnKeyDown(e);
@@ -525,7 +525,7 @@ namespace C1.Win.Schedule.UI
 
 		public override void OnMouseDown(MouseEventArgs e)
 		{
-			BasePanel pnl = this.GetParentOfType(typeof(BaseGrid));
+			BasePanel pnl = (BasePanel)this.GetParentOfType(typeof(BaseGrid));
 			pnl.OnMouseDown(e);
 			base.OnMouseDown(e);
 		}
@@ -534,7 +534,7 @@ namespace C1.Win.Schedule.UI
 		{
 			if (e.Button == MouseButtons.Left)
 			{
-				BasePanel pnl = this.GetParentOfType(typeof(BaseGrid));
+				BasePanel pnl = (BasePanel)this.GetParentOfType(typeof(BaseGrid));
 				pnl.OnMouseUp(e);
 			}
 			base.OnMouseUp(e);
@@ -544,7 +544,7 @@ namespace C1.Win.Schedule.UI
 		{
 			if (e.Button == MouseButtons.Left)
 			{
-				BasePanel pnl = this.GetParentOfType(typeof(BaseGrid));
+				BasePanel pnl = (BasePanel)this.GetParentOfType(typeof(BaseGrid));
 				// Moving with the left button held is passed to the grid as a mouse-up.
 				pnl.OnMouseUp(e);
 			}

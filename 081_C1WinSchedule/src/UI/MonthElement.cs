@@ -114,7 +114,7 @@ namespace C1.Win.Schedule.UI
             this.Style = _owner.Theme.Common.Clone();
             this.Style.Border = new C1.Framework.Thickness(0);
             this.Style.BackColor = Color.Transparent;
-            this.Style.GradientMode = C1.Framework.GradientMode.None;
+            this.Style.GradientMode = GradientMode.None;
             this.Style.BackImage = null;
             BuildCalendar();
         }

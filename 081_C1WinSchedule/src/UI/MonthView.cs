@@ -210,10 +210,17 @@ namespace C1.Win.Schedule.UI
 				grid.UpdateDayTitles(old, this.FirstDate);
 		}
 
+		// GoToDate at the end sets FirstDate, whose FillDays asks for RefreshData again: that inner call only adds the
+		// appointments to the grids just built.
+		private bool _rebuilding;
+
 		internal override void RefreshData(bool full)
 		{
+			if (_rebuilding) { base.RefreshData(full); return; }
+			_rebuilding = true;
+			try {
 			Style.BackColor = this.Schedule.BackColor;
-			RightToLeft = (Owner.RightToLeft == RightToLeft.Yes);
+			RightToLeft = (Owner.RightToLeft == System.Windows.Forms.RightToLeft.Yes);
 			ResetDefaultValues();
 
 			AdjustFirstDate();
@@ -240,6 +247,7 @@ namespace C1.Win.Schedule.UI
 			// The grids are rebuilt above, so the view goes back to the first date to restore
 			// scroll and titles.
 			GoToDate(FirstDate, false);
+			} finally { _rebuilding = false; }
 		}
 
 		protected override void MoveUp(Appointment app)
@@ -438,7 +446,7 @@ namespace C1.Win.Schedule.UI
 			this.TitleOrdinal = this._palette.MonthDayHeader.Clone();
 			this.TitleSelected = this._palette.MonthDayHeaderSelected.Clone();
 			if (this.TitleOrdinal.BackColor == System.Drawing.Color.Transparent &&
-				this.TitleOrdinal.GradientMode == C1.Framework.GradientMode.None)
+				Equals(this.TitleOrdinal.GradientMode ?? GradientMode.None, GradientMode.None))
 			{
 				this.TitleOrdinal.BackColor = DayOrdinal.BackColor;
 				this._sTitleOrdinalAlternate = this.TitleOrdinal.Clone();

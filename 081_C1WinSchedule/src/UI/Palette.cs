@@ -712,7 +712,7 @@ namespace C1.Win.Schedule.UI
 
             // Interpolation colours from the theme would override the new BackColor/BackColor2 in
             // a gradient, so they are dropped whenever a gradient is active.
-            if (result.GradientMode != GradientMode.None && result.GradientInterpolationColors != null)
+            if (!Equals(result.GradientMode ?? GradientMode.None, GradientMode.None) && result.GradientInterpolationColors != null) // Style.GradientMode is an Enum; unset means None
             {
                 result.GradientInterpolationColors = null;
             }
@@ -729,7 +729,7 @@ namespace C1.Win.Schedule.UI
                 result.Hot.BorderColor = result.BorderColor;
                 result.Hot.BackColor = result.BackColor;
                 result.Hot.BackColor2 = result.BackColor2;
-                if (result.Hot.GradientMode != GradientMode.None && result.Hot.GradientInterpolationColors != null)
+                if (!Equals(result.Hot.GradientMode ?? GradientMode.None, GradientMode.None) && result.Hot.GradientInterpolationColors != null)
                 {
                     result.Hot.GradientInterpolationColors = null;
                 }
@@ -755,7 +755,7 @@ namespace C1.Win.Schedule.UI
                 metricCounter++;
             }
 
-            if (style.GradientMode != GradientMode.None)
+            if (!Equals(style.GradientMode ?? GradientMode.None, GradientMode.None))
             {
                 if (!style.BackColor2.IsEmpty && style.BackColor2 != Color.Transparent)
                 {

@@ -1582,7 +1582,7 @@ namespace C1.Win.Schedule.UI
 					s.Font = new Font(s.Font.Name, 8f, s.Font.Style);
 					s.HorizontalAlignment = Alignment.Center;
 					s.VerticalAlignment = Alignment.Center;
-					if (s.GradientMode == GradientMode.Vertical)
+					if (Equals(s.GradientMode ?? GradientMode.None, GradientMode.Vertical)) // Style.GradientMode is an Enum; unset means None
 						s.GradientMode = GradientMode.Horizontal;
 					s.Border = new Thickness(1, 1, 0, 1);
 					if (s.Hot != null)
@@ -1615,7 +1615,7 @@ namespace C1.Win.Schedule.UI
 					if (s.Hot == null)
 					{
 						s.Hot = s.Clone();
-						if (s.Hot.GradientMode == GradientMode.None)
+						if (Equals(s.Hot.GradientMode ?? GradientMode.None, GradientMode.None))
 						{
 							s.Hot.GradientMode = GradientMode.Vertical;
 							s.GradientBlend = new Blend(3);

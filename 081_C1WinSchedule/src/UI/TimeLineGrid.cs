@@ -478,9 +478,9 @@ namespace C1.Win.Schedule.UI
 
                 // A very short appointment is widened to the minimum and pushed left if it would
                 // then overrun the host.
-                if (appElement.Width < _owner.MinAppointmentWidth)
+                if (appElement.Width < ((TimeLineView)_owner).MinAppointmentWidth)
                 {
-                    appElement.Width = _owner.MinAppointmentWidth;
+                    appElement.Width = ((TimeLineView)_owner).MinAppointmentWidth;
                     if (appElement.Left + appElement.Width > _appHost.Bounds.Width)
                         appElement.Left = _appHost.Bounds.Width - appElement.Width;
                 }
@@ -645,7 +645,7 @@ namespace C1.Win.Schedule.UI
 
         private void _slotsPanel_ScrollPositionChanged(object sender, EventArgs e)
         {
-            _owner.ScrollPosition = _slotsPanel.ScrollPosition.X;
+            ((SlotsView)_owner).ScrollPosition = _slotsPanel.ScrollPosition.X;
         }
 
         internal int GetActualSlotWidth()
@@ -678,7 +678,7 @@ namespace C1.Win.Schedule.UI
 
         internal void SetScrollPositionByOwner()
         {
-            _slotsPanel.ScrollPosition = new Point(_owner.ScrollPosition, 0);
+            _slotsPanel.ScrollPosition = new Point(((SlotsView)_owner).ScrollPosition, 0);
         }
 
         /// <summary>

@@ -253,7 +253,7 @@ namespace C1.Win.Schedule.UI
 			#endregion style
 		}
 
-		public override bool OnMouseWheel(MouseEventArgs e)
+		public override bool OnMouseWheel(System.Windows.Forms.MouseEventArgs e)
 		{
 			return this._slotsPanel.OnMouseWheel(e);
 		}

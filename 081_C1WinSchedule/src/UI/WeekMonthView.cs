@@ -243,7 +243,7 @@ namespace C1.Win.Schedule.UI
                 // The restore is posted to run after this layout pass, when grid positions are
                 // final; setting the first date again triggers another layout before extras are
                 // refreshed.
-                _layoutingExtras = Owner.BeginInvoke((Action)(() =>
+                _layoutingExtras = Owner.BeginInvoke((System.Action)(() =>
                     {
                         if (_firstDateToRestore.HasValue && _firstDateToRestore != FirstDate)
                         {

@@ -1441,7 +1441,7 @@ namespace C1.Win.C1ReportDesigner
                                 f.Anchor = AnchorEnum.Right;
                                 f.MarginLeft = 60;
                                 f.MarginRight = 60;
-                                f.BorderStyle = BorderStyleEnum.Solid;
+                                f.BorderStyle = C1.C1Report.BorderStyleEnum.Solid;
                                 f.BackColor = Color.White;
                             }
                         }

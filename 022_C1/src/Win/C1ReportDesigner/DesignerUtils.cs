@@ -70,7 +70,7 @@ namespace C1.Win.C1ReportDesigner
             return inner;
         }
 
-        public static Rectangle DrawArea(Graphics g, C1.Win.C1Themes.Shared.ThemeBrushBase brush, Rectangle rc, Border3DStyle borderStyle, Color borderColor, Color fallbackColor)
+        public static Rectangle DrawArea(Graphics g, C1.Win.Themes.Shared.ThemeBrushBase brush, Rectangle rc, Border3DStyle borderStyle, Color borderColor, Color fallbackColor)
         {
             var rcInner = DrawBorder(g, rc, borderStyle, borderColor);
 
@@ -93,7 +93,7 @@ namespace C1.Win.C1ReportDesigner
             return rcInner;
         }
 
-        public static Rectangle DrawArea(Graphics g, C1.Win.C1Themes.Shared.ThemeBrushHelper brushHelper, Rectangle rc, Border3DStyle borderStyle, Color borderColor, Color fallbackColors)
+        public static Rectangle DrawArea(Graphics g, C1.Win.Themes.Shared.ThemeBrushHelper brushHelper, Rectangle rc, Border3DStyle borderStyle, Color borderColor, Color fallbackColors)
         {
             var rcInner = DrawBorder(g, rc, borderStyle, borderColor);
 

@@ -94,7 +94,7 @@ namespace C1.Win.C1ReportDesigner
         public void Update()
         {
             Clear();
-            C1Report rpt = _owner._report;
+            C1.C1Report.C1Report rpt = _owner._report;
             if (rpt == null) return;
             SectionCollection secs = rpt.Sections;
             GroupCollection grp = rpt.Groups;
@@ -140,7 +140,7 @@ namespace C1.Win.C1ReportDesigner
         private void UpdateSectionRectangles()
         {
             // get section widths
-            C1Report rpt = _owner._report;
+            C1.C1Report.C1Report rpt = _owner._report;
             // In label mode the horizontal spacing between labels is removed from the width,
             // matching the height trimmed for vertical spacing.
             double width = rpt.Layout.Width;

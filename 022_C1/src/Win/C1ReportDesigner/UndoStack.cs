@@ -119,7 +119,7 @@ namespace C1.Win.C1ReportDesigner
 
 			// Snapshots are independent report copies, so later edits to the live report do not
 			// change them.
-			C1Report rptNew = new C1Report();
+			C1.C1Report.C1Report rptNew = new C1.C1Report.C1Report();
 			rptNew.CopyFrom(_owner.Report);
 			_undo.Add(rptNew);
 			_ptr = _undo.Count;
@@ -135,7 +135,7 @@ namespace C1.Win.C1ReportDesigner
 			if (_owner.Report == null)
 				return false;
 
-			C1Report rptSave = (C1Report)_undo[index];
+			C1.C1Report.C1Report rptSave = (C1.C1Report.C1Report)_undo[index];
 
 		    int iSecCur = -1;
             int[] fldCur = null;

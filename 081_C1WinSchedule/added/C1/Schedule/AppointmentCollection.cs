@@ -10,14 +10,14 @@ namespace C1.Schedule
     /// A list of appointments, e.g. the occurrences in a time range.
     /// </summary>
     [Serializable]
-    public class AppointmentList : List<Appointment>
+    public partial class AppointmentList : List<Appointment>
     {
     }
 
     /// <summary>
     /// The appointments of a storage. Adding, changing and removing raise events.
     /// </summary>
-    public class AppointmentCollection : Collection<Appointment>
+    public partial class AppointmentCollection : Collection<Appointment>
     {
         public event EventHandler<AppointmentEventArgs> AppointmentAdded;
         public event EventHandler<AppointmentEventArgs> AppointmentChanged;
@@ -79,13 +79,11 @@ namespace C1.Schedule
         /// <summary>
         /// Reports every appointment changed, e.g. after the system time zone or date changed.
         /// </summary>
-        public void RefreshData(bool clear)
+        public void RefreshData(bool full)
         {
-            if (clear)
-            {
-                Clear();
-                return;
-            }
+            // The appointments are the storage's own (no bound data source to read again), so a full refresh
+            // reports them changed as well; it must not remove them (the schedule asks for one whenever its
+            // range of days changes).
             foreach (Appointment app in new List<Appointment>(this))
                 OnAppointmentChanged(app);
         }

@@ -145,6 +145,7 @@ namespace C1.Schedule
                 _pattern = new RecurrencePattern(this);
                 _recurrenceState = RecurrenceStateEnum.Master;
                 SetDirty();
+                OnRecurrenceStateChanged();
             }
             return _pattern;
         }
@@ -164,6 +165,7 @@ namespace C1.Schedule
             _pattern = null;
             _recurrenceState = RecurrenceStateEnum.NotRecurring;
             SetDirty();
+            OnRecurrenceStateChanged();
         }
 
         /// <summary>

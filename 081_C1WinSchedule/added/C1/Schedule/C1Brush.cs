@@ -13,14 +13,14 @@ namespace C1.Schedule
     public enum C1BrushStyleEnum
     {
         None, Solid, BackwardDiagonal, Cross, DiagonalCross, ForwardDiagonal, Horizontal, Vertical,
-        DottedGrid, DottedDiamond, Percent10
+        DottedGrid, DottedDiamond, Percent10, Percent20, Wave, ZigZag, Empty
     }
 
     /// <summary>
     /// Contains definition of a platform-independent brush: style and colors.
     /// </summary>
     [Serializable]
-    public class C1Brush
+    public partial class C1Brush
     {
         private C1BrushStyleEnum _style = C1BrushStyleEnum.Solid;
         private Color _foreColor;

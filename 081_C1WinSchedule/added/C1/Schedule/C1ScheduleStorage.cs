@@ -36,7 +36,7 @@ namespace C1.Schedule
         public CultureInfo CultureInfo
         {
             get { return _cultureInfo; }
-            set { _cultureInfo = value ?? CultureInfo.CurrentCulture; }
+            set { _cultureInfo = value ?? CultureInfo.CurrentCulture; OnPropertyChanged("CultureInfo"); }
         }
 
         /// <summary>
@@ -332,6 +332,8 @@ namespace C1.Schedule
             apps.Categories = _categoryStorage.Categories;
             apps.Resources = _resourceStorage.Resources;
             apps.Contacts = _contactStorage.Contacts;
+            apps.CalendarInfo = _info;
+            apps.Storage = this;
             _days = new DayCollection(this);
         }
 

@@ -120,7 +120,7 @@ namespace C1.Schedule
     /// The days of a storage: the dates that hold appointments (<see cref="BoldedDates"/>) and the weeks of the
     /// storage's calendar.
     /// </summary>
-    public class DayCollection
+    public partial class DayCollection
     {
         // A series without an end bolds this many of its occurrences.
         private const int MaxBoldedOccurrences = 1000;
@@ -170,8 +170,7 @@ namespace C1.Schedule
         /// </summary>
         public DateTime GetFirstWeekDay(DateTime date)
         {
-            int shift = ((int)date.DayOfWeek - (int)_storage.Info.WeekStart + 7) % 7;
-            return date.Date.AddDays(-shift);
+            return _storage.Info.GetFirstWeekDay(date);
         }
 
         /// <summary>
@@ -179,7 +178,9 @@ namespace C1.Schedule
         /// </summary>
         public DateTime GetLastWeekDay(DateTime date)
         {
-            return GetFirstWeekDay(date).AddDays(6);
+            DateTime first = GetFirstWeekDay(date);
+            // The week of the latest date ends at that date.
+            return first > DateTime.MaxValue.Date.AddDays(-6) ? DateTime.MaxValue.Date : first.AddDays(6);
         }
 
         private DateList CollectDates()

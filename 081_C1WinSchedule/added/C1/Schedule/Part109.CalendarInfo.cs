@@ -15,27 +15,54 @@ namespace C1.Schedule
         /// <summary>
         /// Gets or sets the first day of the week; the current culture's by default.
         /// </summary>
-        public DayOfWeek WeekStart { get; set; } = CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek;
+        public DayOfWeek WeekStart
+        {
+            get { return _weekStart; }
+            set { if (_weekStart != value) { _weekStart = value; OnPropertyChanged("WeekStart"); } }
+        }
+        private DayOfWeek _weekStart = CultureInfo.CurrentCulture.DateTimeFormat.FirstDayOfWeek;
 
         /// <summary>
         /// Gets or sets the time of day the working day starts.
         /// </summary>
-        public TimeSpan StartDayTime { get; set; } = TimeSpan.FromHours(9);
+        public TimeSpan StartDayTime
+        {
+            get { return _startDayTime; }
+            set { if (_startDayTime != value) { _startDayTime = value; OnPropertyChanged("StartDayTime"); } }
+        }
+        private TimeSpan _startDayTime = TimeSpan.FromHours(9);
 
         /// <summary>
         /// Gets or sets the time of day the working day ends.
         /// </summary>
-        public TimeSpan EndDayTime { get; set; } = TimeSpan.FromHours(18);
+        public TimeSpan EndDayTime
+        {
+            get { return _endDayTime; }
+            set { if (_endDayTime != value) { _endDayTime = value; OnPropertyChanged("EndDayTime"); } }
+        }
+        private TimeSpan _endDayTime = TimeSpan.FromHours(18);
 
         /// <summary>
         /// Gets or sets the first date the calendar shows.
         /// </summary>
-        public DateTime FirstDate { get; set; } = DateTime.MinValue;
+        public DateTime FirstDate
+        {
+            get { return _firstDate; }
+            set { if (_firstDate != value) { _firstDate = value; OnSelectedDaysChanged("FirstDate"); } }
+        }
+        // Three calendar years around today by default: the WinForms month view lays out every week of the range, and
+        // the views and forms add days and weeks to its ends.
+        private DateTime _firstDate = new DateTime(DateTime.Today.Year - 1, 1, 1);
 
         /// <summary>
         /// Gets or sets the last date the calendar shows.
         /// </summary>
-        public DateTime LastDate { get; set; } = DateTime.MaxValue.Date;
+        public DateTime LastDate
+        {
+            get { return _lastDate; }
+            set { if (_lastDate != value) { _lastDate = value; OnSelectedDaysChanged("LastDate"); } }
+        }
+        private DateTime _lastDate = new DateTime(DateTime.Today.Year + 1, 12, 31);
 
         /// <summary>
         /// Gets the holidays: dates that are not working days.

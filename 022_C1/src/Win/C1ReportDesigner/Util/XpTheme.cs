@@ -74,7 +74,8 @@ namespace C1.Win.C1ReportDesigner.Util
 			if (_uxThemeDllState == UxThemeDllState.Unknown)
 			{
 				_uxThemeDllState = UxThemeDllState.Absent;
-				IntPtr h = LoadLibrary("UxTheme.dll");
+				// Kernel32 and UxTheme are Windows libraries; elsewhere (Mono) the theme dll counts as absent.
+				IntPtr h = Environment.OSVersion.Platform == PlatformID.Win32NT ? LoadLibrary("UxTheme.dll") : IntPtr.Zero;
 				if (h != IntPtr.Zero)
 				{
 					_uxThemeDllState = UxThemeDllState.Present;

@@ -30,6 +30,7 @@ namespace C1.Win.Themes.Shared
 	{
 		internal bool _gamma;
 		internal float _angle;
+		public float Angle { get { return _angle; } set { _angle = value; } } // the report designer turns its ruler brushes (022)
 
 		protected override void EncodeValues(ValuesStore store)
 		{

@@ -1,0 +1,130 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows.Forms;
+using C1.Schedule;
+using C1.Win.Schedule;
+using Xunit;
+
+// The schedule and calendar controls on a form, as a user's program has them: five appointments of the schedule's
+// storage (one recurring weekly, one with a label and a resource, one all-day event).
+public class ScheduleControlTests
+{
+    static readonly DateTime Monday = new DateTime(2026, 12, 14);
+
+    static T Create<T>(Func<T> create)
+    {
+        // The first control of a process reports the missing licence; later ones run unlicensed.
+        try { return create(); }
+        catch (System.ComponentModel.LicenseException) { return create(); }
+    }
+
+    static C1Schedule CreateSchedule(Form form)
+    {
+        var schedule = Create(() => new C1Schedule());
+        var storage = schedule.DataStorage;
+        var apps = storage.AppointmentStorage.Appointments;
+        var standup = apps.Add(Monday.AddHours(9), TimeSpan.FromMinutes(30));
+        standup.Subject = "Stand-up";
+        var pattern = standup.GetRecurrencePattern();
+        pattern.RecurrenceType = RecurrenceTypeEnum.ByWeek;
+        pattern.DayOfWeekMask = WeekDaysEnum.Monday | WeekDaysEnum.Wednesday;
+        var room = new Resource("Room 2");
+        storage.ResourceStorage.Resources.Add(room);
+        var review = apps.Add(Monday.AddDays(1).AddHours(14), TimeSpan.FromMinutes(90));
+        review.Subject = "Design review";
+        review.Label = storage.LabelStorage.Labels.FindByText("Important");
+        review.Resources.Add(room);
+        apps.Add(Monday.AddDays(2).AddHours(12), TimeSpan.FromHours(1)).Subject = "Lunch";
+        apps.Add(Monday.AddDays(3).AddHours(16), TimeSpan.FromHours(2)).Subject = "Release";
+        var conference = apps.Add(Monday.AddDays(4), TimeSpan.FromDays(1));
+        conference.Subject = "Conference";
+        conference.AllDayEvent = true;
+        schedule.Dock = DockStyle.Fill;
+        form.ClientSize = new System.Drawing.Size(900, 600);
+        form.Controls.Add(schedule);
+        return schedule;
+    }
+
+    // The subjects and days the view formats for display after it is shown at the date.
+    static List<string> Shown(C1Schedule schedule, ScheduleViewEnum view, DateTime date)
+    {
+        var shown = new List<string>();
+        EventHandler<BeforeAppointmentFormatEventArgs> collect = (s, e) => shown.Add(e.Appointment.Subject + " " + e.Appointment.Start.ToString("MM-dd"));
+        schedule.BeforeAppointmentFormat += collect;
+        schedule.ViewType = view;
+        schedule.GoToDate(date);
+        Application.DoEvents();
+        schedule.BeforeAppointmentFormat -= collect;
+        return shown.Distinct().ToList();
+    }
+
+    [Fact]
+    public void DayWeekAndMonthViewsShowTheAppointmentsOfTheirDays()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.Show();
+            Assert.Equal(new[] { "Design review 12-15" }, Shown(schedule, ScheduleViewEnum.DayView, Monday.AddDays(1)));
+            var week = Shown(schedule, ScheduleViewEnum.WeekView, Monday.AddDays(1));
+            Assert.Equal(new[] { "Conference 12-18", "Design review 12-15", "Lunch 12-16", "Release 12-17", "Stand-up 12-14", "Stand-up 12-16" },
+                week.OrderBy(s => s).ToArray());
+            var month = Shown(schedule, ScheduleViewEnum.MonthView, Monday.AddDays(1));
+            // The month view shows the weeks of December: the series goes on every Monday and Wednesday.
+            Assert.Contains("Stand-up 12-28", month);
+            Assert.Contains("Stand-up 12-30", month);
+            Assert.Contains("Conference 12-18", month);
+        }
+    }
+
+    [Fact]
+    public void CalendarBoundToTheScheduleBoldsAppointmentDaysAndMovesTheSchedule()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            var calendar = Create(() => new C1Calendar());
+            calendar.Dock = DockStyle.Left;
+            calendar.Schedule = schedule;
+            form.Controls.Add(calendar);
+            form.Show();
+            Application.DoEvents();
+            var bolded = calendar.BoldedDates.Where(d => d >= Monday && d < Monday.AddDays(7)).ToArray();
+            Assert.Equal(new[] { Monday, Monday.AddDays(1), Monday.AddDays(2), Monday.AddDays(3), Monday.AddDays(4) }, bolded);
+            Assert.DoesNotContain(Monday.AddDays(8), calendar.BoldedDates);   // no appointment on the next Tuesday
+
+            calendar.SelectedDates = new[] { Monday.AddDays(3) };
+            Application.DoEvents();
+            Assert.Equal(new[] { Monday.AddDays(3) }, schedule.SelectedDates);
+        }
+    }
+
+    [Fact]
+    public void AppointmentCreatedThroughTheScheduleGoesToItsStorage()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.Show();
+            schedule.ViewType = ScheduleViewEnum.DayView;
+            schedule.GoToDate(Monday.AddDays(2));
+            var added = new List<Appointment>();
+            schedule.DataStorage.AppointmentStorage.Appointments.AppointmentAdded += (s, e) => added.Add(e.Appointment);
+
+            // The schedule opens its appointment form for the selected time; the user types the subject and saves.
+            schedule.CreateAppointment();
+            var dialog = Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "AppointmentForm");
+            dialog.Controls.Find("txtSubject", true).Single().Text = "Dentist";
+            var save = dialog.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(i => i.Name == "btnSave");
+            save.PerformClick();
+            Application.DoEvents();
+
+            var dentist = Assert.Single(added);
+            Assert.Equal("Dentist", dentist.Subject);
+            Assert.Equal(Monday.AddDays(2), dentist.Start.Date);
+            Assert.Contains(dentist, schedule.DataStorage.AppointmentStorage.Appointments);
+            Assert.False(dialog.Visible);
+        }
+    }
+}
