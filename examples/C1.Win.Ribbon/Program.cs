@@ -1,7 +1,12 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
+#if RIBBON120
+// The newer edition (part 120, built by Ribbon120/RibbonExample120.csproj).
+using C1.Win.Ribbon;
+#else
 using C1.Win.C1Ribbon;
+#endif
 
 // A form with a ribbon: an application menu, two tabs with groups of buttons, a toggle button and a combo box, the
 // quick-access toolbar and a status bar. Clicking "Paste" counts in the status bar; the second tab shows its own groups.

@@ -1,0 +1,81 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Win.Ribbon;
+using Xunit;
+
+// The ribbon of the newer edition (part 120, C1.Win.Ribbon).
+public class Ribbon120Tests
+{
+    static T Create<T>(Func<T> create)
+    {
+        try { return create(); }
+        catch (System.ComponentModel.LicenseException)
+        {
+            // The first control of a process reports the missing licence; later ones run unlicensed.
+            return create();
+        }
+    }
+
+    static void Mouse(Control c, string method, Point p)
+    {
+        var args = new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0);
+        typeof(Control).GetMethod(method, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { args });
+    }
+
+    // The job: a form with an application menu, two tabs (buttons, a toggle and a combo box), the quick-access
+    // toolbar and a status bar; a click on a button raises its Click, and selecting the other tab shows its groups.
+    [Fact]
+    public void RibbonFormButtonClickAndTabSwitch()
+    {
+        using (var form = new Form { ClientSize = new Size(640, 300) })
+        {
+            var ribbon = Create(() => new C1Ribbon());
+            var statusBar = Create(() => new C1StatusBar());
+            ribbon.VisualStyle = VisualStyle.Custom;
+            statusBar.VisualStyle = VisualStyle.Custom;
+            ribbon.ApplicationMenu.LeftPaneItems.Add(new RibbonButton("Open"));
+            var home = new RibbonTab("Home");
+            var clipboard = new RibbonGroup("Clipboard");
+            var paste = new RibbonButton("Paste");
+            clipboard.Items.Add(paste);
+            var font = new RibbonGroup("Font");
+            var bold = new RibbonToggleButton { Text = "Bold" };
+            var size = new RibbonComboBox { Text = "11" };
+            size.Items.Add(new RibbonButton("11"));
+            font.Items.Add(bold);
+            font.Items.Add(size);
+            home.Groups.Add(clipboard);
+            home.Groups.Add(font);
+            var view = new RibbonTab("View");
+            var zoom = new RibbonGroup("Zoom");
+            zoom.Items.Add(new RibbonButton("Zoom In"));
+            view.Groups.Add(zoom);
+            ribbon.Tabs.Add(home);
+            ribbon.Tabs.Add(view);
+            ribbon.Qat.Items.Add(paste);
+            statusBar.LeftPaneItems.Add(new RibbonLabel("Ready"));
+            form.Controls.Add(ribbon);
+            form.Controls.Add(statusBar);
+            form.Show();
+            Application.DoEvents();
+
+            int clicks = 0;
+            paste.Click += (s, e) => clicks++;
+            Rectangle r = ribbon.GetBounds(paste._xElement);
+            var center = new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+            Mouse(ribbon, "OnMouseMove", center);
+            Mouse(ribbon, "OnMouseDown", center);
+            Mouse(ribbon, "OnMouseUp", center);
+            Assert.Equal(1, clicks);
+
+            Assert.True(font.XRibbonGroup.IsVisible);
+            ribbon.SelectedTab = view;
+            Application.DoEvents();
+            Assert.True(zoom.XRibbonGroup.IsVisible);
+            Assert.False(clipboard.XRibbonGroup.IsVisible);
+            Assert.False(font.XRibbonGroup.IsVisible);
+        }
+    }
+}
