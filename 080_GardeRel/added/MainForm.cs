@@ -1,6 +1,6 @@
-// The designer's main window in its shortest form. The full one (src/MainForm.cs) is built on the
-// ribbon, command, docking and split-container controls, whose assemblies are in no built
-// project; this one keeps its file commands, caption, status text and command-line open.
+// The designer's main window in its shortest form. The full one (src/MainForm.cs) holds the theme
+// tree, previews and start page, which wait for classes in no part (see GardeRel.csproj); this one
+// keeps its file commands, caption, status text and command-line open.
 using System;
 using System.Windows.Forms;
 

@@ -1,4 +1,4 @@
-// Base of the preview controls (their files need controls in no built assembly, so they are out):
+// Base of the preview controls in its shortest form (074's ThemePreviewBase names the schedule, not built yet):
 // the members DesignerData calls.
 using System;
 

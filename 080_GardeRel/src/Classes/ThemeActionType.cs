@@ -11,6 +11,7 @@ namespace GardeRel.Classes
 		ItemsAdded,
 		ItemsRemoved,
 		ItemsChanged,
-		ItemsPasted
+		ItemsPasted,
+		ThemeBaseChanged
 	}
 }
