@@ -8,7 +8,7 @@ using System.Windows.Forms;
 namespace C1.Win.SuperTooltip
 {
     /// <summary>An image a tool tip can show, found by its key.</summary>
-    public class ImageEntry
+    public partial class ImageEntry
     {
         public ImageEntry()
         {
@@ -26,7 +26,7 @@ namespace C1.Win.SuperTooltip
     }
 
     /// <summary>The images of a tool tip.</summary>
-    public class ImageCollection : CollectionBase
+    public partial class ImageCollection : CollectionBase
     {
         public ImageEntry this[int index] => (ImageEntry)List[index];
 

@@ -193,12 +193,12 @@ namespace C1.Win.C1Ribbon.Design
 			_internalChange = false;
 		}
 
-		private void largePresetImageCombo_DrawItem(object sender, DrawItemEventArgs e)
+		private void largePresetImageCombo_DrawItem(object sender, System.Windows.Forms.DrawItemEventArgs e)
 		{
 			PresetImageManager.DrawComboItem(largePresetImageCombo, e);
 		}
 
-		private void smallPresetImageCombo_DrawItem(object sender, DrawItemEventArgs e)
+		private void smallPresetImageCombo_DrawItem(object sender, System.Windows.Forms.DrawItemEventArgs e)
 		{
 			PresetImageManager.DrawComboItem(smallPresetImageCombo, e);
 		}

@@ -1,4 +1,4 @@
-using C1.Win.C1Ribbon.Localization.DesignStrings;
+using static C1.Win.C1Ribbon.Localization.DesignStrings;
 using C1.Win.Localization.Design;
 
 using System;

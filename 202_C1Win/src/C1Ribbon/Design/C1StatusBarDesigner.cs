@@ -13,7 +13,7 @@ namespace C1.Win.C1Ribbon.Design
     using SmartAssembly.Attributes;
     using C1.Framework;
 
-    using C1.Win.C1Ribbon.Localization.DesignStrings;
+    using static C1.Win.C1Ribbon.Localization.DesignStrings;
     using C1.Util.Licensing;
     using C1.Util.Design.ShowtimeService;
     using C1.Util.Design.Floaties;

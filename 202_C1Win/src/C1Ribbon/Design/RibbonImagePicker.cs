@@ -82,7 +82,7 @@ namespace C1.Win.C1Ribbon.Design
 		/// Every row draws the current Value, not the item at e.Index, with the image's type name
 		/// beside it.
 		/// </summary>
-		protected override void OnDrawItem(DrawItemEventArgs e)
+		protected override void OnDrawItem(System.Windows.Forms.DrawItemEventArgs e)
 		{
 			Image img = Value;
 			string name = img == null ? string.Empty : img.GetType().Name;

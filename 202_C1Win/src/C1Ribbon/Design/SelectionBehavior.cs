@@ -63,7 +63,7 @@ namespace C1.Win.C1Ribbon.Design
 						_sh.SelectionService.SetSelectedComponents(new IComponent[] { }, SelectionTypes.Replace);
 						_sh.ItemToAdorn = item;
 						_sh.ItemToSelect = _sh.GetItemToSelect(item);
-						_sh.SelectionService.SetSelectedComponents(new IComponent[] {_sh.ItemToSelect}, SelectionTypes.Replace);
+						_sh.SelectionService.SetSelectedComponents(new IComponent[] {(IComponent)_sh.ItemToSelect}, SelectionTypes.Replace);
 						_sh.ItemToAdorn = null;
 						_sh.ItemToSelect = null;
 						((SelectionGlyph)g).JustSelected = item;

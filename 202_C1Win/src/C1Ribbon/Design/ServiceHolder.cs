@@ -923,7 +923,7 @@ namespace C1.Win.C1Ribbon.Design
     {
       Rectangle r = _xView.GetBounds(toggleGroup.XRibbonElement);
       r = new Rectangle(r.X - 2, r.Y - 7, 15, 15);
-      IRibbonItem owner = toggleGroup.Owner;
+      IRibbonItem owner = ((IRibbonItem)toggleGroup).Owner;
       if (owner is RibbonToolBar || owner is RibbonQat || owner is RibbonConfigToolBar || owner is RibbonTopToolBar || owner is RibbonBottomToolBar)
       {
         // When the toggle group is first in its container, the glyph moves 17 px right, the glyph

@@ -4,7 +4,7 @@ using System.Collections;
 using C1.Util.Design.Floaties;
 using C1.Util.Localization;
 using C1.Framework;
-using C1.Win.C1Ribbon.Localization.DesignStrings;
+using static C1.Win.C1Ribbon.Localization.DesignStrings;
 using System.Windows.Forms;
 using System.Drawing;
 
@@ -225,7 +225,7 @@ namespace C1.Win.C1Ribbon.Design
         /// </summary>
         private void AddItem(RibbonItem item, string description)
         {
-			DesignerTransaction t = _sh.DesignerHost.CreateTransaction(description);
+			System.ComponentModel.Design.DesignerTransaction t = _sh.DesignerHost.CreateTransaction(description);
 			RibbonItemCollection items = _isRightPane ? _statusBar.RightPaneItems : _statusBar.LeftPaneItems;
 			// The item is initialized against the target collection before the change check, so a
 			// refused change has to dispose it.

@@ -4,7 +4,7 @@ using System.ComponentModel.Design;
 using C1.Util.Design.Floaties;
 using C1.Util.Localization;
 using C1.Framework;
-using C1.Win.C1Ribbon.Localization.DesignStrings;
+using static C1.Win.C1Ribbon.Localization.DesignStrings;
 using System.Windows.Forms;
 using System.Drawing;
 using System.Xml;

@@ -8,8 +8,8 @@ using System.Windows.Forms.Design;
 using SmartAssembly.Attributes;
 using C1.Win.C1Ribbon.Classes;
 using C1.Win.C1Ribbon.Localization;
-using C1.Win.C1SuperTooltip;
-using C1.Win.C1SuperTooltip.Design;
+using C1.Win.SuperTooltip;
+using C1.Win.SuperTooltip.Design;
 using C1.Win.Design;
 
 namespace C1.Win.C1Ribbon.Design

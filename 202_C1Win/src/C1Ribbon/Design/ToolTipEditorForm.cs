@@ -6,8 +6,8 @@ using System.IO;
 using System.Windows.Forms;
 using C1.Win.C1Ribbon.Classes;
 using C1.Win.C1Ribbon.Localization;
-using C1.Win.C1SuperTooltip;
-using C1.Win.C1SuperTooltip.Design;
+using C1.Win.SuperTooltip;
+using C1.Win.SuperTooltip.Design;
 using System.Xml;
 
 namespace C1.Win.C1Ribbon.Design

@@ -7,7 +7,7 @@ using System.Windows.Forms;
 using System.Windows.Forms.Design;
 using C1.Util.Design;
 using C1.Util.Design.Floaties;
-using C1.Win.C1Ribbon.Localization.DesignStrings;
+using static C1.Win.C1Ribbon.Localization.DesignStrings;
 
 namespace C1.Win.C1Ribbon.Design
 {
