@@ -16,3 +16,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.RulesManager.Design.Server")]
 [assembly: InternalsVisibleTo("C1.Win.Input.Pickers.Design.Server")]
 [assembly: InternalsVisibleTo("C1.Win.FlexGrid.BandedView.Design.Server")]
+[assembly: InternalsVisibleTo("C1.Win.Schedule.Design.Server")]

@@ -9,7 +9,7 @@ using System.Reflection;
 
 namespace Microsoft.DotNet.DesignTools.Designers.Actions
 {
-    public class DesignerActionList
+    public partial class DesignerActionList
     {
         public DesignerActionList(IComponent component) => Component = component;
 
@@ -93,7 +93,7 @@ namespace Microsoft.DotNet.DesignTools.Designers.Actions
     }
 
     /// <summary>The host's smart-tag panel: which components have their panel shown.</summary>
-    public class DesignerActionUIService
+    public partial class DesignerActionUIService
     {
         private readonly HashSet<IComponent> _shown = new HashSet<IComponent>();
 

@@ -81,7 +81,7 @@ namespace Microsoft.DotNet.DesignTools.Services
                 if (property.SerializationVisibility == DesignerSerializationVisibility.Hidden) continue;
                 var value = Read(property, target);
                 if (property.SerializationVisibility == DesignerSerializationVisibility.Content)
-                    Snapshot(value, restore, visited, depth + 1, changed);
+                    SnapshotContent(property, target, value, restore, visited, depth, changed);
                 else if (!property.IsReadOnly)
                 {
                     changed.Add(() => !Equals(Read(property, target), value));

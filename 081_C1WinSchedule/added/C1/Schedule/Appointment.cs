@@ -28,7 +28,7 @@ namespace C1.Schedule
     /// A scheduled event: subject, time span and reminder.
     /// </summary>
     [Serializable]
-    public partial class Appointment
+    public partial class Appointment : BasePersistableObject
     {
         private Guid _id = Guid.NewGuid();
         private string _subject = string.Empty;

@@ -48,7 +48,7 @@ namespace C1.Schedule
     /// <summary>
     /// Keeps the appointments of a storage.
     /// </summary>
-    public class AppointmentStorage : ObjectStorageBase
+    public partial class AppointmentStorage : BaseStorage<Appointment, AppointmentMappingCollection>
     {
         private readonly AppointmentCollection _appointments = new AppointmentCollection();
 
@@ -58,11 +58,11 @@ namespace C1.Schedule
         }
 
         /// <summary>
-        /// Re-reads the appointments: every appointment is reported changed.
+        /// Re-reads the appointments: from the data source when bound, else every appointment is reported changed.
         /// </summary>
         public void ResetBindings(bool metadataChanged)
         {
-            _appointments.RefreshData(false);
+            if (DataSource != null) base.ResetBindings(metadataChanged); else _appointments.RefreshData(false);
         }
     }
 

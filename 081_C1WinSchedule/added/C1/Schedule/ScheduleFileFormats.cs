@@ -10,7 +10,7 @@ using System.Xml;
 
 namespace C1.Schedule
 {
-    internal static class ScheduleFileFormats
+    internal static partial class ScheduleFileFormats
     {
         private static readonly CultureInfo Inv = CultureInfo.InvariantCulture;
 

@@ -314,9 +314,9 @@ namespace C1.Schedule
     }
 
     /// <summary>
-    /// The base of the storages of a schedule: initialization brackets while the designer code sets them up.
+    /// The base of the storages of a schedule: a binding source (Part208.Binding.cs) with initialization brackets while the designer code sets them up.
     /// </summary>
-    public abstract class ObjectStorageBase : ISupportInitialize
+    public abstract class ObjectStorageBase : C1BindingSource, ISupportInitialize
     {
         private int _initCount;
 
@@ -344,49 +344,49 @@ namespace C1.Schedule
         }
     }
 
-    public class LabelStorage : ObjectStorageBase
+    public class LabelStorage : BaseStorage<Label, LabelMappingCollection>
     {
         private readonly LabelCollection _labels;
 
         public LabelStorage()
         {
-            _labels = new LabelCollection(this);
+            Objects = _labels = new LabelCollection(this);
         }
 
         public LabelCollection Labels { get { return _labels; } }
     }
 
-    public class StatusStorage : ObjectStorageBase
+    public class StatusStorage : BaseStorage<Status, StatusMappingCollection>
     {
         private readonly StatusCollection _statuses;
 
         public StatusStorage()
         {
-            _statuses = new StatusCollection(this);
+            Objects = _statuses = new StatusCollection(this);
         }
 
         public StatusCollection Statuses { get { return _statuses; } }
     }
 
-    public class CategoryStorage : ObjectStorageBase
+    public class CategoryStorage : BaseStorage<Category, CategoryMappingCollection>
     {
         private readonly CategoryCollection _categories;
 
         public CategoryStorage()
         {
-            _categories = new CategoryCollection(this);
+            Objects = _categories = new CategoryCollection(this);
         }
 
         public CategoryCollection Categories { get { return _categories; } }
     }
 
-    public class ResourceStorage : ObjectStorageBase
+    public class ResourceStorage : BaseStorage<Resource, ResourceMappingCollection>
     {
         private readonly ResourceCollection _resources;
 
         public ResourceStorage()
         {
-            _resources = new ResourceCollection(this);
+            Objects = _resources = new ResourceCollection(this);
         }
 
         public ResourceCollection Resources { get { return _resources; } }
@@ -395,13 +395,13 @@ namespace C1.Schedule
     /// <summary>
     /// Holds contacts: the contacts appointments link to, or (as the owner storage) the owners of the schedule.
     /// </summary>
-    public class ContactStorage : ObjectStorageBase
+    public class ContactStorage : BaseStorage<Contact, ContactMappingCollection>
     {
         private readonly ContactCollection _contacts;
 
         public ContactStorage()
         {
-            _contacts = new ContactCollection(this);
+            Objects = _contacts = new ContactCollection(this);
         }
 
         public ContactCollection Contacts { get { return _contacts; } }

@@ -342,7 +342,7 @@ namespace C1.Win.Schedule.Design.Server.Designers
                     // marked dirty afterwards.
                     if (Schedule.Theme.TitleText != value)
                     {
-                        _designer.SetPropertyValue(Schedule.Theme, value, nameof(BaseTheme.TitleText), "Set Theme TitleText");
+                        _designer.SetPropertyValue(Schedule.Theme, value, nameof(ScheduleTheme.TitleText), "Set Theme TitleText");
                         DirtyTheme();
                         _designerActionUIService?.Refresh(Schedule);
                     }
