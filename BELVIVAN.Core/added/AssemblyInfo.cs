@@ -14,3 +14,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("BELVIVAN.Schedule")]
 [assembly: InternalsVisibleTo("BELVIVAN.Chart")]
 [assembly: InternalsVisibleTo("BELVIVAN.Chart.Finance")]
+[assembly: InternalsVisibleTo("BELVIVAN.Grid")]

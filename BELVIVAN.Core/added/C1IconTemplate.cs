@@ -9,7 +9,7 @@ namespace BELVIVAN.Core
     /// <summary>
     /// Represents a template for a <see cref="C1Icon"/>.
     /// </summary>
-    public class C1IconTemplate : DataTemplate
+    public partial class C1IconTemplate : DataTemplate
     {
         private Func<C1Icon> _createIcon;
 

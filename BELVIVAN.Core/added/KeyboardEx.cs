@@ -4,7 +4,7 @@ using System.Windows.Input;
 
 namespace BELVIVAN.Core
 {
-    internal static class KeyboardEx
+    internal static partial class KeyboardEx
     {
         /// <summary>
         /// The key of the event; for a key pressed with Alt (which WPF reports as Key.System), the key itself.

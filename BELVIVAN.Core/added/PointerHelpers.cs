@@ -13,7 +13,7 @@ namespace BELVIVAN.Core
     /// Provides information about a user input event.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public class GaldaZoEventArgs : EventArgs
+    public partial class GaldaZoEventArgs : EventArgs
     {
         public GaldaZoEventArgs(UIElement element, MouseEventArgs originalArgs)
         {
@@ -91,7 +91,7 @@ namespace BELVIVAN.Core
     /// <summary>
     /// Provides data for the C1TapHelper's Tapped event.
     /// </summary>
-    public class C1TappedEventArgs : GaldaZoEventArgs
+    public partial class C1TappedEventArgs : GaldaZoEventArgs
     {
         public C1TappedEventArgs(UIElement element, MouseEventArgs originalArgs, bool isDown)
             : base(element, originalArgs)
@@ -170,7 +170,7 @@ namespace BELVIVAN.Core
     /// <summary>
     /// Raises Tapped when the left button is pressed and released on an element without moving away.
     /// </summary>
-    public class C1TapHelper
+    public partial class C1TapHelper
     {
         // The mouse may move this far between press and release and still tap.
         private const double Threshold = 3;
@@ -230,17 +230,17 @@ namespace BELVIVAN.Core
     /// <summary>
     /// Raises DragStarted, DragDelta and DragCompleted as the left button moves an element's content.
     /// </summary>
-    public class C1DragHelper
+    public partial class C1DragHelper
     {
         private const double DefaultThreshold = 3;
         private readonly UIElement _element;
-        private readonly C1DragHelperMode _mode;
-        private readonly double _threshold;
+        private C1DragHelperMode _mode;
+        private double _threshold;
         private Point? _origin;
         private Point _last;
         private bool _dragging;
 
-        private readonly bool _captureOnPress;
+        private bool _captureOnPress;
 
         /// <summary>
         /// Watches the element's left button (the right one with useRightButton); the drag starts once the mouse
@@ -268,6 +268,8 @@ namespace BELVIVAN.Core
 
         private void OnPressed(object sender, MouseButtonEventArgs e)
         {
+            if (!RaiseDragPreview(e))
+                return;
             _origin = _last = e.GetPosition(null);
             if (_captureOnPress)
             {

@@ -9,7 +9,7 @@ namespace BELVIVAN.Core
     /// <summary>
     /// Wraps a FrameworkElement to provide utilities that depend on the current theme.
     /// </summary>
-    internal class ThemeEx
+    internal partial class ThemeEx
     {
         private FrameworkElement _context;
 

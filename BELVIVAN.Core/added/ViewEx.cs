@@ -8,7 +8,7 @@ using System.Windows.Media;
 
 namespace BELVIVAN.Core
 {
-    internal static class ViewEx
+    internal static partial class ViewEx
     {
         /// <summary>
         /// Asks WPF to render the element again.

@@ -3,3 +3,4 @@ using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("C1.Blazor.Grid")]
 [assembly: InternalsVisibleTo("C1.WinUI.Grid")]
+[assembly: InternalsVisibleTo("BELVIVAN.Grid")]

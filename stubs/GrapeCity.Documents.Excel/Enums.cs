@@ -9,6 +9,9 @@ namespace GrapeCity.Documents.Excel
         // Named by the Blazor grid's export (193); Save writes only Xlsx.
         Csv,
         Pdf,
+        // Named by the WPF grid's export (146), which writes no gradients for them; Save writes only Xlsx.
+        SpreadsheetMLXml,
+        Html,
     }
 
     public enum HorizontalAlignment
@@ -197,6 +200,25 @@ namespace GrapeCity.Documents.Excel
         PaperEnvelopePRC8Rotated = 116,
         PaperEnvelopePRC9Rotated = 117,
         PaperEnvelopePRC10Rotated = 118,
+        // The names of the WPF grid's export (146) for the paper kinds it maps; same numbers as the file format's.
+        PaperStandard1014 = 16,
+        PaperStandard1117 = 17,
+        PaperC = 24,
+        PaperD = 25,
+        PaperE = 26,
+        PaperStandard911 = 44,
+        PaperStandard1011 = 45,
+        PaperStandard1511 = 46,
+        PaperEnvelopeInvite = 47,
+        PaperB5Transverse = 62,
+        PaperB4JISRotated = 79,
+        PaperB5JISRotated = 80,
+        PaperStandard1211 = 90,
+        PaperEnvelopeYou4 = 91,
+        PaperEnvelopeYou4Rotated = 92,
+        PaperPRC16K = 93,
+        PaperPRC32K = 94,
+        PaperPRC32KBig = 95,
     }
 }
 
