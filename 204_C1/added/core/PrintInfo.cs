@@ -1,7 +1,7 @@
-// PrintInfo: the grid's print settings (page header/footer styles) and its entry to the print engine; no part
-// of the tree holds it. Members are the ones the grid and its layout blob call. The print document engine
-// (src/TalreNex, PrintForm*.cs, C1OwnerDrawPrint.cs) is not in the build yet, so printing itself answers
-// NotSupportedException until it joins (see NOTES.md).
+// PrintInfo: the grid's print settings (page header/footer and their styles, the column headers repeated on every
+// page, the preview form) and its entry to the print engine; no part of the tree holds it. Members are the ones the
+// grid, its layout blob and the preview (PrintForm.2.cs) call. The grid is laid out as a print document
+// (C1PrintTrueDBGridNew) that the engine (src/TalreNex) generates into pages and saves as a stream.
 using System;
 using System.ComponentModel;
 using System.IO;
@@ -12,7 +12,12 @@ namespace C1.Win.TrueDBGrid
 	[TypeConverter(typeof(ExpandableObjectConverter))]
 	public class PrintInfo
 	{
-		private C1TrueDBGrid _grid;
+		internal C1TrueDBGrid _grid;
+		private string _pageHeader = string.Empty;
+		private string _pageFooter = string.Empty;
+		private bool _repeatColumnHeaders = true;
+		private string _previewFormClassName = string.Empty;
+		private string _progressText = string.Empty;
 		internal Style _pageHeaderStyle;
 		internal Style _pageFooterStyle;
 
@@ -42,10 +47,65 @@ namespace C1.Win.TrueDBGrid
 			_pageFooterStyle.HorizontalAlignment = AlignHorzEnum.Center;
 		}
 
+		/// <summary>The text at the top of every page: "\t" separates its left, centre and right parts, "\p" is the
+		/// page number and "\P" the page count.</summary>
+		[DefaultValue("")]
+		public string PageHeader
+		{
+			get { return _pageHeader; }
+			set { _pageHeader = value ?? string.Empty; }
+		}
+
+		/// <summary>The text at the bottom of every page (the same tags as PageHeader).</summary>
+		[DefaultValue("")]
+		public string PageFooter
+		{
+			get { return _pageFooter; }
+			set { _pageFooter = value ?? string.Empty; }
+		}
+
+		/// <summary>Whether the column headers are printed again at the top of every page.</summary>
+		[DefaultValue(true)]
+		public bool RepeatColumnHeaders
+		{
+			get { return _repeatColumnHeaders; }
+			set { _repeatColumnHeaders = value; }
+		}
+
+		/// <summary>The full name of the form (derived from PrintForm) the preview is shown in; empty: PrintForm.</summary>
+		[DefaultValue("")]
+		public string PreviewFormClassName
+		{
+			get { return _previewFormClassName; }
+			set { _previewFormClassName = value ?? string.Empty; }
+		}
+
+		/// <summary>The last progress text of a print or preview (preparing, rendering the document).</summary>
+		internal string ProgressText
+		{
+			get { return _progressText; }
+		}
+
+		/// <summary>Reports the progress of a print or preview.</summary>
+		internal void SetProgressText(string text)
+		{
+			_progressText = text ?? string.Empty;
+		}
+
+		/// <summary>The grid laid out as a print document (its pages are generated on first use of Pages).</summary>
+		internal C1.TalreNex.C1PrintDocument MakeDocument()
+		{
+			return new C1PrintTrueDBGridNew(this).CreateDocument();
+		}
+
 		/// <summary>The grid laid out as a print document, as a stream (<paramref name="binary"/>: the binary form).</summary>
 		internal Stream PrintToStream(bool binary)
 		{
-			throw new NotSupportedException("The grid's print document engine is not part of this build.");
+			C1.TalreNex.C1PrintDocument doc = MakeDocument();
+			MemoryStream stream = new MemoryStream();
+			doc.Save(stream, binary ? C1.TalreNex.C1DocumentFormatEnum.C1db : C1.TalreNex.C1DocumentFormatEnum.C1d);
+			stream.Position = 0;
+			return stream;
 		}
 	}
 }

@@ -28,7 +28,7 @@ namespace C1.TalreNex
 {
     [Obfuscation(Exclude = true, ApplyToMembers = false)]
     [DoNotObfuscate]
-    internal class C1PrintDocument : IDisposable, IStyleOwner, ICollectionOwner, IDocumentLocation, IC1FormatVersionProvider, IC1NativeSerializable
+    internal partial class C1PrintDocument : IDisposable, IStyleOwner, ICollectionOwner, IDocumentLocation, IC1FormatVersionProvider, IC1NativeSerializable
     {
         #region ** fields
 

@@ -193,6 +193,7 @@ namespace C1.Win.TrueDBGrid
 			BackgroundPictureDrawModeEnum imageAlign)
 		{
 			RenderImage newImage = new RenderImage(_doc);
+			newImage.Image = image;
 
 			// check image align
 			switch (imageAlign)

@@ -1,0 +1,30 @@
+using System.Linq;
+using C1.FenleVel;
+using Xunit;
+
+namespace FenleVel.Tests
+{
+    /// <summary>The print document engine of C1.FenleVel (204's engine files read under this namespace).</summary>
+    public class DocumentTests
+    {
+        [Fact]
+        public void TableRowsFlowIntoPagesWithTheirHeader()
+        {
+            var doc = new C1PrintDocument();
+            var table = new RenderTable(doc);
+            table.Cells[0, 0].Text = "No";
+            table.Cells[0, 1].Text = "Item";
+            for (int r = 1; r <= 120; r++)
+            {
+                table.Cells[r, 0].Text = r.ToString();
+                table.Cells[r, 1].Text = "item " + r;
+            }
+            table.RowGroups[0, 1].Header = TableHeaderEnum.All;
+            doc.Body.Children.Add(table);
+            Assert.True(doc.Pages.Count > 1);
+            Assert.All(doc.Pages, p => Assert.Equal(new[] { "No", "Item" }, p.GetText().Take(2)));
+            var numbers = doc.Pages.SelectMany(p => p.GetText().Skip(2).Where((t, i) => i % 2 == 0)).Select(int.Parse);
+            Assert.Equal(Enumerable.Range(1, 120), numbers);
+        }
+    }
+}
