@@ -4,3 +4,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("Pdf.Tests")]
 [assembly: InternalsVisibleTo("PdfExample")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Document")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("FenleVel.Tests")]

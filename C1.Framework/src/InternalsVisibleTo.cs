@@ -37,3 +37,4 @@ using System.Runtime.CompilerServices;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.FenleVel")]
 [assembly: InternalsVisibleTo("C1.Win.Ribbon")]
 [assembly: InternalsVisibleTo("C1.Win.C1ReportDesigner")]
+[assembly: InternalsVisibleTo("C1.Win.FenleVel")]

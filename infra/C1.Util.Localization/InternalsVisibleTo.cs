@@ -45,3 +45,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.FlexReport")]
 [assembly: InternalsVisibleTo("C1.Win.Ribbon")]
 [assembly: InternalsVisibleTo("C1.Win.C1ReportDesigner")]
+[assembly: InternalsVisibleTo("C1.Win.FenleVel")]
