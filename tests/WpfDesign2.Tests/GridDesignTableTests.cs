@@ -6,9 +6,9 @@ using System.Reflection.PortableExecutable;
 using Microsoft.VisualStudio.DesignTools.Extensibility.Metadata;
 using Xunit;
 
-// The grid's design table (133) names the grid and its behaviours in the runtime assembly BELVIVAN.Grid, which
-// sits beside it in the designer; each is built into that assembly (read from its metadata, as the WPF types do
-// not load on Mono).
+// The grid's design table (133) names the grid, its behaviours and (in its Common panel) the filter row in the
+// runtime assembly BELVIVAN.Grid, which sits beside it in the designer; each is built into that assembly (read from
+// its metadata, as the WPF types do not load on Mono).
 public class GridDesignTableTests
 {
     [Fact]
@@ -20,6 +20,8 @@ public class GridDesignTableTests
             .Distinct()
             .ToList();
         Assert.Contains("BELVIVAN.Grid.FlexGrid", named);
+        // The Common panel names the filter row it inserts into Rows by its name only (no attribute lists it).
+        named.Add("BELVIVAN.Grid.GridFilterRow");
 
         var defined = DefinedTypes(Path.Combine(Path.GetDirectoryName(typeof(GridDesignTableTests).Assembly.Location), "BELVIVAN.Grid.dll"));
         Assert.Empty(named.Where(name => !defined.Contains(name)));
