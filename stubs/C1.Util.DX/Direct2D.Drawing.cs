@@ -42,7 +42,7 @@ namespace C1.Util.DX.Direct2D
         public float RadiusX, RadiusY;
     }
 
-    public struct StrokeStyleProperties
+    public partial struct StrokeStyleProperties
     {
         public DashStyle DashStyle;
     }
@@ -110,9 +110,9 @@ namespace C1.Util.DX.Direct2D
         internal abstract SD.Brush CreateGdiBrush();
     }
 
-    public class SolidColorBrush : Brush
+    public partial class SolidColorBrush : Brush
     {
-        readonly ColorF _color;
+        ColorF _color;
 
         SolidColorBrush(ColorF color) { _color = color; }
 
@@ -296,7 +296,7 @@ namespace C1.Util.DX.Direct2D
     }
 
     /// <summary>A bitmap the device context can draw.</summary>
-    public class Bitmap : ComObject
+    public partial class Bitmap : ComObject
     {
         internal Bitmap(SD.Bitmap image) { Image = image; }
         internal SD.Bitmap Image { get; private set; }
@@ -480,6 +480,8 @@ namespace C1.Util.DX.Direct2D
                 pen = new SD.Pen(b, strokeWidth);
             if (strokeStyle != null)
                 strokeStyle.Apply(pen);
+            if (strokeStyle != null)
+                strokeStyle.ApplyShape(pen);
             return pen;
         }
 

@@ -17,7 +17,7 @@ namespace C1.Util.DX
             return new ColorF(unchecked((uint)((a << 24) | (r << 16) | (g << 8) | b)));
         }
 
-        internal SD.Color ToColor()
+        public SD.Color ToColor()
         {
             return SD.Color.FromArgb(ToArgb());
         }
@@ -50,14 +50,14 @@ namespace C1.Util.DX
         }
     }
 
-    public struct Point2F
+    public partial struct Point2F
     {
         public Point2F(float x, float y) { X = x; Y = y; }
         public float X, Y;
     }
 
     /// <summary>A rectangle given by its left, top, width and height.</summary>
-    public struct RectF
+    public partial struct RectF
     {
         public RectF(float x, float y, float width, float height) { X = x; Y = y; Width = width; Height = height; }
         public float X, Y, Width, Height;
@@ -80,7 +80,7 @@ namespace C1.Util.DX
     }
 
     /// <summary>A 2D affine transform: x' = x*M11 + y*M21 + M31, y' = x*M12 + y*M22 + M32.</summary>
-    public struct Matrix3x2
+    public partial struct Matrix3x2
     {
         public float M11, M12, M21, M22, M31, M32;
 

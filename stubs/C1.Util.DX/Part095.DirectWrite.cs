@@ -63,6 +63,12 @@ namespace C1.Util.DX
             _length = newLength;
         }
 
+        /// <summary>Makes room for at least length items, keeping the items held (as <see cref="CheckLength"/>).</summary>
+        public void EnsureHasLength(int length)
+        {
+            CheckLength(length);
+        }
+
         /// <summary>The address of the item at the index.</summary>
         public static IntPtr operator +(MemBlock block, int index)
         {
@@ -97,6 +103,12 @@ namespace C1.Util.DX
     {
         public FloatMemBlock() : base(sizeof(float)) { }
         public FloatMemBlock(int length) : base(sizeof(float), length) { }
+
+        public float this[int index]
+        {
+            get { return BitConverter.ToSingle(BitConverter.GetBytes(Marshal.ReadInt32(this + index)), 0); }
+            set { Marshal.WriteInt32(this + index, BitConverter.ToInt32(BitConverter.GetBytes(value), 0)); }
+        }
     }
 
     /// <summary>A block of 16-bit unsigned integers.</summary>
@@ -104,6 +116,12 @@ namespace C1.Util.DX
     {
         public UshortMemBlock() : base(sizeof(ushort)) { }
         public UshortMemBlock(int length) : base(sizeof(ushort), length) { }
+
+        public ushort this[int index]
+        {
+            get { return (ushort)Marshal.ReadInt16(this + index); }
+            set { Marshal.WriteInt16(this + index, unchecked((short)value)); }
+        }
     }
 
     /// <summary>The result code of a call.</summary>

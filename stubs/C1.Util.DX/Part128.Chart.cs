@@ -275,9 +275,9 @@ namespace C1.Util.DX.Direct3D9
 
 namespace C1.Util.DX.WIC
 {
-    public enum BitmapDitherType { None, Ordered4x4, Ordered8x8, Ordered16x16, Spiral4x4, Spiral8x8, DualSpiral4x4, DualSpiral8x8, ErrorDiffusion }
+    public enum BitmapDitherType { None, DitherTypeNone = None, Ordered4x4, Ordered8x8, Ordered16x16, Spiral4x4, Spiral8x8, DualSpiral4x4, DualSpiral8x8, ErrorDiffusion }
 
-    public enum BitmapPaletteType { Custom, MedianCut, FixedBW, FixedHalftone8, FixedHalftone27, FixedHalftone64, FixedHalftone125, FixedHalftone216, FixedWebPalette, FixedHalftone252, FixedHalftone256, FixedGray4, FixedGray16, FixedGray256 }
+    public enum BitmapPaletteType { Custom, PaletteTypeCustom = Custom, MedianCut, FixedBW, FixedHalftone8, FixedHalftone27, FixedHalftone64, FixedHalftone125, FixedHalftone216, FixedWebPalette, FixedHalftone252, FixedHalftone256, FixedGray4, FixedGray16, FixedGray256 }
 
     /// <summary>The WIC factory of the newer interface; the same factory here.</summary>
     public class ImagingFactory2 : ImagingFactory

@@ -10,7 +10,7 @@ using SDI = System.Drawing.Imaging;
 namespace C1.Util.DX
 {
     /// <summary>A 32-bit boolean as the native calls take it.</summary>
-    public struct Bool
+    public partial struct Bool
     {
         readonly int _value;
 

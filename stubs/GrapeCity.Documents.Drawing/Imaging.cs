@@ -8,7 +8,7 @@ using System.Runtime.InteropServices;
 namespace GrapeCity.Documents.Imaging
 {
     /// <summary>A 32-bit premultiplied-free BGRA bitmap whose pixels live in pinned memory.</summary>
-    public class GcBitmap : GrapeCity.Documents.Drawing.IImage
+    public partial class GcBitmap : GrapeCity.Documents.Drawing.IImage
     {
         private byte[] _data;
         private GCHandle _handle;

@@ -12,7 +12,7 @@ namespace C1.Win.Document
     public partial class C1Image
     {
         /// <summary>A stream over the encoded image (PNG for a bitmap given without data).</summary>
-        public Stream GetData()
+        public MemoryStream GetData()
         {
             var data = Data;
             return data == null ? null : new MemoryStream(data, false);
@@ -67,7 +67,7 @@ namespace C1.Win.Document.Util
     /// Draws RTF text into a rectangle given in twips. The RTF is read by a RichTextBox; its text is drawn
     /// paragraph by paragraph with the font and colour of each paragraph's start, wrapped to the rectangle.
     /// </summary>
-    internal class C1RichText : IDisposable
+    internal partial class C1RichText : IDisposable
     {
         private readonly RichTextBox _richTextBox = new RichTextBox();
 

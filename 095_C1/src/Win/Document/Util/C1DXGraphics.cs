@@ -22,7 +22,7 @@ namespace C1.Win.Document.Util
     /// Enables drawing onto a Direct2D device context.
     /// </summary>
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-    public class C1DXGraphics : C1Graphics, IC1TextMeasurementContext, IC1DXTextLayoutOwner
+    public partial class C1DXGraphics : C1Graphics, IC1TextMeasurementContext, IC1DXTextLayoutOwner
     {
         #region DWRITE_GLYPH_RUN
         struct DWRITE_GLYPH_RUN
@@ -385,13 +385,13 @@ namespace C1.Win.Document.Util
             public void AddArc(ArcSegment arcSegment)
             {
                 C1.Util.DX.Direct2D.ArcSegment s = default(C1.Util.DX.Direct2D.ArcSegment);
-                s.ArcSize = arcSegment.ArcSize;
+                s.ArcSize = (C1.Util.DX.Direct2D.ArcSize)arcSegment.ArcSize;
                 s.Point.X = (float)arcSegment.Point.X;
                 s.Point.Y = (float)arcSegment.Point.Y;
                 s.RotationAngle = arcSegment.RotationAngle;
                 s.Size.Width = (float)arcSegment.Size.Width;
                 s.Size.Height = (float)arcSegment.Size.Height;
-                s.SweepDirection = arcSegment.SweepDirection;
+                s.SweepDirection = (C1.Util.DX.Direct2D.SweepDirection)arcSegment.SweepDirection;
                 _geometrySink.AddArc(s);
             }
             public void AddLine(Point pointTo)
@@ -1011,7 +1011,7 @@ namespace C1.Win.Document.Util
             Guid containerFormat = ContainerFormatGuids.Png;
             // The stream is not disposed here, because it becomes the data of the returned image.
             MemoryStream stream = new MemoryStream();
-            WicStream d=WicStream.Create(_imagingFactory, stream);
+            C1.Util.DX.Storage.WicStream d=C1.Util.DX.Storage.WicStream.Create(_imagingFactory, stream);
             var encoder = BitmapEncoder.Create(_imagingFactory, containerFormat);
 
             encoder.Initialize(d);
@@ -1258,9 +1258,9 @@ namespace C1.Win.Document.Util
         {
             StrokeStyleProperties strokeStyleProps = new StrokeStyleProperties
             {
-                StartCap = penStyle.StartCap,
-                EndCap = penStyle.EndCap,
-                DashCap = penStyle.DashCap
+                StartCap = (C1.Util.DX.Direct2D.CapStyle)penStyle.StartCap,
+                EndCap = (C1.Util.DX.Direct2D.CapStyle)penStyle.EndCap,
+                DashCap = (C1.Util.DX.Direct2D.CapStyle)penStyle.DashCap
             };
             switch (penStyle.LineJoin)
             {
@@ -1613,7 +1613,7 @@ namespace C1.Win.Document.Util
             // This matches exactly the properties that GetPen bakes into its cached stroke styles
             // (flat caps, square dash cap, miter join, limit 10, no offset, no custom pattern).
             // When it returns true, a cached pen gives the same result as a freshly created one.
-            return penStyle.StartCap == LineCap.Flat && penStyle.EndCap == LineCap.Flat && penStyle.DashCap == CapStyle.Square &&
+            return penStyle.StartCap == CapStyle.Flat && penStyle.EndCap == CapStyle.Flat && penStyle.DashCap == CapStyle.Square &&
                     penStyle.LineJoin == LineJoin.Miter && penStyle.MiterLimit == 10 && penStyle.DashOffset == 0 && penStyle.DashPattern == null;
         }
 
