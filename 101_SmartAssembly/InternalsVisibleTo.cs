@@ -64,4 +64,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Ribbon")]
 [assembly: InternalsVisibleTo("C1.Win.C1ReportDesigner")]
 [assembly: InternalsVisibleTo("C1.Win.Schedule.Design.Server")]
+[assembly: InternalsVisibleTo("BELVIVAN.GanttView")]
 [assembly: InternalsVisibleTo("C1.Win.FenleVel")]

@@ -12,7 +12,7 @@ using System.Runtime.CompilerServices;
 
 namespace BELVIVAN.Localization
 {
-    public static class C1Localizer
+    public static partial class C1Localizer
     {
         private static readonly Dictionary<string, ResourceManager> _managers = new Dictionary<string, ResourceManager>();
         private static CultureInfo _defaultCulture;

@@ -9,7 +9,6 @@ using BELVIVAN.Input;
 using BELVIVAN.ColorPicker;
 using System.Linq;
 using BELVIVAN.Localization;
-using BELVIVAN.Theming;
 using System.Drawing.Imaging;
 using System.Drawing;
 using System.Text;

@@ -3,7 +3,6 @@ using BELVIVAN;
 using BELVIVAN.Core;
 using BELVIVAN.Input;
 using BELVIVAN.Localization;
-using BELVIVAN.Theming;
 using System;
 using System.Linq;
 using System.Text;

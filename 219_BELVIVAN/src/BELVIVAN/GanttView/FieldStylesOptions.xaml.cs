@@ -2,7 +2,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
 using C1.GanttView;
-using BELVIVAN.Theming;
 
 namespace BELVIVAN.GanttView
 {

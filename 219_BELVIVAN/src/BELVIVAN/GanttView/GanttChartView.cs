@@ -1,6 +1,5 @@
 using C1.GanttView;
 using BELVIVAN.Core;
-using BELVIVAN.GanttView.Properties;
 using BELVIVAN.Grid;
 using BELVIVAN.Localization;
 using System;

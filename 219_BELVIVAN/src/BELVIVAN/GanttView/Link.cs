@@ -21,7 +21,7 @@ namespace BELVIVAN.GanttView
 		/// Each call adds new child elements; callers must clear the container before redrawing, or
 		/// shapes pile up.
 		/// </summary>
-		abstract internal void Draw(Point scrollPos, Grid container);
+		abstract internal void Draw(Point scrollPos, System.Windows.Controls.Grid container);
 
 		internal LinkItem(Predecessor predecessor, double x, double y)
 		{
@@ -68,7 +68,7 @@ namespace BELVIVAN.GanttView
 		/// <summary>
 		/// Draws itself into the given container.
 		/// </summary>
-		internal override void Draw(Point scrollPos, Grid container)
+		internal override void Draw(Point scrollPos, System.Windows.Controls.Grid container)
 		{
 			// One-pixel square placed at X - 1, so for X = 10 it covers the pixel from 9 to 10.
 			Rectangle r1 = new Rectangle
@@ -107,7 +107,7 @@ namespace BELVIVAN.GanttView
 			get { return _y2; }
 			set { _y2 = value; }
 		}
-		internal override void Draw(Point scrollPos, Grid container)
+		internal override void Draw(Point scrollPos, System.Windows.Controls.Grid container)
 		{
 			// Stroke thickness is left at the WPF default; the coordinates are absolute, with the
 			// line's margin at zero.
@@ -142,7 +142,7 @@ namespace BELVIVAN.GanttView
 			get { return _direction; }
 			set { _direction = value; }
 		}
-		internal override void Draw(Point scrollPos, Grid container)
+		internal override void Draw(Point scrollPos, System.Windows.Controls.Grid container)
 		{
 			TextBlock tb = new TextBlock();
 			tb.Foreground = new SolidColorBrush(Color);

@@ -749,7 +749,7 @@ namespace BELVIVAN.GanttView
         /// the chart's current scroll position. Indexes beyond the prepared rows are ignored, and
         /// hidden rows draw nothing.
         /// </summary>
-        internal void DrawRow(int rowIndex, Grid container)
+        internal void DrawRow(int rowIndex, System.Windows.Controls.Grid container)
         {
             if (_links.Length <= rowIndex)
                 return;

@@ -1,7 +1,6 @@
 using C1.GanttView;
 using BELVIVAN.Core;
 using BELVIVAN.DateTimeEditors;
-using BELVIVAN.Theming;
 using System;
 using System.Collections.Generic;
 using System.Linq;

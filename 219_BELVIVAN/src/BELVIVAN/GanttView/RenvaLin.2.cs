@@ -7,7 +7,6 @@ using System.Windows.Media;
 using C1.GanttView;
 using C1.Schedule;
 using C1.Schedule.Localization;
-using C1.Schedule.Preview;
 using BELVIVAN;
 using BELVIVAN.Core;
 using BELVIVAN.Grid;

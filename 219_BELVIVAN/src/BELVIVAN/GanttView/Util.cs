@@ -12,7 +12,6 @@ using System.Windows;
 using System.Globalization;
 using System.Text.RegularExpressions;
 using System.Runtime.InteropServices;
-using C1.DataCollection.BindingList;
 
 namespace BELVIVAN.GanttView
 {

@@ -3,7 +3,6 @@ using C1.GanttView;
 using BELVIVAN;
 using BELVIVAN.Core;
 using BELVIVAN.Input;
-using BELVIVAN.Theming;
 using BELVIVAN.Localization;
 using System;
 using System.Text;

@@ -4,10 +4,8 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Windows;
 using System.Xml;
-using C1.Data.Collections;
 using C1.Schedule.Localization;
 using BELVIVAN.Localization;
-using BELVIVAN.GridControl;
 using BELVIVAN.GanttView;
 
 namespace C1.GanttView

@@ -1,0 +1,22 @@
+// Written from the callers in this part: the tool bar of the Gantt view's template ("MainToolBar") and its toggle
+// tools, which the view finds by name and checks. No part holds the WPF ribbon's tool strip; WPF's ToolBar and
+// ToggleButton give what the view calls (DataContext, IsEnabled, FindName; IsChecked).
+using System.Windows.Controls;
+using System.Windows.Controls.Primitives;
+
+namespace BELVIVAN.Ribbon
+{
+    /// <summary>
+    /// A strip of tools (buttons, toggle buttons, drop-downs) in one row.
+    /// </summary>
+    public class C1ToolStrip : ToolBar
+    {
+    }
+
+    /// <summary>
+    /// A tool of a <see cref="C1ToolStrip"/> that stays pressed until clicked again.
+    /// </summary>
+    public class C1ToggleButtonTool : ToggleButton
+    {
+    }
+}
