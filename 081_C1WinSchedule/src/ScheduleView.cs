@@ -13,7 +13,7 @@ namespace C1.Win.Schedule
     /// Hosts one calendar layout at a time in _view and rebuilds or reuses it when the dates or the
     /// view type change; most members forward to _view and do nothing while it is null.
     /// </summary>
-    internal class ScheduleView : XView
+    internal partial class ScheduleView : XView
     {
         C1Schedule _owner;
         BaseView _view;

@@ -232,6 +232,8 @@ namespace C1.Framework
             foreach (Element e in order)
             {
                 if (!e.Visible) continue;
+                if (e.IsDirty && g != null)
+                    e.Layout(g); // a child not measured yet (placed by a grid that only sets bounds, 081) takes its size first
                 DockStyle d = GetDock(e);
                 if (RightToLeft && d == DockStyle.Left) d = DockStyle.Right;
                 else if (RightToLeft && d == DockStyle.Right) d = DockStyle.Left;
@@ -366,6 +368,7 @@ namespace C1.Framework
                 if (p == Element.Location) return;
                 ScrollBars sb = p.X != Element.Left ? (p.Y != Element.Top ? ScrollBars.Both : ScrollBars.Horizontal) : ScrollBars.Vertical;
                 Element.Location = p;
+                SyncScrollSizeBars(); // the window's bars of a set ScrollSize follow (Part081.Layout.cs)
                 OnScroll(sb);
             }
         }

@@ -211,7 +211,8 @@ namespace C1.Framework
                     if (span.Height <= 1)
                         rowHeight = Math.Max(rowHeight, e.Height);
                 }
-                row.SetHeight(row.Style == null ? rowHeight : row.RenderStyle.Inflate(new Rectangle(0, 0, 0, rowHeight)).Height);
+                if (row.AutoHeight) // a row whose height was set (the schedule's slot rows, 081) keeps it
+                    row.SetHeight(row.Style == null ? rowHeight : row.RenderStyle.Inflate(new Rectangle(0, 0, 0, rowHeight)).Height);
                 height += row.Height;
             }
             int width = 0;

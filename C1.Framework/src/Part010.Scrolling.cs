@@ -21,7 +21,7 @@ namespace C1.Framework
         {
             var panel = Element as ScrollablePanel;
             if (panel == null)
-                return false;
+                return FitScrollSize(); // a root given a ScrollSize keeps it (Part081.Layout.cs)
             if (_settingScrollBars)
                 return true;
             _settingScrollBars = true;

@@ -117,7 +117,7 @@ namespace C1.Framework
                 FitElement();
             if (_element.IsDirty)
                 _element.Layout(e.Graphics);
-            _element.Render(e.Graphics, _element.Bounds);
+            RenderRootElement(e.Graphics); // the part above a scrolled root's scroll origin stays in place (Part081.Layout.cs)
         }
 
         protected override void OnPaintBackground(PaintEventArgs e)

@@ -50,6 +50,8 @@ static class Program
         conference.Subject = "Conference";
         conference.AllDayEvent = true;
 
+        // The day and week views open at the start of the working day.
+        schedule.Settings.FirstVisibleTime = TimeSpan.FromHours(8);
         schedule.Dock = DockStyle.Fill;
         calendar.Dock = DockStyle.Left;
         calendar.Width = 200;

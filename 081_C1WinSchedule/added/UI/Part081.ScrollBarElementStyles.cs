@@ -39,7 +39,7 @@ namespace C1.Win.Shared.Themes
 
         /// <summary>
         /// Gives each part of the bar a style in the stored colours; with no stored colours and
-        /// <paramref name="resetIfEmpty"/>, the parts go back to their default styles.
+        /// <paramref name="resetIfEmpty"/>, the parts go back to the system's colours.
         /// </summary>
         internal void ApplyScrollBarElementStyles(ScrollBarElement scrollBar, bool resetIfEmpty)
         {
@@ -55,11 +55,12 @@ namespace C1.Win.Shared.Themes
             }
             else if (resetIfEmpty)
             {
-                scrollBar.LineUpButton.Style = new Style();
-                scrollBar.LineDownButton.Style = new Style();
-                scrollBar.PageUpButton.Style = new Style();
-                scrollBar.PageDownButton.Style = new Style();
-                scrollBar.Thumb.Style = new Style();
+                // The element bar draws only its parts' styles: without a theme it takes the system's colours.
+                scrollBar.LineUpButton.Style = new Style { BackColor = SystemColors.Control, ForeColor = SystemColors.ControlText };
+                scrollBar.LineDownButton.Style = new Style { BackColor = SystemColors.Control, ForeColor = SystemColors.ControlText };
+                scrollBar.PageUpButton.Style = new Style { BackColor = SystemColors.ScrollBar };
+                scrollBar.PageDownButton.Style = new Style { BackColor = SystemColors.ScrollBar };
+                scrollBar.Thumb.Style = new Style { BackColor = SystemColors.ControlDark };
             }
             scrollBar.Invalidate();
         }

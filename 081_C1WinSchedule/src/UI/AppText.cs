@@ -14,7 +14,7 @@ namespace C1.Win.Schedule.UI
 	/// Text of an appointment element: status icons docked beside HTML text, plus in-place subject
 	/// editing started by a delayed single click. Owns its click timer and must be disposed.
 	/// </summary>
-	internal class AppText : BasePanel, IDisposable
+	internal partial class AppText : BasePanel, IDisposable
 	{
 		private Appointment _appointment;
 		private AppElement _owner;

@@ -207,7 +207,7 @@ namespace C1.Win.Schedule.UI
 	/// <summary>
 	/// Uniform grid panel with fixed rows/columns spacing
 	/// </summary>
-	internal class UniformGrid : GridPanel
+	internal partial class UniformGrid : GridPanel
 	{
 		public UniformGrid(int rows, int columns)
 			: base(rows, columns)

@@ -187,7 +187,7 @@ namespace C1.Win.Schedule.UI
 		}
 	}
 
-	internal class AppHost: BasePanel
+	internal partial class AppHost: BasePanel
 	{
 		SortedList<DateTime, CoveredElement> _visibleSlots;
 		List<AppElement> _appointments;

@@ -242,7 +242,7 @@ namespace C1.Win.Schedule.UI
 			// Each week row is about the available height divided by the week count, times the
 			// grid's row count. Headers are added back to get the scroll size. Dividing by _weeks
 			// assumes AdjustWeeksNumber has kept it at one or more.
-			int rowLength = (int)(Math.Ceiling((double)Owner.ScrollableRectangle.Height - tableHeaderHeight - dayTitleHeight) / this._weeks) * Grids[0].RowCount;
+			int rowLength = (int)(Math.Ceiling((double)Owner.ScrollableRectangle.Height - tableHeaderHeight - dayTitleHeight) / this._weeks) * ((WeekMonthGrid)Grids[0]).RowCount; // the week rows (WeekMonthGrid), not the grid's three layout rows
 			Owner.ScrollSize = new Size(Owner.ScrollableRectangle.Width, rowLength + tableHeaderHeight + dayTitleHeight);
 			// The grids are rebuilt above, so the view goes back to the first date to restore
 			// scroll and titles.
@@ -310,7 +310,7 @@ namespace C1.Win.Schedule.UI
 			int weekTabWidth = Theme.ShowWeekTabs ? this._dayHeaderHeight + 3 : 0;
 			// The row height is rounded up, so Weeks rows always cover the scrollable height.
 			this._rowHeight = (int)Math.Ceiling((double)Owner.ScrollableRectangle.Height / this._weeks);
-			int displayAreaHeight = Grids[0].RowCount * this._rowHeight;
+			int displayAreaHeight = ((WeekMonthGrid)Grids[0]).RowCount * this._rowHeight; // every week row, as in WeekView
 
 			if (width > 0 && this._rowHeight > 0)
 			{
