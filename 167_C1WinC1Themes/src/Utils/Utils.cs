@@ -16,7 +16,7 @@ using SharedUtils = C1.Win.Themes.Shared.Utils.Utils;
 
 namespace C1.Win.C1Themes.Utils
 {
-    internal static class Utils
+    internal static partial class Utils
     {
         public static bool IsBlendEqual(Blend b1, Blend b2) { return SharedUtils.IsBlendEqual(b1, b2); }
         public static bool IsColorBlendEqual(ColorBlend cb1, ColorBlend cb2) { return SharedUtils.IsColorBlendEqual(cb1, cb2); }
