@@ -171,12 +171,16 @@ namespace C1.Framework
             }
             else
                 Cursor = Cursors.Default;
-            UpdateToolTip(element as IToolTipElement);
+            UpdateToolTip(element);
         }
 
-        private void UpdateToolTip(IToolTipElement element)
+        private void UpdateToolTip(Element element)
         {
-            string text = ShowToolTips ? element?.ToolTipText : null;
+            // The tip of the nearest element that has one: the hovered element or one of its parents (a
+            // button's inner parts carry no tip of their own).
+            while (element != null && string.IsNullOrEmpty((element as IToolTipElement)?.ToolTipText))
+                element = element.Parent;
+            string text = ShowToolTips ? (element as IToolTipElement)?.ToolTipText : null;
             if (text == _tooltipText)
                 return;
             _tooltipText = text;

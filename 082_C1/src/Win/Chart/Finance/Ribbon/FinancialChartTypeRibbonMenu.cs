@@ -12,8 +12,9 @@ namespace C1.Win.Chart.Finance.Ribbon
 	{
 		/// <summary>
 		/// Only these chart types are offered in the menu, in this order.
+		/// (This edition's FinancialChartType has no SplineArea, Bar, Bubble, Spline, Steps or Stock.)
 		/// </summary>
-		static FinancialChartType[] defChartTypes = new FinancialChartType[] { FinancialChartType.Area, FinancialChartType.SplineArea, FinancialChartType.Bar, FinancialChartType.Bubble, FinancialChartType.Line, FinancialChartType.Column, FinancialChartType.Scatter, FinancialChartType.Spline, FinancialChartType.Steps, FinancialChartType.Stock, FinancialChartType.Candlestick };
+		static FinancialChartType[] defChartTypes = new FinancialChartType[] { FinancialChartType.Area, FinancialChartType.Line, FinancialChartType.Column, FinancialChartType.Scatter, FinancialChartType.Candlestick };
 
 		/// <summary>
 		/// Caches the type last shown, so OnChartChanged can tell whether the menu needs
