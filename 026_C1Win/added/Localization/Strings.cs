@@ -10,7 +10,7 @@ namespace C1.Win.FenleVel
     /// written). Each string is looked up under its path ("ShowMessage.ErrorCaption") in ResourceManager when an
     /// application sets one; the English text is the default.
     /// </summary>
-    internal static class Strings
+    internal static partial class Strings
     {
         /// <summary>The application's resources for these strings, or null for the English defaults.</summary>
         public static ResourceManager ResourceManager { get; set; }

@@ -1,0 +1,16 @@
+using System.Drawing.Printing;
+
+namespace C1.Win.FenleVel
+{
+    // The delegates of the preview pane's events (issue 22), in no part: written from the pane's event declarations
+    // and the arguments it raises them with.
+
+    /// <summary>Handles FenleVelPane.UserAction.</summary>
+    public delegate void UserActionEventHandler(object sender, UserActionEventArgs e);
+
+    /// <summary>Handles FenleVelPane.PreviewPrint.</summary>
+    public delegate void PreviewPrintEventHandler(object sender, PreviewPrintEventArgs e);
+
+    /// <summary>Handles FenleVelPane.QueryPageSettings (raised while the document prints).</summary>
+    public delegate void PrintQueryPageSettingsEventHandler(object sender, QueryPageSettingsEventArgs e);
+}
