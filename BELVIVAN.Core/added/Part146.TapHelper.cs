@@ -127,6 +127,7 @@ namespace BELVIVAN.Core
             _element.RemoveHandler(UIElement.MouseMoveEvent, new MouseEventHandler(OnMoved));
             _element.RemoveHandler(UIElement.MouseLeftButtonUpEvent, new MouseButtonEventHandler(OnReleased));
             _element.RemoveHandler(UIElement.MouseRightButtonUpEvent, new MouseButtonEventHandler(OnReleased));
+            UnwatchManipulations();
         }
     }
 }

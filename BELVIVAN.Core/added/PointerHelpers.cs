@@ -1,6 +1,6 @@
 // WPF edition of the core's tap and drag helpers (180's follow WinUI's pointer and manipulation events, which
 // WPF has not in that form): a tap is a left-button press and release that stays within a small distance, a
-// drag is a left-button move beyond it, with the mouse captured until the release.
+// drag is a left-button move beyond it, with the mouse captured until the release (or a touch manipulation, Part128).
 using System;
 using System.ComponentModel;
 using System.Windows;
@@ -15,7 +15,7 @@ namespace BELVIVAN.Core
     [EditorBrowsable(EditorBrowsableState.Never)]
     public partial class GaldaZoEventArgs : EventArgs
     {
-        public GaldaZoEventArgs(UIElement element, MouseEventArgs originalArgs)
+        public GaldaZoEventArgs(UIElement element, InputEventArgs originalArgs)
         {
             Element = element;
             OriginalEventArgs = originalArgs;
@@ -27,9 +27,9 @@ namespace BELVIVAN.Core
         public UIElement Element { get; private set; }
 
         /// <summary>
-        /// Gets the mouse event that raised this one.
+        /// Gets the mouse (or manipulation) event that raised this one.
         /// </summary>
-        public MouseEventArgs OriginalEventArgs { get; private set; }
+        public InputEventArgs OriginalEventArgs { get; private set; }
 
         /// <summary>
         /// Gets or sets whether the original event is handled.
@@ -69,7 +69,7 @@ namespace BELVIVAN.Core
         /// </summary>
         public Point GetPosition(UIElement relativeTo)
         {
-            return OriginalEventArgs.GetPosition(relativeTo);
+            return GetPosition(OriginalEventArgs, relativeTo);
         }
 
         /// <summary>
@@ -110,7 +110,7 @@ namespace BELVIVAN.Core
     /// </summary>
     public abstract class C1DragEventArgs : GaldaZoEventArgs
     {
-        protected C1DragEventArgs(UIElement element, MouseEventArgs originalArgs)
+        protected C1DragEventArgs(UIElement element, InputEventArgs originalArgs)
             : base(element, originalArgs)
         {
         }
@@ -121,7 +121,7 @@ namespace BELVIVAN.Core
     /// </summary>
     public class C1DragStartedEventArgs : C1DragEventArgs
     {
-        public C1DragStartedEventArgs(UIElement element, MouseEventArgs originalArgs)
+        public C1DragStartedEventArgs(UIElement element, InputEventArgs originalArgs)
             : base(element, originalArgs)
         {
         }
@@ -132,7 +132,7 @@ namespace BELVIVAN.Core
     /// </summary>
     public class C1DragCompletedEventArgs : C1DragEventArgs
     {
-        public C1DragCompletedEventArgs(UIElement element, MouseEventArgs originalArgs, Point cumulativeTranslation)
+        public C1DragCompletedEventArgs(UIElement element, InputEventArgs originalArgs, Point cumulativeTranslation)
             : base(element, originalArgs)
         {
             CumulativeTranslation = cumulativeTranslation;
@@ -149,7 +149,7 @@ namespace BELVIVAN.Core
     /// </summary>
     public class C1DragDeltaEventArgs : C1DragEventArgs
     {
-        public C1DragDeltaEventArgs(UIElement element, MouseEventArgs originalArgs, Point deltaTranslation, Point cumulativeTranslation)
+        public C1DragDeltaEventArgs(UIElement element, InputEventArgs originalArgs, Point deltaTranslation, Point cumulativeTranslation)
             : base(element, originalArgs)
         {
             DeltaTranslation = deltaTranslation;
@@ -260,6 +260,7 @@ namespace BELVIVAN.Core
             element.AddHandler(UIElement.MouseMoveEvent, new MouseEventHandler(OnMoved), handledEventsToo);
             element.AddHandler(useRightButton ? UIElement.MouseRightButtonUpEvent : UIElement.MouseLeftButtonUpEvent, new MouseButtonEventHandler(OnReleased), true);
             element.LostMouseCapture += (s, e) => Complete(e);
+            WatchManipulations(handledEventsToo);
         }
 
         public event EventHandler<C1DragStartedEventArgs> DragStarted;

@@ -19,6 +19,10 @@ namespace BELVIVAN.Chart
         private AxisType _axisType;
         private C1AxisScrollbar _scrollbar;
         private double _dataMin, _dataMax;
+        // Whether Min / Max were last set by a behaviour (InnerUpdating) rather than by the user, and the range the
+        // axis showed when last laid out with the user's Min and Max.
+        private bool _innerMin, _innerMax;
+        private double _initMin = double.NaN, _initMax = double.NaN;
 
         /// <summary>Initializes a new axis.</summary>
         public Axis()
@@ -270,7 +274,7 @@ namespace BELVIVAN.Chart
 
         /// <summary>Identifies the <see cref="Min"/> dependency property.</summary>
         public static readonly DependencyProperty MinProperty = DependencyProperty.Register(
-            "Min", typeof(double), typeof(Axis), new PropertyMetadata(double.NaN, OnPropertyChanged));
+            "Min", typeof(double), typeof(Axis), new PropertyMetadata(double.NaN, OnRangePropertyChanged));
 
         /// <summary>Gets or sets the minimum of the axis; NaN works it out from the data.</summary>
         public double Min
@@ -281,7 +285,7 @@ namespace BELVIVAN.Chart
 
         /// <summary>Identifies the <see cref="Max"/> dependency property.</summary>
         public static readonly DependencyProperty MaxProperty = DependencyProperty.Register(
-            "Max", typeof(double), typeof(Axis), new PropertyMetadata(double.NaN, OnPropertyChanged));
+            "Max", typeof(double), typeof(Axis), new PropertyMetadata(double.NaN, OnRangePropertyChanged));
 
         /// <summary>Gets or sets the maximum of the axis; NaN works it out from the data.</summary>
         public double Max
@@ -491,6 +495,30 @@ namespace BELVIVAN.Chart
             get { return _axrend.ActualMax; }
         }
 
+        /// <summary>
+        /// Set while a behaviour (the pan) changes <see cref="Min"/> and <see cref="Max"/>: such values are not the
+        /// user's, and <see cref="InitMin"/> and <see cref="InitMax"/> keep the range from before them.
+        /// </summary>
+        internal bool InnerUpdating { get; set; }
+
+        /// <summary>
+        /// The minimum the axis shows with the user's settings (the data's, or the user's <see cref="Min"/>), without
+        /// the behaviours' changes; NaN before the axis is first laid out.
+        /// </summary>
+        internal double InitMin
+        {
+            get { return _initMin; }
+        }
+
+        /// <summary>
+        /// The maximum the axis shows with the user's settings, without the behaviours' changes; NaN before the axis
+        /// is first laid out.
+        /// </summary>
+        internal double InitMax
+        {
+            get { return _initMax; }
+        }
+
         internal double DataMin
         {
             get { return _dataMin; }
@@ -553,6 +581,16 @@ namespace BELVIVAN.Chart
         private static void OnPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
         {
             ((Axis)obj).Invalidate();
+        }
+
+        private static void OnRangePropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
+        {
+            var axis = (Axis)obj;
+            if (e.Property == MinProperty)
+                axis._innerMin = axis.InnerUpdating;
+            else
+                axis._innerMax = axis.InnerUpdating;
+            axis.Invalidate();
         }
 
         private static void OnGroupPropertyChanged(DependencyObject obj, DependencyPropertyChangedEventArgs e)
@@ -627,6 +665,11 @@ namespace BELVIVAN.Chart
             _dataMin = dataMin;
             _dataMax = dataMax;
             _axrend.UpdateActualLimits(dataType, dataMin, dataMax, labels, values);
+            // The range of the user's settings is kept while a behaviour's Min or Max stands.
+            if (!_innerMin)
+                _initMin = _axrend.ActualMin;
+            if (!_innerMax)
+                _initMax = _axrend.ActualMax;
         }
 
         _Rect IAxis.Rect
