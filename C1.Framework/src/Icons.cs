@@ -9,7 +9,7 @@ using System.Windows.Forms;
 namespace C1.Framework
 {
     /// <summary>An image drawn at a given size and colored by the element's fore color.</summary>
-    public abstract class C1Icon
+    public abstract partial class C1Icon
     {
         public Size Size { get; set; }
 
@@ -18,14 +18,13 @@ namespace C1.Framework
     }
 
     /// <summary>An icon from a bitmap, optionally taken from an image list.</summary>
-    public class C1BitmapIcon : C1Icon
+    public partial class C1BitmapIcon : C1Icon
     {
         public Image Source { get; set; }
-        public ImageList ImageList { get; set; }
+        /// <summary>The image list the icon is taken from, or the name of a preset list (part 120's preset images).</summary>
+        public object ImageList { get; set; }
         public int ImageIndex { get; set; } = -1;
         public string ImageKey { get; set; }
-        /// <summary>Name the icon is known by to its owner.</summary>
-        public string Key { get; set; }
         public ShowAsMonochrome ShowAsMonochrome { get; set; }
         public Stretch Stretch { get; set; }
 
@@ -46,15 +45,18 @@ namespace C1.Framework
         /// <summary>A color drawn transparent (none when transparent or empty).</summary>
         public Color TransparentColor { get; set; }
 
-        private Image Image => Source ?? (ImageList == null ? null
-            : !string.IsNullOrEmpty(ImageKey) && ImageList.Images.ContainsKey(ImageKey) ? ImageList.Images[ImageKey]
-            : ImageIndex >= 0 && ImageIndex < ImageList.Images.Count ? ImageList.Images[ImageIndex] : null);
+        private Image Image => Source ?? (!(ImageList is System.Windows.Forms.ImageList list) ? null
+            : !string.IsNullOrEmpty(ImageKey) && list.Images.ContainsKey(ImageKey) ? list.Images[ImageKey]
+            : ImageIndex >= 0 && ImageIndex < list.Images.Count ? list.Images[ImageIndex] : null);
 
         public override void Render(Graphics g, Rectangle r, Color color)
         {
             var img = Image;
             if (img == null)
                 return;
+            r = Padding.Deflate(r);
+            if (!Color.IsEmpty)
+                color = Color;
             if (ShowAsMonochrome != ShowAsMonochrome.Always)
             {
                 if (TransparentColor.A == 0)

@@ -11,8 +11,6 @@ namespace C1.Framework
         public C1PathIcon() { }
         public C1PathIcon(string key) { Key = key; }
 
-        /// <summary>Name the icon is known by to its owner.</summary>
-        public string Key { get; set; }
         /// <summary>Own color; when empty the owner's fore color is used.</summary>
         public Color Color { get; set; }
     }
@@ -20,7 +18,6 @@ namespace C1.Framework
     /// <summary>Icons drawn one over the other, in list order.</summary>
     public class C1CompositeIcon : C1Icon
     {
-        public string Key { get; set; }
         public List<C1Icon> Icons { get; } = new List<C1Icon>();
 
         public override void Render(Graphics g, Rectangle r, Color color)

@@ -58,7 +58,7 @@ namespace C1.Framework
     /// The element <see cref="IconElement.CreateElement(C1Icon)"/> makes for a <see cref="C1BitmapIcon"/>: its image and
     /// monochrome drawing can be changed in place.
     /// </summary>
-    public class BitmapIconElement : IconElement
+    public partial class BitmapIconElement : IconElement
     {
         private C1BitmapIcon BitmapIcon => Icon as C1BitmapIcon ?? (C1BitmapIcon)(Icon = new C1BitmapIcon());
 

@@ -3,7 +3,7 @@ using System.Drawing;
 
 namespace C1.Win.C1Ribbon
 {
-	internal static class RibbonConst
+	internal static partial class RibbonConst
 	{
 		internal const int AltKeyPress_DefaultDelay = 800;
 		internal const int AppMenu_DefaultDropDownWidth = 350;

@@ -9,7 +9,7 @@ namespace C1.Win.C1Ribbon
     /// <summary>
     /// Represents a source for ribbon glyphs, colors, and other style attributes.
     /// </summary>
-    public class RibbonStyle : IDisposable
+    public partial class RibbonStyle : IDisposable
     {
         public readonly int Version = 2;
 
