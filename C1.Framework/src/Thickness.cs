@@ -125,7 +125,7 @@ namespace C1.Framework
         Horz = Normal, Vertical = Down, VertUp = Up, VertDown = Down }
 
     public enum ShowAsMonochrome { Default, Auto, Always, Never, /* the rules manager's (099) names */ ShowAsMonochromeOn = Always, ShowAsMonochromeOff = Never, None = Never,
-        /* the newer ribbon's (120) names */ True = Always, False = Never, Undefined = Default }
+        /* the newer ribbon's (120) names */ True = Always, False = Never, Undefined = Default, BuiltIn = Default }
 
     public enum Stretch { Default, None, Fill, Uniform, UniformToFill, /* the rules manager's (099) name */ NoStretch = None }
 }

@@ -11,7 +11,7 @@ namespace C1.Win.C1Ribbon
 	/// Instance of a shared item has only one representative instance of element in the ReferenceElement.
 	/// Other attached instances of element are called synchronized.
 	/// </summary>
-	internal class SharedItem
+	internal partial class SharedItem
 	{
 		/// <summary>
 		/// The fields hold the shared state; Append copies them onto each new copy so a

@@ -16,7 +16,7 @@ namespace C1.Win.C1Ribbon
 {
     #region XRibbonElement
 
-    internal abstract class XRibbonElement : StackPanel, IRibbonElement, IToolTipElement, IRibbonAccessibleElement
+    internal abstract partial class XRibbonElement : StackPanel, IRibbonElement, IToolTipElement, IRibbonAccessibleElement
     {
         #region XRibbonElement data
 
