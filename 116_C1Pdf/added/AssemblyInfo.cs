@@ -5,3 +5,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("PdfExample")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Document")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("FenleVel.Tests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Document.Tests")]

@@ -636,6 +636,7 @@ namespace C1.Util.DX.DirectWrite
 
         protected override void Dispose(bool disposing)
         {
+            IsDisposed = true;
             if (_handle.IsAllocated)
                 _handle.Free();
             if (_measureFont != null)
