@@ -66,3 +66,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Schedule.Design.Server")]
 [assembly: InternalsVisibleTo("BELVIVAN.GanttView")]
 [assembly: InternalsVisibleTo("C1.Win.FenleVel")]
+[assembly: InternalsVisibleTo("BELVIVAN.Document")]
