@@ -305,7 +305,8 @@ namespace C1.Framework.Html
             int maxWidth = WrapWidth;
             int x = 0, y = 0, lineHeight = baseFont.Height, width = 0, lineStart = 0;
             bool lineEmpty = true;
-            var format = StringFormat.GenericTypographic;
+            // The typographic format leaves trailing spaces out of a measure; a word's following space must count.
+            var format = new StringFormat(StringFormat.GenericTypographic) { FormatFlags = StringFormat.GenericTypographic.FormatFlags | StringFormatFlags.MeasureTrailingSpaces };
             foreach (var run in _runs)
             {
                 if (run.LineBreak)
