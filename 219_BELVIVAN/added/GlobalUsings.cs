@@ -5,3 +5,7 @@ global using WPF = BELVIVAN;
 // The view's cancellable events are System.ComponentModel's (their docs say so); the WPF grid's namespace,
 // imported beside it, has a CancelEventArgs of its own.
 global using CancelEventArgs = System.ComponentModel.CancelEventArgs;
+// The view's files name the localizer (BELVIVAN.Localization.C1Localizer) and the data layer's XmlUtil (C1.GanttView)
+// without importing their namespaces.
+global using BELVIVAN.Localization;
+global using C1.GanttView;

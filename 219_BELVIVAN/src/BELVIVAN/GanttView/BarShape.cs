@@ -47,5 +47,6 @@ namespace BELVIVAN.GanttView
         /// Half frame.
         /// </summary>
         HalfFrame,
+        LeftTriangle, RightTriangle, // the triangle shapes the bar style dialog draws
     }
 }

@@ -764,7 +764,7 @@ namespace BELVIVAN.GanttView
       var items = new List<GanttViewVisualEnumItem>();
       // Each hatch pattern is shown as an image preview. The width is 30 for end shapes and 80 for
       // the bar middle.
-      foreach (HatchPattern hatchPattern in Enum.GetValues(typeof(HatchPattern)))
+      foreach (HatchPattern hatchPattern in Enum.GetValues(typeof(HatchPattern)).Cast<HatchPattern>().Distinct()) // None names Empty again
       {
         WriteableBitmap image = Util.CreateHatchPatternImageItem(hatchPattern, width);
         var img = new System.Windows.Controls.Image

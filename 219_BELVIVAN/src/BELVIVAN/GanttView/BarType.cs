@@ -76,6 +76,7 @@ namespace BELVIVAN.GanttView
         /// <summary>
         /// Bar without finish which is inactive.
         /// </summary>
-        InactiveDurationOnly
+        InactiveDurationOnly,
+        None = Undefined // the name the view's callers use for no bar
     }
 }

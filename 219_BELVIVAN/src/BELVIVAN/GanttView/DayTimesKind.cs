@@ -17,5 +17,6 @@ namespace BELVIVAN.GanttView
         /// Use specific working times.
         /// </summary>
         SpecificTimes,
+        DayOff = NonworkingTime, // the name the view's callers use for a day without working time
     }
 }

@@ -144,7 +144,7 @@ namespace BELVIVAN.GanttView
             // When scheduling from the start, the successor takes the new link. A manual successor
             // has its constraint cleared and is switched to automatic while the predecessor is
             // added, so the link is applied; it is then set back to manual.
-            if (View.Project.ScheduleFrom == ProjectStart.FromStartDateProjectStart)
+            if (View.Project.ScheduleFrom == ScheduleFrom.ProjectStartDate)
             {
                 if (srcTask.Mode == TaskMode.Manual && srcTask.IdentifyBarType() == BarType.DurationOnly)
                 {
@@ -210,7 +210,7 @@ namespace BELVIVAN.GanttView
                     break;
                 }
             }
-            if (View.Project.ScheduleFrom == ProjectStart.FromStartDateProjectStart)
+            if (View.Project.ScheduleFrom == ScheduleFrom.ProjectStartDate)
             {
                 if (srcTask.Mode == TaskMode.Manual && srcTask.IdentifyBarType() == BarType.DurationOnly)
                 {
@@ -511,7 +511,7 @@ namespace BELVIVAN.GanttView
                     }
                     else if (task.Start.HasValue)
                         rc.Margin = new Thickness((double)GetDateX(task.Start.Value));
-                    else if (project.ScheduleFrom == ProjectStart.FromStartDateProjectStart)
+                    else if (project.ScheduleFrom == ScheduleFrom.ProjectStartDate)
                         rc.Margin = new Thickness((double)GetDateX(project.GetProjectStartDate()));
                     else
                         rc.Margin = new Thickness((double)GetDateX(project.GetProjectFinishDate()));
@@ -529,7 +529,7 @@ namespace BELVIVAN.GanttView
                         // calendar.
                         if (bt == BarType.DurationOnly)
                         {
-                            if (project.ScheduleFrom == ProjectStart.FromStartDateProjectStart)
+                            if (project.ScheduleFrom == ScheduleFrom.ProjectStartDate)
                             {
                                 var st = project.GetProjectStartDate();
                                 rc.Margin = new Thickness((double)GetDateX(st));
@@ -686,7 +686,7 @@ namespace BELVIVAN.GanttView
             if (bt == BarType.DurationOnly)
             {
                 var project = View.Project;
-                if (project.ScheduleFrom == ProjectStart.FromStartDateProjectStart)
+                if (project.ScheduleFrom == ScheduleFrom.ProjectStartDate)
                 {
                     st = project.GetProjectStartDate();
                     fn = Util.GetFinish(task.Calendar, View.Schedule, st, task.Duration, task.DurationUnits);

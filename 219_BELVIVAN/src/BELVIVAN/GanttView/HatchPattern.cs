@@ -23,5 +23,6 @@ namespace BELVIVAN.GanttView
         NarrowHorizontal,
         Confetti,
         ZigZag,
+        None = Empty, // the name the view's callers use for no fill
     }
 }

@@ -110,7 +110,7 @@ namespace BELVIVAN.GanttView
                                     if (y < (chart.Rows[_rowIndex].Height.Value + _rc.Height) / 2)
                                     {
                                         Project proj = chart.View.Project;
-                                        BookingScheme schema = proj.ScheduleFrom;
+                                        ScheduleFrom schema = proj.ScheduleFrom;
                                         bool bar = true;
                                         // For these bar types, the progress, start and finish
                                         // handles can be grabbed. For any other type, only a move

@@ -16,5 +16,6 @@ namespace BELVIVAN.GanttView
         Deadline,
         SubtaskMove,
         SubtaskFinish,
+        None = EmptyArea, Blank = EmptyArea, // the callers' names for a hit on no bar
     }
 }

@@ -95,7 +95,7 @@ namespace BELVIVAN.GanttView
         {
             // The start limit applies only when the project is scheduled from its start; otherwise
             // the finish date is always the one reported.
-            bool startBeforeProject = view.Project.ScheduleFrom == C1.GanttView.ScheduleFrom.ProjectStart && start < view.Project.StartDate;
+            bool startBeforeProject = view.Project.ScheduleFrom == ScheduleFrom.ProjectStart && start < view.Project.StartDate;
             _howToResolve = view.Options.HowToResolveProjectLimits;
             _dontAsk = !view.Options.AskAboutProjectLimits;
 

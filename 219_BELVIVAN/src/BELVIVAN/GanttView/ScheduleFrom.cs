@@ -12,6 +12,7 @@ namespace BELVIVAN.GanttView
         /// <summary>
         /// From the finish of the project.
         /// </summary>
-        ProjectFinishDate
+        ProjectFinishDate,
+        ProjectStart = ProjectStartDate, FromStart = ProjectStartDate, StartDate = ProjectStartDate // the callers' shorter names
     }
 }

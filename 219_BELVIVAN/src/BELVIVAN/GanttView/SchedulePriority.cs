@@ -12,6 +12,7 @@ namespace BELVIVAN.GanttView
         /// <summary>
         /// When start time or finish time changes, Duration account.
         /// </summary>
-        StartOrFinish
+        StartOrFinish,
+        Start = Duration // the callers' name: from the start, the duration fixes the finish
     }
 }

@@ -553,7 +553,7 @@ namespace BELVIVAN.GanttView
                 case DragDropEffect.GoLeft:
                     new ChangeTaskStartCommand(_chart.View, _currentTask, _start, _finish).Execute();
                     break;
-                case C1.GanttView.DragDropEffect.GoRight:
+                case DragDropEffect.GoRight:
                     switch (_ht.Type)
                     {
                         case HitTestChartType.TaskFinish:
@@ -568,7 +568,7 @@ namespace BELVIVAN.GanttView
                     }
                     
                     break;
-                case C1.GanttView.DragDropEffect.Create:
+                case DragDropEffect.Create:
                     DateTime next = _start.AddDays(1);
                     // When the start day has no working time, the loop counts the following
                     // non-working days. For example, a Saturday start before a Sunday off gives
@@ -591,7 +591,7 @@ namespace BELVIVAN.GanttView
                         new CreateTaskCommand(_chart.View, _currentTask, _start, _finish, exception).Execute();
                     }
                     break;
-                case C1.GanttView.DragDropEffect.AddLink:
+                case DragDropEffect.AddLink:
                     // A link is created only when dropping on another task that is neither a
                     // summary nor a group task.
                     if (ht.Type != HitTestChartType.EmptyArea && !_currentTask.Equals(ht.Task) && !ht.Task.Summary && !(ht.Task is GroupTask))
@@ -599,7 +599,7 @@ namespace BELVIVAN.GanttView
                         new CreateLinkTaskCommand(_chart.View, _currentTask, ht.Task).Execute();
                     }
                     break;
-                case C1.GanttView.DragDropEffect.DeadLine:
+                case DragDropEffect.DeadLine:
                     new ChangeDeadlineCommand(_chart.View, _currentTask, _deadLine).Execute(); 
                     break;
             }

@@ -109,7 +109,7 @@ namespace C1.GanttView
                     continue;
                 }
                 bool conditionResult = condition.TestCondition(task, null);
-                if (condition.CombinationOperator == CombinationOperator.Add)
+                if (condition.CombinationOperator == CombinationOperator.And)
                     result &= conditionResult;
                 else
                     result |= conditionResult;

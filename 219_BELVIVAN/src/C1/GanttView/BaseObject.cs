@@ -12,7 +12,7 @@ namespace C1.GanttView
     /// Base for persistable project objects: holds an ID, notes and a dictionary of custom field
     /// values, and writes itself to XML as attributes followed by child elements.
     /// </summary>
-    public class BaseObject : C1.Schedule.BasePersistableObject, INotifyPropertyChanged
+    public partial class BaseObject : C1.Schedule.BasePersistableObject, INotifyPropertyChanged
     {
         private int _id = Util.GenerateID();
         private Dictionary<string, object> _fieldValues = new Dictionary<string, object>();
@@ -272,7 +272,7 @@ namespace C1.GanttView
             }
         }
 
-        public virtual object GetFieldValue(string fieldName, object defaultValue)
+        public virtual object GetFieldValue(string fieldName, object defaultValue = null)
         {
             // A null field name returns null, not defaultValue.
             if (fieldName == null)

@@ -11,7 +11,7 @@ namespace C1.GanttView
     /// Represents and contains information about a custom calendar. 
     /// </summary>
     [TypeConverter(typeof(CustomCalendarConverter))]
-    public class CustomCalendar : BasePersistableObject, ICloneable, INotifyPropertyChanged
+    public partial class CustomCalendar : BasePersistableObject, ICloneable, INotifyPropertyChanged
     {
         /// <summary>
         /// Every new instance takes a fresh generated ID; Load then overwrites it with the saved

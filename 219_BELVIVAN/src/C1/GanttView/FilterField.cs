@@ -48,5 +48,6 @@ namespace C1.GanttView
         Start,
         Summary,
         Custom,
+        NoFilter = None, // the name the advanced filter uses
     }
 }

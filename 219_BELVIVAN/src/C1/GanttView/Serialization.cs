@@ -238,7 +238,7 @@ namespace C1.GanttView
 	/// Represents a resource.
 	/// </summary>
 	[TypeConverter(typeof(ResourceConverter))]
-	public class Resource : BaseObject, ICloneable
+	public partial class Resource : BaseObject, ICloneable
 	{
 		private ResourceType _resType;
 		private decimal _cost;
