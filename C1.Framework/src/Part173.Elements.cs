@@ -410,13 +410,7 @@ namespace C1.Framework
         public string GetToolTip(Control control) => EffectiveTooltip.GetToolTip(control);
 
         /// <summary>Shows the tool tip of the element under the mouse again (its text may have changed).</summary>
-        public void UpdateToolTip()
-        {
-            if (!ShowToolTips)
-                return;
-            string text = (HoveredElement as IToolTipElement)?.ToolTipText;
-            EffectiveTooltip.SetToolTip(this, string.IsNullOrEmpty(text) ? null : text);
-        }
+        public void UpdateToolTip() => UpdateToolTip(HoveredElement);
     }
 
 }
