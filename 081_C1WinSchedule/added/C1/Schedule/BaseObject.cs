@@ -183,8 +183,10 @@ namespace C1.Schedule
         /// </summary>
         public new int Add(T item)
         {
+            int last = Count;
             base.Add(item);
-            return IndexOf(item);
+            // Collection<T>.Add inserts at the end unless a derived collection places the item elsewhere.
+            return last < Count && ReferenceEquals(this[last], item) ? last : IndexOf(item);
         }
 
         /// <summary>
