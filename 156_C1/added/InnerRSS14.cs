@@ -27,6 +27,14 @@ namespace C1.BarCode
             get { return false; }
         }
 
+        /// <summary>
+        /// Module height of the symbol.
+        /// </summary>
+        protected virtual int SymbolHeight
+        {
+            get { return InnerRSS14Core.SymbolHeight; }
+        }
+
         protected override void OnConvertCode()
         {
             base.OnConvertCode();
@@ -67,11 +75,11 @@ namespace C1.BarCode
             }
             if (MinHeight == -1)
             {
-                MinHeight = m_yModule * InnerRSS14Core.SymbolHeight;
+                MinHeight = m_yModule * SymbolHeight;
             }
-            if (MinHeight < m_yModule * InnerRSS14Core.SymbolHeight)
+            if (MinHeight < m_yModule * SymbolHeight)
             {
-                MinHeight = m_yModule * InnerRSS14Core.SymbolHeight;
+                MinHeight = m_yModule * SymbolHeight;
             }
             return new Size((int)m_DataWidth, (int)MinHeight);
         }

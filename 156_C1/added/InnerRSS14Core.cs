@@ -198,7 +198,7 @@ namespace C1.BarCode
         /// The widths of the elements of one set (odd or even) that stand for val, from the
         /// combinatorial numbering of ISO/IEC 24724 annex B.
         /// </summary>
-        private static int[] RssWidths(int val, int n, int elements, int maxWidth, bool noNarrow)
+        internal static int[] RssWidths(int val, int n, int elements, int maxWidth, bool noNarrow)
         {
             int[] widths = new int[elements];
             int narrowMask = 0;

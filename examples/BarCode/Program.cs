@@ -4,7 +4,7 @@ using C1.BarCode;
 namespace BarCodeExample
 {
     /// <summary>
-    /// Encodes "HELLO 123" as QR Code and PDF417 and a GTIN as GS1 DataBar (RSS-14) and GS1-128 with the encoders the
+    /// Encodes "HELLO 123" as QR Code, PDF417 and MaxiCode and a GTIN as GS1 DataBar (RSS-14) and GS1-128 with the encoders the
     /// barcode control draws from, and prints the module matrix of each symbol. The control and
     /// its engines take WPF types, which Mono lacks, so the encoders are used directly.
     /// </summary>
@@ -49,7 +49,12 @@ namespace BarCodeExample
                 Console.WriteLine("PDF417 \"{0}\": {1} x {2} modules ({3} data columns, {4} rows, each {5} modules high)",
                     text, rows.GetLength(1), rows.GetLength(0), pdf.SymbolColumn, pdf.SymbolRow, InnerPDF417Core.RowHeight);
 
-                Console.WriteLine("MaxiCode: no encoder yet (see README).");
+                // MaxiCode mode 4: 33 rows of hexagonal modules, 30 and 29 a row, around the finder.
+                InnerMaxiCodeCore maxi = new InnerMaxiCodeCore { Value = text, Mode = MaxiCodeMode.Mode4 };
+                maxi.CodeConv();
+                bool[,] hexagons = maxi.DrawBar();
+                Console.WriteLine("MaxiCode \"{0}\": {1} x {2} modules (mode {3}, {4} codewords)",
+                    text, hexagons.GetLength(1), hexagons.GetLength(0), (int)maxi.Mode, maxi.Codewords.Length);
                 return 0;
             }
             catch (BarCodeException ex)

@@ -180,4 +180,103 @@ public class BarCodeEncoderTests
         var ex = Assert.Throws<BarCodeException>(() => pdf.CodeConv());
         Assert.Equal(BarCodeException.EnumErrorCode.TooBigValue, ex.ErrorCode);
     }
+    private static Result ReadRssExpanded(InnerRSSExpandedCore rss)
+    {
+        // Modules 3 pixels wide, rows of pairs 34 modules high, separators 1, a quiet zone.
+        bool[,] modules = rss.DrawBar();
+        int[] heights = rss.RowHeights;
+        int scale = 3, margin = 30, total = 0;
+        foreach (int h in heights)
+            total += h;
+        int width = modules.GetLength(1) * scale + 2 * margin, height = total * scale + 2 * margin;
+        var pixels = new byte[width * height];
+        for (int i = 0; i < pixels.Length; i++)
+            pixels[i] = 255;
+        int top = margin;
+        for (int row = 0; row < heights.Length; row++)
+        {
+            for (int y = 0; y < heights[row] * scale; y++)
+                for (int x = 0; x < modules.GetLength(1) * scale; x++)
+                    if (modules[row, x / scale])
+                        pixels[(top + y) * width + margin + x] = 0;
+            top += heights[row] * scale;
+        }
+        var reader = new BarcodeReaderGeneric();
+        reader.Options.PossibleFormats = new[] { BarcodeFormat.RSS_EXPANDED };
+        reader.Options.TryHarder = true;
+        return reader.Decode(new RGBLuminanceSource(pixels, width, height, RGBLuminanceSource.BitmapFormat.Gray8));
+    }
+
+    [Fact]
+    public void RssExpandedOfElementStringReadsBack()
+    {
+        // (01) and (10) in numeric, alphanumeric and ISO/IEC 646 modes; FNC1 ends (10).
+        var rss = new InnerRSSExpandedCore { Value = "0190012345678908\u200010ABC-12/x\u200021xyz!" };
+        rss.CodeConv();
+
+        Assert.Equal(1, rss.DrawBar().GetLength(0));
+        Assert.Equal("(01)90012345678908(10)ABC-12/x(21)xyz!", ReadRssExpanded(rss).Text);
+    }
+
+    [Fact]
+    public void RssExpandedStackedReadsBackAcrossItsRows()
+    {
+        // 17 symbol characters, 9 pairs: 3 a row on 3 rows, with 3 separator rows between each two.
+        var rss = new InnerRSSExpandedCore { Value = "011234567890123110ABCDEFGHIJKLMNOPQRST", RowCount = 3 };
+        rss.CodeConv();
+
+        Assert.Equal(17, rss.SymbolCharacters);
+        Assert.Equal(new[] { 34, 1, 1, 1, 34, 1, 1, 1, 34 }, rss.RowHeights);
+        Assert.Equal("(01)12345678901231(10)ABCDEFGHIJKLMNOPQRST", ReadRssExpanded(rss).Text);
+    }
+
+    [Fact]
+    public void RssExpandedTooLongIsRefused()
+    {
+        var rss = new InnerRSSExpandedCore { Value = "10" + new string('a', 40) };
+
+        var ex = Assert.Throws<BarCodeException>(() => rss.CodeConv());
+        Assert.Equal(BarCodeException.EnumErrorCode.TooBigValue, ex.ErrorCode);
+    }
+
+    private static string ReadDataMatrix(InnerDataMatrixCore dm)
+    {
+        bool[,] modules = dm.DrawBar();
+        var bits = new BitMatrix(modules.GetLength(1), modules.GetLength(0));
+        for (int y = 0; y < modules.GetLength(0); y++)
+            for (int x = 0; x < modules.GetLength(1); x++)
+                if (modules[y, x])
+                    bits[x, y] = true;
+        return new ZXing.Datamatrix.Internal.Decoder().decode(bits).Text;
+    }
+
+    [Fact]
+    public void DataMatrixOfTextReadsBack()
+    {
+        var dm = new InnerDataMatrixCore { Value = "HELLO 123" };
+        dm.CodeConv();
+
+        Assert.Equal(14, dm.DrawBar().GetLength(0));
+        Assert.Equal("HELLO 123", ReadDataMatrix(dm));
+    }
+
+    [Fact]
+    public void DataMatrixTakesItsFixedRectangularSize()
+    {
+        var dm = new InnerDataMatrixCore { Value = "12345678", SymbolSize = DataMatrixEcc200SymbolSize.Rectangular8x32, EncodingMode = DataMatrixEcc200EncodingMode.C40 };
+        dm.CodeConv();
+
+        Assert.Equal(8, dm.DrawBar().GetLength(0));
+        Assert.Equal(32, dm.DrawBar().GetLength(1));
+        Assert.Equal("12345678", ReadDataMatrix(dm));
+    }
+
+    [Fact]
+    public void DataMatrixTooLongForItsSizeIsRefused()
+    {
+        var dm = new InnerDataMatrixCore { Value = "HELLO WORLD", SymbolSize = DataMatrixEcc200SymbolSize.Square10 };
+
+        var ex = Assert.Throws<BarCodeException>(() => dm.CodeConv());
+        Assert.Equal(BarCodeException.EnumErrorCode.TooBigValue, ex.ErrorCode);
+    }
 }

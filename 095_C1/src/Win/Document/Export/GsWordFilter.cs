@@ -539,7 +539,7 @@ namespace C1.Win.Document.Export
 
         Paragraph GetRtfParagraph(RenderObject ro, bool box = false)
         {
-            return GetRtfParagraph(null, ro, box);
+            return GetRtfParagraph((Paragraph)null, ro, box);
         }
         /// <summary>
         /// A paragraph that is passed in is used as given. Without one, the current _paragraph is

@@ -56,12 +56,12 @@ namespace C1.Win.Document.Export
         private PdfEncryptionType _pdfEncryptionType = PdfEncryptionType.Standard40;
 
         /// <summary>
-        /// None is never reported back: reading it yields Standard40, so once options exist some
-        /// encryption is always applied.
+        /// NotPermit (no encryption; the enum has no None) is never reported back: reading it
+        /// yields Standard40, so once options exist some encryption is always applied.
         /// </summary>
         public PdfEncryptionType EncryptionType
         {
-            get { return _pdfEncryptionType == PdfEncryptionType.None ? PdfEncryptionType.Standard40 : _pdfEncryptionType; }
+            get { return _pdfEncryptionType == PdfEncryptionType.NotPermit ? PdfEncryptionType.Standard40 : _pdfEncryptionType; }
             set { _pdfEncryptionType = value; }
         }
     }
