@@ -2,3 +2,4 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("BELVIVAN.Calendar")]
+[assembly: InternalsVisibleTo("BELVIVAN.GanttView")]

@@ -92,7 +92,9 @@ namespace C1.Win.GanttView
         Friday = 32,
         Saturday = 64,
         Weekends = Saturday | Sunday,
-        Everyday = Sunday | Monday | Tuesday | Wednesday | Thursday | Friday | Saturday
+        Everyday = Sunday | Monday | Tuesday | Wednesday | Thursday | Friday | Saturday,
+        // The WPF edition's (219) name for no day.
+        NotSpecified = None
     }
 
     /// <summary>

@@ -8,7 +8,7 @@ namespace BELVIVAN.Input
     /// <summary>
     /// A combo box whose item containers are <see cref="C1ComboBoxItem"/>s.
     /// </summary>
-    public class C1ComboBox : ComboBox
+    public partial class C1ComboBox : ComboBox
     {
         static C1ComboBox()
         {

@@ -9,3 +9,5 @@ global using CancelEventArgs = System.ComponentModel.CancelEventArgs;
 // without importing their namespaces.
 global using BELVIVAN.Localization;
 global using C1.GanttView;
+// The sort dialog names the string tables (namespace BELVIVAN.GanttView.Resources) as Strings.X.
+global using Strings = BELVIVAN.GanttView.Resources;

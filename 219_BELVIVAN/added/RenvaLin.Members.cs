@@ -133,6 +133,41 @@ namespace BELVIVAN.GanttView
             }
         }
 
+        // The MS Project XML import and export (194's Project, read in this edition) set these on the view.
+
+        /// <summary>
+        /// Whether the start or the finish of a task wins when the project is rescheduled.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public SchedulePriority SchedulePriority
+        {
+            get { return _project.SchedulePriority; }
+            set { _project.SchedulePriority = value; }
+        }
+
+        /// <summary>
+        /// The first month of the fiscal year.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public FirstMonthOfFY FirstMonthOfFY
+        {
+            get { return _schedule.FirstMonthOfFY; }
+            set { _schedule.FirstMonthOfFY = value; }
+        }
+
+        /// <summary>
+        /// Whether a fiscal year is named by the calendar year it starts in.
+        /// </summary>
+        [Browsable(false)]
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public bool UseStartingYearForFY
+        {
+            get { return _schedule.UseStartingYearForFY; }
+            set { _schedule.UseStartingYearForFY = value; }
+        }
+
         #endregion
 
         #region appearance

@@ -147,7 +147,7 @@ namespace BELVIVAN.Core
     /// <summary>
     /// Provides data for the C1DragHelper's DragDelta event.
     /// </summary>
-    public class C1DragDeltaEventArgs : C1DragEventArgs
+    public partial class C1DragDeltaEventArgs : C1DragEventArgs
     {
         public C1DragDeltaEventArgs(UIElement element, InputEventArgs originalArgs, Point deltaTranslation, Point cumulativeTranslation)
             : base(element, originalArgs)

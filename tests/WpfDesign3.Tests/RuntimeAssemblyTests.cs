@@ -18,6 +18,7 @@ public class RuntimeAssemblyTests
     [InlineData(typeof(BELVIVAN.Calendar.DesignTools.ProvideAttributeTable), "BELVIVAN.Calendar")]
     [InlineData(typeof(BELVIVAN.PropertyGrid.DesignTools.ProvideAttributeTable), "BELVIVAN.PropertyGrid")]
     [InlineData(typeof(BELVIVAN.Accordion.DesignTools.ProvideAttributeTable), "BELVIVAN.Accordion")]
+    [InlineData(typeof(BELVIVAN.GanttView.Design.ProvideAttributeTable), "BELVIVAN.GanttView")]
     public void DesignTableNamesControlsOfItsRuntimeAssembly(System.Type table, string runtimeAssembly)
     {
         var named = MetadataStore.LoadDesignAssembly(table.Assembly)

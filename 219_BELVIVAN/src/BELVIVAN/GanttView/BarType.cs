@@ -77,6 +77,10 @@ namespace BELVIVAN.GanttView
         /// Bar without finish which is inactive.
         /// </summary>
         InactiveDurationOnly,
-        None = Undefined // the name the view's callers use for no bar
+        None = Undefined, // the name the view's callers use for no bar
+        // Bar types of the other edition that the bar drawing and the bar items still name; no style of this
+        // edition has them.
+        TaskWithProgress = InactiveDurationOnly + 1, TaskWithBaselineProgress, OutlineWithProgress, OutlineWithBaselineProgress,
+        DurationWithProgress, DurationWithBaselineProgress, SummaryBar, MoveableBar
     }
 }

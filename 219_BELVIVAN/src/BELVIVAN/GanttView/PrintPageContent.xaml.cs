@@ -38,10 +38,10 @@ namespace BELVIVAN.GanttView
             this.MultiRight.Width = new GridLength(chartView.Width + leftSize, GridUnitType.Star);
             MultiElement.Visibility = Visibility.Visible;
             MultiElement.Children.Add(gridView);
-            Grid.SetColumn(gridView, 0);
+            System.Windows.Controls.Grid.SetColumn(gridView, 0);
 
             MultiElement.Children.Add(chartView);
-            Grid.SetColumn(chartView, 1);
+            System.Windows.Controls.Grid.SetColumn(chartView, 1);
         }
     }
 }
