@@ -1,8 +1,10 @@
 using System;
+using System.Drawing;
 using C1.BarCode;
 using C1.Win.Document;
 using C1.Win.Document.Util;
 using Xunit;
+using Rect = C1.Win.Interop.Rect;
 
 // The barcode fragment's renderer sizes symbols through the barcode engine and 156's encoders.
 public class BarcodeTests
@@ -37,6 +39,49 @@ public class BarcodeTests
         var code128 = renderer.GetSize("ABC", CodeType.Code_128auto);
         Assert.Equal(2 * (5 * 11 + 13), code128.Width, 6);
         Assert.Equal(50, code128.Height, 6);
+    }
+
+    [Fact]
+    public void Page_DataMatrixFragment_DrawsItsModules()
+    {
+        // A Data Matrix barcode on a page, drawn through GDI+ (the symbology had no encoder, so nothing was drawn):
+        // "HELLO" (five data codewords) takes the 12 x 12 symbol, whose solid finder edges and corner clock module
+        // span it, at two pixels a module.
+        var doc = new C1Document();
+        var section = new RenderSection();
+        doc.Body.Sections.Add(section);
+        var barcode = new RenderBarCode { BarCodeType = BarCodeEnum.DataMatrix, Text = "HELLO" };
+        barcode.Style.ForeColor = Color.Black;
+        barcode.Options.SizeOptions.ModuleSize = 2;
+        section.ChildObjects.Add(barcode);
+        var page = new C1Page(doc) { FullWidth = 200, FullHeight = 200 };
+        var sectionFragment = new RenderSectionFragment(section) { Bounds = new Rect(0, 0, 200, 200) };
+        page.Fragments.Add(sectionFragment);
+        sectionFragment.ChildFragments.Add(new RenderBarCodeFragment(barcode) { Bounds = new Rect(50, 50, 100, 100) });
+
+        using (var bitmap = new Bitmap(200, 200))
+        {
+            bitmap.SetResolution(96, 96);
+            int dark = 0, left = int.MaxValue, top = int.MaxValue, right = -1, bottom = -1;
+            using (var g = Graphics.FromImage(bitmap))
+            {
+                g.Clear(Color.White);
+                using (var graphics = new C1GdiGraphics(g))
+                    page.Draw(graphics, new C1.Win.Interop.Point(0, 0), null, null, DrawAttrs.Default);
+            }
+            for (int y = 0; y < bitmap.Height; y++)
+                for (int x = 0; x < bitmap.Width; x++)
+                    if (bitmap.GetPixel(x, y).R < 128)
+                    {
+                        dark++;
+                        left = Math.Min(left, x);
+                        top = Math.Min(top, y);
+                        right = Math.Max(right, x);
+                        bottom = Math.Max(bottom, y);
+                    }
+            Assert.True(dark > 0);
+            Assert.Equal(Rectangle.FromLTRB(50, 50, 74, 74), Rectangle.FromLTRB(left, top, right + 1, bottom + 1));
+        }
     }
 
     [Fact]

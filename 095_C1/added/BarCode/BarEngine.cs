@@ -1,8 +1,9 @@
 // The WinForms edition of the barcode engine, written from the document engine's barcode renderer
 // (BarcodeExRenderer): the settings it copies in from BarcodeOptions, the symbology families it asks about,
 // and measuring/drawing a symbol on its IDrawingDevice. The symbol encoding is 156's (InnerCode128Core,
-// InnerQRCodeCore, InnerPDF417Core, InnerRSS14Core, which use no WPF type); symbologies with no encoder in
-// the tree throw NotSupportedException naming them. Sizes are in the device's pixels.
+// InnerQRCodeCore, InnerPDF417Core, InnerRSS14Core, InnerRSSExpandedCore, InnerDataMatrixCore, which use no
+// WPF type); symbologies with no encoder in the tree throw NotSupportedException naming them. Sizes are in
+// the device's pixels.
 using System;
 using System.Text;
 using Point = C1.Win.Interop.Point;
@@ -159,7 +160,7 @@ namespace C1.BarCode
                     height += device.MeasureString(GetCaption(text)).Height;
                 return new Size(columns * module, height);
             }
-            return new Size(columns * module, rows * module * RowModules);
+            return new Size(columns * module, RowModules(rows) * module);
         }
 
         /// <summary>Draws the symbol (and its caption) into <paramref name="bounds"/>, filling the bars in the device's colour.</summary>
@@ -179,9 +180,12 @@ namespace C1.BarCode
                     barsTop += captionSize.Height;
             }
             double moduleWidth = bounds.Width / columns;
-            double moduleHeight = barsHeight / rows;
+            // The rows share the height by the modules each stands for.
+            double moduleHeight = barsHeight / RowModules(rows);
+            double rowTop = barsTop;
             for (int row = 0; row < rows; row++)
             {
+                double rowHeight = (_rowHeights != null ? _rowHeights[row] : RowHeight) * moduleHeight;
                 int column = 0;
                 while (column < columns)
                 {
@@ -193,8 +197,9 @@ namespace C1.BarCode
                     int start = column;
                     while (column < columns && modules[row, column])
                         column++;
-                    device.FillRectangle(new Rect(bounds.X + start * moduleWidth, barsTop + row * moduleHeight, (column - start) * moduleWidth, moduleHeight));
+                    device.FillRectangle(new Rect(bounds.X + start * moduleWidth, rowTop, (column - start) * moduleWidth, rowHeight));
                 }
+                rowTop += rowHeight;
             }
             if (caption != null)
             {
@@ -231,16 +236,34 @@ namespace C1.BarCode
             }
         }
 
-        /// <summary>Module rows a row of the encoder's matrix stands for (PDF417 rows are three modules high).</summary>
-        private int RowModules
+        /// <summary>
+        /// Module rows of each row of the last encoded matrix when they differ (RSS Expanded: rows of pairs and
+        /// one-module separators), else null.
+        /// </summary>
+        private int[] _rowHeights;
+
+        /// <summary>Module rows each row of the encoder's matrix stands for (PDF417 rows are three modules high).</summary>
+        private int RowHeight
         {
             get { return CodeType == CodeType.Pdf417 ? InnerPDF417Core.RowHeight : 1; }
+        }
+
+        /// <summary>Module rows of the <paramref name="rows"/> rows of the last encoded matrix.</summary>
+        private int RowModules(int rows)
+        {
+            if (_rowHeights == null)
+                return rows * RowHeight;
+            int modules = 0;
+            foreach (int rowHeight in _rowHeights)
+                modules += rowHeight;
+            return modules;
         }
 
         /// <summary>The symbol as rows of modules, true for the dark ones.</summary>
         private bool[,] Encode(string text)
         {
             text = text ?? string.Empty;
+            _rowHeights = null;
             switch (CodeType)
             {
                 case CodeType.Code_128_A:
@@ -284,6 +307,37 @@ namespace C1.BarCode
                 case CodeType.RSS14:
                 {
                     var core = new InnerRSS14Core { Value = text, Linkage = GS1CompositeType != GS1CompositeType.None };
+                    core.CodeConv();
+                    return core.DrawBar();
+                }
+                case CodeType.RSSExpanded:
+                case CodeType.RSSExpandedStacked:
+                {
+                    // A line break, like U+2000, is FNC1.
+                    var core = new InnerRSSExpandedCore
+                    {
+                        Value = text.Replace("\r", "").Replace('\n', c_Fnc1),
+                        Linkage = GS1CompositeType != GS1CompositeType.None,
+                        RowCount = CodeType == CodeType.RSSExpandedStacked ? RSSRowCount : 1,
+                    };
+                    core.CodeConv();
+                    _rowHeights = core.RowHeights;
+                    return core.DrawBar();
+                }
+                case CodeType.DataMatrix:
+                {
+                    if (DataMatrixEccMode != DataMatrixEccMode.ECC200)
+                        throw new NotSupportedException(string.Format("The DataMatrix symbology has no encoder here for {0}.", DataMatrixEccMode));
+                    // The encoder writes no structured append (symbol sequence and file identifier), so a series is
+                    // refused rather than drawn as a lone symbol.
+                    if (DataMatrixStructuredAppend)
+                        throw new BarCodeException(BarCodeException.EnumErrorCode.ParameterError);
+                    var core = new InnerDataMatrixCore
+                    {
+                        Value = text,
+                        SymbolSize = DataMatrixEcc200SymbolSize,
+                        EncodingMode = DataMatrixEcc200EncodingMode,
+                    };
                     core.CodeConv();
                     return core.DrawBar();
                 }
