@@ -294,7 +294,7 @@ namespace C1.Win.Ribbon
 
                 if (_currentIcon != null)
                 {
-                    C1.Framework.IconElement element = C1.Framework.IconElement.CreateElement(_currentIcon);
+                    C1.Framework.IconElement element = C1.Framework.IconElement.CreateElement(_currentIcon, new Style()); // the framework makes icon elements without a style
                     element.SetParent(this);
                     element.Style.HorizontalAlignment = Alignment.Stretch;
                     element.Style.VerticalAlignment = Alignment.Stretch;

@@ -13,7 +13,7 @@ namespace C1.Win.Ribbon
     /// (add/remove, move the bar, minimize) or the items the ribbon supplies as its own context
     /// menu. At most one menu is open at a time, guarded by BasePopupForm.InContextMenu.
     /// </summary>
-    internal class XRibbonContextMenuHolder : XRibbonMenu
+    internal partial class XRibbonContextMenuHolder : XRibbonMenu
     {
         XRibbonButton _addRemoveToQatButton;
         XRibbonButton _showQatAboveBelowButton;
