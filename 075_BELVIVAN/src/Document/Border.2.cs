@@ -20,7 +20,7 @@ namespace BELVIVAN.Document
     /// </summary>
     public bool IsEmpty()
     {
-      if (WidthPx <= 0 || Line.Style == LineTypeEnum.None)
+      if (WidthPx <= 0 || Line.Style == DashStyle.None)
         return true;
 
       return !Line.Color.IsVisible();
@@ -39,7 +39,7 @@ namespace BELVIVAN.Document
     /// </summary>
     public static BorderSide Create(Line line, double dpi, UnitTypeEnum units)
     {
-      if (line == null || line.Style == LineTypeEnum.None)
+      if (line == null || line.Style == DashStyle.None)
         return Empty;
 
       return new BorderSide()

@@ -1,7 +1,7 @@
 using System;
 using System.Windows;
 using BELVIVAN.Document.Serialization;
-using BELVIVAN.Document.Util.Win;
+using C1.Util.Win;
 using IO = System.IO;
 using Xml = System.Xml;
 using BELVIVAN.Document.Util;

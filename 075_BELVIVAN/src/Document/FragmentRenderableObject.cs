@@ -532,16 +532,16 @@ namespace BELVIVAN.Document
             var border = this.RenderObject.Style.GetBorder();
             Thickness thk;
             thk = new Thickness();
-            if (border.Left.Style != BorderStyle.NoBorder)
+            if (border.Left.Style != DashStyle.None)
                 if (this.IsLeftEdge || this.RenderObject.BordersSplitHorzMode != BordersSplitMode.Continue)
                     thk.Left = border.Left.Width;
-            if (border.Top.Style != BorderStyle.NoBorder)
+            if (border.Top.Style != DashStyle.None)
                 if (this.IsTopEdge || this.RenderObject.BordersSplitHorzMode != BordersSplitMode.Continue)
                     thk.Top = border.Top.Width;
-            if (border.Right.Style != BorderStyle.NoBorder)
+            if (border.Right.Style != DashStyle.None)
                 if (this.IsRightEdge || this.RenderObject.BordersSplitHorzMode != BordersSplitMode.Continue)
                     thk.Right = border.Right.Width;
-            if (border.Bottom.Style != BorderStyle.NoBorder)
+            if (border.Bottom.Style != DashStyle.None)
                 if (this.IsBottomEdge || this.RenderObject.BordersSplitHorzMode != BordersSplitMode.Continue)
                     thk.Bottom = border.Bottom.Width;
             return thk;
@@ -624,18 +624,18 @@ namespace BELVIVAN.Document
                     case BordersModeEnum.Rdl:
                         break;
                     case BordersModeEnum.C1Report:
-                        if (border.Left.Style != BorderStyle.NoBorder)
+                        if (border.Left.Style != DashStyle.None)
                             if (this.IsLeftEdge || this.RenderObject.BordersSplitHorzMode != BordersSplitMode.Continue)
                                 offs.X += border.Left.Width / 2;
-                        if (border.Top.Style != BorderStyle.NoBorder)
+                        if (border.Top.Style != DashStyle.None)
                             if (this.IsTopEdge || this.RenderObject.BordersSplitHorzMode != BordersSplitMode.Continue)
                                 offs.Y += border.Top.Width / 2;
                         break;
                     default:
-                        if (border.Left.Style != BorderStyle.NoBorder)
+                        if (border.Left.Style != DashStyle.None)
                             if (this.IsLeftEdge || this.RenderObject.BordersSplitHorzMode != BordersSplitMode.Continue)
                                 offs.X += border.Left.Width;
-                        if (border.Top.Style != BorderStyle.NoBorder)
+                        if (border.Top.Style != DashStyle.None)
                             if (this.IsTopEdge || this.RenderObject.BordersSplitHorzMode != BordersSplitMode.Continue)
                                 offs.Y += border.Top.Width;
                         break;

@@ -37,6 +37,7 @@ namespace BELVIVAN.Document
         /// No special split.
         /// </summary>
         None,
+        Continue = None, // the name the fragments use
         /// <summary>
         /// Square split.
         /// </summary>

@@ -32,7 +32,7 @@ namespace BELVIVAN.Document
         C1Brush brush = RenderObject.Style.ShapeFillBrush ?? new C1SolidBrush(RenderObject.Style.ShapeFillColor);
         // Line width is stored in twips and converted to 96-dpi pixels, so 15 twips becomes 1
         // pixel.
-        RenderObject.Shape.Draw(graphics, fdp.ContentBoundsPx, line.Color, Util.Unit.Convert(line.Width, UnitTypeEnum.Twip, 96.0), line.Style, brush);
+        RenderObject.Shape.Draw(graphics, fdp.ContentBoundsPx, line.Color, Unit.Convert(line.Width, UnitTypeEnum.Twip, 96.0), line.Style, brush);
       }
     }
     #endregion
