@@ -2,9 +2,9 @@ namespace C1.BarCode
 {
     /// <summary>
     /// Engine settings that option objects copy in through UpdateBarEngine (no part holds this class;
-    /// only the settings the options write are kept here).
+    /// the settings the options write are kept here; what the WPF document engine calls is in Part075.BarEngine.cs).
     /// </summary>
-    internal class BarEngine
+    internal partial class BarEngine
     {
         public int Code49Group;
         public bool Code49Grouping;

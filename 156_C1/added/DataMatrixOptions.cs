@@ -7,7 +7,7 @@ namespace C1.BarCode
     /// Settings of the Data Matrix format: the error correction mode (ECC200 or one of ECC000-140), the symbol
     /// size and encoding mode of each, and structured append.
     /// </summary>
-    public class DataMatrixOptions : BarCodeOptionsBase
+    public partial class DataMatrixOptions : BarCodeOptionsBase
     {
         private const DataMatrixEccMode c_DefEccMode = DataMatrixEccMode.ECC200;
         private const DataMatrixEcc200SymbolSize c_DefEcc200SymbolSize = DataMatrixEcc200SymbolSize.SquareAuto;

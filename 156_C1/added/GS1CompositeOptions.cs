@@ -7,7 +7,7 @@ namespace C1.BarCode
     /// Settings of a GS1 composite symbol: the type of the 2D component stacked above the linear symbol
     /// (none, CC-A or CC-B) and its value.
     /// </summary>
-    public class GS1CompositeOptions : BarCodeOptionsBase
+    public partial class GS1CompositeOptions : BarCodeOptionsBase
     {
         private const GS1CompositeType c_DefType = GS1CompositeType.None;
 

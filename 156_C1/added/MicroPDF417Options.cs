@@ -8,7 +8,7 @@ namespace C1.BarCode
     /// Settings of the MicroPDF417 format: compaction mode, symbol version, structured-append segment and
     /// file id, and text encoding.
     /// </summary>
-    public class MicroPDF417Options : BarCodeOptionsBase
+    public partial class MicroPDF417Options : BarCodeOptionsBase
     {
         private const MicroPDF417SymbolCompactionMode c_DefCompactionMode = MicroPDF417SymbolCompactionMode.Auto;
         private const MicroPDF417SymbolVersion c_DefVersion = MicroPDF417SymbolVersion.ColumnPriorAuto;

@@ -6,7 +6,7 @@ namespace C1.BarCode
     /// <summary>
     /// Settings of the RSS Expanded Stacked format: the number of rows the symbol's segments are stacked in.
     /// </summary>
-    public class RssExpandedStackedOptions : BarCodeOptionsBase
+    public partial class RssExpandedStackedOptions : BarCodeOptionsBase
     {
         private const int c_DefRowCount = 2;
 

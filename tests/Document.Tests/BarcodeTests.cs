@@ -90,4 +90,40 @@ public class BarcodeTests
         var ex = Assert.Throws<NotSupportedException>(() => Renderer().GetSize("ABC", CodeType.Code39));
         Assert.Contains("Code39", ex.Message);
     }
+
+    [Fact]
+    public void Page_FragmentWithInvalidData_DrawsTheErrorInRed()
+    {
+        // Code 128 can't encode U+2192: the fragment's box is filled white and the error text drawn over it in red.
+        var doc = new C1Document();
+        var section = new RenderSection();
+        doc.Body.Sections.Add(section);
+        var barcode = new RenderBarCode { BarCodeType = BarCodeEnum.Code_128auto, Text = "A\u2192B" };
+        section.ChildObjects.Add(barcode);
+        var page = new C1Page(doc) { FullWidth = 300, FullHeight = 200 };
+        var sectionFragment = new RenderSectionFragment(section) { Bounds = new Rect(0, 0, 300, 200) };
+        page.Fragments.Add(sectionFragment);
+        sectionFragment.ChildFragments.Add(new RenderBarCodeFragment(barcode) { Bounds = new Rect(20, 20, 260, 160) });
+
+        using (var bitmap = new Bitmap(300, 200))
+        {
+            bitmap.SetResolution(96, 96);
+            using (var g = Graphics.FromImage(bitmap))
+            {
+                g.Clear(Color.Blue);
+                using (var graphics = new C1GdiGraphics(g))
+                    page.Draw(graphics, new C1.Win.Interop.Point(0, 0), null, null, DrawAttrs.Default);
+            }
+            int red = 0;
+            for (int y = 20; y < 180; y++)
+                for (int x = 20; x < 280; x++)
+                {
+                    var c = bitmap.GetPixel(x, y);
+                    if (c.R > 160 && c.G < 100 && c.B < 100)
+                        red++;
+                }
+            Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(22, 22).ToArgb());
+            Assert.True(red > 20, "red pixels: " + red);
+        }
+    }
 }

@@ -198,9 +198,11 @@ namespace C1.Win.Document.Util
         /// <summary>Draws the laid out text with its top left corner at (x, y), in pixels.</summary>
         public abstract void Draw(C1Graphics graphics, double x, double y);
 
-        /// <summary>Lays the text out and draws it at (x, y).</summary>
+        /// <summary>Measures the text in MaxWidth/MaxHeight, lays it out and draws it at (x, y).</summary>
         public void MeasureAndDraw(C1Graphics graphics, double x, double y)
         {
+            // Callers add their text and call this alone: the lines are made by measuring.
+            MeasureAutoSize();
             MeasureLayout();
             Draw(graphics, x, y);
         }
