@@ -2,3 +2,4 @@ using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("FenleVelExample")]
 [assembly: InternalsVisibleTo("FenleVel.Tests")]
+[assembly: InternalsVisibleTo("C1.Win.FenleVel")]

@@ -20,5 +20,26 @@ namespace C1.Util.Win
 
         // Mono: nothing is filled.
         public static bool FillRgn(IntPtr hdc, IntPtr hrgn, IntPtr hbr) => !IsMono && NativeFillRgn(hdc, hrgn, hbr);
+
+        // The preview pane's selection (inverted rectangles) and the preview control's double-buffered navigation pane.
+        [DllImport("user32.dll", EntryPoint = "InvertRect")] private static extern bool NativeInvertRect(IntPtr hdc, ref RECT rect);
+
+        public const int GWL_EXSTYLE = -20;
+        public const int WS_EX_COMPOSITED = 0x02000000;
+
+        // Mono: no GDI device contexts; nothing is inverted.
+        public static bool InvertRect(IntPtr hdc, ref RECT rect) => !IsMono && NativeInvertRect(hdc, ref rect);
+
+        public partial struct RECT
+        {
+            /// <summary>Takes the edges of a rectangle.</summary>
+            public void CopyFrom(Rectangle r)
+            {
+                left = r.Left;
+                top = r.Top;
+                right = r.Right;
+                bottom = r.Bottom;
+            }
+        }
     }
 }

@@ -33,3 +33,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.FlexGrid.GroupPanel")]
 [assembly: InternalsVisibleTo("C1.Win.FlexPivot")]
 [assembly: InternalsVisibleTo("C1.Win.C1ReportDesigner")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.FenleVel")]

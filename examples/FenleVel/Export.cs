@@ -1,5 +1,6 @@
-// --export file.pdf|file.rtf: makes a print document in code (a heading, a paragraph that goes on to a second page, a
-// table, a page header with the page number), lays it out into pages and exports them in the format the extension names.
+// --export file.pdf|file.rtf|file.xls: makes a print document in code (a heading, a paragraph that goes on to a second
+// page, a table, a page header with the page number), lays it out into pages and exports them in the format the extension
+// names.
 using System;
 using System.Drawing;
 using System.IO;

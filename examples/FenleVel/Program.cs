@@ -1,7 +1,7 @@
 // Fills a worksheet, saves it as a BIFF8 worksheet stream and loads it back; with a path ending
 // in ".xls" it saves the whole book as an .xls file (with a bold row of column titles under the
 // data) and loads that back.
-// With --export file.pdf|file.rtf it exports a print document's pages instead (Export.cs).
+// With --export file.pdf|file.rtf|file.xls it exports a print document's pages instead (Export.cs).
 // The spreadsheet classes are internal to C1.FenleVel (it grants this example access).
 using System;
 using System.Drawing;

@@ -48,3 +48,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Ribbon")]
 [assembly: InternalsVisibleTo("BELVIVAN.PrintDocument")]
 [assembly: InternalsVisibleTo("C1.Win.C1ReportDesigner")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.FenleVel")]

@@ -7,7 +7,7 @@ namespace C1.Win.FenleVel
     /// images are in no part: each cursor is the system cursor of the same meaning (the pan markers are the
     /// system's mouse-wheel pan cursors).
     /// </summary>
-    internal class FenleVelCursors
+    public class FenleVelCursors
     {
         /// <summary>Over a page in hand mode.</summary>
         public Cursor HandHover { get { return Cursors.Hand; } }

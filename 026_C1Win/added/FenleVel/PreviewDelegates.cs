@@ -11,6 +11,6 @@ namespace C1.Win.FenleVel
     /// <summary>Handles FenleVelPane.PreviewPrint.</summary>
     public delegate void PreviewPrintEventHandler(object sender, PreviewPrintEventArgs e);
 
-    /// <summary>Handles FenleVelPane.QueryPageSettings (raised while the document prints).</summary>
-    public delegate void PrintQueryPageSettingsEventHandler(object sender, QueryPageSettingsEventArgs e);
+    // FenleVelPane.QueryPageSettings is handled by the engine's PrintQueryPageSettingsEventHandler (the print manager
+    // raises it; 217's added/Preview/PrintManagerEvents.cs).
 }

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Drawing;
+using C1.FenleVel;
 
 namespace C1.Win.FenleVel
 {
@@ -26,6 +27,9 @@ namespace C1.Win.FenleVel
         public virtual void Dispose()
         {
         }
+
+        /// <summary>The hyperlinks of the page, looked up by the pane from its document handler on first use.</summary>
+        public C1HyperlinkInfoCollection HyperlinksMap { get; set; }
     }
 
     /// <summary>A page given as a ready image (a PrintDocument's page or an image of a page list).</summary>

@@ -11,7 +11,7 @@ namespace C1.Win.FenleVel
     /// A document the preview showed, kept so that the view history can go back to it: its caption, the action that
     /// made it (opening, or a change of an earlier document), and its saved copy.
     /// </summary>
-    public class VisitedDocument
+    public partial class VisitedDocument
     {
         internal VisitedDocumentCollection Owner;
 
@@ -48,7 +48,7 @@ namespace C1.Win.FenleVel
     }
 
     /// <summary>The pane's visited documents, the oldest first.</summary>
-    public class VisitedDocumentCollection : Collection<VisitedDocument>
+    public partial class VisitedDocumentCollection : Collection<VisitedDocument>
     {
         protected override void InsertItem(int index, VisitedDocument item)
         {

@@ -13,6 +13,12 @@ namespace C1.Win.FenleVel
             : base(typeof(Strings), key, description)
         {
         }
+
+        /// <summary>A description known only by its key (no English default: an empty description until localized).</summary>
+        public C1DescriptionAttribute(string key)
+            : this(key, string.Empty)
+        {
+        }
     }
 
     /// <summary>

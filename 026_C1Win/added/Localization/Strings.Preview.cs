@@ -21,6 +21,11 @@ namespace C1.Win.FenleVel
             {
                 get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Page settings cannot be assigned: there is no document."); }
             }
+
+            public static string UnsupportedDocument
+            {
+                get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "The preview cannot show a document of type {0}."); }
+            }
         }
 
         public static class Export
@@ -320,6 +325,11 @@ namespace C1.Win.FenleVel
 
         public static class PreviewPane
         {
+            public static string PaneIsBusy
+            {
+                get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "The preview is busy: the operation cannot be performed now."); }
+            }
+
             public static string LoadVisitedDocEventNotDefined
             {
                 get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "The LoadVisitedDocument event must be handled to load this document."); }

@@ -21,6 +21,11 @@ namespace C1.Win.FenleVel
         /// <summary>Captions and texts of the preview's message boxes.</summary>
         public static class ShowMessage
         {
+            public static string CannotOpenFile
+            {
+                get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "The file cannot be opened."); }
+            }
+
             public static string ErrorCaption
             {
                 get { return StringsManager.GetString(MethodBase.GetCurrentMethod(), "Error"); }

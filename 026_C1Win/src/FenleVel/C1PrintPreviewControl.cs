@@ -9,7 +9,7 @@ using System.ComponentModel.Design.Serialization;
 
 using C1.Util.Win;
 using C1.Win.FenleVel.Core;
-using C1.Win.C1PrintDocument;
+// using C1.Win.C1PrintDocument: the older edition's document namespace; this edition's, C1.FenleVel, is imported below
 using C1.FenleVel;
 using C1.Win.FenleVel.Design;
 using C1.Win.Localization;
@@ -28,7 +28,7 @@ namespace C1.Win.FenleVel
     [ToolboxBitmap(typeof(C1PrintPreviewControl), "C1PrintPreviewControl.png")]
     [Docking(DockingBehavior.Ask)]
     [LicenseProvider]
-    [Designer(typeof(C1.Win.FenleVel.Design.C1PrintPreviewControlDesigner))]
+    [Designer("C1.Win.FenleVel.Design.C1PrintPreviewControlDesigner")] // by name: the designers (Design/) are not built
     public partial class C1PrintPreviewControl : ToolStripContainer, ISupportInitialize, IC1WmComponentChanged, IC1ThemeControl
     {
         /// <summary>

@@ -22,10 +22,7 @@ using C1.Win.C1Themes;
 
 namespace C1.Win.FenleVel
 {
-  [C1Description("FenleVelPane", "Represents the barebones control showing the preview of the associated document. To add functionality, other FenleVel components can be connected to this control.")]
-  [ToolboxBitmap(typeof(FenleVelPane),  "FenleVelPane.png")]
-  [LicenseProvider]
-  [Designer(typeof(FenleVelPaneDesigner))]
+  // The class attributes are in FenleVelPane.cs (repeated here, CS0579).
   public partial class FenleVelPane : Panel, INotifyPropertyChanged, ISupportInitialize, ICollectionOwner, IC1WmComponentChanged, C1.Win.C1Themes.Shared.IC1ThemeControl
   {
     void _toolTip_GetToolTips(object sender, PreviewToolTip.GetToolTipsEventArgs e)
@@ -58,7 +55,7 @@ namespace C1.Win.FenleVel
 
     #region IC1WmComponentChanged
 
-    C1WmComponentChangedHandler IC1WmComponentChanged.C1WmComponentChangedHandler { [System.Reflection.Obfuscation(Exclude = true), SmartAssembly.Attributes.DoNotObfuscate] add { _c1wmComponentChangedHandler = (C1WmComponentChangedHandler)Delegate.Combine(_c1wmComponentChangedHandler, value); } [System.Reflection.Obfuscation(Exclude = true), SmartAssembly.Attributes.DoNotObfuscate] remove { _c1wmComponentChangedHandler = (C1WmComponentChangedHandler)Delegate.Remove(_c1wmComponentChangedHandler, value); } }
+    event C1WmComponentChangedHandler IC1WmComponentChanged.C1WmComponentChangedHandler { [System.Reflection.Obfuscation(Exclude = true), SmartAssembly.Attributes.DoNotObfuscate] add { _c1wmComponentChangedHandler = (C1WmComponentChangedHandler)Delegate.Combine(_c1wmComponentChangedHandler, value); } [System.Reflection.Obfuscation(Exclude = true), SmartAssembly.Attributes.DoNotObfuscate] remove { _c1wmComponentChangedHandler = (C1WmComponentChangedHandler)Delegate.Remove(_c1wmComponentChangedHandler, value); } }
     [System.Reflection.Obfuscation(Exclude = true), SmartAssembly.Attributes.DoNotObfuscate]
     object IC1WmComponentChanged.GetService(Type type)
     {

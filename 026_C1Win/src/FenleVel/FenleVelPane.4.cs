@@ -12,13 +12,13 @@ using C1.Win.C1Themes.Shared;
 namespace C1.Win.FenleVel
 {
     #region FenleVelPane class
-    [ToolboxBitmap(typeof(FenleVelPane), "FenleVelPane.png"), LicenseProvider(), Designer(typeof(FenleVelPaneDesigner)), C1Description("FenleVelPane", "Represents the barebones control showing the preview of the associated document. To add functionality, other FenleVel components can be connected to this control.")]
+    // The class attributes are in FenleVelPane.cs (repeated here, CS0579).
     public partial class FenleVelPane : Panel, INotifyPropertyChanged, ISupportInitialize, ICollectionOwner, IC1WmComponentChanged, IC1ThemeControl
     { }
     #endregion FenleVelPane class
 
     #region ViewState class
-    [DesignerSerializer("C1.Win.FenleVel.Design.ViewStateKVCodeDomSerializer, C1.Win.FenleVel.Design" + C1.Util.Licensing.ProviderInfo.PublicKeyString, "System.ComponentModel.Design.Serialization.CodeDomSerializer, System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
+    [System.ComponentModel.Design.Serialization.DesignerSerializer("C1.Win.FenleVel.Design.ViewStateKVCodeDomSerializer, C1.Win.FenleVel.Design" + C1.Util.Licensing.ProviderInfo.PublicKeyString, "System.ComponentModel.Design.Serialization.CodeDomSerializer, System.Design, Version=2.0.0.0, Culture=neutral, PublicKeyToken=b03f5f7f11d50a3a")]
     [TypeConverter(typeof(C1.Util.Localization.C1GlobalizedExpandableObjectConverter))]
     public partial class ViewState
     {
@@ -101,8 +101,8 @@ namespace C1.Win.FenleVel
 
         [Category("(c1)Preview")]
         [Description("")]
-        [DefaultValue(typeof(FenleVelPane.ZoomModeEnum), "Custom")]
-        public FenleVelPane.ZoomModeEnum ZoomMode
+        [DefaultValue(typeof(ZoomModeEnum), "Custom")] // ZoomModeEnum stands beside the pane, not in it
+        public ZoomModeEnum ZoomMode
         {
             get
             {

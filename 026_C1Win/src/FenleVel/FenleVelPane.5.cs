@@ -6,7 +6,7 @@ using System.Drawing.Printing;
 #if INLINEPREVIEW
 using Cse = C1.FenleVel.Internal.C1Document;
 #else
-using Cse = C1.C1PrintDocument.C1PrintDocument;
+using Cse = C1.FenleVel.C1PrintDocument; // this edition's document (C1.C1PrintDocument is the older name)
 #endif
 using itf = C1.Win.FenleVel.Design.IC1WmComponentChanged;
 using Design = C1.Win.FenleVel.Design;
@@ -934,7 +934,7 @@ namespace C1.Win.FenleVel
 						pa = _getPrintableArea(ps, out wasError);
 						if (wasError)
 						{
-							float angle = PrintingUtil.PaperRotationAngle(PrintingUtil.LandscapeAngle(_getPrinterSettings(false)));
+							int angle = PrintingUtil.PaperRotationAngle(PrintingUtil.LandscapeAngle(_getPrinterSettings(false))); // whole degrees, as RotatePaper takes
 							PrintingUtil.RotatePaper(angle, ref ps, ref pa); // rotate paper size there and back
 						}
 					}
@@ -945,7 +945,7 @@ namespace C1.Win.FenleVel
 					if (PrintOptions.AutoRotate && PrintingUtil.ShouldRotate(_printerPageSize, pd.PageSize))
 					{
 						SizeF ps = _printerPageSize;
-						float angle = PrintingUtil.PaperRotationAngle(PrintingUtil.LandscapeAngle(_getPrinterSettings(false)));
+						int angle = PrintingUtil.PaperRotationAngle(PrintingUtil.LandscapeAngle(_getPrinterSettings(false)));
 						PrintingUtil.RotatePaper(angle, ref ps, ref pa);
 					}
 				}

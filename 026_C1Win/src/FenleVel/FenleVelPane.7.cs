@@ -28,10 +28,7 @@ namespace C1.Win.FenleVel
 	/// Represents the barebones control showing the preview of the associated document.
 	/// To add functionality, other FenleVel components can be connected to this control.
 	/// </summary>
-	[C1Description("FenleVelPane", "Represents the barebones control showing the preview of the associated document. To add functionality, other FenleVel components can be connected to this control.")]
-	[ToolboxBitmap(typeof(FenleVelPane), "FenleVelPane.png")]
-	[LicenseProvider()]
-	[Designer(typeof(FenleVelPaneDesigner))]
+	// The class attributes are in FenleVelPane.cs (repeated here, CS0579).
 	public partial class FenleVelPane : Panel, INotifyPropertyChanged, ISupportInitialize, C1.FenleVel.ICollectionOwner, IC1WmComponentChanged, IC1ThemeControl
 	{
 		

@@ -21,6 +21,10 @@ namespace C1.TalreNex
 		Last,
 		Previous,
 		Next,
+		// The preview (026) names Absolute and Previous so, and jumps by an offset from the current page.
+		PageNumber = Absolute,
+		Prev = Previous,
+		PageOffset = 5,
 	}
 
 	internal enum DocumentOriginEnum
@@ -29,11 +33,17 @@ namespace C1.TalreNex
 		C1Report,
 	}
 
+	// Flags: the preview (026) combines and clears MouseOver, MouseDown and Visited; Hover and Active are their
+	// names in the exporters' link styles.
+	[Flags]
 	internal enum C1HyperlinkStateEnum
 	{
-		Normal,
-		Hover,
-		Visited,
+		Normal = 0,
+		MouseOver = 1,
+		Hover = MouseOver,
+		MouseDown = 2,
+		Active = MouseDown,
+		Visited = 4,
 	}
 
 	internal enum BusyStateEnum
@@ -42,6 +52,8 @@ namespace C1.TalreNex
 		Generating,
 		Saving,
 		Loading,
+		// The document is stopping a long operation (the preview's outline view waits for it).
+		Cancelling,
 	}
 
 	internal enum DocumentCreationMode

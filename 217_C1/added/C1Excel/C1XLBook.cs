@@ -14,7 +14,9 @@ namespace C1.C1Excel
     internal const int ReservedStyles = 16;
     internal List<XLStyle> _styles = new List<XLStyle>();
     internal bool _use1904DateSystem;
-    private List<XLSheet> _sheets = new List<XLSheet>();
+    // The author (set by the XLS export of the print documents), written to the summary information.
+    internal string _author;
+    private XLSheetCollection _sheets = new XLSheetCollection();
 
     public C1XLBook()
     {
@@ -23,7 +25,7 @@ namespace C1.C1Excel
       _sheets.Add(new XLSheet(this));
     }
 
-    public List<XLSheet> Sheets { get { return _sheets; } }
+    public XLSheetCollection Sheets { get { return _sheets; } }
     public bool KeepFormulas { get; set; } = true;
     public CalculationMode CalculationMode { get; set; } = CalculationMode.Auto;
     public int MaxRows { get { return 65536; } }
@@ -43,6 +45,32 @@ namespace C1.C1Excel
         _styles.Add(style);
       }
       return index;
+    }
+  }
+
+  /// <summary>
+  /// The sheets of a book, also found by tab name; a sheet added without a name is named "Sheet" and its number.
+  /// </summary>
+  internal class XLSheetCollection : List<XLSheet>
+  {
+    public new void Add(XLSheet sheet)
+    {
+      base.Add(sheet);
+      if (string.IsNullOrEmpty(sheet.Name))
+      {
+        int number = Count;
+        while (this["Sheet" + number] != null)
+          number++;
+        sheet.Name = "Sheet" + number;
+      }
+    }
+
+    /// <summary>
+    /// The sheet of that tab name (case ignored), or null.
+    /// </summary>
+    public XLSheet this[string name]
+    {
+      get { return Find(s => string.Compare(s.Name, name, System.StringComparison.OrdinalIgnoreCase) == 0); }
     }
   }
 }

@@ -1,6 +1,6 @@
 // Written from its caller (C1XLBook.Save/Load): the OLE2 compound file ([MS-CFB], version 3,
-// 512-byte sectors) that holds a book's "Workbook" stream. Streams under 4096 bytes go into the
-// mini stream of the root entry, as the format asks.
+// 512-byte sectors) that holds a book's "Workbook" stream (and its summary information). Streams
+// under 4096 bytes go into the mini stream of the root entry, as the format asks.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -25,41 +25,83 @@ namespace C1.C1Excel
     /// </summary>
     internal static void Write(Stream output, string streamName, byte[] data)
     {
-      bool mini = data.Length < MiniStreamCutoff;
-      int miniSectors = mini ? (data.Length + MiniSectorSize - 1) / MiniSectorSize : 0;
+      Write(output, new[] { new KeyValuePair<string, byte[]>(streamName, data) });
+    }
 
-      // Regular-sector chains in file order: the stream (or the root's mini stream), the mini
-      // FAT, the directory; the FAT sectors follow them.
-      byte[] body = data;
-      byte[] miniFat = new byte[0];
-      if (mini)
+    /// <summary>
+    /// Writes a compound file holding the streams (name and data) under the root storage.
+    /// </summary>
+    internal static void Write(Stream output, IList<KeyValuePair<string, byte[]>> streams)
+    {
+      // The directory lists the streams as the root's children in the format's order (shorter names first, then by
+      // upper-case name), each the right sibling of the one before.
+      var sorted = new List<KeyValuePair<string, byte[]>>(streams);
+      sorted.Sort((x, y) => x.Key.Length != y.Key.Length ? x.Key.Length - y.Key.Length
+        : string.CompareOrdinal(x.Key.ToUpperInvariant(), y.Key.ToUpperInvariant()));
+      int count = sorted.Count;
+
+      // Small streams go one after another into the root's mini stream, each from a new mini sector.
+      var miniStream = new MemoryStream();
+      var miniFatEntries = new List<uint>();
+      var starts = new uint[count];
+      for (int i = 0; i < count; i++)
       {
-        body = new byte[miniSectors * MiniSectorSize];
-        Array.Copy(data, body, data.Length);
-        var entries = new uint[RoundUp(miniSectors, EntriesPerSector)];
+        byte[] data = sorted[i].Value;
+        if (data.Length >= MiniStreamCutoff)
+          continue;
+        int sectors = (data.Length + MiniSectorSize - 1) / MiniSectorSize;
+        starts[i] = sectors > 0 ? (uint)miniFatEntries.Count : EndOfChain;
+        for (int k = 0; k < sectors; k++)
+          miniFatEntries.Add(k < sectors - 1 ? (uint)(miniFatEntries.Count + 1) : EndOfChain);
+        miniStream.Write(data, 0, data.Length);
+        miniStream.SetLength(miniFatEntries.Count * MiniSectorSize);
+        miniStream.Position = miniStream.Length;
+      }
+      byte[] miniBody = miniStream.ToArray();
+      byte[] miniFat = new byte[0];
+      if (miniFatEntries.Count > 0)
+      {
+        var entries = new uint[RoundUp(miniFatEntries.Count, EntriesPerSector)];
         for (int i = 0; i < entries.Length; i++)
-          entries[i] = i < miniSectors - 1 ? (uint)(i + 1) : i == miniSectors - 1 ? EndOfChain : FreeSector;
+          entries[i] = i < miniFatEntries.Count ? miniFatEntries[i] : FreeSector;
         miniFat = ToBytes(entries);
       }
-      int bodySectors = SectorCount(body.Length);
+
+      // Regular-sector chains in file order: the root's mini stream, the large streams, the mini FAT, the directory;
+      // the FAT sectors follow them.
+      int next = 0;
+      int miniBodySectors = SectorCount(miniBody.Length);
+      uint rootStart = miniBodySectors > 0 ? 0u : EndOfChain;
+      next += miniBodySectors;
+      for (int i = 0; i < count; i++)
+      {
+        byte[] data = sorted[i].Value;
+        if (data.Length < MiniStreamCutoff)
+          continue;
+        starts[i] = (uint)next;
+        next += SectorCount(data.Length);
+      }
       int miniFatSectors = SectorCount(miniFat.Length);
-      const int dirSectors = 1;
-      int used = bodySectors + miniFatSectors + dirSectors;
+      uint miniFatStart = miniFatSectors > 0 ? (uint)next : EndOfChain;
+      next += miniFatSectors;
+      int dirSectors = SectorCount((count + 1) * 128);
+      uint dirStart = (uint)next;
+      next += dirSectors;
+      int used = next;
       int fatSectors = 1;
       while ((used + fatSectors + EntriesPerSector - 1) / EntriesPerSector > fatSectors)
         fatSectors++;
       if (fatSectors > 109)
         throw new NotSupportedException("The stream is too large for a compound file without DIFAT sectors.");
-
-      uint bodyStart = bodySectors > 0 ? 0u : EndOfChain;
-      uint miniFatStart = miniFatSectors > 0 ? (uint)bodySectors : EndOfChain;
-      uint dirStart = (uint)(bodySectors + miniFatSectors);
-      uint fatStart = dirStart + dirSectors;
+      uint fatStart = dirStart + (uint)dirSectors;
 
       var fat = new uint[fatSectors * EntriesPerSector];
       for (int i = 0; i < fat.Length; i++) fat[i] = FreeSector;
-      Chain(fat, 0, bodySectors);
-      Chain(fat, bodySectors, miniFatSectors);
+      Chain(fat, 0, miniBodySectors);
+      for (int i = 0; i < count; i++)
+        if (sorted[i].Value.Length >= MiniStreamCutoff)
+          Chain(fat, (int)starts[i], SectorCount(sorted[i].Value.Length));
+      Chain(fat, (int)(miniFatSectors > 0 ? miniFatStart : 0), miniFatSectors);
       Chain(fat, (int)dirStart, dirSectors);
       for (int i = 0; i < fatSectors; i++) fat[fatStart + i] = FatSector;
 
@@ -85,16 +127,20 @@ namespace C1.C1Excel
       for (int i = 0; i < 109; i++)
         bw.Write(i < fatSectors ? fatStart + (uint)i : FreeSector);
 
-      WritePadded(bw, body);
+      WritePadded(bw, miniBody);
+      for (int i = 0; i < count; i++)
+        if (sorted[i].Value.Length >= MiniStreamCutoff)
+          WritePadded(bw, sorted[i].Value);
       WritePadded(bw, miniFat);
 
-      // Directory: root storage, the stream, two unused entries.
+      // Directory: root storage, the streams, unused entries to the end of the sector.
       var dir = new MemoryStream();
       var dw = new BinaryWriter(dir);
-      WriteEntry(dw, "Root Entry", 5, 1, mini ? bodyStart : EndOfChain, mini ? body.Length : 0);
-      WriteEntry(dw, streamName, 2, NoStream, mini ? (data.Length > 0 ? 0u : EndOfChain) : bodyStart, data.Length);
-      WriteEntry(dw, null, 0, NoStream, 0, 0);
-      WriteEntry(dw, null, 0, NoStream, 0, 0);
+      WriteEntry(dw, "Root Entry", 5, count > 0 ? 1u : NoStream, NoStream, rootStart, miniBody.Length);
+      for (int i = 0; i < count; i++)
+        WriteEntry(dw, sorted[i].Key, 2, NoStream, i + 1 < count ? (uint)(i + 2) : NoStream, starts[i], sorted[i].Value.Length);
+      for (int i = count + 1; i < dirSectors * SectorSize / 128; i++)
+        WriteEntry(dw, null, 0, NoStream, NoStream, 0, 0);
       bw.Write(dir.ToArray());
 
       bw.Write(ToBytes(fat));
@@ -198,7 +244,7 @@ namespace C1.C1Excel
       return (int)((sector + 1) * sectorSize);
     }
 
-    static void WriteEntry(BinaryWriter w, string name, byte type, uint child, uint start, long size)
+    static void WriteEntry(BinaryWriter w, string name, byte type, uint child, uint rightSibling, uint start, long size)
     {
       var nameBytes = new byte[64];
       int nameLength = 0;
@@ -213,7 +259,7 @@ namespace C1.C1Excel
       w.Write(type);
       w.Write((byte)(type == 0 ? 0 : 1));  // black
       w.Write(NoStream);                   // left sibling
-      w.Write(NoStream);                   // right sibling
+      w.Write(rightSibling);
       w.Write(child);
       w.Write(new byte[16]);               // class id
       w.Write(0);                          // state bits

@@ -31,6 +31,20 @@ namespace C1.C1Excel
       return cr.RowFrom >= RowFrom && cr.RowTo <= RowTo && cr.ColumnFrom >= ColumnFrom && cr.ColumnTo <= ColumnTo;
     }
 
+    /// <summary>
+    /// Whether the cell at (rowIndex, colIndex) lies in the range, on <paramref name="sheet"/> (any sheet when null).
+    /// </summary>
+    public bool Contains(XLSheet sheet, int rowIndex, int colIndex)
+    {
+      if (sheet != null && Book != null)
+      {
+        int index = Book.Sheets.IndexOf(sheet);
+        if (index < SheetFrom || index > SheetTo)
+          return false;
+      }
+      return rowIndex >= RowFrom && rowIndex <= RowTo && colIndex >= ColumnFrom && colIndex <= ColumnTo;
+    }
+
     public bool Intersects(XLCellRange cr)
     {
       return cr.RowFrom <= RowTo && cr.RowTo >= RowFrom && cr.ColumnFrom <= ColumnTo && cr.ColumnTo >= ColumnFrom;

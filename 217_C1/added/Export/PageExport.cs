@@ -3,7 +3,7 @@
 // through the ElbeLio RTF model); neither is in this build. Here the pages of the engine (204's layout, read under this
 // namespace; its classes read as partial in this edition, see C1.FenleVel.csproj) are walked piece by piece the way
 // Page.Draw draws them, and each piece goes to an IPageCanvas (text lines, filled and stroked rectangles, lines,
-// images) in points from the page's top left corner; the PDF and RTF writers are such canvases.
+// images) in points from the page's top left corner; the PDF, RTF and XLS writers are such canvases.
 using System;
 using System.Collections.Generic;
 using System.Drawing;
@@ -215,7 +215,7 @@ namespace C1.FenleVel
 	public partial class C1PrintDocument
 	{
 		/// <summary>
-		/// Exports the document's pages to a file, in the format its extension names (".pdf" or ".rtf"); the
+		/// Exports the document's pages to a file, in the format its extension names (".pdf", ".rtf" or ".xls"); the
 		/// library's own exporters (src/FenleVel/Export) are not built yet, so this is the internal way there.
 		/// </summary>
 		internal void Export(string fileName)
@@ -226,7 +226,7 @@ namespace C1.FenleVel
 
 		/// <summary>
 		/// Exports the document's pages to <paramref name="stream"/> in the format <paramref name="extension"/> names
-		/// ("pdf" or "rtf", with or without the dot).
+		/// ("pdf", "rtf" or "xls", with or without the dot).
 		/// </summary>
 		internal void Export(Stream stream, string extension)
 		{
@@ -238,6 +238,7 @@ namespace C1.FenleVel
 			{
 				case "pdf": writer = new PdfPageWriter(); break;
 				case "rtf": writer = new RtfPageWriter(); break;
+				case "xls": writer = new XlsPageWriter(); break;
 				default: throw new ArgumentException(string.Format("The document cannot be exported to \"{0}\".", extension), "extension");
 			}
 			writer.DocumentInfo = DocumentInfo;

@@ -3,57 +3,9 @@ using System;
 namespace C1.FenleVel
 {
     // Engine classes the preview (C1.Win.FenleVel, part 026) names that the built engine lacks (issue 22), in no part:
-    // written from the preview pane's, its text search panel's and tools integrator's callers and from 217's own
-    // InputAction.cs (C1HyperlinkStateEnum is the engine's, in 204's Misc.cs).
-
-    /// <summary>The options of a text search in a document's pages.</summary>
-    public class C1TextSearchArgs
-    {
-        /// <summary>The text searched for.</summary>
-        public string Text { get; set; }
-
-        /// <summary>Whether the search starts at the top of the document (else after the current selection).</summary>
-        public bool FromTop { get; set; }
-
-        /// <summary>Whether the search goes forward (else backward).</summary>
-        public bool Forward { get; set; } = true;
-
-        /// <summary>Whether the case of letters is ignored.</summary>
-        public bool IgnoreCase { get; set; } = true;
-
-        /// <summary>Whether only whole words match.</summary>
-        public bool WholeWord { get; set; }
-
-        /// <summary>Set by a handler of a long search to stop it.</summary>
-        public bool Cancel { get; set; }
-    }
-
-    /// <summary>
-    /// A match of a text search: the text found on a page (index from 0) with the text before and after it on its
-    /// line (the search results list shows them around the match).
-    /// </summary>
-    public class C1TextFragment
-    {
-        public C1TextFragment(int pageIdx, string prefix, string text, string suffix)
-        {
-            PageIdx = pageIdx;
-            Prefix = prefix ?? string.Empty;
-            Text = text ?? string.Empty;
-            Suffix = suffix ?? string.Empty;
-        }
-
-        /// <summary>The index of the page (from 0).</summary>
-        public int PageIdx { get; private set; }
-
-        /// <summary>The text found.</summary>
-        public string Text { get; private set; }
-
-        /// <summary>The text before the match on its line.</summary>
-        public string Prefix { get; private set; }
-
-        /// <summary>The text after the match on its line.</summary>
-        public string Suffix { get; private set; }
-    }
+    // written from the preview pane's callers and from 217's own InputAction.cs (C1HyperlinkStateEnum is the
+    // engine's, in 204's Misc.cs). The text search's arguments and matches are the preview's own (026's
+    // added/FenleVel/TextSearch.cs): its search panel and tools integrator name them without importing the engine.
 
     /// <summary>The user action that runs an input action of an interactive document object.</summary>
     public enum UserActionEnum

@@ -1,10 +1,11 @@
 using System;
 using System.Drawing;
 
-namespace C1.Win.FenleVel
+namespace C1.FenleVel
 {
     /// <summary>
-    /// Geometry helpers of the preview pane and thumbnails (issue 22, in no part; written from their callers).
+    /// Geometry helpers of the preview pane and thumbnails and of 217's PrintingUtil (issue 22, in no part; written
+    /// from their callers).
     /// </summary>
     internal static class DrawingUtil
     {
