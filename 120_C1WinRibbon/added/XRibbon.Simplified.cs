@@ -28,6 +28,10 @@ namespace C1.Win.Ribbon
         /// </summary>
         internal void UpdateViewModeLayout()
         {
+            // The arrow switch and the more button (added/XRibbon.MoreButton.cs); the items the more button held go
+            // back to their groups before the row is laid out again.
+            UpdateArrowAndMoreButton();
+            RestoreMoreItems();
             bool simplified = IsSimplified;
             if (simplified)
             {
@@ -63,8 +67,21 @@ namespace C1.Win.Ribbon
         {
             public override void Layout(Graphics g)
             {
-                if (IsDirty)
+                // A change of the ribbon's width fits the simplified row's items again (added/XRibbon.MoreButton.cs).
+                bool dirty = IsDirty || _xRibbon.RibbonWidthChanged();
+                if (dirty && !IsDirty)
+                    SetDirty(true, false);
+                if (dirty)
                     _xRibbon.UpdateViewModeLayout();
+                base.Layout(g);
+                // The simplified row's items that do not fit go to the more button (added/XRibbon.MoreButton.cs).
+                if (dirty)
+                    _xRibbon.FitSimplifiedRow(g);
+            }
+
+            /// <summary>Lays the content area out again as it stands (the simplified row's fitting).</summary>
+            internal void LayoutArea(Graphics g)
+            {
                 base.Layout(g);
             }
         }

@@ -4,7 +4,7 @@ using C1.Framework;
 
 namespace C1.Win.Ribbon
 {
-	internal class ArrowPanel : ColumnPanel
+	internal partial class ArrowPanel : ColumnPanel
 	{
 		private ArrowButton _arrowButton;
 

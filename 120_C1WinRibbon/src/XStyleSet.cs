@@ -11,7 +11,7 @@ namespace C1.Win.Ribbon
     /// <summary>
     /// Holds standard C1Ribbon Style objects.
     /// </summary>
-    internal class XStyleSet
+    internal partial class XStyleSet
     {
         internal int TextFontHeight, GroupTextFontHeight, MenuBoldFontHeight, MenuHeaderFontHeight;
         internal Font SampleFont;

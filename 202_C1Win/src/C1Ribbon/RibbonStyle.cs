@@ -409,7 +409,8 @@ namespace C1.Win.C1Ribbon
             FontSet[StyleFont.FontSample].Size = 12;
 
             // Each StyleGlyph value except None is loaded from the embedded resource named after
-            // it, so adding a member to the enum needs a matching image resource. For example, a
+            // it, so adding a member to the enum needs a matching image resource (or a drawing: the
+            // simplified view's Tab* glyphs, added/Part120.TabGlyphs.cs). For example, a
             // member named Close is read from "Office2013.Close.png".
             foreach (StyleGlyph glyphName in Enum.GetValues(typeof(StyleGlyph)))
             {
@@ -418,7 +419,7 @@ namespace C1.Win.C1Ribbon
                     continue;
                 }
 
-                GlyphSet.Update(glyphName, ImageUtil.ReadImageFromResource(string.Format("Office2013.{0}.png", glyphName)), true);
+                GlyphSet.Update(glyphName, ImageUtil.ReadImageFromResource(string.Format("Office2013.{0}.png", glyphName)) ?? DrawTabGlyph(glyphName), true);
             }
         }
 

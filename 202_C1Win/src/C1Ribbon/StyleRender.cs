@@ -175,6 +175,24 @@ namespace C1.Win.C1Ribbon
 		NextMonthArrowColored = NextMonthArrow,
 		PrevYearArrowColored = PrevYearArrow,
 		NextYearArrowColored = NextYearArrow,
+		// The newer edition's simplified-view glyphs (its "more" button and full/simplified switch), numbered on from
+		// SubmenuArrow as the aliases above would restart the count; drawn in added/Part120.TabGlyphs.cs.
+		/// <summary>
+		/// More button of the simplified view.
+		/// </summary>
+		TabMore = SubmenuArrow + 1,
+		/// <summary>
+		/// Pin of the ribbon's view switch.
+		/// </summary>
+		TabPin,
+		/// <summary>
+		/// Arrow up of the ribbon's view switch.
+		/// </summary>
+		TabArrowUp,
+		/// <summary>
+		/// Arrow down of the ribbon's view switch.
+		/// </summary>
+		TabArrowDown,
 	}
 
 	#endregion

@@ -103,6 +103,9 @@ namespace C1.Win.C1Ribbon
 		ToolBarImageRtl = ButtonImageFlip,
 		XObjectLeft = ButtonImage,
 		XObjectRight = ButtonImageFlip,
+		// The newer edition's names for a drop-down button's image (the simplified view's "more" button, 120).
+		ButtonMenuImage = ButtonImage,
+		ButtonMenuImageFlip = ButtonImageFlip,
 	}
 
 	#endregion
