@@ -35,6 +35,18 @@ namespace BELVIVAN.ExpressionEditor
         }
     }
 
+    // Same as BELVIVAN.Input's VisualStateHelper (195_BELVIVANInput/added/CoreHelpers.cs, internal there).
+    internal static class VisualStateHelper
+    {
+        internal static bool GoToState(FrameworkElement element, string stateName, bool useTransitions)
+        {
+            var control = element as System.Windows.Controls.Control;
+            return control != null
+                ? VisualStateManager.GoToState(control, stateName, useTransitions)
+                : VisualStateManager.GoToElementState(element, stateName, useTransitions);
+        }
+    }
+
     internal static class KeyboardUtil
     {
         internal static bool Ctrl { get { return (Keyboard.Modifiers & ModifierKeys.Control) != 0; } }

@@ -19,6 +19,8 @@ public class RuntimeAssemblyTests
     [InlineData(typeof(BELVIVAN.PropertyGrid.DesignTools.ProvideAttributeTable), "BELVIVAN.PropertyGrid")]
     [InlineData(typeof(BELVIVAN.Accordion.DesignTools.ProvideAttributeTable), "BELVIVAN.Accordion")]
     [InlineData(typeof(BELVIVAN.GanttView.Design.ProvideAttributeTable), "BELVIVAN.GanttView")]
+    [InlineData(typeof(BELVIVAN.TreeView.DesignTools.ProvideAttributeTable), "BELVIVAN.TreeView")]
+    [InlineData(typeof(BELVIVAN.Menu.DesignTools.ProvideAttributeTable), "BELVIVAN.Menu")]
     public void DesignTableNamesControlsOfItsRuntimeAssembly(System.Type table, string runtimeAssembly)
     {
         var named = MetadataStore.LoadDesignAssembly(table.Assembly)

@@ -3,7 +3,6 @@ using System.Linq;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media.Animation;
-using BELVIVAN.Olap.Converters;
 using C1.Olap;
 using System.Globalization;
 

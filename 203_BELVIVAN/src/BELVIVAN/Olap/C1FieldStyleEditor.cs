@@ -5,10 +5,7 @@ using System.Windows.Media;
 using System.Windows.Media.Animation;
 using System.Windows.Media.Effects;
 using System.Globalization;
-using BELVIVAN.Olap.Converters;
-using BELVIVAN.FlexGrid;
 using BELVIVAN.Olap.Resources;
-using BELVIVAN.Extended;
 using C1.Olap;
 using BELVIVAN.Olap;
 
@@ -22,8 +19,8 @@ namespace BELVIVAN.Olap
     /// <para>Use the C1FieldStyleEditor to edit the BackColor, ForeColor, and FontWeight properties of C1OlapFieldStyle.</para>
     /// </summary>
     [TemplatePart(Name = "Root", Type = typeof(Grid))]
-    [TemplatePart(Name = "BackgroundPicker", Type = typeof(BELVIVAN.Extended.C1ColorPicker))]
-    [TemplatePart(Name = "ForegroundPicker", Type = typeof(BELVIVAN.Extended.C1ColorPicker))]
+    [TemplatePart(Name = "BackgroundPicker", Type = typeof(BELVIVAN.ColorPicker.C1ColorPicker))]
+    [TemplatePart(Name = "ForegroundPicker", Type = typeof(BELVIVAN.ColorPicker.C1ColorPicker))]
     [TemplatePart(Name = "BoldCheckBox", Type = typeof(CheckBox))]
     [TemplatePart(Name = "ClearButton", Type = typeof(Button))]
     public class C1FieldStyleEditor : Control
@@ -48,8 +45,8 @@ namespace BELVIVAN.Olap
             _isLoaded = true;
 
             _elementRoot = GetTemplateChild<Grid>(RootElementName, true, ref templateError);
-            _elementBackgroundPicker = GetTemplateChild<BELVIVAN.Extended.C1ColorPicker>(BackgroundPickerElementName, true, ref templateError);
-            _elementForegroundPicker = GetTemplateChild<BELVIVAN.Extended.C1ColorPicker>(ForegroundPickerElementName, true, ref templateError);
+            _elementBackgroundPicker = GetTemplateChild<BELVIVAN.ColorPicker.C1ColorPicker>(BackgroundPickerElementName, true, ref templateError);
+            _elementForegroundPicker = GetTemplateChild<BELVIVAN.ColorPicker.C1ColorPicker>(ForegroundPickerElementName, true, ref templateError);
             _elementBoldCheckBox = GetTemplateChild<CheckBox>(BoldCheckBoxElementName, true, ref templateError);
             _elementClearButton = GetTemplateChild<Button>(ClearButtonElementName, true, ref templateError);
 
@@ -137,9 +134,9 @@ namespace BELVIVAN.Olap
         #region ** object model
         internal Grid _elementRoot;
         internal const string RootElementName = "Root";
-        internal BELVIVAN.Extended.C1ColorPicker _elementBackgroundPicker;
+        internal BELVIVAN.ColorPicker.C1ColorPicker _elementBackgroundPicker;
         internal const string BackgroundPickerElementName = "BackgroundPicker";
-        internal BELVIVAN.Extended.C1ColorPicker _elementForegroundPicker;
+        internal BELVIVAN.ColorPicker.C1ColorPicker _elementForegroundPicker;
         internal const string ForegroundPickerElementName = "ForegroundPicker";
         internal CheckBox _elementBoldCheckBox;
         internal const string BoldCheckBoxElementName = "BoldCheckBox";
