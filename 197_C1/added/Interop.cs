@@ -85,6 +85,8 @@ namespace C1.Win.Interop
         public bool IntersectsWith(Rect r) { return r.X <= Right && r.Right >= X && r.Y <= Bottom && r.Bottom >= Y; }
 
         public void Offset(double dx, double dy) { X += dx; Y += dy; }
+        /// <summary>The rectangle moved by the offset's coordinates (the HTML export's fragment images).</summary>
+        public static Rect Offset(Rect rect, Point offset) { rect.Offset(offset.X, offset.Y); return rect; }
         public void Inflate(double dx, double dy) { X -= dx; Y -= dy; Width += 2 * dx; Height += 2 * dy; }
 
         public static Rect Union(Rect a, Rect b)

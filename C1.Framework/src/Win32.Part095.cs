@@ -127,5 +127,9 @@ namespace C1.Util.Win
             public uint Reserved;
             public ushort Checksum;
         }
+
+        /// <summary>Reads a file association's string (AssocQueryString of shlwapi): S_FALSE (1) with the length when pszOut is null.</summary>
+        [DllImport("shlwapi.dll", CharSet = CharSet.Unicode)]
+        internal static extern int AssocQueryString(int flags, int str, string pszAssoc, string pszExtra, [Out] StringBuilder pszOut, ref uint pcchOut);
     }
 }

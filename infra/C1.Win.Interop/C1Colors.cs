@@ -1,5 +1,5 @@
 // The maker's colour helper (namespace C1.Win.Interop), in no part: the members the PDF reader (116), the map (197)
-// and the document engine (095) call, built once here for them (InternalsVisibleTo.cs).
+// and the document engine (095, with its HTML export) call, built once here for them (InternalsVisibleTo.cs).
 using System.Drawing;
 
 namespace C1.Win.Interop
@@ -11,6 +11,12 @@ namespace C1.Win.Interop
         public static bool AreColorsEqual(Color c1, Color c2)
         {
             return c1.ToArgb() == c2.ToArgb();
+        }
+
+        /// <summary>The colour as HTML/CSS writes it, #RRGGBB (its alpha is left out).</summary>
+        public static string ColorToHTML(Color color)
+        {
+            return string.Format("#{0:X2}{1:X2}{2:X2}", color.R, color.G, color.B);
         }
 
         public static Color FromArgb(byte a, byte r, byte g, byte b)

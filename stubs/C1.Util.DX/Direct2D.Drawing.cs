@@ -92,7 +92,7 @@ namespace C1.Util.DX.Direct2D
         }
     }
 
-    public class Device : ComObject
+    public partial class Device : ComObject
     {
         public static Device Create(Factory1 factory)
         {

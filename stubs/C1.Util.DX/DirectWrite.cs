@@ -23,7 +23,7 @@ namespace C1.Util.DX.DirectWrite
         readonly SD.Bitmap _measureBitmap = new SD.Bitmap(1, 1);
         internal readonly SD.Graphics MeasureGraphics;
 
-        Factory()
+        protected Factory()
         {
             MeasureGraphics = SD.Graphics.FromImage(_measureBitmap);
         }

@@ -9,7 +9,7 @@ using SDI = System.Drawing.Imaging;
 namespace C1.Util.DX.DXGI
 {
     [Flags]
-    public enum SwapChainFlags { None = 0 }
+    public enum SwapChainFlags { None = 0, GdiCompatible = 0x800 }
 
     [Flags]
     public enum PresentFlags { None = 0 }

@@ -157,7 +157,7 @@ namespace C1.Util.DX.Direct2D
     }
 
     /// <summary>The base factory interface; the stand-in's factory is always the <see cref="Factory1"/> it views.</summary>
-    public class Factory : ComObject
+    public partial class Factory : ComObject
     {
         readonly Factory1 _factory;
 
@@ -717,7 +717,7 @@ namespace C1.Util.DX.WIC
     }
 
     /// <summary>Writes Direct2D bitmaps into WIC frames.</summary>
-    public class ImageEncoder : ComObject
+    public partial class ImageEncoder : ComObject
     {
         public static ImageEncoder Create(ImagingFactory factory, Direct2D.Device device)
         {

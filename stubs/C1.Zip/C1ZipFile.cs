@@ -8,7 +8,7 @@ using System.IO.Compression;
 
 namespace C1.Zip
 {
-    public class C1ZipFile
+    public partial class C1ZipFile
     {
         private readonly ZipArchive _archive;
 
@@ -41,7 +41,7 @@ namespace C1.Zip
         }
     }
 
-    public class C1ZipEntryCollection : IEnumerable<C1ZipEntry>
+    public partial class C1ZipEntryCollection : IEnumerable<C1ZipEntry>
     {
         private readonly ZipArchive _archive;
 
@@ -69,7 +69,7 @@ namespace C1.Zip
         IEnumerator IEnumerable.GetEnumerator() => GetEnumerator();
     }
 
-    public class C1ZipEntry
+    public partial class C1ZipEntry
     {
         private readonly ZipArchiveEntry _entry;
 

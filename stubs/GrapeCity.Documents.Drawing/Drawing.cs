@@ -160,7 +160,7 @@ namespace GrapeCity.Documents.Drawing
 namespace GrapeCity.Documents.Text
 {
     /// <summary>A font, known here by its family name.</summary>
-    public class Font
+    public partial class Font
     {
         public Font(string familyName)
         {
@@ -171,7 +171,7 @@ namespace GrapeCity.Documents.Text
     }
 
     /// <summary>A CFF font table, known here by the family name of its font.</summary>
-    public class CffTable
+    public partial class CffTable
     {
         public CffTable(string familyName)
         {

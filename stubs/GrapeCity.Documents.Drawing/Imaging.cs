@@ -28,10 +28,10 @@ namespace GrapeCity.Documents.Imaging
             _handle = GCHandle.Alloc(_data, GCHandleType.Pinned);
         }
 
-        public int PixelWidth { get; }
-        public int PixelHeight { get; }
-        public float DpiX { get; }
-        public float DpiY { get; }
+        public int PixelWidth { get; private set; }
+        public int PixelHeight { get; private set; }
+        public float DpiX { get; private set; }
+        public float DpiY { get; private set; }
         public IntPtr RawData { get { return _handle.AddrOfPinnedObject(); } }
 
         int GrapeCity.Documents.Drawing.IImage.Width { get { return PixelWidth; } }

@@ -2530,7 +2530,8 @@ namespace BELVIVAN.Word
                       for (int k = 0; k < table.Widths.Count; k++)
                       {
                         var cell = table[r, k];
-                        if (cell != null && cell.IsVisible && cell.Merge == RtfCell.MergeType.None && cell.Width == 0)
+                        // A cell's Merge is an RtfMergeCellType (RtfCell has no MergeType).
+                        if (cell != null && cell.IsVisible && cell.Merge == RtfMergeCellType.None && cell.Width == 0)
                         {
                           cell.Width = table.Widths[k];
                           cnt++;

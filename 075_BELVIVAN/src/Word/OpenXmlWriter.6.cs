@@ -253,7 +253,8 @@ namespace BELVIVAN.Word
                     // LineWidth is written as it is, with no unit conversion, unlike the positions
                     // above.
                     writer.WriteAttributeString("w", shape.LineWidth.ToString());
-                    if (drawing.LineStyle != LineWeight.Simple)
+                    // The shape's line style is a ShapeLineStyle (no LineWeight type exists).
+                    if (drawing.LineStyle != ShapeLineStyle.Simple)
                     {
                         writer.WriteAttributeString("cmpd", GetShapeLineText(drawing.LineStyle));
                     }

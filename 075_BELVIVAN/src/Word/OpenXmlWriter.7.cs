@@ -53,7 +53,8 @@ namespace BELVIVAN.Word
             if (table.Width >= 0f)
             {
                 writer.WriteStartElement("tblW", BELVIVAN.Word.OpenXmlWriter._nsMain);
-                writer.WriteAttributeString("w", "w", BELVIVAN.Word.OpenXmlWriter._nsMain, this.PointToTwips(table.Width));
+                // PointToTwips, GetPatternText and GetColorText are static (OpenXmlWriter.8); they were called through this.
+                writer.WriteAttributeString("w", "w", BELVIVAN.Word.OpenXmlWriter._nsMain, PointToTwips(table.Width));
                 if (table.Width == 0f)
                 {
                     writer.WriteAttributeString("w", "type", BELVIVAN.Word.OpenXmlWriter._nsMain, "auto");
@@ -160,7 +161,7 @@ namespace BELVIVAN.Word
             {
                 float width = _positions[i] - last;
                 writer.WriteStartElement("gridCol", BELVIVAN.Word.OpenXmlWriter._nsMain);
-                writer.WriteAttributeString("w", "w", BELVIVAN.Word.OpenXmlWriter._nsMain, this.PointToTwips(width));
+                writer.WriteAttributeString("w", "w", BELVIVAN.Word.OpenXmlWriter._nsMain, PointToTwips(width));
                 writer.WriteEndElement();
                 last = _positions[i];
             }
@@ -209,7 +210,7 @@ namespace BELVIVAN.Word
                     writer.WriteStartElement("trHeight", BELVIVAN.Word.OpenXmlWriter._nsMain);
                     // A nonzero height is written as at least 1 point, so a small or negative
                     // height still gives a positive trHeight.
-                    writer.WriteAttributeString("w", "val", BELVIVAN.Word.OpenXmlWriter._nsMain, this.PointToTwips(System.Math.Max(1f, row.Height)));
+                    writer.WriteAttributeString("w", "val", BELVIVAN.Word.OpenXmlWriter._nsMain, PointToTwips(System.Math.Max(1f, row.Height)));
                     writer.WriteEndElement();
                 }
                 if (row.WidthPercent != 100)
@@ -223,7 +224,7 @@ namespace BELVIVAN.Word
                     writer.WriteAttributeString("w", "val", BELVIVAN.Word.OpenXmlWriter._nsMain, "1");
                     writer.WriteEndElement();
                     writer.WriteStartElement("wAfter", BELVIVAN.Word.OpenXmlWriter._nsMain);
-                    writer.WriteAttributeString("w", "val", BELVIVAN.Word.OpenXmlWriter._nsMain, this.PointToTwips(after));
+                    writer.WriteAttributeString("w", "val", BELVIVAN.Word.OpenXmlWriter._nsMain, PointToTwips(after));
                     writer.WriteAttributeString("w", "type", BELVIVAN.Word.OpenXmlWriter._nsMain, "dxa");
                     writer.WriteEndElement();
                 }
@@ -277,7 +278,7 @@ namespace BELVIVAN.Word
 
             float sideWidth = cell.Width;
             writer.WriteStartElement("tcW", BELVIVAN.Word.OpenXmlWriter._nsMain);
-            writer.WriteAttributeString("w", "w", BELVIVAN.Word.OpenXmlWriter._nsMain, this.PointToTwips(sideWidth));
+            writer.WriteAttributeString("w", "w", BELVIVAN.Word.OpenXmlWriter._nsMain, PointToTwips(sideWidth));
             writer.WriteAttributeString("w", "type", BELVIVAN.Word.OpenXmlWriter._nsMain, "dxa");
             writer.WriteEndElement();
 
@@ -345,9 +346,9 @@ namespace BELVIVAN.Word
             if (!RtfColor.IsTransparent(filled.BackFilling))
             {
                 writer.WriteStartElement("shd", BELVIVAN.Word.OpenXmlWriter._nsMain);
-                writer.WriteAttributeString("w", "val", BELVIVAN.Word.OpenXmlWriter._nsMain, this.GetPatternText(filled.Pattern));
-                writer.WriteAttributeString("w", "color", BELVIVAN.Word.OpenXmlWriter._nsMain, this.GetColorText(filled.ForeFilling, global::System.Windows.Media.Color.FromArgb(0, 255, 255, 255)));
-                writer.WriteAttributeString("w", "fill", BELVIVAN.Word.OpenXmlWriter._nsMain, this.GetColorText(filled.BackFilling, global::System.Windows.Media.Color.FromArgb(0, 255, 255, 255)));
+                writer.WriteAttributeString("w", "val", BELVIVAN.Word.OpenXmlWriter._nsMain, GetPatternText(filled.Pattern));
+                writer.WriteAttributeString("w", "color", BELVIVAN.Word.OpenXmlWriter._nsMain, GetColorText(filled.ForeFilling, global::System.Windows.Media.Color.FromArgb(0, 255, 255, 255)));
+                writer.WriteAttributeString("w", "fill", BELVIVAN.Word.OpenXmlWriter._nsMain, GetColorText(filled.BackFilling, global::System.Windows.Media.Color.FromArgb(0, 255, 255, 255)));
                 writer.WriteEndElement();
             }
 
@@ -472,7 +473,8 @@ namespace BELVIVAN.Word
         {
             writer.WriteStartElement("sectPr", BELVIVAN.Word.OpenXmlWriter._nsMain);
             writer.WriteAttributeString("w", "rsidR", BELVIVAN.Word.OpenXmlWriter._nsMain, last ? "003E491C" : "00000000");
-            if (section.SectionBreak != RtfSectionBreak.Page)
+            // A page break is the default section break (RtfSectionBreak has no Page member).
+            if (section.SectionBreak != RtfSectionBreak.Default)
             {
                 writer.WriteStartElement("type", BELVIVAN.Word.OpenXmlWriter._nsMain);
                 switch (section.SectionBreak)
@@ -529,12 +531,12 @@ namespace BELVIVAN.Word
             writer.WriteEndElement();
 
             writer.WriteStartElement("pgMar", BELVIVAN.Word.OpenXmlWriter._nsMain);
-            writer.WriteAttributeString("w", "top", BELVIVAN.Word.OpenXmlWriter._nsMain, this.PointToTwips(section.TopMargin));
-            writer.WriteAttributeString("w", "right", BELVIVAN.Word.OpenXmlWriter._nsMain, this.PointToTwips(section.RightMargin));
-            writer.WriteAttributeString("w", "bottom", BELVIVAN.Word.OpenXmlWriter._nsMain, this.PointToTwips(section.BottomMargin));
-            writer.WriteAttributeString("w", "left", BELVIVAN.Word.OpenXmlWriter._nsMain, this.PointToTwips(section.LeftMargin));
-            writer.WriteAttributeString("w", "header", BELVIVAN.Word.OpenXmlWriter._nsMain, this.PointToTwips(section.HeaderY));
-            writer.WriteAttributeString("w", "footer", BELVIVAN.Word.OpenXmlWriter._nsMain, this.PointToTwips(section.FooterY));
+            writer.WriteAttributeString("w", "top", BELVIVAN.Word.OpenXmlWriter._nsMain, PointToTwips(section.TopMargin));
+            writer.WriteAttributeString("w", "right", BELVIVAN.Word.OpenXmlWriter._nsMain, PointToTwips(section.RightMargin));
+            writer.WriteAttributeString("w", "bottom", BELVIVAN.Word.OpenXmlWriter._nsMain, PointToTwips(section.BottomMargin));
+            writer.WriteAttributeString("w", "left", BELVIVAN.Word.OpenXmlWriter._nsMain, PointToTwips(section.LeftMargin));
+            writer.WriteAttributeString("w", "header", BELVIVAN.Word.OpenXmlWriter._nsMain, PointToTwips(section.HeaderY));
+            writer.WriteAttributeString("w", "footer", BELVIVAN.Word.OpenXmlWriter._nsMain, PointToTwips(section.FooterY));
             writer.WriteAttributeString("w", "gutter", BELVIVAN.Word.OpenXmlWriter._nsMain, "0");
             writer.WriteEndElement();
 
@@ -550,7 +552,7 @@ namespace BELVIVAN.Word
             {
                 writer.WriteAttributeString("w", "num", BELVIVAN.Word.OpenXmlWriter._nsMain, section.Columns.Count.ToString());
             }
-            writer.WriteAttributeString("w", "space", BELVIVAN.Word.OpenXmlWriter._nsMain, this.PointToTwips(section.ColumnsX));
+            writer.WriteAttributeString("w", "space", BELVIVAN.Word.OpenXmlWriter._nsMain, PointToTwips(section.ColumnsX));
             // Per-column col elements are written only if at least one column has an explicit
             // width (not -1). Otherwise only num and space are written, giving equal columns.
             for (int i = 0; i < num; i++)
@@ -570,13 +572,13 @@ namespace BELVIVAN.Word
                     writer.WriteStartElement("col", BELVIVAN.Word.OpenXmlWriter._nsMain);
                     if (column.Width != -1f)
                     {
-                        writer.WriteAttributeString("w", "w", BELVIVAN.Word.OpenXmlWriter._nsMain, this.PointToTwips(column.Width));
+                        writer.WriteAttributeString("w", "w", BELVIVAN.Word.OpenXmlWriter._nsMain, PointToTwips(column.Width));
                     }
                     // Spacing goes after every column except the last, since the last has no
                     // neighbour to its right.
                     if (i < num - 1)
                     {
-                        writer.WriteAttributeString("w", "space", BELVIVAN.Word.OpenXmlWriter._nsMain, this.PointToTwips(column.RightSpacing));
+                        writer.WriteAttributeString("w", "space", BELVIVAN.Word.OpenXmlWriter._nsMain, PointToTwips(column.RightSpacing));
                     }
                     writer.WriteEndElement();
                 }
@@ -690,19 +692,19 @@ namespace BELVIVAN.Word
             {
                 writer.WriteStartElement(name, BELVIVAN.Word.OpenXmlWriter._nsMain);
                 writer.WriteStartElement("top", BELVIVAN.Word.OpenXmlWriter._nsMain);
-                writer.WriteAttributeString("w", "w", BELVIVAN.Word.OpenXmlWriter._nsMain, this.PointToTwips(cell.TopPadding));
+                writer.WriteAttributeString("w", "w", BELVIVAN.Word.OpenXmlWriter._nsMain, PointToTwips(cell.TopPadding));
                 writer.WriteAttributeString("w", "type", BELVIVAN.Word.OpenXmlWriter._nsMain, "dxa");
                 writer.WriteEndElement();
                 writer.WriteStartElement("left", BELVIVAN.Word.OpenXmlWriter._nsMain);
-                writer.WriteAttributeString("w", "w", BELVIVAN.Word.OpenXmlWriter._nsMain, this.PointToTwips(cell.LeftPadding));
+                writer.WriteAttributeString("w", "w", BELVIVAN.Word.OpenXmlWriter._nsMain, PointToTwips(cell.LeftPadding));
                 writer.WriteAttributeString("w", "type", BELVIVAN.Word.OpenXmlWriter._nsMain, "dxa");
                 writer.WriteEndElement();
                 writer.WriteStartElement("bottom", BELVIVAN.Word.OpenXmlWriter._nsMain);
-                writer.WriteAttributeString("w", "w", BELVIVAN.Word.OpenXmlWriter._nsMain, this.PointToTwips(cell.BottomPadding));
+                writer.WriteAttributeString("w", "w", BELVIVAN.Word.OpenXmlWriter._nsMain, PointToTwips(cell.BottomPadding));
                 writer.WriteAttributeString("w", "type", BELVIVAN.Word.OpenXmlWriter._nsMain, "dxa");
                 writer.WriteEndElement();
                 writer.WriteStartElement("right", BELVIVAN.Word.OpenXmlWriter._nsMain);
-                writer.WriteAttributeString("w", "w", BELVIVAN.Word.OpenXmlWriter._nsMain, this.PointToTwips(cell.RightPadding));
+                writer.WriteAttributeString("w", "w", BELVIVAN.Word.OpenXmlWriter._nsMain, PointToTwips(cell.RightPadding));
                 writer.WriteAttributeString("w", "type", BELVIVAN.Word.OpenXmlWriter._nsMain, "dxa");
                 writer.WriteEndElement();
                 writer.WriteEndElement();

@@ -33,6 +33,7 @@ namespace C1.Win.Document.Export
         private ExportFilter _exporter;
         private DocumentInfo _documentInfo;
         private OutputRange _range;
+        private int? _maxPageNumber;
 
         protected Button m_btnOk;
         protected Button m_btnCancel;
@@ -98,10 +99,12 @@ namespace C1.Win.Document.Export
             return max != null && max > 1 && (CanExportRange(OutputRangeType.PageRange) || CanExportRange(OutputRangeType.PageList));
         }
 
-        /// <summary>The number of the document's last page, or null when it is not known.</summary>
-        protected int? MaxPageNumber
+        /// <summary>The number of the document's last page, or null when it is not known (the filter sets it).</summary>
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public int? MaxPageNumber
         {
-            get { return _exporter == null ? null : _exporter.MaxPageNumber; }
+            get { return _maxPageNumber; }
+            set { _maxPageNumber = value; }
         }
 
         private void m_btnOutputRange_Click(object sender, EventArgs e)
@@ -110,10 +113,15 @@ namespace C1.Win.Document.Export
                 return;
             using (var form = OutputRangeForm.CreateForm(null, typeof(OutputRangeForm)))
             {
-                form.MaxPageNumber = MaxPageNumber.Value;
-                form.OutputRange = _range;
+                form.AllowPageRange = CanExportRange(OutputRangeType.PageRange);
+                form.AllowPageList = CanExportRange(OutputRangeType.PageList);
+                form.SetOutputRange(_range ?? OutputRange.All, MaxPageNumber);
                 if (form.ShowDialog(this) == DialogResult.OK)
-                    _range = form.OutputRange;
+                {
+                    OutputRange range = form.BuildOutputRange();
+                    if (range != null)
+                        _range = range;
+                }
             }
         }
 

@@ -123,6 +123,18 @@ namespace C1.Win.Document
             get { return _gradientStops; }
         }
 
+        /// <summary>The colour of the first stop (transparent without stops).</summary>
+        public Color Color1
+        {
+            get { return _gradientStops.Count > 0 ? _gradientStops[0].Color : Color.Transparent; }
+        }
+
+        /// <summary>The colour of the last stop (transparent without stops).</summary>
+        public Color Color2
+        {
+            get { return _gradientStops.Count > 0 ? _gradientStops[_gradientStops.Count - 1].Color : Color.Transparent; }
+        }
+
         /// <summary>Shows something when some stop's colour does.</summary>
         public override bool IsVisible(C1.Win.Interop.Rect bounds)
         {

@@ -61,6 +61,18 @@ namespace C1.Win.Document
         {
             get { return _children != null && _children.Count > 0; }
         }
+
+        /// <summary>The depth of the entry in the outline: 0 for a top entry, 1 for its children and so on.</summary>
+        public int Level
+        {
+            get
+            {
+                int level = 0;
+                for (var collection = Owner as OutlineNodeCollection; collection != null && collection.Owner is OutlineNode; collection = ((OutlineNode)collection.Owner).Owner as OutlineNodeCollection)
+                    level++;
+                return level;
+            }
+        }
     }
 
     /// <summary>The outline entries of a document or of a parent entry.</summary>

@@ -54,6 +54,20 @@ namespace C1.Win.Document
             get { return _gradientStops; }
         }
 
+        /// <summary>The start colour (as the export filters and the HTML back end name it).</summary>
+        public Color Color1
+        {
+            get { return StartColor; }
+            set { StartColor = value; }
+        }
+
+        /// <summary>The end colour (as the export filters and the HTML back end name it).</summary>
+        public Color Color2
+        {
+            get { return EndColor; }
+            set { EndColor = value; }
+        }
+
         public override bool IsVisible(C1.Win.Interop.Rect bounds)
         {
             if (bounds.Width <= 0 || bounds.Height <= 0)

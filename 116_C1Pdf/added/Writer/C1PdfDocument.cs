@@ -41,7 +41,7 @@ namespace C1.Pdf
         readonly PdfImageCollection _images;
         readonly List<PdfAnnot> _annots = new List<PdfAnnot>();
         readonly PdfDocumentInfo _documentInfo = new PdfDocumentInfo();
-        readonly PdfViewerPreferences _viewerPreferences;
+        PdfViewerPreferences _viewerPreferences;
         SizeF _pageSize = new SizeF(612, 792);
         int _currentPage;
 
@@ -106,11 +106,12 @@ namespace C1.Pdf
         }
 
         /// <summary>
-        /// Gets the settings that tell the viewer how to show the document.
+        /// Gets or sets the settings that tell the viewer how to show the document (null sets the defaults).
         /// </summary>
         public PdfViewerPreferences ViewerPreferences
         {
             get { return _viewerPreferences; }
+            set { _viewerPreferences = value ?? new PdfViewerPreferences(this); }
         }
 
         /// <summary>

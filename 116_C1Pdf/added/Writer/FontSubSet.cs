@@ -8,7 +8,7 @@ using System.Text;
 
 namespace C1.Util
 {
-    internal abstract class FontSubSet
+    internal abstract partial class FontSubSet
     {
         /// <summary>
         /// The writer's single-byte encoding (Windows-1252): it maps every byte to a character and back.

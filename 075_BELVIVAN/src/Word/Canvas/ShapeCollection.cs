@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using BELVIVAN.Word.Objects;
-using BELVIVAN.Word.Objects.Strings;
+using static BELVIVAN.Word.Objects.Strings;
 
 namespace BELVIVAN.Word.Canvas
 {

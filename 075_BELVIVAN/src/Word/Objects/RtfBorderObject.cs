@@ -248,10 +248,11 @@ namespace BELVIVAN.Word.Objects
 		{
 			get
 			{
-				if (TopBorderWidth == 0 && TopBorderStyle == RtfBorderStyle.None &&
-					LeftBorderWidth == 0 && LeftBorderStyle == RtfBorderStyle.None &&
-					RightBorderWidth == 0 && RightBorderStyle == RtfBorderStyle.None &&
-					BottomBorderWidth == 0 && BottomBorderStyle == RtfBorderStyle.None)
+				// No border style is RtfBorderStyle.Undefined (the enum has no None).
+				if (TopBorderWidth == 0 && TopBorderStyle == RtfBorderStyle.Undefined &&
+					LeftBorderWidth == 0 && LeftBorderStyle == RtfBorderStyle.Undefined &&
+					RightBorderWidth == 0 && RightBorderStyle == RtfBorderStyle.Undefined &&
+					BottomBorderWidth == 0 && BottomBorderStyle == RtfBorderStyle.Undefined)
 					return true;
 				return false;
 			}

@@ -15,7 +15,8 @@ namespace BELVIVAN.Word.Objects
 	/// </summary>
 	internal class RtfString : RtfObject, IParagraphContent, IContent
 	{
-		internal Document.Font _font;
+		// The model's Font (Font.cs) is in this namespace; the runs named it Document.Font, which no namespace holds.
+		internal Font _font;
 		private string _text;
 		private CultureInfo _culture;
 		private bool _outline;
@@ -44,7 +45,7 @@ namespace BELVIVAN.Word.Objects
 		/// Initializes a new instance of the <see cref="RtfString"/> class.
 		/// </summary>
 		/// <param name="font">The font.</param>
-		public RtfString(string text, Document.Font font)
+		public RtfString(string text, Font font)
 			: this(null, text, font, RtfUnderlineStyle.None)
 		{
 		}
@@ -53,7 +54,7 @@ namespace BELVIVAN.Word.Objects
 		/// </summary>
 		/// <param name="font">The font.</param>
 		/// <param name="underline">The underline.</param>
-		public RtfString(string text, Document.Font font, RtfUnderlineStyle underline)
+		public RtfString(string text, Font font, RtfUnderlineStyle underline)
 			: this(null, text, font, underline)
 		{
 		}
@@ -70,7 +71,7 @@ namespace BELVIVAN.Word.Objects
 		/// </summary>
 		/// <param name="font">The font.</param>
 		/// <param name="underline">The underline.</param>
-		private RtfString(RtfObject owner, string text, Document.Font font, RtfUnderlineStyle underline)
+		private RtfString(RtfObject owner, string text, Font font, RtfUnderlineStyle underline)
 			: base(owner)
 		{
 			// Init runs first so the explicit arguments below override its defaults.
@@ -124,7 +125,7 @@ namespace BELVIVAN.Word.Objects
 		/// Gets or sets the font.
 		/// </summary>
 		/// <value>The font.</value>
-		public Document.Font Font
+		public Font Font
 		{
 			get
 			{
@@ -412,7 +413,7 @@ namespace BELVIVAN.Word.Objects
 		/// </summary>
 		/// <param name="reader">RTF reader.</param>
 		/// <param name="font">Font.</param>
-		internal void SetFont(RtfReader reader, Document.Font font)
+		internal void SetFont(RtfReader reader, Font font)
 		{
 			var name = RtfFont.GetFontName(font);
 			// A \f number read from the stream overrides the font passed in and takes its name
@@ -429,7 +430,7 @@ namespace BELVIVAN.Word.Objects
 				// and vertical flag so the encoding of the text is kept.
 				if (font.Size != _fontSize || font.Style != _fontStyle)
 				{
-					font = new Document.Font(name, _fontSize, _fontStyle)
+					font = new Font(name, _fontSize, _fontStyle)
 					{
 						GdiCharSet = font.GdiCharSet,
 						GdiVerticalFont = font.GdiVerticalFont
@@ -849,7 +850,7 @@ namespace BELVIVAN.Word.Objects
 		{
 			WriteFont(writer, Document, Font, Underline);
 		}
-		internal static void WriteFont(RtfWriter writer, ElbeLioDocument document, Document.Font font,
+		internal static void WriteFont(RtfWriter writer, ElbeLioDocument document, Font font,
 			RtfUnderlineStyle underline = RtfUnderlineStyle.None)
 		{
 			if (font.Bold)

@@ -13,7 +13,7 @@ namespace C1.Win.Document
     /// The base class for all the render fragments.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public abstract class RenderFragment : IPageObject, ICloneableObject
+    public abstract partial class RenderFragment : IPageObject, ICloneableObject
     {
         /// <summary>
         /// Bits 0x1 through 0x8 record which sides of the object's box this fragment actually owns.

@@ -132,7 +132,7 @@ namespace C1.Win.Document.Export
 
             // PDF/A takes priority, so EmbedFonts is applied only when PdfACompatible is false.
             if (PdfACompatible)
-                _pdf.ConformanceLevel = PdfAConformanceLevel.PdfA1B;
+                _pdf.ConformanceLevel = PdfAConformanceLevel.PdfA1b;
             else
                 if (EmbedFonts)
                 _pdf.FontType = PdfFontType.Standard;
@@ -140,7 +140,7 @@ namespace C1.Win.Document.Export
             if (UseJpegCompression)
                 _pdf.SaveAllImagesAsJpeg = true;
 
-            _pdf.Compression = UseCompression ? CompressionLevel.Default : CompressionLevel.NoCompression;
+            _pdf.Compression = UseCompression ? CompressionLevel.DefaultCompression : CompressionLevel.NoCompression;
 
             PdfDocumentInfo info = _pdf.DocumentInfo;
             info.Producer = "GrapeCity C1FlexReport";
@@ -187,7 +187,7 @@ namespace C1.Win.Document.Export
                 security.AllowPrint = psec.AllowPrint;
                 security.OwnerPassword = psec.OwnerPassword;
                 security.UserPassword = psec.UserPassword;
-                security.Encryption = psec.EncryptionType;
+                security.Encryption = (C1.Pdf.PdfEncryptionType)psec.EncryptionType;
             }
             _graphics = new C1PdfGraphics(_pdf);
         }

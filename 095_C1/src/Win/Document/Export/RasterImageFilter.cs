@@ -6,6 +6,7 @@ using System.Drawing.Imaging;
 using System.Windows.Forms;
 using C1.Util.DX;
 using C1.Util.DX.WIC;
+using C1.Util.DX.Storage;
 using C1.Win.Document.Util;
 using Bitmap = System.Drawing.Bitmap;
 using ImageFormat = System.Drawing.Imaging.ImageFormat;
@@ -146,7 +147,7 @@ namespace C1.Win.Document.Export
                 float dpiX = 0, dpiY = 0;
                 // The bitmap is created at desktop DPI, while the transform below rescales drawing
                 // so the pixel size matches Resolution.
-                gh.Factory.GetDesktopDpi(ref dpiX, ref dpiY);
+                gh.Factory.GetDesktopDpi(out dpiX, out dpiY);
                 
                 var rtProperties = new C1.Util.DX.Direct2D.BitmapProperties1(new C1.Util.DX.Direct2D.PixelFormat(C1.Util.DX.DXGI.Format.B8G8R8A8UNorm, C1.Util.DX.Direct2D.AlphaMode.Premultiplied),
                     dpiX, dpiY, C1.Util.DX.Direct2D.BitmapOptions.Target);

@@ -37,12 +37,12 @@ namespace C1.Win.Document.Export
             get
             {
                 return
-					C1.Win.Document.Export.DocumentInfoFields.Author | C1.Win.Document.Export.DocumentInfoFields.Comment |
-					C1.Win.Document.Export.DocumentInfoFields.Company | C1.Win.Document.Export.DocumentInfoFields.CreationTime |
-					C1.Win.Document.Export.DocumentInfoFields.Creator | C1.Win.Document.Export.DocumentInfoFields.Keywords |
-					C1.Win.Document.Export.DocumentInfoFields.Manager | C1.Win.Document.Export.DocumentInfoFields.Operator |
-					C1.Win.Document.Export.DocumentInfoFields.RevisionTime | C1.Win.Document.Export.DocumentInfoFields.Subject |
-					C1.Win.Document.Export.DocumentInfoFields.Title;
+					C1.Win.Document.DocumentInfoFields.Author | C1.Win.Document.DocumentInfoFields.Comment |
+					C1.Win.Document.DocumentInfoFields.Company | C1.Win.Document.DocumentInfoFields.CreationTime |
+					C1.Win.Document.DocumentInfoFields.Creator | C1.Win.Document.DocumentInfoFields.Keywords |
+					C1.Win.Document.DocumentInfoFields.Manager | C1.Win.Document.DocumentInfoFields.Operator |
+					C1.Win.Document.DocumentInfoFields.RevisionTime | C1.Win.Document.DocumentInfoFields.Subject |
+					C1.Win.Document.DocumentInfoFields.Title;
             }
         }
 

@@ -724,7 +724,7 @@ namespace C1.Win.Document.Util
             InternalDrawEllipse(bounds, color, lineWidth == 0 ? 1 : lineWidth, new PenStyle(dashPattern));
         }
 
-        public void DrawEllipse(C1.Win.Interop.Rect bounds, System.Drawing.Color color, double lineWidth, DashStyle style)
+        public void DrawEllipse(C1.Win.Interop.Rect bounds, System.Drawing.Color color, double lineWidth, DashStyle style = DashStyle.Solid)
         {
             InternalDrawEllipse(bounds, color, lineWidth == 0 ? 1 : lineWidth, new PenStyle(style));
         }
@@ -759,7 +759,7 @@ namespace C1.Win.Document.Util
                 InternalDrawLine(x1, y1, x2, y2, lineColor, lineWidth == 0 ? 1 : lineWidth, new PenStyle(dashPattern));
         }
 
-        public void DrawLine(double x1, double y1, double x2, double y2, System.Drawing.Color lineColor, double lineWidth, DashStyle lineStyle)
+        public void DrawLine(double x1, double y1, double x2, double y2, System.Drawing.Color lineColor, double lineWidth, DashStyle lineStyle = DashStyle.Solid)
         {
             if (lineStyle == DashStyle.None || !lineColor.IsVisible())
                 return;
