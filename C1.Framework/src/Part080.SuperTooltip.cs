@@ -6,6 +6,17 @@ namespace C1.Win.SuperTooltip
 {
     public class C1SuperTooltip : C1SuperTooltipBase
     {
+        public C1SuperTooltip()
+        {
+        }
+
+        /// <summary>Made by designer code with the form's container, which disposes it with the form.</summary>
+        public C1SuperTooltip(System.ComponentModel.IContainer container)
+        {
+            var holder = new System.ComponentModel.Component();
+            holder.Disposed += (sender, e) => Dispose();
+            container.Add(holder);
+        }
     }
 
     public static class ImageCollectionExtensions

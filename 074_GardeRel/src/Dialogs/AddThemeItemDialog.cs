@@ -77,15 +77,15 @@ namespace GardeRel.Dialogs
 
             // Preferred actions are tried in the order Child, After, Before; a preference is
             // honoured only if that position is allowed.
-            if ((prefferedActions & ThemeTree.InsertActions.Child) != 0 && allowChildren)
+            if ((prefferedActions & GardeRel.Controls.ThemeTree.InsertActions.Child) != 0 && allowChildren)
 			{
 				rbPositionChild.Checked = true;
 			}
-			else if ((prefferedActions & ThemeTree.InsertActions.After) != 0 && allowSiblings)
+			else if ((prefferedActions & GardeRel.Controls.ThemeTree.InsertActions.After) != 0 && allowSiblings)
 			{
 				rbPositionAfter.Checked = true;
 			}
-			else if ((prefferedActions & ThemeTree.InsertActions.Before) != 0 && allowSiblings)
+			else if ((prefferedActions & GardeRel.Controls.ThemeTree.InsertActions.Before) != 0 && allowSiblings)
 			{
 				rbPositionBefore.Checked = true;
 			}

@@ -52,13 +52,45 @@ namespace GardeRel.Controls.ThemeTree
         FixedHeight = 64
     }
 
+    /// <summary>The image of a drop-down control's custom button, kept in its buttons' settings.</summary>
+    public class DropDownButtonImages
+    {
+        private readonly C1.Win.Input.C1DropDownControl _owner;
+
+        internal DropDownButtonImages(C1.Win.Input.C1DropDownControl owner)
+        {
+            _owner = owner;
+        }
+
+        public Image CustomImage
+        {
+            get { return _owner.ButtonsSettings.CustomButton.Image; }
+            set { _owner.ButtonsSettings.CustomButton.Image = value; }
+        }
+    }
+
+    /// <summary>
+    /// 144's drop-down control whose drop-down is always the holder form <see cref="C1DropDownControl"/> makes, so that
+    /// the drop-down form an editor makes (<see cref="C1DropDownControl.CreateDropDownForm"/>) is shown inside it.
+    /// </summary>
+    [ToolboxItem(false)]
+    public abstract class DropDownHolderControl : C1.Win.Input.C1DropDownControl
+    {
+        protected sealed override C1.Framework.IDropDownForm CreateDropDownForm()
+        {
+            return CreateHolderForm();
+        }
+
+        internal abstract C1.Framework.IDropDownForm CreateHolderForm();
+    }
+
     /// <summary>
     /// A drop-down editor whose drop-down is a <see cref="DropDownForm"/> named by
     /// <see cref="DefaultDropDownFormClassName"/>, with an image area drawn before the text and the
     /// C1Editor* hooks a grid calls on its cell editors.
     /// </summary>
     [ToolboxItem(false)]
-    public class C1DropDownControl : C1.Win.Input.C1DropDownControl
+    public class C1DropDownControl : DropDownHolderControl
     {
         private DropDownForm _dropDownForm;
         private bool _closeRequested;
@@ -70,6 +102,8 @@ namespace GardeRel.Controls.ThemeTree
         private NumericInputKeys _numericInputKeys = NumericInputKeys.Standard;
         private ValueChangedBehavior _valueChangedBehavior = ValueChangedBehavior.Default;
         private BorderStyle _borderStyle = BorderStyle.Fixed3D;
+        private Padding _imagePadding = new Padding(1);
+        private DropDownButtonImages _buttonImages;
 
         #region Properties
 
@@ -133,6 +167,24 @@ namespace GardeRel.Controls.ThemeTree
                 _borderStyle = value;
                 Styles.Border = value == BorderStyle.None ? C1.Framework.Thickness.Empty : new C1.Framework.Thickness(1);
             }
+        }
+
+        /// <summary>The space between the border and the image area before the text.</summary>
+        public Padding ImagePadding
+        {
+            get { return _imagePadding; }
+            set
+            {
+                _imagePadding = value;
+                Invalidate();
+            }
+        }
+
+        /// <summary>The images of the buttons.</summary>
+        [Browsable(false), DesignerSerializationVisibility(DesignerSerializationVisibility.Hidden)]
+        public DropDownButtonImages ButtonImages
+        {
+            get { return _buttonImages ?? (_buttonImages = new DropDownButtonImages(this)); }
         }
 
         /// <summary>The visual style the drop-down form is given when it is created.</summary>
@@ -232,20 +284,34 @@ namespace GardeRel.Controls.ThemeTree
             if (_dropDownForm != null && !_dropDownForm.IsDisposed)
                 return;
             _dropDownForm = null;
-            string name = DefaultDropDownFormClassName;
-            if (String.IsNullOrEmpty(name))
+            C1.Framework.IDropDownForm created = CreateDropDownForm();
+            if (created == null)
                 return;
-            Type type = GetType().Assembly.GetType(name) ?? Type.GetType(name);
-            if (type == null || !typeof(DropDownForm).IsAssignableFrom(type))
-                throw new InvalidOperationException("Drop-down form class not found: " + name);
-            var form = (DropDownForm)Activator.CreateInstance(type);
+            var form = created as DropDownForm;
+            if (form == null)
+                throw new InvalidOperationException("Not a drop-down form of this control: " + created.GetType().FullName);
             form.SetOwner(this);
             _dropDownForm = form;
             OnCreateDropDownFrom(form);
         }
 
+        /// <summary>
+        /// Makes the drop-down form: one of the class <see cref="DefaultDropDownFormClassName"/> names, null for none.
+        /// The later edition's editors (074's) make theirs here; it is shown in the control's holder form.
+        /// </summary>
+        protected new virtual C1.Framework.IDropDownForm CreateDropDownForm()
+        {
+            string name = DefaultDropDownFormClassName;
+            if (String.IsNullOrEmpty(name))
+                return null;
+            Type type = GetType().Assembly.GetType(name) ?? Type.GetType(name);
+            if (type == null || !typeof(DropDownForm).IsAssignableFrom(type))
+                throw new InvalidOperationException("Drop-down form class not found: " + name);
+            return (DropDownForm)Activator.CreateInstance(type);
+        }
+
         /// <summary>The holder 144's control drops down, with the drop-down form inside.</summary>
-        protected override C1.Framework.IDropDownForm CreateDropDownForm()
+        internal override C1.Framework.IDropDownForm CreateHolderForm()
         {
             EnsureDropDownForm();
             return new HolderForm(this) { Control = _dropDownForm };
@@ -414,7 +480,8 @@ namespace GardeRel.Controls.ThemeTree
                 if (size.Width <= 0)
                     return Rectangle.Empty;
                 int border = _borderStyle == BorderStyle.None ? 0 : 1;
-                return new Rectangle(border + 1, border + 1, size.Width, Math.Max(0, ClientSize.Height - 2 * border - 2));
+                return new Rectangle(border + _imagePadding.Left, border + _imagePadding.Top, size.Width,
+                    Math.Max(0, ClientSize.Height - 2 * border - _imagePadding.Vertical));
             }
         }
 
@@ -471,7 +538,7 @@ namespace GardeRel.Controls.ThemeTree
     /// <see cref="OnPostChanges"/>.
     /// </summary>
     [ToolboxItem(false)]
-    public class DropDownForm : Form
+    public class DropDownForm : Form, C1.Framework.IDropDownForm
     {
         private C1DropDownControl _ownerControl;
         private DropDownFormOptionsFlags _options = DropDownFormOptionsFlags.Focusable;
@@ -527,6 +594,33 @@ namespace GardeRel.Controls.ThemeTree
         {
             OnPostChanges(EventArgs.Empty);
         }
+
+        #region IDropDownForm
+
+        // The later edition's editors (074's) hand their forms to the control as drop-down forms; the control shows
+        // them in its holder form, which takes the theme's style, so these go through the owner.
+
+        bool C1.Framework.IDropDownForm.Focusable
+        {
+            get { return (_options & (DropDownFormOptionsFlags.Focusable | DropDownFormOptionsFlags.Focus)) != 0; }
+        }
+
+        void C1.Framework.IDropDownForm.OpenForm()
+        {
+            if (_ownerControl != null)
+                _ownerControl.OpenDropDown();
+        }
+
+        void C1.Framework.IDropDownForm.CloseForm()
+        {
+            CloseDropDown(false);
+        }
+
+        void C1.Framework.IDropDownForm.ApplyStyle(C1.Win.Themes.BaseStyle style, int dpi)
+        {
+        }
+
+        #endregion
 
         /// <summary>Posts the form's value to the owner; derived forms write it there.</summary>
         protected virtual void OnPostChanges(EventArgs e)

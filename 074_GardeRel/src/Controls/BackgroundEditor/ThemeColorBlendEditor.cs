@@ -55,7 +55,7 @@ namespace GardeRel.Controls.BackgroundEditor
 			GradientPoint point = new GradientPoint();
 			point.Position = position;
 			point.Color = color;
-			point.Tag = new ThemeColorBlendItem(position, color);
+			point.Tag = new ThemeColorBlendItem(new ThemeFloatValue(position), new ThemeColorValue(color));
 			gpeMain.GradientPoints.Add(point);
 			return point;
 		}
@@ -248,7 +248,7 @@ namespace GardeRel.Controls.BackgroundEditor
 			// Update theme info.
 			BeginUpdate();
 			// A new point gets an item built from the position and color it was created with.
-			e.Point.Tag = new ThemeColorBlendItem(e.Point.Position, e.Point.Color);
+			e.Point.Tag = new ThemeColorBlendItem(new ThemeFloatValue(e.Point.Position), new ThemeColorValue(e.Point.Color));
 			EndUpdate();
 
 			OnChanged();

@@ -28,7 +28,8 @@ namespace GardeRel.Controls.BackgroundEditor
 
 			C1.Win.C1Themes.ThemeSolidBackground solidBackground = (C1.Win.C1Themes.ThemeSolidBackground)themeBackground;
 
-			ceSolidColor.AllowTransparent = (BackgroundFlags & C1.Win.C1Themes.BackgroundFlags.NoTransparent) != 0;
+			// Transparency is allowed where the background allows it (it read "allowed when NoTransparent is set").
+			ceSolidColor.AllowTransparent = (BackgroundFlags & C1.Win.C1Themes.BackgroundFlags.AllowTransparent) != 0;
 			ceSolidColor.Link = new GardeRel.Controls.ThemeTree.Editors.SimpleLink(ThemeHandler, ThemeSection, C1.Win.C1Themes.ValueConverter.Color, GardeRel.Classes.ThemeValueInfo.NoValue);
 			ceSolidColor.ThemeValue = solidBackground.Color;
 		}

@@ -21,7 +21,7 @@ namespace GardeRel.Controls.ThemeTree
   /// Row.UserData whose ThemeItems list has one entry per root, index 0 always coming from
   /// _rootItems[0].
   /// </summary>
-  public class ThemeFlexGrid : C1FlexGrid
+  public partial class ThemeFlexGrid : C1FlexGrid
   {
     #region Private
 
@@ -2684,8 +2684,8 @@ namespace GardeRel.Controls.ThemeTree
       ExtendLastCol = true;
       FocusRect = FocusRectEnum.None;
 
-      Tree.NodeImageExpanded = DesignerData.ExpandedImage;
-      Tree.NodeImageCollapsed = DesignerData.CollapsedImage;
+      Tree.NodeImageExpanded = new C1.Framework.C1BitmapIcon() { Source = DesignerData.ExpandedImage };
+      Tree.NodeImageCollapsed = new C1.Framework.C1BitmapIcon() { Source = DesignerData.CollapsedImage };
       Tree.LineColor = Color.Transparent;
 
       Cols.Fixed = 0;
@@ -2706,7 +2706,7 @@ namespace GardeRel.Controls.ThemeTree
       Styles.Editor.BackColor = Styles.Normal.BackColor;
 
       Styles.EmptyArea.BackColor = Styles.Normal.BackColor;
-      Styles.EmptyArea.Border.Style = BorderStyleEnum.None;
+      Styles.EmptyArea.Border.Style = C1.Win.C1FlexGrid.BorderStyleEnum.None;
 
       Styles.Alternate.Font = new Font( Styles.Normal.Font, FontStyle.Bold );
 

@@ -165,7 +165,7 @@ namespace GardeRel.Controls.ThemeTree.Editors
 
 			if (ThemeValueInfo.Ref is not null)
 			{
-				return new ThemeColorValue(ThemeValueInfo.Ref);
+				return new ThemeColorValue((ThemePropBase)ThemeValueInfo.Ref);
 			}
 
 			if (ThemeValueInfo.HasValue)

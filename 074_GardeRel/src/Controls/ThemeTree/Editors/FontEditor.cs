@@ -67,12 +67,12 @@ namespace GardeRel.Controls.ThemeTree.Editors
 					ThemeFont? v = Value;
 					if(v!= null)
 					{
-						dlg.Font = (Font)v.Value;
+						dlg.Font = (Font)v;
 					}
 
 					if (dlg.ShowDialog(this) == DialogResult.OK)
 					{
-						SetValue(new ThemeFont(dlg.Font));
+						SetValue(new ThemeFont(dlg.Font.Name, dlg.Font.Size, dlg.Font.Bold, dlg.Font.Italic, dlg.Font.Underline, dlg.Font.Strikeout));
 					}
 				}
 			}

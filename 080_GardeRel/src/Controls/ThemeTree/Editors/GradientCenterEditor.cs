@@ -34,7 +34,7 @@ namespace GardeRel.Controls.ThemeTree.Editors
 			}
 
 			Point result = new Point();
-			if (!C1.Win.C1Themes.Utils.Utils.TryPointFromString(e.Text, ref result))
+			if (!C1.Win.C1Themes.Utils.Utils.TryPointFromString(e.Text, out result))
 				return false;
 
 			// The coordinates are percentages of the filled area, so anything outside 0..100 is

@@ -28,7 +28,7 @@ namespace GardeRel.Controls.ThemeTree.Editors
 				return null;
 
 			if (this.ThemeValueInfo.Ref != null)
-				return new ThemeEnumValue<LinearGradientMode>(this.ThemeValueInfo.Ref);
+				return new ThemeEnumValue<LinearGradientMode>((ThemePropBase)this.ThemeValueInfo.Ref);
 			if (this.ThemeValueInfo.HasValue)
 				return new ThemeEnumValue<LinearGradientMode>((LinearGradientMode)this.ThemeValueInfo.Value);
 

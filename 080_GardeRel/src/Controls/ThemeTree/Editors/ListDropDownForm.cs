@@ -12,7 +12,7 @@ using C1.Win.Localization;
 namespace GardeRel.Controls.ThemeTree.Editors
 {
     [Obfuscation(Exclude = true, ApplyToMembers = true), SmartAssembly.Attributes.DoNotObfuscateType]
-    public class ListDropDownForm : ThemeTreeDropDownForm
+    public partial class ListDropDownForm : ThemeTreeDropDownForm
     {
         private DropDownListBox _listBox;
 

@@ -13,7 +13,7 @@ namespace GardeRel.Controls.ThemeTree.Editors
 {
 	[Obfuscation(Exclude = true, ApplyToMembers = true)]
 	[DoNotObfuscateType()]
-	public class ReferenceDropDownForm : ThemeTreeDropDownForm
+	public partial class ReferenceDropDownForm : ThemeTreeDropDownForm
 	{
 		private System.ComponentModel.IContainer components = null;
 		private ReferenceDropDownControl rddcMain;

@@ -634,7 +634,7 @@ namespace GardeRel.Controls.ThemeTree.Editors
 
                 _allowReference = value;
 
-                if (DefaultDropDownFormClassName == typeof(ReferenceDropDownForm).FullName)
+                if (_isOnlyReferenceDropdown || DefaultDropDownFormClassName == typeof(ReferenceDropDownForm).FullName)
                 {
                     if (_allowReference)
                         VisibleButtons |= DropDownControlButtonFlags.DropDown;

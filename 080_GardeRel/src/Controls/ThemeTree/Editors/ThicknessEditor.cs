@@ -60,7 +60,7 @@ namespace GardeRel.Controls.ThemeTree.Editors
 					return false;
 			}
 			Padding value = new Padding();
-			if (!Utils.TryPaddingFromString(e.Text, ref value))
+			if (!C1.Win.C1Themes.Utils.Utils.TryPaddingFromString(e.Text, out value))
 				return false;
 			e.Value = value;
 			return true;
@@ -69,7 +69,7 @@ namespace GardeRel.Controls.ThemeTree.Editors
 		//---------------------------------------------
 		protected override void ValueToText(ref ValueToTextArgs e)
 		{
-			e.Text = Utils.PaddingToString((Padding)e.Value);
+			e.Text = C1.Win.C1Themes.Utils.Utils.PaddingToString((Padding)e.Value);
 		}
 
 		//---------------------------------------------
