@@ -11,7 +11,7 @@ namespace BELVIVAN.Docking
     /// <summary>
     /// A window with a header and content, shown modal or not.
     /// </summary>
-    public class C1Window : C1HeaderedContentControl
+    public partial class C1Window : C1HeaderedContentControl
     {
         /// <summary>
         /// Identifies the <see cref="ShowMaximizeButton"/> dependency property.
@@ -111,6 +111,7 @@ namespace BELVIVAN.Docking
                 Owner = owner != null && owner.IsLoaded ? owner : null,
             };
             _isModal = modal;
+            OnHostCreated(_host);
             _host.Closed += (s, e) =>
             {
                 _host.Content = null;

@@ -1,3 +1,4 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("C1.Win.FlexPivot")]
+[assembly: InternalsVisibleTo("FlexPivot.Tests")]

@@ -4,7 +4,6 @@ using System.Windows;
 using System.Windows.Controls;
 using BELVIVAN.Olap.Resources;
 using C1.Olap;
-using BELVIVAN.Olap.Filtering;
 using System.ComponentModel;
 
 namespace BELVIVAN.Olap
@@ -14,7 +13,7 @@ namespace BELVIVAN.Olap
 	[TemplatePart(Name = FilterEditorElementName, Type = typeof(C1OlapFilterEditor))]
 	[TemplatePart(Name = FormatEditorElementName, Type = typeof(C1FormatEditor))]
 	[TemplatePart(Name = CmbWeightElementName, Type = typeof(ComboBox))]
-	[TemplatePart(Name = TabElementName, Type = typeof(TabControl))]
+	[TemplatePart(Name = TabElementName, Type = typeof(System.Windows.Controls.TabControl))]
 	[TemplatePart(Name = TabFormatElementName, Type = typeof(TabItem))]
 	[TemplatePart(Name = TabFilterElementName, Type = typeof(TabItem))]
 	[TemplatePart(Name = ListSubtotalElementName, Type = typeof(ListBox))]
@@ -38,7 +37,7 @@ namespace BELVIVAN.Olap
 		internal const string FormatEditorElementName = "FormatEditor";
 		internal ComboBox _elementCmbWeight;
 		internal const string CmbWeightElementName = "CmbWeight";
-		internal TabControl _elementTab;
+		internal System.Windows.Controls.TabControl _elementTab;
 		internal const string TabElementName = "Tab";
 		internal TabItem _elementTabFormat;
 		internal const string TabFormatElementName = "TabFormat";
@@ -241,7 +240,7 @@ namespace BELVIVAN.Olap
 			this._elementFilterEditor = this.GetTemplateChild<C1OlapFilterEditor>(C1OlapFieldEditor.FilterEditorElementName, true, ref errors);
 			this._elementFormatEditor = this.GetTemplateChild<C1FormatEditor>(C1OlapFieldEditor.FormatEditorElementName, true, ref errors);
 			this._elementCmbWeight = this.GetTemplateChild<ComboBox>(C1OlapFieldEditor.CmbWeightElementName, true, ref errors);
-			this._elementTab = this.GetTemplateChild<TabControl>(C1OlapFieldEditor.TabElementName, true, ref errors);
+			this._elementTab = this.GetTemplateChild<System.Windows.Controls.TabControl>(C1OlapFieldEditor.TabElementName, true, ref errors);
 			this._elementTabFormat = this.GetTemplateChild<TabItem>(C1OlapFieldEditor.TabFormatElementName, true, ref errors);
 			this._elementTabFilter = this.GetTemplateChild<TabItem>(C1OlapFieldEditor.TabFilterElementName, true, ref errors);
 			this._elementListSubtotal = this.GetTemplateChild<ListBox>(C1OlapFieldEditor.ListSubtotalElementName, true, ref errors);
