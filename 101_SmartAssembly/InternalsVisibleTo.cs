@@ -67,3 +67,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("BELVIVAN.GanttView")]
 [assembly: InternalsVisibleTo("C1.Win.FenleVel")]
 [assembly: InternalsVisibleTo("BELVIVAN.Document")]
+[assembly: InternalsVisibleTo("C1.Win.FlexViewer")]

@@ -39,3 +39,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.C1ReportDesigner")]
 [assembly: InternalsVisibleTo("C1.Win.FenleVel")]
 [assembly: InternalsVisibleTo("BELVIVAN.Document")]
+[assembly: InternalsVisibleTo("C1.Win.FlexViewer")]

@@ -34,3 +34,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.FlexPivot")]
 [assembly: InternalsVisibleTo("C1.Win.C1ReportDesigner")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.FenleVel")]
+[assembly: InternalsVisibleTo("C1.Win.FlexViewer")]

@@ -46,3 +46,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Ribbon")]
 [assembly: InternalsVisibleTo("C1.Win.C1ReportDesigner")]
 [assembly: InternalsVisibleTo("C1.Win.FenleVel")]
+[assembly: InternalsVisibleTo("C1.Win.FlexViewer")]

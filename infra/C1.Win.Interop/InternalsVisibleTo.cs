@@ -3,3 +3,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Pdf")]
 [assembly: InternalsVisibleTo("C1.Win.Map")]
 [assembly: InternalsVisibleTo("C1.Win.Document")]
+[assembly: InternalsVisibleTo("C1.Win.FlexViewer")]

@@ -310,7 +310,7 @@ namespace C1.Util.DX.Direct2D
     }
 
     /// <summary>An effect; the tile effect repeats the rectangle (value 0) of its input bitmap over the surface.</summary>
-    public class Effect : ComObject
+    public partial class Effect : ComObject
     {
         public static readonly Guid Tile = new Guid("B0784138-3B76-4BC5-B13B-0FA2AD02659F");
 

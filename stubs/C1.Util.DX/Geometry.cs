@@ -61,10 +61,10 @@ namespace C1.Util.DX
     {
         public RectF(float x, float y, float width, float height) { X = x; Y = y; Width = width; Height = height; }
         public float X, Y, Width, Height;
-        public float Left { get { return X; } }
-        public float Top { get { return Y; } }
-        public float Right { get { return X + Width; } }
-        public float Bottom { get { return Y + Height; } }
+        public float Left { get { return X; } set { Width += X - value; X = value; } }
+        public float Top { get { return Y; } set { Height += Y - value; Y = value; } }
+        public float Right { get { return X + Width; } set { Width = value - X; } }
+        public float Bottom { get { return Y + Height; } set { Height = value - Y; } }
         internal SD.RectangleF ToRectangle() { return new SD.RectangleF(X, Y, Width, Height); }
     }
 

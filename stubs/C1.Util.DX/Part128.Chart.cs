@@ -33,7 +33,7 @@ namespace C1.Util.DX
         }
     }
 
-    public struct Size2F
+    public partial struct Size2F
     {
         public Size2F(float width, float height) { Width = width; Height = height; }
         public float Width, Height;

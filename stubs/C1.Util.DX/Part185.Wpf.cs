@@ -22,8 +22,8 @@ namespace C1.Util.DX
 
     public partial struct RectL
     {
-        public int Width { get { return Right - Left; } }
-        public int Height { get { return Bottom - Top; } }
+        public int Width { get { return Right - Left; } set { Right = Left + value; } }
+        public int Height { get { return Bottom - Top; } set { Bottom = Top + value; } }
         /// <summary>False for an empty or inverted rectangle.</summary>
         public bool HasSpace { get { return Right > Left && Bottom > Top; } }
     }

@@ -49,3 +49,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("BELVIVAN.PrintDocument")]
 [assembly: InternalsVisibleTo("C1.Win.C1ReportDesigner")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.FenleVel")]
+[assembly: InternalsVisibleTo("C1.Win.FlexViewer")]
