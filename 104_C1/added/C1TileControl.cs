@@ -79,7 +79,7 @@ namespace C1.Win.Tile
 			_groups = new GroupCollection(this);
 			_templates = new TemplateCollection(this);
 			_sb = new ScrollBar(this);
-			_touchProcessor = new TouchProcessor(this, (x, y) => this);
+			_touchProcessor = new TouchProcessor(this, (float x, float y) => this);
 			_timer = new Timer { Interval = 15 };
 			_timer.Tick += (s, e) => OnTimerTick();
 			ProviderInfo.Validate(typeof(C1TileControl), this);

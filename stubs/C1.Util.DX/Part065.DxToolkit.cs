@@ -14,7 +14,7 @@ namespace C1.Util.DX.DirectWrite
     }
 
     /// <summary>Text rendering parameters, kept by the device context they are set on (GDI+ draws text its own way).</summary>
-    public class RenderingParams : ComObject
+    public partial class RenderingParams : ComObject
     {
     }
 }

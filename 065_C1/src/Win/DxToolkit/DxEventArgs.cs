@@ -35,7 +35,7 @@ namespace C1.Win.DxToolkit
     /// the raw control coordinates, while X and Y start at zero and are meant to be filled in by
     /// the receiver.
     /// </summary>
-    internal class DxPointerEventArgs : EventArgs
+    internal partial class DxPointerEventArgs : EventArgs
     {
         private DxPointerEventType _eventType;
         private DxPointerDeviceType _deviceType;

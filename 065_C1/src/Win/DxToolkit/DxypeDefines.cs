@@ -31,6 +31,7 @@ namespace C1.Win.DxToolkit
         // Summary:
         //     Cursor indicates that content is being panned east.
         PanEast = 4,
+        Horizontal = PanEast, // DxControl's name of the first directional (moving) pan cursor
         //
         // Summary:
         //     Cursor indicates that content is being panned up and to the east.

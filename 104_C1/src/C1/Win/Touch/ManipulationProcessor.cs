@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace C1.Win.Touch
 {
-	internal class ManipulationProcessor
+	internal partial class ManipulationProcessor
 	{
 		/// <summary>
 		/// In milliseconds; history older than this relative to the newest item is dropped before

@@ -14,6 +14,7 @@ namespace C1.Win.Touch
     TranslateY = 0x00000002,
     Translate = TranslateX | TranslateY,
     Scale = 0x00000004,
+    Zoom = Scale, // the name DxControl (065) uses
     Rotate = 0x00000008,
     All = Translate | Scale | Rotate
   }

@@ -1,6 +1,6 @@
 namespace C1.Win.Touch
 {
-	internal class TouchConfiguration
+	internal partial class TouchConfiguration
 	{
 		/// <summary>
 		/// Every property except the two decelerations lives on this processor, so this object

@@ -252,9 +252,9 @@ namespace C1.Win.Touch
             }
         }
 
-        public event EventHandler<TouchEventArgs> QueryStatus;
+        public event EventHandler<QueryStatusEventArgs> QueryStatus;
 
-		private void RaiseQueryStatus(TouchEventArgs e)
+		private void RaiseQueryStatus(QueryStatusEventArgs e)
         {
 			if (QueryStatus != null)
             {
@@ -641,13 +641,13 @@ namespace C1.Win.Touch
             _downX = _dipKX * loc.X;
 			_downY = _dipKY * loc.Y;
 
-            TouchEventArgs e = new TouchEventArgs(_downX, _downY);
+            QueryStatusEventArgs e = new QueryStatusEventArgs(_downX, _downY, false);
             RaiseQueryStatus(e);
 
 			// Pen barrel feedback and flicks are always disabled. Press-and-hold and its tap
-			// feedback are disabled too unless AllowPressAndHold is set.
+			// feedback are disabled too unless AllowPressAndHold is set, here or by a handler.
 			int flags = Win32.TABLET_DISABLE_PENBARRELFEEDBACK | Win32.TABLET_DISABLE_FLICKS;
-			if(!AllowPressAndHold)
+			if(!AllowPressAndHold && !e.AllowPressAndHold)
             {
 				flags |= Win32.TABLET_DISABLE_PENTAPFEEDBACK
 					  |  Win32.TABLET_DISABLE_PRESSANDHOLD;
