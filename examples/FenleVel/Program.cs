@@ -2,6 +2,8 @@
 // in ".xls" it saves the whole book as an .xls file (with a bold row of column titles under the
 // data) and loads that back.
 // With --export file.pdf|file.rtf|file.xls it exports a print document's pages instead (Export.cs).
+// With --preview out.png it shows a print document in the print preview control, goes to page 2 and writes a PNG
+// (Preview.cs).
 // The spreadsheet classes are internal to C1.FenleVel (it grants this example access).
 using System;
 using System.Drawing;
@@ -15,6 +17,11 @@ class Program
         if (args.Length > 1 && args[0] == "--export")
         {
             ExportExample.Run(args[1]);
+            return;
+        }
+        if (args.Length > 1 && args[0] == "--preview")
+        {
+            PreviewExample.Run(args[1]);
             return;
         }
         string path = args.Length > 0 ? args[0] : "sheet.biff";

@@ -280,8 +280,8 @@ namespace C1.Win.FenleVel
             // in sorted order, compared case-insensitively.
             if (exportProvider == null && !string.IsNullOrEmpty(fileName))
             {
-                //  find an export provider for the file name extension
-                string fileNameExt = Path.GetExtension(fileName).ToLower();
+                //  find an export provider for the file name extension (without its dot, as DefaultExtension has it)
+                string fileNameExt = Path.GetExtension(fileName).TrimStart('.').ToLower();
                 foreach (var it in filteredProviders)
                     if (it.DefaultExtension.ToLower() == fileNameExt)
                     {

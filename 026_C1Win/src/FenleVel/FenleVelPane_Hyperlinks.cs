@@ -378,8 +378,9 @@ namespace C1.Win.FenleVel
                 !DocumentToClient(pageIndex, docPoint, out client))
                 return;
             
+            // This edition's engine strings are C1.FenleVel.Strings.
             if(string.IsNullOrEmpty(historyItemCaption))
-                historyItemCaption = string.Format(C1.FenleVel.Localization.Strings.DocumentLocation.Page, documentLocation.PageNo);
+                historyItemCaption = string.Format(C1.FenleVel.Strings.DocumentLocation.Page, documentLocation.PageNo);
             LockHistory();
             MakeClientVisible(client);
             UnlockHistory(HistorySavedActionsEnum.HyperlinkJump,

@@ -2,7 +2,7 @@
 // loads by reflection when its assembly can be loaded; no part holds this helper, written from its
 // callers. Each member creates an engine object or reads/writes one of its properties by name;
 // the engine's enums are passed as this assembly's enums of the same member names. When the
-// engine's assembly is not there (it is not built in this tree), the types stay null and
+// engine's assembly (217's C1.FenleVel) is not beside the view, the types stay null and
 // printing reports itself unavailable (PrintDocumentWrapper.Loaded is false).
 using System;
 using System.Drawing;
@@ -66,7 +66,8 @@ namespace C1.Win.GanttView.Printing
             _documentType = EngineType("C1PrintDocument");
             if (_documentType == null)
                 return;
-            _documentBodyType = EngineType("RenderArea");
+            // The document's body: this engine's DocumentBody (an area of its own type), else a RenderArea.
+            _documentBodyType = EngineType("DocumentBody") ?? EngineType("RenderArea");
             _documentFormatEnum = EngineType("C1DocumentFormatEnum");
             _documentInfoType = EngineType("DocumentInfo");
             _refreshModeEnum = EngineType("RefreshModeEnum");
@@ -86,7 +87,7 @@ namespace C1.Win.GanttView.Printing
             _tagNumericInputParamsType = EngineType("TagNumericInputParams");
             _tagListInputParamsItemType = EngineType("TagListInputParamsItem");
             _renderTableType = EngineType("RenderTable");
-            _renderAreaType = _documentBodyType;
+            _renderAreaType = EngineType("RenderArea");
             _renderTextType = EngineType("RenderText");
             _renderEmptyType = EngineType("RenderEmpty");
             _unitType = EngineType("Unit");

@@ -150,8 +150,9 @@ namespace C1.Win.GanttView.Printing
             if (_longOperationDelegate != null)
             {
                 eInfo = _documentType.GetEvent("LongOperation");
+                // The engine's event has its own delegate type: attached through a forwarder of that type.
                 if (eInfo != null)
-                    eInfo.AddEventHandler(_document, _longOperationDelegate);
+                    LongOperationBridge.AddHandler(eInfo, _document, _longOperationDelegate);
             }
         }
 
@@ -169,7 +170,7 @@ namespace C1.Win.GanttView.Printing
             {
                 eInfo = _documentType.GetEvent("LongOperation");
                 if (eInfo != null)
-                    eInfo.RemoveEventHandler(_document, _longOperationDelegate);
+                    LongOperationBridge.RemoveHandler(eInfo, _document, _longOperationDelegate);
             }
         }
 

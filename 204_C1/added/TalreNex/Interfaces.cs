@@ -42,11 +42,12 @@ namespace C1.TalreNex
 		Screen,
 	}
 
-	/// <summary>The stored forms of a document: C1d is XML, C1db the binary (native) form.</summary>
+	/// <summary>The stored forms of a document: C1d is XML, C1db the binary (native) form, C1dx the packaged XML form.</summary>
 	internal enum C1DocumentFormatEnum
 	{
 		C1d,
 		C1db,
+		C1dx,
 	}
 
 	/// <summary>A document object that reports the format version it was written with.</summary>

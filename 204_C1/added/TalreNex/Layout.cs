@@ -447,6 +447,17 @@ namespace C1.TalreNex
 				case AlignHorzEnum.Right: format.Alignment = StringAlignment.Far; break;
 				default: format.Alignment = StringAlignment.Near; break;
 			}
+			float angle = Style.TextAngle;
+			System.Drawing.Drawing2D.GraphicsState turned = null;
+			if (g != null && angle != 0f)
+			{
+				// Turned text: drawn about the middle of the box, the lines centred on it in turned space.
+				turned = g.Save();
+				g.TranslateTransform(x + Width / 2, y - from + Height / 2);
+				g.RotateTransform(-angle);
+				x = -Width / 2;
+				y = from - Height / 2;
+			}
 			try
 			{
 				for (int i = 0; i < _lines.Count; i++)
@@ -464,6 +475,8 @@ namespace C1.TalreNex
 			}
 			finally
 			{
+				if (turned != null)
+					g.Restore(turned);
 				if (brush != null)
 					brush.Dispose();
 				format.Dispose();
@@ -951,6 +964,42 @@ namespace C1.TalreNex
 	{
 		private PageCollection _pages;
 
+		/// <summary>
+		/// Runs as the document starts generating, before the layout (a derived document sets itself up for the page
+		/// settings in force). This engine runs no document scripts, so the base does nothing.
+		/// </summary>
+		protected virtual void ExecuteDocumentStartingScript()
+		{
+		}
+
+		/// <summary>The document as a link target is its start: the first page.</summary>
+		int IDocumentLocation.PageNo
+		{
+			get { return Pages.Count > 0 ? Pages[0].PageNo : 0; }
+		}
+
+		/// <summary>The index of the first page showing a fragment of <paramref name="renderObject"/>, or -1.</summary>
+		internal int FindPageIndex(RenderObject renderObject)
+		{
+			PageCollection pages = Pages;
+			for (int i = 0; i < pages.Count; i++)
+				foreach (PageItem item in pages[i].Items)
+					if (item.Fragment != null && ContainsObject(item.Fragment, renderObject))
+						return i;
+			return -1;
+		}
+
+		private static bool ContainsObject(RenderFragment fragment, RenderObject renderObject)
+		{
+			if (fragment.RenderObject == renderObject)
+				return true;
+			if (fragment.Children != null)
+				foreach (RenderFragment child in fragment.Children)
+					if (ContainsObject(child, renderObject))
+						return true;
+			return false;
+		}
+
 		/// <summary>The pages of the document, generated from its body on first use (see GeneratePages).</summary>
 		public PageCollection Pages
 		{
@@ -968,6 +1017,7 @@ namespace C1.TalreNex
 			SetBusyState(BusyStateEnum.Generating);
 			try
 			{
+				ExecuteDocumentStartingScript();
 				_pages = new LayoutEngine(this).Generate();
 			}
 			finally

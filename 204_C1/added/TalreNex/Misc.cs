@@ -86,6 +86,8 @@ namespace C1.TalreNex
 	/// <summary>A place in a document a link can go to (a render object, a paragraph run).</summary>
 	internal interface IDocumentLocation
 	{
+		/// <summary>The number of the first page the location is on (0 when the pages show it nowhere).</summary>
+		int PageNo { get; }
 	}
 
 	/// <summary>An object that owns links to dictionary items (images, icons) and knows their dictionary.</summary>

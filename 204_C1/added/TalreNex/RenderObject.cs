@@ -177,6 +177,17 @@ namespace C1.TalreNex
 		#endregion
 
 		#region tree
+		/// <summary>The number of the first page showing this object (0 when it is on no page).</summary>
+		int IDocumentLocation.PageNo
+		{
+			get
+			{
+				C1PrintDocument document = Document;
+				int pageIndex = document == null ? -1 : document.FindPageIndex(this);
+				return pageIndex < 0 ? 0 : document.Pages[pageIndex].PageNo;
+			}
+		}
+
 		/// <summary>The document of this object (its own, else its parent's).</summary>
 		public C1PrintDocument Document
 		{
@@ -560,6 +571,12 @@ namespace C1.TalreNex
 		{
 			if (style != null)
 				Style.AssignNonInheritedFrom(style);
+		}
+
+		public RenderText(string text, AlignHorzEnum horzAlign)
+			: this(text)
+		{
+			Style.TextAlignHorz = horzAlign;
 		}
 
 		public RenderText(string text, Font font, Color textColor, AlignHorzEnum horzAlign)

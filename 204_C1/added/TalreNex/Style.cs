@@ -52,6 +52,7 @@ namespace C1.TalreNex
 		internal const int c_pidTextAlignVert = 4;
 		internal const int c_pidTextPosition = 5;
 		internal const int c_pidWordWrap = 6;
+		internal const int c_pidTextAngle = 7;
 		internal const int c_pidBackColor = 20;
 		internal const int c_pidBorders = 21;
 		internal const int c_pidPadding = 22;
@@ -129,6 +130,7 @@ namespace C1.TalreNex
 				case c_pidTextAlignVert: return AlignVertEnum.Top;
 				case c_pidTextPosition: return TextPositionEnum.Normal;
 				case c_pidWordWrap: return true;
+				case c_pidTextAngle: return 0f;
 				case c_pidBackColor: return Color.Transparent;
 				case c_pidShapeFillColor: return Color.Transparent;
 				case c_pidPadding: return Unit.Empty;
@@ -211,6 +213,13 @@ namespace C1.TalreNex
 		{
 			get { return Get<bool>(c_pidWordWrap); }
 			set { Set(c_pidWordWrap, value); }
+		}
+
+		/// <summary>The angle (degrees, counterclockwise) the text is turned by about the middle of its box.</summary>
+		public float TextAngle
+		{
+			get { return Get<float>(c_pidTextAngle); }
+			set { Set(c_pidTextAngle, value); }
 		}
 
 		public Color BackColor

@@ -106,6 +106,12 @@ namespace C1.TalreNex
 			return _length == null ? double.NaN : _length.Resolve(resolver);
 		}
 
+		/// <summary>A length from its text, as the Unit(string) constructor reads it ("1in", "100%parent", "auto").</summary>
+		public static implicit operator Unit(string s)
+		{
+			return new Unit(s);
+		}
+
 		public static implicit operator Unit(LengthAbs length)
 		{
 			return new Unit(length);

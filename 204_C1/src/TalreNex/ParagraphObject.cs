@@ -25,7 +25,7 @@ namespace C1.TalreNex
 	[Obfuscation(Exclude = true, ApplyToMembers = false)]
 	[DoNotObfuscate]
 	[C1ClassSerialization(true)]
-	internal abstract class ParagraphObject :
+	internal abstract partial class ParagraphObject :
 		IStyleOwner, ICloneable, IOwnedCollectionItem, IDocumentLocation, IC1NativeSerializable
 	{
 		#region ** fields

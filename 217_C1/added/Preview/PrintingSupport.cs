@@ -85,6 +85,12 @@ namespace C1.FenleVel
 
     public partial struct Unit
     {
+        /// <summary>The absolute length in other units (pixels at the screen's 96 dpi).</summary>
+        public double ConvertUnit(UnitTypeEnum units)
+        {
+            return ConvertUnit(units, 96f);
+        }
+
         /// <summary>The absolute length in other units (<paramref name="dpi"/> is the resolution of pixels).</summary>
         public double ConvertUnit(UnitTypeEnum units, float dpi)
         {

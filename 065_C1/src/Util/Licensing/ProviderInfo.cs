@@ -11,7 +11,7 @@ namespace C1.Util.Licensing
     /// Entry point that components call to validate their license and report its state.
     /// </summary>
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = false)]
-    internal class ProviderInfo
+    internal partial class ProviderInfo
     {
         /// <summary>
         /// The allowExceptions argument is ignored. Validate may always throw LicenseException.

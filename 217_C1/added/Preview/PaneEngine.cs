@@ -1,0 +1,155 @@
+using System;
+using System.Collections.Generic;
+using C1.Util.Licensing;
+
+namespace C1
+{
+    // The engine's module information (issue 22), in no part: the preview pane (026) makes its documents with
+    // ProviderInfo.GetModuleInfoForPane(C1.FenleVelInfo.ModuleInfo). It carries no licence.
+
+    /// <summary>This engine's module.</summary>
+    internal static class FenleVelInfo
+    {
+        internal static readonly ModuleInfo ModuleInfo = new ModuleInfo(typeof(C1.FenleVel.C1PrintDocument));
+    }
+}
+
+namespace C1.FenleVel
+{
+    // What the preview pane (026) calls on the engine and the built engine lacks (issue 22), written from its callers:
+    // a document made with a module's information, loading a saved document (the engine reads none), an outline node's
+    // link target and the page a link target leads to, and the input-form classes the pane's events name (this engine
+    // lays out no input fields: src's RenderInputBase/InputAction/ActionHandlerBase need the full engine's serialization
+    // and PDF acrofields, so only the names the pane's event arguments carry are here).
+
+    public partial class C1PrintDocument
+    {
+        private ModuleInfo _moduleInfo;
+
+        /// <summary>A document made on behalf of the module <paramref name="moduleInfo"/> describes (e.g. by a preview pane).</summary>
+        internal C1PrintDocument(ModuleInfo moduleInfo)
+            : this()
+        {
+            _moduleInfo = moduleInfo;
+        }
+
+        /// <summary>The module the document was made for (null when made directly).</summary>
+        internal ModuleInfo ModuleInfo
+        {
+            get { return _moduleInfo; }
+        }
+
+        /// <summary>
+        /// Loads a saved document. This engine writes and reads no saved documents (its serialization is not built), so
+        /// loading fails with NotSupportedException; callers (the pane's file actions) report the error.
+        /// </summary>
+        public void Load(string fileName)
+        {
+            if (fileName == null)
+                throw new ArgumentNullException("fileName");
+            throw new NotSupportedException(string.Format("The document format of '{0}' cannot be read by this edition of the engine.", fileName));
+        }
+
+        /// <summary>Loads a saved document of the given format (see <see cref="Load(string)"/>).</summary>
+        public void Load(string fileName, C1DocumentFormatEnum format)
+        {
+            Load(fileName);
+        }
+    }
+
+    public partial class OutlineNode
+    {
+        /// <summary>Where the node leads: its location in the document as a link target (null when it has none).</summary>
+        public C1LinkTarget LinkTarget
+        {
+            get { return Location == null ? null : new C1LinkTargetDocumentLocation(Location); }
+        }
+
+        /// <summary>Whether the node has child nodes.</summary>
+        public bool HasChildren
+        {
+            get { return _children != null && _children.Count > 0; }
+        }
+    }
+
+    public abstract partial class C1LinkTarget
+    {
+        /// <summary>
+        /// The page this target leads to in <paramref name="document"/> (a C1PrintDocument or C1MultiDocument), counted from
+        /// <paramref name="currentPageIndex"/> for relative jumps; null when the target is not in the document.
+        /// </summary>
+        public DocumentLocation GetDocumentLocation(int currentPageIndex, object document)
+        {
+            int pageIndex = -1;
+            C1LinkTargetPage pageTarget = this as C1LinkTargetPage;
+            C1LinkTargetDocumentLocation locationTarget = this as C1LinkTargetDocumentLocation;
+            int pageCount = PageCount(document);
+            if (pageTarget != null)
+            {
+                switch (pageTarget.PageJumpType)
+                {
+                    case PageJumpTypeEnum.First: pageIndex = 0; break;
+                    case PageJumpTypeEnum.Last: pageIndex = pageCount - 1; break;
+                    case PageJumpTypeEnum.Next: pageIndex = currentPageIndex + 1; break;
+                    case PageJumpTypeEnum.Prev: pageIndex = currentPageIndex - 1; break;
+                    case PageJumpTypeEnum.PageOffset: pageIndex = currentPageIndex + pageTarget.PageNo; break;
+                    default: pageIndex = pageTarget.PageNo - 1; break;
+                }
+            }
+            else if (locationTarget != null && locationTarget.DocumentLocation is RenderObject)
+            {
+                RenderObject ro = (RenderObject)locationTarget.DocumentLocation;
+                C1MultiDocument md = document as C1MultiDocument;
+                if (md != null)
+                    pageIndex = md.FindPageIndex(ro);
+                else if (document is C1PrintDocument)
+                    pageIndex = ((C1PrintDocument)document).FindPageIndex(ro);
+            }
+            if (pageIndex < 0 || pageIndex >= pageCount)
+                return null;
+            return new DocumentLocation(pageIndex + 1, pageIndex, new RectangleD(0, 0, 0, 0), UnitTypeEnum.Point, 72f);
+        }
+
+        private static int PageCount(object document)
+        {
+            if (document is C1MultiDocument)
+                return ((C1MultiDocument)document).PageCount;
+            if (document is C1PrintDocument)
+                return ((C1PrintDocument)document).Pages.Count;
+            return 0;
+        }
+    }
+
+    /// <summary>The base of the input fields a document's user acts on (this engine lays out none).</summary>
+    public abstract class RenderInputBase : RenderObject
+    {
+    }
+
+    /// <summary>The fragment of an input field on a page.</summary>
+    public abstract class RenderInputFragment : RenderFragment
+    {
+        protected RenderInputFragment(RenderInputBase renderObject)
+            : base(renderObject)
+        {
+        }
+    }
+
+    /// <summary>What a user action on an input field does.</summary>
+    public class InputAction
+    {
+        public InputAction(UserActionEnum userAction, ActionHandlerBase actionHandler)
+        {
+            UserAction = userAction;
+            ActionHandler = actionHandler;
+        }
+
+        public UserActionEnum UserAction { get; private set; }
+
+        public ActionHandlerBase ActionHandler { get; private set; }
+    }
+
+    /// <summary>The base of the handlers of input actions.</summary>
+    public abstract class ActionHandlerBase
+    {
+    }
+}
