@@ -21,7 +21,7 @@ namespace GrapeCity.Documents.Drawing
     public enum GcGraphicsFeatures { None = 0, TransparencyGroups = 1, BlendModes = 2 }
 
     /// <summary>A pen: colour, width, caps, joins and dashes.</summary>
-    public class Pen
+    public partial class Pen
     {
         public Pen(Color color, float width = 1f)
         {
@@ -54,7 +54,7 @@ namespace GrapeCity.Documents.Drawing
     }
 
     /// <summary>A graphics surface: here a System.Drawing.Graphics.</summary>
-    public class GcGraphics
+    public partial class GcGraphics
     {
         public GcGraphics(Graphics graphics)
         {
@@ -133,7 +133,7 @@ namespace GrapeCity.Documents.Drawing
                     g.MultiplyTransform(m);
                 }
                 using (var font = new System.Drawing.Font(familyName ?? FontFamily.GenericSansSerif.Name, 1f, GraphicsUnit.Pixel))
-                using (var brush = new SolidBrush(color))
+                using (var brush = new System.Drawing.SolidBrush(color))
                 using (var format = (StringFormat)StringFormat.GenericTypographic.Clone())
                 {
                     format.LineAlignment = StringAlignment.Far;

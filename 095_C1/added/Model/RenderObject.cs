@@ -21,31 +21,27 @@ namespace C1.Win.Document
     }
 
     /// <summary>
-    /// The position of a render object: its left and top within the parent, its width and height.
+    /// The position of a render object: its left (X) and top (Y) within the parent, its width and height. An object
+    /// without one (null) is laid out in the flow of its parent.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public struct C1Position
+    public class C1Position
     {
-        private Unit _left;
-        private Unit _top;
-        private Unit _width;
-        private Unit _height;
-
-        public C1Position(Unit left, Unit top, Unit width, Unit height)
+        public C1Position(Unit x, Unit y, Unit width, Unit height)
         {
-            _left = left;
-            _top = top;
-            _width = width;
-            _height = height;
+            X = x;
+            Y = y;
+            Width = width;
+            Height = height;
         }
 
-        public Unit Left { get { return _left; } set { _left = value; } }
+        public Unit X { get; set; }
 
-        public Unit Top { get { return _top; } set { _top = value; } }
+        public Unit Y { get; set; }
 
-        public Unit Width { get { return _width; } set { _width = value; } }
+        public Unit Width { get; set; }
 
-        public Unit Height { get { return _height; } set { _height = value; } }
+        public Unit Height { get; set; }
     }
 
     /// <summary>

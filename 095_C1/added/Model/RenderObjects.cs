@@ -64,6 +64,7 @@ namespace C1.Win.Document
     {
         private C1Hyperlink _hyperlink;
         private string _toolTip;
+        private SpecialInfo _specialInfo;
 
         /// <summary>The text the object adds to the paragraph (empty when it adds none).</summary>
         public abstract string TextContent { get; }
@@ -89,6 +90,13 @@ namespace C1.Win.Document
             set { _toolTip = value; }
         }
 
+        /// <summary>The special rendering information of the object (a page number's format...), as a render object's.</summary>
+        public SpecialInfo SpecialInfo
+        {
+            get { return _specialInfo; }
+            set { _specialInfo = value; }
+        }
+
         public override void AssignFrom(object source)
         {
             base.AssignFrom(source);
@@ -97,7 +105,48 @@ namespace C1.Win.Document
             {
                 _hyperlink = po._hyperlink;
                 _toolTip = po._toolTip;
+                _specialInfo = po._specialInfo;
             }
+        }
+    }
+
+    /// <summary>
+    /// A value shown in a paragraph: its text is the value formatted with the current culture (empty for null).
+    /// The exports write it as they write a run of text.
+    /// </summary>
+    [EditorBrowsable(EditorBrowsableState.Never)]
+    public class RenderParagraphValue : RenderParagraphObject
+    {
+        private object _value;
+
+        public object Value
+        {
+            get { return _value; }
+            set { _value = value; }
+        }
+
+        /// <summary>The value as text.</summary>
+        public string Text
+        {
+            get { return Convert.ToString(_value, System.Globalization.CultureInfo.CurrentCulture) ?? string.Empty; }
+        }
+
+        public override string TextContent
+        {
+            get { return Text; }
+        }
+
+        public override object CreateSame()
+        {
+            return new RenderParagraphValue();
+        }
+
+        public override void AssignFrom(object source)
+        {
+            base.AssignFrom(source);
+            RenderParagraphValue pv = source as RenderParagraphValue;
+            if (pv != null)
+                _value = pv._value;
         }
     }
 

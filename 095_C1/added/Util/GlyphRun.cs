@@ -13,6 +13,9 @@ namespace C1.Util.DX.DirectWrite
         /// <summary>The em size, in DIPs.</summary>
         public float FontSize { get; set; }
 
+        /// <summary>The glyphs' indices in the font face.</summary>
+        public short[] Indices { get; set; }
+
         /// <summary>The glyphs' advances.</summary>
         public float[] Advances { get; set; }
 

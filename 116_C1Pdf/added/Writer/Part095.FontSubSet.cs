@@ -1,7 +1,8 @@
 // Written for the build from the document engine's HTML export (095's C1HtmlGraphics, which writes the glyph runs of
 // rendered PDF pages as text when a font subset maps their characters to the same glyphs): a registered subset's
 // lookup by name and style, a character's glyph and advance read from the font's cmap and metrics tables, and a
-// subset over a font file's raw data (a TrueType/OpenType file or its first face of a collection). No part holds them.
+// subset over a font file's raw data (a TrueType/OpenType file or its first face of a collection), and whether a subset
+// has font data behind it (for GcPdf's back end, C1GcGraphics). No part holds them.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -36,6 +37,15 @@ namespace C1.Util
         int[] _advances;
         int[] _verticalAdvances;
         int _unitsPerEm;
+
+        /// <summary>
+        /// Whether no font data stands behind the subset (its name table could not be read), so that it maps no
+        /// characters; GcPdf's back end then looks a subset up by name and style instead.
+        /// </summary>
+        internal bool IsInvalid
+        {
+            get { return FontFamilyName == null; }
+        }
 
         /// <summary>
         /// The registered subset (see <see cref="SetFontSubSet"/>) of a font name and style; of the name in any

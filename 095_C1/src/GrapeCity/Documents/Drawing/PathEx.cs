@@ -27,7 +27,7 @@ namespace GrapeCity.Documents.Drawing
     #region fields
 
     // You can use path to compute boundaries, but it will only work if some figures had been added before.
-    public IPath Path;
+    public C1.Win.Document.Util.IPath Path;
     // all methods fit within new API similar to GDI.Net
     public IPathSink PathSink;
 
@@ -51,7 +51,7 @@ namespace GrapeCity.Documents.Drawing
     /// <summary>
     /// Opens the sink at once, so the path is open for writing for the whole life of this object.
     /// </summary>
-    public PathEx(IPath path)
+    public PathEx(C1.Win.Document.Util.IPath path)
     {
       Path = path;
       PathSink = path.Open();                
@@ -194,7 +194,7 @@ namespace GrapeCity.Documents.Drawing
       _figureStarted = false;
     }
 
-    public void AddArc(ArcSegment arcSegment)
+    public void AddArc(C1.Win.Document.Util.ArcSegment arcSegment)
     {
       _segments.Add(new ArcPathSegment { ArcSegment = arcSegment });
     }
@@ -234,7 +234,7 @@ namespace GrapeCity.Documents.Drawing
 
     private class ArcPathSegment : IPathSegment
     {
-      public ArcSegment ArcSegment;
+      public C1.Win.Document.Util.ArcSegment ArcSegment;
     }
   }
 }

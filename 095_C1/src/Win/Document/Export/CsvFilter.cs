@@ -1,3 +1,4 @@
+extern alias C1WinBitmap; // 232's C1.Win.Bitmap, referenced under an alias so that its namespace does not hide GDI+'s Bitmap
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -5,12 +6,13 @@ using System.Text;
 using System.Drawing;
 using System.Xml.Serialization;
 using System.Text.RegularExpressions;
-using C1.Win.Bitmap;
+using C1WinBitmap::C1.Win.Bitmap;
 using C1.Win.Interop;
 using C1.Win.PdfDocument;
 using C1.Win.Document;
 using C1.ElbeLio;
 using C1.ElbeLio.Objects;
+using Font = System.Drawing.Font;
 
 namespace C1.Win.Document.Export
 {
@@ -2434,7 +2436,7 @@ namespace C1.Win.Document.Export
                     {
                         // Images and exceptions are rejected without an error and leave the
                         // earlier value in place.
-                        if (!(value is C1.Win.Bitmap.C1Bitmap || value is System.Drawing.Image ||
+                        if (!(value is C1WinBitmap::C1.Win.Bitmap.C1Bitmap || value is System.Drawing.Image ||
                             value is Exception))
                         {
                             try
@@ -2574,7 +2576,7 @@ namespace C1.Win.Document.Export
             {
                 get
                 {
-                    return (this._value is C1.Win.Bitmap.C1Bitmap || this._value is System.Drawing.Image);
+                    return (this._value is C1WinBitmap::C1.Win.Bitmap.C1Bitmap || this._value is System.Drawing.Image);
                 }
             }
 

@@ -79,25 +79,25 @@ namespace C1.Win.Document.Util
 			return list.ToArray();
 		}
 
-		private static System.Drawing.Drawing2D.DashStyle ToDashStyle(C1.Win.Document.Util.DashStyle lineStyle)
+		private static System.Drawing.Drawing2D.DashStyle ToDashStyle(C1.Win.Document.DashStyle lineStyle)
 		{
-			if (lineStyle == C1.Win.Document.Util.DashStyle.Solid)
+			if (lineStyle == C1.Win.Document.DashStyle.Solid)
 			{
 				return System.Drawing.Drawing2D.DashStyle.Solid;
 			}
-			if (lineStyle == C1.Win.Document.Util.DashStyle.Dash)
+			if (lineStyle == C1.Win.Document.DashStyle.Dash)
 			{
 				return System.Drawing.Drawing2D.DashStyle.Dash;
 			}
-			if (lineStyle == C1.Win.Document.Util.DashStyle.Dot)
+			if (lineStyle == C1.Win.Document.DashStyle.Dot)
 			{
 				return System.Drawing.Drawing2D.DashStyle.Dot;
 			}
-			if (lineStyle == C1.Win.Document.Util.DashStyle.DashDot)
+			if (lineStyle == C1.Win.Document.DashStyle.DashDot)
 			{
 				return System.Drawing.Drawing2D.DashStyle.DashDot;
 			}
-			if (lineStyle != C1.Win.Document.Util.DashStyle.DashDotDot)
+			if (lineStyle != C1.Win.Document.DashStyle.DashDotDot)
 			{
 				throw new ArgumentOutOfRangeException(nameof(lineStyle));
 			}
@@ -214,7 +214,7 @@ namespace C1.Win.Document.Util
 			{
 				pen.DashStyle = C1GcGraphics.ToDashStyle(penStyle.DashStyle);
 			}
-			this.NativeGraphics.DrawLine(Convert.ToSingle(x1), Convert.ToSingle(y1), Convert.ToSingle(x2), Convert.ToSingle(y2), lineColor, Convert.ToSingle(lineWidth), DGI.DashStyle.Solid);
+			this.NativeGraphics.DrawLine(System.Convert.ToSingle(x1), System.Convert.ToSingle(y1), System.Convert.ToSingle(x2), System.Convert.ToSingle(y2), lineColor, System.Convert.ToSingle(lineWidth), DGI.DashStyle.Solid);
 			this.EndTransform();
 		}
 
@@ -231,7 +231,7 @@ namespace C1.Win.Document.Util
 			{
 				pen.DashStyle = C1GcGraphics.ToDashStyle(penStyle.DashStyle);
 			}
-			this.NativeGraphics.DrawEllipse(bounds.ToRectangleF(), color, Convert.ToSingle(lineWidth), penStyle.DashPattern);
+			this.NativeGraphics.DrawEllipse(bounds.ToRectangleF(), color, System.Convert.ToSingle(lineWidth), penStyle.DashPattern);
 			this.EndTransform();
 		}
 
