@@ -30,6 +30,9 @@ namespace C1.Win.SuperTooltip
             SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.SupportsTransparentBackColor | ControlStyles.UserPaint, true);
         }
 
+        /// <summary>The images the text names by key (the theme designer's editors add their caption image).</summary>
+        public ImageCollection Images { get; } = new ImageCollection();
+
         /// <summary>Raised when a link of the text is clicked.</summary>
         public event C1SuperLabelLinkClickedEventHandler LinkClicked;
 

@@ -1,11 +1,14 @@
 // The theme tree's dialog that sets the item a tree row takes its values from (ThemeFlexGrid.EditReference), in no
 // part, written from its caller: it shows the theme in a tree where only the items the row's items can reference
 // are accepted (their link's rule: the same section or the base theme properties, and what each item accepts),
-// and on OK sets the focused one as the reference, or removes the reference, through the row's editor.
+// and on OK sets the focused one as the reference, or removes the reference, through the row's editor. The
+// base-theme-properties editors (074's Btp*Editor) open it for one item of the theme the same way.
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using C1.Win.C1Themes;
+using GardeRel.Classes;
 using GardeRel.Controls.ThemeTree;
 using GardeRel.Controls.ThemeTree.Editors;
 
@@ -13,22 +16,20 @@ namespace GardeRel.Dialogs
 {
     public class EditReferenceDialog : Forms.BaseForm
     {
-        private readonly ThemeItemEditor _editor;
-        private readonly LinkFilter _filter;
+        private readonly IReferenceFilter _filter;
         private ThemeTreeControl ttcMain;
         private Button btnOk;
         private ThemeItem _reference;
 
-        private EditReferenceDialog(ThemeItemEditor editor)
+        private EditReferenceDialog(ThemeItem item, ThemeHandler themeHandler, IReferenceFilter filter)
         {
-            _editor = editor;
-            _filter = new LinkFilter(new ThemeItemEditorLink(editor));
+            _filter = filter;
             InitializeComponent();
-            Text = editor.ThemeItems[0].FullName;
-            ttcMain.ThemeHandler = editor.ThemeHandler;
+            Text = item.FullName;
+            ttcMain.ThemeHandler = themeHandler;
             ttcMain.ReferenceFilter = _filter;
-            ttcMain.RootItem = editor.ThemeHandler.Theme;
-            _reference = editor.ThemeItems[0].Ref;
+            ttcMain.RootItem = themeHandler.Theme;
+            _reference = item.Ref;
             if (_reference != null)
                 ttcMain.SetFocusedItem(_reference);
         }
@@ -65,7 +66,7 @@ namespace GardeRel.Dialogs
         /// <summary>Sets the reference of the row's items; true when it changed.</summary>
         public static bool DoEditReference(ThemeItemEditor editor)
         {
-            using (var dialog = new EditReferenceDialog(editor))
+            using (var dialog = new EditReferenceDialog(editor.ThemeItems[0], editor.ThemeHandler, new LinkFilter(new ThemeItemEditorLink(editor))))
             {
                 if (dialog.ShowDialog() != DialogResult.OK)
                     return false;
@@ -73,6 +74,42 @@ namespace GardeRel.Dialogs
                     return false;
                 editor.SetRef(dialog._reference);
                 return true;
+            }
+        }
+
+        /// <summary>Sets the reference of one item of the handler's theme; true when it changed.</summary>
+        public static bool DoEditReference(ThemeItem item, ThemeHandler themeHandler)
+        {
+            using (var dialog = new EditReferenceDialog(item, themeHandler, new ItemFilter(item)))
+            {
+                if (dialog.ShowDialog() != DialogResult.OK)
+                    return false;
+                if (item.Ref == dialog._reference)
+                    return false;
+                themeHandler.ChangeItemsReference(new List<ThemeItem> { item }, dialog._reference);
+                return true;
+            }
+        }
+
+        // The rule of the tree rows' links for one item: the target is in the item's own section or the base theme
+        // properties, and the item accepts it.
+        private sealed class ItemFilter : IReferenceFilter
+        {
+            private readonly ThemeItem _item;
+
+            public ItemFilter(ThemeItem item)
+            {
+                _item = item;
+            }
+
+            public bool CanBeReferenced(ThemeItem themeItem)
+            {
+                if (themeItem == null || _item.ThemeSection == null)
+                    return false;
+                ThemeSectionPropBag section = themeItem.ThemeSection;
+                if (section == null || !(section is BaseThemePropertiesPropBag) && section != _item.ThemeSection)
+                    return false;
+                return _item.CanReference(themeItem);
             }
         }
 

@@ -13,7 +13,8 @@ namespace C1.Win.FlexGrid.Util
                 // Without a control, 96 DPI, the 100% scale, is used.
                 return 96;
             }
-            return control.DeviceDpi;
+            // Control.DeviceDpi is not on every runtime (Mono): the screen's, as the grid's own DeviceDpi gives.
+            return C1.Framework.Element.ScreenDpi;
         }
     }
 }
