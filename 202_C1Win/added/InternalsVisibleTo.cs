@@ -2,3 +2,4 @@
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("Ribbon.Tests")]
+[assembly: InternalsVisibleTo("C1.Win.FenleVel")]

@@ -24,6 +24,10 @@ namespace C1.Util.Win
         // The preview pane's selection (inverted rectangles) and the preview control's double-buffered navigation pane.
         [DllImport("user32.dll", EntryPoint = "InvertRect")] private static extern bool NativeInvertRect(IntPtr hdc, ref RECT rect);
 
+        // The preview's glyph manager posts itself a message (with an unsigned message number) to refresh its glyphs
+        // once a component change is applied. Mono: nothing is posted.
+        public static bool PostMessage(IntPtr hWnd, uint msg, IntPtr wParam, IntPtr lParam) => !IsMono && PostMessage(hWnd, (int)msg, wParam, lParam);
+
         public const int GWL_EXSTYLE = -20;
         public const int WS_EX_COMPOSITED = 0x02000000;
 

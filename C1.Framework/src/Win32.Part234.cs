@@ -30,7 +30,7 @@ namespace C1.Util.Win
         public static readonly IntPtr HWND_TOPMOST = new IntPtr(-1);
 
         public enum Msgs { WM_SIZING = 0x0214, WM_WINDOWPOSCHANGING = 0x0046, WM_MOUSEACTIVATE = 0x0021, WM_PRINT = 0x0317, /* the input panel's (173) */ WM_CONTEXTMENU = 0x007B, WM_CUT = 0x0300, WM_COPY = 0x0301, WM_PASTE = 0x0302, WM_CLEAR = 0x0303, /* the ribbon's (202) */ WM_NCACTIVATE = 0x0086 }
-        public enum WinMessages { WM_ACTIVATE = 0x0006, WM_DESTROY = 0x0002, WM_NCACTIVATE = 0x0086 }
+        public enum WinMessages { WM_ACTIVATE = 0x0006, WM_DESTROY = 0x0002, WM_NCACTIVATE = 0x0086, WM_LBUTTONDOWN = 0x0201 }
         public enum SystemMetric { SM_MAXIMUMTOUCHES = 95 }
         public enum WindowLongFlags { GWL_WNDPROC = -4 }
         public enum RegionMode { RGN_COPY = 5 }

@@ -28,7 +28,7 @@ namespace C1.Win.FenleVel
     [ToolboxBitmap(typeof(C1PrintPreviewControl), "C1PrintPreviewControl.png")]
     [Docking(DockingBehavior.Ask)]
     [LicenseProvider]
-    [Designer("C1.Win.FenleVel.Design.C1PrintPreviewControlDesigner")] // by name: the designers (Design/) are not built
+    [Designer(typeof(C1.Win.FenleVel.Design.C1PrintPreviewControlDesigner))]
     public partial class C1PrintPreviewControl : ToolStripContainer, ISupportInitialize, IC1WmComponentChanged, IC1ThemeControl
     {
         /// <summary>

@@ -15,7 +15,7 @@ namespace C1.Win.FenleVel
 	[DesignTimeVisible(true)]
 	[ToolboxItem(true)]
 	[ToolboxBitmap(typeof(C1.Win.FenleVel.FenleVelOutlineView), "FenleVelOutlineView.png")]
-	[Designer("C1.Win.FenleVel.Design.FenleVelOutlineViewDesigner")] // by name: the designers (Design/) are not built
+	[Designer(typeof(C1.Win.FenleVel.Design.FenleVelOutlineViewDesigner))]
     public class FenleVelOutlineView : TreeView, INotifyPropertyChanged, C1.Win.FenleVel.Design.IC1WmComponentChanged, C1.Win.C1Themes.Shared.IC1ThemeControl
     {
         #region C1WmComponentChanged

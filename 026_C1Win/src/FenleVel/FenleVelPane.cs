@@ -24,7 +24,7 @@ namespace C1.Win.FenleVel
     [ System.Drawing.ToolboxBitmap(typeof(FenleVel.FenleVelPane), "FenleVelPane.png") ]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Design", "CA1061:DoNotHideBaseClassMethods")]
     [LicenseProvider(typeof(C1.Util.Licensing.CustomLicenseProvider))]
-    [Designer("C1.Win.FenleVel.Design.FenleVelPaneDesigner")] // by name: the designers (Design/) are not built
+    [Designer(typeof(C1.Win.FenleVel.Design.FenleVelPaneDesigner))]
     public partial class FenleVelPane : Panel, INotifyPropertyChanged, ISupportInitialize, C1.FenleVel.ICollectionOwner, C1.Win.FenleVel.Design.IC1WmComponentChanged, C1.Win.C1Themes.Shared.IC1ThemeControl
     {
         private DocumentHandlerBase _docHandler = DocumentHandlerEmpty.Empty;

@@ -21,7 +21,7 @@ namespace C1.Win.FenleVel
     [C1.Win.Localization.EndUserLocalizeOptions]
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = true)]
     [SmartAssembly.Attributes.DoNotObfuscateType]
-    [Designer("C1.Win.FenleVel.Design.FenleVelTextSearchPanelDesigner")] // by name: the designers (Design/) are not built
+    [Designer(typeof(Design.FenleVelTextSearchPanelDesigner))]
     public class FenleVelTextSearchPanel : UserControl, INotifyPropertyChanged, IC1WmComponentChanged,IC1ThemeControl
     {
         private FenleVelPane _pane;

@@ -21,7 +21,7 @@ namespace C1.Win.FenleVel
     DesignTimeVisible(true),
     ToolboxItem(true),
     ToolboxBitmap(typeof(FenleVelThumbnailView), "FenleVelThumbnailView.png"),
-    Designer("C1.Win.FenleVel.Design.FenleVelThumbnailViewDesigner") // by name: the designers (Design/) are not built
+    Designer(typeof(C1.Win.FenleVel.Design.FenleVelThumbnailViewDesigner))
     ]
     public class FenleVelThumbnailView : System.Windows.Forms.ListView,
         INotifyPropertyChanged,

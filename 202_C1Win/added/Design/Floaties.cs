@@ -69,7 +69,7 @@ namespace C1.Util.Design.Floaties
             get { return true; }
         }
 
-        protected IFloatieOwner FloatieOwner
+        protected internal IFloatieOwner FloatieOwner
         {
             get { return _owner; }
         }
@@ -143,6 +143,12 @@ namespace C1.Util.Design.Floaties
                     _owner.OnFloatieHidden();
                 }
             }
+        }
+
+        /// <summary>Whether the open floatie has the mouse (the print preview's glyphs wait while it does).</summary>
+        internal bool IsTracking
+        {
+            get { return _isOpen && Bounds.Contains(Cursor.Position); }
         }
 
         /// <summary>Whether the owner's state asks for the floatie now.</summary>

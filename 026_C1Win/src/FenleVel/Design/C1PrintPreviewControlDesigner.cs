@@ -60,7 +60,7 @@ namespace C1.Win.FenleVel.Design
 		{
 			// Items whose tag maps to a known preview action are built-in buttons with their own
 			// glyphs; only user items (action None) are tracked here.
-			if (Manager == null || FenleVelAction.ActionFromTag((string)e.Item.Tag) != FenleVelActionFlags.None)
+			if (Manager == null || FenleVelAction.ActionFromTag((string)e.Item.Tag) != FenleVelActionEnum.None)
 				return; // not our tool
 			// remove the glyph
 			int i = 0;
@@ -84,7 +84,7 @@ namespace C1.Win.FenleVel.Design
 		/// </summary>
 		private void ToolStripItemAdded(object sender, ToolStripItemEventArgs e)
 		{
-			if (Manager == null || FenleVelAction.ActionFromTag((string)e.Item.Tag) != FenleVelActionFlags.None)
+			if (Manager == null || FenleVelAction.ActionFromTag((string)e.Item.Tag) != FenleVelActionEnum.None)
 				return; // not our tool
 			// add new glyph, it'll get the ToolStrip listeners
 			ToolStripUserItemGlyph newGlyph = new ToolStripUserItemGlyph(this, Manager, e.Item);
