@@ -161,6 +161,12 @@ namespace C1.FenleVel
             return document is C1PrintDocument;
         }
 
+        /// <summary>Whether a type is this engine's print document or derives from it (the designers ask by type).</summary>
+        public static bool IsC1PrintDocumentType(Type type)
+        {
+            return type != null && typeof(C1PrintDocument).IsAssignableFrom(type);
+        }
+
         /// <summary>The object as a print document of this engine, or null.</summary>
         public static C1PrintDocument AsC1PrintDocument(object document)
         {

@@ -111,7 +111,7 @@ namespace C1.Win.FenleVel.Design
 		{
 			if (Document != null) 
 				return;
-			if (C1.FenleVel.Utils.IsC1PrintDocument(c))
+			if (C1.FenleVel.Utils.IsC1PrintDocumentType(c.GetType()))
 			{
 				SetValue("Document", c);
 			}
