@@ -60,3 +60,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.C1ReportDesigner")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.FenleVel")]
 [assembly: InternalsVisibleTo("C1.Win.FlexViewer")]
+[assembly: InternalsVisibleTo("C1.Win.Document")]

@@ -47,6 +47,9 @@ namespace C1.Win.Interop
         public static readonly Color White = Color.White;
         public static readonly Color Red = Color.Red;
 
+        /// <summary>Whether the colour hides what lies under it: its alpha is full (095's PDF page highlights).</summary>
+        public static bool IsOpaque(Color color) { return color.A == 255; }
+
         /// <summary>Whether anything of the colour shows: its alpha is not zero.</summary>
         public static bool IsVisible(Color color)
         {

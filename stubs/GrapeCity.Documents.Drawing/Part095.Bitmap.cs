@@ -65,7 +65,7 @@ namespace GrapeCity.Documents.Imaging
             Save(stream, ImageFormat.Png);
         }
 
-        private void Save(Stream stream, ImageFormat format)
+        public void Save(Stream stream, ImageFormat format)
         {
             using (var bmp = ToGdiBitmap())
                 bmp.Save(stream, format);

@@ -18,7 +18,7 @@ namespace GrapeCity.Documents.Pdf
     public enum FontEmbedMode { NotEmbedded, EmbedSubset, EmbedFullFont }
 
     /// <summary>The document's metadata (the PDF information dictionary).</summary>
-    public class DocumentInfo
+    public partial class DocumentInfo
     {
         public string Title { get; set; }
         public string Author { get; set; }
@@ -48,7 +48,7 @@ namespace GrapeCity.Documents.Pdf
     }
 
     /// <summary>A page of the document, with its size in points (1/72 inch) and its graphics.</summary>
-    public class Page
+    public partial class Page
     {
         private GcPdfGraphics _graphics;
 
@@ -70,7 +70,7 @@ namespace GrapeCity.Documents.Pdf
     /// pages are added one after another and the file is written to the stream given to StartDoc, which takes the
     /// whole engine (this is a plain stand-in).
     /// </summary>
-    public class GcPdfDocument
+    public partial class GcPdfDocument
     {
         private readonly List<Page> _pages = new List<Page>();
         private Stream _stream;
@@ -109,7 +109,7 @@ namespace GrapeCity.Documents.Pdf
         /// <summary>Adds a page of the current PageSize.</summary>
         public Page NewPage()
         {
-            var page = new Page(PageSize);
+            var page = new Page(PageSize) { Doc = this };
             _pages.Add(page);
             return page;
         }
@@ -167,16 +167,11 @@ namespace GrapeCity.Documents.Pdf.Security
 
 namespace GrapeCity.Documents.Pdf.TextMap
 {
-    /// <summary>A character position in a text map: which of the character's edges was hit.</summary>
-    public struct TextMapPos
-    {
-        public bool IsTrailing { get; set; }
-    }
 
     /// <summary>The result of a hit test on a page's text: the position and the character's bounds.</summary>
-    public struct HitTestInfo
+    public partial struct HitTestInfo
     {
-        public TextMapPos Pos { get; set; }
+        public MapPos Pos { get; set; }
         public GrapeCity.Documents.Common.Quadrilateral Bounds { get; set; }
     }
 }

@@ -23,8 +23,8 @@ public class GcPdfTests
     {
         // A character box from (10,0) to (20,12): A bottom left, B top left, C top right, D bottom right.
         var bounds = new Quadrilateral(new PointF(10, 12), new PointF(10, 0), new PointF(20, 0), new PointF(20, 12));
-        var leading = new HitTestInfo { Pos = new TextMapPos { IsTrailing = false }, Bounds = bounds }.GetCaretCoords();
-        var trailing = new HitTestInfo { Pos = new TextMapPos { IsTrailing = true }, Bounds = bounds }.GetCaretCoords();
+        var leading = new HitTestInfo { Pos = new MapPos { IsTrailing = false }, Bounds = bounds }.GetCaretCoords();
+        var trailing = new HitTestInfo { Pos = new MapPos { IsTrailing = true }, Bounds = bounds }.GetCaretCoords();
 
         Assert.Equal(new C1.Win.Interop.Point(10, 0), leading.Min);
         Assert.Equal(new C1.Win.Interop.Point(10, 12), leading.Max);

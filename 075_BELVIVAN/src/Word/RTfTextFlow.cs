@@ -16,6 +16,8 @@ namespace BELVIVAN.Word {
         /// <summary>
         /// The bottom to top.
         /// </summary>
-        BottomToTop
+        BottomToTop,
+        // Added (issue 21): the export filters' name for a flow not set, the model's default LeftToRight.
+        Undefined = LeftToRight
     }
 }

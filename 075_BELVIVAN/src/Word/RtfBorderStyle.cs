@@ -57,6 +57,8 @@ namespace BELVIVAN.Word {
         /// <summary>The emboss.</summary>
         Emboss = 24,
         /// <summary>The engrave.</summary>
-        Engrave = 25 
+        Engrave = 25,
+        // Added (issue 21): the export filters' name for no border, the model's Undefined.
+        None = Undefined
     }
 }

@@ -113,10 +113,14 @@ namespace C1.ElbeLio
             set { CurrentSection.PageSize = new Size(value.Width, value.Height); }
         }
 
-        /// <summary>The part of the current section's page inside its margins.</summary>
-        public Rect ClientRectangle
+        /// <summary>The part of the current section's page inside its margins, in points.</summary>
+        public RectangleF ClientRectangle
         {
-            get { return CurrentSection.ClientRectangle; }
+            get
+            {
+                var rc = CurrentSection.ClientRectangle;
+                return new RectangleF((float)rc.X, (float)rc.Y, (float)rc.Width, (float)rc.Height);
+            }
         }
 
         /// <summary>The information of the document (title, author...).</summary>
@@ -163,6 +167,7 @@ namespace C1.ElbeLio
                 _section = section;
                 return;
             }
+            BeforeAdd(obj);
             CurrentSection.Add(obj);
         }
 

@@ -68,13 +68,24 @@ namespace C1.ElbeLio
         }
 
         /// <summary>
-        /// Makes a font the current one; the first font made current is the default font too.
-        /// With <paramref name="init"/> the current font is left as it is (the font is only
-        /// announced for the font table, which comes with the document's main section).
+        /// Enters a font in the document's font table (an entry that matches it is taken again, else the font is
+        /// added with its place as its number) and makes it the current one; the first font made current is the
+        /// default font too. With <paramref name="init"/> only the table is updated (the font of an object about to
+        /// be written).
         /// </summary>
         internal void SetFont(Font font, bool init = false)
         {
-            if (font == null || init)
+            if (font == null)
+                return;
+            var fonts = Inner.Fonts;
+            int index = fonts.IndexOf(font);
+            if (index < 0)
+            {
+                var rtfFont = new C1.ElbeLio.Objects.RtfFont(font);
+                rtfFont.Number = fonts.Count;
+                fonts.Add(rtfFont);
+            }
+            if (init)
                 return;
             _font = font;
             if (_defaultFont == null)

@@ -56,6 +56,12 @@ namespace C1.ElbeLio
             get { return _name; }
         }
 
+        /// <summary>The GDI+ family of the font's name (the installed family GDI+ takes for it).</summary>
+        public System.Drawing.FontFamily FontFamily
+        {
+            get { return ((System.Drawing.Font)this).FontFamily; }
+        }
+
         /// <summary>The em-size in points.</summary>
         public double Size
         {
@@ -113,7 +119,8 @@ namespace C1.ElbeLio
         {
             if (font == null)
                 return null;
-            var result = new Font(font.Name, font.SizeInPoints, (RtfFontStyle)font.Style);
+            // The document engine's fonts are made in world units, their size being the style's size in points.
+            var result = new Font(font.Name, font.Unit == System.Drawing.GraphicsUnit.World ? font.Size : font.SizeInPoints, (RtfFontStyle)font.Style);
             result.GdiCharSet = font.GdiCharSet;
             result.GdiVerticalFont = font.GdiVerticalFont;
             return result;

@@ -29,6 +29,12 @@ namespace C1.ElbeLio.Objects
             CharType = FieldCharType.Begin;
         }
 
+        /// <summary>A field not yet in any content (the content it is added to owns it).</summary>
+        internal RtfSimpleField()
+        {
+            CharType = FieldCharType.Begin;
+        }
+
         /// <summary>The field's name in its instruction ("PAGE", "NUMPAGES"...).</summary>
         internal abstract string UniqueName { get; }
 
@@ -42,6 +48,13 @@ namespace C1.ElbeLio.Objects
         public object Value
         {
             get { return _value; }
+            set { _value = value; }
+        }
+
+        /// <summary>The field's last result as text (what a reader shows until the field is updated).</summary>
+        public string ValueText
+        {
+            get { return _value == null ? null : Convert.ToString(_value, Culture); }
             set { _value = value; }
         }
 
@@ -147,6 +160,10 @@ namespace C1.ElbeLio.Objects
         {
         }
 
+        internal RtfPageField()
+        {
+        }
+
         internal override string UniqueName
         {
             get { return "PAGE"; }
@@ -158,6 +175,10 @@ namespace C1.ElbeLio.Objects
     {
         internal RtfNumPagesField(RtfObject owner)
             : base(owner)
+        {
+        }
+
+        internal RtfNumPagesField()
         {
         }
 
@@ -223,6 +244,10 @@ namespace C1.ElbeLio.Objects
         {
         }
 
+        internal RtfDateTimeField()
+        {
+        }
+
         void IFieldParameters.ReadParameters(string[] words)
         {
             Format = string.Join(" ", words, 1, Math.Max(0, words.Length - 1)).Trim();
@@ -237,6 +262,10 @@ namespace C1.ElbeLio.Objects
         {
         }
 
+        internal RtfDateField()
+        {
+        }
+
         internal override string UniqueName
         {
             get { return "DATE"; }
@@ -248,6 +277,10 @@ namespace C1.ElbeLio.Objects
     {
         internal RtfTimeField(RtfObject owner)
             : base(owner)
+        {
+        }
+
+        internal RtfTimeField()
         {
         }
 

@@ -148,6 +148,9 @@ namespace C1.ElbeLio.Objects
                         _version = num.Number;
                     return true;
                 case "fonttbl":
+                    // The file's table replaces the fonts entered so far (the new document's default font): its
+                    // runs name its fonts by their numbers.
+                    _fonts.Clear();
                     _fonts.Read(reader);
                     return true;
                 case "colortbl":

@@ -56,6 +56,14 @@ namespace C1.ElbeLio.Objects
             return str;
         }
 
+        /// <summary>A paragraph holds inline objects (runs, breaks, fields...) as well as content objects.</summary>
+        internal override bool OnValidate(RtfObject value)
+        {
+            if (value is IParagraphContent)
+                return true;
+            return base.OnValidate(value);
+        }
+
         public override RtfCollection Clone(RtfObject owner)
         {
             var clone = new RtfParagraphContent(owner);

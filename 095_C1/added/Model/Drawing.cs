@@ -163,9 +163,9 @@ namespace C1.Win.Document
 
         private readonly Color _foreColor;
         private readonly Color _backColor;
-        private readonly bool _underline;
+        private readonly bool? _underline;
 
-        public C1HyperlinkAttrs(Color foreColor, Color backColor, bool underline)
+        public C1HyperlinkAttrs(Color foreColor, Color backColor, bool? underline)
         {
             _foreColor = foreColor;
             _backColor = backColor;
@@ -176,7 +176,8 @@ namespace C1.Win.Document
 
         public Color BackColor { get { return _backColor; } }
 
-        public bool Underline { get { return _underline; } }
+        /// <summary>Whether the link's text is underlined (null: as the text's own font).</summary>
+        public bool? Underline { get { return _underline; } }
     }
 }
 

@@ -282,6 +282,24 @@ namespace C1.Win.Document
             set { _shape = value; }
         }
 
+        /// <summary>The kind of the shape drawn (None without a shape).</summary>
+        public ShapeType ShapeType
+        {
+            get
+            {
+                // The derived shapes first: a pie and an arc are ellipses, an ellipse is a rectangle.
+                if (_shape is PieShape) return ShapeType.Pie;
+                if (_shape is ArcShape) return ShapeType.Arc;
+                if (_shape is EllipseShape) return ShapeType.Ellipse;
+                if (_shape is RectangleShape) return ShapeType.Rectangle;
+                if (_shape is LineShape) return ShapeType.Line;
+                if (_shape is IsoscelesTriangleShape) return ShapeType.IsoscelesTriangle;
+                if (_shape is RightTriangleShape) return ShapeType.RightTriangle;
+                if (_shape is PolygonShape) return ShapeType.Polygon;
+                return ShapeType.None;
+            }
+        }
+
         public override object CreateSame()
         {
             return new RenderShape();

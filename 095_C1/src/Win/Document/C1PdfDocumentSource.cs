@@ -13,6 +13,7 @@ using C1.Util;
 using GrapeCity.Documents.Imaging;
 using GrapeCity.Documents.Pdf.Text;
 using C1.Win.Interop;
+using C1.Win.Document.Util;
 #nullable enable
 
 namespace C1.Win.Document
@@ -23,7 +24,7 @@ namespace C1.Win.Document
     [C1Description("C1PdfDocumentSource", "Represents a document source to access a PDF document.")]
     [ToolboxBitmap(typeof(C1PdfDocumentSource), "C1PdfDocumentSource.png")]
     [Designer("C1.Win.Design.C1ComponentDesigner, C1.Win.Design.6, Version=6.0.20223.584")]
-    public class C1PdfDocumentSource : C1DocumentSource
+    public partial class C1PdfDocumentSource : C1DocumentSource
     {
         #region Feature Set
         /// <summary>
@@ -557,7 +558,7 @@ namespace C1.Win.Document
             // Within one fragment, that fragment builds the range. Across fragments, a
             // multi-fragment range spanning this source is built.
             if (startRenderPdfTextPosition.Fragment == endRenderPdfTextPosition.Fragment)
-                return startRenderPdfTextPosition.Fragment.GetDocumentRange(startRenderPdfTextPosition, endRenderPdfTextPosition, textMeasurementContext);
+                return ((IC1TextFragment)startRenderPdfTextPosition.Fragment).GetDocumentRange(startRenderPdfTextPosition, endRenderPdfTextPosition, textMeasurementContext);
 
             return RenderPdfFragment.DocumentRangeEx.Create(startRenderPdfTextPosition, endRenderPdfTextPosition, this);
         }
@@ -642,17 +643,17 @@ namespace C1.Win.Document
         /// <summary>
         /// Gets set of export providers for the document source.
         /// </summary>
-        public override Export.ExportProvider[] SupportedExportProviders => new[]
+        public override Export.ExportProvider[] SupportedExportProviders => new C1.Win.Document.Export.ExportProvider[]
         {
-            Export.ExportProvider.PdfExportProvider,
-            Export.ExportProvider.HtmlExportProvider,
-            Export.ExportProvider.TiffExportProvider,
-            Export.ExportProvider.BmpExportProvider,
-            Export.ExportProvider.PngExportProvider,
-            Export.ExportProvider.JpegExportProvider,
-            Export.ExportProvider.GifExportProvider,
-            Export.ExportProvider.XlsxExportProvider,
-            Export.ExportProvider.DocxExportProvider
+            C1.Win.Document.Export.ExportProvider.PdfExportProvider,
+            C1.Win.Document.Export.ExportProvider.HtmlExportProvider,
+            C1.Win.Document.Export.ExportProvider.TiffExportProvider,
+            C1.Win.Document.Export.ExportProvider.BmpExportProvider,
+            C1.Win.Document.Export.ExportProvider.PngExportProvider,
+            C1.Win.Document.Export.ExportProvider.JpegExportProvider,
+            C1.Win.Document.Export.ExportProvider.GifExportProvider,
+            C1.Win.Document.Export.ExportProvider.XlsxExportProvider,
+            C1.Win.Document.Export.ExportProvider.DocxExportProvider
         };
 
         /// <summary>

@@ -697,6 +697,8 @@ namespace C1.Win.Document
 		/// Polygon.
 		/// </summary>
 		Polygon = 8,
+		// Added (issue 21): the export filters' name for a frame drawn around an object's bounds (an unfilled rectangle).
+		Border = 9,
 	}
 
 	/// <summary>

@@ -158,7 +158,7 @@ namespace C1.Win.Document.Export
         /// </summary>
         private void AddOutlines(OutlineNodeCollection onc)
         {
-            foreach (OutlineNode link in onc)
+            foreach (C1.Win.Document.OutlineNode link in onc)
             {
                 if (link.LinkTarget is C1LinkTarget)
                 {

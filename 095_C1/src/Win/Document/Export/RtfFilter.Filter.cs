@@ -535,7 +535,7 @@ namespace C1.Win.Document.Export
         private static bool HasLine(ILine line)
         {
 			// A line counts only when it has width, a visible pen style and non-transparent color.
-			return line.Width > 0 && line.Style != PenStyle.None && line.Color.A != 0;
+			return line.Width > 0 && line.Style != DashStyle.None && line.Color.A != 0;
         }
 
         private static bool HasBorders(Style style)

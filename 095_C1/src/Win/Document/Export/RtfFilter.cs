@@ -7,6 +7,8 @@ using C1.ElbeLio;
 using C1.ElbeLio.Objects;
 using C1.ElbeLio.Canvas;
 using Rect = C1.Win.Interop.Rect;
+using Font = System.Drawing.Font;
+using PolygonEditMode = C1.Win.Document.StretchEnum;
 using Word = GrapeCity.Documents.Word;
 
 namespace C1.Win.Document.Export
@@ -71,7 +73,7 @@ namespace C1.Win.Document.Export
 			// initialize: c1document
 			_content = _doc = new ElbeLioDocument();
 
-			RenderDocument rd = Document;
+			C1Document rd = Document;
 
 			// initialize: arrays
 			_already = new Dictionary<RenderObject, int>();
@@ -425,7 +427,7 @@ namespace C1.Win.Document.Export
 		RtfString GetRtfText(string text, Style style, double width)
 		{
 			// text font
-			var font = style == null ? _doc.CurrentFont : GetFontByStyle(style);
+			var font = style == null ? (Font)_doc.CurrentFont : GetFontByStyle(style);
 			var rtfText = new RtfString(text, font);
 
 			// special if style specified
@@ -1513,8 +1515,8 @@ namespace C1.Win.Document.Export
 				_doc.CurrentCanvas.AddShape(shape);
 
 				// adjust canvas content point
-				_left = _deltaLeft + shape.Rectangle.Left;
-				_top = _deltaTop + shape.Rectangle.Top;
+				_left = _deltaLeft + (int)shape.Rectangle.Left;
+				_top = _deltaTop + (int)shape.Rectangle.Top;
 				_deltaLeft = _deltaTop = 0;
 			}
 			else
@@ -2042,7 +2044,7 @@ namespace C1.Win.Document.Export
 				RtfString str = obj as RtfString;
 				var run = range.Runs.Add(str.Text);
 				run.Font.Name = str.Font.Name;
-				run.Font.Size = str.Font.Size;
+				run.Font.Size = (float)str.Font.Size;
 				run.Font.Italic = str.Font.Italic;
 				run.Font.Bold = str.Font.Bold;
 				run.Font.Underline = GetUnderline(str.Underline);
@@ -3077,12 +3079,12 @@ namespace C1.Win.Document.Export
 					return;
 				}
 
-				var rtfImage = GetRtfPicture(ri.Image, elem.Object.Style);
-				RtfPictureShape ps = new RtfPictureShape(rtfImage.Image, -1, -1);
+				var watermarkImage = GetRtfPicture(ri.Image, elem.Object.Style);
+				RtfPictureShape ps = new RtfPictureShape(watermarkImage.Image, -1, -1);
 				ps.DrawingShape.Wrap = ShapeWrapType.Through;
 				ps.DrawingShape.ZIndex = ZIndexType.Back;
-				if (rtfImage.Alignment == RtfHorizontalAlignment.Center)
-					ps.DrawingShape.Rectangle = new Rectangle((int)(_doc.PageSize.Width - rtfImage.Width) / 2, (int)(_doc.PageSize.Height - rtfImage.Height) / 2, (int)rtfImage.Width, (int)rtfImage.Height);
+				if (watermarkImage.Alignment == RtfHorizontalAlignment.Center)
+					ps.DrawingShape.Rectangle = new Rectangle((int)(_doc.PageSize.Width - watermarkImage.Width) / 2, (int)(_doc.PageSize.Height - watermarkImage.Height) / 2, (int)watermarkImage.Width, (int)watermarkImage.Height);
 				_headerFooter.Add(ps);
 				return;
 			}

@@ -1,0 +1,96 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using C1.ElbeLio;
+using C1.ElbeLio.Objects;
+using C1.Win.Document;
+using C1.Win.Document.Export;
+using Xunit;
+using Rect = C1.Win.Interop.Rect;
+
+// Pages exported through the RTF filter (RtfFilter on the Word model), read back with the model's RTF reader.
+public class ExportRtfTests
+{
+    // The execution context of a synchronous export: no progress, no cancelling.
+    class SyncContext : IExecutionContext
+    {
+        public System.Threading.CancellationToken CancellationToken { get { return System.Threading.CancellationToken.None; } }
+        public bool OnLongOperation(double complete, bool canCancel) { return true; }
+    }
+
+    static C1Page NewPage(string text)
+    {
+        var doc = new C1Document();
+        var section = new RenderSection();
+        doc.Body.Sections.Add(section);
+        var paragraph = new RenderParagraph();
+        paragraph.Content.Add(new RenderParagraphText { Text = text });
+        paragraph.Style.FontSize = 12;
+        paragraph.Style.ForeColor = Color.Black;
+        section.ChildObjects.Add(paragraph);
+        var page = new C1Page(doc) { FullWidth = 816, FullHeight = 1056 };
+        var sectionFragment = new RenderSectionFragment(section) { Bounds = new Rect(0, 0, 816, 1056) };
+        page.Fragments.Add(sectionFragment);
+        sectionFragment.ChildFragments.Add(new RenderParagraphFragment(paragraph) { Bounds = new Rect(96, 96, 288, 192), Length = -1 });
+        return page;
+    }
+
+    static string Paragraphs(ElbeLioDocument doc)
+    {
+        var text = new System.Text.StringBuilder();
+        foreach (RtfObject obj in doc.MainSection.Content)
+        {
+            var paragraph = obj as RtfParagraph;
+            if (paragraph == null)
+                continue;
+            foreach (RtfObject run in paragraph.Content)
+                if (run is RtfString)
+                    text.Append(((RtfString)run).Text);
+            text.Append('|');
+        }
+        return text.ToString();
+    }
+
+    [Fact]
+    public void RtfFilter_PagesWithParagraphs_ReadBackAsParagraphs()
+    {
+        var first = NewPage("First page text.");
+        var second = NewPage("Second page text.");
+        var ms = new MemoryStream();
+        var filter = new RtfFilter { Stream = ms };
+        filter.Document = first.Document;
+        filter.Pages = new List<C1Page> { first, second };
+        filter.Export(new SyncContext());
+
+        var doc = new ElbeLioDocument();
+        doc.LoadFromRtf(new MemoryStream(ms.ToArray()));
+        string text = Paragraphs(doc);
+        Assert.Contains("First page text.", text);
+        Assert.True(text.IndexOf("Second page text.") > text.IndexOf("First page text."), text);
+    }
+
+    [Fact]
+    public void RtfFilter_RunsKeepTheStylesFontAndPointSize()
+    {
+        var page = NewPage("Sized text.");
+        var ms = new MemoryStream();
+        var filter = new RtfFilter { Stream = ms };
+        filter.Document = page.Document;
+        filter.Pages = new List<C1Page> { page };
+        filter.Export(new SyncContext());
+
+        var doc = new ElbeLioDocument();
+        doc.LoadFromRtf(new MemoryStream(ms.ToArray()));
+        RtfString run = null;
+        foreach (RtfObject obj in doc.MainSection.Content)
+            if (obj is RtfParagraph)
+                foreach (RtfObject inner in ((RtfParagraph)obj).Content)
+                    if (inner is RtfString && ((RtfString)inner).Text.Contains("Sized"))
+                        run = (RtfString)inner;
+        Assert.NotNull(run);
+        string fontName = ((RenderParagraph)page.Document.Body.Sections[0].ChildObjects[0]).Style.FontName;
+        using (var expected = new System.Drawing.Font(fontName, 12f))
+            Assert.Equal(expected.Name, run.Font.Name);
+        Assert.Equal(12, run.Font.Size, 1);
+    }
+}

@@ -1,0 +1,52 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using C1.Win.Document;
+using C1.Win.Document.Export;
+using ClosedXML.Excel;
+using Xunit;
+using Rect = C1.Win.Interop.Rect;
+
+// Pages exported through the Excel filter: the pages' texts laid out on one sheet by position.
+public class ExportXlsTests
+{
+    class SyncContext : IExecutionContext
+    {
+        public System.Threading.CancellationToken CancellationToken { get { return System.Threading.CancellationToken.None; } }
+        public bool OnLongOperation(double complete, bool canCancel) { return true; }
+    }
+
+    [Fact]
+    public void XlsFilter_ParagraphsBelowEachOther_LandInRowsDownTheSheet()
+    {
+        var doc = new C1Document();
+        var section = new RenderSection();
+        doc.Body.Sections.Add(section);
+        var page = new C1Page(doc) { FullWidth = 816, FullHeight = 1056 };
+        var sectionFragment = new RenderSectionFragment(section) { Bounds = new Rect(0, 0, 816, 1056) };
+        page.Fragments.Add(sectionFragment);
+        string[] texts = { "Upper", "Lower" };
+        for (int i = 0; i < texts.Length; i++)
+        {
+            var paragraph = new RenderParagraph();
+            paragraph.Content.Add(new RenderParagraphText { Text = texts[i] });
+            paragraph.Style.FontSize = 12;
+            paragraph.Style.ForeColor = Color.Black;
+            section.ChildObjects.Add(paragraph);
+            sectionFragment.ChildFragments.Add(new RenderParagraphFragment(paragraph) { Bounds = new Rect(96, 96 + 48 * i, 288, 24), Length = -1 });
+        }
+        var ms = new MemoryStream();
+        var filter = new XlsFilter { Stream = ms };
+        filter.Document = doc;
+        filter.Pages = new List<C1Page> { page };
+        filter.Export(new SyncContext());
+
+        using (var book = new XLWorkbook(new MemoryStream(ms.ToArray())))
+        {
+            var upper = book.Worksheet(1).Search("Upper").GetEnumerator();
+            var lower = book.Worksheet(1).Search("Lower").GetEnumerator();
+            Assert.True(upper.MoveNext() && lower.MoveNext());
+            Assert.True(lower.Current.Address.RowNumber > upper.Current.Address.RowNumber);
+        }
+    }
+}
