@@ -55,8 +55,7 @@ namespace FenleVel.Tests
                 Assert.False((bool)enableUI.GetValue(control.PreviewPane));
 
                 // The dialog's document, set in the property grid, is kept by the pane's designer (the pane's design-time
-                // Document). (The pane would show the sample document: its "100%parent" widths are not parsed by this
-                // engine, so the pane shows none.)
+                // Document).
                 C1.FenleVel.C1PrintDocument document = new C1.FenleVel.C1PrintDocument();
                 PropertyDescriptor documentProperty = TypeDescriptor.GetProperties(dialog)["Document"];
                 documentProperty.SetValue(dialog, document);

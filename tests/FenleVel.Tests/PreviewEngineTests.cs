@@ -127,5 +127,27 @@ namespace FenleVel.Tests
             Assert.Equal(700, content.Width, 1);
             Assert.Equal(1000, content.Height, 1);
         }
+
+        [Fact]
+        public void PercentOfParentHeightTakesThatShareOfTheBody()
+        {
+            var doc = new C1PrintDocument();
+            doc.PageLayout.PageSettings = new C1PageSettings
+            {
+                Width = new Unit(8.5, UnitTypeEnum.Inch),
+                Height = new Unit(11, UnitTypeEnum.Inch),
+                LeftMargin = new Unit(1, UnitTypeEnum.Inch),
+                RightMargin = new Unit(1, UnitTypeEnum.Inch),
+                TopMargin = new Unit(1, UnitTypeEnum.Inch),
+                BottomMargin = new Unit(1, UnitTypeEnum.Inch),
+            };
+            // The preview's design-time sample document sizes its watermark text so ("100%parent").
+            doc.Body.Children.Add(new RenderText(doc) { Text = "half", Height = "50%parent" });
+            doc.Body.Children.Add(new RenderText(doc) { Text = "below" });
+
+            var lines = doc.Pages[0].GetTextLines();
+            Assert.Equal(72, lines[0].Box.Top, 1);
+            Assert.Equal(72 + 9 * 72 / 2, lines[1].Box.Top, 1);
+        }
     }
 }

@@ -2,7 +2,7 @@
 // (the length of a coordinate or size of a render object, a line width) holds a LengthBase: an absolute length
 // (LengthAbs: a value and its unit), the automatic length (LengthAuto), a reference to a dimension of the parent or of
 // the object itself (LengthRef: "parent.width", "self.height") or an expression over them (LengthExp: + - * / %,
-// brackets, min/max), parsed from strings such as "1in", "auto", "50%" or "parent.width - 2mm".
+// brackets, min/max), parsed from strings such as "1in", "auto", "50%", "100%parent" or "parent.width - 2mm".
 // The binary writer (src/TalreNex/NativeSerialization/C1BinaryWriter.cs) stores them by their parts.
 // Resolve turns a length into points for the layout (see Layout.cs).
 using System;
@@ -534,7 +534,18 @@ namespace C1.TalreNex
 				{
 					_pos++;
 					Output.Add(Percent);
+					SkipParentAfterPercent();
 				}
+			}
+
+			/// <summary>Passes the "parent" of a percentage of the parent's size ("100%parent"): the layout resolves
+			/// every percentage against the parent's width or height along the length, so it means the same as "100%".</summary>
+			private void SkipParentAfterPercent()
+			{
+				const string parent = "parent";
+				if (Peek() != '\0' && string.Compare(_s, _pos, parent, 0, parent.Length, StringComparison.OrdinalIgnoreCase) == 0
+					&& (_pos + parent.Length == _s.Length || !(char.IsLetterOrDigit(_s[_pos + parent.Length]) || _s[_pos + parent.Length] == '.' || _s[_pos + parent.Length] == '_')))
+					_pos += parent.Length;
 			}
 
 			private void ParsePrimary()

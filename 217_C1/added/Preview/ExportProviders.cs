@@ -38,6 +38,20 @@ namespace C1.FenleVel.Export
             get { return int.MaxValue; }
         }
 
+        /// <summary>Whether the provider can show an options form. The formats' options forms (PDF, RTF, XLS and the
+        /// default form of src/FenleVel/Export) are not built here, so no provider shows one.</summary>
+        public virtual bool CanShowOptions
+        {
+            get { return false; }
+        }
+
+        /// <summary>The type of the default options form (a custom form derives from it); null while no options form
+        /// class builds.</summary>
+        public virtual Type DefaultOptionsFormClass
+        {
+            get { return null; }
+        }
+
         public override string ToString()
         {
             return FormatName;
