@@ -217,6 +217,27 @@ namespace GardeRel
                 get { return OlderControlSettings.GetVisibleButtons(edit.ButtonsSettings); }
                 set { OlderControlSettings.SetVisibleButtons(edit.ButtonsSettings, value); }
             }
+
+            public Color ImageTransparentColor
+            {
+                get { return OlderControlSettings.Get(edit, "ImageTransparentColor", Color.Empty); }
+                set { OlderControlSettings.Set(edit, "ImageTransparentColor", value); }
+            }
+        }
+
+        extension(C1ComboBox comboBox)
+        {
+            public Padding ImagePadding
+            {
+                get { return OlderControlSettings.Get(comboBox, "ImagePadding", Padding.Empty); }
+                set { OlderControlSettings.Set(comboBox, "ImagePadding", value); }
+            }
+
+            public Color ImageTransparentColor
+            {
+                get { return OlderControlSettings.Get(comboBox, "ImageTransparentColor", Color.Empty); }
+                set { OlderControlSettings.Set(comboBox, "ImageTransparentColor", value); }
+            }
         }
     }
 }
