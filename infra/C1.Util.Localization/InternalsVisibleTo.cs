@@ -48,3 +48,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.FenleVel")]
 [assembly: InternalsVisibleTo("C1.Win.FlexViewer")]
 [assembly: InternalsVisibleTo("C1.FenleVel")]
+[assembly: InternalsVisibleTo("BELVIVAN.Document")]
