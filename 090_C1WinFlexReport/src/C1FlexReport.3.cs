@@ -9,6 +9,7 @@ using C1.Win.FlexReport;
 using C1.Win.Document.Util;
 using C1.Win.FlexReport.Localization;
 using C1.Win.FlexReport.Rendering;
+using FC = C1.Win.FlexReport.Rendering.FC;
 using C1.Win.FlexReport.ScriptEngine;
 using C1.Win.C1Chart;
 using System.Reflection.Emit;

@@ -8,6 +8,7 @@ using System.Collections;
 using System.Windows.Forms;
 
 using C1.Win.FlexReport.Rendering;
+using FC = C1.Win.FlexReport.Rendering.FC;
 using C1.Win.Document;
 using C1.Win.Document.Util;
 using C1.Win.Document.Serialization;
@@ -578,7 +579,7 @@ namespace C1.Win.FlexReport
       get { return this.MasterReport._renderContent.Pages; }
     }
 
-    internal C1Document RenderDocument
+    internal C1.Win.Document.C1Document RenderDocument
     {
       get { return this.MasterReport._renderContent.Document; }
     }

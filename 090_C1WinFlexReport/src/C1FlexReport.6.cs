@@ -290,13 +290,13 @@ namespace C1.Win.FlexReport
 
 		private class Content
 		{
-			public C1Document Document;
+			public C1.Win.Document.C1Document Document;
 			public List<C1.Win.Document.C1Page> Pages;
 			public bool Dirty;
 
 			public Content()
 			{
-				Document = new C1Document();
+				Document = new C1.Win.Document.C1Document();
 				Document.MeasurementUnits = UnitTypeEnum.Inch;
 				Document.CompatibilityOptions.BordersMode = BordersModeEnum.ClipPageMargins;
 				Pages = new List<C1.Win.Document.C1Page>();

@@ -11,6 +11,7 @@ namespace C1.Win.FlexReport
     using C1.Win.Document;
     using C1.Win.FlexReport.ScriptEngine;
     using C1.Win.FlexReport.Rendering;
+    using FC = C1.Win.FlexReport.Rendering.FC;
     using C1.Win.Document.Serialization;
     using C1.Win.Interop;
     using C1.Win.Document.Util;

@@ -9,9 +9,7 @@ using C1.Win.Converters;
 using C1.Win.Document.Script;
 using C1.Win.Script.Util;
 using C1.Win.Document.Util;
-using Calc = C1.Win.Document.Util.Calculator;
 using SmartAssembly.Attributes;
-using ScrObj = C1.Win.Script.Script.ScriptObject;
 using DrawAPI = C1.Win.Interop;
 
 namespace C1.Win.FlexReport

@@ -5,7 +5,6 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing.Design;
 using System.Data.Common;
-using C1.Win.FlexReport.ComponentModel;
 using System.Globalization;
 using C1.Win.Document;
 using C1.Win.Document.Serialization;

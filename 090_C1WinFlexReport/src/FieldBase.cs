@@ -9,6 +9,7 @@ using C1.Win.Interop;
 using C1.Win.FlexReport.Serialization;
 using C1.Win.FlexReport.Design;
 using C1.Win.FlexReport.Rendering;
+using FC = C1.Win.FlexReport.Rendering.FC;
 using C1.Win.Document.Serialization;
 
 namespace C1.Win.FlexReport

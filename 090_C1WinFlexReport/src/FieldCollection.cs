@@ -246,9 +246,9 @@ namespace C1.Win.FlexReport
                 if (report == null)
                     return 0;
 
-                foreach (FieldBase field in report.FieldList)
+                foreach (FieldBase @field in report.FieldList)
                 {
-                    if (IsFieldBelongsToCollection(field))
+                    if (IsFieldBelongsToCollection(@field))
                         count++;
                 }                
                 

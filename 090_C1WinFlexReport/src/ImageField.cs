@@ -1,4 +1,5 @@
 using System;
+using SmartAssembly.Attributes;
 using System.ComponentModel;
 using C1.Win.FlexReport.Rendering;
 using C1.Win.Document;

@@ -8,6 +8,7 @@ namespace C1.Win.FlexReport
 	using C1.Win.Document;
 	using C1.Win.Document.Serialization;
 	using C1.Win.Document.Util;
+	using C1.Win.FlexReport.Rendering;
 
 	/// <summary>
 	/// Represents a report field which displays text paragraphs.

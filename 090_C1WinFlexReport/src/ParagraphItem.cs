@@ -1,4 +1,5 @@
 using System;
+using SmartAssembly.Attributes;
 using System.Text;
 using System.ComponentModel;
 using System.Drawing;

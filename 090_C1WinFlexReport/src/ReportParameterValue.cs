@@ -5,7 +5,6 @@ using System.ComponentModel;
 using C1.Win.Document;
 using C1.Win.Document.Serialization;
 using C1.Win.FlexReport.ScriptEngine;
-using PropInfo = C1.Win.Document.Serialization.PropInfo<C1.Win.FlexReport.ReportParameterValue>;
 
 
 namespace C1.Win.FlexReport

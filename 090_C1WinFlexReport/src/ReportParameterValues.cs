@@ -6,7 +6,6 @@ using C1.Win.Document.Serialization;
 using C1.Win.FlexReport.ScriptEngine;
 using C1.Win.FlexReport.ScriptEngine.Runtime;
 
-using PropInfo = C1.Win.Document.Serialization.PropInfo<C1.Win.FlexReport.ReportParameterValues>;
 
 namespace C1.Win.FlexReport
 {

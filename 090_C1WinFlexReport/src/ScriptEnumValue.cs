@@ -4,7 +4,6 @@ using SmartAssembly.Attributes;
 using C1.Win.Document;
 using C1.Win.Document.Serialization;
 
-using PropInfo = C1.Win.Document.Serialization.PropInfo<C1.Win.FlexReport.ReportStyle>;
 
 namespace C1.Win.FlexReport
 {

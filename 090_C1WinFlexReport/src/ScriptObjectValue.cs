@@ -5,7 +5,6 @@ using C1.Win.Document;
 using C1.Win.Document.Serialization;
 using System.Globalization;
 
-using PropInfo = C1.Win.Document.Serialization.PropInfo<C1.Win.FlexReport.ReportStyle>;
 
 #region IDLForReporting
 

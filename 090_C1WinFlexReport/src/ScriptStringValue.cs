@@ -3,7 +3,6 @@ using SmartAssembly.Attributes;
 using C1.Win.Document;
 using C1.Win.Document.Serialization;
 
-using PropInfo = C1.Win.Document.Serialization.PropInfo<C1.Win.FlexReport.ReportStyle>;
 
 #region IDLForReporting
 

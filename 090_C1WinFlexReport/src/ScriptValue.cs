@@ -6,7 +6,6 @@ using C1.Win.Document.DocGen;
 using C1.Win.Document.Serialization;
 using C1.Win.FlexReport.ScriptEngine;
 
-using PropInfo = C1.Win.Document.Serialization.PropInfo<C1.Win.FlexReport.ReportStyle>;
 
 #region IDLForReporting
 

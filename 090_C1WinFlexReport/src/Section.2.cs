@@ -5,6 +5,7 @@ using System.ComponentModel;
 using C1.Win.Document;
 using C1.Win.Document.Serialization;
 using C1.Win.FlexReport.Rendering;
+using FC = C1.Win.FlexReport.Rendering.FC;
 
 
 namespace C1.Win.FlexReport

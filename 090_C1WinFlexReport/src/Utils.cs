@@ -11,7 +11,7 @@ using Size = C1.Win.Interop.Size;
 
 namespace C1.Win.FlexReport
 {
-	static class Utils
+	static partial class Utils
 	{
 		public static Image GetImageEmbeddedResource(string imageName)
 		{

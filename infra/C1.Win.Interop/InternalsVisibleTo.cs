@@ -4,3 +4,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Map")]
 [assembly: InternalsVisibleTo("C1.Win.Document")]
 [assembly: InternalsVisibleTo("C1.Win.FlexViewer")]
+[assembly: InternalsVisibleTo("C1.Win.FlexReport")]

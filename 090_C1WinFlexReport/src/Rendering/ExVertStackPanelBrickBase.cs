@@ -332,7 +332,7 @@ namespace C1.Win.FlexReport.Rendering
 			return null;
 		}
 
-		public override void VBuildBreaks(C1FlexReport report, C1.Win.FlexReport.Breaks breaks, double topParentHeight, double offset, double parentTopBound, double parentBottomBound)
+		public override void VBuildBreaks(C1FlexReport report, Breaks breaks, double topParentHeight, double offset, double parentTopBound, double parentBottomBound)
 		{
 			base.VBuildBreaks(report, breaks, topParentHeight, offset, parentTopBound, parentBottomBound);
 			if (HasChildren)

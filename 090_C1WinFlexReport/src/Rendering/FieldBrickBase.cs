@@ -138,7 +138,7 @@ namespace C1.Win.FlexReport.Rendering
 			}
 		}
 
-		public override void VBuildBreaks(C1FlexReport report, C1.Win.FlexReport.Breaks breaks, double topParentHeight, double offset, double parentTopBound, double parentBottomBound)
+		public override void VBuildBreaks(C1FlexReport report, Breaks breaks, double topParentHeight, double offset, double parentTopBound, double parentBottomBound)
 		{
 			// Only forced page breaks are reported, sized by this brick's Height.
 			if (ForcePageBreak != ForcePageBreakEnum.None)

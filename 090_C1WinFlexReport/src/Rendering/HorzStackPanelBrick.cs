@@ -130,7 +130,7 @@ namespace C1.Win.FlexReport.Rendering
 		/// <summary>
 		/// Sections inside contribute no forced breaks.
 		/// </summary>
-		void IExVertStackPanelItem.VBuildBreaks(C1FlexReport report, C1.Win.FlexReport.Breaks breaks, double topParentHeight, double offset, double parentTopBound, double parentBottomBound)
+		void IExVertStackPanelItem.VBuildBreaks(C1FlexReport report, Breaks breaks, double topParentHeight, double offset, double parentTopBound, double parentBottomBound)
 		{
 		}
 	}

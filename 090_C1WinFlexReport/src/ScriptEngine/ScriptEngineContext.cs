@@ -5,6 +5,7 @@ using C1.Win.Document;
 
 namespace C1.Win.FlexReport.ScriptEngine
 {
+    using Utils = C1.Win.Document.Utils;
     /// <summary>
     /// Base class for script contexts; it supplies value conversions that depend on the culture.
     /// </summary>

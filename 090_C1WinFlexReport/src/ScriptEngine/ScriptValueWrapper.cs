@@ -1,6 +1,5 @@
 using System.Reflection;
 using SmartAssembly.Attributes;
-using C1.Win.Document.Utils.Encodings;
 
 namespace C1.Win.FlexReport.ScriptEngine
 {
