@@ -254,7 +254,7 @@ namespace C1.Util.Win
         [DllImport("user32.dll")] public static extern bool CloseWindow(IntPtr hWnd);
         [DllImport("user32.dll")] public static extern bool SetCursorPos(int x, int y);
         [DllImport("user32.dll")] public static extern bool ScreenToClient(IntPtr hWnd, ref POINT point);
-        [DllImport("user32.dll")] public static extern bool ClientToScreen(IntPtr hWnd, out POINT point);
+        [DllImport("user32.dll")] public static extern bool ClientToScreen(IntPtr hWnd, ref POINT point);
         [DllImport("user32.dll")] public static extern bool GetWindowRect(IntPtr hWnd, out tagRECT rect);
         [DllImport("user32.dll")] public static extern bool GetClientRect(IntPtr hWnd, ref tagRECT rect);
         [DllImport("user32.dll", CharSet = CharSet.Auto)] public static extern bool PostMessage(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);

@@ -139,7 +139,7 @@ namespace C1.Schedule.Printing
     }
 
     /// <summary>A printing style: its description and the name shown for it.</summary>
-    public class PrintStyle
+    public partial class PrintStyle
     {
         /// <summary>The style's description (its key in the localized strings).</summary>
         public string Description { get; set; }

@@ -10,7 +10,7 @@ namespace C1.Win.C1Ribbon
     /// Represents a line that separates the items of a group, a menu or a toolbar.
     /// </summary>
     [ToolboxItem(false)]
-    public class RibbonSeparator : RibbonItem
+    public partial class RibbonSeparator : RibbonItem
     {
         /// <summary>
         /// Initializes a new instance of the <see cref="RibbonSeparator"/> class.
