@@ -61,3 +61,4 @@ using System.Runtime.CompilerServices;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.FenleVel")]
 [assembly: InternalsVisibleTo("C1.Win.FlexViewer")]
 [assembly: InternalsVisibleTo("C1.Win.Document")]
+[assembly: InternalsVisibleTo("C1.FenleVel.Design")]
