@@ -9,7 +9,8 @@ using Rect = C1.Win.Interop.Rect;
 // serializer. Fills a DocumentInfo, then walks a document file's XML through the serializer's
 // node wrappers (the same walk with both the XmlDocument and the LINQ to XML wrapper). Then lays out a page
 // made in code (a heading, a paragraph and an image placed as fragments) and draws it through the GDI+
-// graphics back end to a PNG (the first argument, or page1.png).
+// graphics back end to a PNG (the first argument, or page1.png). With --pages, --export or --xml it runs the
+// document jobs instead (DocumentJobs.cs).
 static class Program
 {
     const string Xml = "<C1Document>\n  <DocumentInfo Title=\"Sales\" />\n  <Body>\n    <Section Name=\"S1\"><Text>Hello</Text></Section>\n    <Section Name=\"S2\"><Text>World</Text></Section>\n  </Body>\n</C1Document>";
@@ -24,6 +25,11 @@ static class Program
         Walk("XmlDocument", XmlDocumentWrapper.FromString(Xml).Root.GetFirstChild());
         Walk("XDocument", XDocumentWrapper.FromString(Xml).Root.GetFirstChild());
 
+        if (args.Length > 0 && args[0].StartsWith("--"))
+        {
+            DocumentJobs.Run(args);
+            return;
+        }
         DrawPage(args.Length > 0 ? args[0] : "page1.png");
     }
 

@@ -3,8 +3,8 @@ using C1.Win.Document;
 using C1.Win.Document.Serialization;
 using Xunit;
 
-// The document core (object model, layout, export) is not in the tree; these cover what builds:
-// document metadata and the serializer's XML reading layer.
+// Document metadata and the serializer's XML reading layer (layout, export and XML save/load: LayoutTests,
+// LayoutExportTests, DocumentXmlTests).
 public class DocumentTests
 {
     const string Xml = "<Doc>\n  <!-- c -->\n  <Info Title=\"T\" />\n  <Body>\n    <S N=\"1\"><P>a</P></S>\n    <S N=\"2\"><P>b</P></S>\n  </Body>\n</Doc>";

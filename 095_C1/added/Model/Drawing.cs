@@ -52,7 +52,8 @@ namespace C1.Win.Document
         {
             if (image == null)
                 throw new ArgumentNullException("image");
-            _image = image;
+            // A bitmap is copied: callers dispose the bitmap they pass once the C1Image is made (StructureFilter.GetFragmentImage).
+            _image = image is System.Drawing.Imaging.Metafile ? image : (Image)image.Clone();
             _format = image is System.Drawing.Imaging.Metafile ? C1ImageFormat.Emf : C1ImageFormat.Png;
         }
 

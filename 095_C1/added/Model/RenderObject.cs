@@ -1,7 +1,7 @@
 // The render objects of the document model (the tree under C1Document.Body), written from their callers:
 // DocumentBody, RenderArea, PageLayout(s), the fragments, the document sources, the export filters.
-// The layout into pages is the document source's (a report engine, the SSRS import...): it creates C1Page
-// objects whose fragments point back to these objects.
+// The layout into pages is a document source's (a report engine, the SSRS import...) or, for a document made in
+// code, C1DocumentLayout's (added/Layout): both create C1Page objects whose fragments point back to these objects.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

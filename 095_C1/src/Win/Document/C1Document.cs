@@ -6,7 +6,7 @@ namespace C1.Win.Document
 	/// Represents a document which can be viewed or printed in a viewer or print preview or exported to a file in a
 	/// different format.
 	/// </summary>
-	public class C1Document : IRenderObjectOwner, IDocumentObjectOwner, IStyleOwner
+	public partial class C1Document : IRenderObjectOwner, IDocumentObjectOwner, IStyleOwner
 	{
 		/// <summary>
 		/// All document geometry is measured in this unit unless MeasurementUnits is changed. Clear

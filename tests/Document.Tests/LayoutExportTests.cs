@@ -1,0 +1,93 @@
+using System.Drawing;
+using System.IO;
+using System.Linq;
+using System.Text;
+using C1.ElbeLio;
+using C1.ElbeLio.Objects;
+using C1.Pdf.Reader;
+using C1.Win.Document;
+using C1.Win.Document.Export;
+using Xunit;
+
+// The laid out document (LayoutTests' document) through the export filters: PDF read back with 116's reader, RTF read
+// back with the Word model's reader, and page 1 as a PNG.
+public class LayoutExportTests
+{
+    class TextCollector : PdfPageParserBase
+    {
+        public readonly StringBuilder Text = new StringBuilder();
+
+        public TextCollector(C1.Pdf.Reader.PdfPage page) : base(page, 72, 72) { }
+
+        protected override void ShowText(byte[] str)
+        {
+            Text.Append(GraphicsState.TextState.Tf.GetString(str));
+        }
+    }
+
+    static string PageText(C1.Pdf.Reader.PdfPage page)
+    {
+        var collector = new TextCollector(page);
+        collector.Execute();
+        return collector.Text.ToString();
+    }
+
+    [Fact]
+    public void PdfFilter_LaidOutDocument_ReadsBackPageByPage()
+    {
+        var ms = new MemoryStream();
+        new C1DocumentLayout(LayoutDocument.Build()).Export(new C1PdfFilter { Stream = ms });
+
+        var parser = new PdfParser();
+        parser.Parse(new MemoryStream(ms.ToArray()));
+        Assert.Equal(2, parser.Pages.Count);
+        string first = PageText(parser.Pages[0]), second = PageText(parser.Pages[1]);
+        Assert.Contains("Quarterly sales", first);
+        Assert.Contains("In month 1 ", first);
+        Assert.DoesNotContain("Region", first);
+        Assert.Contains("Region", second);
+        Assert.Contains("South", second);
+    }
+
+    [Fact]
+    public void RtfFilter_LaidOutDocument_KeepsTextAndPicture()
+    {
+        var ms = new MemoryStream();
+        new C1DocumentLayout(LayoutDocument.Build()).Export(new RtfFilter { Stream = ms });
+
+        var rtf = new ElbeLioDocument();
+        rtf.LoadFromRtf(new MemoryStream(ms.ToArray()));
+        string text = Encoding.ASCII.GetString(ms.ToArray());
+        Assert.Contains("Quarterly sales", text);
+        Assert.Contains("In month 20 ", text);
+        // The image fragment is drawn into a picture (the filter disposes the bitmap it draws on).
+        Assert.Contains("\\pict", text);
+    }
+
+    [Fact]
+    public void PngFilter_FirstPage_DrawsTheImageWhereItIsLaidOut()
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "LayoutExportTests." + System.Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        try
+        {
+            var doc = LayoutDocument.Build();
+            var layout = new C1DocumentLayout(doc);
+            var filter = new PngFilter { FileName = Path.Combine(dir, "page.png"), Range = new OutputRange(1, 1), Resolution = 96 };
+            layout.Export(filter);
+
+            string file = Assert.Single(filter.OutputFiles);
+            var image = LayoutDocument.FragmentsOf(layout.Pages[0], doc.Body.Sections[0].ChildObjects[1]).Single().GetPageBounds();
+            using (var bitmap = new Bitmap(file))
+            {
+                Assert.Equal(new Size(816, 1056), bitmap.Size);
+                Assert.Equal(Color.SteelBlue.ToArgb(), bitmap.GetPixel((int)image.X + 10, (int)image.Y + 10).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel((int)image.Right + 10, (int)image.Y + 10).ToArgb());
+            }
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
+    }
+}
