@@ -48,7 +48,7 @@ namespace C1.Util.DX.DXGI
         }
     }
 
-    public class SwapChain1 : ComObject
+    public partial class SwapChain1 : ComObject
     {
         readonly IntPtr _hwnd;
         SD.Bitmap _backBuffer;

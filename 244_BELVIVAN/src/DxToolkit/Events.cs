@@ -6,7 +6,7 @@ namespace BELVIVAN.DxToolkit
 
     #region Pointer Event Args
 
-    internal class DxPointerEventArgs : EventArgs
+    internal partial class DxPointerEventArgs : EventArgs
     {
         private long _timestamp;
         private DxPointerEventType _eventType;

@@ -69,7 +69,7 @@ namespace BELVIVAN.DxToolkit
 		}
 	}
 
-	internal class TouchProcessor
+	internal partial class TouchProcessor
 	{
 		/// <summary>
 		/// Timestamps here are in 100 ns units, so 2,000,000 ticks equals 200 ms.
