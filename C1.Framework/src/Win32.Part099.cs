@@ -11,6 +11,7 @@ namespace C1.Util.Win
     {
         LOGPIXELSX = 88,
         LOGPIXELSY = 90,
+        PHYSICALOFFSETX = 112, PHYSICALOFFSETY = 113,
     }
 
     internal static partial class Win32

@@ -1,6 +1,8 @@
-// The export of a generated document's pages (issue 22). 217's exporters (src/FenleVel/Export) draw each page as a
-// metafile made by the full engine's GDI layer and convert it (PDF through the PDF library's metafile converter, RTF
-// through the ElbeLio RTF model); neither is in this build. Here the pages of the engine (204's layout, read under this
+// The export of a generated document's pages (issue 22). 217's own PDF and RTF exporters (PDF.cs, RtfExporter.cs) draw
+// each page as a metafile made by the full engine's GDI layer and convert it (PDF through the PDF library's metafile
+// converter, RTF through the ElbeLio RTF model); neither is in this build (the providers and the rest of
+// src/FenleVel/Export are: their PDF, RTF and XLS exporters, Part217.Providers.cs, write through the writers here).
+// Here the pages of the engine (204's layout, read under this
 // namespace; its classes read as partial in this edition, see C1.FenleVel.csproj) are walked piece by piece the way
 // Page.Draw draws them, and each piece goes to an IPageCanvas (text lines, filled and stroked rectangles, lines,
 // images) in points from the page's top left corner; the PDF, RTF and XLS writers are such canvases.
@@ -216,7 +218,8 @@ namespace C1.FenleVel
 	{
 		/// <summary>
 		/// Exports the document's pages to a file, in the format its extension names (".pdf", ".rtf" or ".xls"); the
-		/// library's own exporters (src/FenleVel/Export) are not built yet, so this is the internal way there.
+		/// library's own PDF, RTF and XLS exporters (src/FenleVel/Export, with the exporters of Part217.Providers.cs) write
+		/// a page range through ExportPages too.
 		/// </summary>
 		internal void Export(string fileName)
 		{
@@ -233,18 +236,10 @@ namespace C1.FenleVel
 			if (stream == null)
 				throw new ArgumentNullException("stream");
 			string format = (extension ?? string.Empty).TrimStart('.').ToLowerInvariant();
-			PageExportWriter writer;
-			switch (format)
-			{
-				case "pdf": writer = new PdfPageWriter(); break;
-				case "rtf": writer = new RtfPageWriter(); break;
-				case "xls": writer = new XlsPageWriter(); break;
-				default: throw new ArgumentException(string.Format("The document cannot be exported to \"{0}\".", extension), "extension");
-			}
-			writer.DocumentInfo = DocumentInfo;
-			foreach (Page page in Pages)
-				page.Export(writer);
-			writer.Save(stream);
+			List<int> pageNumbers = new List<int>();
+			for (int pageNo = 1; pageNo <= Pages.Count; pageNo++)
+				pageNumbers.Add(pageNo);
+			ExportPages(stream, format, pageNumbers, null);
 		}
 	}
 }

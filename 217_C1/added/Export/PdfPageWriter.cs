@@ -1,8 +1,8 @@
 // The PDF export of a generated document's pages on the PDF library's C1PdfDocument (116): one PDF page per page of
 // the document, of its size, with the text lines, rectangles, lines and images the page holds. 217's PdfExporter
-// (src/FenleVel/Export/PDF.cs) draws page metafiles through the PDF library's metafile converter and its export
-// providers and options forms; that stays out (see README), this writes what its InternalExport writes (document
-// information, pages) from the engine's pages.
+// (src/FenleVel/Export/PDF.cs) draws page metafiles through the PDF library's metafile converter; that stays out (see
+// README), this writes what its InternalExport writes (document information, pages) from the engine's pages (for the
+// PdfExporter of ../Part217.Providers.cs, on the library's own provider and exporter base).
 using System.Drawing;
 using System.IO;
 using C1.Pdf;

@@ -10,7 +10,7 @@ namespace C1.FenleVel
     // multi-document fails (this engine reads no saved documents).
 
     /// <summary>Several documents previewed and printed as one, in order.</summary>
-    public class C1MultiDocument
+    public partial class C1MultiDocument
     {
         private readonly List<C1PrintDocument> _items = new List<C1PrintDocument>();
         private readonly ModuleInfo _moduleInfo;
@@ -86,6 +86,13 @@ namespace C1.FenleVel
             foreach (C1PrintDocument doc in _items)
                 pages.AddRange(doc.Pages);
             return pages;
+        }
+
+        /// <summary>Generates each document (the exporters generate a multi-document that has no pages yet).</summary>
+        public void Generate()
+        {
+            foreach (C1PrintDocument doc in _items)
+                doc.Generate();
         }
 
         /// <summary>The number of pages of all documents.</summary>

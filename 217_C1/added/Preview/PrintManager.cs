@@ -12,9 +12,6 @@ namespace C1.FenleVel
     // src/FenleVel/C1PrintManager.cs (the same names) draws the pages' metafiles of the engine's ExportUtil, which this
     // engine does not make: it stays out and takes over when those build. Pages are drawn as bitmaps of PrintDpi.
 
-    /// <summary>Handles C1PrintManager.AdjustPrintPage.</summary>
-    public delegate void AdjustPrintPageEventHandler(object sender, AdjustPrintPageEventArgs e);
-
     /// <summary>The page about to be drawn on the printer: a handler may draw it itself (Handled) or change the printable area.</summary>
     public class AdjustPrintPageEventArgs
     {

@@ -239,7 +239,7 @@ namespace C1.FenleVel.Export
                 return false;
             }
 
-            if (this.ExportProvider.SupportedDocumentInfoFields == DocumentInfoFieldsEnum.None)
+            if (this.ExportProvider.SupportedDocumentInfoFields == DocumentInfoFields.None) // was DocumentInfoFieldsEnum, a name no edition declares (the providers answer DocumentInfoFields)
             {
                 return false;
             }
