@@ -6,7 +6,7 @@ using System.Linq;
 
 namespace C1.Chart
 {
-    public class AnimationOptions
+    public partial class AnimationOptions
     {
         /// <summary>Timer interval of an animation frame, in milliseconds.</summary>
         public const int Interval = 20;
@@ -22,11 +22,11 @@ namespace C1.Chart
         }
     }
 
-    public class AnimationLoadOptions : AnimationOptions
+    public partial class AnimationLoadOptions : AnimationOptions
     {
     }
 
-    public class PieAnimationOptions : AnimationOptions
+    public partial class PieAnimationOptions : AnimationOptions
     {
     }
 

@@ -57,8 +57,7 @@ namespace GardeRel.Controls.PreviewPrimitives
             rglrCHView3D.Enabled = _c1Chart != null;
             rcbCHHeaderVisible3D.Enabled = _c1Chart != null;
             rcbCHFooterVisible3D.Enabled = _c1Chart != null;
-            // The chart primitive has no 3D legend setting: the item stays disabled.
-            rcbCHLegendVisible3D.Enabled = false;
+            rcbCHLegendVisible3D.Enabled = _c1Chart != null;
             if (_c1Chart != null)
             {
                 rcbCHVertical.Checked = _c1Chart.SideBySide;
@@ -69,6 +68,7 @@ namespace GardeRel.Controls.PreviewPrimitives
                 this.SelectItem(rglrCHView3D, _c1Chart.View3D);
                 rcbCHHeaderVisible3D.Checked = _c1Chart.HeaderVisible3D;
                 rcbCHFooterVisible3D.Checked = _c1Chart.FooterVisible3D;
+                rcbCHLegendVisible3D.Checked = _c1Chart.LegendVisible3D;
             }
 
             this.EndUpdate();
