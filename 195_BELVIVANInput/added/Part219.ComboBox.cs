@@ -16,6 +16,7 @@ namespace BELVIVAN.Input
         {
             base.OnSelectionChanged(e);
             SelectedItemChanged?.Invoke(this, EventArgs.Empty);
+            RaiseSelectedIndexChanged();
         }
     }
 }

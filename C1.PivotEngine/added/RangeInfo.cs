@@ -1,12 +1,34 @@
 namespace C1.PivotEngine
 {
     /// <summary>
-    /// How a field's values are grouped into ranges.
+    /// How a field's values are grouped into ranges (<see cref="RangeInfo"/>, in Part014.RangeInfo.cs).
     /// </summary>
     public enum RangeType
     {
         /// <summary>No grouping: each value stands for itself.</summary>
-        Discrete
+        Discrete,
+        /// <summary>Same as Discrete: no grouping.</summary>
+        Normal = Discrete,
+        /// <summary>Numbers in ranges of <see cref="RangeInfo.NumericStep"/>.</summary>
+        Numeric,
+        /// <summary>Dates by month and year.</summary>
+        MonthYear,
+        /// <summary>Dates by quarter.</summary>
+        Quarter,
+        /// <summary>Dates by week.</summary>
+        Week,
+        /// <summary>Dates by fiscal year.</summary>
+        FiscalYear,
+        /// <summary>Dates by fiscal month.</summary>
+        FiscalMonth,
+        /// <summary>Dates by fiscal quarter.</summary>
+        FiscalQuarter,
+        /// <summary>Dates by fiscal week.</summary>
+        FiscalWeek,
+        /// <summary>Strings by their first letter.</summary>
+        FirstLetter,
+        /// <summary>Strings by their first letter in either case (shown as "A*").</summary>
+        FirstLetterWithWildcard
     }
 
     /// <summary>
@@ -22,28 +44,5 @@ namespace C1.PivotEngine
 
         /// <summary>Gets the text of the range a value falls in.</summary>
         string GetRange(object value);
-    }
-
-    public partial class PivotField
-    {
-        private DiscreteRange _range;
-
-        /// <summary>
-        /// Gets the range grouping of this field's values. The engine groups by each distinct value, so
-        /// the grouping is always discrete (not active).
-        /// </summary>
-        public IRangeInfo Range
-        {
-            get { return _range ?? (_range = new DiscreteRange()); }
-        }
-
-        private sealed class DiscreteRange : IRangeInfo
-        {
-            public bool IsActive { get { return false; } }
-
-            public RangeType RangeType { get { return RangeType.Discrete; } }
-
-            public string GetRange(object value) { return value == null ? null : value.ToString(); }
-        }
     }
 }

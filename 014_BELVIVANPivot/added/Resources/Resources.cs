@@ -27,6 +27,13 @@ namespace BELVIVAN.Pivot.Resources
             return text ?? Readable(name);
         }
 
+        // A string whose readable name would not serve its callers (a list they split), with its English text.
+        static string GetString(string name, string text)
+        {
+            string found = ResourceManager == null ? null : ResourceManager.GetString(name, Culture);
+            return found ?? text;
+        }
+
         // "DetailView" as "Detail view": a space before each further word, which starts lower case.
         static string Readable(string name)
         {
@@ -60,10 +67,15 @@ namespace BELVIVAN.Pivot.Resources
         public static string Items { get { return GetString("Items"); } }
         public static string None { get { return GetString("None"); } }
         public static string NumberFormats { get { return GetString("NumberFormats"); } }
+        /// <summary>The names of the ShowAs values, one a line, in the enum's order (the field editor's list).</summary>
+        public static string ShowAsValues { get { return GetString("ShowAsValues", "No calculation\n% of grand total\n% of row total\n% of column total\nDifference from previous row\n% difference from previous row\nDifference from previous column\n% difference from previous column\nRunning total\n% running total"); } }
+        public static string ShowBottom { get { return GetString("ShowBottom"); } }
+        public static string ShowTop { get { return GetString("ShowTop"); } }
         public static string StyleConditions { get { return GetString("StyleConditions"); } }
         public static string Subtotal { get { return GetString("Subtotal"); } }
         public static string SubtotalFuncs { get { return GetString("SubtotalFuncs"); } }
         public static string TopNFilter { get { return GetString("TopNFilter"); } }
+        public static string TopNValueField { get { return GetString("TopNValueField"); } }
         public static string Total { get { return GetString("Total"); } }
     }
 }

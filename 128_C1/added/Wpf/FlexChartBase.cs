@@ -14,7 +14,7 @@ namespace BELVIVAN.Chart
     /// the data source and binding, header and footer, legend, palette, selection, tooltip and the
     /// rendering events that the chart engine reads through <see cref="IChartBase"/>.
     /// </summary>
-    public abstract class FlexChartBase : Control, IChartBase, IStyleProvider, IPalette, IBrushConverter
+    public abstract partial class FlexChartBase : Control, IChartBase, IStyleProvider, IPalette, IBrushConverter
     {
         /// <summary>
         /// Nesting depth of <see cref="BeginUpdate"/> calls; the charts skip redraws while it is above zero.
