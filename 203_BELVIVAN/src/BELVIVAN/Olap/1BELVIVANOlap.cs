@@ -62,7 +62,7 @@ namespace BELVIVAN.Olap
 	[TemplatePart(Name = MenuGridlinesElementName, Type = typeof(C1MenuItem))]
 	[TemplatePart(Name = MenuStackedElementName, Type = typeof(C1MenuItem))]
 	[TemplatePart(Name = MenuTotalsOnlyElementName, Type = typeof(C1MenuItem))]
-	[TemplatePart(Name = TabElementName, Type = typeof(TabControl))]
+	[TemplatePart(Name = TabElementName, Type = typeof(System.Windows.Controls.TabControl))]
 	[TemplatePart(Name = TabGridElementName, Type = typeof(TabItem))]
 	[TemplatePart(Name = TabChartElementName, Type = typeof(TabItem))]
 	[TemplatePart(Name = TabRawDataElementName, Type = typeof(TabItem))]
@@ -1497,7 +1497,7 @@ namespace BELVIVAN.Olap
 		internal const string MenuStackedElementName = "MenuStacked";
 		internal C1MenuItem _elementMenuTotalsOnly;
 		internal const string MenuTotalsOnlyElementName = "MenuTotalsOnly";
-		internal TabControl _elementTab;
+		internal System.Windows.Controls.TabControl _elementTab;
 		internal const string TabElementName = "Tab";
 		internal TabItem _elementTabGrid;
 		internal const string TabGridElementName = "TabGrid";
@@ -1547,7 +1547,7 @@ namespace BELVIVAN.Olap
 			_elementMenuGridlines = GetTemplateChild<C1MenuItem>(MenuGridlinesElementName, false, ref errors);
 			_elementMenuStacked = GetTemplateChild<C1MenuItem>(MenuStackedElementName, false, ref errors);
 			_elementMenuTotalsOnly = GetTemplateChild<C1MenuItem>(MenuTotalsOnlyElementName, false, ref errors);
-			_elementTab = GetTemplateChild<TabControl>(TabElementName, true, ref errors);
+			_elementTab = GetTemplateChild<System.Windows.Controls.TabControl>(TabElementName, true, ref errors);
 			_elementTabGrid = GetTemplateChild<TabItem>(TabGridElementName, false, ref errors);
 			_elementTabChart = GetTemplateChild<TabItem>(TabChartElementName, false, ref errors);
 			_elementTabRawData = GetTemplateChild<TabItem>(TabRawDataElementName, true, ref errors);

@@ -318,7 +318,7 @@ namespace BELVIVAN.Olap
             }
             else
             {
-                DataView dataView = engine.OlapDefaultView;
+                ICollectionView dataView = engine.OlapDefaultView;
                 List<ValueLabel> labels = new List<ValueLabel>();
                 int groupsRemoved = 0;
                 // The label cap must match the point cap in CreateSeries, so that labels and
@@ -684,7 +684,7 @@ namespace BELVIVAN.Olap
             _elementChart.View.Axes.Clear();
             C1OlapEngine engine = this.DataSource.OlapEngine;
 
-            DataView dataView = engine.OlapDefaultView;
+            ICollectionView dataView = engine.OlapDefaultView;
             IList<DataRowView> view = dataView.SourceCollection as IList<DataRowView>;
             Dictionary<DataRow, bool> totalRows = engine.GetTotalRows();
 

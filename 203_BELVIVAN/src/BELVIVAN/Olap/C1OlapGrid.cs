@@ -150,7 +150,7 @@ namespace BELVIVAN.Olap
             {
                 ItemsSource = items,
                 IsReadOnly = true,
-                SelectionMode = SelectionMode.CellRange
+                SelectionMode = BELVIVAN.FlexGrid.SelectionMode.CellRange
             };
             // Headers are renamed to OLAP field captions. A column with no matching field keeps
             // its default header.
@@ -169,7 +169,7 @@ namespace BELVIVAN.Olap
             {
                 FontFamily = this.FontFamily,
                 FontSize = this.FontSize,
-                Header = string.Format("{0} {1:n0} {2}", Resources.Resources.DetailView, detailGrid.Rows.Count, Resources.Resources.Items),
+                Header = string.Format("{0} {1:n0} {2}", BELVIVAN.Olap.Resources.Resources.DetailView, detailGrid.Rows.Count, BELVIVAN.Olap.Resources.Resources.Items),
                 Content = detailGrid,
                 Width = 600,
                 Height = 400
@@ -665,7 +665,7 @@ namespace BELVIVAN.Olap
             // just past the key's fields shows the value-field caption, which fills the extra
             // header row added in SetupHeaders. Any level beyond that shows "Total" for a key with
             // no values and "Subtotal" otherwise.
-            return key.Values.Length == 0 ? Resources.Resources.Total : Resources.Resources.Subtotal;
+            return key.Values.Length == 0 ? BELVIVAN.Olap.Resources.Resources.Total : BELVIVAN.Olap.Resources.Resources.Subtotal;
         }
 
         Brush GetSubtotalBrush(C1OlapKey key)
