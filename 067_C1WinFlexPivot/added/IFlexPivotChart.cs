@@ -25,6 +25,11 @@ namespace C1.Win.FlexPivot
         Size Size { get; }
 
         /// <summary>
+        /// Brings the chart up to date with its data before it is drawn.
+        /// </summary>
+        void Update();
+
+        /// <summary>
         /// Draws the chart into a rectangle.
         /// </summary>
         void Draw(Graphics g, Rectangle r);

@@ -381,6 +381,11 @@ namespace C1.Win.FlexPivot
             xw.WriteEndElement();
 
             // save other properties
+            // Page settings are read from the printer, and with no printer installed reading them throws
+            // InvalidPrinterException, which made the view (and every view change of the page) fail; then they
+            // are left out, and ReadXml keeps the current ones.
+            if (PrinterSettings.IsValid)
+            {
             var ps = DefaultPageSettings;
             var margins = ps.Margins;
             CultureInfo ci = CultureInfo.InvariantCulture;
@@ -391,6 +396,7 @@ namespace C1.Win.FlexPivot
             xw.WriteAttributeString("Margins",
                 string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3}", margins.Left, margins.Right, margins.Top, margins.Bottom));
             xw.WriteEndElement();
+            }
 
             // done
             xw.WriteEndElement();

@@ -10,7 +10,8 @@ using C1.Win.TreeView;
 // product on columns, sum of amount as values; the pivot grid and chart show the view, and a slicer
 // filters it by product. Once the engine has updated, the grid's totals are printed beside sums done
 // by hand; then "Pears" is chosen in the slicer and the filtered totals are printed.
-// With an argument the form is drawn into that PNG file and closed.
+// With an argument the form is drawn into that PNG file and closed. With --page the pivot page is shown
+// instead (PageExample.cs).
 static class Program
 {
     static DataTable Sales()
@@ -63,6 +64,11 @@ static class Program
     static void Main(string[] args)
     {
         var table = Sales();
+        if (args.Length > 0 && args[0] == "--page")
+        {
+            PageExample.Run(table, Create, PrintGrid, args.Length > 1 ? args[1] : null);
+            return;
+        }
         var form = new Form { Text = "FlexPivot", ClientSize = new Size(1000, 520) };
         var panel = Create(() => new C1FlexPivotPanel());
         var grid = Create(() => new C1FlexPivotGrid());
