@@ -68,4 +68,6 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.FenleVel")]
 [assembly: InternalsVisibleTo("BELVIVAN.Document")]
 [assembly: InternalsVisibleTo("C1.Win.FlexViewer")]
+[assembly: InternalsVisibleTo("BELVIVAN.Report")]
 [assembly: InternalsVisibleTo("C1.FenleVel.Design")]
+[assembly: InternalsVisibleTo("C1.Win.FlexReport.FlexDesigner")]

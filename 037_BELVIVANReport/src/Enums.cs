@@ -8,6 +8,8 @@ namespace BELVIVAN.Report
 		Top = 0,
 		Bottom = 1,
 		TopAndBottom = 2,
+		// The name the sub-section brick writes for the plain anchor (Top): any other anchor holds a field in place.
+		General = Top,
 	}
 
 	[Flags]
@@ -73,6 +75,8 @@ namespace BELVIVAN.Report
 		ExternalObject = 6,
 		SQLite = 7,
 		DbProviderFactory = 8,
+		// The name the data links write for Auto: the provider is found from the connection string.
+		Default = Auto,
 	}
 
 	public enum FieldAlignEnum
@@ -109,6 +113,9 @@ namespace BELVIVAN.Report
 	{
 		DataView = 0,
 		VBScript = 1,
+		// The names the data files write for DataView: an ADO.NET RowFilter, applied to the view as it is.
+		ADONET = DataView,
+		Simple = DataView,
 	}
 
 	public enum ForcePageBreakEnum
@@ -130,6 +137,8 @@ namespace BELVIVAN.Report
 	{
 		C1Report = 0,
 		Access = 1,
+		// The name the sub-section brick writes for Access: a growing field moves only the fields it overlaps across (as 090 reads it).
+		None = Access,
 	}
 
 	public enum HdrFtrEnum

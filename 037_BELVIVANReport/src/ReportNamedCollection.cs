@@ -4,7 +4,7 @@ namespace BELVIVAN.Report
     /// Represents base named collection
     ///</summary>
     public abstract class ReportNamedCollection<TItem> : BELVIVAN.Document.NamedCollection<TItem>
-		where TItem : BELVIVAN.Document.INamedObject, BELVIVAN.Document.IOwnedObject, BELVIVAN.Document.ICloneableObject
+		where TItem : class, BELVIVAN.Document.INamedObject, BELVIVAN.Document.IOwnedObject, BELVIVAN.Document.ICloneableObject
     {
         /// <summary>
         /// A nesting counter. While it is non-zero, change notifications are suppressed, and each

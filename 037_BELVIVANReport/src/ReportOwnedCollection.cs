@@ -9,7 +9,7 @@ namespace BELVIVAN.Report
     /// The collection item type.
     /// </typeparam>
     public abstract class ReportOwnedCollection<TItem> : OwnedCollection<TItem>
-        where TItem : IOwnedObject, ICloneableObject
+        where TItem : class, IOwnedObject, ICloneableObject
     {
         /// <summary>
         /// Nesting depth of BeginUpdate/EndUpdate pairs; while it is above zero, item changes do

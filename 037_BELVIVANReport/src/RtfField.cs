@@ -220,7 +220,7 @@ namespace BELVIVAN.Report
       ResetStyle();
     }
 
-    internal static string GetRichTextString(string str, Util.Font font, System.Windows.Media.Color foreColor, FieldAlignEnum align)
+    internal static string GetRichTextString(string str, Document.Util.Font font, System.Windows.Media.Color foreColor, FieldAlignEnum align)
     {
       // Text that is already valid RTF is returned as is. ForeColor, Font and Align are then never
       // applied to it.
@@ -325,7 +325,7 @@ namespace BELVIVAN.Report
       return sb.ToString();
     }
 
-    internal static C1RichText BuildRichText(string text, Util.Font font, System.Windows.Media.Color foreColor, FieldAlignEnum align)
+    internal static C1RichText BuildRichText(string text, Document.Util.Font font, System.Windows.Media.Color foreColor, FieldAlignEnum align)
     {
       var richText = new C1RichText();
 
@@ -380,7 +380,7 @@ namespace BELVIVAN.Report
       return richText;
     }
 
-    internal static double GetRtfHeight(string text, double width, GraphicsHolder measurementGraphics, bool detectUrls, Util.Font font, System.Windows.Media.Color foreColor, FieldAlignEnum align)
+    internal static double GetRtfHeight(string text, double width, GraphicsHolder measurementGraphics, bool detectUrls, Document.Util.Font font, System.Windows.Media.Color foreColor, FieldAlignEnum align)
     {
       using (var richText = BuildRichText(text, font, foreColor, align))
       {

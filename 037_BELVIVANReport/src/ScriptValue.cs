@@ -10,7 +10,7 @@ namespace BELVIVAN.Report
     /// Base for script value
     /// </summary>
     /// <typeparam name="T"></typeparam>
-    public abstract class ScriptValue<T> : IC1Serializable, IScriptValue, IReadonlyScriptValue
+    public abstract partial class ScriptValue<T> : IC1Serializable, IScriptValue, IReadonlyScriptValue
     {
         /// <summary>
         /// A string starting with "=" is an expression. A literal that itself starts with "=" gets

@@ -21,7 +21,9 @@ namespace BELVIVAN.Report {
 		GroupHeader3,
 		GroupFooter3,
 		GroupHeader4,
-		GroupFooter4
+		GroupFooter4,
+		// The first group section: section types from here on are group headers and footers (FlexReport.6.cs).
+		Group = GroupHeader1,
 	}
 
 }

@@ -8,6 +8,8 @@ namespace BELVIVAN.Report
 		/// </summary>
 		NoSort,
 		Ascending,
-		Descending
+		Descending,
+		// The name other files of this edition write for NoSort.
+		None = NoSort,
 	}
 }

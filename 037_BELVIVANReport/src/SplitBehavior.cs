@@ -7,6 +7,8 @@ namespace BELVIVAN.Report
 		/// </summary>
 		Never,
 		SplitIfNeeded,
-		KeepTogether
+		KeepTogether,
+		// The name the bricks (ReportBrickBase.cs) write for Never: the object stays whole, it is never split.
+		AlwaysRemain = Never,
 	}
 }

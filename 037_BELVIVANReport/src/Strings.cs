@@ -7,7 +7,7 @@ namespace BELVIVAN.Report {
     /// </summary>
     [SmartAssembly.Attributes.DoNotObfuscateTypeAttribute]
     [System.Reflection.Obfuscation(ApplyToMembers=true, Exclude=true)]
-    static class Strings {
+    static partial class Strings {
         /// <summary>
         /// Members down to XmlLinkTableNotFound read from the C1_FlexReport_DevStrings resource
         /// class. Each property name here normally matches its resource key, so renaming either

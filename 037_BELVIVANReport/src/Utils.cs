@@ -8,11 +8,11 @@ using System.Windows;
 
 namespace BELVIVAN.Report
 {
-    internal static class Utils
+    internal static partial class Utils
     {
         public static C1ImageHelper GetImageEmbeddedResource(string imageName)
         {
-            return Document.Utils.GetImageEmbeddedResource(typeof(FlexReport).Assembly, "BELVIVAN.Report.Resources." + imageName);
+            return Document.Utils.GetImageHelperEmbeddedResource(typeof(FlexReport).Assembly, "BELVIVAN.Report.Resources." + imageName);
         }
 
         /// <summary>

@@ -8,6 +8,8 @@ namespace BELVIVAN.Report
 		Hidden = 0,
 		AllPages,
 		FirstPage,
-		AllButFirstPage
+		AllButFirstPage,
+		// The name Watermark.wpf.cs writes for Hidden.
+		NoWatermarks = Hidden,
 	}
 }

@@ -9,7 +9,7 @@ using BELVIVAN.Core;
 
 namespace BELVIVAN.Document
 {
-    internal static class C1Colors
+    internal static partial class C1Colors
     {
         /// <summary>
         /// The name of the first of WPF's named colours (<see cref="Colors"/>) with the same ARGB value, else "#AARRGGBB".
@@ -43,6 +43,32 @@ namespace BELVIVAN.Document
                 argb |= 0xFF000000;
             color = Color.FromArgb((byte)(argb >> 24), (byte)(argb >> 16), (byte)(argb >> 8), (byte)argb);
             return true;
+        }
+        /// <summary>The colour as HTML/CSS writes it, #RRGGBB (its alpha is left out; the HTML back end's strokes and fills).</summary>
+        public static string ColorToHTML(Color color)
+        {
+            return string.Format(CultureInfo.InvariantCulture, "#{0:X2}{1:X2}{2:X2}", color.R, color.G, color.B);
+        }
+
+        /// <summary>The transparent colour (the export back end's empty fill and stroke).</summary>
+        public static readonly Color Transparent = Colors.Transparent;
+
+        /// <summary>Whether the colour shows nothing.</summary>
+        public static bool IsTransparent(Color color)
+        {
+            return color.A == 0;
+        }
+
+        /// <summary>Whether the colour hides what lies under it (the PDF page fragment's highlight test).</summary>
+        public static bool IsOpaque(Color color)
+        {
+            return color.A == 255;
+        }
+
+        /// <summary>The colour of the alpha, red, green and blue components (each 0 to 255).</summary>
+        public static Color FromArgb(int alpha, int red, int green, int blue)
+        {
+            return Color.FromArgb((byte)alpha, (byte)red, (byte)green, (byte)blue);
         }
     }
 }

@@ -25,3 +25,5 @@ namespace C1.Win.FlexReport.Properties { }
 namespace C1.Win.FlexReport.ScriptEngine.Library { }
 namespace C1.Win.FlexReport.ScriptEngine.Runtime { }
 namespace GrapeCity.FlexReport.Definitions.ScriptInternal { }
+namespace C1.FenleVel { }
+namespace C1.Win.FlexReport.Compiler { }

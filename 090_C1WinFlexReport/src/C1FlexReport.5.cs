@@ -1257,6 +1257,7 @@ namespace C1.Win.FlexReport
 			return f;
 		}
 
+#if REPORT_CHART // the chart fields build with -p:ReportChartTrial=true; without them added/NoChart/C1FlexReport.NoChart.cs
 		private FieldBase ImportChartField(XmlNodeWrapperBase fieldNode, string typeName)
 		{
 			ChartField cf = new ChartField();
@@ -1264,6 +1265,7 @@ namespace C1.Win.FlexReport
 			cf.Import(fieldNode);
 			return cf;
 		}
+#endif
 
 		private BarCodeField ImportQRCodeField(XmlNodeWrapperBase fieldNode)
 		{

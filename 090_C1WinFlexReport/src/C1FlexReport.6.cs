@@ -32,7 +32,7 @@ namespace C1.Win.FlexReport
 	{
 		#region Serialization
 
-		internal class PropsTable<T> : C1PropsTable<T> where T : C1FlexReport
+		internal partial class PropsTable<T> : C1PropsTable<T> where T : C1FlexReport
 		{
 			public PropsTable()
 				: base()

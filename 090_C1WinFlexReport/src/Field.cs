@@ -1,3 +1,4 @@
+extern alias BarCode156; // 156's barcode names (see added/BarCode.cs)
 using System;
 using System.Text;
 using System.ComponentModel;
@@ -2714,15 +2715,15 @@ namespace C1.Win.FlexReport
             pdf417.Column = Legacy.Utils.ReadInt(node, "Column", pdf417.Column);
             pdf417.Row = Legacy.Utils.ReadInt(node, "Row", pdf417.Row);
             pdf417.ErrorLevel = Legacy.Utils.ReadInt(node, "ErrorLevel", pdf417.ErrorLevel);
-            pdf417.Type = Legacy.Utils.ReadEnum<C1.BarCode.PDF417Type>(node, "Type", pdf417.Type);
+            pdf417.Type = Legacy.Utils.ReadEnum<BarCode156::C1.BarCode.PDF417Type>(node, "Type", pdf417.Type);
         }
 
         private void ImportBarcodeQRCode(C1.Win.Document.Serialization.XmlNodeWrapperBase node, QRCodeOptions qrcode)
         {
-            qrcode.Model = Legacy.Utils.ReadEnum<C1.BarCode.QRCodeModel>(node, "Model", qrcode.Model);
-            qrcode.ErrorLevel = Legacy.Utils.ReadEnum<C1.BarCode.QRCodeErrorLevel>(node, "ErrorLevel", qrcode.ErrorLevel);
+            qrcode.Model = Legacy.Utils.ReadEnum<BarCode156::C1.BarCode.QRCodeModel>(node, "Model", qrcode.Model);
+            qrcode.ErrorLevel = Legacy.Utils.ReadEnum<BarCode156::C1.BarCode.QRCodeErrorLevel>(node, "ErrorLevel", qrcode.ErrorLevel);
             qrcode.Version = Legacy.Utils.ReadInt(node, "Version", qrcode.Version);
-            qrcode.Mask = Legacy.Utils.ReadEnum<C1.BarCode.QRCodeMask>(node, "Mask", qrcode.Mask);
+            qrcode.Mask = Legacy.Utils.ReadEnum<BarCode156::C1.BarCode.QRCodeMask>(node, "Mask", qrcode.Mask);
             qrcode.Connection = Legacy.Utils.ReadBool(node, "Connection", qrcode.Connection);
             qrcode.ConnectionNumber = Legacy.Utils.ReadInt(node, "ConnectionNumber", qrcode.ConnectionNumber);
             // The code page is read from the ConnectionNumber element, the same one read for
@@ -2739,10 +2740,10 @@ namespace C1.Win.FlexReport
 
         private void ImportBarcodeDataMatrix(C1.Win.Document.Serialization.XmlNodeWrapperBase node, DataMatrixOptions dataMatrix)
         {
-            dataMatrix.EccMode = Legacy.Utils.ReadEnum<C1.BarCode.DataMatrixEccMode>(node, "EccMode", dataMatrix.EccMode);
-            dataMatrix.Ecc200SymbolSize = Legacy.Utils.ReadEnum<C1.BarCode.DataMatrixEcc200SymbolSize>(node, "Ecc200SymbolSize", dataMatrix.Ecc200SymbolSize);
-            dataMatrix.Ecc200EncodingMode = Legacy.Utils.ReadEnum<C1.BarCode.DataMatrixEcc200EncodingMode>(node, "Ecc200EncodingMode", dataMatrix.Ecc200EncodingMode);
-            dataMatrix.Ecc000_140SymbolSize = Legacy.Utils.ReadEnum<C1.BarCode.DataMatrixEcc000_140SymbolSize>(node, "Ecc000_140SymbolSize", dataMatrix.Ecc000_140SymbolSize);
+            dataMatrix.EccMode = Legacy.Utils.ReadEnum<BarCode156::C1.BarCode.DataMatrixEccMode>(node, "EccMode", dataMatrix.EccMode);
+            dataMatrix.Ecc200SymbolSize = Legacy.Utils.ReadEnum<BarCode156::C1.BarCode.DataMatrixEcc200SymbolSize>(node, "Ecc200SymbolSize", dataMatrix.Ecc200SymbolSize);
+            dataMatrix.Ecc200EncodingMode = Legacy.Utils.ReadEnum<BarCode156::C1.BarCode.DataMatrixEcc200EncodingMode>(node, "Ecc200EncodingMode", dataMatrix.Ecc200EncodingMode);
+            dataMatrix.Ecc000_140SymbolSize = Legacy.Utils.ReadEnum<BarCode156::C1.BarCode.DataMatrixEcc000_140SymbolSize>(node, "Ecc000_140SymbolSize", dataMatrix.Ecc000_140SymbolSize);
             dataMatrix.StructuredAppend = Legacy.Utils.ReadBool(node, "StructuredAppend", dataMatrix.StructuredAppend);
             dataMatrix.StructureNumber = Legacy.Utils.ReadInt(node, "StructureNumber", dataMatrix.StructureNumber);
             dataMatrix.FileIdentifier = Legacy.Utils.ReadByte(node, "FileIdentifier", dataMatrix.FileIdentifier);

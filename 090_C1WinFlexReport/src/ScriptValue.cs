@@ -17,7 +17,7 @@ namespace C1.Win.FlexReport
     /// Defines <see cref="ScriptStringValue"/>, <see cref="ScriptObjectValue"/> or <see cref="ScriptEnumValue{T}"/> to operate with expressions in the report.
     /// </summary>
     /// <typeparam name="T">The value type supporting by the script value.</typeparam>
-    public abstract class ScriptValue<T> : IC1Serializable, IScriptValue, IReadonlyScriptValue
+    public abstract partial class ScriptValue<T> : IC1Serializable, IScriptValue, IReadonlyScriptValue
     {
         #region Properties
 

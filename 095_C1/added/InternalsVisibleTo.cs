@@ -2,3 +2,4 @@ using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("Document.Tests")]
 [assembly: InternalsVisibleTo("C1.Win.FlexReport")]
+[assembly: InternalsVisibleTo("C1.Win.FlexReport.FlexDesigner")]

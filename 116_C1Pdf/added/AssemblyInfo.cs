@@ -6,3 +6,5 @@ using System.Runtime.CompilerServices;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.Document")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("FenleVel.Tests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Document.Tests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("FlexReportExample")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("FlexReport.Tests")]

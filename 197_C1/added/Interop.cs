@@ -88,6 +88,8 @@ namespace C1.Win.Interop
         /// <summary>The rectangle moved by the offset's coordinates (the HTML export's fragment images).</summary>
         public static Rect Offset(Rect rect, Point offset) { rect.Offset(offset.X, offset.Y); return rect; }
         public void Inflate(double dx, double dy) { X -= dx; Y -= dy; Width += 2 * dx; Height += 2 * dy; }
+        /// <summary>Moves each side outwards by its own amount (inwards when negative).</summary>
+        public void Inflate(double left, double top, double right, double bottom) { X -= left; Y -= top; Width += left + right; Height += top + bottom; }
 
         public static Rect Union(Rect a, Rect b)
         {

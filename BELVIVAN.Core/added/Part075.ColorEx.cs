@@ -11,7 +11,7 @@ namespace BELVIVAN.Core
         /// <summary>
         /// Compares the four ARGB channels only (WPF's == also compares the scRGB values and colour context).
         /// </summary>
-        public static bool AreColorsEqual(Color color1, Color color2)
+        public static bool AreColorsEqual(this Color color1, Color color2)
         {
             return color1.A == color2.A && color1.R == color2.R && color1.G == color2.G && color1.B == color2.B;
         }

@@ -40,3 +40,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.FenleVel")]
 [assembly: InternalsVisibleTo("BELVIVAN.Document")]
 [assembly: InternalsVisibleTo("C1.Win.FlexViewer")]
+[assembly: InternalsVisibleTo("BELVIVAN.Report")]

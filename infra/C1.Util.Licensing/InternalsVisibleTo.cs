@@ -61,4 +61,7 @@ using System.Runtime.CompilerServices;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.Win.FenleVel")]
 [assembly: InternalsVisibleTo("C1.Win.FlexViewer")]
 [assembly: InternalsVisibleTo("C1.Win.Document")]
+[assembly: InternalsVisibleTo("BELVIVAN.Report")]
 [assembly: InternalsVisibleTo("C1.FenleVel.Design")]
+[assembly: InternalsVisibleTo("BELVIVAN.Document")]
+[assembly: InternalsVisibleTo("C1.Win.FlexReport.FlexDesigner")]

@@ -49,4 +49,6 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.FlexViewer")]
 [assembly: InternalsVisibleTo("C1.FenleVel")]
 [assembly: InternalsVisibleTo("BELVIVAN.Document")]
+[assembly: InternalsVisibleTo("BELVIVAN.Report")]
 [assembly: InternalsVisibleTo("C1.FenleVel.Design")]
+[assembly: InternalsVisibleTo("C1.Win.FlexReport.FlexDesigner")]

@@ -5,10 +5,10 @@ using System.Drawing;
 namespace C1.Win.Interop
 {
     /// <summary>Colour comparisons of the maker's shared drawing code.</summary>
-    internal static class C1Colors
+    internal static partial class C1Colors
     {
         /// <summary>Whether two colours have the same ARGB value (a named and an unnamed colour of one value are equal).</summary>
-        public static bool AreColorsEqual(Color c1, Color c2)
+        public static bool AreColorsEqual(this Color c1, Color c2)
         {
             return c1.ToArgb() == c2.ToArgb();
         }

@@ -7,7 +7,7 @@ namespace C1.Util.DX.DirectWrite
 {
     public enum FactoryType { Shared, Isolated }
 
-    public enum FontWeight { Thin = 100, ExtraLight = 200, Light = 300, SemiLight = 350, Normal = 400, Medium = 500, SemiBold = 600, DemiBold = 600, Bold = 700, ExtraBold = 800, Black = 900, ExtraBlack = 950 }
+    public enum FontWeight { Thin = 100, ExtraLight = 200, Light = 300, SemiLight = 350, Normal = 400, Regular = 400, Medium = 500, SemiBold = 600, DemiBold = 600, Bold = 700, ExtraBold = 800, Black = 900, ExtraBlack = 950 }
 
     public enum FontStyle { Normal, Oblique, Italic }
 
@@ -107,6 +107,7 @@ namespace C1.Util.DX.DirectWrite
             var format = new SD.StringFormat();
             if (noClip)
                 format.FormatFlags |= SD.StringFormatFlags.NoClip;
+            ApplyLayoutOptions(format);
             return format;
         }
     }

@@ -53,6 +53,12 @@ namespace C1.Util.DX.Direct2D
 
         public abstract ColorF ShadePixel(ColorF color);
 
+        /// <summary>True when the output is the input mirrored left to right (for right-to-left layouts).</summary>
+        public virtual bool MirrorsOutput
+        {
+            get { return false; }
+        }
+
         /// <summary>Tells the effect that its output must be made again (a property changed).</summary>
         protected void InvalidateOutput()
         {
@@ -123,7 +129,7 @@ namespace C1.Util.DX.Direct2D
                 {
                     var c = input.GetPixel(rect.X + x, rect.Y + y);
                     var shaded = CustomEffect.ShadePixel(new ColorF(c));
-                    output.SetPixel(x, y, shaded.ToColor());
+                    output.SetPixel(CustomEffect.MirrorsOutput ? rect.Width - 1 - x : x, y, shaded.ToColor());
                 }
             }
             return output;

@@ -5,7 +5,7 @@ using System;
 namespace C1.Util.DX.DirectWrite
 {
     /// <summary>The DirectWrite factory of version 1: the same measuring factory (GDI+).</summary>
-    public class Factory1 : Factory
+    public partial class Factory1 : Factory
     {
         public static new Factory1 Create(FactoryType factoryType)
         {

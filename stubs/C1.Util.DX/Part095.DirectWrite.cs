@@ -181,7 +181,7 @@ namespace C1.Util.DX
 
 namespace C1.Util.DX.DirectWrite
 {
-    public enum ReadingDirection { LeftToRight = 0, RightToLeft = 1, TopToBottom = 2, BottomToTop = 3 }
+    public enum ReadingDirection { LeftToRight = 0, RightToLeft = 1, TopToBottom = 2, BottomToTop = 3, /* the WPF viewer's (244) names: lines run down the layout */ LeftToRightThenTopToBottom = LeftToRight, RightToLeftThenTopToBottom = RightToLeft }
 
     public enum GlyphOrientationAngle { Angle0Degrees = 0, Angle90Degrees = 1, Angle180Degrees = 2, Angle270Degrees = 3 }
 

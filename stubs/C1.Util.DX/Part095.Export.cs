@@ -143,7 +143,7 @@ namespace C1.Util.DX.Direct2D
     /// A Direct2D print control: sends command lists, one a page, to a printer as one job. Plain stand-in for the host's
     /// print path (the Windows print spooler's document package target), which is not here: it can't be created.
     /// </summary>
-    public class PrintControl : ComObject
+    public partial class PrintControl : ComObject
     {
         PrintControl() { }
 

@@ -52,3 +52,5 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.FlexViewer")]
 [assembly: InternalsVisibleTo("C1.FenleVel")]
 [assembly: InternalsVisibleTo("C1.Win.Document")]
+[assembly: InternalsVisibleTo("BELVIVAN.Report")]
+[assembly: InternalsVisibleTo("BELVIVAN.Document")]

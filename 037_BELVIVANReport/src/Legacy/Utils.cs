@@ -5,7 +5,7 @@ namespace BELVIVAN.Report.Legacy
 	/// <summary>
 	/// Defines several utility functions related to <see cref="C1.C1Report.C1Report"/> (backward compatibility).
 	/// </summary>
-	public static class Utils
+	public static partial class Utils
 	{
 		/// <summary>
 		/// One converter is created once and reused by TryReadColor for every colour string that is

@@ -8,5 +8,8 @@ namespace BELVIVAN.Report.Rendering
 		None,
 		Column,
 		Page,
+		// The names the break requests (ReportBrickBase.cs) write.
+		ColumnBreak = Column,
+		PageBreak = Page,
 	}
 }

@@ -22,7 +22,11 @@ namespace BELVIVAN.Document
         /// <summary>
         /// The document is being printed.
         /// </summary>
-        Printing
+        Printing,
+        // The WPF viewer's (244) name: not busy.
+        None = Ready,
+        // The names the WPF report engine (037) writes for these values.
+        RenderingDocument = Generating, BuildingDocument = Generating, Initializing = Generating, Calculating = Generating,
     }
 
     /// <summary>

@@ -24,7 +24,9 @@ namespace BELVIVAN.Document
         /// <summary>
         /// The text is spread out to fill the text box that contains it. Equivalent of .NET <see cref="VerticalAlignment.Stretch"/> enumeration value.
         /// </summary>
-        Justify
+        Justify,
+        // The name the WPF report engine (037) writes for this value (near is the top).
+        Near = Top,
     }
 
     /// <summary>
@@ -52,7 +54,9 @@ namespace BELVIVAN.Document
         /// <summary>
         /// The text characters are evenly spread out to fit line.
         /// </summary>
-        JustifyChars
+        JustifyChars,
+        // The names the WPF report engine (037) writes for these values.
+        Left = Near, Right = Far, Justified = Justify,
     }
 
     /// <summary>

@@ -12,7 +12,7 @@ namespace BELVIVAN.Document
     /// Represents one page in the document.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public class C1Page : IPageObject, ICloneableObject, IC1KeyedItem<int>
+    public partial class C1Page : IPageObject, ICloneableObject, IC1KeyedItem<int>
     {
         private IC1PageOwner _owner;
 

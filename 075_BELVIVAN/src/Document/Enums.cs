@@ -50,6 +50,8 @@ namespace BELVIVAN.Document
     {
         Printer,
         Screen,
+        // The name the WPF report engine (037) writes for this value.
+        Monitor = Screen,
     }
 
     public enum OutputRangeType
@@ -74,6 +76,8 @@ namespace BELVIVAN.Document
         Integer,
         Float,
         String,
+        // The name the WPF report engine (037) writes for this value.
+        Double = Float,
     }
 
     public enum SearchScope
@@ -81,6 +85,10 @@ namespace BELVIVAN.Document
         WholeDocument,
         FirstOccurrence,
         SinglePage,
+        // The WPF viewer's (244) names: the whole document, the current page alone, and the pages from the current one on.
+        Document = WholeDocument,
+        CurrentPage = SinglePage,
+        CurrentPageOnwards,
     }
 
     /// <summary>
@@ -110,6 +118,13 @@ namespace BELVIVAN.Document
         Display,
         Cm,
         Dip,
+        // The WPF report engine's (037) coordinate unit, a ninetieth of an inch (Unit.Convert converts it).
+        NinetiethsInch,
+        // The names the WPF report engine (037) writes for these values.
+        Twips = Twip, TWip = Twip, Millimeter = Mm, MM = Mm,
+        // The WPF viewer's (244) names: its pixels and the print system's page-size units are device-independent pixels.
+        Pixel = Dip,
+        World = Dip,
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]

@@ -25,7 +25,9 @@ namespace BELVIVAN.Document
         /// Borders are drawn around each cell.
         /// Such behavior imitates the way borders work in Microsoft's Reporting Services.
         /// </summary>
-        Rdl
+        Rdl,
+        // The name the WPF report engine (037) writes for the mode of its documents.
+        Pen = Default,
     }
 
     /// <summary>
@@ -45,6 +47,9 @@ namespace BELVIVAN.Document
         /// <summary>
         /// Round split.
         /// </summary>
-        Round
+        Round,
+        // The names the WPF report engine (037) writes for a border that is cut where its object is split, with no
+        // border drawn along the cut (its bricks leave room for one unless the mode is one of these).
+        DoNotSplit = None, Never = None, Split = None, SplitOuterBorders = None,
     }
 }

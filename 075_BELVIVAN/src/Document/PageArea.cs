@@ -23,5 +23,9 @@ namespace BELVIVAN.Document
         MarginLeftBottom = 7,
         MarginLeft = 8,
         PageBody = 9,
+        // The WPF viewer's (244) names: a point outside the page (None, as C1Page's hit test gives it), and a point on
+        // the page whose area is not known (the page holder answers it from the page's size when the page is not loaded).
+        Outside = None,
+        Page = 10,
     }
 }

@@ -89,7 +89,7 @@ namespace BELVIVAN.Document
   #endregion
 
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-  public abstract class RenderTextFragment : RenderFragment, IC1TextFragment
+  public abstract partial class RenderTextFragment : RenderFragment, IC1TextFragment
   {
     #region fields
 

@@ -7,7 +7,7 @@ using BELVIVAN.Document.Util;
 namespace BELVIVAN.Document
 {
   [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-  public class RenderValueFragment : RenderTextFragment
+  public partial class RenderValueFragment : RenderTextFragment
   {
     public RenderValueFragment(RenderValue renderObject)
       : base(renderObject)

@@ -6,7 +6,9 @@ namespace BELVIVAN.Document
 {
     public enum WritingMode
     {
-        Horizontal, VerticalRightToLeft, VerticalLeftToRight
+        Horizontal, VerticalRightToLeft, VerticalLeftToRight,
+        // The names the WPF report engine (037) writes for the horizontal mode (left to right, lines top to bottom).
+        Default = Horizontal, LeftToRight = Horizontal, LeftToRightTopToBottom = Horizontal,
     }
 
     public enum ShapeType

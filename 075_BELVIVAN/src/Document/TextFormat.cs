@@ -13,6 +13,8 @@ namespace BELVIVAN.Document
         None = 0,
         Underline = 1,
         Strikeout = 2,
+        // The names the WPF report engine (037) writes for these values.
+        Strikethrough = Strikeout, LineThrough = Strikeout,
     }
 
     /// <summary>
@@ -26,5 +28,7 @@ namespace BELVIVAN.Document
         AutoFontGrowOnly,
         AutoFontShrinkOnly,
         AutoEllipsis,
+        // The name the WPF report engine (037) writes for this value.
+        NoFit = None,
     }
 }

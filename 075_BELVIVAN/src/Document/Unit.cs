@@ -242,6 +242,8 @@ namespace BELVIVAN.Document
                     return value * Unit.CmPerInch / fromDpi;
                 case UnitTypeEnum.Dip:
                     return value * DipPerInch / fromDpi;
+                case UnitTypeEnum.NinetiethsInch:
+                    return value * 90 / fromDpi;
                 default:
                     // Any value outside the listed enum members is rejected.
                     throw new ArgumentException();
@@ -277,6 +279,8 @@ namespace BELVIVAN.Document
                     return value / Unit.CmPerInch * toDpi;
                 case UnitTypeEnum.Dip:
                     return value / DipPerInch * toDpi;
+                case UnitTypeEnum.NinetiethsInch:
+                    return value / 90 * toDpi;
                 default:
                     throw new ArgumentException();
             }
@@ -322,6 +326,9 @@ namespace BELVIVAN.Document
                 case UnitTypeEnum.Dip:
                     inInch = value / DipPerInch;
                     break;
+                case UnitTypeEnum.NinetiethsInch:
+                    inInch = value / 90;
+                    break;
                 default:
                     throw new ArgumentException();
             }
@@ -348,6 +355,8 @@ namespace BELVIVAN.Document
                     return inInch * Unit.CmPerInch;
                 case UnitTypeEnum.Dip:
                     return inInch * DipPerInch;
+                case UnitTypeEnum.NinetiethsInch:
+                    return inInch * 90;
                 default:
                     throw new ArgumentException();
             }

@@ -264,7 +264,7 @@ namespace BELVIVAN.Word
                         };
                         path.Data = Geometry.Parse("F1 M 9.97498,1.22334L 4.6983,9.09834L 4.52164,9.09834L 0,5.19331L 1.27664,3.52165L 4.255,6.08833L 8.33331,1.52588e-005L 9.97498,1.22334 Z");
 
-                        var canvas = new Canvas()
+                        var canvas = new System.Windows.Controls.Canvas()
                         {
                             Width = e.ActualWidth,
                             Height = e.ActualHeight,

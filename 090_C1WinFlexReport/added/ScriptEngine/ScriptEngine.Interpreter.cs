@@ -14,7 +14,7 @@ namespace C1.Win.FlexReport.ScriptEngine
     /// variables, constants and procedures, then the context's objects (data fields, aggregates, the report,
     /// Page/Pages); a name found nowhere becomes a new variable, which must be assigned before it is read.
     /// </summary>
-    internal class ScriptEngine
+    internal partial class ScriptEngine
     {
         private readonly Dictionary<string, object> _globals = new Dictionary<string, object>(StringComparer.OrdinalIgnoreCase);
 
@@ -626,6 +626,18 @@ namespace C1.Win.FlexReport.ScriptEngine
             /// Comma-separated arguments up to the closing parenthesis (the opening one is read); a lone * is the
             /// all-rows argument of Count(*).
             /// </summary>
+            private string TextOf(int start, int end)
+            {
+                var sb = new StringBuilder();
+                for (int i = start; i < end; i++)
+                {
+                    if (i > start)
+                        sb.Append(' ');
+                    sb.Append(_lexemes[i].Token._id == TKID.STRING ? "\"" + _lexemes[i].Text.Replace("\"", "\"\"") + "\"" : _lexemes[i].Text);
+                }
+                return sb.ToString();
+            }
+
             private ArrayList ParseArguments()
             {
                 ArrayList args = new ArrayList();
@@ -642,7 +654,14 @@ namespace C1.Win.FlexReport.ScriptEngine
                         args.Add(new CountAllExpression(_engine));
                     }
                     else
-                        args.Add(ParseExpression());
+                    {
+                        // An argument's text (the aggregates key their cached results by it): its lexemes as read.
+                        int start = _pos;
+                        Expression arg = ParseExpression();
+                        if (arg.Text == null)
+                            arg.Text = TextOf(start, _pos);
+                        args.Add(arg);
+                    }
                     if (Id == TKID.COMMA)
                     {
                         Next();

@@ -345,9 +345,9 @@ namespace C1.Win.FlexReport.Rendering
 
         public override void VBuildBreaks(C1FlexReport report, Breaks breaks, double topParentHeight, double offset, double parentTopBound, double parentBottomBound)
         {
-            // A forced break of type Column is not registered here. Any other forced break type
-            // is.
-            if (ForcePageBreak != BreakType.Column)
+            // A section's forced break is registered unless it has none (the break is the render object's
+            // LayoutBreak, which has no Column kind: the line compared it with BreakType.Column, as 126 and 037 do not).
+            if (ForcePageBreak != ForcePageBreakEnum.None)
             {
                 breaks.AddForcePageBreak(ForcePageBreak, topParentHeight, offset, parentTopBound, parentBottomBound, Height);
             }

@@ -13,7 +13,13 @@ namespace C1.Win.FlexReport.Rendering
 
 		Column,
 
-		Page
+		Page,
+
+		// The names of the forced breaks (Breaks.AddForcePageBreak): a page break, and the break to a new
+		// column (a new page without columns).
+		SimplePage = Page,
+
+		KeepTogether = Column
 	}
 	/// <summary>
 	/// The order in which multi-column output is filled. None is 0, so a default value means no
@@ -25,7 +31,14 @@ namespace C1.Win.FlexReport.Rendering
 
 		Down,
 
-		Across
+		Across,
+
+		// The report's and sections' names: no column layout, columns filled top to bottom, left to right.
+		NotSet = None,
+
+		Vertical = Down,
+
+		Horizontal = Across
 	}
 	#endregion
 }

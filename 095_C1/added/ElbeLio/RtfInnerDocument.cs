@@ -11,7 +11,7 @@ namespace C1.ElbeLio.Objects
     /// (fonts, colours, styles, lists, bookmarks, information). Read from a whole RTF document
     /// ({\rtf1 header tables, section words, content}) and written as one.
     /// </summary>
-    internal class RtfInnerDocument : RtfSection
+    internal partial class RtfInnerDocument : RtfSection
     {
         private readonly ElbeLioDocument _document;
         private readonly RtfFontCollection _fonts;

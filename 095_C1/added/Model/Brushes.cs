@@ -8,7 +8,7 @@ namespace C1.Win.Document
     /// <summary>
     /// The base of the brushes that fill backgrounds and shapes.
     /// </summary>
-    public abstract class C1Brush : IC1Serializable, INotifyPropertyChanged
+    public abstract partial class C1Brush : IC1Serializable, INotifyPropertyChanged
     {
         public event PropertyChangedEventHandler PropertyChanged;
 
@@ -52,7 +52,7 @@ namespace C1.Win.Document
     /// <summary>
     /// A brush of one colour.
     /// </summary>
-    public class C1SolidBrush : C1Brush
+    public partial class C1SolidBrush : C1Brush
     {
         private Color _color;
 
@@ -114,7 +114,7 @@ namespace C1.Win.Document
     }
 
     /// <summary>The base of the gradient brushes (linear, radial): a list of stops.</summary>
-    public abstract class C1GradientBrush : C1Brush
+    public abstract partial class C1GradientBrush : C1Brush
     {
         private readonly System.Collections.ObjectModel.Collection<C1GradientStop> _gradientStops = new System.Collections.ObjectModel.Collection<C1GradientStop>();
 

@@ -6,7 +6,7 @@ using C1.Win.Document.Util;
 
 namespace C1.Win.Document
 {
-    internal static class MeasurementExtensions
+    internal static partial class MeasurementExtensions
     {
         public static double ToPixelsX(this IC1TextMeasurementContext tmc, double value, UnitTypeEnum units)
         {

@@ -10,7 +10,7 @@ using System.Drawing.Printing;
 namespace C1.Win.Document
 {
     /// <summary>What lies under a point of a page (<see cref="C1Page.HitTest"/>).</summary>
-    public class HitTestInfo
+    public partial class HitTestInfo
     {
         /// <summary>The part of the page (margins or content area) the point is in.</summary>
         public PageArea PageArea { get; set; }

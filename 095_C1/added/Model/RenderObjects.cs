@@ -10,7 +10,7 @@ namespace C1.Win.Document
 {
     /// <summary>The base of render objects whose fragments lay out text (RenderTextFragment).</summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public abstract class RenderTextBase : RenderObject
+    public abstract partial class RenderTextBase : RenderObject
     {
     }
 
@@ -115,20 +115,22 @@ namespace C1.Win.Document
     /// The exports write it as they write a run of text.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public class RenderParagraphValue : RenderParagraphObject
+    public partial class RenderParagraphValue : RenderParagraphObject
     {
         private object _value;
+        private string _text;
+        private string _format;
 
         public object Value
         {
             get { return _value; }
-            set { _value = value; }
+            set { _value = value; _text = null; }
         }
 
-        /// <summary>The value as text.</summary>
+        /// <summary>The value as text (the text given with SetValue, Part090.RenderObjects.cs, if any).</summary>
         public string Text
         {
-            get { return Convert.ToString(_value, System.Globalization.CultureInfo.CurrentCulture) ?? string.Empty; }
+            get { return _text ?? Convert.ToString(_value, System.Globalization.CultureInfo.CurrentCulture) ?? string.Empty; }
         }
 
         public override string TextContent
@@ -146,7 +148,11 @@ namespace C1.Win.Document
             base.AssignFrom(source);
             RenderParagraphValue pv = source as RenderParagraphValue;
             if (pv != null)
+            {
                 _value = pv._value;
+                _text = pv._text;
+                _format = pv._format;
+            }
         }
     }
 
@@ -391,5 +397,7 @@ namespace C1.Win.Document
         RM4SCC, UCCEAN128, QRCode, Code49, JapanesePostal, Pdf417, EAN128FNC1, RSS14, RSS14Truncated,
         RSS14Stacked, RSS14StackedOmnidirectional, RSSExpanded, RSSExpandedStacked, RSSLimited, DataMatrix,
         MicroPDF417, IntelligentMail,
+        // The names the WPF report engine (037) writes for these values.
+        Code128 = Code_128auto, Code39Extended = Code39x,
     }
 }

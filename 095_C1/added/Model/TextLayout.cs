@@ -254,6 +254,8 @@ namespace C1.Win.Document.Util
         BottomToTop = 1,
         LeftToRight = 2,
         TopToBottom = BottomToTop | LeftToRight,
+        // The report engine's (090) flag: lines stack along the vertical axis (horizontal lines).
+        OnVerticalAxis = BottomToTop,
     }
 
     /// <summary>A text format set property by property (a fragment's own text, the barcode caption).</summary>

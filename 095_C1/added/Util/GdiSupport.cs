@@ -97,11 +97,31 @@ namespace C1.Win.Document.Util
             _richTextBox.Rtf = rtf;
         }
 
+        /// <summary>What DrawOrMeasure fitted into its rectangle.</summary>
+        public struct MeasureInfo
+        {
+            public MeasureInfo(int fittedCharsCount, bool allCharsFitted, Rect boundsRectTw)
+            {
+                FittedCharsCount = fittedCharsCount;
+                AllCharsFitted = allCharsFitted;
+                BoundsRectTw = boundsRectTw;
+            }
+
+            /// <summary>The number of characters that fitted, from the first one asked for.</summary>
+            public int FittedCharsCount;
+
+            /// <summary>Whether every character asked for fitted.</summary>
+            public bool AllCharsFitted;
+
+            /// <summary>The rectangle the fitted characters take, in twips (its height is the height of their lines).</summary>
+            public Rect BoundsRectTw;
+        }
+
         /// <summary>
         /// Draws (or, with measureOnly, only measures) the characters from firstCharIndex, length of them (all if
-        /// negative), in bounds given in twips; returns the index after the last character that fitted.
+        /// negative), in bounds given in twips; returns what fitted: the characters and the rectangle they take (MeasureInfo).
         /// </summary>
-        public int DrawOrMeasure(Graphics graphics, Graphics measurementGraphics, Rect bounds, int firstCharIndex, int length, bool measureOnly)
+        public MeasureInfo DrawOrMeasure(Graphics graphics, Graphics measurementGraphics, Rect bounds, int firstCharIndex, int length, bool measureOnly)
         {
             string text = _richTextBox.Text ?? string.Empty;
             if (firstCharIndex < 0)
@@ -112,6 +132,7 @@ namespace C1.Win.Document.Util
             float x = (float)(bounds.X / 1440.0 * graphics.DpiX);
             float y = (float)(bounds.Y / 1440.0 * graphics.DpiY);
             float width = (float)(bounds.Width / 1440.0 * graphics.DpiX);
+            float top = y;
             float bottom = y + (float)(bounds.Height / 1440.0 * graphics.DpiY);
             if (!Transparent && !measureOnly)
                 graphics.FillRectangle(Brushes.White, x, y, width, bottom - y);
@@ -139,7 +160,7 @@ namespace C1.Win.Document.Util
                     pos = lineEnd < end ? lineEnd + 1 : lineEnd;
                 }
             }
-            return pos;
+            return new MeasureInfo(pos - firstCharIndex, pos >= end, new Rect(bounds.X, bounds.Y, bounds.Width, (y - top) / graphics.DpiY * 1440.0));
         }
 
         public void Dispose()

@@ -31,7 +31,7 @@ namespace C1.Win.Document
     }
 
     /// <summary>The base of the linear and radial brushes: start and end colours with stops between them.</summary>
-    public abstract class C1GradientBrushBase : C1Brush
+    public abstract partial class C1GradientBrushBase : C1Brush
     {
         private readonly GradientStopCollection _gradientStops = new GradientStopCollection();
         private Color _startColor;
@@ -101,7 +101,7 @@ namespace C1.Win.Document
     }
 
     /// <summary>A gradient along the line from StartPoint to EndPoint (relative to the filled bounds, 0 to 1).</summary>
-    public class C1LinearBrush : C1GradientBrushBase
+    public partial class C1LinearBrush : C1GradientBrushBase
     {
         private Point _startPoint = new Point(0, 0);
         private Point _endPoint = new Point(1, 0);
@@ -137,7 +137,7 @@ namespace C1.Win.Document
     }
 
     /// <summary>A gradient from Center (relative to the filled bounds) outwards; SurroundColor fills what it leaves.</summary>
-    public class C1RadialBrush : C1GradientBrushBase
+    public partial class C1RadialBrush : C1GradientBrushBase
     {
         private Point _center = new Point(0.5, 0.5);
         private Color _surroundColor;

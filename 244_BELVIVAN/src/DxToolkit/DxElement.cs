@@ -7,7 +7,7 @@ namespace BELVIVAN.DxToolkit
   /// Hot) hold what was asked for, and the Is* flags hold the effective value, which is true only
   /// when the element's own flag and every ancestor's effective flag are true.
   /// </summary>
-  internal class DxElement : IDisposable
+  internal partial class DxElement : IDisposable
   {
     #region Flags
 

@@ -45,6 +45,8 @@ namespace BELVIVAN.DxToolkit
 		Pressed,
 		Released,
 		WheelChanged,
+		// The viewer's name for a press by touch: this toolkit raises Pressed for every device (the event tells which).
+		TouchDown = Pressed,
 	}
 
 	/// <summary>

@@ -9,6 +9,7 @@ using C1.Util.DX.Direct2D;
 using C1.Util.DX.DirectWrite;
 using BELVIVAN.Document.Util;
 using ColorF = C1.Util.DX.ColorF;
+using FontStyle = C1.Util.DX.DirectWrite.FontStyle;
 using SWM = System.Windows.Media;
 using SWMC = System.Windows.Media.Color;
 using UW = System.Windows;

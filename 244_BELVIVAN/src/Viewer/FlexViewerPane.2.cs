@@ -16,8 +16,6 @@ namespace BELVIVAN.Viewer
     /// <summary>
     /// A control for displaying document pages.
     /// </summary>
-    [LicenseProvider]
-    [ToolboxItem(true)]
     public partial class FlexViewerPane : DxHost, INotifyPropertyChanged, IC1HighlightingManager
     {
         static FlexViewerPane()

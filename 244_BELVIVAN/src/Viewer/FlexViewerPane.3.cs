@@ -49,7 +49,7 @@ namespace BELVIVAN.Viewer
 			sfd.AddExtension = true;
 			sfd.CheckPathExists = true;
 			sfd.OverwritePrompt = true;
-			sfd.Title = Resources.Resources.ExportTitle;
+			sfd.Title = BELVIVAN.Viewer.Resources.Resources.ExportTitle;
 			if (!string.IsNullOrEmpty(_docSource.DocumentName))
 			{
 				// Characters that are path separators, the drive colon, a dot or a double quote
@@ -90,12 +90,12 @@ namespace BELVIVAN.Viewer
 				target.Preview = OpenExportedFile;
 				try
 				{
-					StatusText = string.Format(Resources.Resources.ExportingFmt, _docSource.DocumentName, target.FileName);
+					StatusText = string.Format(BELVIVAN.Viewer.Resources.Resources.ExportingFmt, _docSource.DocumentName, target.FileName);
 					// Pumps pending messages so the "exporting" status text is drawn before the
 					// export, which may take a while, holds the UI thread.
 					DxTool.DoEvents();
 					_docSource.Export(target);
-					StatusText = string.Format(Resources.Resources.ExportedFmt, _docSource.DocumentName, target.FileName);
+					StatusText = string.Format(BELVIVAN.Viewer.Resources.Resources.ExportedFmt, _docSource.DocumentName, target.FileName);
 				}
 				catch (Exception e)
 				{

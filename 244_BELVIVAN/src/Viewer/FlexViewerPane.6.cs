@@ -26,8 +26,6 @@ namespace BELVIVAN.Viewer
     /// FlexViewer pane has the ability to show, zoom or search document within the pane.
     /// Please use <see cref="FlexViewer"/> control for printing and full UI.
     /// </summary>
-    [System.ComponentModel.LicenseProvider]
-    [ToolboxItem(true)]
     [System.Diagnostics.CodeAnalysis.SuppressMessage("Microsoft.Maintainability", "CA1506:AvoidExcessiveClassCoupling")]
     public partial class FlexViewerPane : DxHost, System.ComponentModel.INotifyPropertyChanged, IC1HighlightingManager
     {

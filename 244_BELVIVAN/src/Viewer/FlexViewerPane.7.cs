@@ -27,6 +27,7 @@ using BELVIVAN.GaldaZo;
 using BELVIVAN.DateTimeEditors.Helpers;
 using EditorValidationMode = BELVIVAN.DateTimeEditors.Helpers.ValidationMode;
 using BELVIVAN.LayoutHelpers;
+using SolidColorBrush = System.Windows.Media.SolidColorBrush;
 
 namespace BELVIVAN.Viewer
 {

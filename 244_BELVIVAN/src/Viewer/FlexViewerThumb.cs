@@ -6,6 +6,7 @@ using C1.Util.DX.DirectWrite;
 using System;
 using System.Globalization;
 using Color = System.Windows.Media.Color;
+using PixelFormat = C1.Util.DX.Direct2D.PixelFormat;
 namespace BELVIVAN.Viewer
 {
     internal class ThumbElement : DxStackPanel

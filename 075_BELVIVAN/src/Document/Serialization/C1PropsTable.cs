@@ -5,7 +5,7 @@ using System.Collections.ObjectModel;
 namespace BELVIVAN.Document.Serialization
 {
 	[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-	public class C1PropsTable<T> : IC1PropsTable
+	public partial class C1PropsTable<T> : IC1PropsTable
 		where T : IC1Serializable
 	{
 		public delegate void ReadDelegate(C1ReaderBase reader, T obj);

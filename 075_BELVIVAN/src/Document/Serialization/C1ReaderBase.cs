@@ -11,7 +11,7 @@ namespace BELVIVAN.Document.Serialization
     /// expose the current name through PropName.
     /// </summary>
     [System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]
-    public abstract class C1ReaderBase : C1WriterReaderBase
+    public abstract partial class C1ReaderBase : C1WriterReaderBase
     {
         #region reading
 

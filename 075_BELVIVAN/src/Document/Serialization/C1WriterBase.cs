@@ -15,7 +15,7 @@ namespace BELVIVAN.Document.Serialization
     /// markers.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public abstract class C1WriterBase : C1WriterReaderBase
+    public abstract partial class C1WriterBase : C1WriterReaderBase
     {
         public C1WriterBase(C1Serializer serializer) : base(serializer)
         {

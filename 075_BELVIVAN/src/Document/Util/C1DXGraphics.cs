@@ -27,7 +27,7 @@ namespace BELVIVAN.Document.Util
     /// Hidden class to be used internally.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public class C1DXGraphics : C1Graphics, IC1TextMeasurementContext, IC1DXTextLayoutOwner
+    public partial class C1DXGraphics : C1Graphics, IC1TextMeasurementContext, IC1DXTextLayoutOwner
     {
         #region fields
         private float _printImagesScaleFactor = 1f;

@@ -14,7 +14,7 @@ using System.Windows.Interop;
 namespace BELVIVAN.Document.Util
 {
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public class C1GdiGraphics : C1Graphics, IC1DXTextLayoutOwner
+    public partial class C1GdiGraphics : C1Graphics, IC1DXTextLayoutOwner
     {
         private bool _disposeFactory;
         private Graphics _graphics;

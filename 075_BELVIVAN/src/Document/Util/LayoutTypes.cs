@@ -67,6 +67,8 @@ namespace BELVIVAN.Document.Util
         Italic = 2,
         Underline = 4,
         Strikeout = 8,
+        // The name the WPF report engine's (037) legacy reader writes for this value.
+        Strikethrough = Strikeout,
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]

@@ -19,7 +19,7 @@ using C1.Win.Document.Util;
 
 namespace C1.Win.Document
 {
-    public abstract class C1DocumentSource: Component, IExecutionContext , IC1PageOwner
+    public abstract partial class C1DocumentSource: Component, IExecutionContext , IC1PageOwner
     {
         #region ** fields
 

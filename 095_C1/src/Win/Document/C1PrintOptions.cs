@@ -10,7 +10,7 @@ namespace C1.Win.Document
 	/// <summary>
 	/// <para>Provides settings for different print managers.</para>
 	/// </summary>
-	public class C1PrintOptions
+	public partial class C1PrintOptions
 	{
 		private const PageScaling c_DefPageScaling = PageScaling.FitToPaper;
 		private const float c_DefImagesScaleFactor = 1f;

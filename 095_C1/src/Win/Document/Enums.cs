@@ -29,6 +29,10 @@ namespace C1.Win.Document
 		/// Justified alignment by characters.
 		/// </summary>
 		JustifyChars = 4,
+		// The names the report engine (090) writes for these values.
+		Left = Near,
+		Right = Far,
+		Justified = Justify,
 	}
 
 	/// <summary>
@@ -53,6 +57,8 @@ namespace C1.Win.Document
 		/// Justified alignment.
 		/// </summary>
 		Justify = 3,
+		// The names the report engine (090) writes for these values.
+		Middle = Center,
 	}
 
 	/// <summary>
@@ -88,6 +94,8 @@ namespace C1.Win.Document
 		/// RDL mode.
 		/// </summary>
 		Rdl = 2,
+		// The report engine's (090) name: its borders are centred on the box edges as in C1Report mode.
+		ClipPageMargins = C1Report,
 	}
 
 	/// <summary>
@@ -108,6 +116,14 @@ namespace C1.Win.Document
 		/// Round split.
 		/// </summary>
 		Round = 2,
+		// The names the report engine (090) writes for these values.
+		Off = None,
+		Disabled = None,
+		// Also the report's: each of its callers reads these as the mode where a split edge carries no border
+		// (no room is kept for it, only the outer edges of the whole object are drawn), which is None here.
+		Rollback = None,
+		Alternate = None,
+		AllowForAll = None,
 	}
 
 	/// <summary>
@@ -131,6 +147,11 @@ namespace C1.Win.Document
 		/// Printing.
 		/// </summary>
 		Printing = 3,
+		// The names the report engine (090) writes for these values.
+		Rendering = Generating,
+		BusyRendering = Generating,
+		BusyFormatting = Generating,
+		Completed = Ready,
 	}
 
 	/// <summary>
@@ -254,6 +275,8 @@ namespace C1.Win.Document
 		/// Struck out text.
 		/// </summary>
 		Strikeout = 2,
+		// The names the report engine (090) writes for these values.
+		LineThrough = Strikeout,
 	}
 
 	/// <summary>
@@ -285,6 +308,9 @@ namespace C1.Win.Document
 		/// Dash-dot-dot line.
 		/// </summary>
 		DashDotDot = 5,
+		// The report engine's (090) legacy border style: a double line marks a rounded border, which the report reads
+		// back as a solid line with corner radii (TextField); the document draws no style of its own for it.
+		Double = 6,
 	}
 
 	/// <summary>
@@ -389,6 +415,8 @@ namespace C1.Win.Document
 		/// Bottom alignment.
 		/// </summary>
 		Bottom = 2,
+		// The names the report engine (090) writes for these values.
+		Middle = Center,
 	}
 
 	/// <summary>
@@ -448,6 +476,8 @@ namespace C1.Win.Document
 		/// Slant up.
 		/// </summary>
 		Up = 3,
+		// The name the report engine (090) writes for this value.
+		None = NoLine,
 	}
 
 	/// <summary>
@@ -490,6 +520,8 @@ namespace C1.Win.Document
 		/// Screen.
 		/// </summary>
 		Screen = 1,
+		// The names the report engine (090) writes for these values.
+		ReferencePrinter = Printer,
 	}
 
 	/// <summary>
@@ -635,6 +667,10 @@ namespace C1.Win.Document
 		/// String.
 		/// </summary>
 		String = 6,
+		// The names the report engine (090) writes for these values.
+		TimeOfDay = Time,
+		StringValue = String,
+		Double = Float,
 	}
 
 	/// <summary>
@@ -699,6 +735,8 @@ namespace C1.Win.Document
 		Polygon = 8,
 		// Added (issue 21): the export filters' name for a frame drawn around an object's bounds (an unfilled rectangle).
 		Border = 9,
+		// The report engine's (090) legacy shape kind, a rectangle with rounded corners; no shape of this model has it.
+		RoundRect = 10,
 	}
 
 	/// <summary>
@@ -836,6 +874,13 @@ namespace C1.Win.Document
 		/// Device-independent pixels.
 		/// </summary>
 		Dip = 9,
+		// A ninetieth of an inch, the WPF report engine's (037) coordinate unit (Unit.Convert, shared with 075, converts it).
+		NinetiethsInch = 10,
+		// The names the report engine (090) writes for these values.
+		Millimeter = Mm,
+		Pixel = Dip,
+		// The report's world unit is its twip (a legacy 3-pixel module becomes the 45-twip default module size).
+		World = Twip,
 	}
 
 	/// <summary>
@@ -871,5 +916,9 @@ namespace C1.Win.Document
 		/// Vertical, left to right.
 		/// </summary>
 		VerticalLeftToRight = 2,
+		// The names the report engine (090) writes: the default and normal mode is horizontal; top to bottom is the vertical mode of East Asian text (columns right to left).
+		Default = Horizontal,
+		Normal = Horizontal,
+		TopToBottom = VerticalRightToLeft,
 	}
 }

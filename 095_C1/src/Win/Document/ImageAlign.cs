@@ -11,7 +11,7 @@ namespace C1.Win.Document
     /// values must agree with c_DefFlags being 0.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public class ImageAlign : VisualPrimitive, IImageAlign
+    public partial class ImageAlign : VisualPrimitive, IImageAlign
     {
         private const ImageAlignHorzEnum    c_DefAlignHorz = ImageAlignHorzEnum.Left;
         private const ImageAlignVertEnum    c_DefAlignVert = ImageAlignVertEnum.Top;

@@ -94,7 +94,7 @@ namespace C1.Win.Document
   }
 
   [EditorBrowsable(EditorBrowsableState.Never)]
-  public abstract class RenderTextFragment : RenderFragment, IC1TextFragment
+  public abstract partial class RenderTextFragment : RenderFragment, IC1TextFragment
   {
     private const int c_DefFirstCharIndex = 0;
     private const int c_DefLength = -1;
@@ -574,7 +574,7 @@ namespace C1.Win.Document
   }
 
   [EditorBrowsable(EditorBrowsableState.Never)]
-  public class RenderValueFragment : RenderTextFragment
+  public partial class RenderValueFragment : RenderTextFragment
   {
     #region ** constructors & destructor
 

@@ -861,7 +861,7 @@ namespace C1.Win.Document
 
     #region Enum Methods
 
-    public static C1.BarCode.CodeType BarCodeEnumToCodeType(BarCodeEnum bc)
+    public static C1.BarCode.CodeType BarCodeEnumToCodeType(this BarCodeEnum bc)
     {
       // A value missing from the map throws KeyNotFoundException.
       return s_MappingCodeTypeToBarCodeEnum[bc];

@@ -5,7 +5,7 @@ namespace C1.Win.Document.Export
     /// <summary>
     /// Describes an export format and creates filters for it.
     /// </summary>
-    public abstract class ExportProvider
+    public abstract partial class ExportProvider
     {
         /// <summary>
         /// Gets the user-friendly name of the export format.

@@ -11,7 +11,7 @@ using Size = C1.Win.Interop.Size;
 namespace C1.Win.Document.Serialization
 {
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public abstract class C1ReaderBase : C1WriterReaderBase
+    public abstract partial class C1ReaderBase : C1WriterReaderBase
     {
         #region fields
         protected string m_PropName;

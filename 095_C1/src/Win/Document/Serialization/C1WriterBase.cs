@@ -12,7 +12,7 @@ using Size = C1.Win.Interop.Size;
 namespace C1.Win.Document.Serialization
 {
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public abstract class C1WriterBase : C1WriterReaderBase
+    public abstract partial class C1WriterBase : C1WriterReaderBase
     {
         /// <summary>
         /// Maps a runtime type to the alias stored with the value and the writer method that emits
@@ -170,7 +170,7 @@ namespace C1.Win.Document.Serialization
                 if (type.IsEnum)
                 {
                     WriteStartProp(name, false, c_sysEnum, type, typeNameEncoding, 0);
-                    WriteString(v.ToString());
+                    WriteString(C1XmlWriter.DeclaredEnumName(v)); // by its first declared name (see C1XmlWriter.WriteEnum)
                     WriteEndProp();
                 }
                 else

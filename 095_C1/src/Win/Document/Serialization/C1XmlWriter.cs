@@ -107,11 +107,39 @@ namespace C1.Win.Document.Serialization
     }
 
     /// <summary>
-    /// Enums are written by name; the reader's Enum.TryParse accepts the same text.
+    /// Enums are written by name; the reader's Enum.TryParse accepts the same text. A value with more than one
+    /// name (the names another edition gives it, declared after its own) is written by its first declared name,
+    /// which ToString does not promise (Mono's gives AlignHorzEnum.Near as "Left").
     /// </summary>
     protected override void WriteEnum<T>(T v)
     {
-      WriteString(v.ToString());
+      WriteString(DeclaredEnumName(v));
+    }
+
+    internal static string DeclaredEnumName(object v)
+    {
+      Type type = v.GetType();
+      var fields = type.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static);
+      foreach (var f in fields)
+        if (f.GetValue(null).Equals(v))
+          return f.Name;
+      if (type.IsDefined(typeof(FlagsAttribute), false))
+      {
+        ulong bits = Convert.ToUInt64(v, CultureInfo.InvariantCulture), rest = bits;
+        var names = new System.Collections.Generic.List<string>();
+        foreach (var f in fields)
+        {
+          ulong flag = Convert.ToUInt64(f.GetValue(null), CultureInfo.InvariantCulture);
+          if (flag != 0 && (rest & flag) == flag)
+          {
+            names.Add(f.Name);
+            rest &= ~flag;
+          }
+        }
+        if (rest == 0 && names.Count > 0)
+          return string.Join(", ", names);
+      }
+      return v.ToString();
     }
 
     protected override void WriteBool(bool v)

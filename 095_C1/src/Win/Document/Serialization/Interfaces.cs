@@ -20,6 +20,8 @@ namespace C1.Win.Document.Serialization
 		/// The assembly name is used.
 		/// </summary>
 		AssemblyName = 2,
+		// The report engine's (090): the shortest name that reads back, the type's registered alias, else as AssemblyName.
+		Short = 3,
 	}
 
 	/// <summary>

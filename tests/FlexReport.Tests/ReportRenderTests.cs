@@ -1,0 +1,114 @@
+using System;
+using System.ComponentModel;
+using System.Data;
+using System.IO;
+using System.Text;
+using C1.Pdf.Reader;
+using C1.Win.Document.Export;
+using C1.Win.FlexReport;
+using Xunit;
+
+// The banded report of the example (examples/FlexReport/Sales.flxr: page header, group by category with a count and
+// a sum, detail, "Page N of M" footer) over a dozen rows in memory: rendered into pages, exported to PDF and read back.
+public class ReportRenderTests
+{
+    class TextCollector : PdfPageParserBase
+    {
+        public readonly StringBuilder Text = new StringBuilder();
+
+        public TextCollector(C1.Pdf.Reader.PdfPage page) : base(page, 72, 72) { }
+
+        protected override void ShowText(byte[] str)
+        {
+            Text.Append(GraphicsState.TextState.Tf.GetString(str));
+        }
+    }
+
+    static string PageText(C1.Pdf.Reader.PdfPage page)
+    {
+        var collector = new TextCollector(page);
+        collector.Execute();
+        return collector.Text.ToString();
+    }
+
+    static C1FlexReport NewReport()
+    {
+        try
+        {
+            return new C1FlexReport();
+        }
+        catch (LicenseException)
+        {
+            // The first licence check of the process answers "No License"; the report is then made as the licensing allows.
+            return new C1FlexReport();
+        }
+    }
+
+    static DataTable Sales()
+    {
+        var table = new DataTable("Sales");
+        table.Columns.Add("Category", typeof(string));
+        table.Columns.Add("Product", typeof(string));
+        table.Columns.Add("Amount", typeof(int));
+        string[] categories = { "Beverages", "Condiments", "Produce" };
+        for (int i = 0; i < 12; i++)
+            table.Rows.Add(categories[i % 3], "Product " + (i + 1), 10 * (i + 1));
+        return table;
+    }
+
+    static C1FlexReport LoadSales()
+    {
+        C1FlexReport report = NewReport();
+        report.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sales.flxr"), "SalesByCategory");
+        report.DataSource.Recordset = Sales();
+        return report;
+    }
+
+    [Fact]
+    public void Render_SalesByCategory_PrintsGroupTotalsAndPageNumbersOfTheData()
+    {
+        C1FlexReport report = LoadSales();
+        report.Render();
+        Assert.Equal(2, report.PageCount);
+
+        var pdf = new MemoryStream();
+        report.Export(new C1PdfFilter { Stream = pdf });
+        var parser = new PdfParser();
+        parser.Parse(new MemoryStream(pdf.ToArray()));
+        Assert.Equal(2, parser.Pages.Count);
+        string first = PageText(parser.Pages[0]), second = PageText(parser.Pages[1]);
+
+        Assert.StartsWith("Sales by category", first);
+        Assert.StartsWith("Sales by category", second);
+        // Beverages are rows 1, 4, 7, 10: 10 + 40 + 70 + 100.
+        Assert.Contains("Total Beverages: 4 items, sum 220", first);
+        Assert.Contains("Total Condiments: 4 items, sum 260", first);
+        Assert.Contains("Total Produce: 4 items, sum 300", second);
+        Assert.EndsWith("Page 1 of 2", first);
+        Assert.EndsWith("Page 2 of 2", second);
+    }
+
+    [Fact]
+    public void Render_GroupHeaderWithPageBreakBefore_StartsEachCategoryOnAPage()
+    {
+        // A section's forced break (SectionBrick.VBuildBreaks) is the render object's LayoutBreak.
+        C1FlexReport report = LoadSales();
+        report.Groups[0].SectionHeader.ForcePageBreak = C1.Win.Document.LayoutBreak.PageBefore;
+        report.Render();
+        Assert.Equal(3, report.PageCount);
+    }
+
+    [Fact]
+    public void Render_ExpressionThatFails_IsReportedThroughReportErrorWithItsText()
+    {
+        C1FlexReport report = LoadSales();
+        ((TextField)report.Fields["ProductAmount"]).Text = "=Amount * Product";
+        var messages = new System.Collections.Generic.List<string>();
+        report.ReportError += (sender, e) => { messages.Add(e.Exception.Message); e.Handled = true; };
+        report.Render();
+
+        Assert.Equal(2, report.PageCount);
+        Assert.Equal(12, messages.Count);
+        Assert.StartsWith("Exception while evaluating expression 'Amount * Product'", messages[0]);
+    }
+}
