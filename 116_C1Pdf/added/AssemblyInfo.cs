@@ -8,3 +8,4 @@ using System.Runtime.CompilerServices;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("Document.Tests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("FlexReportExample")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("FlexReport.Tests")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("OblaRexExample")]

@@ -280,14 +280,14 @@ namespace C1.Win.OblaRex
       switch (crLineStyle)
       {
         case RdmCrLineStyleEnum.crLineStyleDash:
-          return C1.Win.C1Document.DashStyle.Dot;
+          return C1.Win.C1Document.DashStyle.Dash;
         case RdmCrLineStyleEnum.crLineStyleDot:
-          return C1.Win.C1Document.DashStyle.DashDot;
+          return C1.Win.C1Document.DashStyle.Dot;
         case RdmCrLineStyleEnum.crLineStyleSingle:
         case RdmCrLineStyleEnum.crLineStyleDouble:
-          return C1.Win.C1Document.DashStyle.Dash;
-        case RdmCrLineStyleEnum.crLineStyleNoLine:
           return C1.Win.C1Document.DashStyle.Solid;
+        case RdmCrLineStyleEnum.crLineStyleNoLine:
+          return C1.Win.C1Document.DashStyle.None;
         default:
           return C1.Win.C1Document.DashStyle.Solid;// it is actually None
       }
