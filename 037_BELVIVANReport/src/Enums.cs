@@ -62,6 +62,9 @@ namespace BELVIVAN.Report
 		Down = 0,
 		Across = 1,
 		Labels = 2,
+		// The name Section.cs and FlexReport.3.cs write for the report's default column order (columns filled down), as
+		// 090 and 126 test Down at the same places.
+		None = Down,
 	}
 
 	public enum DataProvider
@@ -139,6 +142,9 @@ namespace BELVIVAN.Report
 		Access = 1,
 		// The name the sub-section brick writes for Access: a growing field moves only the fields it overlaps across (as 090 reads it).
 		None = Access,
+		// The name the sub-section's grow/shrink test writes for C1Report: every field above a growing field's left
+		// edge counts, not only those it overlaps across.
+		ThreePassAlgorithm = C1Report,
 	}
 
 	public enum HdrFtrEnum

@@ -16,7 +16,7 @@ namespace BELVIVAN.Report
     /// <summary>
     /// Base class for report fields (Label, Field, etc.).
     /// </summary>
-    public abstract class FieldBase : VisualReportObject, ICloneable
+    public abstract partial class FieldBase : VisualReportObject, ICloneable
     {
         private FlexReport _report;
         internal SectionTypeEnum _section = SectionTypeEnum.Undefined;

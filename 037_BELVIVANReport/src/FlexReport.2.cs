@@ -866,7 +866,9 @@ namespace BELVIVAN.Report
             }
             _cancel = false;
 
-            _measureGraphics = BELVIVAN.Document.GraphicsHolder.FromDevice(s_MeasurementDevice, s_MeasurementPrinterName, out RenderDocument.MeasurementDevice, out RenderDocument.MeasurementPrinterName);
+            _measureGraphics = BELVIVAN.Document.GraphicsHolder.FromDevice(s_MeasurementDevice, s_MeasurementPrinterName, out var measurementDevice, out var measurementPrinterName);
+            RenderDocument.MeasurementDevice = measurementDevice;
+            RenderDocument.MeasurementPrinterName = measurementPrinterName;
 
             _measureContext = new BELVIVAN.Document.Util.C1DXTextMeasurementContext();
 

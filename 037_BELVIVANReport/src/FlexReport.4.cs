@@ -460,7 +460,7 @@ namespace BELVIVAN.Report
 			LicenseData<C1SEProduct> licData = GcLicenseManager<C1SEProduct>.DesignTimeLicense;
 			bool checkBuild = false;
 			Assembly asm = Assembly.GetExecutingAssembly();
-			if (!string.IsNullOrEmpty(licData.Edition) && licData.State == ActivationState.Valid)
+			if (!string.IsNullOrEmpty(licData.Edition) && licData.State == ActivationState.ProductActivated)
 			{
 				string edition = licData.Edition;
 				int licYear;
@@ -954,7 +954,7 @@ namespace BELVIVAN.Report
 					List<ReportParameter> depList = rp.GetDependentParameters();
 					if (depList.Count > 0)
 					{
-						ReportParameter depInvalid = null;
+						ParameterValidationError depInvalid = null;
 
 						foreach (ReportParameter drp in depList)
 						{

@@ -226,7 +226,7 @@ namespace BELVIVAN.Report
                 if (_owner != null)
                     return _owner.RightToLeft;
 
-                return C1DocumentSource.DefaultRightToLeft;
+                return FlexReport.DefaultRightToLeft;
             }
         }
 
@@ -355,7 +355,9 @@ namespace BELVIVAN.Report
                     ExportProvider.PngExportProvider,
                     ExportProvider.JpegExportProvider,
                     ExportProvider.GifExportProvider,
+#if REPORT_CSV_EXPORT // the CSV filter: the document engine (075) builds none (its ExportProvider leaves CsvExportProvider out)
                     ExportProvider.CsvExportProvider,
+#endif
                 };
             }
         }

@@ -407,7 +407,7 @@ namespace BELVIVAN.Report
         public FlexReport()
         {
             // License validation decides whether a nag watermark is drawn on rendered pages.
-            var vld = C1.Util.Licensing.LicenseHelper.Validate(typeof(BELVIVAN.Report.FlexReport), this);
+            var vld = C1.Util.Licensing.ProviderInfo.Validate(typeof(BELVIVAN.Report.FlexReport), this);
             this.AddNagWatermark = vld.ShouldNag;
         }
 

@@ -9,7 +9,7 @@ namespace BELVIVAN.Report
     /// <summary>
     /// Represents an object that holds the font stored in the document.
     /// </summary>
-    public class FontHolder : IC1Serializable, INotifyPropertyChanged
+    public partial class FontHolder : IC1Serializable, INotifyPropertyChanged
     {
         const string c_DefName = "Arial";
         const float c_DefSize = 9.0f;

@@ -164,7 +164,7 @@ namespace BELVIVAN.Report
     /// to provide a uniform access to the bottom group list as well as
     /// intermediates groups.
     /// </summary>
-    class BookmarkList : List<int>, IGroupNodeList
+    partial class BookmarkList : List<int>, IGroupNodeList
     {
         /// <summary>
         /// Record positions of one leaf group, in the order they were added.

@@ -6,7 +6,7 @@ namespace BELVIVAN.Report
 	/// Records and nodes are counted separately: GetRecordCount, GetFirstRecord and GetLastRecord
 	/// describe data records, while Count bounds the index passed to GetNode.
 	/// </summary>
-	internal interface IGroupNodeList
+	internal partial interface IGroupNodeList
 	{
 		int GetRecordCount();
 		int GetFirstRecord();

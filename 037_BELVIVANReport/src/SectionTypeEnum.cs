@@ -24,6 +24,8 @@ namespace BELVIVAN.Report {
 		GroupFooter4,
 		// The first group section: section types from here on are group headers and footers (FlexReport.6.cs).
 		Group = GroupHeader1,
+		// The name the aggregates write (field.Section == FieldSections.Details, ScriptEngine2.cs).
+		Details = Detail,
 	}
 
 }

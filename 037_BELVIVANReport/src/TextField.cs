@@ -196,7 +196,7 @@ namespace BELVIVAN.Report
                 ParentReport.MasterReport.AddSecondPassRenderer(new SecondPassRenderer
                 {
                     Expression = _text.CompiledExpression,
-                    RenderFragment =  brick.RenderFragment,
+                    RenderFragment =  (RenderValueFragment)brick.RenderFragment,
                     TagsString = tags,
                 });
 

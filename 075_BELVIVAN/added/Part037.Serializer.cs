@@ -25,6 +25,25 @@ namespace BELVIVAN.Document.Serialization
             WriteCollection(name, v, canBeReferenced, false, false, true);
         }
 
+        /// <summary>
+        /// The object call by the other edition's names (037's shape and outline label): canUseRef is canBeReferenced.
+        /// An object that cannot be serialized throws, as the short forms above do.
+        /// </summary>
+        public void WriteObject(string name, object v, bool canUseRef = false, bool writeType = false)
+        {
+            WriteObject(name, v, canUseRef, writeType, true);
+        }
+
+        /// <summary>
+        /// The collection call by the other edition's names (037's subreport parameter values). This writer keeps no
+        /// check against an object that holds itself, so disableRecursionCheck changes nothing; the items are written
+        /// with their types.
+        /// </summary>
+        public void WriteCollection(string name, ICollection v, bool canBeReferenced = false, bool disableRecursionCheck = false)
+        {
+            WriteCollection(name, v, canBeReferenced, false, false, true);
+        }
+
         public void WriteDictionary(string name, IDictionary v)
         {
             WriteDictionary(name, v, false, C1TypeNameEncodingMode.None, false, C1TypeNameEncodingMode.FullName, true);

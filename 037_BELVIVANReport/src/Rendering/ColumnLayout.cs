@@ -7,6 +7,10 @@ namespace BELVIVAN.Report.Rendering
 		/// </summary>
 		None,
 		Down,
-		Across
+		Across,
+		// The names Section.cs writes for a section in columns: down the columns under the report's default order
+		// (ColumnLayoutEnum.None, that is Down), across under Across and Labels (090's Section lays Labels down).
+		HeaderAndFooterOnly = Down,
+		AllSections = Across,
 	}
 }

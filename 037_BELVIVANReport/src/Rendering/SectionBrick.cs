@@ -132,7 +132,7 @@ namespace BELVIVAN.Report.Rendering
         {
             // A forced break is added before the sub-sections so it comes ahead of any breaks they
             // add.
-            if (ForcePageBreak != BreakType.None)
+            if (ForcePageBreak != ForcePageBreakEnum.None)
                 breaks.AddForcePageBreak(ForcePageBreak, topParentHeight, offset,
                     parentTopBound, parentBottomBound, Height);
 

@@ -86,7 +86,7 @@ namespace BELVIVAN.Report.Rendering
         }
         text.BuildTextLayout(context, layout, w, h, null, false);
         layout.MeasureAutoSize();
-        text.VerticalLines = ((layout.LinesFlowDirection & FlowDirections.RightToLeft) == 0);
+        text.VerticalLines = ((layout.LinesFlowDirection & FlowDirections.OnVerticalAxis) == 0);
 
         // Each side needs at least MinOrphanLines lines. Example: with MinOrphanLines set to 2,
         // fewer than 4 lines means the text cannot be split.

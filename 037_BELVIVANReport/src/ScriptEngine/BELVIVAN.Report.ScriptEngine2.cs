@@ -487,7 +487,7 @@ return value2;
 
 public void ParseGlobalScripts()
 {
-ParseStatement(new Script(Report.GlobalScripts, "Report.GlobalScripts", checkParseOption: true));
+ParseStatement(new Script(Report.GlobalScripts, "Report.GlobalScripts", isGlobal: true));
 }
 }
 
@@ -945,7 +945,7 @@ while (!dataHandler.EOF())
 ResetDetailsReportFields(context);
 // Conversion uses the invariant culture here, while the min, max and two-expression paths use the
 // report culture. Values that fail to convert are skipped and do not count.
-if (ProcessRecord(filterExpression) && ScriptEngine.TryToDbl(aggregateExpression.Evaluate(), CultureInfo.InvariantCulture, asDate: false, out var num))
+if (ProcessRecord(filterExpression) && ScriptEngine.TryToDbl(aggregateExpression.Evaluate(), CultureInfo.InvariantCulture, nullAsZero: false, out var num))
 {
 count++;
 sum += num;
@@ -969,9 +969,9 @@ ResetDetailsReportFields(context);
 if (ProcessRecord(filterExpression))
 {
 double value;
-bool flag = ScriptEngine.TryToDbl(aggregateXExpression.Evaluate(), context.Culture, asDate: false, out value);
+bool flag = ScriptEngine.TryToDbl(aggregateXExpression.Evaluate(), context.Culture, nullAsZero: false, out value);
 double value2;
-bool flag2 = ScriptEngine.TryToDbl(aggregateYExpression.Evaluate(), context.Culture, asDate: false, out value2);
+bool flag2 = ScriptEngine.TryToDbl(aggregateYExpression.Evaluate(), context.Culture, nullAsZero: false, out value2);
 if (flag && flag2)
 {
 list.Add(value);
@@ -1079,7 +1079,7 @@ dateTime = (DateTime)obj;
 }
 flag2 = true;
 }
-else if (ScriptEngine.TryToDbl(obj, context.Culture, asDate: false, out var value))
+else if (ScriptEngine.TryToDbl(obj, context.Culture, nullAsZero: false, out var value))
 {
 if (value < num)
 {
@@ -1148,7 +1148,7 @@ dateTime = (DateTime)obj;
 }
 flag2 = true;
 }
-else if (ScriptEngine.TryToDbl(obj, context.Culture, asDate: false, out var value))
+else if (ScriptEngine.TryToDbl(obj, context.Culture, nullAsZero: false, out var value))
 {
 if (value > num)
 {

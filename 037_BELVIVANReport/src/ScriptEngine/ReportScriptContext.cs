@@ -162,7 +162,7 @@ namespace BELVIVAN.Report.ScriptEngine
 		}
 	}
 
-	internal abstract class GroupPageValueWrapperBase : IReadonlyScriptValue, ITwoPassIdentifier
+	internal abstract partial class GroupPageValueWrapperBase : IReadonlyScriptValue, ITwoPassIdentifier
 	{
 		private FlexReport _report;
 

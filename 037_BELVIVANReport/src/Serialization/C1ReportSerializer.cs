@@ -84,12 +84,16 @@ namespace BELVIVAN.Report.Serialization
 			s_Aliases.RegisterTypeAlias(typeof(ReportLinkTargetUrl), "ReportLinkTargetUrl", 42);
 			s_Aliases.RegisterTypeAlias(typeof(ParagraphText), "ParagraphText", 43);
 			s_Aliases.RegisterTypeAlias(typeof(RtfField), "RtfField", 37);
+#if REPORT_CHART // the chart fields' types: with -p:ReportChartTrial037=true
 			s_Aliases.RegisterTypeAlias(typeof(FlexChartField), "FlexChartField", 44);
 			s_Aliases.RegisterTypeAlias(typeof(BELVIVAN.Report.Chart.Series), "FlexChartSeries", 45);
 			s_Aliases.RegisterTypeAlias(typeof(BELVIVAN.Report.Chart.DataGroup), "FlexChartDataGroup", 46);
+#endif
 			s_Aliases.RegisterTypeAlias(typeof(ReportLinkTargetScript), "ReportLinkTargetScript", 47);
 			s_Aliases.RegisterTypeAlias(typeof(SortDirection), "SortDirection", 48);
+#if REPORT_CHART
 			s_Aliases.RegisterTypeAlias(typeof(BELVIVAN.Report.Chart.TrendLine), "FlexChartTrendLine", 49);
+#endif
 			s_Aliases.RegisterTypeAlias(typeof(BELVIVAN.Document.PolygonShape), "Polygon", 50);
 		}
 

@@ -14,7 +14,10 @@ namespace BELVIVAN.Document
         Dash,
         Dot,
         DashDot,
-        DashDotDot
+        DashDotDot,
+        // The name of a solid line in the legacy custom fields the WPF report engine (037) imports (TextField reads
+        // their rounded corners with it).
+        NoDash = Solid,
     }
 
     [EditorBrowsable(EditorBrowsableState.Never)]

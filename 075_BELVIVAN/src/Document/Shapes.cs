@@ -9,6 +9,8 @@ namespace BELVIVAN.Document
         Horizontal, VerticalRightToLeft, VerticalLeftToRight,
         // The names the WPF report engine (037) writes for the horizontal mode (left to right, lines top to bottom).
         Default = Horizontal, LeftToRight = Horizontal, LeftToRightTopToBottom = Horizontal,
+        // The name 037's text brick writes for the vertical mode of East Asian text (columns right to left), as 095's TopToBottom.
+        RightToLeftTopToBottom = VerticalRightToLeft,
     }
 
     public enum ShapeType
