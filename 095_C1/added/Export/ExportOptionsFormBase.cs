@@ -81,6 +81,7 @@ namespace C1.Win.Document.Export
         public virtual void Init()
         {
             m_btnOutputRange.Enabled = CanSetOutputRange();
+            m_btnDocumentInfo.Enabled = CanSetDocumentInfo();
             m_chkPreview.Enabled = _exporter != null && _exporter.CanShowPreview;
             if (!m_chkPreview.Enabled)
                 m_chkPreview.Checked = false;
@@ -90,6 +91,12 @@ namespace C1.Win.Document.Export
         protected virtual bool CanExportRange(OutputRangeType rangeType)
         {
             return _exporter != null && _exporter.CanExportRange(rangeType);
+        }
+
+        /// <summary>Whether the document info can be set (the SSRS PDF form refuses it for server-side output).</summary>
+        protected virtual bool CanSetDocumentInfo()
+        {
+            return true;
         }
 
         /// <summary>Whether a range of pages can be chosen: the document has more than one page and the filter exports a page range.</summary>

@@ -21,7 +21,7 @@ namespace C1.Win.Document
 	[C1Description("C1SSRSDocumentSource", "Represents a document source to access an SSRS report.")]
 	[Designer("C1.Win.Design.C1ComponentDesigner, C1.Win.Design.6, Version=6.0.20223.584")]
 	[ToolboxBitmap(typeof(C1SSRSDocumentSource), "C1SSRSDocumentSource.png")]
-	public class C1SSRSDocumentSource : C1DocumentSource
+	public partial class C1SSRSDocumentSource : C1DocumentSource
 	{
 		#region nested types
 

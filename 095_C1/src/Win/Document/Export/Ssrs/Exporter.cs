@@ -7,7 +7,7 @@ namespace C1.Win.Document.Export.Ssrs
     /// <summary>
     /// Exporting filter used by <see cref="C1SSRSDocumentSource"/>.
     /// </summary>
-    public abstract class Exporter : ExportFilter
+    public abstract partial class Exporter : ExportFilter
     {
         protected abstract string GetDevInfo();
         protected abstract string GetFormat();
