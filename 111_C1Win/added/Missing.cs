@@ -305,8 +305,3 @@ namespace C1.Util.Win
     internal enum TOOLBAR { TS_NORMAL = 1, TS_HOT = 2, TS_PRESSED = 3, TS_DISABLED = 4, TS_CHECKED = 5, TS_HOTCHECKED = 6 }
 }
 
-namespace C1.Util.Win
-{
-    /// <summary>Visual-styles class names (XPTheme opens theme data by the member's name).</summary>
-    internal enum CLASSES { BUTTON, COMBOBOX, EDIT, TOOLBAR }
-}

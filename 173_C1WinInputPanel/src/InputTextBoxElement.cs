@@ -197,7 +197,7 @@ namespace C1.Win.InputPanel
 				if (AutoSize)
 				{
 					Style style = RenderStyle;
-					Rectangle r = Rectangle.Empty;
+					Rectangle r = System.Drawing.Rectangle.Empty;
 					r.Size = Measure(style, g, _measuringString, -1);
 					r = style.Inflate(r);
 					SetSize(r.Size);

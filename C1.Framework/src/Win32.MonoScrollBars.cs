@@ -139,7 +139,7 @@ namespace C1.Util.Win
             private Rectangle BarBounds(uint nBar)
             {
                 if (!_shown[nBar])
-                    return Rectangle.Empty;
+                    return System.Drawing.Rectangle.Empty;
                 Rectangle c = ClientInWindow;
                 return nBar == SB_VERT ? new Rectangle(c.Right, c.Top, BarWidth, c.Height) : new Rectangle(c.Left, c.Bottom, c.Width, BarHeight);
             }

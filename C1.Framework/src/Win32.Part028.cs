@@ -51,8 +51,8 @@ namespace C1.Util.Win
             public int Width => right - left;
             public int Height => bottom - top;
             public void Offset(int x, int y) { left += x; right += x; top += y; bottom += y; }
-            public static explicit operator RECT(Rectangle r) => new RECT { left = r.Left, top = r.Top, right = r.Right, bottom = r.Bottom };
-            public static explicit operator Rectangle(RECT r) => Rectangle.FromLTRB(r.left, r.top, r.right, r.bottom);
+            public static implicit operator RECT(Rectangle r) => new RECT { left = r.Left, top = r.Top, right = r.Right, bottom = r.Bottom };
+            public static explicit operator System.Drawing.Rectangle(RECT r) => System.Drawing.Rectangle.FromLTRB(r.left, r.top, r.right, r.bottom);
         }
 
         public partial struct POINT

@@ -214,7 +214,7 @@ namespace C1.Util.Win
 
         public partial struct RECT
         {
-            public Rectangle ToRectangle() => Rectangle.FromLTRB(left, top, right, bottom);
+            public System.Drawing.Rectangle ToRectangle() => System.Drawing.Rectangle.FromLTRB(left, top, right, bottom);
         }
 
         [DllImport("user32.dll")]

@@ -130,7 +130,7 @@ namespace C1.Util.Win
             Control c = Control.FromHandle(hWnd);
             if (c == null)
                 return 0;
-            Rectangle r = Rectangle.FromLTRB(scroll.left, scroll.top, scroll.right, scroll.bottom);
+            System.Drawing.Rectangle r = System.Drawing.Rectangle.FromLTRB(scroll.left, scroll.top, scroll.right, scroll.bottom);
             if ((flags & SW_SCROLLCHILDREN) != 0)
                 foreach (Control child in c.Controls)
                     if (r.IntersectsWith(child.Bounds))

@@ -331,7 +331,7 @@ namespace C1.Util.Win
             if (!IsMono)
                 return NativeIntersectClipRect(hdc, left, top, right, bottom);
             MonoDC dc = MonoState(hdc);
-            var rect = Rectangle.FromLTRB(left - dc.Origin.X, top - dc.Origin.Y, right - dc.Origin.X, bottom - dc.Origin.Y);
+            var rect = System.Drawing.Rectangle.FromLTRB(left - dc.Origin.X, top - dc.Origin.Y, right - dc.Origin.X, bottom - dc.Origin.Y);
             if (dc.Clip == null)
                 dc.Clip = new Region(rect);
             else
@@ -362,7 +362,7 @@ namespace C1.Util.Win
             if (!IsMono)
                 return NativeCreateRectRgn(left, top, right, bottom);
             IntPtr h = new IntPtr(System.Threading.Interlocked.Increment(ref s_monoRegionId));
-            s_monoRegions[h] = new Region(Rectangle.FromLTRB(left, top, right, bottom));
+            s_monoRegions[h] = new Region(System.Drawing.Rectangle.FromLTRB(left, top, right, bottom));
             return h;
         }
 

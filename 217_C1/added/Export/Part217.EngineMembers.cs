@@ -1,7 +1,7 @@
 // Engine members the library's own exporters (src/FenleVel/Export: Exporter, ExportUtil, EmfExporter, ImageExporter)
 // call and the engine (204's, read under this namespace) lacks (issue 22), written from those callers: whether the
-// process has a user to show forms to, whether a page has been laid out, a page as a metafile, rounding, the metafile
-// conversions and writes of the EMF exporter.
+// process has a user to show forms to, whether a page has been laid out, a page as a metafile, rounding (the metafile
+// conversions and writes of the EMF exporter are 217's own GraphicsUtils', src/FenleVel).
 using System;
 using System.Drawing;
 using System.Drawing.Imaging;
@@ -107,84 +107,16 @@ namespace C1.FenleVel
 			return (int)Math.Round(value, MidpointRounding.AwayFromZero);
 		}
 
+		/// <summary><paramref name="value"/> rounded to the nearest whole number (halves away from zero).</summary>
+		public static int Round(double value)
+		{
+			return (int)Math.Round(value, MidpointRounding.AwayFromZero);
+		}
+
 		/// <summary>Writes <paramref name="value"/> to <paramref name="stream"/> as four bytes, low byte first.</summary>
 		public static void WriteInt(Stream stream, int value)
 		{
 			stream.Write(BitConverter.IsLittleEndian ? BitConverter.GetBytes(value) : new[] { (byte)value, (byte)(value >> 8), (byte)(value >> 16), (byte)(value >> 24) }, 0, 4);
-		}
-	}
-
-	public static partial class GraphicsUtils
-	{
-		/// <summary>
-		/// <paramref name="metafile"/> recorded again as a plain EMF (no EMF+ records), against
-		/// <paramref name="referenceGraphics"/>'s device (the screen's when null).
-		/// </summary>
-		public static Metafile ConvertToEmf(Metafile metafile, Graphics referenceGraphics)
-		{
-			Bitmap reference = null;
-			Graphics own = null;
-			if (referenceGraphics == null)
-			{
-				reference = new Bitmap(1, 1);
-				own = referenceGraphics = Graphics.FromImage(reference);
-			}
-			try
-			{
-				MetafileHeader header = metafile.GetMetafileHeader();
-				IntPtr hdc = referenceGraphics.GetHdc();
-				Metafile result;
-				try
-				{
-					result = new Metafile(hdc, header.Bounds, MetafileFrameUnit.Pixel, EmfType.EmfOnly);
-				}
-				finally
-				{
-					referenceGraphics.ReleaseHdc(hdc);
-				}
-				using (Graphics g = Graphics.FromImage(result))
-					g.DrawImage(metafile, header.Bounds);
-				return result;
-			}
-			finally
-			{
-				if (own != null)
-					own.Dispose();
-				if (reference != null)
-					reference.Dispose();
-			}
-		}
-
-		/// <summary>The bytes of <paramref name="metafile"/> as an EMF file holds them (the metafile can't be drawn after).</summary>
-		public static byte[] WriteMetafileToMemory(Metafile metafile)
-		{
-			IntPtr handle = metafile.GetHenhmetafile();
-			try
-			{
-				uint size = NativeMethods.GetEnhMetaFileBits(handle, 0, null);
-				byte[] bytes = new byte[size];
-				NativeMethods.GetEnhMetaFileBits(handle, size, bytes);
-				return bytes;
-			}
-			finally
-			{
-				NativeMethods.DeleteEnhMetaFile(handle);
-			}
-		}
-
-		/// <summary>Writes <paramref name="metafile"/> to the EMF file <paramref name="fileName"/>.</summary>
-		public static void WriteMetafileToFile(Metafile metafile, string fileName)
-		{
-			File.WriteAllBytes(fileName, WriteMetafileToMemory(metafile));
-		}
-
-		private static class NativeMethods
-		{
-			[DllImport("gdi32.dll")]
-			internal static extern uint GetEnhMetaFileBits(IntPtr hemf, uint cbBuffer, [Out] byte[] lpbBuffer);
-
-			[DllImport("gdi32.dll")]
-			internal static extern bool DeleteEnhMetaFile(IntPtr hemf);
 		}
 	}
 }

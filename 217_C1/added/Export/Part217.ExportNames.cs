@@ -68,22 +68,45 @@ namespace C1.FenleVel
 	}
 
 	/// <summary>
-	/// What an exporter reads from a page's metafile besides its drawing (the comment records the engine writes): this
-	/// engine writes no comment records into its page metafiles, so it holds nothing.
+	/// What an exporter reads from a page's metafile besides its drawing (the comment record the engine writes): the
+	/// size of the page and the resolution of the device it was drawn against.
 	/// </summary>
 	public class C1MetafileInfo
 	{
+		/// <summary>The information of a page <paramref name="widthMm"/> by <paramref name="heightMm"/> millimetres drawn
+		/// against a device of <paramref name="dpiX"/> by <paramref name="dpiY"/> dots per inch.</summary>
+		public C1MetafileInfo(float widthMm, float heightMm, float dpiX, float dpiY)
+		{
+			WidthMm = widthMm;
+			HeightMm = heightMm;
+			DpiX = dpiX;
+			DpiY = dpiY;
+		}
+
+		public float WidthMm { get; private set; }
+		public float HeightMm { get; private set; }
+		public float DpiX { get; private set; }
+		public float DpiY { get; private set; }
+		/// <summary>The page's width in points (72 to the inch).</summary>
+		public float WidthPoints { get { return (float)(WidthMm / 25.4 * 72); } }
+		/// <summary>The page's height in points (72 to the inch).</summary>
+		public float HeightPoints { get { return (float)(HeightMm / 25.4 * 72); } }
+		/// <summary>Whether the page was drawn against a printer (else the screen).</summary>
+		public bool IsPrinter { get; set; }
 	}
 
 	/// <summary>Reads the information of a page's metafile.</summary>
 	public class C1MetafileInfoReader : IDisposable
 	{
-		/// <summary>The information of <paramref name="metafile"/> (never null).</summary>
+		/// <summary>
+		/// The information of <paramref name="metafile"/>, or null where it holds none: this engine writes no comment
+		/// records into its page metafiles, so no metafile is read as the engine's.
+		/// </summary>
 		public C1MetafileInfo ReadMetafileInfo(Metafile metafile)
 		{
 			if (metafile == null)
 				throw new ArgumentNullException("metafile");
-			return new C1MetafileInfo();
+			return null;
 		}
 
 		public void Dispose()

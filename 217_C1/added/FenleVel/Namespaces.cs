@@ -7,3 +7,9 @@ namespace C1.FenleVel.Localization
 namespace C1.FenleVel.Properties
 {
 }
+
+// The older PDF library's namespace the input-tag and warning forms (src/FenleVel/Forms) import; they use none of its
+// classes (the PDF library of this build is 116's C1.Pdf).
+namespace C1.C1Pdf
+{
+}

@@ -18,9 +18,8 @@ namespace C1.FenleVel
 {
     // What the preview pane (026) calls on the engine and the built engine lacks (issue 22), written from its callers:
     // a document made with a module's information, loading a saved document (the engine reads none), an outline node's
-    // link target and the page a link target leads to, and the input-form classes the pane's events name (this engine
-    // lays out no input fields: src's RenderInputBase/InputAction/ActionHandlerBase need the full engine's serialization
-    // and PDF acrofields, so only the names the pane's event arguments carry are here).
+    // link target and the page a link target leads to (the input-form classes the pane's events name are declared in
+    // InputDeclarations.cs).
 
     public partial class C1PrintDocument
     {
@@ -118,38 +117,5 @@ namespace C1.FenleVel
                 return ((C1PrintDocument)document).Pages.Count;
             return 0;
         }
-    }
-
-    /// <summary>The base of the input fields a document's user acts on (this engine lays out none).</summary>
-    public abstract class RenderInputBase : RenderObject
-    {
-    }
-
-    /// <summary>The fragment of an input field on a page.</summary>
-    public abstract class RenderInputFragment : RenderFragment
-    {
-        protected RenderInputFragment(RenderInputBase renderObject)
-            : base(renderObject)
-        {
-        }
-    }
-
-    /// <summary>What a user action on an input field does.</summary>
-    public class InputAction
-    {
-        public InputAction(UserActionEnum userAction, ActionHandlerBase actionHandler)
-        {
-            UserAction = userAction;
-            ActionHandler = actionHandler;
-        }
-
-        public UserActionEnum UserAction { get; private set; }
-
-        public ActionHandlerBase ActionHandler { get; private set; }
-    }
-
-    /// <summary>The base of the handlers of input actions.</summary>
-    public abstract class ActionHandlerBase
-    {
     }
 }

@@ -21,7 +21,7 @@ namespace C1.FenleVel
     /// The class provides a set of static metods and constants for work with graphic.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public static class GraphicsUtils
+    public static partial class GraphicsUtils
     {
         #region Fields
 

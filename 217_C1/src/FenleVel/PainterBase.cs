@@ -1,7 +1,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using GraphicsUtils;
+using static C1.FenleVel.GraphicsUtils;
 using C1.Util.Win;
 
 namespace C1.FenleVel

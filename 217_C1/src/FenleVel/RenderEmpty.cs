@@ -14,7 +14,7 @@ namespace C1.FenleVel
 		/// <summary>
 		/// Initializes a new instance of the <see cref="T:C1.FenleVel.RenderEmpty"/> class.
 		/// </summary>
-		public RenderEmpty() : this(null) { }
+		public RenderEmpty() : this((C1PrintDocument)null) { }
 
 		/// <param name="width">Width</param>
 		/// <param name="height">Height</param>
@@ -24,7 +24,7 @@ namespace C1.FenleVel
 		/// an empty <see cref="RenderObject"/> with specified <see cref="Unit">width and height</see>.</para>
 		/// </remarks>
 		public RenderEmpty(Unit width, Unit height)
-			: this(null)
+			: this((C1PrintDocument)null)
 		{
 			// Width and Height default to Unit.Empty, so an explicit size is the only thing that
 			// makes this object take space.
@@ -39,7 +39,7 @@ namespace C1.FenleVel
 		/// an empty <see cref="RenderObject"/> with specified <see cref="Unit">height</see> and automatic width..</para>
 		/// </remarks>
 		public RenderEmpty(Unit height)
-			: this(null)
+			: this((C1PrintDocument)null)
 		{
 			Height = height;
 		}
@@ -50,7 +50,7 @@ namespace C1.FenleVel
 		{ }
 
 		/// <param name="brk">BreakEnum defining behavior of the <see cref="RenderEmpty"/> object as a breaking element in documents.</param>
-		public RenderEmpty(BreakEnum brk) : this(null)
+		public RenderEmpty(BreakEnum brk) : this((C1PrintDocument)null)
 		{
 			// The break is set after the element, so the object's only effect is the break at its
 			// position.

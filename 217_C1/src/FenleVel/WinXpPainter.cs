@@ -2,7 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using C1.Util.Win;
-using GraphicsUtils;
+using static C1.FenleVel.GraphicsUtils;
 
 namespace C1.FenleVel
 {
