@@ -152,8 +152,11 @@ namespace C1.Win.DxToolkit
             var content = _content;
             if (content != null && content.IsVisible)
             {
-                float cw = autoWidth || _alignH != DxAlignment.Spread ? 0f : Math.Max(0f, width - padL - padR);
-                float ch = autoHeight || _alignV != DxAlignment.Spread ? 0f : Math.Max(0f, height - padT - padB);
+                // As the toolkit's panels do: a spread content fills the space, a content with a target size takes
+                // it, and the rest is measured (0).
+                float cw = !autoWidth && _alignH == DxAlignment.Spread ? Math.Max(0f, width - padL - padR) : content.AutoWidth ? 0f : content.TargetWidth * k;
+                float ch = !autoHeight && _alignV == DxAlignment.Spread ? Math.Max(0f, height - padT - padB) : content.AutoHeight ? 0f : content.TargetHeight * k;
+                content.AutoSized = cw == 0f || ch == 0f;
                 content.Layout(ref cw, ref ch, k);
                 if (autoWidth)
                     width = cw + padL + padR;

@@ -42,13 +42,13 @@ namespace C1.Win.DxToolkit
         /// <summary>
         /// Changes made between BeginUpdate and EndUpdate reach the host as one notice (see DxStyleSet).
         /// </summary>
-        protected void BeginUpdate()
+        protected internal void BeginUpdate()
         {
             if (_styleSet != null)
                 _styleSet.BeginUpdate();
         }
 
-        protected void EndUpdate()
+        protected internal void EndUpdate()
         {
             if (_styleSet != null)
                 _styleSet.EndUpdate();

@@ -40,7 +40,7 @@ namespace C1.Util.DX.DirectWrite
         }
     }
 
-    public class TextFormat : ComObject
+    public partial class TextFormat : ComObject
     {
         TextFormat(SD.Font font) { Font = font; }
 
@@ -86,7 +86,7 @@ namespace C1.Util.DX.DirectWrite
         internal string Text { get; }
         internal TextFormat Format { get; }
         internal float MaxWidth { get; }
-        internal float MaxHeight { get; }
+        internal float MaxHeight { get; private set; }
 
         public TextMetrics Metrics { get; private set; }
 

@@ -923,7 +923,8 @@ namespace C1.Win.DxToolkit
 			int threadID = Thread.CurrentThread.ManagedThreadId;
 			while (!_finishThread)
 			{
-				Thread current = (Thread)Thread.VolatileRead(ref _presentThreadObj);
+				// Volatile.Read, which Thread.VolatileRead equals: Mono's JIT aborts on Thread.VolatileRead(ref object).
+				Thread current = (Thread)Volatile.Read(ref _presentThreadObj);
 				if (current == null || current.ManagedThreadId != threadID)
 				{
 					break;
@@ -2168,13 +2169,20 @@ namespace C1.Win.DxToolkit
 		#region Cursor from outside
 		/// <summary>
 		/// CURSORINFO flags equal to 1 means the cursor is showing. If the query fails, the cursor
-		/// is assumed visible.
+		/// is assumed visible; so it is where user32 has no GetCursorInfo (Mono's window system).
 		/// </summary>
 		internal static bool IsCursorVisible()
 		{
 			var ci = new CURSORINFO();
 			ci.cbSize = Marshal.SizeOf(ci);
-			return !GetCursorInfo(ref ci) || ci.flags == 1;
+			try
+			{
+				return !GetCursorInfo(ref ci) || ci.flags == 1;
+			}
+			catch (EntryPointNotFoundException)
+			{
+				return true;
+			}
 		}
 
 		internal void UpdateCursor()

@@ -10,7 +10,7 @@ namespace C1.Win.DxToolkit
     /// a star (proportional) weight, a non-negative one is a fixed size, and a missing one means
     /// auto. Indexes with no size and no visible element take no space.
     /// </summary>
-    internal class DxGridPanel : DxBasePanel
+    internal partial class DxGridPanel : DxBasePanel
     {
         // encode location keys with long to improve performance
 

@@ -1,3 +1,4 @@
+extern alias C1WinBitmap; // 232's C1.Win.Bitmap, referenced under an alias so that its namespace does not hide GDI+'s Bitmap
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -25,7 +26,7 @@ namespace C1.Win.FlexViewer
 		/// per instance.
 		/// </summary>
 		private static object _thumbImageLock = new object();
-		private C1.Win.Bitmap.C1Bitmap _thumbImage;
+		private C1WinBitmap::C1.Win.Bitmap.C1Bitmap _thumbImage;
 		private float _pageHeight;
 		private float _pageWidth;
 
@@ -78,7 +79,7 @@ namespace C1.Win.FlexViewer
 			get { return _fvp; }
 		}
 
-		internal void SetThumbImage(C1.Win.Bitmap.C1Bitmap c1bmp)
+		internal void SetThumbImage(C1WinBitmap::C1.Win.Bitmap.C1Bitmap c1bmp)
 		{
 			lock (_thumbImageLock)
 			{
@@ -263,7 +264,7 @@ namespace C1.Win.FlexViewer
 			if (!tested)
 			{
 				if (x >= 0 && x <= _pageWidth && y >= 0 && y <= _pageHeight)
-					result.PageArea = PageArea.Page;
+					result.PageArea = PageArea.PageBody;
 				else
 					result.PageArea = PageArea.None;
 			}

@@ -14,7 +14,8 @@ namespace C1.Win.FlexViewer
         internal override void CreateBody(InputComponentCollection coll)
         {
             _datePicker = new InputDatePicker();
-            _datePicker.StandardFormat = InputDateFormat.ShortDate;
+            // This edition's input components take a .NET format string (no StandardFormat).
+            _datePicker.Format = "d";
             _datePicker.ChangeCommitted += new EventHandler((sender, e) => OnValueChanged());
             coll.Add(_datePicker);
         }

@@ -12,14 +12,15 @@ namespace C1.Win.FlexViewer
         internal override void CreateBody(InputComponentCollection coll)
         {
             _datePicker = new InputDatePicker();
-            _datePicker.StandardFormat = InputDateFormat.ShortDate;
+            // This edition's input components take a .NET format string (no StandardFormat).
+            _datePicker.Format = "d";
             _datePicker.ChangeCommitted += new EventHandler((sender, e) => OnValueChanged());
             // BreakType.None keeps the time picker on the same row as the date picker.
             _datePicker.Break = BreakType.None;
             coll.Add(_datePicker);
 
             _timePicker = new InputTimePicker();
-            _timePicker.StandardFormat = InputTimeFormat.ShortTime;
+            _timePicker.Format = "t";
             _timePicker.ChangeCommitted += new EventHandler((sender, e) => OnValueChanged());
             coll.Add(_timePicker);
         }
@@ -41,7 +42,8 @@ namespace C1.Win.FlexViewer
             {
                 DateTime dv = (DateTime) _p.Value;
                 _datePicker.Value = dv.Date;
-                _timePicker.Value = dv.TimeOfDay;
+                // This edition's time picker holds a DateTime (its time of day is the value).
+                _timePicker.Value = dv;
                 done = true;
             }
 
@@ -63,7 +65,7 @@ namespace C1.Win.FlexViewer
             DateTime dt = _datePicker.Value.Date;
             // An empty time picker leaves the time at midnight.
             if (!_timePicker.ValueIsNull)
-                dt = dt.Add(_timePicker.Value);
+                dt = dt.Add(_timePicker.Value.TimeOfDay);
             _p.Value = dt;
         }
 

@@ -8,7 +8,8 @@ namespace C1.Win.FlexViewer
         internal override void CreateBody(InputComponentCollection coll)
         {
             _numBox = new InputNumericBox();
-            _numBox.StandardFormat = InputNumberFormat.Real;
+            // This edition's input components take a .NET format string (no StandardFormat).
+            _numBox.Format = "G";
             // Accepts the full decimal range. Write-back still converts to double.
             _numBox.Minimum = decimal.MinValue;
             _numBox.Maximum = decimal.MaxValue;

@@ -8,7 +8,8 @@ namespace C1.Win.FlexViewer
         internal override void CreateBody(InputComponentCollection coll)
         {
             _numBox = new InputNumericBox();
-            _numBox.StandardFormat = InputNumberFormat.Integer;
+            // This edition's input components take a .NET format string (no StandardFormat).
+            _numBox.Format = "0";
             // Limited to the int range because write-back converts with Convert.ToInt32.
             _numBox.Minimum = (decimal)int.MinValue;
             _numBox.Maximum = (decimal)int.MaxValue;

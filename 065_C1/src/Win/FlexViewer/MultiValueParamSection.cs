@@ -22,7 +22,7 @@ namespace C1.Win.FlexViewer
             _textBox.AcceptsReturn = true;
             _textBox.WordWrap = false;
             _textBox.TextBox.ScrollBars = ScrollBars.Vertical;
-            _textBox.VerticalAlign = InputContentAlignment.AlignMiddleLeft;
+            _textBox.VerticalAlign = InputContentAlignment.Center;
             _textBox.ChangeCommitted += new EventHandler((sender, e) => OnValueChanged());
             coll.Add(_textBox);
             UpdateFont();
@@ -222,7 +222,7 @@ namespace C1.Win.FlexViewer
                         }
                     }
                     break;
-                case ParameterType.DoublePrecision:
+                case ParameterType.Float:
                     {
                         double d;
                         if (TryStringToDouble(s, out d))

@@ -694,7 +694,7 @@ namespace C1.Win.FlexViewer
       C1DocumentTextPosition p1 = null;
       C1DocumentTextPosition p2 = null;
       if (range != null)
-        range.GetPositions(ref p1, ref p2);
+        range.GetPositions(out p1, out p2);
 
       // With no complete range, both grips are hidden by dropping their page holders.
       if (p1 == null || p2 == null)

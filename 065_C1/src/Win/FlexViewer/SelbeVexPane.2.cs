@@ -21,9 +21,6 @@ namespace C1.Win.FlexViewer
     /// Represents a control showing the preview of the associated document.
     /// </summary>
     [Designer("C1.Win.Design.C1ControlDesigner, C1.Win.Design.6, Version=6.0.20223.584")]
-    [ToolboxItem(true)]
-    [C1Description("SelbeVexPane", "Represents a control showing the preview of the associated document.")]
-    [ToolboxBitmap(typeof(SelbeVexPane), "SelbeVexPane.png")]
     public partial class SelbeVexPane : C1.Win.DxToolkit.DxControl, ISupportInitialize, INotifyPropertyChanged, IC1HighlightingManager, IC1ThemeControl
     {
         #region Export
@@ -626,7 +623,7 @@ namespace C1.Win.FlexViewer
                 StopLinkCursorMode();
             }
 
-            var busy = busyState != C1DocumentSourceBusyState.NotBusy;
+            var busy = busyState != C1DocumentSourceBusyState.Ready;
             if (Busy != busy)
                 Busy = busy;
 

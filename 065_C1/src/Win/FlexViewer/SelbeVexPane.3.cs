@@ -9,11 +9,11 @@ using C1.Util.DX;
 using C1.Win.Document;
 using C1.Win.FlexViewer.Localization;
 using C1.Win.Interop;
+using Size = System.Drawing.Size;
 using C1.Win.FlexViewer.Ribbon;
-using C1.Win.FlexViewer.Document;
 using C1.Win.FlexViewer.Toolbar;
 using System.ComponentModel.Design;
-using C1.Win.FlexViewer.Util;
+using static C1.Win.FlexViewer.Util;
 using C1.Win.Themes;
 using C1.Win.Themes.Shared;
 using C1.Win.Document.Util;
@@ -625,7 +625,7 @@ namespace C1.Win.FlexViewer
         /// converted, and inch values pass through unchanged. For example, 144 points become 2
         /// inches.
         /// </summary>
-        internal static RectF RectFFromUnits(C1Document doc, Rect rc)
+        internal static RectF RectFFromUnits(C1.Win.Document.C1Document doc, Rect rc)
         {
             double x = rc.X, y = rc.Y, w = rc.Width, h = rc.Height;
             UnitTypeEnum unit = doc.MeasurementUnits;
@@ -850,14 +850,14 @@ namespace C1.Win.FlexViewer
                     var rootGrid = (DxGridPanel)(object)RootElement.Content;
                     if (OutlinePanelVisible)
                     {
-                        if (OutlinePanelAlignment == PaneAlignment.LeftOuter)
+                        if (OutlinePanelAlignment == FlexViewerPanelAlignment.Near)
                             rootGrid.SetColumnWidth(4, value);
                         else
                             rootGrid.SetColumnWidth(8, value);
                     }
                     if (ParamPanelVisible)
                     {
-                        if (ParamPanelAlignment == PaneAlignment.LeftOuter)
+                        if (ParamPanelAlignment == FlexViewerPanelAlignment.Near)
                             rootGrid.SetColumnWidth(1, value);
                         else
                             rootGrid.SetColumnWidth(c_RParamSplitterColumn, value);

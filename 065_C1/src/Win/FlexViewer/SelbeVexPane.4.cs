@@ -348,7 +348,7 @@ namespace C1.Win.FlexViewer
 				int pagepanelIndex = _pageIndex - _viewMinPage;
 				if (pagepanelIndex < 0) return null;
 				RectF pageBounds;
-				var pe = (PageElement)_pagePanel.Elements[pagepanelIndex].Content;
+				var pe = (PageElement)((DxContentElement)_pagePanel.Elements[pagepanelIndex]).Content;
 				if (!_pagePanel.GetChildBounds(pe, false, out pageBounds))
 				{
 					return null;
@@ -519,7 +519,7 @@ namespace C1.Win.FlexViewer
 				return;
 			}
 
-			PageElement pe = (PageElement)_pagePanel.Elements[pageIndex - _viewMinPage].Content;
+			PageElement pe = (PageElement)((DxContentElement)_pagePanel.Elements[pageIndex - _viewMinPage]).Content;
 
 			RectF targetRect = target.Rect, rect;
 			var page = pe.PageHolder;
@@ -607,7 +607,7 @@ namespace C1.Win.FlexViewer
 			var sv = _pageViewer;
 			var zoom = sv.ActualZoom;
 			float newH, newV;
-			PageElement pe = (PageElement)_pagePanel.Elements[pageIndex - _viewMinPage].Content;
+			PageElement pe = (PageElement)((DxContentElement)_pagePanel.Elements[pageIndex - _viewMinPage]).Content;
 			RectF pageBounds;
 			if (!_pagePanel.GetChildBounds(pe, false, out pageBounds))
 			{

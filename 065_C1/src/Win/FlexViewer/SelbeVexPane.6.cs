@@ -833,8 +833,8 @@ namespace C1.Win.FlexViewer
             var page = _docSource.GetPage(pageIndex);
 
             var mu = page.Document.MeasurementUnits;
-            float pageCWidth = (float)Document.Unit.Convert(page.FullWidth, mu, UnitTypeEnum.World),
-                pageCHeight = (float)Document.Unit.Convert(page.FullHeight, mu, UnitTypeEnum.World),
+            float pageCWidth = (float)Document.Unit.Convert(page.FullWidth, mu, UnitTypeEnum.Dip),
+                pageCHeight = (float)Document.Unit.Convert(page.FullHeight, mu, UnitTypeEnum.Dip),
                 pageWidth = _pageWidth,
                 pageHeight = _pageHeight,
                 pageRatio = pageCWidth / pageCHeight,

@@ -449,7 +449,6 @@ namespace C1.Win.FlexViewer
 
 		#region Constant define Block
 
-		private Color _pageAreaBackColor;
 
 		/// <summary>
 		/// Gets or sets the color used to fill the area behind the document pages.
@@ -501,7 +500,6 @@ namespace C1.Win.FlexViewer
 			// with any other assignment.
 			PageAreaBackColor = def_PageAreaBackColor;
 		}
-		private Color _pageFillColor;
 
 		/// <summary>
 		/// Gets or sets the color used to fill the document pages before drawing the content.
@@ -557,7 +555,6 @@ namespace C1.Win.FlexViewer
 			PageFillColor = def_PageFillColor;
 		}
 
-		private Color _loadingPageForeColor;
 
 		/// <summary>
 		/// Gets or sets the color used to draw the message on a page which is not loaded yet.
@@ -598,7 +595,6 @@ namespace C1.Win.FlexViewer
 		{
 			LoadingPageForeColor = def_LoadingPageForeColor;
 		}
-		private Font _loadingPageFont;
 
 		/// <summary>
 		/// Specifies the font used for drawing the message on a page which is not loaded yet.
@@ -635,7 +631,6 @@ namespace C1.Win.FlexViewer
 			return _loadingPageFont ?? def_LoadingPageFont;
 		}
 
-		private Color _findMatchHighlightColor;
 
 		/// <summary>
 		/// Gets or sets the color used to highlight each find match except the active one.
@@ -679,7 +674,6 @@ namespace C1.Win.FlexViewer
 		{
 			FindMatchHighlightColor = def_FindMatchHighlightColor;
 		}
-		private Color _activeFindMatchHighlightColor;
 
 		/// <summary>
 		/// Gets or sets the color used to highlight the active find match.
@@ -723,7 +717,6 @@ namespace C1.Win.FlexViewer
 		{
 			ActiveFindMatchHighlightColor = def_ActiveFindMatchHighlightColor;
 		}
-		private Color _selectionHighlightColor;
 
 		/// <summary>
 		/// Gets or sets the color used to highlight text selection.
@@ -767,7 +760,6 @@ namespace C1.Win.FlexViewer
 		{
 			SelectionHighlightColor = def_SelectionHighlightColor;
 		}
-		private Color _touchGripBackColor;
 
 		/// <summary>
 		/// Gets or sets the color used for filling background of a grip handle for text selection with touch.
@@ -805,7 +797,6 @@ namespace C1.Win.FlexViewer
 		{
 			TouchGripBackColor = def_TouchGripBackColor;
 		}
-		private Color _touchGripBorderColor;
 
 		/// <summary>
 		/// Gets or sets the color used for drawing border of a selection grip handle.
@@ -842,7 +833,6 @@ namespace C1.Win.FlexViewer
 		{
 			TouchGripBorderColor = def_TouchGripBorderColor;
 		}
-		private Color _splitterColor;
 
 		/// <summary>
 		/// Gets or sets the color of the splitter for resizing the outline and parameter panels.
@@ -882,7 +872,6 @@ namespace C1.Win.FlexViewer
 		{
 			SplitterColor = def_SplitterColor;
 		}
-		private Color _outlineAreaBackColor;
 
 		/// <summary>
 		/// Gets or sets the background color for the outline panel. 
@@ -921,7 +910,6 @@ namespace C1.Win.FlexViewer
 		{
 			OutlineAreaBackColor = def_OutlineAreaBackColor;
 		}
-		private Color _outlineLineColor;
 
 		/// <summary>
 		/// Gets or sets the color of a vertical line drawn for child outline nodes.
@@ -960,7 +948,6 @@ namespace C1.Win.FlexViewer
 		{
 			OutlineLineColor = def_OutlineLineColor;
 		}
-		private Color _outlineBackColorNormal;
 
 		/// <summary>
 		/// Gets or sets the background color used for filling outline items in normal state.
@@ -997,7 +984,6 @@ namespace C1.Win.FlexViewer
 		{
 			OutlineBackColorNormal = def_OutlineBackColorNormal;
 		}
-		private Color _outlineBackColorHot;
 
 		/// <summary>
 		/// Gets or sets the background color used for filling outline items in 'hot' state.
@@ -1034,7 +1020,6 @@ namespace C1.Win.FlexViewer
 		{
 			OutlineBackColorHot = def_OutlineBackColorHot;
 		}
-		private Color _outlineBackColorHotSelected;
 
 		/// <summary>
 		/// Gets or sets the background color used for filling the selected outline item in 'hot' state.
@@ -1071,7 +1056,6 @@ namespace C1.Win.FlexViewer
 		{
 			OutlineBackColorHotSelected = def_OutlineBackColorHotSelected;
 		}
-		private Color _outlineBackColorSelected;
 
 		/// <summary>
 		/// Gets or sets the background color used for filling the selected outline item.
@@ -1108,7 +1092,6 @@ namespace C1.Win.FlexViewer
 		{
 			OutlineBackColorSelected = def_OutlineBackColorSelected;
 		}
-		private Color _outlineForeColorNormal;
 
 		/// <summary>
 		/// Gets or sets the foreground color used for drawing text on the outline items in normal state.
@@ -1145,7 +1128,6 @@ namespace C1.Win.FlexViewer
 		{
 			OutlineForeColorNormal = def_OutlineForeColorNormal;
 		}
-		private Color _outlineForeColorHot;
 
 		/// <summary>
 		/// Gets or sets the foreground color used for drawing text on 'hot' outline items.
@@ -1182,7 +1164,6 @@ namespace C1.Win.FlexViewer
 		{
 			OutlineForeColorHot = def_OutlineForeColorHot;
 		}
-		private Color _outlineForeColorHotSelected;
 
 		/// <summary>
 		/// Gets or sets the foreground color used for drawing text on a selected outline item when it is also 'hot'.
@@ -1219,7 +1200,6 @@ namespace C1.Win.FlexViewer
 		{
 			OutlineForeColorHotSelected = def_OutlineForeColorHotSelected;
 		}
-		private Color _outlineForeColorSelected;
 
 		/// <summary>
 		/// Gets or sets the foreground color used for drawing text on a selected outline item.
@@ -1256,7 +1236,6 @@ namespace C1.Win.FlexViewer
 		{
 			OutlineForeColorSelected = def_OutlineForeColorSelected;
 		}
-		private Color _outlineButtonForeColorNormal;
 
 		/// <summary>
 		/// Gets or sets the foreground color of the expand/collapse outline button in normal state.
@@ -1299,7 +1278,6 @@ namespace C1.Win.FlexViewer
 			// Going through the setter keeps the _style entry in step with the field.
 			OutlineButtonForeColorNormal = def_OutlineButtonForeColorNormal;
 		}
-		private Color _outlineButtonBackColorNormal;
 
 		/// <summary>
 		/// Gets or sets the background color of the expand/collapse outline button in normal state.

@@ -19,9 +19,6 @@ using C1.Util.DX;
 namespace C1.Win.FlexViewer
 {
 	[Designer("C1.Win.Design.C1ControlDesigner, C1.Win.Design.6, Version=6.0.20223.584")]
-	[ToolboxItem(true)]
-	[ToolboxBitmap(typeof(SelbeVexPane), "SelbeVexPane.png")]
-	[C1Description("SelbeVexPane", "Represents a control showing the preview of the associated document.")]
 	public partial class SelbeVexPane : DxControl, ISupportInitialize, INotifyPropertyChanged, IC1HighlightingManager, C1.Win.Themes.Shared.IC1ThemeControl
 	{
 	

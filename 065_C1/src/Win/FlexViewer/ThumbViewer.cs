@@ -1,8 +1,11 @@
+extern alias C1WinBitmap; // 232's C1.Win.Bitmap, referenced under an alias so that its namespace does not hide GDI+'s Bitmap
 using C1.Util.DX;
 using C1.Util.DX.Direct2D;
 using C1.Util.DX.DirectWrite;
 using C1.Util.DX.DXGI;
-using C1.Win.Bitmap;
+using C1WinBitmap::C1.Win.Bitmap;
+using PixelFormat = C1.Util.DX.Direct2D.PixelFormat;
+using AlphaMode = C1.Util.DX.Direct2D.AlphaMode;
 using C1.Win.DxToolkit;
 using C1.Win.Touch;
 using System;

@@ -13,7 +13,8 @@ namespace C1.Win.FlexViewer
         internal override void CreateBody(InputComponentCollection coll)
         {
             _timePicker = new InputTimePicker();
-            _timePicker.StandardFormat = InputTimeFormat.ShortTime;
+            // This edition's input components take a .NET format string (no StandardFormat).
+            _timePicker.Format = "t";
             _timePicker.ChangeCommitted += new EventHandler((sender, e) => OnValueChanged());
             coll.Add(_timePicker);
         }
@@ -30,7 +31,8 @@ namespace C1.Win.FlexViewer
             if (_p.Value is DateTime)
             {
                 _dt = (DateTime)_p.Value;
-                _timePicker.Value = _dt.TimeOfDay;
+                // This edition's time picker holds a DateTime (its time of day is the value).
+                _timePicker.Value = _dt;
                 done = true;
             }
 
@@ -45,7 +47,7 @@ namespace C1.Win.FlexViewer
         internal override void InternalCopyValueToParameter()
         {
             if (!_timePicker.ValueIsNull)
-                _p.Value = _dt.Date.Add(_timePicker.Value);
+                _p.Value = _dt.Date.Add(_timePicker.Value.TimeOfDay);
             else
                 _p.Value = null;
         }

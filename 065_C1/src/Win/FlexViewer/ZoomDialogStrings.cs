@@ -1,7 +1,5 @@
 using C1.Win.Localization;
 using C1.Win.FlexViewer.Localization;
-// The viewer's own description attribute (C1.Win.Localization has the base one of the same name).
-using C1DescriptionAttribute = C1.Win.FlexViewer.Localization.C1DescriptionAttribute;
 
 namespace C1.Win.FlexViewer
 {
