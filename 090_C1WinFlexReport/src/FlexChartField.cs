@@ -7,7 +7,7 @@ using C1.Win.FlexReport.ScriptEngine;
 using C1.Win.FlexReport.FlexChart;
 using C1.Win.Document;
 using C1.Win.Document.Serialization;
-using C1Chart = C1.Chart;
+using C1Chart = C1.Chart; // the names below are written C1.Chart: C1.Win.C1Chart (the legacy chart) hides this alias inside C1.Win.FlexReport
 using C1Interop = C1.Win.Interop;
 using C1Document = C1.Win.Document;
 using C1DocFlexChart = C1.Win.Document.FlexChart;
@@ -27,8 +27,8 @@ namespace C1.Win.FlexReport
         internal const string c_CategoryLabelsDelimiter = " - ";
 
         private const bool c_DefRotated = false;
-        private const C1Chart.Stacking c_DefStacking = default(C1Chart.Stacking);
-        private const C1Chart.ChartType c_DefChartType = default(C1Chart.ChartType);
+        private const C1.Chart.Stacking c_DefStacking = default(C1.Chart.Stacking);
+        private const C1.Chart.ChartType c_DefChartType = default(C1.Chart.ChartType);
 
         private static readonly C1Interop.Thickness c_DefPlotMargin = default(C1Interop.Thickness);
 
@@ -46,8 +46,8 @@ namespace C1.Win.FlexReport
         private ChartOptions _options;
         private C1Interop.Thickness _plotMargin;
         private bool _rotated;
-        private C1Chart.Stacking _stacking;
-        private C1Chart.ChartType _chartType;
+        private C1.Chart.Stacking _stacking;
+        private C1.Chart.ChartType _chartType;
 
         private void AddDataSourceBuilder(ref List<DataSourceBuilder> dataSourceBuilders, DataSource dataSource, Series fieldSeries)
         {
@@ -80,7 +80,7 @@ namespace C1.Win.FlexReport
 
         private class SeriesColumn
         {
-            public C1Chart.DataType? DataType;
+            public C1.Chart.DataType? DataType;
             public List<double> Values = new List<double>();
         }
 
@@ -241,7 +241,7 @@ namespace C1.Win.FlexReport
                         C1DocFlexChart.SeriesColumn dstColumn = new C1DocFlexChart.SeriesColumn();
 
                         // Columns that got no date or number value default to Number.
-                        dstColumn.DataType = srcColumn.DataType.HasValue ? srcColumn.DataType.Value : C1Chart.DataType.Number;
+                        dstColumn.DataType = srcColumn.DataType.HasValue ? srcColumn.DataType.Value : C1.Chart.DataType.Number;
                         // Empty columns are passed as null rather than a zero-length array.
                         dstColumn.Values = srcColumn.Values.Count > 0 ? srcColumn.Values.ToArray() : null;
 
@@ -475,8 +475,8 @@ namespace C1.Win.FlexReport
                 // Stacking and ChartType.
                 this.RegisterProp(c_PlotMargin, (w, o) => w.WriteThickness(c_PlotMargin, o._plotMargin, c_DefPlotMargin), (r, o) => { o._plotMargin = r.ReadThickness(); });
                 this.RegisterProp(c_Rotated, (w, o) => w.WriteBool(c_Rotated, o._rotated, false), (r, o) => { o._rotated = r.ReadBool(); });
-                this.RegisterProp(c_Stacking, (w, o) => w.WriteEnum<C1Chart.Stacking>(c_Stacking, o._stacking, default(C1Chart.Stacking)), (r, o) => { o._stacking = r.ReadEnum<C1Chart.Stacking>(); });
-                this.RegisterProp(c_ChartType, (w, o) => w.WriteEnum<C1Chart.ChartType>(c_ChartType, o._chartType, default(C1Chart.ChartType)), (r, o) => { o._chartType = r.ReadEnum<C1Chart.ChartType>(); });
+                this.RegisterProp(c_Stacking, (w, o) => w.WriteEnum<C1.Chart.Stacking>(c_Stacking, o._stacking, default(C1.Chart.Stacking)), (r, o) => { o._stacking = r.ReadEnum<C1.Chart.Stacking>(); });
+                this.RegisterProp(c_ChartType, (w, o) => w.WriteEnum<C1.Chart.ChartType>(c_ChartType, o._chartType, default(C1.Chart.ChartType)), (r, o) => { o._chartType = r.ReadEnum<C1.Chart.ChartType>(); });
             }
         }
 
@@ -607,7 +607,7 @@ namespace C1.Win.FlexReport
         [C1Category("Chart")]
         [C1Description("FlexChartField.Stacking", "Specifies the data stacking.")]
         [DefaultValue(c_DefStacking)]
-        public virtual C1Chart.Stacking Stacking
+        public virtual C1.Chart.Stacking Stacking
         {
             get => _stacking;
             set
@@ -625,7 +625,7 @@ namespace C1.Win.FlexReport
         [C1Category("Chart")]
         [C1Description("FlexChartField.ChartType", "Specifies the chart type.")]
         [DefaultValue(c_DefChartType)]
-        public C1Chart.ChartType ChartType
+        public C1.Chart.ChartType ChartType
         {
             get => _chartType;
             set
@@ -724,12 +724,12 @@ namespace C1.Win.FlexReport
                 double d;
                 if (v is DateTime)
                 {
-                    if (!seriesColumn.DataType.HasValue) seriesColumn.DataType = C1Chart.DataType.Date;
+                    if (!seriesColumn.DataType.HasValue) seriesColumn.DataType = C1.Chart.DataType.Date;
                     d = ((DateTime)v).ToOADate();
                 }
                 else if (Utils.IsNumber(v))
                 {
-                    if (!seriesColumn.DataType.HasValue) seriesColumn.DataType = C1Chart.DataType.Number;
+                    if (!seriesColumn.DataType.HasValue) seriesColumn.DataType = C1.Chart.DataType.Number;
                     d = Utils.AsNumber(v);
                 }
                 else
@@ -1179,7 +1179,7 @@ namespace C1.Win.FlexReport
                                 // Column 1 is the X column and stays empty in the aggregate path,
                                 // because series with an X expression never reach this builder. An
                                 // empty column becomes null in BuildFlexChart.
-                                chartSeriesData.Columns.Add(new SeriesColumn { DataType = C1Chart.DataType.Number });
+                                chartSeriesData.Columns.Add(new SeriesColumn { DataType = C1.Chart.DataType.Number });
 
                                 for (int k = 1; k < fcs.YExpressions.Length; k++)
                                 {

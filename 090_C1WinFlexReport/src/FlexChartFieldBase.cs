@@ -13,7 +13,7 @@ using System.Drawing.Design;
 using System.Linq;
 using System.Windows.Forms.Design;
 using C1.Win.FlexReport.FlexChart;
-using C1.Win.Document.FlexChart;
+using C1.Win.Document.FlexChart; // its ChartTitle/Legend/ChartStyle, like C1.Win.Document.IStyleOwner, are not the field's: those are written FlexChart.X
 using System.Reflection;
 
 namespace C1.Win.FlexReport
@@ -21,7 +21,7 @@ namespace C1.Win.FlexReport
   /// <summary>
   /// Base implementation of chart field.
   /// </summary>
-  public abstract class FlexChartFieldBase : FieldBase, IStyleOwner
+  public abstract class FlexChartFieldBase : FieldBase, FlexChart.IStyleOwner
   {
     #region Consts
     private const Palette c_DefPalette = Palette.Standard;
@@ -40,10 +40,10 @@ namespace C1.Win.FlexReport
     private String _dataSourceName;
 
     private FontHolder _font;
-    private ChartTitle _header;
-    private ChartTitle _footer;
-    private Legend _legend;
-    private ChartStyle _plotStyle;
+    private FlexChart.ChartTitle _header;
+    private FlexChart.ChartTitle _footer;
+    private FlexChart.Legend _legend;
+    private FlexChart.ChartStyle _plotStyle;
     private String _toolTipText = c_DefToolTipText;
     private Palette _palette = c_DefPalette;
     #endregion
@@ -60,12 +60,12 @@ namespace C1.Win.FlexReport
       // A font change raises this field's PropertyChanged, so editors and listeners see font edits
       // as changes to the field.
       _font.PropertyChanged += FontChanged;
-      _header = new ChartTitle(this);
-      _footer = new ChartTitle(this);
-      _legend = new Legend(this);
+      _header = new FlexChart.ChartTitle(this);
+      _footer = new FlexChart.ChartTitle(this);
+      _legend = new FlexChart.Legend(this);
       // The plot style receives this field's font holder, so it is built after _font. Changing the
       // order would pass null.
-      _plotStyle = new ChartStyle(this, Font);
+      _plotStyle = new FlexChart.ChartStyle(this, Font);
     }
     #endregion
 
@@ -446,7 +446,7 @@ namespace C1.Win.FlexReport
     /// </summary>
     [C1Category("Chart")]
     [C1Description("FlexChartFieldBase.Header", "Specifies the chart header.")]
-    public ChartTitle Header 
+    public FlexChart.ChartTitle Header 
     {
       get { return _header; }
     }
@@ -456,7 +456,7 @@ namespace C1.Win.FlexReport
     /// </summary>
     [C1Category("Chart")]
     [C1Description("FlexChartFieldBase.Footer", "Specifies the chart footer.")]
-    public ChartTitle Footer 
+    public FlexChart.ChartTitle Footer 
     {
       get { return _footer; }
     }
@@ -466,7 +466,7 @@ namespace C1.Win.FlexReport
     /// </summary>
     [C1Category("Chart")]
     [C1Description("FlexChartFieldBase.Legend", "Specifies the chart legend.")]
-    public Legend Legend 
+    public FlexChart.Legend Legend 
     {
       get { return _legend; }
     }
@@ -476,7 +476,7 @@ namespace C1.Win.FlexReport
     /// </summary>
     [C1Category("Chart")]
     [C1Description("FlexChartFieldBase.PlotStyle", "Specifies the style of plot area (area inside axes).")]
-    public ChartStyle PlotStyle 
+    public FlexChart.ChartStyle PlotStyle 
     {
       get { return _plotStyle; }
     }
@@ -520,7 +520,7 @@ namespace C1.Win.FlexReport
     #endregion
 
     #region IStyleOwner implementation
-    FlexChartFieldBase IStyleOwner.Field
+    FlexChartFieldBase FlexChart.IStyleOwner.Field
     {
       get
       {

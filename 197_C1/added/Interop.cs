@@ -115,7 +115,7 @@ namespace C1.Win.Interop
         public override int GetHashCode() { return X.GetHashCode() ^ Y.GetHashCode() ^ Width.GetHashCode() ^ Height.GetHashCode(); }
     }
 
-    public struct Thickness
+    public partial struct Thickness
     {
         public double Left;
         public double Top;

@@ -121,7 +121,9 @@ namespace C1.Chart
         FrequencyPolygon = 2,
         // The document engine's chart (095) names its default appearance so; the engine draws it as
         // the histogram bars (no hatch pattern of its own).
-        HatchedLines = Histogram
+        HatchedLines = Histogram,
+        // The report's FlexChart field (090) names its default so: the frequency polygon alone.
+        CurveOnly = FrequencyPolygon
     }
 
     public enum HistogramBinning

@@ -30,9 +30,9 @@ namespace C1.Win.FlexReport.FlexChart
     {
       get
       {
-        FlexChartFieldBase field = this.Field;
-        if (field != null)
-          return field.ParentReport;
+        FlexChartFieldBase @field = this.Field;
+        if (@field != null)
+          return @field.ParentReport;
         return null;
       }
     }

@@ -88,25 +88,23 @@ namespace C1.Win.FlexReport.Serialization
             s_Aliases.RegisterTypeAlias(typeof(ReportLinkTargetUrl), "ReportLinkTargetUrl", (int)19.0 + 23);
             s_Aliases.RegisterTypeAlias(typeof(ParagraphText), "ParagraphText", (int)20.0 + 23);
             s_Aliases.RegisterTypeAlias(typeof(RtfField), "RtfField", (int)14.0 + 23);
-#if REPORT_CHART // the chart fields' types: with -p:ReportChartTrial=true
+#if REPORT_CHART // the legacy chart field's types: with -p:ReportChartTrial=true
             s_Aliases.RegisterTypeAlias(typeof(ChartField), "ChartField", 23);
 
             s_Aliases.RegisterTypeAlias(typeof(ChartDataGroup), "ChartDataGroup", (int)6.0 + 23);
             s_Aliases.RegisterTypeAlias(typeof(ChartDataSeries), "ChartDataSeries", (int)7.0 + 23);
             s_Aliases.RegisterTypeAlias(typeof(ChartDataValue), "ChartDataValue", (int)8.0 + 23);
             s_Aliases.RegisterTypeAlias(typeof(ChartVisualEffectsStyle), "ChartVisualEffectsStyle", (int)15.0 + 23);
+#endif
             s_Aliases.RegisterTypeAlias(typeof(FlexChartField), "FlexChartField", (int)21.0 + 23);
             s_Aliases.RegisterTypeAlias(typeof(Series), "FlexChartSeries", (int)22.0 + 23);
             s_Aliases.RegisterTypeAlias(typeof(DataGroup), "FlexChartDataGroup", (int)23.0 + 23);
-#endif
 
             s_Aliases.RegisterTypeAlias(typeof(ReportLinkTargetScript), "ReportLinkTargetScript", (int)24.0 + 23);
 
             s_Aliases.RegisterTypeAlias(typeof(SortDirection), "SortDirection", (int)25.0 + 23);
 
-#if REPORT_CHART
             s_Aliases.RegisterTypeAlias(typeof(TrendLine), "FlexChartTrendLine", (int)26.0 + 23);
-#endif
 
             s_Aliases.RegisterTypeAlias(typeof(PolygonShape), "Polygon", (int)27.0 + 23);
         }

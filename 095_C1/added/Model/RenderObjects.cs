@@ -367,9 +367,10 @@ namespace C1.Win.Document
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class RenderFlexChart : RenderObject
     {
-        private C1.Win.Document.FlexChart.Chart _chart;
+        // Any chart of the engine (the report's FlexChart field builds it as ChartBase).
+        private C1.Win.Document.FlexChart.ChartBase _chart;
 
-        public C1.Win.Document.FlexChart.Chart Chart
+        public C1.Win.Document.FlexChart.ChartBase Chart
         {
             get { return _chart; }
             set { _chart = value; }

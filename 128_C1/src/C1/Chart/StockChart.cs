@@ -20,8 +20,9 @@ namespace C1.Chart
         /// </summary>
         public static bool operator ==(ElementSize size1, ElementSize size2)
         {
-            // Both operands are read at once, so a null operand throws instead of comparing as
-            // unequal.
+            // A null operand equals only null (it threw here: x == null is how callers test for no size).
+            if (ReferenceEquals(size1, null) || ReferenceEquals(size2, null))
+                return ReferenceEquals(size1, size2);
             return size1.SizeType == size2.SizeType && size1.Value == size2.Value;
         }
 
