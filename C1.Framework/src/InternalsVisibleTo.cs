@@ -41,3 +41,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("BELVIVAN.Document")]
 [assembly: InternalsVisibleTo("C1.Win.FlexViewer")]
 [assembly: InternalsVisibleTo("BELVIVAN.Report")]
+[assembly: InternalsVisibleTo("C1.Win.FlexReport.FlexDesigner")]

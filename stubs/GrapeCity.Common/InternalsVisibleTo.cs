@@ -54,3 +54,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.Document")]
 [assembly: InternalsVisibleTo("BELVIVAN.Report")]
 [assembly: InternalsVisibleTo("BELVIVAN.Document")]
+[assembly: InternalsVisibleTo("C1.Win.FlexReport.FlexDesigner")]
