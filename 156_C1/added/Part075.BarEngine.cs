@@ -1,10 +1,12 @@
-// The members of the barcode engine that the WPF document engine's barcode renderer (075's BarcodeExRenderer) sets
-// and calls: the settings it copies in from its BarcodeOptions, the symbology families it asks about, the caption,
-// and measuring/drawing a symbol on an IDrawingDevice. Written after the WinForms edition of the same class
-// (095_C1/added/BarCode/BarEngine.cs) with this edition's names and WPF geometry: the symbol is encoded by this
-// assembly's encoders (InnerCode128Core, InnerQRCodeCore, InnerPDF417Core, InnerRSS14Core, InnerRSSExpandedCore,
-// InnerDataMatrixCore); symbologies with no encoder here throw NotSupportedException naming them. Sizes are in the
-// device's pixels.
+// The members of the barcode engine that the document engines' barcode renderers (075's and 095's
+// BarcodeExRenderer) set and call: the settings they copy in from their BarcodeOptions, the symbology families
+// they ask about, the caption, and measuring/drawing a symbol on an IDrawingDevice. One source for both editions:
+// built here (WPF geometry) and read by 095's shared-source step as the WinForms edition's (C1.Win.Interop
+// geometry, 095's added/BarCode names). What the editions name otherwise (the caption above the symbol, the
+// symbologies only one of them has, the engine's own symbol kinds) is in each edition's part of the class:
+// 156_C1/added/BarEngine.cs and 095_C1/added/BarCode/BarEngine.cs. The symbol is encoded by 156's encoders
+// (InnerCode128Core, InnerQRCodeCore, InnerPDF417Core, InnerRSS14Core, InnerRSSExpandedCore, InnerDataMatrixCore);
+// symbologies with no encoder here throw NotSupportedException naming them. Sizes are in the device's pixels.
 using System;
 using System.Text;
 using System.Windows;
@@ -26,6 +28,10 @@ namespace C1.BarCode
         public bool IsAutoModuleSize;
         /// <summary>Size of one module when <see cref="IsAutoModuleSize"/> is off.</summary>
         public double FixedModuleSize;
+        public int Code128Dpi;
+        public int Code128ModuleSize;
+        public int Code49Group;
+        public bool Code49Grouping;
         public CodeType CodeType;
         public TextAlignment TextAlign;
         public BarCodeCaptionPosition CaptionPos;
@@ -65,7 +71,7 @@ namespace C1.BarCode
         /// <summary>2D matrix symbols (square modules in rows and columns, no caption).</summary>
         public static bool IsMatrixBarcode(CodeType codeType)
         {
-            return codeType == CodeType.QRCode || codeType == CodeType.MicroQRCode || codeType == CodeType.DataMatrix;
+            return codeType == CodeType.QRCode || codeType == CodeType.DataMatrix || IsOtherMatrixBarcode(codeType);
         }
 
         /// <summary>Symbols stacked in rows of bars.</summary>
@@ -86,11 +92,9 @@ namespace C1.BarCode
                 case CodeType.RM4SCC:
                 case CodeType.JapanesePostal:
                 case CodeType.IntelligentMail:
-                case CodeType.IntelligentMailPackage:
-                case (CodeType)BarStyle.cbsMaxiCode:
                     return false;
                 default:
-                    return !IsMatrixBarcode(codeType) && !IsRssStackedBarcode(codeType);
+                    return !IsMatrixBarcode(codeType) && !IsRssStackedBarcode(codeType) && !IsOtherNonBarBarcode(codeType);
             }
         }
 
@@ -173,7 +177,7 @@ namespace C1.BarCode
                 caption = GetCaption(text);
                 captionSize = device.MeasureString(caption);
                 barsHeight = Math.Max(0, bounds.Height - captionSize.Height);
-                if (CaptionPos == BarCodeCaptionPosition.Above)
+                if (CaptionPos == CaptionAbove)
                     barsTop += captionSize.Height;
             }
             double moduleWidth = bounds.Width / columns;
@@ -213,7 +217,7 @@ namespace C1.BarCode
                         x = bounds.X;
                         break;
                 }
-                double y = CaptionPos == BarCodeCaptionPosition.Above ? bounds.Y : barsTop + barsHeight;
+                double y = CaptionPos == CaptionAbove ? bounds.Y : barsTop + barsHeight;
                 device.DrawString(caption, new Point(x, y));
             }
         }
@@ -337,25 +341,14 @@ namespace C1.BarCode
                     return core.DrawBar();
                 }
                 default:
+                    if (IsOtherGs1Code128(CodeType))
+                        return EncodeCode128(text, true);
                     throw new NotSupportedException(string.Format("The {0} symbology has no encoder here.", SymbologyName(CodeType)));
             }
         }
 
-        private static string SymbologyName(CodeType codeType)
-        {
-            switch ((BarStyle)codeType)
-            {
-                case BarStyle.cbsSupplement2: return "2-digit EAN/UPC add-on";
-                case BarStyle.cbsSupplement5: return "5-digit EAN/UPC add-on";
-                case BarStyle.cbsCCA: return "GS1 composite CC-A";
-                case BarStyle.cbsCCB: return "GS1 composite CC-B";
-                case BarStyle.cbsMaxiCode: return "MaxiCode";
-                default: return codeType.ToString();
-            }
-        }
-
         /// <summary>
-        /// Code 128 through this assembly's encoder, which picks the code sets itself (the symbol reads the same
+        /// Code 128 through 156's encoder, which picks the code sets itself (the symbol reads the same
         /// whichever set a variant names); GS1-128 starts with FNC1. The function characters U+2000 to U+2003 of the
         /// text are FNC1 to FNC4, a line break is FNC1 for GS1-128; any other character must be Latin-1.
         /// </summary>

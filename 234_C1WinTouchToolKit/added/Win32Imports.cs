@@ -3,3 +3,5 @@
 global using User32 = C1.Util.Win.Win32;
 global using Gdi32 = C1.Util.Win.Win32;
 global using static C1.Util.Win.Win32;
+// The GDI call Win32.Rectangle (217's GDI layer) would hide the drawing type of that name in these files.
+global using Rectangle = System.Drawing.Rectangle;

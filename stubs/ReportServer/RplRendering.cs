@@ -1,5 +1,5 @@
 // The stand-in's RPL renderer: writes a small RPL stream (the report server's binary page format) from the pages'
-// text lines, in the structure 127's RPL reader reads (127_BELVIVAN/added/RplReader/RplRecords.cs): version 10.6,
+// text lines, in the structure 127's RPL reader reads (the records in 095_C1/added/Ssrs/RplRecords.cs): version 10.6,
 // the report's properties, then per page its layout and one report section of text boxes, one a line, and the
 // offsets of the pages. The first line of the report is the text box "Title"; the other lines are instances of the
 // text box "Line", whose definition's properties are written once and then referenced by offset. The lines in

@@ -85,6 +85,15 @@ public class BarcodeTests
     }
 
     [Fact]
+    public void Renderer_Gs1_128_IsCode128LedByFnc1()
+    {
+        // GS1_128 is this edition's own name (the engine is shared with the WPF edition, which lacks it): start,
+        // FNC1, three symbols and the check character of 11 modules, and the 13-module stop.
+        var gs1 = Renderer().GetSize("ABC", CodeType.GS1_128);
+        Assert.Equal(2 * (6 * 11 + 13), gs1.Width, 6);
+    }
+
+    [Fact]
     public void Renderer_SymbologyWithoutEncoder_IsNamed()
     {
         var ex = Assert.Throws<NotSupportedException>(() => Renderer().GetSize("ABC", CodeType.Code39));

@@ -1,7 +1,9 @@
-// The RPL reader's enums as this edition (the WinForms document source, C1SSRSDocumentSource) names them: 127's
-// src/Ssrs/RplReader/Recs/RplElements.cs (the WPF edition) with the names this edition adds: ItemState's edge bits,
-// BackgroundRepeatType.All/X/Y, TypeCode.TimeSpan and WritingMode.Tb_Rl. 095's build step compiles 127's reader and
-// base records with this file in place of RplElements.cs.
+// The RPL reader's enums, one file for both editions' document sources (095's C1SSRSDocumentSource and 075's): 127's
+// src/Ssrs/RplReader/Recs/RplElements.cs with the names the editions' importers add: ItemState's edge bits,
+// BackgroundRepeatType.All/X/Y, TypeCode.TimeSpan and WritingMode.Tb_Rl (095); FontWeight.W100-W900, RplSizeType's
+// Point/Pica/Inch/Mm/Cm, TextAlign.Default, TypeCode.Null and WritingMode.Rl_Tb/Lr_Tb (075). 095's build step compiles
+// 127's reader and base records with this file in place of RplElements.cs; 127's build step reads it under 127's
+// namespace, in place of its own copy.
 using System;
 
 namespace C1.Win.Ssrs.RplReader.Recs
@@ -23,6 +25,12 @@ namespace C1.Win.Ssrs.RplReader.Recs
         inch,
         mm,
         cm,
+        // The WPF edition's names of the units.
+        Point = pt,
+        Pica = pc,
+        Inch = inch,
+        Mm = mm,
+        Cm = cm,
     };
     /// <summary>
     /// Each member is one bit of a byte. For example, OmitTop | HasToggle gives 0x11.
@@ -41,7 +49,7 @@ namespace C1.Win.Ssrs.RplReader.Recs
         /// 0x80 is the top bit of the byte, so no further single-bit member fits.
         /// </summary>
         Reserved =   0x80,
-        // This edition's names of the omitted-border bits: a cell is on an edge when its bit is clear.
+        // The WinForms edition's names of the omitted-border bits: a cell is on an edge when its bit is clear.
         TopEdge = OmitTop,
         BottomEdge = OmitBottom,
         LeftEdge = OmitLeft,
@@ -88,17 +96,21 @@ namespace C1.Win.Ssrs.RplReader.Recs
     };
     public enum WritingMode : byte {
         Horizontal =    0,
-        // This edition's vertical modes: lines top to bottom laid right to left (the other edition's Vertical), and
-        // laid left to right (its Rotate270).
-        Tb_Rl =         1,
-        Vertical =      2,
+        Vertical =      1,
+        Rotate270 =     2,
+        // The editions' names of the vertical modes: lines top to bottom laid right to left (Vertical: the WinForms
+        // edition's Tb_Rl, the WPF edition's Rl_Tb), and laid left to right (Rotate270: the WPF edition's Lr_Tb; the
+        // WinForms edition's source names it Vertical, which 095's build step reads as Rotate270).
+        Tb_Rl =         Vertical,
+        Rl_Tb =         Vertical,
+        Lr_Tb =         Rotate270,
     };
     public enum BackgroundRepeatType : byte {
         Repeat =        0,
         Clip =          1,
         RepeatX =       2,
         RepeatY =       3,
-        // This edition's names of the repeating modes.
+        // The WinForms edition's names of the repeating modes.
         All = Repeat,
         X = RepeatX,
         Y = RepeatY,
@@ -126,6 +138,8 @@ namespace C1.Win.Ssrs.RplReader.Recs
         Left =  1,
         Center = 2,
         Right = 3,
+        // The WPF edition's name of the alignment by the value's type.
+        Default = General,
     };
     public enum FontWeight : byte {
         Normal =        0,
@@ -137,6 +151,16 @@ namespace C1.Win.Ssrs.RplReader.Recs
         Bold =          6,
         ExtraBold =     7,
         Heavy =         8,
+        // The WPF edition's names, by weight (400 is Normal).
+        W100 =          Thin,
+        W200 =          ExtraLight,
+        W300 =          Light,
+        W400 =          Normal,
+        W500 =          Medium,
+        W600 =          SemiBold,
+        W700 =          Bold,
+        W800 =          ExtraBold,
+        W900 =          Heavy,
     };
     public enum SlantType : byte {
         LeftBottomToRightTop = 0,
@@ -163,6 +187,8 @@ namespace C1.Win.Ssrs.RplReader.Recs
     /// numbers and must not be renumbered.
     /// </summary>
     public enum TypeCode : byte {
+        // The WPF edition's code of a value with no type (a null value).
+        Null = 0,
         Boolean = 3,
         Char = 4,
         Byte = 6,

@@ -1,11 +1,11 @@
-// The page and report-item records this edition's RPL importer (C1SSRSDocumentSource.RplImporter) names and no part
-// holds, written from their callers, on 127's base records (RplRec, RplContainerRec, the value records, compiled here
-// by 095's build step). 127's reader (RplReader.ReadPage, also compiled here) creates PageContent_10_3 or
-// PageContent_10_6 by the stream's version, reads shared properties and images through
+// The page and report-item records the RPL importers of both editions (C1SSRSDocumentSource.RplImporter in 095 and 075)
+// name and no part holds, written from their callers, on 127's base records (RplRec, RplContainerRec, the value records).
+// One source for both editions: 095's build step compiles it with 127's reader under C1.Win.Ssrs.RplReader (GDI+'s
+// colour), 127's build step under BELVIVAN.Ssrs.RplReader (WPF's colour). 127's reader (RplReader.ReadPage) creates
+// PageContent_10_3 or PageContent_10_6 by the stream's version, reads shared properties and images through
 // AddSharedProperties/GetSharedProperties/GetSharedImage and links toggle targets through ReportItems.
 //
-// The stream is the one the report-server stand-in writes (stubs/ReportServer/RplRendering.cs; record codes of our own,
-// see 127_BELVIVAN/added/RplReader/RplRecords.cs):
+// The stream is the one the report-server stand-in writes (stubs/ReportServer/RplRendering.cs; record codes of our own):
 //   page       := 0x03 PageProperties(...0xFF) body 0xFE
 //   body 10.3  := item*                  body 10.6 := (0x14 item* 0xFE)*   (report sections)
 //   item       := type (RplRec.c_ReportItems) part* 0xFE
@@ -83,11 +83,9 @@ namespace C1.Win.Ssrs.RplReader.Recs
 	#region ** properties and styles
 
 	/// <summary>
-	/// One set of an element's properties (its own, or those its definition shares). Every property code of every
-	/// element kind is in one table, so the kinds' constants (RichTextBox.PlainContentDefault, Image.SizingValueDefault,
-	/// ...) all read from it.
+	/// The property codes of a report element (the WPF edition's importer names them on this class).
 	/// </summary>
-	public class ElementProperties : RplContainerRec
+	public abstract class ElementPropertiesBase : RplContainerRec
 	{
 		public const byte c_UniqueName = 0x00;
 		public const byte c_ID = 0x01;
@@ -109,7 +107,17 @@ namespace C1.Win.Ssrs.RplReader.Recs
 		public const byte c_Sizing = 0x11;
 		public const byte c_DynamicImageData = 0x12;
 		public const byte c_Value = 0x1B;
+		// The WPF edition's name of the flag both importers read as "draw the show/hide icon".
+		public const byte c_VisibilityHideable = c_HideDuplicates;
+	}
 
+	/// <summary>
+	/// One set of an element's properties (its own, or those its definition shares). Every property code of every
+	/// element kind is in one table, so the kinds' constants (RichTextBox.PlainContentDefault, Image.SizingValueDefault,
+	/// ...) all read from it.
+	/// </summary>
+	public class ElementProperties : ElementPropertiesBase
+	{
 		private static readonly RecTable ChildTable = new RecTable
 		{
 			{c_UniqueName, () => new StringRec(), null},
@@ -266,6 +274,21 @@ namespace C1.Win.Ssrs.RplReader.Recs
 	public class ReportItemProperties : ValueProperties
 	{
 		public const byte c_dynamicImageData = ElementProperties.c_DynamicImageData;
+		// The WPF edition's names of the codes.
+		public const byte c_Data = ElementProperties.c_DynamicImageData;
+		public const byte c_ImageDataProperties = ElementProperties.c_ImageData;
+		public const byte c_SizingType = ElementProperties.c_Sizing;
+		public const byte c_ValueTypeCode = ElementProperties.c_ValueTypeCode;
+
+		/// <summary>
+		/// Whether the item is a sort target (the WPF edition's name).
+		/// </summary>
+		public ByteBool SortState { get { return GetValue<ByteBool>(ElementProperties.c_SortTarget); } }
+
+		/// <summary>
+		/// The item's current sort (the WPF edition's name).
+		/// </summary>
+		public SortType SortDirection { get { return GetValue<SortType>(ElementProperties.c_SortState); } }
 	}
 
 	public class SectionElementProperties : ValueProperties
@@ -349,6 +372,38 @@ namespace C1.Win.Ssrs.RplReader.Recs
 	/// </summary>
 	public class StyleProps : RplContainerRec
 	{
+		// The WPF edition's names of the codes.
+		public const byte c_BColorLeft = ElementStyle.BorderColorLeft;
+		public const byte c_BColorRight = ElementStyle.BorderColorRight;
+		public const byte c_BColorTop = ElementStyle.BorderColorTop;
+		public const byte c_BColorBottom = ElementStyle.BorderColorBottom;
+		public const byte c_BStyleLeft = ElementStyle.BorderStyleLeft;
+		public const byte c_BStyleRight = ElementStyle.BorderStyleRight;
+		public const byte c_BStyleTop = ElementStyle.BorderStyleTop;
+		public const byte c_BStyleBottom = ElementStyle.BorderStyleBottom;
+		public const byte c_BWidthLeft = ElementStyle.BorderWidthLeft;
+		public const byte c_BWidthRight = ElementStyle.BorderWidthRight;
+		public const byte c_BWidthTop = ElementStyle.BorderWidthTop;
+		public const byte c_BWidthBottom = ElementStyle.BorderWidthBottom;
+		public const byte c_PaddingLeft = ElementStyle.PaddingLeft;
+		public const byte c_PaddingRight = ElementStyle.PaddingRight;
+		public const byte c_PaddingTop = ElementStyle.PaddingTop;
+		public const byte c_PaddingBottom = ElementStyle.PaddingBottom;
+		public const byte c_FontStyle = ElementStyle.FontStyle;
+		public const byte c_FontFamily = ElementStyle.FontFamily;
+		public const byte c_FontSize = ElementStyle.FontSize;
+		public const byte c_FontWeight = ElementStyle.FontWeight;
+		public const byte c_TextDecoration = ElementStyle.TextDecoration;
+		public const byte c_TextAlign = ElementStyle.TextAlign;
+		public const byte c_VerticalAlign = ElementStyle.VerticalAlign;
+		public const byte c_Color = ElementStyle.Color;
+		public const byte c_Direction = ElementStyle.Direction;
+		public const byte c_WritingMode = ElementStyle.WritingMode;
+		public const byte c_Language = ElementStyle.Language;
+		public const byte c_BackgroundColor = ElementStyle.BackgroundColor;
+		public const byte c_BackgroundImage = ElementStyle.BackgroundImage;
+		public const byte c_BackgroundRepeat = ElementStyle.BackgroundRepeat;
+
 		private static readonly RecTable ChildTable = new RecTable
 		{
 			{ElementStyle.BorderColorDefault, () => new ColorRec(), System.Drawing.Color.Black},
@@ -416,11 +471,27 @@ namespace C1.Win.Ssrs.RplReader.Recs
 	/// </summary>
 	public class ImageDataProperties : RplRec
 	{
-		public const byte ImagePropertiesType_Shared = 0x00;
-		public const byte ImagePropertiesType_GlobalStreamOffset = 0x01;
-		public const byte ImagePropertiesType_NonShared = 0x02;
+		/// <summary>
+		/// Which form the data comes in (the WPF edition's names; the WinForms edition's are the constants below).
+		/// </summary>
+		public enum ImageType : byte
+		{
+			InlineSharedImageDataProperties = 0x00,
+			UseSharedImageDataProperties = 0x01,
+			NonSharedImageDataProperties = 0x02,
+		}
 
-		public byte ImagePropertiesType;
+		public const ImageType ImagePropertiesType_Shared = ImageType.InlineSharedImageDataProperties;
+		public const ImageType ImagePropertiesType_GlobalStreamOffset = ImageType.UseSharedImageDataProperties;
+		public const ImageType ImagePropertiesType_NonShared = ImageType.NonSharedImageDataProperties;
+
+		static ImageDataProperties()
+		{
+			// The image's path, which the WPF edition's importer asks for, among the codes image data is read by.
+			InlineSharedImageDataProperties.AddPathCode();
+		}
+
+		public ImageType ImagePropertiesType;
 		/// <summary>
 		/// Where the inline shared data starts in the stream.
 		/// </summary>
@@ -436,26 +507,49 @@ namespace C1.Win.Ssrs.RplReader.Recs
 		protected override void Read(RplReader rr)
 		{
 			Offset = rr.Offset;
-			ImagePropertiesType = rr.ReadByte();
+			ImagePropertiesType = (ImageType)rr.ReadByte();
 			switch (ImagePropertiesType)
 			{
 				case ImagePropertiesType_Shared:
-					InlineSharedImageDataProperties = new InlineSharedImageDataProperties { RecType = ImagePropertiesType };
+					InlineSharedImageDataProperties = new InlineSharedImageDataProperties { RecType = (byte)ImagePropertiesType };
 					InlineSharedImageDataProperties.ReadRec(rr);
 					break;
 				case ImagePropertiesType_NonShared:
-					NonSharedImageDataProperties = new NonSharedImageDataProperties { RecType = ImagePropertiesType };
+					NonSharedImageDataProperties = new NonSharedImageDataProperties { RecType = (byte)ImagePropertiesType };
 					NonSharedImageDataProperties.ReadRec(rr);
 					break;
 				case ImagePropertiesType_GlobalStreamOffset:
-					UseSharedImageDataProperties = new UseSharedImageDataProperties { RecType = ImagePropertiesType };
+					UseSharedImageDataProperties = new UseSharedImageDataProperties { RecType = (byte)ImagePropertiesType };
 					UseSharedImageDataProperties.ReadRec(rr);
 					SharedImageDataProperties = rr.GetSharedImage(UseSharedImageDataProperties.Offset);
 					break;
 				default:
-					throw RplReader.CreateUnexpectedRecordException(ImagePropertiesType,
-						ImagePropertiesType_Shared, ImagePropertiesType_GlobalStreamOffset, ImagePropertiesType_NonShared);
+					throw RplReader.CreateUnexpectedRecordException((byte)ImagePropertiesType,
+						(byte)ImagePropertiesType_Shared, (byte)ImagePropertiesType_GlobalStreamOffset, (byte)ImagePropertiesType_NonShared);
 			}
+		}
+	}
+
+	/// <summary>
+	/// The WPF edition's names of an image's codes (127's RplRec.cs holds the class), and the image's path.
+	/// </summary>
+	public partial class InlineSharedImageDataProperties
+	{
+		public const byte c_Data = c_ImageData;
+		public const byte c_Name = c_ImageName;
+		public const byte c_DPIX = c_HorizontalResolution;
+		public const byte c_DPIY = c_VerticalResolution;
+		public const byte c_ImageFormat = c_RawFormat;
+		public const byte c_Path = 0x08;
+
+		/// <summary>
+		/// Adds the path to the codes (once; ImageDataProperties calls it before any image data is read, so the
+		/// non-shared data's table, copied from this one, has it too).
+		/// </summary>
+		internal static void AddPathCode()
+		{
+			if (!ChildTable.ContainsKey(c_Path))
+				ChildTable.Add(c_Path, () => new StringRec(), null);
 		}
 	}
 
@@ -490,6 +584,10 @@ namespace C1.Win.Ssrs.RplReader.Recs
 		public const byte Hyperlink = 0x04;
 		public const byte BookmarkLink = 0x05;
 		public const byte DrillthroughReportName = 0x06;
+		// The WPF edition's names of the codes.
+		public const byte c_ActionHyperLinkValue = Hyperlink;
+		public const byte c_BookmarkLinkValue = BookmarkLink;
+		public const byte c_ReportActionDrillthroughReportPathOrUrl = DrillthroughReportName;
 
 		private static readonly RecTable ChildTable = new RecTable
 		{
@@ -530,6 +628,9 @@ namespace C1.Win.Ssrs.RplReader.Recs
 
 	public class ActionInfo : RplContainerRec
 	{
+		// The WPF edition's name of the actions' code.
+		public const byte c_Actions_Content = Action.c_Actions;
+
 		private static readonly RecTable ChildTable = new RecTable
 		{
 			{Action.c_Actions, () => new ActionInfoContent(), null},
@@ -626,9 +727,17 @@ namespace C1.Win.Ssrs.RplReader.Recs
 	}
 
 	/// <summary>
+	/// The page's body (the WPF edition's name of the body area's kind): its sections are its report items.
+	/// </summary>
+	public abstract class PageBodyElement : ReportElementBase
+	{
+		public new const byte c_ReportItems = Page.c_PageSection;
+	}
+
+	/// <summary>
 	/// The page's body area: its sections (BodyElement, record type Page.c_PageSection).
 	/// </summary>
-	public class BodyAreaElement : ReportElementBase
+	public class BodyAreaElement : PageBodyElement
 	{
 		protected override void Read(RplReader rr)
 		{
@@ -784,6 +893,9 @@ namespace C1.Win.Ssrs.RplReader.Recs
 	/// </summary>
 	public class TextRun : ReportElementBase
 	{
+		// The WPF edition's name of the properties' record type.
+		public const byte c_Properties = c_Values;
+
 		public long Offset;
 
 		protected override void Read(RplReader rr)
@@ -844,6 +956,9 @@ namespace C1.Win.Ssrs.RplReader.Recs
 	/// </summary>
 	public class SubReport : ReportItem
 	{
+		// The WPF edition's name of the bodies' record type.
+		public new const byte c_ReportItems = Page.c_PageSection;
+
 		protected override bool ReadPart(RplReader rr, byte code)
 		{
 			if (code != c_SubReportBody)
@@ -870,6 +985,13 @@ namespace C1.Win.Ssrs.RplReader.Recs
 		public const byte ColumnSpan = 0x03;
 		public const byte RowSpan = 0x04;
 		public const byte ItemState = 0x05;
+		// The WPF edition's names of the codes.
+		public const byte c_ReportItemOffset = ReportNameMap;
+		public const byte c_ColumnIndex = ColumnIndex;
+		public const byte c_RowIndex = RowIndex;
+		public const byte c_ColumnSpan = ColumnSpan;
+		public const byte c_RowSpan = RowSpan;
+		public const byte c_CellState = ItemState;
 
 		protected static readonly RecTable ChildTable = new RecTable
 		{
@@ -894,6 +1016,8 @@ namespace C1.Win.Ssrs.RplReader.Recs
 	public class TablixRowColumnHeader : TablixCellBase
 	{
 		public const byte c_UniqueID = 0x06;
+		// The WPF edition's name of the code.
+		public const byte c_UniqueName = c_UniqueID;
 
 		private static readonly RecTable HeaderTable = new RecTable
 		{
@@ -1142,6 +1266,7 @@ namespace C1.Win.Ssrs.RplReader.Recs
 		public const byte c_MarginLeft = 0x13;
 		public const byte c_MarginBottom = 0x14;
 		public const byte c_MarginRight = 0x15;
+		public const byte c_PageStyle = StyleElement.c_Style;
 
 		private static readonly RecTable ChildTable = new RecTable
 		{
@@ -1151,7 +1276,7 @@ namespace C1.Win.Ssrs.RplReader.Recs
 			{c_MarginLeft, () => new FloatRec(), 0f},
 			{c_MarginBottom, () => new FloatRec(), 0f},
 			{c_MarginRight, () => new FloatRec(), 0f},
-			{StyleElement.c_Style, () => new Style(), null},
+			{c_PageStyle, () => new Style(), null},
 		};
 
 		protected override RecTable Table
@@ -1176,6 +1301,11 @@ namespace C1.Win.Ssrs.RplReader.Recs
 		public const byte c_PageHeader = 0x04;
 		public const byte c_PageFooter = 0x05;
 		public const byte c_PageSection = 0x14;
+		// The WPF edition's names of the codes.
+		public const byte c_Report = PageContent.c_Page;
+		public const byte c_Properties = c_PageProperties;
+		public const byte c_PageHeaderElement = c_PageHeader;
+		public const byte c_PageFooterElement = c_PageFooter;
 
 		private static readonly RecTable ChildTable = new RecTable
 		{
@@ -1197,6 +1327,9 @@ namespace C1.Win.Ssrs.RplReader.Recs
 	{
 		public const byte c_PageLayout = Page.c_PageProperties;
 		public const byte c_PageEnd = 0xFE;
+		// The WPF edition's names of the page's parts (its c_Measurements is the page's, not an item's).
+		public new const byte c_Measurements = 0x01;
+		public const byte c_ReportElement = 0x02;
 
 		protected override RecTable Table
 		{
@@ -1210,8 +1343,8 @@ namespace C1.Win.Ssrs.RplReader.Recs
 	public abstract class PageContent : PageContentBase
 	{
 		public const byte c_Page = 0x00;
-		public const byte c_pageMeasurements = 0x01;
-		public const byte c_BodyArea = 0x02;
+		public const byte c_pageMeasurements = c_Measurements;
+		public const byte c_BodyArea = c_ReportElement;
 
 		/// <summary>
 		/// The page's layout, or null.

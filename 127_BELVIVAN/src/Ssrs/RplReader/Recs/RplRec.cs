@@ -764,7 +764,7 @@ namespace BELVIVAN.Ssrs.RplReader.Recs
 	/// <summary>
 	/// Базовый класс: свойства встроенной или разделяемой картинки
 	/// </summary>
-	public class InlineSharedImageDataProperties : RplContainerRec
+	public partial class InlineSharedImageDataProperties : RplContainerRec
 	{
 
 		#region ** constants
