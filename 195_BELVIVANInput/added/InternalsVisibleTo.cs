@@ -2,3 +2,4 @@ using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("WpfRuntime.Tests")]
 [assembly: InternalsVisibleTo("BELVIVAN.ColorPicker")]
+[assembly: InternalsVisibleTo("BELVIVAN.Viewer")]

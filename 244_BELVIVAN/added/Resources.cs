@@ -5,6 +5,7 @@ namespace BELVIVAN.Viewer.Resources
 {
     internal static class Resources
     {
+        internal static string ApplyParameters => "Apply Parameters";
         internal static string BottomMarginPrompt => "Bottom margin:";
         internal static string CloseFileTooltip => "Close document";
         internal static string EmptyNotValid => "An empty value is not valid.";
@@ -26,6 +27,7 @@ namespace BELVIVAN.Viewer.Resources
         internal static string OrientationPrompt => "Orientation:";
         internal static string PageLoadingFmt => "Page {0} is loading...";
         internal static string PaneIsBusy => "FlexViewerPane is busy.";
+        internal static string ParametersHeader => "Parameters";
         internal static string PaperSizePrompt => "Paper size:";
         internal static string Portrait => "Portrait";
         internal static string RightMarginPrompt => "Right margin:";

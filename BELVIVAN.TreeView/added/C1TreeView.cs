@@ -24,7 +24,7 @@ namespace BELVIVAN.TreeView
     /// <summary>
     /// A hierarchical list of expandable items that can keep several items selected.
     /// </summary>
-    public class C1TreeView : System.Windows.Controls.TreeView
+    public partial class C1TreeView : System.Windows.Controls.TreeView
     {
         /// <summary>Identifies the <see cref="SelectionMode"/> dependency property.</summary>
         public static readonly DependencyProperty SelectionModeProperty = DependencyPropertyEx.Register<C1TreeView, SelectionMode>(
