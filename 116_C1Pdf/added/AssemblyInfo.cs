@@ -9,3 +9,4 @@ using System.Runtime.CompilerServices;
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("FlexReportExample")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("FlexReport.Tests")]
 [assembly: System.Runtime.CompilerServices.InternalsVisibleTo("OblaRexExample")]
+[assembly: System.Runtime.CompilerServices.InternalsVisibleTo("C1.FenleVel")]

@@ -1,6 +1,6 @@
 // The input-field classes the preview pane's event arguments carry (issue 22), declared from their callers until
-// 217's own InputAction.cs, ActionHandlerBase.cs and RenderInputBase.cs build with the engine (this engine lays out no
-// input fields); moved here from PaneEngine.cs so that -p:EngineRestTrial=true can put 217's own in their place.
+// 217's own RenderInputBase.cs builds with the engine (this engine lays out no input fields; InputAction and
+// ActionHandlerBase are declared in InputActionDeclarations.cs); moved here from PaneEngine.cs so that -p:EngineRestTrial=true can put 217's own in their place.
 namespace C1.FenleVel
 {
     /// <summary>The base of the input fields a document's user acts on (this engine lays out none).</summary>
@@ -15,24 +15,5 @@ namespace C1.FenleVel
             : base(renderObject)
         {
         }
-    }
-
-    /// <summary>What a user action on an input field does.</summary>
-    public class InputAction
-    {
-        public InputAction(UserActionEnum userAction, ActionHandlerBase actionHandler)
-        {
-            UserAction = userAction;
-            ActionHandler = actionHandler;
-        }
-
-        public UserActionEnum UserAction { get; private set; }
-
-        public ActionHandlerBase ActionHandler { get; private set; }
-    }
-
-    /// <summary>The base of the handlers of input actions.</summary>
-    public abstract class ActionHandlerBase
-    {
     }
 }

@@ -50,6 +50,10 @@ namespace C1.FenleVel
 
         public PointD Location { get { return new PointD(X, Y); } }
 
+        public double Left { get { return X; } }
+
+        public double Top { get { return Y; } }
+
         public bool Contains(PointD point)
         {
             return point.X >= X && point.X < X + Width && point.Y >= Y && point.Y < Y + Height;

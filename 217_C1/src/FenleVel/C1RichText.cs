@@ -47,7 +47,7 @@ namespace C1.FenleVel
         private const int cDefWindowHeight = 5000;
         public const int InfiniteHeightTw = 1000000;
         public const int InfiniteWidthTw = 1000000;
-        private static Util.Win.Win32.CHARFORMAT s_DefaultCharFormat = new Util.Win.Win32.CHARFORMAT();
+        private static C1.Util.Win.Win32.CHARFORMAT s_DefaultCharFormat = new C1.Util.Win.Win32.CHARFORMAT();
 
         private static object s_OleCallback = null;
         private static IntPtr s_RtfDllHandle = IntPtr.Zero;
@@ -131,13 +131,13 @@ namespace C1.FenleVel
                 {
                     // The size must be set before EM_GETCHARFORMAT, because the control reads
                     // cbSize to decide which structure version it was given.
-                    s_DefaultCharFormat.cbSize = (uint)Marshal.SizeOf(typeof(Util.Win.Win32.CHARFORMAT));
-                    s_DefaultCharFormat.dwMask = Util.Win.Win32.CFM_COLOR | Util.Win.Win32.CFM_BOLD | Util.Win.Win32.CFM_ITALIC | Util.Win.Win32.CFM_UNDERLINE | Util.Win.Win32.CFM_STRIKEOUT | Util.Win.Win32.CFM_PROTECTED | Util.Win.Win32.CFM_LINK | Util.Win.Win32.CFM_OFFSET | Util.Win.Win32.CFM_FACE | Util.Win.Win32.CFM_CHARSET | Util.Win.Win32.CFM_SIZE;
+                    s_DefaultCharFormat.cbSize = (uint)Marshal.SizeOf(typeof(C1.Util.Win.Win32.CHARFORMAT));
+                    s_DefaultCharFormat.dwMask = C1.Util.Win.Win32.CFM_COLOR | C1.Util.Win.Win32.CFM_BOLD | C1.Util.Win.Win32.CFM_ITALIC | C1.Util.Win.Win32.CFM_UNDERLINE | C1.Util.Win.Win32.CFM_STRIKEOUT | C1.Util.Win.Win32.CFM_PROTECTED | C1.Util.Win.Win32.CFM_LINK | C1.Util.Win.Win32.CFM_OFFSET | C1.Util.Win.Win32.CFM_FACE | C1.Util.Win.Win32.CFM_CHARSET | C1.Util.Win.Win32.CFM_SIZE;
                     // Changing MASK fixes bug in WM_SETCHARFORMAT/WM_GETCHARFORMAT with
                     // lParam = 0 (select all): old MASK caused run-time exception inside
                     // user32.dll during *every* AFX_OLECHAR operation (wParam = SCF_ALL).
                     // We get default char format from plain textbox:
-                    Util.Win.Win32.SendMessageSetCharFormat(rtb.Handle, Util.Win.Win32.EM_GETCHARFORMAT, 0, ref s_DefaultCharFormat);
+                    C1.Util.Win.Win32.SendMessageSetCharFormat(rtb.Handle, C1.Util.Win.Win32.EM_GETCHARFORMAT, 0, ref s_DefaultCharFormat);
                 }
             }
             catch
@@ -152,7 +152,7 @@ namespace C1.FenleVel
                 s_DefaultCharFormat.yHeight = 165;
                 s_DefaultCharFormat.yOffset = 0;
                 s_DefaultCharFormat.dwEffects = 0;
-                s_DefaultCharFormat.cbSize = (uint)Marshal.SizeOf(typeof(Util.Win.Win32.CHARFORMAT));
+                s_DefaultCharFormat.cbSize = (uint)Marshal.SizeOf(typeof(C1.Util.Win.Win32.CHARFORMAT));
             }
 
             // Created once and shared by every window; it stays alive for the life of the type
@@ -176,11 +176,11 @@ namespace C1.FenleVel
             }
             if (_rtfHwnd == IntPtr.Zero)
             {
-                throw new Exception(String.Format("Error while create the RichEdit window, WindowClass = [{0}], GetLastError = [{1}]", windowClassName, Util.Win.Win32.GetLastError()));
+                throw new Exception(String.Format("Error while create the RichEdit window, WindowClass = [{0}], GetLastError = [{1}]", windowClassName, C1.Util.Win.Win32.GetLastError()));
             }
             // wParam 0 applies the format as the control's default char format, so text streamed
             // in later without its own formatting uses it.
-            Util.Win.Win32.SendMessageSetCharFormat(_rtfHwnd, Util.Win.Win32.EM_SETCHARFORMAT, 0, ref s_DefaultCharFormat);
+            C1.Util.Win.Win32.SendMessageSetCharFormat(_rtfHwnd, C1.Util.Win.Win32.EM_SETCHARFORMAT, 0, ref s_DefaultCharFormat);
 
             // set the OLE callback
             if (s_OleCallback != null)
@@ -192,7 +192,7 @@ namespace C1.FenleVel
                 Guid iidRichEditOleCallback = new Guid("00020D03-0000-0000-C000-000000000046");
                 IntPtr pRichEditOleCallback;
                 Marshal.QueryInterface(pUnk, ref iidRichEditOleCallback, out pRichEditOleCallback);
-                Util.Win.Win32.SendMessage(_rtfHwnd, Util.Win.Win32.EM_SETOLECALLBACK, IntPtr.Zero, pRichEditOleCallback);
+                C1.Util.Win.Win32.SendMessage(_rtfHwnd, C1.Util.Win.Win32.EM_SETOLECALLBACK, IntPtr.Zero, pRichEditOleCallback);
                 // Both local references are released here; the control keeps its own reference to
                 // the callback.
                 Marshal.Release(pRichEditOleCallback);
@@ -201,14 +201,14 @@ namespace C1.FenleVel
 
             // A fixed white background, so drawing through EM_FORMATRANGE does not pick up a
             // system colour.
-            Util.Win.Win32.SendMessage(_rtfHwnd, Util.Win.Win32.EM_SETBKGNDCOLOR, IntPtr.Zero, (IntPtr)ColorTranslator.ToWin32(Color.White));
+            C1.Util.Win.Win32.SendMessage(_rtfHwnd, C1.Util.Win.Win32.EM_SETBKGNDCOLOR, IntPtr.Zero, (IntPtr)ColorTranslator.ToWin32(Color.White));
             // use advanced typography
-            Util.Win.Win32.SendMessage(_rtfHwnd, Util.Win.Win32.EM_SETTYPOGRAPHYOPTIONS, (IntPtr)1, (IntPtr)1);
+            C1.Util.Win.Win32.SendMessage(_rtfHwnd, C1.Util.Win.Win32.EM_SETTYPOGRAPHYOPTIONS, (IntPtr)1, (IntPtr)1);
 
             // disable automatic URL detection
-            Util.Win.Win32.SendMessage(_rtfHwnd, Util.Win.Win32.EM_AUTOURLDETECT, (IntPtr)0, IntPtr.Zero);
+            C1.Util.Win.Win32.SendMessage(_rtfHwnd, C1.Util.Win.Win32.EM_AUTOURLDETECT, (IntPtr)0, IntPtr.Zero);
             // remove the limit on the text length
-            Util.Win.Win32.SendMessage(_rtfHwnd, Util.Win.Win32.EM_EXLIMITTEXT, (IntPtr)0, (IntPtr)int.MaxValue);
+            C1.Util.Win.Win32.SendMessage(_rtfHwnd, C1.Util.Win.Win32.EM_EXLIMITTEXT, (IntPtr)0, (IntPtr)int.MaxValue);
         }
 
         /// <summary>
@@ -226,7 +226,7 @@ namespace C1.FenleVel
         /// Byte 8 of the 64-bit layout is where ConvertToEDITSTREAM64 stores dwError, so the error
         /// comes back from the same offset.
         /// </summary>
-        private static unsafe int GetErrorValue64(Util.Win.Win32.EDITSTREAM64 es64)
+        private static unsafe int GetErrorValue64(C1.Util.Win.Win32.EDITSTREAM64 es64)
         {
             int error;
             fixed(byte* rfs = es64.contents)
@@ -241,9 +241,9 @@ namespace C1.FenleVel
         /// Builds the 64-bit EDITSTREAM by hand: cookie in bytes 0–7, error starting at byte 8,
         /// callback pointer starting at byte 12 (8 + 4).
         /// </summary>
-        private unsafe Util.Win.Win32.EDITSTREAM64 ConvertToEDITSTREAM64(Util.Win.Win32.EDITSTREAM es)
+        private unsafe C1.Util.Win.Win32.EDITSTREAM64 ConvertToEDITSTREAM64(C1.Util.Win.Win32.EDITSTREAM es)
         {
-            Util.Win.Win32.EDITSTREAM64 es64 = new Util.Win.Win32.EDITSTREAM64();
+            C1.Util.Win.Win32.EDITSTREAM64 es64 = new C1.Util.Win.Win32.EDITSTREAM64();
             fixed (byte* rfs = es64.contents)
             {
                 *(long*)rfs = (long)es.dwCookie;
@@ -323,18 +323,18 @@ namespace C1.FenleVel
         /// </summary>
         void StreamIn(IntPtr handle, uint flags)
         {
-            Util.Win.Win32.EDITSTREAM es = new Util.Win.Win32.EDITSTREAM();
-            es.callback = new Util.Win.Win32.EditStreamCallbackProc(SetRtfCallback);
+            C1.Util.Win.Win32.EDITSTREAM es = new C1.Util.Win.Win32.EDITSTREAM();
+            es.callback = new C1.Util.Win.Win32.EditStreamCallbackProc(SetRtfCallback);
             if (IntPtr.Size == 8)
             {
                 // 64 bit chanes
-                Util.Win.Win32.EDITSTREAM64 es64 = ConvertToEDITSTREAM64(es);
+                C1.Util.Win.Win32.EDITSTREAM64 es64 = ConvertToEDITSTREAM64(es);
                 Win32.SendMessage(handle, Win32.EM_STREAMIN, (IntPtr)flags, es64);
                 es.dwError = GetErrorValue64(es64);
             }
             else
             {
-                Util.Win.Win32.SendMessage(handle, Util.Win.Win32.EM_STREAMIN, (IntPtr)flags, es);
+                C1.Util.Win.Win32.SendMessage(handle, C1.Util.Win.Win32.EM_STREAMIN, (IntPtr)flags, es);
             }
         }
 
@@ -345,7 +345,7 @@ namespace C1.FenleVel
             if (IntPtr.Size == 8)
             {
                 // 64 bit chanes
-                Util.Win.Win32.EDITSTREAM64 es64 = ConvertToEDITSTREAM64(es);
+                C1.Util.Win.Win32.EDITSTREAM64 es64 = ConvertToEDITSTREAM64(es);
                 Win32.SendMessage(handle, Win32.EM_STREAMOUT, (IntPtr)flags, es64);
                 es.dwError = GetErrorValue64(es64);
             }
@@ -643,20 +643,20 @@ namespace C1.FenleVel
             switch (streamType)
             {
                 case RichTextBoxStreamType.PlainText:
-                    nativeStreamType = Util.Win.Win32.SF_TEXT;
+                    nativeStreamType = C1.Util.Win.Win32.SF_TEXT;
                     break;
                 case RichTextBoxStreamType.RichNoOleObjs:
-                    nativeStreamType = Util.Win.Win32.SF_RTFNOOBJS;
+                    nativeStreamType = C1.Util.Win.Win32.SF_RTFNOOBJS;
                     break;
                 case RichTextBoxStreamType.RichText:
-                    nativeStreamType = Util.Win.Win32.SF_RTF;
+                    nativeStreamType = C1.Util.Win.Win32.SF_RTF;
                     break;
                 case RichTextBoxStreamType.UnicodePlainText:
-                    nativeStreamType = Util.Win.Win32.SF_UNICODE;
+                    nativeStreamType = C1.Util.Win.Win32.SF_UNICODE;
                     break;
                 // Unknown stream types load as plain ANSI text.
                 default:
-                    nativeStreamType = Util.Win.Win32.SF_TEXT;
+                    nativeStreamType = C1.Util.Win.Win32.SF_TEXT;
                     break;
             }
 
@@ -683,9 +683,9 @@ namespace C1.FenleVel
             {
                 // The source window streams out into this instance's _readWriteStream, because the
                 // callback belongs to this object.
-                StreamOut(source.Handle, Util.Win.Win32.SF_RTF);
+                StreamOut(source.Handle, C1.Util.Win.Win32.SF_RTF);
                 _readWriteStream.Position = 0;
-                StreamIn(_rtfHwnd, Util.Win.Win32.SF_RTF);
+                StreamIn(_rtfHwnd, C1.Util.Win.Win32.SF_RTF);
             }
             finally
             {
@@ -719,24 +719,24 @@ namespace C1.FenleVel
         {
             Win32.LOGFONT lf = new Win32.LOGFONT();
             GraphicsUtils.ToLogFont(font, lf);
-            Util.Win.Win32.CHARFORMAT cf = new Util.Win.Win32.CHARFORMAT();
+            C1.Util.Win.Win32.CHARFORMAT cf = new C1.Util.Win.Win32.CHARFORMAT();
             cf.bCharSet = lf.lfCharSet;
             cf.bPitchAndFamily = lf.lfPitchAndFamily;
             if (((font.Style & FontStyle.Bold) != 0))
             {
-                cf.dwEffects |= Util.Win.Win32.CFE_BOLD;
+                cf.dwEffects |= C1.Util.Win.Win32.CFE_BOLD;
             }
             if (((font.Style & FontStyle.Italic) != 0))
             {
-                cf.dwEffects |= Util.Win.Win32.CFE_ITALIC;
+                cf.dwEffects |= C1.Util.Win.Win32.CFE_ITALIC;
             }
             if (((font.Style & FontStyle.Strikeout) != 0))
             {
-                cf.dwEffects |= Util.Win.Win32.CFE_STRIKEOUT;
+                cf.dwEffects |= C1.Util.Win.Win32.CFE_STRIKEOUT;
             }
             if (((font.Style & FontStyle.Underline) != 0))
             {
-                cf.dwEffects |= Util.Win.Win32.CFE_UNDERLINE;
+                cf.dwEffects |= C1.Util.Win.Win32.CFE_UNDERLINE;
             }
             cf.szFaceName = lf.lfFaceName;
             cf.yOffset = 0;
@@ -744,18 +744,18 @@ namespace C1.FenleVel
             // example, lfHeight -16 at 96 dpi gives 240 twips, which is 12 pt.
             cf.yHeight = -Utils.Round(lf.lfHeight * 1440d / GraphicsUtils.ScreenDpiY);
             // CFM_COLOR is not in the mask, so the current text colour is left as it is.
-            cf.dwMask = Util.Win.Win32.CFM_BOLD | Util.Win.Win32.CFM_ITALIC | Util.Win.Win32.CFM_STRIKEOUT | Util.Win.Win32.CFM_UNDERLINE | Util.Win.Win32.CFM_FACE | Util.Win.Win32.CFM_OFFSET | Util.Win.Win32.CFM_CHARSET | Util.Win.Win32.CFM_SIZE;
-            cf.cbSize = (uint)Marshal.SizeOf(typeof(Util.Win.Win32.CHARFORMAT));
-            Util.Win.Win32.SendMessageSetCharFormat(_rtfHwnd, Util.Win.Win32.EM_SETCHARFORMAT, Util.Win.Win32.SCF_SELECTION, ref cf);
+            cf.dwMask = C1.Util.Win.Win32.CFM_BOLD | C1.Util.Win.Win32.CFM_ITALIC | C1.Util.Win.Win32.CFM_STRIKEOUT | C1.Util.Win.Win32.CFM_UNDERLINE | C1.Util.Win.Win32.CFM_FACE | C1.Util.Win.Win32.CFM_OFFSET | C1.Util.Win.Win32.CFM_CHARSET | C1.Util.Win.Win32.CFM_SIZE;
+            cf.cbSize = (uint)Marshal.SizeOf(typeof(C1.Util.Win.Win32.CHARFORMAT));
+            C1.Util.Win.Win32.SendMessageSetCharFormat(_rtfHwnd, C1.Util.Win.Win32.EM_SETCHARFORMAT, C1.Util.Win.Win32.SCF_SELECTION, ref cf);
         }
 
         public void SetForeColor(Color color)
         {
-            Util.Win.Win32.CHARFORMAT cf = new Util.Win.Win32.CHARFORMAT();
+            C1.Util.Win.Win32.CHARFORMAT cf = new C1.Util.Win.Win32.CHARFORMAT();
             cf.crTextColor = (uint)ColorTranslator.ToWin32(color);
-            cf.dwMask = Util.Win.Win32.CFM_COLOR;
-            cf.cbSize = (uint)Marshal.SizeOf(typeof(Util.Win.Win32.CHARFORMAT));
-            Util.Win.Win32.SendMessageSetCharFormat(_rtfHwnd, Util.Win.Win32.EM_SETCHARFORMAT, Util.Win.Win32.SCF_SELECTION, ref cf);
+            cf.dwMask = C1.Util.Win.Win32.CFM_COLOR;
+            cf.cbSize = (uint)Marshal.SizeOf(typeof(C1.Util.Win.Win32.CHARFORMAT));
+            C1.Util.Win.Win32.SendMessageSetCharFormat(_rtfHwnd, C1.Util.Win.Win32.EM_SETCHARFORMAT, C1.Util.Win.Win32.SCF_SELECTION, ref cf);
         }
 
         public void SetParagraphAlignment(ParagraphAlignment paragraphAlignment)
@@ -765,7 +765,7 @@ namespace C1.FenleVel
             // The enum values match the native PFA_* alignment codes, so a direct cast is enough.
             pf.wAlignment = (short)paragraphAlignment;
             pf.dwMask = Win32.PFM_ALIGNMENT;
-            Util.Win.Win32.SendMessageSetParaFormat(_rtfHwnd, Util.Win.Win32.EM_SETPARAFORMAT, Util.Win.Win32.SCF_SELECTION, ref pf);
+            C1.Util.Win.Win32.SendMessageSetParaFormat(_rtfHwnd, C1.Util.Win.Win32.EM_SETPARAFORMAT, C1.Util.Win.Win32.SCF_SELECTION, ref pf);
         }
 
         #endregion
@@ -805,11 +805,11 @@ namespace C1.FenleVel
         {
             get
             {
-                return Util.Win.Win32.SendMessage(_rtfHwnd, Util.Win.Win32.EM_GETAUTOURLDETECT, IntPtr.Zero, IntPtr.Zero) != IntPtr.Zero;
+                return C1.Util.Win.Win32.SendMessage(_rtfHwnd, C1.Util.Win.Win32.EM_GETAUTOURLDETECT, IntPtr.Zero, IntPtr.Zero) != IntPtr.Zero;
             }
             set
             {
-                Util.Win.Win32.SendMessage(_rtfHwnd, Util.Win.Win32.EM_AUTOURLDETECT, (IntPtr)(value ? 1 : 0), IntPtr.Zero);
+                C1.Util.Win.Win32.SendMessage(_rtfHwnd, C1.Util.Win.Win32.EM_AUTOURLDETECT, (IntPtr)(value ? 1 : 0), IntPtr.Zero);
             }
         }
 

@@ -1,0 +1,10 @@
+// The compression of a device-independent bitmap (the BITMAPINFOHEADER's biCompression) that 217's RtfDib checks
+// (issue 22, U13b), in no part: written from its caller, which takes uncompressed bitmaps only.
+namespace C1.ElbeLio
+{
+    internal enum RtfCompression
+    {
+        /// <summary>Uncompressed.</summary>
+        BI_RGB = 0,
+    }
+}
