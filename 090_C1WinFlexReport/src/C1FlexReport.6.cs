@@ -297,7 +297,7 @@ namespace C1.Win.FlexReport
 			public Content()
 			{
 				Document = new C1.Win.Document.C1Document();
-				Document.MeasurementUnits = UnitTypeEnum.Inch;
+				Document.MeasurementUnits = UnitTypeEnum.Twip;
 				Document.CompatibilityOptions.BordersMode = BordersModeEnum.ClipPageMargins;
 				Pages = new List<C1.Win.Document.C1Page>();
 				Dirty = true;
@@ -306,7 +306,7 @@ namespace C1.Win.FlexReport
 			public void Clear()
 			{
 				Document.Clear();
-				Document.MeasurementUnits = UnitTypeEnum.Inch;
+				Document.MeasurementUnits = UnitTypeEnum.Twip;
 				Document.CompatibilityOptions.BordersMode = BordersModeEnum.ClipPageMargins;
 				Pages.Clear();
 				Dirty = true;

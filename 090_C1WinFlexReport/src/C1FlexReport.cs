@@ -29,7 +29,7 @@ namespace C1.Win.FlexReport
     {
         #region Private definitions
 
-        internal const UnitTypeEnum MeasurementUnits = UnitTypeEnum.Inch;
+        internal const UnitTypeEnum MeasurementUnits = UnitTypeEnum.Twip;
 
         /// <summary>
         /// Version of C1ReportXML file format.

@@ -327,8 +327,8 @@ namespace C1.Win.FlexReport
 			C1DXTextMeasurementContext context = ParentReport.MeasureContext;
 			C1TextLayout textLayout = context.TextLayout;
 			textLayout.Clear();
-			textLayout.MaxWidth = width.HasValue ? context.ToPixelsX(width.Value, UnitTypeEnum.Inch) : default(double?);
-			textLayout.MaxHeight = height.HasValue ? context.ToPixelsY(height.Value, UnitTypeEnum.Inch) : default(double?);
+			textLayout.MaxWidth = width.HasValue ? context.ToPixelsX(width.Value, UnitTypeEnum.Twip) : default(double?);
+			textLayout.MaxHeight = height.HasValue ? context.ToPixelsY(height.Value, UnitTypeEnum.Twip) : default(double?);
 			textLayout.GdiCompatible = false;
 			textLayout.WordWrap = WordWrap;
 			textLayout.RightToLeft = ActualRightToLeft;
@@ -347,9 +347,9 @@ namespace C1.Win.FlexReport
 			textLayout.AddText(text, GetMeasurementTextFormat(Font));
 			textLayout.MeasureAutoSize();
 
-			// The layout measures in pixels, so the result is converted back to inches.
-			autoWidth = width.HasValue ? width.Value : context.FromPixelsX(textLayout.Width, UnitTypeEnum.Inch);
-			autoHeight = height.HasValue ? height.Value : context.FromPixelsY(textLayout.Height, UnitTypeEnum.Inch);
+			// The layout measures in pixels, so the result is converted back to the report's twips.
+			autoWidth = width.HasValue ? width.Value : context.FromPixelsX(textLayout.Width, UnitTypeEnum.Twip);
+			autoHeight = height.HasValue ? height.Value : context.FromPixelsY(textLayout.Height, UnitTypeEnum.Twip);
 		
 		}
 

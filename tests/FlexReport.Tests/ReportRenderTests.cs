@@ -89,6 +89,21 @@ public class ReportRenderTests
     }
 
     [Fact]
+    public void Export_SalesOnLetterPaper_WritesLetterSizedPdfPages()
+    {
+        // The report lays its pages out in twips (Layout.PageSize); the PDF's page box is in points.
+        C1FlexReport report = LoadSales();
+        report.Render();
+        var pdf = new MemoryStream();
+        report.Export(new C1PdfFilter { Stream = pdf });
+        var parser = new PdfParser();
+        parser.Parse(new MemoryStream(pdf.ToArray()));
+
+        Assert.Equal(612, parser.Pages[0].PageRectangle.Width, 1);
+        Assert.Equal(792, parser.Pages[0].PageRectangle.Height, 1);
+    }
+
+    [Fact]
     public void Render_GroupHeaderWithPageBreakBefore_StartsEachCategoryOnAPage()
     {
         // A section's forced break (SectionBrick.VBuildBreaks) is the render object's LayoutBreak.
@@ -110,5 +125,19 @@ public class ReportRenderTests
         Assert.Equal(2, report.PageCount);
         Assert.Equal(12, messages.Count);
         Assert.StartsWith("Exception while evaluating expression 'Amount * Product'", messages[0]);
+    }
+
+    [Fact]
+    public void Render_LongTextInAGrowingField_WrapsAndGrowsOntoMorePages()
+    {
+        // A field set to grow is measured at its width in the report's twips: a long text wraps and the field grows.
+        C1FlexReport report = LoadSales();
+        Section detail = report.Sections.Detail;
+        detail.AutoHeight = AutoSizeBehavior.CanGrow;
+        var field = new TextField { Name = "LongText", Left = 0, Top = 0, Width = 2000, Height = 300, AutoHeight = AutoSizeBehavior.CanGrow };
+        field.Text = string.Join(" ", System.Linq.Enumerable.Repeat("wrapping words", 30));
+        detail.Fields.Add(field);
+        report.Render();
+        Assert.True(report.PageCount > 2, "pages: " + report.PageCount);
     }
 }
