@@ -458,7 +458,7 @@ namespace BELVIVAN.Report
                 seriesColumn.Values.Add(value);
             }
 
-            protected static void AddSeriesValue(ReportScriptContextBase sc, Expression expression, SeriesColumn seriesColumn)
+            protected static void AddSeriesValue(ReportScriptContextBase sc, ScriptEngine.Expression expression, SeriesColumn seriesColumn)
             {
                 object result;
                 if (!sc.Evaluate(expression, null, out result))

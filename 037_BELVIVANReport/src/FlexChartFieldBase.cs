@@ -10,7 +10,7 @@ using BELVIVAN.Report.Rendering;
 
 namespace BELVIVAN.Report
 {
-    public abstract class FlexChartFieldBase : FieldBase, IStyleOwner
+    public abstract class FlexChartFieldBase : FieldBase, Chart.IStyleOwner
     {
         /// <summary>
         /// Written out only when the palette differs from this value, so layouts keep the palette
@@ -548,7 +548,7 @@ namespace BELVIVAN.Report
         /// <summary>
         /// Gives the owned titles, legend and plot style access back to this field.
         /// </summary>
-        FlexChartFieldBase IStyleOwner.Field
+        FlexChartFieldBase Chart.IStyleOwner.Field
         {
             get
             {

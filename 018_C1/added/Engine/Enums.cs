@@ -123,7 +123,9 @@ namespace C1.Chart
         // the histogram bars (no hatch pattern of its own).
         HatchedLines = Histogram,
         // The report's FlexChart field (090) names its default so: the frequency polygon alone.
-        CurveOnly = FrequencyPolygon
+        CurveOnly = FrequencyPolygon,
+        // The WPF report's FlexChart field (037) names its default so: the histogram bars.
+        Column = Histogram
     }
 
     public enum HistogramBinning

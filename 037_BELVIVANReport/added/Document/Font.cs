@@ -64,6 +64,13 @@ namespace BELVIVAN.Document.Util
             return new System.Drawing.Font(Name, Size, (System.Drawing.FontStyle)(int)Style, System.Drawing.GraphicsUnit.Point, GdiCharSet);
         }
 
+        /// <summary>The GDI+ font of a report font (null stays null), as the document engine's chart style (075's, read
+        /// from 095) keeps it: the chart field's style hands over its font so.</summary>
+        public static implicit operator System.Drawing.Font(Font font)
+        {
+            return font == null ? null : font.ToWinFont();
+        }
+
         /// <summary>Fonts are equal when face (case-insensitive), size, style and character set are.</summary>
         public override bool Equals(object obj)
         {

@@ -38,9 +38,9 @@ namespace BELVIVAN.Report.Chart
             get
             {
                 // This is null until the object is attached to a chart field.
-                var field = Field;
-                return field != null
-                    ? field.ParentReport
+                var @field = Field;
+                return @field != null
+                    ? @field.ParentReport
                     : null;
             }
         }

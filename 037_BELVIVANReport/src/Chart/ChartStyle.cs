@@ -10,7 +10,7 @@ namespace BELVIVAN.Report.Chart
 	/// Look of one chart element: stroke and fill colours, stroke width and a font that inherits
 	/// from a parent font holder. A null colour means unset.
 	/// </summary>
-	public class ChartStyle : ChartObject
+	public partial class ChartStyle : ChartObject
 	{
 		const double c_DefStrokeWidth = 15;
 		Color? _strokeColor;
