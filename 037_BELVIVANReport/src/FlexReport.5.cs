@@ -355,9 +355,7 @@ namespace BELVIVAN.Report
                     ExportProvider.PngExportProvider,
                     ExportProvider.JpegExportProvider,
                     ExportProvider.GifExportProvider,
-#if REPORT_CSV_EXPORT // the CSV filter: the document engine (075) builds none (its ExportProvider leaves CsvExportProvider out)
                     ExportProvider.CsvExportProvider,
-#endif
                 };
             }
         }

@@ -1,8 +1,8 @@
-// The short forms of the serializer's object, collection and dictionary calls the WPF report engine (037) writes, as
-// members (its files that call them do not all import BELVIVAN.Document, where the model's extension forms are, in
-// 095's added/Model/Serialization.cs read by the step), as 095's added/Model/Part090.Serializer.cs gives them to the
-// WinForms report: an object is written with its type, as those extension forms write it, and read into the given
-// instance or as a new object of the type the stream names; a collection's or dictionary's items with their types.
+// The short forms of the serializer's collection and object calls the WPF report engine (037) writes in the other
+// edition's forms, as members (its files that call them do not all import BELVIVAN.Document, where the model's
+// extension forms are, in 095's added/Model/Serialization.cs read by the step): a collection's items are written with
+// their types. The short object and dictionary forms both report engines call are 095's added/Model/Part090.Serializer.cs,
+// read by the step.
 using System;
 using System.Collections;
 
@@ -10,16 +10,6 @@ namespace BELVIVAN.Document.Serialization
 {
     public abstract partial class C1WriterBase
     {
-        public void WriteObject(string name, IC1Serializable v)
-        {
-            WriteObject(name, v, false, true, true);
-        }
-
-        public void WriteObject(string name, IC1Serializable v, bool canBeReferenced)
-        {
-            WriteObject(name, v, canBeReferenced, true, true);
-        }
-
         public void WriteCollection(string name, ICollection v, bool canBeReferenced)
         {
             WriteCollection(name, v, canBeReferenced, false, false, true);
@@ -27,7 +17,7 @@ namespace BELVIVAN.Document.Serialization
 
         /// <summary>
         /// The object call by the other edition's names (037's shape and outline label): canUseRef is canBeReferenced.
-        /// An object that cannot be serialized throws, as the short forms above do.
+        /// An object that cannot be serialized throws, as the short forms (095's Part090.Serializer.cs) do.
         /// </summary>
         public void WriteObject(string name, object v, bool canUseRef = false, bool writeType = false)
         {
@@ -42,29 +32,6 @@ namespace BELVIVAN.Document.Serialization
         public void WriteCollection(string name, ICollection v, bool canBeReferenced = false, bool disableRecursionCheck = false)
         {
             WriteCollection(name, v, canBeReferenced, false, false, true);
-        }
-
-        public void WriteDictionary(string name, IDictionary v)
-        {
-            WriteDictionary(name, v, false, C1TypeNameEncodingMode.None, false, C1TypeNameEncodingMode.FullName, true);
-        }
-    }
-
-    public abstract partial class C1ReaderBase
-    {
-        public object ReadObject(object v)
-        {
-            return ReadObject(v, v == null ? null : v.GetType());
-        }
-
-        public object ReadObject()
-        {
-            return ReadObject(null, null);
-        }
-
-        public IDictionary ReadDictionary(IDictionary v, Type type)
-        {
-            return ReadDictionary(v, type, null);
         }
     }
 }

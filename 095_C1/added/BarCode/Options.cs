@@ -1,6 +1,6 @@
 // The barcode option classes as the document engine's BarcodeOptions serializes them: this edition's GS1
 // composite settings (its composite kinds are Basic/Full, and the column count is looked up by this
-// edition's CodeType), and ShouldSerialize/Reset for the option classes of 156 that lack them.
+// edition's CodeType). ShouldSerialize/Reset of 156's other option classes are 156's own (added/Part075.Options.cs).
 using System;
 using System.ComponentModel;
 
@@ -97,43 +97,6 @@ namespace C1.BarCode
             m_Type = gsSource.m_Type;
             m_Value = gsSource.m_Value;
             NotifyChangeValue();
-        }
-    }
-
-    /// <summary>
-    /// ShouldSerialize and Reset of 156's option classes that have none: their ToString lists every setting,
-    /// so a setting differs from its default exactly when the text differs from a new instance's.
-    /// </summary>
-    internal static class BarCodeOptionsExtensions
-    {
-        public static bool ShouldSerialize(this DataMatrixOptions options)
-        {
-            return options.ToString() != new DataMatrixOptions().ToString();
-        }
-
-        public static void Reset(this DataMatrixOptions options)
-        {
-            options.AssignFrom(new DataMatrixOptions());
-        }
-
-        public static bool ShouldSerialize(this MicroPDF417Options options)
-        {
-            return options.ToString() != new MicroPDF417Options().ToString();
-        }
-
-        public static void Reset(this MicroPDF417Options options)
-        {
-            options.AssignFrom(new MicroPDF417Options());
-        }
-
-        public static bool ShouldSerialize(this RssExpandedStackedOptions options)
-        {
-            return options.ToString() != new RssExpandedStackedOptions().ToString();
-        }
-
-        public static void Reset(this RssExpandedStackedOptions options)
-        {
-            options.AssignFrom(new RssExpandedStackedOptions());
         }
     }
 }
