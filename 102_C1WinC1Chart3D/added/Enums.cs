@@ -177,7 +177,9 @@ namespace C1.Win.C1Chart3D
 	{
 		Values,
 		ValueLabels,
-		DataLabels
+		DataLabels,
+		/// <summary>The report's chart field (090) picks the method from its data (Values or its groups' DataLabels) before the chart draws; the chart draws no annotation for it.</summary>
+		Auto
 	}
 
 	/// <summary>Side of an axis its annotation is drawn on.</summary>
@@ -270,7 +272,9 @@ namespace C1.Win.C1Chart3D
 		Rotate0,
 		Rotate90,
 		Rotate180,
-		Rotate270
+		Rotate270,
+		/// <summary>The report's chart field (090): axis titles and annotations drawn in the plane of their axis (its 3D view's text rotation, the report's default); not a rotation of a text style.</summary>
+		Rot3D
 	}
 
 	/// <summary>Gradient styles; same order as C1.Util.Styles.GradientStyleEnum.</summary>

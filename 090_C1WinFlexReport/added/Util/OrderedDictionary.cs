@@ -1,5 +1,6 @@
 // The report's dictionary that keeps its keys in the order they were added (the mode aggregate, MedianAggregate.cs,
-// counts values in it and sorts the counts stably, so among equal counts the value met first comes first). In no part.
+// counts values in it and sorts the counts stably, so among equal counts the value met first comes first; the legacy
+// chart's renderer keeps its categories and series in it, in the order the data gives them). In no part.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -35,6 +36,41 @@ namespace C1.Win.FlexReport.Util
 					_items.Add(new KeyValuePair<TKey, TValue>(key, value));
 				}
 			}
+		}
+
+		/// <summary>The value at the position (in the order of adding).</summary>
+		public TValue this[int index]
+		{
+			get { return _items[index].Value; }
+		}
+
+		/// <summary>The keys in the order they were added.</summary>
+		public IEnumerable<TKey> Keys
+		{
+			get
+			{
+				foreach (KeyValuePair<TKey, TValue> item in _items)
+					yield return item.Key;
+			}
+		}
+
+		/// <summary>Adds a new key at the end; a known key is an error, as in a dictionary.</summary>
+		public void Add(TKey key, TValue value)
+		{
+			_indexes.Add(key, _items.Count);
+			_items.Add(new KeyValuePair<TKey, TValue>(key, value));
+		}
+
+		public bool TryGetValue(TKey key, out TValue value)
+		{
+			int index;
+			if (_indexes.TryGetValue(key, out index))
+			{
+				value = _items[index].Value;
+				return true;
+			}
+			value = default(TValue);
+			return false;
 		}
 
 		public IEnumerator<KeyValuePair<TKey, TValue>> GetEnumerator()

@@ -8,7 +8,7 @@ namespace C1.Win.FlexReport.Chart
     /// <summary>
     /// Specifies size of the <see cref="Chart"/>.
     /// </summary>
-    public class ChartRect : ChartObject
+    public partial class ChartRect : ChartObject
     {
         #region public
 
@@ -204,7 +204,7 @@ namespace C1.Win.FlexReport.Chart
 
         private static readonly PropsTable<ChartRect> s_PropsTable = new PropsTable<ChartRect>();
 
-        internal class PropsTable<T> : C1PropsTable<T> where T : ChartRect
+        internal partial class PropsTable<T> : C1PropsTable<T> where T : ChartRect
         {
             public PropsTable()
             {

@@ -6,7 +6,6 @@ using System.Xml.Serialization;
 using System.Reflection;
 using C1.Win.FlexReport;
 using C1.Win.FlexReport.Buffer;
-using C1.Win.FlexReport.Win;
 using C1.Win.Document;
 using C1.Win.Document.Serialization;
 using C1.Win.Interop;

@@ -96,7 +96,7 @@ namespace C1.Win.FlexReport.Chart
 		//////////////////////////////////////////////////////////////////////////
 		[Browsable(false)]
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		public override Win.Point Location
+		public override global::C1.Win.Interop.Point Location // qualified: the namespace C1.Win hides the file's alias Win
 		{
 			get { return base.Location; }
 			set { base.Location = value; }

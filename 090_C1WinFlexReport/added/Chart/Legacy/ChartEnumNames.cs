@@ -1,7 +1,10 @@
 // The legacy chart field's enums are the chart control's (176 C1.Win.C1Chart, 102 C1.Win.C1Chart3D) under the report's
 // names: Chart3DRenderer assigns one to the other (des.ZoneMethod = src.ZoneMethod) and the names the report's files
-// use are the control's values. The values the report names and the control's enums lack (Chart2DType.Scatter,
-// ChartAxisId.Z, Chart3DAnnotationMethod.Auto, Chart3DType.XYZPlot, Chart3DTextRotation.Rot3D) stay errors.
+// use are the control's values. The label attachment and arrangement settings are the report's own chart objects
+// (ChartLabelSettings.cs); their method and options enums the 2D control's. Values the report names and the controls'
+// enums lacked: Chart2DType.Scatter (ChartEnums.cs), the 3D control's Auto annotation and Rot3D text rotation (added to
+// its enums, 102 added/Enums.cs); ChartAxisId is the report's own (ChartEnums.cs). The report's enums the 3D renderer
+// gives the 3D control go by name (ChartEnumConversion, through the build step).
 global using ChartHatchStyle = C1.Win.C1Chart.HatchStyleEnum;
 global using Chart2DTickMarks = C1.Win.C1Chart.TickMarksEnum;
 global using Chart2DTickLabels = C1.Win.C1Chart.TickLabelsEnum;
@@ -9,11 +12,11 @@ global using Chart2DTickLabels = C1.Win.C1Chart.TickLabelsEnum;
 global using Chart2DAnnotationMethod = C1.Win.C1Chart.AnnotationMethodEnum;
 global using ChartLabelCompass = C1.Win.C1Chart.LabelCompassEnum;
 global using ChartAxisLabelsSource = C1.Win.C1Chart.AxisLabelsSourceEnum;
-global using ChartAxisId = C1.Win.C1Chart.AxisIdEnum;
+global using Chart3DLayoutOption = C1.Win.C1Chart3D.DataLayoutEnum; // the 3D data layout under its other name (Chart3DUnboundData)
 global using ChartAxisAlignment = C1.Win.C1Chart.AlignHorzEnum;
 global using ChartAttachMethod = C1.Win.C1Chart.AttachMethodEnum;
-global using ChartAttachMethodData = C1.Win.C1Chart.AttachMethodData;
-global using ChartAutoLabelArrangement = C1.Win.C1Chart.AutoLabelArrangement;
+global using ChartAutoLabelArrangementMethod = C1.Win.C1Chart.AutoLabelArrangementMethodEnum;
+global using ChartAutoLabelArrangementOptions = C1.Win.C1Chart.AutoLabelArrangementOptions;
 global using ChartAlarmZoneShape = C1.Win.C1Chart.AlarmZoneShapeEnum;
 global using ChartAlignVert = C1.Win.C1Chart.AlignVertEnum;
 global using ChartAlignHorz = C1.Win.C1Chart.AlignHorzEnum;

@@ -29,3 +29,32 @@ namespace C1.Win.FlexReport.Chart
     {
     }
 }
+
+namespace C1.Win.FlexReport.Chart
+{
+    /// <summary>
+    /// The axes of the chart field's 2D and 3D areas (ChartAxis.AxisID): the 2D area's X, Y and Y2, the 3D area's X, Y
+    /// and Z. The report's own (the 2D control's AxisIdEnum has no Z); no control is given it.
+    /// </summary>
+    public enum ChartAxisId
+    {
+        X,
+        Y,
+        Y2,
+        Z
+    }
+
+    /// <summary>
+    /// The report's chart enums given to the 3D chart control (Chart3DRenderer, read by the build step): a value
+    /// becomes the control's value of the same name; a value the control has not (the 2D label compass Auto) leaves
+    /// the control's own setting.
+    /// </summary>
+    internal static class ChartEnumConversion
+    {
+        public static T ByName<T>(System.Enum value, T current) where T : struct
+        {
+            T result;
+            return System.Enum.TryParse(value.ToString(), out result) && System.Enum.IsDefined(typeof(T), result) ? result : current;
+        }
+    }
+}

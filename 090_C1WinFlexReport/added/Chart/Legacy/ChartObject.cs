@@ -88,7 +88,7 @@ namespace C1.Win.FlexReport.Chart
         }
 
         /// <summary>Clears the value of the property, which then falls back to its default.</summary>
-        protected void ResetProperty(string name)
+        protected void RemoveProperty(string name)
         {
             if (_properties.Remove(name))
                 OnPropertyChanged(name);

@@ -2,7 +2,6 @@
 global using Reflection = System.Reflection; // [Reflection.Obfuscation] of ChartLineStyle and ChartSymbolStyle
 namespace C1.Win.FlexReport.Design.Strings { }
 namespace C1.Win.FlexReport.Buffer { }
-namespace C1.Win.FlexReport.Win { }
 namespace C1.Win.FlexReport.ExpressionCustomizable { }
 namespace C1.C1Report { }
 namespace C1.Win.Design { }
