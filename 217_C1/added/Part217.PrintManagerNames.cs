@@ -7,7 +7,7 @@ using System;
 namespace C1.FenleVel
 {
 	/// <summary>How a document was used: when and on which printer it was last printed.</summary>
-	public class UsageInfo
+	public partial class UsageInfo
 	{
 		/// <summary>When the document was last printed (DateTime.MinValue: never).</summary>
 		public DateTime PrintedDateTime { get; set; }

@@ -42,3 +42,4 @@ using System.Runtime.CompilerServices;
 [assembly: InternalsVisibleTo("C1.Win.FlexViewer")]
 [assembly: InternalsVisibleTo("BELVIVAN.Report")]
 [assembly: InternalsVisibleTo("C1.Win.FlexReport.FlexDesigner")]
+[assembly: InternalsVisibleTo("C1.Pdf")]

@@ -19,7 +19,8 @@ namespace C1.Util.Win
         public static IntPtr CreateIC(string driver, IntPtr device, IntPtr output, IntPtr devMode)
             => IsMono ? IntPtr.Zero : NativeCreateIC(driver, device, output, devMode);
 
-        public static bool DeleteDC(IntPtr hdc) => IsMono || NativeDeleteDC(hdc);
+        // Mono: a DC handed out by GetDC (a reference DC freed with DeleteDC, as 217's C1PrintController does) is released.
+        public static bool DeleteDC(IntPtr hdc) => IsMono ? ReleaseDC(IntPtr.Zero, hdc) >= 0 : NativeDeleteDC(hdc);
 
         public static int GetDeviceCaps(IntPtr hdc, int index)
         {

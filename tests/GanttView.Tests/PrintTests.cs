@@ -35,6 +35,11 @@ public class PrintTests
             Assert.Equal(-1, document.Tags.IndexByName("RenvaLin"));
             string text = string.Join("\n", document.Pages.SelectMany(page => page.GetTextLines()).Select(line => line.Text));
             Assert.Contains("Design", text);
+
+            // Script references reach the document's scripting options (once each).
+            wrapper.AddExternalAssembly("Tasks.dll");
+            wrapper.AddExternalAssembly("Tasks.dll");
+            Assert.Equal(new[] { "Tasks.dll" }, document.ScriptingOptions.ExternalAssemblies.Cast<string>().ToArray());
         }
         finally
         {

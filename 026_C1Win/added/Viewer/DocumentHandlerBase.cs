@@ -26,13 +26,20 @@ namespace C1.Win.FenleVel
             _pane = pane;
         }
 
-        /// <summary>The handler of a document the pane can show (a C1PrintDocument, or the pane's own detached pages).</summary>
+        /// <summary>
+        /// The handler of a document the pane can show: a C1PrintDocument, the pane's own detached pages, a
+        /// System.Drawing PrintDocument (its pages printed into page images) or a list of page images.
+        /// </summary>
         public static DocumentHandlerBase NewPreviewDocHandler(FenleVelPane pane, object document)
         {
             if (document is C1PrintDocument)
                 return new DocumentHandlerC1Doc(pane, (C1PrintDocument)document);
             if (document is DetachedPreviewDoc)
                 return new DocumentHandlerDetached(pane, (DetachedPreviewDoc)document);
+            if (document is PrintDocument)
+                return new DocumentHandlerPrintDoc(pane, (PrintDocument)document);
+            if (document is IEnumerable && !(document is string))
+                return new DocumentHandlerPageList(pane, (IEnumerable)document);
             throw new WinPreviewException(string.Format(Strings.DocumentHandler.UnsupportedDocument, document.GetType().FullName));
         }
 

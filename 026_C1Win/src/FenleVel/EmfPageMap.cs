@@ -86,7 +86,7 @@ namespace C1.Win.FenleVel
 				// set dpi:
 				try
 				{
-					GraphicsUtils.GetMetafileInfo(metafile, ref info);
+					GraphicsUtils.GetMetafileInfo(metafile, out info);
 					this._metafileDpiX = info.ReferenceGraphicsDpi.X;
 					this._metafileDpiY = info.ReferenceGraphicsDpi.Y;
 				}

@@ -132,7 +132,7 @@ namespace C1.Pdf
         public class Action
         {
             readonly ButtonAction _type;
-            readonly string _parameter;
+            string _parameter;
 
             /// <summary>
             /// Initializes a new action.
@@ -152,6 +152,23 @@ namespace C1.Pdf
 
             /// <summary>Gets the action's parameter.</summary>
             public string Parameter { get { return _parameter; } }
+
+            /// <summary>Gets what the action does (the name 217's PDF exporter reads it by; V4).</summary>
+            public ButtonAction ActionType { get { return _type; } }
+
+            /// <summary>
+            /// Gets or sets the page number (from 1) a GotoPage action goes to, which is its parameter; 0 when the
+            /// parameter is no number (V4: 217's PDF exporter caps it at the page count).
+            /// </summary>
+            public int PageNo
+            {
+                get
+                {
+                    int pageNo;
+                    return int.TryParse(_parameter, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture, out pageNo) ? pageNo : 0;
+                }
+                set { _parameter = value.ToString(System.Globalization.CultureInfo.InvariantCulture); }
+            }
 
             /// <summary>
             /// The number of objects Write writes: the action dictionary.

@@ -38,7 +38,7 @@ namespace C1.Pdf
         internal const float LineSpacing = 1.15f;
 
         readonly List<PdfPage> _pages = new List<PdfPage>();
-        readonly PdfImageCollection _images;
+        internal readonly PdfImageCollection _images;
         readonly List<PdfAnnot> _annots = new List<PdfAnnot>();
         readonly PdfDocumentInfo _documentInfo = new PdfDocumentInfo();
         PdfViewerPreferences _viewerPreferences;
@@ -202,6 +202,9 @@ namespace C1.Pdf
         /// </summary>
         public void DrawRectangle(Pen pen, RectangleF rc)
         {
+            // In a path under construction the rectangle is added to it (V4: C1PdfDocument.Paths.cs); a null pen draws nothing.
+            if (AddRectangleToPath(rc) || pen == null)
+                return;
             BeginDraw();
             WritePen(pen);
             WriteRectanglePath(rc);
@@ -214,6 +217,9 @@ namespace C1.Pdf
         /// </summary>
         public void FillRectangle(Brush brush, RectangleF rc)
         {
+            // In a path under construction a fill adds nothing (V4); a null brush fills nothing.
+            if (_pathState == PdfPathState.Building || brush == null)
+                return;
             BeginDraw();
             WriteColor(BrushColor(brush), false);
             WriteRectanglePath(rc);
@@ -226,6 +232,14 @@ namespace C1.Pdf
         /// </summary>
         public void DrawLine(Pen pen, PointF pt1, PointF pt2)
         {
+            // In a path under construction the line is added to it (V4); a null pen draws nothing.
+            if (_pathState == PdfPathState.Building)
+            {
+                DrawLines(pen, new[] { pt1, pt2 });
+                return;
+            }
+            if (pen == null)
+                return;
             BeginDraw();
             WritePen(pen);
             PointF p1 = ConvertCoordinates(pt1), p2 = ConvertCoordinates(pt2);
@@ -390,6 +404,9 @@ namespace C1.Pdf
             BeginDraw();
             WriteColor(BrushColor(brush), false);
             Write("BT\r\n/F{0} {1} Tf\r\n", FontIndex(pdfFont), FmtDouble(size));
+            // A width scale (V4: DrawString with a width coefficient) stretches the characters.
+            if (_textScale != 100)
+                Write("{0} Tz\r\n", FmtDouble(_textScale));
             // Each line moves relative to the one before (Td), starting at the first baseline.
             float lastX = 0, lastY = 0;
             for (int i = 0; i < lines.Count; i++)
@@ -397,7 +414,7 @@ namespace C1.Pdf
                 float x = rc.X;
                 if (align != StringAlignment.Near)
                 {
-                    float free = rc.Width - pdfFont.MeasureWidth(lines[i], size);
+                    float free = rc.Width - pdfFont.MeasureWidth(lines[i], size) * _textScale / 100;
                     x += align == StringAlignment.Center ? free / 2 : free;
                 }
                 float y = PageSize.Height - (top + i * lineHeight + pdfFont.Ascent * size / 1000f);
@@ -485,6 +502,7 @@ namespace C1.Pdf
                 SetGraphicsState(annot._note.ForeColor);
             }
             PrepareFields();
+            PrepareLinks();
             foreach (PdfFont font in _fonts)
                 font._objID = NewObjID();
 
@@ -509,6 +527,7 @@ namespace C1.Pdf
             }
             _currentPage = currentPage;
             WriteFields();
+            WriteLinks(pageIDs);
 
             for (int i = 0; i < _pages.Count; i++)
             {
@@ -539,6 +558,7 @@ namespace C1.Pdf
                     if (field._page == _pages[i])
                         annotIDs.Add(FmtReference(field._objID));
                 }
+                annotIDs.AddRange(LinkReferences(i));
                 if (annotIDs.Count > 0)
                     AddDictEntry("Annots", "[" + string.Join(" ", annotIDs) + "]");
                 EndDict();

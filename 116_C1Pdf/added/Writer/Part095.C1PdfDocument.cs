@@ -67,7 +67,7 @@ namespace C1.Pdf
 
         /// <summary>
         /// Clears the document: its pages (one empty page of the current size is left), images, notes,
-        /// fields, bookmarks, targets and fonts. The settings and the document information stay.
+        /// fields, bookmarks, targets, links and fonts. The settings and the document information stay.
         /// </summary>
         public void Clear()
         {
@@ -78,6 +78,7 @@ namespace C1.Pdf
             _acrofields.Clear();
             Bookmarks.Clear();
             _targets.Clear();
+            _links.Clear();
             _fonts.Clear();
             _pages.Clear();
             _pages.Add(new Internal.PdfPage(_pageSize));

@@ -7,7 +7,7 @@ using C1.Pdf.Reader.Font;
 
 namespace C1.Pdf
 {
-    internal class PdfFont
+    internal partial class PdfFont
     {
         internal int _objID;
         AfmInfo _metrics;

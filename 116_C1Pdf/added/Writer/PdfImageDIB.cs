@@ -4,7 +4,7 @@ using System.Drawing;
 
 namespace C1.Pdf
 {
-    internal class PdfImageDIB : PdfImage
+    internal partial class PdfImageDIB : PdfImage
     {
         internal PdfImageDIB(Image image, bool isMask)
             : base(image)
@@ -15,6 +15,6 @@ namespace C1.Pdf
         /// <summary>
         /// Whether the bitmap is a stencil mask rather than a picture.
         /// </summary>
-        internal bool IsMask { get; private set; }
+        internal bool IsMask { get; set; }
     }
 }

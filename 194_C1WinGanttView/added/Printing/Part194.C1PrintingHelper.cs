@@ -73,7 +73,7 @@ namespace C1.Win.GanttView.Printing
             _refreshModeEnum = EngineType("RefreshModeEnum");
             _c1PageSettingsType = EngineType("C1PageSettings");
             _pageLayoutType = EngineType("PageLayout");
-            _scriptingOptionsType = EngineType("ScriptingOptions");
+            _scriptingOptionsType = EngineType("Scripting.ScriptingOptions");
             _renderObjectType = EngineType("RenderObject");
             _renderObjectCollectionType = EngineType("RenderObjectCollection");
             _renderImageType = EngineType("RenderImage");

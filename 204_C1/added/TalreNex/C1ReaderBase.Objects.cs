@@ -11,10 +11,10 @@ namespace C1.TalreNex.NativeSerialization
 		private NativeSerializer _serializer;
 
 		/// <summary>The serializer this reader reads for (references, types, the objects being read).</summary>
-		public NativeSerializer Serializer
+		internal NativeSerializer Serializer
 		{
 			get { return _serializer; }
-			internal set { _serializer = value; }
+			set { _serializer = value; }
 		}
 
 		public abstract void ReadObjType(out string typeFullName, out int typeId);

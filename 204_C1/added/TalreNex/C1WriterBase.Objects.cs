@@ -12,10 +12,10 @@ namespace C1.TalreNex.NativeSerialization
 		private NativeSerializer _serializer;
 
 		/// <summary>The serializer this writer writes for (reference ids, type ids and names).</summary>
-		public NativeSerializer Serializer
+		internal NativeSerializer Serializer
 		{
 			get { return _serializer; }
-			internal set { _serializer = value; }
+			set { _serializer = value; }
 		}
 
 		public abstract void WriteObjType(object o, bool writeType);

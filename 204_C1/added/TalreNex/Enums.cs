@@ -94,10 +94,11 @@ namespace C1.TalreNex.NativeSerialization
 		Icon,
 	}
 
-	/// <summary>How a non-null object is written: by itself, through an object serializer, or as a converter's string.</summary>
+	/// <summary>How a non-null object is written: by itself, through an object serializer, or as a converter's string.
+	/// Numbered past Codes, since the code after an object's null flag is either (C1BinaryReader tells them apart).</summary>
 	internal enum AnyObjCode
 	{
-		SerializableObj = 1,
+		SerializableObj = 101,
 		SerializerObj,
 		TypeConverterObj,
 	}

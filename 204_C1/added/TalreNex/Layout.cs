@@ -300,6 +300,12 @@ namespace C1.TalreNex
 		{
 		}
 
+		/// <summary>The width in points a border or grid line is drawn with: its own width, at least one point.</summary>
+		internal static float GetPenWidth(LineDef line)
+		{
+			return line.Width.IsEmpty ? 1f : Math.Max((float)line.Width.AsUnit.Resolve(null), 1f);
+		}
+
 		protected void DrawBackgroundAndBorders(DrawContext dc, RectangleF bounds, bool top, bool bottom)
 		{
 			Graphics g = dc.Graphics;
@@ -310,9 +316,9 @@ namespace C1.TalreNex
 				using (SolidBrush brush = new SolidBrush(back))
 					g.FillRectangle(brush, bounds);
 			LineDef border = Style.Borders;
-			if (!border.IsEmpty)
+			if (!border.IsEmpty())
 			{
-				using (Pen pen = border.CreatePen(1f))
+				using (Pen pen = border.CreatePen(GetPenWidth(border)))
 				{
 					g.DrawLine(pen, bounds.Left, bounds.Top, bounds.Left, bounds.Bottom);
 					g.DrawLine(pen, bounds.Right, bounds.Top, bounds.Right, bounds.Bottom);
@@ -738,8 +744,8 @@ namespace C1.TalreNex
 					if (back.A != 0)
 						using (SolidBrush brush = new SolidBrush(back))
 							g.FillRectangle(brush, bounds);
-					if (!gridLines.IsEmpty)
-						using (Pen pen = gridLines.CreatePen(1f))
+					if (!gridLines.IsEmpty())
+						using (Pen pen = gridLines.CreatePen(GetPenWidth(gridLines)))
 							g.DrawRectangle(pen, bounds.X, bounds.Y, bounds.Width, bounds.Height);
 				}
 				RenderFragment fragment;
@@ -962,7 +968,7 @@ namespace C1.TalreNex
 
 	internal partial class C1PrintDocument
 	{
-		private PageCollection _pages;
+		private PageCollection _layoutPages;
 
 		/// <summary>
 		/// Runs as the document starts generating, before the layout (a derived document sets itself up for the page
@@ -1005,9 +1011,9 @@ namespace C1.TalreNex
 		{
 			get
 			{
-				if (_pages == null)
+				if (_layoutPages == null)
 					GeneratePages();
-				return _pages;
+				return _layoutPages;
 			}
 		}
 
@@ -1018,13 +1024,13 @@ namespace C1.TalreNex
 			try
 			{
 				ExecuteDocumentStartingScript();
-				_pages = new LayoutEngine(this).Generate();
+				_layoutPages = new LayoutEngine(this).Generate();
 			}
 			finally
 			{
 				SetBusyState(BusyStateEnum.Ready);
 			}
-			return _pages;
+			return _layoutPages;
 		}
 	}
 }

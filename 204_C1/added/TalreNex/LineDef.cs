@@ -82,10 +82,11 @@ namespace C1.TalreNex
 
 		public float[] DashPattern { get { return _dashPattern; } }
 
-		/// <summary>A line with no width or no colour draws nothing.</summary>
-		public bool IsEmpty
+		/// <summary>A line with no width or no colour draws nothing (a method, as in 217's LineDef, which 217's build
+		/// compiles in this copy's place).</summary>
+		internal bool IsEmpty()
 		{
-			get { return _width.IsEmpty || (_color.IsEmpty || _color.A == 0) && (_backColor.IsEmpty || _backColor.A == 0); }
+			return _width.IsEmpty || (_color.IsEmpty || _color.A == 0) && (_backColor.IsEmpty || _backColor.A == 0);
 		}
 
 		/// <summary>The width of the line in points.</summary>
@@ -94,10 +95,10 @@ namespace C1.TalreNex
 			return _width.IsEmpty ? 0f : (float)_width.AsUnit.Resolve(null);
 		}
 
-		/// <summary>A GDI+ pen for the line, <paramref name="scale"/> device units per point.</summary>
-		internal Pen CreatePen(float scale)
+		/// <summary>A GDI+ pen for the line, <paramref name="width"/> device units wide (as 217's LineDef.CreatePen).</summary>
+		internal Pen CreatePen(float width)
 		{
-			Pen pen = new Pen(_color, Math.Max(GetWidthInPoints() * scale, 1f));
+			Pen pen = new Pen(_color, width);
 			if (_dashStyle == DashStyle.Custom)
 			{
 				if (_dashPattern != null && _dashPattern.Length > 0)

@@ -25,6 +25,8 @@ namespace C1.TalreNex
 		PageNumber = Absolute,
 		Prev = Previous,
 		PageOffset = 5,
+		// 217's input actions (ActionHandlerLink) name the jump by an offset so.
+		Relative = PageOffset,
 	}
 
 	internal enum DocumentOriginEnum

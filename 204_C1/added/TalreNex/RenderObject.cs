@@ -313,13 +313,25 @@ namespace C1.TalreNex
 		public SplitBehaviorEnum SplitHorzBehavior
 		{
 			get { return _splitHorzBehavior; }
-			set { _splitHorzBehavior = value; }
+			set { SetSplitHorzBehavior(value); }
 		}
 
 		public SplitBehaviorEnum SplitVertBehavior
 		{
 			get { return _splitVertBehavior; }
-			set { _splitVertBehavior = value; }
+			set { SetSplitVertBehavior(value); }
+		}
+
+		/// <summary>Sets the horizontal split behaviour (a subclass that cannot be split refuses the splitting values).</summary>
+		protected virtual void SetSplitHorzBehavior(SplitBehaviorEnum value)
+		{
+			_splitHorzBehavior = value;
+		}
+
+		/// <summary>Sets the vertical split behaviour (a subclass that cannot be split refuses the splitting values).</summary>
+		protected virtual void SetSplitVertBehavior(SplitBehaviorEnum value)
+		{
+			_splitVertBehavior = value;
 		}
 
 		public BreakEnum BreakBefore
@@ -345,6 +357,22 @@ namespace C1.TalreNex
 		{
 			get { return _flags; }
 			set { _flags = value; }
+		}
+
+		/// <summary>Whether the bit <paramref name="flag"/> of <see cref="Flags"/> is set (217's input fields keep
+		/// ReadOnly and Printable so).</summary>
+		internal bool GetFlag(int flag)
+		{
+			return (_flags & flag) != 0;
+		}
+
+		/// <summary>Sets or clears the bit <paramref name="flag"/> of <see cref="Flags"/>.</summary>
+		internal void SetFlag(int flag, bool value)
+		{
+			if (value)
+				_flags |= flag;
+			else
+				_flags &= ~flag;
 		}
 		#endregion
 

@@ -344,7 +344,14 @@ namespace C1.TalreNex
 		void IC1NativeSerializable.Deserialize(C1ReaderBase reader)
 		{
 			while (reader.ReadProp())
-				_props[reader.PropId] = reader.ReadObject();
+			{
+				int propId = reader.PropId;
+				object v = reader.ReadObject();
+				// FontSerializer reads a font back as its invariant string, which the style turns into the font.
+				if (propId == c_pidFont && v is string)
+					v = System.ComponentModel.TypeDescriptor.GetConverter(typeof(Font)).ConvertFromString(null, System.Globalization.CultureInfo.InvariantCulture, (string)v);
+				_props[propId] = v;
+			}
 		}
 		#endregion
 

@@ -3,12 +3,13 @@
 // messages: a grid of cells addressed Cells[row, col] (growing as cells are addressed), columns with widths (absolute,
 // or auto: the width left is shared), rows with heights (auto: the tallest cell), row groups that repeat as the
 // header of every page (Header = TableHeaderEnum.Page/All), cell spans, and grid lines (Style.GridLines). The layout
-// (Layout.cs, RenderTableFragment) splits a table between its rows.
+// (Layout.cs, RenderTableFragment) splits a table between its rows. The binary (.c1db) form writes and reads all of it.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Xml.Serialization;
+using C1.TalreNex.NativeSerialization;
 
 namespace C1.TalreNex
 {
@@ -111,6 +112,146 @@ namespace C1.TalreNex
 			return new RenderTableFragment(this);
 		}
 
+		#region native serialization
+		// The binary (.c1db) form: after the render object's own properties, the columns, rows, addressed cells, row groups
+		// and user cell groups, each a property holding a count and its items' data in order.
+		private const int c_pidCols = 3001;
+		private const int c_pidRows = 3002;
+		private const int c_pidCells = 3003;
+		private const int c_pidRowGroups = 3004;
+		private const int c_pidUserCellGroups = 3005;
+
+		/// <summary>Writes a style that sets anything, else null (read back by ReadStyle as no style).</summary>
+		internal static void WriteStyle(C1WriterBase writer, Style style)
+		{
+			writer.WriteObject(style != null && style.ShouldSerialize() ? style : null, false, false);
+		}
+
+		internal override void NS_Serialize(C1WriterBase writer)
+		{
+			base.NS_Serialize(writer);
+			if (_cols.Count > 0)
+			{
+				writer.WriteInt(c_pidCols);
+				writer.WriteInt(_cols.Count);
+				foreach (TableCol col in _cols)
+				{
+					writer.WriteStruct(col.Width);
+					writer.WriteBool(col.Visible);
+					WriteStyle(writer, col.HasStyle ? col.Style : null);
+				}
+			}
+			if (_rows.Count > 0)
+			{
+				writer.WriteInt(c_pidRows);
+				writer.WriteInt(_rows.Count);
+				foreach (TableRow row in _rows)
+				{
+					writer.WriteStruct(row.Height);
+					writer.WriteBool(row.Visible);
+					WriteStyle(writer, row.HasStyle ? row.Style : null);
+				}
+			}
+			List<TableCell> cells = SerializeCells;
+			if (cells.Count > 0)
+			{
+				writer.WriteInt(c_pidCells);
+				writer.WriteInt(cells.Count);
+				foreach (TableCell cell in cells)
+				{
+					writer.WriteInt(cell.Row);
+					writer.WriteInt(cell.Col);
+					writer.WriteInt(cell.SpanRows);
+					writer.WriteInt(cell.SpanCols);
+					writer.WriteObject(cell.RenderObject, true, true);
+					WriteStyle(writer, cell.HasStyle ? cell.Style : null);
+				}
+			}
+			if (_rowGroups.Count > 0)
+			{
+				writer.WriteInt(c_pidRowGroups);
+				writer.WriteInt(_rowGroups.Count);
+				foreach (TableVectorGroup group in _rowGroups)
+				{
+					writer.WriteInt(group.Start);
+					writer.WriteInt(group.Count);
+					writer.WriteEnum((int)group.Header);
+					WriteStyle(writer, group.HasStyle ? group.Style : null);
+				}
+			}
+			if (_userCellGroups.Count > 0)
+			{
+				writer.WriteInt(c_pidUserCellGroups);
+				writer.WriteInt(_userCellGroups.Count);
+				foreach (UserCellGroup group in _userCellGroups)
+				{
+					writer.WriteRectangle(group.Cells);
+					WriteStyle(writer, group.StyleIfAny);
+				}
+			}
+		}
+
+		internal override void NS_DeserializeProp(C1ReaderBase reader)
+		{
+			switch (reader.PropId)
+			{
+				case c_pidCols:
+					_cols.Count = reader.ReadInt();
+					foreach (TableCol col in _cols)
+					{
+						Unit width = Unit.Auto;
+						reader.ReadStruct(ref width);
+						col.Width = width;
+						col.Visible = reader.ReadBool();
+						col.ReadStyle(reader);
+					}
+					break;
+				case c_pidRows:
+					_rows.Count = reader.ReadInt();
+					foreach (TableRow row in _rows)
+					{
+						Unit height = Unit.Auto;
+						reader.ReadStruct(ref height);
+						row.Height = height;
+						row.Visible = reader.ReadBool();
+						row.ReadStyle(reader);
+					}
+					break;
+				case c_pidCells:
+					for (int i = reader.ReadInt(); i > 0; i--)
+					{
+						int r = reader.ReadInt();
+						TableCell cell = _cells[r, reader.ReadInt()];
+						cell.SpanRows = reader.ReadInt();
+						cell.SpanCols = reader.ReadInt();
+						cell.RenderObject = (RenderObject)reader.ReadObject(null, null, null);
+						cell.ReadStyle(reader);
+					}
+					break;
+				case c_pidRowGroups:
+					for (int i = reader.ReadInt(); i > 0; i--)
+					{
+						int start = reader.ReadInt();
+						TableVectorGroup group = _rowGroups[start, reader.ReadInt()];
+						group.Header = (TableHeaderEnum)(int)reader.ReadEnum();
+						group.ReadStyle(reader);
+					}
+					break;
+				case c_pidUserCellGroups:
+					for (int i = reader.ReadInt(); i > 0; i--)
+					{
+						UserCellGroup group = new UserCellGroup(reader.ReadRectangle());
+						group.ReadStyle(reader);
+						_userCellGroups.Add(group);
+					}
+					break;
+				default:
+					base.NS_DeserializeProp(reader);
+					break;
+			}
+		}
+		#endregion
+
 		/// <summary>The rows of the page header group (empty when none).</summary>
 		internal int[] GetHeaderRows()
 		{
@@ -157,6 +298,12 @@ namespace C1.TalreNex
 		}
 
 		internal bool HasStyle { get { return _style != null; } }
+
+		/// <summary>Reads the style stored by RenderTable.WriteStyle (none when null was stored).</summary>
+		internal void ReadStyle(C1ReaderBase reader)
+		{
+			_style = (Style)reader.ReadObject(new Style(_table), null, typeof(Style));
+		}
 	}
 
 	/// <summary>A row of a table: its height (auto: the tallest cell) and style.</summary>
@@ -189,6 +336,12 @@ namespace C1.TalreNex
 		}
 
 		internal bool HasStyle { get { return _style != null; } }
+
+		/// <summary>Reads the style stored by RenderTable.WriteStyle (none when null was stored).</summary>
+		internal void ReadStyle(C1ReaderBase reader)
+		{
+			_style = (Style)reader.ReadObject(new Style(_table), null, typeof(Style));
+		}
 	}
 
 	/// <summary>The columns of a table; addressing a column past the end adds columns up to it.</summary>
@@ -353,6 +506,12 @@ namespace C1.TalreNex
 
 		internal bool HasStyle { get { return _style != null; } }
 
+		/// <summary>Reads the style stored by RenderTable.WriteStyle (none when null was stored).</summary>
+		internal void ReadStyle(C1ReaderBase reader)
+		{
+			_style = (Style)reader.ReadObject(new Style(_table), null, typeof(Style));
+		}
+
 		public int SpanRows
 		{
 			get { return _spanRows; }
@@ -472,6 +631,12 @@ namespace C1.TalreNex
 		}
 
 		internal bool HasStyle { get { return _style != null; } }
+
+		/// <summary>Reads the style stored by RenderTable.WriteStyle (none when null was stored).</summary>
+		internal void ReadStyle(C1ReaderBase reader)
+		{
+			_style = (Style)reader.ReadObject(new Style(_owner.Table), null, typeof(Style));
+		}
 	}
 
 	internal class TableVectorGroupCollection : IEnumerable<TableVectorGroup>
@@ -548,6 +713,15 @@ namespace C1.TalreNex
 					_style = new Style();
 				return _style;
 			}
+		}
+
+		/// <summary>The style when one was made, else null.</summary>
+		internal Style StyleIfAny { get { return _style; } }
+
+		/// <summary>Reads the style stored by RenderTable.WriteStyle (none when null was stored).</summary>
+		internal void ReadStyle(C1ReaderBase reader)
+		{
+			_style = (Style)reader.ReadObject(new Style(), null, typeof(Style));
 		}
 
 		internal bool Contains(int row, int col)

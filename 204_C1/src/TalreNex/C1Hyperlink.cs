@@ -14,7 +14,7 @@ namespace C1.TalreNex
 	[C1ClassSerialization(true)]
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = false)]
     [SmartAssembly.Attributes.DoNotObfuscate]
-    internal class C1Hyperlink : ICloneable, IC1NativeSerializable
+    internal partial class C1Hyperlink : ICloneable, IC1NativeSerializable
 	{
 		/// <summary>
 		/// The state is written only when it differs from this default, so changing the default

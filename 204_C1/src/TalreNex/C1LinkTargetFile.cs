@@ -11,7 +11,7 @@ namespace C1.TalreNex
 	/// </summary>
     [System.Reflection.Obfuscation(Exclude = true, ApplyToMembers = false)]
     [DoNotObfuscate]
-    internal class C1LinkTargetFile : C1LinkTarget
+    internal partial class C1LinkTargetFile : C1LinkTarget
 	{
 		/// <summary>
 		/// Initializes a new instance of the C1LinkTargetFile class.

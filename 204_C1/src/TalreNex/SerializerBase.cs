@@ -11,7 +11,7 @@ namespace C1.TalreNex
     /// Abstract base for document serializers: keeps the type alias registry and per-type magic
     /// keys, tracks save progress, and routes file, stream and string output to InternalSerialize.
     /// </summary>
-    internal abstract class SerializerBase
+    internal abstract partial class SerializerBase
     {
         /// <summary>
         /// Id value meaning "no id": a type registered with it gets an alias but no id-to-type

@@ -87,9 +87,9 @@ namespace C1.FenleVel
 			if (back.A != 0)
 				dc.Canvas.FillRectangle(back, bounds);
 			LineDef border = Style.Borders;
-			if (border.IsEmpty)
+			if (border.IsEmpty())
 				return;
-			using (Pen pen = border.CreatePen(1f))
+			using (Pen pen = border.CreatePen(GetPenWidth(border)))
 			{
 				dc.Canvas.DrawLine(pen, new PointF(bounds.Left, bounds.Top), new PointF(bounds.Left, bounds.Bottom));
 				dc.Canvas.DrawLine(pen, new PointF(bounds.Right, bounds.Top), new PointF(bounds.Right, bounds.Bottom));
@@ -200,8 +200,8 @@ namespace C1.FenleVel
 					back = table.Rows[r].Style.BackColor;
 				if (back.A != 0)
 					dc.Canvas.FillRectangle(back, bounds);
-				if (!gridLines.IsEmpty)
-					using (Pen pen = gridLines.CreatePen(1f))
+				if (!gridLines.IsEmpty())
+					using (Pen pen = gridLines.CreatePen(GetPenWidth(gridLines)))
 						dc.Canvas.DrawRectangle(pen, bounds);
 				RenderFragment fragment;
 				if (cell != null && _cellFragments.TryGetValue(cell, out fragment))

@@ -32,7 +32,7 @@ namespace C1.FenleVel
 	/// A page of a print document as the exporters name it (ExportUtil.GetPageMetafile): the engine's page, with its
 	/// drawing as a metafile.
 	/// </summary>
-	public sealed class C1Page
+	public sealed partial class C1Page
 	{
 		private readonly Page _page;
 

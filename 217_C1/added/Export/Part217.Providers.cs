@@ -1,9 +1,9 @@
 // The export providers and exporters the library's own provider registry (src/FenleVel/Export/ExportProviders.cs) and
 // provider files name and no built file holds (issue 22), written from those callers. PDF.cs (on the other edition of
-// the PDF library, C1.C1Pdf), RtfExporter.cs (on the ElbeLio RTF model) and the XPS writer (WPF) stay out, and no part
+// the PDF library, C1.C1Pdf), RtfExporter.cs (on the ElbeLio RTF model) stay out, the XPS writer (WPF) is not run, and no part
 // holds the image, HTML, C1dx/C1mdx providers or the HTML exporter. Pages are written by the page writers of
 // added/Export (PDF on 116's C1PdfDocument, RTF, XLS, HTML): the exporters of those formats route their output there (the
-// engine's page metafiles, which the own PDF and RTF exporters convert, need the full GDI layer).
+// engine's page metafiles, which the own PDF and RTF exporters convert, need the full GDI layer; the PDF provider and exporter are in Part217.PdfProvider.cs).
 using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
@@ -30,73 +30,6 @@ namespace C1.FenleVel.Export
 		protected internal override bool ShouldEnsureGeneratedDocument
 		{
 			get { return true; }
-		}
-	}
-
-	/// <summary>Exports to PDF.</summary>
-	public class PdfExportProvider : PagesExportProvider
-	{
-		/// <summary>Only a print document's pages are written to PDF here (no page metafiles).</summary>
-		public override bool CanExportObject(object obj)
-		{
-			return Utils.IsC1PrintDocument(obj);
-		}
-
-		public override Exporter NewExporter()
-		{
-			return new PdfExporter();
-		}
-
-		public override int PreferredOrdinal
-		{
-			get { return 10; }
-		}
-
-		public override string FormatName
-		{
-			get { return Localization.Strings.Export.PdfFormatName; }
-		}
-
-		public override string DefaultExtension
-		{
-			get { return "pdf"; }
-		}
-
-		/// <summary>The PDF options form (PdfOptionsForm.cs, on PDF.cs's security and viewer preferences) is out, so no
-		/// options are shown.</summary>
-		public override bool CanShowOptions
-		{
-			get { return false; }
-		}
-
-		public override bool CanExportToStream
-		{
-			get { return true; }
-		}
-
-		public override DocumentInfoFields SupportedDocumentInfoFields
-		{
-			get { return DocumentInfoFields.Title | DocumentInfoFields.Author | DocumentInfoFields.Subject | DocumentInfoFields.Creator | DocumentInfoFields.Keywords | DocumentInfoFields.Producer; }
-		}
-	}
-
-	/// <summary>Exports a print document's pages to PDF through the PDF page writer.</summary>
-	public class PdfExporter : PagesExporter
-	{
-		public override ExportProvider ExportProvider
-		{
-			get { return ExportProviders.PdfExportProvider; }
-		}
-
-		protected override void InternalExport()
-		{
-			PageWriterExport.Write(this, "pdf", OutputStream, OutputFileName);
-		}
-
-		/// <summary>Not reached: the pages are written from the layout, not from their metafiles.</summary>
-		protected override void ProcessPage(Metafile pageImage, C1MetafileInfo metafileInfo, int pageNo, bool firstPage)
-		{
-			throw new NotSupportedException("PDF pages are written from the document's layout.");
 		}
 	}
 
@@ -298,7 +231,7 @@ namespace C1.FenleVel.Export
 	}
 
 	/// <summary>
-	/// XPS: its writer is WPF's (System.Windows.Xps), which this build does not have, so no object is offered to it.
+	/// XPS: its writer (Xps/XpsDoc.cs) is on WPF's System.Windows.Xps, which Mono lacks, and no XPS exporter over it is held, so no object is offered to it.
 	/// </summary>
 	public class XpsExportProvider : PagesExportProvider
 	{

@@ -17,9 +17,9 @@ namespace C1
 namespace C1.FenleVel
 {
     // What the preview pane (026) calls on the engine and the built engine lacks (issue 22), written from its callers:
-    // a document made with a module's information, loading a saved document (the engine reads none), an outline node's
-    // link target and the page a link target leads to (the input-form classes the pane's events name are declared in
-    // InputDeclarations.cs).
+    // a document made with a module's information (loading a saved document is in added/FenleVel/V3), an outline node's
+    // link target and the page a link target leads to (the input-form classes the pane's events name are 217's own:
+    // src/FenleVel/InputAction.cs, ActionHandlerBase.cs, RenderInputBase.cs).
 
     public partial class C1PrintDocument
     {
@@ -36,23 +36,6 @@ namespace C1.FenleVel
         internal ModuleInfo ModuleInfo
         {
             get { return _moduleInfo; }
-        }
-
-        /// <summary>
-        /// Loads a saved document. This engine writes and reads no saved documents (its serialization is not built), so
-        /// loading fails with NotSupportedException; callers (the pane's file actions) report the error.
-        /// </summary>
-        public void Load(string fileName)
-        {
-            if (fileName == null)
-                throw new ArgumentNullException("fileName");
-            throw new NotSupportedException(string.Format("The document format of '{0}' cannot be read by this edition of the engine.", fileName));
-        }
-
-        /// <summary>Loads a saved document of the given format (see <see cref="Load(string)"/>).</summary>
-        public void Load(string fileName, C1DocumentFormatEnum format)
-        {
-            Load(fileName);
         }
     }
 

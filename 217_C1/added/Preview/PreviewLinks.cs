@@ -10,7 +10,7 @@ namespace C1.FenleVel
     // pane's resolution) unless their DocumentLocation says otherwise.
 
     /// <summary>A point with double-precision co-ordinates.</summary>
-    public struct PointD
+    public partial struct PointD
     {
         public PointD(double x, double y)
         {
@@ -33,7 +33,7 @@ namespace C1.FenleVel
     }
 
     /// <summary>A rectangle with double-precision co-ordinates.</summary>
-    public struct RectangleD
+    public partial struct RectangleD
     {
         public RectangleD(double x, double y, double width, double height)
         {
@@ -94,7 +94,7 @@ namespace C1.FenleVel
     }
 
     /// <summary>A hyperlink as the preview finds it on its pages: the link, its state and the areas it covers.</summary>
-    public class C1HyperlinkInfo
+    public partial class C1HyperlinkInfo
     {
         private readonly List<Area> _areas = new List<Area>();
 
@@ -107,7 +107,7 @@ namespace C1.FenleVel
         public C1Hyperlink Hyperlink { get; private set; }
 
         /// <summary>Where the hyperlink goes.</summary>
-        public C1LinkTarget LinkTarget { get { return Hyperlink == null ? null : Hyperlink.LinkTarget; } }
+        public C1LinkTarget LinkTarget { get { return _linkTarget ?? (Hyperlink == null ? null : Hyperlink.LinkTarget); } }
 
         /// <summary>The text shown in the status line while the mouse is over the hyperlink.</summary>
         public string StatusText { get { return Hyperlink == null ? string.Empty : Hyperlink.StatusText; } }
@@ -164,7 +164,7 @@ namespace C1.FenleVel
     }
 
     /// <summary>An anchor of the document and where it is.</summary>
-    public class C1AnchorInfo
+    public partial class C1AnchorInfo
     {
         public C1AnchorInfo(C1Anchor anchor, DocumentLocation documentLocation)
         {
@@ -189,7 +189,7 @@ namespace C1.FenleVel
     }
 
     /// <summary>An outline entry (heading) of a page as the outline view lists it.</summary>
-    public class EmfOutlineHeader
+    public partial class EmfOutlineHeader
     {
         public EmfOutlineHeader(int pageIdx, int level, string text)
         {

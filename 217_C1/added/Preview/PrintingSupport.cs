@@ -10,7 +10,7 @@ namespace C1.FenleVel
     // compared with System.Drawing's.
 
     /// <summary>A generated page as the printing code lays it out: the page settings it was generated with, and its document.</summary>
-    public class ResolvedPage
+    public partial class ResolvedPage
     {
         internal ResolvedPage(C1PrintDocument document, C1PageSettings pageSettings)
         {
@@ -18,7 +18,7 @@ namespace C1.FenleVel
             PageSettings = pageSettings;
         }
 
-        public C1PrintDocument Document { get; private set; }
+        public new C1PrintDocument Document { get; private set; }
 
         public C1PageSettings PageSettings { get; private set; }
     }
@@ -31,7 +31,7 @@ namespace C1.FenleVel
             get
             {
                 PageLayout layout = _document.PageLayout;
-                return new ResolvedPage(_document, layout == null || layout.PageSettings == null ? C1PageSettings.CreateDefaultPageSettings() : layout.PageSettings);
+                return new ResolvedPage(this, layout == null || layout.PageSettings == null ? C1PageSettings.CreateDefaultPageSettings() : layout.PageSettings);
             }
         }
     }

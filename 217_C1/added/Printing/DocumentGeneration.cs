@@ -42,8 +42,8 @@ namespace C1.FenleVel
         /// </summary>
         public bool Generate(RefreshModeEnum refreshMode)
         {
-            if (refreshMode == RefreshModeEnum.NoRefresh && _pages != null)
-                return _pages.Count > 0;
+            if (refreshMode == RefreshModeEnum.NoRefresh && _layoutPages != null)
+                return _layoutPages.Count > 0;
             OnDocumentStarting();
             return GeneratePages().Count > 0;
         }

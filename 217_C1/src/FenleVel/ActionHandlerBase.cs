@@ -14,9 +14,9 @@ using System.Windows.Forms;
 using System.Xml.Serialization;
 using C1.FenleVel.Serialization;
 using Xml = System.Xml;
-using C1.PrintDocument;
+using C1.FenleVel;
 using C1.Util.Win;
-using C1.Util.Win.Win32;
+using static C1.Util.Win.Win32;
 using FormsSizeGripStyle = System.Windows.Forms.SizeGripStyle;
 
 namespace C1.FenleVel

@@ -44,7 +44,7 @@ namespace C1.FenleVel
         ICollectionOwner,
         IDocumentLocation,
         NativeSerialization.IC1NativeSerializable,
-        C1.FenleVel.Serialization.IC1FormatVersionProvider,
+        C1.FenleVel.IC1FormatVersionProvider,
         C1.FenleVel.Serialization.IC1SerializableObject,
         C1.FenleVel.Scripting.IScriptContext,
         C1.FenleVel.IC1Document,
@@ -416,7 +416,7 @@ namespace C1.FenleVel
 
         private void CheckCreationPropertyChange()
         {
-            if (BusyState != BusyEnum.None)
+            if (BusyState != BusyStateEnum.Ready)
                 throw new Exception(Strings.C1PrintDocument.Errors.CreationPropertyCanNotBeChanged);
         }
 

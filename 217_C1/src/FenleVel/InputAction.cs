@@ -7,7 +7,7 @@ using System.ComponentModel;
 using C1.FenleVel.NativeSerialization;
 using System.Xml.Serialization;
 using C1.FenleVel.Serialization;
-using C1.PrintDocument;
+using C1.FenleVel;
 using System.Collections;
 using WinForms = System.Windows.Forms;
 using System.Windows.Forms;

@@ -140,8 +140,8 @@ namespace C1.FenleVel
 
 		private static void CheckWidth(Unit width)
 		{
-			// Width must be an absolute length; relative units are refused.
-			if (!width.IsAbs)
+			// Width must be an absolute length (or empty, as LineDef.Empty's); relative units are refused.
+			if (!width.IsEmpty && !width.IsAbs)
 				throw new Exception(string.Format(Strings.LineDef.Errors.WidthNotAbs, width));
 		}
 

@@ -13,7 +13,7 @@ using C1.FenleVel.NativeSerialization;
 using C1.FenleVel.Scripting;
 using WinForms = System.Windows.Forms;
 using C1.Util.Win;
-using C1.Util.Win.Win32;
+using static C1.Util.Win.Win32;
 using FormsControl = System.Windows.Forms.Control;
 using FormsSizeGripStyle = System.Windows.Forms.SizeGripStyle;
 using Cursor = System.Windows.Forms.Cursor;
