@@ -10,7 +10,8 @@ namespace C1.Win.FenleVel
 	// its caller (PreviewPageMultiDoc in src/BELVIVAN/C1Viewer/DocumentHandlerMultiDoc.cs: made from the document, the
 	// page's index and the smoothing of the pane's compatibility options; MakeMetafile overridden, GetImage and
 	// RefreshImage called through). The metafile is made on first use and kept until RefreshImage. libgdiplus records no
-	// drawing into a metafile, so on Mono the engine's Page.AsMetafile draws the page into it as an image.
+	// drawing into a metafile (Mono), so where a metafile is found to keep nothing drawn into it the page is drawn into a
+	// bitmap at the screen's resolution instead (V10), as the C1PrintDocument handler's pages are.
 
 	/// <summary>A preview page drawn from a page of a <see cref="C1PrintDocument"/> or <see cref="C1MultiDocument"/>.</summary>
 	public abstract class PreviewPageDocBase : PreviewPageBase
@@ -18,7 +19,8 @@ namespace C1.Win.FenleVel
 		private readonly object _document;
 		private readonly int _pageIdx;
 		private readonly SmoothingMode _smoothingMode;
-		private Metafile _metafile;
+		private Image _image;
+		private static bool? s_metafilesKeepDrawing;
 
 		/// <summary>The page at <paramref name="pageIdx"/> (among all pages) of <paramref name="document"/>.</summary>
 		protected PreviewPageDocBase(object document, int pageIdx, SmoothingMode smoothingMode)
@@ -66,9 +68,61 @@ namespace C1.Win.FenleVel
 
 		public override Image GetImage(bool renderInputControls)
 		{
-			if (_metafile == null)
-				_metafile = MakeMetafile(renderInputControls);
-			return _metafile;
+			if (_image == null)
+				_image = MetafilesKeepDrawing ? (Image)MakeMetafile(renderInputControls) : GetPage().ToBitmap(GraphicsUtils.ScreenDpiX);
+			return _image;
+		}
+
+		/// <summary>
+		/// Whether a metafile keeps what is drawn into it (a black square recorded and played back into a bitmap comes
+		/// out black); libgdiplus records nothing.
+		/// </summary>
+		private static bool MetafilesKeepDrawing
+		{
+			get
+			{
+				if (s_metafilesKeepDrawing == null)
+				{
+					bool keeps = false;
+					try
+					{
+						using (Bitmap reference = new Bitmap(1, 1))
+						using (Graphics referenceGraphics = Graphics.FromImage(reference))
+						{
+							IntPtr hdc = referenceGraphics.GetHdc();
+							Metafile metafile;
+							try
+							{
+								metafile = new Metafile(hdc, new RectangleF(0, 0, 8, 8), MetafileFrameUnit.Pixel, EmfType.EmfPlusDual);
+							}
+							finally
+							{
+								referenceGraphics.ReleaseHdc(hdc);
+							}
+							using (metafile)
+							{
+								using (Graphics g = Graphics.FromImage(metafile))
+									g.FillRectangle(Brushes.Black, 0, 0, 8, 8);
+								using (Bitmap played = new Bitmap(8, 8))
+								{
+									using (Graphics g = Graphics.FromImage(played))
+									{
+										g.Clear(Color.White);
+										g.DrawImage(metafile, new Rectangle(0, 0, 8, 8));
+									}
+									keeps = played.GetPixel(4, 4).ToArgb() == Color.Black.ToArgb();
+								}
+							}
+						}
+					}
+					catch (Exception)
+					{
+						keeps = false;
+					}
+					s_metafilesKeepDrawing = keeps;
+				}
+				return s_metafilesKeepDrawing.Value;
+			}
 		}
 
 		public override void RefreshImage()
@@ -78,10 +132,10 @@ namespace C1.Win.FenleVel
 
 		public override void Dispose()
 		{
-			if (_metafile != null)
+			if (_image != null)
 			{
-				_metafile.Dispose();
-				_metafile = null;
+				_image.Dispose();
+				_image = null;
 			}
 		}
 	}

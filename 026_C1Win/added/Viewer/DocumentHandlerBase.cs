@@ -28,7 +28,7 @@ namespace C1.Win.FenleVel
 
         /// <summary>
         /// The handler of a document the pane can show: a C1PrintDocument, the pane's own detached pages, a
-        /// System.Drawing PrintDocument (its pages printed into page images) or a list of page images.
+        /// System.Drawing PrintDocument (its pages printed into page images), a list of page images or a multi-document.
         /// </summary>
         public static DocumentHandlerBase NewPreviewDocHandler(FenleVelPane pane, object document)
         {
@@ -36,6 +36,8 @@ namespace C1.Win.FenleVel
                 return new DocumentHandlerC1Doc(pane, (C1PrintDocument)document);
             if (document is DetachedPreviewDoc)
                 return new DocumentHandlerDetached(pane, (DetachedPreviewDoc)document);
+            if (document is C1MultiDocument)
+                return new DocumentHandlerMultiDoc(pane, (C1MultiDocument)document);
             if (document is PrintDocument)
                 return new DocumentHandlerPrintDoc(pane, (PrintDocument)document);
             if (document is IEnumerable && !(document is string))

@@ -66,7 +66,7 @@ namespace C1.FenleVel
     }
 
     /// <summary>A place on a generated page: the page (number and index) and a rectangle on it in some units.</summary>
-    public class DocumentLocation
+    public partial class DocumentLocation
     {
         public DocumentLocation(int pageNo, int pageIndex, RectangleD bounds, UnitTypeEnum units, float dpi)
         {
