@@ -15,7 +15,7 @@ namespace C1.Pdf.Reader.Font.OpenType
         {
             reader.Offset += 18; // version, fontRevision, checkSumAdjustment, magicNumber, flags
             UnitsPerEm = reader.GetUShort();
-            reader.Offset += 32; // created, modified, bbox, macStyle, lowestRecPPEM, fontDirectionHint
+            reader.Offset += 30; // created, modified, bbox, macStyle, lowestRecPPEM, fontDirectionHint (8 + 8 + 8 + 2 + 2 + 2)
             IndexToLocFormat = reader.GetShort();
         }
     }

@@ -268,6 +268,10 @@ namespace C1.Pdf
 
         internal PdfFont GetFont(Font font)
         {
+            // With a FontType of TrueType or Embedded, a non-standard font is written as TrueType (W4: PdfFont.TrueType.cs).
+            PdfFont trueType = GetTrueTypeFont(font);
+            if (trueType != null)
+                return trueType;
             string name = PdfFont.GetBaseFontName(font);
             foreach (PdfFont pdfFont in _fonts)
             {

@@ -13,8 +13,8 @@ namespace C1.Pdf
         readonly Dictionary<string, KeyValuePair<int, double>> _targets = new Dictionary<string, KeyValuePair<int, double>>();
 
         /// <summary>
-        /// Gets or sets the kind of fonts the text is written with. The writer has the standard (base-14) fonts
-        /// only, so every kind writes them.
+        /// Gets or sets the kind of fonts the text is written with: standard (base-14) fonts, or TrueType fonts
+        /// (embedded with Embedded) for the fonts no standard font stands for (W4: PdfFont.TrueType.cs).
         /// </summary>
         public PdfFontType FontType { get; set; }
 

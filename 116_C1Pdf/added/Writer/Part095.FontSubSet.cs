@@ -216,7 +216,7 @@ namespace C1.Util
     /// A font subset over the raw data of a font file (TrueType or OpenType, or the first face of a collection):
     /// its tables are read from the file's table directory.
     /// </summary>
-    internal class RawFontSubSet : FontSubSet
+    internal partial class RawFontSubSet : FontSubSet
     {
         readonly byte[] _data;
         readonly Dictionary<string, KeyValuePair<int, int>> _tables = new Dictionary<string, KeyValuePair<int, int>>();

@@ -1,6 +1,7 @@
 // Written for the build: the fonts the document engine draws text with. Each System.Drawing font is
 // written as the standard (base-14) PDF font of its kind, in WinAnsiEncoding, measured with the
-// reader's Adobe font metrics. No part holds the engine's font class.
+// reader's Adobe font metrics, unless the document's FontType asks for TrueType fonts (W4:
+// added/W4/PdfFont.TrueType.cs). No part holds the engine's font class.
 using System;
 using System.Drawing;
 using C1.Pdf.Reader.Font;
@@ -19,12 +20,13 @@ namespace C1.Pdf
             _metrics = AfmInfo.Get(FaceName);
         }
 
-        internal Font Font { get; private set; }
+        internal Font Font { get; set; }
 
         /// <summary>
-        /// The standard font's PostScript name, e.g. Helvetica-Bold.
+        /// The standard font's PostScript name, e.g. Helvetica-Bold (a TrueType font's with its subset tag, or the
+        /// style its face lacks: W4).
         /// </summary>
-        internal string FaceName { get; private set; }
+        internal string FaceName { get; set; }
 
         /// <summary>
         /// Serif families map to Times, fixed-pitch ones to Courier, Symbol to Symbol, the others to Helvetica.
@@ -46,7 +48,7 @@ namespace C1.Pdf
         /// <summary>
         /// The name the form's resources (/DR) give the font, and that the fields' /DA names.
         /// </summary>
-        internal string GetBaseFontName()
+        internal virtual string GetBaseFontName()
         {
             return "/" + FaceName;
         }
@@ -73,7 +75,7 @@ namespace C1.Pdf
         /// </summary>
         internal int Ascent
         {
-            get { return FaceName.StartsWith("Times") ? 683 : FaceName.StartsWith("Courier") ? 629 : 718; }
+            get { return _trueType ? TrueTypeAscent : FaceName.StartsWith("Times") ? 683 : FaceName.StartsWith("Courier") ? 629 : 718; }
         }
 
         /// <summary>
@@ -81,7 +83,7 @@ namespace C1.Pdf
         /// </summary>
         internal int Descent
         {
-            get { return FaceName.StartsWith("Times") ? 217 : FaceName.StartsWith("Courier") ? 157 : 207; }
+            get { return _trueType ? TrueTypeDescent : FaceName.StartsWith("Times") ? 217 : FaceName.StartsWith("Courier") ? 157 : 207; }
         }
 
         /// <summary>
@@ -97,6 +99,8 @@ namespace C1.Pdf
         /// </summary>
         internal float MeasureWidth(string text, float size)
         {
+            if (_trueType)
+                return MeasureTrueTypeWidth(text, size);
             int total = 0;
             foreach (byte code in TextToBytes(text))
             {
@@ -109,6 +113,11 @@ namespace C1.Pdf
 
         internal void Write(C1PdfDocumentBase doc)
         {
+            if (_trueType)
+            {
+                WriteTrueType(doc);
+                return;
+            }
             // The number was reserved before the streams that name the font were written.
             doc.BeginObj(_objID);
             doc.BeginDict();

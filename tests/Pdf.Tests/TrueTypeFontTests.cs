@@ -1,0 +1,93 @@
+using System.Collections.Generic;
+using System.Drawing;
+using System.IO;
+using System.Text;
+using C1.Pdf;
+using C1.Pdf.Reader;
+using C1.Pdf.Reader.Font;
+using Xunit;
+
+namespace Pdf.Tests
+{
+    /// <summary>
+    /// Collects the text the page parser shows and the fonts it is shown in.
+    /// </summary>
+    class FontCollector : PdfPageParserBase
+    {
+        public readonly StringBuilder Text = new StringBuilder();
+        public readonly List<FontBase> Fonts = new List<FontBase>();
+
+        public FontCollector(PdfPage page) : base(page, 72, 72) { }
+
+        protected override void ShowText(byte[] str)
+        {
+            Fonts.Add(GraphicsState.TextState.Tf);
+            Text.Append(GraphicsState.TextState.Tf.GetString(str));
+        }
+    }
+
+    /// <summary>
+    /// Text in an installed TrueType font: DejaVu Sans, which fontconfig (and so libgdiplus, which the CI installs)
+    /// depends on (fonts-dejavu-core).
+    /// </summary>
+    public class TrueTypeFontTests
+    {
+        const string FontPath = "/usr/share/fonts/truetype/dejavu/DejaVuSans.ttf";
+
+        static FontCollector Reread(C1PdfDocument doc)
+        {
+            var ms = new MemoryStream();
+            doc.Save(ms);
+            var parser = new PdfParser();
+            parser.Parse(new MemoryStream(ms.ToArray()));
+            var collector = new FontCollector(parser.Pages[0]);
+            collector.Execute();
+            return collector;
+        }
+
+        [Fact]
+        public void EmbedsASubsetOfAnInstalledTrueTypeFontTheReaderReadsTextWith()
+        {
+            var doc = new C1PdfDocument { FontType = PdfFontType.Embedded };
+            using (var font = new Font("DejaVu Sans", 14))
+                doc.DrawString("Hello TrueType", font, Brushes.Black, new PointF(72, 72));
+            FontCollector page = Reread(doc);
+
+            Assert.Equal("Hello TrueType", page.Text.ToString());
+            var trueType = Assert.IsType<TrueTypeFont>(page.Fonts[0]);
+            Assert.EndsWith("+DejaVuSans", trueType.BaseFont);
+            Assert.Equal(EmbeddedDataFormat.TrueType, trueType.Descriptor.EmbeddedDataFormat);
+            // A subset: far smaller than the installed file, with the outlines of the text's glyphs and none of the
+            // glyphs outside the font's codes (Greek omega).
+            Assert.True(trueType.Descriptor.EmbeddedData.Length < new FileInfo(FontPath).Length / 4);
+            var program = (OpenTypeSourceParser)trueType.Descriptor.Parser;
+            ushort h = (ushort)trueType.GetGlyphId((byte)'H');
+            Assert.NotEqual(0, h);
+            Assert.NotEmpty(program.GetGlyphOutlines(h, 14).Figures);
+            ushort omega = program.Cmap.GetCMap(C1.Pdf.Reader.Font.OpenType.PlatformID.Windows, 1).GetGlyphId('\u03A9');
+            Assert.NotEqual(0, omega);
+            Assert.Empty(program.GetGlyphOutlines(omega, 14).Figures);
+        }
+
+        [Fact]
+        public void WritesTrueTypeFontsWithoutTheirFileUnlessEmbeddedAndStandardFontsAsBefore()
+        {
+            var doc = new C1PdfDocument { FontType = PdfFontType.TrueType };
+            using (var font = new Font("DejaVu Sans", 14))
+            {
+                doc.DrawString("Wide", font, Brushes.Black, new PointF(72, 72));
+                // Measured with the font's own widths: DejaVu Sans' W is 988/1000 of the em (2025 of 2048 units), Helvetica's 944.
+                Assert.Equal(988 * 14 / 1000f, doc.MeasureString("W", font).Width, 2);
+            }
+            using (var font = new Font("Arial", 14))
+                doc.DrawString("Arial", font, Brushes.Black, new PointF(72, 100));
+            FontCollector page = Reread(doc);
+
+            Assert.Equal("WideArial", page.Text.ToString());
+            var trueType = Assert.IsType<TrueTypeFont>(page.Fonts[0]);
+            Assert.Equal("/DejaVuSans", trueType.BaseFont);
+            Assert.Null(trueType.Descriptor.EmbeddedData);
+            Assert.Equal("/Helvetica", page.Fonts[1].BaseFont);
+        }
+    }
+}
