@@ -57,6 +57,30 @@ namespace FenleVel.Tests
         }
 
         [Fact]
+        public void InputCheckBoxAndComboBoxReadBackFromC1db()
+        {
+            var doc = new C1PrintDocument();
+            doc.Body.Children.Add(new RenderInputCheckBox("Paid") { Checked = true });
+            var combo = new RenderInputComboBox { Text = "Air" };
+            combo.Items.Add("Air");
+            combo.Items.Add("Sea");
+            doc.Body.Children.Add(combo);
+            var stream = new MemoryStream();
+            doc.Save(stream, C1DocumentFormatEnum.C1db);
+            stream.Position = 0;
+
+            var loaded = new C1PrintDocument();
+            loaded.Load(stream, C1DocumentFormatEnum.C1db);
+
+            var checkBox = Assert.IsType<RenderInputCheckBox>(loaded.Body.Children[0]);
+            Assert.True(checkBox.Checked);
+            Assert.Equal("Paid", checkBox.Text);
+            var loadedCombo = Assert.IsType<RenderInputComboBox>(loaded.Body.Children[1]);
+            Assert.Equal("Air", loadedCombo.Text);
+            Assert.Equal(new[] { "Air", "Sea" }, loadedCombo.Items.Select(item => item.Text).ToArray());
+        }
+
+        [Fact]
         public void TruncatedC1dbFailsAndLeavesTheDocumentEmpty()
         {
             var doc = new C1PrintDocument();

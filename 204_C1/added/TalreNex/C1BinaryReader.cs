@@ -249,7 +249,12 @@ namespace C1.TalreNex.NativeSerialization
 			ReadObjType(out typeFullName, out typeId);
 			int refId = _reader.ReadInt32();
 			bool isStructToBeCreated;
-			Serializer.CheckObject(typeFullName, typeId, type ?? typeof(IC1NativeSerializable), ref o, out isStructToBeCreated);
+			// Only an object of the type expected (a serializable object, by default) is made; the serializer makes it of
+			// the stored type, and of the type expected only where none is stored.
+			Type storedType = typeId != SerializerBase.c_NullTypeId ? Serializer.GetTypeById(typeId) : (string.IsNullOrEmpty(typeFullName) ? null : Serializer.GetTypeByName(typeFullName));
+			if (storedType != null && !(type ?? typeof(IC1NativeSerializable)).IsAssignableFrom(storedType))
+				throw new FormatException(string.Format("The stored type [{0}] is not a {1}.", storedType.FullName, (type ?? typeof(IC1NativeSerializable)).Name));
+			Serializer.CheckObject(typeFullName, typeId, storedType == null ? type : null, ref o, out isStructToBeCreated);
 			// The object is known under its id before its data is read, so its children can refer to it; while it is
 			// read it is the parent of the objects read in it.
 			Serializer.AddRef(refId, o);

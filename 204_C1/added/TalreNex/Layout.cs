@@ -806,7 +806,7 @@ namespace C1.TalreNex
 
 		public IList<PageItem> Items { get { return _items; } }
 
-		internal int PageCount { set { _pageCount = value; } }
+		internal int PageCount { get { return _pageCount; } set { _pageCount = value; } }
 
 		/// <summary>Draws the page on <paramref name="g"/> (the page's top left at the origin, at the device's resolution).</summary>
 		public void Draw(Graphics g)

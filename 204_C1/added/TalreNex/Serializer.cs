@@ -19,7 +19,7 @@ using System.Xml.Serialization;
 
 namespace C1.TalreNex.Serialization
 {
-	internal class Serializer : SerializerBase
+	internal partial class Serializer : SerializerBase
 	{
 		private const BindingFlags c_Members = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 

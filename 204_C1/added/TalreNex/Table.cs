@@ -268,7 +268,7 @@ namespace C1.TalreNex
 	}
 
 	/// <summary>A column of a table: its width (auto when empty) and style.</summary>
-	internal class TableCol
+	internal partial class TableCol
 	{
 		private readonly RenderTable _table;
 		[XmlAttribute("Width")]
@@ -307,7 +307,7 @@ namespace C1.TalreNex
 	}
 
 	/// <summary>A row of a table: its height (auto: the tallest cell) and style.</summary>
-	internal class TableRow
+	internal partial class TableRow
 	{
 		private readonly RenderTable _table;
 		private Unit _height = Unit.Auto;
@@ -345,7 +345,7 @@ namespace C1.TalreNex
 	}
 
 	/// <summary>The columns of a table; addressing a column past the end adds columns up to it.</summary>
-	internal class TableColCollection : IEnumerable<TableCol>
+	internal partial class TableColCollection : IEnumerable<TableCol>
 	{
 		private readonly RenderTable _table;
 		private readonly List<TableCol> _items = new List<TableCol>();
@@ -389,7 +389,7 @@ namespace C1.TalreNex
 	}
 
 	/// <summary>The rows of a table; addressing a row past the end adds rows up to it.</summary>
-	internal class TableRowCollection : IEnumerable<TableRow>
+	internal partial class TableRowCollection : IEnumerable<TableRow>
 	{
 		private readonly RenderTable _table;
 		private readonly List<TableRow> _items = new List<TableRow>();
@@ -433,7 +433,7 @@ namespace C1.TalreNex
 	}
 
 	/// <summary>A cell of a table: its content (a render object; Text makes a RenderText), style and span.</summary>
-	internal class TableCell
+	internal partial class TableCell
 	{
 		private readonly RenderTable _table;
 		[XmlAttribute("Row")]
@@ -545,7 +545,7 @@ namespace C1.TalreNex
 	}
 
 	/// <summary>The cells of a table, addressed [row, col]; addressing a cell adds its row and column.</summary>
-	internal class TableCellCollection
+	internal partial class TableCellCollection
 	{
 		private readonly RenderTable _table;
 		private readonly Dictionary<long, TableCell> _cells = new Dictionary<long, TableCell>();
@@ -589,7 +589,7 @@ namespace C1.TalreNex
 	}
 
 	/// <summary>A group of consecutive rows (or columns): a page header repeats on every page the table spans.</summary>
-	internal class TableVectorGroup
+	internal partial class TableVectorGroup
 	{
 		private readonly int _start;
 		private readonly int _count;
@@ -639,7 +639,7 @@ namespace C1.TalreNex
 		}
 	}
 
-	internal class TableVectorGroupCollection : IEnumerable<TableVectorGroup>
+	internal partial class TableVectorGroupCollection : IEnumerable<TableVectorGroup>
 	{
 		private readonly RenderTable _table;
 		private readonly string _headerDefinedMessage;

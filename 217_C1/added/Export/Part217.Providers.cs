@@ -33,6 +33,8 @@ namespace C1.FenleVel.Export
 		}
 	}
 
+#if !OWN_RTF_EXPORTER
+	// W2: -p:OwnRtfExporter=true builds 217's own RtfExporter (src/FenleVel/Export/RtfExporter.cs) in place of this one.
 	/// <summary>Exports a print document to RTF through the RTF page writer (DOCX is not written here).</summary>
 	public class RtfExporter : Exporter
 	{
@@ -57,12 +59,19 @@ namespace C1.FenleVel.Export
 			throw new NotSupportedException("RTF pages are written from the document's layout.");
 		}
 	}
+#endif
 
-	/// <summary>Exports a print document to an Excel 97 workbook through the XLS page writer (XLSX is not written here).</summary>
-	public partial class XlsExporter : Exporter
+	/// <summary>
+	/// Exports a print document to an Excel 97 workbook through the XLS page writer (XLSX is not written here). On 217's
+	/// ComplexExporter (W1): its options form's pagination, positioning and Open XML choices reach it.
+	/// </summary>
+	public partial class XlsExporter : ComplexExporter
 	{
-		/// <summary>Whether the workbook is written as an Office Open XML (XLSX) workbook.</summary>
-		public bool OpenXmlDocument { get; set; }
+		/// <summary>The workbook's sizes are in twips (its rows' heights; the written page writer places by them).</summary>
+		internal override UnitTypeEnum UnitType
+		{
+			get { return UnitTypeEnum.Twip; }
+		}
 
 		public override ExportProvider ExportProvider
 		{
@@ -83,9 +92,18 @@ namespace C1.FenleVel.Export
 		}
 	}
 
-	/// <summary>Exports a print document's pages to one HTML file through the HTML page writer.</summary>
-	public class HtmlExporter : Exporter
+	/// <summary>
+	/// Exports a print document's pages to one HTML file through the HTML page writer. On 217's ComplexExporter (W1): its
+	/// options form's pagination, positioning and Open XML choices reach it (the page writer writes every page as a box).
+	/// </summary>
+	public class HtmlExporter : ComplexExporter
 	{
+		/// <summary>The HTML page writer places the pages' content in points.</summary>
+		internal override UnitTypeEnum UnitType
+		{
+			get { return UnitTypeEnum.Point; }
+		}
+
 		/// <summary>Where the links between the pages are placed.</summary>
 		public enum LinksLocationsEnum
 		{

@@ -56,7 +56,7 @@ namespace C1.ElbeLio
 			return succeeded;
 		}
 
-		protected override void EmfSetFillMode(FillMode mode)
+		protected override void EmfSetFillMode(System.Drawing.Drawing2D.FillMode mode)
 		{
 			_document.SetFillMode(mode);
 		}
@@ -184,7 +184,7 @@ namespace C1.ElbeLio
 			float csize = 0f;
 			if (m_metaFont.Font.GdiCharSet == 1 && RtfString.IsCJK(text))
 			{
-				SizeF fontSize = ElbeLioDocument.MeasureString(text, new Font("SimSun", m_metaFont.Font.Size));
+				SizeF fontSize = ElbeLioDocument.MeasureString(text, new System.Drawing.Font("SimSun", m_metaFont.Font.Size));
 				// For GDI charset 1 CJK text, the difference from a SimSun measurement is spread
 				// per character as extra spacing.
 				csize = 2 * (symbSize.Width - fontSize.Width) / text.Length;
@@ -704,14 +704,14 @@ namespace C1.ElbeLio
 		protected override void EmfPath(GraphicsPath path, bool close)
 		{
 			if (m_brush is SolidBrush)
-				_document.FillPath(((SolidBrush)m_brush).Color, path.PathPoints, path.PathTypes, path.FillMode == FillMode.Winding);
+				_document.FillPath(((SolidBrush)m_brush).Color, path.PathPoints, path.PathTypes, path.FillMode == System.Drawing.Drawing2D.FillMode.Winding);
 			_document.DrawPath(m_pen, path.PathPoints, path.PathTypes, close);
 		}
 
 		protected override void EmfDrawImage(RectangleF rc, Image img, GraphicsUnit unit)
 		{
 		}
-		protected override void EmfDrawString(string text, Font font, Brush brush, RectangleF rc, StringFormat sf, float widthCoeff)
+		protected override void EmfDrawString(string text, System.Drawing.Font font, Brush brush, RectangleF rc, StringFormat sf, float widthCoeff)
 		{
 		}
 

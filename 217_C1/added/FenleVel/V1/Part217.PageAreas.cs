@@ -44,7 +44,7 @@ namespace C1.FenleVel
     }
 
     /// <summary>A column of a page's body, where the body's content flows.</summary>
-    public class PageColumn : ChildPageArea
+    public partial class PageColumn : ChildPageArea
     {
         internal PageColumn(PageArea parent)
             : base(parent)
@@ -53,11 +53,11 @@ namespace C1.FenleVel
     }
 
     /// <summary>The body of a resolved page: the content area between the page header and footer, with its columns.</summary>
-    public class ResolvedPageBody : ChildPageArea
+    public partial class PageAreaBody : ChildPageArea
     {
         private readonly List<PageColumn> _columns = new List<PageColumn>();
 
-        internal ResolvedPageBody(PageArea parent)
+        internal PageAreaBody(PageArea parent)
             : base(parent)
         {
         }
@@ -87,7 +87,7 @@ namespace C1.FenleVel
     {
         private Page _page;
         private ChildPageArea _header;
-        private ResolvedPageBody _body;
+        private PageAreaBody _body;
         private ChildPageArea _footer;
 
         /// <summary>The resolved view of <paramref name="page"/>: its areas, from the page settings it was laid out with.</summary>
@@ -106,7 +106,7 @@ namespace C1.FenleVel
             _header.SetBounds(content.X, content.Y, content.Width, headerHeight);
             _footer = new ChildPageArea(this);
             _footer.SetBounds(content.X, content.Bottom - footerHeight, content.Width, footerHeight);
-            _body = new ResolvedPageBody(this);
+            _body = new PageAreaBody(this);
             _body.SetBounds(content.X, content.Y + headerHeight, content.Width, content.Height - headerHeight - footerHeight);
             PageColumn column = new PageColumn(_body);
             column.SetBounds(_body.Bounds.X, _body.Bounds.Y, _body.Bounds.Width, _body.Bounds.Height);
@@ -132,7 +132,7 @@ namespace C1.FenleVel
         }
 
         /// <summary>The area of the body, with its columns.</summary>
-        public ResolvedPageBody Body
+        public PageAreaBody Body
         {
             get { return _body; }
         }

@@ -46,7 +46,7 @@ namespace C1.FenleVel
     }
 
     /// <summary>What is resolved about a render object when its fragments are laid out.</summary>
-    public class FragmentResolvedInfo
+    public partial class FragmentResolvedInfo
     {
         private readonly RenderObject _renderObject;
 
@@ -77,7 +77,7 @@ namespace C1.FenleVel
     /// continued piece when the area is split between pages, as a table repeats its header rows. The area is not cut
     /// before the end of its header.
     /// </summary>
-    public class RenderAreaFragment : RenderFragment
+    public partial class RenderAreaFragment : RenderFragment
     {
         public RenderAreaFragment(RenderArea renderArea)
             : base(renderArea)

@@ -152,7 +152,7 @@ namespace C1.FenleVel.DataBinding
     /// The document's data schema: the data sources its objects bind to. This engine binds to no data, so the schema
     /// of a document holds no source (one read from a saved document is skipped) and the document generates as without data.
     /// </summary>
-    public class C1DataSchema : IC1NativeSerializable
+    public partial class C1DataSchema : IC1NativeSerializable
     {
         private readonly C1PrintDocument _document;
 

@@ -51,7 +51,7 @@ namespace C1.FenleVel.NativeSerialization
 
         public override void Deserialize(C1ReaderBase reader, Type type, int refId, ref object o)
         {
-            reader.Serializer.AddRef(refId, o);
+            // The document is known under its reference id already (it is the object being read): not added again.
             int count = reader.ReadInt();
             for (int i = 0; i < count; i++)
                 reader.ReadObject(null);

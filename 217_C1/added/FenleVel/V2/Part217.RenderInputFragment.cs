@@ -7,7 +7,7 @@ using System;
 namespace C1.FenleVel
 {
 	/// <summary>The fragment of an input field on a page.</summary>
-	public class RenderInputFragment : RenderFragment
+	public partial class RenderInputFragment : RenderFragment
 	{
 		/// <summary>The fragment of <paramref name="renderObject"/>.</summary>
 		public RenderInputFragment(RenderInputBase renderObject)
