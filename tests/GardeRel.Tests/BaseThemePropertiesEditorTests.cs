@@ -7,7 +7,7 @@ using C1.Win.C1Themes;
 using GardeRel;
 using GardeRel.Classes;
 using GardeRel.Controls.DesignerControls.BTPD;
-using GardeRel.Controls.NavBar;
+using C1NavBar = C1.Win.Command.C1NavBar;
 using GardeRel.Controls.ThemeTree.Editors;
 using Xunit;
 
@@ -35,7 +35,7 @@ public class BaseThemePropertiesEditorTests
             if (MainForm.Instance == null)
             {
                 DesignerData.Init();
-                MainForm.Instance = new MainForm();
+                MainForm.Instance = MainFormTests.NewMainForm();
             }
         }
         // A theme whose base theme properties hold one group with a colour.

@@ -19,7 +19,7 @@ public class DesignerTests
             if (MainForm.Instance == null)
             {
                 DesignerData.Init();
-                MainForm.Instance = new MainForm();
+                MainForm.Instance = MainFormTests.NewMainForm();
             }
         }
         // A handler of its own per test, so no test meets another's unsaved changes.

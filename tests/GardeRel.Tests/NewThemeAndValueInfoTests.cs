@@ -20,7 +20,7 @@ public class NewThemeAndValueInfoTests
             if (MainForm.Instance == null)
             {
                 DesignerData.Init();
-                MainForm.Instance = new MainForm();
+                MainForm.Instance = MainFormTests.NewMainForm();
             }
         }
         return new ThemeHandler();

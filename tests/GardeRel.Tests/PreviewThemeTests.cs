@@ -18,7 +18,7 @@ public class PreviewThemeTests
             if (MainForm.Instance == null)
             {
                 DesignerData.Init();
-                MainForm.Instance = new MainForm();
+                MainForm.Instance = MainFormTests.NewMainForm();
             }
         }
         return new ThemeHandler();

@@ -40,7 +40,7 @@ public class StartPageTests
             if (MainForm.Instance == null)
             {
                 DesignerData.Init();
-                MainForm.Instance = new MainForm();
+                MainForm.Instance = MainFormTests.NewMainForm();
             }
         }
         var handler = new ThemeHandler();

@@ -22,7 +22,7 @@ public class TreeBackgroundEditorTests
             if (MainForm.Instance == null)
             {
                 DesignerData.Init();
-                MainForm.Instance = new MainForm();
+                MainForm.Instance = MainFormTests.NewMainForm();
             }
         }
         return new ThemeHandler();

@@ -20,7 +20,7 @@ public class TreeColorEditorTests
             if (MainForm.Instance == null)
             {
                 DesignerData.Init();
-                MainForm.Instance = new MainForm();
+                MainForm.Instance = MainFormTests.NewMainForm();
             }
         }
         return new ThemeHandler();

@@ -41,7 +41,7 @@ public class TreeInPlaceEditTests
             if (MainForm.Instance == null)
             {
                 DesignerData.Init();
-                MainForm.Instance = new MainForm();
+                MainForm.Instance = MainFormTests.NewMainForm();
             }
         }
         var handler = new ThemeHandler();

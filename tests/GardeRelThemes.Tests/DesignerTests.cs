@@ -10,18 +10,9 @@ using Xunit;
 // main form, whose theme handler opens, edits and saves a theme.
 public class DesignerTests
 {
-    static readonly object s_lock = new object();
-
     static ThemeHandler Start()
     {
-        lock (s_lock)
-        {
-            if (MainForm.Instance == null)
-            {
-                DesignerData.Init();
-                MainForm.Instance = new MainForm();
-            }
-        }
+        MainFormStart.Start();
         // A handler of its own per test, so no test meets another's unsaved changes.
         return new ThemeHandler();
     }

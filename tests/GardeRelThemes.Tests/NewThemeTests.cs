@@ -14,14 +14,7 @@ public class NewThemeTests
     [Fact]
     public void CreatesANewThemeInTheDialogAndSavesIt()
     {
-        lock (typeof(DesignerTests))
-        {
-            if (MainForm.Instance == null)
-            {
-                DesignerData.Init();
-                MainForm.Instance = new MainForm();
-            }
-        }
+        MainFormStart.Start();
         ThemeHandler handler = new ThemeHandler();
         Timer timer = new Timer { Interval = 50 };
         timer.Tick += (s, e) =>

@@ -16,14 +16,7 @@ public class TreeColorEditorTests
 {
     static ThemeHandler Start()
     {
-        lock (typeof(DesignerTests))
-        {
-            if (MainForm.Instance == null)
-            {
-                DesignerData.Init();
-                MainForm.Instance = new MainForm();
-            }
-        }
+        MainFormStart.Start();
         return new ThemeHandler();
     }
 

@@ -12,14 +12,7 @@ public class ValueInfoTests
     [Fact]
     public void ValueInfoGivesTheLibrarysValueSourceAndReference()
     {
-        lock (typeof(DesignerTests))
-        {
-            if (MainForm.Instance == null)
-            {
-                DesignerData.Init();
-                MainForm.Instance = new MainForm();
-            }
-        }
+        MainFormStart.Start();
         ThemeHandler handler = new ThemeHandler();
         Assert.True(handler.OpenTheme(MainForm.Instance, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sea.c1theme"), false));
         var prop = (ColorProp)handler.Theme.Children.GetItemByPath(@"WinForms\Containers\BackColor");

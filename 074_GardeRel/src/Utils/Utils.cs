@@ -1045,7 +1045,7 @@ namespace GardeRel.Utils
             return obj.ToString();
         }
 
-        public static string GetRibbonTooltip(string caption, string text)
+        public static string GetRibbonTooltip(this string caption, string text)
         {
             // The empty parm elements are kept as placeholders in the ribbon tooltip layout;
             // caption and text are inserted without escaping.

@@ -734,8 +734,8 @@ namespace C1.Win.C1Ribbon
 		private void UpdateGlow()
 		{
 			// Glow windows are used only for a visible, bordered, top-level form in the normal
-			// state at run time. In every other case they are hidden.
-			if (GlowBorders && !DesignMode && TopLevel && _state == FormWindowState.Normal && IsVisible && HasBorder)
+			// state at run time, where layered windows are available (not on Mono). In every other case they are hidden.
+			if (GlowBorders && GlowManager.Available && !DesignMode && TopLevel && _state == FormWindowState.Normal && IsVisible && HasBorder)
 			{
 				// When the glow is not yet visible it is only marked as pending. It is actually
 				// shown from OnVisibleChanged, WM_NCPAINT or the restore timer, so it appears
@@ -4091,7 +4091,8 @@ namespace C1.Win.C1Ribbon
             }
 
 			var restoredBounds = Rectangle.Empty;
-			if (HasBorder && (((Win32.WINDOWPOS)m.GetLParam(typeof(Win32.WINDOWPOS))).flags & Win32.SWP_NOSIZE) != Win32.SWP_NOSIZE)
+			// Mono's window system sends WM_WINDOWPOSCHANGED with no WINDOWPOS (lParam 0); its Form has none of the fields read below.
+			if (HasBorder && m.LParam != IntPtr.Zero && (((Win32.WINDOWPOS)m.GetLParam(typeof(Win32.WINDOWPOS))).flags & Win32.SWP_NOSIZE) != Win32.SWP_NOSIZE)
 			{
 				if (_restoredWindowBoundsSpecifiedField != null)
 				{

@@ -733,6 +733,9 @@ namespace C1.Win.C1Ribbon
         internal GlowManager(C1RibbonForm ribbonForm)
         {
             _ribbonForm = ribbonForm;
+            // Mono: its Control constructor asks a control's CreateParams (GlowWindow's reads _manager) before the
+            // derived constructor runs, and its window system has no layered windows; the form has no glow windows there.
+            if (!Available) return;
             _g1 = new GlowWindow(this, BorderSide.Left);
             _g2 = new GlowWindow(this, BorderSide.Right);
             _g3 = new GlowWindow(this, BorderSide.Top);
@@ -770,6 +773,12 @@ namespace C1.Win.C1Ribbon
                 _g4.Dispose();
                 _g4 = null;
             }
+        }
+
+        // Layered glow windows (WS_EX_LAYERED, UpdateLayeredWindow) exist on Windows only, not on Mono's window system.
+        internal static bool Available
+        {
+            get { return !Win32.IsMono; }
         }
 
         internal bool Visible

@@ -1,11 +1,12 @@
 // The navigation bar of 074's C1NavBarPrimitive, which that file's designer code makes its topic bar and labels for
 // but never holds (this edition's previews select its panels and give its calendar their schedule); written from
 // those callers and this part's strings for it (Strings.C1NavBarPrimitive): the older command library's navigation
-// bar (added/NavBar/C1NavBar.cs) with a mail panel (the topic bar), a calendar panel (the schedule's C1Calendar) and
+// bar (the command library's, 111's added/NavBar/C1NavBar.cs) with a mail panel (the topic bar), a calendar panel (the schedule's C1Calendar) and
 // the empty panels, each centring its label (074's cnbpContacts_Resize). The read step calls InitializeNavBar after
 // InitializeComponent.
 using System.Windows.Forms;
-using GardeRel.Controls.NavBar;
+using C1NavBar = C1.Win.Command.C1NavBar;
+using C1NavBarPanel = C1.Win.Command.C1NavBarPanel;
 
 namespace GardeRel.Controls.PreviewPrimitives
 {

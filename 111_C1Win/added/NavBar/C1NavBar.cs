@@ -1,17 +1,29 @@
 // The older command library's navigation bar (C1.Win.CalviNix.C1NavBar and C1NavBarPanel, in no part; the built
-// command library, 111, holds none under another name), read for those names in the base-theme-properties editor
-// (ReadEdition.targets). Written from the editor's calls: a header with the selected panel's caption and image and a
-// collapse button, the selected panel below it, and one button a panel at the bottom that selects it.
+// command library holds none under another name), which the editions' name steps read as C1.Win.Command's: the theme
+// designer's base-theme-properties editor and navigation-bar preview (080/074) and the report designer's chart data
+// editor (236). Written from their calls: a header with the selected panel's caption (or its button's panel header)
+// and image and a collapse button, the selected panel below it, and one button a panel at the bottom that selects it.
 using System;
 using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
-using GardeRel.Controls.ThemeTree;
-
-namespace GardeRel.Controls.NavBar
+namespace C1.Win.Command
 {
+    /// <summary>The navigation bar's visual style (the older command library's VisualStyle, as the theme designer sets it).</summary>
+    public enum NavBarVisualStyle
+    {
+        Custom,
+        System,
+        Office2007Blue,
+        Office2007Black,
+        Office2007Silver,
+        Office2010Blue,
+        Office2010Black,
+        Office2010Silver
+    }
+
     /// <summary>A navigation bar: panels selected by the buttons at its bottom.</summary>
     public class C1NavBar : Control, ISupportInitialize
     {
@@ -23,10 +35,12 @@ namespace GardeRel.Controls.NavBar
         private int _buttonHeight = 32;
         private Image _panelHeaderImage;
         private int _initCount;
+        private readonly C1NavBarStyle _style;
 
         public C1NavBar()
         {
             _panels = new C1NavBarPanelCollection(this);
+            _style = new C1NavBarStyle(this);
             SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw | ControlStyles.UserPaint, true);
         }
 
@@ -66,20 +80,38 @@ namespace GardeRel.Controls.NavBar
             }
         }
 
-        /// <summary>The margins around the buttons' area.</summary>
-        public Padding ButtonMargins { get; set; }
+        /// <summary>The margins around the buttons' area (Style.Button.Margins).</summary>
+        public Padding ButtonMargins
+        {
+            get { return _style.Button.Margins; }
+            set { _style.Button.Margins = value; }
+        }
 
-        /// <summary>The margins around the grip between the panel and the buttons.</summary>
-        public Padding GripMargins { get; set; }
+        /// <summary>The margins around the grip between the panel and the buttons (Style.Grip.Margins).</summary>
+        public Padding GripMargins
+        {
+            get { return _style.Grip.Margins; }
+            set { _style.Grip.Margins = value; }
+        }
+
+        /// <summary>The style of the bar's parts: the buttons' and the grip's margins.</summary>
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public C1NavBarStyle Style
+        {
+            get { return _style; }
+        }
+
+        /// <summary>Whether the bar offers its options menu (which panels' buttons it shows, in what order).</summary>
+        public bool ShowOptionsMenu { get; set; } = true;
 
         /// <summary>The size the buttons' images are drawn in.</summary>
         public Size ImageScalingSize { get; set; } = new Size(16, 16);
 
         /// <summary>The bar's visual style.</summary>
-        public CommandVisualStyle VisualStyle { get; set; }
+        public NavBarVisualStyle VisualStyle { get; set; }
 
         /// <summary>The visual style the bar's parts take by default.</summary>
-        public CommandVisualStyle VisualStyleBase { get; set; }
+        public NavBarVisualStyle VisualStyleBase { get; set; }
 
         /// <summary>The image shown in the header beside the selected panel's caption.</summary>
         public Image PanelHeaderImage
@@ -160,10 +192,20 @@ namespace GardeRel.Controls.NavBar
             CollapseButtonClick?.Invoke(this, e);
         }
 
+        protected override void OnControlAdded(ControlEventArgs e)
+        {
+            base.OnControlAdded(e);
+            // A panel placed on the bar directly (Controls.Add) is one of its panels too.
+            C1NavBarPanel panel = e.Control as C1NavBarPanel;
+            if (panel != null && !_panels.Contains(panel))
+                _panels.Add(panel);
+        }
+
         internal void PanelAdded(C1NavBarPanel panel)
         {
             panel.Visible = false;
-            Controls.Add(panel);
+            if (panel.Parent != this)
+                Controls.Add(panel);
             int index = _panels.IndexOf(panel);
             if (_selectedIndex < 0)
             {
@@ -238,7 +280,7 @@ namespace GardeRel.Controls.NavBar
             }
             C1NavBarButton selectedButton = SelectedButton;
             if (selectedButton != null)
-                TextRenderer.DrawText(g, selectedButton.Text, new Font(Font, FontStyle.Bold), new Rectangle(x, 0, header.Width - x - c_HeaderHeight, header.Height),
+                TextRenderer.DrawText(g, selectedButton.PanelHeader ?? selectedButton.Text, new Font(Font, FontStyle.Bold), new Rectangle(x, 0, header.Width - x - c_HeaderHeight, header.Height),
                     SystemColors.ControlLightLight, TextFormatFlags.VerticalCenter | TextFormatFlags.EndEllipsis);
             if (AllowCollapse)
                 TextRenderer.DrawText(g, _collapsed ? "»" : "«", Font, CollapseButtonRectangle, SystemColors.ControlLightLight,
@@ -306,6 +348,7 @@ namespace GardeRel.Controls.NavBar
     {
         private readonly C1NavBarPanel _panel;
         private string _text = string.Empty;
+        private string _panelHeader;
         private Image _image;
         private Image _smallImage;
 
@@ -321,6 +364,17 @@ namespace GardeRel.Controls.NavBar
             set
             {
                 _text = value ?? string.Empty;
+                _panel.Parent?.Invalidate();
+            }
+        }
+
+        /// <summary>The header's caption while the panel is selected; null for the button's caption.</summary>
+        public string PanelHeader
+        {
+            get { return _panelHeader; }
+            set
+            {
+                _panelHeader = value;
                 _panel.Parent?.Invalidate();
             }
         }
@@ -381,6 +435,48 @@ namespace GardeRel.Controls.NavBar
         {
             while (Count > 0)
                 RemoveItem(Count - 1);
+        }
+    }
+
+    /// <summary>The style of a navigation bar's parts.</summary>
+    public class C1NavBarStyle
+    {
+        internal C1NavBarStyle(C1NavBar owner)
+        {
+            Button = new C1NavBarPartStyle(owner);
+            Grip = new C1NavBarPartStyle(owner);
+        }
+
+        /// <summary>The buttons' area.</summary>
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public C1NavBarPartStyle Button { get; private set; }
+
+        /// <summary>The grip between the panel and the buttons.</summary>
+        [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
+        public C1NavBarPartStyle Grip { get; private set; }
+    }
+
+    /// <summary>The style of one part of a navigation bar: its margins.</summary>
+    public class C1NavBarPartStyle
+    {
+        private readonly C1NavBar _owner;
+        private Padding _margins;
+
+        internal C1NavBarPartStyle(C1NavBar owner)
+        {
+            _owner = owner;
+        }
+
+        /// <summary>The margins around the part.</summary>
+        public Padding Margins
+        {
+            get { return _margins; }
+            set
+            {
+                _margins = value;
+                _owner.PerformLayout();
+                _owner.Invalidate();
+            }
         }
     }
 }
