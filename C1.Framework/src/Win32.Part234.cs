@@ -250,7 +250,15 @@ namespace C1.Util.Win
         [DllImport("uxtheme.dll")] public static extern bool BeginPanningFeedback(IntPtr hwnd);
         [DllImport("uxtheme.dll")] public static extern bool UpdatePanningFeedback(IntPtr hwnd, int lTotalOverpanOffsetX, int lTotalOverpanOffsetY, bool fInInertia);
         [DllImport("uxtheme.dll")] public static extern bool EndPanningFeedback(IntPtr hwnd, bool fAnimateBack);
-        [DllImport("user32.dll")] public static extern IntPtr GetParent(IntPtr hWnd);
+        [DllImport("user32.dll", EntryPoint = "GetParent")] private static extern IntPtr NativeGetParent(IntPtr hWnd);
+        // Mono has no user32: the parent of a control's window is its parent control's.
+        public static IntPtr GetParent(IntPtr hWnd)
+        {
+            if (!IsMono)
+                return NativeGetParent(hWnd);
+            System.Windows.Forms.Control control = System.Windows.Forms.Control.FromHandle(hWnd);
+            return control != null && control.Parent != null ? control.Parent.Handle : IntPtr.Zero;
+        }
         [DllImport("user32.dll")] public static extern bool CloseWindow(IntPtr hWnd);
         [DllImport("user32.dll")] public static extern bool SetCursorPos(int x, int y);
         [DllImport("user32.dll")] public static extern bool ScreenToClient(IntPtr hWnd, ref POINT point);

@@ -867,44 +867,65 @@ namespace C1.TalreNex
 		}
 	}
 
-	/// <summary>Flows the document's body into pages (see the top of this file).</summary>
+	/// <summary>
+	/// Flows the document's body into pages (see the top of this file). While it generates, the document's
+	/// <c>Generating</c> is this engine: its current page and place in the body's column, and a new page on request.
+	/// </summary>
 	internal sealed class LayoutEngine
 	{
 		private readonly C1PrintDocument _document;
+		private readonly List<Page> _pages = new List<Page>();
+		private SizeF _pageSize;
+		private RectangleF _content;
+		private RenderFragment _header;
+		private RenderFragment _footer;
+		private float _bodyTop;
+		private Page _page;
+		private float _y;
 
 		public LayoutEngine(C1PrintDocument document)
 		{
 			_document = document;
 		}
 
+		/// <summary>The page being laid out (null before the first).</summary>
+		internal Page CurrentPage { get { return _page; } }
+
+		/// <summary>The place (in points on the page) where the body's next object goes: the left and current bottom of the body's column.</summary>
+		internal PointF CurrentPoint { get { return new PointF(_content.Left, _bodyTop + _y); } }
+
+		/// <summary>Ends the current page: the body continues at the top of a new page, which is returned.</summary>
+		internal Page NewPage()
+		{
+			PageItem headerItem = _header == null ? null : new PageItem(_header, new PointF(_content.Left + _header.X, _content.Top), 0, _header.Height);
+			PageItem footerItem = _footer == null ? null : new PageItem(_footer, new PointF(_content.Left + _footer.X, _content.Bottom - _footer.Height), 0, _footer.Height);
+			_page = new Page(_document, _pages.Count + 1, _pageSize, headerItem, footerItem);
+			_pages.Add(_page);
+			_y = 0;
+			return _page;
+		}
+
 		public PageCollection Generate()
 		{
 			PageLayout layout = _document.PageLayouts.Default ?? new PageLayout();
 			C1PageSettings settings = layout.PageSettings ?? C1PageSettings.CreateDefaultPageSettings();
-			SizeF pageSize = settings.GetPageSize();
-			RectangleF content = settings.GetContentBounds();
-			List<Page> pages = new List<Page>();
+			_pageSize = settings.GetPageSize();
+			_content = settings.GetContentBounds();
+			RectangleF content = _content;
+			List<Page> pages = _pages;
 			using (LayoutContext ctx = new LayoutContext(_document))
 			{
-				RenderFragment header = Measure(ctx, layout.PageHeader, content);
-				RenderFragment footer = Measure(ctx, layout.PageFooter, content);
+				_header = Measure(ctx, layout.PageHeader, content);
+				_footer = Measure(ctx, layout.PageFooter, content);
+				RenderFragment header = _header;
+				RenderFragment footer = _footer;
 				float bodyTop = content.Top + (header == null ? 0 : header.Height);
 				float bodyHeight = content.Height - (header == null ? 0 : header.Height) - (footer == null ? 0 : footer.Height);
 				if (bodyHeight <= 0)
 					throw new InvalidOperationException("The page header and footer leave no room for the body.");
+				_bodyTop = bodyTop;
 
-				Page page = null;
-				float y = 0;
-				Func<Page> newPage = delegate
-				{
-					PageItem headerItem = header == null ? null : new PageItem(header, new PointF(content.Left + header.X, content.Top), 0, header.Height);
-					PageItem footerItem = footer == null ? null : new PageItem(footer, new PointF(content.Left + footer.X, content.Bottom - footer.Height), 0, footer.Height);
-					Page p = new Page(_document, pages.Count + 1, pageSize, headerItem, footerItem);
-					pages.Add(p);
-					y = 0;
-					return p;
-				};
-				page = newPage();
+				NewPage();
 
 				if (_document.Body.HasChildren)
 				{
@@ -912,41 +933,41 @@ namespace C1.TalreNex
 					{
 						RenderFragment fragment = ro.InternalBuildFragment();
 						fragment.Measure(ctx, content.Width, bodyHeight);
-						if (ro.BreakBefore == BreakEnum.Page && y > 0)
-							page = newPage();
+						if (ro.BreakBefore == BreakEnum.Page && _y > 0)
+							NewPage();
 						if (ro.IsPositioned)
 						{
-							page.Items.Add(new PageItem(fragment, new PointF(content.Left + fragment.X, bodyTop + fragment.Y), 0, fragment.Height));
+							_page.Items.Add(new PageItem(fragment, new PointF(content.Left + fragment.X, bodyTop + fragment.Y), 0, fragment.Height));
 							continue;
 						}
 						float from = 0;
 						while (from < fragment.Height - 0.01f)
 						{
 							float extra = from > 0 ? fragment.GetContinuationHeaderHeight() : 0;
-							float available = bodyHeight - y - extra;
+							float available = bodyHeight - _y - extra;
 							if (fragment.Height - from <= available + 0.01f)
 							{
-								page.Items.Add(new PageItem(fragment, new PointF(content.Left + fragment.X, bodyTop + y), from, fragment.Height));
-								y += fragment.Height - from + extra;
+								_page.Items.Add(new PageItem(fragment, new PointF(content.Left + fragment.X, bodyTop + _y), from, fragment.Height));
+								_y += fragment.Height - from + extra;
 								break;
 							}
 							float cut = fragment.FindBreak(from, from + available);
 							if (cut <= from + 0.01f)
 							{
-								if (y > 0)
+								if (_y > 0)
 								{
-									page = newPage();
+									NewPage();
 									continue;
 								}
 								// Nothing fits on an empty page: the piece is cut at the page's end.
 								cut = from + available;
 							}
-							page.Items.Add(new PageItem(fragment, new PointF(content.Left + fragment.X, bodyTop + y), from, cut));
-							page = newPage();
+							_page.Items.Add(new PageItem(fragment, new PointF(content.Left + fragment.X, bodyTop + _y), from, cut));
+							NewPage();
 							from = cut;
 						}
-						if (ro.BreakAfter == BreakEnum.Page && y > 0)
-							page = newPage();
+						if (ro.BreakAfter == BreakEnum.Page && _y > 0)
+							NewPage();
 					}
 				}
 			}
@@ -969,6 +990,10 @@ namespace C1.TalreNex
 	internal partial class C1PrintDocument
 	{
 		private PageCollection _layoutPages;
+		private LayoutEngine _generating;
+
+		/// <summary>The layout engine while the document generates its pages (null otherwise).</summary>
+		internal LayoutEngine Generating { get { return _generating; } }
 
 		/// <summary>
 		/// Runs as the document starts generating, before the layout (a derived document sets itself up for the page
@@ -1024,10 +1049,12 @@ namespace C1.TalreNex
 			try
 			{
 				ExecuteDocumentStartingScript();
-				_layoutPages = new LayoutEngine(this).Generate();
+				_generating = new LayoutEngine(this);
+				_layoutPages = _generating.Generate();
 			}
 			finally
 			{
+				_generating = null;
 				SetBusyState(BusyStateEnum.Ready);
 			}
 			return _layoutPages;
