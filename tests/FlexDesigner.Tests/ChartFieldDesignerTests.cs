@@ -3,12 +3,14 @@ using System.ComponentModel;
 using System.IO;
 using System.Windows.Forms;
 using C1.Win.FlexReport;
+using C1.Win.FlexReport.Chart;
 using C1.Win.FlexReport.FlexChart;
 using C1.Win.FlexReport.FlexDesigner;
 using Xunit;
 
 // A FlexChart field in the report the designer shows gets the chart field's designer (which draws a sample chart of
-// the field's groups and series), not the plain field designer.
+// the field's groups and series), not the plain field designer; a legacy chart field gets the legacy chart field's
+// designer (its 2D/3D chart editor), which draws the field's chart.
 public class ChartFieldDesignerTests
 {
     static T Licensed<T>(Func<T> make)
@@ -48,6 +50,59 @@ public class ChartFieldDesignerTests
             Application.DoEvents();
 
             Assert.IsType<FlexChartFieldDesigner>(designer.ObjectDesigners[field]);
+        }
+    }
+    [Fact]
+    public void Designer_LegacyChartField_GetsTheLegacyChartFieldDesigner()
+    {
+        var report = Licensed(() => new C1FlexReport());
+        report.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sales.flxr"), "SalesByCategory");
+        Section header = report.Sections.Header;
+        header.Visible = true;
+        header.Height = 3000;
+        var field = new ChartField { Name = "LegacyChart", Left = 0, Top = 0, Width = 6000, Height = 2800 };
+        Chart2DGroup group = field.ChartGroups2D.Group0;
+        group.ChartType = Chart2DType.Bar;
+        group.ChartData.CategoryGroups.AddNewGroup("Category");
+        group.ChartData.SeriesValues.AddNewSeries().DataValues.AddNewValue("Sum(Amount)");
+        header.Fields.Add(field);
+
+        using (var form = new Form())
+        using (var designer = Licensed(() => new C1FlexReportDesigner()))
+        {
+            designer.Dock = DockStyle.Fill;
+            form.Controls.Add(designer);
+            designer.Report = report;
+            form.Size = new System.Drawing.Size(800, 600);
+            form.Show();
+            Application.DoEvents();
+
+            Assert.IsType<ChartFieldDesigner>(designer.ObjectDesigners[field]);
+        }
+    }
+    // The chart editor's fill swatches draw every gradient style a legacy chart field holds (the editor's styles were
+    // another chart model's names, read by what they draw): a horizontal one runs left to right, a vertical one top to
+    // bottom.
+    [Fact]
+    public void ChartEditor_GradientSwatch_DrawsEveryFieldGradientStyleInItsDirection()
+    {
+        var rect = new System.Drawing.Rectangle(0, 0, 100, 50);
+        foreach (ChartGradientStyle style in Enum.GetValues(typeof(ChartGradientStyle)))
+        {
+            if (style == ChartGradientStyle.None)
+                continue;
+            using (var brush = C1.Win.FlexReport.FlexObjectDesigners.Chart.Utils.CreateGradientBrush(System.Drawing.Color.Red, System.Drawing.Color.Blue, rect, style))
+                Assert.True(brush != null, style + " draws no swatch");
+        }
+        using (var bitmap = new System.Drawing.Bitmap(100, 50))
+        using (var g = System.Drawing.Graphics.FromImage(bitmap))
+        {
+            using (var brush = C1.Win.FlexReport.FlexObjectDesigners.Chart.Utils.CreateGradientBrush(System.Drawing.Color.Red, System.Drawing.Color.Blue, rect, ChartGradientStyle.Horizontal))
+                g.FillRectangle(brush, rect);
+            Assert.True(bitmap.GetPixel(2, 25).R > 200 && bitmap.GetPixel(97, 25).B > 200);
+            using (var brush = C1.Win.FlexReport.FlexObjectDesigners.Chart.Utils.CreateGradientBrush(System.Drawing.Color.Red, System.Drawing.Color.Blue, rect, ChartGradientStyle.Vertical))
+                g.FillRectangle(brush, rect);
+            Assert.True(bitmap.GetPixel(50, 1).R > 200 && bitmap.GetPixel(50, 48).B > 200);
         }
     }
 }
