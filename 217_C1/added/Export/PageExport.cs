@@ -1,7 +1,8 @@
 // The export of a generated document's pages (issue 22). 217's own PDF and RTF exporters (PDF.cs, RtfExporter.cs) draw
 // each page as a metafile made by the full engine's GDI layer and convert it (PDF through the PDF library's metafile
-// converter, RTF through the ElbeLio RTF model); neither is in this build (the providers and the rest of
-// src/FenleVel/Export are: their PDF, RTF and XLS exporters, Part217.Providers.cs, write through the writers here).
+// converter, RTF through the ElbeLio RTF model); the RTF one is not in this build (its RTF and XLS exporters,
+// Part217.Providers.cs, write through the writers here), the PDF one is, and hands its pages on to the PDF writer here
+// where page metafiles record nothing (Mono, W9).
 // Here the pages of the engine (204's layout, read under this
 // namespace; its classes read as partial in this edition, see C1.FenleVel.csproj) are walked piece by piece the way
 // Page.Draw draws them, and each piece goes to an IPageCanvas (text lines, filled and stroked rectangles, lines,
@@ -217,9 +218,9 @@ namespace C1.FenleVel
 	public partial class C1PrintDocument
 	{
 		/// <summary>
-		/// Exports the document's pages to a file, in the format its extension names (".pdf", ".rtf" or ".xls"); the
-		/// library's own PDF, RTF and XLS exporters (src/FenleVel/Export, with the exporters of Part217.Providers.cs) write
-		/// a page range through ExportPages too.
+		/// Exports the document's pages to a file, in the format its extension names (".pdf", ".rtf" or ".xls"); PDF is
+		/// written by the library's own PDF exporter (src/FenleVel/Export/PDF.cs), and the RTF and XLS exporters of
+		/// Part217.Providers.cs write a page range through ExportPages too.
 		/// </summary>
 		internal void Export(string fileName)
 		{
@@ -236,6 +237,15 @@ namespace C1.FenleVel
 			if (stream == null)
 				throw new ArgumentNullException("stream");
 			string format = (extension ?? string.Empty).TrimStart('.').ToLowerInvariant();
+			if (format == "pdf")
+			{
+				// The library's own PDF exporter (src/FenleVel/Export/PDF.cs), all pages, no options dialog.
+				C1.FenleVel.Export.PdfExporter exporter = new C1.FenleVel.Export.PdfExporter();
+				exporter.Document = this;
+				exporter.ShowOptions = false;
+				exporter.Export(stream);
+				return;
+			}
 			List<int> pageNumbers = new List<int>();
 			for (int pageNo = 1; pageNo <= Pages.Count; pageNo++)
 				pageNumbers.Add(pageNo);

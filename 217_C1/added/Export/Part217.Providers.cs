@@ -1,9 +1,9 @@
 // The export providers and exporters the library's own provider registry (src/FenleVel/Export/ExportProviders.cs) and
-// provider files name and no built file holds (issue 22), written from those callers. PDF.cs (on the other edition of
-// the PDF library, C1.C1Pdf), RtfExporter.cs (on the ElbeLio RTF model) stay out, the XPS writer (WPF) is not run, and no part
+// provider files name and no built file holds (issue 22), written from those callers. RtfExporter.cs (on the
+// ElbeLio RTF model) stays out, the XPS writer (WPF) is not run, and no part
 // holds the image, HTML, C1dx/C1mdx providers or the HTML exporter. Pages are written by the page writers of
-// added/Export (PDF on 116's C1PdfDocument, RTF, XLS, HTML): the exporters of those formats route their output there (the
-// engine's page metafiles, which the own PDF and RTF exporters convert, need the full GDI layer; the PDF provider and exporter are in Part217.PdfProvider.cs).
+// added/Export (RTF, XLS, HTML): the exporters of those formats route their output there (the
+// engine's page metafiles, which the own RTF exporter converts, need the full GDI layer; PDF.cs's own PDF exporter builds, W9).
 using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
@@ -411,7 +411,7 @@ namespace C1.FenleVel
 	{
 		/// <summary>
 		/// Exports the pages numbered <paramref name="pageNumbers"/> (from 1, in that order) to <paramref name="stream"/> in
-		/// the format <paramref name="format"/> names ("pdf", "rtf", "xls" or "htm"), with <paramref name="documentInfo"/> (or the
+		/// the format <paramref name="format"/> names ("rtf", "xls" or "htm"; PDF is written by the own PdfExporter), with <paramref name="documentInfo"/> (or the
 		/// document's own when null).
 		/// </summary>
 		internal void ExportPages(Stream stream, string format, IEnumerable<int> pageNumbers, DocumentInfo documentInfo)
@@ -419,7 +419,6 @@ namespace C1.FenleVel
 			C1.FenleVel.Export.PageExportWriter writer;
 			switch (format)
 			{
-				case "pdf": writer = new C1.FenleVel.Export.PdfPageWriter(); break;
 				case "rtf": writer = new C1.FenleVel.Export.RtfPageWriter(); break;
 				case "xls": writer = new C1.FenleVel.Export.XlsPageWriter(); break;
 				case "htm": writer = new C1.FenleVel.Export.HtmlPageWriter(); break;

@@ -1,49 +1,45 @@
-// The PDF export of a generated document's pages on the PDF library's C1PdfDocument (116): one PDF page per page of
-// the document, of its size, with the text lines, rectangles, lines and images the page holds. 217's PdfExporter
-// (src/FenleVel/Export/PDF.cs) draws page metafiles through the PDF library's metafile converter; that stays out (see
-// README), this writes what its InternalExport writes (document information, pages) from the engine's pages (for the
-// PdfExporter of ../Part217.Providers.cs, on the library's own provider and exporter base).
+// The PDF drawing of a generated document's page from its layout, on the PDF library's C1PdfDocument (116): the text
+// lines, rectangles, lines and images the page holds, on the current page of the document 217's own PdfExporter
+// (src/FenleVel/Export/PDF.cs) writes. That exporter draws each page's metafile; where page metafiles record nothing
+// (libgdiplus, Mono) it hands the page on to this writer instead (W9/Part217.PdfLayoutPages.cs).
 using System.Drawing;
-using System.IO;
 using C1.Pdf;
 
 namespace C1.FenleVel.Export
 {
-	internal sealed class PdfPageWriter : PageExportWriter
+	internal sealed class PdfPageWriter : IPageCanvas
 	{
-		private readonly C1PdfDocument _pdf = new C1PdfDocument();
-		private int _pages;
+		private readonly C1PdfDocument _pdf;
 
-		public override void BeginPage(SizeF size)
+		/// <summary>A writer drawing on the current page of <paramref name="pdf"/> (the exporter starts the pages).</summary>
+		public PdfPageWriter(C1PdfDocument pdf)
 		{
-			// The PDF document starts with one page, so a page is added only from the second page on; the size is set
-			// first so the new page takes it.
-			if (_pages > 0)
-			{
-				_pdf.PageSize = size;
-				_pdf.NewPage();
-			}
-			_pdf.PageSize = size;
-			_pages++;
+			_pdf = pdf;
 		}
 
-		public override void FillRectangle(Color color, RectangleF bounds)
+		/// <summary>The current page takes the size of the layout's page.</summary>
+		public void BeginPage(SizeF size)
+		{
+			_pdf.PageSize = size;
+		}
+
+		public void FillRectangle(Color color, RectangleF bounds)
 		{
 			using (SolidBrush brush = new SolidBrush(color))
 				_pdf.FillRectangle(brush, bounds);
 		}
 
-		public override void DrawRectangle(Pen pen, RectangleF bounds)
+		public void DrawRectangle(Pen pen, RectangleF bounds)
 		{
 			_pdf.DrawRectangle(pen, bounds);
 		}
 
-		public override void DrawLine(Pen pen, PointF from, PointF to)
+		public void DrawLine(Pen pen, PointF from, PointF to)
 		{
 			_pdf.DrawLine(pen, from, to);
 		}
 
-		public override void DrawString(string text, Font font, Color color, RectangleF bounds, StringAlignment alignment)
+		public void DrawString(string text, Font font, Color color, RectangleF bounds, StringAlignment alignment)
 		{
 			using (SolidBrush brush = new SolidBrush(color))
 			using (StringFormat format = new StringFormat())
@@ -55,23 +51,9 @@ namespace C1.FenleVel.Export
 			}
 		}
 
-		public override void DrawImage(Image image, RectangleF bounds)
+		public void DrawImage(Image image, RectangleF bounds)
 		{
 			_pdf.DrawImage(image, bounds);
-		}
-
-		public override void Save(Stream stream)
-		{
-			if (DocumentInfo != null)
-			{
-				_pdf.DocumentInfo.Title = DocumentInfo.Title;
-				_pdf.DocumentInfo.Author = DocumentInfo.Author;
-				_pdf.DocumentInfo.Subject = DocumentInfo.Subject;
-				_pdf.DocumentInfo.Creator = DocumentInfo.Creator;
-				_pdf.DocumentInfo.Producer = DocumentInfo.Producer;
-				_pdf.DocumentInfo.Keywords = DocumentInfo.GetKeywordsAsText();
-			}
-			_pdf.Save(stream);
 		}
 	}
 }

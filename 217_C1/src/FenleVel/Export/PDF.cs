@@ -457,6 +457,8 @@ namespace C1.FenleVel.Export
 			_c1PdfDoc.AddTarget("page" + pageNo.ToString(), _c1PdfDoc.CurrentPage, new System.Drawing.RectangleF(10, 10, 1, 1));
 			_pageNo = pageNo;
 
+			// Where page metafiles record nothing (libgdiplus, Mono), the page is written from the document's layout (W9).
+			if (PdfLayoutPages.WritePage(_c1PdfDoc, this.Document, pageNo)) return;
 			var rect = _c1PdfDoc.PageRectangle;
 			_c1PdfDoc.CustomCallback = PdfCallback;
 			// The callback must be set before DrawMetafile, which invokes it for GDI comment

@@ -1,5 +1,5 @@
 // The engine members 217's PDF exporter (src/FenleVel/Export/PDF.cs) calls and no part holds (V4), written from its
-// calls; compiled with it (-p:OwnPdfExporter=true): a page image's size in a unit (pixels at the image's own
+// calls; compiled with it: a page image's size in a unit (pixels at the image's own
 // resolution), a length from one unit to another at one resolution, a document's length between units (pixels at its
 // creation resolution), the smallest page number of the pages, and the full document's compatibility options (their
 // field and class are V1b's, added/FenleVel/V1b).
