@@ -78,6 +78,11 @@ namespace C1.Win.C1Chart3D
 		internal Matrix m_Mat2d = new Matrix();
 		internal Matrix m_Mat2dInv = new Matrix();
 		/// <summary>Pixels per view unit of m_Mat2d.</summary>
+		internal double pixelScale = 1;
+		/// <summary>
+		/// The X and Y axis ranges (data units across the cube's two units): the bars divide a data cell by them to get
+		/// half the cell in the cube units of their scaled positions, the half-width of a full-width bar.
+		/// </summary>
 		internal double sx = 1;
 		internal double sy = 1;
 		/// <summary>Points of a font size to view units.</summary>
@@ -522,6 +527,8 @@ namespace C1.Win.C1Chart3D
 			m_MatScaleInv.Translate(m_axisMin[0], m_axisMin[1], m_axisMin[2]);
 			m_MatScaleInv.Scale(m_axisRange[0] / 2, m_axisRange[1] / 2, m_axisRange[2] / 2);
 			m_MatScaleInv.Translate(1.0, 1.0, 1.0);
+			sx = m_axisRange[0];
+			sy = m_axisRange[1];
 
 			// Rotation: first about Z (turning the floor), then Y, then X (tilting towards the eye).
 			// RotationX 0 looks down on the floor, 90 looks at the cube from the side.
@@ -611,7 +618,7 @@ namespace C1.Win.C1Chart3D
 			if (v.Width <= 0 || v.Height <= 0 || r.Width <= 0 || r.Height <= 0)
 				return;
 			double s = Math.Min(r.Width / v.Width, r.Height / v.Height);
-			sx = sy = s;
+			pixelScale = s;
 			float cx = r.X + r.Width / 2f, cy = r.Y + r.Height / 2f;
 			float vcx = v.X + v.Width / 2f, vcy = v.Y + v.Height / 2f;
 			m_Mat2d = new Matrix((float)s, 0, 0, (float)s, (float)(cx - s * vcx), (float)(cy - s * vcy));
@@ -763,7 +770,7 @@ namespace C1.Win.C1Chart3D
 		internal SizeF MeasureString(Graphics g, string text, Font font)
 		{
 			SizeF px = measurePixels(g, text, font);
-			return new SizeF((float)(px.Width / sx), (float)(px.Height / sy));
+			return new SizeF((float)(px.Width / pixelScale), (float)(px.Height / pixelScale));
 		}
 
 		private static SizeF measurePixels(Graphics g, string text, Font font)
@@ -799,7 +806,7 @@ namespace C1.Win.C1Chart3D
 		internal void DrawString3D(Graphics g, string text, Font font, Color color, c1Chart3DMatrix mat, float x, float y)
 		{
 			SizeF px = measurePixels(g, text, font);
-			float w = (float)(px.Width / sx), h = (float)(px.Height / sy);
+			float w = (float)(px.Width / pixelScale), h = (float)(px.Height / pixelScale);
 			PointF[] box = projectBox(mat, x, y * h, w, h);
 			drawText(g, text, font, color, px, box, Color.Empty);
 		}
@@ -826,7 +833,7 @@ namespace C1.Win.C1Chart3D
 			Color fore = style != null ? style.ForeColor : m_foreColor;
 			Color back = style != null ? style.BackColor : Color.Empty;
 			SizeF px = measurePixels(g, text, font);
-			float w = (float)(px.Width / sx), h = (float)(px.Height / sy);
+			float w = (float)(px.Width / pixelScale), h = (float)(px.Height / pixelScale);
 			float left = x - w / 2, top = y - h / 2;
 			switch (compass)
 			{

@@ -90,6 +90,20 @@ namespace FenleVel.Tests
         }
 
         [Fact]
+        public void RenderBoundsAreInTheExportersUnit()
+        {
+            var doc = new C1PrintDocument();
+            var text = new RenderText(doc) { Text = "Hello", Width = new Unit(2, UnitTypeEnum.Inch) };
+            doc.Body.Children.Add(text);
+            Assert.Equal(1, doc.Pages.Count);
+            var exporter = new HtmlExporter { Document = doc };
+
+            // The layout's fragment bounds (points) are read in the document's resolved unit, then in the exporter's (points).
+            RectangleD bounds = exporter.GetRenderBounds(text);
+            Assert.Equal(144, bounds.Width, 3);
+        }
+
+        [Fact]
         public void PageTagsAreReplacedWithTheExportedPagesNumbers()
         {
             RenderText second;

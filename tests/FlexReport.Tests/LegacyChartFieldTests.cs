@@ -10,7 +10,8 @@ using C1.Win.FlexReport.Chart;
 using Xunit;
 
 // A legacy chart field (drawn by the 2D chart control) in the report header of the example's Sales report, charting the
-// sum of the amounts by category as bars over the same rows as ChartFieldTests; and such a field saved and loaded back.
+// sum of the amounts by category as bars over the same rows as ChartFieldTests; the same as a 3D bar chart (drawn by the
+// 3D chart control); and such a field saved and loaded back.
 public class LegacyChartFieldTests
 {
     static C1FlexReport NewReport()
@@ -90,6 +91,48 @@ public class LegacyChartFieldTests
                     if (bitmap.GetPixel(x, y).ToArgb() == Color.FromArgb(0x92, 0xD0, 0x50).ToArgb())
                         bar++;
             Assert.True(bar > 2000, "bar pixels: " + bar);
+        }
+    }
+
+    [Fact]
+    public void Render_Legacy3DBarChartOfSumsByCategory_FillsTheBarsWithTheSeriesColour()
+    {
+        C1FlexReport report = NewReport();
+        report.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sales.flxr"), "SalesByCategory");
+        report.DataSource.Recordset = Sales();
+        Section header = report.Sections.Header;
+        header.Visible = true;
+        header.Height = 3000;
+        var field = new ChartField { Name = "Legacy3DChart", Left = 0, Top = 0, Width = 6000, Height = 2800, ImageType = ChartImageType.Png };
+        field.VisualizationType = ChartVisualizationType.Chart3D;
+        Chart3DGroup group = field.ChartGroups3D.Group0;
+        group.ChartType = C1.Win.C1Chart3D.Chart3DTypeEnum.Bar;
+        group.ChartData.ColorMode = ChartColorMode.ColorBySeries;
+        group.ChartData.CategoryGroups.AddNewGroup("Category");
+        group.ChartData.SeriesValues.AddNewSeries().DataValues.AddNewValue("Sum(Amount)");
+        header.Fields.Add(field);
+
+        report.Render();
+
+        var images = new List<RenderImageFragment>();
+        for (int i = 0; i < report.PageCount; i++)
+        {
+            C1Page page = report.InternalGetPage(i, null);
+            if (page.HasFragments)
+                CollectImages(page.Fragments, images);
+        }
+        RenderImageFragment fragment = Assert.Single(images);
+        using (var stream = fragment.RenderObject.Image.GetData())
+        using (var bitmap = new Bitmap(stream))
+        {
+            // The three bars (one per category, of the one series) are filled with the series' colour, the standard
+            // palette's first accent; each bar is 80% of its data cell wide, not a sliver that shows only its black edges.
+            int bar = 0;
+            for (int x = 0; x < bitmap.Width; x++)
+                for (int y = 0; y < bitmap.Height; y++)
+                    if (bitmap.GetPixel(x, y).ToArgb() == Color.FromArgb(0x92, 0xD0, 0x50).ToArgb())
+                        bar++;
+            Assert.True(bar > 100, "bar pixels: " + bar);
         }
     }
 

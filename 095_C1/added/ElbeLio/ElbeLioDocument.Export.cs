@@ -16,6 +16,7 @@ namespace C1.ElbeLio
     {
         private RtfDrawingCanvas _canvas;
         private bool _newPage;
+        private bool _pageAdded;
 
         #region margins
 
@@ -107,13 +108,22 @@ namespace C1.ElbeLio
         /// <summary>Puts the page break a <see cref="PageBreak"/> asked for before the object about to be added.</summary>
         private void BeforeAdd(RtfObject obj)
         {
+            // X1: the first object opens page one, and each page break a new page: RtfPageAdded tells of both.
+            bool first = !_pageAdded && !(obj is RtfSection);
+            if (first)
+                _pageAdded = true;
             if (!_newPage || obj is RtfSection)
+            {
+                if (first)
+                    OnRtfPageAdded(new RtfPageAddedArgs(CurrentSection));
                 return;
+            }
             _newPage = false;
             CurrentSection.Add(new RtfPageBreak());
             // An empty paragraph between the break and a table keeps the table from following the break directly.
             if (obj is RtfTable)
                 CurrentSection.Add(new RtfParagraph());
+            OnRtfPageAdded(new RtfPageAddedArgs(CurrentSection));
         }
 
         #endregion

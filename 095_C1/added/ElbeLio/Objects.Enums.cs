@@ -31,6 +31,10 @@ namespace C1.ElbeLio.Objects
     internal enum RtfCanvasFlowEnum
     {
         InText = 0,
-        Default = 3
+        Default = 3,
+        /// <summary>No wrapping, the canvas in front of the text (\shpwr3).</summary>
+        InFrontOfText = 3,
+        /// <summary>No wrapping, the canvas behind the text (\shpwr3; the canvas's IsBehindDocument says which).</summary>
+        BehindText = 3
     }
 }

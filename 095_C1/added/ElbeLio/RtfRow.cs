@@ -365,6 +365,29 @@ namespace C1.ElbeLio.Objects
             source._cells.Clone(this);
         }
 
+        /// <summary>
+        /// Lays out the widths of the cells that have none set (217's RTF exporter, X1): they share equally what the cells
+        /// with a width leave of the document's client width from the row's left edge; with nothing left they keep theirs.
+        /// </summary>
+        internal void Calculate(ElbeLioDocument document)
+        {
+            float set = 0;
+            int free = 0;
+            for (int i = 0; i < _cells.Count; i++)
+            {
+                if (_cells[i].IsFixedWidth)
+                    set += _cells[i].Width;
+                else
+                    free++;
+            }
+            float share = free > 0 ? ((float)document.ClientRectangle.Width - Left - set) / free : 0;
+            if (share <= 0)
+                return;
+            for (int i = 0; i < _cells.Count; i++)
+                if (!_cells[i].IsFixedWidth)
+                    _cells[i].WidthInternal = share;
+        }
+
         internal override void BeforeWrite(ElbeLioDocument document)
         {
             for (int i = 0; i < _cells.Count; i++)

@@ -194,6 +194,13 @@ namespace C1.ElbeLio.Objects
             set { _sectionBreak = value; }
         }
 
+        /// <summary>Whether the section starts on a new page (a continuous section, \sbknone, does not).</summary>
+        public bool AutoNewPage
+        {
+            get { return _sectionBreak != RtfSectionBreak.None; }
+            set { _sectionBreak = value ? RtfSectionBreak.Default : RtfSectionBreak.None; }
+        }
+
         /// <summary>The table of contents the section holds, null when it holds none.</summary>
         public RtfTocField TocField { get; set; }
 
@@ -550,6 +557,7 @@ namespace C1.ElbeLio.Objects
         public float Width
         {
             get { return _width; }
+            set { _width = value; }
         }
 
         internal float WidthInternal

@@ -7,7 +7,7 @@ using GrapeCity.Documents.Imaging;
 namespace BELVIVAN.Word.Objects
 {
     [TypeConverter(typeof(ExpandableObjectConverter))]
-    internal class RtfPicture : RtfFilledObject
+    internal partial class RtfPicture : RtfFilledObject
     {
         private GcBitmap _image;
         private ImageFormat _imgf;

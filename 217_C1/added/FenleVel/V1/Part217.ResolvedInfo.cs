@@ -140,10 +140,13 @@ namespace C1.FenleVel
             get { return Children.Count > 0; }
         }
 
-        /// <summary>The fragment's bounds in its parent's content (or in the page's content area, for the body's).</summary>
+        /// <summary>
+        /// The fragment's bounds in its parent's content (or in the page's content area, for the body's), in the document's
+        /// ResolvedUnit (the layout's are in points), as the exporters read them.
+        /// </summary>
         internal RectangleD Bounds
         {
-            get { return new RectangleD(X, Y, Width, Height); }
+            get { return new RectangleD(ToResolvedUnit(X), ToResolvedUnit(Y), ToResolvedUnit(Width), ToResolvedUnit(Height)); }
         }
 
         /// <summary>

@@ -65,6 +65,12 @@ namespace C1.FenleVel
 				_font = font;
 			}
 
+			/// <summary>The font referred to.</summary>
+			public Font Font
+			{
+				get { return _font; }
+			}
+
 			public static explicit operator Font(FontRef fontRef)
 			{
 				return fontRef._font;

@@ -14,6 +14,7 @@ using C1.FenleVel.Chart;
 using C1.ElbeLio;
 using C1.ElbeLio.Objects;
 using C1.Win;
+using Font = System.Drawing.Font; // X1: C1.ElbeLio names its own Font; this exporter takes GDI+'s (the model converts it)
 
 namespace C1.FenleVel.Export
 {
