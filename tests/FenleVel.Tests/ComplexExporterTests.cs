@@ -77,6 +77,20 @@ namespace FenleVel.Tests
         }
 
         [Fact]
+        public void PaginatedExportFindsATableCellsContentOnItsTablesPage()
+        {
+            RenderText second;
+            RenderTable table;
+            var exporter = new HtmlExporter { Document = TwoPageDocument(out second, out table), Paginated = true };
+
+            // A cell's content is laid out by its table's fragment (not as a child of it).
+            exporter.PageIndex = 0;
+            Assert.True(exporter.InPage(table.Cells[0, 1].RenderObject));
+            exporter.PageIndex = 1;
+            Assert.False(exporter.InPage(table.Cells[0, 1].RenderObject));
+        }
+
+        [Fact]
         public void TableCellBoundsAreInTheExportersUnit()
         {
             RenderText second;

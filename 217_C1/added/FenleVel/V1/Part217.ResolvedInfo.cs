@@ -167,7 +167,7 @@ namespace C1.FenleVel
         {
             if (fragment == this)
                 return true;
-            foreach (RenderFragment child in fragment.Children)
+            foreach (RenderFragment child in fragment.ContainedFragments)
                 if (IsWithin(child))
                     return true;
             return false;

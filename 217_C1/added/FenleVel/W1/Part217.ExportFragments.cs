@@ -122,7 +122,7 @@ namespace C1.FenleVel
         {
             if (RenderObject == renderObject && !fragments.Contains(this))
                 fragments.Add(this);
-            foreach (RenderFragment child in _children)
+            foreach (RenderFragment child in ContainedFragments)
                 child.CollectFragments(renderObject, fragments);
         }
     }
