@@ -237,10 +237,10 @@ namespace C1.FenleVel
 			if (stream == null)
 				throw new ArgumentNullException("stream");
 			string format = (extension ?? string.Empty).TrimStart('.').ToLowerInvariant();
-			if (format == "pdf")
+			if (format == "pdf" || format == "rtf")
 			{
-				// The library's own PDF exporter (src/FenleVel/Export/PDF.cs), all pages, no options dialog.
-				C1.FenleVel.Export.PdfExporter exporter = new C1.FenleVel.Export.PdfExporter();
+				// The library's own PDF or RTF exporter (src/FenleVel/Export/PDF.cs, RtfExporter.cs: Y2), all pages, no options dialog.
+				C1.FenleVel.Export.Exporter exporter = format == "pdf" ? (C1.FenleVel.Export.Exporter)new C1.FenleVel.Export.PdfExporter() : new C1.FenleVel.Export.RtfExporter();
 				exporter.Document = this;
 				exporter.ShowOptions = false;
 				exporter.Export(stream);

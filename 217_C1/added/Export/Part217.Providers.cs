@@ -1,9 +1,9 @@
 // The export providers and exporters the library's own provider registry (src/FenleVel/Export/ExportProviders.cs) and
-// provider files name and no built file holds (issue 22), written from those callers. RtfExporter.cs (on the
-// ElbeLio RTF model) stays out, the XPS writer (WPF) is not run, and no part
+// provider files name and no built file holds (issue 22), written from those callers. 217's own RtfExporter.cs (on
+// 095's ElbeLio RTF model) builds (Y2), the XPS writer (WPF) is not run, and no part
 // holds the image, HTML, C1dx/C1mdx providers or the HTML exporter. Pages are written by the page writers of
-// added/Export (RTF, XLS, HTML): the exporters of those formats route their output there (the
-// engine's page metafiles, which the own RTF exporter converts, need the full GDI layer; PDF.cs's own PDF exporter builds, W9).
+// added/Export (RTF, XLS, HTML): the XLS and HTML exporters route their output there, and so does the own RTF exporter
+// where page metafiles record nothing (its drawing canvas needs the full GDI layer; Y2; PDF.cs's own PDF exporter, W9).
 using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
@@ -32,34 +32,6 @@ namespace C1.FenleVel.Export
 			get { return true; }
 		}
 	}
-
-#if !OWN_RTF_EXPORTER
-	// W2: -p:OwnRtfExporter=true builds 217's own RtfExporter (src/FenleVel/Export/RtfExporter.cs) in place of this one.
-	/// <summary>Exports a print document to RTF through the RTF page writer (DOCX is not written here).</summary>
-	public class RtfExporter : Exporter
-	{
-		/// <summary>Whether the document is written as an Office Open XML (DOCX) document.</summary>
-		public bool OpenXmlDocument { get; set; }
-
-		public override ExportProvider ExportProvider
-		{
-			get { return OpenXmlDocument ? (ExportProvider)ExportProviders.DocxExportProvider : ExportProviders.RtfExportProvider; }
-		}
-
-		protected override void InternalExport()
-		{
-			if (OpenXmlDocument)
-				throw new NotSupportedException("Word (DOCX) documents are not written in this build.");
-			PageWriterExport.Write(this, "rtf", OutputStream, OutputFileName);
-		}
-
-		/// <summary>Not reached: the pages are written from the layout, not from their metafiles.</summary>
-		protected override void ProcessPage(Metafile pageImage, C1MetafileInfo metafileInfo, int pageNo, bool firstPage)
-		{
-			throw new NotSupportedException("RTF pages are written from the document's layout.");
-		}
-	}
-#endif
 
 	/// <summary>
 	/// Exports a print document to an Excel 97 workbook through the XLS page writer (XLSX is not written here). On 217's

@@ -186,6 +186,8 @@ namespace C1.FenleVel.Export
         /// <override/>
         protected override void InternalExport()
         {
+            // Where page metafiles record nothing (libgdiplus, Mono), the canvas is not drawn: the RTF page writer writes the pages from the layout (Y2).
+            if (RtfLayoutPages.Write(this, OutputStream, OutputFileName)) return;
             // Canvas export needs a generated document, so it is generated before export starts.
             if (UseDrawingCanvas)
             {
