@@ -20,7 +20,6 @@ namespace C1.Win.FenleVel
 		private readonly int _pageIdx;
 		private readonly SmoothingMode _smoothingMode;
 		private Image _image;
-		private static bool? s_metafilesKeepDrawing;
 
 		/// <summary>The page at <paramref name="pageIdx"/> (among all pages) of <paramref name="document"/>.</summary>
 		protected PreviewPageDocBase(object document, int pageIdx, SmoothingMode smoothingMode)
@@ -69,60 +68,8 @@ namespace C1.Win.FenleVel
 		public override Image GetImage(bool renderInputControls)
 		{
 			if (_image == null)
-				_image = MetafilesKeepDrawing ? (Image)MakeMetafile(renderInputControls) : GetPage().ToBitmap(GraphicsUtils.ScreenDpiX);
+				_image = MetafileRecording.KeepsDrawing ? (Image)MakeMetafile(renderInputControls) : GetPage().ToBitmap(GraphicsUtils.ScreenDpiX);
 			return _image;
-		}
-
-		/// <summary>
-		/// Whether a metafile keeps what is drawn into it (a black square recorded and played back into a bitmap comes
-		/// out black); libgdiplus records nothing.
-		/// </summary>
-		private static bool MetafilesKeepDrawing
-		{
-			get
-			{
-				if (s_metafilesKeepDrawing == null)
-				{
-					bool keeps = false;
-					try
-					{
-						using (Bitmap reference = new Bitmap(1, 1))
-						using (Graphics referenceGraphics = Graphics.FromImage(reference))
-						{
-							IntPtr hdc = referenceGraphics.GetHdc();
-							Metafile metafile;
-							try
-							{
-								metafile = new Metafile(hdc, new RectangleF(0, 0, 8, 8), MetafileFrameUnit.Pixel, EmfType.EmfPlusDual);
-							}
-							finally
-							{
-								referenceGraphics.ReleaseHdc(hdc);
-							}
-							using (metafile)
-							{
-								using (Graphics g = Graphics.FromImage(metafile))
-									g.FillRectangle(Brushes.Black, 0, 0, 8, 8);
-								using (Bitmap played = new Bitmap(8, 8))
-								{
-									using (Graphics g = Graphics.FromImage(played))
-									{
-										g.Clear(Color.White);
-										g.DrawImage(metafile, new Rectangle(0, 0, 8, 8));
-									}
-									keeps = played.GetPixel(4, 4).ToArgb() == Color.Black.ToArgb();
-								}
-							}
-						}
-					}
-					catch (Exception)
-					{
-						keeps = false;
-					}
-					s_metafilesKeepDrawing = keeps;
-				}
-				return s_metafilesKeepDrawing.Value;
-			}
 		}
 
 		public override void RefreshImage()

@@ -1,6 +1,6 @@
 // A platform adaptation of 217's own RtfExporter (src/FenleVel/Export/RtfExporter.cs, issue 22, Y2), in no part: the
 // exporter draws the document's objects on a drawing canvas through the page metafiles' converter, which needs GDI
-// metafiles; libgdiplus (Mono) records nothing drawn into a metafile (found once, W9's PdfLayoutPages), so there the
+// metafiles; libgdiplus (Mono) records nothing drawn into a metafile (found once, MetafileRecording), so there the
 // exporter hands the document on to the RTF page writer of added/Export, which writes the pages from their layout.
 using System;
 
@@ -16,7 +16,7 @@ namespace C1.FenleVel.Export
 		/// </summary>
 		internal static bool Write(RtfExporter exporter, System.IO.Stream outputStream, string outputFileName)
 		{
-			if (!exporter.UseDrawingCanvas || PdfLayoutPages.MetafilesKeepDrawing)
+			if (!exporter.UseDrawingCanvas || MetafileRecording.KeepsDrawing)
 				return false;
 			if (exporter.OpenXmlDocument)
 				throw new NotSupportedException("Word (DOCX) documents are drawn on a canvas from page metafiles, which record nothing here.");
