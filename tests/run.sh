@@ -1,6 +1,6 @@
 #!/usr/bin/env bash
 # Builds All.sln, then runs every test project of All.sln under tests/: net48 ones on Mono with the xunit
-# console runner under Xvfb, the others with `dotnet test`. Ends with "N passed, N failed".
+# console runner under Xvfb, the others with `dotnet test`. Lists the failed tests, then ends with "N passed, N failed".
 set -uo pipefail
 # One X server for the whole run (a server per suite can race for a display number).
 [[ -n "${DISPLAY:-}" ]] || exec xvfb-run -a bash "$(readlink -f "$0")" "$@"
@@ -50,10 +50,14 @@ for x in glob.glob(sys.argv[1] + '/*'):
         for a in re.finditer(r'<assembly [^>]*', t):
             p += int(re.search(r'passed="(\d+)"', a.group()).group(1))
             f += int(re.search(r'failed="(\d+)"', a.group()).group(1))
+        for m in re.finditer(r'<test name="([^"]*)"[^>]*result="Fail"', t):
+            print("FAILED:", m.group(1))
     else:
         c = re.search(r'<Counters [^>]*', t).group()
         p += int(re.search(r'passed="(\d+)"', c).group(1))
         f += int(re.search(r'failed="(\d+)"', c).group(1))
+        for m in re.finditer(r'<UnitTestResult [^>]*testName="([^"]*)"[^>]*outcome="Failed"', t):
+            print("FAILED:", m.group(1))
 print(f"{p} passed, {f} failed")
 PY
 exit $status
