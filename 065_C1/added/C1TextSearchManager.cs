@@ -11,6 +11,7 @@ namespace C1.Win.FlexViewer
     /// Finds text in the pages of a document source for the pane, one search at a time on a worker thread, and keeps
     /// the matches found so far (per page) for highlighting. Each find raises <see cref="FindActionCompleted"/> on the
     /// worker thread with the position found (null when there is none) or the error.
+    /// The WPF viewer (244) compiles this file too, through its build step, with its own names.
     /// </summary>
     internal class C1TextSearchManager : IDisposable
     {

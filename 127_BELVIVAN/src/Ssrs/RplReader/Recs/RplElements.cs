@@ -19,6 +19,7 @@ namespace BELVIVAN.Ssrs.RplReader.Recs
         inch,
         mm,
         cm,
+        Point = pt, Pica = pc, Inch = inch, Mm = mm, Cm = cm, // the WPF importer's (075) names
     };
     /// <summary>
     /// Each member is one bit of a byte. For example, OmitTop | HasToggle gives 0x11.
@@ -37,6 +38,7 @@ namespace BELVIVAN.Ssrs.RplReader.Recs
         /// 0x80 is the top bit of the byte, so no further single-bit member fits.
         /// </summary>
         Reserved =   0x80,
+        TopEdge = OmitTop, BottomEdge = OmitBottom, LeftEdge = OmitLeft, RightEdge = OmitRight, // the importers' names: a cell is on an edge when its bit is clear
     };
     [Flags]
     public enum RowFlags : byte {
@@ -81,12 +83,14 @@ namespace BELVIVAN.Ssrs.RplReader.Recs
         Horizontal =    0,
         Vertical =      1,
         Rotate270 =     2,
+        Tb_Rl = Vertical, Rl_Tb = Vertical, Lr_Tb = Rotate270, // the importers' names (Vertical is laid right to left, Rotate270 left to right)
     };
     public enum BackgroundRepeatType : byte {
         Repeat =        0,
         Clip =          1,
         RepeatX =       2,
         RepeatY =       3,
+        All = Repeat, X = RepeatX, Y = RepeatY, // the WinForms importer's (095) names
     };
     public enum VerticalAlign : byte {
         Top =           0,
@@ -111,6 +115,7 @@ namespace BELVIVAN.Ssrs.RplReader.Recs
         Left =  1,
         Center = 2,
         Right = 3,
+        Default = General, // the WPF importer's name
     };
     public enum FontWeight : byte {
         Normal =        0,
@@ -122,6 +127,7 @@ namespace BELVIVAN.Ssrs.RplReader.Recs
         Bold =          6,
         ExtraBold =     7,
         Heavy =         8,
+        W100 = Thin, W200 = ExtraLight, W300 = Light, W400 = Normal, W500 = Medium, W600 = SemiBold, W700 = Bold, W800 = ExtraBold, W900 = Heavy, // the WPF importer's names
     };
     public enum SlantType : byte {
         LeftBottomToRightTop = 0,
@@ -163,6 +169,7 @@ namespace BELVIVAN.Ssrs.RplReader.Recs
         /// String and String2 are two separate codes, 17 and 18.
         /// </summary>
         String2 = 18,
+        Null = 0, TimeSpan = 19, // the importers' codes of a value with no type (075) and of a time span (095)
     }
     /// <summary>
     /// Values follow member order, BMP = 0 through PNG = 3.
