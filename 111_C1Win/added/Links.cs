@@ -279,6 +279,19 @@ namespace C1.Win.Command
             base.Clear();
         }
 
+        /// <summary>
+        /// Adds the laid-out links. A link shown here that is in no collection (a toolbar's or main menu's overflow
+        /// link, the customize link, a menu's scroll arrows) or in this bar's own takes this bar, which measuring and
+        /// drawing read (CommandBar).
+        /// </summary>
+        public override void AddRange(ICollection c)
+        {
+            base.AddRange(c);
+            foreach (object o in c)
+                if (o is CalviNixLink cl && cl.Bar != _bar && (cl.CommandLinks == null || cl.CommandLinks.Bar == _bar))
+                    cl.Bar = _bar;
+        }
+
         /// <summary>Whether the list holds the same links in the same order.</summary>
         internal bool Compare(IList links)
         {
