@@ -395,10 +395,10 @@ namespace C1.Win.FlexReport
         {
             C1TextLayout context = textMeasurementContext.TextLayout;
             context.Clear();
-            // Limits are converted from document units to pixels for the layout engine, and the
+            // Limits are converted from the report's twips to pixels for the layout engine, and the
             // result is converted back below.
-            context.MaxWidth = (width != null) ? (double?)textMeasurementContext.ToPixelsX((double)width, UnitTypeEnum.Document) : null;
-            context.MaxHeight = (height != null) ? (double?)textMeasurementContext.ToPixelsY((double)height, UnitTypeEnum.Document) : null;
+            context.MaxWidth = (width != null) ? (double?)textMeasurementContext.ToPixelsX((double)width, UnitTypeEnum.Twip) : null;
+            context.MaxHeight = (height != null) ? (double?)textMeasurementContext.ToPixelsY((double)height, UnitTypeEnum.Twip) : null;
             context.GdiCompatible = false;
             context.WordWrap = WordWrap;
             context.RightToLeft = ActualRightToLeft;
@@ -414,8 +414,8 @@ namespace C1.Win.FlexReport
             context.AddText(text, GetMeasurementTextFormat(font));
 
             context.MeasureAutoSize();
-            size.Width = width ?? textMeasurementContext.FromPixelsX(context.Width, UnitTypeEnum.Document);
-            size.Height = height ?? textMeasurementContext.FromPixelsY(context.Height, UnitTypeEnum.Document);
+            size.Width = width ?? textMeasurementContext.FromPixelsX(context.Width, UnitTypeEnum.Twip);
+            size.Height = height ?? textMeasurementContext.FromPixelsY(context.Height, UnitTypeEnum.Twip);
         }
 
         private void GetTextSize(IC1TextMeasurementContext textMeasurementContext, double? width,

@@ -1269,10 +1269,10 @@ namespace C1.Win.FlexReport
             C1TextLayout layout = doc.TextLayout;
             layout.Clear();
 
-            // Sizes are converted from document units to measurement pixels. A null limit leaves
+            // Sizes are converted from the report's twips to measurement pixels. A null limit leaves
             // that axis unbounded for auto-sizing.
-            layout.MaxWidth = width.HasValue ? doc.ToPixelsX(width.Value, UnitTypeEnum.Document) : (double?)null;
-            layout.MaxHeight = height.HasValue ? doc.ToPixelsY(height.Value, UnitTypeEnum.Document) : (double?)null;
+            layout.MaxWidth = width.HasValue ? doc.ToPixelsX(width.Value, UnitTypeEnum.Twip) : (double?)null;
+            layout.MaxHeight = height.HasValue ? doc.ToPixelsY(height.Value, UnitTypeEnum.Twip) : (double?)null;
 
             layout.GdiCompatible = false;
             layout.WordWrap = WordWrap;
@@ -1294,9 +1294,9 @@ namespace C1.Win.FlexReport
             layout.MeasureAutoSize();
 
             // A fixed axis passes through unchanged. Only the open axis takes the measured size,
-            // converted back to document units.
-            autoWidth = width ?? doc.FromPixelsX(layout.Width, UnitTypeEnum.Document);
-            autoHeight = height ?? doc.FromPixelsY(layout.Height, UnitTypeEnum.Document);
+            // converted back to the report's twips.
+            autoWidth = width ?? doc.FromPixelsX(layout.Width, UnitTypeEnum.Twip);
+            autoHeight = height ?? doc.FromPixelsY(layout.Height, UnitTypeEnum.Twip);
         }
 
         /// <summary>

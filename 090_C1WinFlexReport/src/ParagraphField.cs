@@ -219,8 +219,8 @@ namespace C1.Win.FlexReport
 
 			// A null limit leaves that axis unbounded, so the layout measures its natural extent
 			// in that direction.
-			layout.MaxWidth = width.HasValue ? (double?)tm.ToPixelsX(width.Value, UnitTypeEnum.Document) : null;
-			layout.MaxHeight = height.HasValue ? (double?)tm.ToPixelsY(height.Value, UnitTypeEnum.Document) : default;
+			layout.MaxWidth = width.HasValue ? (double?)tm.ToPixelsX(width.Value, UnitTypeEnum.Twip) : null;
+			layout.MaxHeight = height.HasValue ? (double?)tm.ToPixelsY(height.Value, UnitTypeEnum.Twip) : default;
 
 			layout.GdiCompatible = false;
 			layout.WordWrap = WordWrap;
@@ -245,8 +245,8 @@ namespace C1.Win.FlexReport
 			layout.MeasureAutoSize();
 
 			// A requested dimension is returned unchanged; only the open one is measured.
-			autoWidth = width.HasValue ? width.Value : tm.FromPixelsX(layout.Width, UnitTypeEnum.Document);
-			autoHeight = height.HasValue ? height.Value : tm.FromPixelsY(layout.Height, UnitTypeEnum.Document);
+			autoWidth = width.HasValue ? width.Value : tm.FromPixelsX(layout.Width, UnitTypeEnum.Twip);
+			autoHeight = height.HasValue ? height.Value : tm.FromPixelsY(layout.Height, UnitTypeEnum.Twip);
 		}
 
 		internal override double GetContentAutoHeight(double width)

@@ -21,9 +21,9 @@ namespace C1.Win.FlexReport
 
 		private static readonly Color c_DefShapeBackColor = C1Colors.Transparent;
 		/// <summary>
-		/// The default outline is one point wide, expressed in document units.
+		/// The default outline is one point wide, expressed in twips (the report's unit, in which line widths are drawn).
 		/// </summary>
-		private static readonly double c_DefLineWidth = Unit.Convert(1, UnitTypeEnum.Point, UnitTypeEnum.Document);
+		private static readonly double c_DefLineWidth = Unit.Convert(1, UnitTypeEnum.Point, UnitTypeEnum.Twip);
 		private static readonly Color c_DefLineColor = C1Colors.Black;
 		private const DashStyle c_DefLineStyle = DashStyle.Solid;
 
