@@ -1,5 +1,7 @@
 // Enumerations, interface and delegate of the 3D chart that its files use and no file holds; the members
 // are the ones the code names. Enums cast to the chart base's or the styles' enums keep those enums' order.
+// The alignment, gradient and hatch enums of the 3D chart are compiled from 176's added/Util/Styles/Enums.cs, its
+// FormatEnum and LinePatternEnum from 176's added/Z1/ChartFormatEnums.cs (EnumCopy, 176_C1/EnumCopies.targets).
 using System;
 
 namespace C1.Win.C1Chart3D
@@ -191,81 +193,6 @@ namespace C1.Win.C1Chart3D
 		Both
 	}
 
-	/// <summary>Format of axis annotation; same order as the chart base's AnnotationFormatEnum (above 6 are dates).</summary>
-	public enum FormatEnum
-	{
-		NumericManual,
-		NumericCurrency,
-		NumericGeneral,
-		NumericExponential,
-		NumericPercentage,
-		NumericRoundtrip,
-		NumericHexadecimal,
-		DateManual,
-		DateShort,
-		DateLong,
-		DateFullShortTime,
-		DateFull,
-		DateGeneralShortTime,
-		DateGeneral,
-		DateMonth,
-		DateRFC1123,
-		DateSortable,
-		DateShortTime,
-		DateLongTime,
-		DateUniversalSortable,
-		DateUniversal,
-		DateYear,
-		Default,
-		Numeric,
-		None,
-		NumericFixed,
-		NumericPercent
-	}
-
-	/// <summary>Line patterns.</summary>
-	public enum LinePatternEnum
-	{
-		Solid,
-		Dash,
-		Dot,
-		DashDot,
-		DashDotDot,
-		None
-	}
-
-	/// <summary>Horizontal alignment; same order as C1.Util.Styles.AlignHorzEnum.</summary>
-	public enum AlignHorzEnum
-	{
-		Near,
-		Center,
-		Far,
-		General,
-		Justify
-	}
-
-	/// <summary>Vertical alignment; same order as C1.Util.Styles.AlignVertEnum.</summary>
-	public enum AlignVertEnum
-	{
-		Top,
-		Center,
-		Bottom
-	}
-
-	/// <summary>Image alignment; same order as C1.Util.Styles.AlignImageEnum.</summary>
-	public enum AlignImageEnum
-	{
-		Center,
-		Scale,
-		Stretch,
-		Tile,
-		Hide,
-		Left,
-		Right,
-		Top,
-		Bottom
-	}
-
 	/// <summary>Text rotation; same order as C1.Util.Styles.RotationEnum.</summary>
 	public enum RotationEnum
 	{
@@ -275,80 +202,5 @@ namespace C1.Win.C1Chart3D
 		Rotate270,
 		/// <summary>The report's chart field (090): axis titles and annotations drawn in the plane of their axis (its 3D view's text rotation, the report's default); not a rotation of a text style.</summary>
 		Rot3D
-	}
-
-	/// <summary>Gradient styles; same order as C1.Util.Styles.GradientStyleEnum.</summary>
-	public enum GradientStyleEnum
-	{
-		None,
-		Horizontal,
-		Vertical,
-		Diagonal,
-		DiagonalBack,
-		Radial,
-		FromCenter,
-		VerticalCenter,
-		HorizontalCenter,
-		DiagonalCenter,
-		DiagonalBackCenter
-	}
-
-	/// <summary>Hatch styles; same values as C1.Util.Styles.HatchStyleEnum (None is -1).</summary>
-	public enum HatchStyleEnum
-	{
-		None = -1,
-		Horizontal = 0,
-		Vertical = 1,
-		ForwardDiagonal = 2,
-		BackwardDiagonal = 3,
-		Cross = 4,
-		DiagonalCross = 5,
-		Percent05 = 6,
-		Percent10 = 7,
-		Percent20 = 8,
-		Percent25 = 9,
-		Percent30 = 10,
-		Percent40 = 11,
-		Percent50 = 12,
-		Percent60 = 13,
-		Percent70 = 14,
-		Percent75 = 15,
-		Percent80 = 16,
-		Percent90 = 17,
-		LightDownwardDiagonal = 18,
-		LightUpwardDiagonal = 19,
-		DarkDownwardDiagonal = 20,
-		DarkUpwardDiagonal = 21,
-		WideDownwardDiagonal = 22,
-		WideUpwardDiagonal = 23,
-		LightVertical = 24,
-		LightHorizontal = 25,
-		NarrowVertical = 26,
-		NarrowHorizontal = 27,
-		DarkVertical = 28,
-		DarkHorizontal = 29,
-		DashedDownwardDiagonal = 30,
-		DashedUpwardDiagonal = 31,
-		DashedHorizontal = 32,
-		DashedVertical = 33,
-		SmallConfetti = 34,
-		LargeConfetti = 35,
-		ZigZag = 36,
-		Wave = 37,
-		DiagonalBrick = 38,
-		HorizontalBrick = 39,
-		Weave = 40,
-		Plaid = 41,
-		Divot = 42,
-		DottedGrid = 43,
-		DottedDiamond = 44,
-		Shingle = 45,
-		Trellis = 46,
-		Sphere = 47,
-		SmallGrid = 48,
-		SmallCheckerBoard = 49,
-		LargeCheckerBoard = 50,
-		OutlinedDiamond = 51,
-		SolidDiamond = 52
 	}
 }

@@ -1,4 +1,6 @@
-// Enumerations the files use and no file holds; members are the ones the code names.
+// Enumerations the files use and no file holds; members are the ones the code names. The chart (C1.Win.C1Chart) and
+// the 3D chart (C1.Win.C1Chart3D) have these enums as types of their own, which their Style casts into these: their
+// projects compile this file again in their namespace (EnumCopy, 176_C1/EnumCopies.targets).
 using System;
 
 namespace C1.Util.Styles
@@ -103,57 +105,5 @@ namespace C1.Util.Styles
 		LargeCheckerBoard = 50,
 		OutlinedDiamond = 51,
 		SolidDiamond = 52
-	}
-
-	public enum RotationEnum
-	{
-		Rotate0,
-		Rotate90,
-		Rotate180,
-		Rotate270
-	}
-
-	public enum StyleAttributesEnum
-	{
-		Wrap,
-		Border,
-		AlignVert,
-		AlignHorz,
-		AlignImage,
-		Rotation,
-		BackColor,
-		ForeColor,
-		Font,
-		Opaque,
-		VerticalText,
-		BackColor2,
-		GradientStyle,
-		HatchStyle,
-		Trimming,
-		Margins,
-		Padding,
-		Spacing
-	}
-
-}
-
-namespace C1.Util.Styles.Borders
-{
-	public enum BorderStyleEnum
-	{
-		NotSet,
-		None,
-		Empty,
-		Solid,
-		Raised,
-		Inset,
-		RaisedBevel,
-		InsetBevel,
-		Groove,
-		Fillet,
-		Double,
-		Dashed,
-		Opaque,
-		RoundedSolid
 	}
 }

@@ -1,173 +1,17 @@
-// Enumerations the files use and no file holds; members are the ones the code names.
+// Enumerations the files use and no file holds; members are the ones the code names. The chart's alignment, gradient
+// and hatch enums are compiled here from added/Util/Styles/Enums.cs, and its compass, symbol shape, legend orientation,
+// print scale and label arrangement enums from added/Win/C1ChartBase/Enums.cs (EnumCopy, 176_C1/EnumCopies.targets);
+// its FormatEnum and LinePatternEnum, which the 3D chart also has, are in added/Z1/ChartFormatEnums.cs.
 using System;
 
 namespace C1.Win.C1Chart
 {
-	public enum AlignHorzEnum
-	{
-		Near,
-		Center,
-		Far,
-		General,
-		Justify
-	}
-
-	public enum AlignVertEnum
-	{
-		Top,
-		Center,
-		Bottom
-	}
-
-	public enum AlignImageEnum
-	{
-		Center,
-		Scale,
-		Stretch,
-		Tile,
-		Hide,
-		Left,
-		Right,
-		Top,
-		Bottom
-	}
-
-	public enum GradientStyleEnum
-	{
-		None,
-		Horizontal,
-		Vertical,
-		Diagonal,
-		DiagonalBack,
-		Radial,
-		FromCenter,
-		VerticalCenter,
-		HorizontalCenter,
-		DiagonalCenter,
-		DiagonalBackCenter
-	}
-
-	public enum HatchStyleEnum
-	{
-		None = -1,
-		Horizontal = 0,
-		Vertical = 1,
-		ForwardDiagonal = 2,
-		BackwardDiagonal = 3,
-		Cross = 4,
-		DiagonalCross = 5,
-		Percent05 = 6,
-		Percent10 = 7,
-		Percent20 = 8,
-		Percent25 = 9,
-		Percent30 = 10,
-		Percent40 = 11,
-		Percent50 = 12,
-		Percent60 = 13,
-		Percent70 = 14,
-		Percent75 = 15,
-		Percent80 = 16,
-		Percent90 = 17,
-		LightDownwardDiagonal = 18,
-		LightUpwardDiagonal = 19,
-		DarkDownwardDiagonal = 20,
-		DarkUpwardDiagonal = 21,
-		WideDownwardDiagonal = 22,
-		WideUpwardDiagonal = 23,
-		LightVertical = 24,
-		LightHorizontal = 25,
-		NarrowVertical = 26,
-		NarrowHorizontal = 27,
-		DarkVertical = 28,
-		DarkHorizontal = 29,
-		DashedDownwardDiagonal = 30,
-		DashedUpwardDiagonal = 31,
-		DashedHorizontal = 32,
-		DashedVertical = 33,
-		SmallConfetti = 34,
-		LargeConfetti = 35,
-		ZigZag = 36,
-		Wave = 37,
-		DiagonalBrick = 38,
-		HorizontalBrick = 39,
-		Weave = 40,
-		Plaid = 41,
-		Divot = 42,
-		DottedGrid = 43,
-		DottedDiamond = 44,
-		Shingle = 45,
-		Trellis = 46,
-		Sphere = 47,
-		SmallGrid = 48,
-		SmallCheckerBoard = 49,
-		LargeCheckerBoard = 50,
-		OutlinedDiamond = 51,
-		SolidDiamond = 52
-	}
-
 	public enum RotationEnum
 	{
 		Rotate0,
 		Rotate90,
 		Rotate180,
 		Rotate270
-	}
-
-	public enum CompassEnum
-	{
-		North,
-		South,
-		East,
-		West
-	}
-
-	public enum SymbolShapeEnum
-	{
-		None,
-		Box,
-		Dot,
-		Tri,
-		Diamond,
-		InvertedTri,
-		Star,
-		VerticalLine,
-		HorizontalLine,
-		Cross,
-		DiagCross,
-		Circle,
-		Square,
-		OpenTri,
-		OpenDiamond,
-		OpenInvertedTri
-	}
-
-	public enum LegendOrientationEnum
-	{
-		Auto,
-		Vertical,
-		Horizontal,
-		HorizontalVariableItemWidth,
-		VerticalVariableItemHeight
-	}
-
-	public enum PrintScaleEnum
-	{
-		None,
-		Stretch,
-		Zoom
-	}
-
-	public enum AutoLabelArrangementMethodEnum
-	{
-		Decimation,
-		FindingOptimum
-	}
-
-	[Flags]
-	public enum AutoLabelArrangementOptions
-	{
-		Default = 0,
-		StraightToReal = 1
 	}
 
 	public enum ActionEnum
@@ -353,38 +197,6 @@ namespace C1.Win.C1Chart
 		Solid
 	}
 
-	// FormatEnum and AnnotationFormatEnum are cast into each other, so both keep this one layout.
-	public enum FormatEnum
-	{
-		NumericManual,
-		NumericCurrency,
-		NumericGeneral,
-		NumericExponential,
-		NumericPercentage,
-		NumericRoundtrip,
-		NumericHexadecimal,
-		DateManual,
-		DateShort,
-		DateLong,
-		DateFullShortTime,
-		DateFull,
-		DateGeneralShortTime,
-		DateGeneral,
-		DateMonth,
-		DateRFC1123,
-		DateSortable,
-		DateShortTime,
-		DateLongTime,
-		DateUniversalSortable,
-		DateUniversal,
-		DateYear,
-		Default,
-		Numeric,
-		None,
-		NumericFixed,
-		NumericPercent
-	}
-
 	public enum FunctionCodeLanguageEnum
 	{
 		CSharp
@@ -424,16 +236,6 @@ namespace C1.Win.C1Chart
 		SouthWest,
 		West,
 		NorthWest
-	}
-
-	public enum LinePatternEnum
-	{
-		Solid,
-		Dash,
-		Dot,
-		DashDot,
-		DashDotDot,
-		None
 	}
 
 	public enum PlaneEnum

@@ -1,26 +1,10 @@
-// Enumerations the files use and no file holds; members are the ones the code names.
+// Enumerations the files use and no file holds; members are the ones the code names. The chart (C1.Win.C1Chart) has
+// these enums as types of its own, which it casts into these: its project compiles this file again in its namespace
+// (EnumCopy, 176_C1/EnumCopies.targets).
 using System;
 
 namespace C1.Win.C1ChartBase
 {
-	public enum BorderStyleEnum
-	{
-		NotSet,
-		None,
-		Empty,
-		Solid,
-		Raised,
-		Inset,
-		RaisedBevel,
-		InsetBevel,
-		Groove,
-		Fillet,
-		Double,
-		Dashed,
-		Opaque,
-		RoundedSolid
-	}
-
 	public enum CompassEnum
 	{
 		North,
@@ -76,58 +60,5 @@ namespace C1.Win.C1ChartBase
 	{
 		Default = 0,
 		StraightToReal = 1
-	}
-
-	// FormatEnum and AnnotationFormatEnum are cast into each other, so both keep this one layout.
-	public enum AnnotationFormatEnum
-	{
-		NumericManual,
-		NumericCurrency,
-		NumericGeneral,
-		NumericExponential,
-		NumericPercentage,
-		NumericRoundtrip,
-		NumericHexadecimal,
-		DateManual,
-		DateShort,
-		DateLong,
-		DateFullShortTime,
-		DateFull,
-		DateGeneralShortTime,
-		DateGeneral,
-		DateMonth,
-		DateRFC1123,
-		DateSortable,
-		DateShortTime,
-		DateLongTime,
-		DateUniversalSortable,
-		DateUniversal,
-		DateYear,
-		Default,
-		Numeric,
-		None,
-		NumericFixed,
-		NumericPercent
-	}
-
-	public enum PositionEnum
-	{
-		None,
-		Top,
-		Right,
-		Bottom,
-		Left,
-		TopRight,
-		BottomRight,
-		BottomLeft,
-		TopLeft,
-		BottomOffset,
-		BottomLeftOffset,
-		BottomRightOffset,
-		LeftOffset,
-		RightOffset,
-		TopOffset,
-		TopLeftOffset,
-		TopRightOffset
 	}
 }
