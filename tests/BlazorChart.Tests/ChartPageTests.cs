@@ -9,6 +9,9 @@ using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Mvc.Testing;
 using Xunit;
 
+// The licence state is per process (its first check fills a shared list): the tests that meet it run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace BlazorChart.Tests
 {
     // The host's chart page (/chart): a column chart of five values with a line series. No licence is

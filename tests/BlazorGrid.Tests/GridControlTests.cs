@@ -4,6 +4,9 @@ using Bunit;
 using C1.Blazor.Grid;
 using Xunit;
 
+// The licence state is per process (its first check fills a shared list): the tests that meet it run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace BlazorGrid.Tests
 {
     public class GridControlTests
