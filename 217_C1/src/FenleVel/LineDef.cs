@@ -626,10 +626,9 @@ namespace C1.FenleVel
 
 		public override int GetHashCode()
 		{
-			// The dash pattern enters the hash by its array reference, while Equals compares
-			// arrays by content.
+			// The dash pattern enters the hash by its values, as Equals compares arrays by content.
 			return _color.GetHashCode() ^ _width.GetHashCode() ^ _backColor.GetHashCode() ^ ((int)_dashStyle)
-				^ (_dashPattern == null ? 0 : _dashPattern.GetHashCode());
+				^ (_dashPattern == null ? 0 : Utils.FloatArrayToString(_dashPattern, ',').GetHashCode());
 		}
 
 		public override string ToString()
@@ -816,12 +815,12 @@ namespace C1.FenleVel
 		}
 
 		/// <summary>
-		/// Returns true when neither radius is a non-empty absolute length, i.e. when both radii
-		/// are unset or empty.
+		/// Returns true when either radius is a non-empty absolute length, i.e. when the corners
+		/// are rounded.
 		/// </summary>
 		public bool IsRound
 		{
-			get { LengthAbs x = _radiusX.AsUnit as LengthAbs, y = _radiusY.AsUnit as LengthAbs; return (x == null || x.IsEmpty) && (y == null || y.IsEmpty); }
+			get { LengthAbs x = _radiusX.AsUnit as LengthAbs, y = _radiusY.AsUnit as LengthAbs; return !((x == null || x.IsEmpty) && (y == null || y.IsEmpty)); }
 		}
 
 		public string LeftExpr
