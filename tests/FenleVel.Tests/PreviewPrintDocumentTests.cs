@@ -51,7 +51,7 @@ namespace FenleVel.Tests
         /// for the time of the test, and the document's paper is set (Mono reads no paper sizes of a printer it cannot
         /// ask). Nothing is sent to it: the preview prints through its own print controller into page images.
         /// </summary>
-        sealed class MonoPrinterStandIn : IDisposable
+        internal sealed class MonoPrinterStandIn : IDisposable
         {
             const string PrinterName = "FenleVel.Tests stand-in printer";
             readonly System.Collections.Hashtable _installed;

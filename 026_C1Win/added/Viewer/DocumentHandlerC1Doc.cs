@@ -133,6 +133,24 @@ namespace C1.Win.FenleVel
             return pageIdx >= 0 && pageIdx < pages.Count ? pages[pageIdx].PageNo : 0;
         }
 
+        /// <summary>
+        /// The page of a location of this document (a render object or paragraph run: its first page; a place on a page)
+        /// and its rectangle there in pixels at the pane's resolution; false for an object of another document or a page
+        /// the pane does not show.
+        /// </summary>
+        public override bool GetDocumentLocationInfo(IDocumentLocation documentLocation, out int pageIndex, out RectangleF pageRect)
+        {
+            pageIndex = documentLocation.PageIndex;
+            RenderObject renderObject = documentLocation as RenderObject;
+            RectangleD r = documentLocation.Location;
+            pageRect = new RectangleF(
+                (float)Utils.ConvertUnits(r.X, documentLocation.LocationUnit, UnitTypeEnum.Pixel, documentLocation.LocationDpi, _pane.DpiX),
+                (float)Utils.ConvertUnits(r.Y, documentLocation.LocationUnit, UnitTypeEnum.Pixel, documentLocation.LocationDpi, _pane.DpiY),
+                (float)Utils.ConvertUnits(r.Width, documentLocation.LocationUnit, UnitTypeEnum.Pixel, documentLocation.LocationDpi, _pane.DpiX),
+                (float)Utils.ConvertUnits(r.Height, documentLocation.LocationUnit, UnitTypeEnum.Pixel, documentLocation.LocationDpi, _pane.DpiY));
+            return (renderObject == null || renderObject.Document == _doc) && pageIndex >= 0 && pageIndex < _pane.Pages.Count;
+        }
+
         public override PreviewTextLine[] GetPageTextLines(int pageIdx)
         {
             IList<Page> pages = _doc.Pages;

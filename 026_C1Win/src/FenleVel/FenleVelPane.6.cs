@@ -140,7 +140,7 @@ namespace C1.Win.FenleVel
 					// With no valid printer, the default page settings are used and the whole page
 					// is printable.
 					C1PageSettings pageSettings = C1PageSettings.CreateDefaultPageSettings();
-					_printerPageSize = new SizeF((float)pageSettings.Width.ConvertUnit(UnitTypeEnum.Document, DpiX), (float)pageSettings.Height.ConvertUnit(UnitTypeEnum.Document, DpiY));
+					_printerPageSize = new SizeF((float)pageSettings.Width.ConvertUnit(UnitTypeEnum.Pixel, DpiX), (float)pageSettings.Height.ConvertUnit(UnitTypeEnum.Pixel, DpiY));
 					_printableArea = new RectangleF(PointF.Empty, _printerPageSize);
 				}
 			}

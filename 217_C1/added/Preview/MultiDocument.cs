@@ -363,6 +363,17 @@ namespace C1.FenleVel
         }
 
         /// <summary>
+        /// <paramref name="location"/> as a place among all pages: a render object or paragraph run of an item's document
+        /// (whose own location counts its document's pages only) as its page among all pages and its area there; any
+        /// other location, and an object on no page, as it is.
+        /// </summary>
+        internal IDocumentLocation ResolveLocation(IDocumentLocation location)
+        {
+            C1LinkTargetDocumentLocation resolved = ResolveLinkTarget(new C1LinkTargetDocumentLocation(location)) as C1LinkTargetDocumentLocation;
+            return resolved == null ? location : resolved.DocumentLocation;
+        }
+
+        /// <summary>
         /// The first anchor named <paramref name="anchorName"/> of the render objects the pages show (in page order), with
         /// its page among all pages and the object's area there in points; null when none has it.
         /// </summary>

@@ -57,12 +57,14 @@ namespace C1.FenleVel
     public abstract partial class C1LinkTarget
     {
         /// <summary>
-        /// The page this target leads to in <paramref name="document"/> (a C1PrintDocument or C1MultiDocument), counted from
+        /// The page this target leads to in <paramref name="document"/> (a C1PrintDocument or C1MultiDocument), with a
+        /// render object's area on it in points (a page's top left corner for page targets), counted from
         /// <paramref name="currentPageIndex"/> for relative jumps; null when the target is not in the document.
         /// </summary>
         public DocumentLocation GetDocumentLocation(int currentPageIndex, object document)
         {
             int pageIndex = -1;
+            RectangleD bounds = new RectangleD(0, 0, 0, 0);
             C1LinkTargetPage pageTarget = this as C1LinkTargetPage;
             C1LinkTargetDocumentLocation locationTarget = this as C1LinkTargetDocumentLocation;
             int pageCount = PageCount(document);
@@ -86,10 +88,13 @@ namespace C1.FenleVel
                     pageIndex = md.FindPageIndex(ro);
                 else if (document is C1PrintDocument)
                     pageIndex = ((C1PrintDocument)document).FindPageIndex(ro);
+                // The object's area on that page (the same page of its own document), so that a jump shows the object
+                // and not only the page's top left corner.
+                bounds = ((IDocumentLocation)ro).Location;
             }
             if (pageIndex < 0 || pageIndex >= pageCount)
                 return null;
-            return new DocumentLocation(pageIndex + 1, pageIndex, new RectangleD(0, 0, 0, 0), UnitTypeEnum.Point, 72f);
+            return new DocumentLocation(pageIndex + 1, pageIndex, bounds, UnitTypeEnum.Point, 72f);
         }
 
         private static int PageCount(object document)

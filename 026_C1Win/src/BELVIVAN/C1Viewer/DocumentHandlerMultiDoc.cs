@@ -240,6 +240,8 @@ namespace C1.Win.FenleVel
 
 		public override bool GetDocumentLocationInfo(IDocumentLocation documentLocation, out int pageIndex, out RectangleF pageRect)
 		{
+			// A render object's own location counts its own document's pages only: its place among all pages.
+			documentLocation = _doc.ResolveLocation(documentLocation);
 			pageIndex = documentLocation.PageIndex;
 			RectangleD r = new RectangleD(
 				  Utils.ConvertUnits(documentLocation.Location.X, documentLocation.LocationUnit, UnitTypeEnum.Pixel, documentLocation.LocationDpi, _pane.DpiX)

@@ -78,7 +78,7 @@ namespace C1.Win.FenleVel
 
         public override void GetPageLayout(int pageIdx, out SizeF pageSize, out RectangleF contentRectangle, out float headerHeight, out float footerHeight)
         {
-            PrintingUtil.LayoutPage(_pane.Pages[pageIdx].GetImage(false), PageSettings, UnitTypeEnum.Document, _pane.DpiX, _pane.DpiY, out pageSize, out contentRectangle);
+            PrintingUtil.LayoutPage(_pane.Pages[pageIdx].GetImage(false), PageSettings, UnitTypeEnum.Pixel, _pane.DpiX, _pane.DpiY, out pageSize, out contentRectangle);
             headerHeight = footerHeight = 0;
         }
 
