@@ -25,7 +25,7 @@ namespace C1.BarCode
         }
 
         /// <summary>The GS1-128 symbologies besides EAN128FNC1 and UCCEAN128: none in this edition.</summary>
-        private static bool IsOtherGs1Code128(CodeType codeType)
+        internal static bool IsOtherGs1Code128(CodeType codeType)
         {
             return false;
         }

@@ -1,3 +1,5 @@
+// One source for both editions: built here and read by 095's shared-source step, where CodeType and
+// GS1CompositeType are the WinForms edition's (095's added/BarCode/Enums.cs).
 using System;
 using System.ComponentModel;
 
@@ -60,8 +62,26 @@ namespace C1.BarCode
                 case CodeType.UPC_E1:
                     return 2;
                 default:
-                    return 0;
+                    // The edition's other GS1-128 names (the WinForms edition's GS1_128 and EAN128_B) take 4 too.
+                    return BarEngine.IsOtherGs1Code128(codeType) ? 4 : 0;
             }
+        }
+
+        /// <summary>
+        /// Determines whether the composite kind or its value differs from the default.
+        /// </summary>
+        public bool ShouldSerialize()
+        {
+            return m_Type != c_DefType || m_Value.Length != 0;
+        }
+
+        /// <summary>
+        /// Restores the defaults without a change notification.
+        /// </summary>
+        public void Reset()
+        {
+            m_Type = c_DefType;
+            m_Value = string.Empty;
         }
 
         public override string ToString()

@@ -1,6 +1,7 @@
 // ShouldSerialize and Reset of the option classes that had none, as the WPF document engine's BarcodeOptions (075)
 // calls them when it writes and resets its option groups: the same rule as PDF417Options and QRCodeOptions (any
-// setting off its default is written; Reset restores the defaults without a change notification).
+// setting off its default is written; Reset restores the defaults without a change notification). GS1CompositeOptions'
+// are in its own file (GS1CompositeOptions.cs), which the WinForms edition compiles too.
 namespace C1.BarCode
 {
     public partial class MicroPDF417Options
@@ -25,26 +26,6 @@ namespace C1.BarCode
             m_SegmentCount = 0;
             m_SegmentIndex = 0;
             m_Encoding = DEFAULT_ENCODING;
-        }
-    }
-
-    public partial class GS1CompositeOptions
-    {
-        /// <summary>
-        /// Determines whether the composite kind or its value differs from the default.
-        /// </summary>
-        public bool ShouldSerialize()
-        {
-            return m_Type != c_DefType || m_Value.Length != 0;
-        }
-
-        /// <summary>
-        /// Restores the defaults without a change notification.
-        /// </summary>
-        public void Reset()
-        {
-            m_Type = c_DefType;
-            m_Value = string.Empty;
         }
     }
 

@@ -94,6 +94,19 @@ public class BarcodeTests
     }
 
     [Fact]
+    public void Renderer_Gs1_128WithComposite_AsksForTheCompositeComponent()
+    {
+        // GS1_128 takes a composite component as GS1-128 does (the options' column lookup is the WPF edition's source,
+        // compiled with this edition's names): the CC-A component is asked of the engine, which has no encoder for it.
+        var options = new BarcodeOptions { CaptionPosition = BarCodeCaptionPosition.None };
+        options.GS1Composite.Type = GS1CompositeType.Basic;
+        options.GS1Composite.Value = "(10)ABC";
+        var renderer = new BarcodeExRenderer(new Context(), options, null, UnitTypeEnum.Inch, false, false);
+        var ex = Assert.Throws<NotSupportedException>(() => renderer.GetSize("(01)12345678901231", CodeType.GS1_128));
+        Assert.Contains("CC-A", ex.Message);
+    }
+
+    [Fact]
     public void Renderer_SymbologyWithoutEncoder_IsNamed()
     {
         var ex = Assert.Throws<NotSupportedException>(() => Renderer().GetSize("ABC", CodeType.Code39));

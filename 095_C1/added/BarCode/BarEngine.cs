@@ -22,7 +22,7 @@ namespace C1.BarCode
         }
 
         /// <summary>The GS1-128 symbologies besides EAN128FNC1 and UCCEAN128.</summary>
-        private static bool IsOtherGs1Code128(CodeType codeType)
+        internal static bool IsOtherGs1Code128(CodeType codeType)
         {
             return codeType == CodeType.GS1_128 || codeType == CodeType.EAN128_B;
         }
