@@ -1,10 +1,15 @@
 using System;
+using System.Linq;
 using System.ServiceModel;
+using System.ServiceModel.Description;
 using System.Text;
+using System.Xml.Linq;
 using BELVIVAN.ImportServices.ReportExecutionWPF;
 using ReportServer.StandIn;
 using Xunit;
 using ReportingService2005SoapClient = BELVIVAN.ImportServices.ReportingServiceWPF.ReportingService2005SoapClient;
+using GetReportParametersRequest = BELVIVAN.ImportServices.ReportingServiceWPF.GetReportParametersRequest;
+using ParameterValue = BELVIVAN.ImportServices.ReportingServiceWPF.ParameterValue;
 
 namespace Ssrs.Tests
 {
@@ -51,6 +56,16 @@ namespace Ssrs.Tests
             Assert.Equal("Year", parameters[0].Name);
             Assert.Equal("2024", parameters[0].DefaultValues[0]);
             client.Abort();
+        }
+
+        [Fact]
+        public void Catalog_client_sends_the_parameter_request_in_the_service_s_order()
+        {
+            // GetReportParameters' body is Report, HistoryID, ForRendering, Values; HistoryID and ForRendering once shared a place.
+            var converter = TypedMessageConverter.Create(typeof(GetReportParametersRequest), "GetReportParameters", new XmlSerializerFormatAttribute());
+            var message = converter.ToMessage(new GetReportParametersRequest { Report = "/Sales/Summary", HistoryID = "1", ForRendering = true, Values = new ParameterValue[0] });
+            var body = XElement.Load(message.GetReaderAtBodyContents());
+            Assert.Equal(new[] { "Report", "HistoryID", "ForRendering", "Values" }, body.Elements().Select(e => e.Name.LocalName).ToArray());
         }
     }
 }
