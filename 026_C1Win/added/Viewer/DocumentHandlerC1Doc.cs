@@ -151,6 +151,24 @@ namespace C1.Win.FenleVel
             return (renderObject == null || renderObject.Document == _doc) && pageIndex >= 0 && pageIndex < _pane.Pages.Count;
         }
 
+        /// <summary>The hyperlinks of a page over their areas in pixels at the pane's resolution.</summary>
+        public override C1HyperlinkInfoCollection GetPageHyperlinksMap(int pageIdx)
+        {
+            return _doc.GetPageHyperlinks(pageIdx, _pane.DpiX, _pane.DpiY);
+        }
+
+        /// <summary>The first anchor of the name the pages show, placed in pixels at the pane's resolution (null when none).</summary>
+        public override C1AnchorInfo FindAnchor(string anchorName)
+        {
+            C1AnchorInfo anchor = _doc.FindAnchor(anchorName);
+            int pageIndex;
+            RectangleF pageRect;
+            if (anchor == null || !GetDocumentLocationInfo(anchor.DocumentLocation, out pageIndex, out pageRect))
+                return null;
+            return new C1AnchorInfo(anchor.Anchor, new DocumentLocation(anchor.DocumentLocation.PageNo, pageIndex,
+                new RectangleD(pageRect.X, pageRect.Y, pageRect.Width, pageRect.Height), UnitTypeEnum.Pixel, _pane.DpiX));
+        }
+
         public override PreviewTextLine[] GetPageTextLines(int pageIdx)
         {
             IList<Page> pages = _doc.Pages;

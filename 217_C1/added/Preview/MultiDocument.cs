@@ -321,21 +321,11 @@ namespace C1.FenleVel
         /// </summary>
         public C1HyperlinkInfoCollection GetPageHyperlinks(int pageIndex, float dpiX, float dpiY)
         {
-            C1HyperlinkInfoCollection result = new C1HyperlinkInfoCollection();
             int indexInItem;
             C1MultiDocumentItem item = FindItem(pageIndex, out indexInItem);
             if (item == null)
-                return result;
-            foreach (KeyValuePair<RenderObject, System.Drawing.RectangleF> area in item.Document.Pages[indexInItem].GetObjectAreas())
-            {
-                C1Hyperlink hyperlink = area.Key.Hyperlink;
-                if (hyperlink == null)
-                    continue;
-                C1HyperlinkInfo info = new C1HyperlinkInfo(hyperlink, ResolveLinkTarget(hyperlink.LinkTarget));
-                info.AddArea(pageIndex, new RectangleD(area.Value.X * dpiX / 72.0, area.Value.Y * dpiY / 72.0, area.Value.Width * dpiX / 72.0, area.Value.Height * dpiY / 72.0));
-                result.Add(info);
-            }
-            return result;
+                return new C1HyperlinkInfoCollection();
+            return item.Document.Pages[indexInItem].GetHyperlinks(pageIndex, dpiX, dpiY, ResolveLinkTarget);
         }
 
         /// <summary>
@@ -382,22 +372,10 @@ namespace C1.FenleVel
             int offset = 0;
             foreach (C1MultiDocumentItem item in _items)
             {
-                PageCollection pages = item.Document.Pages;
-                for (int i = 0; i < pages.Count; i++)
-                {
-                    foreach (KeyValuePair<RenderObject, System.Drawing.RectangleF> area in pages[i].GetObjectAreas())
-                    {
-                        if (!area.Key.HasAnchors)
-                            continue;
-                        foreach (C1Anchor anchor in area.Key.Anchors)
-                        {
-                            if (anchor.Name == anchorName)
-                                return new C1AnchorInfo(anchor, new DocumentLocation(pages[i].PageNo, offset + i,
-                                    new RectangleD(area.Value.X, area.Value.Y, area.Value.Width, area.Value.Height), UnitTypeEnum.Point, 72f));
-                        }
-                    }
-                }
-                offset += pages.Count;
+                C1AnchorInfo anchor = item.Document.FindAnchor(anchorName, offset);
+                if (anchor != null)
+                    return anchor;
+                offset += item.Document.Pages.Count;
             }
             return null;
         }
