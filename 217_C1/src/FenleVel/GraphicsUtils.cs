@@ -920,10 +920,10 @@ namespace C1.FenleVel
                 IntPtr brush = Win32.CreateSolidBrush(ColorTranslator.ToWin32(color));
                 // The frame is built from four fills, one pixel wide each, sharing one brush:
                 // left, top, right, and bottom.
-                FillRect(new Win32.RECT(rc.left, rc.top, 1, rc.Height), brush);
-                FillRect(new Win32.RECT(rc.left, rc.top, rc.Width, 1), brush);
-                FillRect(new Win32.RECT(rc.right - 1, rc.top, 1, rc.Height), brush);
-                FillRect(new Win32.RECT(rc.left, rc.bottom - 1, rc.Width, 1), brush);
+                FillRect(Win32.RECT.FromXYWH(rc.left, rc.top, 1, rc.Height), brush);
+                FillRect(Win32.RECT.FromXYWH(rc.left, rc.top, rc.Width, 1), brush);
+                FillRect(Win32.RECT.FromXYWH(rc.right - 1, rc.top, 1, rc.Height), brush);
+                FillRect(Win32.RECT.FromXYWH(rc.left, rc.bottom - 1, rc.Width, 1), brush);
                 Win32.DeleteObject(brush);
             }
 
@@ -932,13 +932,13 @@ namespace C1.FenleVel
                 // Left and top edges use the first colour, and right and bottom edges the second.
                 // This gives a raised or sunken look, depending on which colour is lighter.
                 IntPtr brush = Win32.CreateSolidBrush(ColorTranslator.ToWin32(leftTopColor));
-                FillRect(new Win32.RECT(rc.left, rc.top, 1, rc.Height), brush);
-                FillRect(new Win32.RECT(rc.left, rc.top, rc.Width, 1), brush);
+                FillRect(Win32.RECT.FromXYWH(rc.left, rc.top, 1, rc.Height), brush);
+                FillRect(Win32.RECT.FromXYWH(rc.left, rc.top, rc.Width, 1), brush);
                 Win32.DeleteObject(brush);
 
                 brush = Win32.CreateSolidBrush(ColorTranslator.ToWin32(rightBottomColor));
-                FillRect(new Win32.RECT(rc.right - 1, rc.top, 1, rc.Height), brush);
-                FillRect(new Win32.RECT(rc.left, rc.bottom - 1, rc.Width, 1), brush);
+                FillRect(Win32.RECT.FromXYWH(rc.right - 1, rc.top, 1, rc.Height), brush);
+                FillRect(Win32.RECT.FromXYWH(rc.left, rc.bottom - 1, rc.Width, 1), brush);
                 Win32.DeleteObject(brush);
             }
 
@@ -1226,7 +1226,7 @@ namespace C1.FenleVel
 
             public void FillRect(int x, int y, int width, int height, IntPtr brush)
             {
-                FillRect(new Win32.RECT(x, y, width, height), brush);
+                FillRect(Win32.RECT.FromXYWH(x, y, width, height), brush);
             }
 
             public void DrawCheck(Rectangle bounds, Color color)
