@@ -102,6 +102,24 @@ namespace FenleVel.Tests
                 Assert.Equal(1, pane.StartPageIdx);
             }
         }
+
+        [Fact]
+        public void APrintDocumentsPageIsLaidOutAtItsPaperSize()
+        {
+            // libgdiplus leaves a printed page metafile's resolution unset: the page's size came from stray memory, and
+            // the pane laid the pages out at random sizes (and so showed a random start page).
+            PrintDocument doc = TwoPagePrintDocument();
+            using (new MonoPrinterStandIn(doc))
+            using (C1PrintPreviewControl preview = NewPreview())
+            {
+                preview.Document = doc;
+                FenleVelPane pane = preview.PreviewPane;
+                PaperSize paper = doc.DefaultPageSettings.PaperSize;
+                SizeF size = pane.GetPageSize(1);
+                Assert.Equal(paper.Width / 100.0 * pane.DpiX, size.Width, 0);
+                Assert.Equal(paper.Height / 100.0 * pane.DpiY, size.Height, 0);
+            }
+        }
     
         /// <summary>The pane as the screen shows it.</summary>
         static Bitmap Shown(Control pane)

@@ -305,7 +305,15 @@ namespace C1.FenleVel
             SizeF sizeInPixels = page.PhysicalDimension;
 
             pageSize = SizeF.Empty;
-            if (page is Metafile)
+            // libgdiplus (Mono), which records nothing into a metafile, leaves a recorded one's resolution unset: its
+            // PhysicalDimension came from stray memory and the preview laid a PrintDocument's pages out at random sizes.
+            // There the metafile's pixels are measured at the screen resolution C1PrintController records against.
+            if (page is Metafile && !MetafileRecording.KeepsDrawing)
+            {
+                pageSize.Width = (float)Utils.ConvertUnits(page.Width, UnitTypeEnum.Pixel, units, GraphicsUtils.ScreenDpiX, dpiX);
+                pageSize.Height = (float)Utils.ConvertUnits(page.Height, UnitTypeEnum.Pixel, units, GraphicsUtils.ScreenDpiY, dpiY);
+            }
+            else if (page is Metafile)
             {
                 // PhysicalDimension of a metafile is in hundredths of a millimeter.
                 // NOTE: "pixel" units must be ones of the output device, not those
