@@ -206,20 +206,17 @@ namespace C1.TalreNex
 			return result;
 		}
 
-		/// <summary>The paper of <paramref name="kind"/> (its size in hundredths of an inch), or null for a kind not known.</summary>
+		/// <summary>
+		/// The paper of <paramref name="kind"/> (its size in hundredths of an inch), from the document library's paper-size
+		/// catalogue (095), or null for Custom and a kind the catalogue does not know.
+		/// </summary>
 		public static PaperSize PaperByKind(PaperKind kind)
 		{
-			switch (kind)
-			{
-				case PaperKind.Letter: return new PaperSize(kind.ToString(), 850, 1100);
-				case PaperKind.Legal: return new PaperSize(kind.ToString(), 850, 1400);
-				case PaperKind.A4: return new PaperSize(kind.ToString(), 827, 1169);
-				case PaperKind.A3: return new PaperSize(kind.ToString(), 1169, 1654);
-				case PaperKind.A5: return new PaperSize(kind.ToString(), 583, 827);
-				case PaperKind.Executive: return new PaperSize(kind.ToString(), 725, 1050);
-				case PaperKind.Tabloid: return new PaperSize(kind.ToString(), 1100, 1700);
-				default: return null;
-			}
+			C1.Win.Document.C1PaperSizeConverter.Paper paper = C1.Win.Document.C1PaperSizeConverter.PaperByPaperSize(kind);
+			if (paper == null)
+				return null;
+			return new PaperSize(kind.ToString(), (int)Math.Round(paper.Width.Convert(C1.Win.Document.UnitTypeEnum.InHs)),
+				(int)Math.Round(paper.Height.Convert(C1.Win.Document.UnitTypeEnum.InHs)));
 		}
 
 		public PaperKind PaperKind
