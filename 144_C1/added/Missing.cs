@@ -172,6 +172,9 @@ namespace C1.Win.Input.Base
                 return new System.Drawing.Size(width, _measuredHeight);
             int oldWidth = e.Width, oldHeight = e.Height;
             bool autoWidth = e.AutoWidth, autoHeight = e.AutoHeight;
+            // Every element measures afresh: one that an earlier layout stretched (the text box's, to the control's
+            // height) keeps that size while it is not dirty, and the control would ask again for the height it has.
+            MarkDirty(e);
             e.Width = width;
             e.Height = -1;
             e.Layout();
@@ -184,6 +187,14 @@ namespace C1.Win.Input.Base
             e.AutoWidth = autoWidth;
             e.AutoHeight = autoHeight;
             return size;
+        }
+
+        private static void MarkDirty(Element e)
+        {
+            e.SetDirty(true, false);
+            if (e.HasChildren)
+                foreach (Element child in e.Children)
+                    MarkDirty(child);
         }
 
         protected virtual void SetHostedControl(Control control)

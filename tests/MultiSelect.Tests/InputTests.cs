@@ -110,6 +110,23 @@ public class InputTests
     }
 
     [Fact]
+    public void TagEditorGivenTagsWhileShownSettlesItsTextBox()
+    {
+        var te = Shown(() => new C1TagEditor());
+        int resizes = 0;
+        te.XView.ControlAdded += (s, e) => e.Control.SizeChanged += (s2, e2) =>
+        {
+            // A text box asking for another height than its element gives it is placed again on
+            // every paint; switching its auto size off ends that, so the test returns.
+            if (++resizes == 50)
+                e.Control.AutoSize = false;
+        };
+        te.Text = "red,green,blue";
+        Application.DoEvents();
+        Assert.True(resizes < 50, "the editor's text box was resized " + resizes + " times");
+    }
+
+    [Fact]
     public void EmptySeparatorIsRefused()
     {
         var te = Shown(() => new C1TagEditor());
