@@ -270,7 +270,7 @@ namespace C1.Pdf
             FontSubSet subSet = FontSubSet.GetFontSubSet(font);
             if (subSet == null)
             {
-                string path = PdfFontFiles.Find(font.Name, font.Bold, font.Italic);
+                string path = string.IsNullOrEmpty(font.Name) ? null : C1.Util.DX.DirectWrite.InstalledFontFile.Find(font.Name, font.Bold, font.Italic)?.FilePath;
                 if (path == null)
                     return null;
                 try
