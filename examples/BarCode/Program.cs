@@ -5,7 +5,7 @@ namespace BarCodeExample
 {
     /// <summary>
     /// Encodes "HELLO 123" as QR Code, PDF417 and MaxiCode and a GTIN as GS1 DataBar (RSS-14) and GS1-128 with the encoders the
-    /// barcode control draws from, and prints the module matrix of each symbol. The control and
+    /// barcode control draws from, and prints QR Code's module matrix and the other symbols' sizes. The control and
     /// its engines take WPF types, which Mono lacks, so the encoders are used directly.
     /// </summary>
     internal static class Program
