@@ -26,7 +26,7 @@ namespace C1.Win.TreeView
     [ToolboxBitmap(typeof(C1TreeView), "C1TreeView.png")]
     [C1Description("C1TreeView", "Represents a control that manages and displays the hierarchical data as a tree structure with expandable and collapsible nodes.")]
     [Docking(DockingBehavior.Ask)]
-    [Designer("C1.Win.Design.C1ControlDesigner")]
+    [Designer(typeof(C1.Win.TreeView.Design.C1TreeViewDesigner))]
     public class C1TreeView : XView, ISupportInitialize, C1.Win.Themes.Shared.IC1ThemeControl
     {
         // Dependent on _bindingInfo and _treeModel
@@ -1342,6 +1342,7 @@ namespace C1.Win.TreeView
 
         [C1Description("C1TreeView.ButtonImageList", "Gets the image list that is used to indicate the state of expand buttons.")]
         [C1Category("Appearance")]
+        [Editor(typeof(C1.Win.TreeView.Design.ButtonImageListEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         [TypeConverter(typeof(C1.Win.TreeView.Util.ImageListConverter))]
         public ImageList ButtonImageList
@@ -1475,6 +1476,7 @@ namespace C1.Win.TreeView
 
         [C1Category("Behavior")]
         [C1Description("C1TreeView.Nodes", "The root nodes in the tree view control.")]
+        [Editor(typeof(C1.Win.TreeView.Design.TreeNodesCollectionEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public C1TreeNodeCollection Nodes 
 		{
@@ -1486,6 +1488,7 @@ namespace C1.Win.TreeView
 
         [C1Category("Behavior")]
         [C1Description("C1TreeView.Columns", "The columns for display data of nodes in the tree view control.")]
+        [Editor(typeof(C1.Win.TreeView.Design.ColumnCollectionEditor), typeof(System.Drawing.Design.UITypeEditor))]
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Content)]
         public C1TreeColumnCollection Columns
         {

@@ -1,0 +1,49 @@
+using System;
+using System.ComponentModel;
+using System.ComponentModel.Design;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Win.TreeView;
+using C1.Win.TreeView.Design;
+using Xunit;
+
+public class DesignerTests
+{
+    // The host creates the tree's designer from its [Designer] attribute; the action list's "Edit nodes"
+    // opens the nodes editor's form, whose "Add root" and OK add a node to the tree through the change service.
+    [Fact]
+    public void DesignerActionListEditsTheNodes()
+    {
+        using (var surface = new DesignSurface(typeof(Form)))
+        {
+            var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+            var tree = Controls.Create(() => new C1TreeView());
+            tree.Nodes.Add("A");
+            host.Container.Add(tree, "treeView1");
+            var designer = Assert.IsType<C1TreeViewDesigner>(host.GetDesigner(tree));
+            string changed = null;
+            ((IComponentChangeService)host.GetService(typeof(IComponentChangeService))).ComponentChanged +=
+                (s, e) => changed = e.Member?.Name;
+
+            EventHandler idle = null;
+            idle = (s, e) =>
+            {
+                var form = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.GetType().Name == "TreeNodesForm");
+                if (form == null) return;
+                Application.Idle -= idle;
+                var buttons = form.Controls.OfType<FlowLayoutPanel>().Single().Controls.OfType<Button>().ToList();
+                buttons.Single(b => b.Text == "Add root").PerformClick();
+                buttons.Single(b => b.Text == "OK").PerformClick();
+            };
+            Application.Idle += idle;
+            // Mono's DesignerActionMethodItem.Invoke is not implemented: the item's method is called by its name.
+            var list = designer.ActionLists[0];
+            var edit = list.GetSortedActionItems().OfType<DesignerActionMethodItem>().Single(i => i.DisplayName == "Edit nodes...");
+            list.GetType().GetMethod(edit.MemberName, BindingFlags.Instance | BindingFlags.NonPublic).Invoke(list, null);
+
+            Assert.Equal(new object[] { "A", "New node" }, tree.Nodes.Select(n => n.GetValue()).ToArray());
+            Assert.Equal("Nodes", changed);
+        }
+    }
+}
