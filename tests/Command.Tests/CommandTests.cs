@@ -102,6 +102,32 @@ public class CommandTests
         }
     }
 
+    // The opened menu paints itself (with its shadow) and its item is chosen by a click on it.
+    [Fact]
+    public void OpenedMenuPaintsAndItsItemIsChosen()
+    {
+        using (var ui = new Ui())
+        {
+            int clicks = 0;
+            ui.Open.Click += (s, e) => clicks++;
+            var r = ui.MainMenu.CommandLinks[0].Bounds;
+            ui.MainMenu.ClickAt(new Point(r.X + r.Width / 2, r.Y + r.Height / 2));
+            Application.DoEvents();
+            Form popup = null;
+            foreach (Form f in Application.OpenForms)
+                if (f.GetType().Name == "MenuPopup")
+                    popup = f;
+            Assert.NotNull(popup);
+
+            r = ui.File.CommandLinks[0].Bounds;
+            var e = new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0);
+            foreach (var name in new[] { "OnMouseMove", "OnMouseDown", "OnMouseUp" })
+                popup.GetType().GetMethod(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(popup, new object[] { e });
+            Assert.Equal(1, clicks);
+        }
+    }
+
     [Fact]
     public void DisablingAndCheckingCommandUpdatesItsLinks()
     {

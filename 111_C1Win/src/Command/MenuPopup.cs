@@ -84,7 +84,8 @@ namespace C1.Win.Command
 
 		static MenuPopup()
 		{
-			s_layeredWindowsAvailable = System.Windows.Forms.OSFeature.Feature.IsPresent(System.Windows.Forms.OSFeature.LayeredWindows);
+			// Mono reports layered windows on X11 but has no UpdateLayeredWindow: the shadow is painted inside the form.
+			s_layeredWindowsAvailable = !Win32.IsMono && System.Windows.Forms.OSFeature.Feature.IsPresent(System.Windows.Forms.OSFeature.LayeredWindows);
 		}
 
 		public bool IsClosing
