@@ -66,4 +66,45 @@ public class RadialMenuTests
             menu.HideMenu();
         }
     }
+
+    // The menu is shown on screen by a window that paints it and takes the mouse through its own message
+    // handling: on Mono, where layered windows are absent, a plain popup control.
+    [Fact]
+    public void ShownMenuIsPaintedOnScreenAndTakesClicks()
+    {
+        using (var form = new Form { ClientSize = new Size(500, 500) })
+        {
+            C1RadialMenu menu;
+            try { menu = new C1RadialMenu(); }
+            catch (LicenseException) { menu = new C1RadialMenu(); }
+            menu.UseAnimation = false;
+            int clicks = 0;
+            for (int i = 0; i < 4; i++)
+                menu.Items.Add(new RadialMenuItem { Text = "Item " + i });
+            ((RadialMenuItem)menu.Items[1]).Click += (s, e) => clicks++;
+            form.Show();
+            Application.DoEvents();
+
+            var center = form.PointToScreen(new Point(250, 250));
+            menu.ShowMenu(form, center, expand: true);
+            Application.DoEvents();
+            var window = typeof(C1RadialMenu).GetProperty("Window", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(menu);
+            var shown = (Control)window.GetType().BaseType.GetField("_monoPopup", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(window);
+            var onSecond = new Point(center.X + 110, center.Y);
+            Assert.True(shown.Visible && shown.IsHandleCreated && shown.Bounds.Contains(onSecond));
+            using (var bmp = new Bitmap(shown.Width, shown.Height))
+            {
+                shown.DrawToBitmap(bmp, new Rectangle(Point.Empty, shown.Size));
+                Assert.NotEqual(shown.BackColor.ToArgb(), bmp.GetPixel(onSecond.X - shown.Left, onSecond.Y - shown.Top).ToArgb());
+            }
+
+            Cursor.Position = onSecond;
+            foreach (int msg in new[] { WM_MOUSEMOVE, WM_LBUTTONDOWN, WM_LBUTTONUP })
+                typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(shown, new object[] { Message.Create(shown.Handle, msg, IntPtr.Zero, IntPtr.Zero) });
+            Assert.Equal(1, clicks);
+            menu.HideMenu();
+            Assert.True(shown.IsDisposed);
+        }
+    }
 }

@@ -289,6 +289,12 @@ namespace C1.Win.Command.RadialMenu
             Graphics gb = Graphics.FromImage(b);
             gb.SmoothingMode = SmoothingMode.AntiAlias;
             DrawContent(gb, cookie);
+            if (Win32.IsMono)
+            {
+                gb.Dispose();
+                ShowOnMono(b);
+                return;
+            }
 
             IntPtr scrDC = Win32.GetDC(IntPtr.Zero);
             IntPtr memDC = Win32.CreateCompatibleDC(scrDC);
