@@ -117,11 +117,18 @@ namespace C1.Framework
                 _control = value;
                 if (_control != null)
                 {
-                    _control.Dock = DockStyle.Fill;
+                    // Not docked: docked Fill it would take this form's default size before the popup's size is read from it.
                     Controls.Add(_control);
                     _control.Visible = true;
                 }
             }
+        }
+
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            if (_control != null)
+                _control.Bounds = ClientRectangle;
         }
 
         protected override bool ShowWithoutActivation => !Focusable;

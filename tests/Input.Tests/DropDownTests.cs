@@ -47,6 +47,20 @@ public class DropDownTests
             Assert.Equal(2, closed);
         }
     }
+
+    [Fact]
+    public void DropDownControl_OpensAtTheSizeOfItsControl()
+    {
+        using (var form = new Form { ShowInTaskbar = false })
+        {
+            var dd = Controls.Create(() => new C1DropDownControl());
+            dd.Control = new ListBox { Width = 200, Height = 80 };
+            form.Controls.Add(dd);
+            form.Show();
+            dd.DroppedDown = true;
+            Assert.Equal(new System.Drawing.Size(200, 80), ((Form)dd.DropDownForm).Size);
+        }
+    }
 }
 
 public class ComboBoxTests
