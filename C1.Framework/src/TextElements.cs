@@ -84,6 +84,8 @@ namespace C1.Framework
         public TextBoxElement()
         {
             TextBox = CreateTextBoxControl();
+            // The element draws the frame: the box of a derived element has none either (a bordered box is taller than its element).
+            TextBox.BorderStyle = BorderStyle.None;
             TextBox.TextChanged += (s, e) => OnTextChanged(e);
             TextBox.KeyPress += (s, e) => OnKeyPress(e);
         }

@@ -127,6 +127,17 @@ public class InputTests
     }
 
     [Fact]
+    public void TagEditorTextBoxFitsInItsEditor()
+    {
+        var te = Shown(() => new C1TagEditor());
+        te.Text = "red,green,blue";
+        Application.DoEvents();
+        var editor = te.XView.Controls[0];
+        var box = editor.Controls.OfType<TextBox>().Single();
+        Assert.True(box.Bottom <= editor.Height, "text box " + box.Bounds + " in an editor " + editor.Height + " high");
+    }
+
+    [Fact]
     public void EmptySeparatorIsRefused()
     {
         var te = Shown(() => new C1TagEditor());
