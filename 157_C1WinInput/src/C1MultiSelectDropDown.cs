@@ -75,6 +75,10 @@ namespace C1.Win.Input
 
                 // make sure to drop this guy into NULL
                 cp.Parent = IntPtr.Zero;
+                // Mono: a child window without a parent stays in a hidden holder window (SetParent to none does not
+                // lift it to the desktop there), so the popup is made a top-level popup window.
+                if (Win32.IsMono)
+                    cp.Style = cp.Style & ~Win32.WS_CHILD | Win32.WS_POPUP;
 
                 return cp;
             }

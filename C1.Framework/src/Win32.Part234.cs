@@ -177,6 +177,9 @@ namespace C1.Util.Win
                 return false;
             bool was = c.Visible;
             c.Visible = nCmdShow != 0; // SW_HIDE is 0
+            // Shown as WM_SHOWWINDOW shows it: a control whose handle was made while hidden gets its children's too.
+            if (c.Visible)
+                c.CreateControl();
             return was;
         }
 
