@@ -352,7 +352,10 @@ namespace C1.Util.DX.DirectWrite
             return new FontFamily(Families[index]);
         }
 
-        /// <summary>Finds a family by its name, case-insensitively.</summary>
+        /// <summary>
+        /// Finds a family by its name, case-insensitively; for a family that is not installed, the one GDI+ falls back
+        /// to for the name (fontconfig's: a metric-compatible alias, or else the system's default sans-serif family).
+        /// </summary>
         public bool FindFamilyName(string familyName, ref int index)
         {
             var families = Families;
@@ -364,7 +367,17 @@ namespace C1.Util.DX.DirectWrite
                     return true;
                 }
             }
-            return false;
+            string fallback;
+            try
+            {
+                using (var family = new SD.FontFamily(familyName))
+                    fallback = family.Name;
+            }
+            catch (ArgumentException)
+            {
+                return false;
+            }
+            return !string.Equals(fallback, familyName, StringComparison.OrdinalIgnoreCase) && FindFamilyName(fallback, ref index);
         }
     }
 

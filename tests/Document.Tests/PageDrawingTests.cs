@@ -96,6 +96,23 @@ public class PageDrawingTests
         }
     }
 
+    static double LineWidth(C1Graphics graphics, string fontName)
+    {
+        var layout = graphics.CreateTextLayout();
+        layout.AddText("Quarterly sales", new C1TextFormat { FontName = fontName, FontSize = 12, ForeColor = Color.Black, FontWeight = C1FontWeight.Normal, FontStretch = C1FontStretch.Normal });
+        layout.MeasureAutoSize();
+        return layout.Lines[0].Width;
+    }
+
+    [Fact]
+    public void TextLayout_FamilyNotInstalled_IsMeasuredInTheDefaultSansSerif()
+    {
+        using (var bitmap = NewBitmap(10, 10))
+        using (var g = Graphics.FromImage(bitmap))
+        using (var graphics = new C1GdiGraphics(g))
+            Assert.Equal(LineWidth(graphics, FontFamily.GenericSansSerif.Name), LineWidth(graphics, "No Such Family"), 2);
+    }
+
     [Fact]
     public void GdiGraphics_DrawsTextAtItsPointSize()
     {
