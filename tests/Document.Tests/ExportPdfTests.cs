@@ -57,6 +57,22 @@ public class ExportPdfTests
         }
     }
 
+    // Where the first text shown starts (its baseline origin), in points from the top-left corner of the page.
+    class TextOrigin : PdfPageParserBase
+    {
+        public PointF? Origin;
+
+        public TextOrigin(C1.Pdf.Reader.PdfPage page) : base(page, 72, 72) { }
+
+        protected override void ShowText(byte[] str)
+        {
+            if (Origin != null)
+                return;
+            var p = GraphicsState.Matrix.Transform(GraphicsState.TextState.Tm.OffsetX, GraphicsState.TextState.Tm.OffsetY);
+            Origin = new PointF((float)p.X, (float)p.Y);
+        }
+    }
+
     static C1Page NewPage(string text)
     {
         var doc = new C1Document();
@@ -105,6 +121,17 @@ public class ExportPdfTests
         var collector = new TextCollector(parser.Pages[0]);
         collector.Execute();
         Assert.Contains("The quick brown fox", collector.Text.ToString());
+    }
+
+    [Fact]
+    public void PdfGraphics_Text_StandsOnItsLinesBaseline()
+    {
+        var parser = new PdfParser();
+        parser.Parse(new MemoryStream(Export(NewPage("Baseline"))));
+        var origin = new TextOrigin(parser.Pages[0]);
+        origin.Execute();
+        // The paragraph's top is 1 inch (72 points) down and its type 12 points: the first baseline is the ascent below it.
+        Assert.InRange(origin.Origin.Value.Y, 72 + 12 * 0.6, 72 + 12 * 1.3);
     }
 
     [Fact]

@@ -442,8 +442,7 @@ namespace C1.Win.Document.Util
             if (size <= 0)
                 return;
 
-            double y = format.IsSideways ? baselineOriginY : baselineOriginY - format.GetBaseLineOffset();
-            Point origin = ToPage(baselineOriginX, y);
+            Point origin = ToPage(baselineOriginX, baselineOriginY);
             // Text space: x along the run, y up; the transform's rotation and scale apply to it.
             double a = _transform.M11, b = -_transform.M12, c = -_transform.M21, d = _transform.M22;
             if (format.IsSideways)
