@@ -65,6 +65,16 @@ public class LayoutExportTests
     }
 
     [Fact]
+    public void RtfFilter_LaidOutDocument_HasTheDocumentsPaper()
+    {
+        var ms = new MemoryStream();
+        new C1DocumentLayout(LayoutDocument.Build()).Export(new RtfFilter { Stream = ms });
+
+        // The document's page settings are letter (8.5 by 11 inches, in twips), as its pages and the PDF export are.
+        Assert.Contains("\\paperw12240\\paperh15840", Encoding.ASCII.GetString(ms.ToArray()));
+    }
+
+    [Fact]
     public void PngFilter_FirstPage_DrawsTheImageWhereItIsLaidOut()
     {
         string dir = Path.Combine(Path.GetTempPath(), "LayoutExportTests." + System.Guid.NewGuid().ToString("N"));

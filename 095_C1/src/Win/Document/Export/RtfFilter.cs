@@ -154,6 +154,7 @@ namespace C1.Win.Document.Export
 					// otherwise use page size/margins of rendered page
 					if (PageSettings == null)
 					{
+						_doc.PageSize = size;
 						_doc.LeftMargin = left;
 						_doc.TopMargin = top;
 						_doc.RightMargin = right;
