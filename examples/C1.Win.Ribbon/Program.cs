@@ -9,7 +9,8 @@ using C1.Win.C1Ribbon;
 #endif
 
 // A form with a ribbon: an application menu, two tabs with groups of buttons, a toggle button and a combo box, the
-// quick-access toolbar and a status bar. Clicking "Paste" counts in the status bar; the second tab shows its own groups.
+// quick-access toolbar and a status bar. Clicking "Paste" counts in the status bar, as does choosing an item of the
+// application menu; the second tab shows its own groups.
 // With an argument the form is drawn into that PNG file (after switching to the second tab and back) and closed.
 static class Program
 {
@@ -46,8 +47,10 @@ static class Program
         ribbon.VisualStyle = VisualStyle.Custom;
         statusBar.VisualStyle = VisualStyle.Custom;
 
-        ribbon.ApplicationMenu.LeftPaneItems.Add(new RibbonButton("New"));
-        ribbon.ApplicationMenu.LeftPaneItems.Add(new RibbonButton("Open"));
+        var newItem = new RibbonButton("New");
+        var openItem = new RibbonButton("Open");
+        ribbon.ApplicationMenu.LeftPaneItems.Add(newItem);
+        ribbon.ApplicationMenu.LeftPaneItems.Add(openItem);
 
         var home = new RibbonTab("Home");
         var clipboard = new RibbonGroup("Clipboard");
@@ -78,6 +81,8 @@ static class Program
         statusBar.LeftPaneItems.Add(status);
         int pastes = 0;
         paste.Click += (s, e) => status.Text = "Pasted " + (++pastes) + " time(s)";
+        newItem.Click += (s, e) => status.Text = "New chosen";
+        openItem.Click += (s, e) => status.Text = "Open chosen";
 
         form.Controls.Add(ribbon);
         form.Controls.Add(statusBar);

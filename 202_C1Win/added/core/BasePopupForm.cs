@@ -1173,11 +1173,14 @@ namespace C1.Win.C1Ribbon
 				// WM_PAINT
 				case 0x0000000F:
 					// Painting is used as a regular hook to notice that focus has left this popup
-					// chain, for example by Alt+Tab, when no deactivation arrives.
+					// chain, for example by Alt+Tab, when no deactivation arrives. On Mono no window
+					// having the focus tells nothing: with no window manager (xvfb-run) no form is
+					// ever active.
 					Form focusableForm = this.GetFocusableForm();
 					IntPtr hFocus = Win32.GetFocus();
 					
-					if ((focusableForm == null || !Win32.IsChild(focusableForm.Handle, hFocus)))
+					if ((focusableForm == null || !Win32.IsChild(focusableForm.Handle, hFocus))
+						&& !(Win32.IsMono && hFocus == IntPtr.Zero))
 					{
 						this.ClosePopupIfOtherWindowHasFocus(hFocus);
 					}
@@ -1198,7 +1201,10 @@ namespace C1.Win.C1Ribbon
 					closingUp = this.ClosePopupIfOtherWindowHasFocus(m.HWnd);
 					if (!closingUp)
 					{
-						int winStyle = Win32.GetWindowLong(Win32.GetAncestor(m.HWnd, 2 /* GA_ROOT */), -20 /* GWL_EXSTYLE */);
+						IntPtr root = Win32.GetAncestor(m.HWnd, 2 /* GA_ROOT */);
+						// Mono keeps no extended style that CreateParams sets: a popup's is read there.
+						BasePopupForm rootPopup = Win32.IsMono ? Control.FromHandle(root) as BasePopupForm : null;
+						int winStyle = rootPopup != null ? rootPopup.CreateParams.ExStyle : Win32.GetWindowLong(root, -20 /* GWL_EXSTYLE */);
 						// A click is left alone only when its root window is topmost and has the
 						// 0x80 extended-style bit that CreateParams sets on every popup. A click
 						// anywhere else closes the whole chain.

@@ -516,6 +516,7 @@ namespace C1.Win.C1Ribbon {
 			private XRibbonDropDownBase _dropDown;
 			private ElementAccessibleObject _accObject;
 			private bool _allowDoubleClick;
+			private bool _clickedOnPress;
 
 			internal RibbonDropDownButtonElement(XRibbonDropDownBase dropDown) {
 				_dropDown = dropDown;
@@ -592,6 +593,15 @@ namespace C1.Win.C1Ribbon {
 				_dropDown.ClickDropDown();
 			}
 
+			// The view clicks the pressed element again on release; the left press already opened or closed the
+			// drop-down, so that click is passed over.
+			public override void OnClick(EventArgs e) {
+				if (_clickedOnPress)
+					_clickedOnPress = false;
+				else
+					base.OnClick(e);
+			}
+
 			public override void OnDoubleClick(EventArgs e) {
 				if (_allowDoubleClick)
 					_dropDown.DoubleClickElement();
@@ -603,11 +613,13 @@ namespace C1.Win.C1Ribbon {
 				// A double-click is only allowed right after a left press that opened or closed
 				// the popup. Any other press clears it.
 				_allowDoubleClick = false;
+				_clickedOnPress = false;
 				// The app menu opens even when the button is not hot.
 				if (IsEnabled && (IsHot || _dropDown is XRibbonAppMenu)) {
 					if (e.Button == MouseButtons.Left) {
 						_allowDoubleClick = true;
 						OnClick();
+						_clickedOnPress = true;
 					}
 				}
 			}
