@@ -61,6 +61,19 @@ namespace ExpressionEditor.Tests
             }
         }
 
+        // "a" + 1 adds as numbers, which "a" is not: its constant folding fails as its evaluation
+        // would, and the editor reports it as it reports a syntax error.
+        [Fact]
+        public void ConstantThatCannotBeComputedIsAnError()
+        {
+            using (var editor = Create(out var box))
+            {
+                box.Text = "\"a\" + 1";
+                Assert.False(editor.IsValid);
+                Assert.NotEqual("", editor.GetErrors()[0].Message);
+            }
+        }
+
         [Fact]
         public void CompletionListInsertsFieldIntoText()
         {

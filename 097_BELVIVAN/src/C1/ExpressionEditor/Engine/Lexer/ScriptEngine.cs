@@ -462,10 +462,19 @@ namespace C1.ExpressionEditor.Engine.Lexer
                 return null;
             }
 
-            // optimize
+            // optimize; a constant part that cannot be evaluated (such as "a" * 2) is an error of
+            // the expression, as its evaluation would be
             if (_optimize)
             {
-                expr = expr.Optimize();
+                try
+                {
+                    expr = expr.Optimize();
+                }
+                catch
+                {
+                    AddError(0, 0, ErrorType.UnexpectedError);
+                    return null;
+                }
             }
 
             // return optimized expression
