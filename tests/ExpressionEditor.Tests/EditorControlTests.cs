@@ -75,6 +75,17 @@ namespace ExpressionEditor.Tests
         }
 
         [Fact]
+        public void FailedEvaluationReportsAnError()
+        {
+            using (var editor = Create(out var box))
+            {
+                box.Text = "[Customer] * 2";
+                Assert.False(editor.TryEvaluate(out var result));
+                Assert.NotEqual("", editor.GetErrors()[0].Message);
+            }
+        }
+
+        [Fact]
         public void CompletionListInsertsFieldIntoText()
         {
             using (var form = new Form())

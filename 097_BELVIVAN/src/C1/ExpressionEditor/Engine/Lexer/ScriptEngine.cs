@@ -164,6 +164,10 @@ namespace C1.ExpressionEditor.Engine.Lexer
             }
             catch
             {
+                // A value the evaluation cannot use (such as a text field times 2) is reported as
+                // an error, and the parse is not kept, as above.
+                AddError(0, 0, ErrorType.UnexpectedError);
+                _cache.RemoveExpression(Expression);
                 result = null;
                 return false;
             }
