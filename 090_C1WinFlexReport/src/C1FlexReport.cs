@@ -22,7 +22,7 @@ namespace C1.Win.FlexReport
     /// Defines a control that allows using XML to define banded reports.
     /// </summary>
     [System.Drawing.ToolboxBitmap(typeof(C1FlexReport), "C1FlexReport.png"),
-    Designer("C1.Win.Design.C1ComponentDesigner, C1.Win.Design.6, Version=6.0.20223.584"),
+    Designer(typeof(C1.Win.FlexReport.Design.C1FlexReportDesigner)),
     C1Description("C1FlexReport", "Represents a control that creates banded reports and provides previewing, printing and exporting functionalities.")]
     [DefaultProperty("ReportName")]
     public partial class C1FlexReport : C1DocumentSource, IC1Serializable, IRepeatedFooter

@@ -40,18 +40,6 @@ namespace C1.Win.FlexReport.Design
 
         #endregion
 
-        #region API methods
-
-        /// <summary>
-        /// Lets the wait loop sleep until a message arrives or the timeout passes, rather than
-        /// spinning while the editor process runs.
-        /// </summary>
-        [DllImport("User32", EntryPoint = "MsgWaitForMultipleObjects")]
-        static extern int MsgWaitForMultipleObjects(int nCount, IntPtr pHandles,
-            short bWaitAll, int dwMilliseconds, int dwWakeMask);
-
-        #endregion
-
         #region static helpers
 
         /// <summary>
@@ -341,9 +329,9 @@ namespace C1.Win.FlexReport.Design
                 // wait for the editor to close
                 while (!process.HasExited)
                 {
-                    // Waits at most 5 ms for any queued input (wake mask 255) before DoEvents
-                    // handles it.
-                    MsgWaitForMultipleObjects(1, IntPtr.Zero, 0, 5, 255);
+                    // Waits at most 5 ms for the editor to exit before DoEvents handles queued
+                    // input (Mono has no user32 MsgWaitForMultipleObjects).
+                    process.WaitForExit(5);
                     Application.DoEvents();
                 }
                 // get results
