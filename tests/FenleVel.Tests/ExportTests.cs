@@ -84,5 +84,16 @@ namespace FenleVel.Tests
             Assert.Contains("\\b Quarterly report\\par}", rtf);
             Assert.Contains(" 1200\\par}", rtf);
         }
+
+        [Fact]
+        public void ExportToAnUnknownFormatLeavesNoFile()
+        {
+            var doc = new C1PrintDocument();
+            doc.Body.Children.Add(new RenderText(doc) { Text = "Hello" });
+            string path = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".docx");
+
+            Assert.Throws<System.ArgumentException>(() => doc.Export(path));
+            Assert.False(File.Exists(path));
+        }
     }
 }

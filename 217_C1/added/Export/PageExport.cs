@@ -224,8 +224,10 @@ namespace C1.FenleVel
 		/// </summary>
 		internal void Export(string fileName)
 		{
-			using (FileStream stream = File.Create(fileName))
-				Export(stream, Path.GetExtension(fileName));
+			// Exported first, written after: an unknown format (or a failed export) leaves no file.
+			MemoryStream stream = new MemoryStream();
+			Export(stream, Path.GetExtension(fileName));
+			File.WriteAllBytes(fileName, stream.ToArray());
 		}
 
 		/// <summary>
