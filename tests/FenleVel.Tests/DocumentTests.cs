@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.Linq;
 using C1.FenleVel;
 using Xunit;
@@ -25,6 +26,21 @@ namespace FenleVel.Tests
             Assert.All(doc.Pages, p => Assert.Equal(new[] { "No", "Item" }, p.GetText().Take(2)));
             var numbers = doc.Pages.SelectMany(p => p.GetText().Skip(2).Where((t, i) => i % 2 == 0)).Select(int.Parse);
             Assert.Equal(Enumerable.Range(1, 120), numbers);
+        }
+
+        [Fact]
+        public void ParagraphLinesFillTheColumnWidth()
+        {
+            var doc = new C1PrintDocument();
+            var text = new RenderText(doc) { Text = string.Join(" ", Enumerable.Repeat("The quick brown fox jumps over the lazy dog.", 20)) };
+            doc.Body.Children.Add(text);
+            var fragment = (RenderTextFragment)doc.Pages[0].Items[0].Fragment;
+
+            // The first line with the next line's first word (measured in points) is wider than the column.
+            string longer = fragment.Lines[0] + " " + fragment.Lines[1].Split(' ')[0];
+            using (var bitmap = new Bitmap(1, 1))
+            using (var g = Graphics.FromImage(bitmap))
+                Assert.True(g.MeasureString(longer, text.Style.Font, PointF.Empty, StringFormat.GenericTypographic).Width * 72f / g.DpiX > fragment.Width);
         }
     }
 }

@@ -29,12 +29,11 @@ namespace C1.TalreNex
 			_document = document;
 			_bitmap = new Bitmap(1, 1);
 			_graphics = Graphics.FromImage(_bitmap);
-			_graphics.PageUnit = GraphicsUnit.Point;
 		}
 
 		public C1PrintDocument Document { get { return _document; } }
 
-		/// <summary>The graphics text is measured on (in points).</summary>
+		/// <summary>The graphics text is measured on (in pixels: libgdiplus, Mono, measures text in pixels whatever the page unit).</summary>
 		public Graphics Graphics { get { return _graphics; } }
 
 		/// <summary>The text with its tags resolved for measuring (page numbers stand as wide numbers).</summary>
@@ -369,7 +368,7 @@ namespace C1.TalreNex
 		protected override float MeasureContent(LayoutContext ctx, float contentWidth, float parentHeight)
 		{
 			_lines.Clear();
-			_lineHeight = Style.Font.GetHeight(ctx.Graphics);
+			_lineHeight = Style.Font.GetHeight(ctx.Graphics) * 72f / ctx.Graphics.DpiY;
 			_lines.AddRange(Wrap(ctx, _text, contentWidth));
 			return _lines.Count * _lineHeight;
 		}
@@ -380,7 +379,7 @@ namespace C1.TalreNex
 			s = ctx.ResolveTags(s);
 			if (s.Length == 0)
 				return 0;
-			return ctx.Graphics.MeasureString(s, Style.Font, PointF.Empty, StringFormat.GenericTypographic).Width;
+			return ctx.Graphics.MeasureString(s, Style.Font, PointF.Empty, StringFormat.GenericTypographic).Width * 72f / ctx.Graphics.DpiX;
 		}
 
 		/// <summary>The text in lines no wider than <paramref name="width"/> (broken at spaces, a long word by characters).</summary>
