@@ -42,5 +42,17 @@ namespace FenleVel.Tests
             using (var g = Graphics.FromImage(bitmap))
                 Assert.True(g.MeasureString(longer, text.Style.Font, PointF.Empty, StringFormat.GenericTypographic).Width * 72f / g.DpiX > fragment.Width);
         }
+
+        [Fact]
+        public void ChildHeightInPercentIsOfItsFixedHeightParent()
+        {
+            var doc = new C1PrintDocument();
+            var area = new RenderArea(doc) { Height = "2in" };
+            area.Children.Add(new RenderText(doc) { Text = "Half", Height = "50%" });
+            doc.Body.Children.Add(area);
+
+            RenderFragment child = doc.Pages[0].Items[0].Fragment.Children[0];
+            Assert.Equal(72f, child.Height, 2);
+        }
     }
 }

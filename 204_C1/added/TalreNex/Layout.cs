@@ -176,12 +176,14 @@ namespace C1.TalreNex
 			Width = width.IsAuto ? MeasureAutoWidth(ctx, parentWidth) : (float)width.Resolve(resolver);
 			if (float.IsNaN(Width) || Width < 0)
 				Width = parentWidth;
-			float contentHeight = MeasureContent(ctx, Math.Max(Width - 2 * Padding, 0f), parentHeight);
 			Unit height = _renderObject.Height;
 			resolver.SelfWidth = Width;
 			resolver.PercentBase = parentHeight;
-			Height = height.IsAuto ? contentHeight + 2 * Padding : (float)height.Resolve(resolver);
-			if (float.IsNaN(Height) || Height < 0)
+			Height = height.IsAuto ? float.NaN : (float)height.Resolve(resolver);
+			// The content of a fixed-height box is measured against that height.
+			bool fixedHeight = !float.IsNaN(Height) && Height >= 0;
+			float contentHeight = MeasureContent(ctx, Math.Max(Width - 2 * Padding, 0f), fixedHeight ? Math.Max(Height - 2 * Padding, 0f) : parentHeight);
+			if (!fixedHeight)
 				Height = contentHeight + 2 * Padding;
 			resolver.SelfHeight = Height;
 			if (!_renderObject.X.IsEmpty)
