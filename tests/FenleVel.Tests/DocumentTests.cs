@@ -54,5 +54,22 @@ namespace FenleVel.Tests
             RenderFragment child = doc.Pages[0].Items[0].Fragment.Children[0];
             Assert.Equal(72f, child.Height, 2);
         }
+
+        [Fact]
+        public void ObjectBelowATableStartsBelowItsBottomGridLine()
+        {
+            var doc = new C1PrintDocument();
+            var table = new RenderTable(doc);
+            table.Style.GridLines = LineDef.Default;
+            table.Cells[0, 0].Text = "North";
+            doc.Body.Children.Add(table);
+            doc.Body.Children.Add(new RenderImage(new Bitmap(20, 10)));
+
+            var items = doc.Pages[0].Items;
+            var tableFragment = (RenderTableFragment)items[0].Fragment;
+            // The grid line is centred on the last row's bottom: its lower half is the table's too.
+            float lineBottom = items[0].Location.Y + tableFragment.RowHeights.Sum() + RenderFragment.GetPenWidth(LineDef.Default) / 2;
+            Assert.True(items[1].Location.Y >= lineBottom - 0.01f);
+        }
     }
 }

@@ -669,7 +669,10 @@ namespace C1.TalreNex
 			foreach (int r in _headerRows)
 				if (r < rows)
 					_headerHeight += _rowHeights[r];
-			return _rowY[rows];
+			// The bottom grid line is centred on the last row's bottom: the table takes in its lower half, so that what
+			// follows does not cover it.
+			LineDef gridLines = table.Style.GridLines;
+			return _rowY[rows] + (gridLines.IsEmpty() ? 0f : GetPenWidth(gridLines) / 2);
 		}
 
 		/// <summary>The cell's content takes the styles of its row, column and cell (in that order) as its own defaults.</summary>
@@ -696,7 +699,8 @@ namespace C1.TalreNex
 			foreach (int r in _headerRows)
 				firstBody = Math.Max(firstBody, r + 1);
 			// A table is not cut inside its header rows nor before its first body row.
-			for (int r = firstBody + 1; r < _rowY.Length; r++)
+			// Nor after its last row (the rest below it is the table's padding and grid line).
+			for (int r = firstBody + 1; r < _rowY.Length - 1; r++)
 				breaks.Add(offset + Padding + _rowY[r]);
 		}
 
