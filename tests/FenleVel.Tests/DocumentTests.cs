@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Linq;
 using C1.FenleVel;
@@ -70,6 +71,27 @@ namespace FenleVel.Tests
             // The grid line is centred on the last row's bottom: its lower half is the table's too.
             float lineBottom = items[0].Location.Y + tableFragment.RowHeights.Sum() + RenderFragment.GetPenWidth(LineDef.Default) / 2;
             Assert.True(items[1].Location.Y >= lineBottom - 0.01f);
+        }
+
+        [Fact]
+        public void PageDrawsTextAsWideAsItIsMeasured()
+        {
+            var doc = new C1PrintDocument();
+            var text = new RenderText(doc) { Text = "The quick brown fox jumps over the lazy dog." };
+            doc.Body.Children.Add(text);
+            var item = doc.Pages[0].Items[0];
+
+            float width, right = 0;
+            using (var bitmap = new Bitmap(1, 1))
+            using (var g = Graphics.FromImage(bitmap))
+                width = g.MeasureString(text.Text, text.Style.Font, PointF.Empty, StringFormat.GenericTypographic).Width * 72f / g.DpiX;
+            // At 72 dpi a pixel is a point.
+            using (var page = doc.Pages[0].ToBitmap(72))
+                for (int y = (int)item.Location.Y; y < item.Location.Y + 12; y++)
+                    for (int x = (int)item.Location.X; x < page.Width; x++)
+                        if (page.GetPixel(x, y).R < 128)
+                            right = Math.Max(right, x);
+            Assert.InRange(right - item.Location.X, width * 0.9f, width * 1.1f);
         }
     }
 }

@@ -444,6 +444,9 @@ namespace C1.TalreNex
 				shift = room;
 			Graphics g = dc.Graphics;
 			Brush brush = g == null ? null : new SolidBrush(Style.TextColor);
+			// Page.Draw scales the device's pixels to points: the font is sized in those world units (a font in points
+			// would be turned into pixels and then scaled again, a third too large).
+			Font font = g == null ? null : new Font(Style.Font.FontFamily, Style.Font.SizeInPoints, Style.Font.Style, GraphicsUnit.World);
 			// The default format (not GenericTypographic, whose lines libgdiplus draws below their box) without wrapping:
 			// the lines are already wrapped.
 			StringFormat format = new StringFormat();
@@ -477,7 +480,7 @@ namespace C1.TalreNex
 					if (dc.Text != null)
 						dc.Text.Add(line);
 					if (g != null)
-						g.DrawString(line, Style.Font, brush, new RectangleF(x + Padding, y + top - from, contentWidth, _lineHeight * 1.25f), format);
+						g.DrawString(line, font, brush, new RectangleF(x + Padding, y + top - from, contentWidth, _lineHeight * 1.25f), format);
 				}
 			}
 			finally
@@ -486,6 +489,8 @@ namespace C1.TalreNex
 					g.Restore(turned);
 				if (brush != null)
 					brush.Dispose();
+				if (font != null)
+					font.Dispose();
 				format.Dispose();
 			}
 		}
