@@ -106,6 +106,18 @@ public class CalendarTests
                     Assert.True(bmp.GetPixel(x, row).GetBrightness() > 0.5f, $"text at ({x},{row})");
     }
 
+    [Fact]
+    public void DrawsABoldedDateInBold()
+    {
+        var cal = Calendar(new DateTime(2026, 12, 14));
+        cal.BoldedDates = new[] { new DateTime(2026, 12, 25) };
+        Draw(cal).Dispose();
+        // The theme sets no day font, so the days draw with the control's and the bolded one with its bold.
+        var days = Texts(((XView)cal.Controls[0]).Element).Where(t => t.Text == "24" || t.Text == "25").Take(2).ToArray();
+        Assert.False(days[0].Style.Font?.Bold ?? false);
+        Assert.True(days[1].Style.Font?.Bold ?? false);
+    }
+
     static System.Collections.Generic.IEnumerable<TextElement> Texts(Element e) =>
         (e as TextElement != null ? new[] { (TextElement)e } : Enumerable.Empty<TextElement>())
             .Concat(e.Children.Cast<Element>().SelectMany(Texts));

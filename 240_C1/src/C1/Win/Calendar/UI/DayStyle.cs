@@ -76,21 +76,24 @@ namespace C1.Win.Calendar.UI
 				if (this.Name == c_bolded)
 				{
 					DayStyle parent = this.Parent as DayStyle;
+					// The days draw with the control's font while the Ordinary style sets none, so
+					// the bold font is then derived from the control's.
+					Font ordinary = parent == null ? null : parent.Font ?? ThemeProvider?.Control?.Font;
 					// A derived bold font is produced only while this style has no font of its own
-					// and the parent (the Ordinary style) has one.
-					if (parent != null && parent.Font != null && !this.IsInitialized("Font"))
+					// and the parent (the Ordinary style) is known.
+					if (ordinary != null && !this.IsInitialized("Font"))
 					{
 						if (_boldFont.HasValue)
 						{
 							// Reuse is keyed on the parent's font reference, so a parent font that
 							// is equal but a different object causes a rebuild.
-							if (_boldFont.Value.Key == parent.Font)
+							if (_boldFont.Value.Key == ordinary)
 							{
 								return _boldFont.Value.Value;
 							}
 						}
 						// create bold font from default ordinary font
-						if (parent.Font != null && !parent.Font.Bold)
+						if (ordinary != null && !ordinary.Bold)
 						{
 							// The previously derived font is disposed before being replaced so
 							// that only one derived font is held at a time.
@@ -101,8 +104,8 @@ namespace C1.Win.Calendar.UI
 							}
 							// Example: a parent font of Segoe UI 9pt regular yields Segoe UI 9pt
 							// bold, cached against that parent font object.
-							Font bfont = new Font(parent.Font, FontStyle.Bold);
-							_boldFont = new KeyValuePair<Font, Font>(parent.Font, bfont);
+							Font bfont = new Font(ordinary, FontStyle.Bold);
+							_boldFont = new KeyValuePair<Font, Font>(ordinary, bfont);
 							return bfont;
 						}
 					}
