@@ -95,12 +95,16 @@ namespace C1.Framework
     {
         /// <summary>
         /// Draws the root element at its scroll position; the part of it above its scroll origin
-        /// (<see cref="Element.GetScrollOrigin"/>: the month view's day names) is drawn unscrolled over it.
+        /// (<see cref="Element.GetScrollOrigin"/> of the root or of a root panel's content: the month view's day names,
+        /// the tree's column headers) is drawn unscrolled over it.
         /// </summary>
         private void RenderRootElement(Graphics g)
         {
             Rectangle bounds = _element.Bounds;
             int origin = _element.GetScrollOrigin().Y;
+            Element content = (_element as ScrollablePanel)?.ContentElement;
+            if (origin <= 0 && content != null && content.GetScrollOrigin().Y > 0)
+                origin = content.Y + content.GetScrollOrigin().Y; // a scrolled panel's content gives its own (the tree's column headers)
             if (origin <= 0 || bounds.Y >= 0)
             {
                 _element.Render(g, bounds);

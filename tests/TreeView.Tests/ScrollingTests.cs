@@ -81,4 +81,24 @@ public class ScrollingTests
             Assert.NotEqual("Node 0", TopNode(tree));
         }
     }
+
+    [Fact]
+    public void TheColumnHeaderStaysInPlaceWhileTheNodesScroll()
+    {
+        using (var form = new Form { ClientSize = new Size(240, 200) })
+        {
+            var tree = Tree(form, 30);
+            Func<Bitmap> draw = () => { var b = new Bitmap(tree.Width, tree.Height); tree.DrawToBitmap(b, new Rectangle(Point.Empty, b.Size)); return b; };
+            using (Bitmap top = draw())
+            {
+                tree.Wheel(-120);
+                Application.DoEvents();
+                Assert.True(tree.ScrollPosition.Y < 0);
+                using (Bitmap scrolled = draw())
+                    for (int y = 0; y < 12; y++)
+                        for (int x = 0; x < tree.ClientSize.Width; x++)
+                            Assert.Equal(top.GetPixel(x, y), scrolled.GetPixel(x, y));
+            }
+        }
+    }
 }
