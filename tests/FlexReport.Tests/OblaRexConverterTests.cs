@@ -142,6 +142,30 @@ public class OblaRexConverterTests
     }
 
     [Fact]
+    public void DoImport_TextInTheObjectsFont_KeepsTheFontOnItsText()
+    {
+        string folder = NewFolder();
+        string definition = Path.Combine(folder, "Title.def"), converted = Path.Combine(folder, "Title.flxr");
+        var document = new ReportDocument();
+        var title = new TextObject { Name = "Title", Width = 6000, Height = 400 };
+        title.FontColor.Font.Size = 14;
+        title.FontColor.Font.Bold = true;
+        var paragraph = new ISCRParagraph();
+        paragraph.ParagraphElements.Add(new ISCRParagraphTextElement { Text = "Sales" });
+        title.Paragraphs.Add(paragraph);
+        document.ReportClientDocument.ReportDefinition.PageHeaderArea.AddSection(500).Add(title);
+        document.SaveAs(definition);
+        NewReport();
+        Assert.Equal(ImportErrorCode.Success, CrystalFilter.DoImport(definition, converted, null));
+
+        C1FlexReport report = NewReport();
+        report.Load(converted, "Title");
+        var text = (ParagraphText)((ParagraphField)report.Sections.PageHeader.Fields["Title"]).Content[0];
+        Assert.Equal(14, text.Font.Size);
+        Assert.True(text.Font.Bold);
+    }
+
+    [Fact]
     public void DoImport_ReportFileOfTheRuntime_AnswersGeneralErrorAndLogsWhy()
     {
         string folder = NewFolder();

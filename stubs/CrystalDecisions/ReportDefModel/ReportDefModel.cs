@@ -7,6 +7,7 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using System.Runtime.Serialization;
 using CrystalDecisions.ReportAppServer.DataDefModel;
 
 [assembly: AssemblyVersion("13.0.4000.0")]
@@ -330,9 +331,8 @@ namespace CrystalDecisions.ReportAppServer.ReportDefModel
     [Serializable]
     public class ISCRParagraphElement
     {
-        public ISCRParagraphElement() { FontColor = new FontColor(); }
-
         public CrParagraphElementKindEnum Kind { get; protected set; }
+        /// <summary>The element's own font and colour; null where it has none, and then its text object's when read back.</summary>
         public FontColor FontColor { get; set; }
     }
 
@@ -385,6 +385,16 @@ namespace CrystalDecisions.ReportAppServer.ReportDefModel
 
         public FontColor FontColor { get; set; }
         public ISCRParagraphs Paragraphs { get; set; }
+
+        // An element with no font of its own carries its object's, as in the runtime's model.
+        [OnDeserialized]
+        private void GiveElementsTheFont(StreamingContext context)
+        {
+            foreach (ISCRParagraph paragraph in Paragraphs)
+                foreach (ISCRParagraphElement element in paragraph.ParagraphElements)
+                    if (element.FontColor == null)
+                        element.FontColor = FontColor;
+        }
     }
 
     [Serializable]
