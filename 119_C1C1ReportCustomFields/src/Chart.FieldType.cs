@@ -203,9 +203,11 @@ namespace C1.C1Report.CustomFields
                 ApplyLabelFormat(axisX, _formatX, chartData, 0);
             }
 
-            // The chart is drawn as a metafile at the field's pixel size, using the parent
-            // report's EMF type, and then converted.
-            return ConvertImageFormat((Image)_chart.GetMetafile(_chart.Size, base.ParentReport.EmfType));
+            // The chart is drawn at the field's pixel size: as a metafile of the parent report's
+            // EMF type for Auto, else as a bitmap converted to the image type (Mono's libgdiplus
+            // records no metafile and saves none in another format).
+            return _imageType == ImageTypeEnum.Auto ? (Image)_chart.GetMetafile(_chart.Size, base.ParentReport.EmfType)
+                : ConvertImageFormat((Image)_chart.GetImage(System.Drawing.Imaging.ImageFormat.Png, _chart.Size));
         }
     }
 }

@@ -29,6 +29,8 @@ static class Program
         Console.WriteLine($"Report '{report.ReportName}': {report.Groups.Count} group, {report.Sections.Count} sections, {report.Fields.Count} fields");
         Console.WriteLine($"Definition's connection string (kept as text): {report.DataSource.ConnectionString}");
         report.DataSource.Recordset = table;
+        // Mono's libgdiplus records no metafile, the chart's default picture: the chart is drawn as a PNG there.
+        ((C1.C1Report.CustomFields.Chart)report.Fields["RegionChart"]).ImageType = C1.C1Report.CustomFields.ImageTypeEnum.Png;
         report.Render();
 
         Console.WriteLine($"Pages: {report.PageCount}");
