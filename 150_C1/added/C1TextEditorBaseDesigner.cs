@@ -1,12 +1,9 @@
 // The design-server base of the input editors' designers (C1.Win.Input.Design.Server, in no part), written from the
-// pickers' designers (150) that derive from it, with its sizing rule (the designers' shared C1.Design namespace), and the
-// routing of the pickers' client designer names to them.
-using System.Collections.Generic;
+// pickers' designers (150) that derive from it, with its sizing rule (the designers' shared C1.Design namespace).
 using System.ComponentModel;
 using System.Windows.Forms;
 using C1.Win.Design.Server.Designers.Generic;
 using Microsoft.DotNet.DesignTools.Designers;
-using Microsoft.DotNet.DesignTools.TypeRouting;
 
 namespace C1.Win.Input.Design.Server.Designers
 {
@@ -32,22 +29,5 @@ namespace C1.Design
                 rules &= ~(SelectionRules.TopSizeable | SelectionRules.BottomSizeable);
             return rules;
         }
-    }
-}
-
-namespace C1.Win.Input.Pickers.Design.Server.TypeRouting
-{
-    /// <summary>Routes the pickers' client-side designer names to the designers of this server.</summary>
-    [System.Composition.Shared]
-    [ExportTypeRoutingDefinitionProvider]
-    internal class PickersRoutingDefinitionProvider : TypeRoutingDefinitionProvider
-    {
-        public override IEnumerable<TypeRoutingDefinition> GetDefinitions() => _definitions;
-
-        private readonly TypeRoutingDefinition[] _definitions =
-        {
-            RerouteDesigner<C1.Win.Input.Pickers.Design.Server.Designers.C1ColorPickerDesigner>("C1.Win.Input.Pickers.Design.C1ColorPickerDesigner"),
-            RerouteDesigner<C1.Win.Input.Pickers.Design.Server.Designers.C1FontPickerDesigner>("C1.Win.Input.Pickers.Design.C1FontPickerDesigner")
-        };
     }
 }
