@@ -95,6 +95,22 @@ public class PrintTests : IDisposable
     }
 
     [Fact]
+    public void TextIsDrawnWithinItsLine()
+    {
+        // The descenders of "gy" end inside the line the text was measured in (they were drawn a third too large).
+        var doc = new C1PrintDocument();
+        doc.Body.Children.Add(new RenderText(doc) { Text = "gy" });
+        PageItem item = doc.Pages[0].Items[0];
+        int inkBottom = 0;
+        using (var page = doc.Pages[0].ToBitmap(96))
+            for (int y = 0; y < page.Height; y++)
+                for (int x = 0; x < page.Width; x++)
+                    if (page.GetPixel(x, y).R < 128)
+                        inkBottom = y;
+        Assert.InRange(inkBottom, 1, (item.Location.Y + item.Fragment.Height) * 96 / 72);
+    }
+
+    [Fact]
     public void OwnerDrawImageIsPrinted()
     {
         var doc = new C1PrintDocument();

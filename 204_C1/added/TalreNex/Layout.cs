@@ -443,6 +443,9 @@ namespace C1.TalreNex
 				shift = room;
 			Graphics g = dc.Graphics;
 			Brush brush = g == null ? null : new SolidBrush(Style.TextColor);
+			// The page is drawn in points through a scale of pixels (Page.Draw), where a font in points would be scaled twice:
+			// the text is drawn in its size in world units, the points it was measured in.
+			Font font = g == null ? null : new Font(Style.Font.FontFamily, Style.Font.SizeInPoints, Style.Font.Style, GraphicsUnit.World);
 			// The default format (not GenericTypographic, whose lines libgdiplus draws below their box) without wrapping:
 			// the lines are already wrapped.
 			StringFormat format = new StringFormat();
@@ -476,7 +479,7 @@ namespace C1.TalreNex
 					if (dc.Text != null)
 						dc.Text.Add(line);
 					if (g != null)
-						g.DrawString(line, Style.Font, brush, new RectangleF(x + Padding, y + top - from, contentWidth, _lineHeight * 1.25f), format);
+						g.DrawString(line, font, brush, new RectangleF(x + Padding, y + top - from, contentWidth, _lineHeight * 1.25f), format);
 				}
 			}
 			finally
@@ -485,6 +488,8 @@ namespace C1.TalreNex
 					g.Restore(turned);
 				if (brush != null)
 					brush.Dispose();
+				if (font != null)
+					font.Dispose();
 				format.Dispose();
 			}
 		}
