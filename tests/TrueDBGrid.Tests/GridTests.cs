@@ -114,6 +114,23 @@ public class GridTests : IDisposable
     }
 
     [Fact]
+    public void FilterBarClickEditsTheFilter()
+    {
+        _grid.FilterBar = true;
+        Application.DoEvents();
+        Rectangle cell = _grid.Splits[0].GetCellBounds(0, 1);
+        // The filter cell of Customer lies just above its first row.
+        _grid.ClickAt(new Point(cell.X + 5, cell.Y - 5));
+        Assert.True(_grid.FilterActive);
+        _grid.Editor.Text = "Bob";
+        // A click on a row ends the filter's edit and leaves the filter bar.
+        _grid.ClickAt(new Point(cell.X + 5, cell.Y + 5));
+        Assert.False(_grid.FilterActive);
+        Assert.Equal("Bob", Customers());
+        Assert.Equal("Carol", _orders.Rows[0]["Customer"]);
+    }
+
+    [Fact]
     public void FilterBarSelectsRows()
     {
         // Under the invariant UI culture (no LANG) the filter's culture lookup must not fail.

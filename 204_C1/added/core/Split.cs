@@ -314,6 +314,59 @@ namespace C1.Win.TrueDBGrid
 			return filterColumnAt(p, out col) ? col : -1;
 		}
 
+		/// <summary>A click in a filter cell edits that column's filter (as the filter cell's default action does);
+		/// a click in a row's cell leaves the filter bar.</summary>
+		internal override void OnClick(Point p)
+		{
+			int col, row;
+			if (m_allowFocus && filterColumnAt(p, out col))
+			{
+				if (!m_owner.m_views.SetCurrentView(this) || !ExitEdit())
+					return;
+				DeselectAll();
+				SetCurrentColumn(col, true);
+				FilterActive = true;
+				BeginEdit('\0', true, true);
+				return;
+			}
+			if (m_filterActive && ClickedCell(p, out row, out col))
+			{
+				if (!ExitEdit())
+					return;
+				FilterActive = false;
+			}
+			base.OnClick(p);
+		}
+
+		// While the filter bar has the focus, the editor edits the current column's filter text, not the current row.
+		internal override bool CanEdit()
+		{
+			return m_filterActive || base.CanEdit();
+		}
+
+		internal override Rectangle GetEditRect(Style style)
+		{
+			return m_filterActive ? style.innerRect(getFilterRect(m_currentColumn)) : base.GetEditRect(style);
+		}
+
+		internal override object GetEditData(int row, C1DisplayColumn dc)
+		{
+			return m_filterActive ? dc.DataColumn.FilterText : base.GetEditData(row, dc);
+		}
+
+		internal override bool SetData(int row, C1DisplayColumn dc, object val)
+		{
+			if (!m_filterActive)
+				return base.SetData(row, dc, val);
+			dc.DataColumn.FilterText = Convert.ToString(val);
+			return true;
+		}
+
+		internal override void OnEditChanged(bool setDirty = true)
+		{
+			base.OnEditChanged(setDirty && !m_filterActive);
+		}
+
 		internal void InvalidateFilter(int col)
 		{
 			Rectangle r = getFilterRect(col);
