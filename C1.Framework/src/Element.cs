@@ -110,8 +110,30 @@ namespace C1.Framework
         private bool _hot, _pressed;
         private bool _dirty = true;
         internal Control _host;
+        internal Element _parentElement;
 
-        public Element Parent { get; internal set; }
+        public Element Parent
+        {
+            get => _parentElement;
+            internal set
+            {
+                if (_parentElement == value)
+                    return;
+                _parentElement = value;
+                OnShownChanged();
+            }
+        }
+
+        /// <summary>
+        /// Called on the element and its descendants when the element joins or leaves a view; an
+        /// element hosting a control moves it (Part089.XViewHost.cs).
+        /// </summary>
+        internal virtual void OnShownChanged()
+        {
+            if (_children != null)
+                foreach (Element e in _children)
+                    e.OnShownChanged();
+        }
 
         public ElementList Children => _children ?? (_children = new ElementList(this));
 

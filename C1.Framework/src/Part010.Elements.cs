@@ -58,7 +58,7 @@ namespace C1.Framework
         public virtual Element Clone()
         {
             var e = (Element)MemberwiseClone();
-            e.Parent = null;
+            e._parentElement = null; // not Parent: the copy's hosted control is the original's
             e._children = null;
             e._host = null;
             e._style = _style?.Clone();

@@ -185,6 +185,14 @@ namespace C1.Framework
             _control.Visible = Visible;
         }
 
+        /// <summary>The control joins the view the element joins, before the view draws.</summary>
+        internal override void OnShownChanged()
+        {
+            base.OnShownChanged();
+            if (_control != null && !_control.IsDisposed)
+                AttachControl();
+        }
+
         protected override Size MeasureContent(Graphics g) => _control?.Size ?? Size.Empty;
 
         public override void Layout(Graphics g)

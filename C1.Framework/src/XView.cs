@@ -43,11 +43,15 @@ namespace C1.Framework
             set
             {
                 if (_element != null)
+                {
                     _element._host = null;
+                    _element.OnShownChanged();
+                }
                 _element = value;
                 if (_element != null)
                 {
                     _element._host = this;
+                    _element.OnShownChanged();
                     _element.SetLocation(0, 0);
                     FitElement();
                 }

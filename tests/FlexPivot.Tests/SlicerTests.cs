@@ -21,6 +21,17 @@ namespace FlexPivot.Tests
         }
 
         [Fact]
+        public void TheSlicersCheckListIsAmongItsControlsBeforeItIsDrawn()
+        {
+            // The hosted list joined the slicer only when its element was drawn; a program could not reach it before.
+            Controls.OnUiThread(() =>
+            {
+                using (var slicer = Controls.Create(() => new C1FlexPivotSlicer()))
+                    Assert.NotNull(Find<C1CheckList>(slicer));
+            });
+        }
+
+        [Fact]
         public void ChoosingOneProductInTheSlicerFiltersTheView()
         {
             Controls.OnUiThread(() =>
