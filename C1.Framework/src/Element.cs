@@ -125,8 +125,8 @@ namespace C1.Framework
         }
 
         /// <summary>
-        /// Called on the element and its descendants when the element joins or leaves a view; an
-        /// element hosting a control moves it (Part089.XViewHost.cs).
+        /// Called on the element and its descendants when the element joins or leaves a view or is
+        /// shown or hidden; an element hosting a control moves or hides it (Part089.XViewHost.cs).
         /// </summary>
         internal virtual void OnShownChanged()
         {
@@ -311,6 +311,7 @@ namespace C1.Framework
                     var old = StateFlags;
                     _visible = value;
                     SetDirty();
+                    OnShownChanged();
                     OnStateChanged(old);
                 }
             }

@@ -182,15 +182,21 @@ namespace C1.Framework
                 return;
             AttachControl();
             _control.Bounds = GetBounds(null, true);
-            _control.Visible = Visible;
+            _control.Visible = HostControl != null && IsVisible;
         }
 
-        /// <summary>The control joins the view the element joins, before the view draws.</summary>
+        /// <summary>
+        /// The control joins the view the element joins, before the view draws; once in a view it hides
+        /// when the element leaves it or is hidden (itself or an ancestor); drawing shows it again.
+        /// </summary>
         internal override void OnShownChanged()
         {
             base.OnShownChanged();
-            if (_control != null && !_control.IsDisposed)
-                AttachControl();
+            if (_control == null || _control.IsDisposed)
+                return;
+            AttachControl();
+            if (_control.Parent != null && (HostControl == null || !IsVisible))
+                _control.Visible = false;
         }
 
         protected override Size MeasureContent(Graphics g) => _control?.Size ?? Size.Empty;

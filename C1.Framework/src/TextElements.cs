@@ -123,6 +123,14 @@ namespace C1.Framework
             UpdateControlBounds();
         }
 
+        /// <summary>The text box, once on a view, hides when the element leaves it or is hidden (itself or an ancestor).</summary>
+        internal override void OnShownChanged()
+        {
+            base.OnShownChanged();
+            if (!TextBox.IsDisposed && TextBox.Parent != null && (HostControl == null || !IsVisible))
+                TextBox.Visible = false;
+        }
+
         /// <summary>Puts the text box on the host control over the content area.</summary>
         private void Place()
         {

@@ -116,5 +116,28 @@ namespace RulesManager.Tests
                 Assert.Empty(Painted(grid));
             }
         }
+
+        [Fact]
+        public void TheEditorsHostedControlsHideWhenItCloses()
+        {
+            // They stayed on screen over the rule list after the editor's elements went.
+            using (var form = new Form { ClientSize = new Size(640, 400) })
+            {
+                var grid = Create(() => new C1FlexGrid());
+                grid.DataSource = new[] { new { Price = 1.0 } };
+                var manager = Create(() => new C1RulesManager());
+                manager.Dock = DockStyle.Fill;
+                form.Controls.Add(grid);
+                form.Controls.Add(manager);
+                form.Show();
+                manager.SetC1RulesManager(grid, manager);
+                var view = manager.XView;
+
+                Click(view, Find(view, e => NameOf(e) == "AddRule"));
+                Assert.Contains(view.Controls.Cast<Control>(), c => c.Visible);
+                Click(view, Find(view, e => NameOf(e) == "Cancel"));
+                Assert.DoesNotContain(view.Controls.Cast<Control>(), c => c.Visible);
+            }
+        }
     }
 }
