@@ -157,12 +157,15 @@ namespace C1.Win.TreeView
 
         private void Column_Changed(object sender, EventArgs e) => Update();
 
-        /// <summary>Takes the header text, visibility and header style from the column.</summary>
+        /// <summary>Takes the header text, visibility (its own and its grid column's) and header style from the column.</summary>
         public void Update()
         {
             if (TreeColumn == null) return;
             _text.Text = TreeColumn.HeaderText;
             Visible = TreeColumn.Visible;
+            // The rows draw a column's cells only while the tree's grid column is visible (TreeRow.Render).
+            if (Index >= 0 && Index < _tree.Columns.Count)
+                _tree.Columns[Index].Visible = Visible;
             HeaderStyle hs = TreeColumn.GetActualColumnStyles()?.ColumnHeader;
             if (hs != null)
             {

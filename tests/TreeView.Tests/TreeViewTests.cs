@@ -101,6 +101,22 @@ public class TreeViewTests
     }
 
     [Fact]
+    public void ACheckListDrawsEachItemOnce()
+    {
+        // Its hidden value column hid only its header: each row drew the item again beside itself.
+        var list = Controls.Create(() => new C1CheckList());
+        list.Size = new Size(300, 80);
+        list.Items.Add(new C1CheckListItem("WWWWWW"));
+        list.CreateControl();
+        using (var bmp = new Bitmap(300, 80))
+        {
+            list.Controls[0].DrawToBitmap(bmp, new Rectangle(0, 0, 300, 80));
+            var dark = Enumerable.Range(120, 170).SelectMany(x => Enumerable.Range(2, 76).Select(y => bmp.GetPixel(x, y))).Count(c => c.GetBrightness() < 0.4f);
+            Assert.Equal(0, dark);
+        }
+    }
+
+    [Fact]
     public void BindsSelfReferencingTable()
     {
         var table = new DataTable("Items");
