@@ -57,6 +57,15 @@ namespace C1.Win.InputPanel
             set { XInputNumericBox.Format = value; }
         }
 
+        /// <summary>The digits after the decimal point that a format without its own count ("n") shows; -1: not set.</summary>
+        [C1Category("Appearance"), C1Description("InputNumericBox.DecimalPlaces", "The number of decimal places to display.")]
+        [DefaultValue(-1)]
+        public int DecimalPlaces
+        {
+            get { return XInputNumericBox.DecimalPlaces; }
+            set { XInputNumericBox.DecimalPlaces = value; }
+        }
+
         [C1Category("Behavior"), C1Description("InputNumericBox.ReadOnly", "Indicates whether the value can be changed.")]
         [DefaultValue(false)]
         public bool ReadOnly
