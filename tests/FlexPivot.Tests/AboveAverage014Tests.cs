@@ -11,12 +11,17 @@ namespace FlexPivot.Tests
         public void HighStyleTakesValuesAboveTheAverageAndLowStyleValuesBelow()
         {
             var engine = new C1PivotEngine();
-            engine.DataSource = Sales.Table().DefaultView;
-            var amount = engine.Fields["Amount"];
-            amount.StyleHigh.ConditionType = ConditionType.AboveAverage;
-            amount.StyleHigh.BackColor = Color.Green;
-            amount.StyleLow.ConditionType = ConditionType.AboveAverage;
-            amount.StyleLow.BackColor = Color.Red;
+            PivotField amount = null;
+            // Each style change updates the engine; the updates end before the asserts, not beside them.
+            Sales.UpdateAndWait(engine, () =>
+            {
+                engine.DataSource = Sales.Table().DefaultView;
+                amount = engine.Fields["Amount"];
+                amount.StyleHigh.ConditionType = ConditionType.AboveAverage;
+                amount.StyleHigh.BackColor = Color.Green;
+                amount.StyleLow.ConditionType = ConditionType.AboveAverage;
+                amount.StyleLow.BackColor = Color.Red;
+            });
 
             // value, the column's largest value, the column's average
             Assert.True(amount.StyleHigh.AppliesTo(120, 200, 75));

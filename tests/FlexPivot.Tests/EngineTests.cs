@@ -85,9 +85,12 @@ namespace FlexPivot.Tests
         {
             var engine = SalesView(Sales.Table());
             var style = engine.Fields["Amount"].StyleHigh;
-            style.ConditionType = ConditionType.PercentOfDifference;
-            style.Value = 0.7;
-            style.BackColor = System.Drawing.Color.Gold;
+            Sales.UpdateAndWait(engine, () =>
+            {
+                style.ConditionType = ConditionType.PercentOfDifference;
+                style.Value = 0.7;
+                style.BackColor = System.Drawing.Color.Gold;
+            });
             // The grid passes (value, column max, column min): 85 is at 75% of 10..110.
             Assert.True(style.AppliesTo(85, 110, 10));
             Assert.False(style.AppliesTo(50, 110, 10));
