@@ -139,5 +139,35 @@ namespace RulesManager.Tests
                 Assert.DoesNotContain(view.Controls.Cast<Control>(), c => c.Visible);
             }
         }
+
+        [Fact]
+        public void TheConditionDropDownOpensOnAClickAndClosesOnAnItem()
+        {
+            // The view clicked the split button again after its own mouse up, so the drop-down closed at once.
+            using (var form = new Form { ClientSize = new Size(640, 400) })
+            {
+                var grid = Create(() => new C1FlexGrid());
+                grid.DataSource = new[] { new { Price = 1.0 } };
+                var manager = Create(() => new C1RulesManager());
+                manager.Dock = DockStyle.Fill;
+                form.Controls.Add(grid);
+                form.Controls.Add(manager);
+                form.Show();
+                manager.SetC1RulesManager(grid, manager);
+                var view = manager.XView;
+                Click(view, Find(view, e => NameOf(e) == "AddRule"));
+
+                var condition = (C1.Win.RulesManager.View.SplitButtonElement<ExpressionType>)Find(view, e => NameOf(e) == "Condition");
+                Click(view, condition);
+                var popup = (ToolStripDropDown)typeof(C1.Win.RulesManager.View.SplitButtonElement<ExpressionType>)
+                    .GetField("_form", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(condition);
+                Assert.True(popup.Visible);
+                var list = (XView)((ToolStripControlHost)popup.Items[0]).Control;
+                Assert.True(popup.Height >= list.Element.Height && list.Element.Height > 100);
+
+                Click(list, Find(list, e => e is C1.Win.RulesManager.View.TextItemElement<ExpressionType> item && item.Value == ExpressionType.GreaterThan));
+                Assert.False(popup.Visible);
+            }
+        }
     }
 }

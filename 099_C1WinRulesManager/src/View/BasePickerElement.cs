@@ -71,7 +71,9 @@ namespace C1.Win.RulesManager.View
         protected override void OnClick()
         {
             // A click toggles the drop-down. An open popup closes, otherwise it opens. Reading
-            // IsDropDown on the first click already creates the form.
+            // IsDropDown on the first click already creates the form. The toggle counts as the
+            // button's click, so the view does not click it again after this mouse up.
+            ButtonElement.ClicksRaised++;
             if (_model.IsDropDown)
             {
                 _model.CloseDropDown();
