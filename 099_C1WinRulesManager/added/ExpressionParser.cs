@@ -71,21 +71,21 @@ namespace C1.Win.RulesManager
                 value1 = m.Groups["v"].Value.Trim();
                 return;
             }
-            if ((m = Regex.Match(text, "^(?<fn>Left|Right)\\(\\s*" + f + "\\s*,\\s*Len\\((?<v>.+)\\)\\s*\\)\\s*=\\s*(?<w>.+)$", c_options)).Success
+            if ((m = Regex.Match(text, "^(?<fn>Left|Right)\\(\\s*" + f + "\\s*,\\s*Len\\((?<v>.*)\\)\\s*\\)\\s*=\\s*(?<w>.*)$", c_options)).Success
                 && m.Groups["v"].Value.Trim() == m.Groups["w"].Value.Trim())
             {
                 type = string.Equals(m.Groups["fn"].Value, "Left", System.StringComparison.OrdinalIgnoreCase) ? ExpressionType.TextStartsWith : ExpressionType.TextEndsWith;
                 value1 = m.Groups["v"].Value.Trim();
                 return;
             }
-            if ((m = Regex.Match(text, "^" + f + "\\s*>=\\s*(?<a>.+?)\\s+And\\s+" + f + "\\s*<=\\s*(?<b>.+)$", c_options)).Success)
+            if ((m = Regex.Match(text, "^" + f + "\\s*>=\\s*(?<a>.*?)\\s+And\\s+" + f + "\\s*<=\\s*(?<b>.*)$", c_options)).Success)
             {
                 type = ExpressionType.InRange;
                 value1 = m.Groups["a"].Value.Trim();
                 value2 = m.Groups["b"].Value.Trim();
                 return;
             }
-            if ((m = Regex.Match(text, "^" + f + "\\s*<\\s*(?<a>.+?)\\s+Or\\s+" + f + "\\s*>\\s*(?<b>.+)$", c_options)).Success)
+            if ((m = Regex.Match(text, "^" + f + "\\s*<\\s*(?<a>.*?)\\s+Or\\s+" + f + "\\s*>\\s*(?<b>.*)$", c_options)).Success)
             {
                 type = ExpressionType.NotInRange;
                 value1 = m.Groups["a"].Value.Trim();
@@ -93,7 +93,7 @@ namespace C1.Win.RulesManager
                 return;
             }
             // The operand must not hold another reference to the field (that is a formula).
-            if ((m = Regex.Match(text, "^" + f + "\\s*(?<op><>|>=|<=|>|<|=)\\s*(?<v>.+)$", c_options)).Success
+            if ((m = Regex.Match(text, "^" + f + "\\s*(?<op><>|>=|<=|>|<|=)\\s*(?<v>.*)$", c_options)).Success
                 && !Regex.IsMatch(m.Groups["v"].Value, f, c_options))
             {
                 switch (m.Groups["op"].Value)

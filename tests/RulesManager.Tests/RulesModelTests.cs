@@ -47,6 +47,21 @@ namespace RulesManager.Tests
         }
 
         [Fact]
+        public void AConditionChosenBeforeItsOperandIsTypedReadsBackAsChosen()
+        {
+            // Without an operand the comparisons, ranges and starts/ends-with read back as a formula
+            // (">=" as GreaterThan with "="), so the condition drop-down's choice did not stay.
+            var parser = new ExpressionParser();
+            foreach (ExpressionType type in Enum.GetValues(typeof(ExpressionType)))
+            {
+                if (type == ExpressionType.None || type == ExpressionType.Formula)
+                    continue;
+                parser.ParseExpression(parser.CreateExpression(type, "", ""), out var read, out var value1, out var value2);
+                Assert.Equal(type, read);
+            }
+        }
+
+        [Fact]
         public void RulesGiveEachItemItsStyle()
         {
             var view = Products();
