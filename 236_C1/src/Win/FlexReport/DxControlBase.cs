@@ -725,7 +725,10 @@ namespace C1.Win.FlexReport
 					// The render thread starts only on the first paint, once the window is
 					// showing.
 					_waitHandle = new AutoResetEvent(false);
-					_renderThread = new Thread(RenderLoop);
+					// A background thread: on Mono, Dispose cannot complete an Invoke the thread is
+					// blocked in (Control has no threadCallbackList there), and an abandoned
+					// foreground thread would keep the process alive.
+					_renderThread = new Thread(RenderLoop) { IsBackground = true };
 					_renderThread.Start();
 				}
 				InvalidateRT(true);
