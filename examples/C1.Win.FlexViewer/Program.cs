@@ -9,13 +9,13 @@ using C1.Win.FlexViewer;
 
 // Shows a PDF file in the viewer control (the pane with its ribbon, tool bar, status and search bars): the pane is
 // given a C1PdfDocumentSource and loads it, and its errors are printed. On this host reading a PDF needs the GcPdf
-// engine (a plain stand-in here), so the pane reports that error and stays empty; its pages are drawn with Direct3D,
-// which this host lacks, so only the bars are drawn. Usage: FlexViewerExample.exe [file.pdf] [out.png]; with out.png
-// the form is drawn into that file and closed.
+// engine (a plain stand-in here), so the pane reports that error and stays empty. Usage: FlexViewerExample.exe
+// [file.pdf] [out.png]; with out.png the form is drawn into that file (the bars by themselves, the pane as the screen
+// shows it) and closed.
 // Given a report definition (file.flxr, such as examples/FlexReport/Sales.flxr), its first report is loaded, bound to
 // a small table of sales (Category, Product, Amount), rendered and shown in the viewer, which then goes to page 2 and
 // zooms to 200%; the pane's page count, page and zoom are printed. The pane moves to a page once a frame has laid
-// its pages out, so without Direct3D the move stays pending and the page printed is the first.
+// its pages out; its frames run on the DirectX stand-in's device and present through its GDI+ swap chain.
 static class Program
 {
     static DataTable Sales()
@@ -106,12 +106,16 @@ static class Program
             }
             if (args.Length > 1)
             {
-                Application.DoEvents();
+                // The pane presents its frames from its presentation thread; a second lets the last ones show.
+                var until = DateTime.Now.AddSeconds(1);
+                Pump(() => DateTime.Now > until);
                 using (var bmp = new Bitmap(form.ClientSize.Width, form.ClientSize.Height))
                 {
                     // Each bar draws itself (Mono's DrawToBitmap leaves out child controls).
                     foreach (Control c in viewer.Controls)
                         c.DrawToBitmap(bmp, c.Bounds);
+                    using (var g = Graphics.FromImage(bmp))
+                        g.CopyFromScreen(viewer.Pane.PointToScreen(Point.Empty), viewer.Pane.Bounds.Location, viewer.Pane.Size);
                     bmp.Save(args[1]);
                 }
                 form.Close();

@@ -1,6 +1,7 @@
 // Stand-in for the Direct3D 11 part of the maker's C1.Util.DX wrapper and the DirectWrite font face, as the
-// document engine (095) calls them. There is no Direct3D device here: CreateDevice answers
-// DXGI_ERROR_UNSUPPORTED, so callers take their GDI+ path.
+// document engine (095) and the toolkit hosts (065, 244) call them. There is no Direct3D hardware here: CreateDevice
+// makes a device that stands for the renderer; what is drawn for it is drawn with GDI+ (the Direct2D context of
+// this stand-in), and its DXGI side (Part065.Dxgi.cs) makes the GDI+ swap chain of Dxgi.cs.
 using System;
 
 namespace C1.Util.DX
@@ -25,12 +26,17 @@ namespace C1.Util.DX.Direct3D11
 
     public enum FeatureLevel { Level_9_1 = 0x9100, Level_10_0 = 0xa000, Level_11_0 = 0xb000, Level_11_1 = 0xb100 }
 
-    /// <summary>A Direct3D device wrapper around a native pointer (never created here).</summary>
+    /// <summary>A Direct3D device wrapper around a native pointer; its DXGI side is a <see cref="DXGI.Device1"/>.</summary>
     public partial class Device : ComObject
     {
         public Device(IntPtr nativePointer) { NativePointer = nativePointer; }
 
         public IntPtr NativePointer { get; private set; }
+
+        protected override ComObject QueryInterfaceCore(Type type)
+        {
+            return type == typeof(DXGI.Device1) ? new DXGI.Device1() : null;
+        }
     }
 
     /// <summary>The immediate context of a device.</summary>
@@ -42,15 +48,13 @@ namespace C1.Util.DX.Direct3D11
     {
         public const int SdkVersion = 7;
 
-        /// <summary>DXGI_ERROR_UNSUPPORTED: no Direct3D device is made on this host.</summary>
-        public const int ErrorUnsupported = unchecked((int)0x887A0004);
-
+        /// <summary>Makes the device (any driver type) at the first feature level asked for, or 11.0.</summary>
         public static HResult CreateDevice(ComObject adapter, DriverType driverType, IntPtr software, DeviceCreationFlags flags,
             FeatureLevel[] featureLevels, int featureLevelCount, int sdkVersion, Device device, out FeatureLevel featureLevel, out DeviceContext immediateContext)
         {
-            featureLevel = 0;
-            immediateContext = null;
-            return new HResult(ErrorUnsupported);
+            featureLevel = featureLevels != null && featureLevelCount > 0 ? featureLevels[0] : FeatureLevel.Level_11_0;
+            immediateContext = device.ImmediateContext;
+            return HResult.Ok;
         }
     }
 }

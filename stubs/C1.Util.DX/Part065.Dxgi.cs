@@ -1,7 +1,6 @@
 // Stand-in additions for the FlexViewer's host control DxControl (065): the DXGI device, adapter and output it makes
-// its window swap chain with (the swap chain's description is in 065_C1/added/DxgiSwapChainDescription.cs). There is
-// no Direct3D device on this host (D3D11.CreateDevice answers DXGI_ERROR_UNSUPPORTED), so these are only reached
-// through a device that is made some other way; the swap chain is the GDI+ one of Dxgi.cs.
+// its window swap chain with (the swap chain's description is in 065_C1/added/DxgiSwapChainDescription.cs). The
+// Direct3D device of D3D11.CreateDevice gives this DXGI device; the swap chain is the GDI+ one of Dxgi.cs.
 using System;
 
 namespace C1.Util.DX.DXGI

@@ -8,8 +8,8 @@ namespace FlexViewer.Tests
 {
     /// <summary>
     /// The toolkit's host control DxControl routes the mouse to its elements. Its frames (layout and drawing) run on
-    /// a presentation thread over a Direct3D device, which this host lacks, so the test lays the root out as a frame
-    /// would and then moves and turns the wheel over the control.
+    /// a presentation thread (the control is not shown here), so the test lays the root out as a frame would and then
+    /// moves and turns the wheel over the control.
     /// </summary>
     public class DxControlTests
     {

@@ -14,8 +14,7 @@ namespace FlexViewer.Tests
 {
     /// <summary>
     /// The DirectX toolkit lays out and draws its elements through the Direct2D stand-in (GDI+) on a bitmap: what the
-    /// toolkit's host control (DxControl) does each frame on a Direct3D device, which this host lacks, done here by a
-    /// host over a bitmap.
+    /// toolkit's host control (DxControl) does each frame on its device, done here by a host over a bitmap.
     /// </summary>
     public class DxToolkitTests
     {

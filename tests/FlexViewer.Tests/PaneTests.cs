@@ -12,8 +12,8 @@ using Xunit;
 namespace FlexViewer.Tests
 {
     /// <summary>
-    /// The pane shows the pages of a document source. Its frames need a Direct3D device, which this host lacks, so
-    /// the test checks the pane's page model: the page count it takes from the source and the current page.
+    /// The pane shows the pages of a document source: the test checks the pane's page model, the page count it takes
+    /// from the source and the current page.
     /// </summary>
     public class PaneTests
     {
@@ -54,7 +54,7 @@ namespace FlexViewer.Tests
         }
 
         /// <summary>
-        /// Lays the pane's elements out and tells the pane, as a frame does (frames do not run here); the pane applies
+        /// Lays the pane's elements out and tells the pane, as a frame does; the pane applies
         /// a pending navigation once the page positions are known.
         /// </summary>
         static void LayOut(SelbeVexPane pane)

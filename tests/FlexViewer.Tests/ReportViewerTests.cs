@@ -11,12 +11,12 @@ namespace FlexViewer.Tests
 {
     /// <summary>
     /// The viewer shows a rendered report (examples/FlexReport/Sales.flxr over a dozen rows, two pages): the pane takes
-    /// the report's page count, moves to the next page and lays its pages out at the zoom it is given. Frames need a
-    /// Direct3D device, which this host lacks, so the test lays the pane out as a frame would and checks its page model.
+    /// the report's page count, moves to the next page and lays its pages out at the zoom it is given. The test also lays
+    /// the pane out as a frame would and checks its page model.
     /// </summary>
     public class ReportViewerTests
     {
-        static T Create<T>(Func<T> create)
+        internal static T Create<T>(Func<T> create)
         {
             // The first licence check of a process throws; later ones give the no-licence data and the object is made.
             try
@@ -29,7 +29,7 @@ namespace FlexViewer.Tests
             }
         }
 
-        static DataTable Sales()
+        internal static DataTable Sales()
         {
             var table = new DataTable("Sales");
             table.Columns.Add("Category", typeof(string));
@@ -49,8 +49,7 @@ namespace FlexViewer.Tests
             report.DataSource.Recordset = Sales();
             report.Render();
 
-            // The form stands beside the pointer: with the pointer over it, a laid-out pane updates its cursor through
-            // user32's SendMessageW, which Mono lacks.
+            // The form stands beside the pointer.
             var pointer = Cursor.Position;
             using (var form = new Form { ClientSize = new System.Drawing.Size(800, 600), StartPosition = FormStartPosition.Manual,
                 Location = new System.Drawing.Point(pointer.X + 20, pointer.Y + 20) })
@@ -83,7 +82,7 @@ namespace FlexViewer.Tests
             }
         }
 
-        /// <summary>Lays the pane's elements out and tells the pane, as a frame does (frames do not run here).</summary>
+        /// <summary>Lays the pane's elements out and tells the pane, as a frame does.</summary>
         static void LayOut(SelbeVexPane pane)
         {
             var root = pane.RootElement;

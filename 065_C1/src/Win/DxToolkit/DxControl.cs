@@ -2077,7 +2077,10 @@ namespace C1.Win.DxToolkit
 			if (_presentThreadObj == null)
 			{
 				e.Graphics.Clear(BackColor);
-				var t = new Thread(PresentLoop);
+				// A background thread: on Mono, StopRenderThread cannot complete an Invoke the thread
+				// is blocked in (Control has no threadCallbackList there), and an abandoned
+				// foreground thread would keep the process alive.
+				var t = new Thread(PresentLoop) { IsBackground = true };
 				_presentThreadObj = t;
 				t.Start();
 			}
@@ -2161,9 +2164,6 @@ namespace C1.Win.DxToolkit
 		[DllImport("user32.dll", ExactSpelling = true)]
 		[SuppressUnmanagedCodeSecurity]
 		internal static extern bool GetCursorInfo(ref CURSORINFO ci);
-		[DllImport("user32.dll", EntryPoint = "SendMessageW", ExactSpelling = true, CharSet = CharSet.Unicode)]
-		[SuppressUnmanagedCodeSecurity]
-		private static extern IntPtr SendMessage(HandleRef hWnd, int wMsg, IntPtr wParam, IntPtr lParam);
 		#endregion
 
 		#region Cursor from outside
@@ -2191,8 +2191,10 @@ namespace C1.Win.DxToolkit
 			{
 				var h = Handle;
 				// Asks the window to re-evaluate its cursor right away, instead of waiting for the
-				// next mouse move.
-				SendMessage(new HandleRef(this, h), 0x20 /* WM_SETCURSOR */, h, (IntPtr)1);
+				// next mouse move: the message goes to the window procedure as SendMessage on this
+				// thread sends it (user32's SendMessageW is not there on Mono).
+				var m = Message.Create(h, 0x20 /* WM_SETCURSOR */, h, (IntPtr)1);
+				WndProc(ref m);
 			}
 		}
 		#endregion
