@@ -84,6 +84,8 @@ namespace C1.Framework
         public TextBoxElement()
         {
             TextBox = CreateTextBoxControl();
+            // The element draws the frame: the box of a derived element has none either (a bordered box is taller than its element).
+            TextBox.BorderStyle = BorderStyle.None;
             TextBox.TextChanged += (s, e) => OnTextChanged(e);
             TextBox.KeyPress += (s, e) => OnKeyPress(e);
         }
@@ -121,6 +123,14 @@ namespace C1.Framework
         {
             base.Render(g, r);
             UpdateControlBounds();
+        }
+
+        /// <summary>The text box, once on a view, hides when the element leaves it or is hidden (itself or an ancestor).</summary>
+        internal override void OnShownChanged()
+        {
+            base.OnShownChanged();
+            if (!TextBox.IsDisposed && TextBox.Parent != null && (HostControl == null || !IsVisible))
+                TextBox.Visible = false;
         }
 
         /// <summary>Puts the text box on the host control over the content area.</summary>

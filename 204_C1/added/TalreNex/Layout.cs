@@ -29,12 +29,11 @@ namespace C1.TalreNex
 			_document = document;
 			_bitmap = new Bitmap(1, 1);
 			_graphics = Graphics.FromImage(_bitmap);
-			_graphics.PageUnit = GraphicsUnit.Point;
 		}
 
 		public C1PrintDocument Document { get { return _document; } }
 
-		/// <summary>The graphics text is measured on (in points).</summary>
+		/// <summary>The graphics text is measured on (in pixels: libgdiplus, Mono, measures text in pixels whatever the page unit).</summary>
 		public Graphics Graphics { get { return _graphics; } }
 
 		/// <summary>The text with its tags resolved for measuring (page numbers stand as wide numbers).</summary>
@@ -177,12 +176,14 @@ namespace C1.TalreNex
 			Width = width.IsAuto ? MeasureAutoWidth(ctx, parentWidth) : (float)width.Resolve(resolver);
 			if (float.IsNaN(Width) || Width < 0)
 				Width = parentWidth;
-			float contentHeight = MeasureContent(ctx, Math.Max(Width - 2 * Padding, 0f), parentHeight);
 			Unit height = _renderObject.Height;
 			resolver.SelfWidth = Width;
 			resolver.PercentBase = parentHeight;
-			Height = height.IsAuto ? contentHeight + 2 * Padding : (float)height.Resolve(resolver);
-			if (float.IsNaN(Height) || Height < 0)
+			Height = height.IsAuto ? float.NaN : (float)height.Resolve(resolver);
+			// The content of a fixed-height box is measured against that height.
+			bool fixedHeight = !float.IsNaN(Height) && Height >= 0;
+			float contentHeight = MeasureContent(ctx, Math.Max(Width - 2 * Padding, 0f), fixedHeight ? Math.Max(Height - 2 * Padding, 0f) : parentHeight);
+			if (!fixedHeight)
 				Height = contentHeight + 2 * Padding;
 			resolver.SelfHeight = Height;
 			if (!_renderObject.X.IsEmpty)
@@ -369,7 +370,7 @@ namespace C1.TalreNex
 		protected override float MeasureContent(LayoutContext ctx, float contentWidth, float parentHeight)
 		{
 			_lines.Clear();
-			_lineHeight = Style.Font.GetHeight(ctx.Graphics);
+			_lineHeight = Style.Font.GetHeight(ctx.Graphics) * 72f / ctx.Graphics.DpiY;
 			_lines.AddRange(Wrap(ctx, _text, contentWidth));
 			return _lines.Count * _lineHeight;
 		}
@@ -380,7 +381,7 @@ namespace C1.TalreNex
 			s = ctx.ResolveTags(s);
 			if (s.Length == 0)
 				return 0;
-			return ctx.Graphics.MeasureString(s, Style.Font, PointF.Empty, StringFormat.GenericTypographic).Width;
+			return ctx.Graphics.MeasureString(s, Style.Font, PointF.Empty, StringFormat.GenericTypographic).Width * 72f / ctx.Graphics.DpiX;
 		}
 
 		/// <summary>The text in lines no wider than <paramref name="width"/> (broken at spaces, a long word by characters).</summary>
@@ -443,6 +444,9 @@ namespace C1.TalreNex
 				shift = room;
 			Graphics g = dc.Graphics;
 			Brush brush = g == null ? null : new SolidBrush(Style.TextColor);
+			// Page.Draw scales the device's pixels to points: the font is sized in those world units (a font in points
+			// would be turned into pixels and then scaled again, a third too large).
+			Font font = g == null ? null : new Font(Style.Font.FontFamily, Style.Font.SizeInPoints, Style.Font.Style, GraphicsUnit.World);
 			// The default format (not GenericTypographic, whose lines libgdiplus draws below their box) without wrapping:
 			// the lines are already wrapped.
 			StringFormat format = new StringFormat();
@@ -476,7 +480,7 @@ namespace C1.TalreNex
 					if (dc.Text != null)
 						dc.Text.Add(line);
 					if (g != null)
-						g.DrawString(line, Style.Font, brush, new RectangleF(x + Padding, y + top - from, contentWidth, _lineHeight * 1.25f), format);
+						g.DrawString(line, font, brush, new RectangleF(x + Padding, y + top - from, contentWidth, _lineHeight * 1.25f), format);
 				}
 			}
 			finally
@@ -485,6 +489,8 @@ namespace C1.TalreNex
 					g.Restore(turned);
 				if (brush != null)
 					brush.Dispose();
+				if (font != null)
+					font.Dispose();
 				format.Dispose();
 			}
 		}
@@ -668,7 +674,10 @@ namespace C1.TalreNex
 			foreach (int r in _headerRows)
 				if (r < rows)
 					_headerHeight += _rowHeights[r];
-			return _rowY[rows];
+			// The bottom grid line is centred on the last row's bottom: the table takes in its lower half, so that what
+			// follows does not cover it.
+			LineDef gridLines = table.Style.GridLines;
+			return _rowY[rows] + (gridLines.IsEmpty() ? 0f : GetPenWidth(gridLines) / 2);
 		}
 
 		/// <summary>The cell's content takes the styles of its row, column and cell (in that order) as its own defaults.</summary>
@@ -695,7 +704,8 @@ namespace C1.TalreNex
 			foreach (int r in _headerRows)
 				firstBody = Math.Max(firstBody, r + 1);
 			// A table is not cut inside its header rows nor before its first body row.
-			for (int r = firstBody + 1; r < _rowY.Length; r++)
+			// Nor after its last row (the rest below it is the table's padding and grid line).
+			for (int r = firstBody + 1; r < _rowY.Length - 1; r++)
 				breaks.Add(offset + Padding + _rowY[r]);
 		}
 

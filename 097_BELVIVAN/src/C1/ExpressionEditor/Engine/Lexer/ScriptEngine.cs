@@ -164,6 +164,10 @@ namespace C1.ExpressionEditor.Engine.Lexer
             }
             catch
             {
+                // A value the evaluation cannot use (such as a text field times 2) is reported as
+                // an error, and the parse is not kept, as above.
+                AddError(0, 0, ErrorType.UnexpectedError);
+                _cache.RemoveExpression(Expression);
                 result = null;
                 return false;
             }
@@ -462,10 +466,19 @@ namespace C1.ExpressionEditor.Engine.Lexer
                 return null;
             }
 
-            // optimize
+            // optimize; a constant part that cannot be evaluated (such as "a" * 2) is an error of
+            // the expression, as its evaluation would be
             if (_optimize)
             {
-                expr = expr.Optimize();
+                try
+                {
+                    expr = expr.Optimize();
+                }
+                catch
+                {
+                    AddError(0, 0, ErrorType.UnexpectedError);
+                    return null;
+                }
             }
 
             // return optimized expression
