@@ -77,7 +77,10 @@ namespace C1.Win.Document
 
         public C1Image(Stream stream, C1ImageFormat format)
         {
+            // The whole stream is the image: the Direct2D back end hands over the stream its encoder has just written.
             MemoryStream ms = new MemoryStream();
+            if (stream.CanSeek)
+                stream.Position = 0;
             stream.CopyTo(ms);
             _data = ms.ToArray();
             _format = format;
