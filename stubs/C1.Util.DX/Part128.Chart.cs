@@ -441,10 +441,13 @@ namespace C1.Util.DX.Direct2D
             return LinearGradientBrush.Create(DrawingContext, properties, stops);
         }
 
-        /// <summary>A bitmap with a copy of the WIC bitmap's pixels.</summary>
+        /// <summary>A bitmap with a copy of the WIC bitmap's pixels, at the properties' resolution (a copy made by System.Drawing has none on Mono).</summary>
         public Bitmap CreateBitmapFromWicBitmap(WIC.BitmapSource source, BitmapProperties properties)
         {
-            return new Bitmap(new SD.Bitmap(source.Image));
+            var bmp = new SD.Bitmap(source.Image);
+            if (properties.DpiX > 0 && properties.DpiY > 0)
+                bmp.SetResolution(properties.DpiX, properties.DpiY);
+            return new Bitmap(bmp);
         }
 
         /// <summary>Draws the source rectangle of the bitmap into the destination rectangle.</summary>
