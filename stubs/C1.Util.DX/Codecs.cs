@@ -133,6 +133,12 @@ namespace C1.Util.DX.WIC
                 Frame.Image.Save(_stream, codec, eps);
             }
         }
+
+        /// <summary>Releases the committed frame's pixels, which the frame handed over on its Commit.</summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (Frame != null && Frame.Image != null) { Frame.Image.Dispose(); Frame.Image = null; }
+        }
     }
 
     public class BmpBitmapEncoder : BitmapEncoder { BmpBitmapEncoder(Stream s) : base(s, SDI.ImageFormat.Bmp) { } public static BmpBitmapEncoder Create(ImagingFactory f, Stream s) { return new BmpBitmapEncoder(s); } }
@@ -200,9 +206,10 @@ namespace C1.Util.DX.WIC
 
         public void Commit() { _encoder.Frame = this; }
 
+        /// <summary>A committed frame's pixels belong to the encoder (a caller may dispose the frame before committing the encoder).</summary>
         protected override void Dispose(bool disposing)
         {
-            if (Image != null) { Image.Dispose(); Image = null; }
+            if (Image != null && _encoder.Frame != this) { Image.Dispose(); Image = null; }
         }
     }
 }
