@@ -1,7 +1,7 @@
 // Stand-in for the maker's C1.Util.DX wrapper (not available): the members that the WPF chart's Direct2D
 // render engine (128, BELVIVAN.Chart: Direct2DRenderEngine, ResourceManager, SwapChainPanel) calls beyond
 // those of the other parts, done with System.Drawing (GDI+) like the rest of this stand-in. There is no
-// Direct3D device here: the "textures" and "surfaces" are GDI+ bitmaps shared by the objects that wrap
+// Direct3D hardware here: the "textures" and "surfaces" are GDI+ bitmaps shared by the objects that wrap
 // them, the Direct3D 9 device and the queries hold nothing, and a texture has no shared handle
 // (IntPtr.Zero), so a WPF D3DImage gets no back buffer.
 using System;
