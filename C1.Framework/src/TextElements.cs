@@ -93,7 +93,7 @@ namespace C1.Framework
         public TextBox TextBox { get; }
 
         /// <summary>Creates the hosted text box; derived elements host their own kind.</summary>
-        protected virtual TextBox CreateTextBoxControl() => new TextBox { BorderStyle = BorderStyle.None };
+        protected virtual TextBox CreateTextBoxControl() => new TextBox();
 
         public string Text
         {
