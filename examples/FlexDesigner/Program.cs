@@ -50,7 +50,7 @@ static class Program
                     Console.WriteLine("  Field {0} at ({1}, {2})", field.Name, field.Left, field.Top);
             }
 
-            FieldBase moved = designer.Report.Fields[fieldName];
+            FieldBase moved = designer.Report.Fields.FindByName(fieldName);
             if (moved == null)
             {
                 Console.Error.WriteLine("No field " + fieldName);
