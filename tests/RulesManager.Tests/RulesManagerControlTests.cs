@@ -169,5 +169,36 @@ namespace RulesManager.Tests
                 Assert.False(popup.Visible);
             }
         }
+
+        // A rules manager beside a grid on a shown form, with the editor open on a new rule.
+        static C1RulesManager NewRule(Form form, C1FlexGrid grid)
+        {
+            grid.DataSource = new[] { new { Price = 1.0 } };
+            var manager = Create(() => new C1RulesManager());
+            manager.Dock = DockStyle.Right;
+            form.Controls.Add(grid);
+            form.Controls.Add(manager);
+            form.Show();
+            manager.SetC1RulesManager(grid, manager);
+            Click(manager.XView, Find(manager.XView, e => NameOf(e) == "AddRule"));
+            return manager;
+        }
+
+        [Fact]
+        public void TheClosedConditionDropDownLeavesTheKeysToTheOperandBox()
+        {
+            // Mono: the drop-down closed on an item kept the keyboard capture, so the operand box took no keys.
+            using (var form = new Form { ClientSize = new Size(640, 400) })
+            {
+                var view = NewRule(form, Create(() => new C1FlexGrid())).XView;
+                var condition = (C1.Win.RulesManager.View.SplitButtonElement<ExpressionType>)Find(view, e => NameOf(e) == "Condition");
+                Click(view, condition);
+                var popup = (ToolStripDropDown)typeof(C1.Win.RulesManager.View.SplitButtonElement<ExpressionType>)
+                    .GetField("_form", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(condition);
+                var list = (XView)((ToolStripControlHost)popup.Items[0]).Control;
+                Click(list, Find(list, e => e is C1.Win.RulesManager.View.TextItemElement<ExpressionType> item && item.Value == ExpressionType.GreaterThan));
+                Assert.Null(typeof(Application).GetProperty("KeyboardCapture", BindingFlags.Static | BindingFlags.NonPublic)?.GetValue(null));
+            }
+        }
     }
 }

@@ -125,6 +125,10 @@ namespace C1.Win.RulesManager.View
         void IPopupForm.Close()
         {
             Close();
+            // Mono: a drop-down closed by Close keeps the keyboard capture it took when shown, so
+            // keys typed in the owner's boxes went to the hidden drop-down; Escape dismisses it.
+            if (C1.Util.Win.Win32.IsMono)
+                ProcessDialogKey(Keys.Escape);
         }
     }
 }
