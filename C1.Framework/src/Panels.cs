@@ -35,11 +35,15 @@ namespace C1.Framework
         {
             int spacing = Style == null ? 0 : (_row ? RenderStyle.ChildSpacing.Width : RenderStyle.ChildSpacing.Height);
             int along = 0, across = 0, count = 0;
+            Rectangle c = ContentBounds;
             foreach (Element e in Children)
             {
                 if (!e.Visible) continue;
                 e.Layout(g);
-                along += (_row ? e.Width : e.Height) + (count++ > 0 ? spacing : 0);
+                along += count++ > 0 ? spacing : 0;
+                // Placed here too, side by side: a panel that replaces AlignChildren (099's button bar) only moves them.
+                e.SetLocation(_row ? c.X + along : c.X, _row ? c.Y : c.Y + along);
+                along += _row ? e.Width : e.Height;
                 across = Math.Max(across, _row ? e.Height : e.Width);
             }
             FitContent(_row ? new Size(along, across) : new Size(across, along));

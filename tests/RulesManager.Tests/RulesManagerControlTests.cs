@@ -200,5 +200,17 @@ namespace RulesManager.Tests
                 Assert.Null(typeof(Application).GetProperty("KeyboardCapture", BindingFlags.Static | BindingFlags.NonPublic)?.GetValue(null));
             }
         }
+
+        [Fact]
+        public void ApplyAndCancelStandSideBySide()
+        {
+            // Both stood at the same place, so Cancel could not be clicked.
+            using (var form = new Form { ClientSize = new Size(640, 400) })
+            {
+                var view = NewRule(form, Create(() => new C1FlexGrid())).XView;
+                Element cancel = Find(view, e => NameOf(e) == "Cancel"), apply = Find(view, e => NameOf(e) == "Accept");
+                Assert.True(cancel.X + cancel.Width <= apply.X);
+            }
+        }
     }
 }
