@@ -212,5 +212,20 @@ namespace RulesManager.Tests
                 Assert.True(cancel.X + cancel.Width <= apply.X);
             }
         }
+
+        [Fact]
+        public void AStyleChangedInTheEditorRepaintsTheGrid()
+        {
+            // The toolbar changes the rule's style in place; the rule told nobody, so the grid was not redrawn.
+            using (var form = new Form { ClientSize = new Size(640, 400) })
+            {
+                var grid = Create(() => new C1FlexGrid());
+                var view = NewRule(form, grid).XView;
+                int invalidated = 0;
+                grid.Invalidated += (s, e) => invalidated++;
+                Click(view, Find(view, e => NameOf(e) == "Bold"));
+                Assert.NotEqual(0, invalidated);
+            }
+        }
     }
 }
