@@ -222,11 +222,12 @@ namespace C1.Util.Win
         /// <summary>Types the character into the focused window.</summary>
         public static void SendKeyAsInput(char key) => SendKeys.SendWait(key.ToString());
 
+        /// <summary>Posts a character message; on Mono it is sent to the control's WndProc once queued events are handled.</summary>
         public static bool PostMessageW(Control c, int msg, char key)
         {
             if (!IsMono)
                 return NativePostMessageW(c.Handle, msg, (IntPtr)key, IntPtr.Zero);
-            c.BeginInvoke(new Action(() => SendKeys.Send(key.ToString())));
+            c.BeginInvoke(new Action(() => SendMessage(c.Handle, msg, (IntPtr)key, IntPtr.Zero)));
             return true;
         }
 

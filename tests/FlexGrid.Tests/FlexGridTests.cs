@@ -16,6 +16,8 @@ public class FlexGridTests
             OnMouseDown(e);
             OnMouseUp(e);
         }
+
+        public void Type(char key) => OnKeyPress(new KeyPressEventArgs(key));
     }
 
     static DataTable Products()
@@ -99,6 +101,23 @@ public class FlexGridTests
             Assert.True(grid.Editor != null);
             grid.FinishEditing(true);
             Assert.Equal(21.5m, table.Rows[1]["Price"]);
+        }
+    }
+
+    [Fact]
+    public void KeyThatStartsAnEditLandsInTheEditor()
+    {
+        using (var form = new Form { ClientSize = new Size(300, 200) })
+        {
+            var grid = Grid(Products(), form);
+            grid.Focus();
+            grid.Select(grid.Rows.Fixed, grid.Cols["Name"].Index);
+            foreach (char key in "Zebra")
+            {
+                grid.Type(key);
+                Application.DoEvents();
+            }
+            Assert.Equal("Zebra", grid.Editor.Text);
         }
     }
 }
