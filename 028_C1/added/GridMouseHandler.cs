@@ -33,7 +33,7 @@ namespace C1.Win.FlexGrid
 		internal Component C1SuperErrorProvider { get; set; }
 
 		/// <summary>
-		/// The grid area at the point: a resize edge of a fixed cell, a header, or a cell.
+		/// The grid area at the point: a resize edge of a fixed cell, a header, a node's outline button, or a cell.
 		/// </summary>
 		internal HitTestInfo HitTest(int x, int y, HitTestStage stage)
 		{
@@ -71,6 +71,8 @@ namespace C1.Win.FlexGrid
 				return new HitTestInfo(x, y, row, col, HitTestTypeEnum.RowHeader);
 			if (fixedRow)
 				return new HitTestInfo(x, y, row, col, HitTestTypeEnum.None);
+			if (stage != HitTestStage.Position && _grid.Tree.GetButtonRect(row, col).Contains(x, y))
+				return new HitTestInfo(x, y, row, col, HitTestTypeEnum.OutlineTree);
 			return new HitTestInfo(x, y, row, col, HitTestTypeEnum.Cell);
 		}
 
@@ -104,6 +106,11 @@ namespace C1.Win.FlexGrid
 					break;
 				case HitTestTypeEnum.ColumnHeader:
 					_state = MouseStateEnum.None;
+					break;
+				case HitTestTypeEnum.OutlineTree:
+					// the outline button collapses or expands its node
+					Node node = _grid.Rows[_downHit.Row].Node;
+					node.Expanded = !node.Expanded;
 					break;
 			}
 		}
@@ -153,7 +160,8 @@ namespace C1.Win.FlexGrid
 		internal void HandleDblClick(MouseEventArgs e)
 		{
 			HitTestInfo hit = HitTest(e.X, e.Y, HitTestStage.Full);
-			if (hit.Type == HitTestTypeEnum.Cell && _grid.AllowEditing)
+			// node (group) rows are not edited, as EnsureEditorActive leaves them
+			if (hit.Type == HitTestTypeEnum.Cell && _grid.AllowEditing && !_grid.Rows[hit.Row].IsNode)
 				_grid.StartEditing(hit.Row, hit.Column);
 		}
 

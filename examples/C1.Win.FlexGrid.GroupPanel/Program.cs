@@ -28,6 +28,8 @@ static class Program
         var form = new Form { Text = "C1FlexGridGroupPanel", ClientSize = new Size(420, 300) };
         var grid = Create(() => new C1FlexGrid());
         grid.Dock = DockStyle.Fill;
+        // Group captions run on over the row's other cells (by default each stays in its own cell).
+        grid.AllowMerging = AllowMergingEnum.Nodes;
         var panel = Create(() => new C1FlexGridGroupPanel());
         panel.Dock = DockStyle.Top;
         form.Controls.Add(grid);

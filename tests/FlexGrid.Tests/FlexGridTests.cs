@@ -1,6 +1,9 @@
+using System;
+using System.Collections.Generic;
 using System.Data;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using C1.Win.FlexGrid;
 using Xunit;
@@ -15,6 +18,19 @@ public class FlexGridTests
             var e = new MouseEventArgs(MouseButtons.Left, 1, p.X, p.Y, 0);
             OnMouseDown(e);
             OnMouseUp(e);
+        }
+
+        // A second press at the point, then the double-click (read at the mouse position), with the
+        // left button held in the state Mono keeps from the X server's events.
+        public void DoubleClick(Point p)
+        {
+            Click(p);
+            Cursor.Position = PointToScreen(p);
+            var held = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("MouseState", BindingFlags.Static | BindingFlags.NonPublic);
+            held.SetValue(null, MouseButtons.Left);
+            OnMouseDown(new MouseEventArgs(MouseButtons.Left, 2, p.X, p.Y, 0));
+            OnDoubleClick(EventArgs.Empty);
+            held.SetValue(null, MouseButtons.None);
         }
 
         public void Type(char key) => OnKeyPress(new KeyPressEventArgs(key));
@@ -118,6 +134,37 @@ public class FlexGridTests
                 Application.DoEvents();
             }
             Assert.Equal("Zebra", grid.Editor.Text);
+        }
+    }
+
+    [Fact]
+    public void GroupRowsCollapseAtTheirButtonAndAreNotEditedOnDoubleClick()
+    {
+        using (var form = new Form { ClientSize = new Size(300, 200) })
+        {
+            var table = Products();
+            table.Columns.Add("Category", typeof(string));
+            foreach (DataRow r in table.Rows)
+                r["Category"] = "Beverages";
+            var grid = Grid(table, form);
+            grid.GroupDescriptions = new List<GroupDescription> { new GroupDescription("Category") };
+            int group = grid.Rows.Fixed;
+            Assert.True(grid.Rows[group].IsNode);
+
+            // A click on the outline button collapses the group, a second one expands it.
+            Rectangle button = grid.Tree.GetSymbolRect(grid.GetCellRect(group, grid.Tree.Column, false), 0, false);
+            var center = new Point(button.X + button.Width / 2, button.Y + button.Height / 2);
+            Assert.Equal(HitTestTypeEnum.OutlineTree, grid.HitTest(center).Type);
+            grid.Click(center);
+            Assert.True(grid.Rows[group].Node.Collapsed);
+            Assert.False(grid.Rows[group + 1].IsVisible);
+            grid.Click(center);
+            Assert.False(grid.Rows[group].Node.Collapsed);
+
+            // A double-click on the group's caption opens no editor.
+            Rectangle caption = grid.GetCellRect(group, grid.Cols["Price"].Index, false);
+            grid.DoubleClick(new Point(caption.X + caption.Width / 2, caption.Y + caption.Height / 2));
+            Assert.Null(grid.Editor);
         }
     }
 }
