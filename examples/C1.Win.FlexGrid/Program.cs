@@ -56,8 +56,10 @@ static class Program
 
             if (args.Length > 0)
             {
-                Application.DoEvents();
-                // Taken from the screen: the scroll bar is drawn in the grid's frame, outside what DrawToBitmap paints.
+                // Taken from the screen: the scroll bar is drawn in the grid's frame, outside what DrawToBitmap paints,
+                // when the frame is reported exposed, which may come after the first DoEvents: events are handled a moment.
+                for (var start = DateTime.Now; DateTime.Now - start < TimeSpan.FromMilliseconds(300); System.Threading.Thread.Sleep(10))
+                    Application.DoEvents();
                 using (var bmp = new Bitmap(form.ClientSize.Width, form.ClientSize.Height))
                 {
                     using (var g = Graphics.FromImage(bmp))
