@@ -35,22 +35,20 @@ namespace C1.Win.TreeView
         public static int Scale(int n) => (int)(ScaleFactor * n + (n > 0 ? 0.4995f : -0.4995f));
     }
 
-    /// <summary>The check box of a node; its image follows the check state and the mouse state.</summary>
-    internal class CheckBoxElement : Element
+    /// <summary>A check box; its image follows the check state and the mouse state. The tree's controller takes
+    /// every CheckBoxElement for a node's box, so the column header's box derives from this base only.</summary>
+    internal abstract class CheckElement : Element
     {
         private CheckState _checkState;
 
-        public CheckBoxElement(C1TreeNode owner)
+        protected CheckElement()
         {
-            Owner = owner;
             HitTestable = true;
             Style = new Style();
             Style.Padding = new Thickness(1);
             CheckboxImageElement = new ImageElement();
             Children.Add(CheckboxImageElement);
         }
-
-        public C1TreeNode Owner { get; }
 
         public ImageElement CheckboxImageElement { get; }
 
@@ -81,7 +79,7 @@ namespace C1.Win.TreeView
             return (CheckBoxState)(group + mouse);
         }
 
-        public virtual Image GetCheckboxImage(CheckBoxState state) => Owner?.TreeModel?.GetCurrentImageCheckBox(state);
+        public abstract Image GetCheckboxImage(CheckBoxState state);
 
         public override void Render(Graphics g, Rectangle r)
         {
@@ -105,12 +103,22 @@ namespace C1.Win.TreeView
         }
     }
 
+    /// <summary>The check box of a node.</summary>
+    internal class CheckBoxElement : CheckElement
+    {
+        public CheckBoxElement(C1TreeNode owner) => Owner = owner;
+
+        public C1TreeNode Owner { get; }
+
+        public override Image GetCheckboxImage(CheckBoxState state) => Owner?.TreeModel?.GetCurrentImageCheckBox(state);
+    }
+
     /// <summary>The check box in a column header; it shows and sets the model's header check box.</summary>
-    internal class ColumnCheckBoxElement : CheckBoxElement
+    internal class ColumnCheckBoxElement : CheckElement
     {
         private readonly TreeModel _model;
 
-        public ColumnCheckBoxElement(TreeModel model) : base(null)
+        public ColumnCheckBoxElement(TreeModel model)
         {
             _model = model;
             CheckState = model.HeaderCheckBox.CheckState;

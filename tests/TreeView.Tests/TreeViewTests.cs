@@ -117,6 +117,28 @@ public class TreeViewTests
     }
 
     [Fact]
+    public void TheCheckListsHeaderBoxClearsAndSelectsEveryItem()
+    {
+        // The controller took the header's box for a node's box and looked for its node: a click ended the program.
+        using (var form = new Form { ClientSize = new Size(240, 120) })
+        {
+            var list = Controls.Create(() => new C1CheckList { Dock = DockStyle.Fill, ShowSelectAll = true });
+            list.Items.Add(new C1CheckListItem("A"));
+            list.Items.Add(new C1CheckListItem("B"));
+            form.Controls.Add(list);
+            form.Show();
+            Application.DoEvents();
+            var e = new MouseEventArgs(MouseButtons.Left, 1, 8, 8, 0);
+            foreach (var selected in new[] { 2, 0 })
+            {
+                foreach (var name in new[] { "OnMouseDown", "OnMouseUp" })
+                    typeof(Control).GetMethod(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Invoke(list.Controls[0], new object[] { e });
+                Assert.Equal(selected, list.SelectedItems.Count);
+            }
+        }
+    }
+
+    [Fact]
     public void BindsSelfReferencingTable()
     {
         var table = new DataTable("Items");
