@@ -86,6 +86,8 @@ namespace C1.Framework
             TextBox = CreateTextBoxControl();
             // The element draws the frame: the box of a derived element has none either (a bordered box is taller than its element).
             TextBox.BorderStyle = BorderStyle.None;
+            // The box's own handlers find their element here (the data filter's boxes pass it their keys and focus).
+            TextBox.Tag = this;
             TextBox.TextChanged += (s, e) => OnTextChanged(e);
             TextBox.KeyPress += (s, e) => OnKeyPress(e);
         }

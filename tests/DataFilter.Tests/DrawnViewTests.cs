@@ -43,8 +43,8 @@ public class DrawnViewTests
         Application.DoEvents();
     }
 
-    [Fact]
-    public void TickingAChecklistItemAndDraggingTheRangeThumbFilterTheRows()
+    // A data filter over four products, shown on the form.
+    static C1DataFilter Shown(Form form)
     {
         var table = new DataTable();
         table.Columns.Add("Name", typeof(string));
@@ -54,19 +54,28 @@ public class DrawnViewTests
         table.Rows.Add("Nut", "Blue", 1.0);
         table.Rows.Add("Gear", "Red", 40.0);
         table.Rows.Add("Wheel", "Red", 100.0);
+        C1DataFilter filter;
+        try { filter = new C1DataFilter(); }
+        catch (LicenseException) { filter = new C1DataFilter(); } // the first control reports the missing licence
+        filter.Dock = DockStyle.Fill;
+        filter.DataSource = table;
+        form.Controls.Add(filter);
+        form.Show();
+        Application.DoEvents();
+        return filter;
+    }
+
+    static string Names(C1DataFilter filter) => string.Join(",", filter.View.Select(r => r.GetType().GetProperty("Name").GetValue(r)));
+
+    [Fact]
+    public void TickingAChecklistItemAndDraggingTheRangeThumbFilterTheRows()
+    {
         using (var form = new Form { ClientSize = new Size(300, 700) })
         {
-            C1DataFilter filter;
-            try { filter = new C1DataFilter(); }
-            catch (LicenseException) { filter = new C1DataFilter(); } // the first control reports the missing licence
-            filter.Dock = DockStyle.Fill;
-            filter.DataSource = table;
-            form.Controls.Add(filter);
-            form.Show();
-            Application.DoEvents();
+            var filter = Shown(form);
             var view = filter.Controls.OfType<XView>().Single();
             view.Element.Layout();
-            string Names() => string.Join(",", filter.View.Select(r => r.GetType().GetProperty("Name").GetValue(r)));
+            string Names() => DrawnViewTests.Names(filter);
             Assert.Equal("Bolt,Nut,Gear,Wheel", Names());
 
             // The Color checklist's Red item.
@@ -90,6 +99,21 @@ public class DrawnViewTests
             var price = filter.Filters.OfType<RangeFilter>().Single();
             Assert.InRange(price.LowerValue, 45, 55);
             Assert.Equal("Wheel", Names());
+        }
+    }
+
+    [Fact]
+    public void AValueTypedIntoTheRangesFromBoxFiltersTheRows()
+    {
+        // The range's boxes did not pass their keys on to their element: Enter left the rows as they were.
+        using (var form = new Form { ClientSize = new Size(300, 700) })
+        {
+            var filter = Shown(form);
+            var from = Walk(filter.Controls.OfType<XView>().Single().Element).OfType<TextBoxElement>().First(e => e.GetType().Name == "NumericEditor");
+            from.Text = "30";
+            typeof(Control).GetMethod("OnKeyDown", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(from.TextBox, new object[] { new KeyEventArgs(Keys.Enter) });
+            Pump();
+            Assert.Equal("Gear,Wheel", Names(filter));
         }
     }
 }
