@@ -35,9 +35,13 @@ namespace C1.Framework
         {
             int spacing = Style == null ? 0 : (_row ? RenderStyle.ChildSpacing.Width : RenderStyle.ChildSpacing.Height);
             int along = 0, across = 0, count = 0;
+            bool stretch = !_row && Style != null && RenderStyle.HasHorizontalAlignment && RenderStyle.HorizontalAlignment == Alignment.Stretch;
             foreach (Element e in Children)
             {
                 if (!e.Visible) continue;
+                // A child the column stretches is laid out at the width it gets (a flowing check list takes its columns from it).
+                if (stretch && e.AutoWidth)
+                    e.SetWidth(ContentBounds.Width);
                 e.Layout(g);
                 along += (_row ? e.Width : e.Height) + (count++ > 0 ? spacing : 0);
                 across = Math.Max(across, _row ? e.Height : e.Width);

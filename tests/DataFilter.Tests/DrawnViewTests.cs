@@ -116,4 +116,20 @@ public class DrawnViewTests
             Assert.Equal("Gear,Wheel", Names(filter));
         }
     }
+
+    [Fact]
+    public void TheNameChecklistKeepsItsItemsInPlaceWhenOneIsTicked()
+    {
+        // It was laid out before its panel had a width (one column) and flowed into three at the first tick.
+        using (var form = new Form { ClientSize = new Size(300, 700) })
+        {
+            var view = Shown(form).Controls.OfType<XView>().Single();
+            var items = Walk(view.Element).First(e => e.GetType().Name == "CheckListElement").Children.Cast<Element>().ToList();
+            var before = items.Select(e => Middle(view, e)).ToList();
+            Mouse(view, "OnMouseDown", before[0], MouseButtons.Left);
+            Mouse(view, "OnMouseUp", before[0], MouseButtons.Left);
+            Pump();
+            Assert.Equal(before, items.Select(e => Middle(view, e)));
+        }
+    }
 }
