@@ -36,9 +36,13 @@ namespace C1.Framework
             int spacing = Style == null ? 0 : (_row ? RenderStyle.ChildSpacing.Width : RenderStyle.ChildSpacing.Height);
             int along = 0, across = 0, count = 0;
             Rectangle c = ContentBounds;
+            bool stretch = !_row && Style != null && RenderStyle.HasHorizontalAlignment && RenderStyle.HorizontalAlignment == Alignment.Stretch;
             foreach (Element e in Children)
             {
                 if (!e.Visible) continue;
+                // A child the column stretches is laid out at the width it gets (a flowing check list takes its columns from it).
+                if (stretch && e.AutoWidth)
+                    e.SetWidth(c.Width);
                 e.Layout(g);
                 along += count++ > 0 ? spacing : 0;
                 // Placed here too, side by side: a panel that replaces AlignChildren (099's button bar) only moves them.
