@@ -2345,9 +2345,16 @@ namespace C1.Win.GanttView
                 IncWorkingMinutes(ref finish, ref durationMinutes, calendar, schedule);
                 n++;
             }
-            // A zero count here means the last increment used up the extra minute too, so one
-            // minute is subtracted to undo it; otherwise finish already sits on the last consumed
-            // minute.
+            // A count of 1 means the duration used up a day's working time exactly and the walk
+            // rolled on to the next midnight: one working minute back, and its end, is the close
+            // of that day's working time (a 2-day task from Wednesday finishes Thursday 17:00,
+            // not Friday 0:00). A zero count means the last increment used up the extra minute
+            // too, so one minute is subtracted to undo it.
+            if (durationMinutes == 1)
+            {
+                DecWorkingMinutes(ref finish, ref durationMinutes, calendar, schedule);
+                return finish.AddMinutes(1);
+            }
             return (durationMinutes != 0) ? finish : finish.AddMinutes(-1);
         }
 

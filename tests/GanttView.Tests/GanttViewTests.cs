@@ -112,22 +112,41 @@ public class GanttViewTests
         try
         {
             // Finish-to-start: a successor starts at the first working hour (8:00) after its
-            // predecessor's finish (the end of a working day).
+            // predecessor's finish (17:00, the end of a working day).
             Assert.Equal(p.Start, p.Design.Start);
-            Assert.Equal(p.Design.Finish.Value.AddHours(8), p.Build.Start);
+            Assert.Equal(p.Design.Finish.Value.AddHours(15), p.Build.Start);
             DateTime testStart = p.Test.Start.Value;
 
             p.Design.ConstraintType = ConstraintType.StartNoEarlierThan;
             p.Design.ConstraintDate = p.Start.AddDays(2);
 
             Assert.Equal(p.Start.AddDays(2), p.Design.Start);
-            Assert.Equal(p.Design.Finish.Value.AddHours(8), p.Build.Start);
-            Assert.Equal(p.Build.Finish.Value.AddHours(8), p.Test.Start);
+            Assert.Equal(p.Design.Finish.Value.AddHours(15), p.Build.Start);
+            Assert.Equal(p.Build.Finish.Value.AddHours(15), p.Test.Start);
             // Two working days later, over the weekend: Monday 9th becomes Wednesday 11th.
             Assert.Equal(testStart.AddDays(2), p.Test.Start);
             Assert.Equal(p.Build.Finish, p.Phase.Finish);
         }
         finally { p.Form.Dispose(); }
+    }
+
+    // A task finishes on its last working day, where its bar ends: a 2-day task from Wednesday
+    // finishes Thursday 17:00 (it was Friday 0:00, which the Finish column showed as Friday).
+    [Fact]
+    public void TwoDayTaskFromWednesdayFinishesThursday()
+    {
+        using (var gantt = CreateView())
+        {
+            ((ISupportInitialize)gantt).BeginInit();
+            SetInterval(gantt.DefaultWorkingTimes.Interval_1, 8, 12);
+            SetInterval(gantt.DefaultWorkingTimes.Interval_2, 13, 17);
+            var wednesday = new DateTime(2026, 3, 4);
+            gantt.Project.StartDate = wednesday;
+            var task = new Task { Name = "Design", Mode = TaskMode.Automatic, Duration = 2 };
+            gantt.Tasks.Add(task);
+            ((ISupportInitialize)gantt).EndInit();
+            Assert.Equal(wednesday.AddDays(1).AddHours(17), task.Finish);
+        }
     }
 
     [Fact]
