@@ -101,8 +101,15 @@ namespace C1.Util.Win
         /// <summary>Sets a window value given as an int (a style); see SetWindowLong(IntPtr, int, IntPtr).</summary>
         public static int SetWindowLong(IntPtr hWnd, int index, int value) => SetWindowLong(hWnd, index, (IntPtr)value).ToInt32();
 
-        /// <summary>A message with a rectangle (EM_SETRECT); Mono's text boxes keep their own layout.</summary>
-        public static IntPtr SendMessageRect(IntPtr hWnd, int msg, IntPtr wParam, ref RECT lParam) => SendMessage(hWnd, msg, wParam, ref lParam);
+        /// <summary>A message with a rectangle (EM_SETRECT); Mono's text boxes keep their own layout, and the box is
+        /// redrawn whole, as EM_SETRECT redraws it (Mono redraws a changed line of a right-aligned multiline box only
+        /// from the change on, which left the start of the old text standing).</summary>
+        public static IntPtr SendMessageRect(IntPtr hWnd, int msg, IntPtr wParam, ref RECT lParam)
+        {
+            if (IsMono && msg == EM_SETRECT)
+                Control.FromHandle(hWnd)?.Invalidate();
+            return SendMessage(hWnd, msg, wParam, ref lParam);
+        }
 
         [DllImport("user32.dll", EntryPoint = "SetWindowText", CharSet = CharSet.Auto)]
         private static extern bool NativeSetWindowText(IntPtr hWnd, string text);

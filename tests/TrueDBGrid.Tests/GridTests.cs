@@ -113,6 +113,25 @@ public class GridTests : IDisposable
         Assert.Equal(15m, _orders.Rows[1]["Amount"]);
     }
 
+    // The editor of a right-aligned cell is redrawn whole when its text changes: Mono redraws a changed line
+    // of a multiline box only from the change on, so after "78y" and Backspace the "7" of "78y" stood
+    // before "78" ("778" on screen).
+    [Fact]
+    public void RightAlignedEditorIsRedrawnWholeAfterBackspace()
+    {
+        _grid.Col = 2;
+        _grid.EditActive = true;
+        var editor = (C1.Win.TrueDBGrid.Util.BaseControls.MaskedTextBox)_grid.Editor;
+        editor.Text = "78y";
+        editor.SelectionStart = 3;
+        var redrawn = new System.Collections.Generic.List<Rectangle>();
+        editor.Invalidated += (s, e) => redrawn.Add(e.InvalidRect);
+        editor.SendMessage(0x0102, '\b'); // WM_CHAR, as Backspace types it
+        Assert.Equal(HorizontalAlignment.Right, editor.TextAlign);
+        Assert.Equal("78", editor.Text);
+        Assert.Contains(editor.ClientRectangle, redrawn);
+    }
+
     [Fact]
     public void FilterBarClickEditsTheFilter()
     {
