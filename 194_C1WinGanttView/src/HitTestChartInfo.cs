@@ -180,9 +180,9 @@ namespace C1.Win.GanttView
 		TaskMove,
 		SubtaskMove,
 		SubtaskFinish,
-		// The empty chart area and a drag that creates a task, which the chart view tests for.
-		EmptyArea,
+		// A drag that creates a task, and the empty chart area (no bar part hit, as None), which the chart view tests for.
 		TaskCreate,
+		EmptyArea = None,
 	}
 	#endregion
 }

@@ -27,4 +27,18 @@ public class SplitTaskTooltipTests
         }
         finally { p.Form.Dispose(); }
     }
+    // The mouse over the chart where no bar is (below the last task) is the empty area, which shows no
+    // task's tooltip (it read the tooltip of the missing task and ended the program).
+    [Fact]
+    public void MouseOverTheChartsEmptyAreaShowsNoTaskTooltip()
+    {
+        var p = GanttViewTests.CreateProject();
+        try
+        {
+            var chart = (Control)typeof(C1.Win.GanttView.RenvaLin).GetField("_chart", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(p.View);
+            var onMouseMove = typeof(Control).GetMethod("OnMouseMove", BindingFlags.Instance | BindingFlags.NonPublic);
+            onMouseMove.Invoke(chart, new object[] { new MouseEventArgs(MouseButtons.None, 0, chart.Width - 5, chart.Height - 5, 0) });
+        }
+        finally { p.Form.Dispose(); }
+    }
 }
