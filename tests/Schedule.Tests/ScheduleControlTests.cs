@@ -127,4 +127,30 @@ public class ScheduleControlTests
             Assert.False(dialog.Visible);
         }
     }
+
+    static Form OpenAppointmentForm(C1Schedule schedule)
+    {
+        schedule.ViewType = ScheduleViewEnum.DayView;
+        schedule.GoToDate(Monday.AddDays(2));
+        schedule.CreateAppointment();
+        return Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "AppointmentForm");
+    }
+
+    [Fact]
+    public void AppointmentFormLaysOutItsFields()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.Show();
+            var dialog = OpenAppointmentForm(schedule);
+            Application.DoEvents();
+            // Its layout resources place the fields apart inside the form (they all sat at one point before).
+            var fields = new[] { "txtSubject", "tpStart", "tpEnd", "cmbReminder", "txtBody" }
+                .Select(n => dialog.Controls.Find(n, true).Single()).Select(c => dialog.RectangleToClient(c.RectangleToScreen(c.ClientRectangle))).ToList();
+            Assert.Equal(fields.Count, fields.Select(r => r.Location).Distinct().Count());
+            Assert.All(fields, r => Assert.True(dialog.ClientRectangle.Contains(r)));
+            dialog.Close();
+        }
+    }
 }

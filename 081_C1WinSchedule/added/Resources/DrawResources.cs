@@ -42,6 +42,7 @@ static class Gen
             w.AddResource("recc", Draw(g => { var p = new Pen(Color.SeaGreen, 2); g.DrawArc(p, 2, 2, 12, 12, 30, 300); g.FillPolygon(Brushes.SeaGreen, new[] { new Point(12, 1), new Point(15, 6), new Point(10, 6) }); }));
             w.AddResource("resources", ToIcon(Draw(g => { g.FillRectangle(Brushes.SlateGray, 2, 5, 12, 9); g.FillRectangle(Brushes.LightSteelBlue, 4, 2, 8, 4); })));
             w.AddResource("save", Draw(g => { g.FillRectangle(Brushes.RoyalBlue, 1, 1, 14, 14); g.FillRectangle(Brushes.White, 4, 1, 8, 5); g.FillRectangle(Brushes.LightGray, 4, 9, 8, 6); }));
+            w.AddResource("sound1", Draw(g => { g.FillPolygon(Brushes.DimGray, new[] { new Point(2, 6), new Point(5, 6), new Point(9, 2), new Point(9, 14), new Point(5, 10), new Point(2, 10) }); g.DrawArc(Dark, 8, 4, 6, 8, -60, 120); g.DrawArc(Dark, 7, 1, 9, 14, -60, 120); }));
         }
     }
 }
