@@ -199,9 +199,11 @@ namespace C1.Framework
                 return;
             SetHot(hit);
             _pressed = hit;
+            // The press comes before the double-click, as on a control: what the double-click opens keeps the focus
+            // the press gives the view.
+            hit.OnMouseDown(e);
             if (e.Clicks > 1)
                 hit.OnDoubleClick(EventArgs.Empty);
-            hit.OnMouseDown(e);
         }
 
         protected override void OnMouseUp(MouseEventArgs e)

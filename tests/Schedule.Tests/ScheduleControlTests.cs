@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using C1.Framework;
 using C1.Schedule;
 using C1.Win.Schedule;
 using Xunit;
@@ -150,6 +152,30 @@ public class ScheduleControlTests
                 .Select(n => dialog.Controls.Find(n, true).Single()).Select(c => dialog.RectangleToClient(c.RectangleToScreen(c.ClientRectangle))).ToList();
             Assert.Equal(fields.Count, fields.Select(r => r.Location).Distinct().Count());
             Assert.All(fields, r => Assert.True(dialog.ClientRectangle.Contains(r)));
+            dialog.Close();
+        }
+    }
+
+    [Fact]
+    public void DoubleClickedTimeSlotOpensTheAppointmentFormWithTheFocus()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.Show();
+            schedule.ViewType = ScheduleViewEnum.DayView;
+            schedule.GoToDate(Monday.AddDays(8));   // a day with no appointment
+            Application.DoEvents();
+            var view = schedule.Controls.OfType<XView>().Single(c => c.GetType().Name == "ScheduleView");
+            // A press and a double-click press in the middle of the day's time slots, as the mouse gives them.
+            foreach (var clicks in new[] { 1, 2 })
+                foreach (var name in new[] { "OnMouseDown", "OnMouseUp" })
+                    typeof(XViewLight).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, clicks, view.Width / 2, view.Height / 2, 0) });
+            Application.DoEvents();
+            var dialog = Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "AppointmentForm");
+            // The view's press no longer takes the focus back from the form the double-click opened.
+            Assert.True(dialog.ContainsFocus);
             dialog.Close();
         }
     }
