@@ -179,4 +179,26 @@ public class ScheduleControlTests
             dialog.Close();
         }
     }
+
+    [Fact]
+    public void EscapeClosesTheAppointmentFormButNotFromADropDownList()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.Show();
+            var dialog = OpenAppointmentForm(schedule);
+            Action<string> escape = name =>
+            {
+                dialog.Controls.Find(name, true).Single().Focus();
+                typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { new KeyPressEventArgs('\x1b') });
+                Application.DoEvents();
+            };
+            // No form is active without a window manager: the one holding the focus tells the focused field.
+            escape("cmbLabel");
+            Assert.True(dialog.Visible);
+            escape("txtSubject");
+            Assert.False(dialog.Visible);
+        }
+    }
 }

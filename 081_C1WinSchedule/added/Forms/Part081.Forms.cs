@@ -229,6 +229,11 @@ namespace C1.Win.Schedule.Forms
         internal static Control GetFocusedControl()
         {
             Control control = Form.ActiveForm;
+            // With no window manager (xvfb-run) Mono activates no form: the open form holding the focus stands for it.
+            if (control == null)
+                foreach (Form form in Application.OpenForms)
+                    if (form.ContainsFocus)
+                        control = form;
             while (control is ContainerControl container && container.ActiveControl != null)
                 control = container.ActiveControl;
             return control;
