@@ -201,4 +201,40 @@ public class ScheduleControlTests
             Assert.False(dialog.Visible);
         }
     }
+
+    [Fact]
+    public void CancelledAppointmentFormReportsNoAppointmentChanged()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.Show();
+            var changed = new List<Appointment>();
+            schedule.DataStorage.AppointmentStorage.Appointments.AppointmentChanged += (s, e) => changed.Add(e.Appointment);
+            // The new appointment is not in the storage until saved: the view showed it, and kept it after a cancel.
+            OpenAppointmentForm(schedule).Close();
+            Application.DoEvents();
+            Assert.Empty(changed);
+        }
+    }
+
+    [Fact]
+    public void RecurringAppointmentSavedInTheFormGoesToItsStorage()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.Show();
+            var dialog = OpenAppointmentForm(schedule);
+            var items = dialog.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).ToList();
+            // The recurrence editor opens modally; its OK is pressed once it shows.
+            dialog.BeginInvoke((MethodInvoker)(() => ((Button)Application.OpenForms.OfType<C1.Win.Schedule.Forms.RecurrenceForm>().Single().Controls.Find("btnOk", true).Single()).PerformClick()));
+            items.Single(i => i.Name == "btnRecurrence").PerformClick();
+            dialog.Controls.Find("txtSubject", true).Single().Text = "Weekly sync";
+            items.Single(i => i.Name == "btnSave").PerformClick();
+
+            var series = Assert.Single(schedule.DataStorage.AppointmentStorage.Appointments, a => a.Subject == "Weekly sync");
+            Assert.Equal(RecurrenceStateEnum.Master, series.RecurrenceState);
+        }
+    }
 }

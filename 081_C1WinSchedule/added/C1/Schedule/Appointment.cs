@@ -150,6 +150,10 @@ namespace C1.Schedule
             _saved = null;
             if (_dirty)
                 SetDirty();
+            // A new series made in the appointment form joins its collection when its edit ends (the form's Save adds
+            // only single appointments).
+            if (_pattern != null && _parentCollection != null && !_parentCollection.Contains(this))
+                _parentCollection.Add(this);
         }
 
         public void CancelEdit()
@@ -177,7 +181,9 @@ namespace C1.Schedule
                 return;
             }
             OnChangedDetails();
-            if (_parentCollection != null)
+            // A new appointment that only knows its collection (an open appointment form's, added on Save) is not
+            // reported: the view would show it, and keep it when the form is cancelled. Occurrences are reported.
+            if (_parentCollection != null && (_parentRecurrence != null || _parentCollection.Contains(this)))
                 _parentCollection.OnAppointmentChanged(this);
         }
 
