@@ -1,7 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using C1.Framework;
 using C1.Schedule;
 using C1.Win.Schedule;
 using Xunit;
@@ -125,6 +127,114 @@ public class ScheduleControlTests
             Assert.Equal(Monday.AddDays(2), dentist.Start.Date);
             Assert.Contains(dentist, schedule.DataStorage.AppointmentStorage.Appointments);
             Assert.False(dialog.Visible);
+        }
+    }
+
+    static Form OpenAppointmentForm(C1Schedule schedule)
+    {
+        schedule.ViewType = ScheduleViewEnum.DayView;
+        schedule.GoToDate(Monday.AddDays(2));
+        schedule.CreateAppointment();
+        return Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "AppointmentForm");
+    }
+
+    [Fact]
+    public void AppointmentFormLaysOutItsFields()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.Show();
+            var dialog = OpenAppointmentForm(schedule);
+            Application.DoEvents();
+            // Its layout resources place the fields apart inside the form (they all sat at one point before).
+            var fields = new[] { "txtSubject", "tpStart", "tpEnd", "cmbReminder", "txtBody" }
+                .Select(n => dialog.Controls.Find(n, true).Single()).Select(c => dialog.RectangleToClient(c.RectangleToScreen(c.ClientRectangle))).ToList();
+            Assert.Equal(fields.Count, fields.Select(r => r.Location).Distinct().Count());
+            Assert.All(fields, r => Assert.True(dialog.ClientRectangle.Contains(r)));
+            dialog.Close();
+        }
+    }
+
+    [Fact]
+    public void DoubleClickedTimeSlotOpensTheAppointmentFormWithTheFocus()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.Show();
+            schedule.ViewType = ScheduleViewEnum.DayView;
+            schedule.GoToDate(Monday.AddDays(8));   // a day with no appointment
+            Application.DoEvents();
+            var view = schedule.Controls.OfType<XView>().Single(c => c.GetType().Name == "ScheduleView");
+            // A press and a double-click press in the middle of the day's time slots, as the mouse gives them.
+            foreach (var clicks in new[] { 1, 2 })
+                foreach (var name in new[] { "OnMouseDown", "OnMouseUp" })
+                    typeof(XViewLight).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, clicks, view.Width / 2, view.Height / 2, 0) });
+            Application.DoEvents();
+            var dialog = Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "AppointmentForm");
+            // The view's press no longer takes the focus back from the form the double-click opened.
+            Assert.True(dialog.ContainsFocus);
+            dialog.Close();
+        }
+    }
+
+    [Fact]
+    public void EscapeClosesTheAppointmentFormButNotFromADropDownList()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.Show();
+            var dialog = OpenAppointmentForm(schedule);
+            Action<string> escape = name =>
+            {
+                dialog.Controls.Find(name, true).Single().Focus();
+                typeof(Control).GetMethod("OnKeyPress", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(dialog, new object[] { new KeyPressEventArgs('\x1b') });
+                Application.DoEvents();
+            };
+            // No form is active without a window manager: the one holding the focus tells the focused field.
+            escape("cmbLabel");
+            Assert.True(dialog.Visible);
+            escape("txtSubject");
+            Assert.False(dialog.Visible);
+        }
+    }
+
+    [Fact]
+    public void CancelledAppointmentFormReportsNoAppointmentChanged()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.Show();
+            var changed = new List<Appointment>();
+            schedule.DataStorage.AppointmentStorage.Appointments.AppointmentChanged += (s, e) => changed.Add(e.Appointment);
+            // The new appointment is not in the storage until saved: the view showed it, and kept it after a cancel.
+            OpenAppointmentForm(schedule).Close();
+            Application.DoEvents();
+            Assert.Empty(changed);
+        }
+    }
+
+    [Fact]
+    public void RecurringAppointmentSavedInTheFormGoesToItsStorage()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.Show();
+            var dialog = OpenAppointmentForm(schedule);
+            var items = dialog.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).ToList();
+            // The recurrence editor opens modally; its OK is pressed once it shows.
+            dialog.BeginInvoke((MethodInvoker)(() => ((Button)Application.OpenForms.OfType<C1.Win.Schedule.Forms.RecurrenceForm>().Single().Controls.Find("btnOk", true).Single()).PerformClick()));
+            items.Single(i => i.Name == "btnRecurrence").PerformClick();
+            dialog.Controls.Find("txtSubject", true).Single().Text = "Weekly sync";
+            items.Single(i => i.Name == "btnSave").PerformClick();
+
+            var series = Assert.Single(schedule.DataStorage.AppointmentStorage.Appointments, a => a.Subject == "Weekly sync");
+            Assert.Equal(RecurrenceStateEnum.Master, series.RecurrenceState);
         }
     }
 }
