@@ -118,6 +118,34 @@ namespace RulesManager.Tests
         }
 
         [Fact]
+        public void TheFormulaBoxKeepsTheTextAndCaretItIsTypedWith()
+        {
+            // The rule took the text each second and was read back trimmed, which put the caret at the start.
+            using (var form = new Form { ClientSize = new Size(640, 400) })
+            {
+                var grid = Create(() => new C1FlexGrid());
+                grid.DataSource = new[] { new { Stock = 1 } };
+                var manager = Create(() => new C1RulesManager());
+                manager.Dock = DockStyle.Fill;
+                form.Controls.Add(grid);
+                form.Controls.Add(manager);
+                form.Show();
+                manager.SetC1RulesManager(grid, manager);
+                var view = manager.XView;
+                Click(view, Find(view, e => NameOf(e) == "AddRule"));
+                var editor = (Control)Walk(Find(view, e => e.GetType().Name == "ExpressionEditorElement")).OfType<ControlHostElement>().First().Control;
+                var box = (RichTextBox)((ControlHostElement)((XView)editor.Controls[0]).Element.Children[0]).Control;
+                box.Focus();
+                box.Text = "[Stock] < ";
+                box.SelectionStart = box.Text.Length;
+                for (var end = DateTime.Now.AddMilliseconds(1200); DateTime.Now < end; Thread.Sleep(20))
+                    Application.DoEvents();
+                Assert.Equal("[Stock] < ", box.Text);
+                Assert.Equal(10, box.SelectionStart);
+            }
+        }
+
+        [Fact]
         public void TheEditorsHostedControlsHideWhenItCloses()
         {
             // They stayed on screen over the rule list after the editor's elements went.

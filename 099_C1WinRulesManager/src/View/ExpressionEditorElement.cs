@@ -26,6 +26,7 @@ namespace C1.Win.RulesManager.View
         IStyledButtonElement _button;
         Timer _timer;
         bool _isDroppedDown;
+        bool _isTicking;
 
         /// <summary>
         /// Period of the repeated EndEdit while editing, so listeners see changes without waiting
@@ -114,7 +115,7 @@ namespace C1.Win.RulesManager.View
                 // While the picker dialog is open, outside writes are dropped so they cannot
                 // overwrite the text being edited there; the dialog result is applied after the
                 // flag is cleared.
-                if (!_isDroppedDown)
+                if (!_isDroppedDown && !_isTicking)
                     _expressions.Expression = value;
             }
         }
@@ -207,7 +208,12 @@ namespace C1.Win.RulesManager.View
 
         private void OnTimerTick(object sender, EventArgs e)
         {
+            // The rule the text is applied to is read back into the editor, its operand trimmed
+            // (and without '='); written over the text being typed, it would put the caret at
+            // the start, so the tick's read-back is dropped.
+            _isTicking = true;
             OnEndEdit();
+            _isTicking = false;
         }
 
         private void OnEndEdit()
