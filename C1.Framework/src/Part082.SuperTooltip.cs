@@ -54,7 +54,7 @@ namespace C1.Win.SuperTooltip
 
         private void OnPopupFormatted(object sender, System.Windows.Forms.PopupEventArgs e)
         {
-            string text = e.AssociatedControl == null ? null : _toolTip.GetToolTip(e.AssociatedControl);
+            string text = _shownText ?? (e.AssociatedControl == null ? null : _toolTip.GetToolTip(e.AssociatedControl));
             if (!IsMarked(text))
             {
                 _formattedContent = null;

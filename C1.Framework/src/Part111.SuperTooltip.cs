@@ -7,6 +7,7 @@ namespace C1.Win.SuperTooltip
     public partial class C1SuperTooltipBase
     {
         private Control _shownOn;
+        private string _shownText; // the text Show pops up with (the formatted drawing lays it out, Part082.SuperTooltip.cs)
 
         /// <summary>Gets whether the tool tip is shown.</summary>
         public bool Active { get => _shownOn != null; set { if (!value) Hide(); } } // setting false hides the tip (the input panel, 173)
@@ -15,6 +16,7 @@ namespace C1.Win.SuperTooltip
         public void Show(string text, Control control, Point location)
         {
             Hide();
+            _shownText = text;
             _toolTip.Show(text, control, location);
             _shownOn = control;
         }
@@ -22,6 +24,7 @@ namespace C1.Win.SuperTooltip
         /// <summary>Hides the tool tip shown by Show.</summary>
         public void Hide()
         {
+            _shownText = null;
             if (_shownOn != null)
             {
                 _toolTip.Hide(_shownOn);

@@ -176,7 +176,14 @@ namespace C1.Util.Win
             if (c == null)
                 return false;
             bool was = c.Visible;
+            // SW_SHOWNOACTIVATE (4), SW_SHOWNA (8): Mono gives a form that shows the focus (its first control or
+            // itself) unless it cannot take it, so such a form shows disabled and the focused control keeps the keys.
+            bool keepFocus = (nCmdShow == 4 || nCmdShow == 8) && c is Form && c.Enabled;
+            if (keepFocus)
+                c.Enabled = false;
             c.Visible = nCmdShow != 0; // SW_HIDE is 0
+            if (keepFocus)
+                c.Enabled = true;
             // Shown as WM_SHOWWINDOW shows it: a control whose handle was made while hidden gets its children's too.
             if (c.Visible)
                 c.CreateControl();

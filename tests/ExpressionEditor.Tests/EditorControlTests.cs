@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using C1.Framework;
@@ -100,6 +101,41 @@ namespace ExpressionEditor.Tests
                 Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Enter));
                 Assert.Equal("1 + [Quantity]", editor.Expression);
                 Assert.Equal(5.0, Convert.ToDouble(editor.Evaluate()));
+            }
+        }
+
+        // The list '[' opens shows without taking the focus (on Mono the shown form took it, and the
+        // editor's lost focus closed the list again), its rows with their names from the first opening.
+        [Fact]
+        public void CompletionListLeavesTheFocusAndShowsNames()
+        {
+            using (var form = new Form())
+            using (var editor = Create(out var box))
+            {
+                form.Controls.Add(editor);
+                form.Show();
+                box.Focus();
+                Raise(box, "OnKeyPress", new KeyPressEventArgs('['));
+                var popup = (ListBoxPopupForm)Field(Field(editor, "_intelliAutoCompletion"), "_listBoxForm");
+                Assert.True(popup.Visible);
+                Assert.True(box.Focused);
+                Assert.All(popup.ListBoxPanel.ContentElement.Children.Cast<Element>(), row => Assert.True(row.Children[1].Width > 0));
+            }
+        }
+
+        // An item's description tip is marked text (a coloured name, a line break): it is laid out as such.
+        [Fact]
+        public void DescriptionTipLaysOutItsMarkedText()
+        {
+            using (var form = new Form())
+            using (var editor = Create(out var box))
+            {
+                form.Controls.Add(editor);
+                form.Show();
+                var item = ((C1.Win.ExpressionEditor.Model.ExpressionEditorViewModel)Field(editor, "_viewModel")).Fields[0];
+                ((ColoredRichTextBox)box).ShowDescriptionToolTip(item, 0);
+                var tip = ((ColoredRichTextBox)box).ToolTipDescription;
+                Assert.NotNull(typeof(C1.Win.SuperTooltip.C1SuperTooltipBase).GetProperty("FormattedContent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tip));
             }
         }
     }

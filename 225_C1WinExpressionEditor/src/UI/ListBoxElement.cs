@@ -25,8 +25,13 @@ namespace C1.Win.ExpressionEditor.UI
 
         public override void Layout(Graphics g)
         {
-            if (IsDirty)
+            // A list laid out before its parent had its width (a popup's first layout) is laid out
+            // again, rows too, once the parent has another width.
+            if (IsDirty || Width != Parent.Width)
             {
+                if (Width != Parent.Width)
+                    foreach (Element row in Children)
+                        row.SetDirty(true, false);
                 // Width follows the parent on every dirty layout, so rows span the visible area.
                 Width = Parent.Width;
                 base.Layout(g);

@@ -8,6 +8,12 @@ namespace C1.Win.ExpressionEditor.UI
     /// </summary>
     internal class SuperTooltipElement : C1SuperTooltipBase
     {
+        // The editor's tips (ToolTipHelper) are marked text, shown without the mouse entering a view.
+        public SuperTooltipElement()
+        {
+            DrawFormattedText();
+        }
+
         internal void ApplyStyle(Style style)
         {
             base.ApplyStyle(style);
