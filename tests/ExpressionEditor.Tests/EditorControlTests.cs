@@ -138,5 +138,28 @@ namespace ExpressionEditor.Tests
                 Assert.NotNull(typeof(C1.Win.SuperTooltip.C1SuperTooltipBase).GetProperty("FormattedContent", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tip));
             }
         }
+
+        // Mono: the caret put back after colouring (an empty coloured selection) left an empty run that
+        // failed to draw once the whole text was deleted and typed again.
+        [Fact]
+        public void TextRetypedAfterDeletingAllOfItDraws()
+        {
+            using (var form = new Form())
+            using (var editor = Create(out var box))
+            {
+                form.Controls.Add(editor);
+                form.Show();
+                box.Text = "[Price] > 10";
+                box.SelectionStart = box.Text.Length;
+                for (var end = DateTime.Now.AddMilliseconds(400); DateTime.Now < end; System.Threading.Thread.Sleep(20))
+                    Application.DoEvents(); // the text is coloured
+                box.SelectAll();
+                box.SelectedText = "";
+                box.SelectedText = "1";
+                using (var bmp = new System.Drawing.Bitmap(box.Width, box.Height))
+                    box.DrawToBitmap(bmp, box.ClientRectangle);
+                Assert.Equal("1", editor.Expression);
+            }
+        }
     }
 }

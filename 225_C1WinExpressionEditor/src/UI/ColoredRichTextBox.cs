@@ -108,6 +108,10 @@ namespace C1.Win.ExpressionEditor.UI
         {
             SelectionStart = pos;
             SelectionLength = length;
+            // Mono: colouring an empty selection leaves an empty run in the line, whose drawing
+            // fails once the whole text is deleted and typed again; there the caret is only placed.
+            if (length == 0 && Win32.IsMono)
+                return;
 
             //set color syntax highlighting
             SelectionColor = style != null && 
