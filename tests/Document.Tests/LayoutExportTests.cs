@@ -2,6 +2,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using C1.ElbeLio;
 using C1.ElbeLio.Objects;
 using C1.Pdf.Reader;
@@ -72,6 +73,26 @@ public class LayoutExportTests
 
         // The document's page settings are letter (8.5 by 11 inches, in twips), as its pages and the PDF export are.
         Assert.Contains("\\paperw12240\\paperh15840", Encoding.ASCII.GetString(ms.ToArray()));
+    }
+
+    [Fact]
+    public void RtfFilter_LaidOutDocument_WritesEachTextOnceAndTheTableAsRows()
+    {
+        var ms = new MemoryStream();
+        new C1DocumentLayout(LayoutDocument.Build()).Export(new RtfFilter { Stream = ms });
+
+        string rtf = Encoding.ASCII.GetString(ms.ToArray());
+        // The paragraph over two pages: each page's part once, and the page's paragraphs span the margins.
+        Assert.Single(Regex.Matches(rtf, "In month 1 every"));
+        Assert.Single(Regex.Matches(rtf, "In month 20 every"));
+        var doc = new ElbeLioDocument();
+        doc.LoadFromRtf(new MemoryStream(ms.ToArray()));
+        foreach (var paragraph in doc.MainSection.Content.OfType<RtfParagraph>())
+            Assert.Equal(0, paragraph.RightIndent);
+        // The table: three rows of cells, no shapes.
+        Assert.Equal(3, Regex.Matches(rtf, "\\\\trowd").Count);
+        Assert.Matches("Region}\\\\cell", rtf);
+        Assert.DoesNotContain("\\shp", rtf);
     }
 
     [Fact]

@@ -12,7 +12,7 @@ namespace C1.Win.Document
     /// A table: rows of <see cref="RenderTableCell"/>s, all rows having <see cref="ColumnCount"/> cells.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
-    public class RenderTable : RenderContainer
+    public class RenderTable : RenderArea
     {
         private int _columnCount;
         private RenderTableCells _cells;

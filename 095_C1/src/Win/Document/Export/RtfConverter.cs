@@ -354,15 +354,17 @@ namespace C1.Win.Document.Export
         }
         #endregion //Nested types
         /// <summary>
-        /// The root covers the page area inside the margins. Without page settings it gets a
-        /// default Rect.
+        /// The root covers the page area inside the margins. Without page settings it is the
+        /// rendered page's, in the page coordinates its fragments stand in: from the page's
+        /// corner to its right and bottom margins, where the children's right and bottom gaps
+        /// are measured to.
         /// </summary>
-        private RtfConverter(ExportFilter exportFilter)
+        private RtfConverter(ExportFilter exportFilter, C1Page page)
         {
             C1PageSettings ps = exportFilter.PageSettings;
 
             Rect contentRect = (ps == null)
-                ? new C1.Win.Interop.Rect()
+                ? new Rect(0, 0, page.FullWidth - page.Margins.Right, page.FullHeight - page.Margins.Bottom)
                 : new Rect(
                     ps.LeftMargin.Value,
                     ps.TopMargin.Value,
@@ -388,7 +390,7 @@ namespace C1.Win.Document.Export
         /// </summary>
         internal static RtfConverter Convert(ExportFilter exportFilter, C1Page page)
         {
-            RtfConverter conv = new RtfConverter(exportFilter);
+            RtfConverter conv = new RtfConverter(exportFilter, page);
             foreach (var rf in page.Fragments)
             {
                 conv.Convert(rf, conv.Root);

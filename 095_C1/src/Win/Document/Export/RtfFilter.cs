@@ -2960,6 +2960,13 @@ namespace C1.Win.Document.Export
 				if (rp.Style.RightToLeft && rtfPara.Alignment == RtfHorizontalAlignment.Undefined)
 					rtfPara.Alignment = RtfHorizontalAlignment.Right;
 
+				// A paragraph split between pages has a fragment on each: only the fragment's
+				// characters, from FirstCharIndex for Length (a negative length to the end).
+				var rpf = elem.Fragment as RenderParagraphFragment;
+				int first = rpf != null ? rpf.FirstCharIndex : 0;
+				int end = rpf != null && rpf.Length >= 0 ? first + rpf.Length : int.MaxValue;
+				int offs = 0;
+
 				// export content
 				foreach (RenderParagraphObject p in rp.Content)
 				{
@@ -2998,6 +3005,11 @@ namespace C1.Win.Document.Export
 						}
 						if (!string.IsNullOrEmpty(text))
 						{
+							int start = offs;
+							offs += text.Length;
+							if (Math.Max(first, start) >= Math.Min(end, offs))
+								continue;
+							text = text.Substring(Math.Max(first, start) - start, Math.Min(end, offs) - Math.Max(first, start));
 							RtfObject[] split = TextSplit(text, style, hlink, 0);
 							for (int k = 0; k < split.Length; k++)
 							{
