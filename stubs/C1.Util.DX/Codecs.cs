@@ -117,11 +117,25 @@ namespace C1.Util.DX.WIC
 
         internal BitmapEncoder(Stream stream, SDI.ImageFormat format) { _stream = stream; _format = format; }
 
-        /// <summary>Writes the committed frame to the stream.</summary>
+        bool _written;
+
+        /// <summary>Writes the committed frame to the stream, unless a frame was written there already.</summary>
         public void Commit()
         {
             if (Frame == null || Frame.Image == null) throw new InvalidOperationException("No frame was written.");
-            var o = Frame.Options;
+            Write(Frame);
+        }
+
+        /// <summary>
+        /// Encodes the frame's pixels into the stream: when an image encoder writes the frame (a caller may read
+        /// the stream then, before committing) or at the latest on Commit. GDI+ saves one image, so the encoder
+        /// writes one frame, the first.
+        /// </summary>
+        internal void Write(BitmapFrameEncode frame)
+        {
+            if (_written) return;
+            _written = true;
+            var o = frame.Options;
             var codec = SDI.ImageCodecInfo.GetImageEncoders().FirstOrDefault(c => c.FormatID == _format.Guid);
             if (codec == null) throw new NotSupportedException("No encoder for this format.");
             var ps = new List<SDI.EncoderParameter>();
@@ -130,7 +144,7 @@ namespace C1.Util.DX.WIC
             using (var eps = new SDI.EncoderParameters(ps.Count))
             {
                 for (int i = 0; i < ps.Count; i++) eps.Param[i] = ps[i];
-                Frame.Image.Save(_stream, codec, eps);
+                frame.Image.Save(_stream, codec, eps);
             }
         }
 
@@ -205,6 +219,9 @@ namespace C1.Util.DX.WIC
         }
 
         public void Commit() { _encoder.Frame = this; }
+
+        /// <summary>Has the encoder write the frame's pixels into its stream now.</summary>
+        internal void Write() { _encoder.Write(this); }
 
         /// <summary>A committed frame's pixels belong to the encoder (a caller may dispose the frame before committing the encoder).</summary>
         protected override void Dispose(bool disposing)

@@ -724,13 +724,14 @@ namespace C1.Util.DX.WIC
             return new ImageEncoder();
         }
 
-        /// <summary>Gives the frame a copy of the bitmap's pixels (and resolution).</summary>
+        /// <summary>Gives the frame a copy of the bitmap's pixels (and resolution) and writes it into the encoder's stream.</summary>
         public void WriteFrame(Direct2D.Bitmap1 image, BitmapFrameEncode frame)
         {
             if (frame.Image != null)
                 frame.Image.Dispose();
             frame.Image = new SD.Bitmap(image.Image);
             frame.Image.SetResolution(image.Properties.DpiX, image.Properties.DpiY);
+            frame.Write();
         }
     }
 }

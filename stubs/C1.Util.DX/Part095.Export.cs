@@ -59,7 +59,7 @@ namespace C1.Util.DX.WIC
 
     public partial class ImageEncoder
     {
-        /// <summary>Gives the frame the parameters' area of the bitmap at the parameters' resolution.</summary>
+        /// <summary>Gives the frame the parameters' area of the bitmap at the parameters' resolution and writes it into the encoder's stream.</summary>
         public void WriteFrame(Direct2D.Bitmap1 image, BitmapFrameEncode frame, ImageParameters parameters)
         {
             if (frame.Image != null)
@@ -68,6 +68,7 @@ namespace C1.Util.DX.WIC
             area.Intersect(new SD.Rectangle(0, 0, image.Image.Width, image.Image.Height));
             frame.Image = image.Image.Clone(area, image.Image.PixelFormat);
             frame.Image.SetResolution(parameters.DpiX, parameters.DpiY);
+            frame.Write();
         }
     }
 }

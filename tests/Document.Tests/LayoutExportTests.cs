@@ -95,6 +95,32 @@ public class LayoutExportTests
         Assert.DoesNotContain("\\shp", rtf);
     }
 
+    [Theory]
+    [InlineData("bmp")]
+    [InlineData("gif")]
+    public void BmpAndGifFilters_FirstPage_WriteTheImage(string extension)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "LayoutExportTests." + System.Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        try
+        {
+            RasterImageFilter filter = extension == "bmp" ? (RasterImageFilter)new BmpFilter() : new GifFilter();
+            filter.FileName = Path.Combine(dir, "out." + extension);
+            filter.Range = new OutputRange(1, 1);
+            filter.Resolution = 96;
+            new C1DocumentLayout(LayoutDocument.Build()).Export(filter);
+
+            string file = filter.OutputFiles[0];
+            Assert.Equal("out_page1." + extension, Path.GetFileName(file));
+            using (var bitmap = new Bitmap(file))
+                Assert.Equal(new Size(816, 1056), bitmap.Size);
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
+    }
+
     [Fact]
     public void PngFilter_FirstPage_DrawsTheImageWhereItIsLaidOut()
     {
