@@ -82,17 +82,36 @@ public class LayoutExportTests
         new C1DocumentLayout(LayoutDocument.Build()).Export(new RtfFilter { Stream = ms });
 
         string rtf = Encoding.ASCII.GetString(ms.ToArray());
-        // The paragraph over two pages: each page's part once, and the page's paragraphs span the margins.
+        // The paragraph over two pages: each page's part once; the page's paragraphs span the margins, one under
+        // another as laid out (no space before, single lines).
         Assert.Single(Regex.Matches(rtf, "In month 1 every"));
         Assert.Single(Regex.Matches(rtf, "In month 20 every"));
         var doc = new ElbeLioDocument();
         doc.LoadFromRtf(new MemoryStream(ms.ToArray()));
         foreach (var paragraph in doc.MainSection.Content.OfType<RtfParagraph>())
+        {
             Assert.Equal(0, paragraph.RightIndent);
-        // The table: three rows of cells, no shapes.
+            Assert.Equal(0, paragraph.SpacesBefore);
+            Assert.True(paragraph.SpaceBetweenLines <= 12, paragraph.SpaceBetweenLines.ToString());
+        }
+        // The table: three rows of bordered cells, no shapes; no list style in the style sheet (a word
+        // processor reads {\\lsN} there as a paragraph style and loses the table).
         Assert.Equal(3, Regex.Matches(rtf, "\\\\trowd").Count);
         Assert.Matches("Region}\\\\cell", rtf);
+        Assert.Contains("\\clbrdrt\\brdrs", rtf);
         Assert.DoesNotContain("\\shp", rtf);
+        Assert.DoesNotContain("NoList", rtf);
+    }
+
+    [Fact]
+    public void RtfFilter_Paged_WritesEachPagesPartOfTheParagraph()
+    {
+        var ms = new MemoryStream();
+        new C1DocumentLayout(LayoutDocument.Build()).Export(new RtfFilter { Stream = ms, Paged = true });
+
+        string rtf = Encoding.ASCII.GetString(ms.ToArray());
+        Assert.Single(Regex.Matches(rtf, "In month 1 every"));
+        Assert.Single(Regex.Matches(rtf, "In month 20 every"));
     }
 
     [Theory]

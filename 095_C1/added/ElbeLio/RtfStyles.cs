@@ -354,7 +354,7 @@ namespace C1.ElbeLio.Objects
         }
     }
 
-    /// <summary>A list style (\lsN in the style sheet: the numbering of a list).</summary>
+    /// <summary>A list style (the numbering of a list), read as \lsN from a style sheet.</summary>
     internal class RtfListStyle : RtfStyle
     {
         internal RtfListStyle(RtfObject owner)
@@ -365,6 +365,14 @@ namespace C1.ElbeLio.Objects
         internal override string StyleWord
         {
             get { return "ls"; }
+        }
+
+        /// <summary>
+        /// Writes nothing: RTF keeps list styles in the list table, and a style sheet entry {\lsN ...} reads as a
+        /// paragraph style giving list override N (a word processor then loses the document's tables).
+        /// </summary>
+        internal override void Write(RtfWriter writer)
+        {
         }
     }
 

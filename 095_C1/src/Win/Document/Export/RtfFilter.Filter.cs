@@ -494,7 +494,10 @@ namespace C1.Win.Document.Export
 							{
 								AddEmptyParagraph(parent, i, new Rect(0, elem.Bounds.Top, elem.Bounds.Width, 0));
 							}
-                            Offset(elem, 0, -elem.Bounds.Top);
+                            // An image goes inline, its top unread: it keeps its place, so that the
+                            // space before the next element is measured from the image's bottom.
+                            if (elem.Type == RtfConverter.ElemType.Canvas)
+                                Offset(elem, 0, -elem.Bounds.Top);
                         }
                     }
                 }

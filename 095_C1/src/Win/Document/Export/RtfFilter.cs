@@ -651,7 +651,9 @@ namespace C1.Win.Document.Export
 			}
 			paragraph.FirstLineIndent = GetRtfValue(style.TextIndent, paragraph.FirstLineIndent);
 			// HAKC: URS-1301, BigLineSpecing-Test2-test1,2
-			paragraph.SpaceBetweenLines = GetRtfValue(style.LineSpacing, paragraph.SpaceBetweenLines);
+			// The line spacing is a percentage, taken as twips (the reports' unit, 100% giving at least
+			// 5 pt), not as the document's units (100 DIPs would give at least 75 pt a line).
+			paragraph.SpaceBetweenLines = GetRtfValue(UnitTypeEnum.Twip, style.LineSpacing, paragraph.SpaceBetweenLines);
 
 			// set spacing
 			double spt = style.Spacing.Top;
@@ -1784,10 +1786,15 @@ namespace C1.Win.Document.Export
 
 			// Paged fragments continue a paragraph. FirstCharIndex skips the text already emitted
 			// by earlier fragments: with index 7 and runs "Hello " (0 to 6) and "World", only
-			// "World" is written.
-			int charPos = 0;
+			// "World" is written. A fragment's Length (when not negative) ends it where the next
+			// fragment goes on.
+			int charPos = 0, charEnd = int.MaxValue;
 			if (rf is RenderParagraphFragment)
+			{
 				charPos = (rf as RenderParagraphFragment).FirstCharIndex;
+				if ((rf as RenderParagraphFragment).Length >= 0)
+					charEnd = charPos + (rf as RenderParagraphFragment).Length;
+			}
 			if (Paged && rf != null)
 			{
 				shape = GetTextBoxShape(rf);
@@ -1861,8 +1868,10 @@ namespace C1.Win.Document.Export
 						{
 							int start = offs;
 							offs += text.Length;
-							if (charPos <= offs)
+							if (charPos <= offs && start < charEnd)
 							{
+								if (charEnd < offs)
+									text = text.Substring(0, charEnd - start);
 								if (charPos > start)
 									text = text.Substring(charPos - start);
 								RtfObject[] split = TextSplit(text, style, hlink, wround);
@@ -3274,6 +3283,12 @@ namespace C1.Win.Document.Export
 			// cell's row grows to fit the nested rows plus a quarter of its own height.
 			bool multi = row != -1 && col != -1;
 			float mh = multi ? (table.Rows[row].Height / 4f) : 0;
+			// The flattened table (an area's wrapper) gives that cell its background and borders.
+			if (multi && t.Style != null)
+			{
+				SetFillingPattern(table.Rows[row].Cells[col], t.Style);
+				SetBorders(table.Rows[row].Cells[col], t.Style);
+			}
 			for (int i = 0; i < t.Rows; i++)
 			{
 				if (multi)
