@@ -2,6 +2,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Text;
+using System.Text.RegularExpressions;
 using C1.ElbeLio;
 using C1.ElbeLio.Objects;
 using C1.Pdf.Reader;
@@ -72,6 +73,71 @@ public class LayoutExportTests
 
         // The document's page settings are letter (8.5 by 11 inches, in twips), as its pages and the PDF export are.
         Assert.Contains("\\paperw12240\\paperh15840", Encoding.ASCII.GetString(ms.ToArray()));
+    }
+
+    [Fact]
+    public void RtfFilter_LaidOutDocument_WritesEachTextOnceAndTheTableAsRows()
+    {
+        var ms = new MemoryStream();
+        new C1DocumentLayout(LayoutDocument.Build()).Export(new RtfFilter { Stream = ms });
+
+        string rtf = Encoding.ASCII.GetString(ms.ToArray());
+        // The paragraph over two pages: each page's part once; the page's paragraphs span the margins, one under
+        // another as laid out (no space before, single lines).
+        Assert.Single(Regex.Matches(rtf, "In month 1 every"));
+        Assert.Single(Regex.Matches(rtf, "In month 20 every"));
+        var doc = new ElbeLioDocument();
+        doc.LoadFromRtf(new MemoryStream(ms.ToArray()));
+        foreach (var paragraph in doc.MainSection.Content.OfType<RtfParagraph>())
+        {
+            Assert.Equal(0, paragraph.RightIndent);
+            Assert.Equal(0, paragraph.SpacesBefore);
+            Assert.True(paragraph.SpaceBetweenLines <= 12, paragraph.SpaceBetweenLines.ToString());
+        }
+        // The table: three rows of bordered cells, no shapes; no list style in the style sheet (a word
+        // processor reads {\\lsN} there as a paragraph style and loses the table).
+        Assert.Equal(3, Regex.Matches(rtf, "\\\\trowd").Count);
+        Assert.Matches("Region}\\\\cell", rtf);
+        Assert.Contains("\\clbrdrt\\brdrs", rtf);
+        Assert.DoesNotContain("\\shp", rtf);
+        Assert.DoesNotContain("NoList", rtf);
+    }
+
+    [Fact]
+    public void RtfFilter_Paged_WritesEachPagesPartOfTheParagraph()
+    {
+        var ms = new MemoryStream();
+        new C1DocumentLayout(LayoutDocument.Build()).Export(new RtfFilter { Stream = ms, Paged = true });
+
+        string rtf = Encoding.ASCII.GetString(ms.ToArray());
+        Assert.Single(Regex.Matches(rtf, "In month 1 every"));
+        Assert.Single(Regex.Matches(rtf, "In month 20 every"));
+    }
+
+    [Theory]
+    [InlineData("bmp")]
+    [InlineData("gif")]
+    public void BmpAndGifFilters_FirstPage_WriteTheImage(string extension)
+    {
+        string dir = Path.Combine(Path.GetTempPath(), "LayoutExportTests." + System.Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dir);
+        try
+        {
+            RasterImageFilter filter = extension == "bmp" ? (RasterImageFilter)new BmpFilter() : new GifFilter();
+            filter.FileName = Path.Combine(dir, "out." + extension);
+            filter.Range = new OutputRange(1, 1);
+            filter.Resolution = 96;
+            new C1DocumentLayout(LayoutDocument.Build()).Export(filter);
+
+            string file = filter.OutputFiles[0];
+            Assert.Equal("out_page1." + extension, Path.GetFileName(file));
+            using (var bitmap = new Bitmap(file))
+                Assert.Equal(new Size(816, 1056), bitmap.Size);
+        }
+        finally
+        {
+            Directory.Delete(dir, true);
+        }
     }
 
     [Fact]
