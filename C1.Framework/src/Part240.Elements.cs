@@ -36,8 +36,9 @@ namespace C1.Framework
     }
 
     /// <summary>
-    /// A button that, held down with the left mouse button, clicks again and again after a short delay
-    /// (the keyboard's repeat delay and rate) until it is released.
+    /// A button that clicks when the left mouse button presses it and, held down, clicks again and again
+    /// after a short delay (the keyboard's repeat delay and rate) until it is released; the release clicks
+    /// no more.
     /// </summary>
     public partial class RepeatButtonElement : ButtonElement
     {
@@ -63,12 +64,15 @@ namespace C1.Framework
             }
             _timer.Interval = Delay > 0 ? Delay : (SystemInformation.KeyboardDelay + 1) * 250;
             _timer.Start();
+            OnClick();
         }
 
         public override void OnMouseUp(MouseEventArgs e)
         {
             _timer?.Stop();
             base.OnMouseUp(e);
+            // The click came with the press: the view, seeing a click raised, raises none on release.
+            ClicksRaised++;
         }
     }
 }
