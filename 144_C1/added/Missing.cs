@@ -201,7 +201,17 @@ namespace C1.Win.Input.Base
         {
             _hostedControl = control;
             if (control != null && !Controls.Contains(control)) Controls.Add(control);
+            // The box's text changes and keys are this control's own (the box has the focus, the user sees one control).
+            if (control != null)
+            {
+                control.TextChanged += HostedControl_TextChanged;
+                control.KeyDown += HostedControl_KeyDown;
+            }
         }
+
+        private void HostedControl_TextChanged(object sender, EventArgs e) => OnTextChanged(e);
+
+        private void HostedControl_KeyDown(object sender, KeyEventArgs e) => OnKeyDown(e);
 
         protected virtual void DisposeHostedControl()
         {
@@ -209,6 +219,8 @@ namespace C1.Win.Input.Base
             var c = _hostedControl;
             if (c != null && !c.IsDisposed)
             {
+                c.TextChanged -= HostedControl_TextChanged;
+                c.KeyDown -= HostedControl_KeyDown;
                 Controls.Remove(c);
                 c.Dispose();
             }

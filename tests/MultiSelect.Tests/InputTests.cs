@@ -4,6 +4,7 @@ using System.ComponentModel;
 using System.Data;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using C1.Win.Input;
 using Xunit;
@@ -135,6 +136,19 @@ public class InputTests
         var editor = te.XView.Controls[0];
         var box = editor.Controls.OfType<TextBox>().Single();
         Assert.True(box.Bottom <= editor.Height, "text box " + box.Bounds + " in an editor " + editor.Height + " high");
+    }
+
+    [Fact]
+    public void TagEditorMakesTagsOfTypedText()
+    {
+        var te = Shown(() => new C1TagEditor());
+        te.Text = "red";
+        // Typing goes to the editor's text box: a separator ends a tag, so does Enter.
+        var box = te.XView.Controls[0].Controls.OfType<TextBox>().Single();
+        box.AppendText(",");
+        box.AppendText("navy");
+        typeof(Control).GetMethod("OnKeyDown", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { new KeyEventArgs(Keys.Enter) });
+        Assert.Equal(new[] { "red", "navy" }, te.Tags.ToArray());
     }
 
     [Fact]
