@@ -67,13 +67,26 @@ namespace C1.Win.Ribbon
         private static string[] _qatStyleNames = Enum.GetNames(typeof(XQatStyles));
         private static string[] _groupStyleNames = Enum.GetNames(typeof(XGroupStyles));
         private static string[] _statusBarStyleNames = Enum.GetNames(typeof(XStatusBarStyles));
-        private static string[] _commonStyleNames = Enum.GetNames(typeof(XCommonStyles));
+        private static string[] _commonStyleNames = SlotNames(typeof(XCommonStyles));
         private static string[] _elementStyleNames = Enum.GetNames(typeof(XElementStyles));
         private static string[] _comboEditStyleNames = Enum.GetNames(typeof(XComboEditStyles));
         private static string[] _dropDownStyleNames = Enum.GetNames(typeof(XDropDownStyles));
         private static string[] _galleryStyleNames = Enum.GetNames(typeof(XGalleryStyles));
         private static string[] _calendarStyleNames = Enum.GetNames(typeof(XCalendarStyles));
         private static string[] _menuStyleNames = Enum.GetNames(typeof(XMenuStyles));
+
+        /// <summary>
+        /// The name of each value of an enum, in value order: the first name declared for it. XCommonStyles gives
+        /// some slots more names (aliases), which Enum.GetNames lists as well, shifting the names of the later slots.
+        /// </summary>
+        private static string[] SlotNames(Type enumType)
+        {
+            var names = new System.Collections.Generic.SortedDictionary<int, string>();
+            foreach (var f in enumType.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Static))
+                if (!names.ContainsKey((int)f.GetValue(null)))
+                    names.Add((int)f.GetValue(null), f.Name);
+            return new System.Collections.Generic.List<string>(names.Values).ToArray();
+        }
 
         #region styles
 

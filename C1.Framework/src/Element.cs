@@ -228,7 +228,15 @@ namespace C1.Framework
         public Size Size
         {
             get => new Size(_width, _height);
-            set { Width = value.Width; Height = value.Height; }
+            set
+            {
+                // An unchanged fixed size changes nothing (the ribbon's combo list sizes its scroll arrows as it lays out:
+                // marking it changed again repainted it without end).
+                if (value == Size && !_autoWidth && !_autoHeight)
+                    return;
+                Width = value.Width;
+                Height = value.Height;
+            }
         }
 
         public bool AutoWidth

@@ -162,8 +162,11 @@ namespace C1.Framework
                 return false;
             if (c.ContainsFocus)
                 return true;
-            Form form = c.FindForm();
-            return form != null && form.ContainsFocus;
+            // Any window of the thread: the focus may have gone to another form (a popup shown on Mono takes it).
+            foreach (Form form in Application.OpenForms)
+                if (form.ContainsFocus)
+                    return true;
+            return false;
         }
 
         /// <summary>The fore color the element draws with (its own or an ancestor's).</summary>

@@ -93,8 +93,9 @@ namespace C1.Framework
             // still fills the control's client area (a text box sizes only its height).
             if (_element == null || (this as XView)?.FitScrollableRoot() == true)
                 return;
-            // A view not sized yet leaves an auto-sized element its own size (173's popups lay their element out, then size the view to it).
-            if ((ClientSize.Width <= 1 || ClientSize.Height <= 1) && _element.AutoWidth && _element.AutoHeight)
+            // A view not sized yet leaves the element its own size (173's and the ribbon's popups lay their element out, then
+            // size the view to it; a popup made anew for each opening gets the element its former view fitted).
+            if (ClientSize.Width <= 1 || ClientSize.Height <= 1)
                 return;
             // A dimension named by XView.AutoSizeElement follows the element's content, not the view.
             var auto = (this as XView)?.AutoSizeElement ?? AutoSizeElement.None;

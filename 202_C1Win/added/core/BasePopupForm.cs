@@ -515,6 +515,10 @@ namespace C1.Win.C1Ribbon
 				{
 					result.Style |= 0x42000000; // WS_CHILD (0x40000000) | WS_CLIPCHILDREN (0x02000000)
 					result.ExStyle |= unchecked(0x08000000); // WS_EX_NOACTIVATE
+					// Mono: a child window stays in a hidden holder window (SetParent to none does not lift it to the
+					// desktop there), so the popup is a top-level popup window.
+					if (Win32.IsMono)
+						result.Style = result.Style & ~Win32.WS_CHILD | Win32.WS_POPUP;
 				}
 
 				result.ExStyle |= FLAG_NoCancelOnEscape;
@@ -758,6 +762,10 @@ namespace C1.Win.C1Ribbon
 			}
 			this.DialogResult = DialogResult.None;
 			this.Visible = true;
+			// Mono: a form shown takes the focus (.NET shows a popup that takes none without activating it), so the
+			// owner's focusable control (an editable combo's text box) gets it back.
+			if (Win32.IsMono && !this.Focusable && !this.IsDisposed)
+				_ownerDropDown.GetFocusableControl()?.Focus();
 
 		    // Setting Visible may close and dispose this form from inside OnDroppedDown handlers,
 		    // so the state is checked again.
