@@ -1096,7 +1096,10 @@ namespace C1.Win.InputPanel
 					closingUp = this.ClosePopupIfOtherWindowHasFocus(m.HWnd);
 					if (!closingUp)
 					{
-						int winStyle = Win32.GetWindowLong(Win32.GetAncestor(m.HWnd, 2 /* GA_ROOT */), -20 /* GWL_EXSTYLE */);
+						IntPtr root = Win32.GetAncestor(m.HWnd, 2 /* GA_ROOT */);
+						// Mono keeps no extended style that CreateParams sets: a popup's is read there.
+						BasePopupForm rootPopup = Win32.IsMono ? Control.FromHandle(root) as BasePopupForm : null;
+						int winStyle = rootPopup != null ? rootPopup.CreateParams.ExStyle : Win32.GetWindowLong(root, -20 /* GWL_EXSTYLE */);
 						// A click is left alone only when its root window is topmost and has the
 						// 0x80 extended-style bit that CreateParams sets on every popup. A click
 						// anywhere else closes the whole chain.

@@ -215,6 +215,20 @@ namespace C1.Framework
                     row.SetHeight(row.Style == null ? rowHeight : row.RenderStyle.Inflate(new Rectangle(0, 0, 0, rowHeight)).Height);
                 height += row.Height;
             }
+            // A cell spanning columns widens its auto-sized ones evenly when it is wider than they are together (the
+            // calendar's month caption and buttons above its seven day columns).
+            foreach (GridRow row in Rows)
+                for (int i = 0; row.Visible && i < row.Children.Count && i < _columns.Count; i++)
+                {
+                    int span = Math.Min(row.GetSpan(i).Width, _columns.Count - i), sum = 0, autos = 0, k = 0;
+                    if (span <= 1 || !CellVisible(i) || !row.Children[i].Visible) continue;
+                    for (int c = i; c < i + span; c++)
+                        if (_columns[c].Visible) { sum += _columns[c].Width; if (_columns[c].AutoWidth) autos++; }
+                    int extra = row.Children[i].Width - sum;
+                    for (int c = i; c < i + span && extra > 0; c++)
+                        if (_columns[c].Visible && _columns[c].AutoWidth)
+                            _columns[c].SetWidth(_columns[c].Width + extra * (k + 1) / autos - extra * k++ / autos);
+                }
             int width = 0;
             foreach (var c in _columns)
                 if (c.Visible) width += c.Width;

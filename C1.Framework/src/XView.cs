@@ -134,8 +134,12 @@ namespace C1.Framework
 
         public Element HitTest(Point p) => _element?.HitTest(p);
 
-        /// <summary>The element the mouse button went down on, until it is released.</summary>
-        public Element CapturedElement { get => _pressed; set => _pressed = value; }
+        /// <summary>
+        /// The element the mouse button went down on, until it is released; set to null while the button is down, the
+        /// release goes to the element under the mouse (a calendar's day, a menu's item).
+        /// </summary>
+        public Element CapturedElement { get => _pressed; set { _pressed = value; _released = value == null; } }
+        private bool _released;
 
         /// <summary>The element under the mouse.</summary>
         public Element HoveredElement => _hot;
@@ -195,6 +199,7 @@ namespace C1.Framework
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
+            _released = false;
             var hit = HitTest(e.Location);
             if (hit == null || !hit.IsEnabled)
                 return;
@@ -208,8 +213,9 @@ namespace C1.Framework
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
-            var pressed = _pressed;
+            var pressed = _pressed ?? (_released ? HitTest(e.Location) : null);
             _pressed = null;
+            _released = false;
             if (pressed == null)
                 return;
             int clicks = ButtonElement.ClicksRaised;
