@@ -93,8 +93,9 @@ namespace C1.Framework
             // still fills the control's client area (a text box sizes only its height).
             if (_element == null || (this as XView)?.FitScrollableRoot() == true)
                 return;
-            // A view not sized yet leaves an auto-sized element its own size (173's popups lay their element out, then size the view to it).
-            if ((ClientSize.Width <= 1 || ClientSize.Height <= 1) && _element.AutoWidth && _element.AutoHeight)
+            // A view not sized yet leaves the element its own size (173's and the ribbon's popups lay their element out, then
+            // size the view to it; a popup made anew for each opening gets the element its former view fitted).
+            if (ClientSize.Width <= 1 || ClientSize.Height <= 1)
                 return;
             // A dimension named by XView.AutoSizeElement follows the element's content, not the view.
             var auto = (this as XView)?.AutoSizeElement ?? AutoSizeElement.None;
@@ -133,8 +134,12 @@ namespace C1.Framework
 
         public Element HitTest(Point p) => _element?.HitTest(p);
 
-        /// <summary>The element the mouse button went down on, until it is released.</summary>
-        public Element CapturedElement { get => _pressed; set => _pressed = value; }
+        /// <summary>
+        /// The element the mouse button went down on, until it is released; set to null while the button is down, the
+        /// release goes to the element under the mouse (a calendar's day, a menu's item).
+        /// </summary>
+        public Element CapturedElement { get => _pressed; set { _pressed = value; _released = value == null; } }
+        private bool _released;
 
         /// <summary>The element under the mouse.</summary>
         public Element HoveredElement => _hot;
@@ -194,6 +199,7 @@ namespace C1.Framework
         protected override void OnMouseDown(MouseEventArgs e)
         {
             base.OnMouseDown(e);
+            _released = false;
             var hit = HitTest(e.Location);
             if (hit == null || !hit.IsEnabled)
                 return;
@@ -209,8 +215,9 @@ namespace C1.Framework
         protected override void OnMouseUp(MouseEventArgs e)
         {
             base.OnMouseUp(e);
-            var pressed = _pressed;
+            var pressed = _pressed ?? (_released ? HitTest(e.Location) : null);
             _pressed = null;
+            _released = false;
             if (pressed == null)
                 return;
             int clicks = ButtonElement.ClicksRaised;
