@@ -81,13 +81,19 @@ namespace C1.Win.Map.Rendering
         public override void DoLostFocus(MapEventArgs e) { _last = null; }
     }
 
-    /// <summary>A press on the pan tool pans towards the pressed side, Speed pixels per press.</summary>
+    /// <summary>A press on the pan tool pans towards the pressed side, Speed pixels at once and per tick while held.</summary>
     internal class PanToolTracker : MapItemTracker
     {
         private readonly C1Map _map;
         private readonly MapPanTool _tool;
+        private readonly Timer _timer = new Timer { Interval = 15 };
+        private float _dx, _dy;
 
-        public PanToolTracker(C1Map map, MapPanTool tool) { _map = map; _tool = tool; }
+        public PanToolTracker(C1Map map, MapPanTool tool)
+        {
+            _map = map; _tool = tool;
+            _timer.Tick += (s, e) => _tool.OnPan(_dx * _tool.Speed, _dy * _tool.Speed);
+        }
 
         public override void DoMouseDown(MapMouseEventArgs e)
         {
@@ -96,9 +102,15 @@ namespace C1.Win.Map.Rendering
             float len = (float)Math.Sqrt(dx * dx + dy * dy);
             if (len < MapPanTool.MarkerRadius)
                 return;
-            _tool.OnPan(-dx / len * _tool.Speed, -dy / len * _tool.Speed);
+            _dx = -dx / len; _dy = -dy / len;
+            _tool.OnPan(_dx * _tool.Speed, _dy * _tool.Speed);
+            _timer.Start();
             e.Handled = e.ShouldRepaint = true;
         }
+
+        public override void DoMouseUp(MapMouseEventArgs e) { _timer.Stop(); }
+
+        public override void DoLostFocus(MapEventArgs e) { _timer.Stop(); }
     }
 
     /// <summary>The zoom tool's first button zooms in by one, the last zooms out; a press on the bar sets the zoom.</summary>

@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using System.Windows.Forms;
 using C1.FlexMap;
@@ -91,6 +92,31 @@ public class MapTests
             map.CenterTo(new Point(300, 150));
             Assert.True(map.Viewport.Center.X > 5);
             Assert.Equal(5, map.Viewport.Center.Y, 6);
+        }
+    }
+
+    [Fact]
+    public void HoldingPanToolKeepsPanning()
+    {
+        var map = NewMap();
+        map.PanTool.Visible = true;
+        map.PanTool.Alignment = ContentAlignment.TopLeft;
+        using (var form = new Form { ClientSize = map.Size })
+        {
+            form.Controls.Add(map);
+            form.Show();
+            map.Refresh();
+            // The tool's disc is 60 pixels wide at the top left: (50, 30) is its right side.
+            Action<string> mouse = name => typeof(Control).GetMethod(name, BindingFlags.NonPublic | BindingFlags.Instance)
+                .Invoke(map, new object[] { new MouseEventArgs(MouseButtons.Left, 1, 50, 30, 0) });
+            Func<double> wait = () => { var end = DateTime.Now.AddMilliseconds(300); while (DateTime.Now < end) Application.DoEvents(); return map.Viewport.Center.X; };
+            double x0 = map.Viewport.Center.X;
+            mouse("OnMouseDown");
+            double pressed = map.Viewport.Center.X, held = wait();
+            Assert.True(held - pressed > 5 * (pressed - x0) && pressed > x0);
+            mouse("OnMouseUp");
+            double released = map.Viewport.Center.X;
+            Assert.Equal(released, wait());
         }
     }
 
