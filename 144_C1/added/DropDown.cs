@@ -211,6 +211,9 @@ namespace C1.Framework
                 Control focus = _control != null && _control.CanFocus ? _control : this;
                 focus.Focus();
             }
+            else if (ContainsFocus)
+                // Mono's Show focuses the form's first control whatever ShowWithoutActivation says: the owner keeps the keys.
+                DropDownOwner.GetFocusableControl()?.Focus();
             OnOwnerDropDownOpened();
             CheckHover();
         }

@@ -110,6 +110,24 @@ public class ComboBoxTests
             Assert.Equal("Red", combo.Text);
         }
     }
+
+    [Fact]
+    public void ComboBox_KeepsTheFocusWhileItsListIsOpen()
+    {
+        using (var form = new Form { ShowInTaskbar = false })
+        {
+            var combo = Controls.Create(() => new C1ComboBox());
+            combo.Items.AddRange(new[] { "Red", "Green", "Blue" });
+            form.Controls.Add(combo);
+            form.Show();
+            combo.Focus();
+
+            // The list doesn't take the focus, so Up, Enter, Escape and letters still reach the combo box.
+            combo.DroppedDown = true;
+            Assert.False(((Form)combo.DropDownForm).ContainsFocus);
+            Assert.True(combo.ContainsFocus);
+        }
+    }
 }
 
 public class SplitButtonTests
