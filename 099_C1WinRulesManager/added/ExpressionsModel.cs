@@ -1,9 +1,10 @@
 // The rules model's link to the expression editor (IExpressionsModel); no part holds it. Written from
-// its callers (RulesModel, View/ExpressionEditorElement.cs). Its engine, ExpressionsEngine, and the
-// editor dialog are out of this build (the expression editor in the build is an older edition of
-// C1.ExpressionEditor.Engine), so Engine and Lexer stay null and ShowDialog answers Cancel.
+// its callers (RulesModel, View/ExpressionEditorElement.cs). Engine and Lexer are the rules' own
+// ExpressionsEngine, which Update points at the attached views' fields; the editor dialog is out of
+// this build, so ShowDialog answers Cancel.
 using System.Windows.Forms;
 using C1.ExpressionEditor.Engine;
+using C1.Win.RulesManager.Model.Engine;
 
 namespace C1.Win.RulesManager.Model
 {
@@ -12,6 +13,9 @@ namespace C1.Win.RulesManager.Model
         public ExpressionsModel(IRulesModel owner)
         {
             Owner = owner;
+            var engine = new ExpressionsEngine(owner);
+            Engine = engine;
+            Lexer = engine;
         }
 
         public IEngine Engine { get; private set; }
@@ -21,6 +25,7 @@ namespace C1.Win.RulesManager.Model
 
         public void Update()
         {
+            ((ExpressionsEngine)Engine).Update();
         }
 
         public DialogResult ShowDialog(ref string expression)

@@ -213,6 +213,21 @@ namespace RulesManager.Tests
         }
 
         [Fact]
+        public void TheFormulaBoxKnowsTheGridsFields()
+        {
+            // The rules model gave the box no engine, so it checked with its own, which knows no fields: [Price] was an error.
+            using (var form = new Form { ClientSize = new Size(640, 400) })
+            {
+                var view = NewRule(form, Create(() => new C1FlexGrid())).XView;
+                var editor = (C1.Win.ExpressionEditor.C1ExpressionEditor)Walk(Find(view, e => e.GetType().Name == "ExpressionEditorElement")).OfType<ControlHostElement>().First().Control;
+                editor.Expression = "[Price] < 10";
+                Assert.Empty(editor.GetErrors());
+                editor.Expression = "[Nope] < 10";
+                Assert.NotEmpty(editor.GetErrors());
+            }
+        }
+
+        [Fact]
         public void TheClosedConditionDropDownLeavesTheKeysToTheOperandBox()
         {
             // Mono: the drop-down closed on an item kept the keyboard capture, so the operand box took no keys.
