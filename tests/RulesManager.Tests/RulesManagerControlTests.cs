@@ -228,6 +228,20 @@ namespace RulesManager.Tests
         }
 
         [Fact]
+        public void TheFormulaBoxOffersEachField()
+        {
+            // The rules' fields had no description, and the box offers one field per description: only the last was offered.
+            using (var form = new Form { ClientSize = new Size(640, 400) })
+            {
+                var view = NewRule(form, Create(() => new C1FlexGrid())).XView;
+                var editor = Walk(Find(view, e => e.GetType().Name == "ExpressionEditorElement")).OfType<ControlHostElement>().First().Control;
+                var model = editor.GetType().GetField("_viewModel", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(editor);
+                var fields = (IEnumerable<C1.ExpressionEditor.Engine.ExpressionItem>)model.GetType().GetProperty("FieldsHonorAliases").GetValue(model);
+                Assert.Equal(new[] { "CurrentValue", "Price" }, fields.Select(f => f.Name).OrderBy(n => n));
+            }
+        }
+
+        [Fact]
         public void TheClosedConditionDropDownLeavesTheKeysToTheOperandBox()
         {
             // Mono: the drop-down closed on an item kept the keyboard capture, so the operand box took no keys.

@@ -53,7 +53,7 @@ namespace C1.Win.RulesManager.Model.Engine
             {
                 foreach (var field in fields)
                 {
-                    _eeItems.Add(new EX.ExpressionItem(field, field, EX.ItemType.Column));
+                    _eeItems.Add(new EX.ExpressionItem(field, field, field, EX.ItemType.Column));
                 }
                 // The data source is assigned only when the model exposes fields.
                 DataSource = _model.DataSource;
