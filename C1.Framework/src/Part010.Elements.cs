@@ -447,7 +447,7 @@ namespace C1.Framework
             if (r.Right > ClientSize.Width) dx = ClientSize.Width - r.Right;
             if (r.X + dx < 0) dx = -r.X;
             if (r.Bottom > ClientSize.Height) dy = ClientSize.Height - r.Bottom;
-            if (r.Y + dy < 0) dy = -r.Y;
+            if (r.Y + dy < RootScrollOrigin()) dy = RootScrollOrigin() - r.Y; // not under the fixed headers
             Point s = ScrollPosition;
             s.Offset(dx, dy);
             ScrollPosition = s;

@@ -55,10 +55,20 @@ namespace C1.Framework
 
     /// <summary>
     /// Keyboard focus moves of the element view: Tab and Shift+Tab move the focus among the focusable
-    /// elements, in the order <see cref="GetNextElement"/> gives.
+    /// elements, in the order <see cref="GetNextElement"/> gives; the arrow keys stay with the view.
     /// </summary>
     public partial class XView
     {
+        /// <summary>The arrow keys (with Shift or Ctrl) are the view's input, as its owners handle them in OnKeyDown (the tree, the calendar), not focus moves of the form.</summary>
+        protected override bool IsInputKey(Keys keyData)
+        {
+            switch (keyData & ~(Keys.Shift | Keys.Control))
+            {
+                case Keys.Left: case Keys.Right: case Keys.Up: case Keys.Down: return true;
+            }
+            return base.IsInputKey(keyData);
+        }
+
         protected override bool ProcessDialogKey(Keys keyData)
         {
             if ((keyData & ~Keys.Shift) == Keys.Tab && FocusedElement != null)

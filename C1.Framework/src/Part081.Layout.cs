@@ -101,10 +101,7 @@ namespace C1.Framework
         private void RenderRootElement(Graphics g)
         {
             Rectangle bounds = _element.Bounds;
-            int origin = _element.GetScrollOrigin().Y;
-            Element content = (_element as ScrollablePanel)?.ContentElement;
-            if (origin <= 0 && content != null && content.GetScrollOrigin().Y > 0)
-                origin = content.Y + content.GetScrollOrigin().Y; // a scrolled panel's content gives its own (the tree's column headers)
+            int origin = RootScrollOrigin();
             if (origin <= 0 || bounds.Y >= 0)
             {
                 _element.Render(g, bounds);
@@ -118,6 +115,16 @@ namespace C1.Framework
             g.IntersectClip(new Rectangle(0, 0, ClientSize.Width, origin));
             _element.Render(g, new Rectangle(bounds.X, 0, bounds.Width, bounds.Height));
             g.Restore(state);
+        }
+
+        /// <summary>The height of the root's unscrolled top part (the tree's column headers); the view scrolls beneath it.</summary>
+        internal int RootScrollOrigin()
+        {
+            int origin = _element?.GetScrollOrigin().Y ?? 0;
+            Element content = (_element as ScrollablePanel)?.ContentElement;
+            if (origin <= 0 && content != null && content.GetScrollOrigin().Y > 0)
+                origin = content.Y + content.GetScrollOrigin().Y; // a scrolled panel's content gives its own (the tree's column headers)
+            return origin;
         }
     }
 }

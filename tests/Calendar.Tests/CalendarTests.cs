@@ -40,6 +40,26 @@ public class CalendarTests
             .Invoke(cal.Controls[0], new object[] { new KeyEventArgs(key) });
     }
 
+    // A key pressed in the form's focused control as the message loop routes it: the form takes it first (the arrows
+    // move the focus) unless the control takes it as input.
+    static void Route(C1CalendarView cal, Keys key)
+    {
+        Control c = cal.FindForm().ActiveControl;
+        var m = Message.Create(c.Handle, 0x0100, (IntPtr)key, IntPtr.Zero); // WM_KEYDOWN
+        if (!c.PreProcessMessage(ref m))
+            typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { m });
+    }
+
+    [Fact]
+    public void TheArrowAndPageKeysMoveTheSelectionInTheFocusedView()
+    {
+        var cal = Calendar(new DateTime(2026, 12, 9));
+        cal.Controls[0].Focus(); // as a click on a day focuses it
+        foreach (var key in new[] { Keys.Right, Keys.Right, Keys.PageDown, Keys.End })
+            Route(cal, key);
+        Assert.Equal(new[] { new DateTime(2027, 1, 31) }, cal.SelectedDates);
+    }
+
     [Fact]
     public void ShowsTheMonthsOfTheSelection()
     {

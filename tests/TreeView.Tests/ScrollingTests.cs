@@ -48,6 +48,16 @@ public class ScrollingTests
         Application.DoEvents();
     }
 
+    // A key pressed in the focused control as the message loop routes it: the form takes it first (the arrows move
+    // the focus) unless the control takes it as input.
+    static void Press(Control c, Keys key)
+    {
+        var m = Message.Create(c.Handle, 0x0100, (IntPtr)key, IntPtr.Zero); // WM_KEYDOWN
+        if (!c.PreProcessMessage(ref m))
+            typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { m });
+        Application.DoEvents();
+    }
+
     [Fact]
     public void NodesThatDoNotFitScrollWithTheWheelAndToANode()
     {
@@ -99,6 +109,24 @@ public class ScrollingTests
                         for (int x = 0; x < tree.ClientSize.Width; x++)
                             Assert.Equal(top.GetPixel(x, y), scrolled.GetPixel(x, y));
             }
+        }
+    }
+
+    [Fact]
+    public void TheArrowsMoveTheSelectionAndHomeShowsTheFirstNodeBelowTheHeader()
+    {
+        using (var form = new Form { ClientSize = new Size(240, 200) })
+        {
+            var tree = Tree(form, 30);
+            tree.Focus();
+            Press(tree, Keys.Down);
+            Press(tree, Keys.Down);
+            Press(tree, Keys.Up);
+            Assert.Equal(new[] { tree.Nodes[1] }, tree.SelectedNodes);
+            Press(tree, Keys.End);
+            Press(tree, Keys.Home);
+            Assert.Equal(new[] { tree.Nodes[0] }, tree.SelectedNodes);
+            Assert.Equal(0, tree.ScrollPosition.Y);
         }
     }
 }
