@@ -126,6 +126,8 @@ namespace C1.Win.Input
             this.XView.EnabledChanged += XView_EnabledChanged;
             this.XView.Enter += XView_Enter;
             this.XView.Leave += XView_Leave;
+            // Mono focuses the view on a click (the arrow's); the focus goes on to the text box, whose keys reach OnKeyDown.
+            this.XView.GotFocus += XView_Enter;
             _tagEditorElement = ((this.XView.Element.Children[0] as MultiSelectEditorElement).TagEditor.Controls[0] as XView).Element as TagEditorElement;
         }
         #endregion Public Constructor
@@ -1458,6 +1460,20 @@ namespace C1.Win.Input
                 this._themeProvider.CheckList.Font = selectedFont;
                 (this._themeProvider.CheckList.Styles as CheckListItemStyles).Font = selectedFont;
             }
+        }
+
+        /// <summary>
+        /// Alt+Up and Alt+Down open and close the list (HandleKeyDown) in every selection mode; Mono's
+        /// form would take them for a focus move, where .NET leaves arrows with Alt to the control.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            if (keyData == (Keys.Alt | Keys.Down) || keyData == (Keys.Alt | Keys.Up))
+            {
+                this.HandleKeyDown(new KeyEventArgs(keyData));
+                return true;
+            }
+            return base.ProcessDialogKey(keyData);
         }
 
         /// <summary>

@@ -53,6 +53,41 @@ public class InputTests
         Assert.Equal("Cherry,", ms.Text);
     }
 
+    static IEnumerable<Control> All(Control c) => new[] { c }.Concat(c.Controls.Cast<Control>().SelectMany(All));
+
+    static void Send(Control c, int msg, int wParam, int lParam)
+    {
+        var m = Message.Create(c.Handle, msg, (IntPtr)wParam, (IntPtr)lParam);
+        if (msg != 0x100 || !c.PreProcessMessage(ref m)) // a key goes to the control unless it is processed before
+            typeof(Control).GetMethod("WndProc", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { m });
+    }
+
+    [Fact]
+    public void MultiSelectListOpensOnAltDownAndClosesOnEscapeAfterTheArrowOrInTheList()
+    {
+        var ms = MultiSelect("Apple", "Banana");
+        ms.Items[0].Selected = true;
+        Application.DoEvents();
+        var box = All(ms).OfType<TextBoxBase>().Single(); // the tag editor's text box
+        box.Focus();
+        // Alt+Down in the text box opens the list (the form would take it for a focus move).
+        typeof(Control).GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { Keys.Alt | Keys.Down });
+        Assert.True(ms.DroppedDown);
+        ms.DroppedDown = false;
+        // A click on the arrow opens it; Escape, sent where the focus is, closes it.
+        int point = ms.XView.Height / 2 << 16 | ms.XView.Width - 6;
+        Send(ms.XView, 0x201, 1, point);
+        Send(ms.XView, 0x202, 0, point);
+        Assert.True(ms.DroppedDown);
+        Send(All(ms).Single(c => c.Focused), 0x100, (int)Keys.Escape, 0);
+        Assert.False(ms.DroppedDown);
+        // So does Escape in the list (focused by a click on an item).
+        ms.DroppedDown = true;
+        var list = (Control)typeof(C1MultiSelect).GetField("_checkList", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(ms);
+        Send(list.Controls[0], 0x100, (int)Keys.Escape, 0);
+        Assert.False(ms.DroppedDown);
+    }
+
     [Fact]
     public void MultiSelectSelectsAndUnselectsAll()
     {

@@ -668,6 +668,7 @@ namespace C1.Win.TreeView
             TreeView.MultipleSelectionChanged += TreeView_MultipleSelectionChanged;
             TreeView.HeaderCheckStateChanged += TreeView_HeaderCheckStateChanged;
             TreeView.ItemValueChanged += TreeView_ItemValueChanged;
+            TreeView.KeyDown += (s, e) => OnKeyDown(e); // a key in the list is the check list's KeyDown (the multi-select's Escape, F4)
 
             BindingInfo = new CheckListBindingInfo();
             BindingInfo.PropertyChanged += BindingInfo_PropertyChanged;
