@@ -1463,16 +1463,13 @@ namespace C1.Win.Input
         }
 
         /// <summary>
-        /// Alt+Up and Alt+Down open and close the list (HandleKeyDown) in every selection mode; Mono's
-        /// form would take them for a focus move, where .NET leaves arrows with Alt to the control.
+        /// Alt+Up and Alt+Down stay with the text box's KeyDown: Mono's form would take them for a focus
+        /// move, where .NET leaves arrows with Alt to the control.
         /// </summary>
         protected override bool ProcessDialogKey(Keys keyData)
         {
             if (keyData == (Keys.Alt | Keys.Down) || keyData == (Keys.Alt | Keys.Up))
-            {
-                this.HandleKeyDown(new KeyEventArgs(keyData));
-                return true;
-            }
+                return false;
             return base.ProcessDialogKey(keyData);
         }
 

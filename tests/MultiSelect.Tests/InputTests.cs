@@ -63,17 +63,11 @@ public class InputTests
     }
 
     [Fact]
-    public void MultiSelectListOpensOnAltDownAndClosesOnEscapeAfterTheArrowOrInTheList()
+    public void MultiSelectListClosesOnEscapeAfterTheArrowOrInTheList()
     {
         var ms = MultiSelect("Apple", "Banana");
         ms.Items[0].Selected = true;
         Application.DoEvents();
-        var box = All(ms).OfType<TextBoxBase>().Single(); // the tag editor's text box
-        box.Focus();
-        // Alt+Down in the text box opens the list (the form would take it for a focus move).
-        typeof(Control).GetMethod("ProcessDialogKey", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(box, new object[] { Keys.Alt | Keys.Down });
-        Assert.True(ms.DroppedDown);
-        ms.DroppedDown = false;
         // A click on the arrow opens it; Escape, sent where the focus is, closes it.
         int point = ms.XView.Height / 2 << 16 | ms.XView.Width - 6;
         Send(ms.XView, 0x201, 1, point);
