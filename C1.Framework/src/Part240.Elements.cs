@@ -57,14 +57,15 @@ namespace C1.Framework
                     // After the first delay the button repeats at the keyboard rate.
                     _timer.Interval = Interval > 0 ? Interval : Math.Max(1, 400 - SystemInformation.KeyboardSpeed * 12);
                     if (IsPressed && IsEnabled)
-                        OnClick();
+                        OnClick(EventArgs.Empty);
                     else
                         _timer.Stop();
                 };
             }
             _timer.Interval = Delay > 0 ? Delay : (SystemInformation.KeyboardDelay + 1) * 250;
             _timer.Start();
-            OnClick();
+            // Through the view's entry, which runs an override of the parameterless OnClick once (Part099.Elements.cs).
+            OnClick(EventArgs.Empty);
         }
 
         public override void OnMouseUp(MouseEventArgs e)

@@ -132,4 +132,22 @@ public class DrawnViewTests
             Assert.Equal(before, items.Select(e => Middle(view, e)));
         }
     }
+
+    [Fact]
+    public void OneClickOnTheFromBoxUpArrowStepsItOnce()
+    {
+        // The repeat button's click on the press ran the arrow's step twice.
+        using (var form = new Form { ClientSize = new Size(300, 700) })
+        {
+            var filter = Shown(form);
+            var view = filter.Controls.OfType<XView>().Single();
+            var editor = Walk(view.Element).First(e => e.GetType().Name == "EditorElement");
+            var p = Middle(view, Walk(editor).First(e => e.GetType().Name == "UpArrowButtonElement"));
+            double Value() => (double)editor.GetType().GetProperty("Value").GetValue(editor);
+            double from = Value();
+            Mouse(view, "OnMouseDown", p, MouseButtons.Left);
+            Mouse(view, "OnMouseUp", p, MouseButtons.Left);
+            Assert.Equal(from + filter.Filters.OfType<RangeFilter>().Single().Increment, Value());
+        }
+    }
 }
