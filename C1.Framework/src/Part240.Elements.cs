@@ -107,8 +107,14 @@ namespace C1.Framework
         /// <summary>The second background color of a gradient.</summary>
         public Color BackColor2 { get; set; }
 
-        /// <summary>A brush that paints the border instead of BorderColor.</summary>
-        public Brush BorderBrush { get; set; }
+        /// <summary>A brush that paints the border instead of BorderColor; unset, a brush of BorderColor.</summary>
+        public Brush BorderBrush
+        {
+            get => _borderBrush ?? (BorderColor.IsEmpty ? null : _borderColorBrush?.Color == BorderColor ? _borderColorBrush : (_borderColorBrush = new SolidBrush(BorderColor)));
+            set => _borderBrush = value;
+        }
+        private Brush _borderBrush;
+        private SolidBrush _borderColorBrush;
 
         /// <summary>The edges the border is drawn on.</summary>
         public BorderEdges BorderEdges { get; set; } = new BorderEdges();

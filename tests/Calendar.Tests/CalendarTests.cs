@@ -118,6 +118,26 @@ public class CalendarTests
         Assert.True(days[1].Style.Font?.Bold ?? false);
     }
 
+    [Fact]
+    public void FramesTodayInTheMonthGrid()
+    {
+        // The day's style set the Today border colour, the view drew the border only from a brush nobody set.
+        var today = DateTime.Today;
+        var cal = Calendar(today.AddDays(today.Day > 15 ? -7 : 7));
+        var day = All(((XView)cal.Controls[0]).Element).First(e => e.GetType().Name == "DayElement" && Date(e) == today);
+        Point p = Offset(day);
+        using (var bmp = Draw(cal))
+            Assert.Equal(SystemColors.HotTrack.ToArgb(), bmp.GetPixel(p.X + day.Width / 2, p.Y).ToArgb());
+    }
+
+    static DateTime Date(Element day)
+    {
+        var p = day.GetType().GetProperty("Day");
+        return (DateTime)p.PropertyType.GetProperty("Date").GetValue(p.GetValue(day));
+    }
+
+    static System.Collections.Generic.IEnumerable<Element> All(Element e) => new[] { e }.Concat(e.Children.Cast<Element>().SelectMany(All));
+
     static System.Collections.Generic.IEnumerable<TextElement> Texts(Element e) =>
         (e as TextElement != null ? new[] { (TextElement)e } : Enumerable.Empty<TextElement>())
             .Concat(e.Children.Cast<Element>().SelectMany(Texts));
