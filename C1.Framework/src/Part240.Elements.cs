@@ -57,14 +57,15 @@ namespace C1.Framework
                     // After the first delay the button repeats at the keyboard rate.
                     _timer.Interval = Interval > 0 ? Interval : Math.Max(1, 400 - SystemInformation.KeyboardSpeed * 12);
                     if (IsPressed && IsEnabled)
-                        OnClick();
+                        OnClick(EventArgs.Empty);
                     else
                         _timer.Stop();
                 };
             }
             _timer.Interval = Delay > 0 ? Delay : (SystemInformation.KeyboardDelay + 1) * 250;
             _timer.Start();
-            OnClick();
+            // Through the view's entry, which runs an override of the parameterless OnClick once (Part099.Elements.cs).
+            OnClick(EventArgs.Empty);
         }
 
         public override void OnMouseUp(MouseEventArgs e)
@@ -106,8 +107,14 @@ namespace C1.Framework
         /// <summary>The second background color of a gradient.</summary>
         public Color BackColor2 { get; set; }
 
-        /// <summary>A brush that paints the border instead of BorderColor.</summary>
-        public Brush BorderBrush { get; set; }
+        /// <summary>A brush that paints the border instead of BorderColor; unset, a brush of BorderColor.</summary>
+        public Brush BorderBrush
+        {
+            get => _borderBrush ?? (BorderColor.IsEmpty ? null : _borderColorBrush?.Color == BorderColor ? _borderColorBrush : (_borderColorBrush = new SolidBrush(BorderColor)));
+            set => _borderBrush = value;
+        }
+        private Brush _borderBrush;
+        private SolidBrush _borderColorBrush;
 
         /// <summary>The edges the border is drawn on.</summary>
         public BorderEdges BorderEdges { get; set; } = new BorderEdges();
