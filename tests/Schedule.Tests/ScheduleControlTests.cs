@@ -197,6 +197,15 @@ public class ScheduleControlTests
             // No form is active without a window manager: the one holding the focus tells the focused field.
             escape("cmbLabel");
             Assert.True(dialog.Visible);
+            // Escape in the open list of the editable end time, as the keyboard gives it (key down, key press), closes only the list.
+            var end = (ComboBox)dialog.Controls.Find("tpEnd", true).Single();
+            end.Focus();
+            end.DroppedDown = true;
+            foreach (var msg in new[] { 0x100, 0x102 })
+                typeof(ComboBox).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(end, new object[] { Message.Create(end.Handle, msg, (IntPtr)27, IntPtr.Zero) });
+            Application.DoEvents();
+            Assert.True(dialog.Visible);
+            Assert.False(end.DroppedDown);
             escape("txtSubject");
             Assert.False(dialog.Visible);
         }

@@ -1,6 +1,6 @@
 // The time and duration pickers of the appointment, recurrence and reminder forms, which no part
 // holds; written from the forms' calls: combo boxes listing times of a day by a step, and
-// durations, whose typed text is parsed back.
+// durations, whose typed text is parsed back; and the editable combo box they and the location build on.
 using System;
 using System.ComponentModel;
 using System.Globalization;
@@ -10,11 +10,39 @@ using C1.Win.Schedule.Localization;
 namespace C1.Win.Schedule.Forms
 {
     /// <summary>
+    /// An editable combo box (the time and duration pickers, the location) whose open list Escape
+    /// closes at its key press, after the form has seen it: Mono closes the list at the key down
+    /// already, so the form's Escape (AppointmentForm.CanCloseForm) found no open list and closed
+    /// the form too.
+    /// </summary>
+    [ToolboxItem(false)]
+    internal class EditableComboBox : ComboBox
+    {
+        protected override void OnKeyDown(KeyEventArgs e)
+        {
+            if (e.KeyCode == Keys.Escape && DroppedDown)
+                e.Handled = true;
+            else
+                base.OnKeyDown(e);
+        }
+
+        protected override void OnKeyPress(KeyPressEventArgs e)
+        {
+            base.OnKeyPress(e);
+            if (e.KeyChar == '\x1b' && DroppedDown)
+            {
+                DroppedDown = false;
+                e.Handled = true;
+            }
+        }
+    }
+
+    /// <summary>
     /// A combo box of the times of one day, from <see cref="MinValue"/> by <see cref="Step"/>;
     /// the text may also be typed.
     /// </summary>
     [ToolboxItem(false)]
-    internal class TimePicker : ComboBox
+    internal class TimePicker : EditableComboBox
     {
         private DateTime _minValue = DateTime.Today;
         private DateTime _selectedTime = DateTime.Today;
@@ -97,7 +125,7 @@ namespace C1.Win.Schedule.Forms
     /// A combo box of durations ("5 minutes", "1 hour", "2 days", ...); a typed duration is read back.
     /// </summary>
     [ToolboxItem(false)]
-    internal class TimeSpanPicker : ComboBox
+    internal class TimeSpanPicker : EditableComboBox
     {
         private static readonly int[] s_minutes = { 0, 5, 10, 15, 30, 60, 120, 180, 240, 480, 720, 1440, 2880, 4320, 10080, 20160 };
         private CultureInfo _culture = CultureInfo.CurrentCulture;

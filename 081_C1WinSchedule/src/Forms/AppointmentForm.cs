@@ -1405,7 +1405,7 @@ namespace C1.Win.Schedule.Forms
 			this.RightToLeftLayout = true;
 			ComponentResourceManager resources = new ComponentResourceManager(typeof(AppointmentForm));
 			this.cmbLabel = new ComboBox();
-			this.cmbLocation = new ComboBox();
+			this.cmbLocation = new EditableComboBox();
 			this.txtSubject = new TextBox();
 			this.lblLabel = new System.Windows.Forms.Label();
 			this.lblLocation = new System.Windows.Forms.Label();
