@@ -12,7 +12,10 @@ namespace C1.Win.FlexViewer
     /// ribbon (the View, Navigation, Zoom, Pages and Tools groups, and a tool bar shown with the minimized ribbon), a
     /// status bar, a text search bar and the items of the pane's context menu. Every item is wrapped in an action
     /// element (<see cref="BaseActionElement"/> and the element collections), which the viewer keeps per action: the
-    /// user's enabled state is held per action and each element's visibility is applied to its item.
+    /// user's enabled state is held per action and each element's visibility is applied to its item. A click on an
+    /// item (a text box: Enter; the zoom track bar: its value) raises <see cref="UserFlexViewerAction"/> and, unless
+    /// cancelled, does the item's action through the pane's own members; toggle buttons and page boxes show the
+    /// pane's state.
     /// </summary>
     [ToolboxItem(true)]
     public class SelbeVex : UserControl
@@ -104,6 +107,7 @@ namespace C1.Win.FlexViewer
         private readonly Dictionary<FlexViewerAction, BaseActionElement> _actionElements = new Dictionary<FlexViewerAction, BaseActionElement>();
         private readonly HashSet<FlexViewerAction> _userDisabledActions = new HashSet<FlexViewerAction>();
         private bool _inActionStateChange;
+        private bool _pageSets, _matchCase, _matchWholeWord, _searchBarVisible = true;
         private readonly RibbonElements _ribbonElements;
         private readonly RibbonGroups _ribbonGroups;
         private readonly ToolBarElements _toolBarElements;
@@ -199,7 +203,8 @@ namespace C1.Win.FlexViewer
             _statusBar.LeftPaneItems.AddRange(new RibbonItem[] { _statusLabel, _sbProgressBar });
 
             _sbZoomLevelButton = new RibbonButton() { Text = Strings.RibbonItems.SbZoomLevelButtonText, ToolTip = Strings.RibbonItems.SbZoomLevelButtonToolTip };
-            _zoomTrackBar = new RibbonTrackBar() { ToolTip = Strings.RibbonItems.ZoomTrackBarToolTip };
+            _zoomTrackBar = new RibbonTrackBar() { ToolTip = Strings.RibbonItems.ZoomTrackBarToolTip,
+                Minimum = (int)(_pane.MinZoomFactor * 100), Maximum = (int)(_pane.MaxZoomFactor * 100) };
             _statusBar.RightPaneItems.AddRange(new RibbonItem[] { _sbZoomLevelButton, _zoomTrackBar });
 
             _closeSearchButton = new RibbonButton() { ToolTip = Strings.RibbonItems.CloseSearchButtonToolTip };
@@ -242,6 +247,12 @@ namespace C1.Win.FlexViewer
             UpdateActionText(FlexViewerAction.PageCountLabel);
             UpdateActionText(FlexViewerAction.StatusLabel);
             _pane.PropertyChanged += Pane_PropertyChanged;
+            UpdateActionStates(true);
+            _rpcRibbon.RibbonEvent += Bar_RibbonEvent;
+            _statusBar.RibbonEvent += Bar_RibbonEvent;
+            _searchBar.RibbonEvent += Bar_RibbonEvent;
+            foreach (RibbonButton item in _contextMenuItems)
+                item.Click += (s, e) => DoUserAction((BaseActionElement)((RibbonItem)s).Tag);
 
             Controls.Add(_pane);
             Controls.Add(_searchBar);
@@ -301,6 +312,195 @@ namespace C1.Win.FlexViewer
                 case "ZoomFactor": UpdateActionText(FlexViewerAction.ZoomLevel); break;
                 case "PageCount": UpdateActionText(FlexViewerAction.PageCountLabel); break;
                 case "StatusText": UpdateActionText(FlexViewerAction.StatusLabel); break;
+            }
+            UpdateActionStates(e.PropertyName == "PageIndex" || e.PropertyName == "PageCount");
+        }
+
+        /// <summary>
+        /// Occurs when the user clicks an item of the viewer's bars; setting Cancel suppresses the item's action.
+        /// </summary>
+        public event EventHandler<UserFlexViewerActionEventArgs> UserFlexViewerAction;
+
+        private void Bar_RibbonEvent(object sender, RibbonEventArgs e)
+        {
+            var element = (e.Item as RibbonItem)?.Tag as BaseActionElement;
+            var type = e.Item is RibbonTextBox ? RibbonEventType.ChangeCommitted
+                : e.Item is RibbonTrackBar ? RibbonEventType.ValueChanged : RibbonEventType.Click;
+            if (element != null && e.EventType == type && !_inActionStateChange)
+                DoUserAction(element);
+        }
+
+        /// <summary>Raises <see cref="UserFlexViewerAction"/> for the element's action and does it unless cancelled.</summary>
+        internal void DoUserAction(BaseActionElement element)
+        {
+            var e = new UserFlexViewerActionEventArgs(element.Action);
+            UserFlexViewerAction?.Invoke(this, e);
+            try
+            {
+                if (!e.Cancel)
+                    DoAction(element);
+            }
+            catch (Exception ex)
+            {
+                // An action fails as the pane's operations do: its error shows in the status bar (printing, page
+                // setup and orientation need a printer, which this host may lack).
+                _pane.OnOperationError(new OperationErrorEventArgs(_pane, ex, element.Action == FlexViewerAction.Print
+                    ? FlexViewerErrorOperation.Print : FlexViewerErrorOperation.Unexpected));
+            }
+            UpdateActionStates(element.Action == FlexViewerAction.PageNumberBox);
+        }
+
+        private static readonly FlexViewerRotateView[] s_rotations = { FlexViewerRotateView.NoRotation,
+            FlexViewerRotateView.Rotation90Clockwise, FlexViewerRotateView.Rotation180, FlexViewerRotateView.Rotation90CounterClockwise };
+
+        /// <summary>
+        /// Does an action through the pane's members, as <see cref="FlexViewerAction"/> tells of each; with Page Sets
+        /// pressed the navigation buttons move by page sets (in a non-continuous view).
+        /// </summary>
+        private void DoAction(BaseActionElement element)
+        {
+            var pane = _pane;
+            var action = element.Action;
+            bool bySets = _pageSets && !pane.Continuous;
+            int page;
+            switch (action)
+            {
+                case FlexViewerAction.PrintLayout: pane.Paginated = !pane.Paginated; break;
+                case FlexViewerAction.StopLoading: pane.DocumentSource?.CancelAsync(); break;
+                case FlexViewerAction.Refresh: if (pane.DocumentSource != null) pane.DoGenerate(); break;
+                case FlexViewerAction.Parameters: pane.ShowParameters = !pane.ShowParameters; break;
+                case FlexViewerAction.Outlines: pane.ShowOutlines = !pane.ShowOutlines; break;
+                case FlexViewerAction.Thumbnails: pane.ShowThumbnails = !pane.ShowThumbnails; break;
+                case FlexViewerAction.FirstPage: GoTo(bySets, 0, 0); break;
+                case FlexViewerAction.PrevPage: GoTo(bySets, pane.PageSetIndex - 1, pane.PageIndex - 1); break;
+                case FlexViewerAction.NextPage: GoTo(bySets, pane.PageSetIndex + 1, pane.PageIndex + 1); break;
+                case FlexViewerAction.LastPage: GoTo(bySets, pane.PageSetCount - 1, pane.PageCount - 1); break;
+                case FlexViewerAction.PageNumberBox:
+                    if (int.TryParse(((RibbonTextBox)element.RibbonItem).Text, out page))
+                        GoTo(false, 0, page - 1);
+                    break;
+                case FlexViewerAction.NavigateBack: pane.NavigateBackward(); break;
+                case FlexViewerAction.NavigateForward: pane.NavigateForward(); break;
+                case FlexViewerAction.PageSets: _pageSets = !_pageSets; break;
+                case FlexViewerAction.ZoomLevel: pane.ShowZoomDialog(); break;
+                case FlexViewerAction.PageWidth: pane.ZoomMode = FlexViewerZoomMode.PageWidth; break;
+                case FlexViewerAction.WholePage: pane.ZoomMode = FlexViewerZoomMode.WholePage; break;
+                case FlexViewerAction.Zoom100: pane.ZoomMode = FlexViewerZoomMode.ActualSize; break;
+                case FlexViewerAction.Portrait:
+                case FlexViewerAction.Landscape:
+                    if (pane.HasPages)
+                    {
+                        var settings = pane.PageSettings;
+                        settings.Landscape = action == FlexViewerAction.Landscape;
+                        pane.PageSettings = settings;
+                    }
+                    break;
+                case FlexViewerAction.PageSetup: pane.PageSetup(); break;
+                case FlexViewerAction.Print: pane.Print(); break;
+                case FlexViewerAction.Export: pane.Export(); break;
+                case FlexViewerAction.FindTextTool: _searchBar.Visible = _searchBarVisible = !_searchBarVisible; break;
+                case FlexViewerAction.FindText: _searchBar.Visible = _searchBarVisible = true; break;
+                case FlexViewerAction.CloseSearch: _searchBar.Visible = _searchBarVisible = false; break;
+                case FlexViewerAction.HandTool: pane.SelectMouseMode = false; break;
+                case FlexViewerAction.SelectTextTool: pane.SelectMouseMode = true; break;
+                case FlexViewerAction.CopyText: pane.CopySelectionToClipboard(); break;
+                case FlexViewerAction.SelectAll: pane.SelectAll(); break;
+                case FlexViewerAction.DeselectAll: pane.ClearSelection(); break;
+                case FlexViewerAction.SearchTextBox: pane.SearchText(_searchTextBox.Text, _matchWholeWord, _matchCase, false); break;
+                case FlexViewerAction.SearchNext:
+                case FlexViewerAction.SearchPrev:
+                    // Next and Previous start a search of the box's text when none is going on.
+                    if (!pane.SearchStarted)
+                        pane.SearchText(_searchTextBox.Text, _matchWholeWord, _matchCase, action == FlexViewerAction.SearchPrev);
+                    else if (action == FlexViewerAction.SearchNext)
+                        pane.SearchNext();
+                    else
+                        pane.SearchPrevious();
+                    break;
+                // The search options apply to the next search: the one going on ends.
+                case FlexViewerAction.MatchCase: _matchCase = !_matchCase; pane.ResetSearch(); break;
+                case FlexViewerAction.MatchWholeWord: _matchWholeWord = !_matchWholeWord; pane.ResetSearch(); break;
+                case FlexViewerAction.SearchOnCurrentPage: pane.LimitSearchToCurrentPage = !pane.LimitSearchToCurrentPage; pane.ResetSearch(); break;
+                case FlexViewerAction.RotateClockwise:
+                case FlexViewerAction.RotateCounterClockwise:
+                    int i = Array.IndexOf(s_rotations, pane.RotateView) + (action == FlexViewerAction.RotateClockwise ? 1 : 3);
+                    pane.RotateView = s_rotations[i % 4];
+                    break;
+                case FlexViewerAction.PageViewSingle: pane.Continuous = false; pane.PageColumns = 1; break;
+                case FlexViewerAction.PageViewContinuous: pane.Continuous = true; pane.PageColumns = 1; break;
+                case FlexViewerAction.PageViewTwoUp: pane.Continuous = false; pane.PageColumns = 2; break;
+                case FlexViewerAction.PageViewTwoUpContinuous: pane.Continuous = true; pane.PageColumns = 2; break;
+                case FlexViewerAction.ZoomTrack:
+                    pane.ZoomMode = FlexViewerZoomMode.Custom;
+                    pane.ZoomFactor = _zoomTrackBar.Value / 100f;
+                    break;
+                case FlexViewerAction.ZoomIn: pane.DoZoomIn(); break;
+                case FlexViewerAction.ZoomOut: pane.DoZoomOut(); break;
+                case FlexViewerAction.MinimizeRibbon:
+                case FlexViewerAction.ExpandRibbon:
+                    _rpcRibbon.Minimized = action == FlexViewerAction.MinimizeRibbon;
+                    UpdateAllVisible();
+                    break;
+            }
+        }
+
+        private void GoTo(bool bySets, int pageSetIndex, int pageIndex)
+        {
+            if (bySets)
+                _pane.SetPageSetIndex(pageSetIndex, true);
+            else
+                _pane.SetPageIndex(Math.Max(0, Math.Min(pageIndex, _pane.PageCount - 1)), true);
+        }
+
+        /// <summary>
+        /// Shows the pane's state on the toggle buttons and the zoom track bar and, with <paramref name="pageBoxes"/>,
+        /// the current page in the page boxes.
+        /// </summary>
+        private void UpdateActionStates(bool pageBoxes)
+        {
+            var pane = _pane;
+            bool landscape = pane.HasPages && pane.DocumentSource.PageSettings.Landscape;
+            _inActionStateChange = true;
+            try
+            {
+                SetPressed(FlexViewerAction.PrintLayout, pane.Paginated);
+                SetPressed(FlexViewerAction.Parameters, pane.ShowParameters);
+                SetPressed(FlexViewerAction.Outlines, pane.ShowOutlines);
+                SetPressed(FlexViewerAction.Thumbnails, pane.ShowThumbnails);
+                SetPressed(FlexViewerAction.PageSets, _pageSets);
+                SetPressed(FlexViewerAction.Portrait, pane.HasPages && !landscape);
+                SetPressed(FlexViewerAction.Landscape, landscape);
+                SetPressed(FlexViewerAction.FindTextTool, _searchBarVisible);
+                SetPressed(FlexViewerAction.HandTool, !pane.SelectMouseMode);
+                SetPressed(FlexViewerAction.SelectTextTool, pane.SelectMouseMode);
+                SetPressed(FlexViewerAction.MatchCase, _matchCase);
+                SetPressed(FlexViewerAction.MatchWholeWord, _matchWholeWord);
+                SetPressed(FlexViewerAction.SearchOnCurrentPage, pane.LimitSearchToCurrentPage);
+                SetPressed(FlexViewerAction.PageViewSingle, !pane.Continuous && pane.PageColumns == 1);
+                SetPressed(FlexViewerAction.PageViewContinuous, pane.Continuous && pane.PageColumns == 1);
+                SetPressed(FlexViewerAction.PageViewTwoUp, !pane.Continuous && pane.PageColumns == 2);
+                SetPressed(FlexViewerAction.PageViewTwoUpContinuous, pane.Continuous && pane.PageColumns == 2);
+                _zoomTrackBar.Value = Math.Max(_zoomTrackBar.Minimum, Math.Min(_zoomTrackBar.Maximum, (int)Math.Round(pane.ZoomFactor * 100)));
+                if (pageBoxes)
+                {
+                    _pageNumberBox.Text = _tbPageNumberBox.Text = pane.PageCount > 0 ? (pane.PageIndex + 1).ToString() : string.Empty;
+                }
+            }
+            finally
+            {
+                _inActionStateChange = false;
+            }
+        }
+
+        private void SetPressed(FlexViewerAction action, bool pressed)
+        {
+            BaseActionElement element;
+            _actionElements.TryGetValue(action, out element);
+            for (; element != null; element = element.NextElement)
+            {
+                var button = element.RibbonItem as RibbonToggleButton;
+                if (button != null)
+                    button.Pressed = pressed;
             }
         }
 
