@@ -28,7 +28,10 @@ namespace C1.Win.FlexViewer
             return Unit.Convert(value, from, to);
         }
 
-        /// <summary>Loads the rectangle <paramref name="rect"/> of a Direct2D bitmap drawn with <paramref name="context"/>.</summary>
+        /// <summary>
+        /// Loads the rectangle <paramref name="rect"/> of a Direct2D bitmap drawn with <paramref name="context"/>, in the
+        /// bitmap's premultiplied format (the one a Direct2D bitmap is made from again).
+        /// </summary>
         public static void Import(this C1Bitmap bitmap, Bitmap1 source, DeviceContext context, RectL rect)
         {
             var image = source.Image;
@@ -38,7 +41,7 @@ namespace C1.Win.FlexViewer
             {
                 part.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
                 stream.Position = 0;
-                bitmap.Load(stream);
+                bitmap.Load(stream, new FormatConverter(C1WinBitmap::C1.Win.Bitmap.PixelFormat.Format32bppPBGRA));
             }
         }
     }

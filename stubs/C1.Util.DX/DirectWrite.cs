@@ -44,6 +44,8 @@ namespace C1.Util.DX.DirectWrite
     {
         TextFormat(SD.Font font) { Font = font; }
 
+        // Disposing the format leaves its font: DirectWrite counts references, so the layouts made from the format
+        // (which callers keep after disposing it) still draw and measure with it.
         internal SD.Font Font { get; private set; }
 
         /// <summary>A format of the family at fontSize device-independent pixels (1/96 inch).</summary>
@@ -56,13 +58,6 @@ namespace C1.Util.DX.DirectWrite
             if (fontStyle != FontStyle.Normal)
                 style |= SD.FontStyle.Italic;
             return new TextFormat(new SD.Font(fontFamilyName, Math.Max(fontSize, 0.1f), style, SD.GraphicsUnit.Pixel));
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (Font != null)
-                Font.Dispose();
-            Font = null;
         }
     }
 

@@ -33,6 +33,23 @@ namespace FlexViewer.Tests
             });
         }
 
+        [Fact]
+        public void ThumbnailsDrawPagePreviewsWithTheirNumbers()
+        {
+            WithShownReport((pane, shot) =>
+            {
+                Pump(() => ShowsPage(shot()));
+                pane.ShowThumbnails = true;
+                // Each thumbnail's number box (the pane's ThumbPageNumBackColor) with a white page preview beside it.
+                Assert.True(Pump(() => { var b = shot(); return Count(b, pane.ThumbPageNumBackColor) > 500 && Count(b, Color.White) > 5000; }),
+                    "no thumbnails drawn");
+                // The preview drawn for the first page is drawn again from the bitmap it keeps.
+                var holder = ((ThumbElement)(object)pane.ThumbPanel.Elements[0]).PageHolder;
+                var dc = ((C1.Win.DxToolkit.IDxHostControl)pane).DeviceContext;
+                Assert.True(Pump(() => { using (var preview = holder.GetD2DBitmap(dc)) return preview != null; }), "no preview kept");
+            });
+        }
+
         static void WithShownReport(Action<SelbeVexPane, Func<Bitmap>> check)
         {
             C1FlexReport report = ReportViewerTests.Create(() => new C1FlexReport());
@@ -73,6 +90,16 @@ namespace FlexViewer.Tests
                         dark++;
                 }
             return white > bitmap.Width * bitmap.Height / 2 && dark > 50;
+        }
+
+        static int Count(Bitmap bitmap, Color color)
+        {
+            int n = 0;
+            for (int y = 0; y < bitmap.Height; y++)
+                for (int x = 0; x < bitmap.Width; x++)
+                    if (bitmap.GetPixel(x, y).ToArgb() == color.ToArgb())
+                        n++;
+            return n;
         }
 
         static int CountChanged(Bitmap a, Bitmap b)
