@@ -147,7 +147,8 @@ namespace C1.Framework
         {
             if (Form.ActiveForm != null)
                 return true;
-            if (includeMenus)
+            // With no window manager (xvfb-run) Mono activates no form: the open form holding the focus stands for it.
+            if (includeMenus || C1.Util.Win.Win32.IsMono)
                 foreach (Form f in Application.OpenForms)
                     if (f.ContainsFocus)
                         return true;

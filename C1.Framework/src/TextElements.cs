@@ -127,12 +127,17 @@ namespace C1.Framework
             UpdateControlBounds();
         }
 
-        /// <summary>The text box, once on a view, hides when the element leaves it or is hidden (itself or an ancestor).</summary>
+        /// <summary>
+        /// The text box, once on a view, hides when the element leaves it or is hidden (itself or an ancestor); it leaves
+        /// a view the element has left, which may be disposed with its controls (a closed popup).
+        /// </summary>
         internal override void OnShownChanged()
         {
             base.OnShownChanged();
             if (!TextBox.IsDisposed && TextBox.Parent != null && (HostControl == null || !IsVisible))
                 TextBox.Visible = false;
+            if (!TextBox.IsDisposed && TextBox.Parent != null && TextBox.Parent != HostControl)
+                TextBox.Parent.Controls.Remove(TextBox);
         }
 
         /// <summary>Puts the text box on the host control over the content area.</summary>

@@ -78,4 +78,53 @@ public class Ribbon120Tests
             Assert.False(font.XRibbonGroup.IsVisible);
         }
     }
+
+    // A click on the status bar's track bar sets its value there. With no window manager (xvfb-run) no form is active:
+    // the form holding the focus stands for it, or the track bar takes no mouse.
+    [Fact]
+    public void StatusBarTrackBarClickSetsTheValue()
+    {
+        var pointer = Cursor.Position;
+        using (var form = new Form { ClientSize = new Size(400, 100), StartPosition = FormStartPosition.Manual,
+            Location = new Point(pointer.X + 20, pointer.Y + 20) })
+        {
+            var statusBar = Create(() => new C1StatusBar());
+            statusBar.VisualStyle = VisualStyle.Custom;
+            var track = new RibbonTrackBar();
+            statusBar.RightPaneItems.Add(track);
+            form.Controls.Add(statusBar);
+            form.Show();
+            statusBar.Focus();
+            Application.DoEvents();
+
+            Rectangle r = statusBar.GetItemBounds(track);
+            var p = new Point(r.X + r.Width * 3 / 4, r.Y + r.Height / 2);
+            Mouse(statusBar, "OnMouseMove", p);
+            Mouse(statusBar, "OnMouseDown", p);
+            Mouse(statusBar, "OnMouseUp", p);
+
+            Assert.InRange(track.Value, 60, 90);
+        }
+    }
+
+    // A text box element keeps its box when it leaves the view that shows it and that view is disposed (a collapsed
+    // group's popup closes), so that the box shows on the next view (the popup opened again).
+    [Fact]
+    public void TextBoxElementKeepsItsBoxWhenItsViewIsDisposed()
+    {
+        using (var form = new Form { ClientSize = new Size(200, 50) })
+        {
+            var box = new C1.Framework.TextBoxElement();
+            var popup = new C1.Framework.XViewLight { Dock = DockStyle.Fill, Element = box };
+            form.Controls.Add(popup);
+            form.Show();
+            popup.Refresh();
+            Assert.Same(popup, box.TextBox.Parent);
+
+            popup.Element = null;
+            popup.Dispose();
+
+            Assert.False(box.TextBox.IsDisposed);
+        }
+    }
 }

@@ -457,8 +457,9 @@ namespace C1.Win.C1Ribbon
         {
             // Outside design mode, an element that is not yet hot takes no hover while the
             // application lacks focus or while any mouse button is held. This stops drags from
-            // other controls lighting it up.
-            if (!IsHot && !IsDesignMode())
+            // other controls lighting it up. The element framework makes only the hovered part
+            // hot, so the mouse is within the track bar when one of its parts is hot.
+            if (!IsHot && !_slider.IsHot && !_thumb.IsHot && !_minusButton.IsHot && !_plusButton.IsHot && !IsDesignMode())
             {
                 if (!Element.ApplicationHasFocus(false) ||
                     Control.MouseButtons != MouseButtons.None)
