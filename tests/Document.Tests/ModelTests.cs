@@ -56,4 +56,19 @@ public class ModelTests
         // Settings left at their defaults are not written.
         Assert.DoesNotContain("DataMatrix", xml.ToString());
     }
+
+    // A document is cleared (as a report does before it renders again): its sections leave it.
+    [Fact]
+    public void Document_Clear_EmptiesTheBody()
+    {
+        var doc = new C1Document();
+        var section = new RenderSection();
+        doc.Body.Sections.Add(section);
+        section.ChildObjects.Add(new RenderParagraph());
+
+        doc.Clear();
+
+        Assert.Empty(doc.Body.Sections);
+        Assert.Null(section.Owner);
+    }
 }

@@ -23,7 +23,10 @@ namespace C1.Win.Document
             get { return _owner; }
             set
             {
-                if (!ReferenceEquals(_owner, value))
+                // An object leaving its owner (removed from a collection) has none: no owner type to check.
+                if (value == null)
+                    _owner = null;
+                else if (!ReferenceEquals(_owner, value))
                     SetOwner(value);
             }
         }
