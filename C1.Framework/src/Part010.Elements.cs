@@ -43,7 +43,7 @@ namespace C1.Framework
         {
             var ds = GetDynamicStyle();
             _dynamicForeColor = ds?.ForeColor ?? Color.Empty;
-            ds?.RenderBackground(g, r);
+            ds?.RenderBackground(g, _style == null ? r : RenderStyle.Margins.Deflate(r)); // inside the margins, as the style's own frame
         }
 
         /// <summary>The nearest ancestor of the given type.</summary>

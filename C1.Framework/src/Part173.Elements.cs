@@ -72,16 +72,17 @@ namespace C1.Framework
             return ds;
         }
 
-        /// <summary>Paints the dynamic background and border into r.</summary>
+        /// <summary>Paints the dynamic background inside the border and the border into r.</summary>
         internal void RenderBackground(Graphics g, Rectangle r)
         {
             var bb = BackBrushProvider;
-            if (bb != null && r.Width > 0 && r.Height > 0)
+            Rectangle inner = Border.Deflate(r); // a border without a brush leaves its sides unpainted (the track bar's slider line)
+            if (bb != null && inner.Width > 0 && inner.Height > 0)
             {
                 Brush b = bb.GetBrush(r);
                 if (b != null)
                 {
-                    g.FillRectangle(b, r);
+                    g.FillRectangle(b, inner);
                     if (bb.DisposeBrushAfterUse)
                         b.Dispose();
                 }

@@ -107,6 +107,65 @@ public class Ribbon120Tests
         }
     }
 
+    static Bitmap Draw(Control c)
+    {
+        var b = new Bitmap(c.Width, c.Height);
+        c.DrawToBitmap(b, new Rectangle(Point.Empty, b.Size));
+        return b;
+    }
+
+    // A toggle button in a status bar (the viewer's search bar: Match Case) draws its pressed state: the status bar is
+    // the root of its view, which the items' status bar check did not see, so they had no status bar style.
+    [Fact]
+    public void StatusBarToggleButtonDrawsPressed()
+    {
+        using (var form = new Form { ClientSize = new Size(400, 100) })
+        {
+            var statusBar = Create(() => new C1StatusBar());
+            statusBar.VisualStyle = VisualStyle.Custom;
+            var toggle = new RibbonToggleButton { Text = "Match Case" };
+            statusBar.LeftPaneItems.Add(toggle);
+            form.Controls.Add(statusBar);
+            form.Show();
+            Application.DoEvents();
+
+            Rectangle r = statusBar.GetItemBounds(toggle);
+            var p = new Point(r.X + 1, r.Y + r.Height / 2);
+            using (var up = Draw(statusBar))
+            {
+                toggle.Pressed = true;
+                using (var down = Draw(statusBar))
+                    Assert.NotEqual(up.GetPixel(p.X, p.Y), down.GetPixel(p.X, p.Y));
+            }
+        }
+    }
+
+    // A status bar's track bar draws its slider as a line (not a filled box) and its thumb where its value is.
+    [Fact]
+    public void StatusBarTrackBarDrawsALineAndTheThumbAtItsValue()
+    {
+        using (var form = new Form { ClientSize = new Size(400, 100) })
+        {
+            var statusBar = Create(() => new C1StatusBar());
+            statusBar.VisualStyle = VisualStyle.Custom;
+            var track = new RibbonTrackBar { Minimum = 10, Maximum = 300, Value = 10 };
+            statusBar.RightPaneItems.Add(track);
+            form.Controls.Add(statusBar);
+            form.Show();
+            Application.DoEvents();
+
+            Rectangle r = statusBar.GetItemBounds(track);
+            var thumbAtMax = new Point(r.Right - 10, r.Y + 7);
+            using (var low = Draw(statusBar))
+            {
+                Assert.Equal(low.GetPixel(r.X - 2, r.Y + 3), low.GetPixel(r.X + r.Width / 2, r.Y + 3));
+                track.Value = 300;
+                using (var high = Draw(statusBar))
+                    Assert.NotEqual(low.GetPixel(thumbAtMax.X, thumbAtMax.Y), high.GetPixel(thumbAtMax.X, thumbAtMax.Y));
+            }
+        }
+    }
+
     // A text box element keeps its box when it leaves the view that shows it and that view is disposed (a collapsed
     // group's popup closes), so that the box shows on the next view (the popup opened again).
     [Fact]

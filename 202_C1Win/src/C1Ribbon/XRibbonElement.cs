@@ -1669,7 +1669,8 @@ namespace C1.Win.C1Ribbon
 		}
 
         /// <summary>
-        /// Only the root's first child is checked for a status bar. An empty root gives false.
+        /// The status bar is the root of its view's element tree (C1StatusBar's Element), or the
+        /// root's first child. An empty root gives false.
         /// </summary>
         internal bool IsHostedInStatusBar
         {
@@ -1678,7 +1679,7 @@ namespace C1.Win.C1Ribbon
                 ElementList rootChildren = Root.Children;
 
                 // #121936
-                return (rootChildren != null && rootChildren.Count > 0 && rootChildren[0] is XStatusBar);
+                return Root is XStatusBar || (rootChildren != null && rootChildren.Count > 0 && rootChildren[0] is XStatusBar);
             }
         }
 

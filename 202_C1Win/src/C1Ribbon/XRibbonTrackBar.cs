@@ -338,8 +338,8 @@ namespace C1.Win.C1Ribbon
                 {
                     style.Padding = new Thickness(shift, 0, 0, 0);
                     
-                    // make dirty
-                    this.SetDirty();
+                    // make dirty: the slider, whose padding changed, so that it places the thumb again
+                    _slider.SetDirty();
 
                     // request layout
                     Element fe = this;
