@@ -447,7 +447,8 @@ namespace C1.Framework
             if (r.Right > ClientSize.Width) dx = ClientSize.Width - r.Right;
             if (r.X + dx < 0) dx = -r.X;
             if (r.Bottom > ClientSize.Height) dy = ClientSize.Height - r.Bottom;
-            if (r.Y + dy < RootScrollOrigin()) dy = RootScrollOrigin() - r.Y; // not under the fixed headers
+            int top = RootScrollOrigin(); // not under the fixed headers
+            if (r.Y + dy < top) dy = top - r.Y;
             Point s = ScrollPosition;
             s.Offset(dx, dy);
             ScrollPosition = s;
