@@ -164,9 +164,11 @@ namespace C1.Schedule
             }
         }
 
+        // A new appointment that only knows its collection (an open appointment form's) is not reported, as in SetDirty.
         private void OnRecurrenceStateChanged()
         {
-            _parentCollection?.OnAppointmentRecurrenceStateChanged(this);
+            if (_parentCollection != null && _parentCollection.Contains(this))
+                _parentCollection.OnAppointmentRecurrenceStateChanged(this);
         }
     }
 }
