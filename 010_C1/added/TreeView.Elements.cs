@@ -145,11 +145,12 @@ namespace C1.Win.TreeView
             TreeColumn = column;
             _tree = tree;
             HitTestable = true;
-            Focusable = true;
             Style = new Style();
             Style.Padding = new Thickness(3, 3, 3, 3);
             _text = new TextElement();
             _text.Style = new Style();
+            // The header takes the focus in its text, where the tree's keys look for it (inside a column presenter).
+            _text.Focusable = tree.Model.CanSelectHeader;
             Children.Add(_text);
             TreeColumn.HeaderTextChanged += Column_Changed;
             TreeColumn.VisibleChanged += Column_Changed;
@@ -207,14 +208,14 @@ namespace C1.Win.TreeView
 
         public void UpdateSelectableHeader()
         {
-            Focusable = _tree.Model.CanSelectHeader;
+            _text.Focusable = _tree.Model.CanSelectHeader;
             Invalidate();
         }
 
         public void SetFocus(bool needScroll)
         {
-            if (!Focusable) return;
-            Focus();
+            if (!_text.Focusable) return;
+            _text.Focus();
             if (needScroll && HostControl is XView v)
                 v.ScrollIntoView(this);
         }

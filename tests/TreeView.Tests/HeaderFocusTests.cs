@@ -1,0 +1,53 @@
+using System;
+using System.Drawing;
+using System.Reflection;
+using System.Windows.Forms;
+using C1.Win.TreeView;
+using Xunit;
+
+public class HeaderFocusTests
+{
+    // A key pressed in the focused control as the message loop routes it.
+    static void Press(Control c, Keys key)
+    {
+        var m = Message.Create(c.Handle, 0x0100, (IntPtr)key, IntPtr.Zero); // WM_KEYDOWN
+        if (!c.PreProcessMessage(ref m))
+            typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(c, new object[] { m });
+        Application.DoEvents();
+    }
+
+    [Fact]
+    public void UpAtTheFirstRowKeepsTheFocusThereOrGivesItToASelectableHeader()
+    {
+        // Up at the first row focused a column header the keys did not take for one: the next key ended the program.
+        using (var form = new Form { ClientSize = new Size(240, 200) })
+        {
+            var tree = Controls.Create(() => new C1TreeView { Dock = DockStyle.Fill });
+            tree.Nodes.Add(new C1TreeNode("A"));
+            tree.Nodes.Add(new C1TreeNode("B"));
+            var list = Controls.Create(() => new C1CheckList { Dock = DockStyle.Right, ShowSelectAll = true });
+            list.Items.Add(new C1CheckListItem("A"));
+            list.Items.Add(new C1CheckListItem("B"));
+            form.Controls.Add(tree);
+            form.Controls.Add(list);
+            form.Show();
+            Application.DoEvents();
+
+            // The tree's header can't be selected: Up leaves the focus on the first row, Down goes to the second.
+            tree.Focus();
+            foreach (var key in new[] { Keys.Home, Keys.Up, Keys.Down })
+                Press(tree, key);
+            Assert.Equal(new[] { tree.Nodes[1] }, tree.SelectedNodes);
+
+            // The check list's can: Space there ticks the header box, Down goes back to the first row.
+            var inner = list.Controls[0];
+            inner.Focus();
+            foreach (var key in new[] { Keys.Home, Keys.Up, Keys.Space })
+                Press(inner, key);
+            Assert.Equal(2, list.SelectedItems.Count);
+            Press(inner, Keys.Down);
+            Press(inner, Keys.Space);
+            Assert.Equal(1, list.SelectedItems.Count);
+        }
+    }
+}
