@@ -611,6 +611,8 @@ namespace C1.Framework
             }
             RenderContent(g, content);
             RenderChildren(g, r);
+            if (ShowFocusRectangle && Focused && HostControl.Focused)
+                ControlPaint.DrawFocusRectangle(g, r);
         }
 
         /// <summary>
