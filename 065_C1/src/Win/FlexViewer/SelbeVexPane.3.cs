@@ -621,20 +621,20 @@ namespace C1.Win.FlexViewer
         }
 
         /// <summary>
-        /// Navigation targets are expressed in inches. Coordinates in other document units are
-        /// converted, and inch values pass through unchanged. For example, 144 points become 2
-        /// inches.
+        /// Navigation targets are expressed in DIPs, the unit of the page holders' sizes. Coordinates
+        /// in other document units are converted, and DIP values pass through unchanged. For
+        /// example, 144 points become 192 DIPs.
         /// </summary>
         internal static RectF RectFFromUnits(C1.Win.Document.C1Document doc, Rect rc)
         {
             double x = rc.X, y = rc.Y, w = rc.Width, h = rc.Height;
             UnitTypeEnum unit = doc.MeasurementUnits;
-            if (unit != UnitTypeEnum.Inch)
+            if (unit != UnitTypeEnum.Dip)
             {
-                x = x.Convert(unit, UnitTypeEnum.Inch);
-                y = y.Convert(unit, UnitTypeEnum.Inch);
-                w = w.Convert(unit, UnitTypeEnum.Inch);
-                h = h.Convert(unit, UnitTypeEnum.Inch);
+                x = x.Convert(unit, UnitTypeEnum.Dip);
+                y = y.Convert(unit, UnitTypeEnum.Dip);
+                w = w.Convert(unit, UnitTypeEnum.Dip);
+                h = h.Convert(unit, UnitTypeEnum.Dip);
             }
             return new RectF()
             {
