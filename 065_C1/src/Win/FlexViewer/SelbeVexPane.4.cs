@@ -830,15 +830,16 @@ namespace C1.Win.FlexViewer
 
 		/// <summary>
 		/// Any layout change clears history and scrolls to the origin, since saved offsets refer to
-		/// the old layout.
+		/// the old layout. The grid is rebuilt first: scrolling the old one would make its top page
+		/// the current page.
 		/// </summary>
 		private void UpdateLayout(int psc, int psi)
 		{
 			if (_hasPages)
 			{
 				ClearHistory();
-				_pageViewer.SetScrollOffset(0, 0);
 				int npsi = UpdatePagesGrid(true);
+				_pageViewer.SetScrollOffset(0, 0);
 				if (PageSetCount != psc) OnPropertyChanged("PageSetCount");
 				if (npsi != psi) OnPropertyChanged("PageSetIndex");
 			}
