@@ -13,9 +13,12 @@ namespace C1.Win.Interop
             return c1.ToArgb() == c2.ToArgb();
         }
 
-        /// <summary>The colour as HTML/CSS writes it, #RRGGBB (its alpha is left out).</summary>
+        /// <summary>The colour as HTML/CSS writes it, #RRGGBB (its alpha is left out), or "transparent" when nothing of
+        /// it shows (the HTML export's fills and strokes add no opacity for the transparent colour).</summary>
         public static string ColorToHTML(Color color)
         {
+            if (color.A == 0)
+                return "transparent";
             return string.Format("#{0:X2}{1:X2}{2:X2}", color.R, color.G, color.B);
         }
 

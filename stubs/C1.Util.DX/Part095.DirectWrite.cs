@@ -638,12 +638,14 @@ namespace C1.Util.DX.DirectWrite
             }
         }
 
+        /// <summary>A face queried as a face is a reference of its own (as a COM query adds one): the caller disposes the
+        /// face it queried from and keeps this one.</summary>
         public T QueryInterface<T>() where T : class
         {
-            if (this is T)
-                return this as T;
             if (typeof(T) == typeof(FontFace1))
                 return new FontFace1(_family, _style) as T;
+            if (this is T)
+                return this as T;
             return null;
         }
 
