@@ -198,7 +198,8 @@ namespace C1.Win.FlexViewer
             _tbExpandRibbonButton = new RibbonButton() { ToolTip = Strings.RibbonItems.TbExpandRibbonButtonToolTip };
             _rpcRibbon.TopToolBar.Items.AddRange(new RibbonItem[] { _tbPaginatedButton, _tbParametersButton, _tbExportButton, _tbPrintButton, _tbSeparator1, _tbFirstPageButton, _tbPrevPageButton, _tbPageNumberBox, _tbPageCountLabel, _tbNextPageButton, _tbLastPageButton, _tbSeparator2, _tbOutlinesButton, _tbThumbnailsButton, _tbFindTextButton, _tbMinimizeRibbonButton, _tbExpandRibbonButton });
 
-            _statusLabel = new RibbonLabel();
+            // The status label's text is the format of the pane's status text.
+            _statusLabel = new RibbonLabel() { Text = "{0}" };
             _sbProgressBar = new RibbonProgressBar();
             _statusBar.LeftPaneItems.AddRange(new RibbonItem[] { _statusLabel, _sbProgressBar });
 
@@ -228,6 +229,8 @@ namespace C1.Win.FlexViewer
             _ctxZoomOutButton = new RibbonButton() { Text = Strings.RibbonItems.CtxZoomOutButtonText };
             _ctxFindTextButton = new RibbonButton() { Text = Strings.RibbonItems.CtxFindTextButtonText };
             _contextMenuItems.AddRange(new RibbonItem[] { _ctxCopyButton, _ctxSelectAllButton, _ctxDeselectAllButton, _ctxSelectToolButton, _ctxZoomInButton, _ctxZoomOutButton, _ctxFindTextButton });
+            // The ribbon shows them as its context menu (at the pane's right click, or centred on the pane from the keys).
+            _rpcRibbon.ContextMenuItems.AddRange(_contextMenuItems.ToArray());
 
             var tab = new RibbonTab();
             foreach (var group in new[] { _viewGroup, _navigationGroup, _zoomGroup, _pagesGroup, _toolsGroup })
@@ -251,8 +254,9 @@ namespace C1.Win.FlexViewer
             _rpcRibbon.RibbonEvent += Bar_RibbonEvent;
             _statusBar.RibbonEvent += Bar_RibbonEvent;
             _searchBar.RibbonEvent += Bar_RibbonEvent;
-            foreach (RibbonButton item in _contextMenuItems)
-                item.Click += (s, e) => DoUserAction((BaseActionElement)((RibbonItem)s).Tag);
+            _pane.ContextMenuPopup += Pane_ContextMenuPopup;
+            // The ribbon minimizes itself too (its own button): the minimized ribbon's tool bar follows.
+            _rpcRibbon.MinimizedChanged += (s, e) => UpdateAllVisible();
 
             Controls.Add(_pane);
             Controls.Add(_searchBar);
@@ -314,6 +318,14 @@ namespace C1.Win.FlexViewer
                 case "StatusText": UpdateActionText(FlexViewerAction.StatusLabel); break;
             }
             UpdateActionStates(e.PropertyName == "PageIndex" || e.PropertyName == "PageCount");
+        }
+
+        private void Pane_ContextMenuPopup(object sender, ContextMenuPopupEventArgs e)
+        {
+            if (e.FromKeyboard)
+                _rpcRibbon.ShowContextMenu(_pane);
+            else
+                _rpcRibbon.ShowContextMenu(new Point(e.X, e.Y));
         }
 
         /// <summary>
@@ -439,7 +451,6 @@ namespace C1.Win.FlexViewer
                 case FlexViewerAction.MinimizeRibbon:
                 case FlexViewerAction.ExpandRibbon:
                     _rpcRibbon.Minimized = action == FlexViewerAction.MinimizeRibbon;
-                    UpdateAllVisible();
                     break;
             }
         }
