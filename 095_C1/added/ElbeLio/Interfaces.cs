@@ -8,7 +8,7 @@ namespace C1.ElbeLio.Objects
     /// </summary>
     internal interface IRtfContent : IEnumerable
     {
-        /// <summary>The object added last, or null when the content is empty.</summary>
+        /// <summary>The object added last, or the content's own collection when it is empty.</summary>
         RtfObject Current { get; }
 
         /// <summary>The number of objects held.</summary>

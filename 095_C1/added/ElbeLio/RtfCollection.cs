@@ -34,10 +34,11 @@ namespace C1.ElbeLio.Objects
             get { return _list.Count == 0; }
         }
 
-        /// <summary>The item added last, or null when the collection is empty.</summary>
+        /// <summary>The item added last, or the collection itself when it is empty (an owner for new items, inside
+        /// this collection's owner).</summary>
         public RtfObject Current
         {
-            get { return _list.Count > 0 ? _list[_list.Count - 1] : null; }
+            get { return _list.Count > 0 ? _list[_list.Count - 1] : this; }
         }
 
         public RtfObject this[int index]
