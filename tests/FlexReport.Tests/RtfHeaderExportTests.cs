@@ -36,7 +36,11 @@ public class RtfHeaderExportTests
         string text = Encoding.ASCII.GetString(rtf.ToArray());
         int header = text.IndexOf("{\\header", StringComparison.Ordinal);
         Assert.True(header >= 0, text);
-        Assert.True(text.IndexOf("Sales by category", header, StringComparison.Ordinal) > header, text);
+        int title = text.IndexOf("Sales by category", header, StringComparison.Ordinal);
+        Assert.True(title > header, text);
+        // The title's text box is a shape instance that RTF readers draw: {\shp{\*\shpinst ...}}.
+        int shape = text.LastIndexOf("{\\shp{", title, StringComparison.Ordinal);
+        Assert.True(shape > header && text.IndexOf("{\\shp{\\*\\shpinst", shape, StringComparison.Ordinal) == shape, text);
         Assert.Contains("Product 1", text);
     }
 }

@@ -428,19 +428,9 @@ namespace C1.ElbeLio.Objects
         {
             WriteSectionWords(writer);
             if (_header != null && _header.Count > 0)
-            {
-                writer.WriteStartGroup();
-                writer.WriteName("header");
                 _header.Write(writer);
-                writer.WriteEndGroup();
-            }
             if (_footer != null && _footer.Count > 0)
-            {
-                writer.WriteStartGroup();
-                writer.WriteName("footer");
                 _footer.Write(writer);
-                writer.WriteEndGroup();
-            }
             _content.Write(writer);
         }
 

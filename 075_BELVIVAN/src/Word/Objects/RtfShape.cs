@@ -1713,6 +1713,7 @@ namespace BELVIVAN.Word.Objects
             writer.WriteStartGroup();
             writer.WriteName("shp");
             writer.WriteStartSpecificGroup();
+            writer.WriteName("shpinst");
 
             writer.WriteNumber("shplid", _id);
             Parameters.Write(writer);
