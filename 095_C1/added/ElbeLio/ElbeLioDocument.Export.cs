@@ -84,12 +84,12 @@ namespace C1.ElbeLio
             };
         }
 
-        /// <summary>Adds the current canvas to the current section when it holds shapes and is not there yet; with
-        /// <paramref name="create"/> a new canvas follows.</summary>
+        /// <summary>Adds the current canvas to the current section (after the page break one asked for) when it holds
+        /// shapes and is not there yet; with <paramref name="create"/> a new canvas follows.</summary>
         internal void AddCurrentCanvas(bool create)
         {
             if (_canvas != null && _canvas.Shapes.Count > 0 && !CurrentSection.Contains(_canvas))
-                CurrentSection.Add(_canvas);
+                Add(_canvas);
             if (create)
                 _canvas = null;
         }
