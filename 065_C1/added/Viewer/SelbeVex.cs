@@ -103,7 +103,6 @@ namespace C1.Win.FlexViewer
         private readonly SelbeVexPane _pane;
         private readonly C1StatusBar _statusBar;
         private readonly C1StatusBar _searchBar;
-        private readonly List<RibbonItem> _contextMenuItems = new List<RibbonItem>();
         private readonly Dictionary<FlexViewerAction, BaseActionElement> _actionElements = new Dictionary<FlexViewerAction, BaseActionElement>();
         private readonly HashSet<FlexViewerAction> _userDisabledActions = new HashSet<FlexViewerAction>();
         private bool _inActionStateChange;
@@ -228,9 +227,9 @@ namespace C1.Win.FlexViewer
             _ctxZoomInButton = new RibbonButton() { Text = Strings.RibbonItems.CtxZoomInButtonText };
             _ctxZoomOutButton = new RibbonButton() { Text = Strings.RibbonItems.CtxZoomOutButtonText };
             _ctxFindTextButton = new RibbonButton() { Text = Strings.RibbonItems.CtxFindTextButtonText };
-            _contextMenuItems.AddRange(new RibbonItem[] { _ctxCopyButton, _ctxSelectAllButton, _ctxDeselectAllButton, _ctxSelectToolButton, _ctxZoomInButton, _ctxZoomOutButton, _ctxFindTextButton });
-            // The ribbon shows them as its context menu (at the pane's right click, or centred on the pane from the keys).
-            _rpcRibbon.ContextMenuItems.AddRange(_contextMenuItems.ToArray());
+            // The ribbon shows them as its context menu (at the pane's right click, or centred on the pane from the keys),
+            // and disposes them with itself.
+            _rpcRibbon.ContextMenuItems.AddRange(new RibbonItem[] { _ctxCopyButton, _ctxSelectAllButton, _ctxDeselectAllButton, _ctxSelectToolButton, _ctxZoomInButton, _ctxZoomOutButton, _ctxFindTextButton });
 
             var tab = new RibbonTab();
             foreach (var group in new[] { _viewGroup, _navigationGroup, _zoomGroup, _pagesGroup, _toolsGroup })
@@ -566,17 +565,6 @@ namespace C1.Win.FlexViewer
                 for (var element = first; element != null; element = element.NextElement)
                     element.RibbonItem.Visible = element.Visible && (!element.ForMinimizedRibbon || minimized);
             }
-        }
-
-        protected override void Dispose(bool disposing)
-        {
-            if (disposing)
-            {
-                foreach (var item in _contextMenuItems)
-                    item.Dispose();
-                _contextMenuItems.Clear();
-            }
-            base.Dispose(disposing);
         }
     }
 }
