@@ -192,12 +192,14 @@ namespace C1.Schedule
         }
 
         /// <summary>
-        /// Makes an occurrence of this master on the given date.
+        /// Makes an occurrence of this master on the given date; it has the master's Id, by which the views
+        /// find the boxes of a series.
         /// </summary>
         internal Appointment CreateOccurrence(DateTime date)
         {
             Appointment occurrence = new Appointment(date + _pattern.StartTime.TimeOfDay, _pattern.Duration);
             occurrence.CopyFrom(this, false);
+            occurrence._id = _id;
             occurrence._start = date + _pattern.StartTime.TimeOfDay;
             occurrence._duration = _pattern.Duration;
             occurrence._recurrenceState = RecurrenceStateEnum.Occurrence;
