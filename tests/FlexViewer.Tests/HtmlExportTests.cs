@@ -16,13 +16,13 @@ namespace FlexViewer.Tests
     /// </summary>
     public class HtmlExportTests
     {
-        static string ExportSalesWithOutline()
+        static string ExportSalesWithOutline(string file = null, bool singleFile = true)
         {
             C1FlexReport report = ReportViewerTests.Create(() => new C1FlexReport());
             report.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sales.flxr"), "SalesByCategory");
             report.DataSource.Recordset = ReportViewerTests.Sales();
             ((TextField)report.Fields["CategoryName"]).OutlineLabel = "=Category";
-            string file = Path.Combine(Path.GetTempPath(), "HtmlExportTests.html");
+            file = file ?? Path.Combine(Path.GetTempPath(), "HtmlExportTests.html");
             using (report)
             {
                 report.Render();
@@ -31,6 +31,7 @@ namespace FlexViewer.Tests
                 exporter.FileName = file;
                 exporter.ShowOptions = false;
                 exporter.Paged = true;
+                exporter.SingleFile = singleFile;
                 report.Export(exporter);
                 exporter.Dispose();
             }
@@ -61,6 +62,20 @@ namespace FlexViewer.Tests
             Match target = Regex.Match(html, "<rect [^>]*id=\"@FLXR@1\"[^>]*>");
             Assert.True(target.Success, html);
             Assert.Contains("fill:transparent;", target.Value);
+        }
+
+        [Fact]
+        public void HtmlExportToSeveralFiles_WritesTheImageFolderBesideTheHtmlFile()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "HtmlExportTests");
+            if (Directory.Exists(folder))
+                Directory.Delete(folder, true);
+            Directory.CreateDirectory(folder);
+            string html = ExportSalesWithOutline(Path.Combine(folder, "out.html"), false);
+
+            // The table of contents' line images, which the style sheet finds by a URL relative to the HTML file.
+            Assert.True(File.Exists(Path.Combine(Path.Combine(folder, "out_images"), "dotted.gif")));
+            Assert.Contains("url(\"out_images/dotted.gif\")", html);
         }
     }
 }

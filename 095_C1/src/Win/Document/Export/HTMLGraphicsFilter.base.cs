@@ -193,7 +193,7 @@ namespace C1.Win.Document.Export
             else
             {
                 // For example, "C:\out\report.html" gives "C:\out\report_images".
-                _imageFolder = string.Format(@"{0}\{1}_images", Path.GetDirectoryName(Path.GetFullPath(FileName)), Path.GetFileNameWithoutExtension(FileName));
+                _imageFolder = Path.Combine(Path.GetDirectoryName(Path.GetFullPath(FileName)), Path.GetFileNameWithoutExtension(FileName) + "_images");
             }
             
             var hasOutlines = Document.Outlines.Count > 0;
@@ -336,8 +336,8 @@ namespace C1.Win.Document.Export
                             Directory.CreateDirectory(_imageFolder);
                         }
 
-                        imgDotted.Save(string.Format(@"{0}\{1}", _imageFolder, "dotted.gif"));
-                        imgDottedAngle.Save(string.Format(@"{0}\{1}", _imageFolder, "dottedangle.gif"));
+                        imgDotted.Save(Path.Combine(_imageFolder, "dotted.gif"));
+                        imgDottedAngle.Save(Path.Combine(_imageFolder, "dottedangle.gif"));
                     }
                 }
             }

@@ -1831,10 +1831,9 @@ namespace C1.Win.Document.Util
                 else
                 {
                     var imgFileName = string.Format("image_p{0}_{1:D3}.{2}", pageNo, ordinal, GetExtension());
-                    // The file path uses a backslash, and the returned reference uses the folder's
-                    // last name with a forward slash, relative to a page that sits next to that
-                    // folder.
-                    var imgFilePath = string.Format(@"{0}\{1}", folder, imgFileName);
+                    // The returned reference uses the folder's last name with a forward slash,
+                    // relative to a page that sits next to that folder.
+                    var imgFilePath = System.IO.Path.Combine(folder, imgFileName);
                     if (!Directory.Exists(folder))
                     {
                         Directory.CreateDirectory(folder);
