@@ -222,8 +222,10 @@ namespace C1.Framework
                 return;
             int clicks = ButtonElement.ClicksRaised;
             pressed.OnMouseUp(e);
-            // A button that raised its click in its own OnMouseUp (Part099.Elements.cs) is not clicked again.
-            if (pressed.IsEnabled && HitTest(e.Location) == pressed && ButtonElement.ClicksRaised == clicks)
+            // A button that raised its click in its own OnMouseUp (Part099.Elements.cs) is not clicked again; a button clicks on
+            // the left button only (a ribbon button's right one opens its context menu), other elements on any.
+            if (pressed.IsEnabled && HitTest(e.Location) == pressed && ButtonElement.ClicksRaised == clicks
+                && (e.Button == MouseButtons.Left || !(pressed is ButtonElement)))
                 pressed.OnClick(EventArgs.Empty);
             SetHot(HitTest(e.Location));
         }
