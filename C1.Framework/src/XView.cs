@@ -226,7 +226,7 @@ namespace C1.Framework
             // the left button only (a ribbon button's right one opens its context menu), other elements on any.
             if (pressed.IsEnabled && HitTest(e.Location) == pressed && ButtonElement.ClicksRaised == clicks
                 && (e.Button == MouseButtons.Left || !(pressed is ButtonElement)))
-                pressed.OnClick(EventArgs.Empty);
+                pressed.OnClick(e);
             SetHot(HitTest(e.Location));
         }
 

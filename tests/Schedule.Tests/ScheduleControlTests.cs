@@ -181,6 +181,26 @@ public class ScheduleControlTests
     }
 
     [Fact]
+    public void ClickOnTheDaysPreviousAppointmentPanelGoesToThatAppointment()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.Show();
+            schedule.ViewType = ScheduleViewEnum.DayView;
+            schedule.GoToDate(Monday.AddDays(8));   // a day with no appointment: the panels to the nearest ones show at its sides
+            Application.DoEvents();
+            var view = schedule.Controls.OfType<XView>().Single(c => c.GetType().Name == "ScheduleView");
+            var at = Enumerable.Range(0, view.Width / 2).Select(x => new System.Drawing.Point(x, view.Height / 2))
+                .First(p => view.HitTest(p)?.GetType().Name == "NavigateLeftPanel");
+            foreach (var name in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(XViewLight).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0) });
+            Assert.Equal(new[] { Monday.AddDays(7) }, schedule.SelectedDates);
+        }
+    }
+
+    [Fact]
     public void EscapeClosesTheAppointmentFormButNotFromADropDownList()
     {
         using (var form = new Form())
