@@ -165,8 +165,12 @@ namespace C1.Framework
 
     public partial class StackPanel
     {
-        /// <summary>The direction the panel stacks its children in.</summary>
-        public Orientation Orientation { get; set; }
+        /// <summary>The direction the panel stacks its children in: vertical unless set (the Orientation flag marks horizontal).</summary>
+        public Orientation Orientation
+        {
+            get => GetFlags(ElementFlags.Orientation) ? Orientation.Horizontal : Orientation.Vertical;
+            set => SetFlags(ElementFlags.Orientation, value == Orientation.Horizontal, true);
+        }
     }
 
     /// <summary>Fills a grid cell that holds no element.</summary>
