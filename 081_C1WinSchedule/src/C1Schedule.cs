@@ -2865,9 +2865,9 @@ namespace C1.Win.Schedule
         {
             if (e.Button == MouseButtons.Left)
             {
+                ToolStripItem item = _labelMenu.GetItemAt(e.Location);
                 _labelMenu.Close();
                 ContextMenuStrip.Close();
-                ToolStripItem item = _labelMenu.GetItemAt(e.Location);
                 if (item != null)
                     ((C1.Schedule.Appointment)item.Owner.Tag).Label = (C1.Schedule.Label)item.Tag;
             }
@@ -2877,9 +2877,9 @@ namespace C1.Win.Schedule
         {
             if (e.Button == MouseButtons.Left)
             {
+                ToolStripItem item = _statusMenu.GetItemAt(e.Location);
                 _statusMenu.Close();
                 ContextMenuStrip.Close();
-                ToolStripItem item = _statusMenu.GetItemAt(e.Location);
                 if (item != null)
                     ((C1.Schedule.Appointment)item.Owner.Tag).BusyStatus = (C1.Schedule.Status)item.Tag;
             }

@@ -201,6 +201,43 @@ public class ScheduleControlTests
     }
 
     [Fact]
+    public void LabelAndShowTimeAsChosenInAnAppointmentsContextMenuGoToTheAppointment()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            schedule.Settings.FirstVisibleTime = TimeSpan.FromHours(8);   // as the example opens the day
+            form.Show();
+            schedule.ViewType = ScheduleViewEnum.DayView;
+            schedule.GoToDate(Monday.AddDays(2));
+            Application.DoEvents();
+            var view = schedule.Controls.OfType<XView>().Single(c => c.GetType().Name == "ScheduleView");
+            var lunch = schedule.DataStorage.AppointmentStorage.Appointments.Single(a => a.Subject == "Lunch");
+            var at = Enumerable.Range(0, view.Height / 5).Select(y => view.PointToScreen(new System.Drawing.Point(view.Width / 2, y * 5)))
+                .First(p => schedule.GetAppointmentAtPoint(p) == lunch);
+            view.Focus();
+            Action<string, string> choose = (menu, choice) =>
+            {
+                // The appointment's menu opens at the pointer over it; the pointer moves onto the sub-menu's item and clicks it.
+                Cursor.Position = at;
+                schedule.ContextMenuStrip.Show(at);
+                var item = (ToolStripMenuItem)schedule.ContextMenuStrip.Items[menu];
+                item.ShowDropDown();
+                var bounds = item.DropDown.Items.Cast<ToolStripItem>().Single(i => i.Text == choice).Bounds;
+                var lParam = (IntPtr)((bounds.Y + bounds.Height / 2) << 16 | (bounds.X + bounds.Width / 2));
+                foreach (var msg in new[] { 0x200, 0x201, 0x202 })
+                    typeof(ToolStripDropDown).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(item.DropDown, new object[] { Message.Create(item.DropDown.Handle, msg, (IntPtr)(msg == 0x201 ? 1 : 0), lParam) });
+                Application.DoEvents();
+            };
+            choose("Label", "Personal");
+            choose("ShowTimeAs", "Busy");
+            Assert.Same(schedule.DataStorage.LabelStorage.Labels.FindByText("Personal"), lunch.Label);
+            Assert.Same(schedule.DataStorage.StatusStorage.Statuses[StatusTypeEnum.Busy], lunch.BusyStatus);
+        }
+    }
+
+    [Fact]
     public void EscapeClosesTheAppointmentFormButNotFromADropDownList()
     {
         using (var form = new Form())
