@@ -214,6 +214,16 @@ namespace C1.Framework
             (_spans ?? (_spans = new Dictionary<int, Size>()))[column] = span;
             SetDirty();
         }
+
+        /// <summary>A cell spanning rows is drawn below the row too, and takes the clicks there.</summary>
+        public override Element HitTest(Point p)
+        {
+            if (Visible && _spans != null)
+                foreach (var s in _spans)
+                    if (s.Value.Height > 1 && s.Key < Children.Count && Children[s.Key].HitTest(new Point(p.X - X, p.Y - Y)) is Element hit)
+                        return hit;
+            return base.HitTest(p);
+        }
     }
 
     public partial class GridCell

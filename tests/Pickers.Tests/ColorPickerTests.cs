@@ -1,8 +1,11 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using C1.Framework;
+using C1.Win.Input;
 using C1.Win.Input.Pickers;
 using Xunit;
 
@@ -52,6 +55,50 @@ public class ColorPickerTests
             swatch.OnClick(EventArgs.Empty);
             Application.DoEvents();
             Assert.Equal(picked.ToArgb(), picker.Color.ToArgb());
+            Assert.Equal(1, changed);
+            picker.DroppedDown = false;
+        }
+    }
+
+    private static IEnumerable<Element> Descendants(Element root) =>
+        root.Children.Cast<Element>().SelectMany(e => new[] { e }.Concat(Descendants(e)));
+
+    /// <summary>Presses and releases the left button over the middle of the element, as the mouse gives them to the view.</summary>
+    private static void Click(XView view, Element element)
+    {
+        var r = element.GetBounds(null);
+        foreach (var name in new[] { "OnMouseDown", "OnMouseUp" })
+            typeof(XViewLight).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0) });
+        Application.DoEvents();
+    }
+
+    [Fact]
+    public void ColorPicker_ApplyOnTheCustomPageSetsTheTypedColor()
+    {
+        using (var form = new Form { ShowInTaskbar = false })
+        {
+            var picker = Controls.Create(() => new C1ColorPicker());
+            picker.Width = 200;
+            form.Controls.Add(picker);
+            form.Show();
+            picker.Color = Color.Orange;
+            picker.DroppedDown = true;
+            Application.DoEvents();
+            var view = (XView)((Form)picker.DropDownForm).Controls.Cast<Control>().First();
+            Click(view, Descendants(view.Element).Last(e => e.GetType().Name == "TabElement"));
+            // Closed and opened again on the Custom page, as the user does.
+            picker.DroppedDown = false;
+            picker.DroppedDown = true;
+            Application.DoEvents();
+            int changed = 0;
+            picker.ColorChanged += (s, e) => changed++;
+
+            // Red typed as 200; Apply is the editor's cell that spans its four rows, drawn below its first one.
+            var red = Descendants(view.Element).First(e => e.GetType().Name == "NumericElement");
+            ((C1NumericEdit)red.GetType().GetProperty("Editor").GetValue(red)).Value = 200;
+            Click(view, Descendants(view.Element).Single(e => e.GetType().Name == "ApplyButtonElement"));
+            Assert.Equal(Color.FromArgb(200, 165, 0).ToArgb(), picker.Color.ToArgb());
             Assert.Equal(1, changed);
             picker.DroppedDown = false;
         }
