@@ -1377,10 +1377,10 @@ namespace C1.Win.InputPanel
 
 		private void CurrencyManager_ListChanged(object sender, ListChangedEventArgs e)
 		{
-			// The position text is rewritten only on Reset. Other list changes refresh only the
-			// buttons and the count. A change that moves the current row also arrives through
-			// PositionChanged.
-			if (e.ListChangedType == ListChangedType.Reset)
+			// The position text is rewritten on Reset and on a deletion. Other list changes refresh
+			// only the buttons and the count; a change that moves the current row also arrives
+			// through PositionChanged, except a deletion of the current last row on Mono.
+			if (e.ListChangedType == ListChangedType.Reset || e.ListChangedType == ListChangedType.ItemDeleted)
 				XInputDataNavigator.UpdatePositionText();
 			XInputDataNavigator.UpdateButtons();
 			// The count label is refreshed on every list change, so additions and deletions show
