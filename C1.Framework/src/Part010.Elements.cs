@@ -91,10 +91,20 @@ namespace C1.Framework
 
         protected override Size MeasureContent(Graphics g) => _image?.Size ?? Size.Empty;
 
+        /// <summary>Draws the image; a disabled element's grayed, as a disabled control draws its image.</summary>
         public override void RenderContent(Graphics g, Rectangle r)
         {
             if (_image != null && r.Width > 0 && r.Height > 0)
-                RenderImage(g, r, _image, Style?.ImageScaling ?? ImageScaling.Auto, Style?.ImageAlignment ?? ImageAlignment.MiddleCenter);
+                using (Image disabled = IsEnabled ? null : GetDisabledImage(_image))
+                    RenderImage(g, r, disabled ?? _image, Style?.ImageScaling ?? ImageScaling.Auto, Style?.ImageAlignment ?? ImageAlignment.MiddleCenter);
+        }
+
+        private static Image GetDisabledImage(Image image)
+        {
+            var disabled = new Bitmap(image.Width, image.Height);
+            using (var g = Graphics.FromImage(disabled))
+                ControlPaint.DrawImageDisabled(g, image, 0, 0, Color.Transparent);
+            return disabled;
         }
     }
 
