@@ -220,6 +220,9 @@ namespace C1.Framework
 
         private bool CalcBounds(Rectangle ownerBounds, out int x, out int y, out int width, out int height)
         {
+            // An auto-sized control (the colour picker's view, sized unstyled when it joined the form) takes its preferred
+            // size in the style applied just before opening, before the size is read from it.
+            PerformLayout();
             Size size = GetContentSize();
             width = size.Width;
             height = size.Height;

@@ -105,7 +105,21 @@ namespace C1.Framework
 
     public partial class GridColumnCollection : List<GridColumn>
     {
+        private readonly GridPanel _owner;
+
+        internal GridColumnCollection(GridPanel owner)
+        {
+            _owner = owner;
+        }
+
         public GridColumn Last => Count > 0 ? this[Count - 1] : null;
+
+        /// <summary>Adds a column of the grid: a change of its width or visibility lays the grid out again.</summary>
+        public new void Add(GridColumn column)
+        {
+            base.Add(column);
+            column.Parent = _owner;
+        }
     }
 
     /// <summary>The cell of a row in one column.</summary>
@@ -181,7 +195,7 @@ namespace C1.Framework
     /// <summary>Places its rows one under another and each row's cells in the panel's columns.</summary>
     public partial class GridPanel : BasePanel
     {
-        private readonly GridColumnCollection _columns = new GridColumnCollection();
+        private readonly GridColumnCollection _columns;
         private GridRowCollection _rows;
 
         public GridColumnCollection Columns => _columns;

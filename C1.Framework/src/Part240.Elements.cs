@@ -233,9 +233,12 @@ namespace C1.Framework
 
     public partial class GridPanel
     {
-        public GridPanel() { }
+        public GridPanel()
+        {
+            _columns = new GridColumnCollection(this);
+        }
 
-        public GridPanel(int rows, int columns)
+        public GridPanel(int rows, int columns) : this()
         {
             for (int i = 0; i < rows; i++)
                 Rows.Add();

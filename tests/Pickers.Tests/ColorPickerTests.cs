@@ -27,6 +27,54 @@ public class ColorPickerTests
         return null;
     }
 
+    /// <summary>The first element in the tree of the named type (the drop-down's pages are internal classes).</summary>
+    private static Element Find(Element root, string typeName, string text = null)
+    {
+        foreach (Element e in root.Children)
+        {
+            if (e.GetType().Name == typeName && (text == null || e.Children.OfType<TextElement>().Any(t => t.Text == text)))
+                return e;
+            var found = Find(e, typeName, text);
+            if (found != null)
+                return found;
+        }
+        return null;
+    }
+
+    [Fact]
+    public void ColorPicker_DropDownHoldsTheWholeCustomPageFromTheFirstOpening()
+    {
+        using (var form = new Form { ShowInTaskbar = false })
+        {
+            var picker = Controls.Create(() => new C1ColorPicker());
+            picker.Width = 240;
+            form.Controls.Add(picker);
+            form.Show();
+            Application.DoEvents();
+            picker.Color = Color.Orange;
+            picker.DroppedDown = true;
+            Application.DoEvents();
+            var dropDown = (Form)picker.DropDownForm;
+            var view = (XView)dropDown.Controls.Cast<Control>().First();
+            Size first = dropDown.Size;
+
+            Find(view.Element, "TabElement", "Custom").OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, 0, 0, 0));
+            Application.DoEvents();
+            var page = Find(view.Element, "CustomColorsElement");
+            Rectangle bounds = page.GetBounds(null);
+            Assert.True(page.Visible);
+            Assert.True(bounds.Right <= dropDown.ClientSize.Width && bounds.Bottom <= dropDown.ClientSize.Height, $"page {bounds} in {dropDown.ClientSize}");
+            // The editor lines up under the palette, as wide as it.
+            Assert.Equal(Find(page, "PaletteElement").Width, Find(page, "CustomizedColorElement").Width);
+
+            picker.DroppedDown = false;
+            picker.DroppedDown = true;
+            Application.DoEvents();
+            Assert.Equal(first, dropDown.Size);
+            picker.DroppedDown = false;
+        }
+    }
+
     [Fact]
     public void ColorPicker_PickedSwatchBecomesTheColorAndRaisesColorChanged()
     {
