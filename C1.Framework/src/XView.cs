@@ -139,7 +139,7 @@ namespace C1.Framework
         /// release goes to the element under the mouse (a calendar's day, a menu's item).
         /// </summary>
         public Element CapturedElement { get => _pressed; set { _pressed = value; _released = value == null; } }
-        private bool _released;
+        private bool _released, _doubleClicked;
 
         /// <summary>The element under the mouse.</summary>
         public Element HoveredElement => _hot;
@@ -200,6 +200,7 @@ namespace C1.Framework
         {
             base.OnMouseDown(e);
             _released = false;
+            _doubleClicked = e.Clicks > 1;
             var hit = HitTest(e.Location);
             if (hit == null || !hit.IsEnabled)
                 return;
@@ -208,7 +209,7 @@ namespace C1.Framework
             // The press comes before the double-click, as on a control: what the double-click opens keeps the focus
             // the press gives the view.
             hit.OnMouseDown(e);
-            if (e.Clicks > 1)
+            if (_doubleClicked)
                 hit.OnDoubleClick(EventArgs.Empty);
         }
 
@@ -221,13 +222,20 @@ namespace C1.Framework
             if (pressed == null)
                 return;
             int clicks = ButtonElement.ClicksRaised;
+            // As a button control, the view lets the mouse go before the element's release and click: a box they open
+            // (the db navigator's delete question) takes the mouse.
+            Capture = false;
             pressed.OnMouseUp(e);
             // A button that raised its click in its own OnMouseUp (Part099.Elements.cs) is not clicked again; a button clicks on
-            // the left button only (a ribbon button's right one opens its context menu), other elements on any.
+            // the left button only (a ribbon button's right one opens its context menu), other elements on any but, as on a
+            // control, not on the release that ends a double-click (a button clicks twice, as a Button control does).
             if (pressed.IsEnabled && HitTest(e.Location) == pressed && ButtonElement.ClicksRaised == clicks
-                && (e.Button == MouseButtons.Left || !(pressed is ButtonElement)))
+                && (pressed is ButtonElement ? e.Button == MouseButtons.Left : !_doubleClicked))
                 pressed.OnClick(e);
-            SetHot(HitTest(e.Location));
+            // The element under the mouse now: it may have left the view while a box the release opened was shown (a popup the
+            // click closed is gone).
+            if (!IsDisposed)
+                SetHot(HitTest(PointToClient(MousePosition)));
         }
 
         #endregion

@@ -201,6 +201,37 @@ public class ScheduleControlTests
     }
 
     [Fact]
+    public void DoubleClickedAppointmentOpensItsFormAndIsNotEditedInPlace()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.Show();
+            schedule.ViewType = ScheduleViewEnum.DayView;
+            schedule.Settings.FirstVisibleTime = TimeSpan.FromHours(8);
+            schedule.GoToDate(Monday.AddDays(1));   // the design review's day, its only appointment
+            Application.DoEvents();
+            var view = schedule.Controls.OfType<XView>().Single(c => c.GetType().Name == "ScheduleView");
+            var at = Enumerable.Range(0, view.Height).Select(y => new System.Drawing.Point(view.Width / 2, y))
+                .First(p => view.HitTest(p)?.GetType().Name == "AppText");
+            // A press and a double-click press on the appointment, as the mouse gives them.
+            foreach (var clicks in new[] { 1, 2 })
+                foreach (var name in new[] { "OnMouseDown", "OnMouseUp" })
+                    typeof(XViewLight).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)
+                        .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, clicks, at.X, at.Y, 0) });
+            Application.DoEvents();
+            Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "AppointmentForm").Close();
+            // A click on a selected appointment puts its editor over it once the double-click time has passed.
+            var wait = System.Diagnostics.Stopwatch.StartNew();
+            while (wait.ElapsedMilliseconds < SystemInformation.DoubleClickTime + 500)
+                Application.DoEvents();
+            Func<Element, bool> editing = null;
+            editing = e => e.GetType().Name == "AppointmentEditor" || e.HasChildren && e.Children.Cast<Element>().Any(editing);
+            Assert.False(editing(view.Element));
+        }
+    }
+
+    [Fact]
     public void EscapeClosesTheAppointmentFormButNotFromADropDownList()
     {
         using (var form = new Form())

@@ -57,6 +57,35 @@ public class DbNavigatorTests
     }
 
     [Fact]
+    public void DeleteButtonLetsTheMouseGoForItsQuestionAndDrawsColdOnceAnswered()
+    {
+        using (var form = new Form { ClientSize = new Size(400, 100) })
+        {
+            var nav = Controls.Create(() => new C1DbNavigator());
+            nav.Dock = DockStyle.Top;
+            nav.DataSource = Table();
+            nav.ConfirmDelete = false;
+            form.Controls.Add(nav);
+            form.Show();
+            Application.DoEvents();
+            var bounds = nav.RectangleToClient(Item(nav, "Delete record").Bounds);
+            var at = new Point(bounds.X + bounds.Width / 2, bounds.Y + bounds.Height / 2);
+            var button = nav.HitTest(at);
+            // The question opens from the button's release (NavDeleteButton.OnMouseUp); it is answered away from the button.
+            bool captured = true;
+            nav.ItemClick += (s, e) => captured = nav.Capture;
+            nav.ItemClicked += (s, e) => Cursor.Position = form.PointToScreen(new Point(200, 80));
+            // The left button's press and release, as the mouse gives them.
+            foreach (var msg in new[] { 0x201, 0x202 })
+                typeof(Control).GetMethod("WndProc", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic)
+                    .Invoke(nav, new object[] { Message.Create(nav.Handle, msg, (System.IntPtr)(msg == 0x201 ? 1 : 0), (System.IntPtr)(at.Y << 16 | at.X)) });
+            Assert.Equal(2, nav.RecordCount);
+            Assert.False(captured);
+            Assert.False(button.IsHot);
+        }
+    }
+
+    [Fact]
     public void NavigationButtonsFollowPosition()
     {
         var nav = Controls.Create(() => new C1DbNavigator());
