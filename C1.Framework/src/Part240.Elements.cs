@@ -256,11 +256,15 @@ namespace C1.Framework
                 Columns.Add();
         }
 
-        /// <summary>The cell at the row and column; the row gets empty cells up to that column.</summary>
+        /// <summary>The cell at the row and column; the grid gets rows and columns, the row empty cells, up to it.</summary>
         public GridCell this[int row, int column]
         {
             get
             {
+                while (Rows.Count <= row)
+                    Rows.Add();
+                while (_columns.Count <= column)
+                    _columns.Add();
                 GridRow r = Rows[row];
                 while (r.Children.Count <= column)
                     r.Children.Add(new GridPlaceholder());

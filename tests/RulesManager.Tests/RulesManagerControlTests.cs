@@ -284,5 +284,40 @@ namespace RulesManager.Tests
                 Assert.NotEqual(0, invalidated);
             }
         }
+
+        [Fact]
+        public void TheCustomColorPaneOpensAndAppliesTheTypedColor()
+        {
+            // Its grid is filled only through the indexer, which made no rows or columns: "+" under Other ended the program.
+            using (var form = new Form { ClientSize = new Size(640, 400) })
+            {
+                var view = NewRule(form, Create(() => new C1FlexGrid())).XView;
+                var foreColor = (C1.Win.RulesManager.View.BasePickerElement<Color>)Find(view, e => NameOf(e) == "ForeColor");
+                Click(view, foreColor);
+                var colors = (XView)((ToolStripControlHost)Popup(foreColor).Items[0]).Control;
+                var add = (C1.Win.RulesManager.View.BasePickerElement<Color>)Find(colors, e => e.GetType().Name == "CustomColorPickerElement");
+                Click(colors, add);
+                var popup = Popup(add);
+                var pane = (XView)((ToolStripControlHost)popup.Items[0]).Control;
+                var boxes = Walk(pane.Element).OfType<C1.Win.RulesManager.View.TextEditorElement>().ToList();
+                Assert.Single(boxes.Select(b => b.X).Distinct()); // R, G, B and Hex in one column
+                boxes[0].TextBox.Text = "0";
+                boxes[1].TextBox.Text = "128";
+                boxes[2].TextBox.Text = "255";
+                boxes[2].TextBox.Focus();
+                for (var end = DateTime.Now.AddMilliseconds(1200); DateTime.Now < end; Thread.Sleep(20))
+                    Application.DoEvents(); // the box takes the text when typing pauses
+                Click(pane, Find(pane, e => NameOf(e) == "Accept"));
+                Assert.False(popup.Visible);
+                Assert.Equal(Color.FromArgb(0, 128, 255).ToArgb(), foreColor.Value.ToArgb());
+            }
+        }
+
+        // The drop-down a picker of the rule editor opens.
+        static ToolStripDropDown Popup(Element picker)
+        {
+            var model = typeof(C1.Win.RulesManager.View.BasePickerElement<Color>).GetField("_model", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(picker);
+            return (ToolStripDropDown)model.GetType().GetField("_form", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(model);
+        }
     }
 }
