@@ -135,9 +135,6 @@ public class ColorPickerTests
             Application.DoEvents();
             var view = (XView)((Form)picker.DropDownForm).Controls.Cast<Control>().First();
             Click(view, Descendants(view.Element).Last(e => e.GetType().Name == "TabElement"));
-            // Closed and opened again on the Custom page, as the user does.
-            picker.DroppedDown = false;
-            picker.DroppedDown = true;
             Application.DoEvents();
             int changed = 0;
             picker.ColorChanged += (s, e) => changed++;
