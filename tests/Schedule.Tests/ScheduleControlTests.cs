@@ -269,6 +269,24 @@ public class ScheduleControlTests
     }
 
     [Fact]
+    public void TheViewHasTheFocusBackWhenTheAppointmentFormCloses()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.Show();
+            var view = schedule.Controls.OfType<XView>().Single(c => c.GetType().Name == "ScheduleView");
+            view.Focus();
+            var dialog = OpenAppointmentForm(schedule);
+            dialog.Controls.Find("txtSubject", true).Single().Focus();
+            dialog.Close();
+            Application.DoEvents();
+            // The schedule's context menu opens only while the view has the focus.
+            Assert.True(view.Focused);
+        }
+    }
+
+    [Fact]
     public void EscapeClosesTheAppointmentFormButNotFromADropDownList()
     {
         using (var form = new Form())

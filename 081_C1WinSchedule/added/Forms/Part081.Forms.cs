@@ -238,5 +238,15 @@ namespace C1.Win.Schedule.Forms
                 control = container.ActiveControl;
             return control;
         }
+
+        /// <summary>With no window manager no form is activated when this one closes: the schedule's view takes back the
+        /// focus the form held, as on Windows the form activated then gives it back (the view's context menu needs it).</summary>
+        protected override void OnFormClosed(FormClosedEventArgs e)
+        {
+            bool focused = ContainsFocus;
+            base.OnFormClosed(e);
+            if (focused && Form.ActiveForm == null)
+                _schedule.View.Focus();
+        }
     }
 }
