@@ -310,6 +310,9 @@ namespace RulesManager.Tests
                 Click(pane, Find(pane, e => NameOf(e) == "Accept"));
                 Assert.False(popup.Visible);
                 Assert.Equal(Color.FromArgb(0, 128, 255).ToArgb(), foreColor.Value.ToArgb());
+                // Their views disposed now: Mono's finalizer of a double-buffered view fails once the display is closed.
+                popup.Dispose();
+                Popup(foreColor).Dispose();
             }
         }
 
