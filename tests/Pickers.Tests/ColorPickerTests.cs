@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -108,9 +107,6 @@ public class ColorPickerTests
         }
     }
 
-    private static IEnumerable<Element> Descendants(Element root) =>
-        root.Children.Cast<Element>().SelectMany(e => new[] { e }.Concat(Descendants(e)));
-
     /// <summary>Presses and releases the left button over the middle of the element, as the mouse gives them to the view.</summary>
     private static void Click(XView view, Element element)
     {
@@ -134,15 +130,15 @@ public class ColorPickerTests
             picker.DroppedDown = true;
             Application.DoEvents();
             var view = (XView)((Form)picker.DropDownForm).Controls.Cast<Control>().First();
-            Click(view, Descendants(view.Element).Last(e => e.GetType().Name == "TabElement"));
+            Click(view, Find(view.Element, "TabElement", "Custom"));
             Application.DoEvents();
             int changed = 0;
             picker.ColorChanged += (s, e) => changed++;
 
             // Red typed as 200; Apply is the editor's cell that spans its four rows, drawn below its first one.
-            var red = Descendants(view.Element).First(e => e.GetType().Name == "NumericElement");
+            var red = Find(view.Element, "NumericElement");
             ((C1NumericEdit)red.GetType().GetProperty("Editor").GetValue(red)).Value = 200;
-            Click(view, Descendants(view.Element).Single(e => e.GetType().Name == "ApplyButtonElement"));
+            Click(view, Find(view.Element, "ApplyButtonElement"));
             Assert.Equal(Color.FromArgb(200, 165, 0).ToArgb(), picker.Color.ToArgb());
             Assert.Equal(1, changed);
             picker.DroppedDown = false;

@@ -48,6 +48,18 @@ public class ScheduleControlTests
         return schedule;
     }
 
+    // The view that draws the schedule's days.
+    static XView ScheduleView(C1Schedule schedule) => schedule.Controls.OfType<XView>().Single(c => c.GetType().Name == "ScheduleView");
+
+    // The left button's press and release at the point, as the mouse gives them to the view: once a click count (1, 2 is a double-click).
+    static void Press(XView view, System.Drawing.Point at, params int[] clicks)
+    {
+        foreach (var count in clicks)
+            foreach (var name in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(XViewLight).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, count, at.X, at.Y, 0) });
+    }
+
     // The subjects and days the view formats for display after it is shown at the date.
     static List<string> Shown(C1Schedule schedule, ScheduleViewEnum view, DateTime date)
     {
@@ -166,12 +178,9 @@ public class ScheduleControlTests
             schedule.ViewType = ScheduleViewEnum.DayView;
             schedule.GoToDate(Monday.AddDays(8));   // a day with no appointment
             Application.DoEvents();
-            var view = schedule.Controls.OfType<XView>().Single(c => c.GetType().Name == "ScheduleView");
+            var view = ScheduleView(schedule);
             // A press and a double-click press in the middle of the day's time slots, as the mouse gives them.
-            foreach (var clicks in new[] { 1, 2 })
-                foreach (var name in new[] { "OnMouseDown", "OnMouseUp" })
-                    typeof(XViewLight).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)
-                        .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, clicks, view.Width / 2, view.Height / 2, 0) });
+            Press(view, new System.Drawing.Point(view.Width / 2, view.Height / 2), 1, 2);
             Application.DoEvents();
             var dialog = Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "AppointmentForm");
             // The view's press no longer takes the focus back from the form the double-click opened.
@@ -190,12 +199,10 @@ public class ScheduleControlTests
             schedule.ViewType = ScheduleViewEnum.DayView;
             schedule.GoToDate(Monday.AddDays(8));   // a day with no appointment: the panels to the nearest ones show at its sides
             Application.DoEvents();
-            var view = schedule.Controls.OfType<XView>().Single(c => c.GetType().Name == "ScheduleView");
+            var view = ScheduleView(schedule);
             var at = Enumerable.Range(0, view.Width / 2).Select(x => new System.Drawing.Point(x, view.Height / 2))
                 .First(p => view.HitTest(p)?.GetType().Name == "NavigateLeftPanel");
-            foreach (var name in new[] { "OnMouseDown", "OnMouseUp" })
-                typeof(XViewLight).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0) });
+            Press(view, at, 1);
             Assert.Equal(new[] { Monday.AddDays(7) }, schedule.SelectedDates);
         }
     }
@@ -211,7 +218,7 @@ public class ScheduleControlTests
             schedule.ViewType = ScheduleViewEnum.DayView;
             schedule.GoToDate(Monday.AddDays(2));
             Application.DoEvents();
-            var view = schedule.Controls.OfType<XView>().Single(c => c.GetType().Name == "ScheduleView");
+            var view = ScheduleView(schedule);
             var lunch = schedule.DataStorage.AppointmentStorage.Appointments.Single(a => a.Subject == "Lunch");
             var at = Enumerable.Range(0, view.Height / 5).Select(y => view.PointToScreen(new System.Drawing.Point(view.Width / 2, y * 5)))
                 .First(p => schedule.GetAppointmentAtPoint(p) == lunch);
@@ -248,14 +255,11 @@ public class ScheduleControlTests
             schedule.Settings.FirstVisibleTime = TimeSpan.FromHours(8);
             schedule.GoToDate(Monday.AddDays(1));   // the design review's day, its only appointment
             Application.DoEvents();
-            var view = schedule.Controls.OfType<XView>().Single(c => c.GetType().Name == "ScheduleView");
+            var view = ScheduleView(schedule);
             var at = Enumerable.Range(0, view.Height).Select(y => new System.Drawing.Point(view.Width / 2, y))
                 .First(p => view.HitTest(p)?.GetType().Name == "AppText");
             // A press and a double-click press on the appointment, as the mouse gives them.
-            foreach (var clicks in new[] { 1, 2 })
-                foreach (var name in new[] { "OnMouseDown", "OnMouseUp" })
-                    typeof(XViewLight).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)
-                        .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, clicks, at.X, at.Y, 0) });
+            Press(view, at, 1, 2);
             Application.DoEvents();
             Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "AppointmentForm").Close();
             // A click on a selected appointment puts its editor over it once the double-click time has passed.
@@ -275,7 +279,7 @@ public class ScheduleControlTests
         {
             var schedule = CreateSchedule(form);
             form.Show();
-            var view = schedule.Controls.OfType<XView>().Single(c => c.GetType().Name == "ScheduleView");
+            var view = ScheduleView(schedule);
             view.Focus();
             var dialog = OpenAppointmentForm(schedule);
             dialog.Controls.Find("txtSubject", true).Single().Focus();
