@@ -803,7 +803,7 @@ namespace C1.Win.Schedule
 			base.OnMouseWheel(e);
 			// Wheel scrolling is skipped when a MouseWheel handler has already marked the event
 			// handled.
-			if (!((HandledMouseEventArgs)e).Handled)
+			if (!(e is HandledMouseEventArgs) || !((HandledMouseEventArgs)e).Handled)
 			{
 				if (ClientRectangle.Contains(e.Location))
 				{

@@ -115,6 +115,30 @@ public class ScheduleControlTests
     }
 
     [Fact]
+    public void MouseWheelOverTheCalendarScrollsItByAMonth()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            var calendar = Create(() => new C1Calendar());
+            calendar.Dock = DockStyle.Left;
+            calendar.Schedule = schedule;
+            form.Controls.Add(calendar);
+            form.Show();
+            Application.DoEvents();
+            var formatted = new List<DateTime>();
+            calendar.BeforeDayFormat += (s, e) => formatted.Add(e.Date);
+            // A wheel turn down over the calendar as Mono's window system sends it (at a point of the control), which
+            // Mono hands on in a plain MouseEventArgs.
+            var at = new System.Drawing.Point(calendar.Width / 2, calendar.Height / 2);
+            var wheel = Message.Create(calendar.Handle, 0x020A, (IntPtr)(-120 << 16), (IntPtr)((at.Y << 16) | at.X));
+            typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(calendar, new object[] { wheel });
+            calendar.Refresh();
+            Assert.Contains(new DateTime(2027, 1, 20), formatted);
+        }
+    }
+
+    [Fact]
     public void AppointmentCreatedThroughTheScheduleGoesToItsStorage()
     {
         using (var form = new Form())
