@@ -48,6 +48,18 @@ public class ScheduleControlTests
         return schedule;
     }
 
+    // A calendar bound to the schedule beside it, on the shown form.
+    static C1Calendar CreateCalendar(Form form, C1Schedule schedule)
+    {
+        var calendar = Create(() => new C1Calendar());
+        calendar.Dock = DockStyle.Left;
+        calendar.Schedule = schedule;
+        form.Controls.Add(calendar);
+        form.Show();
+        Application.DoEvents();
+        return calendar;
+    }
+
     // The view that draws the schedule's days.
     static XView ScheduleView(C1Schedule schedule) => schedule.Controls.OfType<XView>().Single(c => c.GetType().Name == "ScheduleView");
 
@@ -98,12 +110,7 @@ public class ScheduleControlTests
         using (var form = new Form())
         {
             var schedule = CreateSchedule(form);
-            var calendar = Create(() => new C1Calendar());
-            calendar.Dock = DockStyle.Left;
-            calendar.Schedule = schedule;
-            form.Controls.Add(calendar);
-            form.Show();
-            Application.DoEvents();
+            var calendar = CreateCalendar(form, schedule);
             var bolded = calendar.BoldedDates.Where(d => d >= Monday && d < Monday.AddDays(7)).ToArray();
             Assert.Equal(new[] { Monday, Monday.AddDays(1), Monday.AddDays(2), Monday.AddDays(3), Monday.AddDays(4) }, bolded);
             Assert.DoesNotContain(Monday.AddDays(8), calendar.BoldedDates);   // no appointment on the next Tuesday
@@ -120,12 +127,7 @@ public class ScheduleControlTests
         using (var form = new Form())
         {
             var schedule = CreateSchedule(form);
-            var calendar = Create(() => new C1Calendar());
-            calendar.Dock = DockStyle.Left;
-            calendar.Schedule = schedule;
-            form.Controls.Add(calendar);
-            form.Show();
-            Application.DoEvents();
+            var calendar = CreateCalendar(form, schedule);
             var formatted = new List<DateTime>();
             calendar.BeforeDayFormat += (s, e) => formatted.Add(e.Date);
             // A wheel turn down over the calendar as Mono's window system sends it (at a point of the control), which
