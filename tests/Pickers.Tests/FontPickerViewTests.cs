@@ -1,6 +1,8 @@
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
+using C1.Framework;
 using C1.Win.Input.Pickers;
 using Xunit;
 
@@ -35,6 +37,35 @@ public class FontPickerViewTests
             Assert.True(picker.DroppedDown);
             var popup = (Form)picker.DropDownForm;
             Assert.True(popup.Height > 100, "drop-down height " + popup.Height);
+            picker.DroppedDown = false;
+        }
+    }
+
+    [Fact]
+    public void FontPicker_ListOpensAgainAfterItClosedAndTakesAPick()
+    {
+        using (var form = new Form { ShowInTaskbar = false })
+        {
+            var picker = Controls.Create(() => new C1FontPicker());
+            picker.Width = 240;
+            form.Controls.Add(picker);
+            form.Show();
+            picker.DroppedDown = true;
+            Application.DoEvents();
+            picker.DroppedDown = false;
+            // The second opening lays the rows out with the fonts the first one drew with.
+            picker.DroppedDown = true;
+            Application.DoEvents();
+
+            // A click on the list's second row picks its font.
+            var view = (XView)((Form)picker.DropDownForm).Controls.Cast<Control>().First();
+            var row = view.Element.Children[1];
+            var r = row.GetBounds(null);
+            foreach (var name in new[] { "OnMouseDown", "OnMouseUp" })
+                typeof(XViewLight).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0) });
+            Application.DoEvents();
+            Assert.Equal(((TextElement)row.Children[1]).Text, picker.SelectedFontFamily);
             picker.DroppedDown = false;
         }
     }

@@ -16,7 +16,8 @@ namespace C1.Win.Input.Pickers.FontPicker
         }
         public override void RenderContent(Graphics g, Rectangle r)
         {
-            using (Font f = GetFont(this))
+            // The font the element draws with (the picker's cached one): not ours to dispose.
+            Font f = GetFont(this);
             {
                 r = Style.MarginsRtl.Deflate(r);
 
