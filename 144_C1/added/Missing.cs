@@ -209,6 +209,14 @@ namespace C1.Win.Input.Base
             }
         }
 
+        /// <summary>The focus the control takes (its Tab stop) goes on to the box, where the user types.</summary>
+        protected override void OnGotFocus(EventArgs e)
+        {
+            base.OnGotFocus(e);
+            if (_hostedControl != null && _hostedControl.CanFocus)
+                _hostedControl.Focus();
+        }
+
         private void HostedControl_TextChanged(object sender, EventArgs e) => OnTextChanged(e);
 
         private void HostedControl_KeyDown(object sender, KeyEventArgs e) => OnKeyDown(e);

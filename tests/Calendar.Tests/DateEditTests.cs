@@ -13,6 +13,8 @@ public class DateEditTests
     {
         var edit = Controls.Create(() => new C1DateEdit());
         var form = new Form { ShowInTaskbar = false };
+        // Another box holds the focus: a date edit holding it edits its date field by field and keeps it whatever text is set.
+        form.Controls.Add(new TextBox());
         form.Controls.Add(edit);
         form.Show();
         edit.CultureInfo = CultureInfo.InvariantCulture;

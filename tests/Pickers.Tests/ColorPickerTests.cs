@@ -144,4 +144,35 @@ public class ColorPickerTests
             picker.DroppedDown = false;
         }
     }
+
+    [Fact]
+    public void ColorPicker_TabOnTheCustomPageGoesFromRedToGreenToBlue()
+    {
+        using (var form = new Form { ShowInTaskbar = false })
+        {
+            var picker = Controls.Create(() => new C1ColorPicker());
+            picker.Width = 200;
+            form.Controls.Add(picker);
+            form.Show();
+            picker.DroppedDown = true;
+            Application.DoEvents();
+            var dropDown = (Form)picker.DropDownForm;
+            var view = (XView)dropDown.Controls.Cast<Control>().First();
+            Click(view, Find(view.Element, "TabElement", "Custom"));
+            // Red, Green, Blue and Alpha, top down; each types into its text box.
+            var boxes = view.Controls.OfType<C1NumericEdit>().OrderBy(c => c.Top).Select(c => c.Controls[0]).ToList();
+
+            boxes[0].Focus(); // as a click into Red
+            for (int i = 1; i <= 2; i++)
+            {
+                // Tab pressed in the focused box as the message loop routes it.
+                Control c = dropDown.ActiveControl;
+                var m = Message.Create(c.Handle, 0x0100, (IntPtr)Keys.Tab, IntPtr.Zero); // WM_KEYDOWN
+                Assert.True(c.PreProcessMessage(ref m));
+                Application.DoEvents();
+                Assert.True(boxes[i].Focused, $"Tab {i}: the focus is on {dropDown.ActiveControl}");
+            }
+            picker.DroppedDown = false;
+        }
+    }
 }
