@@ -140,13 +140,17 @@ namespace C1.Framework
                 TextBox.Parent.Controls.Remove(TextBox);
         }
 
-        /// <summary>Puts the text box on the host control over the content area.</summary>
+        /// <summary>
+        /// Puts the text box on the host control over the content area. An element focused before its box was on the view
+        /// (the schedule's in-place editor, focused as it opens) passes the view's focus to the box as it joins the view.
+        /// </summary>
         private void Place()
         {
             Control host = HostControl;
             if (host == null || host.IsDisposed)
                 return;
-            if (TextBox.Parent != host)
+            bool joining = TextBox.Parent != host;
+            if (joining)
                 host.Controls.Add(TextBox);
             Rectangle r = GetBounds(null, true);
             if (TextBox.Bounds != r)
@@ -162,6 +166,8 @@ namespace C1.Framework
             TextBox.Enabled = IsEnabled;
             bool visible = IsVisible && r.Width > 0 && r.Height > 0;
             if (TextBox.Visible != visible) TextBox.Visible = visible;
+            if (joining && visible && Focused && host.Focused)
+                TextBox.Focus();
         }
     }
 }

@@ -356,4 +356,43 @@ public class ScheduleControlTests
             Assert.Equal(RecurrenceStateEnum.Master, series.RecurrenceState);
         }
     }
+
+    [Fact]
+    public void KeysTypedAfterASecondClickOnAnAppointmentGoIntoItsSubject()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.Show();
+            schedule.ViewType = ScheduleViewEnum.DayView;
+            schedule.Settings.FirstVisibleTime = TimeSpan.FromHours(8);
+            schedule.GoToDate(Monday.AddDays(1));   // the design review's day, its only appointment
+            Application.DoEvents();
+            var view = ScheduleView(schedule);
+            var at = Enumerable.Range(0, view.Height).Select(y => new System.Drawing.Point(view.Width / 2, y))
+                .First(p => view.HitTest(p)?.GetType().Name == "AppText");
+            // A click selects the appointment, a second one opens its editor once the double-click time has passed.
+            MethodInvoker clickAndWait = () =>
+            {
+                Press(view, at, 1);
+                var wait = System.Diagnostics.Stopwatch.StartNew();
+                while (wait.ElapsedMilliseconds < SystemInformation.DoubleClickTime + 500)
+                    Application.DoEvents();
+            };
+            clickAndWait();
+            clickAndWait();
+            // The keys go to the control holding the focus, as the keyboard gives them: key down and character, Enter's key down.
+            Func<Control, Control> focused = null;
+            focused = c => c.Focused ? c : c.Controls.Cast<Control>().Select(focused).FirstOrDefault(f => f != null);
+            var keys = "New ".SelectMany(k => new[] { (0x100, (int)char.ToUpperInvariant(k)), (0x102, (int)k) }).Concat(new[] { (0x100, 13) });
+            foreach (var (msg, key) in keys)
+            {
+                var target = focused(form);
+                typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(target, new object[] { Message.Create(target.Handle, msg, (IntPtr)key, IntPtr.Zero) });
+                Application.DoEvents();
+            }
+            Assert.Single(schedule.DataStorage.AppointmentStorage.Appointments, a => a.Subject == "New Design review");
+        }
+    }
 }
