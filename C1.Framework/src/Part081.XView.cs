@@ -13,4 +13,13 @@ namespace C1.Framework
         {
         }
     }
+
+    public partial class XViewLight
+    {
+        /// <summary>
+        /// True clicks a pressed element that is no button before its release, as a control raises Click before MouseUp (an
+        /// appointment's click on the release that ends its drag finds the drag going and starts no in-place editing).
+        /// </summary>
+        protected virtual bool ClicksBeforeRelease => false;
+    }
 }

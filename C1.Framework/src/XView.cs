@@ -225,13 +225,19 @@ namespace C1.Framework
             // As a button control, the view lets the mouse go before the element's release and click: a box they open
             // (the db navigator's delete question) takes the mouse.
             Capture = false;
-            pressed.OnMouseUp(e);
+            // A view that clicks before the release (ClicksBeforeRelease, the schedule's) clicks an element that is no button first,
+            // as a control raises Click before MouseUp; a button is clicked after its release, which may raise its click itself.
+            bool clickFirst = ClicksBeforeRelease && !(pressed is ButtonElement);
+            if (!clickFirst)
+                pressed.OnMouseUp(e);
             // A button that raised its click in its own OnMouseUp (Part099.Elements.cs) is not clicked again; a button clicks on
             // the left button only (a ribbon button's right one opens its context menu), other elements on any but, as on a
             // control, not on the release that ends a double-click (a button clicks twice, as a Button control does).
             if (pressed.IsEnabled && HitTest(e.Location) == pressed && ButtonElement.ClicksRaised == clicks
                 && (pressed is ButtonElement ? e.Button == MouseButtons.Left : !_doubleClicked))
                 pressed.OnClick(e);
+            if (clickFirst)
+                pressed.OnMouseUp(e);
             // The element under the mouse now: it may have left the view while a box the release opened was shown (a popup the
             // click closed is gone).
             if (!IsDisposed)

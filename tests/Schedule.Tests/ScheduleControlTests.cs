@@ -256,20 +256,28 @@ public class ScheduleControlTests
             schedule.GoToDate(Monday.AddDays(1));   // the design review's day, its only appointment
             Application.DoEvents();
             var view = ScheduleView(schedule);
-            var at = Enumerable.Range(0, view.Height).Select(y => new System.Drawing.Point(view.Width / 2, y))
-                .First(p => view.HitTest(p)?.GetType().Name == "AppText");
             // A press and a double-click press on the appointment, as the mouse gives them.
-            Press(view, at, 1, 2);
+            Press(view, AppointmentText(view), 1, 2);
             Application.DoEvents();
             Application.OpenForms.Cast<Form>().Single(f => f.GetType().Name == "AppointmentForm").Close();
-            // A click on a selected appointment puts its editor over it once the double-click time has passed.
-            var wait = System.Diagnostics.Stopwatch.StartNew();
-            while (wait.ElapsedMilliseconds < SystemInformation.DoubleClickTime + 500)
-                Application.DoEvents();
-            Func<Element, bool> editing = null;
-            editing = e => e.GetType().Name == "AppointmentEditor" || e.HasChildren && e.Children.Cast<Element>().Any(editing);
-            Assert.False(editing(view.Element));
+            Assert.False(EditedInPlace(view));
         }
+    }
+
+    // The topmost point of the view's middle column on an appointment's text.
+    static System.Drawing.Point AppointmentText(XView view) => Enumerable.Range(0, view.Height).Select(y => new System.Drawing.Point(view.Width / 2, y))
+        .First(p => view.HitTest(p)?.GetType().Name == "AppText");
+
+    // Whether an appointment's in-place editor is over it once the double-click time has passed (a click on a selected
+    // appointment puts it there then).
+    static bool EditedInPlace(XView view)
+    {
+        var wait = System.Diagnostics.Stopwatch.StartNew();
+        while (wait.ElapsedMilliseconds < SystemInformation.DoubleClickTime + 500)
+            Application.DoEvents();
+        Func<Element, bool> editing = null;
+        editing = e => e.GetType().Name == "AppointmentEditor" || e.HasChildren && e.Children.Cast<Element>().Any(editing);
+        return editing(view.Element);
     }
 
     [Fact]
@@ -354,6 +362,41 @@ public class ScheduleControlTests
 
             var series = Assert.Single(schedule.DataStorage.AppointmentStorage.Appointments, a => a.Subject == "Weekly sync");
             Assert.Equal(RecurrenceStateEnum.Master, series.RecurrenceState);
+        }
+    }
+
+    [Fact]
+    public void DroppedAppointmentMovesAndIsNotEditedInPlace()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.Show();
+            schedule.ViewType = ScheduleViewEnum.DayView;
+            schedule.Settings.FirstVisibleTime = TimeSpan.FromHours(8);
+            schedule.GoToDate(Monday.AddDays(1));   // the design review's day, its only appointment
+            Application.DoEvents();
+            var view = ScheduleView(schedule);
+            var review = schedule.DataStorage.AppointmentStorage.Appointments.Single(a => a.Subject == "Design review");
+            var at = AppointmentText(view);
+            at.Y += 15;
+            view.Focus();
+            // The left button goes down on the appointment, drags it up and lets it go, as the mouse gives it (the drag reads
+            // the pressed buttons, which Mono's X11 driver keeps in MouseState).
+            var buttons = typeof(Control).Assembly.GetType("System.Windows.Forms.XplatUIX11").GetField("MouseState", BindingFlags.NonPublic | BindingFlags.Static);
+            Action<string, int> mouse = (name, y) => typeof(XViewLight).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, 1, at.X, y, 0) });
+            buttons.SetValue(null, MouseButtons.Left);
+            mouse("OnMouseDown", at.Y);
+            for (int y = at.Y - 10; y >= at.Y - 120; y -= 10)
+                mouse("OnMouseMove", y);
+            buttons.SetValue(null, MouseButtons.None);
+            mouse("OnMouseUp", at.Y - 120);
+            Assert.True(review.Start < Monday.AddDays(1).AddHours(13));
+            Assert.False(EditedInPlace(view));
+            // A click on the dropped appointment, selected, still edits it in place.
+            Press(view, AppointmentText(view), 1);
+            Assert.True(EditedInPlace(view));
         }
     }
 }

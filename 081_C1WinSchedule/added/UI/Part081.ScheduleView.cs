@@ -12,6 +12,10 @@ namespace C1.Win.Schedule
     {
         private bool _slotsRelayoutAsked;
 
+        // The first commit's appointments were written for a control's order, Click before MouseUp: the click of the release
+        // that ends a drag finds the drag going and starts no in-place editing (AppElement.OnClick, DraggablePanel.OnMouseUp).
+        protected override bool ClicksBeforeRelease => true;
+
         protected override void OnPaint(PaintEventArgs e)
         {
             base.OnPaint(e);
