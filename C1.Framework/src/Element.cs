@@ -634,10 +634,11 @@ namespace C1.Framework
                 return;
             using (GraphicsPath path = s.Corners.IsEmpty ? null : RoundRect(r, s.Corners))
             {
-                if (!s.BackColor.IsEmpty && s.BackColor.A > 0)
+                if (s.BackBrush != null || !s.BackColor.IsEmpty && s.BackColor.A > 0)
                 {
-                    using (var b = new SolidBrush(s.BackColor))
+                    using (var own = s.BackBrush == null ? new SolidBrush(s.BackColor) : null)
                     {
+                        Brush b = s.BackBrush ?? own;
                         if (path == null) g.FillRectangle(b, r);
                         else g.FillPath(b, path);
                     }

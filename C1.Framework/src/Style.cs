@@ -17,8 +17,10 @@ namespace C1.Framework
         private StringTrimming? _trimming;
         private bool? _wordWrap;
         private TextDirection? _textDirection;
+        private Color _backColor;
 
-        public Color BackColor { get; set; }
+        /// <summary>The background color; set after a BackBrush, it replaces the brush (the themes set a brush, then a color).</summary>
+        public Color BackColor { get => _backColor; set { _backColor = value; BackBrush = null; } }
         public Color BorderColor { get; set; }
         public Thickness Padding { get; set; }
         public Thickness Margins { get; set; }

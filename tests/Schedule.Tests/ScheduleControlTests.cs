@@ -356,4 +356,34 @@ public class ScheduleControlTests
             Assert.Equal(RecurrenceStateEnum.Master, series.RecurrenceState);
         }
     }
+
+    [Fact]
+    public void TheStatusStripShowsTheAppointmentsStatus()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            schedule.Settings.FirstVisibleTime = TimeSpan.FromHours(8);   // as the example opens the day
+            form.Show();
+            schedule.ViewType = ScheduleViewEnum.DayView;
+            schedule.GoToDate(Monday.AddDays(1));   // the design review's day: an appointment with a label
+            Application.DoEvents();
+            var view = ScheduleView(schedule);
+            var review = schedule.DataStorage.AppointmentStorage.Appointments.Single(a => a.Subject == "Design review");
+            foreach (var type in new[] { StatusTypeEnum.Busy, StatusTypeEnum.OutOfOffice, StatusTypeEnum.Free })
+            {
+                var status = schedule.DataStorage.StatusStorage.Statuses[type];
+                review.BusyStatus = status;
+                Application.DoEvents();
+                // The middle of the strip the pointer finds at the appointment's left, as the view draws it.
+                var ys = Enumerable.Range(0, view.Height).Where(y => view.HitTest(new System.Drawing.Point(view.Width / 2, y))?.GetType().Name == "AppText").ToList();
+                var xs = Enumerable.Range(0, view.Width).Where(x => view.HitTest(new System.Drawing.Point(x, ys[ys.Count / 2]))?.GetType().Name == "AppointmentStatus").ToList();
+                using (var bmp = new System.Drawing.Bitmap(view.Width, view.Height))
+                {
+                    view.DrawToBitmap(bmp, view.ClientRectangle);
+                    Assert.Equal(status.Color.ToArgb(), bmp.GetPixel(xs[xs.Count / 2], ys[ys.Count / 2]).ToArgb());
+                }
+            }
+        }
+    }
 }
