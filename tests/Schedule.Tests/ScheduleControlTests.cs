@@ -454,4 +454,29 @@ public class ScheduleControlTests
             Assert.True(EditedInPlace(view));
         }
     }
+
+    [Fact]
+    public void TheStatusStripShowsTheAppointmentsStatus()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            var view = ShowDesignReviewDay(form, schedule);   // the design review has a label
+            var review = schedule.DataStorage.AppointmentStorage.Appointments.Single(a => a.Subject == "Design review");
+            foreach (var type in new[] { StatusTypeEnum.Busy, StatusTypeEnum.OutOfOffice, StatusTypeEnum.Free })
+            {
+                var status = schedule.DataStorage.StatusStorage.Statuses[type];
+                review.BusyStatus = status;
+                Application.DoEvents();
+                // The middle of the strip the pointer finds at the appointment's left, as the view draws it.
+                var ys = Enumerable.Range(0, view.Height).Where(y => view.HitTest(new System.Drawing.Point(view.Width / 2, y))?.GetType().Name == "AppText").ToList();
+                var xs = Enumerable.Range(0, view.Width).Where(x => view.HitTest(new System.Drawing.Point(x, ys[ys.Count / 2]))?.GetType().Name == "AppointmentStatus").ToList();
+                using (var bmp = new System.Drawing.Bitmap(view.Width, view.Height))
+                {
+                    view.DrawToBitmap(bmp, view.ClientRectangle);
+                    Assert.Equal(status.Color.ToArgb(), bmp.GetPixel(xs[xs.Count / 2], ys[ys.Count / 2]).ToArgb());
+                }
+            }
+        }
+    }
 }
