@@ -1,7 +1,6 @@
 using System;
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.Input;
@@ -107,16 +106,6 @@ public class ColorPickerTests
         }
     }
 
-    /// <summary>Presses and releases the left button over the middle of the element, as the mouse gives them to the view.</summary>
-    private static void Click(XView view, Element element)
-    {
-        var r = element.GetBounds(null);
-        foreach (var name in new[] { "OnMouseDown", "OnMouseUp" })
-            typeof(XViewLight).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)
-                .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0) });
-        Application.DoEvents();
-    }
-
     [Fact]
     public void ColorPicker_ApplyOnTheCustomPageSetsTheTypedColor()
     {
@@ -130,7 +119,7 @@ public class ColorPickerTests
             picker.DroppedDown = true;
             Application.DoEvents();
             var view = (XView)((Form)picker.DropDownForm).Controls.Cast<Control>().First();
-            Click(view, Find(view.Element, "TabElement", "Custom"));
+            Controls.Click(view, Find(view.Element, "TabElement", "Custom"));
             Application.DoEvents();
             int changed = 0;
             picker.ColorChanged += (s, e) => changed++;
@@ -138,7 +127,7 @@ public class ColorPickerTests
             // Red typed as 200; Apply is the editor's cell that spans its four rows, drawn below its first one.
             var red = Find(view.Element, "NumericElement");
             ((C1NumericEdit)red.GetType().GetProperty("Editor").GetValue(red)).Value = 200;
-            Click(view, Find(view.Element, "ApplyButtonElement"));
+            Controls.Click(view, Find(view.Element, "ApplyButtonElement"));
             Assert.Equal(Color.FromArgb(200, 165, 0).ToArgb(), picker.Color.ToArgb());
             Assert.Equal(1, changed);
             picker.DroppedDown = false;
@@ -158,7 +147,7 @@ public class ColorPickerTests
             Application.DoEvents();
             var dropDown = (Form)picker.DropDownForm;
             var view = (XView)dropDown.Controls.Cast<Control>().First();
-            Click(view, Find(view.Element, "TabElement", "Custom"));
+            Controls.Click(view, Find(view.Element, "TabElement", "Custom"));
             // Red, Green, Blue and Alpha, top down; each types into its text box.
             var boxes = view.Controls.OfType<C1NumericEdit>().OrderBy(c => c.Top).Select(c => c.Controls[0]).ToList();
 

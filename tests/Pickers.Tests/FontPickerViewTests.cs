@@ -1,6 +1,5 @@
 using System.Drawing;
 using System.Linq;
-using System.Reflection;
 using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.Input.Pickers;
@@ -60,11 +59,7 @@ public class FontPickerViewTests
             // A click on the list's second row picks its font.
             var view = (XView)((Form)picker.DropDownForm).Controls.Cast<Control>().First();
             var row = view.Element.Children[1];
-            var r = row.GetBounds(null);
-            foreach (var name in new[] { "OnMouseDown", "OnMouseUp" })
-                typeof(XViewLight).GetMethod(name, BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, 1, r.X + r.Width / 2, r.Y + r.Height / 2, 0) });
-            Application.DoEvents();
+            Controls.Click(view, row);
             Assert.Equal(((TextElement)row.Children[1]).Text, picker.SelectedFontFamily);
             picker.DroppedDown = false;
         }

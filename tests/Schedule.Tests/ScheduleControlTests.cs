@@ -60,6 +60,11 @@ public class ScheduleControlTests
         return calendar;
     }
 
+    // A window message to the control, as the message loop hands it on.
+    static void Send(Control control, int msg, int wParam, int lParam) =>
+        typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(control, new object[] { Message.Create(control.Handle, msg, (IntPtr)wParam, (IntPtr)lParam) });
+
     // The view that draws the schedule's days.
     static XView ScheduleView(C1Schedule schedule) => schedule.Controls.OfType<XView>().Single(c => c.GetType().Name == "ScheduleView");
 
@@ -144,8 +149,7 @@ public class ScheduleControlTests
             // A wheel turn down over the calendar as Mono's window system sends it (at a point of the control), which
             // Mono hands on in a plain MouseEventArgs.
             var at = new System.Drawing.Point(calendar.Width / 2, calendar.Height / 2);
-            var wheel = Message.Create(calendar.Handle, 0x020A, (IntPtr)(-120 << 16), (IntPtr)((at.Y << 16) | at.X));
-            typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(calendar, new object[] { wheel });
+            Send(calendar, 0x020A, -120 << 16, (at.Y << 16) | at.X);
             calendar.Refresh();
             Assert.Contains(new DateTime(2027, 1, 20), formatted);
         }
@@ -268,10 +272,9 @@ public class ScheduleControlTests
                 var item = (ToolStripMenuItem)schedule.ContextMenuStrip.Items[menu];
                 item.ShowDropDown();
                 var bounds = item.DropDown.Items.Cast<ToolStripItem>().Single(i => i.Text == choice).Bounds;
-                var lParam = (IntPtr)((bounds.Y + bounds.Height / 2) << 16 | (bounds.X + bounds.Width / 2));
+                var lParam = (bounds.Y + bounds.Height / 2) << 16 | (bounds.X + bounds.Width / 2);
                 foreach (var msg in new[] { 0x200, 0x201, 0x202 })
-                    typeof(ToolStripDropDown).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic)
-                        .Invoke(item.DropDown, new object[] { Message.Create(item.DropDown.Handle, msg, (IntPtr)(msg == 0x201 ? 1 : 0), lParam) });
+                    Send(item.DropDown, msg, msg == 0x201 ? 1 : 0, lParam);
                 Application.DoEvents();
             };
             choose("Label", "Personal");
@@ -352,7 +355,7 @@ public class ScheduleControlTests
             end.Focus();
             end.DroppedDown = true;
             foreach (var msg in new[] { 0x100, 0x102 })
-                typeof(ComboBox).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(end, new object[] { Message.Create(end.Handle, msg, (IntPtr)27, IntPtr.Zero) });
+                Send(end, msg, 27, 0);
             Application.DoEvents();
             Assert.True(dialog.Visible);
             Assert.False(end.DroppedDown);
@@ -416,9 +419,7 @@ public class ScheduleControlTests
             var keys = "New ".SelectMany(k => new[] { (0x100, (int)char.ToUpperInvariant(k)), (0x102, (int)k) }).Concat(new[] { (0x100, 13) });
             foreach (var (msg, key) in keys)
             {
-                var target = focused(form);
-                typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic)
-                    .Invoke(target, new object[] { Message.Create(target.Handle, msg, (IntPtr)key, IntPtr.Zero) });
+                Send(focused(form), msg, key, 0);
                 Application.DoEvents();
             }
             Assert.Single(schedule.DataStorage.AppointmentStorage.Appointments, a => a.Subject == "New Design review");
