@@ -75,6 +75,15 @@ namespace C1.Framework
         protected override void OnMouseWheel(MouseEventArgs e)
         {
             base.OnMouseWheel(e);
+            // The element under the pointer takes the wheel first, then its parents, until one uses it; a root
+            // ScrollablePanel that none used scrolls the view.
+            for (Element element = HitTest(e.Location); element != null; element = element.Parent)
+                if (element.IsEnabled && element.OnMouseWheel(e))
+                {
+                    if (e is HandledMouseEventArgs used)
+                        used.Handled = true;
+                    return;
+                }
             if (!(Element is ScrollablePanel) || Element.Height <= ClientSize.Height)
                 return;
             int lines = e.Delta * SystemInformation.MouseWheelScrollLines / 120;
