@@ -122,6 +122,8 @@ static class Program
         bool chosen = false;
         timer.Tick += (s, e) =>
         {
+            // Pending paints run first, so the view is drawn before "Pears" is chosen and the filtered form before the copy.
+            Application.DoEvents();
             if (updates == 1 && !chosen)
             {
                 chosen = true;
