@@ -84,7 +84,7 @@ namespace C1.Framework
                         used.Handled = true;
                     return;
                 }
-            if (!(Element is ScrollablePanel) || Element.Height <= ClientSize.Height)
+            if (Element == null || !(Element is ScrollablePanel) && Element != _scrollSizeElement || Element.Height <= ClientSize.Height) // also a root given a ScrollSize (Part081.Layout.cs)
                 return;
             int lines = e.Delta * SystemInformation.MouseWheelScrollLines / 120;
             if (lines == 0)

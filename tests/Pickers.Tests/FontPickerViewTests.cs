@@ -1,5 +1,6 @@
 using System.Drawing;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.Input.Pickers;
@@ -61,6 +62,26 @@ public class FontPickerViewTests
             var row = view.Element.Children[1];
             Controls.Click(view, row);
             Assert.Equal(((TextElement)row.Children[1]).Text, picker.SelectedFontFamily);
+            picker.DroppedDown = false;
+        }
+    }
+
+    [Fact]
+    public void FontPicker_WheelScrollsTheOpenList()
+    {
+        using (var form = new Form { ShowInTaskbar = false })
+        {
+            var picker = Controls.Create(() => new C1FontPicker());
+            form.Controls.Add(picker);
+            form.Show();
+            picker.DroppedDown = true;
+            Application.DoEvents();
+            var view = (XView)((Form)picker.DropDownForm).Controls.Cast<Control>().First();
+            var wheel = typeof(Control).GetMethod("OnMouseWheel", BindingFlags.Instance | BindingFlags.NonPublic);
+            wheel.Invoke(view, new object[] { new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120) });
+            Assert.True(view.ScrollPosition.Y < 0, "scrolled to " + view.ScrollPosition.Y);
+            wheel.Invoke(view, new object[] { new MouseEventArgs(MouseButtons.None, 0, 10, 10, 120) });
+            Assert.Equal(0, view.ScrollPosition.Y);
             picker.DroppedDown = false;
         }
     }
