@@ -77,6 +77,7 @@ public class FontPickerViewTests
             picker.DroppedDown = true;
             Application.DoEvents();
             var view = (XView)((Form)picker.DropDownForm).Controls.Cast<Control>().First();
+            view.Height = 40; // fewer rows than fonts, however few are installed
             var wheel = typeof(Control).GetMethod("OnMouseWheel", BindingFlags.Instance | BindingFlags.NonPublic);
             wheel.Invoke(view, new object[] { new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120) });
             Assert.True(view.ScrollPosition.Y < 0, "scrolled to " + view.ScrollPosition.Y);
