@@ -64,4 +64,31 @@ public class FontPickerViewTests
             picker.DroppedDown = false;
         }
     }
+
+    [Fact]
+    public void FontPicker_RowsThePointerRestedOnAreNotHotAtTheNextOpening()
+    {
+        using (var form = new Form { ShowInTaskbar = false })
+        {
+            var picker = Controls.Create(() => new C1FontPicker());
+            form.Controls.Add(picker);
+            form.Show();
+            picker.DroppedDown = true;
+            Application.DoEvents();
+            var view = (XView)((Form)picker.DropDownForm).Controls.Cast<Control>().First();
+
+            // The pointer rests on the first row, then on the second, and the list closes under it.
+            foreach (var row in view.Element.Children.Cast<Element>().Take(2))
+            {
+                var r = row.GetBounds(null);
+                Cursor.Position = view.PointToScreen(new Point(r.X + r.Width / 2, r.Y + r.Height / 2));
+                Application.DoEvents();
+            }
+            picker.DroppedDown = false;
+            picker.DroppedDown = true;
+            Application.DoEvents();
+            Assert.DoesNotContain(view.Element.Children.Cast<Element>(), row => row.IsHot);
+            picker.DroppedDown = false;
+        }
+    }
 }

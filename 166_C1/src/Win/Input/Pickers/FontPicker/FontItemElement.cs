@@ -90,6 +90,12 @@ namespace C1.Win.Input.Pickers.FontPicker
             return;
         }
 
+        public override void OnMouseLeave(EventArgs e)
+        {
+            // The row the view marked hot turns cold when the pointer leaves it.
+            IsHot = false;
+        }
+
         protected override void ApplyStyle(ButtonStyles style, int dpi)
         {
             // Spacing is copied into every state so that changing state does not shift the
