@@ -71,12 +71,7 @@ public class FontPickerViewTests
     {
         using (var form = new Form { ShowInTaskbar = false })
         {
-            var picker = Controls.Create(() => new C1FontPicker());
-            form.Controls.Add(picker);
-            form.Show();
-            picker.DroppedDown = true;
-            Application.DoEvents();
-            var view = (XView)((Form)picker.DropDownForm).Controls.Cast<Control>().First();
+            var view = OpenList(form, out var picker);
             view.Height = 40; // fewer rows than fonts, however few are installed
             var wheel = typeof(Control).GetMethod("OnMouseWheel", BindingFlags.Instance | BindingFlags.NonPublic);
             wheel.Invoke(view, new object[] { new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120) });
@@ -85,5 +80,38 @@ public class FontPickerViewTests
             Assert.Equal(0, view.ScrollPosition.Y);
             picker.DroppedDown = false;
         }
+    }
+
+    [Fact]
+    public void FontPicker_RowsThePointerRestedOnAreNotHotAtTheNextOpening()
+    {
+        using (var form = new Form { ShowInTaskbar = false })
+        {
+            var view = OpenList(form, out var picker);
+
+            // The pointer rests on the first row, then on the second, and the list closes under it.
+            foreach (var row in view.Element.Children.Cast<Element>().Take(2))
+            {
+                var r = row.GetBounds(null);
+                Cursor.Position = view.PointToScreen(new Point(r.X + r.Width / 2, r.Y + r.Height / 2));
+                Application.DoEvents();
+            }
+            picker.DroppedDown = false;
+            picker.DroppedDown = true;
+            Application.DoEvents();
+            Assert.DoesNotContain(view.Element.Children.Cast<Element>(), row => row.IsHot);
+            picker.DroppedDown = false;
+        }
+    }
+
+    /// <summary>Shows a font picker on the form and opens its list; returns the list's view.</summary>
+    private static XView OpenList(Form form, out C1FontPicker picker)
+    {
+        picker = Controls.Create(() => new C1FontPicker());
+        form.Controls.Add(picker);
+        form.Show();
+        picker.DroppedDown = true;
+        Application.DoEvents();
+        return (XView)((Form)picker.DropDownForm).Controls.Cast<Control>().First();
     }
 }
