@@ -480,4 +480,23 @@ public class ScheduleControlTests
             }
         }
     }
+
+    [Fact]
+    public void TheStatusStripShowsAStatusSetBeforeTheViewIsBuilt()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            var status = schedule.DataStorage.StatusStorage.Statuses[StatusTypeEnum.OutOfOffice];
+            schedule.DataStorage.AppointmentStorage.Appointments.Single(a => a.Subject == "Design review").BusyStatus = status;
+            var view = ShowDesignReviewDay(form, schedule);   // builds the view and the appointment's box
+            int y = AppointmentText(view).Y + 10;
+            var xs = Enumerable.Range(0, view.Width).Where(x => view.HitTest(new System.Drawing.Point(x, y))?.GetType().Name == "AppointmentStatus").ToList();
+            using (var bmp = new System.Drawing.Bitmap(view.Width, view.Height))
+            {
+                view.DrawToBitmap(bmp, view.ClientRectangle);
+                Assert.Equal(status.Color.ToArgb(), bmp.GetPixel(xs[xs.Count / 2], y).ToArgb());
+            }
+        }
+    }
 }

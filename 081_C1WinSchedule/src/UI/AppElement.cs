@@ -707,6 +707,10 @@ namespace C1.Win.Schedule.UI
 				_topBorder.Height = 2;
 			if (_bottomBorder != null && _bottomBorder.Height < 2)
 				_bottomBorder.Height = 2;
+			// and the status strip the width Initialize gives it: a new box is laid out once before
+			// the view gives it a size, and the placement below leaves no child wider than the box
+			if (_status != null && _status.Style.BackBrush != null && _status.Width < 6)
+				_status.Width = 6;
 
             int i;
 			// lay out dirty children before calculating the total size
