@@ -3303,7 +3303,7 @@ namespace C1.Win.Schedule
 
         internal void child_MouseWheel(object sender, MouseEventArgs e)
         {
-            C1.Framework.Element element = GetCurrentElement(e.Location);
+            C1.Framework.Element element = GetCurrentElement(((Control)sender).PointToScreen(e.Location));
             if (element is C1.Win.Schedule.UI.TimeRulerBase)
                 ((C1.Framework.Element)(C1.Win.Schedule.UI.TimeRulerBase)element).OnMouseWheel(e);
             base.OnMouseWheel(GetAdjustedMouseArgs(sender, e));

@@ -74,9 +74,8 @@ namespace C1.Framework
 
         protected override void OnMouseWheel(MouseEventArgs e)
         {
-            base.OnMouseWheel(e);
-            // The element under the pointer takes the wheel first, then its parents, until one uses it; a root
-            // ScrollablePanel that none used scrolls the view.
+            // The element under the pointer takes the wheel first, then its parents, until one uses it; a wheel none
+            // used raises the MouseWheel event, then a root ScrollablePanel scrolls the view.
             for (Element element = HitTest(e.Location); element != null; element = element.Parent)
                 if (element.IsEnabled && element.OnMouseWheel(e))
                 {
@@ -84,6 +83,7 @@ namespace C1.Framework
                         used.Handled = true;
                     return;
                 }
+            base.OnMouseWheel(e);
             if (!(Element is ScrollablePanel) || Element.Height <= ClientSize.Height)
                 return;
             int lines = e.Delta * SystemInformation.MouseWheelScrollLines / 120;
@@ -128,6 +128,25 @@ namespace C1.Framework
             Win32.SetScrollPos(Handle, bar, pos);
             Point p = ScrollPosition;
             ScrollPosition = bar == Win32.SB_VERT ? new Point(p.X, -pos) : new Point(-pos, p.Y);
+        }
+    }
+
+    public partial class ScrollablePanel
+    {
+        /// <summary>
+        /// Scrolls the content by the wheel's lines, down while it is taller than the panel, else across; true when it
+        /// moved. A ScrollBarPanel's panel leaves the wheel to the ScrollBarPanel, whose bars follow it.
+        /// </summary>
+        public override bool OnMouseWheel(MouseEventArgs e)
+        {
+            Element c = ContentElement;
+            if (c == null || Parent is ScrollBarPanel)
+                return false;
+            int lines = e.Delta * SystemInformation.MouseWheelScrollLines / 120;
+            int step = (lines != 0 ? lines : Math.Sign(e.Delta)) * ((HostControl?.Font ?? Control.DefaultFont).Height + 4);
+            Point p = ScrollPosition;
+            ScrollPosition = c.Height > ContentBounds.Height ? new Point(p.X, p.Y + step) : new Point(p.X + step, p.Y);
+            return ScrollPosition != p;
         }
     }
 }

@@ -156,6 +156,23 @@ public class ScheduleControlTests
     }
 
     [Fact]
+    public void MouseWheelOverTheDaysSlotsOrTimeRulerScrollsItOneStepANotch()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            var view = ShowDesignReviewDay(form, schedule);
+            int top = schedule.ScrollPosition.Y;
+            // A wheel turn down over the slots, then one over the time ruler at the view's left edge.
+            Send(view, 0x020A, -120 << 16, ((view.Height / 2) << 16) | (view.Width / 2));
+            int step = top - schedule.ScrollPosition.Y;
+            Send(view, 0x020A, -120 << 16, ((view.Height / 2) << 16) | 10);
+            Assert.True(step > 0);
+            Assert.Equal(top - 2 * step, schedule.ScrollPosition.Y);
+        }
+    }
+
+    [Fact]
     public void AppointmentCreatedThroughTheScheduleGoesToItsStorage()
     {
         using (var form = new Form())

@@ -369,6 +369,11 @@ namespace C1.Win.Schedule.UI
             }
         }
 
+        public override bool OnMouseWheel(System.Windows.Forms.MouseEventArgs e)
+        {
+            return _slotsPanel.OnMouseWheel(e);
+        }
+
         /// <summary>
         /// Width of slots.
         /// </summary>
