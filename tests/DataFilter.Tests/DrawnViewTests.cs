@@ -150,4 +150,29 @@ public class DrawnViewTests
             Assert.Equal(from + filter.Filters.OfType<RangeFilter>().Single().Increment, Value());
         }
     }
+
+    [Fact]
+    public void TheWheelOverTheToBoxClickedIntoStepsItANotchAtATime()
+    {
+        // The focused box kept the wheel from its element: the value and the rows stayed.
+        using (var form = new Form { ClientSize = new Size(300, 700) })
+        {
+            var filter = Shown(form);
+            var box = Walk(filter.Controls.OfType<XView>().Single().Element).OfType<TextBoxElement>().Last(e => e.GetType().Name == "NumericEditor").TextBox;
+            box.Focus();
+            Cursor.Position = box.PointToScreen(new Point(5, 5));
+            void Wheel(int delta)
+            {
+                typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic)
+                    .Invoke(box, new object[] { Message.Create(box.Handle, 0x020A, (IntPtr)(delta << 16), (IntPtr)(5 << 16 | 5)) });
+                Pump();
+            }
+            Wheel(-120);
+            Assert.Equal("99", box.Text);
+            Assert.Equal("Bolt,Nut,Gear", Names(filter));
+            Wheel(120);
+            Assert.Equal("100", box.Text);
+            Assert.Equal("Bolt,Nut,Gear,Wheel", Names(filter));
+        }
+    }
 }

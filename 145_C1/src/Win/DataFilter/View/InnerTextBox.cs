@@ -109,6 +109,17 @@ namespace C1.Win.DataFilter.View
       }
       base.OnMouseUp(e);
     }
+    // The focused box gets the wheel (Mono passes it on to the view at the box's own point): the
+    // element takes it while the pointer is over the box.
+    protected override void OnMouseWheel(MouseEventArgs e)
+    {
+      TextBoxElement te = Tag as TextBoxElement;
+      if (te != null && ClientRectangle.Contains(PointToClient(MousePosition)) && te.OnMouseWheel(e) && e is HandledMouseEventArgs used)
+      {
+        used.Handled = true;
+      }
+      base.OnMouseWheel(e);
+    }
 
     protected override void OnMouseEnter(EventArgs e)
     {
