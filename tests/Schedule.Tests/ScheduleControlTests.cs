@@ -166,7 +166,7 @@ public class ScheduleControlTests
             // A wheel turn down over the slots, then one over the time ruler at the view's left edge.
             void WheelAt(int x)
             {
-                Cursor.Position = view.PointToScreen(new Point(x, view.Height / 2));
+                Cursor.Position = view.PointToScreen(new System.Drawing.Point(x, view.Height / 2));
                 Send(view, 0x020A, -120 << 16, ((view.Height / 2) << 16) | x);
             }
             WheelAt(view.Width / 2);
