@@ -521,4 +521,23 @@ public class ScheduleControlTests
             }
         }
     }
+
+    [Fact]
+    public void AnAppointmentBoxBuiltAgainPlacesItsTextAsTheFirstBuildDoes()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            var view = ShowDesignReviewDay(form, schedule);
+            Func<System.Drawing.Rectangle> text = () => view.HitTest(AppointmentText(view)).Children.Cast<Element>()
+                .Single(e => e.GetType().Name == "HtmlElement").GetBounds(null);
+            var first = text();
+            // Another day and back: the box is built again, and laid out once only (the view keeps its scroll).
+            schedule.GoToDate(Monday.AddDays(2));
+            Application.DoEvents();
+            schedule.GoToDate(Monday.AddDays(1));
+            Application.DoEvents();
+            Assert.Equal(first, text());
+        }
+    }
 }

@@ -398,11 +398,11 @@ namespace C1.Win.Schedule.UI
                     }
                 }
 
-				_text.SetBounds(g, new Rectangle(x, y, width, height));
                 if (_text.IsDirty)
                 {
                     _text.Layout(g);
                 }
+				_text.SetBounds(g, new Rectangle(x, y, width, height));
 			}
 		}
 
