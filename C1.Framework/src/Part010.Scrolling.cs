@@ -72,6 +72,13 @@ namespace C1.Framework
         /// <summary>The distance one line of a scroll bar or of the mouse wheel moves the content.</summary>
         private int ScrollLineSize => Math.Max(1, Font.Height + 4);
 
+        /// <summary>The lines a wheel turn scrolls: the system's lines a notch, at least one.</summary>
+        internal static int WheelLines(MouseEventArgs e)
+        {
+            int lines = e.Delta * SystemInformation.MouseWheelScrollLines / 120;
+            return lines != 0 ? lines : Math.Sign(e.Delta);
+        }
+
         protected override void OnMouseWheel(MouseEventArgs e)
         {
             // The element under the pointer takes the wheel first, then its parents, until one uses it; a wheel none
@@ -88,11 +95,8 @@ namespace C1.Framework
             base.OnMouseWheel(e);
             if (Element == null || !(Element is ScrollablePanel) && Element != _scrollSizeElement || Element.Height <= ClientSize.Height)
                 return;
-            int lines = e.Delta * SystemInformation.MouseWheelScrollLines / 120;
-            if (lines == 0)
-                lines = Math.Sign(e.Delta);
             Point p = ScrollPosition;
-            ScrollPosition = new Point(p.X, p.Y + lines * ScrollLineSize);
+            ScrollPosition = new Point(p.X, p.Y + WheelLines(e) * ScrollLineSize);
             if (e is HandledMouseEventArgs handled && ScrollPosition != p)
                 handled.Handled = true;
         }
@@ -144,8 +148,7 @@ namespace C1.Framework
             Element c = ContentElement;
             if (c == null || Parent is ScrollBarPanel)
                 return false;
-            int lines = e.Delta * SystemInformation.MouseWheelScrollLines / 120;
-            int step = (lines != 0 ? lines : Math.Sign(e.Delta)) * ((HostControl?.Font ?? Control.DefaultFont).Height + 4);
+            int step = XView.WheelLines(e) * ((HostControl?.Font ?? Control.DefaultFont).Height + 4);
             Point p = ScrollPosition;
             ScrollPosition = c.Height > ContentBounds.Height ? new Point(p.X, p.Y + step) : new Point(p.X + step, p.Y);
             return ScrollPosition != p;
