@@ -209,6 +209,10 @@ namespace C1.Framework
             // The press comes before the double-click, as on a control: what the double-click opens keeps the focus
             // the press gives the view.
             hit.OnMouseDown(e);
+            // The press took the keyboard focus from a focused text box element's box: a focusable element whose own press
+            // focuses nothing (the schedule's appointment text) takes the focus from that element too.
+            if (e.Button == MouseButtons.Left && _focused is TextBoxElement && _focused != hit && hit.Focusable)
+                hit.Focus();
             if (_doubleClicked)
                 hit.OnDoubleClick(EventArgs.Empty);
         }

@@ -449,6 +449,31 @@ public class ScheduleControlTests
     }
 
     [Fact]
+    public void AClickInAnAppointmentWhoseEditorIsOpenEndsThatEditorAndOpensOneAnew()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            var view = ShowDesignReviewDay(form, schedule);
+            var at = AppointmentText(view);
+            Press(view, at, 1);
+            Press(view, at, 1);
+            Assert.True(EditedInPlace(view));
+            // A click in the box below the editor's line; the keys then go to the control holding the focus.
+            Press(view, new System.Drawing.Point(at.X, at.Y + 30), 1);
+            Assert.True(EditedInPlace(view));
+            Func<Control, Control> focused = null;
+            focused = c => c.Focused ? c : c.Controls.Cast<Control>().Select(focused).FirstOrDefault(f => f != null);
+            foreach (var (msg, key) in "Zz ".SelectMany(k => new[] { (0x100, (int)char.ToUpperInvariant(k)), (0x102, (int)k) }).Concat(new[] { (0x100, 13) }))
+                Send(focused(form), msg, key, 0);
+            Assert.Single(schedule.DataStorage.AppointmentStorage.Appointments, a => a.Subject == "Zz Design review");
+            // A click on an empty slot leaves no editor's box on the view.
+            Press(view, new System.Drawing.Point(at.X, at.Y - 100), 1);
+            Assert.DoesNotContain(view.Controls.OfType<TextBox>(), t => t.Visible);
+        }
+    }
+
+    [Fact]
     public void DroppedAppointmentMovesAndIsNotEditedInPlace()
     {
         using (var form = new Form())
