@@ -152,6 +152,7 @@ namespace C1.Win.Schedule.Forms
             AcceptButton = ok;
             CancelButton = cancel;
             Date = date;
+            VisibleChanged += (s, e) => { if (!Visible && ContainsFocus && Form.ActiveForm == null) schedule.View.Focus(); };
         }
 
         /// <summary>The chosen date.</summary>
@@ -213,6 +214,7 @@ namespace C1.Win.Schedule.Forms
             }
             Controls.Add(swatches);
             ClientSize = new Size(6 * 38 + 12, ((schedule.Theme.Palettes.Count + 5) / 6) * 38 + 12);
+            VisibleChanged += (s, e) => { if (!Visible && ContainsFocus && Form.ActiveForm == null) schedule.View.Focus(); };
         }
 
         /// <summary>Makes the palette of the key colour the theme's current one and closes the dialog.</summary>
@@ -240,7 +242,8 @@ namespace C1.Win.Schedule.Forms
         }
 
         /// <summary>With no window manager no form is activated when this one closes: the schedule's view takes back the
-        /// focus the form held, as on Windows the form activated then gives it back (the view's context menu needs it).</summary>
+        /// focus the form held, as on Windows the form activated then gives it back (the view's context menu needs it). The
+        /// dialogs GoToDate and PaletteForm do the same once hidden (their owner stays disabled until then).</summary>
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             bool focused = ContainsFocus;
