@@ -540,4 +540,24 @@ public class ScheduleControlTests
             Assert.Equal(first, text());
         }
     }
+
+    [Fact]
+    public void TheMonthViewShowsTheAppointmentsTimes()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.Show();
+            schedule.ViewType = ScheduleViewEnum.MonthView;
+            schedule.GoToDate(Monday.AddDays(1));
+            Application.DoEvents();
+            // The time labels at the boxes' left (the all-day conference's is blank) take room for their text.
+            var times = Descendants(ScheduleView(schedule).Element).OfType<ValueElement>()
+                .Where(v => v.Parent.GetType().Name == "AppElement" && v.Text.Trim() != "").ToList();
+            Assert.NotEmpty(times);
+            Assert.All(times, t => Assert.True(t.Width > 0, t.Text));
+        }
+    }
+
+    static IEnumerable<Element> Descendants(Element e) => new[] { e }.Concat(e.HasChildren ? e.Children.Cast<Element>().SelectMany(Descendants) : new Element[0]);
 }

@@ -711,6 +711,13 @@ namespace C1.Win.Schedule.UI
 			// the view gives it a size, and the placement below leaves no child wider than the box
 			if (_status != null && _status.Style.BackBrush != null && _status.Width < 6)
 				_status.Width = 6;
+			// and the times of a timed appointment the width of their text, measured again below
+			// (that placement cut them to the box's width then too)
+			if (_timeEnd != null && !_appointment.AllDayEvent)
+			{
+				_time.SetDirty(true, false);
+				_timeEnd.SetDirty(true, false);
+			}
 
             int i;
 			// lay out dirty children before calculating the total size
