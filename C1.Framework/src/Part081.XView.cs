@@ -1,5 +1,6 @@
 // Members of the element view that the schedule's view (081) overrides, which no part holds.
 using System.Windows.Forms;
+using C1.Util.Win;
 
 namespace C1.Framework
 {
@@ -7,10 +8,13 @@ namespace C1.Framework
     {
         /// <summary>
         /// Handles a window scroll-bar message (WM_VSCROLL / WM_HSCROLL) of a view whose root is not a
-        /// <see cref="ScrollablePanel"/>; a derived view moves its content. The base does nothing.
+        /// <see cref="ScrollablePanel"/>; the base moves a root given a <see cref="ScrollSize"/> as the bar asks, as it
+        /// moves a ScrollablePanel root (a derived view can move its content its own way).
         /// </summary>
         protected virtual void HandleScrollMessage(Message m)
         {
+            if (Element != null && Element == _scrollSizeElement && !_settingScrollBars)
+                OnScrollBar(m.Msg == Win32.WM_VSCROLL ? Win32.SB_VERT : Win32.SB_HORZ, (int)((long)m.WParam & 0xFFFF));
         }
     }
 

@@ -1,3 +1,4 @@
+using System;
 using System.Drawing;
 using System.Linq;
 using System.Reflection;
@@ -77,6 +78,22 @@ public class FontPickerViewTests
             wheel.Invoke(view, new object[] { new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120) });
             Assert.True(view.ScrollPosition.Y < 0, "scrolled to " + view.ScrollPosition.Y);
             wheel.Invoke(view, new object[] { new MouseEventArgs(MouseButtons.None, 0, 10, 10, 120) });
+            Assert.Equal(0, view.ScrollPosition.Y);
+            picker.DroppedDown = false;
+        }
+    }
+
+    [Fact]
+    public void FontPicker_ScrollBarScrollsTheOpenList()
+    {
+        using (var form = new Form { ShowInTaskbar = false })
+        {
+            var view = OpenList(form, out var picker);
+            view.Height = 40; // fewer rows than fonts, however few are installed
+            var wndProc = typeof(Control).GetMethod("WndProc", BindingFlags.Instance | BindingFlags.NonPublic);
+            wndProc.Invoke(view, new object[] { Message.Create(view.Handle, 0x0115, (IntPtr)1, IntPtr.Zero) }); // WM_VSCROLL, SB_LINEDOWN
+            Assert.True(view.ScrollPosition.Y < 0, "scrolled to " + view.ScrollPosition.Y);
+            wndProc.Invoke(view, new object[] { Message.Create(view.Handle, 0x0115, (IntPtr)2, IntPtr.Zero) }); // SB_PAGEUP
             Assert.Equal(0, view.ScrollPosition.Y);
             picker.DroppedDown = false;
         }
