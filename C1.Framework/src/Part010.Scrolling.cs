@@ -105,16 +105,18 @@ namespace C1.Framework
         {
             if ((m.Msg == Win32.WM_VSCROLL || m.Msg == Win32.WM_HSCROLL) && Element is ScrollablePanel && !_settingScrollBars)
             {
-                OnScrollBar(m.Msg == Win32.WM_VSCROLL ? Win32.SB_VERT : Win32.SB_HORZ, (int)((long)m.WParam & 0xFFFF));
+                OnScrollBar(m);
                 return;
             }
             if (m.Msg == Win32.WM_VSCROLL || m.Msg == Win32.WM_HSCROLL) { HandleScrollMessage(m); return; } // other roots: Part081.XView.cs
             base.WndProc(ref m);
         }
 
-        /// <summary>Moves the content as a scroll bar asks: a line, a page, to the thumb, to either end.</summary>
-        private void OnScrollBar(uint bar, int code)
+        /// <summary>Moves the content as a scroll bar's message (WM_VSCROLL / WM_HSCROLL) asks: a line, a page, to the thumb, to either end.</summary>
+        private void OnScrollBar(Message m)
         {
+            uint bar = m.Msg == Win32.WM_VSCROLL ? Win32.SB_VERT : Win32.SB_HORZ;
+            int code = (int)((long)m.WParam & 0xFFFF);
             int pos = Win32.GetScrollPos(Handle, bar);
             int max = Win32.GetScrollRange(Handle, bar);
             int page = bar == Win32.SB_VERT ? ClientSize.Height : ClientSize.Width;

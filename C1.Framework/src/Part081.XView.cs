@@ -1,6 +1,5 @@
 // Members of the element view that the schedule's view (081) overrides, which no part holds.
 using System.Windows.Forms;
-using C1.Util.Win;
 
 namespace C1.Framework
 {
@@ -14,7 +13,7 @@ namespace C1.Framework
         protected virtual void HandleScrollMessage(Message m)
         {
             if (Element != null && Element == _scrollSizeElement && !_settingScrollBars)
-                OnScrollBar(m.Msg == Win32.WM_VSCROLL ? Win32.SB_VERT : Win32.SB_HORZ, (int)((long)m.WParam & 0xFFFF));
+                OnScrollBar(m);
         }
     }
 

@@ -152,7 +152,7 @@ namespace C1.Win.Schedule.Forms
             AcceptButton = ok;
             CancelButton = cancel;
             Date = date;
-            VisibleChanged += (s, e) => { if (!Visible && ContainsFocus && Form.ActiveForm == null) schedule.View.Focus(); };
+            AppointmentForm.GiveFocusBackWhenHidden(this, schedule);
         }
 
         /// <summary>The chosen date.</summary>
@@ -214,7 +214,7 @@ namespace C1.Win.Schedule.Forms
             }
             Controls.Add(swatches);
             ClientSize = new Size(6 * 38 + 12, ((schedule.Theme.Palettes.Count + 5) / 6) * 38 + 12);
-            VisibleChanged += (s, e) => { if (!Visible && ContainsFocus && Form.ActiveForm == null) schedule.View.Focus(); };
+            AppointmentForm.GiveFocusBackWhenHidden(this, schedule);
         }
 
         /// <summary>Makes the palette of the key colour the theme's current one and closes the dialog.</summary>
@@ -242,14 +242,24 @@ namespace C1.Win.Schedule.Forms
         }
 
         /// <summary>With no window manager no form is activated when this one closes: the schedule's view takes back the
-        /// focus the form held, as on Windows the form activated then gives it back (the view's context menu needs it). The
-        /// dialogs GoToDate and PaletteForm do the same once hidden (their owner stays disabled until then).</summary>
+        /// focus the form held, as on Windows the form activated then gives it back (the view's context menu needs it).</summary>
         protected override void OnFormClosed(FormClosedEventArgs e)
         {
             bool focused = ContainsFocus;
             base.OnFormClosed(e);
             if (focused && Form.ActiveForm == null)
                 _schedule.View.Focus();
+        }
+
+        /// <summary>A dialog of the view's context menu (GoToDate, PaletteForm) gives the focus back as this form does, once
+        /// hidden: a modal dialog's owner stays disabled until then.</summary>
+        internal static void GiveFocusBackWhenHidden(Form dialog, C1Schedule schedule)
+        {
+            dialog.VisibleChanged += (s, e) =>
+            {
+                if (!dialog.Visible && dialog.ContainsFocus && Form.ActiveForm == null)
+                    schedule.View.Focus();
+            };
         }
     }
 }
