@@ -616,15 +616,18 @@ namespace C1.Framework
         }
 
         /// <summary>
-        /// Draws the visible children, each in its bounds offset by r's origin.
+        /// Draws the visible children, each in its bounds offset by r's origin, clipped to r.
         /// </summary>
         public virtual void RenderChildren(Graphics g, Rectangle r)
         {
             if (HasChildren)
             {
+                var state = g.Save();
+                g.SetClip(r, CombineMode.Intersect);
                 foreach (Element e in Children)
                     if (e.Visible)
                         e.Render(g, new Rectangle(r.X + e._x, r.Y + e._y, e._width, e._height));
+                g.Restore(state);
             }
         }
 

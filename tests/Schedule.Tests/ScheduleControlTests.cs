@@ -584,5 +584,39 @@ public class ScheduleControlTests
         }
     }
 
+    [Fact]
+    public void AMonthViewSubjectIsDrawnOnlyInsideItsBoxAfterAResize()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.ClientSize = new System.Drawing.Size(700, 600);
+            form.Show();
+            schedule.ViewType = ScheduleViewEnum.MonthView;
+            schedule.GoToDate(Monday.AddDays(1));
+            Application.DoEvents();
+            // Wider and back: the times take the narrow boxes' width, and the subjects keep their wider layout.
+            foreach (var width in new[] { 1050, 700 })
+            {
+                form.ClientSize = new System.Drawing.Size(width, 600);
+                Application.DoEvents();
+            }
+            var view = ScheduleView(schedule);
+            var boxes = Descendants(view.Element).Where(e => e.GetType().Name == "AppElement").Select(e => e.GetBounds(null)).ToList();
+            using (var bmp = new System.Drawing.Bitmap(view.Width, view.Height))
+            {
+                view.DrawToBitmap(bmp, view.ClientRectangle);
+                // Beside each box, in the day cells to its right, no text is drawn outside a box.
+                foreach (var b in boxes)
+                    for (int x = b.Right + 1; x < Math.Min(b.Right + 50, view.Width); x++)
+                        for (int y = b.Top + 1; y < b.Bottom - 1; y++)
+                        {
+                            var c = bmp.GetPixel(x, y);
+                            Assert.True(boxes.Any(o => o.Contains(x, y)) || c.R + c.G + c.B > 200, $"text at {x},{y}");
+                        }
+            }
+        }
+    }
+
     static IEnumerable<Element> Descendants(Element e) => new[] { e }.Concat(e.HasChildren ? e.Children.Cast<Element>().SelectMany(Descendants) : new Element[0]);
 }
