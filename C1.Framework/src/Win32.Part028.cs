@@ -166,12 +166,13 @@ namespace C1.Util.Win
             return MonoScrollBars.For(hWnd)?.IsShown((uint)nBar) ?? false;
         }
 
-        /// <summary>Moves the window contents; on Mono the rectangle is repainted instead.</summary>
+        /// <summary>Moves the window contents; on Mono, which moves no pixels, the whole window is repainted instead
+        /// (the invalidation marks all of it dirty for a control that repaints only what a shift uncovered).</summary>
         public static bool ScrollWindow(IntPtr hWnd, ref RECT rect, int dx, int dy)
         {
             if (!IsMono)
                 return NativeScrollWindow(hWnd, dx, dy, ref rect, ref rect);
-            Control.FromHandle(hWnd)?.Invalidate((Rectangle)rect);
+            Control.FromHandle(hWnd)?.Invalidate();
             return true;
         }
 

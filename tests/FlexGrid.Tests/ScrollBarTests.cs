@@ -59,4 +59,33 @@ public class ScrollBarTests
             Assert.True(grid.ScrollPosition.Y < 0);
         }
     }
+
+    [Fact]
+    public void APressOnTheUpArrowLeavesTheColumnHeaderAsItWas()
+    {
+        using (var form = new Form { ClientSize = new Size(300, 200) })
+        {
+            var grid = Grid(form, 40);
+            // The current (first) row lies a row and a half above the view: a line up brings half of it under the header.
+            int headerHeight = grid.Rows[0].HeightDisplay, rowHeight = grid.Rows[1].HeightDisplay;
+            grid.ScrollPosition = new Point(0, -(headerHeight + rowHeight + rowHeight / 2));
+            Application.DoEvents();
+            Func<Bitmap> header = () =>
+            {
+                var bmp = new Bitmap(grid.ClientSize.Width, headerHeight);
+                using (var g = Graphics.FromImage(bmp))
+                    g.CopyFromScreen(grid.PointToScreen(Point.Empty), Point.Empty, bmp.Size);
+                return bmp;
+            };
+            using (Bitmap before = header())
+            {
+                // The up arrow: a line up, which takes the window-shift path.
+                PressFrame(grid, new Point(grid.ClientSize.Width + SystemInformation.VerticalScrollBarWidth / 2, 5));
+                using (Bitmap after = header())
+                    for (int x = 0; x < before.Width; x++)
+                        for (int y = 0; y < before.Height; y++)
+                            Assert.True(before.GetPixel(x, y) == after.GetPixel(x, y), "header pixel " + x + "," + y);
+            }
+        }
+    }
 }
