@@ -353,21 +353,22 @@ namespace C1.Framework
 
         /// <summary>
         /// Offset of the element from the client area's origin: zero or negative, down to the part of
-        /// the element that does not fit.
+        /// the element that does not fit. The element itself stays at the origin (its own coordinates are the
+        /// content's); the view draws and hit-tests it this far off.
         /// </summary>
         [System.ComponentModel.Browsable(false)]
         public virtual Point ScrollPosition
         {
-            get => Element == null ? Point.Empty : Element.Location;
+            get => Element == null ? Point.Empty : _scrollPosition;
             set
             {
                 if (Element == null) return;
                 FitScrollableRoot(); // a scrolled root takes its content's current size first (Part010.Scrolling.cs)
                 var p = new Point(Math.Min(0, Math.Max(value.X, ClientSize.Width - Element.Width)),
                     Math.Min(0, Math.Max(value.Y, ClientSize.Height - Element.Height)));
-                if (p == Element.Location) return;
-                ScrollBars sb = p.X != Element.Left ? (p.Y != Element.Top ? ScrollBars.Both : ScrollBars.Horizontal) : ScrollBars.Vertical;
-                Element.Location = p;
+                if (p == _scrollPosition) return;
+                ScrollBars sb = p.X != _scrollPosition.X ? (p.Y != _scrollPosition.Y ? ScrollBars.Both : ScrollBars.Horizontal) : ScrollBars.Vertical;
+                _scrollPosition = p;
                 SyncScrollSizeBars(); // the window's bars of a set ScrollSize follow (Part081.Layout.cs)
                 OnScroll(sb);
             }
@@ -390,7 +391,7 @@ namespace C1.Framework
         }
 
         /// <summary>The deepest hit-testable element at a point of the client area.</summary>
-        public Element HitTest(Point p) => Element?.HitTest(p);
+        public Element HitTest(Point p) => base.HitTest(p);
 
         protected override void OnMouseDown(MouseEventArgs e)
         {

@@ -296,12 +296,16 @@ namespace C1.Framework
         {
             Rectangle r = contentArea ? ContentBounds : new Rectangle(0, 0, _width, _height);
             r.Offset(_x, _y);
+            Element top = this;
             for (var p = Parent; p != null && p != relativeTo; p = p.Parent)
             {
                 if (clip)
                     r.Intersect(new Rectangle(0, 0, p._width, p._height));
                 r.Offset(p._x, p._y);
+                top = p;
             }
+            if (top._host is XViewLight view)
+                r.Offset(view._scrollPosition); // a view's root is drawn that far off the client area's origin
             return r;
         }
 

@@ -101,6 +101,7 @@ namespace C1.Framework
         private void RenderRootElement(Graphics g)
         {
             Rectangle bounds = _element.Bounds;
+            bounds.Offset(_scrollPosition);
             int origin = RootScrollOrigin();
             if (origin <= 0 || bounds.Y >= 0)
             {

@@ -25,6 +25,7 @@ namespace C1.Framework
     public partial class XViewLight : Control
     {
         private Element _element;
+        internal Point _scrollPosition; // the root's offset from the client area's origin (XView.ScrollPosition)
         private Element _hot, _pressed, _focused;
         private C1SuperTooltipBase _tooltip;
         private string _tooltipText;
@@ -53,6 +54,7 @@ namespace C1.Framework
                     _element._host = this;
                     _element.OnShownChanged();
                     _element.SetLocation(0, 0);
+                    _scrollPosition = Point.Empty;
                     FitElement();
                 }
                 Invalidate();
@@ -132,7 +134,7 @@ namespace C1.Framework
 
         #region mouse routing
 
-        public Element HitTest(Point p) => _element?.HitTest(p);
+        public Element HitTest(Point p) => _element?.HitTest(new Point(p.X - _scrollPosition.X, p.Y - _scrollPosition.Y));
 
         /// <summary>
         /// The element the mouse button went down on, until it is released; set to null while the button is down, the

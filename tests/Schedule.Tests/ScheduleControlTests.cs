@@ -584,5 +584,27 @@ public class ScheduleControlTests
         }
     }
 
+    [Fact]
+    public void AClickOnADayOfTheScrolledMonthViewSelectsThatDay()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.Show();
+            schedule.ViewType = ScheduleViewEnum.MonthView;
+            schedule.GoToDate(Monday.AddDays(1));
+            Application.DoEvents();
+            var view = ScheduleView(schedule);
+            // The month view opens scrolled weeks into its range; the pointer finds Thursday 17's title where the view draws it
+            // and presses in the day below it. The selected day is the one New Appointment and Go to Date take.
+            Assert.True(view.ScrollPosition.Y < 0);
+            var title = Enumerable.Range(0, view.Height / 5).SelectMany(y => Enumerable.Range(0, view.Width / 5).Select(x => new System.Drawing.Point(x * 5, y * 5)))
+                .First(p => view.HitTest(p) is Element e && e.GetType().Name == "DayTitle" && (DateTime)e.GetType().GetProperty("Date").GetValue(e) == Monday.AddDays(3));
+            Press(view, new System.Drawing.Point(title.X, title.Y + 70), 1);
+            Assert.Equal(Monday.AddDays(3), schedule.SelectedInterval.Start);
+            Assert.Equal(Monday.AddDays(4), schedule.SelectedInterval.End);
+        }
+    }
+
     static IEnumerable<Element> Descendants(Element e) => new[] { e }.Concat(e.HasChildren ? e.Children.Cast<Element>().SelectMany(Descendants) : new Element[0]);
 }
