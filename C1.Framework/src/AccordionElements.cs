@@ -390,9 +390,6 @@ namespace C1.Framework
             ScrollPosition = s;
         }
 
-        /// <summary>The deepest hit-testable element at a point of the client area.</summary>
-        public Element HitTest(Point p) => base.HitTest(p);
-
         protected override void OnMouseDown(MouseEventArgs e)
         {
             if (HandleElementFocus)

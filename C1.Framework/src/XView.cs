@@ -134,6 +134,7 @@ namespace C1.Framework
 
         #region mouse routing
 
+        /// <summary>The deepest hit-testable element at a point of the client area.</summary>
         public Element HitTest(Point p) => _element?.HitTest(new Point(p.X - _scrollPosition.X, p.Y - _scrollPosition.Y));
 
         /// <summary>
