@@ -166,7 +166,11 @@ namespace Pdf.Tests
             var pfx = new Mono.Security.X509.PKCS12 { Password = "test" };
             pfx.AddCertificate(new Mono.Security.X509.X509Certificate(builder.Sign(key)));
             pfx.AddPkcs8ShroudedKeyBag(key);
-            return new X509Certificate2(pfx.GetBytes(), "test");
+            // Mono.Security writes a key number that begins with a zero byte (about one key in a hundred) with that
+            // byte, which Mono's PKCS#12 import doesn't take: the certificate then comes without its key, and another
+            // key is made.
+            var certificate = new X509Certificate2(pfx.GetBytes(), "test");
+            return certificate.HasPrivateKey ? certificate : SelfSignedCertificate();
         }
     }
 }
