@@ -79,6 +79,16 @@ public class ScheduleControlTests
         return ScheduleView(schedule);
     }
 
+    // The month view around the design review's week, on the shown form; the view that draws it.
+    static XView ShowDesignReviewMonth(Form form, C1Schedule schedule)
+    {
+        form.Show();
+        schedule.ViewType = ScheduleViewEnum.MonthView;
+        schedule.GoToDate(Monday.AddDays(1));
+        Application.DoEvents();
+        return ScheduleView(schedule);
+    }
+
     // The left button's press and release at the point, as the mouse gives them to the view: once a click count (1, 2 is a double-click).
     static void Press(XView view, System.Drawing.Point at, params int[] clicks)
     {
@@ -571,13 +581,9 @@ public class ScheduleControlTests
     {
         using (var form = new Form())
         {
-            var schedule = CreateSchedule(form);
-            form.Show();
-            schedule.ViewType = ScheduleViewEnum.MonthView;
-            schedule.GoToDate(Monday.AddDays(1));
-            Application.DoEvents();
+            var view = ShowDesignReviewMonth(form, CreateSchedule(form));
             // The time labels at the boxes' left (the all-day conference's is blank) take room for their text.
-            var times = Descendants(ScheduleView(schedule).Element).OfType<ValueElement>()
+            var times = Descendants(view.Element).OfType<ValueElement>()
                 .Where(v => v.Parent.GetType().Name == "AppElement" && v.Text.Trim() != "").ToList();
             Assert.NotEmpty(times);
             Assert.All(times, t => Assert.True(t.Width > 0, t.Text));
@@ -591,17 +597,13 @@ public class ScheduleControlTests
         {
             var schedule = CreateSchedule(form);
             form.ClientSize = new System.Drawing.Size(700, 600);
-            form.Show();
-            schedule.ViewType = ScheduleViewEnum.MonthView;
-            schedule.GoToDate(Monday.AddDays(1));
-            Application.DoEvents();
+            var view = ShowDesignReviewMonth(form, schedule);
             // Wider and back: the times take the narrow boxes' width, and the subjects keep their wider layout.
             foreach (var width in new[] { 1050, 700 })
             {
                 form.ClientSize = new System.Drawing.Size(width, 600);
                 Application.DoEvents();
             }
-            var view = ScheduleView(schedule);
             var boxes = Descendants(view.Element).Where(e => e.GetType().Name == "AppElement").Select(e => e.GetBounds(null)).ToList();
             using (var bmp = new System.Drawing.Bitmap(view.Width, view.Height))
             {
@@ -624,11 +626,7 @@ public class ScheduleControlTests
         using (var form = new Form())
         {
             var schedule = CreateSchedule(form);
-            form.Show();
-            schedule.ViewType = ScheduleViewEnum.MonthView;
-            schedule.GoToDate(Monday.AddDays(1));
-            Application.DoEvents();
-            var view = ScheduleView(schedule);
+            var view = ShowDesignReviewMonth(form, schedule);
             // The month view opens scrolled weeks into its range; the pointer finds Thursday 17's title where the view draws it
             // and presses in the day below it. The selected day is the one New Appointment and Go to Date take.
             Assert.True(view.ScrollPosition.Y < 0);
