@@ -638,5 +638,24 @@ public class ScheduleControlTests
         }
     }
 
+    [Fact]
+    public void TheMonthViewScrollsToTheLastWeeksOfItsRangeAndAClickThereSelectsTheDay()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            var view = ShowDesignReviewMonth(form, schedule);
+            // The range ends on 31 Dec 2027; Go to Date there shows the week of Monday 20 Dec, whose title the pointer finds
+            // where the view draws it, and a press in the day below it selects that day.
+            var last = new DateTime(2027, 12, 20);
+            schedule.GoToDate(last);
+            Application.DoEvents();
+            var title = Enumerable.Range(0, view.Height / 5).SelectMany(y => Enumerable.Range(0, view.Width / 5).Select(x => new System.Drawing.Point(x * 5, y * 5)))
+                .First(p => view.HitTest(p) is Element e && e.GetType().Name == "DayTitle" && (DateTime)e.GetType().GetProperty("Date").GetValue(e) == last);
+            Press(view, new System.Drawing.Point(title.X, title.Y + 40), 1);
+            Assert.Equal(last, schedule.SelectedInterval.Start);
+        }
+    }
+
     static IEnumerable<Element> Descendants(Element e) => new[] { e }.Concat(e.HasChildren ? e.Children.Cast<Element>().SelectMany(Descendants) : new Element[0]);
 }

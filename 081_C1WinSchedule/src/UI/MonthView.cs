@@ -239,10 +239,10 @@ namespace C1.Win.Schedule.UI
 			size = new TextElement(Theme.MonthDayHeader).Measure(g, " MM");
 			int dayTitleHeight = size.Height + Theme.MonthDayHeader.Padding.Height + 2;
 
-			// Each week row is about the available height divided by the week count, times the
-			// grid's row count. Headers are added back to get the scroll size. Dividing by _weeks
+			// Each week row is as high as Layout makes it (the scrollable height divided by the week count,
+			// rounded up), times the grid's row count. Headers are added back to get the scroll size. Dividing by _weeks
 			// assumes AdjustWeeksNumber has kept it at one or more.
-			int rowLength = (int)(Math.Ceiling((double)Owner.ScrollableRectangle.Height - tableHeaderHeight - dayTitleHeight) / this._weeks) * ((WeekMonthGrid)Grids[0]).RowCount; // the week rows (WeekMonthGrid), not the grid's three layout rows
+			int rowLength = (int)Math.Ceiling((double)Owner.ScrollableRectangle.Height / this._weeks) * ((WeekMonthGrid)Grids[0]).RowCount; // the week rows (WeekMonthGrid), not the grid's three layout rows
 			Owner.ScrollSize = new Size(Owner.ScrollableRectangle.Width, rowLength + tableHeaderHeight + dayTitleHeight);
 			// The grids are rebuilt above, so the view goes back to the first date to restore
 			// scroll and titles.
