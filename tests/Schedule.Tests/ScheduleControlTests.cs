@@ -98,6 +98,11 @@ public class ScheduleControlTests
                     .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.Left, count, at.X, at.Y, 0) });
     }
 
+    // A point where the pointer finds the day's title as the view draws it (searched every 5 px of the client area).
+    static System.Drawing.Point DayTitleAt(XView view, DateTime day) =>
+        Enumerable.Range(0, view.Height / 5).SelectMany(y => Enumerable.Range(0, view.Width / 5).Select(x => new System.Drawing.Point(x * 5, y * 5)))
+            .First(p => view.HitTest(p) is Element e && e.GetType().Name == "DayTitle" && (DateTime)e.GetType().GetProperty("Date").GetValue(e) == day);
+
     // The subjects and days the view formats for display after it is shown at the date.
     static List<string> Shown(C1Schedule schedule, ScheduleViewEnum view, DateTime date)
     {
@@ -630,8 +635,7 @@ public class ScheduleControlTests
             // The month view opens scrolled weeks into its range; the pointer finds Thursday 17's title where the view draws it
             // and presses in the day below it. The selected day is the one New Appointment and Go to Date take.
             Assert.True(view.ScrollPosition.Y < 0);
-            var title = Enumerable.Range(0, view.Height / 5).SelectMany(y => Enumerable.Range(0, view.Width / 5).Select(x => new System.Drawing.Point(x * 5, y * 5)))
-                .First(p => view.HitTest(p) is Element e && e.GetType().Name == "DayTitle" && (DateTime)e.GetType().GetProperty("Date").GetValue(e) == Monday.AddDays(3));
+            var title = DayTitleAt(view, Monday.AddDays(3));
             Press(view, new System.Drawing.Point(title.X, title.Y + 70), 1);
             Assert.Equal(Monday.AddDays(3), schedule.SelectedInterval.Start);
             Assert.Equal(Monday.AddDays(4), schedule.SelectedInterval.End);
@@ -650,8 +654,7 @@ public class ScheduleControlTests
             var last = new DateTime(2027, 12, 20);
             schedule.GoToDate(last);
             Application.DoEvents();
-            var title = Enumerable.Range(0, view.Height / 5).SelectMany(y => Enumerable.Range(0, view.Width / 5).Select(x => new System.Drawing.Point(x * 5, y * 5)))
-                .First(p => view.HitTest(p) is Element e && e.GetType().Name == "DayTitle" && (DateTime)e.GetType().GetProperty("Date").GetValue(e) == last);
+            var title = DayTitleAt(view, last);
             Press(view, new System.Drawing.Point(title.X, title.Y + 40), 1);
             Assert.Equal(last, schedule.SelectedInterval.Start);
         }
