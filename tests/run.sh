@@ -10,6 +10,9 @@ runner=~/.nuget/packages/xunit.runner.console/2.9.3/tools/net472/xunit.console.e
 # Mono's file dialog reopens the folder an earlier run remembered (~/.mono/mwf_config) and hangs when that
 # folder is gone; each run starts without it, as on a new machine.
 rm -f ~/.mono/mwf_config
+# On a native crash Mono starts gdb on itself; a gdb that doesn't end holds the log's pipe open past the
+# suite's timeout, so the run never ends. The crash report is printed without it.
+export MONO_DEBUG=no-gdb-backtrace
 results=$(mktemp -d)
 status=0
 for proj in $(dotnet sln All.sln list | grep '^tests/.*\.csproj$'); do
@@ -19,15 +22,15 @@ for proj in $(dotnet sln All.sln list | grep '^tests/.*\.csproj$'); do
   tfm=${tfm:-net48}
   echo "== $name ($tfm)"
   if [[ $tfm == net4* ]]; then
-    # Mono can hang while unloading the test domain after the run (no result file), and a suite can find the
-    # X server not answering; such a run goes once more.
+    # Mono can hang while unloading the test domain after the run, or abort in native code (in libgdiplus),
+    # leaving no result file, and a suite can find the X server not answering; such a run goes once more.
     for try in 1 2; do
       (cd "$dir/bin/Debug/$tfm" && timeout 300 mono "$runner" "$name.dll" -noshadow -parallel none \
         -xml "$results/$name.xml") 2>&1 | tee "$results/$name.log"
       rc=${PIPESTATUS[0]}
       [[ $try == 1 ]] || break
-      if [[ $rc == 124 && ! -s "$results/$name.xml" ]]; then
-        echo "== $name hung without results; running it again"
+      if [[ $rc != 0 && ! -s "$results/$name.xml" ]]; then
+        echo "== $name ended ($rc) without results; running it again"
       elif grep -q "Could not open display" "$results/$name.log"; then
         echo "== $name found no X display; running it again"; sleep 5
       else
