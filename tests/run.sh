@@ -29,10 +29,10 @@ for proj in $(dotnet sln All.sln list | grep '^tests/.*\.csproj$'); do
         -xml "$results/$name.xml") 2>&1 | tee "$results/$name.log"
       rc=${PIPESTATUS[0]}
       [[ $try == 1 ]] || break
-      if [[ $rc != 0 && ! -s "$results/$name.xml" ]]; then
-        echo "== $name ended ($rc) without results; running it again"
-      elif grep -q "Could not open display" "$results/$name.log"; then
+      if grep -q "Could not open display" "$results/$name.log"; then
         echo "== $name found no X display; running it again"; sleep 5
+      elif [[ $rc != 0 && ! -s "$results/$name.xml" ]]; then
+        echo "== $name ended ($rc) without results; running it again"
       else
         break
       fi
