@@ -660,5 +660,22 @@ public class ScheduleControlTests
         }
     }
 
+    [Fact]
+    public void TheMonthViewMadeTallerDrawsTheFirstWeekOfItsPage()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            var view = ShowDesignReviewMonth(form, schedule);
+            // The page begins on Sunday 29 Nov 2026; the taller form lays the week rows out higher, and that week's title
+            // stays where the view drew it, at the top of the page.
+            var first = new DateTime(2026, 11, 29);
+            var title = DayTitleAt(view, first);
+            form.ClientSize = new System.Drawing.Size(1250, 900);
+            Application.DoEvents();
+            Assert.Equal(title, DayTitleAt(view, first));
+        }
+    }
+
     static IEnumerable<Element> Descendants(Element e) => new[] { e }.Concat(e.HasChildren ? e.Children.Cast<Element>().SelectMany(Descendants) : new Element[0]);
 }

@@ -311,6 +311,9 @@ namespace C1.Win.Schedule.UI
 			// The row height is rounded up, so Weeks rows always cover the scrollable height.
 			this._rowHeight = (int)Math.Ceiling((double)Owner.ScrollableRectangle.Height / this._weeks);
 			int displayAreaHeight = ((WeekMonthGrid)Grids[0]).RowCount * this._rowHeight; // every week row, as in WeekView
+			// The scroll size follows the rows' height, as RefreshData sets it: a height change lays them out again without a rebuild,
+			// and the scroll position that LayoutExtras restores is held to the scroll size.
+			Owner.ScrollSize = new Size(Owner.ScrollableRectangle.Width, displayAreaHeight + (string.IsNullOrEmpty(Schedule.GroupBy) ? 0 : height) + this._dayHeaderHeight);
 
 			if (width > 0 && this._rowHeight > 0)
 			{
