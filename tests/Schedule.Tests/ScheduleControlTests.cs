@@ -677,5 +677,21 @@ public class ScheduleControlTests
         }
     }
 
+    [Fact]
+    public void AMonthViewAllDayEventOnTheLastDayOfTheYearEndsInItsDaysCell()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            var eve = schedule.DataStorage.AppointmentStorage.Appointments.Add(new DateTime(2026, 12, 31), TimeSpan.FromDays(1));
+            eve.AllDayEvent = true;
+            var view = ShowDesignReviewMonth(form, schedule);
+            // 31 Dec 2026 is a Thursday in week 53 and the event ends at 1 Jan 00:00 in week 1: its box ends before Friday's cell.
+            var box = Descendants(view.Element).Single(e => e.GetType().Name == "AppElement" &&
+                e.GetType().GetProperty("Appointment").GetValue(e) == eve).GetBounds(null);
+            Assert.True(box.Right <= DayTitleAt(view, new DateTime(2027, 1, 1)).X, box.ToString());
+        }
+    }
+
     static IEnumerable<Element> Descendants(Element e) => new[] { e }.Concat(e.HasChildren ? e.Children.Cast<Element>().SelectMany(Descendants) : new Element[0]);
 }

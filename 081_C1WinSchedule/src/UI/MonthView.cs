@@ -81,8 +81,8 @@ namespace C1.Win.Schedule.UI
 		protected override DateTime GetAppElementEnd(Appointment appointment, DateTime start, DateTime proposedEnd)
 		{
 			// An appointment may not span more than seven days or cross a week boundary in this
-			// view. Its end is clipped to the start of the following week.
-			if (proposedEnd.Subtract(start).Days > 7 || this._calendarInfo.GetWeekOfYear(proposedEnd) != this._calendarInfo.GetWeekOfYear(start))
+			// view. An end past the start of the following week is clipped to that start.
+			if (proposedEnd.Subtract(start).Days > 7 || proposedEnd > this._calendarInfo.GetFirstWeekDay(start).AddDays(7))
 				proposedEnd = this._calendarInfo.GetFirstWeekDay(start).AddDays(7);
 			return base.GetAppElementEnd(appointment, start, proposedEnd);
 		}
