@@ -677,5 +677,51 @@ public class ScheduleControlTests
         }
     }
 
+    // The week view in its older style (WeekViewStyle Office2003) on the design review's week, on the shown form; the view
+    // that draws it.
+    static XView ShowDesignReviewOffice2003Week(Form form, C1Schedule schedule)
+    {
+        schedule.WeekViewStyle = WeekViewStyleEnum.Office2003;
+        form.Show();
+        schedule.ViewType = ScheduleViewEnum.WeekView;
+        schedule.GoToDate(Monday.AddDays(1));
+        Application.DoEvents();
+        return ScheduleView(schedule);
+    }
+
+    [Fact]
+    public void TheOffice2003WeekViewDrawsTheDaysOfItsWeek()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            // The view is built once (it rebuilt itself without end) and draws the week of Tuesday 15 Dec 2026: the pointer
+            // finds each day's title, Sunday 13 to Saturday 19, where the view draws it.
+            var view = ShowDesignReviewOffice2003Week(form, schedule);
+            foreach (var day in Enumerable.Range(-1, 7).Select(d => Monday.AddDays(d)))
+                DayTitleAt(view, day);
+            // Friday 18 (the conference's day) has the upper half of the cell it shares with Saturday 19: a press below its
+            // title selects it.
+            var friday = DayTitleAt(view, Monday.AddDays(4));
+            Press(view, new System.Drawing.Point(friday.X, friday.Y + 30), 1);
+            Assert.Equal(Monday.AddDays(4), schedule.SelectedInterval.Start);
+        }
+    }
+
+    [Fact]
+    public void TheOffice2003WeekViewMadeTallerDrawsTheWeekOfItsTitle()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            var view = ShowDesignReviewOffice2003Week(form, schedule);
+            // The taller form lays the week's rows out higher; Sunday 13's title stays where the view drew it, at the top.
+            var title = DayTitleAt(view, Monday.AddDays(-1));
+            form.ClientSize = new System.Drawing.Size(1250, 900);
+            Application.DoEvents();
+            Assert.Equal(title, DayTitleAt(view, Monday.AddDays(-1)));
+        }
+    }
+
     static IEnumerable<Element> Descendants(Element e) => new[] { e }.Concat(e.HasChildren ? e.Children.Cast<Element>().SelectMany(Descendants) : new Element[0]);
 }

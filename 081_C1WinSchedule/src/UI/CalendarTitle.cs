@@ -377,5 +377,14 @@ namespace C1.Win.Schedule.UI
             // weekend cell.
             Children[Children.Count - 1].SetBounds(g, r);
         }
+
+        // The grid lays a cell out before it places it, while the cell is not in view yet and LayoutChildren returns; the
+        // dock panel then places the children, the first weekend day at its own height: half the row, header included.
+        protected override void AlignChildren(System.Drawing.Graphics g)
+        {
+            if (_weekend)
+                Children[1].SetHeight(_grid._owner._rowHeight / 2 - _grid._owner._dayHeaderHeight);
+            base.AlignChildren(g);
+        }
     }
 }

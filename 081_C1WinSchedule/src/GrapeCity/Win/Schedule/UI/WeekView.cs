@@ -63,8 +63,15 @@ namespace C1.Win.Schedule.UI
 			return _rowHeight * 3;
 		}
 
+		// GoToDate at the end sets FirstDate, whose FillDays asks for RefreshData again: that inner call only adds the
+		// appointments to the grids just built, as in MonthView.
+		private bool _rebuilding;
+
 		internal override void RefreshData(bool full)
 		{
+			if (_rebuilding) { base.RefreshData(full); return; }
+			_rebuilding = true;
+			try {
 			Style.BackColor = Schedule.BackColor;
 			RightToLeft = Owner.RightToLeft == System.Windows.Forms.RightToLeft.Yes;
 			ResetDefaultValues();
@@ -83,6 +90,7 @@ namespace C1.Win.Schedule.UI
 
 			// corresponds to FirstDate and exact time moves to the current date
 			GoToDate(FirstDate, false);
+			} finally { _rebuilding = false; }
 		}
 
 		protected override void SetFirstDate(DateTime date, bool monthStart)
@@ -154,6 +162,9 @@ namespace C1.Win.Schedule.UI
 			_rowHeight = (int)Math.Ceiling(Owner.ScrollableRectangle.Height / 3.0);
 
 			int weekHeight = ((WeekMonthGrid)Grids[0]).RowCount * _rowHeight;
+			// The scroll size follows the rows' height (RefreshData sets it only at a rebuild): a height change lays them out
+			// again without a rebuild, and the scroll position that LayoutExtras restores is held to the scroll size.
+			Owner.ScrollSize = new Size(Owner.ScrollableRectangle.Width, weekHeight);
 
 			if (childWidth > 0 && _rowHeight > 0)
 			{
