@@ -82,8 +82,9 @@ namespace C1.Win.Schedule.UI
 		{
 			// An appointment may not span more than seven days or cross a week boundary in this
 			// view. An end past the start of the following week is clipped to that start.
-			if (proposedEnd.Subtract(start).Days > 7 || proposedEnd > this._calendarInfo.GetFirstWeekDay(start).AddDays(7))
-				proposedEnd = this._calendarInfo.GetFirstWeekDay(start).AddDays(7);
+			DateTime nextWeek = this._calendarInfo.GetFirstWeekDay(start).AddDays(7);
+			if (proposedEnd > nextWeek)
+				proposedEnd = nextWeek;
 			return base.GetAppElementEnd(appointment, start, proposedEnd);
 		}
 
