@@ -739,5 +739,51 @@ public class ScheduleControlTests
         }
     }
 
+    [Fact]
+    public void KeysMoveTheMonthViewsSelectionOnAfterTheyMovedItsPage()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            var view = ShowDesignReviewMonth(form, schedule);
+            // A press selects Thursday 31 Dec 2026 in the page's last week; Down, as the keyboard gives it to the view,
+            // selects 7 Jan and moves the page to show it, and the next Down does the same for 14 Jan.
+            var last = new DateTime(2026, 12, 31);
+            var title = DayTitleAt(view, last);
+            Press(view, new System.Drawing.Point(title.X, title.Y + 40), 1);
+            foreach (var day in new[] { 7, 14 })
+            {
+                Send(view, 0x100, (int)Keys.Down, 0);
+                Application.DoEvents();
+                Assert.Equal(new DateTime(2027, 1, day), schedule.SelectedInterval.Start);
+                Assert.Contains(new DateTime(2027, 1, day), schedule.SelectedDates);
+            }
+        }
+    }
+
+    [Fact]
+    public void AMonthViewDayWithMoreItemsThanFitDrawsItsArrowWhichShowsThatDay()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.ClientSize = new System.Drawing.Size(900, 400);
+            var view = ShowDesignReviewMonth(form, schedule);
+            // Wednesday 16 holds the stand-up and lunch, and its cell has room for one: its arrow is drawn inside the cell
+            // (darker than the day's white), and a press on it shows that day in the day view.
+            var arrow = Descendants(view.Element).Single(e => e.GetType().Name == "ArrowElement" && e.Visible).GetBounds(null);
+            Assert.Contains(Descendants(view.Element), e => e.GetType().Name == "DayElement" && e.GetBounds(null).Contains(arrow));
+            using (var bmp = new System.Drawing.Bitmap(view.Width, view.Height))
+            {
+                view.DrawToBitmap(bmp, view.ClientRectangle);
+                Assert.Contains(Enumerable.Range(arrow.X, arrow.Width).SelectMany(x => Enumerable.Range(arrow.Y, arrow.Height)
+                    .Select(y => bmp.GetPixel(x, y))), c => c.R + c.G + c.B < 600);
+            }
+            Press(view, new System.Drawing.Point(arrow.X + arrow.Width / 2, arrow.Y + arrow.Height / 2), 1);
+            Assert.Equal(ScheduleViewEnum.DayView, schedule.ViewType);
+            Assert.Equal(new[] { Monday.AddDays(2) }, schedule.SelectedDates);
+        }
+    }
+
     static IEnumerable<Element> Descendants(Element e) => new[] { e }.Concat(e.HasChildren ? e.Children.Cast<Element>().SelectMany(Descendants) : new Element[0]);
 }

@@ -140,6 +140,8 @@ namespace C1.Win.Schedule.UI
 				// layout arrow, if needed
 				if (_arrow.Visible)
 				{
+					// Left and Top only move the arrow: it lays out its glyph first, which nothing else does.
+					_arrow.Layout(g);
 					_arrow.Left = Width - 18;
 					// The arrow is the last child, so its height places it 4 pixels above the
 					// bottom edge.

@@ -220,6 +220,8 @@ namespace C1.Win.Schedule.UI
 			if (_rebuilding) { base.RefreshData(full); return; }
 			_rebuilding = true;
 			try {
+			// The focus is read before the grids are rebuilt, so it can go to the new grid of the selected group.
+			bool focused = !Schedule.IsDesignMode && ContainsFocus;
 			Style.BackColor = this.Schedule.BackColor;
 			RightToLeft = (Owner.RightToLeft == System.Windows.Forms.RightToLeft.Yes);
 			ResetDefaultValues();
@@ -248,6 +250,8 @@ namespace C1.Win.Schedule.UI
 			// The grids are rebuilt above, so the view goes back to the first date to restore
 			// scroll and titles.
 			GoToDate(FirstDate, false);
+			if (focused)
+				FocusSelectedGrid();
 			} finally { _rebuilding = false; }
 		}
 

@@ -72,6 +72,8 @@ namespace C1.Win.Schedule.UI
 			if (_rebuilding) { base.RefreshData(full); return; }
 			_rebuilding = true;
 			try {
+			// The focus is read before the grids are rebuilt, so it can go to the new grid of the selected group.
+			bool focused = !Schedule.IsDesignMode && ContainsFocus;
 			Style.BackColor = Schedule.BackColor;
 			RightToLeft = Owner.RightToLeft == System.Windows.Forms.RightToLeft.Yes;
 			ResetDefaultValues();
@@ -90,6 +92,8 @@ namespace C1.Win.Schedule.UI
 
 			// corresponds to FirstDate and exact time moves to the current date
 			GoToDate(FirstDate, false);
+			if (focused)
+				FocusSelectedGrid();
 			} finally { _rebuilding = false; }
 		}
 
