@@ -988,6 +988,20 @@ namespace C1.Win.Schedule.UI
                 }
             }
         }
+        /// <summary>
+        /// Gives the focus to the selected group's grid; a view whose rebuild removed the grid holding the focus calls it.
+        /// </summary>
+        protected void FocusSelectedGrid()
+        {
+            foreach (var grid in Grids)
+            {
+                if (grid.ScheduleGroup.IsSelected)
+                {
+                    grid.Focus();
+                    break;
+                }
+            }
+        }
         protected void ResetDefaultValues()
         {
             _appHeight = _schedule.AppointmentHeight;

@@ -293,16 +293,7 @@ namespace C1.Win.Schedule.UI
 			}
 			base.RefreshData (full);
 			if (focused)
-			{
-				foreach (BaseGrid grid in Grids)
-				{
-					if (grid.ScheduleGroup.IsSelected)
-					{
-						grid.Focus();
-						break;
-					}
-				}
-			}
+				FocusSelectedGrid();
 		}
 
 		private void Calculate(Graphics g)

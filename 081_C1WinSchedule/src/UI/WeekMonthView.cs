@@ -113,20 +113,6 @@ namespace C1.Win.Schedule.UI
             return (resultBase || apt.Start != oldStart);
         }
 
-        /// <summary>
-        /// Gives the focus to the selected group's grid; a rebuild that removed the grid holding the focus calls it, as
-        /// DayView.RefreshData does.
-        /// </summary>
-        protected void FocusSelectedGrid()
-        {
-            foreach (BaseGrid grid in Grids)
-                if (grid.ScheduleGroup.IsSelected)
-                {
-                    grid.Focus();
-                    break;
-                }
-        }
-
         internal override void UpdateFirstDate()
         {
             DateTime newFirst = DateTime.MinValue;
