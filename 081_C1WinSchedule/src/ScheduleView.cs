@@ -554,6 +554,9 @@ namespace C1.Win.Schedule
                 ea.Dates = new DateTime[] { _owner.CurrentDate.Date };
             dates = ea.Dates;
 
+            // A new view takes the focus from the view it replaces when that view held it; focus held
+            // elsewhere (the bound calendar, after a click on a week) stays there.
+            bool focused = Focused && _view != null && _view.ContainsFocus;
             // The view type from the event args is used, so a before-change handler can switch the
             // layout.
             switch (ea.ViewType)
@@ -658,6 +661,8 @@ namespace C1.Win.Schedule
             // Stored after the switch because the branches above compare against the previous
             // type.
             _viewType = ea.ViewType;
+            if (focused && !_view.ContainsFocus)
+                _view.FocusSelectedGrid();
             this.OnSelectionChanged();
         }
         public void GoToDate(DateTime date)

@@ -785,5 +785,47 @@ public class ScheduleControlTests
         }
     }
 
+    [Fact]
+    public void KeysMoveTheNewViewsSelectionAfterTheViewTypeChanges()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            var view = ShowDesignReviewDay(form, schedule);
+            // A press on a slot of Tuesday 15 gives the day view the focus; the month view that replaces it takes it, so
+            // Down, as the keyboard gives it to the view, selects a week later there (the day view's grid moves half an hour).
+            Press(view, new System.Drawing.Point(view.Width / 2, view.Height / 3), 1);
+            schedule.ViewType = ScheduleViewEnum.MonthView;
+            Application.DoEvents();
+            Send(view, 0x100, (int)Keys.Down, 0);
+            Assert.Equal(Monday.AddDays(8), schedule.SelectedInterval.Start.Date);
+            // Where the bound calendar holds the focus, the week view its choice of a week opens leaves it there.
+            var calendar = CreateCalendar(form, schedule);
+            calendar.Focus();
+            calendar.SelectedDates = Enumerable.Range(6, 7).Select(d => Monday.AddDays(d)).ToArray();
+            Application.DoEvents();
+            Assert.Equal(ScheduleViewEnum.WeekView, schedule.ViewType);
+            Assert.True(calendar.Focused);
+        }
+    }
+
+    [Fact]
+    public void PageDownMovesTheDayViewsSelectionThePageThatPageUpMovesBack()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            var view = ShowDesignReviewDay(form, schedule);
+            // A press selects a morning slot; PageDown selects the slot a page of rows later, and PageUp goes back to it.
+            Press(view, new System.Drawing.Point(view.Width / 2, view.Height / 3), 1);
+            var start = schedule.SelectedInterval.Start;
+            Send(view, 0x100, (int)Keys.PageDown, 0);
+            var down = schedule.SelectedInterval.Start;
+            Send(view, 0x100, (int)Keys.PageUp, 0);
+            Assert.True(down > start);
+            Assert.Equal(start, schedule.SelectedInterval.Start);
+        }
+    }
+
     static IEnumerable<Element> Descendants(Element e) => new[] { e }.Concat(e.HasChildren ? e.Children.Cast<Element>().SelectMany(Descendants) : new Element[0]);
 }

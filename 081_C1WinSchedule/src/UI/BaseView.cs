@@ -989,9 +989,10 @@ namespace C1.Win.Schedule.UI
             }
         }
         /// <summary>
-        /// Gives the focus to the selected group's grid; a view whose rebuild removed the grid holding the focus calls it.
+        /// Gives the focus to the selected group's grid; a view whose rebuild removed the grid holding the focus calls it,
+        /// and so does the schedule's view for a new view that replaces one that held it.
         /// </summary>
-        protected void FocusSelectedGrid()
+        protected internal void FocusSelectedGrid()
         {
             foreach (var grid in Grids)
             {

@@ -935,7 +935,8 @@ namespace C1.Win.Schedule.UI
 					break;
 
 				case Keys.PageDown:
-					if (end < _ruler.MaxTime.TimeOfDay)
+					// A MaxTime at midnight means the ruler runs to the end of the day.
+					if (end < _ruler.MaxTime.TimeOfDay || _ruler.MaxTime.TimeOfDay == TimeSpan.Zero)
 					{
 						// A page moves by the number of fully visible rows, without passing the
 						// last slot or the first time of the ruler.
