@@ -935,8 +935,7 @@ namespace C1.Win.Schedule.UI
 					break;
 
 				case Keys.PageDown:
-					// A MaxTime at midnight means the ruler runs to the end of the day.
-					if (end < _ruler.MaxTime.TimeOfDay || _ruler.MaxTime.TimeOfDay == TimeSpan.Zero)
+					if (end < _ruler.MaxTimeOfDay)
 					{
 						// A page moves by the number of fully visible rows, without passing the
 						// last slot or the first time of the ruler.

@@ -475,12 +475,7 @@ namespace C1.Win.Schedule.UI
 		{
 			DateTime start = app.Start.Add(increment);
 			DateTime end = app.End.Add(increment);
-			TimeSpan maxTime = _ruler.MaxTime.TimeOfDay;
-			// A MaxTime at midnight means the ruler runs to the end of the day.
-			if (maxTime == TimeSpan.Zero)
-			{
-				maxTime = TimeSpan.FromDays(1);
-			}
+			TimeSpan maxTime = _ruler.MaxTimeOfDay;
 			foreach (DateTime day in _days)
 			{
 				// The moved item is accepted only if it still overlaps the ruler's time range on

@@ -182,6 +182,12 @@ namespace C1.Win.Schedule.UI
 			get { return _slots[_slots.Count - 1]; }
 		}
 
+		// The time of day the ruler ends at: a MaxTime at midnight means the ruler runs to the end of the day.
+		internal TimeSpan MaxTimeOfDay
+		{
+			get { return MaxTime.TimeOfDay == TimeSpan.Zero ? TimeSpan.FromDays(1) : MaxTime.TimeOfDay; }
+		}
+
 		internal bool ShowWorkTimeOnly
 		{
 			get { return _showWorkTimeOnly; }
