@@ -231,10 +231,10 @@ public class C1CollectionView : ICollectionView, IObservableVector<object>
     public bool MoveCurrentToPosition(int index)
     {
         // -1 is accepted and means no current item. Anything below -1, or at or beyond Count,
-        // throws. This means MoveCurrentToNext at the last item and MoveCurrentToPrevious below -1
-        // throw rather than returning false.
+        // returns false without moving. This means MoveCurrentToNext at the last item and
+        // MoveCurrentToPrevious below -1 return false.
         if (index < -1 || index >= (DataCollection as IReadOnlyCollection<object>).Count)
-            throw new ArgumentOutOfRangeException("index");
+            return false;
 
         // The changing event is raised as cancelable; if a handler sets Cancel, the position is
         // left unchanged and the method returns false.
@@ -475,11 +475,11 @@ public class C1CollectionView : ICollectionView, IObservableVector<object>
             case NotifyCollectionChangedAction.Remove:
                 {
                     // A removal starting at or before the current position moves it back by the
-                    // number of removed items. This includes removing the current item itself, and
-                    // with no current item the position can drop below -1.
+                    // number of removed items at or before it. If the current item itself is
+                    // removed, the position moves to the item just before the removed range.
                     if (e.OldStartingIndex <= CurrentPosition)
                     {
-                        CurrentPosition -= e.OldItems.Count;
+                        CurrentPosition -= Math.Min(e.OldItems.Count, CurrentPosition - e.OldStartingIndex + 1);
                         OnCurrentChanged(new EventArgs());
                     }
                     break;

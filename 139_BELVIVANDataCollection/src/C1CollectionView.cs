@@ -485,11 +485,11 @@ namespace BELVIVAN.DataCollection
         public bool MoveCurrentToPosition(int position)
         {
             // -1 is accepted as no current item. The upper bound is Count, so placeholder
-            // positions are allowed. A handler that cancels CurrentChanging leaves the position
-            // unchanged and gets false back.
+            // positions are allowed; a position outside returns false without moving. A handler
+            // that cancels CurrentChanging leaves the position unchanged and gets false back.
             if(position < -1 || position >= Count)
             {
-                throw new ArgumentOutOfRangeException("index");
+                return false;
             }
 
             var e = new CurrentChangingEventArgs(true);
@@ -530,7 +530,7 @@ namespace BELVIVAN.DataCollection
         /// <returns>true if CurrentItem is set to the item after the current item; otherwise, false. false is also returned if there is not an item after the current item in the view.</returns>
         public bool MoveCurrentToNext()
         {
-            // Past the end this throws rather than returning false, because MoveCurrentToPosition
+            // Past the end this returns false without moving, because MoveCurrentToPosition
             // rejects positions from Count up.
             return MoveCurrentToPosition(CurrentPosition + 1);
         }
@@ -541,7 +541,7 @@ namespace BELVIVAN.DataCollection
         /// <returns>true if CurrentItem is set to the item before the current item; otherwise, false. false is also returned if there is not an item before the current item in the view.</returns>
         public bool MoveCurrentToPrevious()
         {
-            // From position 0 this moves to -1; going below -1 throws.
+            // From position 0 this moves to -1; going below -1 returns false.
             return MoveCurrentToPosition(CurrentPosition - 1);
         }
 
@@ -923,10 +923,10 @@ namespace BELVIVAN.DataCollection
                     break;
                 case NotifyCollectionChangedAction.Remove:
                     // Removals at or before the current row shift it back by the number of removed
-                    // rows.
+                    // rows at or before it; a removed current row moves it to the row before them.
                     if(DataOffset + e.OldStartingIndex <= CurrentPosition)
                     {
-                        CurrentPosition -= e.OldItems.Count;
+                        CurrentPosition -= Math.Min(e.OldItems.Count, CurrentPosition - (DataOffset + e.OldStartingIndex) + 1);
                         OnCurrentChanged(new EventArgs());
                     }
 
