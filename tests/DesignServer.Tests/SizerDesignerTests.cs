@@ -41,6 +41,15 @@ public class SizerDesignerTests
     }
 
     [Fact]
+    public void DroppingASizerLightTurnsOnAutoResizeOfTheForm()
+    {
+        var host = new DesignerHost(typeof(C1SizerDesigner).Assembly);
+        var form = (Form)host.CreateComponent(typeof(Form));
+        var sizer = host.Drop<C1SizerLight>();
+        Assert.True(sizer.GetAutoResize(form));
+    }
+
+    [Fact]
     public void GridKeepsControlsInTheirCellsUntilTheirLineIsRemoved()
     {
         var (host, sizer, buttons) = Create();

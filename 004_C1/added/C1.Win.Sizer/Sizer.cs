@@ -123,8 +123,8 @@ namespace C1.Win.Sizer
 
         public C1SizerLight(IContainer container) : this() => container?.Add(this);
 
-        /// <summary>The forms whose layout this component already keeps.</summary>
-        public bool CanExtend(object extendee) => extendee is Form form && _forms.ContainsKey(form);
+        /// <summary>Any form can take the AutoResize property.</summary>
+        public bool CanExtend(object extendee) => extendee is Form;
 
         [DefaultValue(false)]
         public bool GetAutoResize(Form form) => form != null && _forms.ContainsKey(form);

@@ -63,7 +63,7 @@ namespace C1.Win.Sizer.Design.Server.Designers
         return;
 
       IExtenderProvider ep = _sizer as IExtenderProvider;
-      if (ep != null && ep.CanExtend(form))
+      if (ep == null || !ep.CanExtend(form))
         return;
 
       using (DesignerTransaction transact = Host.CreateTransaction("SetAutoResize"))
