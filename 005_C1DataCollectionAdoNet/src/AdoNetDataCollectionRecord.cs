@@ -13,7 +13,8 @@ namespace C1.DataCollection.AdoNet
 
     public void BeginEdit()
     {
-      _clone = this.Clone();
+      if (_clone == null)
+        _clone = this.Clone();
     }
 
     public void EndEdit()

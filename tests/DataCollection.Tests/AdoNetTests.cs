@@ -13,6 +13,11 @@ namespace DataCollection.Tests
 {
     public class AdoNetTests
     {
+        public class Note : AdoNetDataCollectionRecord
+        {
+            public string Text { get; set; }
+        }
+
         private class PageLog : C1AdoNetVirtualDataCollection
         {
             public PageLog(System.Data.Common.DbConnection connection) : base(connection, "Products", maxParallelRequests: 1) { }
@@ -105,6 +110,19 @@ namespace DataCollection.Tests
             Assert.Equal(1, Db.Scalar(file, "SELECT COUNT(*) FROM Products WHERE Id = 3 AND Name = 'Renamed'"));
             Assert.Equal(1, Db.Scalar(file, "SELECT COUNT(*) FROM Products WHERE Id = 11 AND Name = 'New'"));
             Assert.Equal(0, Db.Scalar(file, "SELECT COUNT(*) FROM Products WHERE Id = 1"));
+        }
+
+        [Fact]
+        public void CancelAfterARepeatedBeginEditRestoresTheValueBeforeTheFirst()
+        {
+            // A bound grid begins the edit again for each cell of the row.
+            var note = new Note { Text = "first" };
+            note.BeginEdit();
+            note.Text = "second";
+            note.BeginEdit();
+            note.Text = "third";
+            note.CancelEdit();
+            Assert.Equal("first", note.Text);
         }
     }
 }
