@@ -338,7 +338,7 @@ namespace C1.DataCollection.AdoNet
 
 		internal static object BuildSetString(IEnumerable<string> fields, object item)
 		{
-			return "SET " + string.Join(", ", fields.Select(field => EscapeField(field) + " = '" + GetValueString(item.GetPropertyValue<object>(field)?.ToString() ?? "") + "'"));
+			return "SET " + string.Join(", ", fields.Select(field => EscapeField(field) + " = '" + GetValueString(item.GetPropertyValue<object>(field)) + "'"));
 		}
 
 		internal static object BuildValuesString(IEnumerable<string> fields, object item)
@@ -353,7 +353,7 @@ namespace C1.DataCollection.AdoNet
 			if (o is DateTime)
 			{
 				var dt = (DateTime)o;
-				return dt.ToLocalTime().ToString("yyyy-MM-ddTHH:mm:ss");
+				return dt.ToString("yyyy-MM-ddTHH:mm:ss", CultureInfo.InvariantCulture);
 			}
 
 			return EscapeValue(o?.ToString() ?? "");

@@ -18,6 +18,11 @@ namespace DataCollection.Tests
             public string Text { get; set; }
         }
 
+        public class Visit
+        {
+            public long Id { get; set; }
+            public DateTime Day { get; set; }
+        }
         private class PageLog : C1AdoNetVirtualDataCollection
         {
             public PageLog(System.Data.Common.DbConnection connection) : base(connection, "Products", maxParallelRequests: 1) { }
@@ -123,6 +128,36 @@ namespace DataCollection.Tests
             note.Text = "third";
             note.CancelEdit();
             Assert.Equal("first", note.Text);
+        }
+
+        [Fact]
+        public async Task EditedDateIsWrittenInIsoFormUnderAGermanCulture()
+        {
+            var file = Db.Create(0);
+            using (var setup = Db.Open(file))
+            {
+                setup.Open();
+                using var create = setup.CreateCommand();
+                create.CommandText = "CREATE TABLE Visits (Id INTEGER PRIMARY KEY, Day TEXT NOT NULL); INSERT INTO Visits VALUES (1, '2020-01-01T00:00:00')";
+                create.ExecuteNonQuery();
+            }
+            var culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.CultureInfo.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                using var connection = Db.Open(file);
+                var collection = new C1AdoNetCursorDataCollection<Visit>(connection, "Visits");
+                await collection.ConnectAsync();
+                var edited = collection[0];
+                edited.Day = new DateTime(2020, 2, 13, 10, 30, 0);
+                await collection.ReplaceAsync(0, edited);
+            }
+            finally
+            {
+                System.Globalization.CultureInfo.CurrentCulture = culture;
+            }
+
+            Assert.Equal(1, Db.Scalar(file, "SELECT COUNT(*) FROM Visits WHERE Day = '2020-02-13T10:30:00'"));
         }
     }
 }
