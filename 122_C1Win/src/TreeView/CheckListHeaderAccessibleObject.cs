@@ -42,9 +42,8 @@ namespace C1.Win.TreeView
 					result |= AccessibleStates.Checked;
 				}
 
-				// GetHeaderElement returns null when the root has no children, and this line
-				// dereferences it without a null check.
-				if (GetHeaderElement().ContainsFocus)
+				// GetHeaderElement returns null when the root has no children.
+				if (GetHeaderElement()?.ContainsFocus == true)
 				{
 					result |= AccessibleStates.Focused;
 				}

@@ -43,8 +43,8 @@ namespace C1.Win.TreeView
 				{
 					states |= AccessibleStates.Checked;
 				}
-				// Assumes the tree has a header element. With no children this dereferences null.
-				if (GetHeaderElement().ContainsFocus)
+				// The tree may have no header element; with no children it is null.
+				if (GetHeaderElement()?.ContainsFocus == true)
 				{
 					states |= AccessibleStates.Focused;
 				}
