@@ -45,9 +45,8 @@ namespace C1.Win.TreeView
                     result |= AccessibleStates.Selected;
                 }
 
-                // GetNodeElement returns null when the node is not found or has no row element,
-                // and this line dereferences it without a null check.
-                if (GetNodeElement().ContainsFocus)
+                // GetNodeElement returns null when the node is not found or has no row element.
+                if (GetNodeElement()?.ContainsFocus == true)
                 {
                     result |= AccessibleStates.Focused;
                 }

@@ -51,9 +51,8 @@ namespace C1.Win.TreeView
 				{
 					states |= AccessibleStates.Selected;
 				}
-				// Throws if the node's element cannot be found; Bounds checks for null, but this
-				// does not.
-				if (GetNodeElement().ContainsFocus)
+				// The node's element may not be found; like Bounds, this checks for null.
+				if (GetNodeElement()?.ContainsFocus == true)
 				{
 					states |= AccessibleStates.Focused;
 				}
