@@ -234,11 +234,18 @@ namespace C1.Win.TreeView.Design
                             string path = GetValueByLevel(_ownerTree.BindingInfo.DataMember, i);
                             if (path != member)
                             {
-                                type1 = type1.GetProperty(path).GetType();
+                                type1 = GetPropertyItemType(type1, path);
+                                if (type1 == null)
+                                {
+                                    break;
+                                }
                             }
                             else
                             {
-                                var props = type1.GetProperty(member).GetType().GetProperties(BindingFlags.Public);
+                                var itemType = GetPropertyItemType(type1, member);
+                                var props = itemType == null
+                                    ? new PropertyInfo[0]
+                                    : itemType.GetProperties(BindingFlags.Public | BindingFlags.Instance);
                                 foreach (var p in props)
                                 {
                                     dataMap.Add(p.Name, p.Name);
@@ -265,6 +272,23 @@ namespace C1.Win.TreeView.Design
             dataMap.Add("", "Empty");
 
             return dataMap;
+        }
+
+        //-----------------------------------------------------------------------------
+        private Type GetPropertyItemType(Type ownerType, string propertyName)
+        {
+            // A generic list property stands for its item type.
+            PropertyInfo property = ownerType.GetProperty(propertyName);
+            if (property == null)
+            {
+                return null;
+            }
+            Type propertyType = property.PropertyType;
+            if (propertyType.IsGenericType && typeof(IEnumerable).IsAssignableFrom(propertyType))
+            {
+                return propertyType.GetGenericArguments()[0];
+            }
+            return propertyType;
         }
 
         //-----------------------------------------------------------------------------
@@ -300,11 +324,10 @@ namespace C1.Win.TreeView.Design
             {
                 string name = GetDisplayFieldName();
                 PropertyDescriptor pd = TypeDescriptor.GetProperties(_ownerColumn)["DisplayFieldName"];
+                string oldName = _ownerColumn.DisplayFieldName;
                 _cs.OnComponentChanging(_ownerColumn, pd);
-                // The old value is read from DisplayFieldName here, so the property is assigned
-                // only after the notifications have been raised.
-                _cs.OnComponentChanged(_ownerColumn, pd, _ownerColumn.DisplayFieldName, name);
                 _ownerColumn.DisplayFieldName = name;
+                _cs.OnComponentChanged(_ownerColumn, pd, oldName, name);
             }
         }
 

@@ -237,11 +237,18 @@ namespace C1.Win.TreeView.Design
 							if (itemMember != member)
 							{
 								// select generic parent
-								elemenType = elemenType.GetProperty(itemMember).GetType();
+								elemenType = this.GetPropertyItemType(elemenType, itemMember);
+								if (elemenType == null)
+								{
+									break;
+								}
 							}
 							else
 							{
-								var publicMembers = elemenType.GetProperty(member).GetType().GetProperties(System.Reflection.BindingFlags.Public);
+								var itemType = this.GetPropertyItemType(elemenType, member);
+								var publicMembers = itemType == null
+									? new PropertyInfo[0]
+									: itemType.GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance);
 								foreach (var itemMie in publicMembers)
 								{
 									dataMap.Add(itemMie.Name, itemMie.Name);
@@ -267,6 +274,21 @@ namespace C1.Win.TreeView.Design
 			dataMap.Add(C1TreeView.ToStringPlaceHolder, C1TreeView.ToStringPlaceHolder);
 			dataMap.Add("", "Empty");
 			return dataMap;
+		}
+
+		private Type GetPropertyItemType(Type ownerType, string propertyName)
+		{
+			PropertyInfo property = ownerType.GetProperty(propertyName);
+			if (property == null)
+			{
+				return null;
+			}
+			Type propertyType = property.PropertyType;
+			if (propertyType.IsGenericType && typeof(IEnumerable).IsAssignableFrom(propertyType))
+			{
+				return propertyType.GetGenericArguments()[0];
+			}
+			return propertyType;
 		}
 
 		private PropertyInfo GetProperty(object obj, string propertyName)
@@ -308,10 +330,11 @@ namespace C1.Win.TreeView.Design
 				var newDisplayFieldName = GetDisplayFieldName();
 				var pd = TypeDescriptor.GetProperties(this._ownerColumn)["DisplayFieldName"];
 
-				this._cs.OnComponentChanging(this._ownerColumn, pd);
-				this._cs.OnComponentChanged(this._ownerColumn, pd, this._ownerColumn.DisplayFieldName, newDisplayFieldName);
+				var oldDisplayFieldName = this._ownerColumn.DisplayFieldName;
 
+				this._cs.OnComponentChanging(this._ownerColumn, pd);
 				this._ownerColumn.DisplayFieldName = newDisplayFieldName;
+				this._cs.OnComponentChanged(this._ownerColumn, pd, oldDisplayFieldName, newDisplayFieldName);
 			}
 		}
 
