@@ -50,4 +50,26 @@ public class HeaderFocusTests
             Assert.Equal(1, list.SelectedItems.Count);
         }
     }
+
+    [Fact]
+    public void DownOnTheHeaderOfAnEmptiedCheckListIsIgnored()
+    {
+        // Down on a focused header read the first row below it, which an emptied list no longer has.
+        using (var form = new Form { ClientSize = new Size(240, 200) })
+        {
+            var list = Controls.Create(() => new C1CheckList { Dock = DockStyle.Fill, ShowSelectAll = true });
+            list.Items.Add(new C1CheckListItem("A"));
+            form.Controls.Add(list);
+            form.Show();
+            Application.DoEvents();
+
+            var inner = list.Controls[0];
+            inner.Focus();
+            foreach (var key in new[] { Keys.Home, Keys.Up })
+                Press(inner, key);
+            list.Items.Clear();
+            Application.DoEvents();
+            Assert.Null(Record.Exception(() => Press(inner, Keys.Down)));
+        }
+    }
 }

@@ -899,7 +899,7 @@ namespace C1.Win.TreeView
         private void KeyDownByColumnHeader(Keys keyCode)
         {
             int index = GetColumnIndex(XView.FocusedElement);
-            if (keyCode == Keys.Down)
+            if (keyCode == Keys.Down && _treePresenter.Rows.Count > 1)
             {
                 NodePresenter firstRow = (NodePresenter)_treePresenter.Rows[1];
                 if (_treePresenter.NodeCanBeSelected(firstRow))

@@ -668,7 +668,7 @@ namespace C1.Win.TreeView
         {
             int columnIndex = GetColumnIndex(XView.FocusedElement);
 
-            if (keyCode == Keys.Down)
+            if (keyCode == Keys.Down && _treePresenter.Rows.Count > 1)
             {
                 // Rows[0] is the header row, so the first node row is Rows[1]; a disabled first
                 // row is skipped to the next selectable one.
