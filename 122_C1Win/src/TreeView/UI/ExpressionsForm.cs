@@ -293,9 +293,9 @@ namespace C1.Win.TreeView.UI
                 // Gradient brushes are reduced to one color by GetBackColor.
                 ctrlBackColor = GetBackColor(tbrBack);
             }
-            // Forms do not accept a transparent BackColor, so Transparent falls back to the
-            // control color.
-            BackColor = (ctrlBackColor == Color.Transparent) ? SystemColors.Control : ctrlBackColor;
+            // Forms do not accept a transparent BackColor, so a colour with zero alpha falls back
+            // to the control color.
+            BackColor = (ctrlBackColor.A == 0) ? SystemColors.Control : ctrlBackColor;
         }
         #endregion
 

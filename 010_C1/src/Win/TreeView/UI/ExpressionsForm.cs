@@ -297,7 +297,7 @@ namespace C1.Win.TreeView.UI
 			}
 
 			// A transparent theme color falls back to the system control color.
-			BackColor = (clr != Color.Transparent) ? clr : SystemColors.Control;
+			BackColor = (clr.A != 0) ? clr : SystemColors.Control;
 		}
 		#endregion
 
