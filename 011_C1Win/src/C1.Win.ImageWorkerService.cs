@@ -69,7 +69,8 @@ namespace C1.Win
       string str = GetFullResourceName(resourceName);
       using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(str))
       {
-        _resources[resourceName] = Image.FromStream(stream);
+        using (var loaded = Image.FromStream(stream))
+          _resources[resourceName] = new Bitmap(loaded);
         return _resources[resourceName];
       }
     }
@@ -80,9 +81,9 @@ namespace C1.Win
       {
         // Remove all items that were generated based on the specified image. 
         var itemName = string.Format("{0}_", sourceImage.GetHashCode().ToString());
-        // ToArray takes a snapshot so entries can be removed while looping. Contains also matches
-        // keys whose hash merely ends with these digits, e.g. "1_" inside "21_".
-        foreach (var key in _images.Keys.Where(x => x.Contains(itemName)).ToArray())
+        // ToArray takes a snapshot so entries can be removed while looping. Only keys that start
+        // with this hash and its separator match.
+        foreach (var key in _images.Keys.Where(x => x.StartsWith(itemName, StringComparison.Ordinal)).ToArray())
         {
           _images[key].Dispose();
           _images.Remove(key);
