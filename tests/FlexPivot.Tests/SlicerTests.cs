@@ -32,6 +32,22 @@ namespace FlexPivot.Tests
         }
 
         [Fact]
+        public void ShowSelectAllTurnedOffIsKeptByTheDesigner()
+        {
+            // The designer writes a property only when it differs from its declared default; the slicer starts with true.
+            Controls.OnUiThread(() =>
+            {
+                using (var slicer = Controls.Create(() => new C1FlexPivotSlicer()))
+                {
+                    var property = System.ComponentModel.TypeDescriptor.GetProperties(slicer)["ShowSelectAll"];
+                    Assert.False(property.ShouldSerializeValue(slicer));
+                    slicer.ShowSelectAll = false;
+                    Assert.True(property.ShouldSerializeValue(slicer));
+                }
+            });
+        }
+
+        [Fact]
         public void ChoosingOneProductInTheSlicerFiltersTheView()
         {
             Controls.OnUiThread(() =>

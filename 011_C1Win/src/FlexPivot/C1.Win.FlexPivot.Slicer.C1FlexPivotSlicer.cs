@@ -200,7 +200,7 @@ namespace C1.Win.FlexPivot
       set { _model.ShowCheckBoxes = value; }
     }
 
-    [C1Category("Appearance"), DefaultValue(false)]
+    [C1Category("Appearance"), DefaultValue(true)]
     [C1Description("C1FlexPivotSlicer.ShowCheckBoxes", "Whether the list of control displays select all node")]
     public bool ShowSelectAll
     {
