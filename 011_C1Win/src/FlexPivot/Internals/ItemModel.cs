@@ -35,7 +35,7 @@ namespace C1.Win.FlexPivot.Internals
             if (Values == null)
                 return another.Values == null;
 
-            return Values.SequenceEqual(another.Values);
+            return another.Values != null && Values.SequenceEqual(another.Values);
         }
 
         public void CopyFrom(ItemModel itemModel)
