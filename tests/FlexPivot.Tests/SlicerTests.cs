@@ -48,6 +48,31 @@ namespace FlexPivot.Tests
         }
 
         [Fact]
+        public void RenamingTheFieldWithoutADataSourceLetsGoOfTheOldField()
+        {
+            Controls.OnUiThread(() =>
+            {
+                using (var form = new Form())
+                {
+                    var panel = Controls.SalesPanel(form);
+                    var slicer = Controls.Create(() => new C1FlexPivotSlicer());
+                    form.Controls.Add(slicer);
+                    Controls.BuildView(panel);
+                    slicer.Field = panel.PivotEngine.Fields["Product"];
+                    Application.DoEvents();
+                    var list = Find<C1CheckList>(slicer);
+                    Assert.Equal(3, list.Items.Count);
+
+                    // No data source resolves the new name, so the slicer is left with no field and no values.
+                    slicer.FieldName = "Region";
+                    Application.DoEvents();
+                    Assert.Null(slicer.Field);
+                    Assert.Empty(list.Items);
+                }
+            });
+        }
+
+        [Fact]
         public void ChoosingOneProductInTheSlicerFiltersTheView()
         {
             Controls.OnUiThread(() =>

@@ -308,10 +308,13 @@ namespace C1.Win.FlexPivot.Internals
             {
                 if (_fieldName != value)
                 {
-                    // Only the name is kept; the field is resolved later by ConnectField once a
-                    // data source is set and initialization is over.
-                    _field = null;
+                    // Only the name is kept and a bound field let go; the field is resolved later
+                    // by ConnectField once a data source is set and initialization is over.
                     _fieldName = value;
+                    if (_field != null)
+                    {
+                        SetField(null);
+                    }
                     if (_initializing is false)
                     {
                         ConnectField();
