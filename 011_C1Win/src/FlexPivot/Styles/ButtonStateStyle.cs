@@ -27,6 +27,8 @@ namespace C1.Win.FlexPivot.Styles
         /// </summary>
         internal void SetBackBrush(BackgroundBrushProvider bbp)
         {
+            if (BackBrushProvider == null)
+                BackBrushProvider = new BackgroundBrushProvider();
             Themes.BackgroundBrushProviderExtension.Copy(BackBrushProvider, bbp);
         }
 
