@@ -252,6 +252,7 @@ namespace BELVIVAN.Pivot
 
         private void UpdateUIFormat()
         {
+            var keepRange = false;
             if (this._elementListFormats != null)
             {
                 if (IsNumeric(this.TypeCode))
@@ -311,7 +312,9 @@ namespace BELVIVAN.Pivot
                 {
                     // For dates, a Format not found among the presets is treated as custom. The
                     // last list item is the custom entry.
-                    var idx = this._elementListFormats.Items.IndexOf(Format);
+                    // A range entry already selected by UpdateUIType is kept.
+                    keepRange = this._elementListFormats.SelectedIndex > -1 && RangeType != RangeType.Normal && RangeType != RangeType.MonthYear;
+                    var idx = keepRange ? this._elementListFormats.SelectedIndex : this._elementListFormats.Items.IndexOf(Format);
                     if (idx > -1)
                     {
                         this._elementListFormats.SelectedIndex = idx;
@@ -325,6 +328,10 @@ namespace BELVIVAN.Pivot
             }
 
             UpdateUIBasedOnFormat();
+            if (keepRange)
+            {
+                UpdateSample();
+            }
         }
         private void UpdateSample()
         {
@@ -332,7 +339,7 @@ namespace BELVIVAN.Pivot
             // invalid-format message instead of breaking the preview.
             try
             {
-                // RangeType is reset to Normal before the selected item is matched. Any plain
+                // For non-numeric fields, RangeType is reset to Normal before the selected item is matched. Any plain
                 // format therefore clears a previous date grouping, and only the range entries
                 // below set it again.
                 if (_elementListFormats.SelectedItem == null) return;
@@ -349,7 +356,7 @@ namespace BELVIVAN.Pivot
                     _elementPDateRange.Visibility = Visibility.Collapsed;
                 }
 
-                RangeType = RangeType.Normal;
+                if (!IsNumeric(this.TypeCode)) RangeType = RangeType.Normal;
                 if (v == "Quarter")
                 {
                     Format = "";
