@@ -71,9 +71,8 @@ namespace BELVIVAN.Pivot
                 // The combo index is taken to be the ConditionType value, so the order of the
                 // names in StyleConditions must follow the enum order.
                 _elementConditionType.SelectedIndex = (int)style.ConditionType;
-                // The threshold is written with the default ToString, while reading back uses
-                // CurrentUICulture, so the two cultures may differ.
-                _elementThreshold.Text = style.Value.ToString();
+                // The threshold is written and read back with CurrentUICulture.
+                _elementThreshold.Text = style.Value.ToString(CultureInfo.CurrentUICulture);
                 _elementStyleEditor.GetValues(style);
             }
             _style = style;

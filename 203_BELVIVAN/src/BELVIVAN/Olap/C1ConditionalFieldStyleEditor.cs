@@ -93,7 +93,7 @@ namespace BELVIVAN.Olap
                 _elementConditionType.SelectedIndex = (int)style.ConditionType;
                 // A threshold entered as "5%" was stored as 0.05, so it reads back here as a plain
                 // number without the percent sign.
-                _elementThreshold.Text = style.Value.ToString();
+                _elementThreshold.Text = style.Value.ToString(CultureInfo.CurrentUICulture);
                 _elementStyleEditor.GetValues(style);
             }
             _style = style;
