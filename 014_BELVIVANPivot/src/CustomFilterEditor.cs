@@ -121,14 +121,14 @@ namespace BELVIVAN.Pivot
                 }
             }
             // A null parameter is shown as an empty box.
-            tb.Text = cond.Parameter == null ? string.Empty : cond.Parameter.ToString();
+            tb.Text = cond.Parameter == null ? string.Empty : Convert.ToString(cond.Parameter, CultureInfo.CurrentUICulture);
         }
 
         private void _cmbOp_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            // Ignored while the control is disabled or before both the template and a filter are
-            // present.
-            if (IsEnabled && _elementBtnAnd != null && Filter != null)
+            // Ignored while the control is disabled, before both the template and a filter are
+            // present, or when no entry is selected (the Items.Clear in InitializeCondition).
+            if (IsEnabled && _elementBtnAnd != null && Filter != null && ((C1ComboBox)sender).SelectedIndex > -1)
             {
                 var cmb = sender as C1ComboBox;
                 // Relies on the item index equalling the operator value, as built in

@@ -227,14 +227,14 @@ namespace BELVIVAN.Olap
 				}
 			}
 			// A null parameter shows as an empty box, which converts back to null on LostFocus.
-			tb.Text = cond.Parameter == null ? string.Empty : cond.Parameter.ToString();
+			tb.Text = cond.Parameter == null ? string.Empty : Convert.ToString(cond.Parameter, CultureInfo.CurrentUICulture);
 		}
 
 		void _cmbOp_SelectionChanged(object sender, SelectionChangedEventArgs e)
 		{
 			// Ignores selection changes while disabled or before a filter and template exist, such
 			// as the Items.Clear in InitializeCondition.
-			if (IsEnabled && _elementBtnAnd != null && this.Filter != null)
+			if (IsEnabled && _elementBtnAnd != null && this.Filter != null && ((ComboBox)sender).SelectedIndex > -1)
 			{
 				ComboBox cmb = sender as ComboBox;
 				// The item index is cast directly to the enum, relying on items being added in
