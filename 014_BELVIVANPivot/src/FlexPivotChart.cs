@@ -178,6 +178,7 @@ namespace BELVIVAN.Pivot
 			{
 				DataSource.Updated += _pivot_Updated;
 			}
+			UpdateChart();
 		}
 
 		/// <summary>
@@ -875,8 +876,8 @@ namespace BELVIVAN.Pivot
 				}
 			}
 
-			// Column series reverse their points.
-			if (ChartType == ChartType.Column)
+			// Bar series reverse their points.
+			if (ChartType == ChartType.Bar)
 				values.Reverse();
 
 			s.ItemsSource = values;

@@ -517,6 +517,7 @@ namespace BELVIVAN.Olap
             {
                 this.DataSource.Updated += _pivot_Updated;
             }
+            this.UpdateChart();
         }
 
         void OnShowGridLinesChanged(bool oldValue)
