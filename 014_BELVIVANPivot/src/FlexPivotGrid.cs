@@ -1642,6 +1642,11 @@ namespace BELVIVAN.Pivot
                 oldValue.Updating -= FlexPivotPanel_Updating;
                 oldValue.Updated -= FlexPivotPanel_Updated;
             }
+            var factory = this.CellFactory as FlexPivotCellFactory;
+            if (factory != null)
+            {
+                factory.ClearStyleCaches();
+            }
             if (this.ItemsSource != null)
             {
                 this.ItemsSource.Updating += FlexPivotPanel_Updating;
