@@ -587,7 +587,7 @@ namespace BELVIVAN.Pivot
             if (IsFieldValid(field, targetControl) == false)
                 return;
 
-            PivotField renderedElement = GetItemAtPoint(e.GetPosition((FrameworkElement)null)) as PivotField;
+            PivotField renderedElement = GetItemAtPoint(e.GetPosition((FrameworkElement)this)) as PivotField;
             int nNewPosition = renderedElement != null && list.Contains(renderedElement) ? list.IndexOf(renderedElement) : list.Count;
 
             // check if drop inside fields and do not remove

@@ -528,7 +528,7 @@ namespace BELVIVAN.Olap
 			// Drops that break the dimension rules are ignored.
 			if (!IsFieldValid(drg, itc))
 				return;
-			var dst = GetItemAtPoint(e.GetPosition(null)) as C1OlapField;
+			var dst = GetItemAtPoint(e.GetPosition(this)) as C1OlapField;
 			// Dropping on a field inserts before it. Dropping on empty space, or on an item from
 			// another list, appends at the end.
 			int ndxTo = dst != null && flds.Contains(dst) ? flds.IndexOf(dst) : flds.Count;
