@@ -220,7 +220,7 @@ namespace BELVIVAN.Pivot
         void _elementShowAsEditor_SelectionChanged(object sender, SelectionChangedEventArgs e)
         {
             ShowAs value;
-            if (_showAs.TryGetValue(_elementListShowAs.SelectedItem.ToString(), out value))
+            if (_elementListShowAs.SelectedItem != null && _showAs.TryGetValue(_elementListShowAs.SelectedItem.ToString(), out value))
             {
                 switch (value)
                 {
@@ -260,7 +260,7 @@ namespace BELVIVAN.Pivot
             _field.Range.NumericStep = _elementFormatEditor.RangeStep;
             _field.Range.RangeType = _elementFormatEditor.RangeType;
             Subtotal subtotal;
-            if (_subtotals.TryGetValue(_elementListSubtotal.SelectedItem.ToString(), out subtotal))
+            if (_elementListSubtotal.SelectedItem != null && _subtotals.TryGetValue(_elementListSubtotal.SelectedItem.ToString(), out subtotal))
             {
                 _field.Subtotal = subtotal;
             }

@@ -195,7 +195,7 @@ namespace BELVIVAN.Olap
 			_field.Format = _elementFormatEditor.Format;
 
 			Subtotal subtotal;
-			if ((!engine.isCubeConnected) && (_subtotals.TryGetValue(_elementListSubtotal.SelectedItem.ToString(), out subtotal)))
+			if ((!engine.isCubeConnected) && (_elementListSubtotal.SelectedItem != null) && (_subtotals.TryGetValue(_elementListSubtotal.SelectedItem.ToString(), out subtotal)))
 				_field.Subtotal = subtotal;
 
 			// IndexOf by name returns -1 for the "None" entry, which clears WeightField.
