@@ -369,6 +369,7 @@ namespace BELVIVAN.Pivot
             if (e.Source.Equals(this._elementMnuClear))
             {
                 this.Filter.Clear();
+                this.UpdateValueList();
                 this.UpdateFilterStateIndicator();
                 return;
             }

@@ -423,6 +423,7 @@ namespace BELVIVAN.Olap
             if (e.Source.Equals(_elementMnuClear))
             {
                 this.Filter.Clear();
+                UpdateValueList();
                 UpdateFilterStateIndicator();
                 return;
             }
