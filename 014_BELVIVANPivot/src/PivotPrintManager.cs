@@ -48,8 +48,9 @@ namespace BELVIVAN.Pivot
                 {
                     Size pageSize = new Size(pd.PrintableAreaWidth, pd.PrintableAreaHeight);
 
-                    // Page templates are built only while _pages is null. The header numbering
+                    // Page templates are built anew on every call. The header numbering
                     // below relies on _currentPage counting from the value set here.
+                    _pages = null;
                     if (_pages == null)
                     {
                         _currentPage = 0;
@@ -64,7 +65,7 @@ namespace BELVIVAN.Pivot
                         }
 
                         // add page for the Chart
-                        if (_reportOptions.IncludeChart)
+                        if (_reportOptions.IncludeChart && _flexPivotChart != null)
                         {
                             _pages.Add(GetChartPageImages(pageSize));
                         }
@@ -177,8 +178,8 @@ namespace BELVIVAN.Pivot
         /// <returns>Maximized Chart FrameworkElement.</returns>
         private Canvas GetChartPageImage(FlexPivotChart chart, Size chartSize)
         {
-            // The chart argument is used directly. It is null when no chart was passed in but
-            // IncludeChart is set.
+            // The chart argument is used directly. Print only calls this when a chart was passed
+            // in.
             return chart.GetChartPageImage(chartSize);
         }
 
@@ -444,7 +445,7 @@ namespace BELVIVAN.Pivot
         {
             // The three texts are joined with tabs. If all three are empty, the trimmed result is
             // empty and no Text attribute is written.
-            var s = string.Format("{0}\t{1}\t{2}", left, center, right).Trim();
+            var s = string.Format("{0}\t{1}\t{2}", left, center, right).TrimEnd();
             xw.WriteStartElement(element);
             if (!string.IsNullOrEmpty(s))
             {
@@ -520,7 +521,7 @@ namespace BELVIVAN.Pivot
                                 // to Top. If the attribute is missing, has fewer than four parts
                                 // or holds a non-integer, the empty catch keeps the previous
                                 // Margin.
-                                Margin = new Thickness(int.Parse(mgn[0]) * 0.96, int.Parse(mgn[1]) * 0.96, int.Parse(mgn[2]) * 0.96, int.Parse(mgn[3]) * 0.96);
+                                Margin = new Thickness(int.Parse(mgn[0]) * 0.96, int.Parse(mgn[2]) * 0.96, int.Parse(mgn[1]) * 0.96, int.Parse(mgn[3]) * 0.96);
                             }
                             catch {  }
                             break;

@@ -124,7 +124,7 @@ namespace BELVIVAN.Olap
             // The three parts are joined with tabs, and ReadXml splits on the tab to restore them.
             // Trimming also strips tabs, so when only the left part is set, "Left\t\t" becomes
             // "Left" and the empty center and right parts are dropped.
-            string text = string.Format("{0}\t{1}\t{2}", left, center, right).Trim();
+            string text = string.Format("{0}\t{1}\t{2}", left, center, right).TrimEnd();
             xw.WriteStartElement(element);
 
             // The Text attribute is left out when every part is empty; on reload the default empty
@@ -207,8 +207,8 @@ namespace BELVIVAN.Olap
                                 // in WriteXml.
                                 Margin = new Thickness(
                                     int.Parse(margins[0]) * .96,
-                                    int.Parse(margins[1]) * .96,
                                     int.Parse(margins[2]) * .96,
+                                    int.Parse(margins[1]) * .96,
                                     int.Parse(margins[3]) * .96);
                             }
                             catch { }

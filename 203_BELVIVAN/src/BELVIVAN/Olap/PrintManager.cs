@@ -73,6 +73,7 @@ namespace BELVIVAN.Olap
 				// paginator.
 				var availableSize = new Size(pageSize.Width - (_margin.Left + _margin.Right), pageSize.Height - (_margin.Top + _margin.Bottom));
 
+				_pages = null;
 				if(_pages == null)
 				{
 					// build the pages
@@ -84,7 +85,7 @@ namespace BELVIVAN.Olap
                         _pages.AddRange(GetGridPageImages(pageSize, false));
                     }
 					
-						if(_reportOptions.IncludeChart)
+						if(_reportOptions.IncludeChart && _olapChart != null)
 						{
 							_pages.Add(GetChartPageImages(pageSize));
 						}
