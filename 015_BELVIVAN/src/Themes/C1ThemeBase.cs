@@ -183,13 +183,19 @@ namespace BELVIVAN.Themes
             Assembly resAssembly2, string name2,
             Assembly resAssembly3, string name3)
         {
-            // Both parts go into After, so they are merged after the shared generic document: the
-            // theme first, then the overrides. A null assembly drops its part.
+            // All parts go into After, so they are merged after the shared generic document: the
+            // second part (the base theme) first, then the theme, then the overrides. A null
+            // assembly drops its part.
             var parts = new C1ThemeParts
             {
                 After = new List<C1ThemePart>(),
                 Before = new List<C1ThemePart>()
             };
+
+            if (resAssembly2 != null)
+            {
+                parts.After.Add(new C1ThemePart { Assembly = resAssembly2, UriSource = name2 });
+            }
 
             if (resAssembly1 != null)
             {
