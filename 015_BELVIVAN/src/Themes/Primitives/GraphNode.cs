@@ -7,6 +7,7 @@ namespace BELVIVAN.Themes.Primitives
   {
     private List<int> costs;
     private GraphNode<T>.Color _color;
+    private bool _visiting;
 
     public GraphNode()
     {
@@ -51,10 +52,18 @@ namespace BELVIVAN.Themes.Primitives
     {
       if (queue.Contains(this))
         throw new InvalidOperationException();
-      foreach (GraphNode<T> neighbor in this.Neighbors)
+      this._visiting = true;
+      try
       {
-        if (!queue.Contains(neighbor))
-          neighbor.AddInOrder(queue);
+        foreach (GraphNode<T> neighbor in this.Neighbors)
+        {
+          if (!queue.Contains(neighbor) && !neighbor._visiting)
+            neighbor.AddInOrder(queue);
+        }
+      }
+      finally
+      {
+        this._visiting = false;
       }
       // A neighbour cycle may already have enqueued this node during the loop, so check again
       // before enqueueing.
