@@ -159,11 +159,14 @@ namespace BELVIVAN.Themes.Primitives
 		/// <summary>
 		/// Returns true without loading anything for the presentation namespace or a namespace
 		/// already marked loaded; otherwise it tries to load the type. GetName returns null for an
-		/// unknown prefix, which throws here.
+		/// unknown prefix, which gives false here.
 		/// </summary>
 		public static bool IsTypeLoaded(string targetType, XDocument doc)
 		{
-			string namespaceDefinition = GetName(doc, targetType).NamespaceName;
+			XName name = GetName(doc, targetType);
+			if (name == null)
+				return false;
+			string namespaceDefinition = name.NamespaceName;
 			if (namespaceDefinition == DefaultNamespace ||
 				(_loadedAssemblies.ContainsKey(namespaceDefinition) && _loadedAssemblies[namespaceDefinition]))
 				return true;
