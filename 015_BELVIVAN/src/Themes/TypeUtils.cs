@@ -95,7 +95,7 @@ namespace BELVIVAN.Themes
             // Since cancel stops the scan at the first hit, this is the first type in assembly
             // load order whose short name matches.
             type = typeList[0];
-            TypeUtils._discoveredTypes.Add(typeName, type);
+            TypeUtils._discoveredTypes[typeName] = type;
           }
         }
       }
