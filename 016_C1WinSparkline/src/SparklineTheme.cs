@@ -149,7 +149,7 @@ namespace C1.Win.Sparkline
 
         protected internal void ResetLineWeight()
         {
-            this.ResetProperty("LineWeight", 0);
+            this.ResetProperty("LineWeight", 0.0);
         }
 
         [C1Category("Appearance")]
