@@ -136,6 +136,9 @@ namespace C1.Chart.Annotation
                 start = newPt;
             }
 
+            if (start.X == end.X)                                         // vertical side has no slope
+                return (start.X - minDist < pt.X && pt.X < start.X + minDist) && (pt.Y >= System.Math.Min(start.Y, end.Y) && pt.Y <= System.Math.Max(start.Y, end.Y));
+
             // Slope from the two ends; for example (0,0) and (10,5) give k = 0.5 and b = 0.
             double k = (start.Y - end.Y) / (start.X - end.X);                   // equation of a line : y = kx + b          
             double b = start.Y - (k * start.X);

@@ -105,6 +105,8 @@ namespace C1.Chart.Annotation
 				end = start;
 				start = tmp;
 			}
+			if (start.X == end.X) // a vertical side has no slope
+				return start.X - minDist < pt.X && pt.X < start.X + minDist && pt.Y >= Math.Min(start.Y, end.Y) && pt.Y <= Math.Max(start.Y, end.Y);
 			double a = (start.Y - end.Y) / (start.X - end.X),
 				b = start.Y - a * start.X;
 			return  (a * pt.X + b - minDist < pt.Y) &&     (pt.Y < a * pt.X + b + minDist) && 				(pt.X >= start.X) && (pt.X <= end.X);

@@ -111,6 +111,9 @@ namespace C1.Chart.Annotation
                 start = temp;
             }
 
+            if (start.X == end.X) // a vertical side has no slope
+                return start.X - minDist < pt.X && pt.X < start.X + minDist && pt.Y >= Math.Min(start.Y, end.Y) && pt.Y <= Math.Max(start.Y, end.Y);
+
             // Endpoints are ordered by X first so the X range test below stays valid.
             var k = (start.Y - end.Y) / (start.X - end.X);
             var b = start.Y - k * start.X;
