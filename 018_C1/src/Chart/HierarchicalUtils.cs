@@ -101,7 +101,7 @@ namespace C1.Chart
       if (bindingName.Count > 1)
       {
         List<string> tmpBindingList = Slice(bindingName);
-        string i = Shift(tmpBindingList);
+        string i = Shift(tmpBindingList).Trim();
         result.NameField = i;
         result.Name = DataUtils.GetValue(item, i) as string;
         object children = DataUtils.GetValue(item, childItemPath);
@@ -131,7 +131,7 @@ namespace C1.Chart
       {
         if (bindingName.Count > 0)
         {
-          result.NameField = bindingName.First();
+          result.NameField = bindingName.First().Trim();
           result.Name = DataUtils.GetValue(item, result.NameField) as string;
         }
 
@@ -161,6 +161,7 @@ namespace C1.Chart
     /// </summary>
     private static void ParseFlatItem(List<TreeItem> items, object item, string binding, List<string> bindingName)
     {
+      if (bindingName.Count == 0) return;
       List<string> tmpList = Slice(bindingName);
       string bindingField = Shift(tmpList).Trim();
 

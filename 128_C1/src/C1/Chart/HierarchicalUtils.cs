@@ -180,7 +180,7 @@ namespace C1.Chart
             if (bindingName.Count > 1)
             {
                 List<string> parsedBindingName = Slice(bindingName);
-                string bindingNameProp = Shift(parsedBindingName);
+                string bindingNameProp = Shift(parsedBindingName).Trim();
                 treeItem.NameField = bindingNameProp;
                 treeItem.Name = DataUtils.GetValue(item, bindingNameProp) as string;
                 var obj = DataUtils.GetValue(item, parsedChildItem);
@@ -211,7 +211,7 @@ namespace C1.Chart
             {
                 if (bindingName.Count > 0)
                 {
-                    treeItem.NameField = bindingName.First();
+                    treeItem.NameField = bindingName.First().Trim();
                     treeItem.Name = DataUtils.GetValue(item, treeItem.NameField) as string;
                 }
                 IEnumerable childItems = DataUtils.GetValue(item, parsedChildItem) as IEnumerable;
@@ -240,6 +240,7 @@ namespace C1.Chart
         /// </summary>
         private static void ParseFlatItem(List<TreeItem> items, object item, string binding, List<string> bindingName)
         {
+            if (bindingName.Count == 0) return;
             List<string> parsedBindingName = Slice(bindingName);
             string bindingNameProp = Shift(parsedBindingName).Trim();
             var obj = DataUtils.GetValue(item, bindingNameProp);
