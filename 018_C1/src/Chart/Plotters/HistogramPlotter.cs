@@ -125,11 +125,10 @@ namespace C1.Chart.Plotters
             if (!rangeHist)
             {
                 var app = hist.HistogramAppearance;
-                // Each flag is set only when the appearance value has no bits besides that flag,
-                // because OR-ing a foreign bit changes the result. A combined value that holds
-                // both flags leaves both false.
-                histogram = (app | HistogramAppearance.Histogram) == HistogramAppearance.Histogram;
-                frequencyPolygon = (app | HistogramAppearance.FrequencyPolygon) == HistogramAppearance.FrequencyPolygon;
+                // Each flag is set when the appearance value contains that flag's bits. A combined
+                // value that holds both flags sets both.
+                histogram = (app & HistogramAppearance.Histogram) == HistogramAppearance.Histogram;
+                frequencyPolygon = (app & HistogramAppearance.FrequencyPolygon) == HistogramAppearance.FrequencyPolygon;
             }
 
             var dist = !rangeHist ? (IDistributionSeries)hist : (IDistributionSeries)series;
@@ -350,8 +349,8 @@ namespace C1.Chart.Plotters
                 {
                     double x = xs != null ? xs[i] : i;
                     double v = vals[i];
-                    x2.Add(axisx.Convert(x + exWidth / 2));
-                    y2.Add(axisy.Convert(v));
+                    x2.Add(axisx.Convert(v));
+                    y2.Add(axisy.Convert(x + exWidth / 2));
                     oy = axisx.Convert(GetSymbolOrigin(series, ox, i, len));
                     _Style symstyle = GetSymbolStyle(series, i, len);
                     if (symstyle != null)
@@ -423,8 +422,8 @@ namespace C1.Chart.Plotters
                 engine.SetStrokeThickness(freqSty.StrokeThickness);
                 for(int i=0; i<len; i++)
                 {
-                    // xs must be non-null here, since the polygon indexes it directly.
-                    DataPoint dp = new DataPoint(si, i, xs[i], vals[i]);
+                    // Without bin positions, the index stands in for x, as it does for the bars.
+                    DataPoint dp = new DataPoint(si, i, xs != null ? xs[i] : i, vals[i]);
                     IHitArea area = new CircleArea(new _Point(x2[i], y2[i]), 0.5 * sty.StrokeThickness);
                     area.Tag = dp;
                     this.HitTester.Add(area, si);
