@@ -339,7 +339,7 @@ namespace C1.Chart
             el.SetAttributeValue("y", pos.Y);
             el.SetAttributeValue("font-size", GetFontSizeAttribute());
             el.SetAttributeValue("font-family", _fontFamily);
-            el.SetAttributeValue("transform", string.Format("rotate({0},{1},{2})", -angle, center.X, center.Y));
+            el.SetAttributeValue("transform", string.Format(CultureInfo.InvariantCulture, "rotate({0},{1},{2})", -angle, center.X, center.Y));
             _svg.Add(el);
         }
         #endregion
@@ -397,11 +397,11 @@ namespace C1.Chart
             string pathScript = string.Empty;
             if (sweep >= 2 * Math.PI)
             {
-                pathScript = string.Format("M{0} {1} A{2} {3} 0 {4} 1 {5} {6} Z", start.X, start.Y, radius, radius, large, start.X, start.Y + 0.1);
+                pathScript = string.Format(CultureInfo.InvariantCulture, "M{0} {1} A{2} {3} 0 {4} 1 {5} {6} Z", start.X, start.Y, radius, radius, large, start.X, start.Y + 0.1);
             }
             else
             {
-                pathScript = string.Format("M{0} {1} L{2} {3} A{4} {5} 0 {6} 1 {7} {8} Z", center.X, center.Y, start.X, start.Y, radius, radius, large, end.X, end.Y);
+                pathScript = string.Format(CultureInfo.InvariantCulture, "M{0} {1} L{2} {3} A{4} {5} 0 {6} 1 {7} {8} Z", center.X, center.Y, start.X, start.Y, radius, radius, large, end.X, end.Y);
             }
             el.SetAttributeValue("d", pathScript);
             el.SetAttributeValue("fill", ArgbToHex(_fill));
@@ -446,11 +446,11 @@ namespace C1.Chart
             if (sweep >= 2 * Math.PI)
             {
                 end1 = new _Point(cx + innerRadius, cy);
-                pathScript = string.Format("M{0} {1}  A{2} {3} 0 {4} 1 {5} {6}z M{7} {8}  A{9} {10} 0 {11} 0 {12} {13} Z", start.X, start.Y, radius, radius, large, start.X, start.Y + 0.1, end1.X, end1.Y, innerRadius, innerRadius, large, end1.X, end1.Y + 0.1);
+                pathScript = string.Format(CultureInfo.InvariantCulture, "M{0} {1}  A{2} {3} 0 {4} 1 {5} {6}z M{7} {8}  A{9} {10} 0 {11} 0 {12} {13} Z", start.X, start.Y, radius, radius, large, start.X, start.Y + 0.1, end1.X, end1.Y, innerRadius, innerRadius, large, end1.X, end1.Y + 0.1);
             }
             else
             {
-                pathScript = string.Format("M{0} {1}  A{2} {3} 0 {4} 1 {5} {6} L {7} {8}  A{9} {10} 0 {11} 0 {12} {13} Z", start.X, start.Y, radius, radius, large, end.X, end.Y, end1.X, end1.Y, innerRadius, innerRadius, large, start1.X, start1.Y);
+                pathScript = string.Format(CultureInfo.InvariantCulture, "M{0} {1}  A{2} {3} 0 {4} 1 {5} {6} L {7} {8}  A{9} {10} 0 {11} 0 {12} {13} Z", start.X, start.Y, radius, radius, large, end.X, end.Y, end1.X, end1.Y, innerRadius, innerRadius, large, start1.X, start1.Y);
             }
             el.SetAttributeValue("d", pathScript);
             el.SetAttributeValue("fill", ArgbToHex(_fill));
@@ -485,7 +485,7 @@ namespace C1.Chart
 
         protected virtual string GetFontSizeAttribute()
         {
-            return _fontSize.ToString() + (string.IsNullOrEmpty(_fontUnit) ? "px" : _fontUnit);
+            return _fontSize.ToString(CultureInfo.InvariantCulture) + (string.IsNullOrEmpty(_fontUnit) ? "px" : _fontUnit);
         }
         #endregion
     }

@@ -106,17 +106,17 @@ namespace C1.Blazor.Chart
                 el.SetAttributeValue("y", Round(pos.Y + h));
                 if (_fontFamily != DefaultFontFamily)
                 {
-                    el.SetAttributeValue("style", string.Format("font-family:{0};font-size:{1}{2}", _fontFamily, fontSize, fontUnit));
+                    el.SetAttributeValue("style", string.Format(CultureInfo.InvariantCulture, "font-family:{0};font-size:{1}{2}", _fontFamily, fontSize, fontUnit));
                 }
                 else
                 {
-                    el.SetAttributeValue("style", string.Format("font-size:{0}{1}", fontSize, fontUnit));
+                    el.SetAttributeValue("style", string.Format(CultureInfo.InvariantCulture, "font-size:{0}{1}", fontSize, fontUnit));
                 }
             }
             else
             {
                 el.SetAttributeValue("y", Round(pos.Y - rect.Top));
-                el.SetAttributeValue("font-size", fontSize.ToString() + fontUnit.ToString());
+                el.SetAttributeValue("font-size", fontSize.ToString(CultureInfo.InvariantCulture) + fontUnit.ToString());
                 el.SetAttributeValue("font-family", _fontFamily);
             }
             _svg.Add(el);
@@ -133,13 +133,13 @@ namespace C1.Blazor.Chart
             el.SetAttributeValue("fill", ArgbToHex(_fill));
             el.SetAttributeValue("x", Round(pos.X));
             el.SetAttributeValue("y", Round(pos.Y));
-            el.SetAttributeValue("font-size", fontSize.ToString() + fontUnit.ToString());
+            el.SetAttributeValue("font-size", fontSize.ToString(CultureInfo.InvariantCulture) + fontUnit.ToString());
             el.SetAttributeValue("font-family", _fontFamily);
             if (angle != 0)
             {
                 // SVG rotates clockwise for positive angles, so the angle is negated to turn
                 // counter-clockwise.
-                el.SetAttributeValue("transform", string.Format("rotate({0},{1},{2})", -angle, center.X, center.Y));
+                el.SetAttributeValue("transform", string.Format(CultureInfo.InvariantCulture, "rotate({0},{1},{2})", -angle, center.X, center.Y));
             }
             _svg.Add(el);
 

@@ -277,9 +277,9 @@ namespace C1.Chart
             // SVG text y is the baseline, so the font size is added to turn a top-left position
             // into a baseline, for example y 10 with size 16 gives 26.
             el.SetAttributeValue("y", pos.Y + _fontSize);
-            // An empty unit falls back to px. The size is formatted in the current culture, so a
-            // fractional size may get a comma.
-            el.SetAttributeValue("font-size", _fontSize.ToString() + (string.IsNullOrEmpty(_fontUnit) ? "px" : _fontUnit));
+            // An empty unit falls back to px. The size is formatted invariantly, so a fractional
+            // size keeps its point.
+            el.SetAttributeValue("font-size", _fontSize.ToString(CultureInfo.InvariantCulture) + (string.IsNullOrEmpty(_fontUnit) ? "px" : _fontUnit));
             el.SetAttributeValue("font-family", _fontFamily);
             _svg.Add(el);
         }
@@ -298,7 +298,7 @@ namespace C1.Chart
             el.SetValue(s);
             var dict = new Dictionary<string, string>();
             dict.Add("color", ArgbToHex(_fill));
-            dict.Add("font-size", _fontSize.ToString() + (string.IsNullOrEmpty(_fontUnit) ? "px" : _fontUnit));
+            dict.Add("font-size", _fontSize.ToString(CultureInfo.InvariantCulture) + (string.IsNullOrEmpty(_fontUnit) ? "px" : _fontUnit));
             dict.Add("font-family", _fontFamily);
             dict.Add("margin", "0px");
             dict.Add("padding", "0px");
