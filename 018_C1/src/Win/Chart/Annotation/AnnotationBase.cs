@@ -301,8 +301,8 @@ namespace C1.Win.Chart.Annotation
 
         void C1.Chart.IStyleProvider.SetStyle(C1.Chart._Style style, string name)
         {
-            // "Anno" selects ContentStyle here, while GetStyle uses "Content".
-            if (name == "Anno" && ContentStyle != null)
+            // "Content" selects ContentStyle here, as in GetStyle.
+            if (name == "Content" && ContentStyle != null)
             {
                 ContentStyle.Font = (Font)(style.Font);
                 ContentStyle.Fill = (Brush)(style.Fill);
