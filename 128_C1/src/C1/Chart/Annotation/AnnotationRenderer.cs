@@ -347,7 +347,7 @@ namespace C1.Chart.Annotation
                         double[] yValues = series.GetValues(1);
                         double[] xValues = series.GetValues(0);
 
-                        if ((yValues != null && index > yValues.Length - 1) || (xValues != null && index > xValues.Length - 1))
+                        if ((yValues != null && index > yValues.Length - 1) || xValues == null || index > xValues.Length - 1)
                         {
                             break;
                         }
