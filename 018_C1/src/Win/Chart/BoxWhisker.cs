@@ -21,6 +21,9 @@ namespace C1.Win.Chart
         bool _showInnerPoints;
         QuartileCalculation _quartileCalculation = QuartileCalculation.ExclusiveMedian;
         BoxWhiskerHelper _helper;
+        object _helperSource;
+        string _helperBindingX;
+        string _helperBinding;
 
         /// <summary>
         /// Gets or sets a value that determines whether to show the mean line for the Box-whisker series.
@@ -146,12 +149,25 @@ namespace C1.Win.Chart
         }
 
         /// <summary>
-        /// The helper is created lazily from a single snapshot of GetData. Later changes to the
-        /// data source are not seen until _helper is cleared.
+        /// The helper is created lazily from a single snapshot of GetData. It is rebuilt when the
+        /// items source or bindings change, or when _helper is cleared.
         /// </summary>
         private BoxWhiskerHelper Helper
         {
-            get { return _helper ?? (_helper = new BoxWhiskerHelper(this, GetData())); }
+            get
+            {
+                var source = ActualItemsSource;
+                var xbinding = ActualBindingX;
+                var ybinding = ActualBinding;
+                if (_helper == null || !ReferenceEquals(source, _helperSource) || xbinding != _helperBindingX || ybinding != _helperBinding)
+                {
+                    _helperSource = source;
+                    _helperBindingX = xbinding;
+                    _helperBinding = ybinding;
+                    _helper = new BoxWhiskerHelper(this, GetData());
+                }
+                return _helper;
+            }
         }
 
         /// <summary>
