@@ -630,12 +630,13 @@ namespace C1.Win.Chart
         }
 
         /// <summary>
-        /// Only the values are dropped here and _dirty is not set, so the next read returns null
-        /// until something else marks the cache dirty.
+        /// Only the values are dropped here and the cache is marked dirty, so the next read
+        /// rebinds.
         /// </summary>
         private void currencyManager_ListChanged(object sender, ListChangedEventArgs e)
         {
             this._values = null;
+            this._dirty = true;
             this.Invalidate();
         }
 
@@ -859,7 +860,10 @@ namespace C1.Win.Chart
                                 {
                                     PropertyInfo prop = item.GetType().GetProperty(bindingName);
                                     if (prop != null)
-                                        name = prop.GetValue(item, null) as string;
+                                    {
+                                        object v = prop.GetValue(item, null);
+                                        name = v == null ? null : Convert.ToString(v);
+                                    }
                                 }
                             }
                             catch { }
