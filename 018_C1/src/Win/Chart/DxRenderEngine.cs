@@ -497,7 +497,7 @@ namespace C1.Win.Chart
             // The y position is moved up by the text height, so pos gives the bottom-left of the
             // text before rotation. The rotation replaces the current transform and does not
             // compose with it, and the old transform is restored afterwards.
-            _d2dContext.DrawTextLayout(new Point2F((float)pos.X, (float)(pos.Y - baseSize.Height)), layout, _fill);
+            _d2dContext.DrawTextLayout(new Point2F((float)pos.X, (float)(pos.Y - baseSize.Height)), layout, _fill ?? _stroke);
 
             _d2dContext.SetTransform(oldOne);
 
@@ -524,7 +524,10 @@ namespace C1.Win.Chart
             else if (brush is DrawingSolidBrush)
                 SetFill(((DrawingSolidBrush)brush).Color.ToArgb());
             else if (brush is System.Drawing.Drawing2D.LinearGradientBrush)
+            {
+                DXUtil.Dispose(ref _fill);
                 _fill = this.Convert((System.Drawing.Drawing2D.LinearGradientBrush)brush);
+            }
             else if (brush == null)
             {
                 DXUtil.Dispose(ref _fill);
