@@ -411,6 +411,7 @@ namespace C1.Win.Chart
                 // Restoring before decoding means a failure in FromStream still leaves the
                 // original color in place. A failure inside SaveImage does not restore it.
                 BackColor = orgBackColor;
+                ms.Position = 0;
                 using (Image img = System.Drawing.Image.FromStream(ms))
                 {
                     Clipboard.SetImage(img);
