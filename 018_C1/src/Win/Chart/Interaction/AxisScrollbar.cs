@@ -365,7 +365,7 @@ namespace C1.Win.Chart.Interaction
 		{
 			if (Orientation == Orientation.Horizontal)
 			{
-				if (Width == _parentChart.PlotRect.Width)
+				if (Width == _parentChart.PlotRect.Width && _oldSize.Height == _parentChart.PlotRect.Height)
 					return;
 				Left = (int)_parentChart.PlotRect.Left;
 				// Sits on the chart edge beside the axis: a chart 400 high with a 30-high
@@ -375,7 +375,7 @@ namespace C1.Win.Chart.Interaction
 			}
 			else
 			{
-				if (Height == _parentChart.PlotRect.Height)
+				if (Height == _parentChart.PlotRect.Height && _oldSize.Width == _parentChart.PlotRect.Width)
 					return;
 				Left = (_parentAxis.Position == C1.Chart.Position.Right) ? (_parentChart.Width - Width) : 0;
 				Top = (int)_parentChart.PlotRect.Top;
