@@ -938,6 +938,11 @@ namespace C1.Win.Chart.Interaction
         private void CreateThumbsShapes()
         {
             
+            if (_lowerThumbWorkingArea != null)
+                _lowerThumbWorkingArea.Dispose();
+            if (_upperThumbWorkingArea != null)
+                _upperThumbWorkingArea.Dispose();
+
             //Build the lower thumb shape
             if (_lowerThumbPath == null)
             {
@@ -971,12 +976,14 @@ namespace C1.Win.Chart.Interaction
             // scaled by 0.9 to 9 pixels.
             m.Scale((b.Width - 1) / b.Width, (b.Height - 1) / b.Height);
             _lowerThumbWorkingArea.Transform(m);
+            m.Dispose();
             
             RectangleF b2 = _upperThumbWorkingArea.GetBounds();
             Matrix m2 = new Matrix();
             m2.Translate(_upperThumbRectWorkingArea.Left - b2.Left - k, _upperThumbRectWorkingArea.Top - b2.Top);
             m2.Scale((b2.Width - 1) / b2.Width, (b2.Height - 1) / b2.Height);
             _upperThumbWorkingArea.Transform(m2);
+            m2.Dispose();
 
             // These are the same path objects as the working-area paths, not copies, so the
             // padding transforms below also change _lowerThumbWorkingArea and
@@ -999,6 +1006,7 @@ namespace C1.Win.Chart.Interaction
                 r = _lowerThumb.GetBounds();
                 m3.Translate(_lowerThumbRectWorkingArea.Left - r.Left + _rangeSliderStyle.ThumbStyle.Padding.Left, _lowerThumbRectWorkingArea.Top - r.Top + _rangeSliderStyle.ThumbStyle.Padding.Top);
                 _lowerThumb.Transform(m3);
+                m3.Dispose();
 
                 RectangleF g = _upperThumb.GetBounds();
                 Matrix m4 = new Matrix();
@@ -1009,6 +1017,7 @@ namespace C1.Win.Chart.Interaction
                 g = _upperThumb.GetBounds();
                 m4.Translate(_upperThumbRectWorkingArea.Left - g.Left + _rangeSliderStyle.ThumbStyle.Padding.Left, _upperThumbRectWorkingArea.Top - g.Top + _rangeSliderStyle.ThumbStyle.Padding.Top);
                 _upperThumb.Transform(m4);
+                m4.Dispose();
             }
         }
 
@@ -1105,6 +1114,10 @@ namespace C1.Win.Chart.Interaction
 
             if (p != null)
                 g.DrawRectangle(p, _bar);
+
+            p.Dispose();
+            if (barBackColorBrush != null)
+                barBackColorBrush.Dispose();
         }
 
         /// <summary>
@@ -1211,6 +1224,11 @@ namespace C1.Win.Chart.Interaction
                 _upperThumbRect,
                 _upperThumb,
                 _upperThumbPath != null);
+
+            lowerThumbBackColorBrush.Dispose();
+            upperThumbBackColorBrush.Dispose();
+            lowerThumbBorderColorPen.Dispose();
+            upperThumbBorderColorPen.Dispose();
         }
 
         private void DrawThumb(
@@ -1735,6 +1753,13 @@ namespace C1.Win.Chart.Interaction
             _focusedWithDirectTab = (ModifierKeys & Keys.Shift) == 0;
         }
 
+        protected override void Select(bool directed, bool forward)
+        {
+            // A directed selection comes from tab navigation.
+            _focusedWithTab = directed;
+            base.Select(directed, forward);
+        }
+
         protected override void OnGotFocus(EventArgs e)
         {
             base.OnGotFocus(e);
@@ -1766,6 +1791,7 @@ namespace C1.Win.Chart.Interaction
             // Losing focus resets to the whole-control part, so the next entry starts from a known
             // state.
             _focusedPart = RangeSliderFocusedPart.Control;
+            _focusedWithTab = false;
             Invalidate();
         }
 
