@@ -55,7 +55,7 @@ namespace C1.Win.Chart.Interaction
         /// <summary>
         /// Gets or sets the visibility of the LineMarker lines.
         /// </summary>
-        [DefaultValue(LineMarkerLines.Vertical), C1Description("Interaction.LineMarker.Lines", "Gets or sets the visibility of the LineMarker lines.")]
+        [DefaultValue(LineMarkerLines.Both), C1Description("Interaction.LineMarker.Lines", "Gets or sets the visibility of the LineMarker lines.")]
         public LineMarkerLines Lines
         {
             get
