@@ -55,5 +55,20 @@ namespace BlazorChart.Tests
             Assert.Equal(typeof(int), rd.GetValueType());
             Assert.Null(new ReflectedDoubles(2, "Other").GetDoubleValues(table, 2));
         }
+
+        [Fact]
+        public void NullItemsAndFilteredViewRowsKeepTheirPositions()
+        {
+            var items = new[] { null, new Item { D = 0.5 }, null, new Item { D = 1.5 } };
+            Assert.Equal(new[] { double.NaN, 0.5, double.NaN, 1.5 }, new ReflectedDoubles(4, "D").GetDoubleValues(items, 4));
+
+            var table = new DataTable();
+            table.Columns.Add("Sales", typeof(double));
+            table.Rows.Add(5.0);
+            table.Rows.Add(50.0);
+            table.Rows.Add(7.0);
+            var view = new DataView(table) { RowFilter = "Sales < 10", Sort = "Sales DESC" };
+            Assert.Equal(new[] { 7.0, 5.0 }, new ReflectedDoubles(2, "Sales").GetDoubleValues(view, 2));
+        }
     }
 }

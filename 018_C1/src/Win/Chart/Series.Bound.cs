@@ -221,9 +221,13 @@ namespace C1.Win.Chart
                     {
                         va = dh.pgObject(o);
                     }
+                    else
+                    {
+                        va = dh.pi.GetValue(o, null);
+                    }
                 }
             }
-            else
+            else if (dh != null)
             {
                 va = dh.pi.GetValue(o, null);
             }
@@ -287,6 +291,7 @@ namespace C1.Win.Chart
             object va = null;
             foreach (object o in items)
             {
+                if (o == null) continue;
                 Type oty = o.GetType();
                 dh = getDelegate(oty);
                 if (dh != null)
@@ -324,7 +329,7 @@ namespace C1.Win.Chart
                     {
                         dval = GetVaue(o, mop);
                     }
-                    else dval = DataUtils.ToDouble(DataUtils.GetValue(o, _binding));
+                    else if (o != null) dval = DataUtils.ToDouble(DataUtils.GetValue(o, _binding));
                     dvals[++i] = dval;
                 }
             }
@@ -333,7 +338,7 @@ namespace C1.Win.Chart
                 if (dh.pgDouble != null)
                 {
                     foreach (object o in items)
-                        dvals[++i] = dh.pgDouble(o);
+                        dvals[++i] = o == null ? Double.NaN : dh.pgDouble(o);
                 }
                 else if (dh.pgObject != null)
                 {
@@ -342,7 +347,7 @@ namespace C1.Win.Chart
                     {
                         foreach (object o in items)
                         {
-                            object r = dh.pgObject(o);
+                            object r = o == null ? null : dh.pgObject(o);
                             if (r != null)
                             {
                                 double dd = ((DateTime)r).ToOADate();
@@ -358,7 +363,7 @@ namespace C1.Win.Chart
                     {
                         foreach (object o in items)
                         {
-                            object r = dh.pgObject(o);
+                            object r = o == null ? null : dh.pgObject(o);
                             if (r != null)
                             {
                                 double dval = Double.NaN;
@@ -376,7 +381,7 @@ namespace C1.Win.Chart
                 {
                     foreach (object o in items)
                     {
-                        va = dh.pi.GetValue(o, null);
+                        va = o == null ? null : dh.pi.GetValue(o, null);
                         // Writes stop once the array is full, so extra items are ignored.
                         if (i < dvals.Length - 1)
                             dvals[++i] = DataUtils.ToDouble(va);
@@ -551,7 +556,7 @@ namespace C1.Win.Chart
 
         private double[] getDoubleValuesDataView(DataView dv)
         {
-            return getDoubleValuesDataTable(dv.Table, _binding);
+            return getDoubleValuesDataTable(dv.ToTable(), _binding);
         }
         private double[] getDoubleValuesDataViewManager(DataViewManager dvm)
         {

@@ -162,6 +162,7 @@ namespace C1.Blazor.Chart
                     {
                         vo = dh.pgObject(o);
                     }
+                    else vo = dh.pi.GetValue(o, null);
                 }
             }
             else if (dh != null) vo = dh.pi.GetValue(o, null);
@@ -284,6 +285,7 @@ namespace C1.Blazor.Chart
             // the conversion used for every item.
             foreach (object o in items)
             {
+                if (o == null) continue;
                 Type t = o.GetType();
                 first = getDelegate(t);
 
@@ -309,7 +311,7 @@ namespace C1.Blazor.Chart
             {
                 foreach (object o in items)
                 {
-                    tvalues[++i] = (double)first.pgDouble(o);
+                    tvalues[++i] = o == null ? double.NaN : (double)first.pgDouble(o);
                 }
             }
             else if (first.pgObject != null)
@@ -318,7 +320,7 @@ namespace C1.Blazor.Chart
                 {
                     foreach (object o in items)
                     {
-                        Object dt = first.pgObject(o);
+                        Object dt = o == null ? null : first.pgObject(o);
                         if (dt != null)
                         {
                             double r = (double)((DateTime)dt).ToOADate();
@@ -334,7 +336,7 @@ namespace C1.Blazor.Chart
                 {
                     foreach (object o in items)
                     {
-                        object s = first.pgObject(o);
+                        object s = o == null ? null : first.pgObject(o);
                         double v = double.NaN;
                         if (s != null && !double.TryParse((string)s, out v))
                         {
@@ -350,7 +352,7 @@ namespace C1.Blazor.Chart
                 foreach (object o in items)
                 {
                     double val = double.NaN;
-                    vo = first.pi.GetValue(o, null);
+                    vo = o == null ? null : first.pi.GetValue(o, null);
 
                     if (vo is double)
                     {
@@ -562,7 +564,7 @@ namespace C1.Blazor.Chart
 
         private double[] getDoubleValuesDataView(DataView dv)
         {
-            return getDoubleValuesDataTable(dv.Table, _binding);
+            return getDoubleValuesDataTable(dv.ToTable(), _binding);
         }
 
         private double[] getDoubleValuesDataViewManager(DataViewManager dvm)
