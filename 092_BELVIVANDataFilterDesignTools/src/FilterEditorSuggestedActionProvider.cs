@@ -47,9 +47,14 @@ namespace BELVIVAN.DataFilter.DesignTools
 		{
 			if (parameter is ModelItem modelItem)
 			{
-				// Only the first item of Expression is used as the root; a null collection is
-				// treated like an empty one.
-				var newCombinationExpression = modelItem.Properties["Expression"].Collection?.FirstOrDefault();
+				// Only the first item of Expression is used as the root; with no collection there is
+				// nothing to add to.
+				var expressions = modelItem.Properties["Expression"].Collection;
+				if (expressions == null)
+				{
+					return;
+				}
+				var newCombinationExpression = expressions.FirstOrDefault();
 				// If the root is any other expression type the command does nothing rather than
 				// nest under it.
 				if (newCombinationExpression != null && newCombinationExpression.ItemType.Name != "CombinationExpression")

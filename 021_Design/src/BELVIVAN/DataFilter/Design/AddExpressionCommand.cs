@@ -29,7 +29,10 @@ namespace BELVIVAN.DataFilter.Design
             {
                 // Only the first entry of Expression is used as the root; the collection may be
                 // null.
-                var oldItem = item.Properties["Expression"].Collection?.FirstOrDefault();
+                var expressions = item.Properties["Expression"].Collection;
+                if (expressions == null)
+                    return;
+                var oldItem = expressions.FirstOrDefault();
                 // An existing root of any other type is left untouched and nothing is added.
                 if (oldItem != null && oldItem.ItemType.Name != "CombinationExpression")
                     return;
