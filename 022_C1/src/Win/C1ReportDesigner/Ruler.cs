@@ -54,7 +54,7 @@ namespace C1.Win.C1ReportDesigner
                 _sf = new StringFormat();
                 _sf.Alignment = StringAlignment.Center;
                 _sf.LineAlignment = StringAlignment.Center;
-                _sf.FormatFlags &= ~StringFormatFlags.NoClip;
+                _sf.FormatFlags |= StringFormatFlags.NoClip;
                 _sf.FormatFlags |= StringFormatFlags.NoWrap;
             }
 
