@@ -64,9 +64,8 @@ namespace C1.Win.C1ReportDesigner
 			// if first undo, save current state
 			if (_ptr == _undo.Count) 
 			{
-				int ptrSav = _ptr;
 				SaveState();
-				_ptr = ptrSav;
+				_ptr = _undo.Count - 1;
 			}
 
 			_ptr--;

@@ -70,9 +70,8 @@ namespace C1.Win.FlexReport
             // if at the top, save state first
             if (_ptr == _undo.Count)
             {
-                int ptr = _ptr;
                 SaveState();
-                _ptr = ptr;
+                _ptr = _undo.Count - 1;
             }
 
             // restore report
