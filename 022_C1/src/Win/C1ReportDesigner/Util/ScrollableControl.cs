@@ -367,6 +367,7 @@ namespace C1.Win.C1ReportDesigner.Util
 				// suspended.
 				if (_redraw)
 				{
+					_clientSize = new Size(-1, -1);
 					ScrollSize = _scrollSize;
 					ScrollPosition = _scrollPos;
 					Invalidate();
