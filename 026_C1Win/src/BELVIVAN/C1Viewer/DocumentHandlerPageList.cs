@@ -197,8 +197,8 @@ namespace C1.Win.FenleVel
 				}
 				else
 				{
-					using (MemoryStream ms = new MemoryStream(buffer))
-						image = Image.FromStream(ms);
+					MemoryStream ms = new MemoryStream(buffer);
+					image = Image.FromStream(ms);
 				}
 				if (image != null)
 					al.Add(image);
