@@ -74,7 +74,7 @@ namespace C1.Win.FenleVel.Design
 				// Writes and refreshes only when the value actually differs, so a handler
 				// reporting an unchanged value does not trigger another refresh. An unknown
 				// property name gives a null descriptor and nothing happens.
-				if (pd != null && !pd.GetValue(Control).Equals(value))
+				if (pd != null && !object.Equals(pd.GetValue(Control), value))
 				{
 					pd.SetValue(Control, value);
 					FullRefresh();
