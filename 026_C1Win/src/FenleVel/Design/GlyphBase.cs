@@ -411,10 +411,12 @@ namespace C1.Win.FenleVel.Design
 
 				for(int i=1;i<m_Areas.Length;i++)
 				{
+					int right = Math.Max(r.Right,m_Areas[i].Right);
+					int bottom = Math.Max(r.Bottom,m_Areas[i].Bottom);
 					r.X = Math.Min(r.X,m_Areas[i].X);
 					r.Y = Math.Min(r.Y,m_Areas[i].Y);
-					r.Width = Math.Max(r.Right,m_Areas[i].Right) - r.X;
-					r.Height = Math.Max(r.Bottom,m_Areas[i].Bottom) - r.Y;
+					r.Width = right - r.X;
+					r.Height = bottom - r.Y;
 				}
 
 				return r;
