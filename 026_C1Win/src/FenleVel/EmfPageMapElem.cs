@@ -175,13 +175,21 @@ namespace C1.Win.FenleVel
 		/// <param name="other">Represents map element.</param>
 		private int _compareToOther(EmfPageMapElem other)
 		{
-			// Rects on the same line order by X and others by Y. Equal X on the same line still
-			// gives -1, so equal rects must be caught first to keep the order consistent.
+			// Rects on the same line order by X and others by Y. Equal X on the same line falls
+			// back to Y and size, and equal rects are caught first to keep the order consistent.
 			if (this._rect == other.Rect)
 				return 0;
 			// lexicographical compare
 			if (EmfPageMap.SameLine(this._rect, other.Rect)) // this X before other X
-				return this._rect.X > other.Rect.X ? 1 : -1;
+			{
+				if (this._rect.X != other.Rect.X)
+					return this._rect.X > other.Rect.X ? 1 : -1;
+				if (this._rect.Y != other.Rect.Y)
+					return this._rect.Y > other.Rect.Y ? 1 : -1;
+				if (this._rect.Width != other.Rect.Width)
+					return this._rect.Width > other.Rect.Width ? 1 : -1;
+				return this._rect.Height > other.Rect.Height ? 1 : -1;
+			}
 			else
 				return (this._rect.Y < other.Rect.Y ||
 					(this._rect.Y == other.Rect.Y && this._rect.X <= other.Rect.X)) ?
