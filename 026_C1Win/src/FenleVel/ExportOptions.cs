@@ -289,7 +289,7 @@ namespace C1.Win.FenleVel
 		#region Type Converters
 		//------------------------------------------------------------------------
 		[EditorBrowsable(EditorBrowsableState.Never)]
-		protected class DefaultProviderTypeConverter : TypeConverter
+		protected class DefaultProviderTypeConverter : System.ComponentModel.TypeConverter
 		{
 			[EditorBrowsable(EditorBrowsableState.Never)]
 			public override bool IsValid(ITypeDescriptorContext context, object o)
