@@ -13,6 +13,63 @@ namespace FenleVel.Tests
     /// <summary>The preview pane's views (outline, thumbnails), its scrolling by client pixels and its export options in a property grid.</summary>
     public class PreviewViewsTests
     {
+        static FenleVelPane NewPane()
+        {
+            try
+            {
+                return new FenleVelPane();
+            }
+            catch (LicenseException)
+            {
+                // The first licence check of the process nags; the pane is then made as the licensing allows.
+                return new FenleVelPane();
+            }
+        }
+
+        static C1PrintDocument TwoPageDocument()
+        {
+            var doc = new C1PrintDocument();
+            doc.Body.Children.Add(new RenderText(doc) { Text = "First page" });
+            var second = new RenderText(doc) { Text = "Second page" };
+            second.BreakBefore = BreakEnum.Page;
+            doc.Body.Children.Add(second);
+            doc.Outlines.Add(new OutlineNode("First", doc.Body.Children[0]));
+            doc.Outlines.Add(new OutlineNode("Second", doc.Body.Children[1]));
+            return doc;
+        }
+
+        /// <summary>A pane in a shown form, on page two of a two-page document.</summary>
+        static FenleVelPane ShowOnPageTwo(Form form)
+        {
+            FenleVelPane pane = NewPane();
+            pane.Dock = DockStyle.Fill;
+            form.Controls.Add(pane);
+            pane.Document = TwoPageDocument();
+            form.Show();
+            Application.DoEvents();
+            pane.StartPageIdx = 1;
+            Application.DoEvents();
+            return pane;
+        }
+
+        [Fact]
+        public void OutlineViewFollowingThePageBeforeItHasAPaneSelectsThePanesPageOnceAttached()
+        {
+            using (var form = new Form { Size = new Size(700, 600) })
+            {
+                FenleVelPane pane = ShowOnPageTwo(form);
+                // In the order a form's designer code sets the properties: FollowPreviewPage before PreviewPane.
+                var outline = new FenleVelOutlineView { Dock = DockStyle.Left };
+                outline.FollowPreviewPage = true;
+                form.Controls.Add(outline);
+                Application.DoEvents();
+                outline.PreviewPane = pane;
+                outline.Visible = false;
+                outline.Visible = true;
+                Assert.Equal("Second", outline.SelectedNode.Text);
+            }
+        }
+
         [Fact]
         public void DefaultProviderRowOfTheExportOptionsDoesNotExpandInAPropertyGrid()
         {

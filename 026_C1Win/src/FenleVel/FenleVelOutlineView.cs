@@ -110,6 +110,16 @@ namespace C1.Win.FenleVel
             PreviewPane.PropertyChanged -= PreviewPane_PropertyChanged;
             PreviewPane.Pages.PagesChanging -= Pages_PagesChanging;
             PreviewPane.Pages.PagesChanged -= Pages_PagesChanged;
+            if (_c1document != null)
+            {
+                _c1document.DocumentEnded -= c1document_DocumentEnded;
+                _c1document = null;
+            }
+            if (_md != null)
+            {
+                _md.DocumentEnded -= _md_DocumentEnded;
+                _md = null;
+            }
             _clear();
         }
 
@@ -326,6 +336,8 @@ namespace C1.Win.FenleVel
 
         void _selectPreviewPage()
         {
+            if (PreviewPane == null)
+                return;
             EntryInfo eoi = _getEntryInfo(SelectedNode);
             // Nothing changes when the current selection already points at the pane's start page,
             // so an earlier selection for that page is kept.
