@@ -511,7 +511,8 @@ namespace C1.Win.FenleVel
 		{
 			if (this._updateSinglePageDesc(pageIdx))
 			{
-				if (pageIdx >= this._visibleRowIdx && pageIdx < this._visibleRowIdx + this._visibleRowCount)
+				int row, col;
+				if (this._pageDescByPageIdx(pageIdx, out row, out col) && row >= this._visibleRowIdx && row < this._visibleRowIdx + this._visibleRowCount)
 				{
 					this.Invalidate();
 				}
