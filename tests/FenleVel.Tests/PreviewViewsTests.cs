@@ -71,6 +71,27 @@ namespace FenleVel.Tests
         }
 
         [Fact]
+        public void ScrollClientAtZoomTwoMovesThePagesByTheGivenClientPixels()
+        {
+            using (var form = new Form { Size = new Size(700, 600) })
+            {
+                FenleVelPane pane = NewPane();
+                pane.Dock = DockStyle.Fill;
+                form.Controls.Add(pane);
+                pane.Document = TwoPageDocument();
+                form.Show();
+                Application.DoEvents();
+                pane.ZoomMode = ZoomModeEnum.Custom;
+                pane.ZoomFactor = 2;
+                Application.DoEvents();
+                PointF before = pane.PreviewScrollPosition;
+                pane.ScrollClient(0, 100);
+                // The scroll position is in unzoomed units: 100 client pixels at zoom 2 are 50.
+                Assert.Equal(before.Y - 50, pane.PreviewScrollPosition.Y, 3);
+            }
+        }
+
+        [Fact]
         public void DefaultProviderRowOfTheExportOptionsDoesNotExpandInAPropertyGrid()
         {
             var options = new ExportOptions();

@@ -702,9 +702,9 @@ namespace C1.Win.FenleVel
 
 		public void ScrollClient(int dx, int dy, bool allowRowChange)
 		{
-			// Client deltas are multiplied by ZoomFactor, while ScrollPreview passes its values
+			// Client deltas are divided by ZoomFactor, while ScrollPreview passes its values
 			// unchanged.
-			_scroll(dx * ZoomFactor, dy * ZoomFactor, allowRowChange);
+			_scroll(dx / ZoomFactor, dy / ZoomFactor, allowRowChange);
 		}
 
 		public void ScrollClient(int dx, int dy)
