@@ -567,7 +567,7 @@ namespace C1.Win.FenleVel
                     break;
                 }
             }
-            if (rowIdx >= 0 && colIdx >= 0)
+            if (rowIdx >= 0 && colIdx >= 0 && colIdx < _pageDescs.GetLength(1))
             {
                 _scrollingToPageIdx = _pageDescs[rowIdx, colIdx].PageIdx;
                 string text = string.Format(Strings.PreviewPane.ScrollPageOfPagesFmt, _scrollingToPageIdx + 1, Pages.Count);
