@@ -71,6 +71,20 @@ namespace FenleVel.Tests
         }
 
         [Fact]
+        public void ThumbnailViewGivenAPaneSelectsThePanesCurrentPage()
+        {
+            using (var form = new Form { Size = new Size(700, 600) })
+            {
+                FenleVelPane pane = ShowOnPageTwo(form);
+                var thumbnails = new FenleVelThumbnailView { Dock = DockStyle.Left };
+                form.Controls.Add(thumbnails);
+                Application.DoEvents();
+                thumbnails.PreviewPane = pane;
+                Assert.Equal(new[] { 1 }, thumbnails.SelectedIndices.Cast<int>().ToArray());
+            }
+        }
+
+        [Fact]
         public void ScrollClientAtZoomTwoMovesThePagesByTheGivenClientPixels()
         {
             using (var form = new Form { Size = new Size(700, 600) })

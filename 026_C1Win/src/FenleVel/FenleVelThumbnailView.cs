@@ -251,10 +251,9 @@ namespace C1.Win.FenleVel
             this.PreviewPane.PropertyChanged += new PropertyChangedEventHandler(PreviewPane_PropertyChanged);
             this.PreviewPane.Pages.PagesChanging += new PagesChangeEventHandler(Pages_PagesChanging);
             this.PreviewPane.Pages.PagesChanged += new PagesChangeEventHandler(Pages_PagesChanged);
-            // The selection is synced to the pane before the rebuild. _reset reads CurrentPageIdx
-            // and restores it after clearing the items.
-            this.CurrentPageIdx = this.PreviewPane.StartPageIdx;
+            // The selection is synced to the pane after the rebuild, once the items exist.
             this._reset();
+            this.CurrentPageIdx = this.PreviewPane.StartPageIdx;
         }
 
         private void _detachFromPane()
@@ -601,6 +600,16 @@ namespace C1.Win.FenleVel
             }
         }
 
+        private void _shiftThumbOwners(int fromPageIdx, int delta)
+        {
+            for (int i = 1; i < _thumbImgPgIdxs.Count; i++)
+            {
+                int pgIdx = (int)_thumbImgPgIdxs[i];
+                if (pgIdx >= fromPageIdx)
+                    _thumbImgPgIdxs[i] = pgIdx + delta;
+            }
+        }
+
         private String _formatPageText(int pageIdx)
         {
             if (this.PreviewPane != null && this.PreviewPane.Document != null)
@@ -729,6 +738,7 @@ namespace C1.Win.FenleVel
                     // A new placeholder item is inserted. Its image comes from the next timer
                     // pass, and texts from here to the end are renumbered.
                     this.Items.Insert(e.NewIndex, new ThumbnailItem());
+                    this._shiftThumbOwners(e.NewIndex, 1);
                     this._updateTexts(e.NewIndex);
                     ResumeLayout();
                     break;
@@ -743,6 +753,7 @@ namespace C1.Win.FenleVel
                     {
                         this._thumbImgPgIdxs[leftoverIdx] = -1;
                     }
+                    this._shiftThumbOwners(e.NewIndex + 1, -1);
                     this._updateTexts(e.NewIndex);
                     ResumeLayout();
                     break;
@@ -1032,6 +1043,7 @@ namespace C1.Win.FenleVel
                 Rectangle textRect;
                 this._layoutItem(itemIdx, out imgRect, out textRect);
                 e.Graphics.DrawImage(img, imgRect.Location);
+                img.Dispose();
 
                 Color textColor;
                 if (e.Item.Selected)
