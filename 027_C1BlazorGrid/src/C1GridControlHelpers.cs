@@ -1244,7 +1244,7 @@ namespace C1.Blazor.Grid
         {
             get
             {
-                return new GridLength(double.MaxValue);
+                return new GridLength(double.MaxValue, GridUnitType.Auto);
             }
         }
 

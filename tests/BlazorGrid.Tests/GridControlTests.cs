@@ -47,5 +47,14 @@ namespace BlazorGrid.Tests
             Assert.Equal(new GridControlRange(3, 1, 2, 2), rows.Intersection(new GridControlRange(3, 1, 10, 2)));
             Assert.Null(rows.Intersection(new GridControlRange(7, 0, 1, 5)));
         }
+
+        // A length left at its default is "not set": the cascade goes on to the fallback (a column's
+        // default width), and the adapter's row info gives such a row the default height.
+        [Fact]
+        public void DefaultLengthFallsBack()
+        {
+            Assert.Equal(new GridLength(80), GridLengthEx.Cascade(() => GridLengthEx.Default, () => new GridLength(80)));
+            Assert.Equal(new GridLength(GridControlAdapter.DEFAULT_ROW_HEIGHT), new GridControlAdapter.RowInfo(GridLengthEx.Default, 0, -1, true).Height);
+        }
     }
 }
