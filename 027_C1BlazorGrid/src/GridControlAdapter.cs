@@ -1254,17 +1254,17 @@ namespace C1.Blazor.Grid
         {
             var grid = Grid;
 
-            // Both flags test GridLinesVisibility.Vertical.
-            var horizontalLines = grid.GridLinesVisibility.HasFlag(GridLinesVisibility.Vertical);
+            // Each flag tests its own GridLinesVisibility value.
+            var horizontalLines = grid.GridLinesVisibility.HasFlag(GridLinesVisibility.Horizontal);
             var verticalLines = grid.GridLinesVisibility.HasFlag(GridLinesVisibility.Vertical);
             style.Merge(grid.ActualCellStyle);
             // The side widths are scaled by internalBorders, which lets callers switch off borders
             // on certain sides of a cell.
             style.BorderWidth = ThicknessEx.Create(
-                horizontalLines ? grid.GridLinesWidth : 0,
                 verticalLines ? grid.GridLinesWidth : 0,
                 horizontalLines ? grid.GridLinesWidth : 0,
-                verticalLines ? grid.GridLinesWidth : 0).Multiply(internalBorders);
+                verticalLines ? grid.GridLinesWidth : 0,
+                horizontalLines ? grid.GridLinesWidth : 0).Multiply(internalBorders);
             style.BorderColor = grid.GridLinesBrush;
             ApplySelectionState(range, style);
         }
