@@ -167,4 +167,19 @@ public class FlexGridTests
             Assert.Null(grid.Editor);
         }
     }
+
+    [Fact]
+    public void PopUpEditorLeavesTheCellButtonUncovered()
+    {
+        using (var form = new Form { ClientSize = new Size(300, 200) })
+        {
+            var grid = Grid(Products(), form);
+            int row = grid.Rows.Fixed, col = grid.Cols["Name"].Index;
+            grid.Cols[col].ComboList = "|...";
+            Assert.True(grid.StartEditing(row, col));
+            // The button at the cell's right end stays clear of the editor.
+            Rectangle cell = grid.GetCellRect(row, col);
+            Assert.False(grid.Editor.Bounds.Contains(cell.Right - 4, cell.Y + cell.Height / 2));
+        }
+    }
 }

@@ -134,10 +134,11 @@ namespace C1.Win.FlexGrid
 
 		public void C1EditorUpdateBounds(Rectangle rc)
 		{
-			// There is no return here, so after the interface call the bounds fallback below also
-			// runs and sets _editor.Bounds to rc.
+			// A control implementing the interface positions itself; otherwise the bounds
+			// fallback below may set _editor.Bounds to rc.
 			if(_embeddedEditor != null) {
 				_embeddedEditor.UpdateBounds(rc);
+				return;
 			}
 			if(_UpdateEditorBounds != null) {
 				try {
