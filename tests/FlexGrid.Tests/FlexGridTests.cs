@@ -182,4 +182,37 @@ public class FlexGridTests
             Assert.False(grid.Editor.Bounds.Contains(cell.Right - 4, cell.Y + cell.Height / 2));
         }
     }
+
+    // A grid not bound to data, with a row header column, two columns and three rows.
+    static ClickableGrid Unbound(Form form)
+    {
+        var grid = Controls.Create(() => new ClickableGrid());
+        grid.Dock = DockStyle.Fill;
+        form.Controls.Add(grid);
+        grid.Cols.Count = 3;
+        grid.Rows.Count = 4;
+        form.Show();
+        Application.DoEvents();
+        return grid;
+    }
+
+    [Fact]
+    public void NodeRowSpansTheEmptyCellsBesideIt()
+    {
+        using (var form = new Form { ClientSize = new Size(300, 200) })
+        {
+            var grid = Unbound(form);
+            grid.Cols.Count = 5;
+            grid.AllowMerging = AllowMergingEnum.Nodes;
+            grid.Rows[1].IsNode = true;
+            grid[1, 1] = "A";
+            grid[2, 1] = "B";
+            grid[2, 3] = "C";
+            CellRange node = grid.GetMergedRange(1, 1);
+            Assert.Equal(1, node.LeftCol);
+            Assert.Equal(4, node.RightCol);
+            // Data rows are not merged.
+            Assert.Equal(1, grid.GetMergedRange(2, 1).RightCol);
+        }
+    }
 }

@@ -842,11 +842,11 @@ namespace C1.Win.FlexGrid
 		/// </summary>
 		private CellRange GetSpillRange(CellRange rg, bool measure)
 		{
-			CellRange rgSpill = GetSpillRange(rg, true, true);
+			CellRange rgSpill = GetSpillRange(rg, measure, true);
 			if (rgSpill.ContainsCol(rg.c1) && rgSpill != rg)
 				return rgSpill;
 			if (AllowMerging == AllowMergingEnum.Spill)
-				return GetSpillRange(rg, true, false);
+				return GetSpillRange(rg, measure, false);
 			return rg;
 		}
 
