@@ -215,4 +215,16 @@ public class FlexGridTests
             Assert.Equal(1, grid.GetMergedRange(2, 1).RightCol);
         }
     }
+
+    [Fact]
+    public void SortDefinitionSkipsAColumnThatIsGone()
+    {
+        using (var form = new Form { ClientSize = new Size(300, 200) })
+        {
+            var grid = Grid(Products(), form);
+            grid.SortDefinition = "<ColumnsSort><ColumnSort ColumnIndex=\"5\" Sort=\"Ascending\" />"
+                + "<ColumnSort ColumnIndex=\"1\" ColumnName=\"Price\" Sort=\"Descending\" /></ColumnsSort>";
+            Assert.Equal(new[] { "19", "18", "10" }, Column(grid, "Price"));
+        }
+    }
 }

@@ -209,9 +209,9 @@ namespace C1.Win.FlexGrid
                         if (sortStr != null)
                             order = (SortFlags)Enum.Parse(typeof(SortFlags), sortStr);
 
-                        if (colIndex >= 0)
+                        if (colIndex >= 0 && colIndex < cols.Count)
                         {
-                            // An index beyond the current column count throws here.
+                            // An index beyond the current column count is skipped.
                             Column col = cols[colIndex];
                             // When a name is stored, the order is applied only if the column at
                             // that index still has the same name. This keeps the sort off a
