@@ -227,4 +227,20 @@ public class FlexGridTests
             Assert.Equal(new[] { "19", "18", "10" }, Column(grid, "Price"));
         }
     }
+
+    [Fact]
+    public void GroupsAfterAGroupOnAPropertyThatIsNotThere()
+    {
+        using (var form = new Form { ClientSize = new Size(300, 200) })
+        {
+            var table = Products();
+            table.Columns.Add("Category", typeof(string));
+            foreach (DataRow r in table.Rows)
+                r["Category"] = "Beverages";
+            var grid = Grid(table, form);
+            Assert.Throws<ArgumentException>(() => grid.GroupDescriptions = new List<GroupDescription> { new GroupDescription("Supplier") });
+            grid.GroupDescriptions = new List<GroupDescription> { new GroupDescription("Category") };
+            Assert.True(grid.Rows[grid.Rows.Fixed].IsNode);
+        }
+    }
 }

@@ -340,12 +340,17 @@ namespace C1.Win.FlexGrid
                 && !MultiRow.RefreshingData
                 )
             {
-                // The flag is set and cleared without try/finally. If UpdateGroupsCore throws, for
-                // example because a grouped property is not found, the flag stays true and later
-                // calls to UpdateGroups do nothing.
+                // The flag is cleared in a finally block. If UpdateGroupsCore throws, for example
+                // because a grouped property is not found, later calls to UpdateGroups still run.
                 _updatingGroups = true;
-                UpdateGroupsCore();
-                _updatingGroups = false;
+                try
+                {
+                    UpdateGroupsCore();
+                }
+                finally
+                {
+                    _updatingGroups = false;
+                }
 
                 // Footers are rebuilt after every regroup, because ClearFooters in
                 // UpdateGroupsCore removed them and the group rows have moved the end of the data.
