@@ -685,7 +685,7 @@ namespace C1.Win.FlexGrid
             // UI Automation asks for the root provider by sending WM_GETOBJECT with lParam equal
             // to UiaRootObjectId (-25). Other WM_GETOBJECT requests fall through to the base,
             // which serves MSAA through CreateAccessibilityInstance.
-            if (m.Msg == WM_GETOBJECT && m.LParam == (IntPtr)UiaRootObjectId && SupportsUiaProviders)
+            if (m.Msg == WM_GETOBJECT && unchecked((int)(long)m.LParam) == UiaRootObjectId && SupportsUiaProviders)
             {
                 GridUiaElement element = this.GridUiaElement;
                 if (element != null)
@@ -734,7 +734,9 @@ namespace C1.Win.FlexGrid
             // The map is cleared together with the items, so stale menu items never resolve to
             // columns.
             _contextMenuColumns.Clear();
-            // This subscribes again every time the menu is filled. Dispose removes it only once.
+            // The handler is removed before it is added, so it stays subscribed only once however
+            // often the menu is filled.
+            ColumnContextMenuStrip.Closed -= ColumnContextMenuStrip_Closed;
             ColumnContextMenuStrip.Closed += ColumnContextMenuStrip_Closed;
             int fixedCols = cols.Fixed;
             // A right-click on a fixed (row header) column shows the column visibility list

@@ -161,7 +161,7 @@ namespace C1.Win.FlexGrid.ColumnPicker
         {
             // 0x3D is WM_GETOBJECT; only the UIA root object request is answered with this view's
             // provider, others go to the base.
-            if (m.Msg == 0x3D && (long)m.LParam == (long)UiaCoreApi.UiaRootObjectId && AccessibilityImprovements.Level1 && !DesignMode)
+            if (m.Msg == 0x3D && unchecked((int)(long)m.LParam) == UiaCoreApi.UiaRootObjectId && AccessibilityImprovements.Level1 && !DesignMode)
             {
                 CreateUiaColumnPickerListView();
                 m.Result = AutomationInteropProvider.ReturnRawElementProvider(Handle, m.WParam, m.LParam, UiaColumnPickerListView);

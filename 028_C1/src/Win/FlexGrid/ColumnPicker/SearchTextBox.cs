@@ -105,7 +105,7 @@ namespace C1.Win.FlexGrid.ColumnPicker
                 // Intercepts only WM_GETOBJECT for the UI Automation root object id, and only at
                 // runtime with accessibility improvements on; every other message, including other
                 // object ids, goes to the default handling.
-                if (m.Msg == wm_getobject && m.LParam == (IntPtr)uiaRootObjectId && AccessibilityImprovements.Level1 && !DesignMode)
+                if (m.Msg == wm_getobject && unchecked((int)(long)m.LParam) == uiaRootObjectId && AccessibilityImprovements.Level1 && !DesignMode)
                 {
                     // The provider is created lazily on the first automation request and then
                     // reused, so UiaObjectCreated fires once per provider instance.
