@@ -243,4 +243,20 @@ public class FlexGridTests
             Assert.True(grid.Rows[grid.Rows.Fixed].IsNode);
         }
     }
+
+    [Fact]
+    public void AccessibleCellsOfRemovedColumnsAnswerQuietly()
+    {
+        using (var form = new Form { ClientSize = new Size(300, 200) })
+        {
+            var grid = Unbound(form);
+            AccessibleObject cell = grid.AccessibilityObject.GetChild(1).GetChild(2);
+            AccessibleObject header = grid.AccessibilityObject.GetChild(0).GetChild(2);
+            grid.Cols.Count = 2;
+            Assert.Null(cell.DefaultAction);
+            Assert.Null(header.DefaultAction);
+            header.DoDefaultAction();
+            header.Select(AccessibleSelection.TakeSelection);
+        }
+    }
 }

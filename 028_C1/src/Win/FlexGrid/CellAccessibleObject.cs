@@ -186,13 +186,15 @@ namespace C1.Win.FlexGrid
 						RowCollection rows = parentGrid.Rows;
 						if (rows == null)
 							return base.DefaultAction;
-						// These indexers run without a range check, unlike Name and State; Role
-						// has already confirmed the row, but the column index is not checked here.
+						// Role has already confirmed the row, and the column index is checked
+						// below before its indexer runs.
 						Row rw = rows[_rowIndex];
 						if (rw == null)
 							return base.DefaultAction;
 						ColumnCollection cols = parentGrid.Cols;
 						if (cols == null)
+							return base.DefaultAction;
+						if (_columnIndex < 0 || cols.Count <= _columnIndex)
 							return base.DefaultAction;
 						Column cl = cols[_columnIndex];
 						if (cl == null)
@@ -209,6 +211,8 @@ namespace C1.Win.FlexGrid
 								return base.DefaultAction;
 							ColumnCollection cls = grid.Cols;
 							if (cls == null)
+								return base.DefaultAction;
+							if (_columnIndex < 0 || cls.Count <= _columnIndex)
 								return base.DefaultAction;
 							Column col = cls[_columnIndex];
 							if (col == null)
@@ -269,6 +273,8 @@ namespace C1.Win.FlexGrid
 							return;
 						ColumnCollection cls = grid.Cols;
 						if (cls == null)
+							return;
+						if (_columnIndex < 0 || cls.Count <= _columnIndex)
 							return;
 						Column col = cls[_columnIndex];
 						if (col == null)
@@ -394,6 +400,8 @@ namespace C1.Win.FlexGrid
 					}
 					ColumnCollection cols = grid.Cols;
 					if (cols == null)
+						return;
+					if (_columnIndex < 0 || cols.Count <= _columnIndex)
 						return;
 					Column col = cols[_columnIndex];
 					if (col == null)

@@ -310,6 +310,8 @@ namespace C1.Win.FlexGrid
 						ColumnCollection cols = grid.Cols;
 						if (cols == null)
 							return;
+						if (_columnIndex < 0 || cols.Count <= _columnIndex)
+							return;
 						Column col = cols[_columnIndex];
 						if (col == null)
 							return;
