@@ -259,4 +259,17 @@ public class FlexGridTests
             header.Select(AccessibleSelection.TakeSelection);
         }
     }
+
+    [Fact]
+    public void AccessibleRowHeaderSelectsItsRow()
+    {
+        using (var form = new Form { ClientSize = new Size(300, 200) })
+        {
+            var grid = Unbound(form);
+            AccessibleObject header = grid.AccessibilityObject.GetChild(2).GetChild(0);
+            Assert.Equal(AccessibleRole.RowHeader, header.Role);
+            header.DoDefaultAction();
+            Assert.True(grid.Rows[2].Selected);
+        }
+    }
 }

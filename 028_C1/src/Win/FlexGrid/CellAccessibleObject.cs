@@ -64,10 +64,12 @@ namespace C1.Win.FlexGrid
 				if (_rowIndex < 0 || rows.Count <= _rowIndex)
 					return AccessibleRole.Default;
 				// Rows below Fixed are header rows, so a cell in a fixed row reports ColumnHeader;
-				// nothing here ever returns RowHeader, so the RowHeader branches elsewhere are
-				// reached only if this rule changes.
+				// a cell of a scrollable row in a fixed column reports RowHeader.
 				if (_rowIndex < rows.Fixed)
 					return AccessibleRole.ColumnHeader;
+				ColumnCollection cols = Grid?.Cols;
+				if (cols != null && _columnIndex >= 0 && _columnIndex < cols.Fixed)
+					return AccessibleRole.RowHeader;
 				else
 					return AccessibleRole.Cell;
 			}

@@ -447,6 +447,9 @@ namespace C1.Win.FlexGrid
 					return AccessibleRole.Default;
 				if (_rowIndex < rows.Fixed)
 					return AccessibleRole.ColumnHeader;
+				ColumnCollection cols = Grid?.Cols;
+				if (cols != null && _columnIndex >= 0 && _columnIndex < cols.Fixed)
+					return AccessibleRole.RowHeader;
 				else
 					return AccessibleRole.Cell;
 			}
