@@ -180,8 +180,10 @@ namespace C1.Win.FlexGrid.CoditionalFormatting
         var format = GetStringFormat(sd, style, ode.Text, false);
         StringAlignment a = format.LineAlignment;
         GetImageRect(img, rect, a, out dstR, out srcR);
+        if (this._grid.View.Rtl)
+          dstR.X = rect.Right - dstR.Width;
         ode.Graphics.DrawImage(img, dstR, srcR, GraphicsUnit.Pixel);
-        // The icon's width is taken from the text area; in RTL the icon sits at the left and only
+        // The icon's width is taken from the text area; in RTL the icon sits at the right and only
         // the width shrinks, otherwise X also moves past it.
         rect.Width -= dstR.Width;
         if (!this._grid.View.Rtl)
