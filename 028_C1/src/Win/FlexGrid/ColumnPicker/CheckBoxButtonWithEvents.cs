@@ -32,8 +32,8 @@ namespace C1.Win.FlexGrid.ColumnPicker
         protected override void OnStateChanged(Element.ElementFlags oldFlags)
         {
             base.OnStateChanged(oldFlags);
-            var disabledFlag = ElementFlags.DesignBlocksInput;
-            // Fires only when the DesignBlocksInput flag actually flips, set or cleared, not on
+            var disabledFlag = ElementFlags.Disabled;
+            // Fires only when the Disabled flag actually flips, set or cleared, not on
             // other state changes.
             if (((oldFlags & disabledFlag) == disabledFlag && !GetFlags(disabledFlag)) ||
                  ((oldFlags & disabledFlag) != disabledFlag && GetFlags(disabledFlag)))
