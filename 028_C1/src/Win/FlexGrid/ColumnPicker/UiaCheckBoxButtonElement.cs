@@ -16,8 +16,7 @@ namespace C1.Win.FlexGrid.ColumnPicker
         private UiaColumnPickerListView _uiaParent;
         private CheckBoxButtonWithEvents _checkBoxButtonElement;
         /// <summary>
-        /// Starts false regardless of the item's real state; every EnabledChanged report simply
-        /// flips it, so it tracks the item only if it starts disabled and no change is missed.
+        /// Starts from the item's real state; every EnabledChanged report refreshes it from the item.
         /// </summary>
         private bool _lastEnabled;
         private int _id;
@@ -55,6 +54,7 @@ namespace C1.Win.FlexGrid.ColumnPicker
         public UiaCheckBoxButtonElement(CheckBoxButtonWithEvents checkBoxButtonElement, UiaColumnPickerListView parent, int id)
         {
             _checkBoxButtonElement = checkBoxButtonElement;
+            _lastEnabled = _checkBoxButtonElement.Enabled;
             _checkBoxButtonElement.FocusChanged += CheckBoxButtonElement_FocusChanged;
             _checkBoxButtonElement.EnabledChanged += CheckBoxButtonElement_EnabledChanged;
             _id = id;
@@ -64,8 +64,9 @@ namespace C1.Win.FlexGrid.ColumnPicker
 
         private void CheckBoxButtonElement_EnabledChanged(object sender, EventArgs e)
         {
-            this.RaiseUiaEvent(new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.IsEnabledProperty, _lastEnabled, !_lastEnabled));
-            _lastEnabled = !_lastEnabled;
+            var newEnabled = _checkBoxButtonElement.Enabled;
+            this.RaiseUiaEvent(new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.IsEnabledProperty, _lastEnabled, newEnabled));
+            _lastEnabled = newEnabled;
         }
 
         private void CheckBoxButtonElement_FocusChanged(object sender, EventArgs e)
