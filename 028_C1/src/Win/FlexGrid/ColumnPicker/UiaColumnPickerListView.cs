@@ -35,7 +35,7 @@ namespace C1.Win.FlexGrid.ColumnPicker
         /// </summary>
         public IRawElementProviderSimple HostRawElementProvider => _columnPickerListView.IsDisposed ? null : AutomationInteropProvider.HostProviderFromHandle(_columnPickerListView.Handle);
 
-        public System.Windows.Rect BoundingRectangle => _uiaParent != null ? _columnPickerListView.RectangleToScreen(_columnPickerListView.Bounds).ToRect() : System.Windows.Rect.Empty;
+        public System.Windows.Rect BoundingRectangle => _uiaParent != null ? _columnPickerListView.RectangleToScreen(new Rectangle(Point.Empty, _columnPickerListView.Size)).ToRect() : System.Windows.Rect.Empty;
 
         public IRawElementProviderFragmentRoot FragmentRoot => this;
 
@@ -76,6 +76,7 @@ namespace C1.Win.FlexGrid.ColumnPicker
                 return;
             }
 
+            _lastEnabled = _columnPickerListView.Enabled;
             _columnPickerListView.BoundsChanged += ColumnPickerListView_BoundsChanged;
             _columnPickerListView.EnabledChanged += ColumnPickerListView_EnabledChanged;
             _columnPickerListView.LostFocus += ColumnPickerListView_LostFocus;
@@ -136,7 +137,7 @@ namespace C1.Win.FlexGrid.ColumnPicker
 
         private void ColumnPickerListView_BoundsChanged(object sender, BoundsChangedEventArgs e)
         {
-            this.RaiseUiaEvent(new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.BoundingRectangleProperty, e.OldValue.ToDouble(), _columnPickerListView.RectangleToScreen(_columnPickerListView.Bounds).ToDouble()));
+            this.RaiseUiaEvent(new AutomationPropertyChangedEventArgs(AutomationElementIdentifiers.BoundingRectangleProperty, e.OldValue.ToDouble(), _columnPickerListView.RectangleToScreen(new Rectangle(Point.Empty, _columnPickerListView.Size)).ToDouble()));
         }
 
         private void TextBoxWithSearch_UiaObjectCreated(object sender, System.EventArgs e)
@@ -194,7 +195,7 @@ namespace C1.Win.FlexGrid.ColumnPicker
 
         /// <summary>
         /// Detaches from the list and its items and drops the search box provider, so the next
-        /// Initialize subscribes cleanly; the child lists are not cleared here.
+        /// Initialize subscribes cleanly; the child lists are cleared so they are rebuilt.
         /// </summary>
         internal void ReleaseResources()
         {
@@ -206,11 +207,14 @@ namespace C1.Win.FlexGrid.ColumnPicker
 
             if (_columnPickerListView.SearchPanel != null)
             {
+                _columnPickerListView.SearchPanel.TextBoxSearch.UiaObjectCreated -= TextBoxWithSearch_UiaObjectCreated;
                 _columnPickerListView.SearchPanel.TextBoxSearch.UiaTextBoxSearch?.ReleaseResources();
                 _columnPickerListView.SearchPanel.TextBoxSearch.UiaTextBoxSearch = null;
             }
 
             _columnUiaItems.ForEach(x => x.ReleaseResources());
+            _columnUiaItems.Clear();
+            _uiaItems.Clear();
 
             Initialized = false;
         }
