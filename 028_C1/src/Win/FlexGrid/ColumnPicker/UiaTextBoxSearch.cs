@@ -39,6 +39,7 @@ namespace C1.Win.FlexGrid.ColumnPicker
         internal UiaTextBoxSearch(SearchTextBox searchTextBox)
         {
             _searchTextBox = searchTextBox;
+            _lastEnabled = searchTextBox.Enabled;
             _searchTextBox.SelectionChanged += SearchTextBox_SelectionChanged;
             _searchTextBox.TextChanged += SearchTextBox_TextChanged;
             _searchTextBox.BoundsChanged += SearchTextBox_BoundsChanged;
