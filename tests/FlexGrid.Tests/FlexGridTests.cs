@@ -272,4 +272,26 @@ public class FlexGridTests
             Assert.True(grid.Rows[2].Selected);
         }
     }
+
+    class Product
+    {
+        public string Name { get; set; }
+    }
+
+    [Fact]
+    public void ClearsTheSortOfAListThatCannotSort()
+    {
+        using (var form = new Form { ClientSize = new Size(300, 200) })
+        {
+            var grid = Controls.Create(() => new ClickableGrid());
+            form.Controls.Add(grid);
+            grid.DataSource = new List<Product> { new Product { Name = "Chai" }, new Product { Name = "Chang" } };
+            form.Show();
+            Application.DoEvents();
+            var errors = new List<Exception>();
+            grid.GridError += (s, e) => errors.Add(e.Exception);
+            grid.SortDefinition = "";
+            Assert.Empty(errors);
+        }
+    }
 }

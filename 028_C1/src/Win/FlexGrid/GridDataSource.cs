@@ -463,6 +463,8 @@ namespace C1.Win.FlexGrid
 			// existing sort.
 			if (sorts.Count == 0)
 			{
+				if (_bindingList == null || !_bindingList.SupportsSorting)
+					return false;
 				_bindingList.RemoveSort();
 				_view.Invalidate();
 				return true;
@@ -1037,7 +1039,7 @@ namespace C1.Win.FlexGrid
 				firstVisibleRow = count;
 			_view.TopRow = GridRowIndex(firstVisibleRow);
 			if (RecordIndex(_view.TopRow) != _currencyManager.Position)
-				_currencyManager.Position = _view.TopRow;
+				_currencyManager.Position = RecordIndex(_view.TopRow);
 		}
 		#endregion
 	}
