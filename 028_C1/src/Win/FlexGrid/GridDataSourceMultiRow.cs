@@ -26,8 +26,8 @@ namespace C1.Win.FlexGrid
 
 		private int GetDataRowCount()
 		{
-			// This tests Enabled while the other helpers test MultiRowEnabled.
-			if (!this.MultiRow.Enabled)
+			// This tests MultiRowEnabled like the other helpers.
+			if (!this.MultiRow.MultiRowEnabled)
 				return _currencyManager.Count;
 
 			return _currencyManager.Count * this.MultiRow.RecordRowSpan;
