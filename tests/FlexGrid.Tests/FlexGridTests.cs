@@ -294,4 +294,19 @@ public class FlexGridTests
             Assert.Empty(errors);
         }
     }
+
+    [Fact]
+    public void GlyphSetAfterItWasDrawnShows()
+    {
+        using (var form = new Form { ClientSize = new Size(300, 200) })
+        {
+            var grid = Unbound(form);
+            CellStyle style = grid.Styles.Normal;
+            grid.Glyphs.GetIconImage(GlyphEnum.Checked, style);
+            grid.Glyphs[GlyphEnum.Checked] = new C1.Framework.C1BitmapIcon("mine", new Size(30, 30), Color.Empty, new Bitmap(30, 30));
+            Assert.Equal(new Size(30, 30), grid.Glyphs.GetIconImage(GlyphEnum.Checked, style).Size);
+            // Without a style there is no image, for a drawn glyph as for any other.
+            Assert.Null(grid.Glyphs.GetIconImage(GlyphEnum.Checked, null));
+        }
+    }
 }

@@ -168,6 +168,7 @@ namespace C1.Win.FlexGrid
             else
                 if (of != null && of.Contains(glyph))
                     of.Remove(glyph);
+            _glyphCache.Remove(glyph);
             // Views redraw so the new icon shows up.
             _gridModel?.NotifyViews(GridChangedTypeEnum.GridChanged);
         }
@@ -299,6 +300,8 @@ namespace C1.Win.FlexGrid
             if (dict.TryGetValue(glyph, out ht))
             {
                 // search an Iconrenderer with given cellstyle from render cache
+                if (cs == null)
+                    return null;
                 styleID = GetStyleID(cs);
                 if (ht.TryGetValue(styleID, out ir))
                 {
