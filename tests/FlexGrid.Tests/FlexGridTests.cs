@@ -309,4 +309,19 @@ public class FlexGridTests
             Assert.Null(grid.Glyphs.GetIconImage(GlyphEnum.Checked, null));
         }
     }
+
+    [Fact]
+    public void AutoSearchSkipsHiddenRowsWhenItWraps()
+    {
+        using (var form = new Form { ClientSize = new Size(300, 200) })
+        {
+            var grid = Grid(Products(), form);
+            grid.AutoSearch = AutoSearchEnum.FromCursor;
+            grid.Rows[grid.Rows.Fixed].Visible = false;     // Chai
+            grid.Focus();
+            grid.Select(grid.Rows.Fixed + 2, grid.Cols["Name"].Index);
+            grid.Type('C');
+            Assert.Equal(grid.Rows.Fixed + 1, grid.Row);    // Chang
+        }
+    }
 }

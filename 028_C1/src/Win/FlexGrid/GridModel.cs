@@ -498,6 +498,11 @@ namespace C1.Win.FlexGrid
 
                 while (i < rowStart)
                 {
+                    if (!_rows[i].IsVisible & isVisible)
+                    {
+                        i++;
+                        continue;
+                    }
                     s = GetDataDisplay(i, col);
                     if (s != null && (!fullMatch || s.Length == len) && string.Compare(strFind, 0, s, 0, len, ignoreCase, CultureInfo.CurrentCulture) == 0)
                         return i;
@@ -2642,7 +2647,7 @@ namespace C1.Win.FlexGrid
                 {
                     data[col] = GetGroupAggregate(aggCol, col, top, bot, grandTotal);
                 }
-                else if (!string.IsNullOrEmpty(_cols[col].GroupExpression))
+                else if (!data.ContainsKey(col) && !string.IsNullOrEmpty(_cols[col].GroupExpression))
                 {
                     data[col] = GroupExpressionHelper.GetGroupValue(new Dictionary<string, object>(), _cols[col].GroupExpression, top, bot);
                 }
@@ -2957,7 +2962,7 @@ namespace C1.Win.FlexGrid
                 {
                     return 0;
                 }
-                if (!_rows[row - 1].IsNode && !_rows[row + 1].IsFooter)
+                if (!_rows[row - 1].IsNode && !_rows[row - 1].IsFooter)
                 {
                     result |= 0x01;
                 }
