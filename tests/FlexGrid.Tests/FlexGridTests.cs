@@ -324,4 +324,23 @@ public class FlexGridTests
             Assert.Equal(grid.Rows.Fixed + 1, grid.Row);    // Chang
         }
     }
+
+    [Fact]
+    public void StandardDeviationOfLargeOrRepeatedValues()
+    {
+        using (var form = new Form { ClientSize = new Size(300, 200) })
+        {
+            var grid = Unbound(form);
+            // The mean's square lies past the decimal range.
+            grid[1, 1] = 1e15;
+            grid[2, 1] = 3e15;
+            Assert.Equal(1e15, grid.Aggregate(AggregateEnum.StdPop, 1, 1, 2, 1, AggregateFlags.None));
+
+            // Equal values without a short decimal form have no spread.
+            for (int r = 1; r < 4; r++)
+                grid[r, 2] = 2.0 / 3;
+            Assert.Equal(0, grid.Aggregate(AggregateEnum.StdPop, 1, 2, 3, 2, AggregateFlags.None));
+            Assert.Equal(0, grid.Aggregate(AggregateEnum.Std, 1, 2, 3, 2, AggregateFlags.None));
+        }
+    }
 }

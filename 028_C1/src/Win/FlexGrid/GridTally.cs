@@ -100,6 +100,11 @@ namespace C1.Win.FlexGrid
 					break;
 			}
 		}
+		private double VarPopDouble()
+		{
+			double avg = (double)(_sum / _cnt);
+			return Math.Max(0, _sum2 / (double)_cnt - avg * avg);
+		}
 		public Decimal Value(AggregateEnum function)
 		{
 			switch (function)
@@ -119,19 +124,18 @@ namespace C1.Win.FlexGrid
 				case AggregateEnum.VarPop:
 					// Fewer than two values give zero rather than a variance.
 					if (_cnt <= 1) return 0;
-					Decimal avg = _sum / _cnt;
 					// Population variance is E[x²] − mean²; for 2 and 4 that is 10 − 9 = 1.
-					return (decimal)_sum2 / _cnt - avg * avg;
+					return (decimal)VarPopDouble();
 				case AggregateEnum.StdPop:
 					if (_cnt <= 1) return 0;
-					return (decimal)Math.Sqrt((double)Value(AggregateEnum.VarPop));
+					return (decimal)Math.Sqrt(VarPopDouble());
 				case AggregateEnum.Var:
 					if (_cnt <= 1) return 0;
 					// Sample variance rescales by n/(n−1): for 2 and 4, 1 × 2 / 1 = 2.
 					return Value(AggregateEnum.VarPop) * _cnt / (_cnt - 1);
 				case AggregateEnum.Std:
 					if (_cnt <= 1) return 0;
-					return (decimal)Math.Sqrt((double)Value(AggregateEnum.Var));
+					return (decimal)Math.Sqrt(VarPopDouble() * (double)_cnt / (double)(_cnt - 1));
 				default:
 					return 0;
 			}

@@ -173,7 +173,7 @@ namespace C1.Win.TrueDBGrid
             // 3*3 = 1.
             double mean = _sum / _cntNumbers;
             double meanSQRT = _sum2 / _cntNumbers;
-            double result = meanSQRT - mean * mean;
+            double result = Math.Max(0, meanSQRT - mean * mean);
             return result;
         }
 
