@@ -91,9 +91,9 @@ namespace C1.Win.FlexGrid
 			object leftData = _grid.GetData(r1.Index, col.Index);
 			object rightData = _grid.GetData(r2.Index, col.Index);
 
-			if (leftData == null)
+			if (leftData == null || leftData == DBNull.Value)
 			{
-				if (rightData != null)
+				if (rightData != null && rightData != DBNull.Value)
 				{
 					return -1;
 				}

@@ -1,0 +1,43 @@
+using System;
+using System.Collections.Generic;
+using System.ComponentModel;
+using System.Data;
+using System.Drawing;
+using System.Linq;
+using System.Windows.Forms;
+using C1.Win.FlexGrid;
+using C1.Win.FlexGrid.MultiRow;
+using Xunit;
+
+public class GridBehaviourTests
+{
+    static C1FlexGrid NewGrid(int rows, int cols)
+    {
+        var grid = Controls.Create(() => new C1FlexGrid());
+        grid.Rows.Count = rows;
+        grid.Cols.Count = cols;
+        return grid;
+    }
+
+    [Fact]
+    public void RowsWithDatabaseNullsAreSortedByTheNextGroupDescription()
+    {
+        var grid = NewGrid(6, 3);
+        grid.Cols[1].Name = "Category";
+        grid.Cols[2].Name = "Name";
+        string[] names = { "e", "c", "a", "d", "b" };
+        for (int i = 0; i < names.Length; i++)
+        {
+            grid[i + 1, 1] = DBNull.Value;
+            grid[i + 1, 2] = names[i];
+        }
+
+        grid.GroupDescriptions = new List<GroupDescription>
+        {
+            new GroupDescription("Category", ListSortDirection.Ascending, false),
+            new GroupDescription("Name", ListSortDirection.Ascending, false),
+        };
+
+        Assert.Equal(new[] { "a", "b", "c", "d", "e" }, Enumerable.Range(1, 5).Select(r => grid[r, 2]));
+    }
+}
