@@ -40,4 +40,24 @@ public class GridBehaviourTests
 
         Assert.Equal(new[] { "a", "b", "c", "d", "e" }, Enumerable.Range(1, 5).Select(r => grid[r, 2]));
     }
+
+    [Fact]
+    public void RecordOverTwoRowsNeedsNoHeaderLayout()
+    {
+        var table = new DataTable();
+        table.Columns.Add("Name");
+        table.Columns.Add("City");
+        table.Rows.Add("Chai", "Oslo");
+        table.Rows.Add("Chang", "Rome");
+        var grid = Controls.Create(() => new C1FlexGrid());
+        grid.DataSource = table;
+
+        ((IFlexGridMultiRow)grid).DataFields = new IMultiRowFieldInfo[]
+        {
+            new MultiRowFieldInfo("Name", "Name", 0, 1, 0, 1),
+            new MultiRowFieldInfo("City", "City", 1, 1, 1, 1),
+        };
+
+        Assert.Equal(grid.Rows.Fixed + 4, grid.Rows.Count);
+    }
 }

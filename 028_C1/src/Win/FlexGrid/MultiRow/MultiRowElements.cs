@@ -66,6 +66,7 @@ namespace C1.Win.FlexGrid.MultiRow
         private void ResetFields()
         {
             this.RecordRowSpan = 1;
+            _isMultiCol = false;
         }
 
         private void Update()
@@ -321,7 +322,7 @@ namespace C1.Win.FlexGrid.MultiRow
                 }
             }
             
-            foreach (var field in _headersPos)
+            foreach (var field in _headersPos ?? Enumerable.Empty<IMultiRowFieldInfo>())
             {
                 int end = Math.Min(_model._rows.Count - 1, field.LastRow);
                 for (int r = field.FirstRow; r <= end; r++)
@@ -631,7 +632,7 @@ namespace C1.Win.FlexGrid.MultiRow
                     if (!_initialized)
                         PostInit();
 
-                    _headersPos = value.ToArray();
+                    _headersPos = value?.ToArray();
                     Update();
                 }
             }
