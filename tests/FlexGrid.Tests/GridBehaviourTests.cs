@@ -20,6 +20,21 @@ public class GridBehaviourTests
     }
 
     [Fact]
+    public void NodeIsNotMovedUnderItsOwnParent()
+    {
+        var grid = NewGrid(1, 2);
+        var parent = grid.Rows.AddNode(0);
+        var first = grid.Rows.AddNode(1);
+        grid.Rows.AddNode(1);
+        grid[2, 1] = "first";
+        grid[3, 1] = "second";
+
+        Assert.False(first.Move(NodeMoveEnum.ChildOf, parent));
+        Assert.Equal("first", grid[2, 1]);
+        Assert.Equal("second", grid[3, 1]);
+    }
+
+    [Fact]
     public void RowsWithDatabaseNullsAreSortedByTheNextGroupDescription()
     {
         var grid = NewGrid(6, 3);

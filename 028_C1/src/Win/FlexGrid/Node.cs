@@ -1010,7 +1010,7 @@ namespace C1.Win.FlexGrid
                     // is refused.
                     if (targetNode._row == this._row)
                         return false;
-                    if (targetNode == this.GetNode(NodeTypeEnum.Parent))
+                    if (targetNode._row == this.GetNode(NodeTypeEnum.Parent)?._row)
                         return false;
 
                     var rg = this.GetCellRange();
