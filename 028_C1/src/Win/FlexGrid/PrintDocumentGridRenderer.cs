@@ -112,6 +112,7 @@ namespace C1.Win.FlexGrid
             }
 
             // get image for the new page
+            _currentPage = pageIndex;
             using (var img = GetPageImage(e, pageIndex))
             {
                 if (img != null)
@@ -356,7 +357,10 @@ namespace C1.Win.FlexGrid
             }
 
             // must move down first page of each section
-            if (_currentPage % _rowBreaks.Count == 0 && _firstY > 0)
+            bool firstRowSection = PageOrder == PageOrder.DownThenOver
+                ? _currentPage % _rowBreaks.Count == 0
+                : _currentPage < _colBreaks.Count;
+            if (firstRowSection && _firstY > 0)
             {
                 rc.Y = _firstY;
             }
