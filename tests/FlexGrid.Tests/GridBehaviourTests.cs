@@ -75,4 +75,12 @@ public class GridBehaviourTests
 
         Assert.Equal(grid.Rows.Fixed + 4, grid.Rows.Count);
     }
+
+    [Fact]
+    public void RequiredRuleThatAllowsEmptyStringsStillRequiresAValue()
+    {
+        var rule = new RequiredRule { AllowEmptyStrings = true };
+        Assert.Equal(EditorValidationFailedReason.None, rule.Validate(""));
+        Assert.Equal(EditorValidationFailedReason.Required, rule.Validate(null));
+    }
 }

@@ -29,9 +29,9 @@ namespace C1.Win.FlexGrid
         /// <param name="value">The value of editor.</param>
         public override EditorValidationFailedReason Validate(object value)
         {
-            // With AllowEmptyStrings set the rule accepts everything, including null, not just
+            // With AllowEmptyStrings set the rule accepts any non-null value, including
             // empty strings.
-            if (this.AllowEmptyStrings)
+            if (this.AllowEmptyStrings && value != null)
             {
                 return EditorValidationFailedReason.None;
             }
