@@ -218,7 +218,7 @@ namespace C1.Win.FlexGrid
                     // In every row-based mode except Row, Extend also marks each row between the
                     // current row and this one. For example, current row 2 and this row 5 select
                     // rows 2 to 5.
-                    if ((flags & AccessibleSelection.ExtendSelection) != 0 && mode != SelectionModeEnum.Row)
+                    if ((flags & AccessibleSelection.ExtendSelection) != 0 && mode != SelectionModeEnum.Row && grid.Row >= 0)
                     {
                         CellRange range = grid.GetCellRange(grid.Row, 0, _rowIndex, 0);
                         for (int i = range.TopRow; i <= range.BottomRow; i++)
