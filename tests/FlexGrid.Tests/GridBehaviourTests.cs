@@ -20,6 +20,20 @@ public class GridBehaviourTests
     }
 
     [Fact]
+    public void RowsBelowANodeInsertedDuringAnUpdateKeepTheirIndex()
+    {
+        var grid = NewGrid(4, 2);
+        var last = grid.Rows[3];
+        Assert.Equal(3, last.Index);
+
+        grid.BeginUpdate();
+        grid.Rows.InsertNode(1, 0);
+        Assert.Equal(4, last.Index);
+        grid.EndUpdate();
+        Assert.Equal(4, last.Index);
+    }
+
+    [Fact]
     public void NodeIsNotMovedUnderItsOwnParent()
     {
         var grid = NewGrid(1, 2);

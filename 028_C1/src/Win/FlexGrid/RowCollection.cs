@@ -799,8 +799,8 @@ namespace C1.Win.FlexGrid
                 SetDirty();
 
             NotifyViews(GridChangedTypeEnum.RowAdded, index, -1);
-            if (setDirty)
-                _dirty = false;
+            if (setDirty && _grid.UpdateCount <= 0)
+                Update();
             return row;
         }
 
