@@ -22,8 +22,9 @@ namespace C1.Win.FlexGrid
 			int cnt = 0;
 			foreach (Column c in cols)
 			{
-				PropertyDescriptor pd = new RowPropertyDescriptor(_view,
+				RowPropertyDescriptor pd = new RowPropertyDescriptor(_view,
 					string.IsNullOrEmpty(c.Name) ? "col" + cnt++.ToString() : c.Name, c.DataType, null);
+				pd._col = c;
 				_pdc.Add(pd);
 			}
 		}
@@ -36,6 +37,7 @@ namespace C1.Win.FlexGrid
 		class RowPropertyDescriptor: SimplePropertyDescriptor
 		{
 			private C1FlexGridBase _view;
+			internal Column _col;
 
 			public RowPropertyDescriptor(C1FlexGridBase view, string name, Type dataType, Attribute[] attributes)
 				:
@@ -51,7 +53,7 @@ namespace C1.Win.FlexGrid
 					Row r = (Row)instance;
 					// Column and row are looked up on every read, so values follow moves. The row
 					// index includes fixed rows.
-					int c = _view.Cols.IndexOf(this.Name);
+					int c = _col != null ? _view.Cols.List.IndexOf(_col) : _view.Cols.IndexOf(this.Name);
 					int i = _view.Rows.List.IndexOf(r);
 					return _view.GetData(i, c);
 				}
