@@ -177,7 +177,7 @@ namespace C1.Win.FlexGrid
                     lang = "zh";
                     break;
                 case C1.Util.Localization.Language.ChineseTraditional:
-                    lang = "zh-CN";
+                    lang = "zh-TW";
                     break;
                 case C1.Util.Localization.Language.Turkish:
                     lang = "tr";
