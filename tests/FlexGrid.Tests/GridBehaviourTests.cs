@@ -71,6 +71,19 @@ public class GridBehaviourTests
     }
 
     [Fact]
+    public void SearchTextWithAColumnTermAndAnOpenQuoteIsAccepted()
+    {
+        var grid = NewGrid(3, 2);
+        grid.Cols[1].Name = "Name";
+        grid[1, 1] = "Chai";
+        grid[2, 1] = "Chang";
+
+        // As typed, one key before the closing quote.
+        grid.ApplySearch("Name:\"", true, true, false);
+        grid.ApplySearch("Name:\"Chai\"", true, true, false);
+    }
+
+    [Fact]
     public void RecordOverTwoRowsNeedsNoHeaderLayout()
     {
         var table = new DataTable();

@@ -57,7 +57,7 @@ namespace C1.Win.FlexGrid
                 KeyValuePair<string, string> kvp;
                 // A quoted value after the colon is stored without its quotes, e.g. name:"John
                 // Smith" gives ("name", "John Smith").
-                if (index != 1 && index != value.Length - 1 && value[index + 1] == '"' && value.EndsWith("\""))
+                if (index != 1 && index < value.Length - 2 && value[index + 1] == '"' && value.EndsWith("\""))
                 {
                     kvp = new KeyValuePair<string, string>(value.Substring(0, index), value.Substring(index + 2, value.Length - index - 3));
                 }
