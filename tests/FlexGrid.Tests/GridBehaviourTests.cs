@@ -71,6 +71,17 @@ public class GridBehaviourTests
     }
 
     [Fact]
+    public void ListWithANullItemIsSorted()
+    {
+        var list = new SortableBindingList<string>(new List<string> { "bb", null, "a", "c" });
+        var length = TypeDescriptor.GetProperties(typeof(string))["Length"];
+
+        list.ApplySort(new ListSortDescriptionCollection(new[] { new ListSortDescription(length, ListSortDirection.Ascending) }));
+
+        Assert.Equal(new[] { null, "a", "c", "bb" }, list);
+    }
+
+    [Fact]
     public void SearchTextWithAColumnTermAndAnOpenQuoteIsAccepted()
     {
         var grid = NewGrid(3, 2);

@@ -166,7 +166,7 @@ namespace C1.Win.FlexGrid
                 {
                     // Items are dictionary keys, so an item present more than once (by Equals)
                     // keeps only its last index.
-                    _dctStable[items[i]] = i;
+                    if (items[i] != null) _dctStable[items[i]] = i;
                 }
 
                 // sort the items, notify any listeners
@@ -208,7 +208,7 @@ namespace C1.Win.FlexGrid
             }
             // A tie on every property falls back to the original position. Example: items that
             // were at 3 and 7 give -4, so the one from 3 stays first.
-            return _dctStable[lhs] - _dctStable[rhs];
+            return (lhs == null ? -1 : _dctStable[lhs]) - (rhs == null ? -1 : _dctStable[rhs]);
         }
 
         /// <summary>
