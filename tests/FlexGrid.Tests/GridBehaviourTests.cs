@@ -121,4 +121,26 @@ public class GridBehaviourTests
         Assert.Equal(EditorValidationFailedReason.None, rule.Validate(""));
         Assert.Equal(EditorValidationFailedReason.Required, rule.Validate(null));
     }
+
+    [Fact]
+    public void MaskedEditorReportsTextThatAlreadyFitsTheMask()
+    {
+        using (var form = new Form { ClientSize = new Size(300, 200) })
+        {
+            var grid = NewGrid(3, 2);
+            grid.Dock = DockStyle.Fill;
+            grid.Cols[1].EditMask = "99-99";
+            form.Controls.Add(grid);
+            form.Show();
+            Application.DoEvents();
+
+            int changes = 0;
+            grid.ChangeEdit += (s, e) => changes++;
+            Assert.True(grid.StartEditing(1, 1));
+            grid.Editor.Text = "12-34";
+
+            Assert.Equal(1, changes);
+            Assert.Equal("12-34", grid.Editor.Text);
+        }
+    }
 }
