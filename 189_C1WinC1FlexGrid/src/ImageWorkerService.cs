@@ -77,8 +77,9 @@ namespace C1.Win.C1FlexGrid
             // If no resource name matches, the full name is empty and the stream comes back null,
             // so Image.FromStream throws.
             using (Stream st = Assembly.GetExecutingAssembly().GetManifestResourceStream(fullResourceName))
+            using (Image streamImage = Image.FromStream(st))
             {
-                img = Image.FromStream(st);
+                img = new Bitmap(streamImage);
             }
             return img;
         }

@@ -105,8 +105,9 @@ namespace C1.Win.FlexGrid.Util
             var fullResourceName = GetFullResourceName(resourceName);
             Image image;
             using (Stream resourceStream = Assembly.GetExecutingAssembly().GetManifestResourceStream(fullResourceName))
+            using (Image streamImage = Image.FromStream(resourceStream))
             {
-                image = Image.FromStream(resourceStream);
+                image = new Bitmap(streamImage);
             }
 
             return image;
