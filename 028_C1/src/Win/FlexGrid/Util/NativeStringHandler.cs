@@ -187,6 +187,13 @@ namespace C1.Win.FlexGrid.Util
         private void InitFontGDI(Font font)
         {
             _fontStyle = font.Style;
+            if (_fontHandle != IntPtr.Zero)
+                Win32.DeleteObject(_fontHandle);
+            if (_fontUnderlineHandle != IntPtr.Zero)
+            {
+                Win32.DeleteObject(_fontUnderlineHandle);
+                _fontUnderlineHandle = IntPtr.Zero;
+            }
             _fontHandle = CreateFontGDI(font);
 
             _underline = font.Underline;
@@ -383,6 +390,8 @@ namespace C1.Win.FlexGrid.Util
         {
             // There are three layouts: one line, lines split only at '\n', and word-wrapped lines.
             _lines = new TextLines(this);
+            _drawTop = 0;
+            _linepos = 0;
 
             // simple no lines
             if (!_isMultiline)
