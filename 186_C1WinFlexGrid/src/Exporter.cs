@@ -1113,18 +1113,21 @@ namespace C1.Win.FlexGrid
                                 }
                                 else
                                 {
+                                    Bitmap clipBmp = null;
                                     if (img is Metafile)
                                     {
                                         if (img.Width > clipRect.Width || img.Height > clipRect.Height)
                                         {
                                             // Oversized metafiles are rasterized first, so the
                                             // pixel source rectangle clips them like a bitmap.
-                                            img = new Bitmap(img);
+                                            img = clipBmp = new Bitmap(img);
                                         }
                                     }
 
                                     var srcRect = new Rectangle(0, 0, clipRect.Width, clipRect.Height);
                                     g.DrawImage(img, clipRect, srcRect, GraphicsUnit.Pixel);
+                                    if (clipBmp != null)
+                                        clipBmp.Dispose();
                                 }
                             }
                         }

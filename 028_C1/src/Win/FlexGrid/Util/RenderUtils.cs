@@ -497,11 +497,12 @@ namespace C1.Win.FlexGrid.Util
                         else
                         {
                             // need special care for metafiles
+                            Bitmap clipBmp = null;
                             if (img is Metafile)
                             {
                                 // use a bitmap if original can be clipped
                                 if (img.Width > rImg.Width || img.Height > rImg.Height)
-                                    img = new Bitmap(img);
+                                    img = clipBmp = new Bitmap(img);
                             }
                             // draw clip of source image
                             Rectangle rSrc = new Rectangle(0, 0, rImg.Width, rImg.Height);
@@ -510,6 +511,8 @@ namespace C1.Win.FlexGrid.Util
                             // top-left, not scaled. An oversized metafile has already been turned
                             // into a bitmap so this pixel crop applies.
                             g.DrawImage(img, rImg, rSrc, GraphicsUnit.Pixel);
+                            if (clipBmp != null)
+                                clipBmp.Dispose();
                         }
                     }
                     break;

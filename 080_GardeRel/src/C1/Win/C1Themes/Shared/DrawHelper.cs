@@ -173,8 +173,9 @@ namespace C1.Win.C1Themes.Shared
 				return;
 			}
 
+			Bitmap clipBmp = null;
 			if (img is Metafile)
-				img = new Bitmap(img);
+				img = clipBmp = new Bitmap(img);
 
 			using (Region old = g.Clip)
 			{
@@ -182,6 +183,8 @@ namespace C1.Win.C1Themes.Shared
 				g.DrawImage(img, rect);
 				g.Clip = old;
 			}
+			if (clipBmp != null)
+				clipBmp.Dispose();
 		}
 	}
 }
