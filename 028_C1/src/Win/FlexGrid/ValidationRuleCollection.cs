@@ -41,9 +41,21 @@ namespace C1.Win.FlexGrid
         {
             get { return _list[index]; }
 
-            // The indexer setter neither sets ParentCollection on the new rule nor clears it on
-            // the replaced one, unlike Add, Insert, Remove and RemoveAt.
-            set { _list[index] = value; }
+            // The indexer setter sets ParentCollection on the new rule and clears it on
+            // the replaced one, like Add, Insert, Remove and RemoveAt.
+            set
+            {
+                var old = _list[index];
+                if (old != null)
+                {
+                    old.ParentCollection = null;
+                }
+                if (value != null)
+                {
+                    value.ParentCollection = this;
+                }
+                _list[index] = value;
+            }
         }
 
         /// <summary>
