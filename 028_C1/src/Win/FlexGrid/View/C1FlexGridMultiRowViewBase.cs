@@ -16,7 +16,9 @@ namespace C1.Win.FlexGrid.View
     {
       // The outer BeginUpdate and the EndUpdate at the end bracket the base update and the field
       // swap, so the grid redraws once after both.
-      FlexGrid.BeginUpdate();
+      C1FlexGrid outerGrid = FlexGrid;
+      if (outerGrid != null)
+        outerGrid.BeginUpdate();
       base.UpdateGrid();
       if (!IsUpdating && FlexGrid != null)
       {
@@ -35,7 +37,8 @@ namespace C1.Win.FlexGrid.View
         ((IFlexGridMultiRow)flex).DataFields = tmpDataFields;
         FlexGrid.MultiRow.EndUpdate();
       }
-      FlexGrid.EndUpdate();
+      if (outerGrid != null)
+        outerGrid.EndUpdate();
     }
   }
 }
