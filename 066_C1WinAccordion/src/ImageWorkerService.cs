@@ -315,15 +315,16 @@ namespace C1.Win.Accordion
         }
 
         /// <summary>
-        /// The resource stream is closed on return; the returned image keeps no reference to it
-        /// here.
+        /// The resource stream is closed on return, so the returned image is a copy that keeps no
+        /// reference to it.
         /// </summary>
         private static Image GetImageFromResource(string resourceName)
         {
             var fullResourceName = GetFullResourceName(resourceName);
             using (var stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(fullResourceName))
+            using (var loaded = Image.FromStream(stream))
             {
-                return Image.FromStream(stream);
+                return new Bitmap(loaded);
             }
         }
 

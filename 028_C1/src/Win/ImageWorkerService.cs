@@ -98,7 +98,8 @@ namespace C1.Win
             string fullname = GetFullResourceName(resourceName);
 
             // get resource stream
-            using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(fullname))
+            // The stream stays open for the life of the cached image, as GDI+ requires.
+            Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(fullname);
             {
                 // The static cache lives for the process; these images are never disposed.
                 return _resources[resourceName] = (Image.FromStream(stream));
@@ -118,7 +119,7 @@ namespace C1.Win
                 string itemName = string.Format("{0}_", sourceImage.GetHashCode().ToString());
                 // ToArray snapshots the keys, because removing during enumeration of the
                 // dictionary throws InvalidOperationException.
-                foreach (string key in _images.Keys.Where(x => x.Contains(itemName)).ToArray())
+                foreach (string key in _images.Keys.Where(x => x.StartsWith(itemName, StringComparison.Ordinal)).ToArray())
                 {
                     _images[key].Dispose();
                     _images.Remove(key);

@@ -47,8 +47,9 @@ namespace C1.Win.ExpressionEditor.UI
             var fullResourceName = GetFullResourceName(resourceName);
             var assembly = Assembly.GetExecutingAssembly();
             using (Stream fileStream = assembly.GetManifestResourceStream(fullResourceName))
+            using (Image loaded = Image.FromStream(fileStream))
             {
-                return Image.FromStream(fileStream);
+                return new Bitmap(loaded);
             }
         }
         static int[] PrepareScan(Image srcImage, int w, int h)

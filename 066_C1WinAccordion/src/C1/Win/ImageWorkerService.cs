@@ -73,7 +73,8 @@ namespace C1.Win
 			Image img;
 			string resourceFullName = GetFullResourceName(resourceName);
 			using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(resourceFullName))
-				_resources[resourceName] = img = Image.FromStream(stream);
+			using (Image loaded = Image.FromStream(stream))
+				_resources[resourceName] = img = new Bitmap(loaded);
 			return img;
 		}
 
@@ -85,7 +86,7 @@ namespace C1.Win
 				string itemName = string.Format("{0}_", sourceImage.GetHashCode().ToString());
 				// Keys are collected into an array first because entries cannot be removed from
 				// the dictionary while its keys are being enumerated.
-				string[] arKeys = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(_images.Keys, x => x.Contains(itemName)));
+				string[] arKeys = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Where(_images.Keys, x => x.StartsWith(itemName, StringComparison.Ordinal)));
 
 				foreach (string key in arKeys)
 				{

@@ -89,10 +89,11 @@ namespace C1.Win
 			string name = GetFullResourceName(resourceName);
 
 			using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(name))
+			using (Image loaded = Image.FromStream(stream))
 			{
-				// The name is cached before the stream is disposed, so a later call returns this
-				// same Image instance.
-				return _resources[resourceName] = Image.FromStream(stream);
+				// A copy is cached, since the stream is disposed here, so a later call returns
+				// this same Image instance.
+				return _resources[resourceName] = new Bitmap(loaded);
 			}
 		}
 
@@ -104,9 +105,9 @@ namespace C1.Win
 		{
 			if (_images != null)
 			{
-				// Keys are matched by substring, not by prefix.
+				// Keys are matched by prefix.
 				string itemName = string.Format("{0}_", sourceImage.GetHashCode().ToString());
-				string[] items = _images.Keys.Where(x => x.Contains(itemName)).ToArray();
+				string[] items = _images.Keys.Where(x => x.StartsWith(itemName, StringComparison.Ordinal)).ToArray();
 				for (int i = 0; i < items.Length; i++)
 				{
 					_images[items[i]].Dispose();

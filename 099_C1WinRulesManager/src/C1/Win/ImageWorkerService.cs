@@ -76,8 +76,9 @@ namespace C1.Win
 				// An unknown name makes GetFullResourceName return an empty string, so the stream
 				// is null and Image.FromStream throws.
 				using (Stream stm = Assembly.GetExecutingAssembly().GetManifestResourceStream(imageName))
+				using (Image loaded = Image.FromStream(stm))
 				{
-					Image res = Image.FromStream(stm);
+					Image res = new Bitmap(loaded);
 					// The resource is cached only after it loads successfully.
 					_resources[resourceName] = res;
 					return res;

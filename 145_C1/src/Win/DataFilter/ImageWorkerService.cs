@@ -622,8 +622,9 @@ namespace C1.Win.DataFilter
             // Looks the resource up by name suffix, because the manifest name carries a namespace
             // prefix that is not hardcoded here.
             using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(fullName))
+            using (Image loaded = Image.FromStream(stream))
             {
-                return Image.FromStream(stream);
+                return new Bitmap(loaded);
             }
         }
         private static string GetFullResourceName(string resourceName)

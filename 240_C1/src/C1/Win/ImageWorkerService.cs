@@ -71,8 +71,9 @@ namespace C1.Win
             var manifestResource = GetFullResourceName(resourceName);
             // An unknown name yields an empty manifest name from GetFullResourceName.
             using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(manifestResource)) 
+            using (Image loaded = Image.FromStream(stream))
             {
-                _resources[resourceName] = Image.FromStream(stream);
+                _resources[resourceName] = new Bitmap(loaded);
                 return _resources[resourceName];
             }
         }
@@ -82,7 +83,7 @@ namespace C1.Win
             if (_images != null)
             {
                 // remove old cached images
-                foreach (var id in _images.Keys.Where(x => x.Contains(sourceImage.GetHashCode().ToString() + "_")).ToArray())
+                foreach (var id in _images.Keys.Where(x => x.StartsWith(sourceImage.GetHashCode().ToString() + "_", StringComparison.Ordinal)).ToArray())
                 {
                     _images[id].Dispose();
                     _images.Remove(id);

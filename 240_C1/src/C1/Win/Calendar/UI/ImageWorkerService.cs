@@ -95,8 +95,9 @@ namespace C1.Win.Calendar.UI
             Image img;
 
             using (Stream stream = Assembly.GetExecutingAssembly().GetManifestResourceStream(fullResourceName))
+            using (Image loaded = Image.FromStream(stream))
             {
-                img = Image.FromStream(stream);
+                img = new Bitmap(loaded);
             }
 
             return img;
