@@ -13,6 +13,7 @@ namespace C1.Win.Themes.Shared.Utils
 
 		private StringBuilder _sb;
 		private string _value;
+		private bool _added;
 		private int _pos = -1;
 
 		#endregion
@@ -40,8 +41,9 @@ namespace C1.Win.Themes.Shared.Utils
 
 		public void Add(string s)
 		{
-			if (_sb.Length > 0)
+			if (_added || _sb.Length > 0)
 				_sb.Append("\r");
+			_added = true;
 			if (s != null)
 				_sb.Append(s);
 		}

@@ -357,6 +357,7 @@ namespace C1.Win.Themes.Shared.Utils
 	{
 		private StringBuilder _sb;
 		private string _value;
+		private bool _added;
 		/// <summary>
 		/// Cursor starts before the first character; Next advances it past the next separator.
 		/// </summary>
@@ -383,8 +384,9 @@ namespace C1.Win.Themes.Shared.Utils
 		/// </summary>
 		public void Add(string s)
 		{
-			if (_sb.Length > 0)
+			if (_added || _sb.Length > 0)
 				_sb.Append("\r");
+			_added = true;
 			if (s != null)
 				_sb.Append(s);
 		}
