@@ -384,9 +384,9 @@ namespace BELVIVAN.Report
             if (n == null)
                 return;
 
-            // Every imported legacy bar code field gets Code39Extended, whatever it encoded
-            // before. The symbology is not read from the layout.
-            _barCode = BarCodeEnum.Code39Extended;
+            // Every imported legacy bar code field gets QRCode, the two-dimensional code whose
+            // version and error level are read below. The symbology is not read from the layout.
+            _barCode = BarCodeEnum.QRCode;
 
             // A calculated legacy field keeps its text as an expression to evaluate; otherwise the
             // text is taken as a literal value.
