@@ -82,4 +82,21 @@ public class ChartFieldTests
         // Beverages are rows 1, 4, 7, 10: 10 + 40 + 70 + 100; Condiments 20 + 50 + 80 + 110; Produce 30 + 60 + 90 + 120.
         Assert.Equal(new double[] { 220, 260, 300 }, series.Columns[0].Values);
     }
+
+    [Fact]
+    public void Clone_AxesAndLegendOfAChartField_CopyTheirSettings()
+    {
+        var field = new FlexChartField();
+        field.AxisX.Title = "Products";
+        field.AxisY.Title = "Amounts";
+        field.Legend.Title = "Series";
+
+        var axisX = Assert.IsType<AxisX>(field.AxisX.Clone());
+        var axisY = Assert.IsType<AxisY>(field.AxisY.Clone());
+        var legend = Assert.IsType<Legend>(field.Legend.Clone());
+
+        Assert.Equal("Products", axisX.Title);
+        Assert.Equal("Amounts", axisY.Title);
+        Assert.Equal("Series", legend.Title);
+    }
 }

@@ -371,7 +371,7 @@ namespace BELVIVAN.Report.Chart
 
         public override object CreateSame()
         {
-            return new Axis(null);
+            return new Axis((FlexChartField)Owner);
         }
 
         public override void AssignFrom(object source)

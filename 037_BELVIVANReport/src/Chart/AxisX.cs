@@ -9,7 +9,7 @@ namespace BELVIVAN.Report.Chart
     public class AxisX : Axis
     {
         /// <summary>
-        /// The owner is null for copies made by CreateSame; the defaults below are used instead of
+        /// Copies made by CreateSame get the same owner; the defaults below are used instead of
         /// the base ones.
         /// </summary>
         internal AxisX(FlexChartField owner) : base(owner)
@@ -29,7 +29,7 @@ namespace BELVIVAN.Report.Chart
         public override object CreateSame()
         {
             // Values are not copied here; Clone follows this with AssignFrom.
-            return new AxisX(null);
+            return new AxisX((FlexChartField)Owner);
         }
     }
 }

@@ -32,7 +32,7 @@ namespace BELVIVAN.Report.Chart
         public override object CreateSame()
         {
             // Values are not copied here; Clone follows this with AssignFrom.
-            return new AxisY(null);
+            return new AxisY((FlexChartField)Owner);
         }
     }
 }

@@ -504,11 +504,11 @@ namespace C1.Win.FlexReport.FlexChart
     }
 
     /// <summary>
-    /// The new axis is passed a null owner, while the constructor reads owner.Font.
+    /// The new axis is passed this axis's owner, since the constructor reads owner.Font.
     /// </summary>
     public override object CreateSame()
     {
-      return new Axis(null);
+      return new Axis((FlexChartField)Owner);
     }
 
     public override void AssignFrom(object source)

@@ -25,10 +25,10 @@ namespace C1.Win.FlexReport.FlexChart
     internal override C1.Chart.TickMark GetDefMajorTickMarks() => C1.Chart.TickMark.Outside;
 
     /// <summary>
-    /// The copy is created without an owner; the caller assigns settings through AssignFrom and
-    /// attaches it where needed.
+    /// The copy is created with this axis's owner, whose font the constructor reads; the caller
+    /// assigns settings through AssignFrom.
     /// </summary>
-    public override System.Object CreateSame() => new AxisX(null);
+    public override System.Object CreateSame() => new AxisX((FlexChartField)Owner);
 
     #endregion ** overrides
   }

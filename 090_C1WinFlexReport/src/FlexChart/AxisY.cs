@@ -25,10 +25,10 @@ namespace C1.Win.FlexReport.FlexChart
     internal override bool GetDefAxisLine() => false;
 
     /// <summary>
-    /// Created ownerless, like the horizontal axis copy, so it does not register with any chart
-    /// until attached.
+    /// Created with this axis's owner, like the horizontal axis copy, since the constructor reads
+    /// the owner's font.
     /// </summary>
-    public override System.Object CreateSame() => new AxisY(null);
+    public override System.Object CreateSame() => new AxisY((FlexChartField)Owner);
 
     #endregion ** overrides
   }
