@@ -340,9 +340,10 @@ namespace BELVIVAN.Report.Chart
             _bubbleMinSize = src._bubbleMinSize;
             _bubbleMaxSize = src._bubbleMaxSize;
             _interpolateNulls = src._interpolateNulls;
-            // The ElementSize is shared, not copied, so changing its members through one object
-            // also changes it for the other.
-            _clusterSize = src._clusterSize;
+            // The ElementSize is copied into a new instance, so changing its members through one
+            // object does not change it for the other.
+            _clusterSize = src._clusterSize == null ? null
+                : new ElementSize { SizeType = src._clusterSize.SizeType, Value = src._clusterSize.Value };
 
             _histogramNormalCurve = src._histogramNormalCurve;
             _histogramBinWidth = src._histogramBinWidth;

@@ -258,9 +258,10 @@ namespace C1.Win.FlexReport.FlexChart
       _bubbleMinSize = src._bubbleMinSize;
       _bubbleMaxSize = src._bubbleMaxSize;
       _interpolateNulls = src._interpolateNulls;
-      // The cluster size reference is shared with the source, so changing its members later
-      // affects both objects.
-      _clusterSize = src._clusterSize;
+      // The cluster size is copied into a new instance, so changing its members later does not
+      // affect the other object.
+      _clusterSize = src._clusterSize == null ? null
+        : new ElementSize { SizeType = src._clusterSize.SizeType, Value = src._clusterSize.Value };
       _histogramNormalCurve = src._histogramNormalCurve;
       _histogramBinWidth = src._histogramBinWidth;
       _histogramAppearance = src._histogramAppearance;

@@ -157,9 +157,10 @@ namespace C1.Win.FlexReport.FlexChart
             _bubbleMinSize = o._bubbleMinSize;
             _bubbleMaxSize = o._bubbleMaxSize;
             _interpolateNulls = o._interpolateNulls;
-            // Copies the reference, so both objects share one ElementSize until one of them is
-            // reset or given a new value.
-            _clusterSize = o._clusterSize;
+            // Copies the size into a new ElementSize, so changing its members through one object
+            // does not change the other.
+            _clusterSize = o._clusterSize == null ? null
+                : new Chart.ElementSize { SizeType = o._clusterSize.SizeType, Value = o._clusterSize.Value };
 
             _histogramNormalCurve = o._histogramNormalCurve;
             _histogramBinWidth = o._histogramBinWidth;
