@@ -128,8 +128,8 @@ namespace BELVIVAN.Report.Chart
         /// <returns>A new instance of this class with all the same values as this instance.</returns>
         public override object CreateSame()
         {
-            // Passes a null owner, but the constructor reads owner.Font for the styles.
-            return new Legend(null);
+            // Passes this legend's owner, since the constructor reads owner.Font for the styles.
+            return new Legend(Field);
         }
 
         /// <summary>

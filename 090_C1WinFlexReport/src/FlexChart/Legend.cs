@@ -164,8 +164,8 @@ namespace C1.Win.FlexReport.FlexChart
         /// </summary>
         public override object CreateSame()
         {
-            // Passes a null owner, which would make the owner.Font reads in the constructor throw.
-            return new Legend(null);
+            // Passes this legend's owner, since the constructor reads owner.Font for the styles.
+            return new Legend(Field);
         }
 
         #endregion CreateSame

@@ -145,7 +145,8 @@ namespace C1.Win.FlexReport.FlexChart
 
         public override object CreateSame()
         {
-            return new Legend(null);
+            // This legend's owner: the constructor reads owner.Font for the styles.
+            return new Legend(Field);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
