@@ -260,7 +260,15 @@ namespace BELVIVAN.Report
       var textSize = Document.Utils.ZeroSize;
       var measurementContext = ParentReport.MeasureContext;
       GetCheckMarkSize(measurementContext, CheckState, width, height, ParentReport.RenderDocument.Dictionary, ref checkMarkSize);
-      GetTextSize(measurementContext, width, height, ref textSize, TextAngle, LineSpacing);
+      var textWidth = width;
+      if ( width != null && _checkAlign != PictureAlignEnum.CenterTop && _checkAlign != PictureAlignEnum.CenterMiddle && _checkAlign != PictureAlignEnum.CenterBottom )
+      {
+        // Side alignments render the text beside the mark, so it wraps in the remaining width.
+        var markSize = Document.Utils.ZeroSize;
+        GetCheckMarkSize(measurementContext, CheckState, null, null, ParentReport.RenderDocument.Dictionary, ref markSize);
+        textWidth = Math.Max(0, width.Value - Math.Min(markSize.Width, width.Value) - c_Spacing);
+      }
+      GetTextSize(measurementContext, textWidth, height, ref textSize, TextAngle, LineSpacing);
       var contentSize = Document.Utils.ZeroSize;
       switch ( _checkAlign )
       {

@@ -356,7 +356,15 @@ namespace C1.Win.FlexReport
 
             C1.Win.Document.Util.C1DXTextMeasurementContext context = ParentReport.MeasureContext;
             GetCheckMarkSize(context, CheckState, width, height, ParentReport.RenderDocument.Dictionary, ref checkMarkSize);
-            GetTextSize(context, width, height, ref textSize, TextAngle, LineSpacing);
+            double? textWidth = width;
+            if (width != null && _checkAlign != PictureAlignEnum.CenterTop && _checkAlign != PictureAlignEnum.CenterMiddle && _checkAlign != PictureAlignEnum.CenterBottom)
+            {
+                // Side alignments render the text beside the mark, so it wraps in the remaining width.
+                DrawAPI.Size markSize = C1.Win.Document.Utils.ZeroSize;
+                GetCheckMarkSize(context, CheckState, null, null, ParentReport.RenderDocument.Dictionary, ref markSize);
+                textWidth = Math.Max(0, (double)width - Math.Min(markSize.Width, (double)width) - c_Spacing);
+            }
+            GetTextSize(context, textWidth, height, ref textSize, TextAngle, LineSpacing);
 
             DrawAPI.Size size = C1.Win.Document.Utils.ZeroSize;
 

@@ -397,7 +397,15 @@ namespace C1.Win.FlexReport
 			GetCheckMarkSize(mctx, CheckState, width, height,
 				ParentReport.RenderDocument.Dictionary, ref svChkMarkAutoSz
 			);
-			GetTextSize(mctx, width, height, ref svContentAutoSz, TextAngle, LineSpacing);
+			double? textWidth = width;
+			if (width != null && _checkAlign != PictureAlignEnum.CenterTop && _checkAlign != PictureAlignEnum.CenterMiddle && _checkAlign != PictureAlignEnum.CenterBottom)
+			{
+				// Side alignments render the text beside the mark, so it wraps in the remaining width.
+				Size markSize = C1.Win.C1Document.Utils.ZeroSize;
+				GetCheckMarkSize(mctx, CheckState, null, null, ParentReport.RenderDocument.Dictionary, ref markSize);
+				textWidth = Math.Max(0, width.Value - Math.Min(markSize.Width, width.Value) - c_Spacing);
+			}
+			GetTextSize(mctx, textWidth, height, ref svContentAutoSz, TextAngle, LineSpacing);
 			//
 			Size svAutoSz = C1.Win.C1Document.Utils.ZeroSize;
 			switch (_checkAlign)
