@@ -362,7 +362,7 @@ namespace BELVIVAN.Report
                     RemoveFilteredInstances(grouping, groupIndex + 1, (GroupNodeList)node.List);
             }
 
-            if (filteredInstanceNode != null)
+            if (filteredInstanceNode != null && filteredInstanceNode.List.Count > 0)
                 groupNodes.Add(filteredInstanceNode);
         }
         /// <summary>

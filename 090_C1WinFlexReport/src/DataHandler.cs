@@ -458,8 +458,8 @@ namespace C1.Win.FlexReport
 				}
 			}
 
-			// Add filtered out node to the collection
-			if (filteredOutGroupNode != null)
+			// Add filtered out node to the collection, when something was filtered out
+			if (filteredOutGroupNode != null && filteredOutGroupNode.List.Count > 0)
 			{
 				groupNodes.Add(filteredOutGroupNode);
 			}

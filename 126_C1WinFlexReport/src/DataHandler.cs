@@ -413,9 +413,9 @@ namespace C1.Win.FlexReport
                 }
             }
 
-            // The merged node is appended whenever FilterOutValue is set, even if no group was
-            // filtered out; its list is then empty.
-            if (otherGroupNode != null)
+            // The merged node is appended when FilterOutValue is set and some group was filtered
+            // out, so its list is not empty.
+            if (otherGroupNode != null && otherGroupNode.List.Count > 0)
             {
                 groupNodes.Add(otherGroupNode);
             }
