@@ -269,17 +269,18 @@ namespace BELVIVAN.Report
 		/// <summary>
 		/// A plain list is wrapped directly when no sorting, filtering, row limit or calculated
 		/// fields are needed. Otherwise it is converted to a DataTable. If conversion yields null,
-		/// the empty handler is used.
+		/// the empty handler is used. A data view (the list of a data set's table) is read by its
+		/// columns, as Open reads one.
 		/// </summary>
 		void BuildFromIList(IList dataObject, string externalFilterExpression)
 		{
 			if (SortDefinitions.Count <= 0 && string.IsNullOrEmpty(externalFilterExpression) && string.IsNullOrEmpty(Filter) && _calculatedFields.Count <= 0 && MaxRecords <= 0)
 			{
-				_dataHandler = new ListDataHandler(this, dataObject);
+				_dataHandler = dataObject is DataView ? new DataViewDataHandler(this, (DataView)dataObject) : (DataHandler)new ListDataHandler(this, dataObject);
 			}
 			else
 			{
-				DataTable dt = ListDataHandler.BuildDataTable(dataObject);
+				DataTable dt = dataObject is DataView ? BuildDataTable((DataView)dataObject) : ListDataHandler.BuildDataTable(dataObject);
 				if (dt == null)
 					_dataHandler = EmptyDataHandler.Instance;
 				else
@@ -310,13 +311,15 @@ namespace BELVIVAN.Report
 				else
 				{
 					if (_cachedData != null)
-						dataObject = _cachedData;
+						dataObject = _cachedData.Copy();
 					else
 					{
 						dataObject = DataLink.GetDataObject(new DataLinkParams(this));
 						// Only a DataTable result is cached. Any other result type is fetched
 						// again on every open.
 						_cachedData = dataObject as DataTable;
+						if (_cachedData != null)
+							dataObject = _cachedData.Copy();
 					}
 				}
 			}
@@ -395,10 +398,15 @@ namespace BELVIVAN.Report
 					{
 						if (string.Compare(pd.Name, RecordSource, true) == 0)
 						{
-							// A list property that is not an IList yields null here, and
-							// BuildFromIList is given that null.
-							IList list = pd.GetValue(null) as IList;
-							BuildFromIList(list, externalFilterExpression);
+							// The properties describe the list's items (a data set's list holds
+							// one), so the value is read from its first item. A list property
+							// that is not an IList yields null here, and the empty handler is used.
+							IList items = tl as IList;
+							IList list = items != null && items.Count > 0 ? pd.GetValue(items[0]) as IList : null;
+							if (list == null)
+								_dataHandler = EmptyDataHandler.Instance;
+							else
+								BuildFromIList(list, externalFilterExpression);
 							return;
 						}
 					}
@@ -529,11 +537,11 @@ namespace BELVIVAN.Report
 				_calculatedFields.AssignFrom(ds._calculatedFields);
 				_encloseParameterValues = ds._encloseParameterValues;
 				_parameterPassingMode = ds._parameterPassingMode;
-				// The copied settings may point to a different connection, so the cached link and
-				// schema are dropped and rebuilt on next use. The cached data table is not reset
-				// here.
+				// The copied settings may point to a different connection, so the cached link,
+				// schema and data table are dropped and rebuilt on next use.
 				_dataSourceInfo = null;
 				_dataLink = null;
+				ResetCachedData();
 			}
 		}
 		/// <summary>

@@ -161,17 +161,18 @@ namespace C1.Win.FlexReport
         /// <summary>
         /// A list with no sorting, filtering, calculated fields or record limit is wrapped
         /// directly. Otherwise it is turned into a DataTable so AdvancedDataHandler can process it,
-        /// and a list that cannot be converted yields an empty handler.
+        /// and a list that cannot be converted yields an empty handler. A data view (the list of a
+        /// data set's table) is read by its columns, as Open reads one.
         /// </summary>
         private void BuildFromIList(IList dataObject, string externalFilterExpression)
         {
             if (SortDefinitions.Count <= 0 && string.IsNullOrEmpty(externalFilterExpression) && string.IsNullOrEmpty(Filter) && _calculatedFields.Count <= 0 && MaxRecords <= 0)
             {
-                _dataHandler = new ListDataHandler(this, dataObject);
+                _dataHandler = dataObject is DataView ? new DataViewDataHandler(this, (DataView)dataObject) : (DataHandler)new ListDataHandler(this, dataObject);
             }
             else
             {
-                DataTable dt = ListDataHandler.BuildDataTable(dataObject);
+                DataTable dt = dataObject is DataView ? BuildDataTable((DataView)dataObject) : ListDataHandler.BuildDataTable(dataObject);
                 if (dt == null)
                 {
                     _dataHandler = EmptyDataHandler.Instance;
@@ -213,8 +214,8 @@ namespace C1.Win.FlexReport
                     if (_cachedData != null)
                     {
                         // We already used cached data once before in this report, so we can
-                        // have it again.
-                        dataObj = _cachedData;
+                        // have a copy of it again (the handler adds calculated columns to it).
+                        dataObj = _cachedData.Copy();
                     }
                     else
                     {
@@ -223,6 +224,8 @@ namespace C1.Win.FlexReport
                         // Only a DataTable result is cached. For any other result type the cache
                         // stays null, and every Open inside the report queries again.
                         _cachedData = dataObj as DataTable;
+                        if (_cachedData != null)
+                            dataObj = _cachedData.Copy();
                     }
                 }
             }
@@ -302,10 +305,19 @@ namespace C1.Win.FlexReport
                     {
                         if (string.Compare(pd.Name, RecordSource, true) == 0)
                         {
-                            // Calls GetValue(null) with no component instance; a non-IList result
-                            // reaches BuildFromIList as null.
-                            IList dataList = pd.GetValue(null) as IList;
-                            BuildFromIList(dataList, externalFilterExpression);
+                            // The properties describe the list's items (a data set's list holds
+                            // one), so the value is read from its first item; a non-IList result
+                            // gives the empty handler.
+                            IList items = typedList as IList;
+                            IList dataList = items != null && items.Count > 0 ? pd.GetValue(items[0]) as IList : null;
+                            if (dataList == null)
+                            {
+                                _dataHandler = EmptyDataHandler.Instance;
+                            }
+                            else
+                            {
+                                BuildFromIList(dataList, externalFilterExpression);
+                            }
                             // The first property whose name matches wins, and once it is found the
                             // method returns without checking further names.
                             return;
@@ -478,10 +490,11 @@ namespace C1.Win.FlexReport
                 ((OwnedCollection<CalculatedField>)_calculatedFields).AssignFrom((OwnedCollection<CalculatedField>)(ds._calculatedFields));
                 _encloseParameterValues = ds._encloseParameterValues;
                 _parameterPassingMode = ds._parameterPassingMode;
-                // The cached schema and data link belong to the old settings, so both are rebuilt
-                // lazily on next use. The data object and the cached data are not copied.
+                // The cached schema, data link and data table belong to the old settings, so they
+                // are rebuilt lazily on next use. The data object is not copied.
                 _dataSourceInfo = null;
                 _dataLink = null;
+                ResetCachedData();
             }
         }
 

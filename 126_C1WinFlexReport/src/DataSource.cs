@@ -134,11 +134,12 @@ namespace C1.Win.FlexReport
 				string.IsNullOrEmpty(Filter) && _calculatedFields.Count <= 0 &&
 				MaxRecords <= 0)
 			{
-				_dataHandler = new ListDataHandler(this, dataObject);
+				// A data view (the list of a data set's table) is read by its columns, as Open reads one.
+				_dataHandler = dataObject is DataView ? new DataViewDataHandler(this, (DataView)dataObject) : (DataHandler)new ListDataHandler(this, dataObject);
 			}
 			else
 			{
-				DataTable dataTable = ListDataHandler.BuildDataTable(dataObject);
+				DataTable dataTable = dataObject is DataView ? BuildDataTable((DataView)dataObject) : ListDataHandler.BuildDataTable(dataObject);
 				if (dataTable == null)
 					_dataHandler = EmptyDataHandler.Instance;
 				else
@@ -165,14 +166,17 @@ namespace C1.Win.FlexReport
 					dataObject = DataLink.GetDataObject(new DataLinkParams(this));
 				else
 				{
+					// A copy is handed out, as the handler adds calculated columns to it.
 					if (_cachedData != null)
-						dataObject = _cachedData;
+						dataObject = _cachedData.Copy();
 					else
 					{
 						dataObject = DataLink.GetDataObject(new DataLinkParams(this));
 						// Only a DataTable result is cached. Any other object type leaves the
 						// cache null and is fetched again next time.
 						_cachedData = dataObject as DataTable;
+						if (_cachedData != null)
+							dataObject = _cachedData.Copy();
 					}
 				}
 			}
@@ -239,10 +243,15 @@ namespace C1.Win.FlexReport
 					{
 						if (string.Compare(property.Name, RecordSource, true) == 0)
 						{
-							// GetValue is called with a null component, and a result that is not
-							// an IList reaches BuildFromIList as null.
-							System.Collections.IList data = property.GetValue(null) as System.Collections.IList;
-							BuildFromIList(data, externalFilterExpression);
+							// The properties describe the list's items (a data set's list holds
+							// one), so the value is read from its first item; a result that is
+							// not an IList gives the empty handler.
+							System.Collections.IList items = typedData as System.Collections.IList;
+							System.Collections.IList data = items != null && items.Count > 0 ? property.GetValue(items[0]) as System.Collections.IList : null;
+							if (data == null)
+								_dataHandler = EmptyDataHandler.Instance;
+							else
+								BuildFromIList(data, externalFilterExpression);
 							return;
 						}
 					}
@@ -381,8 +390,10 @@ namespace C1.Win.FlexReport
 				((OwnedCollection<CalculatedField>)_calculatedFields).AssignFrom(e._calculatedFields);
 				_encloseParameterValues = e._encloseParameterValues;
 				_parameterPassingMode = e._parameterPassingMode;
+				// The cached data table belongs to the old settings too.
 				_dataSourceInfo = null;
 				_dataLink = null;
+				ResetCachedData();
 			}
 		}
 

@@ -140,4 +140,69 @@ public class ReportRenderTests
         report.Render();
         Assert.True(report.PageCount > 2, "pages: " + report.PageCount);
     }
-}
+
+    static string RenderedText(C1FlexReport report)
+    {
+        report.Render();
+        var pdf = new MemoryStream();
+        report.Export(new C1PdfFilter { Stream = pdf });
+        var parser = new PdfParser();
+        parser.Parse(new MemoryStream(pdf.ToArray()));
+        var text = new StringBuilder();
+        foreach (C1.Pdf.Reader.PdfPage page in parser.Pages)
+            text.Append(PageText(page));
+        return text.ToString();
+    }
+
+    [Fact]
+    public void Render_DataSetWithTheTableNamedByRecordSource_PrintsTheTablesRows()
+    {
+        // A data set holds several lists: RecordSource names the one to print (DataSource.Open, IListSource branch).
+        C1FlexReport report = LoadSales();
+        var data = new DataSet();
+        data.Tables.Add(Sales());
+        report.DataSource.Recordset = data;
+        report.DataSource.RecordSource = "Sales";
+        string text = RenderedText(report);
+        Assert.Contains("Total Beverages: 4 items, sum 220", text);
+        Assert.Contains("Total Produce: 4 items, sum 300", text);
+    }
+
+    [Fact]
+    public void Render_SubreportWithACalculatedFieldOverAnXmlFile_CalculatesItForEveryMasterRecord()
+    {
+        // Inside a report the subreport's fetched table is cached and opened again for each category, with that category's
+        // filter: every open must calculate the field for its own rows.
+        string xml = Path.Combine(Path.GetTempPath(), "FlexReportTests-" + Guid.NewGuid().ToString("N") + ".xml");
+        var data = new DataSet("SalesData");
+        data.Tables.Add(Sales());
+        data.WriteXml(xml, XmlWriteMode.WriteSchema);
+        try
+        {
+            C1FlexReport sub = NewReport();
+            sub.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sales.flxr"), "SalesByCategory");
+            sub.Groups.Clear();
+            sub.DataSource.DataProvider = DataProvider.XmlFile;
+            sub.DataSource.ConnectionString = xml;
+            sub.DataSource.RecordSource = "Sales";
+            sub.DataSource.CalculatedFields.Add(new CalculatedField("Doubled", typeof(int), "Amount * 2"));
+            ((TextField)sub.Fields["ProductAmount"]).Text = "=\"x2=\" & Doubled";
+
+            C1FlexReport report = LoadSales();
+            report.Sections.Detail.Visible = false;
+            Section header = report.Groups[0].SectionHeader;
+            header.AutoHeight = AutoSizeBehavior.CanGrow;
+            var field = new SubreportField { Name = "Products", Left = 0, Top = 400, Width = 8000, Height = 300, Subreport = sub };
+            field.SubreportFilter.Expression = "\"Category = '\" & Category & \"'\"";
+            header.Fields.Add(field);
+
+            string text = RenderedText(report);
+            Assert.Contains("Product 1x2=20", text);
+            Assert.Contains("Product 2x2=40", text);
+            Assert.Contains("Product 3x2=60", text);
+        }
+        finally
+        {
+            File.Delete(xml);
+        }
+    }}
