@@ -82,12 +82,18 @@ namespace BELVIVAN.Report
 										}
 
 									// An element declaring the xhtml namespace is dropped with its
-									// whole subtree. The WriteEndElement call here closes the
-									// element that was last opened, not this one.
+									// whole subtree. The reader is left on its end node so that the
+									// next Read reaches the following sibling.
 									if (xhtmlTag)
 									{
-										rd.Skip();
-										wrt.WriteEndElement();
+										rd.MoveToElement();
+										if (!empty)
+										{
+											int depth = rd.Depth;
+											while (rd.Read() && rd.Depth > depth)
+											{
+											}
+										}
 									}
 									else
 									{
@@ -123,10 +129,9 @@ namespace BELVIVAN.Report
                                     wrt.WriteWhitespace(rd.Value);
                                     break;
                                 case XmlNodeType.XmlDeclaration:
-                                    // The declaration is written as raw text so that its original
-                                    // version and encoding pseudo-attributes are kept as they were
-                                    // read.
-                                    wrt.WriteRaw(string.Format("<?{0} {1}?>", rd.Name, rd.Value));
+                                    // The declaration is written by the writer so that its encoding
+                                    // pseudo-attribute matches the bytes actually written.
+                                    wrt.WriteStartDocument();
                                     break;
                                 default:
 									return null;
