@@ -122,10 +122,15 @@ namespace BELVIVAN.Report
                 if (originalColumnCount < _dataTable.Columns.Count)
                 {
                     ExpressionInfo[] ei = new ExpressionInfo[this.DataSource.CalculatedFields.Count];
+                    int[] columnIndex = new int[this.DataSource.CalculatedFields.Count];
+                    int nextColumn = originalColumnCount;
                     for (int i = 0; i < this.DataSource.CalculatedFields.Count; i++)
                     {
                         CalculatedField field = this.DataSource.CalculatedFields[i];
-                        if (!string.IsNullOrEmpty(field.Expression))
+                        columnIndex[i] = -1;
+                        if (nextColumn < _dataTable.Columns.Count && _dataTable.Columns[nextColumn].ColumnName == field.Name)
+                            columnIndex[i] = nextColumn++;
+                        if (columnIndex[i] >= 0 && !string.IsNullOrEmpty(field.Expression))
                         {
                             ei[i] = sc.Parse(field.Expression);
 
@@ -140,7 +145,7 @@ namespace BELVIVAN.Report
                     _currentRecordIndex = 0;
                     // The loop advances _currentRecordIndex, which the enumerator and the fields
                     // read, so each evaluation sees the row being written. Calculated field i is
-                    // stored in column originalColumnCount + i.
+                    // stored in the column that was added for it.
                     while (_currentRecordIndex < _dataView.Count)
                     {
                         for (int i = 0; i < this.DataSource.CalculatedFields.Count; i++)
@@ -153,9 +158,9 @@ namespace BELVIVAN.Report
                                 // A null result is stored as DBNull.Value, the value DataRow uses
                                 // for a missing cell.
                                 if (val == null)
-                                    _dataView[_currentRecordIndex][i + originalColumnCount] = DBNull.Value;
+                                    _dataView[_currentRecordIndex][columnIndex[i]] = DBNull.Value;
                                 else
-                                    _dataView[_currentRecordIndex][i + originalColumnCount] = val;
+                                    _dataView[_currentRecordIndex][columnIndex[i]] = val;
                             }
                         }
                         _currentRecordIndex++;

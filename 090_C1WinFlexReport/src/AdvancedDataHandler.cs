@@ -435,11 +435,17 @@ namespace C1.Win.FlexReport
                     // parse calculated field expressions
                     ExpressionInfo[] calcFieldsExpressions =
                         new ExpressionInfo[DataSource.CalculatedFields.Count];
+                    // The column added for each calculated field; -1 for one that got no column.
+                    int[] columnIndex = new int[DataSource.CalculatedFields.Count];
+                    int nextColumn = userDefinedColumnCount;
                     for (int i = 0; i < DataSource.CalculatedFields.Count; i++)
                     {
                         CalculatedField calculatedField =
                             DataSource.CalculatedFields[i];
-                        if (!string.IsNullOrEmpty(calculatedField.Expression))
+                        columnIndex[i] = -1;
+                        if (nextColumn < _dataTable.Columns.Count && _dataTable.Columns[nextColumn].ColumnName == calculatedField.Name)
+                            columnIndex[i] = nextColumn++;
+                        if (columnIndex[i] >= 0 && !string.IsNullOrEmpty(calculatedField.Expression))
                         {
                             // An empty expression leaves a null slot, and that column keeps its
                             // default value.
@@ -467,9 +473,9 @@ namespace C1.Win.FlexReport
                                 // A null result is written as DBNull.Value, the empty value of a
                                 // DataTable cell.
                                 if (value == null)
-                                    _dataView[_currentRecordIndex][i + userDefinedColumnCount] = DBNull.Value;
+                                    _dataView[_currentRecordIndex][columnIndex[i]] = DBNull.Value;
                                 else
-                                    _dataView[_currentRecordIndex][i + userDefinedColumnCount] = value;
+                                    _dataView[_currentRecordIndex][columnIndex[i]] = value;
                             }
                         }
                         _currentRecordIndex++;

@@ -169,6 +169,19 @@ public class ReportRenderTests
     }
 
     [Fact]
+    public void Render_CalculatedFieldsWhereOneIsNamedAsAColumn_PutsEachValueInItsOwnColumn()
+    {
+        // "Amount" is a column already, so it gets no column of its own; "Doubled" still gets the values of its expression.
+        C1FlexReport report = LoadSales();
+        report.DataSource.CalculatedFields.Add(new CalculatedField("Amount", typeof(int), "Amount"));
+        report.DataSource.CalculatedFields.Add(new CalculatedField("Doubled", typeof(int), "Amount * 2"));
+        ((TextField)report.Fields["ProductAmount"]).Text = "=\"x2=\" & Doubled";
+        string text = RenderedText(report);
+        Assert.Contains("Product 1x2=20", text);
+        Assert.Contains("Product 12x2=240", text);
+    }
+
+    [Fact]
     public void Render_SubreportWithACalculatedFieldOverAnXmlFile_CalculatesItForEveryMasterRecord()
     {
         // Inside a report the subreport's fetched table is cached and opened again for each category, with that category's
