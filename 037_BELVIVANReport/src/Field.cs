@@ -164,11 +164,12 @@ namespace BELVIVAN.Report
 		}
 
 		/// <summary>
-		/// Only calculated values are cleared. For a plain field, _value mirrors Text and is kept.
+		/// Only calculated values are cleared, unless <paramref name="always"/> is set. For a plain
+		/// field, _value mirrors Text and is kept.
 		/// </summary>
-		void ResetValue()
+		void ResetValue(bool always = false)
 		{
-			if (Calculated)
+			if (always || Calculated)
 			{
 				_value = null;
 				IsValueCalculated = false;
@@ -252,7 +253,9 @@ namespace BELVIVAN.Report
 			brick.SplitHorzBehavior = SplitHorzBehavior;
 			brick.SplitVertBehavior = SplitVertBehavior;
 
-			InitHideDuplicatesStyle(brick);
+			if (m_StyleCache.Style == null)
+				InitHideDuplicatesStyle(brick);
+			brick.RenderObject.Style.Parents = m_StyleCache.Style;
 
 			return brick;
 		}
@@ -1450,7 +1453,8 @@ namespace BELVIVAN.Report
 					return;
 
 				SetFlag(c_flgCalculated, value);
-                ResetValue();
+                // Either way the value is computed again: an evaluated value is not the text.
+                ResetValue(true);
 				OnPropertyChanged();
 			}
 		}

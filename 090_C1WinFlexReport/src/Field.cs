@@ -557,12 +557,12 @@ namespace C1.Win.FlexReport
         }
 
         /// <summary>
-        /// Only a calculated field drops its cached value. A literal field's _value is kept in step
-        /// with _text by the Text setter instead.
+        /// Only a calculated field drops its cached value, unless <paramref name="always"/> is set.
+        /// A literal field's _value is kept in step with _text by the Text setter instead.
         /// </summary>
-        private void ResetValue()
+        private void ResetValue(bool always = false)
         {
-            if (Calculated)
+            if (always || Calculated)
             {
                 _value = null;
                 IsValueCalculated = false;
@@ -829,7 +829,9 @@ namespace C1.Win.FlexReport
 
             // A hidden duplicate still gets the base style (borders and background) even though it
             // draws no value.
-            InitHideDuplicatesStyle(brick);
+            if (m_StyleCache.Style == null)
+                InitHideDuplicatesStyle(brick);
+            brick.RenderObject.Style.Parents = m_StyleCache.Style;
 
             return brick;
         }
@@ -1838,8 +1840,9 @@ namespace C1.Win.FlexReport
                 if (Calculated != value)
                 {
                     SetFlag(c_flgCalculated, value);
-                    // Switching between literal and calculated discards a cached calculated value.
-                    ResetValue();
+                    // Switching between literal and calculated discards a cached calculated value,
+                    // either way: an evaluated value is not the text.
+                    ResetValue(true);
                     OnPropertyChanged();
                 }
             }

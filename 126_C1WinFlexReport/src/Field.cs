@@ -412,12 +412,12 @@ namespace C1.Win.FlexReport
 		}
 
 		/// <summary>
-		/// Only a calculated field drops its cached value. A literal field's value is kept in step
-		/// with Text by the setter.
+		/// Only a calculated field drops its cached value, unless <paramref name="always"/> is set.
+		/// A literal field's value is kept in step with Text by the setter.
 		/// </summary>
-		private void ResetValue()
+		private void ResetValue(bool always = false)
 		{
-			if (Calculated)
+			if (always || Calculated)
 			{
 				_value = null;
 				IsValueCalculated = false;
@@ -515,7 +515,9 @@ namespace C1.Win.FlexReport
 			subSectionBrick.RenderFragment.ChildFragments.Add(brick.RenderFragment);
 			brick.SplitHorzBehavior = SplitHorzBehavior;
 			brick.SplitVertBehavior = SplitVertBehavior;
-			InitHideDuplicatesStyle(brick);
+			if (m_StyleCache.Style == null)
+				InitHideDuplicatesStyle(brick);
+			brick.RenderObject.Style.Parents = m_StyleCache.Style;
 			return brick;
 		}
 
@@ -1767,7 +1769,8 @@ namespace C1.Win.FlexReport
 				if (Calculated == value)
 					return;
 				SetFlag(c_flgCalculated, value);
-				ResetValue();
+				// Either way the value is computed again: an evaluated value is not the text.
+				ResetValue(true);
 				OnPropertyChanged();
 			}
 		}
