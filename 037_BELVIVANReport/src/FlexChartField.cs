@@ -505,12 +505,12 @@ namespace BELVIVAN.Report
                     if (string.IsNullOrEmpty(chartSeries.Series.Text))
                         chartSeries.Series.Text = GetSeriesTextFromYExpression(fieldSeries.YExpression);
 
-                    // Column layout: column 0 holds Y[0], column 1 holds X when it is present, and
-                    // the remaining Y expressions follow. Example: X plus 3 Y expressions gives
-                    // columns Y0, X, Y1, Y2.
+                    // Column layout: column 0 holds Y[0], column 1 holds X (left empty when there is
+                    // no X but more Y expressions follow), and the remaining Y expressions follow.
+                    // Example: X plus 3 Y expressions gives columns Y0, X, Y1, Y2.
                     chartSeries.Columns.Add(new SeriesColumn());
 
-                    if (seriesExpressions.X != null)
+                    if (seriesExpressions.X != null || seriesExpressions.Y.Length > 1)
                         chartSeries.Columns.Add(new SeriesColumn());
 
                     for (int iYExpr = 1; iYExpr < seriesExpressions.Y.Length; iYExpr++)
@@ -542,8 +542,7 @@ namespace BELVIVAN.Report
 
                         for (int iYExpr = 1; iYExpr < seriesExpressions.Y.Length; iYExpr++)
                         {
-                            // Y[iYExpr] is written to column iYExpr+1. This lines up with the
-                            // layout only when X is present. Without X, Y[1] goes to column 2.
+                            // Y[iYExpr] is written to column iYExpr+1, after the X column.
                             AddSeriesValue(sc, seriesExpressions.Y[iYExpr].Expression, chartSeries.Columns[iYExpr + 1]);
                         }
                     }

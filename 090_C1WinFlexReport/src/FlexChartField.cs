@@ -854,12 +854,12 @@ namespace C1.Win.FlexReport
                         chartSeriesData.Series.Text = GetSeriesTextFromYExpression(fieldSeries.YExpression);
                     }
 
-                    // Column layout: 0 holds Y[0], 1 holds X only when an X expression exists, and
-                    // the rest hold Y[1..]. With no X, Y[j] is written to Columns[j + 1], so the
-                    // indices used in the row loop below assume that X is present. Keep this
-                    // layout consistent with the writes.
+                    // Column layout: 0 holds Y[0], 1 holds X (left empty when there is no X but
+                    // more Y expressions follow), and the rest hold Y[1..]: Y[j] is written to
+                    // Columns[j + 1] in the row loop below. Keep this layout consistent with the
+                    // writes.
                     chartSeriesData.Columns.Add(new SeriesColumn());
-                    if (seriesExpressions.X != null)
+                    if (seriesExpressions.X != null || seriesExpressions.Y.Length > 1)
                     {
                         chartSeriesData.Columns.Add(new SeriesColumn());
                     }

@@ -227,10 +227,11 @@ namespace C1.Win.FlexReport
                     };
                     if (String.IsNullOrEmpty(chartSeries.Series.Text))
                         chartSeries.Series.Text = GetSeriesTextFromYExpression(fieldSeries.YExpression);
-                    // Column layout: [0] holds the first Y expression, [1] holds X when an X
-                    // expression exists, and the remaining Y expressions follow.
+                    // Column layout: [0] holds the first Y expression, [1] holds X (left empty when
+                    // there is no X but more Y expressions follow), and the remaining Y expressions
+                    // follow.
                     chartSeries.Columns.Add(new SeriesColumn());
-                    if (seriesExpressions.X != null)
+                    if (seriesExpressions.X != null || seriesExpressions.Y.Length > 1)
                         chartSeries.Columns.Add(new SeriesColumn());
                     // The first Y expression already has Columns[0], so only the extra Y
                     // expressions get their own columns.
@@ -271,9 +272,7 @@ namespace C1.Win.FlexReport
 
                         for (int j = 1; j < seriesExpressions.Y.Length; j++)
                         {
-                            // With an X column, Y[j] lands at Columns[j + 1]. Without X, Y[1] goes
-                            // to Columns[2], one past the last column added above, so this
-                            // indexing assumes X is present whenever there is more than one Y.
+                            // Y[j] lands at Columns[j + 1], after the X column.
                             AddSeriesValue(sc, seriesExpressions.Y[j].Expression, chartSeries.Columns[j + 1]);
                         }
                     }

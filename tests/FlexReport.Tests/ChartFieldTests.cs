@@ -83,6 +83,43 @@ public class ChartFieldTests
         Assert.Equal(new double[] { 220, 260, 300 }, series.Columns[0].Values);
     }
 
+    static C1.Win.Document.FlexChart.Chart RenderedChart(C1FlexReport report)
+    {
+        report.Render();
+        var charts = new List<RenderFlexChartFragment>();
+        for (int i = 0; i < report.PageCount; i++)
+        {
+            C1Page page = report.InternalGetPage(i, null);
+            if (page.HasFragments)
+                CollectCharts(page.Fragments, charts);
+        }
+        return Assert.IsType<C1.Win.Document.FlexChart.Chart>(Assert.Single(charts).RenderObject.Chart);
+    }
+
+    [Fact]
+    public void Render_SeriesWithTwoYExpressionsAndNoX_ChartsEachYInItsColumn()
+    {
+        // Without category groups the series' values are read row by row (DataHandlerBuilder): column 0 is Y[0], column 1
+        // the X column (empty here), column 2 Y[1].
+        C1FlexReport report = NewReport();
+        report.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sales.flxr"), "SalesByCategory");
+        report.DataSource.Recordset = Sales();
+        Section header = report.Sections.Header;
+        header.Visible = true;
+        header.Height = 3000;
+        var field = new FlexChartField { Name = "AmountsChart", Left = 0, Top = 0, Width = 6000, Height = 2800, XLabelExpression = "Product" };
+        field.Series.Add(new Series { Name = "Amounts", YExpressions = new[] { "Amount", "Amount * 2" } });
+        header.Fields.Add(field);
+
+        var chart = RenderedChart(report);
+        var series = Assert.IsType<C1.Win.Document.FlexChart.Series>(Assert.Single(chart.Series));
+        Assert.Equal(3, series.Columns.Count);
+        Assert.Equal(10, series.Columns[0].Values[0]);
+        Assert.Null(series.Columns[1].Values);
+        Assert.Equal(20, series.Columns[2].Values[0]);
+        Assert.Equal(240, series.Columns[2].Values[11]);
+    }
+
     [Fact]
     public void Clone_AxesAndLegendOfAChartField_CopyTheirSettings()
     {
