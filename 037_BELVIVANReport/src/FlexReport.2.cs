@@ -85,7 +85,7 @@ namespace BELVIVAN.Report
                         _sections.PageFooter.InternalCalculateSize(false, true);
                         if (_sections.PageFooter.Visible)
                         {
-                            RenderPageHeaderFooterSection(_sections.PageFooter, _pageDesc.MarginLeft, _pageRow.PageHeight - _pageRow.MarginBottom - _sections.PageFooter.RenderHeight, _pageDesc.PageWidth - _pageDesc.MarginRight, sectionBottom);
+                            RenderPageHeaderFooterSection(_sections.PageFooter, _pageDesc.MarginLeft, _pageRow.PageHeight - _pageRow.MarginBottom - _sections.PageFooter.RenderHeight, _pageDesc.PageWidth - _pageDesc.MarginRight, _pageRow.PageHeight - _pageRow.MarginBottom);
                             sectionBottom -= _sections.PageFooter.RenderHeight;
                         }
                     }

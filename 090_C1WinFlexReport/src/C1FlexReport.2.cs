@@ -164,9 +164,9 @@ namespace C1.Win.FlexReport
 							{
 								RenderPageHeaderFooterSection(_sections.PageFooter, _pageDesc.MarginLeft,
 									_pageRow.PageHeight - _pageRow.MarginBottom - _sections.PageFooter.RenderHeight, 
-									_pageDesc.PageWidth - _pageDesc.MarginRight, bottomPosition);
-								// bottomPosition also shrinks for each extra page in the row, even
-								// though every extra page computes its top from PageHeight
+									_pageDesc.PageWidth - _pageDesc.MarginRight, _pageRow.PageHeight - _pageRow.MarginBottom);
+								// bottomPosition also shrinks for each extra page in the row, but
+								// every extra page computes its top and bottom from PageHeight
 								// independently.
 								bottomPosition -= _sections.PageFooter.RenderHeight;
 							}

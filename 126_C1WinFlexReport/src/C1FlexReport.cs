@@ -153,7 +153,7 @@ namespace C1.Win.FlexReport
 						if (_sections.PageFooter.Visible)
 						{
 							RenderPageHeaderFooterSection(_sections.PageFooter, _pageDesc.MarginLeft, _pageRow.PageHeight - _pageRow.MarginBottom - _sections.PageFooter.RenderHeight, _pageDesc.PageWidth - 
-								_pageDesc.MarginRight, estimateBottomPosition);
+								_pageDesc.MarginRight, _pageRow.PageHeight - _pageRow.MarginBottom);
 							estimateBottomPosition -= _sections.PageFooter.RenderHeight;
 						}
 					}
