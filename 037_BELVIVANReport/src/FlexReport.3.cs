@@ -336,9 +336,12 @@ namespace BELVIVAN.Report
                 {
                     renderSection.PageLayouts.Default.Watermark = wmFragment.RenderObject;
                 }
-                // _renderContent.Pages gets this page added here on both branches, including when
-                // it was taken from Pages[0].
-                _renderContent.Pages.Add(page);
+                // _renderContent.Pages gets this page added here only when it was newly created
+                // above.
+                if (_renderContent.Pages.Count <= 0)
+                {
+                    _renderContent.Pages.Add(page);
+                }
             }
 
             // Document source events fire outside the lock so that handlers cannot deadlock
