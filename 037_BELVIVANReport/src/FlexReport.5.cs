@@ -53,11 +53,13 @@ namespace BELVIVAN.Report
             IList<XmlNodeWrapperBase> nameNodes = rootInfo.SelectNodes("Report/Name");
 
             XmlNodeWrapperBase reportNode = null;
-            // With no report name, the first child of Reports is taken whatever its element name
-            // is, and Report/Name nodes are not consulted.
+            // With no report name, the first Report element under Reports is taken, falling back
+            // to the first child whatever its element name is; Report/Name nodes are not consulted.
             if (string.IsNullOrEmpty(reportName))
             {
-                reportNode = rootInfo.GetFirstChild();
+                reportNode = rootInfo.SelectSingleNode("Report");
+                if (reportNode == null)
+                    reportNode = rootInfo.GetFirstChild();
                 if (reportNode == null)
                     throw new ArgumentException(string.Format(Strings.NoReportDefinitions, doc.BaseURI));
             }

@@ -399,7 +399,10 @@ namespace C1.Win.FlexReport
 			XmlNodeWrapperBase firstReportNode = null;
 			if (string.IsNullOrEmpty(reportName))
 			{
-				firstReportNode = reportsNode.GetFirstChild();
+				// The first Report element: the saved format writes its FormatVersion first.
+				firstReportNode = reportsNode.SelectSingleNode("Report");
+				if (firstReportNode == null)
+					firstReportNode = reportsNode.GetFirstChild();
 				if (firstReportNode == null)
 				{
 					throw new ArgumentException(string.Format(Strings.NoReportDefinitions, doc.BaseURI));

@@ -218,4 +218,16 @@ public class ReportRenderTests
         {
             File.Delete(xml);
         }
+    }
+
+    [Fact]
+    public void Load_WithoutAReportName_LoadsTheFirstReportOfTheFile()
+    {
+        // The file's first element under Reports is its FormatVersion; the report is the first Report element.
+        C1FlexReport report = NewReport();
+        report.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sales.flxr"), null);
+        Assert.Equal("SalesByCategory", report.ReportName);
+        report.DataSource.Recordset = Sales();
+        report.Render();
+        Assert.Equal(2, report.PageCount);
     }}
