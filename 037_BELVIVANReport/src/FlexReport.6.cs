@@ -459,7 +459,7 @@ namespace BELVIVAN.Report
 
 			_recordsPerPage = Legacy.Utils.ReadInt(reportNode, "RecordsPerPage", 0);
 
-			_rightToLeft = Legacy.Utils.ReadNullableBool(node, "RightToLeft", null);
+			_rightToLeft = Legacy.Utils.ReadNullableBool(reportNode, "RightToLeft", null);
 
             BehaviorOptions.EnableAggregatesOnReportFields = true; // true is default.
 

@@ -555,7 +555,7 @@ namespace C1.Win.FlexReport
             _ignoreScriptErrors = Utils.ReadBool(reportNode, "IgnoreScriptErrors", true);
             _exposeScriptObjects = Utils.ReadBool(reportNode, "ExposeScriptObjects", false);
             _recordsPerPage = Utils.ReadInt(reportNode, "RecordsPerPage", 0);
-            _rightToLeft = Utils.ReadNullableBool(n, "RightToLeft", null);
+            _rightToLeft = Utils.ReadNullableBool(reportNode, "RightToLeft", null);
             
             // prior to v5 this behavior was on by default
             this.BehaviorOptions.EnableAggregatesOnReportFields = true;

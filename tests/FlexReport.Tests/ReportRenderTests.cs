@@ -230,4 +230,23 @@ public class ReportRenderTests
         report.DataSource.Recordset = Sales();
         report.Render();
         Assert.Equal(2, report.PageCount);
+    }
+
+    [Fact]
+    public void Load_LegacyReportWithoutALayout_ImportsItsRightToLeft()
+    {
+        // A report of the older format (no FormatVersion) is imported; RightToLeft is a child of the Report element.
+        string file = Path.Combine(Path.GetTempPath(), "FlexReportTests-" + Guid.NewGuid().ToString("N") + ".xml");
+        File.WriteAllText(file, "<Reports><Report><Name>Legacy</Name><RightToLeft>1</RightToLeft></Report></Reports>");
+        try
+        {
+            C1FlexReport report = NewReport();
+            report.Load(file, "Legacy");
+            Assert.Equal("Legacy", report.ReportName);
+            Assert.True(report.RightToLeft);
+        }
+        finally
+        {
+            File.Delete(file);
+        }
     }}
