@@ -82,9 +82,18 @@ namespace BELVIVAN.Report
           field._section = (SectionTypeEnum)((int)field._section + SectionsPerGroup);
         }
       }
-      // update sections
-      report.Sections.MoveItemsForGroups(iF, newF);
-      report.Sections.MoveItemsForGroups(iH, newH);
+      // update sections: moved (not swapped) as the fields above, the header first when moving
+      // earlier and the footer first when moving later, so the other index is still valid
+      if (newIndex < index)
+      {
+        report.Sections.MoveItem(iH, newH);
+        report.Sections.MoveItem(iF, newF);
+      }
+      else
+      {
+        report.Sections.MoveItem(iF, newF);
+        report.Sections.MoveItem(iH, newH);
+      }
       // The section list was reordered, so each group section's Type is reset to match its new
       // position.
       for (int i = FirstGroupSection; i < report.Sections.Count; i++)
@@ -94,7 +103,7 @@ namespace BELVIVAN.Report
       }
       // The group list is reordered last, after fields and sections, so all three end up in the
       // same order.
-      MoveItemsForGroups(index, newIndex);
+      MoveItem(index, newIndex);
     }
 
     internal override void InternalAdd(Group item)

@@ -72,11 +72,18 @@ namespace C1.Win.FlexReport
 				}
 			}
 
-			// move the sections around
-			report.Sections.MoveItemsForGroups(srcFooterIndex, destFooterIndex);
-			// Footer is moved before header so the header index stays valid when the footer is
-			// taken out first.
-			report.Sections.MoveItemsForGroups(srcHeaderIndex, destHeaderIndex);
+			// move the sections around, as the fields above (not swapped): the header first when
+			// moving earlier and the footer first when moving later, so the other index stays valid
+			if (newIndex < index)
+			{
+				report.Sections.MoveItem(srcHeaderIndex, destHeaderIndex);
+				report.Sections.MoveItem(srcFooterIndex, destFooterIndex);
+			}
+			else
+			{
+				report.Sections.MoveItem(srcFooterIndex, destFooterIndex);
+				report.Sections.MoveItem(srcHeaderIndex, destHeaderIndex);
+			}
 
 			// After the shuffle each group section's Type is rewritten to match its position,
 			// keeping Type equal to index.
@@ -84,7 +91,7 @@ namespace C1.Win.FlexReport
 				report.Sections[i].Type = (SectionTypeEnum)i;
 
 			// move the group items around
-			MoveItemsForGroups(index, newIndex);
+			MoveItem(index, newIndex);
 		}
 
 

@@ -466,11 +466,19 @@ namespace C1.Win.FlexReport
 						fld._section = (SectionTypeEnum)((int)fld._section + 2);
 				}
 			}
-			// update sections
-			report.Sections.MoveItemsForGroups(sectionFooter, newSectionFooter);
-			// The footer is moved before the header, which keeps header and footer adjacent in
-			// both directions. Example: 5,6 -> 9,10 moves 6 to 10 and then 5 to 9.
-			report.Sections.MoveItemsForGroups(section, newSection);
+			// update sections: moved (not swapped) as the fields above, the header first when moving
+			// backward and the footer first when moving forward, so the other index stays valid.
+			// Example: 5,6 -> 9,10 moves 6 to 10 and then 5 to 9.
+			if (newIndex < index)
+			{
+				report.Sections.MoveItem(section, newSection);
+				report.Sections.MoveItem(sectionFooter, newSectionFooter);
+			}
+			else
+			{
+				report.Sections.MoveItem(sectionFooter, newSectionFooter);
+				report.Sections.MoveItem(section, newSection);
+			}
 			// After the move, each section's Type must equal its position again. Field sections
 			// are stored by that number.
 			for (int i = 5; i < report.Sections.Count; i++)
@@ -479,7 +487,7 @@ namespace C1.Win.FlexReport
 			}
 			// The group itself moves only after its fields and sections, so group i still matches
 			// sections 5+2i and 5+2i+1.
-			MoveItemsForGroups(index, newIndex);
+			MoveItem(index, newIndex);
 		}
 
 		internal override void InternalAdd(Group item)

@@ -249,4 +249,31 @@ public class ReportRenderTests
         {
             File.Delete(file);
         }
-    }}
+    }
+
+    [Fact]
+    public void MoveGroup_ThirdToFirst_KeepsEachGroupWithItsSectionsAndFields()
+    {
+        C1FlexReport report = LoadSales();
+        report.Groups.Add("ByProduct", "Product", SortEnum.Ascending);
+        report.Groups.Add("ByAmount", "Amount", SortEnum.Ascending);
+        var names = new[] { "ByCategory", "ByProduct", "ByAmount" };
+        for (int i = 0; i < 3; i++)
+        {
+            Assert.Equal(names[i], report.Groups[i].Name);
+            report.Groups[i].SectionHeader.Name = names[i] + "Header";
+            report.Groups[i].SectionHeader.Fields.Add(new TextField { Name = names[i] + "Field", Width = 1000, Height = 300 });
+        }
+
+        report.Groups.Move(2, 0);
+
+        var moved = new[] { "ByAmount", "ByCategory", "ByProduct" };
+        for (int i = 0; i < 3; i++)
+        {
+            Group group = report.Groups[i];
+            Assert.Equal(moved[i], group.Name);
+            Assert.Equal(moved[i] + "Header", group.SectionHeader.Name);
+            Assert.Equal(group.SectionHeader.Type, report.Fields[moved[i] + "Field"].Section);
+        }
+    }
+}
