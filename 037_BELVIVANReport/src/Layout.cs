@@ -315,9 +315,10 @@ namespace BELVIVAN.Report
                 {
                     return;
                 }
-                // Changing the column count notifies the owner but does not invalidate the cached
-                // PageSize, even though Auto orientation uses it.
+                // Changing the column count invalidates the cached PageSize, because Auto
+                // orientation uses it.
                 _columns = value;
+                OnPageLayoutChanged();
                 OnPropertyChanged();
             }
         }
@@ -576,7 +577,7 @@ namespace BELVIVAN.Report
                                 // printer that reports a zero or missing dimension leaves the
                                 // locale size in place.
                                 if (pageSize != null && pageSize.Width.HasValue && pageSize.Height.HasValue
-                                    && (w = pageSize.Width.Value / 100.0 * c_DefMargin) > 0 && (h = pageSize.Height.Value / 100.0 * c_DefMargin) > 0)
+                                    && (w = pageSize.Width.Value / 96.0 * c_DefMargin) > 0 && (h = pageSize.Height.Value / 96.0 * c_DefMargin) > 0)
                                 {
                                     PageOrientation? o = pt.PageOrientation;
                                     // The printer ticket may already describe a rotated sheet. It

@@ -567,9 +567,9 @@ namespace C1.Win.FlexReport
 				if (_columns == value)
 					return;
 				_columns = value;
-				// Columns feeds into the Auto orientation width test, but this setter does not
-				// clear the cached page size, so PageSize may keep the old orientation until
-				// another change clears it.
+				// Columns feeds into the Auto orientation width test, so the cached page size is
+				// cleared.
+				OnPageLayoutChanged();
 				OnPropertyChanged();
 			}
 		}

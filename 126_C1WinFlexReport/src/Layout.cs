@@ -421,9 +421,10 @@ namespace C1.Win.FlexReport
                     throw new ArgumentException(Strings.InvalidColumnCount);
                 if (_columns == value)
                     return;
-                // Changing Columns does not clear the cached page size, even though Auto
-                // orientation depends on the column count.
+                // Changing Columns clears the cached page size, because Auto orientation depends
+                // on the column count.
                 _columns = value;
+                OnPageLayoutChanged();
                 OnPropertyChanged();
             }
         }
