@@ -33,7 +33,7 @@ namespace BELVIVAN.Report.Legacy
 		/// <param name="defValue">The default value to be returned in case when the specified nested object was not found.</param>
 		public static PictureHolder ReadPictureHolder(BELVIVAN.Document.Serialization.XmlNodeWrapperBase node, string name, FlexReport report, PictureHolder defValue)
 		{
-			var n = node.SelectSingleNode("Picture");
+			var n = node.SelectSingleNode(name);
 			if (n == null) return defValue;
 			if (n.GetAttr("encoding") == "base64" && !string.IsNullOrEmpty(n.GetInnerText()))
 			{
