@@ -37,8 +37,8 @@ namespace BELVIVAN.Report
 
         public override void MoveLast()
         {
-            // On an empty list this leaves the position at -1.
-            _position = this.Count - 1;
+            // On an empty list this leaves the position at 0.
+            _position = this.Count > 0 ? this.Count - 1 : 0;
         }
 
         public override void MoveNext()
