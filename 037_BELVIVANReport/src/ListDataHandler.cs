@@ -42,7 +42,7 @@ namespace BELVIVAN.Report
 
             List<PropertyInfo> properties = new List<PropertyInfo>();
             foreach (PropertyInfo property in allProperties)
-                if (property.CanRead)
+                if (property.CanRead && property.GetIndexParameters().Length == 0)
                     properties.Add(property);
 
             if (properties.Count > 0)

@@ -120,8 +120,8 @@ namespace C1.Win.FlexReport
             List<PropertyInfo> propInfo = new List<PropertyInfo>();
             foreach (PropertyInfo pi in info)
             {
-                // Write-only properties are skipped because they cannot supply values.
-                if (pi.CanRead)
+                // Write-only properties and indexers are skipped because they cannot supply values.
+                if (pi.CanRead && pi.GetIndexParameters().Length == 0)
                 {
                     propInfo.Add(pi);
                 }
