@@ -506,7 +506,7 @@ namespace BELVIVAN.Report
 					{
 						string name = s.Substring(i + 1, position - i - 1); // skip brackets
 
-						Parameter p = dlp.Parameters.FindByName(name);
+						ReportParameter p = dlp.Parameters.FindByName(name) as ReportParameter;
 						if (p == null)
 							sb.Append(s, i, position - i + 1);
 						else

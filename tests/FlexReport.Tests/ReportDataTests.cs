@@ -1,6 +1,8 @@
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.Linq;
+using C1.Win.Document;
 using C1.Win.FlexReport;
 using Xunit;
 
@@ -9,6 +11,32 @@ namespace FlexReport.Tests
     // How the report reads its data: a list bound as the data source, and report parameters put into a record source.
     public class ReportDataTests
     {
+        // A data link that only puts the parameters into a record source, as the ADO.NET links do before they query.
+        class ParameterLink : DataLinkBase
+        {
+            public override bool Validate(DataLinkParams dlp) { return true; }
+
+            public override object GetDataObject(DataLinkParams dlp) { return null; }
+
+            public string ReplaceParameters(DataLinkParams dlp, string recordSource)
+            {
+                return DefaultReplaceParameters(dlp, recordSource);
+            }
+        }
+
+        static C1FlexReport NewReport()
+        {
+            try
+            {
+                return new C1FlexReport();
+            }
+            catch (LicenseException)
+            {
+                // The first licence check of the process answers "No License"; the report is then made as the licensing allows.
+                return new C1FlexReport();
+            }
+        }
+
         [Fact]
         public void AListOfStringsGivesATableOfTheirLengths()
         {
@@ -16,6 +44,17 @@ namespace FlexReport.Tests
             DataTable table = ListDataHandler.BuildDataTable(new List<string> { "Tea", "Coffee" });
             Assert.Equal(new[] { "Length" }, table.Columns.Cast<DataColumn>().Select(c => c.ColumnName));
             Assert.Equal(new[] { 3, 6 }, table.Rows.Cast<DataRow>().Select(r => (int)r["Length"]));
+        }
+
+        [Fact]
+        public void ABracketedParameterNameIsReplacedByItsValue()
+        {
+            var report = NewReport();
+            report.Parameters.Add(new ReportParameter { Name = "MinQty", DataType = ParameterType.Integer, Value = 5 });
+            var dlp = new DataLinkParams(DataProvider.OLEDB, "", null, IsolationLevel.ReadCommitted, 0, 0, RecordSourceType.Auto,
+                "", ParameterPassingMode.Default, true, report);
+            Assert.Equal("SELECT * FROM Orders WHERE Qty > 5",
+                new ParameterLink().ReplaceParameters(dlp, "SELECT * FROM Orders WHERE Qty > [MinQty]"));
         }
     }
 }
