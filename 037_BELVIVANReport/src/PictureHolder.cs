@@ -378,7 +378,7 @@ namespace BELVIVAN.Report
 					};
 			
             string sv = value as string;
-			if (!string.IsNullOrEmpty(sv))
+			if (!string.IsNullOrWhiteSpace(sv))
 			{
 				string trimmed = sv.Trim();
 				// A leading '=' marks an expression and is stripped. Text that starts with '[' or
