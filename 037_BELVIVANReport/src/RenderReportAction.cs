@@ -102,17 +102,22 @@ namespace BELVIVAN.Report
         /// <returns></returns>
         public override int GetHashCode()
         {
-            // Hashes the dictionary and array references, not their contents, while Equals
-            // compares contents. Two equal actions built from different instances can therefore
-            // hash differently, which matters in hash-based collections.
+            // Hashes the template bytes and the parameter count, so equal actions built from
+            // different instances hash alike; null and empty give the same result.
             int hash = 0;
-            if (_parameterValues != null)
-            {
-                hash ^= _parameterValues.GetHashCode();
-            }
             if (_reportTemplate != null)
             {
-                hash ^= _reportTemplate.GetHashCode();
+                unchecked
+                {
+                    foreach (var b in _reportTemplate)
+                    {
+                        hash = hash * 31 + b;
+                    }
+                }
+            }
+            if (_parameterValues != null)
+            {
+                hash ^= _parameterValues.Count;
             }
             return hash;
         }

@@ -103,14 +103,13 @@ namespace C1.Win.FlexReport
         /// <returns>A hash code for this instance, suitable for use in hashing algorithms and data structures like a hash table.</returns>
         public override int GetHashCode()
         {
-            // This uses reference hashes of the dictionary and the array, while Equals compares
-            // their contents. So two Equal instances built from different array or dictionary
-            // instances can produce different hash codes.
+            // Uses the parameter count and the template length, which Equals also compares, so
+            // equal instances built from different array or dictionary instances hash alike.
             int hash = 0;
             if (_parameterValues != null)
-                hash ^= _parameterValues.GetHashCode();
+                hash ^= _parameterValues.Count;
             if (_reportTemplate != null)
-                hash ^= _reportTemplate.GetHashCode();
+                hash ^= _reportTemplate.Length;
             return hash;
         }
 
