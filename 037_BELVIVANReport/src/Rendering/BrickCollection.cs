@@ -62,9 +62,9 @@ namespace BELVIVAN.Report.Rendering {
 		}
 
 		void ICollection<BrickBase>.CopyTo(BrickBase[] array, int arrayIndex) {
-			// This cast only succeeds when the array's runtime type is TItem[] or derived; a plain
-			// BrickBase[] throws.
-			CopyTo((TItem[])array, arrayIndex);
+			// The non-generic copy accepts any array whose element type can hold the items,
+			// including a plain BrickBase[].
+			((System.Collections.ICollection)this).CopyTo(array, arrayIndex);
 		}
 
 		int ICollection<BrickBase>.Count {

@@ -83,7 +83,7 @@ namespace C1.Win.FlexReport.Rendering
 
 		void ICollection<BrickBase>.CopyTo(BrickBase[] array, int arrayIndex)
 		{
-			CopyTo((TItem[])array, arrayIndex);
+			((System.Collections.ICollection)this).CopyTo(array, arrayIndex);
 		}
 
 		int ICollection<BrickBase>.Count

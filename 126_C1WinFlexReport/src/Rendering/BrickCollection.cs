@@ -82,8 +82,8 @@ namespace C1.Win.FlexReport.Rendering
 
 		void ICollection<BrickBase>.CopyTo(BrickBase[] array, int arrayIndex)
 		{
-			// An array cast only succeeds when the caller's array really is a TItem array.
-			this.CopyTo((TItem[])array, arrayIndex);
+			// The non-generic copy takes any array that can hold the items, such as a BrickBase array.
+			((System.Collections.ICollection)this).CopyTo(array, arrayIndex);
 		}
 
 		int ICollection<BrickBase>.Count
