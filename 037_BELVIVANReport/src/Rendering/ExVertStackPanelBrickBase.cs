@@ -16,7 +16,8 @@ namespace BELVIVAN.Report.Rendering {
 
 		/// <summary>
 		/// A later brick i counts as a footer for the split at childBrickIndex when its repeat span
-		/// reaches back that far; for example, RepeatFor 3 at index 5 covers split indices 2 to 4.
+		/// (a footer's RepeatFor is negative) reaches back that far; for example, RepeatFor -3 at
+		/// index 5 covers split indices 2 to 4.
 		/// </summary>
 		private List<BrickBase> GetRepeatedFooters(IList<BrickBase> bricks, int childBrickIndex) {
 			var repeatedFooters = new List<BrickBase>();
@@ -231,6 +232,7 @@ namespace BELVIVAN.Report.Rendering {
 									bottomBound -= repeatedFootersHeight - footerHeightNeeded;
 								} else {
 									footerHeightNeeded += spPositionAbs - child.Y;
+									bottomBound = child.Y;
 									childBrickIndex--;
 									forceSplit = false;
 								}

@@ -285,6 +285,7 @@ namespace C1.Win.FlexReport.Rendering
 								else
 								{
 									newPageSize += requestedSplitPosition - brick.Y;
+									offset = brick.Y;
 									--brickIndex;
 									isSplitHappened = false;
 								}

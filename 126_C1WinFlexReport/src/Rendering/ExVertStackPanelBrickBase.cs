@@ -282,6 +282,7 @@ namespace C1.Win.FlexReport.Rendering
 								{
 									// move to the beginning of splitInside
 									heightAccumulation += spPos - split.Y;
+									beforePosition = split.Y;
 									i--;
 									splitBrickInside = false;
 								}
