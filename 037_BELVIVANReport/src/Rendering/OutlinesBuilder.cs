@@ -144,7 +144,7 @@ namespace BELVIVAN.Report.Rendering
 			while (ancestor.Parent != null)
 			{
 				ancestor = ancestor.Parent;
-				if (ancestor.Info.Name == parentName)
+				if (ancestor.Info != null && ancestor.Info.Name == parentName)
 					return ancestor;
 			}
 
