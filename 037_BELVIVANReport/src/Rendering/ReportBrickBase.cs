@@ -435,7 +435,10 @@ namespace BELVIVAN.Report.Rendering
             brickAfter.LY = LY;
             LY++;
             CommonInfo.Rows[brickAfter.LY][brickAfter.LX] = brickAfter;
-            CommonInfo.AddRow().Add(this);
+            BrickCommonInfo.MatrixRow row = CommonInfo.AddRow();
+            while (row.Count < LX)
+                row.Add(null);
+            row.Add(this);
             return brickAfter;
         }
 

@@ -280,6 +280,10 @@ namespace C1.Win.FlexReport.Rendering
             CommonInfo.Rows[newBrick.LY][newBrick.LX] = newBrick;
             BrickCommonInfo.MatrixRow lastt = CommonInfo.AddRow();
 
+            // The new row is padded up to this brick's column, which is above 0 after a
+            // horizontal split.
+            while (lastt.Count < LX)
+                lastt.Add(null);
             lastt.Add(this);
 
             return newBrick;

@@ -185,7 +185,10 @@ namespace C1.Win.FlexReport.Rendering
 			// Same scheme as HSplit, but vertically. This brick moves to a new row below.
 			LY++;
 			CommonInfo.Rows[brick.LY][brick.LX] = brick;
-			CommonInfo.AddRow().Add(this);
+			BrickCommonInfo.MatrixRow row = CommonInfo.AddRow();
+			while (row.Count < LX)
+				row.Add(null);
+			row.Add(this);
 			return brick;
 		}
 
