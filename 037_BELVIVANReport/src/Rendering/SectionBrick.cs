@@ -91,7 +91,7 @@ namespace BELVIVAN.Report.Rendering
             // piece draws its own edge.
             if (RenderObject.BordersSplitHorzMode != BordersSplitMode.None)
             {
-                this.Width = this.Width + LeftOffset;
+                otherWidth = otherWidth + LeftOffset;
                 r.Width = r.Width + this.RightOffset;
             }
             dstBrick.Bounds = r;

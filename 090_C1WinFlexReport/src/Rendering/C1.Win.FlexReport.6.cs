@@ -304,7 +304,7 @@ namespace C1.Win.FlexReport.Rendering
             cloneBounds.Width = position.Position;
             if (RenderObject.BordersSplitHorzMode != C1.Win.Document.BordersSplitMode.Off)
             {
-                Width += LeftOffset;
+                curWidth += LeftOffset;
                 // When borders are split, the left piece is widened by RightOffset so it has room
                 // for its own right border.
                 cloneBounds.Width += RightOffset;

@@ -96,7 +96,7 @@ namespace C1.Win.FlexReport.Rendering
 			{															   //then we  need to add the splitted border to the parent
 				// With split borders, each piece gets room for the border it gains at the cut
 				// edge.
-				Width = this.Width + LeftOffset;
+				oldWidth = oldWidth + LeftOffset;
 				oldBounds.Width = oldBounds.Width + RightOffset;
 			}
 			b.Bounds = oldBounds;
