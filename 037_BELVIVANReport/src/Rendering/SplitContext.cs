@@ -122,7 +122,10 @@ namespace BELVIVAN.Report.Rendering
 		{
 			KeepTogetherEntry entry;
 			if (!_keepTogetherEntries.TryGetValue(id, out entry))
+			{
 				entry = new KeepTogetherEntry { ID = id };
+				_keepTogetherEntries.Add(entry);
+			}
 			entry.IgnoreKeepTogether = true;
 		}
 
