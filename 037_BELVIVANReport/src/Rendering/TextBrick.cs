@@ -110,7 +110,7 @@ namespace BELVIVAN.Report.Rendering
         // it is.
         if (sp.Before.Length == -1)
         {
-          res.ContentSplitPosition = splitPosition;
+          res.ContentSplitPosition = dir == Direction.V ? context.FromPixelsY(splitPosition) : context.FromPixelsX(splitPosition);
         }
         else
         {
