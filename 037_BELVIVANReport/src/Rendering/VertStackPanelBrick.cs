@@ -26,7 +26,7 @@ namespace BELVIVAN.Report.Rendering
     /// <inheritdoc />
     public override BrickBase CreateSame()
     {
-      return new VertStackPanelBrick();
+      return Create();
     }
 
     /// <inheritdoc />

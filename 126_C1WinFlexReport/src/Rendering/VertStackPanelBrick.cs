@@ -15,7 +15,7 @@ namespace C1.Win.FlexReport.Rendering
 
 		public override BrickBase CreateSame()
 		{
-			return new VertStackPanelBrick();
+			return Create();
 		}
 
 		public override void AssignFrom(BrickBase source)
