@@ -260,7 +260,7 @@ namespace BELVIVAN.Report
         {
           sb.Append('\\');
           sb.Append('\'');
-          sb.Append(((int)a).ToString("D2"));
+          sb.Append(((int)a).ToString("x2"));
         }
         else if (a == (char)151)
         {
@@ -335,8 +335,9 @@ namespace BELVIVAN.Report
       }
       else
       {
+        text = GetRtfCode(text);
         C1RichText.CheckRtf(ref text);
-        richText.SetRtf(GetRtfCode(text));
+        richText.SetRtf(text);
 
         // Selects the whole text, so the color, font and alignment below apply to all of it.
         richText.SetSelection(0, -1);
@@ -371,8 +372,6 @@ namespace BELVIVAN.Report
             break;
         }
 
-        C1RichText.CheckRtf(ref text);
-        richText.SetRtf(text);
         string rtf = richText.GetRtf();
         richText.SetRtf(rtf);
       }

@@ -163,9 +163,9 @@ namespace C1.Win.FlexReport
 				{
 					sbResult.Append('\\');
 					sbResult.Append('\'');
-					// The code is written in decimal with two digits, so a control character of
-					// value 31 comes out as \'31.
-					sbResult.Append(((int)ch).ToString("D2"));
+					// The code is written as two hex digits, as RTF reads it, so a control
+					// character of value 31 comes out as \'1f.
+					sbResult.Append(((int)ch).ToString("x2"));
 				}
 				else if (ch == 151)
 				{
@@ -241,10 +241,10 @@ namespace C1.Win.FlexReport
 			}
 			else
 			{
-				// Plain text is first loaded as escaped RTF and fully selected so that color, font
-				// and paragraph alignment apply to all of it.
+				// Plain text is loaded as RTF and fully selected so that color, font and
+				// paragraph alignment apply to all of it.
 				C1.Win.Document.Util.C1RichText.CheckRtf(ref text);
-				rich_text.SetRtf(GetRtfCode(text, false));
+				rich_text.SetRtf(text);
 				rich_text.SetSelection(0, -1);
 				rich_text.SetForeColor(foreColor);
 				rich_text.SetFont(font);
@@ -272,11 +272,6 @@ namespace C1.Win.FlexReport
 						rich_text.SetParagraphAlignment(C1.Win.Document.Util.C1RichText.ParagraphAlignment.Left);
 						break;
 				}
-
-				// The text is passed through CheckRtf again and the result is loaded with SetRtf
-				// after the formatting has been applied.
-				C1.Win.Document.Util.C1RichText.CheckRtf(ref text);
-				rich_text.SetRtf(text);
 
 				// do Rtf transformation to make attributes consistent
 				string sRtf = rich_text.GetRtf();

@@ -253,7 +253,7 @@ namespace C1.Win.FlexReport
         {
           builder.Append('\\');
           builder.Append('\'');
-          builder.Append(((int)c).ToString("D2"));
+          builder.Append(((int)c).ToString("x2"));
         }
         else if (c == 151)
         {
@@ -328,8 +328,9 @@ namespace C1.Win.FlexReport
         r.SetRtf(text);
         return r;
       }
+      text = GetRtfCode(text, false);
       C1RichText.CheckRtf(ref text);
-      r.SetRtf(GetRtfCode(text, false));
+      r.SetRtf(text);
 
       // Selecting the whole range makes the colour, font and alignment calls apply to all of the
       // text.
@@ -362,9 +363,6 @@ namespace C1.Win.FlexReport
           break;
       }
       
-      C1RichText.CheckRtf(ref text);
-      r.SetRtf(text);
-
       string codedStr = r.GetRtf();
       r.SetRtf(codedStr);
 
