@@ -80,12 +80,18 @@ namespace BELVIVAN.Report.ScriptEngine
                         }
                         if (m == null)
                         {
-                            // Last resort: look up the method by name only, then coerce each
-                            // argument to the declared parameter type. An argument that cannot be
-                            // coerced is passed as null, and a parameter count mismatch rejects
-                            // the method. Reaching this point with no argument list throws on
-                            // parms.Length.
-                            m = type.GetMethod(propName, c_BindFlags);
+                            // Last resort: look up the method by name and argument count, then
+                            // coerce each argument to the declared parameter type. An argument that
+                            // cannot be coerced is passed as null. Reaching this point with no
+                            // argument list throws on parms.Length.
+                            foreach (var cand in type.GetMethods(c_BindFlags))
+                            {
+                                if (string.Equals(cand.Name, propName, StringComparison.OrdinalIgnoreCase) && cand.GetParameters().Length == parms.Length)
+                                {
+                                    m = cand;
+                                    break;
+                                }
+                            }
 
                             if (m != null)
                             {
@@ -284,7 +290,7 @@ namespace BELVIVAN.Report.ScriptEngine
 							// A value with zero alpha bits is read as an OLE colour without alpha,
 							// otherwise as one with alpha. For example, 0x0000FF has no alpha
 							// byte.
-							int z = (int)m_Script.ToDbl(value);
+							int z = unchecked((int)(long)m_Script.ToDbl(value));
 							Color c;
 							if ((z & 0xff000000) == 0)
 								c = ColorEx.FromOle(z);
@@ -487,7 +493,7 @@ namespace BELVIVAN.Report.ScriptEngine
 				if (obj == null)
 					return pi == null ? null : pi.GetValue(null, null);
 				type = obj.GetType();
-				if (obj is string || Document.Utils.IsValueType(type))
+				if (pi == null && (obj is string || Document.Utils.IsValueType(type)))
 				{
 					return obj;
 				}

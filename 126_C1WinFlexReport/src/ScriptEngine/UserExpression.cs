@@ -90,12 +90,19 @@ namespace C1.Win.FlexReport.ScriptEngine
 
                         if (mi == null)
                         {
-                            // Fallback by name alone when no overload matches the exact argument
-                            // types. The arguments are then coerced to the declared parameter
-                            // types, and any that cannot be coerced become null. Here a is
+                            // Fallback by name and argument count when no overload matches the
+                            // exact argument types. The arguments are then coerced to the declared
+                            // parameter types, and any that cannot be coerced become null. Here a is
                             // dereferenced without a null check, so a method reached through a
                             // bare name with no argument list throws.
-                            mi = t.GetMethod(objectName, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public);
+                            foreach (MethodInfo cand in t.GetMethods(BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public))
+                            {
+                                if (string.Equals(cand.Name, objectName, StringComparison.OrdinalIgnoreCase) && cand.GetParameters().Length == a.Length)
+                                {
+                                    mi = cand;
+                                    break;
+                                }
+                            }
                             if (mi != null)
                             {
                                 ParameterInfo[] param = mi.GetParameters();
@@ -316,7 +323,7 @@ namespace C1.Win.FlexReport.ScriptEngine
                             // A number is taken as an OLE colour. When the top byte is clear,
                             // FromOle is used; when it is set, the top byte is treated as alpha.
                             // For example, 0x0000FF goes to FromOle.
-                            int value2 = (int)m_Script.ToDbl(value);
+                            int value2 = unchecked((int)(long)m_Script.ToDbl(value));
                             Color c = (value2 & 0xff000000) == 0
                                     ? C1Colors.FromOle(value2)
                                     : C1Colors.FromOleAlpha(value2);
@@ -513,7 +520,7 @@ namespace C1.Win.FlexReport.ScriptEngine
                     return null;
             }
             t = obj2.GetType();
-            if (obj2 is string || C1.Win.C1Document.Utils.IsValueType(t))
+            if (pi == null && (obj2 is string || C1.Win.C1Document.Utils.IsValueType(t)))
             {
                 return obj2;
             }
