@@ -238,7 +238,7 @@ namespace BELVIVAN.Report
             get { return _expression; }
             set
             {
-                if (_expression == value)
+                if (_isExpression && _expression == value)
                     return;
                 _expression = value;
                 _compiledExpression = null;

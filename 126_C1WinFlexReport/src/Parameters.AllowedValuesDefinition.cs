@@ -734,7 +734,7 @@ namespace C1.Win.FlexReport
 			get { return _expression; }
 			set
 			{
-				if(_expression == value)
+				if(_isExpression && _expression == value)
 					return;
 
 				_expression = value;
