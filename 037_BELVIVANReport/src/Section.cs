@@ -436,6 +436,7 @@ namespace BELVIVAN.Report
                 this._onFormat       = s._onFormat;
                 this._onPrint        = s._onPrint;
                 this._splitBehavior = s._splitBehavior;
+                this._autoHeight = s._autoHeight;
 
                 // Subsections are copied last, after the section's own settings.
                 this._subSections.AssignFrom(s._subSections);

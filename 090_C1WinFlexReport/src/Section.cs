@@ -382,6 +382,7 @@ namespace C1.Win.FlexReport
                 this._onFormat = s._onFormat;
                 this._onPrint = s._onPrint;
                 this._splitBehavior = s._splitBehavior;
+                this._autoHeight = s._autoHeight;
                 this._subSections.AssignFrom(s._subSections);
             }
         }

@@ -408,7 +408,7 @@ namespace C1.Win.FlexReport
 		/// <param name="assignName">Indicates whether name of the object should be assigned to.</param>
 		/// <remarks>
 		/// In addition to copying values of general ReportObject members,
-		/// this method copies page break, flags, scripts, split behavior and subsections.
+		/// this method copies page break, flags, scripts, split behavior, auto height and subsections.
 		/// </remarks>
 		public override void AssignFrom(ReportObject source, bool assignName)
 		{
@@ -423,6 +423,7 @@ namespace C1.Win.FlexReport
 				_onFormat = section._onFormat;
 				_onPrint = section._onPrint;
 				_splitBehavior = section._splitBehavior;
+				_autoHeight = section._autoHeight;
 				_subSections.AssignFrom(section._subSections);
 			}
 		}
