@@ -368,10 +368,13 @@ namespace BELVIVAN.Report
 					},
 					(r, o) =>
 					{
-						// Assigns the field directly, so the reader does not subscribe
-						// ShapePropertyChanged and raises no change notification; a later shape
-						// edit will not notify until Shape is set again.
+						// Assigns the field directly, so the reader raises no change notification;
+						// the shape handler is still moved to the loaded shape.
+						if (o._shape != null)
+							o._shape.PropertyChanged -= o.ShapePropertyChanged;
 						o._shape = r.ReadObject(null, null) as ShapeBase;
+						if (o._shape != null)
+							o._shape.PropertyChanged += o.ShapePropertyChanged;
 					});
 				RegisterProp(c_Line,
 					(w, o) =>

@@ -442,9 +442,13 @@ namespace C1.Win.FlexReport
 						   }, (r, o) =>
 						   {
 							   // The shape is assigned straight to the field, bypassing the Shape
-							   // setter, so no ShapePropertyChanged handler is attached to a shape
-							   // read this way.
+							   // setter, so reading raises no change notification; the
+							   // ShapePropertyChanged handler is still moved to the shape read.
+							   if (o._shape != null)
+								   o._shape.PropertyChanged -= o.ShapePropertyChanged;
 							   o._shape = r.ReadObject(null, null) as ShapeBase;
+							   if (o._shape != null)
+								   o._shape.PropertyChanged += o.ShapePropertyChanged;
 						   });
 
 				RegisterProp(c_Line, (w, o) =>

@@ -49,7 +49,11 @@ namespace C1.Win.FlexReport
                              (w, o) => {
                                  if (o.ShouldSerializeShape()) w.WriteObject(c_Shape, o._shape, false, true);
                              },
-                             (r, o) => { o._shape = r.ReadObject(null, null) as ShapeBase; });
+                             (r, o) => {
+                                 if (o._shape != null) o._shape.PropertyChanged -= o.ShapePropertyChanged;
+                                 o._shape = r.ReadObject(null, null) as ShapeBase;
+                                 if (o._shape != null) o._shape.PropertyChanged += o.ShapePropertyChanged;
+                             });
                 RegisterProp(c_Line,
                              (w, o) => {
                                  if (o.ShouldSerializeLine()) w.WriteObject(c_Line, new LineSerializer { Line = o._line }, false, false);

@@ -58,4 +58,27 @@ public class ShapeFieldTests
         // The default outline is one point wide (20 twips: line widths are in twips, the report's unit).
         Assert.Equal(1, Assert.Single(strokes.Widths), 1);
     }
+
+    [Fact]
+    public void Load_ShapeFieldsShapeEditedAfterward_NotifiesTheChange()
+    {
+        C1FlexReport report;
+        try
+        {
+            report = new C1FlexReport();
+        }
+        catch (LicenseException)
+        {
+            report = new C1FlexReport();
+        }
+        report.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sales.flxr"), "SalesByCategory");
+        report.Sections.Detail.Fields.Add(new ShapeField { Name = "Slice", Left = 500, Top = 0, Width = 300, Height = 300, Shape = new PieShape() });
+        var loaded = new C1FlexReport();
+        loaded.ReportDefinition = report.ReportDefinition;
+        var field = (ShapeField)loaded.Fields["Slice"];
+        int changes = 0;
+        field.PropertyChanged += (sender, e) => changes++;
+        ((PieShape)field.Shape).StartAngle = 90;
+        Assert.Equal(1, changes);
+    }
 }
