@@ -135,8 +135,8 @@ namespace BELVIVAN.Report
                 {
                     // start
                     int identStart = i;
-                    // On exit i is on the first non-identifier character, and the outer i++ then
-                    // steps past it; that character cannot start a match.
+                    // On exit i is on the first non-identifier character; it is stepped back
+                    // below so the outer i++ lands on it and a quote or bracket there is handled.
                     for (; i < s.Length && IsIdentChar(s[i]); i++)
                     {
                     }
@@ -144,6 +144,7 @@ namespace BELVIVAN.Report
                     {
                         return identStart;
                     }
+                    i--;
                 }
             }
             return -1;
@@ -224,10 +225,9 @@ namespace BELVIVAN.Report
                         // append string
                         builder.Append(s, identStart, i - identStart);
                     }
-                    // The character that ended the identifier is copied here, because the loop's
-                    // i++ moves past it.
-                    if (i < s.Length)
-                        builder.Append(s[i]);
+                    // Step back so the character that ended the identifier is handled by the next
+                    // iteration, because the loop's i++ moves past it.
+                    i--;
                 }
                 else
                 {

@@ -80,6 +80,8 @@ namespace C1.Win.FlexReport
 					{
 						return identStart;
 					}
+					// Step back so the character that ended the identifier is checked next.
+					i--;
 				}
 			}
 			return -1;
@@ -146,10 +148,10 @@ namespace C1.Win.FlexReport
 					}
 					else
 						sb.Append(s, identStart, i - identStart);
-					// The identifier loop stops one character past the identifier. That character
-					// is appended here because the for loop's i++ will step over it.
-					if (i < s.Length)
-						sb.Append(s[i]);
+					// The identifier loop stops one character past the identifier. Step back so
+					// that character is handled by the next iteration, because the for loop's i++
+					// will step over it.
+					i--;
 				}
 				else
 					sb.Append(s[i]);

@@ -18,5 +18,14 @@ namespace FlexReport.Tests
             Assert.True(StringParser.ContainsIdent(expr, "QTYTOTAL"));
             Assert.False(StringParser.ContainsIdent("\"Amount\" & Due", "Amount"));
         }
+
+        [Fact]
+        public void AQuoteOrBracketRightAfterANameStillOpensAStringOrABracketedName()
+        {
+            Assert.Equal("Quantity\"Qty\" & Quantity[Unit Qty]",
+                StringParser.ReplaceIdent("Qty\"Qty\" & Qty[Unit Qty]", "Qty", "Quantity", StringParser.Params.DefaultIgnoreCase));
+            Assert.False(StringParser.ContainsIdent("Total\"Qty\"", "Qty"));
+            Assert.False(StringParser.ContainsIdent("Total[Unit Qty]", "Qty"));
+        }
     }
 }
