@@ -5,7 +5,7 @@ using System.ComponentModel;
 namespace BELVIVAN.Report
 {
     /// <summary>
-    /// Fetches a report resource over HTTP; returns null on any failure rather than throwing.
+    /// Fetches a report resource over HTTP or from a local file; returns null on any failure rather than throwing.
     /// </summary>
     [EditorBrowsable(EditorBrowsableState.Never)]
     public class UrlParser : ResourceNameParser
@@ -87,6 +87,16 @@ namespace BELVIVAN.Report
                             uri = absUri;
                         }
                     }
+                }
+
+                if (uri.IsAbsoluteUri && uri.IsFile)
+                {
+                    return new UrlParser
+                    {
+                        _location = location,
+                        _uri = uri,
+                        _stream = System.IO.File.OpenRead(uri.LocalPath)
+                    };
                 }
 
                 using (var httpClient = new HttpClient())

@@ -70,8 +70,8 @@ namespace C1.Win.FlexReport
 
 		/// <summary>
 		/// A relative location is resolved against basePath, then DefaultBasePath, then the current
-		/// directory, in that order. Returns null on a bad URI, a non-success HTTP status or any
-		/// exception.
+		/// directory, in that order. A file URI is read from the file. Returns null on a bad URI, a
+		/// non-success HTTP status or any exception.
 		/// </summary>
 		public static UrlParser Open(string location, string basePath)
 		{
@@ -111,6 +111,16 @@ namespace C1.Win.FlexReport
 
 						uri = fullUri;
 					}
+				}
+
+				// The HTTP client takes no file URIs, so a file is read directly.
+				if (uri.IsAbsoluteUri && uri.IsFile)
+				{
+					var res = new UrlParser();
+					res._location = location;
+					res._uri = uri;
+					res._stream = File.OpenRead(uri.LocalPath);
+					return res;
 				}
 
 				// The client is disposed when this block ends, but the returned content stream is
