@@ -63,14 +63,14 @@ namespace BELVIVAN.Core.DesignTools
 
 
   /// <summary>
-  /// Explicitly sets Content to null so a new control starts with no content.
+  /// Clears Content so a new control starts with no content and Content is not treated as set.
   /// </summary>
   internal class ContentControlInitializer : DefaultInitializer
   {
     public override void InitializeDefaults(ModelItem item)
     {
       base.InitializeDefaults(item);
-      item.Properties["Content"].SetValue(null);
+      item.Properties["Content"].ClearValue();
     }
   }
 

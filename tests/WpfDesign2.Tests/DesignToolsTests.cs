@@ -54,6 +54,23 @@ public class DesignToolsTests
         Assert.Equal(new[] { "BELVIVAN.Grid.GridRow" }, rows.Select(r => r.ItemType.FullName));
     }
 
+    // A headered content control dropped on the surface starts with no content, so it still takes
+    // the child the user drops on it next. (The core table names WPF editors, which Mono can't
+    // load, so the initializer it registers for the control is run here as the host runs it.)
+    [Fact]
+    public void NewHeaderedContentControlTakesADroppedChild()
+    {
+        var adapter = new BELVIVAN.Core.DesignTools.ContentControlParentAdapter();
+        var initializer = adapter.GetType().Assembly.GetType("BELVIVAN.Core.DesignTools.ContentControlInitializer", true);
+        var control = new ModelItem(new EditingContext(), new TypeDefinition("BELVIVAN.Core.C1HeaderedContentControl"), null);
+        ((DefaultInitializer)System.Activator.CreateInstance(initializer, true)).InitializeDefaults(control);
+        var child = ModelFactory.CreateItem(control.Context, new TypeIdentifier("System.Windows.Controls.Button"));
+
+        Assert.True(adapter.CanParent(control, new TypeIdentifier("System.Windows.Controls.Button")));
+        adapter.Parent(control, child);
+        Assert.Same(child, control.Content.Value);
+    }
+
     static CommandAction FilterCommand(ModelItem grid)
     {
         var panel = new BELVIVAN.Grid.DesignTools.FlexGridSuggestedActionProvider { ModelItem = grid };
