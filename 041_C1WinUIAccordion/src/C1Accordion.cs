@@ -180,15 +180,15 @@ namespace C1.WinUI.Accordion
 
 	    private void OnExpandModeChanged()
 	    {
-		    // Switching to One picks the first item that is itself a C1Expander, then syncs every
-		    // container so only that one is open.
+		    // Switching to One picks the first item that is itself a C1Expander, or else the first
+		    // container, then syncs every container so only that one is open.
 		    if (ExpandMode == ExpandMode.Any)
 		    {
 			    _expanded = null;
 		    }
 		    else if (ExpandMode == ExpandMode.One)
 		    {
-			    _expanded = Items.OfType<C1Expander>().FirstOrDefault();
+			    _expanded = Items.OfType<C1Expander>().FirstOrDefault() ?? Panel?.Children.OfType<C1Expander>().FirstOrDefault();
 		    }
 		    UpdateAccordionItemsIsExpanded();
 
