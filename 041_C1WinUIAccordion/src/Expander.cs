@@ -212,16 +212,20 @@ namespace C1.WinUI.Accordion
     {
       // The button takes its initial state from IsExpanded, which may have been set before the
       // template existed.
-      _elementExpandButton.IsChecked = IsExpanded;
-      _elementExpandButton.IsThreeState = false;
-      _elementExpandButton.Click += OnExpandButtonClick;
+      if (_elementExpandButton != null)
+      {
+        _elementExpandButton.IsChecked = IsExpanded;
+        _elementExpandButton.IsThreeState = false;
+        _elementExpandButton.Click += OnExpandButtonClick;
+      }
       // The icon alignment state is re-applied once the template parts are in place.
       OnExpandIconAlignmentChanged();
     }
 
     private void FinalizeUI()
     {
-      _elementExpandButton.Click -= OnExpandButtonClick;
+      if (_elementExpandButton != null)
+        _elementExpandButton.Click -= OnExpandButtonClick;
     }
 
     #endregion UI
