@@ -34,9 +34,9 @@ namespace BELVIVAN.TileView.Design
         {
             protected override bool IsItemAssignableFrom(System.Type childType)
             {
-                // Only children that are themselves ItemsControl types are accepted as items when
+                // Visual elements, including tile view items, are accepted as items when
                 // placed in the tile view.
-                return typeof(ItemsControl).IsAssignableFrom(childType);
+                return typeof(System.Windows.UIElement).IsAssignableFrom(childType);
             }
 
             protected override object FindSelectedItem(ItemsControl itemControl)
