@@ -67,8 +67,8 @@ namespace BELVIVAN.Docking.DesignTools
 				// The tab control was just created, so its Items count is 0 and the header is
 				// always "1".
 				newTabItem.Properties["Header"].SetValue(string.Format("{0}", newTabContainer.Properties["Items"].Collection.Count + 1));
-				// Items is set to a single tab item rather than added to the collection.
-				newTabContainer.Properties["Items"].SetValue(newTabItem);
+				// The tab item is added to the tab control's Items collection.
+				newTabContainer.Properties["Items"].Collection.Add(newTabItem);
 				// Children are attached bottom-up, so the group joins the designer's item tree
 				// only once it is complete.
 				newGroup.Properties["Items"].Collection.Add(newTabContainer);

@@ -71,6 +71,24 @@ public class DesignToolsTests
         Assert.Same(child, control.Content.Value);
     }
 
+    // The dock control's Add Docking Tab command adds a group holding a tab control with one tab,
+    // headed "1".
+    [Fact]
+    public void AddDockingTabAddsATab()
+    {
+        var dock = new ModelItem(new EditingContext(), new TypeDefinition("BELVIVAN.Docking.C1DockControl"), null);
+        var panel = new BELVIVAN.Docking.DesignTools.DockControlSuggestedActionProvider { ModelItem = dock };
+        panel.Initialize();
+        var add = panel.Groups.SelectMany(g => g.Actions).OfType<CommandAction>().Single(a => a.DisplayName == "Add Docking Tab");
+        add.Command.Execute(add.CommandParameter);
+
+        var tabControl = dock.Properties["Items"].Collection.Single().Properties["Items"].Collection.Single();
+        Assert.Equal("BELVIVAN.Docking.C1DockTabControl", tabControl.ItemType.FullName);
+        var tab = tabControl.Properties["Items"].Collection.Single();
+        Assert.Equal("BELVIVAN.Docking.C1DockTabItem", tab.ItemType.FullName);
+        Assert.Equal("1", tab.Properties["Header"].ComputedValue);
+    }
+
     static CommandAction FilterCommand(ModelItem grid)
     {
         var panel = new BELVIVAN.Grid.DesignTools.FlexGridSuggestedActionProvider { ModelItem = grid };
