@@ -339,9 +339,9 @@ namespace BELVIVAN.Pivot
             // invalid-format message instead of breaking the preview.
             try
             {
-                // For non-numeric fields, RangeType is reset to Normal before the selected item is matched. Any plain
-                // format therefore clears a previous date grouping, and only the range entries
-                // below set it again.
+                // For non-numeric fields, RangeType is reset to Normal before the selected item is
+                // matched. Any plain format therefore clears a previous date grouping, and only the
+                // range entries below set it again.
                 if (_elementListFormats.SelectedItem == null) return;
                 string v = _elementListFormats.SelectedItem.ToString();
 

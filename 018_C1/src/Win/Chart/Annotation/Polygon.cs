@@ -88,8 +88,8 @@ namespace C1.Win.Chart.Annotation
 						var xs = series.GetValues(1);
 						var ys = series.GetValues(0);
 						// A null x array skips the bounds check on x, and a null y array leaves
-						// the result NaN. Null xs makes
-						// the x position come from the point index itself.
+						// the result NaN. Null xs makes the x position come from the point index
+						// itself.
 						if ((xs == null || i <= xs.Length - 1) && (ys != null && i <= ys.Length - 1))
 						{
 							var pos = new _Point(xs == null ? axisX.Convert(i) : axisX.Convert(xs[i]), axisY.Convert(ys[i]));

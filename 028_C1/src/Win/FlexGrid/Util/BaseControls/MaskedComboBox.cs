@@ -404,8 +404,9 @@ namespace C1.Win.FlexGrid.Util.BaseControls
 			bool tooLong = _ctl.Text.Length > _mask.Length + 1;
 
 			string masked = ApplyMask();
-			// Text that already fits the mask is left as it is. A real change still raises TextChanged;
-			// re-applying the mask (e is null) raises nothing when the mask changes nothing.
+			// Text that already fits the mask is left as it is. A real change still raises
+			// TextChanged; re-applying the mask (e is null) raises nothing when the mask changes
+			// nothing.
 			if(masked == _ctl.Text) return e != null;
 			
 			int pos = this.SelectionStart;
