@@ -78,16 +78,8 @@ namespace C1.Blazor.Calendar
             {
                 get
                 {
-                    // With more than one date selected, every day between the earliest and latest
-                    // counts as selected. A set of dates chosen one by one with Ctrl therefore
-                    // shows as one continuous band.
-                    if (this.Calendar.ActualSelectedDates.Count > 1)
-                    {
-                        var maxSelectedDate = this.Calendar.ActualSelectedDates.Max();
-                        var minSelectedDate = this.Calendar.ActualSelectedDates.Min();
-                        return this.Date >= minSelectedDate && this.Date <= maxSelectedDate;
-                    }
-
+                    // Only the dates in the selection count as selected. A Shift range already
+                    // lists every day it covers.
                     return this.Calendar.ActualSelectedDates.Contains(this.Date);
                 }
             }
@@ -3023,7 +3015,7 @@ namespace C1.Blazor.Calendar
 
             int index = this.Orientation == CalendarOrientation.Vertical ? 0 : -7;
 
-            for (int i = index; i < c; i++)
+            for (int i = index; i < index + c; i++)
             {
                 yield return new CalendarDayOfWeekSlotInfo(this)
                 {
@@ -3039,13 +3031,12 @@ namespace C1.Blazor.Calendar
 
         #region Days
         /// <summary>
-        /// Each inner map is built in week order, so its last entry is the seventh day of a week
-        /// that starts on firstDayOfWeek. This relies on the concurrent dictionary enumerating in
-        /// insertion order, which the type does not promise.
+        /// Each inner map gives column 7 to the seventh day of a week that starts on
+        /// firstDayOfWeek, so that entry is the last day of the week.
         /// </summary>
         internal DayOfWeek GetLastDayOfWeek(DayOfWeek firstDayOfWeek)
         {
-            return _colMap[firstDayOfWeek].Last().Key;
+            return _colMap[firstDayOfWeek].First(kv => kv.Value == 7).Key;
         }
 
         /// <summary>
