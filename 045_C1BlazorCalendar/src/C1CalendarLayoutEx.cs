@@ -7,9 +7,9 @@ namespace C1.Blazor.Calendar
     {
         public static double PixelValueToDouble(this string pixelValue)
         {
-            // Expects a trailing "px" suffix; "12.5px" gives 12.5. Parsing follows the current
+            // Expects a trailing "px" suffix; "12.5px" gives 12.5. Parsing uses the invariant
             // culture.
-            return double.Parse(pixelValue.Substring(0, pixelValue.Length - 2));
+            return double.Parse(pixelValue.Substring(0, pixelValue.Length - 2), CultureInfo.InvariantCulture);
         }
 
         public static string DoubleValueToPixel(this double doubleValue)
