@@ -58,9 +58,13 @@ namespace C1.Blazor.TreeView
                     return Task.CompletedTask;
                 }
 
-                // Dropping an item onto one of its own descendants would put it inside itself and
-                // detach the subtree, so the move is abandoned when the drag item is an ancestor
-                // of the drop item.
+                // Dropping an item onto itself or one of its own descendants would put it inside
+                // itself and detach the subtree, so the move is abandoned when the drag item is
+                // the drop item or an ancestor of it.
+                if (DragItem == DropItem)
+                {
+                    return Task.CompletedTask;
+                }
                 foreach (var item in DropTree.Navigator.GetParentChain(DropItem))
                 {
                     if (item == DragItem)
