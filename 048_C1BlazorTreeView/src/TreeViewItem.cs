@@ -8,7 +8,7 @@ namespace C1.Blazor.TreeView
     /// A tree node that is also a component, so nodes can be declared in markup as well as built
     /// from bound data.
     /// </summary>
-    public class TreeViewItem : ComponentBase
+    public class TreeViewItem : ComponentBase, IDisposable
     {
         private TreeViewItemsCollection _items;
         private string _id;
@@ -101,6 +101,11 @@ namespace C1.Blazor.TreeView
         protected override void OnInitialized()
         {
             ParentCollection.Add(this);
+        }
+
+        public void Dispose()
+        {
+            ParentCollection?.Remove(this);
         }
 
         protected override void BuildRenderTree(Microsoft.AspNetCore.Components.Rendering.RenderTreeBuilder builder)

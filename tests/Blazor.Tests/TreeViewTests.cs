@@ -1,7 +1,9 @@
 using System;
+using System.Linq;
 using Bunit;
 using C1.Blazor.Core;
 using C1.Blazor.TreeView;
+using Microsoft.AspNetCore.Components;
 using Xunit;
 
 namespace Blazor.Tests
@@ -20,6 +22,32 @@ namespace Blazor.Tests
             using var ctx = new BunitContext();
             var e = Assert.Throws<UnauthorizedAccessException>(() => ctx.Render<C1TreeView>());
             Assert.Contains("license key is invalid or missing", e.Message);
+        }
+
+        // An item that the markup no longer declares leaves the collection it joined.
+        [Fact]
+        public void MarkupItemLeavesCollectionWhenRemoved()
+        {
+            using var ctx = new BunitContext();
+            var items = new TreeViewItemsCollection();
+            var showB = true;
+            RenderFragment content = b =>
+            {
+                b.OpenComponent<TreeViewItem>(0);
+                b.AddAttribute(1, "Header", "A");
+                b.CloseComponent();
+                if (showB)
+                {
+                    b.OpenComponent<TreeViewItem>(2);
+                    b.AddAttribute(3, "Header", "B");
+                    b.CloseComponent();
+                }
+            };
+            var cut = ctx.Render<CascadingValue<TreeViewItemsCollection>>(p => p.Add(c => c.Value, items).Add(c => c.ChildContent, content));
+            Assert.Equal(2, items.Count);
+            showB = false;
+            cut.Render(p => p.Add(c => c.Value, items).Add(c => c.ChildContent, content));
+            Assert.Equal(new[] { "A" }, items.Select(i => i.Header));
         }
 
         // The tree C1TreeView builds from its ItemsSource: one item per data object, read through the paths, and
