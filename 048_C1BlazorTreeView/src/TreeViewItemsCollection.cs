@@ -72,7 +72,7 @@ namespace C1.Blazor.TreeView
                             var childItemsSource = ObjectEx.GetPropertyValue<System.Collections.IEnumerable>(item, childPath);
                             child.Items.CreateTree(childItemsSource,
                                 childItemsPaths.Count() > 1 ? childItemsPaths.Skip(1) : childItemsPaths,
-                                displayMemberPaths.Count() > 1 ? displayMemberPaths.Skip(1) : displayMemberPaths,
+                                displayMemberPaths?.Count() > 1 ? displayMemberPaths.Skip(1) : displayMemberPaths,
                                 selectedPath, expandedPath,
                                 converter);
                             child.Items.Parent = child;

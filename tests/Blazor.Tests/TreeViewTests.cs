@@ -77,5 +77,15 @@ namespace Blazor.Tests
             Assert.Same(a, items[1]);
             Assert.Same(b, items[2]);
         }
+
+        // Without display member paths the child levels are built all the same.
+        [Fact]
+        public void ItemsSourceBuildsChildLevelsWithoutDisplayPaths()
+        {
+            var data = new System.Collections.Generic.List<Node> { new Node { Name = "A", Children = new[] { new Node { Name = "A1" } } } };
+            var items = new TreeViewItemsCollection();
+            items.CreateTree(data, new[] { "Children" }, null, null, null, new DefaultValueConverter());
+            Assert.Same(data[0].Children[0], items[0].Items[0].DataItem);
+        }
     }
 }
