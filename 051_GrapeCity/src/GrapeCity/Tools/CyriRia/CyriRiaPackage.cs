@@ -291,6 +291,7 @@ namespace GrapeCity.Tools.CyriRia
                                             // entries would be merged under the wrong assembly
                                             // name.
                                             File.Delete(outXml); //del C1XML
+                                            generated = true;
                                             var finalAssemblyName = outputName + "." + fExtn;
                                             si.Arguments =
                                                 $"{prodguid} -lc \"{outXml}\" \"{finalAssemblyName}\"";
@@ -339,6 +340,7 @@ namespace GrapeCity.Tools.CyriRia
                                             try
                                             {
                                                 //check whether file is already added
+                                                var alreadyAdded = false;
                                                 foreach (ProjectItem pxItem in currentProject.ProjectItems)
                                                 {
                                                     // Only an exact string match on the full path
@@ -348,14 +350,14 @@ namespace GrapeCity.Tools.CyriRia
                                                     {
                                                         pxItem.Properties.Item("BuildAction").Value = prjBuildAction.prjBuildActionEmbeddedResource;
                                                         currentProject.Save(); //save project;
-                                                        // This return ends the whole reference handler, not
-                                                        // just this product, so any remaining product GUIDs
-                                                        // are skipped once the file is found already in the
-                                                        // project.
-                                                        return; //already added
+                                                        // Finding the file ends only this search, so the
+                                                        // remaining runs and product GUIDs still proceed.
+                                                        alreadyAdded = true;
+                                                        break; //already added
                                                     }
                                                 }
 
+                                                if (alreadyAdded) continue;
                                                 var proItem = currentProject.ProjectItems.AddFromFile(licXmlName);
                                                 //may need this
                                                 proItem.Properties.Item("BuildAction").Value =
@@ -403,6 +405,7 @@ namespace GrapeCity.Tools.CyriRia
                                         try
                                         {
                                             //check whether file is already added
+                                            var alreadyAdded = false;
                                             foreach (ProjectItem pxItem in currentProject.ProjectItems)
                                             {
                                                 if (pxItem.Properties.Item("FullPath").Value.ToString() == licXmlName)
@@ -410,13 +413,14 @@ namespace GrapeCity.Tools.CyriRia
                                                     pxItem.Properties.Item("BuildAction").Value =
                                                         prjBuildAction.prjBuildActionEmbeddedResource;
                                                     currentProject.Save(); //save project;
-                                                    // Same as the exe case: returning here stops
-                                                    // processing of further product GUIDs for this
-                                                    // reference.
-                                                    return; //already added
+                                                    // As above, finding the file here moves on to
+                                                    // the next product GUID.
+                                                    alreadyAdded = true;
+                                                    break; //already added
                                                 }
                                             }
 
+                                            if (alreadyAdded) continue;
                                             var proItem = currentProject.ProjectItems.AddFromFile(licXmlName);
                                             //may need this
                                             proItem.Properties.Item("BuildAction").Value =
@@ -466,6 +470,7 @@ namespace GrapeCity.Tools.CyriRia
                                         try
                                         {
                                             //check whether file is already added
+                                            var alreadyAdded = false;
                                             foreach (ProjectItem pxItem in currentProject.ProjectItems)
                                             {
                                                 if (pxItem.Properties.Item("FullPath").Value.ToString() == licXmlName)
@@ -473,12 +478,14 @@ namespace GrapeCity.Tools.CyriRia
                                                     pxItem.Properties.Item("BuildAction").Value =
                                                         prjBuildAction.prjBuildActionEmbeddedResource;
                                                     currentProject.Save(); //save project;
-                                                    // Returning here also skips any remaining product
-                                                    // GUIDs for this reference.
-                                                    return; //already added
+                                                    // Finding the file here also moves on to the
+                                                    // next product GUID.
+                                                    alreadyAdded = true;
+                                                    break; //already added
                                                 }
                                             }
 
+                                            if (alreadyAdded) continue;
                                             var proItem = currentProject.ProjectItems.AddFromFile(licXmlName);
                                             //may need this
                                             proItem.Properties.Item("BuildAction").Value =
