@@ -112,6 +112,13 @@ public class ScheduleStorageTests
         Assert.Equal(Color.White.ToArgb(), copy.BackColor.ToArgb());
         Assert.Equal(HatchStyle.ZigZag, ((HatchBrush)copy.Brush).HatchStyle);
     }
+
+    [Fact]
+    public void BrushEqualsItself()
+    {
+        var brush = new C1Brush { BackColor = Color.Green };
+        Assert.True(brush.Equals(brush));
+    }
 }
 
 static class BrushExtensions

@@ -132,7 +132,12 @@ namespace C1.Win.Schedule
             // The previous cached brush is released before it is replaced.
             OnPropertyChanged();
 
+            SetStyleFromBrush(brush);
             _brush = brush;
+        }
+
+        private void SetStyleFromBrush(Brush brush)
+        {
             Style = C1BrushStyleEnum.Solid;
             ForeColor = Color.FromArgb(0);
             BackColor = Color.FromArgb(0);
@@ -201,7 +206,8 @@ namespace C1.Win.Schedule
         public override bool Equals(object obj)
         {
             // Equality and the hash code follow the generated brush, not Style and the colors.
-            return Brush.Equals(obj);
+            C1Brush other = obj as C1Brush;
+            return other != null ? Brush.Equals(other.Brush) : Brush.Equals(obj);
         }
 
         /// <summary>
