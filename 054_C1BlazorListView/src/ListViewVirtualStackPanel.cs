@@ -109,9 +109,9 @@ namespace C1.Blazor.ListView
 
 					// adding events
 					builder.AddAttribute(5, "onclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(
-						this, e => OnClick(e, index)));
+						this, e => OnClick(e, key)));
 					builder.AddAttribute(6, "ondblclick", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<Microsoft.AspNetCore.Components.Web.MouseEventArgs>(
-						this, e => OnDoubleClick(e, index)));
+						this, e => OnDoubleClick(e, key)));
 
 					// load item content with item template
 					var itemContent = GetItemContent(index);
