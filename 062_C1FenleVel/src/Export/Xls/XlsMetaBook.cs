@@ -1860,7 +1860,7 @@ namespace C1.FenleVel.Export.Xls
 
 			// The NoWrap flag maps to WordWrap on the field, and a vertical direction maps to an
 			// angle of 180. The brush is cast to SolidBrush.
-			bool breakLines = ((sf.FormatFlags & StringFormatFlags.NoWrap) != 0);
+			bool breakLines = ((sf.FormatFlags & StringFormatFlags.NoWrap) == 0);
 			bool directionVertical = ((sf.FormatFlags & StringFormatFlags.DirectionVertical) != 0);
 
 			XlsField retVal;
