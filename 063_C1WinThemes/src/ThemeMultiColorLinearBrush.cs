@@ -19,8 +19,8 @@ namespace C1.Win.Themes
 
 		protected override void SerializeReset()
 		{
-			// Reset clears only the colors. Gamma and angle are not restored here, because the
-			// base reset is never called.
+			// Reset clears the colors and lets the base restore gamma and angle.
+			base.SerializeReset();
 			_interpolationColors = null;
 		}
 
@@ -70,12 +70,14 @@ namespace C1.Win.Themes
 			if ((brushRect.Width == 0) || (brushRect.Height == 0))
 				return null;
 			// White and Black are placeholders that InterpolationColors replaces. A null
-			// ColorBlend is assigned as-is.
-			return new LinearGradientBrush(brushRect, Color.White, Color.Black, Angle)
+			// ColorBlend leaves the placeholders in place.
+			LinearGradientBrush brush = new LinearGradientBrush(brushRect, Color.White, Color.Black, Angle)
 			{
-				GammaCorrection = GammaCorrection,
-				InterpolationColors = _interpolationColors
+				GammaCorrection = GammaCorrection
 			};
+			if (_interpolationColors != null)
+				brush.InterpolationColors = _interpolationColors;
+			return brush;
 		}
 
 		public override int GetHashCode()

@@ -27,6 +27,7 @@ namespace C1.Win.Themes
 
 		protected override void SerializeReset()
 		{
+			base.SerializeReset();
 			_startColor = c_DefStartColor;
 			_endColor = c_DefEndColor;
 			// Reset restores the defaults before reading, so properties left out of a theme file

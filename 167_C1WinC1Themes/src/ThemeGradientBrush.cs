@@ -145,11 +145,9 @@ namespace C1.Win.C1Themes
         private Color _endColor = c_DefEndColor;
         private Blend _blend = null;
 
-        /// <summary>
-        /// Does not call base, so gamma and angle are not reset here.
-        /// </summary>
         protected override void SerializeReset()
         {
+            base.SerializeReset();
             _startColor = c_DefStartColor;
             _endColor = c_DefEndColor;
             _blend = null;
@@ -321,11 +319,9 @@ namespace C1.Win.C1Themes
 
         private ColorBlend _interpolationColors = null;
 
-        /// <summary>
-        /// Does not call base, so gamma and angle are not reset here.
-        /// </summary>
         protected override void SerializeReset()
         {
+            base.SerializeReset();
             _interpolationColors = null;
         }
 
@@ -394,7 +390,14 @@ namespace C1.Win.C1Themes
 
             // White and black are placeholders; setting InterpolationColors replaces the two-color
             // gradient.
-            return new LinearGradientBrush(brushRect, Color.White, Color.Black, this.Angle) { GammaCorrection = this.GammaCorrection, InterpolationColors = _interpolationColors };
+            LinearGradientBrush lgb = new LinearGradientBrush(brushRect, Color.White, Color.Black, this.Angle) { GammaCorrection = this.GammaCorrection };
+
+            if (_interpolationColors != null)
+            {
+                lgb.InterpolationColors = _interpolationColors;
+            }
+
+            return lgb;
         }
 
         public override int GetHashCode()

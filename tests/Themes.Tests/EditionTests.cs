@@ -53,4 +53,11 @@ public class EditionTests
         Assert.Equal("Sea", back.Name);
         Assert.Equal(Color.Teal.ToArgb(), back.GetColor(@"C1Accordion\Common\Default\BackColor").ToArgb());
     }
+
+    [Fact]
+    public void MultiColorLinearBrushWithoutColorsGivesABrush()
+    {
+        using (var brush = new C1.Win.Themes.ThemeMultiColorLinearBrush().GetBrush(new Rectangle(0, 0, 20, 10)))
+            Assert.NotNull(brush);
+    }
 }
