@@ -20,8 +20,8 @@ namespace C1.Win.Themes
 
 		protected override void SerializeReset()
 		{
-			// Only the colors reset here. The base Center is not restored, because the base reset
-			// is never called.
+			// The base reset restores the Center; the colors reset here.
+			base.SerializeReset();
 			_interpolationColors = null;
 		}
 
@@ -72,8 +72,9 @@ namespace C1.Win.Themes
 			if ((brushRect.Width == 0) || (brushRect.Height == 0))
 				return null;
 			PathGradientBrush br = CreateBrush(brushRect);
-			// A null ColorBlend is assigned as-is.
-			br.InterpolationColors = _interpolationColors;
+			// A null ColorBlend is not assigned.
+			if (_interpolationColors != null)
+				br.InterpolationColors = _interpolationColors;
 			return br;
 		}
 

@@ -28,6 +28,7 @@ namespace C1.Win.Themes
 
 		protected override void SerializeReset()
 		{
+			base.SerializeReset();
 			_centerColor = c_DefCenterColor;
 			_surroundColor = c_DefSurroundColor;
 			_blend = null;

@@ -122,11 +122,9 @@ namespace C1.Win.C1Themes
         private Color _surroundColor = c_DefSurroundColor;
         private Blend _blend = null;
 
-        /// <summary>
-        /// Does not call base, so Center is not reset here.
-        /// </summary>
         protected override void SerializeReset()
         {
+            base.SerializeReset();
             _centerColor = c_DefCenterColor;
             _surroundColor = c_DefSurroundColor;
             _blend = null;
@@ -298,11 +296,9 @@ namespace C1.Win.C1Themes
 
         private ColorBlend _interpolationColors = null;
 
-        /// <summary>
-        /// Does not call base, so Center is not reset here.
-        /// </summary>
         protected override void SerializeReset()
         {
+            base.SerializeReset();
             _interpolationColors = null;
         }
 
@@ -372,7 +368,10 @@ namespace C1.Win.C1Themes
 
             PathGradientBrush pgb = CreateBrush(brushRect);
 
-            pgb.InterpolationColors = _interpolationColors;
+            if (_interpolationColors != null)
+            {
+                pgb.InterpolationColors = _interpolationColors;
+            }
 
             return pgb;
         }
