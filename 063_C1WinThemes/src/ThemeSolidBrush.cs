@@ -23,7 +23,10 @@ namespace C1.Win.Themes
 			_color = color;
 		}
 
-		protected override void SerializeReset() { }
+		protected override void SerializeReset()
+		{
+			_color = c_DefColor;
+		}
 
 		protected override void SerializeReadProp(Serializer serializer, string propName, System.Type type, string objectName)
 		{
@@ -33,8 +36,8 @@ namespace C1.Win.Themes
 
 		protected override void SerializeWrite(Serializer serializer)
 		{
-			// Only a non-default color is written. SerializeReset does nothing, so a reused
-			// instance keeps its previous color when the property is absent.
+			// Only a non-default color is written. SerializeReset restores the default, so a
+			// reused instance reads back the default color when the property is absent.
 			if (_color != c_DefColor)
 				serializer.WriteColorProp(c_propColor, _color);
 		}

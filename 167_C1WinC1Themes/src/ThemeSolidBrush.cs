@@ -31,7 +31,7 @@ namespace C1.Win.C1Themes
 
         protected override void SerializeReset()
         {
-            // No Implementation
+            _color = c_DefColor;
         }
 
         protected override void SerializeReadProp(Serializer serializer, string propName, Type type, string objectName)
