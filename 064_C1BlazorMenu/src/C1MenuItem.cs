@@ -1252,6 +1252,9 @@ namespace C1.Blazor.Menu
                 return;
             }
 
+            if (disposing)
+                ParentCollection?.Remove(this);
+
             base.Dispose(disposing);
 
             if (disposing && IsUIInitialized)
