@@ -713,6 +713,7 @@ namespace C1.Blazor.Menu
         // in a visible submenu.
         EnsureVisible(currItem);
 
+        HighlightedItem = currItem;
         currItem.IsHighlighted = true;
       }
     }
