@@ -18,17 +18,17 @@ namespace C1.Win.DxToolkit
 
 		protected override void RemoveItem(int index)
 		{
-			// Key maintenance runs before the item leaves the list, so Items[index] still holds
-			// it.
+			// Keys of a disposed item are removed before it leaves the list, so Items[index] still
+			// holds it.
 			if (DisposingItems)
 			{
 				Panel.RemoveFromKeys(Items[index]);
 			}
-			else
+			base.RemoveItem(index);
+			if (!DisposingItems)
 			{
 				Panel.CheckOrphanedKeys();
 			}
-			base.RemoveItem(index);
 		}
 
 		protected override void ClearItems()
@@ -38,11 +38,11 @@ namespace C1.Win.DxToolkit
 			{
 				Panel.ClearKeys();
 			}
-			else
+			base.ClearItems();
+			if (!DisposingItems)
 			{
 				Panel.CheckOrphanedKeys();
 			}
-			base.ClearItems();
 		}
 	}
 }
