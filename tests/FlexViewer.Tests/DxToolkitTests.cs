@@ -43,6 +43,20 @@ namespace FlexViewer.Tests
             }
         }
 
+        [Fact]
+        public void SharedResourceRemovedByBothHoldersIsNotHandedOutTwice()
+        {
+            var resources = new DxResources(null);
+            int a = 0, b = 0, c = 0, d = 0;
+            resources.GetShared(ref a, "pen", host => new MemoryStream());
+            resources.GetShared(ref b, "pen", host => new MemoryStream());
+            resources.Remove(ref a);
+            resources.Remove(ref b);
+            resources.Get(ref c, host => new MemoryStream());
+            resources.Get(ref d, host => new MemoryStream());
+            Assert.NotEqual(c, d);
+        }
+
         static int CountColor(SD.Bitmap bitmap, SD.Rectangle area, SD.Color color)
         {
             int n = 0;

@@ -112,8 +112,8 @@ namespace C1.Win.DxToolkit
         }
 
         /// <summary>
-        /// Disposes the object and returns the slot to the free list. The caller's ID is set to 0
-        /// so that it cannot be used again.
+        /// Disposes the object and returns the slot to the free list, unless the slot belongs to a
+        /// shared name, which keeps it. The caller's ID is set to 0 so that it cannot be used again.
         /// </summary>
         public void Remove(ref int resourceID)
         {
@@ -125,7 +125,10 @@ namespace C1.Win.DxToolkit
                     resource.Dispose();
                     _resources[resourceID - 1] = null;
                 }
-                _freeIndices.Add(resourceID);
+                if (!_sharedIDs.ContainsValue(resourceID))
+                {
+                    _freeIndices.Add(resourceID);
+                }
                 resourceID = 0;
             }
         }
