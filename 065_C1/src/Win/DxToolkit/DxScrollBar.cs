@@ -921,8 +921,8 @@ namespace C1.Win.DxToolkit
                     {
                         if (sv == null)
                         {
-                            // Track paging is not multiplied by dir, unlike the arrow steps above.
-                            diff = -LargeChange;
+                            // Track paging is multiplied by dir, like the arrow steps above.
+                            diff = -LargeChange * dir;
                         }
                         else
                         {
@@ -937,7 +937,7 @@ namespace C1.Win.DxToolkit
                     {
                         if (sv == null)
                         {
-                            diff = LargeChange;
+                            diff = LargeChange * dir;
                         }
                         else
                         {
