@@ -762,7 +762,7 @@ namespace C1.Win.DxToolkit
             }
 
             IDxHostControl hostControl = HostControl;
-            if (hostControl == null)
+            if (hostControl == null || Content == null)
                 return false;
 
             float start;
