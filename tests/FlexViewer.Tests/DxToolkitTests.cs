@@ -44,6 +44,18 @@ namespace FlexViewer.Tests
         }
 
         [Fact]
+        public void VerticalStackKeepsItsFixedWidth()
+        {
+            var panel = new DxStackPanel { Orientation = DxOrientation.Vertical, HorizontalAlignment = DxAlignment.Center };
+            var child = new DxElement { TargetWidth = 40, TargetHeight = 20 };
+            panel.Elements.Add(child);
+            float w = 100, h = 0;
+            panel.Layout(ref w, ref h, 1f);
+            Assert.Equal(100f, w);
+            Assert.Equal(30f, child.PixelLeft);
+        }
+
+        [Fact]
         public void SharedResourceRemovedByBothHoldersIsNotHandedOutTwice()
         {
             var resources = new DxResources(null);

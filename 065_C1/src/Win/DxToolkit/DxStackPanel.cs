@@ -337,7 +337,8 @@ namespace C1.Win.DxToolkit
                 // set width
                 if (!stretchByWidth)
                 {
-                    width += maxWidth;
+                    if (!isAutoWidth)
+                        width += maxWidth;
                     if (alignH == DxAlignment.Spread)
                     {
                         for (int i = 0; i <= len; i++)
@@ -611,7 +612,8 @@ namespace C1.Win.DxToolkit
                 // set height
                 if (!stretchByHeight)
                 {
-                    height += fullHeight;
+                    if (!isAutorHeight)
+                        height += fullHeight;
                     if (_alignV == DxAlignment.Spread)
                     {
                         for (int i = 0; i <= len; i++)
