@@ -88,10 +88,14 @@ namespace C1.Win.FlexViewer
                 {
                     if (index >= 0)
                     {
-                        // The QAT entry is disposed after removal from the collection.
+                        // The QAT entry is removed from the collection; the element's own ribbon
+                        // item stays alive.
                         var itemToRemove = qatItems[index];
                         qatItems.RemoveAt(index);
-                        itemToRemove.Dispose();
+                        if (!ReferenceEquals(itemToRemove, RibbonItem))
+                        {
+                            itemToRemove.Dispose();
+                        }
                     }
                 }
             }
