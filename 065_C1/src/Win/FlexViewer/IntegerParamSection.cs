@@ -31,16 +31,26 @@ namespace C1.Win.FlexViewer
             }
             else if (_p.Value is long)
             {
-                // long, uint and ulong values outside the int range can still be assigned here.
-                _numBox.Value = (long)_p.Value;
+                // long, uint and ulong values outside the int range are left empty.
+                long v = (long)_p.Value;
+                if (v >= int.MinValue && v <= int.MaxValue)
+                    _numBox.Value = v;
+                else
+                    done = false;
             }
             else if (_p.Value is uint)
             {
-                _numBox.Value = (uint)_p.Value;
+                if ((uint)_p.Value <= int.MaxValue)
+                    _numBox.Value = (uint)_p.Value;
+                else
+                    done = false;
             }
             else if (_p.Value is ulong)
             {
-                _numBox.Value = (ulong)_p.Value;
+                if ((ulong)_p.Value <= int.MaxValue)
+                    _numBox.Value = (ulong)_p.Value;
+                else
+                    done = false;
             }
             else if (_p.Value is short)
             {
