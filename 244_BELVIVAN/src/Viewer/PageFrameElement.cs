@@ -120,8 +120,8 @@ namespace BELVIVAN.Viewer
                     case FlexViewerRotateView.Rotation180:
                         m2 = Matrix3x2.Translation(b.Right, b.Bottom);
                         m3 = Matrix3x2.Rotation(180);
-                        // This case passes the full page size rather than the clip's own size.
-                        clipRect = new RectF(width - clipRect.Right, height - clipRect.Bottom, width, height);
+                        // A half turn keeps the size; the clip is mirrored on both axes.
+                        clipRect = new RectF(width - clipRect.Right, height - clipRect.Bottom, clipRect.Width, clipRect.Height);
                         viewportSize = new RectF(0, 0, width, height);
                         break;
                 }

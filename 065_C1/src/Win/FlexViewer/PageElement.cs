@@ -85,7 +85,7 @@ namespace C1.Win.FlexViewer
                         t = Matrix3x2.Translation(bounds.Right, bounds.Bottom);
                         r = Matrix3x2.Rotation(180);
                         // A 180-degree turn keeps the size; the clip is mirrored on both axes.
-                        clipRect = new RectF(w - clipRect.Right, h - clipRect.Bottom, w, h);
+                        clipRect = new RectF(w - clipRect.Right, h - clipRect.Bottom, clipRect.Width, clipRect.Height);
                         bounds = new RectF(0, 0, w, h);
                         break;
                 }
