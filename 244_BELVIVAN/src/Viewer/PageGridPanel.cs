@@ -576,6 +576,8 @@ namespace BELVIVAN.Viewer
                 // Grip bounds are recomputed on every top-layer render so they follow scrolling,
                 // zoom and rotation.
                 UpdateGripBounds();
+                if (!_gripPHSet)
+                    return;
                 if (_phGrip1.PageElement != null)
                     _grip1.Render(offsetX, offsetY, clipRect); 
                 if (_phGrip2.PageElement != null)

@@ -626,6 +626,8 @@ namespace C1.Win.FlexViewer
       {
         // Grip bounds are recomputed on every render so they follow scrolling, zoom and rotation.
         UpdateGripBounds();
+        if (!_gripPHSet)
+          return;
         if (_phGrip1.PageElement != null)
         {
           _grip1.Render(offsetX, offsetY, clipRect);
