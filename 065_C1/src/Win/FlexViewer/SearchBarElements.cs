@@ -38,7 +38,7 @@ namespace C1.Win.FlexViewer
             _separator1 = new BaseActionElement(fv, fv._sbSearchSeparator1, FlexViewerAction.SearchBarSeparator, false, true);
             _separator2 = new BaseActionElement(fv, fv._sbSearchSeparator2, FlexViewerAction.SearchBarSeparator, false, true);
             _separator3 = new BaseActionElement(fv, fv._sbSearchSeparator3, FlexViewerAction.SearchBarSeparator, false, true);
-            _separator4 = new BaseActionElement(fv, fv._sbSearchSeparator4, FlexViewerAction.SearchOnCurrentPage, false, true);
+            _separator4 = new BaseActionElement(fv, fv._sbSearchSeparator4, FlexViewerAction.SearchBarSeparator, false, true);
         }
 
         /// <summary>
