@@ -219,13 +219,17 @@ namespace C1.Win.FlexViewer
         }
 
         /// <summary>
-        /// Clipboard.SetText throws on an empty string, so a selection whose text is empty would
-        /// fail here.
+        /// Clipboard.SetText throws on an empty string, so a selection whose text is empty copies
+        /// nothing.
         /// </summary>
         public void CopySelectionToClipboard()
         {
             if (HasSelection)
-                Clipboard.SetText(_selectedRange.GetText(), TextDataFormat.UnicodeText);
+            {
+                var text = _selectedRange.GetText();
+                if (!string.IsNullOrEmpty(text))
+                    Clipboard.SetText(text, TextDataFormat.UnicodeText);
+            }
         }
 
         public void ClearSelection()
