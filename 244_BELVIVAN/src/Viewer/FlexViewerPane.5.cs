@@ -1197,10 +1197,11 @@ namespace BELVIVAN.Viewer
 					NavigationTarget target = _backwardHistory[index];
 					// The current view goes onto the forward list before the jump, and NavigateTo
 					// is called with false so the jump itself adds no backward entry.
-					_forwardHistory.Add(GetTarget(target.HasLocationOrContext));
+					var current = GetTarget(target.HasLocationOrContext);
+					if (current != null) _forwardHistory.Add(current);
 					_backwardHistory.RemoveAt(index);
 					HasBackwardHistory = index > 0;
-					HasForwardHistory = true;
+					HasForwardHistory = _forwardHistory.Count > 0;
 					UpdateNavigationCommands();
 					NavigateTo(target, false);
 				}

@@ -43,9 +43,10 @@ namespace BELVIVAN.Viewer
                 {
                     var target = _forwardHistory[i];
                     // update history
-                    _backwardHistory.Add(GetTarget(target.HasLocationOrContext));
+                    var current = GetTarget(target.HasLocationOrContext);
+                    if (current != null) _backwardHistory.Add(current);
                     _forwardHistory.RemoveAt(i);
-                    HasBackwardHistory = true;
+                    HasBackwardHistory = _backwardHistory.Count > 0;
                     // Forward history stays available only if entries remain below the one just
                     // taken.
                     HasForwardHistory = i > 0;

@@ -244,7 +244,8 @@ namespace C1.Win.FlexViewer
 				{
 					NavigationTarget backTarget = _backwardHistory[last];
 					bool ctx = backTarget.HasLocationOrContext;
-					_forwardHistory.Add(GetTarget(ctx));
+					var current = GetTarget(ctx);
+					if (current != null) _forwardHistory.Add(current);
 					_backwardHistory.RemoveAt(last);
 					OnPropertyChanged("HasHistory");
 					NavigateTo(backTarget, false, null);
@@ -261,7 +262,8 @@ namespace C1.Win.FlexViewer
 				{
 					NavigationTarget forwardTarget = _forwardHistory[last];
 					bool ctx = forwardTarget.HasLocationOrContext;
-					_backwardHistory.Add(GetTarget(ctx));
+					var current = GetTarget(ctx);
+					if (current != null) _backwardHistory.Add(current);
 					_forwardHistory.RemoveAt(last);
 					OnPropertyChanged("HasHistory");
 					NavigateTo(forwardTarget, false, null);
@@ -479,7 +481,7 @@ namespace C1.Win.FlexViewer
 					{
 						NavigateToBookmark(bp, oldTarget);
 					}
-					else
+					else if (oldTarget != null)
 					{
 						NavigateTo(oldTarget, false, null);
 					}
