@@ -156,7 +156,7 @@ namespace C1.Win.FlexViewer
         /// <summary>
         /// A null section checks every section and focuses the first one in error. A given section
         /// only has document-side errors for that same section shown. Returns false when any error
-        /// exists. Any exception is swallowed and leaves the result as computed so far.
+        /// exists. Any exception is swallowed, re-enables the panel and counts as an error.
         /// </summary>
         internal bool UpdateParameters(BaseParamSection section)
         {
@@ -246,7 +246,11 @@ namespace C1.Win.FlexViewer
                     p.EndUpdate();
                 }
             }
-            catch { }
+            catch
+            {
+                _paramPanel.Enabled = true;
+                isError = true;
+            }
 
             return !isError;
         }
