@@ -18,15 +18,15 @@ namespace C1.Win.Accordion
 
 		public void CollapseAll(bool allowCollapseAll, int stayExpanded = 0)
 		{
-			// An out-of-range index falls back to the first page. With no pages, the indexer
-			// throws when allowCollapseAll is false.
+			// An out-of-range index falls back to the first page. With no pages, no page is
+			// expanded.
 			if (stayExpanded < 0 || stayExpanded >= this.Pages.Count)
 			{
 				stayExpanded = 0;
 			}
 			// The kept page is expanded before the others collapse, so at least one page stays
 			// open at every step.
-			if (!allowCollapseAll) 
+			if (!allowCollapseAll && this.Pages.Count > 0) 
 				Pages[stayExpanded].IsExpanded = true;
 			for (int i = 0; i < this.Pages.Count; i++)
 			{

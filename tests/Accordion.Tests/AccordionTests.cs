@@ -68,4 +68,12 @@ public class AccordionTests
         acc.Click(p);
         Assert.False(second.IsExpanded);
     }
+
+    [Fact]
+    public void CollapseAllWithNoPagesDoesNothing()
+    {
+        var acc = Accordion(0);
+        acc.CollapseAll();
+        Assert.Empty(acc.Pages);
+    }
 }
