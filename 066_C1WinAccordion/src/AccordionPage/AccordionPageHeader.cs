@@ -349,10 +349,10 @@ namespace C1.Win.Accordion.AccordionPage
 
         private void UpdateItemsDocking()
         {
-            var te = GetTextElement();
+            var te = GetTextElement(true);
             _dockPanel.SetDock(_expandIconPanel, GetIconDockStyle(IconType.ExpandCollapseIcon));
             _dockPanel.SetDock(_pageIconPanel, GetIconDockStyle(IconType.HeaderIcon));
-            // Expects the text element to exist, since its TextDirection is set below.
+            // The text element is created if missing, since its TextDirection is set below.
             _dockPanel.SetDock(te, DockStyle.Fill);
 
             // VerticalRight reads bottom-to-top and VerticalLeft reads top-to-bottom.
@@ -554,17 +554,17 @@ namespace C1.Win.Accordion.AccordionPage
             switch (_headerOrientation)
             {
                 case PageHeaderOrientation.Horizontal:
-                    SetDock(CloseButton, DockStyle.Left);
+                    SetDock(CloseButton, DockStyle.Right);
                     SetDock(MainButton, DockStyle.Fill);
                     break;
 
                 case PageHeaderOrientation.VerticalRight:
-                    SetDock(CloseButton, RightToLeft ? DockStyle.Right : DockStyle.Top);
+                    SetDock(CloseButton, RightToLeft ? DockStyle.Bottom : DockStyle.Top);
                     SetDock(MainButton, DockStyle.Fill);
                     break;
 
                 case PageHeaderOrientation.VerticalLeft:
-                    SetDock(CloseButton, RightToLeft ? DockStyle.Top : DockStyle.Right);
+                    SetDock(CloseButton, RightToLeft ? DockStyle.Top : DockStyle.Bottom);
                     SetDock(MainButton, DockStyle.Fill);
                     break;
             }
