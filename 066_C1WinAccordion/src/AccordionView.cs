@@ -134,9 +134,9 @@ namespace C1.Win.Accordion
                     {
                         if (horizontal)
                         {
-                            // Header height comes from the accordion's Width even in horizontal
+                            // Header height comes from the accordion's Height in horizontal
                             // mode.
-                            pageView.Header.Height = this._accordion.Width;
+                            pageView.Header.Height = this._accordion.Height;
                         }
                         else
                         {
