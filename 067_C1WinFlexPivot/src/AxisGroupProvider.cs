@@ -73,9 +73,8 @@ namespace C1.Win.FlexPivot
                 }
                 if (val != null)
                 {
-                    // The last group is added only when it starts before the final row, so a group
-                    // made of just the last row gets no label.
-                    if (start < data.Count - 1)
+                    // The last group is added as well, even when it is made of just the last row.
+                    if (start < data.Count)
                     {
                         list.Add(new DoubleRange(Wrap(val, width), start - 0.5, data.Count - 0.5));
                     }
