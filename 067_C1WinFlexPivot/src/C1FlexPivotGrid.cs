@@ -1861,7 +1861,14 @@ namespace C1.Win.FlexPivot
             // missing gives a null image, and that KPI cell is drawn with no icon.
             using (Stream img = System.Reflection.Assembly.GetExecutingAssembly().GetManifestResourceStream("C1.Win.FlexPivot.Resources." + this._kpiTheme + "." + res + ".png"))
             {
-                return img != null ? Image.FromStream(img) : null;
+                if (img == null)
+                {
+                    return null;
+                }
+                using (Image src = Image.FromStream(img))
+                {
+                    return new Bitmap(src);
+                }
             }
         }
 
