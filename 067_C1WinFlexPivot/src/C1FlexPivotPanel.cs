@@ -54,6 +54,14 @@ namespace C1.Win.FlexPivot
 		[DllImport("user32.dll")]
 		private static extern bool GetIconInfo(IntPtr hIcon, ref IconInfo pIconInfo);
 
+		[DllImport("user32.dll")]
+		private static extern bool DestroyIcon(IntPtr hIcon);
+
+		[DllImport("gdi32.dll")]
+		private static extern bool DeleteObject(IntPtr hObject);
+
+		private static IntPtr _dragCursorHandle = IntPtr.Zero;
+
         /// <summary>
         /// Displays the About box.
         /// </summary>
@@ -700,7 +708,7 @@ namespace C1.Win.FlexPivot
 				{
 					if (_dragSource == _fields.ListBox)
 					{
-						if (listBox != _dataSource)
+						if (listBox != _dragSource)
 							e.Effect = DragDropEffects.Copy;
 					}
 					else if (_dragSource == _cubeFields.TreeView)
@@ -1341,12 +1349,21 @@ namespace C1.Win.FlexPivot
 			IconInfo info = new IconInfo();
 			// GetHicon returns a new icon handle whose mask and colour bitmaps are then reused.
 			// The hot spot is taken from our point rather than the centre.
-			GetIconInfo(bmp.GetHicon(), ref info);
+			IntPtr hIcon = bmp.GetHicon();
+			GetIconInfo(hIcon, ref info);
 			info.xHotspot = hotSpot.X;
 			info.yHotspot = hotSpot.Y;
 			// fIcon = false makes CreateIconIndirect build a cursor honouring the hot spot.
 			info.fIcon = false;
-			return new Cursor(CreateIconIndirect(ref info));
+			IntPtr hCursor = CreateIconIndirect(ref info);
+			DeleteObject(info.hbmMask);
+			DeleteObject(info.hbmColor);
+			DestroyIcon(hIcon);
+			// The cursor of the previous drag-enter is no longer shown, so its handle is released.
+			if (_dragCursorHandle != IntPtr.Zero)
+				DestroyIcon(_dragCursorHandle);
+			_dragCursorHandle = hCursor;
+			return new Cursor(hCursor);
 		}
 
 		/// <summary>
