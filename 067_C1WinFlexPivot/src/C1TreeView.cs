@@ -57,8 +57,9 @@ namespace C1.Win.FlexPivot
                     return;
                 }
 
-                // Nodes are added without clearing first, so assigning a second non-null list
-                // appends to the existing nodes.
+                // Existing nodes are cleared first, so assigning a second non-null list
+                // replaces them.
+                Nodes.Clear();
                 CreateNodes(Nodes, _dataSource);
             }
         }
