@@ -530,9 +530,9 @@ namespace BELVIVAN.Pivot
 				_chartTitle = value;
 				if (_elementTitle != null)
 				{
-					// This needs a DataSource when ChartTitle is null and the template is applied.
-					// A null title falls back to the engine's view title.
-					_elementTitle.Text = _chartTitle ?? DataSource.C1PivotEngine.GetViewTitle();
+					// A null title falls back to the engine's view title, or to no title while no
+					// DataSource is set.
+					_elementTitle.Text = _chartTitle ?? DataSource?.C1PivotEngine.GetViewTitle();
 				}
 			}
 		}

@@ -90,9 +90,9 @@ namespace C1.Win.FlexPivot
                 _chartTitle =  value;
                 if (_chart.Header != null)
                 {
-                    // Null restores the engine's generated view title. This dereferences
-                    // DataSource, so it assumes a DataSource is set once a header exists.
-                    _chart.Header.Content = _chartTitle ?? DataSource.PivotEngine.GetViewTitle();
+                    // Null restores the engine's generated view title, or no title while no
+                    // DataSource is set.
+                    _chart.Header.Content = _chartTitle ?? DataSource?.PivotEngine.GetViewTitle();
                 }
             }
         }
@@ -485,6 +485,7 @@ namespace C1.Win.FlexPivot
         // chart became visible
         protected override void OnVisibleChanged(EventArgs e)
         {
+            base.OnVisibleChanged(e);
             if (this.Visible && _dirty)
             {
                 UpdateChart();
@@ -1117,15 +1118,14 @@ namespace C1.Win.FlexPivot
             switch (ShowLegend)
             {
                 case ShowLegend.Automatic:
-                    // These assignments target the legend of _chart, not _pieChart, so ShowLegend
-                    // has no effect on the pie itself.
-                    _chart.Legend.Position = valueFields > 1 ? Position.Right : Position.None;
+                    // These assignments target the legend of _pieChart.
+                    _pieChart.Legend.Position = valueFields > 1 ? Position.Right : Position.None;
                     break;
                 case ShowLegend.Always:
-                    _chart.Legend.Position = Position.Right;
+                    _pieChart.Legend.Position = Position.Right;
                     break;
                 case ShowLegend.Never:
-                    _chart.Legend.Position = Position.None;
+                    _pieChart.Legend.Position = Position.None;
                     break;
             }
 

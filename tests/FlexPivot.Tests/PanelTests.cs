@@ -75,6 +75,17 @@ namespace FlexPivot.Tests
         }
 
         [Fact]
+        public void ChartTitleClearedBeforeADataSourceIsSetLeavesNoTitle()
+        {
+            Controls.OnUiThread(() =>
+            {
+                var chart = Controls.Create(() => new FlexPivotChart());
+                chart.ChartTitle = null;
+                Assert.Null(((FlexChart)chart.Chart).Header.Content);
+            });
+        }
+
+        [Fact]
         public void ObsoleteTotalsSettingReachesTheEngine()
         {
             Controls.OnUiThread(() =>
