@@ -788,11 +788,13 @@ namespace C1.Win.FlexPivot
 						switch (Path.GetExtension(dlg.FileName).ToLower())
 						{
 							case ".xlsx":
-							case ".xls":
-								// Both .xlsx and .xls are saved with the OpenXml flag, together
-								// with fixed cells and merged ranges, so headers appear in the
-								// file.
+								// .xlsx is saved with the OpenXml flag and .xls without it, both
+								// together with fixed cells and merged ranges, so headers appear
+								// in the file.
 								FlexPivotGrid.SaveGrid(dlg.FileName, FileFormatEnum.Excel, FileFlags.IncludeFixedCells | FileFlags.SaveMergedRanges | FileFlags.OpenXml, Encoding.UTF8);
+								break;
+							case ".xls":
+								FlexPivotGrid.SaveGrid(dlg.FileName, FileFormatEnum.Excel, FileFlags.IncludeFixedCells | FileFlags.SaveMergedRanges, Encoding.UTF8);
 								break;
 							case ".csv":
                                 FlexPivotGrid.SaveGrid(dlg.FileName, FileFormatEnum.TextComma, FileFlags.IncludeFixedCells, Encoding.UTF8);
