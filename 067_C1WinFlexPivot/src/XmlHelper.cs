@@ -51,8 +51,12 @@ namespace C1.Win.FlexPivot
 			if (snum != null)
 			{
 				// Invariant culture keeps "10.5" readable on machines whose decimal separator is a
-				// comma; a malformed value yields 0, not the default.
-				float.TryParse(snum, NumberStyles.Any, CultureInfo.InvariantCulture, out defVal);
+				// comma; a malformed value yields the default.
+				float val;
+				if (float.TryParse(snum, NumberStyles.Any, CultureInfo.InvariantCulture, out val))
+				{
+					return val;
+				}
 			}
 			return defVal;
 		}

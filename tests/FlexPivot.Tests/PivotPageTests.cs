@@ -48,5 +48,14 @@ namespace FlexPivot.Tests
                 }
             });
         }
+
+        [Fact]
+        public void PrintSettingsWithAMalformedFontSizeKeepTheDefaultSize()
+        {
+            var doc = new C1FlexPivotPrintDocument();
+            doc.ReadXml(System.Xml.XmlReader.Create(new System.IO.StringReader(
+                "<C1FlexPivotPrintDocument><Header Text=\"T\" FontSize=\"ten\" /></C1FlexPivotPrintDocument>")));
+            Assert.Equal(10f, doc.HeaderFont.Size);
+        }
     }
 }
