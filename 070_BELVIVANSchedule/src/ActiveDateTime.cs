@@ -149,11 +149,11 @@ namespace BELVIVAN.Schedule
     {
       Timer.Stop();
 
-      // Only the sub-millisecond part of the current time is taken off the interval, and the
-      // result is kept at least MinTicks. For a 1 s interval the wait is just under 1 s.
+      // The part of the current time past the last interval boundary is taken off the interval,
+      // and the result is kept at least MinTicks. For a 1 s interval the tick lands on a whole second.
       var timeout = _aligned
         // Here, we want to align the next timer tick based on the requested interval.
-        ? TimeSpan.FromTicks(Math.Max(_interval.Ticks - (DateTime.Now.Ticks % MinTicks), MinTicks))
+        ? TimeSpan.FromTicks(Math.Max(_interval.Ticks - (DateTime.Now.Ticks % Math.Max(_interval.Ticks, MinTicks)), MinTicks))
         : _interval;
 
       Timer.Interval = timeout;
