@@ -1103,7 +1103,7 @@ namespace BELVIVAN.Schedule
 			var r = new Rect(0, 0, this._scheduler.ActualWidth, this._scheduler.ActualHeight);
 			if (!r.Contains(location))
 			{ // DragDrop operation outside scheduler boundaries => let external operation to work, when Drag and Drop thread is ended - restore appointment
-				var app = dataObject as Appointment;
+				var app = dataObject as Appointment ?? ((IntervalAppointment)dataObject).Appointment;
 				app.CancelEdit(); // restore the (old) appointment time-location
 				var d = new DataObject(app); // DataObject must be an Appointment object
 				DragDrop.DoDragDrop(this._scheduler, d, DragDropEffects.Move);
