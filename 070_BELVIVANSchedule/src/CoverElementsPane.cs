@@ -522,6 +522,8 @@ namespace BELVIVAN.Schedule
 		protected override void OnMouseDown(MouseButtonEventArgs e)
 		{
 			base.OnMouseDown(e);
+			if (Host == null)
+				return;
 			_host.ProcessMouseDownAction(this, e.GetPosition(this));
 		}
 
@@ -694,7 +696,7 @@ namespace BELVIVAN.Schedule
 						var ce = GetCoverElement(viw.Key);
 						ce.AddCoveredElements(this, viw.Value);
 						if (ce.CoveredElements.Count == 0)
-							return;
+							continue;
 						_dataCoverElements.Add(ce);
 					}
 				}
@@ -733,6 +735,7 @@ namespace BELVIVAN.Schedule
 				if (ce.CoveredElements.Count == 0)
 				{
 					_dataCoverElements.Remove(dataObject);
+					RebuildUI();
 					return;
 				}
 			}
