@@ -58,7 +58,7 @@ namespace BELVIVAN.Schedule
 			{
 				// Fills any gap below the requested number with free lanes so lane keys stay
 				// contiguous from 0.
-				for (int i = this._lanes.Count - 1; i < number; i++)
+				for (int i = this._lanes.Count; i < number; i++)
 				{
 					if (!this._lanes.ContainsKey(i))
 					{
