@@ -57,7 +57,8 @@ namespace BELVIVAN.Schedule
 
       //Low and high enums are exposed by two radio buttons on Appointment Properties page. They are toggles:
       //unchecking one of them means the second will be checked. So instead of not checked enum value is converted to normal.
-      if ((string)parameter == "Low" || (string)parameter == "High")
+      string name = parameter is Enum ? parameter.ToString() : parameter as string;
+      if (name == "Low" || name == "High")
       {
         return ImportanceEnum.Normal;
       }
