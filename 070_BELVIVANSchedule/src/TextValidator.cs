@@ -152,8 +152,8 @@ namespace BELVIVAN.Schedule
 
         if (null == validator)
         {
-          // An added default validator has Min and Max of 0, so it accepts only 0 or empty text.
-          validator = new NumberStringValidator();
+          // An added default validator spans the whole int range, so it accepts any integer or empty text.
+          validator = new NumberStringValidator { Min = int.MinValue, Max = int.MaxValue };
 
           bindingExpression.ParentBinding.ValidationRules.Add(validator);
         }
