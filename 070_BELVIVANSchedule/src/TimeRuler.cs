@@ -57,10 +57,10 @@ namespace BELVIVAN.Schedule
             _currentTime.IsHitTestVisible = false;
             _currentTime.IsTabStop = false;
             OnCurrentTimeTemplateChanged();
-            // Detaching first removes any earlier VisibleDates handler so reapplying the template
-            // never subscribes twice.
-            DetachFromScheduler();
-            AttachToScheduler();
+            // Attaching only when no Scheduler is set keeps an explicit Scheduler and never
+            // subscribes twice when the template is reapplied.
+            if (Scheduler == null)
+                AttachToScheduler();
         }
         #endregion overrides
         #region public props
