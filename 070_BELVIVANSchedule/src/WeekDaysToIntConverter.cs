@@ -19,17 +19,17 @@ namespace BELVIVAN.Schedule
         case WeekDaysEnum.EveryDay:
         case WeekDaysEnum.WorkDay:
         case WeekDaysEnum.Weekend:
-          return days;
+          return (int)days;
       }
       // With several days set, only the earliest in Monday-first order is kept.
-      if ((days & WeekDaysEnum.Monday) == WeekDaysEnum.Monday) return WeekDaysEnum.Monday;
-      if ((days & WeekDaysEnum.Tuesday) == WeekDaysEnum.Tuesday) return WeekDaysEnum.Tuesday;
-      if ((days & WeekDaysEnum.Wednesday) == WeekDaysEnum.Wednesday) return WeekDaysEnum.Wednesday;
-      if ((days & WeekDaysEnum.Thursday) == WeekDaysEnum.Thursday) return WeekDaysEnum.Thursday;
-      if ((days & WeekDaysEnum.Friday) == WeekDaysEnum.Friday) return WeekDaysEnum.Friday;
-      if ((days & WeekDaysEnum.Saturday) == WeekDaysEnum.Saturday) return WeekDaysEnum.Saturday;
-      if ((days & WeekDaysEnum.Sunday) == WeekDaysEnum.Sunday) return WeekDaysEnum.Sunday;
-      return default(WeekDaysEnum);
+      if ((days & WeekDaysEnum.Monday) == WeekDaysEnum.Monday) return (int)WeekDaysEnum.Monday;
+      if ((days & WeekDaysEnum.Tuesday) == WeekDaysEnum.Tuesday) return (int)WeekDaysEnum.Tuesday;
+      if ((days & WeekDaysEnum.Wednesday) == WeekDaysEnum.Wednesday) return (int)WeekDaysEnum.Wednesday;
+      if ((days & WeekDaysEnum.Thursday) == WeekDaysEnum.Thursday) return (int)WeekDaysEnum.Thursday;
+      if ((days & WeekDaysEnum.Friday) == WeekDaysEnum.Friday) return (int)WeekDaysEnum.Friday;
+      if ((days & WeekDaysEnum.Saturday) == WeekDaysEnum.Saturday) return (int)WeekDaysEnum.Saturday;
+      if ((days & WeekDaysEnum.Sunday) == WeekDaysEnum.Sunday) return (int)WeekDaysEnum.Sunday;
+      return (int)default(WeekDaysEnum);
     }
 
     public object ConvertBack(object value, Type targetType, object parameter, System.Globalization.CultureInfo culture)
