@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Text;
 using C1.Win.Themes;
 using GardeRel;
 using GardeRel.Classes;
@@ -85,5 +86,17 @@ public class DesignerTests
         Assert.Equal("SEA3.c1theme", DesignerData.RecentFiles[0]);
         Assert.Equal(max, DesignerData.RecentFiles.Count);
         Assert.DoesNotContain("sea3.c1theme", DesignerData.RecentFiles);
+    }
+
+    // A section file's theme node is skipped; the properties after it are still read.
+    [Fact]
+    public void BaseThemePropertiesReadPastTheThemeNode()
+    {
+        var section = new BaseThemePropertiesSection();
+        string xml = "<BaseThemeProperties>\n  <ThemeNode>\n    <Item />\n  </ThemeNode>\n"
+            + "  <SmallImage>Small.png</SmallImage>\n</BaseThemeProperties>";
+        using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(xml)))
+            new DesignerSerializer().Read(section, stream);
+        Assert.Equal("Small.png", section.SmallImageResourceName);
     }
 }

@@ -11,7 +11,6 @@ namespace GardeRel.Classes
          // section.
          if (propName == c_propThemeNode)
          {
-            serializer.Reader.ReadInnerXml();         
             serializer.SkipCurrentElement();
          }
          else
