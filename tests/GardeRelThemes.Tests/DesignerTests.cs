@@ -99,4 +99,15 @@ public class DesignerTests
             new DesignerSerializer().Read(section, stream);
         Assert.Equal("Small.png", section.SmallImageResourceName);
     }
+
+    [Fact]
+    public void AProductSectionReadsPastTheThemeNode()
+    {
+        var section = new ProductSection();
+        string xml = "<Product Name=\"Grid\">\n  <ThemeNode>\n    <Item />\n  </ThemeNode>\n"
+            + "  <Caption>Grids</Caption>\n</Product>";
+        using (var stream = new MemoryStream(Encoding.UTF8.GetBytes(xml)))
+            new DesignerSerializer().Read(section, stream);
+        Assert.Equal("Grids", section.Caption);
+    }
 }

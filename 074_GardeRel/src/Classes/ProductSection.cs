@@ -52,7 +52,6 @@ namespace GardeRel.Classes
                     break;
                 // The theme node element is read past and skipped, not stored.
                 case c_propThemeNode:
-                    serializer.Reader.ReadInnerXml();
                     serializer.SkipCurrentElement();
                     break;
                 default:

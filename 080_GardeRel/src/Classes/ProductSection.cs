@@ -36,9 +36,8 @@ namespace GardeRel.Classes
 				case c_propDescription: _description = serializer.ReadString(); break;
 				case c_propControls: serializer.ReadObject(_controls); break;
 
-				// The theme node content is read and then skipped; it is not kept in this section.
+				// The theme node content is skipped; it is not kept in this section.
 				case c_propThemeNode:
-					serializer.Reader.ReadInnerXml();
 					serializer.SkipCurrentElement();
 					break;
 				default: base.SerializeReadProp(serializer, propName, type, objectName); break;
