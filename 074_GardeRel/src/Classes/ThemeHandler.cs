@@ -732,6 +732,7 @@ namespace GardeRel.Classes
                 item.Ref = null;
             }
             ProcessLinkedItems();
+            bool wasModified = _modified;
             _modified = true;
             try
             {
@@ -741,10 +742,10 @@ namespace GardeRel.Classes
             {
                 MessageBox.Show(string.Format("ERROR: {0}", ex.Message));
                 // If a subscriber fails while processing the change, the change is rolled back
-                // through the undo snapshot taken above, and the theme is marked unmodified even
-                // if it held earlier unsaved edits.
+                // through the undo snapshot taken above, and the modified flag returns to the
+                // value it had before this change.
                 _undoStack.Undo(1);
-                _modified = false;
+                _modified = wasModified;
                 return false;
             }
             return true;
@@ -1037,11 +1038,13 @@ namespace GardeRel.Classes
             }
             foreach (C1.Win.Themes.ThemeItem item in list)
             {
-                // All three attributes are written, even ones not selected in Attrs, so callers
-                // must fill every field of ctiap with the intended values.
-                item.Name = ctiap.Name;
-                item.DisplayName = ctiap.DisplayName;
-                item.Description = ctiap.Description;
+                // Only the attributes selected in Attrs are written.
+                if ((ctiap.Attrs & ChangeThemeItemAttrs.Name) != 0)
+                    item.Name = ctiap.Name;
+                if ((ctiap.Attrs & ChangeThemeItemAttrs.DisplayName) != 0)
+                    item.DisplayName = ctiap.DisplayName;
+                if ((ctiap.Attrs & ChangeThemeItemAttrs.Description) != 0)
+                    item.Description = ctiap.Description;
             }
             ProcessLinkedItems();
             _modified = true;
