@@ -23,8 +23,12 @@ namespace GardeRel.Classes
 
     public bool TryGetValue(string key, out ThemeItemDesignerInfo tidi)
     {
-      // Dictionary is null until the first item is added, so lookup relies on the collection being
-      // non-empty.
+      // Dictionary is null until the first item is added, so an empty collection reports no match.
+      if (Dictionary == null)
+      {
+        tidi = null;
+        return false;
+      }
       return Dictionary.TryGetValue(key, out tidi);
     }
 
