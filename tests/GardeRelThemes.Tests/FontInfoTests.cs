@@ -1,5 +1,7 @@
 using System.Drawing;
 using System.Drawing.Text;
+using System.Windows.Forms;
+using GardeRel.Controls;
 using GardeRel.Utils;
 using Xunit;
 
@@ -18,5 +20,20 @@ public class FontInfoTests
         Assert.Equal(family, info.Name);
         Assert.Contains(FontStyle.Regular, info.Styles);
         Assert.NotEmpty(info.Charsets);
+    }
+
+    class FontList : FontListBox
+    {
+        public void Draw(DrawItemEventArgs e) { OnDrawItem(e); }
+    }
+
+    // A list box asks for index -1 (no row) to draw its focus when nothing is selected.
+    [Fact]
+    public void TheFontListDrawsIndexMinusOneWithoutARow()
+    {
+        using (var list = new FontList())
+        using (var bitmap = new Bitmap(100, 20))
+        using (Graphics g = Graphics.FromImage(bitmap))
+            list.Draw(new DrawItemEventArgs(g, list.Font, new Rectangle(0, 0, 100, 20), -1, DrawItemState.Focus));
     }
 }

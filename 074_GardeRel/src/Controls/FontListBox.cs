@@ -135,6 +135,7 @@ namespace GardeRel.Controls
                 return;
             // Restarts the sum from the target row alone. A row at least as tall as the client
             // area simply becomes the top row.
+            i = index;
             height = GetItemHeight(i);
             if (height >= clientHeight)
             {
@@ -150,7 +151,7 @@ namespace GardeRel.Controls
             }
             // If the last row added pushed the sum past the client height, it is dropped so the
             // target stays at the bottom edge.
-            TopIndex = height <= clientHeight ? i : i + 1;
+            TopIndex = height <= clientHeight ? i + 1 : i + 2;
         }
 
         /// <summary>
@@ -193,6 +194,7 @@ namespace GardeRel.Controls
 
         protected override void OnDrawItem(System.Windows.Forms.DrawItemEventArgs e)
         {
+            if (e.Index < 0 || e.Index >= Items.Count) { base.OnDrawItem(e); return; }
             FontListBox.Item item = (FontListBox.Item)Items[e.Index];
 
             Rectangle rc = Rectangle.Empty;

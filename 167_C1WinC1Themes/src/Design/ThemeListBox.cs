@@ -49,6 +49,7 @@ namespace C1.Win.C1Themes.Design
 
 				if (i == index && itemHeight <= height) return;
 
+				i = index;
 				itemHeight = GetItemHeight(i);
 				if (itemHeight >= height)
 				{
@@ -59,7 +60,7 @@ namespace C1.Win.C1Themes.Design
 				{
 					i--;
 					for (; i >= 0 && itemHeight < height; itemHeight += GetItemHeight(i), i--) ;
-					TopIndex = (itemHeight <= height) ? i : i + 1;
+					TopIndex = (itemHeight <= height) ? i + 1 : i + 2;
 				}
 			}
 		}
