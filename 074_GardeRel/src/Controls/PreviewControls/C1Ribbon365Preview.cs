@@ -218,7 +218,9 @@ namespace GardeRel.Controls.PreviewControls
 			{
 				return;
 			}
-			this.c1RibbonPrimitive1.UpdateProperties();
+			this.BeginUpdate();
+			this._settingsUserControl.UpdateProperties();
+			this.EndUpdate();
 		}
 
         #endregion
