@@ -118,7 +118,7 @@ namespace GardeRel.Controls.PreviewControls
                 return;
             }
                         
-            this.c1MainMenuPrimitive1.UpdateProperties();
+            this._settingsUserControl.UpdateProperties();
         }
 
         /// <summary>
