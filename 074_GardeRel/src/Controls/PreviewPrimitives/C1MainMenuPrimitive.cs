@@ -564,7 +564,7 @@ namespace GardeRel.Controls.PreviewPrimitives
     {
       // UpdateProperties writes Value inside BeginUpdate/EndUpdate. This guard stops that sync
       // from writing the value back to the grid and raising PropertiesChanged.
-      if (UpdateLocked)
+      if (UpdateLocked || _c1FlexGrid == null)
       {
         return;
       }
@@ -576,7 +576,7 @@ namespace GardeRel.Controls.PreviewPrimitives
 
     private void cneCFGFrozenRowCount_ValueChanged(object sender, EventArgs e)
     {
-      if (UpdateLocked)
+      if (UpdateLocked || _c1FlexGrid == null)
       {
         return;
       }
