@@ -365,7 +365,7 @@ namespace GardeRel.Controls.PreviewPrimitives {
 
 		#region Public
 
-		public C1FlexGridPrimitive C1FlexGrid { get; set; }
+		public C1FlexGridPrimitive C1FlexGrid { get { return _c1FlexGrid; } set { _c1FlexGrid = value; } }
 
 		#endregion
 
