@@ -237,7 +237,8 @@ namespace GardeRel.Controls.PreviewPrimitives
                 if (_showC1FlexGridSettings == value) return;
                 _showC1FlexGridSettings = value;
                 // The panel's flag drives the Visible property of the attached preview itself.
-                _c1FlexGrid.Visible =  _showC1FlexGridSettings;
+                if (_c1FlexGrid != null)
+                    _c1FlexGrid.Visible =  _showC1FlexGridSettings;
             }
         }
 
@@ -249,7 +250,8 @@ namespace GardeRel.Controls.PreviewPrimitives
             {
                 if (_showC1TrueDBGridSettings == value) return;
                 _showC1TrueDBGridSettings = value;
-                _c1TrueDBGrid.Visible =  _showC1TrueDBGridSettings;
+                if (_c1TrueDBGrid != null)
+                    _c1TrueDBGrid.Visible =  _showC1TrueDBGridSettings;
             }
         }
 
@@ -261,7 +263,8 @@ namespace GardeRel.Controls.PreviewPrimitives
             {
                 if (_showC1ScheduleSettings == value) return;
                 _showC1ScheduleSettings = value;
-                _c1Schedule.Visible = _showC1ScheduleSettings;
+                if (_c1Schedule != null)
+                    _c1Schedule.Visible = _showC1ScheduleSettings;
             }
         }
 
@@ -273,7 +276,8 @@ namespace GardeRel.Controls.PreviewPrimitives
             {
                 if (_showC1ChartSettings == value) return;
                 _showC1ChartSettings = value;
-                _c1Chart.Visible = _showC1ChartSettings;
+                if (_c1Chart != null)
+                    _c1Chart.Visible = _showC1ChartSettings;
             }
         }
 
@@ -462,6 +466,7 @@ namespace GardeRel.Controls.PreviewPrimitives
             ccbCHHeaderVisible2D.Enabled = (chart != null);
             ccbCHFooterVisible2D.Enabled = (chart != null);
             ccbCHLegendVisible2D.Enabled = (chart != null);
+            ccbCHGridMinorVisible2D.Enabled = (chart != null);
             lblCHView3D.Enabled = (chart != null);
             ccbCHView3D.Enabled = (chart != null);
             ccbCHHeaderVisible3D.Enabled = (chart != null);
@@ -472,6 +477,7 @@ namespace GardeRel.Controls.PreviewPrimitives
                 ccbCHHeaderVisible2D.Checked = chart.HeaderVisible2D;
                 ccbCHFooterVisible2D.Checked = chart.FooterVisible2D;
                 ccbCHLegendVisible2D.Checked = chart.LegendVisible2D;
+                ccbCHGridMinorVisible2D.Checked = chart.MinorGridVisible2D;
                 ccbCHHeaderVisible3D.Checked = chart.HeaderVisible3D;
                 ccbCHFooterVisible3D.Checked = chart.FooterVisible3D;
             }
