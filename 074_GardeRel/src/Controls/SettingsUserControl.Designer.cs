@@ -616,7 +616,7 @@ namespace GardeRel.Controls
             // chkChart2dShowFooter
             // 
             this.chkChart2dShowFooter.AutoSize = true;
-            this.chkChart2dShowFooter.Location = new System.Drawing.Point(42, 602);
+            this.chkChart2dShowFooter.Location = new System.Drawing.Point(42, 217);
             this.chkChart2dShowFooter.Name = "chkChart2dShowFooter";
             this.chkChart2dShowFooter.Size = new System.Drawing.Size(172, 38);
             this.chkChart2dShowFooter.TabIndex = 15;
@@ -687,7 +687,7 @@ namespace GardeRel.Controls
             // chkChart3dShowFooter
             // 
             this.chkChart3dShowFooter.AutoSize = true;
-            this.chkChart3dShowFooter.Location = new System.Drawing.Point(42, 217);
+            this.chkChart3dShowFooter.Location = new System.Drawing.Point(42, 602);
             this.chkChart3dShowFooter.Name = "chkChart3dShowFooter";
             this.chkChart3dShowFooter.Size = new System.Drawing.Size(172, 38);
             this.chkChart3dShowFooter.TabIndex = 15;
