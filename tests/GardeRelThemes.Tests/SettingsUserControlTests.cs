@@ -61,4 +61,13 @@ public class SettingsUserControlTests
             Assert.Equal(settings.lblFlexGrid.Height, flexPanel.Height);
         }
     }
+
+    // A view button writes to its preview: without one it cannot be clicked.
+    [Fact]
+    public void AViewButtonIsDisabledWithoutItsPreview()
+    {
+        MainFormStart.Start();
+        using (SettingsUserControl settings = Create(() => new SettingsUserControl()))
+            Assert.False(settings.Controls.Find("btnFlexSubtotalStyles", true)[0].Enabled);
+    }
 }

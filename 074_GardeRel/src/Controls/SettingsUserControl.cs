@@ -177,6 +177,9 @@ namespace GardeRel.Controls
             nmeFlexFixedColumnsCount.Enabled = _c1FlexGrid != null;
             nmeFlexFixedRowsCount.Enabled = _c1FlexGrid != null;
             chkFlexShowCursor.Enabled = _c1FlexGrid != null;
+            btnFlexNormalView.Enabled = _c1FlexGrid != null;
+            btnFlexSubtotalStyles.Enabled = _c1FlexGrid != null;
+            btnFlexTreeView.Enabled = _c1FlexGrid != null;
 
             if (_c1FlexGrid != null)
             {
@@ -199,6 +202,12 @@ namespace GardeRel.Controls
             chkTdbgShowCaption.Enabled = _c1TrueDBGrid != null;
             chkTdbgShowFilterBar.Enabled = _c1TrueDBGrid != null;
             chkTdbgUseOddEven.Enabled = _c1TrueDBGrid != null;
+            btnTdbgNormalView.Enabled = _c1TrueDBGrid != null;
+            btnTdbgFormView.Enabled = _c1TrueDBGrid != null;
+            btnTdbgInvertedView.Enabled = _c1TrueDBGrid != null;
+            btnTdbgGroupedView.Enabled = _c1TrueDBGrid != null;
+            btnTdbgMultipleLinesView.Enabled = _c1TrueDBGrid != null;
+            btnTdbgHierarchicalView.Enabled = _c1TrueDBGrid != null;
 
             if (_c1TrueDBGrid != null)
             {
@@ -210,6 +219,11 @@ namespace GardeRel.Controls
             chkSchEnableGrouping.Enabled = _c1Schedule != null;
             chkSchOfficeView.Enabled = _c1Schedule != null;
             chkSchShowWeekTabs.Enabled = _c1Schedule != null;
+            btnSchDayView.Enabled = _c1Schedule != null;
+            btnSchWorkWeekView.Enabled = _c1Schedule != null;
+            btnSchWeekView.Enabled = _c1Schedule != null;
+            btnSchMonthView.Enabled = _c1Schedule != null;
+            btnSchTimeLineView.Enabled = _c1Schedule != null;
 
             if (_c1Schedule != null)
             {
@@ -366,7 +380,7 @@ namespace GardeRel.Controls
 
         /// <summary>
         /// View mode buttons write straight to the preview and raise PropertiesChanged; each
-        /// assumes the matching preview has been set.
+        /// is enabled only while the matching preview is set.
         /// </summary>
         private void btnFlexNormalView_Click(object sender, EventArgs e)
         {
