@@ -104,9 +104,12 @@ namespace GardeRel.Controls
         {
             base.OnLoad(e);
 
-            // The handler is added on every load and never removed, so the static event keeps this
-            // control reachable.
+            // The handler is removed when this control is disposed, so the static event does not
+            // keep it reachable.
+            DesignerData.RecentFilesChanged -= OnRecentFilesChanged;
             DesignerData.RecentFilesChanged += OnRecentFilesChanged;
+            Disposed -= OnControlDisposed;
+            Disposed += OnControlDisposed;
             // Loading the recent files before the panel heights are captured means SetPanels
             // records the heights as laid out at that point.
             RefreshRecentLinks();
@@ -131,6 +134,11 @@ namespace GardeRel.Controls
         private void OnRecentFilesChanged(object sender, EventArgs e)
         {
             RefreshRecentLinks();
+        }
+
+        private void OnControlDisposed(object sender, EventArgs e)
+        {
+            DesignerData.RecentFilesChanged -= OnRecentFilesChanged;
         }
 
         private void RefreshRecentLinks()

@@ -45,7 +45,13 @@ namespace GardeRel.Controls
         {
             base.OnLoad(e);
             DesignerData.RecentFilesChanged += OnRecentFilesChanged;
+            Disposed += OnControlDisposed;
             RefreshRecentLinks();
+        }
+
+        private void OnControlDisposed(object sender, EventArgs e)
+        {
+            DesignerData.RecentFilesChanged -= OnRecentFilesChanged;
         }
 
        private void OnRecentFilesChanged(object sender, EventArgs e)
