@@ -180,6 +180,10 @@ namespace GardeRel.Controls.ThemeTree.Editors
 			{
 				if (_enumType == value)
 				{
+					if (_enumType != null && _enumType.IsEnum)
+					{
+						EnumValues = Enum.GetValues(_enumType);
+					}
 					return;
 				}
 				_enumType = value;
