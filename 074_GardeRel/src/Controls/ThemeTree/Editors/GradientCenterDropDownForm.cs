@@ -84,6 +84,8 @@ namespace GardeRel.Controls.ThemeTree.Editors
 			// 
 			this.AutoScaleDimensions = new System.Drawing.SizeF(96F, 96F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Dpi;
+			this.Controls.Add(this.btnOk);
+			this.Controls.Add(this.gceMain);
 			this.Name = "GradientCenterDropDownControl";
 			this.Size = new System.Drawing.Size(300, 380);
 			((System.ComponentModel.ISupportInitialize)(this.btnOk)).EndInit();
