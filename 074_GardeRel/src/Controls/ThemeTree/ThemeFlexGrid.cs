@@ -1601,6 +1601,11 @@ namespace GardeRel.Controls.ThemeTree
 				_rootItems[0] = (ThemeItem)ThemeHandler.Theme;
 				return;
 			}
+			if (ThemeHandler.Theme == null)
+			{
+				_rootItems = null;
+				return;
+			}
 			List<ThemeItem> newRootItems = new List<ThemeItem>();
 			foreach (ThemeItem item in _rootItems)
 			{
