@@ -371,6 +371,7 @@ namespace GardeRel.Dialogs
             tcMain.ResumeLayout(false);
             tpThemeTree.ResumeLayout(false);
             tpThemeTree.PerformLayout();
+            ((System.ComponentModel.ISupportInitialize)(ccbDescriptionType)).EndInit();
             tpPreview.ResumeLayout(false);
             tpPreview.PerformLayout();
             ((System.ComponentModel.ISupportInitialize)(cePreviewAreaTextColor)).EndInit();
