@@ -154,7 +154,7 @@ namespace GardeRel.PreviewForm
         {
             if (UpdateLocked)
                 return;
-            c1RibbonPrimitive1.UpdateProperties();
+            _settingsUserControl.UpdateProperties();
         }
         #endregion
     }
