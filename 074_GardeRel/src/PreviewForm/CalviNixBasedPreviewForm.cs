@@ -34,7 +34,7 @@ namespace GardeRel.PreviewForm
 		}
 
 		/// <summary>
-		/// Every close request is cancelled, whatever its reason, and the window is hidden. The
+		/// A close request made by the user is cancelled and the window is hidden. The
 		/// same instance, its theme handler and its wiring can then be shown again.
 		/// </summary>
 		protected override void OnFormClosing(FormClosingEventArgs e)
@@ -42,8 +42,11 @@ namespace GardeRel.PreviewForm
 			base.OnFormClosing(e);
 			// This is set after the base call, so it overrides any choice made by FormClosing
 			// subscribers.
-			e.Cancel = true;
-			this.Hide();
+			if (e.CloseReason == CloseReason.UserClosing)
+			{
+				e.Cancel = true;
+				this.Hide();
+			}
 		}
 
 		#endregion
