@@ -16,6 +16,10 @@ namespace C1.Util.Win
         public static IntPtr SetClipboardViewer(IntPtr hWndNewViewer)
             => IsMono ? IntPtr.Zero : NativeSetClipboardViewer(hWndNewViewer);
 
+        /// <summary>Mono: the window joined no clipboard viewer chain, so there is none to leave.</summary>
+        public static bool ChangeClipboardChain(IntPtr hWndRemove, IntPtr hWndNewNext)
+            => IsMono ? true : NativeChangeClipboardChain(hWndRemove, hWndNewNext);
+
         /// <summary>A DC of the window's client area, or of the screen for IntPtr.Zero; free it with ReleaseDC.</summary>
         public static IntPtr GetDC(IntPtr hWnd)
         {
@@ -33,6 +37,9 @@ namespace C1.Util.Win
 
         [DllImport("user32.dll", EntryPoint = "SetClipboardViewer")]
         private static extern IntPtr NativeSetClipboardViewer(IntPtr hWndNewViewer);
+
+        [DllImport("user32.dll", EntryPoint = "ChangeClipboardChain")]
+        private static extern bool NativeChangeClipboardChain(IntPtr hWndRemove, IntPtr hWndNewNext);
 
         [DllImport("user32.dll", EntryPoint = "GetDC")]
         private static extern IntPtr NativeGetDC(IntPtr hWnd);

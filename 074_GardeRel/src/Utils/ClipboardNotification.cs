@@ -10,6 +10,15 @@ namespace GardeRel.Utils
 
 		private class NotificationForm : Form
 		{
+			private const int WM_CHANGECBCHAIN = 0x030D;
+
+			private IntPtr _nextViewer;
+
+			private void LeaveChain(object sender, EventArgs e)
+			{
+				Win32.ChangeClipboardChain(this.Handle, _nextViewer);
+			}
+
 			#region Constructors
 
 			public NotificationForm()
@@ -19,7 +28,8 @@ namespace GardeRel.Utils
 				Win32.SetParent(this.Handle, new IntPtr(Win32.HWND_MESSAGE));
 				// This joins the clipboard viewer chain, so the form gets a message on each
 				// clipboard change.
-				Win32.SetClipboardViewer(this.Handle);
+				_nextViewer = Win32.SetClipboardViewer(this.Handle);
+				Application.ApplicationExit += LeaveChain;
 			}
 
 			#endregion
@@ -34,6 +44,17 @@ namespace GardeRel.Utils
 					s_ClipboardUpdate != null)
 				{
 					s_ClipboardUpdate(null, EventArgs.Empty);
+				}
+				if (m.Msg == Win32.WM_DRAWCLIPBOARD && _nextViewer != IntPtr.Zero)
+				{
+					Win32.SendMessage(_nextViewer, m.Msg, m.WParam, m.LParam);
+				}
+				else if (m.Msg == WM_CHANGECBCHAIN)
+				{
+					if (m.WParam == _nextViewer)
+						_nextViewer = m.LParam;
+					else if (_nextViewer != IntPtr.Zero)
+						Win32.SendMessage(_nextViewer, m.Msg, m.WParam, m.LParam);
 				}
 				base.WndProc(ref m);
 			}
