@@ -58,4 +58,12 @@ public class TreeColorEditorTests
         Assert.Equal(Color.Crimson.ToArgb(), ((Color)info.Value).ToArgb());
         Assert.True(handler.Modified);
     }
+
+    // Typed text with an alpha past 255 is refused, as a channel past 255 is.
+    [Fact]
+    public void ColourTextWithAnAlphaOutOfRangeIsRefused()
+    {
+        Color c;
+        Assert.False(GardeRel.Utils.Utils.TryParseColorFromDisplayText("300; 10; 20; 30", null, out c));
+    }
 }

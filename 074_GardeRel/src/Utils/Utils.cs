@@ -847,7 +847,7 @@ namespace GardeRel.Utils
             offset = 0;
             if (colors.Length == 4)
             {
-                if (!int.TryParse(colors[offset++].Trim(), out alpha))
+                if (!int.TryParse(colors[offset++].Trim(), out alpha) || alpha < 0 || alpha > 255)
                 {
                     return false;
                 }
