@@ -258,9 +258,8 @@ namespace BELVIVAN.Document
       get { return _supplementSpacing; }
       set
       {
-        // This check tests the current field, not the new value, so the value passed in is never
-        // range-checked here.
-        if (_supplementSpacing <= 0)
+        // The supplement spacing must be positive.
+        if (value <= 0)
         {
           throw new ArgumentOutOfRangeException("value", Strings.BarCodeSupplementSpacingOutOfRange);
         }

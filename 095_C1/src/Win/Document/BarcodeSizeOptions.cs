@@ -264,7 +264,7 @@ namespace C1.Win.Document
       get { return _supplementSpacing; }
       set
       {
-        if (_supplementSpacing <= 0.0)
+        if (value <= 0.0)
         {
           throw new ArgumentOutOfRangeException("value", Strings.BarCodeSupplementSpacingOutOfRange);
         }
