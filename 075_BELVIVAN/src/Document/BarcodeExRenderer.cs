@@ -169,9 +169,9 @@ namespace BELVIVAN.Document
                 else
                 {
                   // Linear codes in Scale mode keep their module width and only stretch their bars
-                  // to the box height. This uses rect.Height even when the code is vertical, where
-                  // the box's width would be the bar direction.
-                  metrics.Height = rect.Height;
+                  // to the box height. For a vertical code the swapped bound size is used, so the
+                  // box's width is the bar direction.
+                  metrics.Height = boundSize.Height;
                 }
               }
               else

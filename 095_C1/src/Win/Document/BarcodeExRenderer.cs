@@ -565,9 +565,8 @@ namespace C1.Win.Document
                   }
                   // Bar barcodes are not scaled in Scale mode. Only their height is stretched to
                   // fill the area, and a width that is too large is reported as an error.
-                  // rect.Height is used as it stands, so for vertical barcodes this is the
-                  // unrotated height.
-                  metrics.Height = rect.Height;
+                  // dstSize is swapped for vertical barcodes, so its height is the bar direction.
+                  metrics.Height = dstSize.Height;
               }
               else
               {
