@@ -22,7 +22,7 @@ namespace BELVIVAN.Document
     /// </summary>
     private Matrix3x2 AlignInRect(Rect rect, double width, double height, float degrees = 0F)
     {
-      // The ratio is taken before any swap, so it is always the unrotated page's width/height.
+      // The ratio is recomputed after any swap, so it is the width/height of the page as placed.
       var ratio = width / height;
       Point trans = default;
 
@@ -32,6 +32,7 @@ namespace BELVIVAN.Document
         var tmp = width;
         width = height;
         height = tmp;
+        ratio = width / height;
       }
 
       // If the rect is wider than the page, height limits the scale and the page is centred

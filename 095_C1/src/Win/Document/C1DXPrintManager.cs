@@ -32,6 +32,7 @@ namespace C1.Win.Document
 				double tmp = width;
 				width = height;
 				height = tmp;
+				scale = width / height;
 			}
 
 			if ((rect.Width / rect.Height) > scale)
