@@ -123,6 +123,12 @@ namespace BELVIVAN.Document.Export
                         wfe.Initialize();
                         im.WriteFrame(bitmap, wfe, ip);
                         bitmap.Dispose();
+                        wfe.Commit();
+                        wfe.Dispose();
+                        wfe = null;
+                        encoder.Commit();
+                        im.Dispose();
+                        im = null;
 
                         // Only the buffered case copies its bytes into the destination stream.
                         if (stream2 != stream)

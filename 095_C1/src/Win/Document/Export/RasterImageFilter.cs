@@ -219,8 +219,14 @@ namespace C1.Win.Document.Export
                         frameEncoder.Initialize();
                         wicEncoder.WriteFrame(image, frameEncoder, parameters);
                         image.Dispose();
-                        // The memory buffer is copied here, before the frame and encoder are
-                        // committed in finally.
+                        frameEncoder.Commit();
+                        frameEncoder.Dispose();
+                        frameEncoder = null;
+                        encoder.Commit();
+                        wicEncoder.Dispose();
+                        wicEncoder = null;
+                        // The memory buffer is copied here, after the frame and encoder are
+                        // committed.
                         if (outstream != stream)
                         {
                             outstream.Flush();
