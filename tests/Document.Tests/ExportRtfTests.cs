@@ -93,4 +93,22 @@ public class ExportRtfTests
             Assert.Equal(expected.Name, run.Font.Name);
         Assert.Equal(12, run.Font.Size, 1);
     }
+
+    // A shape on a page is written once, after the canvas's group frame.
+    [Fact]
+    public void RtfFilter_RectangleShape_IsWrittenOnce()
+    {
+        var page = NewPage("Shape page.");
+        var shape = new RenderShape { Shape = new RectangleShape() };
+        page.Document.Body.Sections[0].ChildObjects.Add(shape);
+        page.Fragments[0].ChildFragments.Add(new RenderShapeFragment(shape) { Bounds = new Rect(96, 320, 192, 96) });
+        var ms = new MemoryStream();
+        var filter = new RtfFilter { Stream = ms };
+        filter.Document = page.Document;
+        filter.Pages = new List<C1Page> { page };
+        filter.Export(new SyncContext());
+
+        string rtf = System.Text.Encoding.ASCII.GetString(ms.ToArray());
+        Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(rtf, @"\\shp\b").Count);
+    }
 }

@@ -748,7 +748,7 @@ namespace BELVIVAN.Document.Export
       {
         if (Math.Abs(style.Rotation - 90) < 0.5)
           paragraph.TextFlow = RtfTextFlow.TopToBottom;
-        if (Math.Abs(style.Rotation - 279) < 0.5)
+        if (Math.Abs(style.Rotation - 270) < 0.5)
           paragraph.TextFlow = RtfTextFlow.BottomToTop;
       }
 
@@ -939,7 +939,7 @@ namespace BELVIVAN.Document.Export
           if (p.Height > rc.Height)
           {
             p.Height = (float)rc.Height;
-            p.Width = p.Height / asp;
+            p.Width = p.Height * asp;
           }
         }
         else
@@ -1048,7 +1048,7 @@ namespace BELVIVAN.Document.Export
         picture.Width = cell.Width;
       }
 
-      if (rc.IsEmpty && ia.StretchHorz)
+      if (rc.IsEmpty && ia.StretchVert)
       {
         if (ia.KeepAspectRatio)
           picture.Width = cell.Row.Height / picture.Height * picture.Width;
@@ -1394,7 +1394,7 @@ namespace BELVIVAN.Document.Export
             if (Math.Abs(num - 90) < 10 || Math.Abs(num + 270) < 10)
               tb.TextFlow = RtfTextFlow.BottomToTop;
             else if (Math.Abs(num - 270) < 10 || Math.Abs(num + 90) < 10)
-              tb.TextFlow = RtfTextFlow.BottomToTop;
+              tb.TextFlow = RtfTextFlow.TopToBottom;
           }
         }
       }
@@ -1719,8 +1719,8 @@ namespace BELVIVAN.Document.Export
     }
 
     /// <summary>
-    /// Exports a section. Paged, its children are shifted by the section's position. Otherwise only
-    /// spacing between children is applied here.
+    /// Exports a section. Paged, its children are shifted by the section's position. Otherwise the
+    /// children are exported in order and spacing between them is applied here.
     /// </summary>
     void SectionExport(RenderSection rs, RenderFragment rf = null)
     {
@@ -1754,6 +1754,7 @@ namespace BELVIVAN.Document.Export
           RenderObject rcc = null;
           foreach (RenderObject ro in rs.ChildObjects)
           {
+            ObjectExport(ro);
             if (rcc != null && rcc.Position is C1Position)
             {
               C1Position ppCurr = ro.Position as C1Position;
@@ -2244,7 +2245,7 @@ namespace BELVIVAN.Document.Export
       switch (flow)
       {
         case RtfTextFlow.TopToBottom:
-          paragraph.Format.TextFlowDirection = TextFlowDirection.LeftToRightTopToBottom;
+          paragraph.Format.TextFlowDirection = TextFlowDirection.TopToBottomRightToLeft;
           break;
         case RtfTextFlow.BottomToTop:
           paragraph.Format.TextFlowDirection = TextFlowDirection.BottomToTopLeftToRight;
@@ -2681,7 +2682,6 @@ namespace BELVIVAN.Document.Export
 
         var shp = _doc.CurrentCanvas.AddShape(shape);
         // AddShape returns the wrapper, which is also appended to the canvas's shape list.
-        _doc.CurrentCanvas.Shapes.Add(shp);
 
         if (!IsColorTransparent(style.ShapeFillColor))
           ((FilledShape)shp.DrawingShape).Fill.Color = style.ShapeFillColor;

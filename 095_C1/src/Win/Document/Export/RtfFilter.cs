@@ -849,7 +849,7 @@ namespace C1.Win.Document.Export
 					if (rtfPicture.Height > rc.Height)
 					{
 						rtfPicture.Height = rc.Height;
-						rtfPicture.Width = rtfPicture.Height / aspect;
+						rtfPicture.Width = rtfPicture.Height * aspect;
 					}
 				}
 				else
@@ -956,7 +956,7 @@ namespace C1.Win.Document.Export
 					pict.Height = cell.Width / pict.Width * pict.Height;
 				pict.Width = cell.Width;
 			}
-			if (rc.IsEmpty && ia.StretchHorz)
+			if (rc.IsEmpty && ia.StretchVert)
 			{
 				if (ia.KeepAspectRatio)
 					pict.Width = cell.Row.Height / pict.Height * pict.Width;
@@ -1287,7 +1287,7 @@ namespace C1.Win.Document.Export
 						}
 						else if (Math.Abs(angle - 270) < 10 || Math.Abs(angle + 90) < 10)
 						{
-							tb.TextFlow = RtfTextFlow.BottomToTop;
+							tb.TextFlow = RtfTextFlow.TopToBottom;
 						}
 					}
 				}
@@ -1656,7 +1656,7 @@ namespace C1.Win.Document.Export
 					RenderObject last = null;
 					foreach (RenderObject ro in rs.ChildObjects)
 					{
-						//
+						ObjectExport(ro);
 						if (last != null && last.Position is C1Position && ro.Position is C1Position)
 						{
 							//
@@ -2188,7 +2188,7 @@ namespace C1.Win.Document.Export
 			switch (p.TextFlow)
 			{
 				case RtfTextFlow.TopToBottom:
-					paragraph.Format.TextFlowDirection = GrapeCity.Documents.Word.TextFlowDirection.LeftToRightTopToBottom;
+					paragraph.Format.TextFlowDirection = GrapeCity.Documents.Word.TextFlowDirection.TopToBottomRightToLeft;
 					break;
 				case RtfTextFlow.BottomToTop:
 					paragraph.Format.TextFlowDirection = GrapeCity.Documents.Word.TextFlowDirection.BottomToTopLeftToRight;
@@ -2599,7 +2599,6 @@ namespace C1.Win.Document.Export
 
 				//
 				var fpsh = _doc.CurrentCanvas.AddShape(shape);
-				_doc.CurrentCanvas.Shapes.Add(fpsh);
 
 				// fill color of shape
 				if (!IsColorTransparent(style.ShapeFillColor))
