@@ -469,9 +469,9 @@ namespace BELVIVAN.Document.Export
 
                             if (nearest == null || nearest.Type != RtfConverter.ElemType.Table)
                             {
-                                if (i == 0)
+                                if (i == 0 && parent.Parent != null)
                                 {
-                                    // Assumes parent has a Parent whenever i is 0 at this point.
+                                    // Only a parent that itself has a Parent can have a preceding table.
                                     int k = parent.Parent.Children.IndexOf(parent);
                                     if (k > 0)
                                     {

@@ -398,7 +398,7 @@ namespace C1.Win.Document.Export
                             // so we try to look to the right too
                             if (prev == null || prev.Type != RtfConverter.ElemType.Table)
                             {
-                                if (i == 0)
+                                if (i == 0 && parent.Parent != null)
                                 {
                                     // For a first child, looks at the sibling before the parent
                                     // too; this needs the parent itself to have a parent.
