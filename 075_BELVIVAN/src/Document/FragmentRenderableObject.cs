@@ -259,13 +259,13 @@ namespace BELVIVAN.Document
                             fdp.BoundsPx.Height - o.Top - o.Bottom);
                         fdp.Borders.BoundsPx = fdp.DrawingBoundsPx.DeflateHalfLine(
                             fdp.Borders.Left.WidthPx, fdp.Borders.Top.WidthPx, fdp.Borders.Right.WidthPx, fdp.Borders.Bottom.WidthPx);
-                        // This adds the Left/Top of Borders.BoundsPx, which are absolute
-                        // coordinates, as if they were insets from DrawingBoundsPx.
+                        // The background is inset from DrawingBoundsPx by the full width of
+                        // each border side.
                         fdp.BackgroundBoundsPx = new Rect(
-                            fdp.DrawingBoundsPx.X + fdp.Borders.BoundsPx.Left,
-                            fdp.DrawingBoundsPx.Y + fdp.Borders.BoundsPx.Top,
-                            fdp.DrawingBoundsPx.Width - fdp.Borders.BoundsPx.Left - fdp.Borders.BoundsPx.Right,
-                            fdp.DrawingBoundsPx.Height - fdp.Borders.BoundsPx.Top - fdp.Borders.BoundsPx.Bottom);
+                            fdp.DrawingBoundsPx.X + fdp.Borders.Left.WidthPx,
+                            fdp.DrawingBoundsPx.Y + fdp.Borders.Top.WidthPx,
+                            fdp.DrawingBoundsPx.Width - fdp.Borders.Left.WidthPx - fdp.Borders.Right.WidthPx,
+                            fdp.DrawingBoundsPx.Height - fdp.Borders.Top.WidthPx - fdp.Borders.Bottom.WidthPx);
                         fdp.ContentBoundsPx = new Rect(
                             fdp.BackgroundBoundsPx.X + o2.Left,
                             fdp.BackgroundBoundsPx.Y + o2.Top,
@@ -524,8 +524,7 @@ namespace BELVIVAN.Document
         }
         /// <summary>
         /// Returns border widths in document units for the sides this fragment draws. The Top and
-        /// Bottom checks read the horizontal split mode, while BuildDrawParams uses the vertical
-        /// mode for those sides.
+        /// Bottom checks read the vertical split mode, as BuildDrawParams does for those sides.
         /// </summary>
         public Thickness GetBorders()
         {
@@ -536,13 +535,13 @@ namespace BELVIVAN.Document
                 if (this.IsLeftEdge || this.RenderObject.BordersSplitHorzMode != BordersSplitMode.Continue)
                     thk.Left = border.Left.Width;
             if (border.Top.Style != DashStyle.None)
-                if (this.IsTopEdge || this.RenderObject.BordersSplitHorzMode != BordersSplitMode.Continue)
+                if (this.IsTopEdge || this.RenderObject.BordersSplitVertMode != BordersSplitMode.Continue)
                     thk.Top = border.Top.Width;
             if (border.Right.Style != DashStyle.None)
                 if (this.IsRightEdge || this.RenderObject.BordersSplitHorzMode != BordersSplitMode.Continue)
                     thk.Right = border.Right.Width;
             if (border.Bottom.Style != DashStyle.None)
-                if (this.IsBottomEdge || this.RenderObject.BordersSplitHorzMode != BordersSplitMode.Continue)
+                if (this.IsBottomEdge || this.RenderObject.BordersSplitVertMode != BordersSplitMode.Continue)
                     thk.Bottom = border.Bottom.Width;
             return thk;
         }
@@ -610,7 +609,7 @@ namespace BELVIVAN.Document
                 offs.Y = thkSpacing.Top;
                 offs.Y += thkPadding.Top;
             }
-            else if (this.RenderObject.BordersSplitHorzMode != BordersSplitMode.Continue)
+            else if (this.RenderObject.BordersSplitVertMode != BordersSplitMode.Continue)
             {
                 offs.Y = thkPadding.Top;
             }
@@ -628,7 +627,7 @@ namespace BELVIVAN.Document
                             if (this.IsLeftEdge || this.RenderObject.BordersSplitHorzMode != BordersSplitMode.Continue)
                                 offs.X += border.Left.Width / 2;
                         if (border.Top.Style != DashStyle.None)
-                            if (this.IsTopEdge || this.RenderObject.BordersSplitHorzMode != BordersSplitMode.Continue)
+                            if (this.IsTopEdge || this.RenderObject.BordersSplitVertMode != BordersSplitMode.Continue)
                                 offs.Y += border.Top.Width / 2;
                         break;
                     default:
@@ -636,7 +635,7 @@ namespace BELVIVAN.Document
                             if (this.IsLeftEdge || this.RenderObject.BordersSplitHorzMode != BordersSplitMode.Continue)
                                 offs.X += border.Left.Width;
                         if (border.Top.Style != DashStyle.None)
-                            if (this.IsTopEdge || this.RenderObject.BordersSplitHorzMode != BordersSplitMode.Continue)
+                            if (this.IsTopEdge || this.RenderObject.BordersSplitVertMode != BordersSplitMode.Continue)
                                 offs.Y += border.Top.Width;
                         break;
                 }

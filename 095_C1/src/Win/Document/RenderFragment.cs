@@ -465,8 +465,7 @@ namespace C1.Win.Document
         }
         /// <summary>
         /// Gives border widths in document units for sides that are styled and owned. Top and
-        /// Bottom are checked against BordersSplitHorzMode, not BordersSplitVertMode as in
-        /// BuildDrawParams.
+        /// Bottom are checked against BordersSplitVertMode, as in BuildDrawParams.
         /// </summary>
         public Thickness GetBorders()
         {
@@ -479,7 +478,7 @@ namespace C1.Win.Document
                 thickness.Left = border.Left.Width;
             }
             if (border.Top.Style != BorderStyleEnum.None
-                && (IsTopEdge || RenderObject.BordersSplitHorzMode != BordersSplitMode.NoSplit))
+                && (IsTopEdge || RenderObject.BordersSplitVertMode != BordersSplitMode.NoSplit))
             {
                 thickness.Top = border.Top.Width;
             }
@@ -489,7 +488,7 @@ namespace C1.Win.Document
                 thickness.Right = border.Right.Width;
             }
             if (border.Bottom.Style != BorderStyleEnum.None
-                && (IsBottomEdge || RenderObject.BordersSplitHorzMode != BordersSplitMode.NoSplit))
+                && (IsBottomEdge || RenderObject.BordersSplitVertMode != BordersSplitMode.NoSplit))
             {
                 thickness.Bottom = border.Bottom.Width;
             }
@@ -533,8 +532,7 @@ namespace C1.Win.Document
         public Point GetTopLeftChildrenOffset()
         {
             // This uses the raw style values, not GetSpacing or GetPadding. Spacing is added only
-            // on a real edge, and padding on a real edge or in any split mode. A non-NoSplit
-            // vertical split still tests BordersSplitHorzMode.
+            // on a real edge, and padding on a real edge or in any split mode.
             Thickness spacing = RenderObject.Style.Spacing;
             Thickness paddings = RenderObject.Style.Padding;
             Border borders = RenderObject.Style.GetBorder();
@@ -554,7 +552,7 @@ namespace C1.Win.Document
                 ofs.Y = spacing.Top;
                 ofs.Y += paddings.Top;
             }
-            else if (RenderObject.BordersSplitHorzMode != BordersSplitMode.NoSplit)
+            else if (RenderObject.BordersSplitVertMode != BordersSplitMode.NoSplit)
             {
                 ofs.Y = paddings.Top;
             }
@@ -575,7 +573,7 @@ namespace C1.Win.Document
                             ofs.X += borders.Left.Width / 2;
                         }
                         if (borders.Top.Style != BorderStyleEnum.None
-                            && (IsTopEdge || RenderObject.BordersSplitHorzMode != BordersSplitMode.NoSplit))
+                            && (IsTopEdge || RenderObject.BordersSplitVertMode != BordersSplitMode.NoSplit))
                         {
                             ofs.Y += borders.Top.Width / 2;
                         }
@@ -587,7 +585,7 @@ namespace C1.Win.Document
                             ofs.X += borders.Left.Width;
                         }
                         if (borders.Top.Style != BorderStyleEnum.None
-                            && (IsTopEdge || RenderObject.BordersSplitHorzMode != BordersSplitMode.NoSplit))
+                            && (IsTopEdge || RenderObject.BordersSplitVertMode != BordersSplitMode.NoSplit))
                         {
                             ofs.Y += borders.Top.Width;
                         }
