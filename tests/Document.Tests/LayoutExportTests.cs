@@ -166,4 +166,18 @@ public class LayoutExportTests
             Directory.Delete(dir, true);
         }
     }
+
+    // An export's page range is walked within the document's pages: a range past the last page adds none.
+    [Fact]
+    public void OutputRange_RangePastTheLastPage_AddsNoPages()
+    {
+        var range = new OutputRange("2-3, 8-9");
+        var pages = new System.Collections.Generic.List<int>();
+        using (var e = range.GetEnumerator(1, 5))
+            while (e.MoveNext())
+                pages.Add(e.Current);
+
+        Assert.Equal(new[] { 2, 3 }, pages);
+        Assert.Equal(2, range.GetPageCount(1, 5));
+    }
 }

@@ -451,12 +451,12 @@ namespace BELVIVAN.Document
 			public int GetRange(int minPageNumber, int maxPageNumber)
 			{
 				// Open ends are replaced by the caller's limits, so "5-" with limits 1..20 counts
-				// 20 - 5 + 1 = 16 pages; there is no clamping, so a closed range outside the
-				// limits is still counted in full.
-				int min = Min == int.MinValue ? minPageNumber : Min;
-				int max = Max == int.MaxValue ? maxPageNumber : Max;
+				// 20 - 5 + 1 = 16 pages; closed ends are clamped to the limits as well, so only
+				// pages inside the limits are counted.
+				int min = GetMin(minPageNumber);
+				int max = GetMax(maxPageNumber);
 
-				return max - min + 1;
+				return Math.Max(0, max - min + 1);
 			}
 
 			public int GetMin(int min)
@@ -521,22 +521,26 @@ namespace BELVIVAN.Document
 
 					// Ranges are walked in the same direction as pages, so an inverted enumeration
 					// visits the last range first and counts each one downward.
-					_rangeIndex += _delta;
-
-					// Index -2 marks the end; both MoveNext and Current treat any negative index
-					// as "no current page".
-					if (_range._ranges == null || _range._ranges.Length == 0 || _rangeIndex < 0 || _rangeIndex >= _range._ranges.Length)
+					do
 					{
-						_rangeIndex = -2;
-						return false;
-					}
+						_rangeIndex += _delta;
 
-					_rangeMin = _range._ranges[_rangeIndex].GetMin(_minPageNumber);
-					_rangeMax = _range._ranges[_rangeIndex].GetMax(_maxPageNumber);
-					// A range clipped to the bounds can come out empty (min above max); it still
-					// yields its start page once, because the bounds check runs only on the
-					// following step.
-					_pageNumber = _delta < 0 ? _rangeMax : _rangeMin;
+						// Index -2 marks the end; both MoveNext and Current treat any negative index
+						// as "no current page".
+						if (_range._ranges == null || _range._ranges.Length == 0 || _rangeIndex < 0 || _rangeIndex >= _range._ranges.Length)
+						{
+							_rangeIndex = -2;
+							return false;
+						}
+
+						_rangeMin = _range._ranges[_rangeIndex].GetMin(_minPageNumber);
+						_rangeMax = _range._ranges[_rangeIndex].GetMax(_maxPageNumber);
+						// A range clipped to the bounds can come out empty (min above max); it is
+						// skipped and the walk moves on to the next range.
+						_pageNumber = _delta < 0 ? _rangeMax : _rangeMin;
+					}
+					while (_pageNumber < _rangeMin || _pageNumber > _rangeMax);
+
 					return true;
 				}
 				else if (_rangeIndex == -1)
@@ -558,13 +562,12 @@ namespace BELVIVAN.Document
 
 					_pageNumber = _delta < 0 ? _rangeMax : _rangeMin;
 
-					// Catches an empty first range, for example a minimum of 5 and a maximum of 3,
-					// and ends the enumeration at once.
+					// An empty first range, for example a minimum of 5 and a maximum of 3, is
+					// passed over and the enumeration goes on with the following ranges.
 					if (_pageNumber >= _rangeMin && _pageNumber <= _rangeMax)
 						return true;
 
-					_rangeIndex = -2;
-					return false;
+					return MoveNext();
 				}
 				
 				return false;
