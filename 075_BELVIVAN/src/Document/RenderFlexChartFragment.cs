@@ -85,7 +85,7 @@ namespace BELVIVAN.Document
         m.OffsetY += fdp.DrawingBoundsPx.Y;
         // The offset is applied before the current transform, so it is in pixels at the inner
         // level.
-        m = m.Multiply(prevMatrix);
+        m = System.Windows.Media.Matrix.Multiply(m, prevMatrix);
         graphics.Transform = m;
 
         RenderObject.Chart.Draw(graphics, fdp.DrawingBoundsPx.Width, fdp.DrawingBoundsPx.Height);
