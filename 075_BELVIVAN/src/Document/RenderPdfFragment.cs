@@ -125,12 +125,11 @@ namespace BELVIVAN.Document
                         C1CaretCoords caretCoords = FromMap(HitTestInfoExt.GetCaretCoords(hit), units);
                         caretCoords.Offset(bounds.X, bounds.Y);
 
-                        hti.TextPosition = new TextPosition() { Fragment = this, Pos = hit.Pos, CaretCoords = HitTestInfoExt.GetCaretCoords(hit) };
+                        hti.TextPosition = new TextPosition() { Fragment = this, Pos = hit.Pos, CaretCoords = caretCoords };
                     }
-                    // The annotation map is built in 96-DPI page coordinates. Note that it
-                    // receives the point in the same mapped space as the text hit test, not
-                    // relative to contentRect.
-                    hti.Hyperlink = this.AnnotationsMap.HitTest(p);
+                    // The annotation map is built in 96-DPI coordinates of the page content, so
+                    // it receives the point made relative to contentRect, as the text hit test.
+                    hti.Hyperlink = this.AnnotationsMap.HitTest(new Point(p.X - contentRect.X, p.Y - contentRect.Y));
 
                     hti.Fragment = this;
                 }
@@ -219,11 +218,11 @@ namespace BELVIVAN.Document
                             gc.EndDraw();
 
                             // The bitmap already holds device-scaled pixels, so it is drawn with
-                            // only the original translation. Reusing the full transform would
-                            // apply the scale a second time.
+                            // only a translation to its device origin. Reusing the full transform
+                            // would apply the scale a second time.
                             var newTransform = GrapeCity.Documents.DX.Matrix3x2.Identity;
-                            newTransform.M31 = trans.M31;
-                            newTransform.M32 = trans.M32;
+                            newTransform.M31 = bounds.X;
+                            newTransform.M32 = bounds.Y;
                             context.SetTransform(newTransform);
 
                             context.DrawImage(renderBitmap.Bitmap, GrapeCity.Documents.DX.Direct2D.InterpolationMode.Linear, GrapeCity.Documents.DX.Direct2D.CompositeMode.SourceOver);
@@ -414,7 +413,7 @@ namespace BELVIVAN.Document
             C1CaretCoords caretCoords = FromMap(HitTestInfoExt.GetCaretCoords(hit), units);
             caretCoords.Offset(bounds.X, bounds.Y);
 
-            return new TextPosition() { Fragment = this, Pos = hit.Pos, CaretCoords = HitTestInfoExt.GetCaretCoords(hit) };
+            return new TextPosition() { Fragment = this, Pos = hit.Pos, CaretCoords = caretCoords };
         }
 
         C1DocumentRange IC1TextFragment.GetDocumentRange(C1DocumentTextPosition start, C1DocumentTextPosition end, IC1TextMeasurementContext tmc)

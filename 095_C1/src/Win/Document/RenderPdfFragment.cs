@@ -138,7 +138,7 @@ namespace C1.Win.Document
 						};
 					}
 
-					hti.Hyperlink = AnnotationsMap.HitTest(ptMap);
+					hti.Hyperlink = AnnotationsMap.HitTest(new Point(ptMap.X - rectMap.X, ptMap.Y - rectMap.Y));
 					hti.Fragment = this;
 
 					// Once the point is inside this page's clipped content, the base hit test is
@@ -232,12 +232,12 @@ namespace C1.Win.Document
 						
 						bitmapGraphics.EndDraw();
 
-						// The bitmap already holds the transformed page. Only the original
-						// translation is applied when it is copied, so scale and rotation are not
+						// The bitmap already holds the transformed page. Only a translation to its
+						// device origin is applied when it is copied, so scale and rotation are not
 						// applied twice. The previous transform is restored afterwards.
 						GrapeCity.Documents.DX.Matrix3x2 tr = GrapeCity.Documents.DX.Matrix3x2.Identity;
-						tr.M31 = prevTransform.M31;
-						tr.M32 = prevTransform.M32;
+						tr.M31 = pixelBounds.X;
+						tr.M32 = pixelBounds.Y;
 						deviceContext.SetTransform(tr);
 						deviceContext.DrawImage(bitmap.Bitmap, GrapeCity.Documents.DX.Direct2D.InterpolationMode.Linear);
 						deviceContext.SetTransform(prevTransform);
