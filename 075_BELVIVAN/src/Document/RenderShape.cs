@@ -854,19 +854,9 @@ namespace BELVIVAN.Document
         double offsetYLoc = bounds.Y;
         return new Point(offsetXLoc, offsetYLoc);
       }
-      double a, b;
-      // The semi-axes are sorted by size rather than tied to x and y, so a box taller than it is
-      // wide uses its height as the x radius in the formula below.
-      if (bounds.Width > bounds.Height)
-      {
-        a = bounds.Width / 2;
-        b = bounds.Height / 2;
-      }
-      else
-      {
-        a = bounds.Height / 2;
-        b = bounds.Width / 2;
-      }
+      // a is the x radius and b the y radius in the formula below.
+      double a = bounds.Width / 2;
+      double b = bounds.Height / 2;
 
       double powa = Math.Pow(a, 2);
       double powb = Math.Pow(b, 2);
