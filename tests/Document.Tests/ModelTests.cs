@@ -71,4 +71,16 @@ public class ModelTests
         Assert.Empty(doc.Body.Sections);
         Assert.Null(section.Owner);
     }
+
+    // A style assigned from itself keeps the values it holds.
+    [Fact]
+    public void Style_AssignFromItself_KeepsItsValues()
+    {
+        var style = new Style();
+        style.TextAngle = 90;
+
+        style.AssignFrom(style);
+
+        Assert.Equal(90, style.TextAngle);
+    }
 }

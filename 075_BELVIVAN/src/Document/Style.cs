@@ -534,7 +534,7 @@ namespace BELVIVAN.Document
 			// A source that is not a Style is ignored silently and this style stays unchanged.
 			Style ps = source as Style;
 
-            if (ps != null)
+            if (ps != null && ps != this)
             {
                 AssignNonInheritedFrom(ps);
 

@@ -355,7 +355,7 @@ namespace C1.Win.Document
         public override void AssignFrom(object source)
         {
             Style sourceStype = source as Style;
-            if (sourceStype != null)
+            if (sourceStype != null && sourceStype != this)
             {
                 AssignNonInheritedFrom(sourceStype);
                 if (sourceStype._children == null)
