@@ -752,7 +752,7 @@ namespace BELVIVAN.Document.Util
                         glyphRunAdvances += pAdv[i];
                     }
 
-                    glyphRunAdvances = (float)ToDipX(glyphRunAdvances);
+                    glyphRunAdvances = (float)FromDipX(glyphRunAdvances);
 
                     // If GDI and DirectWrite differ by more than 1 unit on this cluster, the
                     // pending text is drawn now, and the pen position is resynchronised to the
@@ -1075,13 +1075,15 @@ namespace BELVIVAN.Document.Util
 
             public void AddQuadraticBeizer(System.Windows.Point p1, System.Windows.Point p2)
             {
-                // This point is (P0 + 2·P1 + P2)/4, the point the quadratic curve passes through
-                // at t = 0.5. It is used directly as the second cubic control point.
-                double p0cx = _pt.X / 4.0f + p1.X / 2.0 + p2.X / 4.0;
-                double p0cy = _pt.Y / 4.0f + p1.Y / 2.0 + p2.Y / 4.0;
+                // The cubic control points lie two thirds of the way from each end point
+                // toward the quadratic control point P1.
+                double c1x = _pt.X + 2.0 / 3.0 * (p1.X - _pt.X);
+                double c1y = _pt.Y + 2.0 / 3.0 * (p1.Y - _pt.Y);
+                double p0cx = p2.X + 2.0 / 3.0 * (p1.X - p2.X);
+                double p0cy = p2.Y + 2.0 / 3.0 * (p1.Y - p2.Y);
 
                 var pt = ToPointF(p2);
-                _path.GraphicsPath.AddBezier(_pt, ToPointF(p1), ToPointF(new System.Windows.Point(p0cx, p0cy)), pt);
+                _path.GraphicsPath.AddBezier(_pt, ToPointF(new System.Windows.Point(c1x, c1y)), ToPointF(new System.Windows.Point(p0cx, p0cy)), pt);
                 _pt = pt;
             }
 

@@ -925,10 +925,12 @@ namespace C1.Win.Document.Util
             /// </summary>
             public void AddQuadraticBeizer(C1.Win.Interop.Point p1, C1.Win.Interop.Point p2)
             {
-                var x = _pt.X / 4.0 + p1.X / 2.0 + p2.X / 4.0;
-                var y = _pt.Y / 4.0 + p1.Y / 2.0 + p2.Y / 4.0;
+                var x1 = _pt.X + 2.0 / 3.0 * (p1.X - _pt.X);
+                var y1 = _pt.Y + 2.0 / 3.0 * (p1.Y - _pt.Y);
+                var x = p2.X + 2.0 / 3.0 * (p1.X - p2.X);
+                var y = p2.Y + 2.0 / 3.0 * (p1.Y - p2.Y);
                 var pt = ToPointF(p2);
-                _path.GraphicsPath.AddBezier(_pt, ToPointF(p1), ToPointF(new Interop.Point(x, y)), pt);
+                _path.GraphicsPath.AddBezier(_pt, ToPointF(new Interop.Point(x1, y1)), ToPointF(new Interop.Point(x, y)), pt);
                 _pt = pt;
             }
 
@@ -1389,7 +1391,7 @@ namespace C1.Win.Document.Util
                             logicalWidth += ga[i];
                         }
 
-                        logicalWidth = (float)ToDipX(logicalWidth);
+                        logicalWidth = (float)FromDipX(logicalWidth);
                         if (Math.Abs(sz.Width - logicalWidth) > 1)
                         {
                             // flush
