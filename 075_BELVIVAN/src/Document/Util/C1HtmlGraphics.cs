@@ -1086,14 +1086,15 @@ namespace BELVIVAN.Document.Util
       }
 
       // Keeps only the family part before the first dash, so "Gotham-Light" is looked up as
-      // "Gotham". The style checks below then see only that family part.
+      // "Gotham". The style checks below use the full name, including the style part.
+      string fullLower = fontName.ToLower();
       int pos = fontName.IndexOf('-');
       if (pos >= 0)
         fontName = fontName.Substring(0, pos);
 
       string nameLower = fontName.ToLower();
-      italic = font.ItalicAngle > 20 || nameLower.Contains("italic") || nameLower.Contains("oblique");
-      bold = nameLower.Contains("bold");
+      italic = font.ItalicAngle > 20 || fullLower.Contains("italic") || fullLower.Contains("oblique");
+      bold = fullLower.Contains("bold");
 
       FontSubSet fss = FontSubSet.GetFontSubSet(fontName, bold, italic);
       // A substitute is accepted only if its family name occurs in the source name, which prevents

@@ -1032,15 +1032,16 @@ namespace C1.Win.Document.Util
                     return null;
             }
             // Drops any style suffix after a dash, so "Arial-BoldMT" matches as "Arial". Bold and
-            // italic are then detected from the shortened name only.
+            // italic are detected from the full name, including the suffix.
+            string fullName = fontName.ToLower();
             index = fontName.IndexOf('-');
             if (index >= 0)
                 fontName = fontName.Substring(0, index);
 
             string fName = fontName.ToLower();
             // An italic angle above 20 also counts as italic.
-            italic = font.ItalicAngle > 20 || (fName.Contains("italic") || fName.Contains("oblique"));
-            bold = fName.Contains("bold");
+            italic = font.ItalicAngle > 20 || (fullName.Contains("italic") || fullName.Contains("oblique"));
+            bold = fullName.Contains("bold");
             var fss = FontSubSet.GetFontSubSet(fontName, bold, italic);
             // The lookup result is accepted only when its family name appears in the requested
             // name. Two names are special-cased. A failed lookup where fss is null throws here.
