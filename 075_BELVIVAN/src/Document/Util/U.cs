@@ -53,9 +53,8 @@ namespace BELVIVAN.Document.Util
             // nextIndex - 1; for bits 40 to 100 that is 4 - 1 = 3 uints.
             var count = GetBitsLength(nextIndex) - (startUint - 1);
             var loops = count / Uint32BitsPerLoop;
-            // The loop starts at element startIndex of the array, not at the uint that holds bit
-            // startIndex.
-            var index = startIndex;
+            // The loop starts at the uint that holds bit startIndex.
+            var index = startUint - 1;
             while (loops-- > 0)
             {
                 //clear all bits in the loop
