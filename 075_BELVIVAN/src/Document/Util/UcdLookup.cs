@@ -14,8 +14,12 @@ namespace BELVIVAN.Document.Util
             count = (count << 8) | stream.ReadByte();
             var bufferLen = count * UCDInterval.StructSize;
             var buffer = new byte[bufferLen];
+            var read = 0;
+            int n;
+            while (read < bufferLen && (n = stream.Read(buffer, read, bufferLen - read)) > 0)
+                read += n;
             // Intervals stays null when the stream holds fewer bytes than the count promises.
-            if (stream.Read(buffer, 0, bufferLen) == bufferLen)
+            if (read == bufferLen)
             {
                 var intervals = new UCDInterval[count];
                 Intervals = intervals;
