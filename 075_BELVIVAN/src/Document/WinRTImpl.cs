@@ -79,6 +79,8 @@ namespace BELVIVAN.Document
         public void LongOperationThrowIfCancelled(double complete)
         {
             if (!OnLongOperation(complete, true)) throw new OperationCanceledException();
+            CancellationTokenSource cts = m_CancellationTokenSource;
+            if (cts != null && cts.IsCancellationRequested) throw new OperationCanceledException();
         }
         public bool Disposed
         {
