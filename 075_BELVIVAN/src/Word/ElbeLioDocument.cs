@@ -2558,10 +2558,10 @@ namespace BELVIVAN.Word
                 switch (fmt.LineAlignment)
                 {
                     case VerticalAlignment.Center:
-                        pt.Y -= extra / 2;
+                        pt.Y += extra / 2;
                         break;
                     case VerticalAlignment.Bottom:
-                        pt.Y -= extra;
+                        pt.Y += extra;
                         break;
                 }
             }
@@ -2580,7 +2580,7 @@ namespace BELVIVAN.Word
                     DrawParagraph(rc2, p, overlapping);
                     pt.X += chunk.Width;
                 }
-                pt.Y -= lineHeight;
+                pt.Y += lineHeight;
             }
         }
 
@@ -3664,7 +3664,7 @@ namespace BELVIVAN.Word
         internal void SetColorByName(string colorName, string schemaName, System.Windows.Media.Color clr)
         {
             int index = GetColorIndex(colorName);
-            Color[] colors = GetColorSchema(schemaName);
+            Color[] colors = (Color[])GetColorSchema(schemaName).Clone();
             if (colors[index] != clr)
             {
                 colors[index] = clr;
