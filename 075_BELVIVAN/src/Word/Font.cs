@@ -36,8 +36,9 @@ namespace BELVIVAN.Word
                 _style |= RtfFontStyle.Bold;
             if (inline.FontStyle == FontStyles.Italic)
                 _style |= RtfFontStyle.Italic;
-            if (inline.TextDecorations != null && inline.TextDecorations.Count > 0)
-                _style |= RtfFontStyle.Underline;
+            if (inline.TextDecorations != null)
+                foreach (var decoration in inline.TextDecorations)
+                    _style |= decoration.Location == TextDecorationLocation.Strikethrough ? RtfFontStyle.Strikeout : RtfFontStyle.Underline;
             // Reference comparison only matches the shared built-in decoration collections, not
             // equal copies.
             if (ReferenceEquals(tb.TextDecorations, System.Windows.TextDecorations.Underline))
@@ -182,9 +183,8 @@ namespace BELVIVAN.Word
         {
             Alignment = tb.HorizontalAlignment;
             LineAlignment = tb.VerticalAlignment;
-            // LineHeight of NaN is neither zero nor negative, so GetLineSpacing returns it
-            // unchanged.
-            LineSpacing = tb.LineHeight;
+            // LineHeight of NaN means automatic, so it is stored as zero for GetLineSpacing.
+            LineSpacing = double.IsNaN(tb.LineHeight) ? 0 : tb.LineHeight;
         }
 
         public static StringFormat GenericDefault
@@ -302,7 +302,11 @@ namespace BELVIVAN.Word
                         var entry = zip.Entries[name];
                         var buffer = new byte[entry.SizeUncompressed];
                         using (var temp = entry.OpenReader())
-                            temp.Read(buffer, 0, buffer.Length);
+                        {
+                            int read = 0, n;
+                            while (read < buffer.Length && (n = temp.Read(buffer, read, buffer.Length - read)) > 0)
+                                read += n;
+                        }
                         return new MemoryStream(buffer);
                     }
                 }
