@@ -94,23 +94,32 @@ namespace BELVIVAN.Word.Objects
         {
             if (Validate(obj))
             {
-                // Inserting does not update the name map, so indexes stored for later items are
-                // not shifted.
+                // Inserting rebuilds the name map, so indexes stored for later items are shifted.
                 _list.Insert(index, obj);
+                Reindex();
             }
         }
 
         public void Remove(RtfBookmark obj)
         {
-            // Removing shifts later list items without updating their stored indexes.
+            // Removing shifts later list items, so the name map is rebuilt.
             _hash.Remove(obj.Name);
             _list.Remove(obj);
+            Reindex();
         }
 
         public void RemoveAt(int index)
         {
             _hash.Remove(_list[index].Name);
             _list.RemoveAt(index);
+            Reindex();
+        }
+
+        private void Reindex()
+        {
+            _hash.Clear();
+            for (int i = 0; i < _list.Count; i++)
+                _hash[_list[i].Name] = i;
         }
 
         private bool Validate(RtfBookmark value)

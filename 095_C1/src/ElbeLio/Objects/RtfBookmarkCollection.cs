@@ -97,22 +97,33 @@ namespace C1.ElbeLio.Objects
 
 		public void Insert(int index, RtfBookmark obj)
 		{
-			// Insert does not update _hash, so name indexes after the insertion point shift away
-			// from list positions.
 			if (Validate(obj))
+			{
 				_list.Insert(index, obj);
+				Reindex();
+			}
 		}
 
 		public void Remove(RtfBookmark obj)
 		{
 			_hash.Remove(obj.Name);
 			_list.Remove(obj);
+			Reindex();
 		}
 
 		public void RemoveAt(int index)
 		{
 			_hash.Remove(_list[index].Name);
 			_list.RemoveAt(index);
+			Reindex();
+		}
+
+		// The name map holds list positions, so it is rebuilt when items shift.
+		private void Reindex()
+		{
+			_hash.Clear();
+			for (int i = 0; i < _list.Count; i++)
+				_hash[_list[i].Name] = i;
 		}
 
 		/// <summary>
