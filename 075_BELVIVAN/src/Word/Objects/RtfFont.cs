@@ -309,7 +309,7 @@ namespace BELVIVAN.Word.Objects
         }
 
         /// <summary>
-        /// Writes {\fN \ffamily \fcharset0 {\*\panose hex} name; {\*\falt alt}}.
+        /// Writes {\fN \ffamily \fcharsetN {\*\panose hex} name; {\*\falt alt}}.
         /// </summary>
         internal override void Write(RtfWriter writer)
         {
@@ -317,8 +317,8 @@ namespace BELVIVAN.Word.Objects
 
             writer.WriteNumber("f", _number);
             writer.WriteName("f" + this.RtfFamily);
-            // Always writes charset 0, whatever CharSet holds.
-            writer.WriteNumber("fcharset", 0);
+            // Writes the charset held in CharSet.
+            writer.WriteNumber("fcharset", CharSet);
             if (_panose != null)
             {
                 writer.WriteStartSpecificGroup();
