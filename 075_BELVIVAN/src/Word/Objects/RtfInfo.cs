@@ -34,6 +34,9 @@ namespace BELVIVAN.Word.Objects
             _title = "Unknown";
             _author = _operator = "ElbeLio";
             _create = _revision = DateTime.Now;
+            _subject = _company = _manager = _comment = null;
+            _keywords = null;
+            _version = 0;
         }
 
         /// <summary>
@@ -406,12 +409,12 @@ namespace BELVIVAN.Word.Objects
                     switch (reader.Name)
                     {
                         case "Title":
-                            // Called on the element node itself; this relies on XmlReader's
-                            // handling of the element's content.
-                            _title = reader.ReadContentAsString();
+                            // Called on the element node itself; ReadString reads the element's
+                            // text content.
+                            _title = reader.ReadString();
                             break;
                         case "Author":
-                            _author = reader.ReadContentAsString();
+                            _author = reader.ReadString();
                             break;
                         case "Created":
                             RtfDateTime dt = new RtfDateTime();
@@ -424,7 +427,7 @@ namespace BELVIVAN.Word.Objects
                             _revision = dt.DateTime;
                             break;
                         case "Company":
-                            _company = reader.ReadContentAsString();
+                            _company = reader.ReadString();
                             break;
                         default:
                             break;
