@@ -70,4 +70,17 @@ public class ElbeLioModelTests
         loaded.LoadFromRtf(stream);
         Assert.Equal(expected, Texts(loaded.MainSection));
     }
+
+    [Fact]
+    public void Paragraph_WrittenAsXml_CarriesItsRunsProperties()
+    {
+        var doc = new ElbeLioDocument();
+        var paragraph = new RtfParagraph();
+        paragraph.Add(new RtfString("Text"));
+        doc.Add(paragraph);
+        var xml = new StringWriter();
+        using (var writer = System.Xml.XmlWriter.Create(xml, new System.Xml.XmlWriterSettings { ConformanceLevel = System.Xml.ConformanceLevel.Fragment }))
+            paragraph.Write(writer);
+        Assert.Contains("<w:pPr>", xml.ToString());
+    }
 }

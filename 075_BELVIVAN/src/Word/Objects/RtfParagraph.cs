@@ -5,6 +5,7 @@ using System.Xml;
 using System.Windows.Media;
 using System.Collections;
 using System.Collections.Generic;
+using System.Linq;
 using BELVIVAN.Word.Objects;
 using C1.BaseLib;
 using BELVIVAN.Word.Base;
@@ -161,8 +162,8 @@ namespace BELVIVAN.Word.Objects
             {
                 if (value == null || value.Length == 0)
                 {
-                    // Null here means the Reset clear of _tabIndents would throw until stops are
-                    // set again.
+                    // No tab stops are kept as null until stops are set again; the getter and
+                    // Reset allow for it.
                     _tabIndents = null;
                     return;
                 }
@@ -930,9 +931,14 @@ namespace BELVIVAN.Word.Objects
             int count = content.Count;
             if (count > 0)
             {
-                writer.WriteStartElement("w", "pPr", ns);
-                RtfString.XmlProperty(writer, Document, (RtfString[])content.List.ToArray());
-                writer.WriteEndElement();
+                // The shared run properties are taken from the runs; other content has none.
+                var runs = content.List.OfType<RtfString>().ToArray();
+                if (runs.Length > 0)
+                {
+                    writer.WriteStartElement("w", "pPr", ns);
+                    RtfString.XmlProperty(writer, Document, runs);
+                    writer.WriteEndElement();
+                }
                 content.Write(writer);
             }
             writer.WriteEndElement();
@@ -977,7 +983,7 @@ namespace BELVIVAN.Word.Objects
         {
             base.Reset();
             _content.Clear();
-            _tabIndents.Clear();
+            _tabIndents?.Clear();
             Init();
         }
 
@@ -1179,8 +1185,8 @@ namespace BELVIVAN.Word.Objects
         }
 
         /// <summary>
-        /// RemoveAt shifts the later list entries down, but the indices stored for the other names
-        /// are not updated.
+        /// RemoveAt shifts the later list entries down, and the indices stored for the other names
+        /// are shifted to match.
         /// </summary>
         public void Remove(string name)
         {
@@ -1190,6 +1196,13 @@ namespace BELVIVAN.Word.Objects
                 if (index >= 0 && index < _list.Count)
                 {
                     _list.RemoveAt(index);
+                    foreach (string key in new List<string>(_hash.Keys))
+                    {
+                        if (_hash[key] > index)
+                        {
+                            _hash[key] = _hash[key] - 1;
+                        }
+                    }
                 }
                 _hash.Remove(name);
             }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Text;
 using System.IO;
 using System.Drawing;
@@ -858,10 +859,14 @@ namespace C1.ElbeLio.Objects
 			writer.WriteStartElement("w", "p", wordNs);
 			if (_content.Count > 0)
 			{
-				writer.WriteStartElement("w", "pPr", wordNs);
-				// The cast needs every content object to be an RtfString.
-				RtfString.XmlProperty(writer, Document, (RtfString[])_content.List.ToArray());
-				writer.WriteEndElement();
+				// The shared run properties are taken from the runs; other content has none.
+				var runs = _content.List.OfType<RtfString>().ToArray();
+				if (runs.Length > 0)
+				{
+					writer.WriteStartElement("w", "pPr", wordNs);
+					RtfString.XmlProperty(writer, Document, runs);
+					writer.WriteEndElement();
+				}
 				_content.Write(writer);
 			}
 			writer.WriteEndElement();
