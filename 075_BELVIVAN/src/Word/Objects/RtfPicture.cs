@@ -388,11 +388,10 @@ namespace BELVIVAN.Word.Objects
                                 using (MemoryStream memstream = new MemoryStream(buffer))
                                 {
                                     _image = new GcBitmap();
-                                    // This tests the field _imgf, not the local imgf, so for a
-                                    // picture read from RTF it is always Unknown and the bytes
-                                    // always go through System.Drawing and are re-encoded as JPEG
-                                    // before loading.
-                                    if (_imgf == ImageFormat.Unknown)
+                                    // A picture of unknown format goes through System.Drawing and
+                                    // is re-encoded as JPEG before loading; other formats load
+                                    // directly and keep the format that was read.
+                                    if (imgf == ImageFormat.Unknown)
                                     {
                                         System.Drawing.Image igm = System.Drawing.Image.FromStream(memstream);
 
@@ -401,11 +400,13 @@ namespace BELVIVAN.Word.Objects
                                             igm.Save(emfStream, System.Drawing.Imaging.ImageFormat.Jpeg);
                                             emfStream.Seek(0, SeekOrigin.Begin);
                                             _image.Load(emfStream);
+                                            _imgf = ImageFormat.Jpeg;
                                         }
                                     }
                                     else
                                     {
                                         _image.Load(memstream);
+                                        _imgf = imgf;
                                     }
                                 }
                             }
