@@ -1474,7 +1474,7 @@ namespace BELVIVAN.Word.Objects
             }
             set
             {
-                if (_shape is NoneShape && ((NoneShape)_shape).SegmentInfo != null)
+                if (_shape is NoneShape)
                 {
                     ((NoneShape)_shape).SegmentInfo = value;
                 }
@@ -1953,7 +1953,7 @@ namespace BELVIVAN.Word.Objects
                 }
                 param["fFilled"] = this.IsFilled;
                 // The fill type is written as the decimal text of its byte value.
-                if (this.IsFilled && ((FilledShape)_shape).Fill != null)
+                if (this.IsFilled && _shape is FilledShape && ((FilledShape)_shape).Fill != null)
                 {
                     param["fillType"] = ((byte)((FilledShape)_shape).Fill.FillType).ToString();
                 }
