@@ -1080,7 +1080,7 @@ namespace BELVIVAN.Word.Objects
 			switch (underline)
 			{
 				case RtfUnderlineStyle.Single:
-					writer.WriteStartElement("w", "sibgle", nsWord);
+					writer.WriteStartElement("w", "single", nsWord);
 					writer.WriteEndElement();
 					break;
 				case RtfUnderlineStyle.ByWord:

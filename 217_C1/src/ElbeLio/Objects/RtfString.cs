@@ -1084,7 +1084,7 @@ namespace C1.ElbeLio.Objects
 			switch (underline)
 			{
 			case RtfUnderlineStyle.Single:
-				writer.WriteStartElement("w", "sibgle", text);
+				writer.WriteStartElement("w", "single", text);
 				writer.WriteEndElement();
 				break;
 			case RtfUnderlineStyle.ByWord:
