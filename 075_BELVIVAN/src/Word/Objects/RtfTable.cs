@@ -240,6 +240,7 @@ namespace BELVIVAN.Word.Objects
 					}
 				}
 			}
+			columns.Sort();
 			// The column count is the larger of the widest row and the number of distinct
 			// boundaries, and short boundary lists repeat their last value.
 			_columnCount = maxCount = Math.Max(maxCount, columns.Count);
