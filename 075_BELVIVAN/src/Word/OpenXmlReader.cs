@@ -1468,8 +1468,8 @@ namespace BELVIVAN.Word
                   break;
 
                 ReadSectionProperies(reader, parSection);
-                // The rest of the pPr is not consumed when this returns. The caller returns the
-                // section immediately, and ReadSection keeps reading from the current position.
+                // The rest of the pPr is not consumed when this returns; ReadParagraph reads on
+                // from the current position to the end of the paragraph.
                 return new RtfSection(paragraph.DocumentOwner.MainSection);
 
               case "rPr":
@@ -1522,6 +1522,7 @@ namespace BELVIVAN.Word
       var align = _document.CurrentAlignment;
       var str = new RtfString(paragraph);
       RtfListText listText = null;
+      RtfSection newSection = null;
 
       while (reader.Read())
       {
@@ -1555,10 +1556,9 @@ namespace BELVIVAN.Word
                 var section = ReadParagraphProperties(reader, paragraph, fillStyle, out align);
                 if (section != null)
                 {
-                  // The paragraph has already been attached by the caller's logic only when it is
-                  // returned, so a sectPr paragraph is dropped and the new section is returned in
-                  // its place.
-                  return section;
+                  // The rest of the paragraph is still read. When it closes, the paragraph is added
+                  // to the section it ends and the new section is returned in its place.
+                  newSection = section;
                 }
                 break;
 
@@ -1701,6 +1701,12 @@ namespace BELVIVAN.Word
                 }
               }
 
+              if (newSection != null)
+              {
+                ((RtfSection)paragraph.Owner).Content.Add(paragraph);
+                return newSection;
+              }
+
               return paragraph;
             }
             break;
@@ -1713,8 +1719,8 @@ namespace BELVIVAN.Word
     /// <summary>
     /// Reads rPr into str and always sets str.Font on the closing tag. A missing font name falls
     /// back to _fontName, then to the current document font. A missing size falls back to the
-    /// current font size, or 12 pt. Bold and italic are set when the element is present at all,
-    /// even with val="0".
+    /// current font size, or 12 pt. Bold and italic are set when the element is present, unless
+    /// its val is "0", "false" or "off".
     /// </summary>
     private void ReadTextProperties(XmlReader reader, RtfString str)
     {
@@ -1796,11 +1802,21 @@ namespace BELVIVAN.Word
               case "b":
               case "bCs":
                 isBold = true;
+                while (reader.MoveToNextAttribute())
+                {
+                  if (GetName(reader) == "val")
+                    isBold = reader.Value != "0" && reader.Value != "false" && reader.Value != "off";
+                }
                 break;
 
               case "i":
               case "iCs":
                 isItalic = true;
+                while (reader.MoveToNextAttribute())
+                {
+                  if (GetName(reader) == "val")
+                    isItalic = reader.Value != "0" && reader.Value != "false" && reader.Value != "off";
+                }
                 break;
 
               case "strike":
@@ -1935,6 +1951,7 @@ namespace BELVIVAN.Word
       var rtfStr = new RtfString(owner);
       var text = new StringBuilder();
       var isPgBreak = false;
+      RtfPageBreak pageBreak = null;
       RtfInnerContent innerContent = null;
       var tocField = (IRtfTocField)owner.GetNearOwner(typeof(IRtfTocField));
       RtfField field = tocField?.TocField;
@@ -1977,9 +1994,11 @@ namespace BELVIVAN.Word
                       switch (reader.Value)
                       {
                         case "page":
-                          // A page break returns at once, and the rest of the run is left for the
-                          // caller's loop.
-                          return new RtfPageBreak(owner);
+                          // A page break is kept until the run closes, so text after it in the
+                          // same run is still read.
+                          pageBreak = new RtfPageBreak(owner);
+                          isPgBreak = false;
+                          break;
                         case "column":
                         case "textWrapping":
                         default:
@@ -2201,6 +2220,18 @@ namespace BELVIVAN.Word
 
               rtfStr.Text = text.ToString();
 
+              if (pageBreak != null)
+              {
+                if (text.Length == 0)
+                  return pageBreak;
+
+                var pageOwner = owner as RtfParagraph;
+                if (pageOwner != null)
+                {
+                  pageOwner.Content.Add(pageBreak);
+                }
+              }
+
               if (isPgBreak)
               {
                 // A break with no text becomes a line break on its own. When there is text, the
@@ -2403,9 +2434,8 @@ namespace BELVIVAN.Word
                       switch (GetName(reader))
                       {
                         case "w":
-                          // Unlike tblW, the indent is used as a raw number rather than converted
-                          // from twips.
-                          table.Indent = (float)ToDouble(reader.Value);
+                          // Like tblW, the indent is converted from twips.
+                          table.Indent = (float)ToCoordinate(reader.Value);
                           break;
                         case "type":
                           if (reader.Value.Equals("auto"))
@@ -3399,7 +3429,7 @@ namespace BELVIVAN.Word
                 if (o is RtfSection)
                 {
                   // The new section becomes the target for later content. The paragraph that
-                  // carried the sectPr is not added to either section.
+                  // carried the sectPr has already been added to the section it ends.
                   _document.MainSection.Content.Add(o);
                   section = (RtfSection)o;
                   continue;
