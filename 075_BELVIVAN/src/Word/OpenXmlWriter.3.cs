@@ -59,7 +59,7 @@ namespace BELVIVAN.Word
 			writer.WriteEndElement(); //rPrDefault
 
 			writer.WriteStartElement("pPrDefault", _nsMain);
-			writer.WriteStartElement("rPr", _nsMain);
+			writer.WriteStartElement("pPr", _nsMain);
 			writer.WriteStartElement("spacing", _nsMain);
 			writer.WriteAttributeString("w", "lineRule", _nsMain, "auto");
 			writer.WriteAttributeString("w", "line", _nsMain, "240");
@@ -235,7 +235,7 @@ namespace BELVIVAN.Word
 				}
 				if ((int)latentStyles[i, 2] >= 0)
 				{
-					writer.WriteAttributeString("w", "defUIPriority", _nsMain, ((int)latentStyles[i, 2]).ToString());
+					writer.WriteAttributeString("w", "uiPriority", _nsMain, ((int)latentStyles[i, 2]).ToString());
 				}
 				if (!(bool)latentStyles[i, 3])
 				{
@@ -243,7 +243,7 @@ namespace BELVIVAN.Word
 				}
 				if ((bool)latentStyles[i, 4])
 				{
-					writer.WriteAttributeString("w", "qformat", _nsMain, "on");
+					writer.WriteAttributeString("w", "qFormat", _nsMain, "on");
 				}
 				writer.WriteEndElement();
 			}

@@ -62,7 +62,7 @@ namespace C1.ElbeLio
 
             writer.WriteStartElement("pPrDefault", _nsMain);
 
-            writer.WriteStartElement("rPr", _nsMain);
+            writer.WriteStartElement("pPr", _nsMain);
 
             writer.WriteStartElement("spacing", _nsMain);
             writer.WriteAttributeString("w", "lineRule", _nsMain, "auto");
@@ -234,13 +234,13 @@ namespace C1.ElbeLio
                     writer.WriteAttributeString("w", "semiHidden", _nsMain, "off");
 
                 if ((int)styles[i, 2] >= 0)
-                    writer.WriteAttributeString("w", "defUIPriority", _nsMain, ((int)styles[i, 2]).ToString());
+                    writer.WriteAttributeString("w", "uiPriority", _nsMain, ((int)styles[i, 2]).ToString());
 
                 if (!(bool)styles[i, 3])
                     writer.WriteAttributeString("w", "unhideWhenUsed", _nsMain, "off");
 
                 if ((bool)styles[i, 4])
-                    writer.WriteAttributeString("w", "qformat", _nsMain, "on");
+                    writer.WriteAttributeString("w", "qFormat", _nsMain, "on");
 
                 writer.WriteEndElement();
             }
