@@ -285,16 +285,8 @@ namespace BELVIVAN.Word
                 writer.WriteAttributeString("w", "abstractNumId", _nsMain, template.NumId.ToString());
 
                 writer.WriteStartElement("multiLevelType", _nsMain);
-                // A level count from 1 to 8 is written as a "levelCount" attribute. Any other
-                // count falls back to the table's hybrid or multilevel type.
-                if (template.LevelCount > 0 && template.LevelCount <= 8)
-                {
-                    writer.WriteAttributeString("w", "levelCount", _nsMain, template.LevelCount.ToString());
-                }
-                else
-                {
-                    writer.WriteAttributeString("w", "val", _nsMain, listTable.IsHybrid ? "hybridMultilevel" : "multilevel");
-                }
+                // Every level count is written as the table's hybrid or multilevel type.
+                writer.WriteAttributeString("w", "val", _nsMain, listTable.IsHybrid ? "hybridMultilevel" : "multilevel");
                 writer.WriteEndElement();
 
                 writer.WriteStartElement("tmpl", _nsMain);
