@@ -489,14 +489,14 @@ namespace BELVIVAN.Word
 
                 writer.WriteStartElement("rPr", _nsMain); // <w:rPr>
                 WriteFont(writer, paragraph.Font);
-                writer.WriteEndElement(); // </w:rPr>
 
                 if (!RtfColor.IsBlack(paragraph.ForeColor))
                 {
-                    writer.WriteStartElement("rPr", _nsMain); // <w:rPr>
-                    writer.WriteAttributeString("w", "color", _nsMain, GetColorText(paragraph.ForeColor, MediaColor.FromArgb(255, 0, 0, 0)));
-                    writer.WriteEndElement(); // </w:rPr>
+                    writer.WriteStartElement("color", _nsMain); // <w:color>
+                    writer.WriteAttributeString("w", "val", _nsMain, GetColorText(paragraph.ForeColor, MediaColor.FromArgb(255, 0, 0, 0)));
+                    writer.WriteEndElement(); // </w:color>
                 }
+                writer.WriteEndElement(); // </w:rPr>
             }
             else if (brk is RtfLineBreak && brk.Owner is RtfInnerContent && brk.Owner.Owner is RtfSection)
             {
@@ -539,8 +539,6 @@ namespace BELVIVAN.Word
             writer.WriteStartElement("sdtPr", _nsMain);
             WriteTextProperties(writer, sdt.SdtText, null, false, false, true);
 
-            writer.WriteEndElement();
-
             // An id of 0 is treated as unset and is not written.
             if (sdt.Id != 0)
             {
@@ -563,6 +561,8 @@ namespace BELVIVAN.Word
             {
                 writer.WriteAttributeString("w", "val", _nsMain, sdt.PartUnique);
             }
+            writer.WriteEndElement();
+
             writer.WriteEndElement();
 
             writer.WriteEndElement();

@@ -511,15 +511,14 @@ namespace C1.ElbeLio
                 writer.WriteStartElement("r", _nsMain);
                 writer.WriteStartElement("rPr", _nsMain);
                 WriteFont(writer, paragraph.Font);
-                writer.WriteEndElement();
-                // A non-black paragraph color writes a second rPr holding the color as an
-                // attribute.
+                // A non-black paragraph color is written as the run's color.
                 if (!RtfColor.IsBlack(paragraph.ForeColor))
                 {
-                    writer.WriteStartElement("rPr", _nsMain);
-                    writer.WriteAttributeString("w", "color", _nsMain, GetColorText(paragraph.ForeColor, Color.FromArgb(255, 0, 0, 0)));
+                    writer.WriteStartElement("color", _nsMain);
+                    writer.WriteAttributeString("w", "val", _nsMain, GetColorText(paragraph.ForeColor, Color.FromArgb(255, 0, 0, 0)));
                     writer.WriteEndElement();
                 }
+                writer.WriteEndElement();
             }
             else if (brk is RtfLineBreak && brk.Owner is RtfInnerContent && brk.Owner.Owner is RtfSection)
             {
@@ -566,7 +565,6 @@ namespace C1.ElbeLio
             // The content control's run properties are written with defFont, so fonts get
             // hint="default".
             WriteTextProperties(writer, sdt.SdtText, null, false, false, true);
-            writer.WriteEndElement();
             if (sdt.Id != 0)
             {
                 writer.WriteStartElement("id", _nsMain);
@@ -585,6 +583,7 @@ namespace C1.ElbeLio
             {
                 writer.WriteAttributeString("w", "val", _nsMain, sdt.PartUnique);
             }
+            writer.WriteEndElement();
             writer.WriteEndElement();
             writer.WriteEndElement();
             writer.WriteStartElement("sdtEndPr", _nsMain);
