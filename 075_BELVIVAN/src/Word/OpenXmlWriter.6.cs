@@ -781,9 +781,9 @@ namespace BELVIVAN.Word
                 if (shape.ShapeType != ShapeType.PictureFrame)
                 {
                     // An unfilled shape, or a filled shape with a transparent colour, is marked
-                    // filled="f", unless its fill carries an image. The cast assumes a FilledShape
-                    // drawing.
-                    if (shape.IsFill || ((drawing is FilledShape) && RtfColor.IsTransparent(shape.FillColor)))
+                    // filled="f", unless its fill carries an image. Only a FilledShape drawing
+                    // has a fill.
+                    if ((drawing is FilledShape) && (!shape.IsFilled || RtfColor.IsTransparent(shape.FillColor)))
                     {
                         FilledShape fShape = (FilledShape) shape.DrawingShape;
                         if (fShape.Fill == null || fShape.Fill.Image == null)

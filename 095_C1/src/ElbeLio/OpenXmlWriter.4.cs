@@ -706,10 +706,10 @@ namespace C1.ElbeLio
                 }
                 if (shape.ShapeType != C1.ElbeLio.Canvas.ShapeType.PictureFrame)
                 {
-                    // Shapes that are filled, or filled shapes with a transparent color, start as
+                    // Unfilled shapes, or filled shapes with a transparent color, start as
                     // filled="f" unless they carry a fill image. The next block may then switch
                     // this to "t".
-                    if (shape.IsFill || drawingShape is C1.ElbeLio.Canvas.FilledShape && C1.ElbeLio.Objects.RtfColor.IsTransparent(shape.FillColor))
+                    if (drawingShape is C1.ElbeLio.Canvas.FilledShape && (!shape.IsFilled || C1.ElbeLio.Objects.RtfColor.IsTransparent(shape.FillColor)))
                     {
                         C1.ElbeLio.Canvas.FilledShape filledShape = (C1.ElbeLio.Canvas.FilledShape)shape.DrawingShape;
                         if (filledShape.Fill == null || filledShape.Fill.Image == null)
