@@ -172,17 +172,23 @@ namespace BELVIVAN.Word
 
         public static Encoding GetEncoding(int charSet, System.Globalization.CultureInfo culture)
         {
-            // The CJK character sets listed below map to UTF-16 and every other value maps to
-            // UTF-8; the culture is not consulted.
+            // The CJK character sets listed below map to their double-byte code pages and every
+            // other value maps to the ANSI code page of the culture (UTF-8 when no culture is given).
             switch (charSet)
             {
                 case 0x80:  // japanese
+                    return Encoding.GetEncoding(932);
                 case 0x81:  // korean
+                    return Encoding.GetEncoding(949);
                 case 0x82:  // korean (johab)
+                    return Encoding.GetEncoding(1361);
                 case 0x86:  // simplified chinese
+                    return Encoding.GetEncoding(936);
                 case 0x88:  // traditional chinese
-                    return Encoding.GetEncoding("utf-16");
+                    return Encoding.GetEncoding(950);
             }
+            if (culture != null)
+                return Encoding.GetEncoding(culture.TextInfo.ANSICodePage);
             return Encoding.GetEncoding("utf-8");
         }
         #endregion
