@@ -54,8 +54,10 @@ namespace BELVIVAN.Word
             {
                 var rc = GetBounds(e, root);
                 var clipBounds = ElbeLioDocument.ToPoints(e.Clip.Bounds);
-                clipBounds.X += rc.Left;
-                clipBounds.Y += rc.Top;
+                clipBounds.X = clipBounds.X * _xScale + rc.Left;
+                clipBounds.Y = clipBounds.Y * _yScale + rc.Top;
+                clipBounds.Width *= _xScale;
+                clipBounds.Height *= _yScale;
                 // The clip is shifted by the element's origin, so it lies in the same page
                 // coordinates as its content; ResetClipRect at the end undoes it.
                 _doc.SetClipRect(clipBounds);
