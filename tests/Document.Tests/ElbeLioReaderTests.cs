@@ -145,4 +145,13 @@ public class ElbeLioReaderTests
             Assert.Equal("cell", reader.Name);
         }
     }
+
+    [Fact]
+    public void Writer_LineFeedInText_IsWrittenAsALineBreak()
+    {
+        var output = new MemoryStream();
+        using (var writer = new RtfWriter(new ElbeLioDocument(), output, false))
+            writer.WriteText("a\nb");
+        Assert.Equal(" a\\line b", Encoding.ASCII.GetString(output.ToArray()));
+    }
 }

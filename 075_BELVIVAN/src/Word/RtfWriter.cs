@@ -236,7 +236,8 @@ namespace BELVIVAN.Word
                 else if (replace && c == '\x0a')
                 {
                     _bw.Write('\\');
-                    _bw.Write("'b6".ToCharArray());
+                    _bw.Write("line".ToCharArray());
+                    _bw.Write(' ');
                 }
                 else if (c < ' ')
                 {

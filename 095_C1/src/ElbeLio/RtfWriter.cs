@@ -241,8 +241,9 @@ namespace C1.ElbeLio
 				else if (replace && symbol == '\n')
 				{
 					_bw.Write('\\');
-					// A newline becomes the hex escape 'b6, not a line break in the RTF source.
-					_bw.Write("'b6".ToCharArray());
+					// A newline becomes a line break control word.
+					_bw.Write("line".ToCharArray());
+					_bw.Write(' ');
 				}
 				else if (symbol < 0x20)
 				{
