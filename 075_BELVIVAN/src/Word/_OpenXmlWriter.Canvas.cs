@@ -38,9 +38,10 @@ namespace BELVIVAN.Word
             string operation = string.Empty;
 
             List<object> points = new List<object>();
-            // The one-element array is reused for every moveTo, so it always holds the most recent
+            // Each moveTo gets a new one-element array, and this always holds the most recent
             // move point; the close handling compares against it.
             var _movePointArr = new Point[1];
+            var moveArrays = new List<Point[]> { _movePointArr };
             Point[] operationPointArr = null;
 
             for (int k = 0; k < segments.Length; k++)
@@ -49,7 +50,8 @@ namespace BELVIVAN.Word
                 {
                     case (int)CanvasVertexEnum.MoveTo:
                         operation = "moveTo";
-                        operationPointArr = _movePointArr;
+                        operationPointArr = _movePointArr = new Point[1];
+                        moveArrays.Add(_movePointArr);
                         break;
                     case (int)CanvasVertexEnum.Close:
                         operation = "close";
@@ -63,9 +65,10 @@ namespace BELVIVAN.Word
                             if (lastSegment.Length == 1 && lastSegment[0] == _movePointArr[0])
                             {
                                 // A trailing moveTo to the current move point turns into a close:
-                                // its name is replaced and the point array stays for the path loop
-                                // to pair.
+                                // its name is replaced and the entry keeps the current move array,
+                                // of the same value, for the path loop to pair.
                                 points[points.Count - 2] = operation;
+                                points[points.Count - 1] = _movePointArr;
                             }
                             else
                             {
@@ -126,10 +129,13 @@ namespace BELVIVAN.Word
 
                         index++;
                     }
-                    points.Add(operation);
-                    points.Add(operationPointArr);
-                    // Both are cleared so a later count code with no operation code before it is
-                    // stored under an empty name.
+                    if (operation.Length != 0)
+                    {
+                        points.Add(operation);
+                        points.Add(operationPointArr);
+                    }
+                    // Both are cleared so a later count code with no operation code before it
+                    // reads its points without storing them.
                     operationPointArr = null;
                     operation = string.Empty;
                 }
@@ -160,23 +166,23 @@ namespace BELVIVAN.Word
                 // Operation names are skipped; only non-empty point arrays produce guides.
                 if (t is Point[] { Length: not 0 } pts)
                 {
-                    // Each point writes the same pair T{gdIndex}/T{gdIndex+1} from the array's
-                    // last point, and the index moves on by 2 once per array, not per point.
+                    // Each point writes its own pair T{gdIndex}/T{gdIndex+1} from that point,
+                    // and the index moves on by 2 per point.
                     for (var j = 0; j < pts.Length; j++)
                     {
                         writer.WriteStartElement("gd", _nsMainDrawing);
                         writer.WriteAttributeString("name", $"T{gdIndex}");
-                        writer.WriteAttributeString("fmla", $"*/ {pts[pts.Length - 1].X} w {width}");
+                        writer.WriteAttributeString("fmla", $"*/ {pts[j].X} w {width}");
 
                         writer.WriteEndElement();
 
                         writer.WriteStartElement("gd", _nsMainDrawing);
                         writer.WriteAttributeString("name", $"T{gdIndex + 1}");
-                        writer.WriteAttributeString("fmla", $"*/ {pts[pts.Length - 1].Y} h {height}");
+                        writer.WriteAttributeString("fmla", $"*/ {pts[j].Y} h {height}");
 
                         writer.WriteEndElement();
+                        gdIndex += 2;
                     }
-                    gdIndex += 2;
                 }
             }
             writer.WriteEndElement();
@@ -188,7 +194,7 @@ namespace BELVIVAN.Word
             writer.WriteStartElement("cxnLst", _nsMainDrawing);
 
             // Repeats the guide walk exactly so each cxn pos names the guide pair made for the
-            // same array.
+            // same point.
             foreach (object t in points)
             {
                 if (gdIndex >= 124)
@@ -207,8 +213,8 @@ namespace BELVIVAN.Word
                         writer.WriteEndElement();
 
                         writer.WriteEndElement();
+                        gdIndex += 2;
                     }
-                    gdIndex += 2;
                 }
             }
             writer.WriteEndElement();
@@ -239,7 +245,7 @@ namespace BELVIVAN.Word
                         writer.WriteStartElement(points[i].ToString(), _nsMainDrawing);
                         // A close whose points are only the current move point is written as an
                         // empty close element, since close takes no points.
-                        if (points[i].Equals("close") && pts.Length == _movePointArr.Length && pts[0].Equals(_movePointArr[0]))
+                        if (points[i].Equals("close") && pts.Length == _movePointArr.Length && (moveArrays.Contains(pts) || pts[0].Equals(_movePointArr[0])))
                         {
                             writer.WriteEndElement();
                         }
@@ -388,7 +394,7 @@ namespace BELVIVAN.Word
                 writer.WriteEndElement();
 
                 writer.WriteStartElement("cNvGraphicFramePr", _nsDrawing2006);
-                writer.WriteStartElement("graphicFrameLocks", _nsDrawing2006);
+                writer.WriteStartElement("graphicFrameLocks", _nsMainDrawing);
                 // Declares the a prefix on this element so the DrawingML children serialize with
                 // it.
                 writer.WriteAttributeString("xmlns", "a", null, _nsMainDrawing);

@@ -65,6 +65,8 @@ namespace C1.ElbeLio
             int j, k;
             List<object> segs = new List<object>();
             Point[] movetoStart = new Point[1] { Point.Empty };
+            // every moveTo gets its own array; a close that pairs with one of them takes no points
+            var movetoStarts = new List<Point[]> { movetoStart };
             Point[] pts = null;
             for (k = 0; k < segments.Length; k++)
             {
@@ -72,7 +74,8 @@ namespace C1.ElbeLio
                 {
                     case 0x4000:
                         seg = "moveTo";
-                        pts = movetoStart;
+                        pts = movetoStart = new Point[1];
+                        movetoStarts.Add(movetoStart);
                         break;
                     case 0x6001:
                         seg = "close";
@@ -120,8 +123,11 @@ namespace C1.ElbeLio
                         pts[j].Y = pointY;
                         i++;
                     }
-                    segs.Add(seg);
-                    segs.Add(pts);
+                    if (seg.Length != 0)
+                    {
+                        segs.Add(seg);
+                        segs.Add(pts);
+                    }
                     pts = null;
                     seg = string.Empty;
                 }
@@ -146,14 +152,14 @@ namespace C1.ElbeLio
                 {
                     writer.WriteStartElement("gd", _nsMainDrawing);
                     writer.WriteAttributeString("name", $"T{j}");
-                    writer.WriteAttributeString("fmla", $"*/ {points[points.Length - 1].X} w {width}");
+                    writer.WriteAttributeString("fmla", $"*/ {points[l].X} w {width}");
                     writer.WriteEndElement();
                     writer.WriteStartElement("gd", _nsMainDrawing);
                     writer.WriteAttributeString("name", $"T{j + 1}");
-                    writer.WriteAttributeString("fmla", $"*/ {points[points.Length - 1].Y} h {height}");
+                    writer.WriteAttributeString("fmla", $"*/ {points[l].Y} h {height}");
                     writer.WriteEndElement();
+                    j += 2;
                 }
-                j += 2;
             }
             writer.WriteEndElement();
             #endregion
@@ -179,8 +185,8 @@ namespace C1.ElbeLio
                     writer.WriteAttributeString("y", $"T{j + 1}");
                     writer.WriteEndElement();
                     writer.WriteEndElement();
+                    j += 2;
                 }
-                j += 2;
             }
             writer.WriteEndElement();
             #endregion
@@ -203,7 +209,7 @@ namespace C1.ElbeLio
                 if (segpoints == null || segpoints.Length == 0) continue;
                 writer.WriteStartElement(segs[j].ToString(), _nsMainDrawing);
                 // MSO changes the way the path is closed back to the movetoStart if possible
-                if (segs[j].Equals("close") && segpoints.Length == movetoStart.Length && segpoints[0].Equals(movetoStart[0]))
+                if (segs[j].Equals("close") && segpoints.Length == movetoStart.Length && (movetoStarts.Contains(segpoints) || segpoints[0].Equals(movetoStart[0])))
                     writer.WriteEndElement();
                 else
                 {
@@ -329,7 +335,7 @@ namespace C1.ElbeLio
                     writer.WriteEndElement(); // docPr
 
                     writer.WriteStartElement("cNvGraphicFramePr", _nsDrawing2006);
-                    writer.WriteStartElement("graphicFrameLocks", _nsDrawing2006);
+                    writer.WriteStartElement("graphicFrameLocks", _nsMainDrawing);
                     writer.WriteAttributeString("xmlns", "a", null, _nsMainDrawing);
                     writer.WriteAttributeString("noChangeAspect", "1");
                     writer.WriteAttributeString("noMove", "1");
