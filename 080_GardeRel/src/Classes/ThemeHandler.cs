@@ -770,6 +770,7 @@ namespace GardeRel.Classes
 
 			ProcessLinkedItems();
 
+			bool wasModified = _modified;
 			_modified = true;
 
 			try
@@ -780,9 +781,9 @@ namespace GardeRel.Classes
 			{
 				MessageBox.Show(string.Format("ERROR: {0}", e.Message));
 				// A failure in an after-action handler rolls the change back through the undo
-				// state saved above and clears the modified flag.
+				// state saved above and restores the previous modified flag.
 				_undoStack.Undo(1);
-				_modified = false;
+				_modified = wasModified;
 				return false;
 			}
 
@@ -1069,11 +1070,13 @@ namespace GardeRel.Classes
 
 			foreach (ThemeItem item in changedItems)
 			{
-				// All three attributes are written even if only some flags are set. Callers must
-				// fill the unflagged fields with the current values.
-				item.Name = ctiap.Name;
-				item.DisplayName = ctiap.DisplayName;
-				item.Description = ctiap.Description;
+				// Only the attributes selected in Attrs are written.
+				if ((ctiap.Attrs & ChangeThemeItemAttrs.Name) != 0)
+					item.Name = ctiap.Name;
+				if ((ctiap.Attrs & ChangeThemeItemAttrs.DisplayName) != 0)
+					item.DisplayName = ctiap.DisplayName;
+				if ((ctiap.Attrs & ChangeThemeItemAttrs.Description) != 0)
+					item.Description = ctiap.Description;
 			}
 
 			ProcessLinkedItems();
