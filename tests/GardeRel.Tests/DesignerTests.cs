@@ -83,6 +83,24 @@ public class DesignerTests
     }
 
     [Fact]
+    public void UndoAfterARedoToTheTopOfTwelveActions()
+    {
+        ThemeHandler handler = Start();
+        Assert.True(handler.OpenTheme(MainForm.Instance, Ocean, false));
+        string path = @"WinForms\Labels\ForeColor";
+        for (int i = 1; i <= 12; i++)
+            Assert.True(handler.ChangePropValue((ColorProp)handler.Theme.Children.GetItemByPath(path), Color.FromArgb(i, i, i)));
+        Assert.True(handler.UndoStack.Undo(1));
+        Assert.True(handler.UndoStack.Redo(1));
+
+        // The thirteenth action drops the oldest; the twelve kept undo one by one.
+        Assert.True(handler.ChangePropValue((ColorProp)handler.Theme.Children.GetItemByPath(path), Color.Gold));
+        Assert.Equal(12, handler.UndoStack.GetUndoActionList().Length);
+        Assert.True(handler.UndoStack.Undo(1));
+        Assert.Equal(Color.FromArgb(12, 12, 12).ToArgb(), ((ColorProp)handler.Theme.Children.GetItemByPath(path)).Value.ToArgb());
+    }
+
+    [Fact]
     public void RecentFilesMoveToFrontAndKeepTheirLimit()
     {
         Start();

@@ -122,6 +122,7 @@ namespace GardeRel.Classes
       {
         _actionList.RemoveAt(0);
         _undoList.RemoveAt(0);
+        _position--;
       }
 
       Action act = new Action(this, actionText);

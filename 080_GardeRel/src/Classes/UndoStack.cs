@@ -92,6 +92,7 @@ namespace GardeRel.Classes
             {
                 _actionList.RemoveAt(0);
                 _undoList.RemoveAt(0);
+                _position--;
             }
 
             Action action = new Action(this, actionText);
