@@ -412,6 +412,7 @@ namespace GardeRel.Controls.BackgroundEditor
             if (cbAutoUpdateSolidColor.Checked)
             {
                 UpdateSolidColor();
+                OnChanged();
             }
         }
         //--------------------------------------------------------------------

@@ -407,6 +407,7 @@ namespace GardeRel.Controls.BackgroundEditor
             if (cbAutoUpdateSolidColor.Checked)
             {
                 UpdateSolidColor();
+                OnChanged();
             }
         }
     }
