@@ -196,6 +196,7 @@ namespace GardeRel.Controls.PreviewPrimitives
                     }
                     else
                     {
+                        c1FlexGrid.Subtotal(AggregateEnum.Clear);
                         BindSubtots(null);
                     }
                     break;
