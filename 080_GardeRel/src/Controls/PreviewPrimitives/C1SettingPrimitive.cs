@@ -495,6 +495,7 @@ namespace GardeRel.Controls.PreviewPrimitives
             ccbCHHeaderVisible2D.Enabled = _c1Chart != null;
             ccbCHFooterVisible2D.Enabled = _c1Chart != null;
             ccbCHLegendVisible2D.Enabled = _c1Chart != null;
+            ccbCHGridMinorVisible2D.Enabled = _c1Chart != null;
             lblCHView3D.Enabled = _c1Chart != null;
             ccbCHView3D.Enabled = _c1Chart != null;
             ccbCHHeaderVisible3D.Enabled = _c1Chart != null;
@@ -511,6 +512,7 @@ namespace GardeRel.Controls.PreviewPrimitives
                 ccbCHHeaderVisible2D.Checked = _c1Chart.HeaderVisible2D;
                 ccbCHFooterVisible2D.Checked = _c1Chart.FooterVisible2D;
                 ccbCHLegendVisible2D.Checked = _c1Chart.LegendVisible2D;
+                ccbCHGridMinorVisible2D.Checked = _c1Chart.MinorGridVisible2D;
 
                 ccbCHView3D.SelectedItem = _c1Chart.View3D;
                 ccbCHHeaderVisible3D.Checked = _c1Chart.HeaderVisible3D;
@@ -712,8 +714,8 @@ namespace GardeRel.Controls.PreviewPrimitives
             {
                 return;
             }
-            // The minor grid checkbox is not disabled in UpdateProperties like the other chart
-            // controls. Its enabled state comes only from the designer settings.
+            // The minor grid checkbox is enabled in UpdateProperties only while a chart is
+            // attached, like the other chart controls.
             _c1Chart.MinorGridVisible2D = ccbCHGridMinorVisible2D.Checked;
             OnPropertiesChanged();
         }
