@@ -78,7 +78,7 @@ namespace GardeRel.Controls.ThemeTree
             {
                 return false;
             }
-            if (!v1.NameFilter.Equals(v2.NameFilter))
+            if (!object.Equals(v1.NameFilter, v2.NameFilter))
             {
                 return false;
             }
