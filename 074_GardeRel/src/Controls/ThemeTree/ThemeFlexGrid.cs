@@ -794,7 +794,7 @@ namespace GardeRel.Controls.ThemeTree
 			Row row = FindRowByThemeItem(item);
 			if (row == null)
 				return false;
-			if (row != Rows[Row])
+			if (Row < 0 || row != Rows[Row])
 			{
 				BeginUpdate();
 				ThemeBeginUpdate();
@@ -1557,7 +1557,14 @@ namespace GardeRel.Controls.ThemeTree
 					// before RemoveNode deletes the rows.
 					RemoveLinkedItems(node, data);
 					IterateChildrenNodes(node, RemoveLinkedItems, data);		
+					int firstRow = node.Row.Index;
+					int rowCount = Rows.Count;
 					editor.Row.Node.RemoveNode();
+					for (int j = 0; j < _findRows.Count; j++)
+					{
+						if (_findRows[j] > firstRow)
+							_findRows[j] -= rowCount - Rows.Count;
+					}
 				}
 			}
 

@@ -821,7 +821,7 @@ namespace GardeRel.Controls.ThemeTree
         return false;
 
       // Nothing is done, and no history entry is added, when the row is already focused.
-      if ( row != this.Rows[this.Row] )
+      if ( ( this.Row < 0 ) || ( row != this.Rows[this.Row] ) )
       { 
         BeginUpdate();
         ThemeBeginUpdate();
@@ -1037,7 +1037,7 @@ namespace GardeRel.Controls.ThemeTree
         _previousRow = Row;
       }
 
-      base.OnBeforeRowColChange( e );
+      base.OnAfterRowColChange( e );
     }
 
     private void SelectChildrenRows( Row row )
@@ -1594,7 +1594,14 @@ namespace GardeRel.Controls.ThemeTree
             RemoveLinkedItems( node, removeLinkedItemParams );
             IterateChildrenNodes( node, RemoveLinkedItems, removeLinkedItemParams );
 
+            int firstRow = node.Row.Index;
+            int rowCount = Rows.Count;
             te.Row.Node.RemoveNode();
+            for ( int j = 0; j < _findRows.Count; ++j )
+            {
+              if ( _findRows[j] > firstRow )
+                _findRows[j] -= rowCount - Rows.Count;
+            }
           }
         }
 
@@ -1631,6 +1638,12 @@ namespace GardeRel.Controls.ThemeTree
         }
 
         _rootItems[0] = ThemeHandler.Theme;
+        return;
+      }
+
+      if ( ThemeHandler.Theme == null )
+      {
+        _rootItems = null;
         return;
       }
 
