@@ -120,9 +120,9 @@ namespace GardeRel.Controls.ThemeTree
             // MatchCase combined with MatchWholeWord still builds a case-sensitive regex.
             if (_flags == FindFlags.MatchCase)
                 return null;
-            // Requires a non-null Text, so call this only when IsEmpty is false. Only backslashes
-            // are doubled and the rest is used as a pattern, so "a.b" also matches "axb".
-            string p = _text.Replace("\\", "\\\\");
+            // Requires a non-null Text, so call this only when IsEmpty is false. The text is
+            // escaped and matched literally, so "a.b" does not match "axb".
+            string p = Regex.Escape(_text);
             if ((_flags & FindFlags.MatchWholeWord) != 0)
                 p = "\\b" + p + "\\b";
             RegexOptions op = RegexOptions.None;
