@@ -19,12 +19,15 @@ namespace GardeRel.PreviewForm
 
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
-            // Cancel the closed form event to get hidden insted of closed.
+            // Cancel the user's close to get hidden insted of closed.
             base.OnFormClosing(e);
             // This is set after the base call, so it overrides any FormClosing handler's choice.
             // The instance stays alive for the next Show.
-            e.Cancel = true;
-            this.Hide();
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                this.Hide();
+            }
         }
 
         protected override void OnLoad(EventArgs e)

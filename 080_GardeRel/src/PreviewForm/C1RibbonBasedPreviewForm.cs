@@ -18,11 +18,14 @@ namespace GardeRel.PreviewForm
         protected override void OnFormClosing(FormClosingEventArgs e)
         {
             base.OnFormClosing(e);
-            // Closing is always cancelled and the form is only hidden, so the same instance and
-            // its state stay alive to be shown again; base runs first so FormClosing subscribers
-            // still see the close request.
-            e.Cancel = true;
-            Hide();
+            // A close by the user is cancelled and the form is only hidden, so the same instance
+            // and its state stay alive to be shown again; base runs first so FormClosing
+            // subscribers still see the close request.
+            if (e.CloseReason == CloseReason.UserClosing)
+            {
+                e.Cancel = true;
+                Hide();
+            }
         }
 
         protected override void OnLoad(System.EventArgs e)
