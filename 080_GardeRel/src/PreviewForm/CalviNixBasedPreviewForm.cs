@@ -84,10 +84,13 @@ namespace GardeRel.PreviewForm
         protected override void OnFormClosing(System.Windows.Forms.FormClosingEventArgs e)
 		{
 			base.OnFormClosing(e);
-			// Closing is always cancelled and the form is only hidden, so one instance is reused
+			// A user close is cancelled and the form is only hidden, so one instance is reused
 			// across shows. Handlers of FormClosing cannot let it close.
-			e.Cancel = true;
-			Hide();
+			if (e.CloseReason == System.Windows.Forms.CloseReason.UserClosing)
+			{
+				e.Cancel = true;
+				Hide();
+			}
 		}
 
 		/// <summary>
