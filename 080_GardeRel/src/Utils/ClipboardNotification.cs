@@ -34,13 +34,18 @@ namespace GardeRel.Utils
 		{
 			private const int HWND_MESSAGE = -3;
 			private const int WM_DRAWCLIPBOARD = 0x0308;
+			private const int WM_CHANGECBCHAIN = 0x030D;
+
+			private IntPtr _nextViewer;
 
 			public NotificationForm()
 			{
 				// Reparenting under HWND_MESSAGE makes the window message-only: it never shows but
 				// still receives messages.
 				Win32.SetParent(Handle, new IntPtr(HWND_MESSAGE));
-				Win32.SetClipboardViewer(Handle);
+				_nextViewer = Win32.SetClipboardViewer(Handle);
+				// The form lives as long as the program, so it leaves the chain on exit.
+				Application.ApplicationExit += delegate { Win32.ChangeClipboardChain(Handle, _nextViewer); };
 			}
 
 			/// <summary>
@@ -53,6 +58,15 @@ namespace GardeRel.Utils
 				{
 					if (s_ClipboardUpdate != null)
 						s_ClipboardUpdate(null, EventArgs.Empty);
+					if (_nextViewer != IntPtr.Zero)
+						Win32.SendMessage(_nextViewer, m.Msg, m.WParam, m.LParam);
+				}
+				else if (m.Msg == WM_CHANGECBCHAIN)
+				{
+					if (m.WParam == _nextViewer)
+						_nextViewer = m.LParam;
+					else if (_nextViewer != IntPtr.Zero)
+						Win32.SendMessage(_nextViewer, m.Msg, m.WParam, m.LParam);
 				}
 				base.WndProc(ref m);
 			}
