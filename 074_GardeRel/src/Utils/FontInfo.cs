@@ -161,9 +161,9 @@ namespace GardeRel.Utils
 				}
 				else
 				{
-					// A non-'@' face resets Direction to Normal, so the result depends on the
-					// order in which faces are enumerated.
-					fi.Direction = FontDirection.Normal;
+					// A non-'@' face keeps any vertical flag already recorded, so the result does
+					// not depend on the order in which faces are enumerated.
+					fi.Direction |= FontDirection.Normal;
 				}
 				if (fi.Charsets.IndexOf(lpelfe.elfLogFont.lfCharSet) == -1)
 				{

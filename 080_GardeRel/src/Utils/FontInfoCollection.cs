@@ -136,12 +136,12 @@ namespace GardeRel.Utils
 					info.FixedSize = ((lpntme.ntmTm.tmPitchAndFamily & TMPF_FIXED_PITCH) == 0);
 					_fonts.Add(info);
 				}
-				// A later horizontal report resets Direction to Normal, so the result depends on
-				// enumeration order.
+				// A later horizontal report keeps any vertical flag already recorded, so the result
+				// does not depend on enumeration order.
 				if (lpelfe.elfLogFont.lfFaceName.StartsWith("@"))
 					info.Direction = info.Direction | FontDirection.Vertical;
 				else
-					info.Direction = FontDirection.Normal;
+					info.Direction = info.Direction | FontDirection.Normal;
 				if (info.Charsets.IndexOf(lpelfe.elfLogFont.lfCharSet) == -1)
 					info.Charsets.Add(lpelfe.elfLogFont.lfCharSet);
 				// Returning nonzero continues the enumeration.
