@@ -24,6 +24,8 @@ namespace C1.Schedule.Printing
 		private bool _selectedGroupOnly;
 		private PrintStyle _currentStyle;
 		private List<Appointment> _currentAppointments;
+		private DateTime? _currentStart;
+		private DateTime? _currentEnd;
 
 		private void OnBeforeOptionsFormShow(CancelEventArgs args)
 		{
@@ -330,6 +332,8 @@ namespace C1.Schedule.Printing
 			if (!IsPrintingEnabled)
 				return;
 
+			_currentStart = null;
+			_currentEnd = null;
 			if (style.Load(_printDoc))
 			{
 				CurrentStyle = style;
@@ -359,7 +363,14 @@ namespace C1.Schedule.Printing
 			OnBeforeOptionsFormShow(args);
 			// Cancelling here counts as success, not as the user backing out.
 			if (args.Cancel)
+			{
+				if (CurrentStyle != null)
+				{
+					SetupPrintContext(CurrentStyle, _schedule.SelectedDates[0],
+						_schedule.SelectedDates[_schedule.SelectedDates.Length - 1]);
+				}
 				return true;
+			}
 
 			PrintOptionsForm theForm = new PrintOptionsForm(this, CurrentStyle, context);
 			theForm.StartDate = _schedule.SelectedDates[0];
@@ -480,10 +491,10 @@ namespace C1.Schedule.Printing
 		{
 			if (_currentStyle == null)
 				return;
-			// The date range is read again from SelectedDates at document start, with the time of
-			// day dropped, rather than taken from the range passed to SetupPrintContext.
-			DateTime start = _schedule.SelectedDates[0].Date;
-			DateTime end = _schedule.SelectedDates[_schedule.SelectedDates.Length - 1].Date;
+			// The date range is the one passed to SetupPrintContext, falling back to SelectedDates
+			// when none was given, with the time of day dropped.
+			DateTime start = (_currentStart ?? _schedule.SelectedDates[0]).Date;
+			DateTime end = (_currentEnd ?? _schedule.SelectedDates[_schedule.SelectedDates.Length - 1]).Date;
 
 			CalendarInfo calendarInfo = _schedule.CalendarInfo;
 
@@ -506,6 +517,8 @@ namespace C1.Schedule.Printing
 			// LoadStyle makes the style current only when Load succeeds, but the date tags are set
 			// on the style either way.
 			LoadStyle(style);
+			_currentStart = start;
+			_currentEnd = end;
 			style.SetDateRangeTags(start, end);
 		}
 
