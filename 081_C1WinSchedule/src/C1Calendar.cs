@@ -854,6 +854,7 @@ namespace C1.Win.Schedule
 							// first. It is added to the storage collection only if
 							// BeforeAppointmentDrop is not cancelled.
 							bool collChanged = src.ParentCollection != coll;
+							var srcParent = src.ParentCollection;
 							if (collChanged && src.ParentCollection != null)
 							{
 								src.ParentCollection.Remove(src);
@@ -870,6 +871,10 @@ namespace C1.Win.Schedule
 								// the effect is None so the drag source does not treat the item as
 								// moved.
 								src.CancelEdit();
+								if (collChanged && srcParent != null)
+								{
+									srcParent.Add(src);
+								}
                                 Schedule.InternalOnAppointmentChanged(this, new AppointmentEventArgs(src));
 								drgevent.Effect = DragDropEffects.None;
 								return;

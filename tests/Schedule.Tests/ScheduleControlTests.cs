@@ -827,5 +827,25 @@ public class ScheduleControlTests
         }
     }
 
+    [Fact]
+    public void AppointmentOfAnotherScheduleKeepsItsPlaceWhenItsDropOnTheCalendarIsCancelled()
+    {
+        using (var form = new Form())
+        using (var other = Create(() => new C1Schedule()))
+        {
+            var schedule = CreateSchedule(form);
+            var calendar = CreateCalendar(form, schedule);
+            var visit = other.DataStorage.AppointmentStorage.Appointments.Add(Monday.AddHours(10), TimeSpan.FromHours(1));
+            schedule.BeforeAppointmentDrop += (s, e) => e.Cancel = true;
+            // Dropped, as a move, on a day of the calendar.
+            var at = calendar.PointToScreen(Enumerable.Range(0, calendar.Height / 3).Select(y => new System.Drawing.Point(calendar.Width / 2, y * 3))
+                .First(p => calendar.HitTest(p) is Element e && e.GetType().Name == "CalendarDayElement" && e.Focusable));
+            var drop = new DragEventArgs(new DataObject(visit), 0, at.X, at.Y, DragDropEffects.Copy | DragDropEffects.Move, DragDropEffects.Move);
+            typeof(C1Calendar).GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(calendar, new object[] { drop });
+            Assert.Equal(DragDropEffects.None, drop.Effect);
+            Assert.Contains(visit, other.DataStorage.AppointmentStorage.Appointments);
+        }
+    }
+
     static IEnumerable<Element> Descendants(Element e) => new[] { e }.Concat(e.HasChildren ? e.Children.Cast<Element>().SelectMany(Descendants) : new Element[0]);
 }
