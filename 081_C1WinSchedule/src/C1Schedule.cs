@@ -1698,7 +1698,7 @@ namespace C1.Win.Schedule
                     _selectedDates.Add(dates[0]);
                     for (int i = 1; i < dates.Count; i++)
                     {
-                        if (_selectedDates[i - 1] != dates[i])
+                        if (_selectedDates[_selectedDates.Count - 1] != dates[i])
                             _selectedDates.Add(dates[i]);
                     }
                 }
