@@ -214,7 +214,7 @@ namespace C1.Win.Schedule
         {
             // All work is skipped while hidden or with no owner; OnVisibleChanged calls this again
             // when the panel is shown.
-            if (Theme != null && _owner != null && Visible)
+            if (_owner != null && Theme != null && Visible)
             {
                 _owner.SetChildCursor(this);
 				
