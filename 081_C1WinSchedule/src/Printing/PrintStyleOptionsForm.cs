@@ -635,9 +635,15 @@ namespace C1.Win.Schedule.Printing
 				else if (control is DateTimePicker dateTime)
 					tag.Value = dateTime.Value;
 				else if (control is ListBox listBox)
-					tag.Value = ((ComboBoxItem)listBox.SelectedItem).Key;
+				{
+					if (listBox.SelectedItem is ComboBoxItem listItem)
+						tag.Value = listItem.Key;
+				}
 				else if (control is ComboBox comboBox)
-					tag.Value = ((ComboBoxItem)comboBox.SelectedItem).Key;
+				{
+					if (comboBox.SelectedItem is ComboBoxItem comboItem)
+						tag.Value = comboItem.Key;
+				}
 			}
 		}
 
@@ -816,6 +822,7 @@ namespace C1.Win.Schedule.Printing
 							{
 								//ListBox
 								ListBox box = new ListBox();
+								box.DisplayMember = "Value";
 								object itemToSelect = null;
 								foreach (object listItem in listParams.Items)
 								{
