@@ -750,9 +750,8 @@ namespace C1.Win.Schedule
             if (el == null)
                 return;
 
-            // The grid is hit-tested with the raw client point here, while GetOwner converts from
-            // screen coordinates first.
-            BaseGrid grid = _view.GetSelectedGrid(e.Location);
+            // The client point is converted to view coordinates before the grid is hit-tested.
+            BaseGrid grid = _view.GetSelectedGrid(_view.GetLocation(e.Location));
             if (grid != null)
                 grid.ScheduleGroup.IsSelected = true;
 
