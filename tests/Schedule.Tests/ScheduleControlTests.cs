@@ -471,10 +471,13 @@ public class ScheduleControlTests
             var schedule = CreateSchedule(form);
             var view = ShowDesignReviewDay(form, schedule);
             var at = AppointmentText(view);
+            // The pointer stays where it clicks: the window system's moves of a pointer elsewhere end a click-to-edit.
+            Cursor.Position = view.PointToScreen(at);
             Press(view, at, 1);
             Press(view, at, 1);
             Assert.True(EditedInPlace(view));
             // A click in the box below the editor's line; the keys then go to the control holding the focus.
+            Cursor.Position = view.PointToScreen(new System.Drawing.Point(at.X, at.Y + 30));
             Press(view, new System.Drawing.Point(at.X, at.Y + 30), 1);
             Assert.True(EditedInPlace(view));
             Func<Control, Control> focused = null;
@@ -844,6 +847,24 @@ public class ScheduleControlTests
             typeof(C1Calendar).GetMethod("OnDragDrop", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(calendar, new object[] { drop });
             Assert.Equal(DragDropEffects.None, drop.Effect);
             Assert.Contains(visit, other.DataStorage.AppointmentStorage.Appointments);
+        }
+    }
+
+    [Fact]
+    public void APointerMovedAwayAfterASecondClickOnAnAppointmentEndsItsClickToEdit()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            var view = ShowDesignReviewDay(form, schedule);
+            var at = AppointmentText(view);
+            Cursor.Position = view.PointToScreen(at);
+            Press(view, at, 1);
+            Press(view, at, 1);
+            // The pointer then moves 20 px along the appointment's text, out of the double-click rectangle.
+            typeof(XViewLight).GetMethod("OnMouseMove", BindingFlags.Instance | BindingFlags.NonPublic)
+                .Invoke(view, new object[] { new MouseEventArgs(MouseButtons.None, 0, at.X + 20, at.Y, 0) });
+            Assert.False(EditedInPlace(view));
         }
     }
 

@@ -292,7 +292,7 @@ namespace C1.Win.Schedule.UI
 		{
 			this._owner.OnMouseMove(e);
 			// Leaving the system double-click rectangle cancels the pending click-to-edit.
-			if (this._editModeClickTimer.Enabled && e.Delta != 0)
+			if (this._editModeClickTimer.Enabled)
 			{
 				Point loc = e.Location;
 				Size dbs = SystemInformation.DoubleClickSize;
