@@ -129,15 +129,15 @@ namespace C1.Win.Schedule.UI
                 default:
                     return;
             }
-            // The target is clamped to the calendar's allowed date range. This reads _calendar,
-            // which is only set once Calendar or Month has been used.
-            if (date < _calendar.CalendarInfo.FirstDate)
+            // The target is clamped to the calendar's allowed date range. This reads Calendar,
+            // which resolves the owner on first use.
+            if (date < Calendar.CalendarInfo.FirstDate)
             {
-                date = _calendar.CalendarInfo.FirstDate;
+                date = Calendar.CalendarInfo.FirstDate;
             }
-            if (date > _calendar.CalendarInfo.LastDate)
+            if (date > Calendar.CalendarInfo.LastDate)
             {
-                date = _calendar.CalendarInfo.LastDate;
+                date = Calendar.CalendarInfo.LastDate;
             }
 
             SelectionCommand command = SelectionCommand.Select;
