@@ -831,6 +831,18 @@ public class ScheduleControlTests
     }
 
     [Fact]
+    public void CalendarGivenADayTwiceSelectsEachDayOnce()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            var calendar = CreateCalendar(form, schedule);
+            calendar.SelectedDates = new[] { Monday, Monday, Monday.AddDays(1) };
+            Assert.Equal(new[] { Monday, Monday.AddDays(1) }, calendar.SelectedDates);
+        }
+    }
+
+    [Fact]
     public void AppointmentOfAnotherScheduleKeepsItsPlaceWhenItsDropOnTheCalendarIsCancelled()
     {
         using (var form = new Form())

@@ -564,7 +564,7 @@ namespace C1.Win.Schedule.UI
                         _selection.Add(value[0]);
                         for (int i = 1; i < value.Count; ++i)
                         {
-                            if (_selection[i - 1] != value[i])
+                            if (_selection[_selection.Count - 1] != value[i])
                             {
                                 _selection.Add(value[i]);
                             }
@@ -604,7 +604,7 @@ namespace C1.Win.Schedule.UI
                     _boldedDates.Add(value[0]);
                     for (int i = 1; i < value.Count; ++i)
                     {
-                        if (_boldedDates[i - 1] != value[i])
+                        if (_boldedDates[_boldedDates.Count - 1] != value[i])
                         {
                             _boldedDates.Add(value[i]);
                         }
