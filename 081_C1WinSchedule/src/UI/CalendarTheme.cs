@@ -459,7 +459,8 @@ namespace C1.Win.Schedule.UI
 			string name = Name;
 			lock (_themes.SyncRoot)
 			{
-				_themes.Remove(name);
+				if (_themes.Contains(name) && ReferenceEquals(_themes[name], this))
+					_themes.Remove(name);
 			}
 			base.Dispose(disposing);
 		}
