@@ -43,7 +43,7 @@ namespace C1.Win.Schedule.UI
 			}
 			else
 			{
-				this._title = new C1.Framework.Html.HtmlElement(s, false);
+				this._title = new C1.Framework.Html.HtmlElement(s, this.RightToLeft);
 				this.Columns[1].Width = 0;
 			}
 
