@@ -21,9 +21,9 @@ namespace C1.Win.Schedule.UI {
 		
 		internal event EventHandler UserChangedCurrentDate;
 		internal void OnUserChangedCurrentDate(DateTime date){
-			// Stores the picked date directly without Rebuild, so the shown text and list are
-			// refreshed only once a handler sets CurrentDate or calls EndUpdate.
-			_currentDate = date;
+			// Stores the picked date through CurrentDate, so the shown text and list are
+			// refreshed before handlers run.
+			CurrentDate = date;
 			if(UserChangedCurrentDate != null){
 				// Handlers get null event args and read the new value from CurrentDate.
 				UserChangedCurrentDate(this, null);
