@@ -64,10 +64,10 @@ namespace C1.Win.Schedule.UI{
 		#region overrides
 		protected override void Dispose(bool disposing){
 			if(disposing){
-				// Clears the static top-form reference so a disposed form is never asked to close
-				// later popups.
+				// Removes the message filter and clears the static top-form reference, so a
+				// disposed form is never asked to close later popups.
 				if(_topForm == this){
-					_topForm = null;
+					DetachMessageFilter();
 				}
 				if(_xView != null && _xView.Element != null){
 					// Detaches the shared pane from the view, so disposing the view does not take
