@@ -880,5 +880,20 @@ public class ScheduleControlTests
         }
     }
 
+    [Fact]
+    public void GoToDateInTheShownWeekSelectsThatDay()
+    {
+        using (var form = new Form())
+        {
+            var schedule = CreateSchedule(form);
+            form.Show();
+            schedule.ViewType = ScheduleViewEnum.WeekView;
+            schedule.GoToDate(Monday);
+            Application.DoEvents();
+            schedule.GoToDate(Monday.AddDays(3));
+            Assert.Equal(Monday.AddDays(3), schedule.SelectedInterval.Start.Date);
+        }
+    }
+
     static IEnumerable<Element> Descendants(Element e) => new[] { e }.Concat(e.HasChildren ? e.Children.Cast<Element>().SelectMany(Descendants) : new Element[0]);
 }

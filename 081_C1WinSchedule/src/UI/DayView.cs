@@ -154,7 +154,7 @@ namespace C1.Win.Schedule.UI
 		{
 			// In week modes a date already inside the shown week needs no rebuild, so navigating
 			// within the week keeps the same columns.
-			if (_days != null && WeekView != ViewType.Day && _days.Contains(date.Date))
+			if (_days != null && WeekView != ViewType.Day && _days.Contains(date.Date) && !moveSelectionToDate)
 			{
 				return;
 			}
@@ -468,6 +468,10 @@ namespace C1.Win.Schedule.UI
 			if (!app.AllDayEvent)
 			{
 				MoveAppointment(app, _calendarInfo.TimeScale);
+			}
+			else
+			{
+				MoveRight(app);
 			}
 		}
 
