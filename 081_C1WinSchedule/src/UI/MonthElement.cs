@@ -583,14 +583,14 @@ namespace C1.Win.Schedule.UI
             }
             for (int r = 2; r < Rows.Count; r++)
             {
-                // Rows after the end date are cleared, and the loop stops.
+                // Rows after the end date are cleared.
                 if (day.Date >= nextMonth)
                 {
                     for (int i = 0; i < 8; i++)
                     {
                         this[r, i].Element = null;
                     }
-                    break;
+                    continue;
                 }
                 WeekNumberElement we;
                 if (_owner.ShowWeekNumbers)
