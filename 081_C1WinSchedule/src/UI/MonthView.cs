@@ -120,7 +120,7 @@ namespace C1.Win.Schedule.UI
 			DateTime selectionBegin = this.Schedule.CurrentDate;
 			// Month offset of the current date from the first visible date. After navigating it
 			// keeps the selection from landing in a later month than before.
-			int lastMonth = this.Schedule.CurrentDate.Month - this.FirstDate.Month;
+			int lastMonth = (this.Schedule.CurrentDate.Year - this.FirstDate.Year) * 12 + this.Schedule.CurrentDate.Month - this.FirstDate.Month;
 
 			// A five-week view pages by calendar month, anchored on the 1st that falls in its
 			// first row. Any other week count pages by its full day count.
@@ -149,7 +149,7 @@ namespace C1.Win.Schedule.UI
 			// snaps to the last day of the previous month. For example, Jan 31 plus one month is
 			// Feb 28, which stays. A jump that crosses into a further month is pulled back to that
 			// month's end.
-			if ((selectionBegin.Month - firstGridDate.Month) > lastMonth)
+			if (((selectionBegin.Year - firstGridDate.Year) * 12 + selectionBegin.Month - firstGridDate.Month) > lastMonth)
 				selectionBegin = new DateTime(selectionBegin.Year, selectionBegin.Month, 1).AddDays(-1);
 
 			// A selection more than a day past the current last date shifts the page back one week
