@@ -947,11 +947,13 @@ namespace C1.Win.Schedule.UI
 		protected override void Dispose(bool disposing)
 		{
 			// The name is read before disposal starts. The entry under that name is removed from
-			// the registry before the palettes and base resources are released.
+			// the registry, when it is this instance, before the palettes and base resources are
+			// released.
 			string name = this.Name;
 			lock (_themes.SyncRoot)
 			{
-				_themes.Remove(name);
+				if (_themes.Contains(name) && ReferenceEquals(_themes[name], this))
+					_themes.Remove(name);
 			}
 			_titleImage = null;
 			_timeRulerMinutesFont = null;
