@@ -123,6 +123,7 @@ namespace C1.Win.Schedule.UI
 							{
 								this.Grids[0].ScrollTimeIntoView(index1.Appointment.Start);
 								this._needScroll = false;
+								this._isInitialized = true;
 								return;
 							}
 						}
@@ -153,11 +154,11 @@ namespace C1.Win.Schedule.UI
 						{
 							this.ScrollPosition = -rectangle.Top;
 						}
-						// Initialization is marked only on this branch.
-						this._isInitialized = true;
 					}
 					else
 						this.ScrollTimeIntoView(null);
+					// Initialization is marked on either branch.
+					this._isInitialized = true;
 				}
 			}
 		}
