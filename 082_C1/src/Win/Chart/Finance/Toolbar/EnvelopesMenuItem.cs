@@ -43,7 +43,7 @@ namespace C1.Win.Chart.Finance.Toolbar
 
 			// Size is a fraction but is edited as a percentage: 0.025 displays as 2.5, and an
 			// entry of 5 stores 0.05.
-			AddNumericProperty("Size(%)", envelopes.Size*100, (double val) => envelopes.Size = 0.01 * val, 1.0, 100.0, 0);
+			AddNumericProperty("Size(%)", envelopes.Size*100, (double val) => envelopes.Size = 0.01 * val, 1.0, 100.0, 1);
 			DropDownItems.Add(new ToolStripSeparator());
 		}
 	}
