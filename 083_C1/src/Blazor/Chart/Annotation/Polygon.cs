@@ -90,7 +90,7 @@ namespace C1.Blazor.Chart.Annotation
                         // the point index stands in for X.
                         var valuesX = s.GetValues(1);
                         var valuesY = s.GetValues(0);
-                        if ((valuesX == null || pointIndex <= valuesX.Length - 1) && (valuesY == null || pointIndex <= valuesY.Length - 1))
+                        if ((valuesX == null || pointIndex <= valuesX.Length - 1) && (valuesY != null && pointIndex <= valuesY.Length - 1))
                         {
                             var data = new _Point(valuesX == null ? dataX.Convert(pointIndex)
                                 : dataX.Convert(valuesX[pointIndex]), dataY.Convert(valuesY[pointIndex]));
