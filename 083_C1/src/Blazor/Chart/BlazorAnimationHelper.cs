@@ -33,7 +33,7 @@ namespace C1.Blazor.Chart
 			if(AnimationDict.TryGetValue(id, out var donor))
 			{
 				if(donor.Parent != null) donor.Remove();
-				var lastName = donor.Name.LocalName;
+				var lastName = donor.Name.LocalName == last.Name.LocalName ? donor.Name.LocalName : null;
 				if(lastName == "rect")
 				{
 					last.Add(CreateAnimation("x", donor, last));
