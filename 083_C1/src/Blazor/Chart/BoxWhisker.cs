@@ -31,6 +31,7 @@ namespace C1.Blazor.Chart
         private QuartileCalculation _quartileCalculation = QuartileCalculation.ExclusiveMedian;
 
         private BoxWhiskerHelper _helper;
+        private List<Tuple<object, double>> _helperData;
 
         #endregion
         #region Parameters
@@ -162,19 +163,35 @@ namespace C1.Blazor.Chart
         { }
         #region Chart Calculation
         /// <summary>
-        /// The helper is built once and cached. Data changes are not picked up here, so only a new
-        /// QuartileCalculation makes it read GetData again.
+        /// The helper is cached and rebuilt when a new QuartileCalculation is set or when the data
+        /// read by GetData differs from the data it was built from.
         /// </summary>
         private BoxWhiskerHelper Helper
         {
             get
             {
-                if (_helper == null)
+                var data = GetData();
+                if (_helper == null || !SameData(data, _helperData))
                 {
-                    _helper = new BoxWhiskerHelper(this, GetData());
+                    _helper = new BoxWhiskerHelper(this, data);
+                    _helperData = data;
                 }
                 return _helper;
             }
+        }
+
+        private static bool SameData(List<Tuple<object, double>> a, List<Tuple<object, double>> b)
+        {
+            if (a == null || b == null)
+                return a == b;
+            if (a.Count != b.Count)
+                return false;
+            for (int i = 0; i < a.Count; i++)
+            {
+                if (!a[i].Equals(b[i]))
+                    return false;
+            }
+            return true;
         }
         /// <summary>
         /// Gets the x values and the numeric values of the data items.
