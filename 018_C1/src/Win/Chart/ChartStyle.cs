@@ -312,8 +312,8 @@ namespace C1.Win.Chart
             // none, sets the brush to null.
             Stroke = style.Stroke is int ? new SolidBrush(Color.FromArgb((int)style.Stroke)) : null;
             Fill = style.Fill is int ? new SolidBrush(Color.FromArgb((int)style.Fill)) : null;
-            // The thickness is truncated to a whole number, so 2.7 becomes 2.
-            StrokeWidth = (int)style.StrokeThickness;
+            // The thickness is kept as given, so 2.7 stays 2.7.
+            StrokeWidth = (float)style.StrokeThickness;
 
             // The font is copied unless "Font" is among the hidden properties. That is why the
             // data-label border style keeps its own font.

@@ -361,8 +361,8 @@ namespace C1.Blazor.Chart
     {
       Stroke = style.Stroke;
       Fill = style.Fill;
-      // The thickness is truncated to a whole number, so 2.7 becomes 2.
-      StrokeWidth = (int)style.StrokeThickness;
+      // The thickness is kept as given, so 2.7 stays 2.7.
+      StrokeWidth = (float)style.StrokeThickness;
 
       // Ignore the Font if Font hidden
       if (_hiddenProperties == null || _hiddenProperties.Length == 0 || _hiddenProperties.FirstOrDefault(p => p == "Font") == null)
