@@ -11,6 +11,7 @@ using System.Collections.Specialized;
 using System.ComponentModel;
 using System.Data;
 using System.Drawing;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 using System.Text.Json;
@@ -257,6 +258,8 @@ namespace C1.Blazor.Chart
             set
             {
                 _ax = value;
+                _ax.Chart = this;
+                _ax.ChartType = ChartType;
                 Redraw();
             }
         }
@@ -274,6 +277,8 @@ namespace C1.Blazor.Chart
             set
             {
                 _ay = value;
+                _ay.Chart = this;
+                _ay.ChartType = ChartType;
                 Redraw();
             }
         }
@@ -997,6 +1002,28 @@ namespace C1.Blazor.Chart
         /// </summary>
         void CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            if (e.OldItems != null)
+            {
+                foreach (var item in e.OldItems)
+                {
+                    var ipc = item as INotifyPropertyChanged;
+                    if (ipc != null)
+                    {
+                        ipc.PropertyChanged -= notifyingProperty_PropertyChanged;
+                    }
+                }
+            }
+            if (e.NewItems != null)
+            {
+                foreach (var item in e.NewItems)
+                {
+                    var ipc = item as INotifyPropertyChanged;
+                    if (ipc != null)
+                    {
+                        ipc.PropertyChanged += notifyingProperty_PropertyChanged;
+                    }
+                }
+            }
             // clear all data
             int n = this.Series.Count;
             for (int i = 0; i < n; ++i)
@@ -1093,11 +1120,11 @@ namespace C1.Blazor.Chart
             {
                 var ax = s.AxisXInternal;
                 var ay = s.AxisYInternal;
-                if (ax != null)
+                if (ax != null && !axes.Contains(ax))
                 {
                     axes.Add(ax);
                 }
-                if (ay != null)
+                if (ay != null && !axes.Contains(ay))
                 {
                     axes.Add(ay);
                 }
@@ -1113,9 +1140,8 @@ namespace C1.Blazor.Chart
             foreach (IAxis axis in axes)
             {
                 var ax = axis as Axis;
-                // Every entry is cast to Axis and its renderer is dereferenced. The list may hold
-                // the same axis more than once because series axes are added without checking for
-                // duplicates.
+                // Every entry is cast to Axis and its renderer is dereferenced. Each axis appears
+                // in the list only once.
                 var hitIndex = ax._axrend.HitTest(e.X, e.Y);
                 if (hitIndex >= 0)
                 {
@@ -1417,13 +1443,13 @@ namespace C1.Blazor.Chart
                 }
                 string lmid = s[1];
                 double x;
-                if (!double.TryParse(s[2], out x))
+                if (!double.TryParse(s[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out x))
                 {
                     return null;
                 }
 
                 double y;
-                if (!double.TryParse(s[3], out y))
+                if (!double.TryParse(s[3], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out y))
                 {
                     return null;
                 }
@@ -1468,13 +1494,13 @@ namespace C1.Blazor.Chart
                 }
                 string lmid = s[1];
                 double min;
-                if (!double.TryParse(s[2], out min))
+                if (!double.TryParse(s[2], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out min))
                 {
                     return;
                 }
 
                 double max;
-                if (!double.TryParse(s[3], out max))
+                if (!double.TryParse(s[3], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out max))
                 {
                     return;
                 }

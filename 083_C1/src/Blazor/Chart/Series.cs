@@ -339,6 +339,22 @@ namespace C1.Blazor.Chart
 
         private void notifyingCollection_CollectionChanged(object sender, System.Collections.Specialized.NotifyCollectionChangedEventArgs e)
         {
+            if (e.OldItems != null)
+            {
+                foreach (var item in e.OldItems)
+                {
+                    if (item is System.ComponentModel.INotifyPropertyChanged ipc)
+                        ipc.PropertyChanged -= notifyingProperty_PropertyChanged;
+                }
+            }
+            if (e.NewItems != null)
+            {
+                foreach (var item in e.NewItems)
+                {
+                    if (item is System.ComponentModel.INotifyPropertyChanged ipc)
+                        ipc.PropertyChanged += notifyingProperty_PropertyChanged;
+                }
+            }
             OnDataSourceChanged();
         }
 
