@@ -109,7 +109,7 @@
             return { x: box.x, y: box.y, width: box.width, height: box.height };
         },
 
-        // Sends clicks on the chart to the chart with this id (its index in the live charts).
+        // Sends clicks on the chart to the chart with this id (given to it when it was created).
         initHost: function (host, id, first) {
             if (!(host instanceof Element)) {
                 return;

@@ -1454,11 +1454,10 @@ namespace C1.Blazor.Chart
                     return null;
                 }
 
-                // The chart index goes into the shared FlexChartBase.list and is only checked
-                // against the upper bound. The cast result is dereferenced without a null check.
-                if (chid < FlexChartBase.list.Count)
+                // The chart is found in the shared FlexChartBase.list by its stored id.
+                var chart = FindChart(chid);
+                if (chart != null)
                 {
-                    var chart = FlexChartBase.list[chid] as FlexChart;
                     var marker = chart.Markers.Where(m => m.id == lmid).FirstOrDefault();
                     if (marker != null)
                     {
@@ -1470,7 +1469,7 @@ namespace C1.Blazor.Chart
                         // The returned text is the hit-test result at the marker position
                         // formatted with the marker's Content template. Script shows it next to
                         // the marker.
-                        return FlexChartBase.list[chid].HitTest(new Point((int)x, (int)y)).Format(marker.Content);
+                        return chart.HitTest(new Point((int)x, (int)y)).Format(marker.Content);
                     }
                 }
             }
@@ -1505,25 +1504,30 @@ namespace C1.Blazor.Chart
                     return;
                 }
 
-                if (chid < FlexChartBase.list.Count)
+                var chart = FindChart(chid);
+                if (chart != null)
                 {
-                    var chart = FlexChartBase.list[chid] as FlexChart;
-                    if (chart != null)
+                    foreach (Axis ax in ((IChart)chart).GetAxes())
                     {
-                        foreach (Axis ax in ((IChart)chart).GetAxes())
+                        if (ax.Scrollbar != null && ax.Scrollbar.id == lmid)
                         {
-                            if (ax.Scrollbar != null && ax.Scrollbar.id == lmid)
-                            {
-                                ax.Scrollbar.Update(min, max);
-                            }
-                        }
-
-                        if (chart.RangeSelector != null && chart.RangeSelector.id == lmid)
-                        {
-                            chart.RangeSelector.Update(min, max);
+                            ax.Scrollbar.Update(min, max);
                         }
                     }
+
+                    if (chart.RangeSelector != null && chart.RangeSelector.id == lmid)
+                    {
+                        chart.RangeSelector.Update(min, max);
+                    }
                 }
+            }
+        }
+
+        private static FlexChart FindChart(int chid)
+        {
+            lock (FlexChartBase.list)
+            {
+                return FlexChartBase.list.OfType<FlexChart>().FirstOrDefault(c => c.id == chid);
             }
         }
 

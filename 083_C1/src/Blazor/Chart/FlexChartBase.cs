@@ -31,6 +31,10 @@ namespace C1.Blazor.Chart
         /// The default stroke and text color as 0xRRGGBB. Color.FromArgb of this value has alpha 0.
         /// </summary>
         private static int foreColor = 0x666666;
+        /// <summary>
+        /// The id given to the next chart created.
+        /// </summary>
+        private static int nextId;
         #endregion
         private Size actualSize;
         private IJSRuntime js;
@@ -207,9 +211,8 @@ namespace C1.Blazor.Chart
             else
             {
                 // Server-side fallback: the text outline is measured with System.Drawing. A family
-                // or size of 0 falls back to the chart font. Note that size was computed from the
-                // size passed in, before that fallback.
-                double size = fontSize * SCALE;
+                // or size of 0 falls back to the chart font. Note that size is computed after that
+                // fallback.
                 if (string.IsNullOrEmpty(fontFamily))
                 {
                     fontFamily = chartStyle.Font.FontFamily;
@@ -219,6 +222,7 @@ namespace C1.Blazor.Chart
                     fontSize = chartStyle.Font.FontSize;
                     fontUnit = chartStyle.Font.FontUnit;
                 }
+                double size = fontSize * SCALE;
                 FontFamily family = FindFontFamily(fontFamily);
                 using (var path = new GraphicsPath())
                 {
@@ -335,9 +339,15 @@ namespace C1.Blazor.Chart
         {
             // Every live chart is checked on any resize, but each one redraws only if its own host
             // changed size.
-            foreach (var c in list)
+            FlexChartBase[] charts;
+            lock (list)
             {
-                c.RenderSvg(true);
+                charts = list.ToArray();
+            }
+            foreach (var c in charts)
+            {
+                if (c.rendered)
+                    c.InvokeAsync(() => c.RenderSvg(true));
             }
         }
 
@@ -366,11 +376,15 @@ namespace C1.Blazor.Chart
                     return;
                 }
 
-                // The index is treated as a list position. Because Dispose removes entries, later
-                // charts' positions can differ from their stored id.
-                if (chartI < list.Count)
+                // The index is matched against each chart's stored id.
+                FlexChartBase chart;
+                lock (list)
                 {
-                    list[chartI].OnClick(new _Point(x, y));
+                    chart = list.FirstOrDefault(c => c.id == chartI);
+                }
+                if (chart != null)
+                {
+                    chart.OnClick(new _Point(x, y));
                 }
             }
         }
@@ -384,16 +398,18 @@ namespace C1.Blazor.Chart
         }
 
         /// <summary>
-        /// The id is the list position at construction, so it is unique only among charts alive at
-        /// the same time.
+        /// The id is taken from a running counter, so it is not reused by a later chart.
         /// </summary>
         private void Init()
         {
             chartStyle = new ChartStyle();
             chartStyle.StrokeColor = Color.FromArgb(foreColor);
 
-            id = list.Count;
-            list.Add(this);
+            lock (list)
+            {
+                id = nextId++;
+                list.Add(this);
+            }
         }
 
         /// <summary>
@@ -467,7 +483,10 @@ namespace C1.Blazor.Chart
                 {
                     // Removing from the static list stops resize and click dispatch from reaching
                     // this instance.
-                    list.Remove(this);
+                    lock (list)
+                    {
+                        list.Remove(this);
+                    }
                     if (JSRuntime != null)
                     {
                         JSRuntime.InvokeVoidAsync("C1.Blazor.Chart.Utils.dispose", id);
@@ -1255,8 +1274,8 @@ namespace C1.Blazor.Chart
         {
             if (brush is int c)
             {
-                // Formats as uppercase hex with at least 4 digits, e.g. 0xFF0000 gives "FF0000".
-                return $"{c:X4}";
+                // Formats the RGB part as 6 uppercase hex digits, e.g. 0xFF0000 gives "FF0000".
+                return $"{c & 0xFFFFFF:X6}";
             }
             return null;
         }
