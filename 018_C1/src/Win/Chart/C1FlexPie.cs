@@ -593,6 +593,7 @@ namespace C1.Win.Chart
         void notifyingList_ListChanged(object sender, ListChangedEventArgs e)
         {
             ClearDataCache();
+            Redraw();
         }
 
         /// <summary>
@@ -674,7 +675,7 @@ namespace C1.Win.Chart
             if (valueBinding != null && valueBinding.IndexOf(',') >= 0)
             {
                 ngr = 0;
-                var arr = valueBinding.Split(',');
+                var arr = Array.ConvertAll(valueBinding.Split(','), b => b.Trim());
                 for (int i = 0; i < arr.Length; i++)
                     if (!string.IsNullOrEmpty(arr[i]))
                     {

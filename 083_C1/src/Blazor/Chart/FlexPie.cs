@@ -96,8 +96,8 @@ namespace C1.Blazor.Chart
                 // InvalidCastException in the loop.
                 if (list.Count > 0 && list[0] is INotifyPropertyChanged)
                 {
-                    // Items added to the list after this runs are not subscribed, because the
-                    // subscription happens only when the source is assigned.
+                    // Items added to the list after this runs are subscribed by CollectionChanged
+                    // when the source raises collection change notifications.
                     if (addNotify)
                     {
                         foreach (INotifyPropertyChanged nf in list)
@@ -637,9 +637,9 @@ namespace C1.Blazor.Chart
 
         private void notifyingList_ListChanged(object sender, ListChangedEventArgs e)
         {
-            // This only marks the cache as stale; unlike the other change handlers it does not
-            // call Redraw.
+            // This marks the cache as stale and, like the other change handlers, calls Redraw.
             ClearDataCache();
+            Redraw();
         }
 
         #region data binding
@@ -672,6 +672,7 @@ namespace C1.Blazor.Chart
                 var bindings = binding.Split(',');
                 for (int i = 0; i < bindings.Length; i++)
                 {
+                    bindings[i] = bindings[i].Trim();
                     if (!string.IsNullOrEmpty(bindings[i]))
                     {
                         ngr++;
@@ -803,6 +804,14 @@ namespace C1.Blazor.Chart
         /// <param name="e">Event data.</param>
         private void CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
+            if (e.OldItems != null)
+                foreach (var o in e.OldItems)
+                    if (o is INotifyPropertyChanged nf)
+                        nf.PropertyChanged -= notifyingProperty_PropertyChanged;
+            if (e.NewItems != null)
+                foreach (var o in e.NewItems)
+                    if (o is INotifyPropertyChanged nf)
+                        nf.PropertyChanged += notifyingProperty_PropertyChanged;
             ClearDataCache();
             Redraw();
         }

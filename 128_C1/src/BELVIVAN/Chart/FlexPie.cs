@@ -389,7 +389,7 @@ namespace BELVIVAN.Chart
                 ngr = 0;
                 listValues.Clear();
                 groupNames.Clear();
-                string[] bindings = binding.Split(',');
+                string[] bindings = Array.ConvertAll(binding.Split(','), b => b.Trim());
                 for(int gi = 0; gi < bindings.Length; gi++)
                 {
                     if (!string.IsNullOrEmpty(bindings[gi]))
