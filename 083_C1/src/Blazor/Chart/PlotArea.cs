@@ -193,9 +193,10 @@ namespace C1.Blazor.Chart
             }
             else if (s.EndsWith("*"))
             {
-                // A bare "*" leaves an empty string, which TryParse rejects, so "*" on its own
-                // throws rather than meaning 1*.
+                // A bare "*" leaves an empty string, which is taken to mean 1*.
                 s = s.Remove(s.Length - 1, 1);
+                if (s.Length == 0)
+                    return new GridLength(1, GridUnitType.Star);
                 if (double.TryParse(s, out double val))
                     return new GridLength(val, GridUnitType.Star);
             }

@@ -1,0 +1,19 @@
+using Bunit;
+using C1.Blazor.Chart;
+using Xunit;
+
+namespace BlazorChart.Tests
+{
+    // Chart parts declared in markup take the parameter values their documentation names.
+    public class MarkupTests
+    {
+        // A bare "*" is the documented width and height of an area that takes the space left.
+        [Fact]
+        public void PlotAreaTakesBareStar()
+        {
+            using var ctx = new BunitContext();
+            var cut = ctx.Render<PlotArea>(p => p.Add(c => c.Width, "*").Add(c => c.Height, "*"));
+            Assert.Equal("*", cut.Instance.Width);
+        }
+    }
+}
