@@ -163,6 +163,7 @@ namespace C1.Blazor.Chart
         /// <value>
         /// Determines the bin width for the histogram if the <see cref="BinMode" /> is <b>ByWidth</b>.
         /// </value>
+        [Parameter]
         public double BinWidth
         {
             get
@@ -218,6 +219,7 @@ namespace C1.Blazor.Chart
         /// <value>
         /// Determines the number of bins for the histogram. This number is final unless overflow/underflow bin are enabled.
         /// </value>
+        [Parameter]
         public int NumberOfBins
         {
             get
