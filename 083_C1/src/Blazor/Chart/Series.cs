@@ -68,6 +68,7 @@ namespace C1.Blazor.Chart
             // release managed code if disposing was not called from finalizer
             if (disposing)
             {
+                setPropertyChanged(false);
                 if (notifyingCollection != null)
                 {
                     notifyingCollection.CollectionChanged -= new System.Collections.Specialized.NotifyCollectionChangedEventHandler(notifyingCollection_CollectionChanged);
@@ -100,6 +101,7 @@ namespace C1.Blazor.Chart
 
         internal void ClearAll()
         {
+            GroupInfo = null;
             if (boundSeriesArrays != null)
             {
                 boundSeriesArrays = null;
