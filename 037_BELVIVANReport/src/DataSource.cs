@@ -266,6 +266,18 @@ namespace BELVIVAN.Report
 			_cachedData = null;
 		}
 		
+		void BuildFromDataView(DataView dataView, string externalFilterExpression)
+		{
+			if (SortDefinitions.Count <= 0 && string.IsNullOrEmpty(externalFilterExpression) && string.IsNullOrEmpty(Filter) && _calculatedFields.Count <= 0 && MaxRecords <= 0)
+			{
+				_dataHandler = new DataViewDataHandler(this, dataView);
+			}
+			else
+			{
+				_dataHandler = new AdvancedDataHandler(this, BuildDataTable(dataView), externalFilterExpression);
+			}
+		}
+
 		/// <summary>
 		/// A plain list is wrapped directly when no sorting, filtering, row limit or calculated
 		/// fields are needed. Otherwise it is converted to a DataTable. If conversion yields null,
@@ -274,13 +286,17 @@ namespace BELVIVAN.Report
 		/// </summary>
 		void BuildFromIList(IList dataObject, string externalFilterExpression)
 		{
-			if (SortDefinitions.Count <= 0 && string.IsNullOrEmpty(externalFilterExpression) && string.IsNullOrEmpty(Filter) && _calculatedFields.Count <= 0 && MaxRecords <= 0)
+			if (dataObject is DataView)
 			{
-				_dataHandler = dataObject is DataView ? new DataViewDataHandler(this, (DataView)dataObject) : (DataHandler)new ListDataHandler(this, dataObject);
+				BuildFromDataView((DataView)dataObject, externalFilterExpression);
+			}
+			else if (SortDefinitions.Count <= 0 && string.IsNullOrEmpty(externalFilterExpression) && string.IsNullOrEmpty(Filter) && _calculatedFields.Count <= 0 && MaxRecords <= 0)
+			{
+				_dataHandler = new ListDataHandler(this, dataObject);
 			}
 			else
 			{
-				DataTable dt = dataObject is DataView ? BuildDataTable((DataView)dataObject) : ListDataHandler.BuildDataTable(dataObject);
+				DataTable dt = ListDataHandler.BuildDataTable(dataObject);
 				if (dt == null)
 					_dataHandler = EmptyDataHandler.Instance;
 				else
@@ -353,14 +369,7 @@ namespace BELVIVAN.Report
 			}
 			else if (dataObject is DataView)
 			{
-				if (SortDefinitions.Count <= 0 && string.IsNullOrEmpty(externalFilterExpression) && string.IsNullOrEmpty(Filter) && _calculatedFields.Count <= 0 && MaxRecords <= 0)
-				{
-					_dataHandler = new DataViewDataHandler(this, (DataView) dataObject);
-				}
-				else
-				{
-					_dataHandler = new AdvancedDataHandler(this, BuildDataTable((DataView)dataObject), externalFilterExpression);
-				}
+				BuildFromDataView((DataView)dataObject, externalFilterExpression);
 			}
 			else if (dataObject is DataTable)
 			{

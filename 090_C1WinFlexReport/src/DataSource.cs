@@ -158,6 +158,18 @@ namespace C1.Win.FlexReport
             _cachedData = null;
         }
 
+        private void BuildFromDataView(DataView dataView, string externalFilterExpression)
+        {
+            if (SortDefinitions.Count <= 0 && string.IsNullOrEmpty(externalFilterExpression) && string.IsNullOrEmpty(Filter) && _calculatedFields.Count <= 0 && MaxRecords <= 0)
+            {
+                _dataHandler = new DataViewDataHandler(this, dataView);
+            }
+            else
+            {
+                _dataHandler = new AdvancedDataHandler(this, BuildDataTable(dataView), externalFilterExpression);
+            }
+        }
+
         /// <summary>
         /// A list with no sorting, filtering, calculated fields or record limit is wrapped
         /// directly. Otherwise it is turned into a DataTable so AdvancedDataHandler can process it,
@@ -166,13 +178,17 @@ namespace C1.Win.FlexReport
         /// </summary>
         private void BuildFromIList(IList dataObject, string externalFilterExpression)
         {
-            if (SortDefinitions.Count <= 0 && string.IsNullOrEmpty(externalFilterExpression) && string.IsNullOrEmpty(Filter) && _calculatedFields.Count <= 0 && MaxRecords <= 0)
+            if (dataObject is DataView)
             {
-                _dataHandler = dataObject is DataView ? new DataViewDataHandler(this, (DataView)dataObject) : (DataHandler)new ListDataHandler(this, dataObject);
+                BuildFromDataView((DataView)dataObject, externalFilterExpression);
+            }
+            else if (SortDefinitions.Count <= 0 && string.IsNullOrEmpty(externalFilterExpression) && string.IsNullOrEmpty(Filter) && _calculatedFields.Count <= 0 && MaxRecords <= 0)
+            {
+                _dataHandler = new ListDataHandler(this, dataObject);
             }
             else
             {
-                DataTable dt = dataObject is DataView ? BuildDataTable((DataView)dataObject) : ListDataHandler.BuildDataTable(dataObject);
+                DataTable dt = ListDataHandler.BuildDataTable(dataObject);
                 if (dt == null)
                 {
                     _dataHandler = EmptyDataHandler.Instance;
@@ -254,14 +270,7 @@ namespace C1.Win.FlexReport
             }
             else if (dataObj is DataView)
             {
-                if (SortDefinitions.Count <= 0 && string.IsNullOrEmpty(externalFilterExpression) && string.IsNullOrEmpty(Filter) && _calculatedFields.Count <= 0 && MaxRecords <= 0)
-                {
-                    _dataHandler = new DataViewDataHandler(this, (DataView)dataObj);
-                }
-                else
-                {
-                    _dataHandler = new AdvancedDataHandler(this, BuildDataTable((DataView)dataObj), externalFilterExpression);
-                }
+                BuildFromDataView((DataView)dataObj, externalFilterExpression);
             }
             else if (dataObj is DataTable)
             {

@@ -124,22 +124,36 @@ namespace C1.Win.FlexReport
 			_cachedData = null;
 		}
 
+		void BuildFromDataView(DataView dataView, string externalFilterExpression)
+		{
+			if (SortDefinitions.Count <= 0 && string.IsNullOrEmpty(externalFilterExpression) &&
+				string.IsNullOrEmpty(Filter) && _calculatedFields.Count <= 0 &&
+				MaxRecords <= 0)
+			{
+				_dataHandler = new DataViewDataHandler(this, dataView);
+			}
+			else
+				_dataHandler = new AdvancedDataHandler(this, BuildDataTable(dataView), externalFilterExpression);
+		}
+
 		/// <summary>
 		/// Uses the list directly when no processing is needed. Otherwise the list is converted to
 		/// a DataTable, and a list that cannot be converted gives an empty handler.
 		/// </summary>
 		void BuildFromIList(System.Collections.IList dataObject, string externalFilterExpression)
 		{
-			if (SortDefinitions.Count <= 0 && string.IsNullOrEmpty(externalFilterExpression) &&
+			// A data view (the list of a data set's table) is read by its columns, as Open reads one.
+			if (dataObject is DataView)
+				BuildFromDataView((DataView)dataObject, externalFilterExpression);
+			else if (SortDefinitions.Count <= 0 && string.IsNullOrEmpty(externalFilterExpression) &&
 				string.IsNullOrEmpty(Filter) && _calculatedFields.Count <= 0 &&
 				MaxRecords <= 0)
 			{
-				// A data view (the list of a data set's table) is read by its columns, as Open reads one.
-				_dataHandler = dataObject is DataView ? new DataViewDataHandler(this, (DataView)dataObject) : (DataHandler)new ListDataHandler(this, dataObject);
+				_dataHandler = new ListDataHandler(this, dataObject);
 			}
 			else
 			{
-				DataTable dataTable = dataObject is DataView ? BuildDataTable((DataView)dataObject) : ListDataHandler.BuildDataTable(dataObject);
+				DataTable dataTable = ListDataHandler.BuildDataTable(dataObject);
 				if (dataTable == null)
 					_dataHandler = EmptyDataHandler.Instance;
 				else
@@ -202,16 +216,7 @@ namespace C1.Win.FlexReport
 					_dataHandler = new AdvancedDataHandler(this, BuildDataTable((IC1FlexReportRecordset)dataObject), externalFilterExpression);
 			}
 			else if (dataObject is DataView)
-			{
-				if (SortDefinitions.Count <= 0 && string.IsNullOrEmpty(externalFilterExpression) &&
-					string.IsNullOrEmpty(Filter) && _calculatedFields.Count <= 0 &&
-					MaxRecords <= 0)
-				{
-					_dataHandler = new DataViewDataHandler(this, (DataView)dataObject);
-				}
-				else
-					_dataHandler = new AdvancedDataHandler(this, BuildDataTable((DataView)dataObject), externalFilterExpression);
-			}
+				BuildFromDataView((DataView)dataObject, externalFilterExpression);
 			else if (dataObject is DataTable)
 			{
 				// A caller's table is copied when there are calculated fields or the filter syntax

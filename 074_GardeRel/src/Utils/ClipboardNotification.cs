@@ -40,14 +40,12 @@ namespace GardeRel.Utils
 			{
 				// Handlers are raised with a null sender, and the message is always passed on to
 				// the base handler.
-				if (m.Msg == Win32.WM_DRAWCLIPBOARD &&
-					s_ClipboardUpdate != null)
+				if (m.Msg == Win32.WM_DRAWCLIPBOARD)
 				{
-					s_ClipboardUpdate(null, EventArgs.Empty);
-				}
-				if (m.Msg == Win32.WM_DRAWCLIPBOARD && _nextViewer != IntPtr.Zero)
-				{
-					Win32.SendMessage(_nextViewer, m.Msg, m.WParam, m.LParam);
+					if (s_ClipboardUpdate != null)
+						s_ClipboardUpdate(null, EventArgs.Empty);
+					if (_nextViewer != IntPtr.Zero)
+						Win32.SendMessage(_nextViewer, m.Msg, m.WParam, m.LParam);
 				}
 				else if (m.Msg == WM_CHANGECBCHAIN)
 				{

@@ -297,11 +297,15 @@ namespace C1.Win.FlexGrid
             var styleID = Point.Empty;
             IconRenderer ir = null;
 
+            // Without a style, no style ID can be computed, so no renderer is found or created.
+            if (cs == null)
+            {
+                return null;
+            }
+
             if (dict.TryGetValue(glyph, out ht))
             {
                 // search an Iconrenderer with given cellstyle from render cache
-                if (cs == null)
-                    return null;
                 styleID = GetStyleID(cs);
                 if (ht.TryGetValue(styleID, out ir))
                 {
@@ -322,13 +326,6 @@ namespace C1.Win.FlexGrid
             else
             {
                 // when match none for glyph hashtable then
-                if (cs == null)
-                {
-                    // Without a style, no style ID can be computed, so no renderer is created for
-                    // a glyph not yet cached.
-                    return null;
-                }
-
                 // add to hash table
                 styleID = GetStyleID(cs);
                 ir = IconRenderer.CreateRenderer(this[glyph], DeviceDpi);

@@ -1455,7 +1455,7 @@ namespace C1.Blazor.Chart
                 }
 
                 // The chart is found in the shared FlexChartBase.list by its stored id.
-                var chart = FindChart(chid);
+                var chart = FindChart(chid) as FlexChart;
                 if (chart != null)
                 {
                     var marker = chart.Markers.Where(m => m.id == lmid).FirstOrDefault();
@@ -1504,7 +1504,7 @@ namespace C1.Blazor.Chart
                     return;
                 }
 
-                var chart = FindChart(chid);
+                var chart = FindChart(chid) as FlexChart;
                 if (chart != null)
                 {
                     foreach (Axis ax in ((IChart)chart).GetAxes())
@@ -1520,14 +1520,6 @@ namespace C1.Blazor.Chart
                         chart.RangeSelector.Update(min, max);
                     }
                 }
-            }
-        }
-
-        private static FlexChart FindChart(int chid)
-        {
-            lock (FlexChartBase.list)
-            {
-                return FlexChartBase.list.OfType<FlexChart>().FirstOrDefault(c => c.id == chid);
             }
         }
 

@@ -377,15 +377,22 @@ namespace C1.Blazor.Chart
                 }
 
                 // The index is matched against each chart's stored id.
-                FlexChartBase chart;
-                lock (list)
-                {
-                    chart = list.FirstOrDefault(c => c.id == chartI);
-                }
+                var chart = FindChart(chartI);
                 if (chart != null)
                 {
                     chart.OnClick(new _Point(x, y));
                 }
+            }
+        }
+
+        /// <summary>
+        /// Finds the live chart with the given id, or null.
+        /// </summary>
+        protected static FlexChartBase FindChart(int id)
+        {
+            lock (list)
+            {
+                return list.FirstOrDefault(c => c.id == id);
             }
         }
 

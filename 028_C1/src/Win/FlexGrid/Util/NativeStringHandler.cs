@@ -187,13 +187,7 @@ namespace C1.Win.FlexGrid.Util
         private void InitFontGDI(Font font)
         {
             _fontStyle = font.Style;
-            if (_fontHandle != IntPtr.Zero)
-                Win32.DeleteObject(_fontHandle);
-            if (_fontUnderlineHandle != IntPtr.Zero)
-            {
-                Win32.DeleteObject(_fontUnderlineHandle);
-                _fontUnderlineHandle = IntPtr.Zero;
-            }
+            DisposeFonts();
             _fontHandle = CreateFontGDI(font);
 
             _underline = font.Underline;
