@@ -435,17 +435,6 @@ namespace BELVIVAN.Report
     }
 
     /// <summary>
-    /// Swaps the two slots directly. Items between them do not shift, unlike MoveItem. No bounds
-    /// check or notification happens here.
-    /// </summary>
-    internal void MoveItemsForGroups(int index, int newIndex)
-    {
-      TItem val = _items[index];
-      _items[index] = _items[newIndex];
-      _items[newIndex] = val;
-    }
-
-    /// <summary>
     /// Removes the item and then reinserts it, so newIndex is taken in the list after removal. With
     /// [A,B,C], MoveItem(0,2) gives [B,C,A].
     /// </summary>

@@ -74,10 +74,7 @@ namespace C1.Win.FlexPivot
                 if (val != null)
                 {
                     // The last group is added as well, even when it is made of just the last row.
-                    if (start < data.Count)
-                    {
-                        list.Add(new DoubleRange(Wrap(val, width), start - 0.5, data.Count - 0.5));
-                    }
+                    list.Add(new DoubleRange(Wrap(val, width), start - 0.5, data.Count - 0.5));
                 }
             }
             return list;

@@ -735,8 +735,6 @@ namespace BELVIVAN.Schedule
 				if (ce.CoveredElements.Count == 0)
 				{
 					_dataCoverElements.Remove(dataObject);
-					RebuildUI();
-					return;
 				}
 			}
 			else

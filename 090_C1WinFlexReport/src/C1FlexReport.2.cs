@@ -165,10 +165,6 @@ namespace C1.Win.FlexReport
 								RenderPageHeaderFooterSection(_sections.PageFooter, _pageDesc.MarginLeft,
 									_pageRow.PageHeight - _pageRow.MarginBottom - _sections.PageFooter.RenderHeight, 
 									_pageDesc.PageWidth - _pageDesc.MarginRight, _pageRow.PageHeight - _pageRow.MarginBottom);
-								// bottomPosition also shrinks for each extra page in the row, but
-								// every extra page computes its top and bottom from PageHeight
-								// independently.
-								bottomPosition -= _sections.PageFooter.RenderHeight;
 							}
 						}
 					}

@@ -478,16 +478,6 @@ namespace C1.Win.FlexReport
 			return false;
 		}
 		/// <summary>
-		/// Swaps the two positions, so items between them keep their places; MoveItem shifts them
-		/// instead.
-		/// </summary>
-		internal void MoveItemsForGroups(int index, int newIndex)
-		{
-			TItem item = this._items[index];
-			this._items[index] = this._items[newIndex];
-			this._items[newIndex] = item;
-		}
-		/// <summary>
 		/// Remove-then-insert: newIndex refers to the list after removal. Moving 0 to 2 in [A,B,C]
 		/// gives [B,C,A].
 		/// </summary>

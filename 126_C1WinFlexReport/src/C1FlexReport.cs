@@ -154,7 +154,6 @@ namespace C1.Win.FlexReport
 						{
 							RenderPageHeaderFooterSection(_sections.PageFooter, _pageDesc.MarginLeft, _pageRow.PageHeight - _pageRow.MarginBottom - _sections.PageFooter.RenderHeight, _pageDesc.PageWidth - 
 								_pageDesc.MarginRight, _pageRow.PageHeight - _pageRow.MarginBottom);
-							estimateBottomPosition -= _sections.PageFooter.RenderHeight;
 						}
 					}
 				}

@@ -461,16 +461,6 @@ namespace C1.Win.FlexReport
 		}
 
 		/// <summary>
-		/// Swaps the two entries. Compare MoveItem, which removes the item and reinserts it,
-		/// shifting everything in between.
-		/// </summary>
-		internal void MoveItemsForGroups(int index, int newIndex)
-		{
-			TItem item = _items[index];
-			_items[index] = _items[newIndex];
-			_items[newIndex] = item;
-		}
-		/// <summary>
 		/// After the removal, newIndex is applied to the shortened list. For [A,B,C,D] with a move
 		/// from 0 to 2, the result is [B,C,A,D].
 		/// </summary>

@@ -154,16 +154,11 @@ namespace GardeRel.Utils
 					_fonts.Add(fi);
 				}
 				// The original face name is tested here because the local name has already lost
-				// its '@' prefix.
+				// its '@' prefix. A non-'@' face keeps any vertical flag already recorded, so the
+				// result does not depend on the order in which faces are enumerated.
 				if (lpelfe.elfLogFont.lfFaceName.StartsWith("@"))
 				{
 					fi.Direction |= FontDirection.Vertical;
-				}
-				else
-				{
-					// A non-'@' face keeps any vertical flag already recorded, so the result does
-					// not depend on the order in which faces are enumerated.
-					fi.Direction |= FontDirection.Normal;
 				}
 				if (fi.Charsets.IndexOf(lpelfe.elfLogFont.lfCharSet) == -1)
 				{

@@ -22,8 +22,6 @@ namespace BELVIVAN.Document
     /// </summary>
     private Matrix3x2 AlignInRect(Rect rect, double width, double height, float degrees = 0F)
     {
-      // The ratio is recomputed after any swap, so it is the width/height of the page as placed.
-      var ratio = width / height;
       Point trans = default;
 
       // At 90 or 270 degrees the page lies sideways, so its extents are swapped for fitting.
@@ -32,8 +30,10 @@ namespace BELVIVAN.Document
         var tmp = width;
         width = height;
         height = tmp;
-        ratio = width / height;
       }
+
+      // The ratio is taken after any swap, so it is the width/height of the page as placed.
+      var ratio = width / height;
 
       // If the rect is wider than the page, height limits the scale and the page is centred
       // horizontally; for example a 200x100 rect and a 50x100 page give scale 1 and X offset

@@ -140,8 +140,6 @@ namespace GardeRel.Utils
 				// does not depend on enumeration order.
 				if (lpelfe.elfLogFont.lfFaceName.StartsWith("@"))
 					info.Direction = info.Direction | FontDirection.Vertical;
-				else
-					info.Direction = info.Direction | FontDirection.Normal;
 				if (info.Charsets.IndexOf(lpelfe.elfLogFont.lfCharSet) == -1)
 					info.Charsets.Add(lpelfe.elfLogFont.lfCharSet);
 				// Returning nonzero continues the enumeration.

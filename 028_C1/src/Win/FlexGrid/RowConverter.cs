@@ -53,7 +53,7 @@ namespace C1.Win.FlexGrid
 					Row r = (Row)instance;
 					// Column and row are looked up on every read, so values follow moves. The row
 					// index includes fixed rows.
-					int c = _col != null ? _view.Cols.List.IndexOf(_col) : _view.Cols.IndexOf(this.Name);
+					int c = _view.Cols.List.IndexOf(_col);
 					int i = _view.Rows.List.IndexOf(r);
 					return _view.GetData(i, c);
 				}

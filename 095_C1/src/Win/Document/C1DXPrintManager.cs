@@ -23,7 +23,7 @@ namespace C1.Win.Document
 		/// </summary>
 		private Matrix3x2 AlignInRect(Rect rect, double width, double height, float degrees = 0)
 		{
-			double scale = width / height,
+			double scale,
 				scaleX = 0, scaleY = 0;
 
 			Point offset = new Point();
@@ -32,8 +32,8 @@ namespace C1.Win.Document
 				double tmp = width;
 				width = height;
 				height = tmp;
-				scale = width / height;
 			}
+			scale = width / height;
 
 			if ((rect.Width / rect.Height) > scale)
 			{
