@@ -233,9 +233,10 @@ namespace C1.Schedule
         {
             lock (_sync)
                 base.InsertItem(index, item);
+            // Added is raised first, so the timer's thread cannot fire the reminder before it is announced.
+            Raise(ReminderAdd, item);
             if (_timer == null)
                 _timer = new System.Threading.Timer(state => FireDue(_storage.Now), null, TimeSpan.Zero, CheckPeriod);
-            Raise(ReminderAdd, item);
         }
 
         internal void StopTimer()
