@@ -60,5 +60,15 @@ namespace BlazorChart.Tests
                .restart();
             Assert.All(nodes, nd => { Assert.InRange(nd.x, 95, 105); Assert.InRange(nd.y, -55, -45); });
         }
+
+        [Fact]
+        public void SetNodesReplacesTheNodesOfAnEmptySimulation()
+        {
+            var nodes = Enumerable.Range(0, 2).Select(_ => new Node { x = double.NaN, y = double.NaN, vx = double.NaN, vy = double.NaN }).ToList();
+            var sim = new Simulation().setNodes(nodes);
+            Assert.Same(nodes, sim.nodes);
+            Assert.Equal((0.0, 0.0), (nodes[0].x, nodes[0].y));
+            Assert.Equal(1, nodes[1].index);
+        }
     }
 }

@@ -37,11 +37,11 @@ namespace C1.D3.Force
         #endregion
 
         /// <summary>
-        /// nodes must not be null, because initializeNodes reads its Count straight away.
+        /// A null nodes list is replaced by an empty one, because initializeNodes reads its Count straight away.
         /// </summary>
         public Simulation(List<Node> nodes = null)
         {
-            _nodes = nodes;
+            _nodes = nodes ?? new List<Node>();
             initializeNodes();
         }
         /// <summary>
@@ -150,10 +150,11 @@ namespace C1.D3.Force
         }
 
         /// <summary>
-        /// Node placement and force setup run again on the current node list.
+        /// Node placement and force setup run again on the given node list.
         /// </summary>
         public Simulation setNodes(IList<Node> nodes)
         {
+            _nodes = nodes;
             initializeNodes();
             initializeForces();
             return this;
