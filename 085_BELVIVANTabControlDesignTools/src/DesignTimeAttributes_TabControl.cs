@@ -126,12 +126,12 @@ namespace BELVIVAN.TabControl.DesignTools
     {
         protected override void Activate(ModelItem item)
         {
-            // Types are resolved through the editing context so that IsSubclassOf below compares
+            // Types are resolved through the editing context so that the type checks below compare
             // against the designer's view of these types.
             var controlType = MetadataFactory.ResolveType(this.Context, new TypeIdentifier("BELVIVAN.TabControl.C1TabControl"));
             var itemType = MetadataFactory.ResolveType(this.Context, new TypeIdentifier("BELVIVAN.TabControl.C1TabItem"));
             //Check the TabControl, but also derived types.
-            if ((item.Parent == null) == false && item.Parent.ItemType.IsSubclassOf(controlType) && item.ItemType.IsSubclassOf(itemType))
+            if ((item.Parent == null) == false && item.Parent.IsItemOfType(controlType) && item.IsItemOfType(itemType))
             {
                 // IndexOf gives -1 when the item is not in the parent's collection; that case
                 // clears SelectedIndex instead of writing -1.
