@@ -405,14 +405,14 @@ namespace C1.Win.Input
 
         /// <summary>
         /// A negative index means the item is not among the tags, and nothing changes. The tag is
-        /// set from Value, not from DisplayText as elsewhere.
+        /// set from DisplayText, as elsewhere.
         /// </summary>
         internal void ChangeItemInTagCollection(C1CheckListItem item, int index)
         {
             var tagEditor = TagEditor;
             if ( tagEditor != null && index > -1)
             {
-                tagEditor.Tags[index] = item.Value.ToString();
+                tagEditor.Tags[index] = item.DisplayText;
             }
         }
 

@@ -82,6 +82,24 @@ public class InputTests
         Assert.False(ms.DroppedDown);
     }
 
+    // A selected item whose value changes keeps its display text as its tag.
+    [Fact]
+    public void MultiSelectTagKeepsTheDisplayTextWhenTheValueChanges()
+    {
+        var ms = MultiSelect();
+        var table = new DataTable();
+        table.Columns.Add("Name");
+        table.Columns.Add("Id", typeof(int));
+        table.Rows.Add("Kiwi", 1);
+        table.Rows.Add("Lime", 2);
+        ms.BindingInfo.DisplayMemberPath = "Name";
+        ms.BindingInfo.ValueMemberPath = "Id";
+        ms.BindingInfo.DataSource = table;
+        ms.Items[0].Selected = true;
+        ms.Items[0].Value = 3;
+        Assert.Equal("Kiwi,", ms.Text);
+    }
+
     [Fact]
     public void MultiSelectSelectsAndUnselectsAll()
     {
