@@ -65,7 +65,7 @@ namespace C1.Win.Input
         {
             // LockUpdateBinding is true while RefreshBinding clears Tags. That keeps the clear
             // from emptying the bound list.
-            if (_dataSource == null || _tagEditorModel.LockUpdateBinding)
+            if (_dataSource == null || _innerDataSource == null || _tagEditorModel.LockUpdateBinding)
             {
                 return;
             }
@@ -213,7 +213,10 @@ namespace C1.Win.Input
                     if (bs.AllowEdit)
                     {
                         int index = e.OldStartingIndex;
-                        SetValue(bs[index], _tagEditorModel.Tags[index]);
+                        if (!SetValue(bs[index], _tagEditorModel.Tags[index]) && bs.GetType().GetGenericArguments().Length > 0)
+                        {
+                            bs[index] = _tagEditorModel.Tags[index];
+                        }
                     }
                     break;
                 case NotifyCollectionChangedAction.Reset:

@@ -158,6 +158,25 @@ public class InputTests
     }
 
     [Fact]
+    public void TagEditorWritesAnEditedTagBackToABoundStringList()
+    {
+        var te = Shown(() => new C1TagEditor());
+        var names = new BindingList<string> { "Kiwi" };
+        te.BindingInfo.DataSource = names;
+        te.Tags[0] = "Lime";
+        Assert.Equal(new[] { "Lime" }, names.ToArray());
+    }
+
+    [Fact]
+    public void TagEditorBoundToDBNullTakesTags()
+    {
+        var te = Shown(() => new C1TagEditor());
+        te.BindingInfo.DataSource = DBNull.Value;
+        te.Tags.Add("red");
+        Assert.Equal(new[] { "red" }, te.Tags.ToArray());
+    }
+
+    [Fact]
     public void TagEditorGivenTagsWhileShownSettlesItsTextBox()
     {
         var te = Shown(() => new C1TagEditor());
