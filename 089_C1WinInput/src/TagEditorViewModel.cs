@@ -121,7 +121,7 @@ namespace C1.Win.Input
         #region Methods
         /// <summary>
         /// From an editing position, the adding slot becomes the slot before that tag. For example,
-        /// editing index 3 gives adding index 2. Nothing is checked against a lower bound.
+        /// editing index 3 gives adding index 3. Nothing is checked against a lower bound.
         /// </summary>
         public void DecrementAddingTagIndex()
         {
@@ -131,7 +131,7 @@ namespace C1.Win.Input
             }
             else if (_editingTagIndex > -1)
             {
-                AddingTagIndex = _editingTagIndex - 1;
+                AddingTagIndex = _editingTagIndex;
             }
         }
 
