@@ -78,7 +78,7 @@ namespace C1.Win.Input
             int leftIndex = text.LastIndexOf(separator, position);
             if (leftIndex == position)
             {
-                leftIndex = text.LastIndexOf(separator, position > separator.Length ? position - separator.Length : position);
+                leftIndex = text.LastIndexOf(separator, position >= separator.Length ? position - separator.Length : position);
             }
 
             if (leftIndex > -1)

@@ -176,6 +176,14 @@ public class InputTests
         Assert.Equal(new[] { "red" }, te.Tags.ToArray());
     }
 
+    // A caret right after a one-letter first tag stays in that tag.
+    [Fact]
+    public void TagAtTheCaretAfterAOneLetterTag()
+    {
+        var worker = typeof(C1TagEditor).Assembly.GetType("C1.Win.Input.TextWorkerService");
+        Assert.Equal("a", worker.GetMethod("GetTagCandidate").Invoke(null, new object[] { "a,b", ",", 1, 0 }));
+    }
+
     [Fact]
     public void TagEditorGivenTagsWhileShownSettlesItsTextBox()
     {
