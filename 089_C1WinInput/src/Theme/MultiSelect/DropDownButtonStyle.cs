@@ -36,6 +36,7 @@ namespace C1.Win.Input.Theme.MultiSelect
 			// The normal look is applied first; each state then gets the shared layout values and
 			// overlays its own colors.
 			base.ApplyToStyle(dst);
+			BaseApplyToStyle(dst);
 
 			// Missing state styles on the target are created on demand, so a bare Style can be
 			// passed in.

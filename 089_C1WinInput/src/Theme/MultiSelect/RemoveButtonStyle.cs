@@ -33,6 +33,7 @@ namespace C1.Win.Input.Theme.MultiSelect
             // The base values go into dst first, so the state sub-styles that follow are built on
             // top of the normal look.
             base.ApplyToStyle(dst);
+            BaseApplyToStyle(dst);
 
             // The state style is created on demand, so a dst that has no Hot style still gets one.
             if (dst.Hot == null)

@@ -39,6 +39,7 @@ namespace C1.Win.Input.Theme.MultiSelect
         {
             // Writes the normal-state colours, border and image-layout settings into dst itself.
             base.ApplyToStyle(dst);
+            BaseApplyToStyle(dst);
 
             // A state style is created on the first application and reused after that.
             if (dst.Hot == null)
