@@ -31,6 +31,7 @@ namespace C1.Win.Input.Theme.MultiSelect
             // The base values are applied first, and the state styles below are built on top of
             // them.
             base.ApplyToStyle(dst);
+            BaseApplyToStyle(dst);
 
             if (dst.Hot == null)
                 dst.Hot = new C1.Framework.Style();

@@ -35,6 +35,7 @@ namespace C1.Win.Input.Theme.MultiSelect
 		public override bool ApplyToStyle(C1.Framework.Style dst)
 		{
 			base.ApplyToStyle(dst);
+			BaseApplyToStyle(dst);
 
 			if (dst.Hot == null)
 				dst.Hot = new C1.Framework.Style();
