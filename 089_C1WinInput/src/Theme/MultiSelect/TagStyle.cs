@@ -32,6 +32,7 @@ namespace C1.Win.Input.Theme.MultiSelect
             // The base values are applied first, and each state style is then built on top of
             // them.
             base.ApplyToStyle(dst);
+            BaseApplyToStyle(dst);
 
             // Each state style is created on demand; the shared shape values are copied in before
             // the state's own overlay is applied.

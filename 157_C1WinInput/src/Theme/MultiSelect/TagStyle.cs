@@ -37,6 +37,7 @@ namespace C1.Win.Input.Theme.MultiSelect
 		public override bool ApplyToStyle(C1.Framework.Style dst)
 		{
 			base.ApplyToStyle(dst);
+			BaseApplyToStyle(dst);
 			// A state style is created only when missing, so one already attached to dst is reused
 			// and overwritten.
 			if (dst.Hot == null)
