@@ -165,15 +165,17 @@ namespace BELVIVAN.Report
                             _topPosition = _columnTopPosition;
 
                             RenderRepeatedGroupHeaders(false);
+                            double columnFooterHeight = 0;
                             foreach (RenderGroupInfo rgInfo in _renderGroupStack)
                             {
                                 switch (rgInfo.RepeatType)
                                 {
                                     case GroupFooterRepeatType.RepeatForColumn:
-                                        // Column footers reserve space in each new column. This
-                                        // reserves only the last such group's height, based on the
-                                        // page bottom estimate.
-                                        _pageRow.EstimateBottomPosition = _pageRow.EstimatePageBottomPosition - rgInfo.GroupFooterRenderHeight;
+                                        // Column footers reserve space in each new column. The
+                                        // heights of all such groups are added together, based on
+                                        // the page bottom estimate.
+                                        columnFooterHeight += rgInfo.GroupFooterRenderHeight;
+                                        _pageRow.EstimateBottomPosition = _pageRow.EstimatePageBottomPosition - columnFooterHeight;
                                         break;
                                 }
                             }

@@ -243,16 +243,17 @@ namespace C1.Win.FlexReport
 						_leftPosition += _pageRow.ColumnWidth;
 						_topPosition = _columnTopPosition;
 						RenderRepeatedGroupHeaders(false);
+						double columnFooterHeight = 0;
 						for (int i = 0; i < _renderGroupStack.Count; i++)
 						{
 							RenderGroupInfo groupInfo = _renderGroupStack[i];
 							if (groupInfo.RepeatType == GroupFooterRepeatType.RepeatForColumn)
 							{
 								// Each RepeatForColumn group reserves its footer height below the
-								// page bottom estimate. Each assignment starts again from
-								// EstimatePageBottomPosition, so only the last such group's
-								// reservation remains in effect.
-								_pageRow.EstimateBottomPosition = _pageRow.EstimatePageBottomPosition - groupInfo.GroupFooterRenderHeight;
+								// page bottom estimate. The reservations of all such groups are
+								// added together.
+								columnFooterHeight += groupInfo.GroupFooterRenderHeight;
+								_pageRow.EstimateBottomPosition = _pageRow.EstimatePageBottomPosition - columnFooterHeight;
 							}
 						}
 						_maxHeightAvailable = true;

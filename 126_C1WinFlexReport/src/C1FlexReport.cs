@@ -234,12 +234,14 @@ namespace C1.Win.FlexReport
 						_leftPosition += _pageRow.ColumnWidth;
 						_topPosition = _columnTopPosition;
 						RenderRepeatedGroupHeaders(false);
+						double columnFooterHeight = 0;
 						for (int i = 0; i < _renderGroupStack.Count; i++)
 						{
 							RenderGroupInfo rgi = _renderGroupStack[i];
 							if (rgi.RepeatType == GroupFooterRepeatType.RepeatForColumn)
 							{
-								_pageRow.EstimateBottomPosition = _pageRow.EstimatePageBottomPosition - rgi.GroupFooterRenderHeight;
+								columnFooterHeight += rgi.GroupFooterRenderHeight;
+								_pageRow.EstimateBottomPosition = _pageRow.EstimatePageBottomPosition - columnFooterHeight;
 							}
 						}
 						// A fresh area is marked as having its full height available. Sections
