@@ -752,11 +752,11 @@ namespace C1.Win.FlexReport
             }
 
             // Continues with the footers after the break point, placing them downward from the
-            // current top position while space remains. The body reads _renderGroupStack[i] rather
-            // than [k].
+            // current top position while space remains. The body reads _renderGroupStack[k] for
+            // each level in turn.
             for (int k = 0; k <= i && FC.L(_topPosition, bottomPosition); k++)
             {
-                RenderGroupInfo rgi = this._renderGroupStack[i];
+                RenderGroupInfo rgi = this._renderGroupStack[k];
                 if (rgi.RepeatType == GroupFooterRepeatType.RepeatForColumn)
                 {
                     Section section = rgi.Group.SectionFooter;

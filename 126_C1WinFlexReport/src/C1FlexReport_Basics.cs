@@ -791,7 +791,7 @@ namespace C1.Win.FlexReport
             // reaches the space taken by the bottom-anchored footers.
             for (int j = 0; j <= i && FC.L(_topPosition, curPos); j++)
             {
-                RenderGroupInfo rg = _renderGroupStack[i];
+                RenderGroupInfo rg = _renderGroupStack[j];
                 if (rg.RepeatType == GroupFooterRepeatType.RepeatForColumn)
                 {
                     Section section = rg.Group.SectionFooter;

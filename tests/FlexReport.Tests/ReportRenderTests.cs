@@ -128,6 +128,39 @@ public class ReportRenderTests
     }
 
     [Fact]
+    public void Render_TwoGroupsWithFootersRepeatedPerColumn_EndsAColumnWithEachFooterOnce()
+    {
+        // Both groups hold all the rows, so their footers stand only where a column ends and after the last row.
+        C1FlexReport report = LoadSales();
+        DataTable table = Sales();
+        foreach (DataRow row in table.Rows)
+            row["Category"] = "Beverages";
+        report.DataSource.Recordset = table;
+        report.Layout.Columns = 2;
+        Group inner = report.Groups.Add("All", "Category", SortEnum.Ascending);
+        inner.SectionFooter.Height = 400;
+        inner.SectionFooter.Fields.Add(new TextField { Name = "InnerEnd", Left = 0, Top = 0, Width = 2000, Height = 300, Text = "Inner end" });
+        ((TextField)report.Fields["CategoryTotals"]).Text = "Outer end";
+        foreach (Group group in report.Groups)
+        {
+            group.SectionFooter.Visible = true;
+            group.SectionFooter.Repeat = true;
+            group.SectionFooter.UseColumnLayout = true;
+        }
+        report.Render();
+
+        var pdf = new MemoryStream();
+        report.Export(new C1PdfFilter { Stream = pdf });
+        var parser = new PdfParser();
+        parser.Parse(new MemoryStream(pdf.ToArray()));
+        string first = PageText(parser.Pages[0]);
+        int outer = first.Split(new[] { "Outer end" }, StringSplitOptions.None).Length - 1;
+        int inners = first.Split(new[] { "Inner end" }, StringSplitOptions.None).Length - 1;
+        Assert.True(outer > 0, first);
+        Assert.Equal(outer, inners);
+    }
+
+    [Fact]
     public void Render_LongTextInAGrowingField_WrapsAndGrowsOntoMorePages()
     {
         // A field set to grow is measured at its width in the report's twips: a long text wraps and the field grows.
