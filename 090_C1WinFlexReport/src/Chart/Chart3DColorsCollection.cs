@@ -172,9 +172,8 @@ namespace C1.Win.FlexReport.Chart
             // Copies the raw field rather than the checked getter, so a stale named set on the
             // source is copied as it stands.
             ColorSet = other._colorSet;
-            // A default palette on the source is not copied, so a non-default palette on this
-            // object survives copying.
-            if (_colorSet == ChartColorSet.Custom && !other.IsDefault())
+            // A custom palette on the source, the default one included, is copied item by item.
+            if (_colorSet == ChartColorSet.Custom)
             {
                 Clear();
                 // Items go into InnerList directly, so the copy raises no ColorsChanged;
