@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using System.Reflection;
 
@@ -43,7 +44,7 @@ namespace C1.Win.FlexReport.Chart
 			{
 				return "";
 			}
-			return string.Join<double>(",", deltaArray);
+			return string.Join(",", deltaArray.Select(x => x.ToString(CultureInfo.InvariantCulture)));
 		}
 
 		/// <summary>
@@ -65,7 +66,7 @@ namespace C1.Win.FlexReport.Chart
 				// zero rule.
 				double def = i == 0 ? 0 : 1; //the first item in deltaArray is position, valid value is include 0
 				double parsed;
-				if (double.TryParse(arr[i], out parsed))
+				if (double.TryParse(arr[i], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out parsed))
 				{
 					def = parsed;
 				}
