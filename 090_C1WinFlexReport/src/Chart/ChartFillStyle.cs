@@ -99,8 +99,11 @@ namespace C1.Win.FlexReport.Chart
 			ChartNormalCurve curve = _parent as ChartNormalCurve;
 			if (curve != null)
 			{
-				// Unlike the series branch, no null checks are made along this chain, so a
-				// detached curve throws here.
+				// A curve not yet attached to a group or chart has no report.
+				if (curve.Group == null || curve.Group.Groups == null || curve.Group.Groups.Chart == null)
+				{
+					return null;
+				}
 				return curve.Group.Groups.Chart.ParentReport;
 			}
 			else
@@ -164,7 +167,7 @@ namespace C1.Win.FlexReport.Chart
 			}
 			set
 			{
-				if (!_color1.AreColorsEqual(value))
+				if (!_color1.AreColorsEqual(value) || !Color1.AreColorsEqual(value))
 				{
 					ChartDataSeries series = _parent as ChartDataSeries;
 					if (series != null)

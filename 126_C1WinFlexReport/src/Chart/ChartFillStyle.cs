@@ -126,8 +126,9 @@ namespace C1.Win.FlexReport.Chart
 			if (_parent == null)
 				return null;
 			var nc = _parent as ChartNormalCurve;
+			// A curve not yet attached to a group or chart has no report.
 			if (nc != null)
-				return nc.Group.Groups.Chart.ParentReport;
+				return (nc.Group == null || nc.Group.Groups == null || nc.Group.Groups.Chart == null) ? null : nc.Group.Groups.Chart.ParentReport;
 			var ds = _parent as ChartDataSeries;
 			// A data series with no Parent is not yet in a chart, so there is no report to reach.
 			if (ds != null)
@@ -184,10 +185,9 @@ namespace C1.Win.FlexReport.Chart
 			}
 			set
 			{
-				// The equality check compares against _color1, not the getter, so for a data
-				// series a value equal to _color1 but different from the line colour is ignored
-				// and the line colour stays unchanged.
-				if (C1Colors.AreColorsEqual(_color1, value))
+				// The value is compared with both _color1 and the getter, so for a data series a
+				// value equal to _color1 but different from the line colour still updates it.
+				if (C1Colors.AreColorsEqual(_color1, value) && C1Colors.AreColorsEqual(Color1, value))
 					return; 
         
         var ds = _parent as ChartDataSeries;
@@ -215,7 +215,7 @@ namespace C1.Win.FlexReport.Chart
 		private void ResetColor1()
 		{
 			// The line style is reset first; assigning Color1 afterwards still runs the setter,
-			// which writes the default back into the line colour unless _color1 already equals it.
+			// which writes the default back into the line colour unless both already equal it.
 			var ds = _parent as ChartDataSeries;
 		  if (ds != null)
 		    ds.LineStyle.ResetColor();
