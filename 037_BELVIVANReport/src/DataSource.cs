@@ -1079,7 +1079,7 @@ namespace BELVIVAN.Report
 					idxStart = i;
 					// An opening bracket, '#' or quote runs to the matching close character. The
 					// close character itself is skipped and is not part of the token.
-					while (parameterString[i] != endStrChar && i < parameterString.Length)
+					while (i < parameterString.Length && parameterString[i] != endStrChar)
 						i++;
 					str = parameterString.Substring(idxStart, i - idxStart);
 					i++; // skip the end of string
@@ -1097,7 +1097,7 @@ namespace BELVIVAN.Report
 				// A ';' or ',' closes one declaration: the collected tokens (name, type, default,
 				// allowed values) become one ReportParameter, and collection starts over. Tokens
 				// before a closing separator that never appears are dropped.
-				if (parameterString[i] == ';' || parameterString[i] == ',')
+				if (i < parameterString.Length && (parameterString[i] == ';' || parameterString[i] == ','))
 				{
 					// end of parameter declaration - create new parameter
 					if (paramInfo.Count > 0)

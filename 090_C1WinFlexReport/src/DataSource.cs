@@ -1210,7 +1210,7 @@ namespace C1.Win.FlexReport
                 {
                     p++;
                     bi = p;
-                    while (paramString[p] != termChar && p < paramString.Length) { p++; }
+                    while (p < paramString.Length && paramString[p] != termChar) { p++; }
                     nextPart = paramString.Substring(bi, p - bi);
                     // Steps past the closing delimiter, so the next character read is the
                     // separator after the part.
@@ -1228,7 +1228,7 @@ namespace C1.Win.FlexReport
 
                 // Parts collect in paramInfo until a separator closes the parameter. A part that
                 // is followed only by whitespace simply continues the same parameter.
-                if (paramString[p] == ';' || paramString[p] == ',')
+                if (p < paramString.Length && (paramString[p] == ';' || paramString[p] == ','))
                 {
                     // paramInfo always holds at least the part just added, so every ',' or ';'
                     // produces a parameter, even when that part is empty.

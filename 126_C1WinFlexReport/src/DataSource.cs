@@ -951,7 +951,7 @@ namespace C1.Win.FlexReport
 				{
 					i++;
 					start = i;
-					while (paramsString[i] != endStringChar && i < paramsString.Length) i++;
+					while (i < paramsString.Length && paramsString[i] != endStringChar) i++;
 					paramInfoPart = paramsString.Substring(start, i - start);
 					// Steps past the closing delimiter, so the separator check below sees the
 					// character after it.
@@ -967,7 +967,7 @@ namespace C1.Win.FlexReport
 				// A ',' or ';' closes one declaration. Its parts are name, type, default value and
 				// allowed values, in that order, and each closed declaration becomes one
 				// parameter.
-				if (paramsString[i] == ';' || paramsString[i] == ',')
+				if (i < paramsString.Length && (paramsString[i] == ';' || paramsString[i] == ','))
 				{
 					if (paramInfo.Count > 0)
 					{

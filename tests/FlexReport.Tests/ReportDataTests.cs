@@ -56,5 +56,14 @@ namespace FlexReport.Tests
             Assert.Equal("SELECT * FROM Orders WHERE Qty > 5",
                 new ParameterLink().ReplaceParameters(dlp, "SELECT * FROM Orders WHERE Qty > [MinQty]"));
         }
+
+        [Fact]
+        public void AParameterDefaultCutAtItsSemicolonIsReadWithoutAnError()
+        {
+            var report = NewReport();
+            // The declaration ends at the first ';', inside the quoted default value.
+            Assert.Null(Record.Exception(() =>
+                new DataSource().ParseParameters("PARAMETERS [Name] Text 'a;b'; SELECT * FROM Orders", report.Parameters)));
+        }
     }
 }
