@@ -37,7 +37,7 @@ namespace C1.Win.FlexReport.Design
 			if (hatch == ChartHatchStyle.None || color2.IsEmpty)
 				brush = new SolidBrush(color1);
 			else
-				brush = new HatchBrush(hatch, color2, color1);
+				brush = new HatchBrush((HatchStyle)hatch, color2, color1);
 			e.Graphics.FillRectangle(brush, e.Bounds);
 			brush.Dispose();
 		}
