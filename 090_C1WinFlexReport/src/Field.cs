@@ -1310,9 +1310,8 @@ namespace C1.Win.FlexReport
         /// <param name="autoHeight"></param>
         private void GetBarcodeSize(string text, double? width, double? height, out double autoWidth, out double autoHeight)
         {
-            // Barcode size is measured from the Text property, not from the evaluated text passed
-            // in.
-            GetBarcodeAutoSize(this.Text, this.BarCode, GetMeasurementTextFormat(Font), this.BarcodeOptions, width, height, out autoWidth, out autoHeight);
+            // Barcode size is measured from the evaluated text passed in.
+            GetBarcodeAutoSize(text, this.BarCode, GetMeasurementTextFormat(Font), this.BarcodeOptions, width, height, out autoWidth, out autoHeight);
         }
 
         private double GetRtfHeight(string text, double width)

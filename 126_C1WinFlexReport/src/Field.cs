@@ -985,11 +985,11 @@ namespace C1.Win.FlexReport
 		}
 
 		/// <summary>
-		/// The measured string is the Text property, not the evaluated text argument.
+		/// The measured string is the evaluated text argument.
 		/// </summary>
 		private void GetBarcodeSize(string text, double? width, double? height, out double autoWidth, out double autoHeight)
 		{
-			GetBarcodeAutoSize(this.Text, BarCode, GetMeasurementTextFormat(Font), BarcodeOptions, width, height, out autoWidth, out autoHeight);
+			GetBarcodeAutoSize(text, BarCode, GetMeasurementTextFormat(Font), BarcodeOptions, width, height, out autoWidth, out autoHeight);
 		}
 
 		private double GetRtfHeight(string text, double width)
