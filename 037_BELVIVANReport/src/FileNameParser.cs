@@ -75,7 +75,7 @@ namespace BELVIVAN.Report
             else
             {
                 Environment.SpecialFolder folder;
-                if (Enum.TryParse<Environment.SpecialFolder>(specialFolderName, out folder))
+                if (Enum.TryParse<Environment.SpecialFolder>(specialFolderName, true, out folder))
                 {
                     return Environment.GetFolderPath(folder);
                 }

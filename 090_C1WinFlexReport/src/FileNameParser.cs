@@ -84,7 +84,7 @@ namespace C1.Win.FlexReport
 				return basePath;
 			if (string.Compare(specialFolderName, c_SpecFolderSystemDefault, StringComparison.OrdinalIgnoreCase) == 0)
 				return Environment.GetFolderPath(Environment.SpecialFolder.MyDocuments);
-			if (Enum.TryParse<Environment.SpecialFolder>(specialFolderName, out Environment.SpecialFolder specialFolder))
+			if (Enum.TryParse<Environment.SpecialFolder>(specialFolderName, true, out Environment.SpecialFolder specialFolder))
 				return Environment.GetFolderPath(specialFolder);
 			return string.Empty;
 		}
