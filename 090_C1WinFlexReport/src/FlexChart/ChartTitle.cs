@@ -229,7 +229,7 @@ namespace C1.Win.FlexReport.FlexChart
 		#region ** ICloneable
 		public override object CreateSame()
 		{
-			return new ChartTitle( null );
+			return new ChartTitle( Field );
 		}
 		#endregion
 
