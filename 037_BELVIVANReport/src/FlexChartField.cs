@@ -993,6 +993,7 @@ namespace BELVIVAN.Report
                 foreach (var dataSourceBuilder in dataSourceBuilders)
                 {
                     dataSourceBuilder.Build(this, data, buildDataLabels);
+                    buildDataLabels = false;
                 }
             }
 

@@ -182,12 +182,13 @@ namespace C1.Win.FlexReport
             if (dataSourceBuilders != null)
             {
                 // Data-source builders fill labels only when neither of the other builders ran.
-                // Every data-source builder then adds labels, once per row of its source.
+                // Only the first data-source builder then adds labels, once per row of its source.
                 bool buildDataSource = aggregateBuilder == null && parentDataScopeBuilder == null;
 
                 foreach (DataSourceBuilder dataSourceBuilder in dataSourceBuilders)
                 {
                     dataSourceBuilder.Build(this, chartData, buildDataSource);
+                    buildDataSource = false;
                 }
             }
 

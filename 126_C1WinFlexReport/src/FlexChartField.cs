@@ -1031,7 +1031,10 @@ namespace C1.Win.FlexReport
             {
                 bool buildChartDataSource = aggregateBuilder == null && parentScopeBuilder == null;
                 foreach (var dataSourceBuilder in dataSourceBuilders)
+                {
                     dataSourceBuilder.Build(this, data, buildChartDataSource);
+                    buildChartDataSource = false;
+                }
             }
             return data;
         }
