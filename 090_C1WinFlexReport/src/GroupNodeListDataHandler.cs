@@ -158,7 +158,7 @@ namespace C1.Win.FlexReport
             for (i = _levelCount - 1; i >= 0; i--)
             {
                 _indices[i]--;
-                if (_indices[i] < 0)
+                if (_indices[i] >= 0)
                     break;
             }
             if (i >= 0) // there are more rows on the current level

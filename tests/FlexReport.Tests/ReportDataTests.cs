@@ -24,6 +24,21 @@ namespace FlexReport.Tests
             }
         }
 
+        // A base handler over four rows that only keeps its position.
+        class RowHandler : DataHandler
+        {
+            public int Row;
+            public override bool BOF() { return Row == 0; }
+            public override bool EOF() { return Row >= 4; }
+            public override void MoveFirst() { Row = 0; }
+            public override void MoveLast() { Row = 3; }
+            public override void MovePrevious() { Row--; }
+            public override void MoveNext() { Row++; }
+            public override int GetBookmark() { return Row; }
+            public override void SetBookmark(int bookmark) { Row = bookmark; }
+            public override int Count { get { return 4; } }
+        }
+
         static C1FlexReport NewReport()
         {
             try
@@ -55,6 +70,23 @@ namespace FlexReport.Tests
                 "", ParameterPassingMode.Default, true, report);
             Assert.Equal("SELECT * FROM Orders WHERE Qty > 5",
                 new ParameterLink().ReplaceParameters(dlp, "SELECT * FROM Orders WHERE Qty > [MinQty]"));
+        }
+
+        [Fact]
+        public void MovingBackFromTheFirstRowOfAGroupGoesToTheLastRowOfTheGroupBefore()
+        {
+            // Two groups of two rows: 0, 1 and 2, 3.
+            var groups = new GroupNodeList();
+            groups.Add(new GroupNode(groups) { List = new BookmarkList { 0, 1 } });
+            groups.Add(new GroupNode(groups) { List = new BookmarkList { 2, 3 } });
+            var rows = new RowHandler();
+            var handler = new GroupNodeListDataHandler(groups, rows);
+            handler.MoveFirst();
+            handler.MoveNext();
+            handler.MoveNext();
+            Assert.Equal(2, rows.Row);
+            handler.MovePrevious();
+            Assert.Equal(1, rows.Row);
         }
 
         [Fact]
