@@ -299,6 +299,8 @@ namespace BELVIVAN.Report.Rendering
                 // A plain split past the content is pulled back c_MinSplitDelta before the far
                 // offset so the first part keeps that much content.
                 splitPosition = size - farOffset - c_MinSplitDelta;
+                if (FC.LEQ(splitPosition, nearOffset))
+                    return false;
             }
             // On a forced break, when the far border and padding are larger than the space after
             // the break, the brick is not split.
@@ -652,7 +654,7 @@ namespace BELVIVAN.Report.Rendering
 
         /// <summary>
         /// An inner edge created by a split has no border or padding unless border repeat on split
-        /// is on. All four offsets check the horizontal mode.
+        /// is on. Left and right check the horizontal mode, top and bottom the vertical one.
         /// </summary>
         public double LeftOffset
         {
@@ -670,7 +672,7 @@ namespace BELVIVAN.Report.Rendering
         {
             get
             {
-                if (!IsTopEdge && RenderObject.BordersSplitHorzMode == 0 )
+                if (!IsTopEdge && RenderObject.BordersSplitVertMode == 0 )
                     return 0d;
                 return Border.Top / 2.0 + Padding.Top;
             }
@@ -690,7 +692,7 @@ namespace BELVIVAN.Report.Rendering
         {
             get
             {
-                if (!IsBottomEdge && RenderObject.BordersSplitHorzMode == 0 )
+                if (!IsBottomEdge && RenderObject.BordersSplitVertMode == 0 )
                     return 0d;
                 return Border.Bottom / 2.0 + Padding.Bottom;
             }

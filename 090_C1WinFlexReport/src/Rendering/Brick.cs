@@ -143,6 +143,8 @@ namespace C1.Win.FlexReport.Rendering
                     return false;
 
                 splitPosition = size - farOffset - c_MinSplitDelta;
+                if (FC.LEQ(splitPosition, nearOffset))
+                    return false;
             }
 
             if (rsp.Break != null && bordersSplitMode != C1.Win.Document.BordersSplitMode.Rollback && FC.G(farOffset, rsp.AfterPosition))
@@ -395,12 +397,12 @@ namespace C1.Win.FlexReport.Rendering
         {
             // Under Rollback, a side that is not a real edge of the element contributes no offset.
             // Otherwise the offset is half the border width plus the padding. All four sides test
-            // the horizontal split mode.
+            // the split mode of their own direction.
             get { return ((!IsLeftEdge && RenderObject.BordersSplitHorzMode == C1.Win.Document.BordersSplitMode.Rollback) ? 0 : (Border.Left / 2 + Padding.Left)); }
         }
         public double TopOffset
         {
-            get { return ((!IsTopEdge && RenderObject.BordersSplitHorzMode == C1.Win.Document.BordersSplitMode.Rollback) ? 0 : (Border.Top / 2 + Padding.Top)); }
+            get { return ((!IsTopEdge && RenderObject.BordersSplitVertMode == C1.Win.Document.BordersSplitMode.Rollback) ? 0 : (Border.Top / 2 + Padding.Top)); }
         }
         public double RightOffset
         {
@@ -408,7 +410,7 @@ namespace C1.Win.FlexReport.Rendering
         }
         public double BottomOffset
         {
-            get { return ((!IsBottomEdge && RenderObject.BordersSplitHorzMode == C1.Win.Document.BordersSplitMode.Rollback) ? 0 : (Border.Bottom / 2 + Padding.Bottom)); }
+            get { return ((!IsBottomEdge && RenderObject.BordersSplitVertMode == C1.Win.Document.BordersSplitMode.Rollback) ? 0 : (Border.Bottom / 2 + Padding.Bottom)); }
         }
 
         public abstract BrickBase CreateSame();

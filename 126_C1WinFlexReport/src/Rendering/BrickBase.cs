@@ -67,6 +67,10 @@ namespace C1.Win.FlexReport.Rendering
 				// With no forced break, a split too close to the far edge is pulled back by
 				// c_MinSplitDelta so the second part gets some content.
 				splitPosition = size - farOffset - c_MinSplitDelta;
+				if (FC.LEQ(splitPosition, nearOffset))
+				{
+					return false;
+				}
 			}
 
 			if (rsp.Break != null && bordersSplitMode != BordersSplitMode.None && FC.G(farOffset, rsp.AfterPosition))
@@ -382,8 +386,8 @@ namespace C1.Win.FlexReport.Rendering
 		{
 			get
 			{
-				// All four offsets test BordersSplitHorzMode, including top and bottom. An inner
-				// edge adds no border or padding unless borders repeat on split parts.
+				// Left and right test BordersSplitHorzMode, top and bottom BordersSplitVertMode. An
+				// inner edge adds no border or padding unless borders repeat on split parts.
 				if (!IsLeftEdge && RenderObject.BordersSplitHorzMode == BordersSplitMode.None)
 				{
 					return 0;
@@ -397,7 +401,7 @@ namespace C1.Win.FlexReport.Rendering
 		{
 			get
 			{
-				if (!IsTopEdge && RenderObject.BordersSplitHorzMode == BordersSplitMode.None)
+				if (!IsTopEdge && RenderObject.BordersSplitVertMode == BordersSplitMode.None)
 				{
 					return 0;
 				}
@@ -421,7 +425,7 @@ namespace C1.Win.FlexReport.Rendering
 		{
 			get
 			{
-				if (!IsBottomEdge && RenderObject.BordersSplitHorzMode == BordersSplitMode.None)
+				if (!IsBottomEdge && RenderObject.BordersSplitVertMode == BordersSplitMode.None)
 				{
 					return 0;
 				}
