@@ -408,7 +408,7 @@ namespace BELVIVAN.Report.Rendering
                 size = val;
             }
           }
-          dir.SetSize(this, size.Value);
+          dir.SetSize(this, size.Value + (dir.GetBordersSplitMode(this) != BordersSplitMode.DoNotSplit ? dir.GetNearOffset(this) : 0) + dir.GetFarOffset(this));
 
           AdjustAnchoredFields(fixedAnchoredFields, dir);
         }

@@ -404,8 +404,9 @@ namespace C1.Win.FlexReport.Rendering
 							newContentClientSize = value;
 					}
 
-					// The new client size is the largest far edge plus its recorded trailing gap.
-					dir.SetSize(this, newContentClientSize.Value);
+					// The new client size is the largest far edge plus its recorded trailing gap; the
+					// cut near edge keeps a border only when borders are split.
+					dir.SetSize(this, newContentClientSize.Value + (dir.GetBordersSplitMode(this) != BordersSplitMode.Rollback ? dir.GetNearOffset(this) : 0) + dir.GetFarOffset(this));
 					AdjustAnchoredFields(anchoredFields, dir);
 				}
 

@@ -387,7 +387,7 @@ namespace C1.Win.FlexReport.Rendering
 					}
 					// maxFar has a value here because every field remaining in part 2 has a
 					// far-side entry.
-					dir.SetSize(this, maxFar.Value);
+					dir.SetSize(this, maxFar.Value + (dir.GetBordersSplitMode(this) != BordersSplitMode.Disabled ? dir.GetNearOffset(this) : 0) + dir.GetFarOffset(this));
 					AdjustAnchoredFields(anchoredFields, dir);
 				}
 
