@@ -46,7 +46,7 @@ namespace BELVIVAN.Report
         /// <summary>
         /// Gets report object which contains this collection.
         /// </summary>
-        public override FlexReport Report { get { return Owner.Report; } }
+        public override FlexReport Report { get { return Owner == null ? null : Owner.Report; } }
         #endregion
     }
 }

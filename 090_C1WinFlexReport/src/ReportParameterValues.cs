@@ -52,8 +52,8 @@ namespace C1.Win.FlexReport
         /// </summary>
         public override C1FlexReport Report
         {
-            // Throws if the collection has no owner yet.
-            get { return Owner.Report; }
+            // Returns null if the collection has no owner yet.
+            get { return Owner == null ? null : Owner.Report; }
         }
     }
 }

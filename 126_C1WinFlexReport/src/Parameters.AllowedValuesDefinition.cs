@@ -524,7 +524,7 @@ namespace C1.Win.FlexReport
 
 	    public override C1FlexReport Report
 		{
-			get { return Owner.Report; }
+			get { return Owner == null ? null : Owner.Report; }
 		}
 
 		internal void AfterRender()
