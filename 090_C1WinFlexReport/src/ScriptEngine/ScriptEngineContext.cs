@@ -33,8 +33,8 @@ namespace C1.Win.FlexReport.ScriptEngine
             if (o is long) return ((long)o).ToString(format, culture);
             if (o is ulong) return ((ulong)o).ToString(format, culture);
             if (o is decimal) return ((decimal)o).ToString(format, culture);
-            // The format string is not applied to float values.
-            if (o is float) return ((float)o).ToString(culture);
+            // The format string is applied to float values as well.
+            if (o is float) return ((float)o).ToString(format, culture);
             if (o is double) return ((double)o).ToString(format, culture);
             if (o is DateTime) return ((DateTime)o).ToString(format, culture);
             return o.ToString();
