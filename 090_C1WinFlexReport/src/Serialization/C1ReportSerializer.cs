@@ -44,6 +44,7 @@ namespace C1.Win.FlexReport.Serialization
         {
             s_AllCustomFieldsAssemblies.Add(c_CustomFieldsAssembly_4);
             s_AllCustomFieldsAssemblies.Add(c_CustomFieldsAssembly_45);
+            s_AllCustomFieldsAssemblies.Add(c_CustomFieldsAssembly_5);
 
             s_Aliases.RegisterTypeAlias(typeof(C1FlexReport), "Report", 1);
             s_Aliases.RegisterTypeAlias(typeof(DataSource), "DataSource", 2);
