@@ -509,13 +509,14 @@ namespace BELVIVAN.Report
             {
                 
                 // In the old format, a bordered field with NoDash meant a solid border with
-                // rounded corners; the CornerRadius read replaces any BorderRadius value.
+                // rounded corners; a CornerRadius value replaces any BorderRadius value.
                 if (style.Value == DashStyle.NoDash)
                 {
                     Border.Style = DashStyle.Solid;
-                    if (nodeCustomField.SelectSingleNode("BorderRadius") != null)
+                    if (nodeCustomField.SelectSingleNode("BorderRadius") != null && string.IsNullOrEmpty(Legacy.Utils.ReadString(nodeCustomField, "CornerRadius")))
                         Border.CornerRadius = new CornerRadius(Legacy.Utils.ReadInt(nodeCustomField, "BorderRadius"));
-                    Border.CornerRadius = ReadCornerRadius(nodeCustomField);
+                    else
+                        Border.CornerRadius = ReadCornerRadius(nodeCustomField);
                 }
             }
 

@@ -570,11 +570,12 @@ namespace C1.Win.FlexReport
 				{	//Rounded border
 					Border.Style = Document.DashStyle.Solid;
 
-					if (control_node.SelectSingleNode("BorderRadius") != null)
+					if (control_node.SelectSingleNode("BorderRadius") != null && string.IsNullOrEmpty(Legacy.Utils.ReadString(control_node, "CornerRadius", null)))
 					{
 						Border.CornerRadius = new CornerRadius(Legacy.Utils.ReadInt(control_node, "BorderRadius", 0));
 					}
-					Border.CornerRadius = ReadCornerRadius(control_node);
+					else
+						Border.CornerRadius = ReadCornerRadius(control_node);
 				}
 			}
 

@@ -304,11 +304,11 @@ namespace C1.Win.FlexReport
       if (borderWidth.HasValue && borderStyle.HasValue && borderStyle.Value == DashStyle.None)
       {
         Border.Style = DashStyle.Solid;
-        // When both are present, the CornerRadius entry overrides BorderRadius, because it is
-        // assigned last.
-        if (cfnode.SelectSingleNode("BorderRadius") != null)
+        // When both are present, the CornerRadius entry overrides BorderRadius.
+        if (cfnode.SelectSingleNode("BorderRadius") != null && string.IsNullOrEmpty(Legacy.Utils.ReadString(cfnode, "CornerRadius", null)))
           Border.CornerRadius = new CornerRadius((double)Legacy.Utils.ReadInt(cfnode, "BorderRadius", 0));
-        Border.CornerRadius = ReadCornerRadius(cfnode);
+        else
+          Border.CornerRadius = ReadCornerRadius(cfnode);
       }
       var startc = Legacy.Utils.ReadColor(cfnode, "ColorFrom", C1Colors.Blue);
       var endc = Legacy.Utils.ReadColor(cfnode, "ColorTo", C1Colors.White);
