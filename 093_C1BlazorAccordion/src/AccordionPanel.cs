@@ -98,6 +98,7 @@ namespace C1.Blazor.Accordion
                 builder.AddAttribute(17, "HeaderTemplate", item.HeaderTemplate ?? Accordion.HeaderTemplate);
                 builder.AddAttribute(18, "ChildContent", item.ChildContent);
                 builder.AddAttribute(19, "ExpandIconAlignment", Accordion.ExpandIconAlignment);
+                builder.AddAttribute(20, "ExpandIconTemplate", Accordion.ExpandIconTemplate);
                 builder.CloseComponent();
             }
             builder.CloseElement();
