@@ -126,6 +126,9 @@ namespace C1.Win.Layout
     [DllImport("Gdi32.dll")]
     static extern IntPtr CreateRoundRectRgn(int left, int top, int right, int bottom, int ellipseHeight, int ellipseWidth);
 
+    [DllImport("Gdi32.dll")]
+    static extern bool DeleteObject(IntPtr hObject);
+
     public Cue(CueAim cueAim, Control aim, DashboardTheme theme, Rectangle rect)
     {
       _rect = rect;
@@ -178,7 +181,7 @@ namespace C1.Win.Layout
         // Falls back to the client rectangle when no screen rectangle was given.
         if (_rect == Rectangle.Empty)
         {
-          _rect = Aim.ClientRectangle;
+          _rect = Aim.RectangleToScreen(Aim.ClientRectangle);
         }
         switch (CueAim)
         {
@@ -211,7 +214,9 @@ namespace C1.Win.Layout
       }
       // Rounds the window corners; the region is rebuilt from the final size, so it must follow
       // the size assignment.
-      Region = Region.FromHrgn(CreateRoundRectRgn(0, 0, Width, Height, 5, 5));
+      IntPtr hRgn = CreateRoundRectRgn(0, 0, Width, Height, 5, 5);
+      Region = Region.FromHrgn(hRgn);
+      DeleteObject(hRgn);
       SetSelected(false);
     }
 

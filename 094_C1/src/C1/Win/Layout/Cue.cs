@@ -54,6 +54,9 @@ namespace C1.Win.Layout
         [System.Runtime.InteropServices.DllImport("Gdi32.dll")]
         private static extern System.IntPtr CreateRoundRectRgn(int left, int top, int right, int bottom, int ellipseHeight, int ellipseWidth);
 
+        [System.Runtime.InteropServices.DllImport("Gdi32.dll")]
+        private static extern bool DeleteObject(System.IntPtr hObject);
+
         private void SetSelected(bool selected)
         {
             _selected = selected;
@@ -69,9 +72,9 @@ namespace C1.Win.Layout
             {
                 if (_rect == Rectangle.Empty)
                 {
-                    // With no area given, the client rectangle is used, which is in client
-                    // coordinates, not screen coordinates.
-                    _rect = Aim.ClientRectangle;
+                    // With no area given, the client rectangle is used, converted to screen
+                    // coordinates.
+                    _rect = Aim.RectangleToScreen(Aim.ClientRectangle);
                 }
                 switch (CueAim)
                 {
@@ -102,7 +105,9 @@ namespace C1.Win.Layout
             }
             // The round-rect region is built from the final size, so it must follow the size and
             // location code.
-            Region = Region.FromHrgn(CreateRoundRectRgn(0, 0, Width, Height, 5, 5));
+            System.IntPtr hRgn = CreateRoundRectRgn(0, 0, Width, Height, 5, 5);
+            Region = Region.FromHrgn(hRgn);
+            DeleteObject(hRgn);
             SetSelected(false);
         }
 
