@@ -143,6 +143,28 @@ namespace C1.Win.Layout.Design
 
 		protected override void Dispose(bool disposing)
 		{
+			if (disposing)
+			{
+				IComponentChangeService changeService = (IComponentChangeService)this.GetService(typeof(IComponentChangeService));
+				if (changeService != null)
+				{
+					changeService.ComponentChanging -= new ComponentChangingEventHandler(cs_ComponentChanging);
+					changeService.ComponentAdded -= new ComponentEventHandler(cs_ComponentAdded);
+					changeService.ComponentRemoving -= new ComponentEventHandler(cs_ComponentRemoving);
+					changeService.ComponentRemoved -= new ComponentEventHandler(cs_ComponentRemoved);
+				}
+				ISelectionService selectionService = (ISelectionService)this.GetService(typeof(ISelectionService));
+				if (selectionService != null)
+				{
+					selectionService.SelectionChanging -= new EventHandler(SelectionService_SelectionChanging);
+				}
+				if (_undo != null)
+				{
+					_undo.Undoing -= new EventHandler(_undo_Undoing);
+					_undo.Undone -= new EventHandler(_undo_Undone);
+					_undo = null;
+				}
+			}
 			if (disposing && _designerCaptionPanelAdorner != null)
 			{
 				BehaviorService svc = this.BehaviorService;
@@ -151,6 +173,7 @@ namespace C1.Win.Layout.Design
                     svc.Adorners.Remove(_designerCaptionPanelAdorner);
                 }
             }
+			base.Dispose(disposing);
 		}
 
 		private void cs_ComponentChanging(object sender, System.ComponentModel.Design.ComponentChangingEventArgs e)

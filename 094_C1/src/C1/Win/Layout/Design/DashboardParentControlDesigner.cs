@@ -139,6 +139,25 @@ namespace C1.Win.Layout.Design
         {
             if (disposing)
             {
+                System.ComponentModel.Design.IComponentChangeService cs = (System.ComponentModel.Design.IComponentChangeService)GetService(typeof(System.ComponentModel.Design.IComponentChangeService));
+                if (cs != null)
+                {
+                    cs.ComponentChanging -= new System.ComponentModel.Design.ComponentChangingEventHandler(this.cs_ComponentChanging);
+                    cs.ComponentAdded -= new System.ComponentModel.Design.ComponentEventHandler(this.cs_ComponentAdded);
+                    cs.ComponentRemoving -= new System.ComponentModel.Design.ComponentEventHandler(this.cs_ComponentRemoving);
+                    cs.ComponentRemoved -= new System.ComponentModel.Design.ComponentEventHandler(this.cs_ComponentRemoved);
+                }
+                System.ComponentModel.Design.ISelectionService ss = GetService(typeof(System.ComponentModel.Design.ISelectionService)) as System.ComponentModel.Design.ISelectionService;
+                if (ss != null)
+                {
+                    ss.SelectionChanging -= this.SelectionService_SelectionChanging;
+                }
+                if (this._undo != null)
+                {
+                    this._undo.Undoing -= new EventHandler(this._undo_Undoing);
+                    this._undo.Undone -= new EventHandler(this._undo_Undone);
+                    this._undo = null;
+                }
                 // in case of removing control from DashboardLayout.Controls
                 if (_designerCaptionPanelAdorner != null)
                 {
@@ -149,6 +168,7 @@ namespace C1.Win.Layout.Design
                     }
                 }
             }
+            base.Dispose(disposing);
         }
 
         private void cs_ComponentChanging(object sender, System.ComponentModel.Design.ComponentChangingEventArgs e)
