@@ -136,11 +136,11 @@ namespace C1.Win.Layout
             var width = bounds.Width;
             var rowHeights = _container.GetRowHeights();
             var columnWidths = _container.GetColumnWidths();
-            // In a fixed-size grid the resize is refused once either requested dimension reaches
-            // the size of the item's current cell.
+            // In a fixed-size grid the resize is refused once either requested dimension exceeds
+            // the size of the remaining rows or columns from the item's cell.
             if (_container.GrowStyle == TableLayoutPanelGrowStyle.FixedSize)
             {
-                if (height >= rowHeights[h] || width >= columnWidths[w])
+                if (height > rowHeights.Skip(h).Sum() || width > columnWidths.Skip(w).Sum())
                     return false;
             }
             int rSum = 0;

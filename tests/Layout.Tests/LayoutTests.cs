@@ -130,6 +130,29 @@ public class LayoutTests
         Assert.Equal(new Point(3, 3), At(layout, "a"));
     }
 
+    // In a grid that cannot grow, a tile is still resized over the cells below and beside it.
+    [Fact]
+    public void FixedGridTileIsResizedOverTheNextCells()
+    {
+        var layout = Dashboard(LayoutType.Flow);
+        var table = new TableLayoutPanel { ColumnCount = 3, RowCount = 3, GrowStyle = TableLayoutPanelGrowStyle.FixedSize };
+        for (int i = 0; i < 3; i++)
+        {
+            table.RowStyles.Add(new RowStyle(SizeType.Percent, 33));
+            table.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 33));
+        }
+        ILayout grid = new GridLayout(table);
+        layout.AttachToLayout(grid);
+        var tile = (Control)layout.Items.Add("d", new Control[0]).ItemContainer;
+        Application.DoEvents();
+        var cell = table.GetPositionFromControl(tile);
+        int[] rows = table.GetRowHeights(), columns = table.GetColumnWidths();
+        var r = grid.GetBounds(tile);
+        Assert.True(grid.SetBounds(tile, new Rectangle(r.X, r.Y, columns[cell.Column] + columns[cell.Column + 1] / 2, rows[cell.Row] + rows[cell.Row + 1] / 2), DragType.ResizeBottom | DragType.ResizeRight));
+        Assert.Equal(2, table.GetRowSpan(tile));
+        Assert.Equal(2, table.GetColumnSpan(tile));
+    }
+
     [Fact]
     public void MaximizeAndRestoreRaiseActions()
     {

@@ -104,13 +104,13 @@ namespace C1.Win.Layout
             int w = bounds.Width;
             var rowHeights = _container.GetRowHeights();
             var colWidths = _container.GetColumnWidths();
-            // With FixedSize the grid cannot add rows or columns, so a requested size reaching the
-            // starting cell's full height or width is refused.
+            // With FixedSize the grid cannot add rows or columns, so a requested size beyond the
+            // height of the remaining rows or the width of the remaining columns is refused.
             if (_container.GrowStyle == TableLayoutPanelGrowStyle.FixedSize)
             {
-                //can't resize to or over the boundaries of the container
+                //can't resize over the boundaries of the container
 
-                if (h >= rowHeights[col] || w >= colWidths[row])
+                if (h > rowHeights.Skip(col).Sum() || w > colWidths.Skip(row).Sum())
                 {
                     return false;
                 }
