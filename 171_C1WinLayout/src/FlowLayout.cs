@@ -337,7 +337,7 @@ namespace C1.Win.Layout
                 xmlItem.SetAttribute("Id", item.Id);
 
                 xmlItem.SetAttribute("Bounds", 
-                    new RectangleConverter().ConvertToString(layout.GetBounds(ctrl)));
+                    new RectangleConverter().ConvertToInvariantString(layout.GetBounds(ctrl)));
 
                 // The child index is what restores order on load, since the flow panel places
                 // tiles by order rather than by coordinates.
@@ -385,8 +385,7 @@ namespace C1.Win.Layout
                         // Items are applied in saved order, so a later SetChildIndex can shift an
                         // earlier one. Indexes beyond the range throw.
                         _container.Controls.SetChildIndex(ctrl, i);
-                        Rectangle layoutBounds = (Rectangle)
-                            (new RectangleConverter()).ConvertFrom(
+                        Rectangle layoutBounds = GridLayout.ParseBounds(
                             xmlItem.Attributes["Bounds"].Value);
                         ctrl.Bounds = layoutBounds;
                     }                    

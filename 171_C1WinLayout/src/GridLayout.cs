@@ -550,7 +550,7 @@ namespace C1.Win.Layout
 
                 XmlElement item = doc.CreateElement("Item");
                 item.SetAttribute("Id", handle.Id);
-                item.SetAttribute("Bounds", new RectangleConverter().ConvertToString(dl.GetBounds(control)));
+                item.SetAttribute("Bounds", new RectangleConverter().ConvertToInvariantString(dl.GetBounds(control)));
                 var pos = _container.GetPositionFromControl(control);
                 item.SetAttribute("CellPositionCol", pos.Column.ToString(CultureInfo.InvariantCulture));
                 item.SetAttribute("CellPositionRow", pos.Row.ToString(CultureInfo.InvariantCulture));
@@ -598,7 +598,7 @@ namespace C1.Win.Layout
                     {
                         _container.Controls.SetChildIndex(itemContainer, row);
 
-                        Rectangle bounds = (Rectangle)new RectangleConverter().ConvertFrom(node_item.Attributes["Bounds"].Value);
+                        Rectangle bounds = ParseBounds(node_item.Attributes["Bounds"].Value);
                         itemContainer.Bounds = bounds;
 
                         int colSpan = int.Parse(node_item.Attributes["ColumnSpan"].Value, CultureInfo.InvariantCulture);
@@ -619,6 +619,20 @@ namespace C1.Win.Layout
 
             // Marks the items collection changed after a load.
             l.Items.Dirty = true;
+        }
+
+        // Bounds are written with the invariant culture; a layout saved before under the current
+        // culture is still read.
+        internal static Rectangle ParseBounds(string value)
+        {
+            try
+            {
+                return (Rectangle)new RectangleConverter().ConvertFromInvariantString(value);
+            }
+            catch (Exception)
+            {
+                return (Rectangle)new RectangleConverter().ConvertFromString(value);
+            }
         }
 
         void ILayout.SetItemProperties(object itemContainer, ItemContainerProperties options)

@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.Drawing.Design;
+using System.Globalization;
 using System.Xml;
 using System.Collections;
 using System.Collections.Generic;
@@ -709,12 +710,12 @@ namespace C1.Win.Layout
 				if (instance.IsItemContainer(container.Parent))
 					item.SetAttribute("ParentId", instance.GetId(container.Parent));
 
-				item.SetAttribute("Bounds", new System.Drawing.RectangleConverter().ConvertToString(instance.GetBounds(panel)));
+				item.SetAttribute("Bounds", new System.Drawing.RectangleConverter().ConvertToInvariantString(instance.GetBounds(panel)));
 				item.SetAttribute("MinHeight", panel.MinHeight.ToString());
 				item.SetAttribute("Dock", panel.Dock.ToString());
-				// Numbers are written with the current culture, and LoadLayout parses them the
-				// same way, so files are read back correctly only under a matching culture.
-				item.SetAttribute("SizeRatio", panel.SizeRatio.ToString());
+				// The size ratio is written with the invariant culture so that a saved layout reads
+				// back correctly under any culture.
+				item.SetAttribute("SizeRatio", panel.SizeRatio.ToString(CultureInfo.InvariantCulture));
 				items.AppendChild(item);
 			}
 			root.AppendChild(items);
@@ -757,7 +758,7 @@ namespace C1.Win.Layout
 					// set size
 					panel.MinHeight = Int32.Parse(itemContainer.Attributes["MinHeight"].Value);
 					panel.Dock = (C1.Win.C1SplitContainer.PanelDockStyle)Enum.Parse(typeof(C1.Win.C1SplitContainer.PanelDockStyle), itemContainer.Attributes["Dock"].Value);
-					panel.SizeRatio = Double.Parse(itemContainer.Attributes["SizeRatio"].Value);
+					panel.SizeRatio = ParseSizeRatio(itemContainer.Attributes["SizeRatio"].Value);
 
 					// attach item
 					int index = Int32.Parse(itemContainer.Attributes["Index"].Value);
@@ -850,6 +851,16 @@ namespace C1.Win.Layout
 		internal System.Collections.IList GetItemContainers()
 		{
 			return GetItemContainers(_container, typeof(C1.Win.C1SplitContainer.C1SplitterPanel));
+		}
+
+		private static double ParseSizeRatio(string value)
+		{
+			double result;
+			if (Double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
+			{
+				return result;
+			}
+			return Double.Parse(value, CultureInfo.CurrentCulture);
 		}
 
 		internal void ThemeChanged(object newTheme)

@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
@@ -128,6 +129,33 @@ public class LayoutTests
         layout.LoadLayout(saved);
         Assert.Equal(new[] { "a", "b", "c" }, Order(layout));
         Assert.Equal(new Point(3, 3), At(layout, "a"));
+    }
+
+    // Panel sizes saved under a culture with a decimal comma read back under another culture.
+    [Fact]
+    public void SavedSplitLayoutIsRestoredUnderAnotherCulture()
+    {
+        var layout = Dashboard(LayoutType.Split);
+        var panels = layout.Items.Select(i => (C1.Win.SplitContainer.C1SplitterPanel)i.ItemContainer).ToArray();
+        panels[0].SizeRatio = 25.5;
+        panels[1].SizeRatio = 30.5;
+        var saved = new MemoryStream();
+        var culture = CultureInfo.CurrentCulture;
+        try
+        {
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            layout.SaveLayout(saved);
+            CultureInfo.CurrentCulture = new CultureInfo("en-US");
+            panels[0].SizeRatio = panels[1].SizeRatio = 10;
+            saved.Position = 0;
+            layout.LoadLayout(saved);
+        }
+        finally
+        {
+            CultureInfo.CurrentCulture = culture;
+        }
+        Assert.Equal(25.5, panels[0].SizeRatio);
+        Assert.Equal(30.5, panels[1].SizeRatio);
     }
 
     // In a grid that cannot grow, a tile is still resized over the cells below and beside it.

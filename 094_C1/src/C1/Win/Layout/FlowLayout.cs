@@ -304,7 +304,7 @@ namespace C1.Win.Layout
 				xmlItem.SetAttribute("Id", item.Id);
 
 				xmlItem.SetAttribute("Bounds",
-					new RectangleConverter().ConvertToString(layout.GetBounds(container)));
+					new RectangleConverter().ConvertToInvariantString(layout.GetBounds(container)));
 
 				// The child index saves the tile order, since a flow panel positions tiles by
 				// their order and not by their bounds.
@@ -338,7 +338,7 @@ namespace C1.Win.Layout
 					if (_container.Controls.Contains(cont))
 					{
 						_container.Controls.SetChildIndex(cont, ind);
-						Rectangle bounds = (Rectangle)new RectangleConverter().ConvertFrom(xmlItem.Attributes["Bounds"].Value);
+						Rectangle bounds = GridLayout.ParseBounds(xmlItem.Attributes["Bounds"].Value);
 						cont.Bounds = bounds;
 					}
 				}

@@ -505,7 +505,7 @@ namespace C1.Win.Layout
                 var cell = item.ItemContainer as Control;
                 var xmlItem = doc.CreateElement("Item");
                 xmlItem.SetAttribute("Id", item.Id);
-                xmlItem.SetAttribute("Bounds", new RectangleConverter().ConvertToString(c1layout.GetBounds(cell)));
+                xmlItem.SetAttribute("Bounds", new RectangleConverter().ConvertToInvariantString(c1layout.GetBounds(cell)));
                 var cellPosition = _container.GetPositionFromControl(cell);
                 xmlItem.SetAttribute("CellPositionCol", cellPosition.Column.ToString(CultureInfo.InvariantCulture));
                 xmlItem.SetAttribute("CellPositionRow", cellPosition.Row.ToString(CultureInfo.InvariantCulture));
@@ -547,7 +547,7 @@ namespace C1.Win.Layout
                         // Child index is set before the cell so flow order matches the saved
                         // arrangement when layout resumes.
                         _container.Controls.SetChildIndex(cell, childIndex);
-                        var bouds = (Rectangle)((RectangleConverter)new RectangleConverter()).ConvertFrom(xmlItem.Attributes["Bounds"].Value);
+                        var bouds = ParseBounds(xmlItem.Attributes["Bounds"].Value);
                         cell.Bounds = bouds;
                         int cellSpanCol = int.Parse(xmlItem.Attributes["ColumnSpan"].Value, CultureInfo.InvariantCulture);
                         _container.SetColumnSpan(cell, cellSpanCol);
@@ -563,6 +563,20 @@ namespace C1.Win.Layout
             ((ISupportInitialize)this).EndInit();
             // Marks the item collection as changed after loading.
             c1layout.Items.Dirty = true;
+        }
+
+        // Bounds are written with the invariant culture; a layout saved before under the current
+        // culture is still read.
+        internal static Rectangle ParseBounds(string value)
+        {
+            try
+            {
+                return (Rectangle)new RectangleConverter().ConvertFromInvariantString(value);
+            }
+            catch (System.Exception)
+            {
+                return (Rectangle)new RectangleConverter().ConvertFromString(value);
+            }
         }
 
         void ILayout.SetItemProperties(object itemContainer, ItemContainerProperties options)

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.ComponentModel.Design;
 using System.Drawing;
+using System.Globalization;
 using System.Windows.Forms;
 using System.Xml;
 
@@ -730,12 +731,12 @@ namespace C1.Win.Layout
                     dashboardItemEl.SetAttribute("ParentId", _this.GetId(parent.Parent));
                 }
 
-                dashboardItemEl.SetAttribute("Bounds", new RectangleConverter().ConvertToString(_this.GetBounds(container)));
+                dashboardItemEl.SetAttribute("Bounds", new RectangleConverter().ConvertToInvariantString(_this.GetBounds(container)));
                 dashboardItemEl.SetAttribute("MinHeight", container.MinHeight.ToString());
                 dashboardItemEl.SetAttribute("Dock", container.Dock.ToString());
-                // Values use the current culture, and LoadLayout parses them the same way, so a
-                // saved layout reads back correctly under the same culture.
-                dashboardItemEl.SetAttribute("SizeRatio", container.SizeRatio.ToString());
+                // The size ratio is written with the invariant culture so that a saved layout reads
+                // back correctly under any culture.
+                dashboardItemEl.SetAttribute("SizeRatio", container.SizeRatio.ToString(CultureInfo.InvariantCulture));
 
                 dashboardItemsEl.AppendChild(dashboardItemEl);
             }
@@ -782,7 +783,7 @@ namespace C1.Win.Layout
 
                     container.MinHeight = int.Parse(dashboardItem.Attributes["MinHeight"].Value);
                     container.Dock = (PanelDockStyle)Enum.Parse(typeof(PanelDockStyle), dashboardItem.Attributes["Dock"].Value);
-                    container.SizeRatio = double.Parse(dashboardItem.Attributes["SizeRatio"].Value);
+                    container.SizeRatio = ParseSizeRatio(dashboardItem.Attributes["SizeRatio"].Value);
                     int index = int.Parse(dashboardItem.Attributes["Index"].Value);
                     if (index < parent.Panels.Count)
                     {
@@ -872,6 +873,16 @@ namespace C1.Win.Layout
         internal IList GetItemContainers()
         {
             return GetItemContainers(_container, typeof(C1SplitterPanel));
+        }
+
+        private static double ParseSizeRatio(string value)
+        {
+            double result;
+            if (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result))
+            {
+                return result;
+            }
+            return double.Parse(value, CultureInfo.CurrentCulture);
         }
 
         internal void ThemeChanged(object newTheme)
