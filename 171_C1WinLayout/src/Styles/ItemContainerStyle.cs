@@ -16,8 +16,7 @@ namespace C1.Win.Layout.Styles
       // Defaults here must equal the values the matching Reset methods restore for each property.
       Padding = Thickness.Empty;
       Margins = Thickness.Empty;
-      // The default icon is loaded from an embedded resource, but ResetToolIcon restores null, not
-      // this image.
+      // The default icon is loaded from an embedded resource; ResetToolIcon restores the same image.
       ToolIcon = ImageWorkerService.GetImageFromResource("ToolIcon.png");
       // Empty acts as the default ToolIconColor; ResetToolIconColor restores the same value.
       ToolIconColor = Color.Empty;
@@ -63,8 +62,8 @@ namespace C1.Win.Layout.Styles
     /// </summary>
     protected void ResetToolIcon()
     {
-      // Resets to null rather than to the image loaded in the constructor.
-      ResetProperty("ToolIcon", null);
+      // Must match the constructor default, the resource image.
+      ResetProperty("ToolIcon", ImageWorkerService.GetImageFromResource("ToolIcon.png"));
     }
 
     /// <summary>

@@ -63,9 +63,8 @@ namespace C1.Win.Layout.Styles
         /// </summary>
         protected void ResetToolIcon()
         {
-            // Resets to null, not the resource image set in the constructor, so after reset no
-            // icon remains and the value counts as changed.
-            ResetProperty("ToolIcon", null);
+            // Must match the constructor default, the resource image.
+            ResetProperty("ToolIcon", ImageWorkerService.GetImageFromResource("ToolIcon.png"));
         }
         #endregion
 
