@@ -36,10 +36,10 @@ namespace BELVIVAN.Word.Objects
             get { return _list[index]; }
             set
             {
-                // The name map is updated without removing the old name, so the replaced
-                // bookmark's name can still point at this index.
+                // The replaced bookmark's name is taken out of the name map.
                 if (!ReferenceEquals(_list[index], value) && Validate(value))
                 {
+                    _hash.Remove(_list[index].Name);
                     _hash[value.Name] = index;
                     _list[index] = value;
                 }

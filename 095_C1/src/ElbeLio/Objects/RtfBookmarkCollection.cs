@@ -42,6 +42,7 @@ namespace C1.ElbeLio.Objects
 			{
 				if (_list[index] != value && Validate(value))
 				{
+					_hash.Remove(_list[index].Name);
 					_hash[value.Name] = index;
 					_list[index] = value;
 				}
