@@ -347,12 +347,11 @@ namespace C1.ElbeLio.Objects
 						switch (attr)
 						{
 							case "leveltemplateid": break;
-							// After a "uc" marker the next "u" value is taken as a Unicode char
-							// and one "?" fallback is skipped.
+							// A "u" value is taken as a Unicode char and one "?" fallback is
+							// skipped, whether or not a "uc" marker comes first.
 							case "uc": flag = true; break;
 							case "u":
-								if (!flag)
-									break;
+								flag = true;
 								var n = e.Number;
 								// Negative values are signed 16-bit code units, so -4 becomes
 								// 0xFFFC.
