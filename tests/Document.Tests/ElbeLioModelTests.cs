@@ -72,6 +72,16 @@ public class ElbeLioModelTests
     }
 
     [Fact]
+    public void RtfText_ListTextWithoutAListTable_IsWrittenBack()
+    {
+        const string rtf = @"{\rtf1\ansi\deff0{\fonttbl{\f0\froman Times New Roman;}}" +
+            @"\pard{\listtext 1.\tab}Item\par}";
+        var doc = new ElbeLioDocument();
+        doc.ParseRtfText(rtf);
+        Assert.Contains("Item", doc.ToRtfText());
+    }
+
+    [Fact]
     public void Paragraph_WrittenAsXml_CarriesItsRunsProperties()
     {
         var doc = new ElbeLioDocument();

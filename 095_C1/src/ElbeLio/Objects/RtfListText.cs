@@ -127,7 +127,10 @@ namespace C1.ElbeLio.Objects
 										flag = false;
 										break;
 									}
-									var list = listTable.GetTemplateById(listText.ListId)[System.Math.Max(0, listText.ListLevel)];
+									var listTemplateOf = listTable != null ? listTable.GetTemplateById(listText.ListId) : null;
+									if (listTemplateOf == null)
+										continue;
+									var list = listTemplateOf[System.Math.Max(0, listText.ListLevel)];
 									if (listText.ListLevel <= level || list.ListType == type)
 									{
 										var l = listText.ListLevel;
@@ -403,7 +406,7 @@ namespace C1.ElbeLio.Objects
 			writer.WriteName("listtext");
 
 			var list_table = Document.Inner.ListTable;
-			var list = list_table.GetTemplateById(ListId);
+			var list = list_table != null ? list_table.GetTemplateById(ListId) : null;
 			if (list != null && ListLevel >= 0 && ListLevel < list.Count)
 			{
 				var default_font = Document.DefaultFont;

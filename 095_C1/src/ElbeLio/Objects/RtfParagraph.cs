@@ -698,7 +698,7 @@ namespace C1.ElbeLio.Objects
 					RtfListTemplate listTemplate = listTable != null && listTable.Count > 0 ? listTable[0] as RtfListTemplate : null;
 					// List items take their formatting from level "level" of the first list
 					// template instead of from this paragraph.
-					if (level >= 0 && level < listTemplate.Count)
+					if (listTemplate != null && level >= 0 && level < listTemplate.Count)
 					{
 						listTemplate[level].Paragraph.WriteFormat(writer);
 					}
