@@ -102,4 +102,21 @@ public class ElbeLioExportTests
             Assert.Contains("Plain", Encoding.UTF8.GetString(stream.ToArray()));
         }
     }
+
+    [Fact]
+    public void OpenXml_FontTable_HoldsOnlyFonts()
+    {
+        var doc = new ElbeLioDocument();
+        doc.Add(Paragraph("Text"));
+        var stream = new MemoryStream();
+        using (var written = new C1.Zip.C1ZipFile(stream, true))
+            new OpenXmlWriter(doc).Save(written);
+        var zip = new C1.Zip.C1ZipFile(new MemoryStream(stream.ToArray()));
+        using (var reader = new StreamReader(zip.Entries["word/fontTable.xml"].OpenReader()))
+        {
+            string fonts = reader.ReadToEnd();
+            Assert.Contains("<w:font ", fonts);
+            Assert.DoesNotContain("allowPNG", fonts);
+        }
+    }
 }

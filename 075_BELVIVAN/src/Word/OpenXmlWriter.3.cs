@@ -406,10 +406,7 @@ namespace BELVIVAN.Word
 			writer.WriteEndElement();
 
 			writer.WriteStartElement("characterSpacingControl", _nsMain);
-			// The Word 2007 compatible flag selects both this value and the compat branch below.
-			// Keep the two choices consistent.
-			writer.WriteAttributeString("w", "val", _nsMain, _document.ShapesWord2007Compatible
-				? "dontCompress" : "doNotCompress");
+			writer.WriteAttributeString("w", "val", _nsMain, "doNotCompress");
 			writer.WriteEndElement();
 
 			writer.WriteStartElement("compat", _nsMain);
@@ -568,7 +565,7 @@ namespace BELVIVAN.Word
 
 		/// <summary>
 		/// Writes one font element per document font, with panose, charset, family, pitch and
-		/// signature. allowPNG follows after all fonts.
+		/// signature.
 		/// </summary>
 		private void SaveFontTable(XmlWriter writer)
 		{
@@ -617,10 +614,6 @@ namespace BELVIVAN.Word
 				writer.WriteEndElement();
 				writer.WriteEndElement();	//font
 			}
-
-			//save AllowPNG
-			writer.WriteStartElement("allowPNG", _nsMain);
-			writer.WriteEndElement();
 
 			writer.WriteEndElement();
 			writer.WriteEndDocument();

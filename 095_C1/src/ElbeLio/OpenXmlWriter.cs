@@ -384,7 +384,7 @@ namespace C1.ElbeLio
             writer.WriteEndElement();
 
             writer.WriteStartElement("characterSpacingControl", _nsMain);
-            writer.WriteAttributeString("w", "val", _nsMain, _document.ShapesWord2007Compatible ? "dontCompress" : "doNotCompress");
+            writer.WriteAttributeString("w", "val", _nsMain, "doNotCompress");
             writer.WriteEndElement();
 
             writer.WriteStartElement("compat", _nsMain);
@@ -605,9 +605,6 @@ namespace C1.ElbeLio
 
                 writer.WriteEndElement();
             }
-
-            writer.WriteStartElement("allowPNG", _nsMain);
-            writer.WriteEndElement();
 
             writer.WriteEndElement();
             writer.WriteEndDocument();
