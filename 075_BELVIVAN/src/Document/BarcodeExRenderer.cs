@@ -844,11 +844,11 @@ namespace BELVIVAN.Document
         {
           using (var pathSink = path.Open())
           {
-            pathSink.BeginFigure(bounds[0], BELVIVAN.Document.Util.FigureBegin.Filled);
+            pathSink.BeginFigure(m_Matrix.Transform(bounds[0].X, bounds[0].Y), BELVIVAN.Document.Util.FigureBegin.Filled);
             // The first point starts the figure; the rest become line segments, and the figure is
-            // closed back to the start.
+            // closed back to the start. The points are rotated like rectangles and ellipses.
             foreach (var pt in bounds.Skip(1).ToArray())
-              pathSink.AddLine(pt);
+              pathSink.AddLine(m_Matrix.Transform(pt.X, pt.Y));
 
             pathSink.EndFigure(BELVIVAN.Document.Util.FigureEnd.Closed);
             pathSink.Close();

@@ -361,10 +361,10 @@ namespace C1.Win.Document
         {
           using (var sink = path.Open())
           {
-            // Polygon points are not passed through Rotate, unlike rectangles and ellipses.
-            sink.BeginFigure(bounds[0], FigureBegin.Filled);
+            // Polygon points are passed through the device matrix, like rectangles and ellipses.
+            sink.BeginFigure(m_Matrix.Transform(bounds[0].X, bounds[0].Y), FigureBegin.Filled);
             foreach (var point in bounds.Skip(1).ToArray())
-              sink.AddLine(point);
+              sink.AddLine(m_Matrix.Transform(point.X, point.Y));
             sink.EndFigure(FigureEnd.Closed);
             sink.Close();
             var brush = new C1SolidBrush(_foreColor);
