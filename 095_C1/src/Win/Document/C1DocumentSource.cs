@@ -628,8 +628,7 @@ namespace C1.Win.Document
                     Owner = this
                 };
                 newActivity.Task = new Task<object>(
-                    InternalGenerateAsync,
-                    newActivity.CancellationToken);
+                    InternalGenerateAsync);
                 _mainActivity = newActivity;
                 newActivity.Task.Start();
                 return newActivity;
@@ -840,8 +839,7 @@ namespace C1.Win.Document
                 // is set before Start, so both refer to the same object.
                 newActivity.Task = new Task<List<ParameterValidationError>>(
                     InternalValidateParametersAsync,
-                    newActivity,
-                    newActivity.CancellationToken);
+                    newActivity);
                 _mainActivity = newActivity;
                 newActivity.Task.Start();
                 return newActivity;
