@@ -185,6 +185,7 @@ namespace C1.Win.Document
 						pageZoom = Math.Min(factX, factY);
 						pageSize = ZoomSize(pageSize, pageZoom);
 						pageContent = ZoomRect(pageContent, pageZoom);
+						pageContent.Offset((paperSize.Width - pageSize.Width) / 2, (paperSize.Height - pageSize.Height) / 2);
 
 						// Shrinks further about the paper center so the zoomed content stays
 						// inside the printable area; the smallest ratio wins. With half-width 425,
