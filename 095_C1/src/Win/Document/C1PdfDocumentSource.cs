@@ -217,7 +217,7 @@ namespace C1.Win.Document
                 ddi.Subject = di.Subject;
                 // Keywords is one comma-separated string, and the parts are not trimmed. For
                 // example, "a, b" gives "a" and " b".
-                ddi.Keywords = di.Keywords.Split(',');
+                if (di.Keywords != null) ddi.Keywords = di.Keywords.Split(',');
                 // Dates kept as unparsed strings are skipped, so the corresponding time is left
                 // unset.
                 if (di.CreationDate.HasValue) { if (!di.CreationDate.Value.IsString) ddi.CreationTime = di.CreationDate.Value.DateTimeValue; }
