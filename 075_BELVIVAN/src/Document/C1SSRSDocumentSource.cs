@@ -1646,8 +1646,8 @@ namespace BELVIVAN.Document
 
 				var lh1 = paragraph.Properties.GetValue<RplSize>(ElementPropertiesBase.c_SpaceBefore, RplSize.Empty);
 				var lh2 = paragraph.Properties.GetValue<RplSize>(ElementPropertiesBase.c_SpaceAfter, RplSize.Empty);
-				// Spacing is set only when both before and after are non-zero.
-				if (!lh1.IsZero() && !lh2.IsZero())
+				// Spacing is set when either before or after is non-zero.
+				if (!lh1.IsZero() || !lh2.IsZero())
 				{
 					p.Style.Spacing = new Thickness(
 						0,

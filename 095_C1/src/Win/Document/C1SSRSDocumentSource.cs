@@ -823,9 +823,8 @@ namespace C1.Win.Document
 				rpl.RplSize spaceAfter = paragraph.Properties.GetValue<rpl.RplSize>(rpl.ElementProperties.c_SpaceAfter,
 					rpl.RplSize.Empty);
 
-				// Spacing is applied only when both before and after are nonzero. A single nonzero
-				// value is dropped.
-				if (!spaceBefore.IsZero() && !spaceAfter.IsZero())
+				// Spacing is applied when either before or after is nonzero.
+				if (!spaceBefore.IsZero() || !spaceAfter.IsZero())
 				{
 					ro.Style.Spacing = new C1.Win.Interop.Thickness(
 						0, RplSizeToMeasurementUnit(spaceBefore), 0, RplSizeToMeasurementUnit(spaceAfter));
