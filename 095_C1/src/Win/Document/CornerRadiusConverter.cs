@@ -57,11 +57,16 @@ namespace C1.Win.Document
                 return base.ConvertFrom(context, culture, value);
             // Only one or two comma-separated numbers are accepted. "4" gives CornerRadius(4), and
             // "4, 2" gives CornerRadius(4, 2).
-            string[] arr = str.Split(',');
+            if (culture == null)
+                culture = System.Globalization.CultureInfo.CurrentCulture;
+            System.Globalization.NumberStyles styles = System.Globalization.NumberStyles.Float | System.Globalization.NumberStyles.AllowThousands;
+            string[] arr = culture.NumberFormat.NumberDecimalSeparator == ","
+                ? str.Split(new string[] { ", " }, StringSplitOptions.None)
+                : str.Split(',');
             if (arr.Length == 1)
             {
                 double val;
-                if (double.TryParse(arr[0], out val))
+                if (double.TryParse(arr[0], styles, culture, out val))
                 {
                     return new CornerRadius(val);
                 }
@@ -69,7 +74,7 @@ namespace C1.Win.Document
             if (arr.Length == 2)
             {
                 double vx, vy;
-                if (double.TryParse(arr[0], out vx) && double.TryParse(arr[1], out vy))
+                if (double.TryParse(arr[0], styles, culture, out vx) && double.TryParse(arr[1], styles, culture, out vy))
                 {
                     return new CornerRadius(vx, vy);
                 }
