@@ -135,7 +135,7 @@ namespace C1.Win.Document.Export
                 _pdf.ConformanceLevel = PdfAConformanceLevel.PdfA1b;
             else
                 if (EmbedFonts)
-                _pdf.FontType = PdfFontType.Standard;
+                _pdf.FontType = PdfFontType.Embedded;
 
             if (UseJpegCompression)
                 _pdf.SaveAllImagesAsJpeg = true;
