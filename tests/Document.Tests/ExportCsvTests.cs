@@ -44,4 +44,35 @@ public class ExportCsvTests
         string csv = Encoding.UTF8.GetString(ms.ToArray());
         Assert.True(csv.IndexOf("Upper") >= 0 && csv.IndexOf("Lower") > csv.IndexOf("Upper"), csv);
     }
+
+    [Fact]
+    public void CsvFilter_ValueWithALineBreak_IsQuoted()
+    {
+        var doc = new C1Document();
+        var section = new RenderSection();
+        doc.Body.Sections.Add(section);
+        var page = new C1Page(doc) { FullWidth = 816, FullHeight = 1056 };
+        var sectionFragment = new RenderSectionFragment(section) { Bounds = new Rect(0, 0, 816, 1056) };
+        page.Fragments.Add(sectionFragment);
+        var value = new RenderValue();
+        value.SetValue("Two\nLines", "Two\nLines", null);
+        section.ChildObjects.Add(value);
+        sectionFragment.ChildFragments.Add(new RenderValueFragment(value) { Bounds = new Rect(96, 96, 288, 24) });
+        var ms = new MemoryStream();
+        var filter = new CsvFilter { Stream = ms };
+        filter.Document = doc;
+        filter.Pages = new List<C1Page> { page };
+        filter.Export(new SyncContext());
+
+        string csv = Encoding.UTF8.GetString(ms.ToArray());
+        Assert.Contains("\"Two\nLines\"", csv);
+    }
+
+    [Fact]
+    public void CsvFilter_CurrencyWithTwoGroupSizes_GivesAGroupedFormat()
+    {
+        var nfi = (System.Globalization.NumberFormatInfo)System.Globalization.CultureInfo.InvariantCulture.NumberFormat.Clone();
+        nfi.CurrencyGroupSizes = new[] { 3, 2 };
+        Assert.StartsWith("$#,##,##0.00;", CsvFilter.GetCurrencyFormat(nfi));
+    }
 }

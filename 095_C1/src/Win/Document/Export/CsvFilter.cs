@@ -155,10 +155,11 @@ namespace C1.Win.Document.Export
 
                     string text = GetFormattedText(of);
 
-                    // Text that holds the separator or a double quote is quoted, with each inner
-                    // quote doubled. Text that only holds line breaks is written as it is.
+                    // Text that holds the separator, a double quote or a line break is quoted,
+                    // with each inner quote doubled.
                     if (text.Contains(listSeparator) ||
-                        text.Contains("\""))
+                        text.Contains("\"") ||
+                        text.Contains("\n") || text.Contains("\r"))
                     {
                         sw.Write('"');
                         sw.Write(text.Replace("\"", "\"\""));
@@ -2115,7 +2116,7 @@ namespace C1.Win.Document.Export
             {
                 if (sb.Length > 0)
                 {
-                    sb.Insert(35, grp);
+                    sb.Insert(0, new string('#', grp));
                 }
                 else
                 {
