@@ -115,8 +115,8 @@ namespace BELVIVAN.Document.Export
         /// </remarks>
         public override bool CanExportRange(OutputRangeType rangeType)
         {
-            // Only paged HTML can be limited to a page range; the rangeType argument is ignored.
-            return Paged;
+            // When the export is paginated every range type is accepted; otherwise only All is.
+            return IsPaginated() || rangeType == OutputRangeType.All;
         }
     }
 }

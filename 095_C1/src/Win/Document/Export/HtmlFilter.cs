@@ -109,9 +109,8 @@ namespace C1.Win.Document.Export
 
         public override bool CanExportRange(OutputRangeType rangeType)
         {
-            // When Paged is true every range type is accepted; when it is false none is, not even
-            // All.
-            return Paged;
+            // When the export is paginated every range type is accepted; otherwise only All is.
+            return IsPaginated() || rangeType == OutputRangeType.All;
         }
 
         #endregion
