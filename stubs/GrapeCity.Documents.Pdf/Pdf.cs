@@ -149,9 +149,13 @@ namespace GrapeCity.Documents.Pdf.Security
         public string UserPassword { get; set; }
     }
 
-    /// <summary>The standard handler, revision 2 (RC4, 40-bit key).</summary>
+    /// <summary>The standard handler, revision 2 (RC4, 40-bit key), with its permissions.</summary>
     public class StandardSecurityHandlerRev2 : SecurityHandlerBase
     {
+        public bool AllowPrint { get; set; } = true;
+        public bool AllowCopyContent { get; set; } = true;
+        public bool AllowEditContent { get; set; } = true;
+        public bool AllowEditAnnotations { get; set; } = true;
     }
 
     /// <summary>The standard handler, revision 4 (RC4 or AES, 128-bit key), with its permissions.</summary>

@@ -103,9 +103,12 @@ namespace BELVIVAN.Document.Export
                         UserPassword = pso.UserPassword
                     };
                 } else if (pso.EncryptionType == PdfEncryptionType.Standard40) {
-                    // The 40-bit handler receives only the passwords; the Allow* permission flags
-                    // are not passed to it.
+                    // The 40-bit handler receives the passwords and the basic permission flags.
                     sh = new GrapeCity.Documents.Pdf.Security.StandardSecurityHandlerRev2() {
+                        AllowPrint = pso.AllowPrint,
+                        AllowCopyContent = pso.AllowCopyContent,
+                        AllowEditContent = pso.AllowEditContent,
+                        AllowEditAnnotations = pso.AllowEditAnnotations,
                         OwnerPassword = pso.OwnerPassword,
                         UserPassword = pso.UserPassword
                     };

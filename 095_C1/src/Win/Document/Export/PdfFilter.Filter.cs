@@ -130,10 +130,13 @@ namespace C1.Win.Document.Export
                 }
                 else if (pdfSecurityOptions.EncryptionType == PdfEncryptionType.Standard40)
                 {
-                    // The 40-bit handler gets only the passwords; the permission flags are not
-                    // passed to it.
+                    // The 40-bit handler gets the passwords and the basic permission flags.
                     var ssh = new StandardSecurityHandlerRev2()
                     {
+                        AllowPrint = pdfSecurityOptions.AllowPrint,
+                        AllowCopyContent = pdfSecurityOptions.AllowCopyContent,
+                        AllowEditContent = pdfSecurityOptions.AllowEditContent,
+                        AllowEditAnnotations = pdfSecurityOptions.AllowEditAnnotations,
                         OwnerPassword = pdfSecurityOptions.OwnerPassword,
                         UserPassword = pdfSecurityOptions.UserPassword
                     };
