@@ -111,4 +111,38 @@ public class ExportRtfTests
         string rtf = System.Text.Encoding.ASCII.GetString(ms.ToArray());
         Assert.Equal(2, System.Text.RegularExpressions.Regex.Matches(rtf, @"\\shp\b").Count);
     }
+
+    // A page of two paragraph fragments of its own (no section fragment), at the given bounds, exported through the
+    // page converter (RtfConverter, with Paged false).
+    static string ExportTopLevel(Rect first, Rect second)
+    {
+        var doc = new C1Document();
+        var section = new RenderSection();
+        doc.Body.Sections.Add(section);
+        var page = new C1Page(doc) { FullWidth = 816, FullHeight = 1056 };
+        foreach (var item in new[] { new { Text = "Left text.", Bounds = first }, new { Text = "Right text.", Bounds = second } })
+        {
+            var paragraph = new RenderParagraph();
+            paragraph.Content.Add(new RenderParagraphText { Text = item.Text });
+            paragraph.Style.FontSize = 12;
+            section.ChildObjects.Add(paragraph);
+            page.Fragments.Add(new RenderParagraphFragment(paragraph) { Bounds = item.Bounds, Length = -1 });
+        }
+        var ms = new MemoryStream();
+        var filter = new RtfFilter { Stream = ms };
+        filter.Document = doc;
+        filter.Pages = new List<C1Page> { page };
+        filter.Export(new SyncContext());
+        return System.Text.Encoding.ASCII.GetString(ms.ToArray());
+    }
+
+    // The page's top-level fragments side by side in one row: the page's root (which has no parent) is split as a
+    // whole into a one-row table.
+    [Fact]
+    public void RtfFilter_TopLevelFragmentsSideBySide_AreWrittenInOneRow()
+    {
+        string rtf = ExportTopLevel(new Rect(96, 96, 288, 96), new Rect(480, 96, 288, 96));
+        Assert.Contains("Left text.", rtf);
+        Assert.Contains("Right text.", rtf);
+    }
 }

@@ -636,9 +636,9 @@ namespace C1.Win.Document.Export
             if (parent.Children[j].Type == ElemType.Canvas)
             {
                 var canvas = parent.Children[j];
-                for (int t = 0; t < canvas.Children.Count; t++)
+                while (canvas.Children.Count > 0)
                 {
-                    MoveChild(canvas, t, r1TopLeft);
+                    MoveChild(canvas, 0, r1TopLeft);
                 }
             }
             else
@@ -836,8 +836,7 @@ namespace C1.Win.Document.Export
                     }
                     if (wholeElem)
                     {
-                        int index = elem.Parent.Children.IndexOf(elem);
-                        var owner = elem.Parent.Children[index];
+                        var owner = elem;
                         if (owner.Object != null)
                         {
                             table.Style = owner.Object.Style;
@@ -1082,12 +1081,12 @@ namespace C1.Win.Document.Export
                     // nCols + c.
                     var index = top * nCols + left;
                     var cell = table.Children[index] as Cell;
-                    // The cells that a previous span covered are marked with their negative row
+                    // The cells that the element's span covers are marked with their negative row
                     // and column offset from their anchor. Spans of 1 mark only the cell itself,
                     // as 0/0.
-                    for (int row = 0; row < cell.RowSpan; row++)
+                    for (int row = 0; row <= bottom - top; row++)
                     {
-                        for (int col = 0; col < cell.ColSpan; col++)
+                        for (int col = 0; col <= right - left; col++)
                         {
                             var cell1 = table.Children[index + row * nCols + col] as Cell;
                             cell1.RowSpan = -row;
