@@ -145,4 +145,13 @@ public class ExportRtfTests
         Assert.Contains("Left text.", rtf);
         Assert.Contains("Right text.", rtf);
     }
+
+    // Overlapping top-level fragments share a canvas, although their fragments have no parent fragment.
+    [Fact]
+    public void RtfFilter_OverlappingTopLevelFragments_AreWrittenOnACanvas()
+    {
+        string rtf = ExportTopLevel(new Rect(96, 96, 288, 96), new Rect(200, 120, 288, 96));
+        Assert.Contains("Left text.", rtf);
+        Assert.Contains("Right text.", rtf);
+    }
 }

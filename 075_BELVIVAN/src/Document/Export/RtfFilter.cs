@@ -3419,7 +3419,7 @@ namespace BELVIVAN.Document.Export
         }
       }
 
-      if (fragment != null)
+      if (fragment != null && fragment.ParentFragment != null)
       {
         // Fragments of the same parent share a canvas. The canvas grows to the right and bottom
         // edge plus 5 as each shape is added.

@@ -3393,7 +3393,7 @@ namespace C1.Win.Document.Export
 			RtfDrawingCanvas drawingCanvas;
 			// Siblings share one canvas per parent fragment. Each one can grow it to its own right
 			// and bottom edge plus 5.
-			if (fr != null && _canvases.TryGetValue(fr.ParentFragment, out drawingCanvas))
+			if (fr != null && fr.ParentFragment != null && _canvases.TryGetValue(fr.ParentFragment, out drawingCanvas))
 			{
 				const int z = 5;
 				drawingCanvas.Right = Math.Max(drawingCanvas.Right, z + GetRtfValue(fr.Bounds.Right, 0));
