@@ -66,8 +66,9 @@ namespace C1.Win.Document.Export
 
 		internal static Image GetBitmap(C1Image image)
 		{
-			// The returned Image is created from a stream that is disposed here.
-			using (MemoryStream msGIF = image.GetData())
+			// The returned Image is created from a stream that stays open for the image's lifetime,
+			// as GDI+ requires.
+			MemoryStream msGIF = image.GetData();
 			{
 				return Image.FromStream(msGIF);
 			}
