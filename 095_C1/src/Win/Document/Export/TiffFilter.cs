@@ -180,8 +180,8 @@ namespace C1.Win.Document.Export
 			int h = bmpTemp.Height;
 			int w = bmpTemp.Width;
 
-			// A pixel becomes white when the sum of bytes 1 to 3 of its BGRA layout (G, R, A) is
-			// above 500; for example opaque mid-grey 128 gives 128+128+255 = 511, which is white.
+			// A pixel becomes white when the sum of bytes 0 to 2 of its BGRA layout (B, G, R) is
+			// above 500; for example opaque mid-grey 128 gives 128+128+128 = 384, which is black.
 			int treshold = 500;
 
 			for (int i = 0; i < h; i++)
@@ -194,7 +194,7 @@ namespace C1.Win.Document.Export
 				// from 128 down to 1.
 				for (int x = 0; x < w; x++, offsetSrc += 4)
 				{
-					if (src[offsetSrc + 1] + src[offsetSrc + 2] + src[offsetSrc + 3] > treshold)
+					if (src[offsetSrc] + src[offsetSrc + 1] + src[offsetSrc + 2] > treshold)
 						accum += (byte)mask;
 					if (mask == 1)
 					{
