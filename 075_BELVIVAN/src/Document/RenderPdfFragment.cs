@@ -464,6 +464,7 @@ namespace BELVIVAN.Document
         {
             var result = new TextMapFragment();
             UnitTypeEnum units = this.Document.MeasurementUnits;
+            Point offset = GetTopLeftChildrenOffsetRelativeToPage();
             var ftp = new GrapeCity.Documents.Pdf.FindTextParams(findTextParams.Text, findTextParams.WholeWord, findTextParams.MatchCase, 96, 96, true, false);
             // The callback fires once per match. Every match is reported to the caller, and its
             // first line fragment is also collected into the result.
@@ -480,12 +481,14 @@ namespace BELVIVAN.Document
                     Pos = new MapPos() { LineIndex = firstLine.LineIndex, CharIndex = firstLine.StartIndex, IsTrailing = false },
                     CaretCoords = FromMap(firstBounds.B.ToC1Point(), firstBounds.A.ToC1Point(), units)
                 };
+                startPosition.CaretCoords.Offset(offset.X, offset.Y);
                 var endPosition = new TextPosition()
                 {
                     Fragment = this,
                     Pos = new MapPos() { LineIndex = lastLine.LineIndex, CharIndex = lastLine.StartIndex + lastLine.Length - 1, IsTrailing = true },
                     CaretCoords = FromMap(lastBounds.C.ToC1Point(), lastBounds.D.ToC1Point(), units)
                 };
+                endPosition.CaretCoords.Offset(offset.X, offset.Y);
 
                 var found = new FoundPosition(Page, startPosition, endPosition, fp.NearText, fp.PositionInNearText, fp.TextMapFragment);
                 callback(found);

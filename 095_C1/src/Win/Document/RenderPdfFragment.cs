@@ -561,6 +561,7 @@ namespace C1.Win.Document
 					Pos = new MapPos { LineIndex = fp.TextMapFragment[0].LineIndex, CharIndex = fp.TextMapFragment[0].StartIndex, IsTrailing = false },
 					CaretCoords = FromMap(fp.Bounds[0].B.ToC1Point(), fp.Bounds[0].A.ToC1Point(), units)
 				};
+				startPos.CaretCoords.Offset(d.X, d.Y);
 
 				var endPos = new TextPosition
 				{
@@ -568,6 +569,7 @@ namespace C1.Win.Document
 					Pos = new MapPos { LineIndex = fp.TextMapFragment[fp.TextMapFragment.Count - 1].LineIndex, CharIndex = fp.TextMapFragment[fp.TextMapFragment.Count - 1].StartIndex + fp.TextMapFragment[fp.TextMapFragment.Count - 1].Length - 1, IsTrailing = true },
 					CaretCoords = FromMap(fp.Bounds[fp.Bounds.Length - 1].C.ToC1Point(), fp.Bounds[fp.Bounds.Length - 1].D.ToC1Point(), units)
 				};
+				endPos.CaretCoords.Offset(d.X, d.Y);
 
 				FoundPosition foundPosition = new FoundPosition(
 					Page,
