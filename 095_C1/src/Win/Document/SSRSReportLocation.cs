@@ -85,7 +85,7 @@ namespace C1.Win.Document
         public override int GetHashCode()
         {
             // A null server hashes to 0.
-            if (_reportServer != null) return _reportServer.GetHashCode();
+            if (_reportServer != null) return StringComparer.OrdinalIgnoreCase.GetHashCode(_reportServer);
             return 0;
         }
         #endregion
@@ -189,7 +189,7 @@ namespace C1.Win.Document
         {
             // XOR of the server and path hashes. A null path leaves the base hash.
             int hashcode = base.GetHashCode();
-            if (_reportPath != null) hashcode ^= _reportPath.GetHashCode();
+            if (_reportPath != null) hashcode ^= StringComparer.CurrentCultureIgnoreCase.GetHashCode(_reportPath);
             return hashcode;
         }
 
@@ -331,8 +331,8 @@ namespace C1.Win.Document
         {
             // XOR of the server hash and each non-null ID hash.
             int hashcode = base.GetHashCode();
-            if (_executionID != null) hashcode ^= _executionID.GetHashCode();
-            if (_drillthroughID != null) hashcode ^= _drillthroughID.GetHashCode();
+            if (_executionID != null) hashcode ^= StringComparer.CurrentCultureIgnoreCase.GetHashCode(_executionID);
+            if (_drillthroughID != null) hashcode ^= StringComparer.CurrentCultureIgnoreCase.GetHashCode(_drillthroughID);
             return hashcode;
         }
 
