@@ -76,11 +76,12 @@ namespace BELVIVAN.Document.Serialization
         public Encoding ReadEncoding()
         {
             int codePage;
-            if (Int32.TryParse(ReadString(), out codePage))
+            string s = ReadString();
+            if (Int32.TryParse(s, out codePage))
             {
                 return Encoding.GetEncoding(codePage);
             }
-            return Encoding.GetEncoding(ReadString());
+            return Encoding.GetEncoding(s);
         }
 
         /// <summary>

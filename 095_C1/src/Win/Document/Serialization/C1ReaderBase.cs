@@ -108,15 +108,15 @@ namespace C1.Win.Document.Serialization
         public Encoding ReadEncoding()
         {
             // A numeric string is treated as a code page, and anything else as an encoding name.
-            if (int.TryParse(ReadString(), out var codePage))
+            var s = ReadString();
+            if (int.TryParse(s, out var codePage))
             {
                 return Encoding.GetEncoding(codePage);
             }
             else
             {
-                // This calls ReadString a second time rather than reusing the text already read
-                // and parsed above.
-                return Encoding.GetEncoding(ReadString());
+                // This reuses the text already read and parsed above.
+                return Encoding.GetEncoding(s);
             }
         }
         #endregion
