@@ -736,6 +736,7 @@ namespace C1.Win.Document.Util
                 r.GlyphStart = glyphStart;
                 int actualGlyphCount;
                 GetGlyphs(r, ts, r.TextLength, glyphStart, ff, ref count, out actualGlyphCount);
+                pGlyphIndices = (short*)_glyphIndices.Ptr;
 
                 // Glyph 0 is the missing glyph. A range needs fallback if any of its glyphs is 0,
                 // but control-only ranges are never resolved.
@@ -2617,7 +2618,7 @@ namespace C1.Win.Document.Util
                     spi.Before.FirstCharIndex = TextLength - spi.Before.Length;
                     spi.After.Length = TextLength - spi.Before.Length;
                     double heightSum, firstOffset, lastOffset;
-                    CalcLinesRotatedHeightSumAndRotateOffsets(0, Lines.Count - i, out heightSum, out firstOffset, out lastOffset);
+                    CalcLinesRotatedHeightSumAndRotateOffsets(0, i + 1, out heightSum, out firstOffset, out lastOffset);
                     spi.After.Size = heightSum + firstOffset + lastOffset;
                 }
             }
@@ -3143,7 +3144,7 @@ namespace C1.Win.Document.Util
             /// </summary>
             public FontItem GetFont(string name, C1FontWeight weight, C1FontStyle style, C1FontStretch stretch)
             {
-                FontKey fk = new FontKey(name, weight, style, stretch);
+                FontKey fk = new FontKey(name ?? string.Empty, weight, style, stretch);
 
                 FontItem font;
                 if (_items.TryGetValue(fk, out font))
