@@ -826,6 +826,7 @@ namespace C1.Win.Document.Util
         public void DrawBackground(C1.Win.Interop.Rect bounds, C1.Win.Interop.Rect? clipBounds, IC1Background background)
         {
             var color = background.GetColor();
+            var imageBounds = bounds;
             if (color.IsVisible())
             {
                 // Rect is a value type, so intersecting bounds leaves the caller's rectangle
@@ -857,17 +858,17 @@ namespace C1.Win.Document.Util
             if (image != null)
             {
                 var align = background.GetImageAlign();
-                DrawImage(image, bounds, clipBounds, align);
+                DrawImage(image, imageBounds, clipBounds, align);
             }
         }
 
         /// <summary>
-        /// Returns Clip.Empty without creating a region when containerRect already contains
-        /// clipRect.
+        /// Returns Clip.Empty without creating a region when clipRect already contains
+        /// containerRect.
         /// </summary>
         public Clip SetClip(C1.Win.Interop.Rect clipRect, C1.Win.Interop.Rect containerRect)
         {
-            if (FC.Contains(containerRect, clipRect))
+            if (FC.Contains(clipRect, containerRect))
                 return Clip.Empty;
             return SetClip(clipRect);
         }
