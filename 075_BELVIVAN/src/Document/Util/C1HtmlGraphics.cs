@@ -1097,6 +1097,8 @@ namespace BELVIVAN.Document.Util
       bold = fullLower.Contains("bold");
 
       FontSubSet fss = FontSubSet.GetFontSubSet(fontName, bold, italic);
+      if (fss == null)
+        return null;
       // A substitute is accepted only if its family name occurs in the source name, which prevents
       // unrelated fonts from being swapped in. Two names have fixed exceptions: "MyriadPro" keeps
       // its lookup result and "ProximaNova" uses Verdana.

@@ -1044,7 +1044,9 @@ namespace C1.Win.Document.Util
             bold = fullName.Contains("bold");
             var fss = FontSubSet.GetFontSubSet(fontName, bold, italic);
             // The lookup result is accepted only when its family name appears in the requested
-            // name. Two names are special-cased. A failed lookup where fss is null throws here.
+            // name. Two names are special-cased. A failed lookup where fss is null returns null.
+            if (fss == null)
+                return null;
             if (!fName.Contains(fss.FontFamilyName.ToLower()) && !(fontName == "MyriadPro"))
             {
                 if (fontName == "ProximaNova")
