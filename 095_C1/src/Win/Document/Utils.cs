@@ -1858,7 +1858,7 @@ namespace C1.Win.Document
             {
               if (string.Compare(Style, 0, "yes/no", 0, length, StringComparison.OrdinalIgnoreCase) == 0)
               {
-                ReturnValue = Format(Utils.Conversions.ToBoolean(Expression, culture), "yes/no", culture);
+                ReturnValue = Utils.Conversions.ToBoolean(Expression, culture) ? "Yes" : "No";
                 return true;
               }
             }
@@ -1866,7 +1866,7 @@ namespace C1.Win.Document
             {
               if (string.Compare(Style, 0, "on/off", 0, length, StringComparison.OrdinalIgnoreCase) == 0)
               {
-                ReturnValue = Format(Utils.Conversions.ToBoolean(Expression, culture), "on/off", culture);
+                ReturnValue = Utils.Conversions.ToBoolean(Expression, culture) ? "On" : "Off";
                 return true;
               }
             }
@@ -1924,7 +1924,7 @@ namespace C1.Win.Document
               case 'a':
                 if (string.Compare(Style, 0, "true/false", 0, length, StringComparison.OrdinalIgnoreCase) == 0)
                 {
-                  ReturnValue = Format(Utils.Conversions.ToBoolean(Expression, culture), "true/false", culture);
+                  ReturnValue = Utils.Conversions.ToBoolean(Expression, culture) ? "True" : "False";
                   return true;
                 }
                 break;
