@@ -517,6 +517,7 @@ namespace C1.WinUI.Grid
                 verticalOffset += dRow - h;
 
                 verticalOffset *= zoom;
+                horizontalOffset *= zoom;
 
                 ChangeView(horizontalOffset, verticalOffset, null, disableAnimation);
             }
