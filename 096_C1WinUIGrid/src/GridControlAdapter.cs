@@ -641,7 +641,7 @@ namespace C1.WinUI.Grid
         public virtual void PrepareCell(GridControlRange range, GridControlCellView cell, Thickness internalBorders)
         {
             bool vline = Grid.GridLinesVisibility.HasFlag(GridLinesVisibility.Vertical);
-            bool hline = Grid.GridLinesVisibility.HasFlag(GridLinesVisibility.Vertical);
+            bool hline = Grid.GridLinesVisibility.HasFlag(GridLinesVisibility.Horizontal);
             cell.BorderBrush = Grid.GridLinesBrush;
             // Grid line widths are multiplied per side by internalBorders, which lets the caller
             // suppress borders on some edges.
