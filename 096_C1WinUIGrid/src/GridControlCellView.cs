@@ -237,9 +237,9 @@ namespace C1.WinUI.Grid
     {
         public static Microsoft.UI.Xaml.Media.Brush GetSelectedBackground(this Microsoft.UI.Xaml.Style style)
         {
-            // Reads the brush stored on the Style for SelectedBrushProperty; any other value type
+            // Reads the brush from the Style's setter for SelectedBrushProperty; any other value type
             // comes back as null.
-            return style.GetValue(GridControlCellView.SelectedBrushProperty) as Microsoft.UI.Xaml.Media.Brush;
+            return style.Setters.OfType<Setter>().LastOrDefault(s => s.Property == GridControlCellView.SelectedBrushProperty)?.Value as Microsoft.UI.Xaml.Media.Brush;
         }
         public static void SetSelectedBackground(this Microsoft.UI.Xaml.Style style, Microsoft.UI.Xaml.Media.Brush brush)
         {

@@ -138,19 +138,19 @@ namespace C1.WinUI.Core
 
         public static Brush GetBackground(this Style style)
         {
-            if (style.GetValue(Control.BackgroundProperty) is Brush result)
+            if (GetValue(style, Control.BackgroundProperty) is Brush result)
             {
                 return result;
             }
 
             // Panel's background is a separate property, consulted only when the Control one holds
             // no brush.
-            return style.GetValue(Panel.BackgroundProperty) as Brush;
+            return GetValue(style, Panel.BackgroundProperty) as Brush;
         }
 
         public static Brush GetForeground(this Style style)
         {
-            return style.GetValue(Control.ForegroundProperty) as Brush;
+            return GetValue(style, Control.ForegroundProperty) as Brush;
         }
 
         public static void SetBackground(this Style style, Brush brush)
