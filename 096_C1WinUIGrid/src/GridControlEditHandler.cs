@@ -148,11 +148,14 @@ namespace C1.WinUI.Grid
             var success = !cancellable || !editEvent.Cancel;
             if (success)
             {
-                var textbox = ActiveEditor!.GetChildren(true).OfType<TextBox>().FirstOrDefault();
-                // The handler is removed before the adapter tears the editor down so no key
-                // reaches a stale editor.
-                ActiveEditor.KeyDown -= OnEntryKeyDown;
-                Grid.Adapter.OnEditEnded(currentEditorRange!, ActiveEditor, cancelEdits);
+                if (ActiveEditor != null)
+                {
+                    var textbox = ActiveEditor.GetChildren(true).OfType<TextBox>().FirstOrDefault();
+                    // The handler is removed before the adapter tears the editor down so no key
+                    // reaches a stale editor.
+                    ActiveEditor.KeyDown -= OnEntryKeyDown;
+                    Grid.Adapter.OnEditEnded(currentEditorRange!, ActiveEditor, cancelEdits);
+                }
                 // State is cleared before the notifications below so that re-entrant calls see
                 // that no edit is active.
                 ActiveEditor = null;
