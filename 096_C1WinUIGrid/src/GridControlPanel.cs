@@ -578,7 +578,7 @@ namespace C1.WinUI.Grid
                 ? new GridControlRange(range.Row + range.RowsCount, range.Column, count, range.ColumnsCount)
                 : new GridControlRange(range.Row + count, range.Column, -count, range.ColumnsCount);
 
-            foreach (var child in this.Children())
+            foreach (var child in this.Children().ToArray())
             {
                 var holder = (child as GridControlCellView).Holder;
                 if (holder.IsRecycled || holder.IsFrozen)
@@ -627,7 +627,7 @@ namespace C1.WinUI.Grid
                 ? new GridControlRange(range.Row, range.Column + range.ColumnsCount, range.RowsCount, count)
                 : new GridControlRange(range.Row, range.Column + count, range.RowsCount, -count);
 
-            foreach (var child in this.Children())
+            foreach (var child in this.Children().ToArray())
             {
                 var holder = (child as GridControlCellView).Holder;
                 if (holder.IsRecycled || holder.IsFrozen)
