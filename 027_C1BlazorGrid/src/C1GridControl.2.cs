@@ -215,10 +215,9 @@ namespace C1.Blazor.Grid
             // rows 2..9 (Row 2, RowsCount 8), range Row 5 gives rows 2..4 (count 3). Otherwise the
             // head is cut and the start moves to the end of range.
             var row = (range.Row > Row) ? Row : Math.Max(Row, range.Row + range.RowsCount);
-            // In the head-cut branch the count can go negative when range reaches past this one's
-            // end, since the result is not clamped. Example: this 2..9, range Row 0 count 20 gives
-            // count -12.
-            var rows = (range.Row > Row) ? Math.Min(RowsCount, range.Row - Row) : RowsCount - Math.Max(0, range.Row + range.RowsCount - Row);
+            // In the head-cut branch the count stops at zero when range reaches past this one's
+            // end. Example: this 2..9, range Row 0 count 20 gives count 0.
+            var rows = (range.Row > Row) ? Math.Min(RowsCount, range.Row - Row) : Math.Max(0, RowsCount - Math.Max(0, range.Row + range.RowsCount - Row));
 
             return new GridControlRange(row, Column, rows, ColumnsCount);
         }
@@ -230,9 +229,9 @@ namespace C1.Blazor.Grid
             // Mirrors SubstractRows for columns: a range starting to the right keeps the left
             // part, else the left part up to range's end is removed.
             var column = (range.Column > Column) ? Column : Math.Max(Column, range.Column + range.ColumnsCount);
-            // Count is not clamped at zero, so a range covering this whole interval gives a
-            // negative ColumnsCount.
-            var columns = (range.Column > Column) ? Math.Min(ColumnsCount, range.Column - Column) : ColumnsCount - Math.Max(0, range.Column + range.ColumnsCount - Column);
+            // Count is clamped at zero, so a range covering this whole interval gives an empty
+            // range.
+            var columns = (range.Column > Column) ? Math.Min(ColumnsCount, range.Column - Column) : Math.Max(0, ColumnsCount - Math.Max(0, range.Column + range.ColumnsCount - Column));
 
             return new GridControlRange(Row, column, RowsCount, columns);
         }

@@ -309,9 +309,9 @@ namespace C1.WinUI.Grid
             // the range, the part after them is lost.
             int row = range.Row > Row ? Row : Math.Max(Row, range.Row + range.RowsCount);
             // Rows 0..9 minus rows 3..4 gives start 0, count 3. Rows 0..9 minus rows 0..2 gives
-            // start 3, count 7. Full coverage gives count zero, and it goes negative when the
-            // excluded rows end past Row2.
-            int rowsCount = range.Row > Row ? Math.Min(RowsCount, range.Row - Row) : RowsCount - Math.Max(0, range.Row + range.RowsCount - Row);
+            // start 3, count 7. Full coverage gives count zero, also when the excluded rows end
+            // past Row2.
+            int rowsCount = range.Row > Row ? Math.Min(RowsCount, range.Row - Row) : Math.Max(0, RowsCount - Math.Max(0, range.Row + range.RowsCount - Row));
 
             return new GridControlRange(row, Column, rowsCount, ColumnsCount);
         }
@@ -327,7 +327,7 @@ namespace C1.WinUI.Grid
             // Column keeps the left part, otherwise the part right of the cut is kept.
             int column = range.Column > Column ? Column : Math.Max(Column, range.Column + range.ColumnsCount);
             // Columns 5..9 minus columns 4..6 gives start 7, count 5 - 2 = 3.
-            int columnsCount = range.Column > Column ? Math.Min(ColumnsCount, range.Column - Column) : ColumnsCount - Math.Max(0, range.Column + range.ColumnsCount - Column);
+            int columnsCount = range.Column > Column ? Math.Min(ColumnsCount, range.Column - Column) : Math.Max(0, ColumnsCount - Math.Max(0, range.Column + range.ColumnsCount - Column));
 
             return new GridControlRange(Row, column, RowsCount, columnsCount);
         }

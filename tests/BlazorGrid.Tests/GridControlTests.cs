@@ -48,6 +48,18 @@ namespace BlazorGrid.Tests
             Assert.Null(rows.Intersection(new GridControlRange(7, 0, 1, 5)));
         }
 
+        // Taking away rows (or columns) that cover the whole range and reach past its end leaves
+        // an empty range, whose rows enumerate to nothing.
+        [Fact]
+        public void SubtractingCoveringRowsLeavesEmptyRange()
+        {
+            var range = new GridControlRange(2, 0, 8, 5);
+            var rows = range.SubstractRows(new GridControlRange(0, 0, 20, 5));
+            Assert.True(rows.IsEmpty);
+            Assert.Empty(rows.Rows);
+            Assert.True(range.SubstractColumns(new GridControlRange(2, 0, 8, 9)).IsEmpty);
+        }
+
         // A length left at its default is "not set": the cascade goes on to the fallback (a column's
         // default width), and the adapter's row info gives such a row the default height.
         [Fact]
