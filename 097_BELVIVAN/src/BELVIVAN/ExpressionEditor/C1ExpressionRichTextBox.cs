@@ -455,6 +455,16 @@ namespace BELVIVAN.ExpressionEditor
             return textDecorationCollection;
         }
 
+        private TextPointer GetPositionAtCharIndex(int index)
+        {
+            var pointer = Document.ContentStart.GetInsertionPosition(LogicalDirection.Forward);
+            while (pointer != null && new TextRange(Document.ContentStart, pointer).Text.Length < index)
+            {
+                pointer = pointer.GetNextInsertionPosition(LogicalDirection.Forward);
+            }
+            return pointer;
+        }
+
         public void HighlighterContent()
         {
             // Text stays null until the document is first edited or Text is set, and then there is
@@ -476,12 +486,11 @@ namespace BELVIVAN.ExpressionEditor
                     var range = new TextRange(Document.ContentStart, Document.ContentEnd);
                     if (range != null)
                     {
-                        // Error Position and Length are used as TextPointer offsets from the
-                        // document start. The start leans forward and the end backward so the
-                        // range stays inside the error span. Offsets past the end yield null and
+                        // Error Position and Length are used as character indices into the
+                        // document text. Offsets past the end yield null and
                         // that error is skipped.
-                        var start = range.Start.GetPositionAtOffset(error.Position, LogicalDirection.Forward);
-                        var end = range.Start.GetPositionAtOffset(error.Position + error.Length, LogicalDirection.Backward);
+                        var start = GetPositionAtCharIndex(error.Position);
+                        var end = GetPositionAtCharIndex(error.Position + error.Length);
                         if (start != null && end != null)
                         {
                             new TextRange(start, end)?.ApplyPropertyValue(Inline.TextDecorationsProperty, GetErrorTextDecorations());
@@ -556,6 +565,7 @@ namespace BELVIVAN.ExpressionEditor
                     // closes it.
                     if (KeyboardUtil.Ctrl)
                     {
+                        UpdateSearchString();
                         ShowIntelligencePopup();
                     }
                     else
@@ -581,7 +591,7 @@ namespace BELVIVAN.ExpressionEditor
                     }
                     break;
                 case Key.Down:
-                    if (_elementIntellisenseBox.SelectedIndex < _elementIntellisenseBox.Items.Count - 1)
+                    if (_elementIntellisensePopup.IsOpen && _elementIntellisenseBox.SelectedIndex < _elementIntellisenseBox.Items.Count - 1)
                     {
                         _elementIntellisenseBox.SelectedIndex++;
                         _elementIntellisenseBox.ScrollIntoView(_elementIntellisenseBox.SelectedItem);
@@ -603,7 +613,8 @@ namespace BELVIVAN.ExpressionEditor
         /// </summary>
         void ShowIntelligencePopup(bool onlyFields = false)
         {
-            IEnumerable<ExpressionItem> expressionItems = _model.GetExpressionItems().Where(item => item.Name.ToLower().Contains(_searchString.ToLower()));
+            IEnumerable<ExpressionItem> expressionItems = _model.GetExpressionItems().Where(item => item.Name.ToLower().Contains(_searchString.TrimStart('[').ToLower()));
+            onlyFields = onlyFields || _searchString.StartsWith("[");
             if (onlyFields)
             {
                 expressionItems = expressionItems.Where(item => item.ItemType == ItemType.Field).ToList();
