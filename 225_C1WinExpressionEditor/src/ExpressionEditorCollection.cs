@@ -322,12 +322,25 @@ namespace C1.Win.ExpressionEditor
 
 		/// <summary>
 		/// Getting an unknown name throws KeyNotFoundException. Setting stores the editor as given,
-		/// with no shared settings applied and no ExpressionChanged handler attached.
+		/// with no shared settings applied; the ExpressionChanged handler moves from the replaced
+		/// editor to the new one.
 		/// </summary>
 		public C1ExpressionEditor this[string name]
 		{
 			get { return _editors[name]; }
-			set { _editors[name] = value; }
+			set
+			{
+				C1ExpressionEditor oldEditor;
+				if (_editors.TryGetValue(name, out oldEditor) && oldEditor != null)
+				{
+					oldEditor.ExpressionChanged -= new EventHandler(OnExpressionChanged);
+				}
+				if (value != null)
+				{
+					value.ExpressionChanged += new EventHandler(OnExpressionChanged);
+				}
+				_editors[name] = value;
+			}
 		}
 
 		/// <summary>
@@ -426,6 +439,10 @@ namespace C1.Win.ExpressionEditor
 		{
 			if (_editors.ContainsKey(oldColumnName))
 			{
+				if (oldColumnName != newColumnName && _editors.ContainsKey(newColumnName))
+				{
+					throw new DuplicateNameException("Column with the same name already exists in the collection");
+				}
 				C1ExpressionEditor editor = _editors[oldColumnName];
 				_editors[oldColumnName] = null;
 				_editors.Remove(oldColumnName);

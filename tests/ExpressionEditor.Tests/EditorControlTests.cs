@@ -161,5 +161,20 @@ namespace ExpressionEditor.Tests
                 Assert.Equal("1", editor.Expression);
             }
         }
+
+        // The editors' collection: renaming a column to a name it already holds is refused, and
+        // both columns keep their editors.
+        [Fact]
+        public void CollectionRenameToTakenNameKeepsBothEditors()
+        {
+            using (var editors = new ExpressionEditorCollection())
+            {
+                var a = editors.Add("A");
+                var b = editors.Add("B");
+                Assert.Throws<System.Data.DuplicateNameException>(() => editors.Rename("A", "B"));
+                Assert.Same(a, editors["A"]);
+                Assert.Same(b, editors["B"]);
+            }
+        }
     }
 }

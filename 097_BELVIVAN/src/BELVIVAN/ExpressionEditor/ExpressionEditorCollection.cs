@@ -84,12 +84,12 @@ namespace BELVIVAN.ExpressionEditor
         }
 
         /// <summary>
-        /// Evaluate() and Evaluate(int) use _owner without a null check, unlike the private
-        /// overloads.
+        /// Evaluate() treats a null owner as zero rows. Evaluate(int) relies on the null check in
+        /// the private overloads.
         /// </summary>
         public void Evaluate()
         {
-            var rowCount = RowCount;
+            var rowCount = _owner != null ? RowCount : 0;
             for (int row = 0; row < rowCount; row++)
             {
                 Evaluate(row);
@@ -110,10 +110,19 @@ namespace BELVIVAN.ExpressionEditor
             {
                 return _editors[name];
             }
-            // Replacing an editor through the indexer neither unsubscribes the old one nor
-            // subscribes the new one.
+            // Replacing an editor through the indexer unsubscribes the old one and subscribes the
+            // new one.
             set
             {
+                C1ExpressionEditor oldEditor;
+                if (_editors.TryGetValue(name, out oldEditor) && oldEditor != null)
+                {
+                    oldEditor.ExpressionChanged -= OnExpressionChanged;
+                }
+                if (value != null)
+                {
+                    value.ExpressionChanged += OnExpressionChanged;
+                }
                 _editors[name] = value;
             }
         }
@@ -126,6 +135,10 @@ namespace BELVIVAN.ExpressionEditor
         {
             if (_editors.ContainsKey(oldName))
             {
+                if (oldName != newName && _editors.ContainsKey(newName))
+                {
+                    throw new DuplicateNameException("Column with the same name already exists in the collection");
+                }
                 var editor = _editors[oldName];
                 if (Remove(oldName))
                 {
