@@ -214,7 +214,7 @@ namespace BELVIVAN.ExpressionEditor
                 case "TextFunctions":
                 case "LogicalFunctions":
                 case "DateTimeFunctions":
-                case "AgregateFunctions":
+                case "AggregateFunctions":
                     {
                         UpdateCategories();
                     }
