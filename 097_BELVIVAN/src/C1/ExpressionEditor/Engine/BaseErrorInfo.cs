@@ -53,9 +53,9 @@ namespace C1.ExpressionEditor.Engine
         /// <returns>A hash code for the current System.Object.</returns>
         public override int GetHashCode()
         {
-            // GetHashCode keeps the default identity hash, so two instances that Equals treats as
-            // equal can still hash differently. Hash-based sets won't dedupe them.
-            return base.GetHashCode();
+            // The hash uses the same position and length that Equals compares, so instances that
+            // Equals treats as equal hash alike.
+            return unchecked((this.Position * 397) ^ this.Length);
         }
     }
 
