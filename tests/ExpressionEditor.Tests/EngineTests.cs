@@ -93,6 +93,17 @@ namespace ExpressionEditor.Tests
             Assert.Equal(6.0, model.Evaluate());
         }
 
+        // A string whose last characters are a doubled (escaped) quote has no closing quote.
+        [Fact]
+        public void StringEndingInEscapedQuoteIsUnclosed()
+        {
+            var model = new ExpressionEditorModel();
+            model.Expression = "\"ab\"\"";
+            Assert.False(model.IsValid);
+            model.Expression = "\"a\"\"b\"";
+            Assert.Equal("a\"b", model.Evaluate());
+        }
+
         [Fact]
         public void BuiltInFunctions()
         {

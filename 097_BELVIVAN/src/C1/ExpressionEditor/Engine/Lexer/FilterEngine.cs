@@ -119,7 +119,7 @@ namespace C1.ExpressionEditor.Engine.Lexer
                 }
             }
 
-            if (c != '\'')
+            if (c != '\'' || i + CurrentPointer >= ExpressionLength)
             {
                 AddError(CurrentPointer, 1, ErrorType.CanNotFindFinalQuote);
                 return;

@@ -534,7 +534,7 @@ namespace C1.ExpressionEditor.Engine.Lexer
                     i++;
                 }
             }
-            if (c != '"')
+            if (c != '"' || i + CurrentPointer >= len)
             {
                 AddError(CurrentPointer, 1, ErrorType.CanNotFindFinalQuote);
                 return;
