@@ -93,6 +93,18 @@ namespace ExpressionEditor.Tests
             Assert.Equal(6.0, model.Evaluate());
         }
 
+        // A number whose exponent has no digits, at the end or before an operator, is a syntax
+        // error of the expression.
+        [Fact]
+        public void ExponentWithoutDigitsIsAnError()
+        {
+            var model = new ExpressionEditorModel();
+            model.Expression = "1 + 2e";
+            Assert.False(model.IsValid);
+            model.Expression = "2e*3";
+            Assert.False(model.IsValid);
+        }
+
         // A string whose last characters are a doubled (escaped) quote has no closing quote.
         [Fact]
         public void StringEndingInEscapedQuoteIsUnclosed()

@@ -746,9 +746,8 @@ namespace C1.ExpressionEditor.Engine.Lexer
                     if ((c == 'E' || c == 'e') && !exp)
                     {
                         exp = true;
-                        // This reads one character past the 'e' without a bounds check, so a
-                        // number ending in 'e' reads beyond the text.
-                        c = _expr[_ptr + i + 1];
+                        // The character after the 'e' is read only when one exists.
+                        c = _ptr + i + 1 < _len ? _expr[_ptr + i + 1] : '\0';
                         // A sign right after the exponent marker belongs to the number, so it is
                         // skipped here instead of being taken as an operator.
                         if (c == '+' || c == '-')
@@ -772,7 +771,15 @@ namespace C1.ExpressionEditor.Engine.Lexer
                 {
                     // With an exponent, the text gathered so far is handed to double.Parse in the
                     // engine culture instead of being built digit by digit.
-                    value = ParseDouble(_expr.Substring(_ptr, i), _ci);
+                    try
+                    {
+                        value = ParseDouble(_expr.Substring(_ptr, i), _ci);
+                    }
+                    catch (FormatException)
+                    {
+                        AddError(_ptr, i, ErrorType.SyntaxError);
+                        return;
+                    }
                 }
 
                 // done
@@ -959,14 +966,14 @@ namespace C1.ExpressionEditor.Engine.Lexer
             {
                 // get right side of expression
                 var token = _token;
-                // IN takes a parenthesised list and ends the logic chain; any logic operator after
-                // the list is left for the caller.
+                // IN takes a parenthesised list; any logic operator after the list continues the
+                // chain.
                 if (token.ID == TKID.IN)
                 {
                     var arguments = GetArguments();
                     expr = new InExpression(this, arguments, expr);
                     GetToken();
-                    break;
+                    continue;
                 }
                 GetToken();
                 var expr2 = ParseCompare();
