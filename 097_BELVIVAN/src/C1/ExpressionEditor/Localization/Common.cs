@@ -106,12 +106,16 @@ namespace C1.ExpressionEditor.Localization
             public string GetString(string name, CultureInfo culture)
             {
                 // An application string wins when found; if the lookup throws, the library
-                // resource is used. A null result from the app manager is returned as it is.
+                // resource is used. A null result from the app manager also falls back to the library resource.
                 if (_resMgrApp != null)
                 {
                     try
                     {
-                        return _resMgrApp.GetString(name, culture);
+                        var result = _resMgrApp.GetString(name, culture);
+                        if (result != null)
+                        {
+                            return result;
+                        }
                     }
                     catch
                     {
