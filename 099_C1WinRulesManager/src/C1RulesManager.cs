@@ -378,7 +378,7 @@ namespace C1.Win.RulesManager
             // deserialize throws and leaves the rules partly loaded.
             Rules.Clear();
             // ReadToFollowing also matches Rule elements found after the Rules element has closed.
-            while (reader.ReadToFollowing("Rule"))
+            while ((reader.NodeType == XmlNodeType.Element && reader.Name == "Rule") || reader.ReadToFollowing("Rule"))
             {
                 XmlSerializer xs = new XmlSerializer(typeof(Rule));
                 Rule rule = (Rule) xs.Deserialize(reader);

@@ -256,9 +256,12 @@ namespace C1.Win.RulesManager
                     {
                         // Loaded ranges replace, rather than extend, any ranges already present.
                         AppliesTo.Clear();
+                        // Kept across passes: a range just read leaves the reader on the next
+                        // one, which the loop must not read past.
+                        XmlSerializer serializer = null;
                         do
                         {
-                            XmlSerializer serializer = null;
+                            serializer = null;
                             // The element name selects the range type; unknown elements are
                             // skipped by the subtree Read.
                             switch (reader.Name)
@@ -278,7 +281,7 @@ namespace C1.Win.RulesManager
                                 AppliesTo.Add(
                                     (IItemRange)serializer.Deserialize(subReader));
                             }
-                        } while (subReader.Read());
+                        } while ((serializer != null && subReader.NodeType == XmlNodeType.Element) || subReader.Read());
                     }
                 }
                 else

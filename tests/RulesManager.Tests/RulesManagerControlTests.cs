@@ -316,6 +316,26 @@ namespace RulesManager.Tests
             }
         }
 
+        [Fact]
+        public void SavedRulesLoadBackEachWithAllItsRanges()
+        {
+            // A rule read last left the reader on the next one, which the load then passed over: a rule with no scope
+            // or style yet hid the rule after it, and a rule's first range hid its second.
+            var manager = Create(() => new C1RulesManager());
+            manager.Rules.Add(new C1.Win.RulesManager.Rule { Name = "Draft" });
+            var rule = new C1.Win.RulesManager.Rule { Name = "Cheap", Expression = "=[Price] < 5", Style = new ItemStyle { FontStyle = FontStyle.Bold } };
+            rule.AppliesTo.Add(new FieldRange("[Product]"));
+            rule.AppliesTo.Add(new ItemRange(0, 2));
+            manager.Rules.Add(rule);
+            var stream = new System.IO.MemoryStream();
+            manager.SaveRules(stream);
+
+            var loaded = Create(() => new C1RulesManager());
+            Assert.True(loaded.LoadRules(new System.IO.MemoryStream(stream.ToArray())));
+            Assert.Equal(new[] { "Draft", "Cheap" }, loaded.Rules.Select(r => r.Name));
+            Assert.Equal("[Product];0:2", loaded.Rules[1].AppliesTo.ToString());
+        }
+
         // The drop-down a picker of the rule editor opens.
         static ToolStripDropDown Popup(Element picker)
         {
