@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Globalization;
 using System.Xml;
 using System.Xml.Schema;
 using System.Xml.Serialization;
@@ -81,7 +82,12 @@ namespace C1.Win.RulesManager
 			if(reader.MoveToAttribute("Type")) 
 				Type = (GradientPointType) System.Enum.Parse(typeof(GradientPointType), reader.GetAttribute("Type"));
 			if(reader.MoveToAttribute("Value")) 
-				Value = float.Parse(reader.GetAttribute("Value"));
+			{
+				string valueText = reader.GetAttribute("Value");
+				float parsedValue;
+				Value = float.TryParse(valueText, NumberStyles.Float, CultureInfo.InvariantCulture, out parsedValue)
+					? parsedValue : float.Parse(valueText);
+			}
 			if(reader.MoveToAttribute("Color")) 
 				Color = Color.FromArgb(int.Parse(reader.GetAttribute("Color")));
 
@@ -93,9 +99,8 @@ namespace C1.Win.RulesManager
 		public void WriteXml(XmlWriter writer)
 		{
 			writer.WriteAttributeString("Type", Type.ToString());
-			// Value is written with the current culture, so reading it under a different decimal
-			// separator can fail.
-			writer.WriteAttributeString("Value", Value.ToString());
+			// Value is written with the invariant culture, so it reads back the same under any culture.
+			writer.WriteAttributeString("Value", Value.ToString(CultureInfo.InvariantCulture));
 			// Color is stored as a signed ARGB integer.
 			writer.WriteAttributeString("Color", Color.ToArgb().ToString());
 		}
