@@ -181,6 +181,7 @@ namespace C1.Win.RulesManager
                 // The icon list is stored by enum name; an unknown name makes Enum.Parse throw.
                 IconList = (IconListKey)Enum.Parse(typeof(IconListKey), reader.GetAttribute("IconList"));
             }
+            reader.MoveToElement();
             // A self-closing element has no child point lists and no end tag, so calling
             // ReadStartElement here would consume the following node.
             if (!reader.IsEmptyElement)
