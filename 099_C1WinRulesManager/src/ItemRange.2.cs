@@ -157,9 +157,9 @@ namespace C1.Win.RulesManager
         /// <returns>Returns a copy of the current item range.</returns>
         public object Clone()
         {
-            // The copy goes through the property setters, so a -1 bound in the source becomes 0 in
-            // the clone.
-            return new ItemRange(this);
+            // The copy goes through the string form, so a -1 bound in the source is kept in the
+            // clone.
+            return new ItemRange(ToString());
         }
 
         /// <summary>
@@ -216,13 +216,12 @@ namespace C1.Win.RulesManager
             if (reader.Name != typeName) { return; }
             if (reader.MoveToAttribute("FirstItem"))
             {
-                // int.Parse throws on a malformed attribute, and a negative value is dropped by
-                // the setter.
-                FirstItem = int.Parse(reader.GetAttribute("FirstItem"));
+                // int.Parse throws on a malformed attribute; a negative value is kept as written.
+                SetProperty<int>(ref _first, int.Parse(reader.GetAttribute("FirstItem")), "FirstItem");
             }
             if (reader.MoveToAttribute("LastItem"))
             {
-                LastItem = int.Parse(reader.GetAttribute("LastItem"));
+                SetProperty<int>(ref _last, int.Parse(reader.GetAttribute("LastItem")), "LastItem");
             }
             // Consumes the start tag only after the attributes are read, because moving past the
             // element would make them unreachable.
