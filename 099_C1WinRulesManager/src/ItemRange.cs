@@ -266,8 +266,13 @@ namespace C1.Win.RulesManager
                 LastItem = int.Parse(reader.GetAttribute("LastItem"));
             }
             
-            // The range element is expected to have content or an end tag; a self-closing element
-            // is not checked for here.
+            // A self-closing range element has no content and no end tag.
+            reader.MoveToElement();
+            if (reader.IsEmptyElement)
+            {
+                reader.Read();
+                return;
+            }
             reader.ReadStartElement(root);
             if (reader.IsStartElement("Fields"))
             {
@@ -482,6 +487,11 @@ namespace C1.Win.RulesManager
             string root = GetType().Name;
             if (reader.Name != root)
             {
+                return;
+            }
+            if (reader.IsEmptyElement)
+            {
+                reader.Read();
                 return;
             }
             
