@@ -403,7 +403,7 @@ namespace C1.Win.RulesManager
                 {
                     result.Icon = this.Icon;
                 }
-                if (Gradient.BackgroundPoints == null || Gradient.BackgroundPoints.Length == 0)
+                if (!this._backColor.IsEmpty || Gradient.BackgroundPoints == null || Gradient.BackgroundPoints.Length == 0)
                 {
                     result.BackColor = this.BackColor;
                 }
