@@ -46,7 +46,7 @@ namespace C1.Win.RulesManager.Model
         public void DecreasePriority(IRule rule)
         {
             var index = IndexOf(rule);
-            if (index < Count - 1)
+            if (index >= 0 && index < Count - 1)
             {
                 var oldIndex = index + 1;
                 _suspendEvents = true;
