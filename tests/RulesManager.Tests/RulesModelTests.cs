@@ -147,5 +147,30 @@ namespace RulesManager.Tests
             // 7 lies 3.5/8.5 of the way from 3.5 to 12: white blended that far towards red.
             Assert.Equal(149, view.Format(2, "Price").BackColor.G);
         }
+
+        [Fact]
+        public void AGradientRuleAddsItsGradientToAnEarlierRulesStyle()
+        {
+            // The earlier matching rule has no gradient: the merge gave it an empty one, and the later rule's colours were lost.
+            var view = Products();
+            var model = new RulesModel();
+            var first = NewRule("=true", Color.Empty, "Price");
+            first.Style.FontStyle = FontStyle.Bold;
+            var style = new ItemStyle { Gradient = new GradientSettings() };
+            style.Gradient.BackgroundPoints = new[]
+            {
+                new GradientPoint(GradientPointType.MinValue) { Color = Color.White },
+                new GradientPoint(GradientPointType.MaxValue) { Color = Color.Red },
+            };
+            var second = new Rule { Expression = "=true", Style = style };
+            second.AppliesTo.Add(new FieldRange("[Price]"));
+            model.Rules.Add(first);
+            model.Rules.Add(second);
+            model.AttachObject(view);
+
+            Assert.Equal(FontStyle.Bold, view.Format(1, "Price").FontStyle);
+            Assert.Equal(Color.Red.ToArgb(), view.Format(1, "Price").BackColor.ToArgb());
+            Assert.Equal(Color.White.ToArgb(), view.Format(0, "Price").BackColor.ToArgb());
+        }
     }
 }

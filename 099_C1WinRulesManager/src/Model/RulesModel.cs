@@ -147,7 +147,7 @@ namespace C1.Win.RulesManager.Model
                     style = MergeStyles(style, rule.Style, source, i);
 
                     //Update value in gradient.
-                    if (style.Gradient != null)
+                    if (style.Gradient != null && vs != null)
                     {
                         var v = vs.GetValue(e.Item, e.Field)?.ToString();
 
@@ -245,23 +245,29 @@ namespace C1.Win.RulesManager.Model
                 if (main.Gradient == null)
                 {
                     main.Gradient = new GradientSettings();
+                    main.Gradient.HistogramColor = other.Gradient.HistogramColor;
+                    main.Gradient.IsGradientHistogram = other.Gradient.IsGradientHistogram;
+                    main.Gradient.IconList = other.Gradient.IconList;
 
-                    if (main.Gradient.BackgroundPoints != null)
+                    if (other.Gradient.BackgroundPoints != null)
                     {
-                        for (var i = 0; i < main.Gradient.BackgroundPoints.Length; i++)
-                            main.Gradient.BackgroundPoints[i] = UpdateActualValue(main.Gradient.BackgroundPoints[i], boundary);
+                        main.Gradient.BackgroundPoints = new GradientPoint[other.Gradient.BackgroundPoints.Length];
+                        for (var i = 0; i < other.Gradient.BackgroundPoints.Length; i++)
+                            main.Gradient.BackgroundPoints[i] = UpdateActualValue(other.Gradient.BackgroundPoints[i], boundary);
                     }
 
-                    if (main.Gradient.HistogramPoints != null)
+                    if (other.Gradient.HistogramPoints != null)
                     {
-                        for (var i = 0; i < main.Gradient.HistogramPoints.Length; i++)
-                            main.Gradient.HistogramPoints[i] = UpdateActualValue(main.Gradient.HistogramPoints[i], boundary);
+                        main.Gradient.HistogramPoints = new GradientPoint[other.Gradient.HistogramPoints.Length];
+                        for (var i = 0; i < other.Gradient.HistogramPoints.Length; i++)
+                            main.Gradient.HistogramPoints[i] = UpdateActualValue(other.Gradient.HistogramPoints[i], boundary);
                     }
 
-                    if (main.Gradient.IconPoints != null)
+                    if (other.Gradient.IconPoints != null)
                     {
-                        for (var i = 0; i < main.Gradient.IconPoints.Length; i++)
-                            main.Gradient.IconPoints[i] = UpdateActualValue(main.Gradient.IconPoints[i], boundary);
+                        main.Gradient.IconPoints = new GradientPoint[other.Gradient.IconPoints.Length];
+                        for (var i = 0; i < other.Gradient.IconPoints.Length; i++)
+                            main.Gradient.IconPoints[i] = UpdateActualValue(other.Gradient.IconPoints[i], boundary);
                     }
                 }
                 else
