@@ -45,10 +45,14 @@ namespace C1.Win.RulesManager
             Expression = prototype.Expression;
             StopIfTrue = prototype.StopIfTrue;
             Enabled = prototype.Enabled;
-            // Replaces the collection created by this(), so the ListChanged handler hooked there
-            // is left on the discarded collection and edits to the clone's ranges raise no
-            // AppliesTo notification.
-            if (prototype.AppliesTo != null) { AppliesTo = (ItemRangeCollection)prototype.AppliesTo.Clone(); }
+            // Replaces the collection created by this(), moving the ListChanged handler to the
+            // new collection so edits to the clone's ranges raise an AppliesTo notification.
+            if (prototype.AppliesTo != null)
+            {
+                AppliesTo.ListChanged -= new ListChangedEventHandler(OnRangeChanged);
+                AppliesTo = (ItemRangeCollection)prototype.AppliesTo.Clone();
+                AppliesTo.ListChanged += new ListChangedEventHandler(OnRangeChanged);
+            }
             // The cast requires the style to implement ICloneable; a null style yields null
             // through ?.
             Style = (IItemStyleEx)((ICloneable)prototype.Style)?.Clone();
