@@ -27,6 +27,7 @@ internal class CaptionElement : BaseTextElement
         {
             // The font created last time is disposed before a new one is made, so repeated styling
             // does not pile up fonts.
+            Style.Font = null;
             _storedFont?.Dispose();
             var font = Element.GetFont(this);
             // e.g. a 9 pt inherited font with the default increment of 1 gives a 10 pt caption.
