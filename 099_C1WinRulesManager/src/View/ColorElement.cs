@@ -39,10 +39,10 @@ namespace C1.Win.RulesManager.View
             {
                 return Style.BackColor;
             }
-            // Assigns the current value back to itself, so the setter leaves the colour unchanged.
+            // Assigns the incoming value as the swatch fill colour.
             set
             {
-                Style.BackColor = this.Value;
+                Style.BackColor = Style.Hot.BackColor = value;
             }
         }
 
