@@ -83,7 +83,7 @@ namespace C1.Win.RulesManager.View
                 // Known colour names are tried first; otherwise HTML forms such as "#FF8000" are
                 // parsed. Text that parses as neither gives Color.Empty.
                 Color color = Color.FromName(value);
-                if (color.IsEmpty)
+                if (!color.IsKnownColor)
                     try
                     {
                         color = ColorTranslator.FromHtml(value);
