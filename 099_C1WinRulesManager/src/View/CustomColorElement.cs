@@ -96,7 +96,7 @@ namespace C1.Win.RulesManager.View
 
         private void TextBoxKeyPress(object sender, KeyPressEventArgs e)
         {
-            if (!Char.IsDigit(e.KeyChar))
+            if (!Char.IsDigit(e.KeyChar) && e.KeyChar != '\b')
                 e.Handled = true;
         }
 
