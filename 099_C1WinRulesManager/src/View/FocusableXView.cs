@@ -94,9 +94,9 @@ namespace C1.Win.RulesManager.View
                         {
                             return elements[index + 1];
                         }
-                        else if (wrap)
+                        else if (wrap && elements.Count > 0)
                         {
-                            // With an empty list this index throws when wrap is set.
+                            // Wrapping only applies when the list has at least one element.
                             return elements[0];
                         }
                     }
@@ -106,7 +106,7 @@ namespace C1.Win.RulesManager.View
                         {
                             return elements[index - 1];
                         }
-                        else if (wrap)
+                        else if (wrap && elements.Count > 0)
                         {
                             return elements[elements.Count - 1];
                         }
