@@ -112,6 +112,7 @@ namespace C1.Win.RulesManager.View
             }
 
             Children.Clear();
+            _currentIndex = -1;
         }
 
         public override void ApplyStyle(C1.Win.RulesManager.Styles.RulesManagerStyles theme)
