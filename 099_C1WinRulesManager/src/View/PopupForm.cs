@@ -39,9 +39,13 @@ namespace C1.Win.RulesManager.View
 
                 if (_look == PopupPlacement.Picker)
                 {
-                    // Picker mode moves the list up so the current item lines up with the owner. A
-                    // CurrentIndex of -1 throws here.
-                    point.Y -= Pane.Children[((IListElement<T>)Pane).CurrentIndex].Location.Y;
+                    // Picker mode moves the list up so the current item lines up with the owner. With
+                    // no current item (CurrentIndex of -1) no item offset is applied.
+                    var index = ((IListElement<T>)Pane).CurrentIndex;
+                    if (index >= 0)
+                    {
+                        point.Y -= Pane.Children[index].Location.Y;
+                    }
                     point.Y -= Owner.Height;
                 }
                 else if (point.Y + Height >= System.Windows.Forms.Screen.PrimaryScreen.WorkingArea.Height)
