@@ -279,7 +279,10 @@ namespace C1.Win.RulesManager.View
                 this.SolidCondition.ApplyTo(_rule);
                 this.GradientCondition.ApplyTo(_rule);
                 _format.ApplyTo(_rule);
-                _rule.Name = _name.Text;
+                if (_name.Visible)
+                {
+                    _rule.Name = _name.Text;
+                }
                 EndUpdate();
             }
         }
@@ -440,7 +443,7 @@ namespace C1.Win.RulesManager.View
                 IsCustomName = !IsCustomName;
                 if (!IsCustomName)
                 {
-                    _rule.Name = GetRuleName();
+                    _rule.Name = _name.Text = GetRuleName();
                 }
             }
         }
