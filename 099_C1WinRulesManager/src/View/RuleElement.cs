@@ -298,9 +298,12 @@ namespace C1.Win.RulesManager.View
 
         private void OnCheckBoxClick(object sender, EventArgs e)
         {
-            // Assumes a rule is loaded; the glyph's pressed state after the click becomes the
+            // When a rule is loaded, the glyph's pressed state after the click becomes the
             // rule's enabled flag.
-            this.Rule.Enabled = _glyph.IsPressed;
+            if (this.Rule != null)
+            {
+                this.Rule.Enabled = _glyph.IsPressed;
+            }
         }
 
         private void OnDeleteClick(object s, EventArgs e)
