@@ -93,7 +93,10 @@ namespace C1.Win.RulesManager.View
                     }
 
                     _button = value;
-                    this.Children.Add(_button);
+                    if (_button != null)
+                    {
+                        this.Children.Add(_button);
+                    }
                 }
             }
         }
