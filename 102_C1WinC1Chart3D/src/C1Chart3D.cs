@@ -649,12 +649,17 @@ namespace C1.Win.C1Chart3D
 		/// </summary>
 		public void SaveChartTemplateToFile(String filename)
 		{
-			// The flag is read during serialization to leave data out. It is only cleared on
-			// normal return, so an exception from the save leaves it set and later full saves
-			// would also omit data.
+			// The flag is read during serialization to leave data out. It is cleared whether or
+			// not the save succeeds, so later full saves still include data.
 			m_excludeDataPersistence = true;
-			m_bag.SaveToFile(filename);
-			m_excludeDataPersistence = false;
+			try
+			{
+				m_bag.SaveToFile(filename);
+			}
+			finally
+			{
+				m_excludeDataPersistence = false;
+			}
 		}
 
 		/// <summary>
@@ -667,12 +672,16 @@ namespace C1.Win.C1Chart3D
 
 		public string SaveChartTemplateToString(bool formatting)
 		{
-			// The flag must be set only for the duration of the save. If Save throws, the flag
-			// stays true.
+			// The flag must be set only for the duration of the save, also when Save throws.
 			m_excludeDataPersistence = true;
-			String xml = m_bag.Save(formatting);
-			m_excludeDataPersistence = false;
-			return xml;
+			try
+			{
+				return m_bag.Save(formatting);
+			}
+			finally
+			{
+				m_excludeDataPersistence = false;
+			}
 		}
 		/// <summary>
 		/// Loads your C1Chart3D chart template with the specified XML file.
@@ -686,17 +695,23 @@ namespace C1.Win.C1Chart3D
 
 			// load
 			m_excludeDataPersistence = true;
-			m_bag.LoadFromFile(filename);
-			m_excludeDataPersistence = false;
+			try
+			{
+				m_bag.LoadFromFile(filename);
+			}
+			finally
+			{
+				m_excludeDataPersistence = false;
 
-			// reset data
-			Chart3DGroup g2 = m_groups.Group0;
-			// The contour keeps its own reference to the data, so it is set and notified
-			// separately before the group refreshes.
-			g2.ChartData = d;
-			g2.Contour.Data = d;
-			g2.Contour.NotifyChanges();
-			g2.RefreshData();
+				// reset data
+				Chart3DGroup g2 = m_groups.Group0;
+				// The contour keeps its own reference to the data, so it is set and notified
+				// separately before the group refreshes.
+				g2.ChartData = d;
+				g2.Contour.Data = d;
+				g2.Contour.NotifyChanges();
+				g2.RefreshData();
+			}
 		}
 		
 		/// <summary>
@@ -711,15 +726,21 @@ namespace C1.Win.C1Chart3D
 
 			// load
 			m_excludeDataPersistence = true;
-			m_bag.Load(s);
-			m_excludeDataPersistence = false;
+			try
+			{
+				m_bag.Load(s);
+			}
+			finally
+			{
+				m_excludeDataPersistence = false;
 
-			// reset data
-			Chart3DGroup g2 = m_groups.Group0;
-			g2.ChartData = d;
-			g2.Contour.Data = d;
-			g2.Contour.NotifyChanges();
-			g2.RefreshData();
+				// reset data
+				Chart3DGroup g2 = m_groups.Group0;
+				g2.ChartData = d;
+				g2.Contour.Data = d;
+				g2.Contour.NotifyChanges();
+				g2.RefreshData();
+			}
 		}
 
 		/// <summary>

@@ -40,6 +40,14 @@ public class ChartTests
     }
 
     [Fact]
+    public void TemplateLoad_ThatFails_KeepsTheSeriesData()
+    {
+        C1Chart chart = NewChart(new double[] { 1, 2, 3 }, new double[] { 10, 20, 15 });
+        Assert.ThrowsAny<Exception>(() => chart.LoadChartTemplateFromFile("/nonexistent/template.chart2dxml"));
+        Assert.Equal(new double[] { 10, 20, 15 }, (double[])Series(chart).Y.CopyDataOut());
+    }
+
+    [Fact]
     public void Holes_AreLeftOutOfTheSeriesRange()
     {
         C1Chart chart = NewChart(new double[] { 1, 2, 3 }, new double[] { 10, 0, 15 });

@@ -105,4 +105,17 @@ public class SurfaceTests
         Assert.Equal(6.0, set.MaxZ);
         Render(chart).Dispose();
     }
+
+    [Fact]
+    public void TemplateLoad_ThatFails_KeepsTheChartData()
+    {
+        C1Chart3D chart = NewSurfaceChart();
+        Chart3DDataSet set = chart.ChartGroups[0].ChartData.Set;
+        Assert.ThrowsAny<Exception>(() => chart.LoadChartTemplateFromFile("/nonexistent/template.xml"));
+        Assert.Same(set, chart.ChartGroups[0].ChartData.Set);
+        Assert.ThrowsAny<Exception>(() => chart.LoadChartTemplateFromString("<not xml"));
+        Assert.Same(set, chart.ChartGroups[0].ChartData.Set);
+        // a later full save still holds the data
+        Assert.Contains("<Data>", chart.SaveChartToString());
+    }
 }

@@ -585,11 +585,17 @@ namespace C1.Win.C1Chart
 		/// </summary>
 		public void SaveChartTemplateToFile(string Filename)
 		{
-			// The flag is set only for the time of the save and is cleared again. An exception
-			// thrown by the save leaves it set.
+			// The flag is set only for the time of the save and is cleared again, also when the
+			// save throws.
 			_excludeDataPersistence = true;
-			SaveChartAndImagesToFile(Filename);
-			_excludeDataPersistence = false;
+			try
+			{
+				SaveChartAndImagesToFile(Filename);
+			}
+			finally
+			{
+				_excludeDataPersistence = false;
+			}
 		}
 
 		/// <summary>
@@ -598,9 +604,14 @@ namespace C1.Win.C1Chart
 		public string SaveChartTemplateToString()
 		{
 			_excludeDataPersistence = true;
-			string o = SaveChartAndImagesToString(false);
-			_excludeDataPersistence = false;
-			return o;
+			try
+			{
+				return SaveChartAndImagesToString(false);
+			}
+			finally
+			{
+				_excludeDataPersistence = false;
+			}
 		}
 
 		/// <summary>
@@ -609,9 +620,14 @@ namespace C1.Win.C1Chart
 		public string SaveChartTemplateToString(bool formatting)
 		{
 			_excludeDataPersistence = true;
-			string o = SaveChartAndImagesToString(formatting);
-			_excludeDataPersistence = false;
-			return o; ;
+			try
+			{
+				return SaveChartAndImagesToString(formatting);
+			}
+			finally
+			{
+				_excludeDataPersistence = false;
+			}
 		}
 
 		/// <summary>
@@ -668,11 +684,17 @@ namespace C1.Win.C1Chart
 			Reset();
 			_keepLocalPropsThruReset = false;
 			_excludeDataPersistence = true;
-			LoadChartAndImagesFromFile(Filename);
-			// The saved data is put back while _excludeDataPersistence is still set, before the
-			// data source is restarted.
-			m_groups.setAllGroupsData(oldData);
-            _excludeDataPersistence = false;
+			try
+			{
+				LoadChartAndImagesFromFile(Filename);
+			}
+			finally
+			{
+				// The saved data is put back while _excludeDataPersistence is still set, before the
+				// data source is restarted, also when the load throws.
+				m_groups.setAllGroupsData(oldData);
+				_excludeDataPersistence = false;
+			}
             restartDataSource();
             restartTooltips();
 			EndBatchUpdate();
@@ -690,9 +712,15 @@ namespace C1.Win.C1Chart
 			Reset();
 			_keepLocalPropsThruReset = false;
 			_excludeDataPersistence = true;
-			LoadChartAndImagesFromString(str);
-			m_groups.setAllGroupsData(oldData);
-			_excludeDataPersistence = false;
+			try
+			{
+				LoadChartAndImagesFromString(str);
+			}
+			finally
+			{
+				m_groups.setAllGroupsData(oldData);
+				_excludeDataPersistence = false;
+			}
 			restartDataSource();
 			restartTooltips();
 			EndBatchUpdate();
