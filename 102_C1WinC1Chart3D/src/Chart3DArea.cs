@@ -460,7 +460,7 @@ namespace C1.Win.C1Chart3D
 						drawDataPointScatter (g, group, a[i], symbolDraw,
 							s.GetSStyleByHash(a[i].Id),
 							lstyle,
-							s.SymbolStyle.Size, v.z, isContourData);
+							s.SymbolStyle.Size, a[i].Z, isContourData);
 						break;
 
 					case Chart3DTypeEnum.Bar:
@@ -554,8 +554,14 @@ namespace C1.Win.C1Chart3D
 						Chart3DDataSetGrid gset = (Chart3DDataSetGrid)group.ChartData.Set;
 						// Id is a row-major grid index. For example, CountY = 5 and Id = 12 give
 						// cell (2, 2).
-						double x = group.ChartData.ContourData[baseChartUtils.IntDiv(p.Id, gset.CountY), p.Id % gset.CountY];
-						symbolDraw2.Color = group.Contour.ToColor(x, symbolDraw2.Color);
+						int ix = baseChartUtils.IntDiv(p.Id, gset.CountY);
+						int iy = p.Id % gset.CountY;
+						double[,] data = group.ChartData.ContourData;
+						if (ix < data.GetLength(0) && iy < data.GetLength(1))
+						{
+							double x = data[ix, iy];
+							symbolDraw2.Color = group.Contour.ToColor(x, symbolDraw2.Color);
+						}
 					}
 					else
 						symbolDraw2.Color = group.Contour.ToColor(p.Z, symbolDraw2.Color);
