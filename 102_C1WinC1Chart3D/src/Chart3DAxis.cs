@@ -274,7 +274,7 @@ namespace C1.Win.C1Chart3D
 			if (m_gridX == true)
 			{
 				if (m_axisType == AxisTypeEnum.AxisY)
-					v1.Setup(m_view.basecube[iVert[iGridEdge[0]]].y, val, m_view.basecube[iVert[_iCur]].z);
+					v1.Setup(m_view.basecube[iVert[iGridEdge[0]]].x, val, m_view.basecube[iVert[_iCur]].z);
 				if (m_axisType == AxisTypeEnum.AxisZ)
 					v1.Setup(m_view.basecube[iVert[iGridEdge[0]]].x, m_view.basecube[iVert[_iCur]].y, val);
 				v1.Multiply(m_view.m_MatText);
