@@ -158,7 +158,7 @@ namespace C1.Win.C1Chart3D
 					Color currcolor = this[i].FillColor;
 					// The comparison is exact per ARGB channel, so a style edited even slightly
 					// from the generated colour makes the whole set non-default.
-					Color match = interpolateColor( (double)rind / rpart, this.m_colors[currind], this.m_colors[currind+1]);
+					Color match = interpolateColor( (double)rind / rpart, this.m_colors[currind], this.m_colors[Math.Min(currind+1, this.m_colors.Count-1)]);
 
 					if (currcolor != match) return false;
 					if (! this[i].isLineDefault) return false;
@@ -307,7 +307,7 @@ namespace C1.Win.C1Chart3D
 				}
 				else rind++;
 				
-				this[i].FillColor = this.interpolateColor( (double)rind / rpart, this.m_colors[currInd], this.m_colors[currInd+1]);
+				this[i].FillColor = this.interpolateColor( (double)rind / rpart, this.m_colors[currInd], this.m_colors[Math.Min(currInd+1, this.m_colors.Count-1)]);
 				this[i].LineStyle.setDefault();
 			}
 			// bUpdate is restored before the caller runs NotifyChanges, so the contour gets one
