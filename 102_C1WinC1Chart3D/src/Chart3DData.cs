@@ -1000,10 +1000,8 @@ namespace C1.Win.C1Chart3D
 				// so runs of separators count as one.
 				string [] strs = s.Split(separator);
 				foreach(string ss in strs) {
-					// Each '.' is swapped for the current culture's decimal separator, but the
-					// values are then parsed with the invariant culture. The two agree only where
-					// the current separator is also '.'.
-					if(ss.Length > 0) list.Add(ss.Replace(".", System.Globalization.NumberFormatInfo.CurrentInfo.NumberDecimalSeparator));
+					// Tokens are kept as written and later parsed with the invariant culture.
+					if(ss.Length > 0) list.Add(ss);
 				}
 			}
 			r.Close();
@@ -1042,6 +1040,7 @@ namespace C1.Win.C1Chart3D
 				// count token and then 12 more tokens.
 				ind += np * 3;
 			}
+			ps.Hole = hole;
 			return ps;
 		}
 
@@ -1160,9 +1159,8 @@ namespace C1.Win.C1Chart3D
             StreamWriter s = new StreamWriter(mem);
 
             SaveDataSet(dataset, s);
-            // Closing the writer flushes it but also closes mem. The read that follows depends on
-            // the MemoryStream still allowing Seek after that.
-            s.Close();
+            // Flushing the writer leaves mem open for the read that follows.
+            s.Flush();
 
             mem.Seek(0, SeekOrigin.Begin);
             StreamReader sr = new StreamReader(mem);

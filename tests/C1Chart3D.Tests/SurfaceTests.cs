@@ -1,5 +1,8 @@
 using System;
 using System.Drawing;
+using System.Globalization;
+using System.IO;
+using System.Threading;
 using C1.Win.C1Chart3D;
 using Xunit;
 
@@ -117,5 +120,27 @@ public class SurfaceTests
         Assert.Same(set, chart.ChartGroups[0].ChartData.Set);
         // a later full save still holds the data
         Assert.Contains("<Data>", chart.SaveChartToString());
+    }
+
+    [Fact]
+    public void DatFile_IsReadBackUnderACommaDecimalCulture()
+    {
+        C1Chart3D chart = new C1Chart3D();
+        Chart3DData data = chart.ChartGroups[0].ChartData;
+        data.Set = new Chart3DDataSetGrid(0, 0, 1, 1, new double[,] { { 1.5, 2.25 }, { -0.75, 3 } });
+        string file = Path.Combine(Path.GetTempPath(), "surface-test.dat");
+        data.SaveDataToFile(file);
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        try
+        {
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+            data.LoadDataFromFile(file);
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+            File.Delete(file);
+        }
+        Assert.Equal(new double[,] { { 1.5, 2.25 }, { -0.75, 3 } }, ((Chart3DDataSetGrid)data.Set).GridData);
     }
 }
