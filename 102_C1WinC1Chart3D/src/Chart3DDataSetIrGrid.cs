@@ -253,8 +253,8 @@ namespace C1.Win.C1Chart3D
 					{
 						if(m_arDeltaX != null && i < m_arDeltaX.Length)
 							arrold[i] = m_arDeltaX[i];
-						else
-							arrold[i] = arrold[0];
+						else if(i > 0)
+							arrold[i] = (i > 1) ? arrold[i-1] : ColumnDelta;
 					}
 					m_arDeltaX = arrold;
 				}
@@ -274,8 +274,8 @@ namespace C1.Win.C1Chart3D
 					{
 						if(m_arDeltaY != null && i < m_arDeltaY.Length)
 							arrold[i] = m_arDeltaY[i];
-						else
-							arrold[i] = arrold[0];
+						else if(i > 0)
+							arrold[i] = (i > 1) ? arrold[i-1] : RowDelta;
 					}
 					m_arDeltaY = arrold;
 				}
