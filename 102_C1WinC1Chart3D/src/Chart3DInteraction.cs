@@ -420,7 +420,7 @@ namespace C1.Win.C1Chart3D
 			rectTrans.X			= pixRect.X*matInv.Elements[0]+matInv.Elements[4];
 			rectTrans.Y			= matInv.Elements[5]+(pixRect.Y+pixRect.Height)*matInv.Elements[3];
 			rectTrans.Width	= pixRect.Width*matInv.Elements[0];
-			rectTrans.Height= pixRect.Height*matInv.Elements[3];
+			rectTrans.Height= Math.Abs(pixRect.Height*matInv.Elements[3]);
 
 			float scaleX = m_view.m_view2d.Width/rectTrans.Width;
 			float scaleY = m_view.m_view2d.Height/rectTrans.Height;
@@ -652,10 +652,9 @@ namespace C1.Win.C1Chart3D
 					MouseEventArgs mouseArgs1 = null;
 					if(args.Args is MouseEventArgs)
 						mouseArgs1 = (MouseEventArgs) args.Args;
-					// Move maps require exact modifier and button equality. The default move maps
-					// have no button, so they match only while no button is reported during the
-					// move.
-					if(mouseArgs1 != null && m_modifiers == args.Modifiers && m_button == ((MouseEventArgs)args.Args).Button)
+					// Move maps require exact modifier equality. A move map with no button matches
+					// whatever buttons are reported during the move.
+					if(mouseArgs1 != null && m_modifiers == args.Modifiers && (m_button == MouseButtons.None || m_button == ((MouseEventArgs)args.Args).Button))
 					{
 						return m_action;
 					}

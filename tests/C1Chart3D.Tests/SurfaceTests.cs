@@ -2,7 +2,9 @@ using System;
 using System.Drawing;
 using System.Globalization;
 using System.IO;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using C1.Win.C1Chart3D;
 using Xunit;
 
@@ -107,6 +109,26 @@ public class SurfaceTests
         Assert.Equal(-9.0, set.MinZ);
         Assert.Equal(6.0, set.MaxZ);
         Render(chart).Dispose();
+    }
+
+    static void Raise(Control c, string method, EventArgs e)
+    {
+        typeof(Control).GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(c, new object[] { e });
+    }
+
+    [Fact]
+    public void Drag_WithTheLeftButton_RotatesTheView()
+    {
+        C1Chart3D chart = NewSurfaceChart();
+        Chart3DView view = chart.ChartArea.View;
+        view.IsInteractive = true;
+        Render(chart).Dispose();
+        int rotationZ = view.RotationZ;
+        // a move reports the button that is held down
+        Raise(chart, "OnMouseDown", new MouseEventArgs(MouseButtons.Left, 1, 200, 150, 0));
+        Raise(chart, "OnMouseMove", new MouseEventArgs(MouseButtons.Left, 0, 240, 150, 0));
+        Raise(chart, "OnMouseUp", new MouseEventArgs(MouseButtons.Left, 1, 240, 150, 0));
+        Assert.NotEqual(rotationZ, view.RotationZ);
     }
 
     [Fact]
