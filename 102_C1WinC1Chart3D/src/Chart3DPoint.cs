@@ -84,30 +84,30 @@ namespace C1.Win.C1Chart3D
 				Chart3DPoint point = (Chart3DPoint)CreateContextObject(obj, typeof(Chart3DPoint));
 				if (str != null && !str.Equals(string.Empty))
 				{
-					// Expects comma-separated name=value parts taken by position (x, then y, then
-					// z), with the name ignored; for example "X=1,Y=2,Z=3" gives (1, 2, 3). This
-					// is not the semicolon form that ToString writes.
-					string[] s = str.Split(',');
+					// Expects comma- or semicolon-separated parts taken by position (x, then y, then
+					// z), each either a value or name=value with the name ignored; for example
+					// "X=1,Y=2,Z=3" and "1; 2; 3" both give (1, 2, 3).
+					string[] s = str.Split(',', ';');
 					try
 					{
 						string[] ss;
 						if (s.Length > 0)
 						{
 							ss = s[0].Split('=');
-							if (ss.Length == 2)
-								point._x = double.Parse(ss[1], CultureInfo.InvariantCulture);
+							if (ss.Length <= 2)
+								point._x = double.Parse(ss[ss.Length - 1], CultureInfo.InvariantCulture);
 						}
 						if (s.Length > 1)
 						{
 							ss = s[1].Split('=');
-							if (ss.Length == 2)
-								point._y = double.Parse(ss[1], CultureInfo.InvariantCulture);
+							if (ss.Length <= 2)
+								point._y = double.Parse(ss[ss.Length - 1], CultureInfo.InvariantCulture);
 						}
 						if (s.Length > 2)
 						{
 							ss = s[2].Split('=');
-							if (ss.Length == 2)
-								point._z = double.Parse(ss[1], CultureInfo.InvariantCulture);
+							if (ss.Length <= 2)
+								point._z = double.Parse(ss[ss.Length - 1], CultureInfo.InvariantCulture);
 						}
 					}
 					catch { }
