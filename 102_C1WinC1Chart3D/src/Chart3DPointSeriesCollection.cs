@@ -483,11 +483,16 @@ namespace C1.Win.C1Chart3D
 		protected override void OnClearComplete()
 		{
 			base.OnClearComplete ();
-			// Clearing does not rebuild the set's data. Only the legend's series info is cleared.
+			// Clearing clears the legend's series info and rebuilds the set's data.
 			if(m_set != null && m_set.m_parent != null && m_set.m_parent.mCtrl != null)
 			{
 				if(m_set.m_parent.mCtrl.m_legend != null )
 					m_set.m_parent.mCtrl.m_legend.clearSeriesInfo();
+			}
+			if(m_set != null && !m_set.inserting)
+			{
+				m_set.rebuildFromSeries();
+				m_set.NotifyChanges();
 			}
 		}
 	}
