@@ -381,9 +381,9 @@ namespace C1.Win.C1Chart3D
 					s.SetParent(p, false);
 				}
 			}
-			// Returns the private context even when an owner supplied StyleContext; with an owner
-			// the styles were added to the owner's context instead.
-			return m_styleContext;
+			// Returns the context the styles were added to: the owner's when there is one,
+			// otherwise the private context.
+			return StyleContext;
 		}
 	}
 }
