@@ -65,7 +65,7 @@ namespace C1.Win.C1Chart3D.Designer
 
     protected void Chart_Click(object sender, EventArgs e)
     {
-      if (!m_isweb) 
+      if (!m_isweb && _designer != null) 
       {
         // Designer-side edits stop here when the change service refuses, so no undoable change
         // starts without its Changing notification.
