@@ -491,20 +491,24 @@ namespace C1.Win.C1Chart3D
 				// both below them. For example, Z values p1=3, p2=1, p3=2, p4=0 form a saddle.
 				// Such a cell is split into quarters instead of two triangles, and the normal
 				// split is skipped.
-				if ((p1.Z > p2.Z && p1.Z > p4.Z && p3.Z > p2.Z && p3.Z > p4.Z) 
-					|| (p1.Z < p2.Z && p1.Z < p4.Z && p3.Z < p2.Z && p3.Z < p4.Z))
+				if (i + stepx <= endx && j + stepy <= endy && !s.IsHole(p2.Z) && !s.IsHole(p4.Z) && !s.IsHole(p3.Z) &&
+					p2.D != float.MaxValue && p4.D != float.MaxValue && p3.D != float.MaxValue &&
+					((p1.Z > p2.Z && p1.Z > p4.Z && p3.Z > p2.Z && p3.Z > p4.Z) 
+					|| (p1.Z < p2.Z && p1.Z < p4.Z && p3.Z < p2.Z && p3.Z < p4.Z)))
 				{
 					HandleSaddlePoints(n, p1, p2, p3, p4);
 					return;
 				}
 			}
 
+			bool rotated = false;
 			if (group.Contour.ContourMethod == ContourMethodEnum.Quads)
 			{
 				// compensate the triangular split to minimize the diffrences. DS51967; keep pattern of splitting
 				if (!s.IsHole(p1.Z) && !s.IsHole(p3.Z) && !s.IsHole(p2.Z) && !s.IsHole(p4.Z) && Math.Abs(p1.Z - p3.Z) < Math.Abs(p2.Z - p4.Z))
 				{
 					// Rotate the points							
+					rotated = true;
 					C1Chart3DPoint t = p4;
 					p4 = p1;
 					p1 = p2;
@@ -562,12 +566,11 @@ namespace C1.Win.C1Chart3D
 					zContour[3] = s.m_parent.ContourData[i, j + stepy];
 					if (group.Contour.ContourMethod == ContourMethodEnum.Quads)
 					{
-						if (!s.IsHole(zContour[0]) && !s.IsHole(zContour[2]) && !s.IsHole(zContour[1]) && !s.IsHole(zContour[3]))
+						if (rotated)
 						{
 							// The same rotation is applied to the contour values so they stay
-							// matched to the rotated corners. The contour data is checked on its
-							// own holes, so it can rotate even when the Z values did not.
-							if (Math.Abs(zContour[0] - zContour[2]) < Math.Abs(zContour[1] - zContour[3]))
+							// matched to the rotated corners. They rotate exactly when the
+							// corner points did.
 							{
 								double tz = zContour[3];
 								zContour[3] = zContour[0];
