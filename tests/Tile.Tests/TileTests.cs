@@ -151,6 +151,23 @@ public class TileTests
         Assert.True(more.Tiles[5].Y > more.Tiles[0].Y);
     }
 
+    // A group taken out of one control, by index or by name, can be added to another.
+    [Fact]
+    public void RemovedGroupMovesToAnotherControl()
+    {
+        var tc = WithTiles();
+        var other = Create();
+        Group apps = tc.Groups[0], more = tc.Groups[1];
+        more.Name = "More";
+        tc.Groups.RemoveAt(0);
+        tc.Groups.Remove("More");
+        other.Groups.Add(apps);
+        other.Groups.Add(more);
+        Assert.Same(other, apps.TileControl);
+        Assert.Equal(2, other.Groups.Count);
+        Assert.Empty(tc.Groups);
+    }
+
     [Fact]
     public void SavesAndLoadsGroupsTilesAndTemplatesAsXml()
     {

@@ -239,6 +239,7 @@ namespace C1.Win.Tile
 			this.CheckTiles(group, true);
 
 			base.RemoveItem(index);
+			group.SetTileControl(null);
 			_tc.SetDirty(false, false);
 		}
 
