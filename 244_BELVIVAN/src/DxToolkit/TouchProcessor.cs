@@ -459,6 +459,7 @@ namespace BELVIVAN.DxToolkit
 				{
 					ProcessAddsAndRemoves(addedManipulators, removedManipulators);
 					InitializeFields(timestamp);
+					UpdateVectors();
 				}
 			}
 			else

@@ -132,6 +132,7 @@ namespace C1.Win.Touch
 				{
 					ProcessAddsAndRemoves(addedManipulators, removedManipulators);
 					InitializeFields(timestamp);
+					UpdateVectors();
 				}
 
 				return;
