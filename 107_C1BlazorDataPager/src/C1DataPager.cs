@@ -105,8 +105,8 @@ namespace C1.Blazor.DataPager
                 Display = C1StyleDisplay.InlineBlock
             });
 
-            int pageCount = Source.GetPagesCount();
-            int currentIndex = Source.GetCurrentPage();
+            int pageCount = Source?.GetPagesCount() ?? 0;
+            int currentIndex = Source?.GetCurrentPage() ?? 0;
 
             // Index -1 marks the previous button and -2 the next button. OnButtonClick resolves
             // both against the current page at click time. Being negative, they never match a page
@@ -226,7 +226,7 @@ namespace C1.Blazor.DataPager
 
                 // Only the button whose target equals the current page is highlighted. When no
                 // custom style, or only an empty one, is set, the bold default is used.
-                if (index == Source.GetCurrentPage())
+                if (index == Source?.GetCurrentPage())
                 {
                     if (CurrentButtonStyle != null && !CurrentButtonStyle.IsEmpty) { style.Merge(CurrentButtonStyle); }
                     else { style.Merge(DEFAULT_CURRENT_BUTTON_STYLE); }
