@@ -2077,8 +2077,8 @@ namespace BELVIVAN.Calendar
 
 		    if (slot is CalendarYearSlotInfo yearSlot)
 		    {
-			    // Building Feb 29 for a non-leap year throws here.
-			    await ChangeViewModeAsync(CalendarViewMode.Year, new DateTime(yearSlot.Year, ActualDisplayDate.Month, ActualDisplayDate.Day), IsAnimated);
+			    // The current day is clamped to the month's length in the target year; Feb 29 becomes 28.
+			    await ChangeViewModeAsync(CalendarViewMode.Year, new DateTime(yearSlot.Year, ActualDisplayDate.Month, Math.Min(DateTime.DaysInMonth(yearSlot.Year, ActualDisplayDate.Month), ActualDisplayDate.Day)), IsAnimated);
 			    return;
 		    }
 
