@@ -50,10 +50,10 @@ namespace BELVIVAN.Calendar
         /// </remarks>
         public FrameworkElement DayOfWeekSlot
         {
-            // A value set by a handler overrides the default; assigning null makes the next read
-            // create or return the lazy default instead.
-            get { return _dayOfWeekSlot ?? _lazyDayOfWeekSlot.Value; }
-            set { _dayOfWeekSlot = value; }
+            // A value set by a handler, including null, overrides the default; until one is set,
+            // a read creates or returns the lazy default.
+            get { return _lazyDayOfWeekSlot != null ? _lazyDayOfWeekSlot.Value : _dayOfWeekSlot; }
+            set { _dayOfWeekSlot = value; _lazyDayOfWeekSlot = null; }
         }
 
     }
