@@ -13,6 +13,7 @@ namespace BELVIVAN.Calendar
         /// been set.
         /// </summary>
         private Lazy<FrameworkElement> _lazyDaySlot;
+        private bool _isDaySlotSet;
         private FrameworkElement _daySlot;        
 
         /// <summary>
@@ -51,10 +52,10 @@ namespace BELVIVAN.Calendar
         /// </remarks>
         public FrameworkElement DaySlot
         {
-            // A replacement set by a handler wins; setting null falls back to the lazily created
-            // default on the next read, so the getter never returns null unless the factory does.
-            get { return _daySlot ?? _lazyDaySlot.Value; }
-            set { _daySlot = value; }
+            // A replacement set by a handler wins, including null, which hides the day; until one
+            // is set, the lazily created default is returned.
+            get { return _isDaySlotSet ? _daySlot : _lazyDaySlot.Value; }
+            set { _daySlot = value; _isDaySlotSet = true; }
         }
     }
 }
