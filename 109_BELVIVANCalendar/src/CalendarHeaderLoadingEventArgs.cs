@@ -10,6 +10,7 @@ namespace BELVIVAN.Calendar
     {
         private Lazy<FrameworkElement> _lazyHeaderSlot;
         private FrameworkElement _headerSlot;
+        private bool _headerSlotSet;
 
         /// <summary>
         /// Date carries the year and month for the header, and viewMode tells which view the header
@@ -49,10 +50,10 @@ namespace BELVIVAN.Calendar
         /// </remarks>
         public FrameworkElement HeaderSlot
         {
-            // A replacement overrides the default; assigning null makes the getter fall back to
-            // the lazily created header.
-            get { return _headerSlot ?? _lazyHeaderSlot.Value; }
-            set { _headerSlot = value; }
+            // A replacement overrides the default, and assigning null hides the header; until a value
+            // is assigned the getter returns the lazily created header.
+            get { return _headerSlotSet ? _headerSlot : _lazyHeaderSlot.Value; }
+            set { _headerSlot = value; _headerSlotSet = true; }
         }
     }
 }
