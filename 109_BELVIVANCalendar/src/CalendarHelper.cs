@@ -399,8 +399,8 @@ namespace BELVIVAN.Calendar
         #region Implementation
 
         /// <summary>
-        /// Only Add and Remove are mirrored into info. Replace, Move and Reset still raise the
-        /// property change but leave info as it was.
+        /// Add, Remove, Replace and Reset are mirrored into info. Move still raises the
+        /// property change but leaves info as it was.
         /// </summary>
         private void _weekendExceptions_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
         {
@@ -418,6 +418,11 @@ namespace BELVIVAN.Calendar
                     {
                         _info.WeekendExceptions.Remove(d);
                     }
+                    break;
+                case NotifyCollectionChangedAction.Replace:
+                case NotifyCollectionChangedAction.Reset:
+                    _info.WeekendExceptions.Clear();
+                    _info.WeekendExceptions.AddRange(_weekendExceptions);
                     break;
             }
 
@@ -439,6 +444,11 @@ namespace BELVIVAN.Calendar
                     {
                         _info.Holidays.Remove(d);
                     }
+                    break;
+                case NotifyCollectionChangedAction.Replace:
+                case NotifyCollectionChangedAction.Reset:
+                    _info.Holidays.Clear();
+                    _info.Holidays.AddRange(_holidays);
                     break;
             }
 
