@@ -10,6 +10,7 @@ namespace BELVIVAN.Calendar
     {
         private Lazy<FrameworkElement> _lazyMonthSlot;
         private FrameworkElement _monthSlot;
+        private bool _isMonthSlotSet;
 
         /// <summary>
         /// Year and month are stored as passed, with no range check here.
@@ -49,10 +50,10 @@ namespace BELVIVAN.Calendar
         /// </remarks>
         public FrameworkElement MonthSlot
         {
-            // A handler-set element wins; after setting null the getter returns the lazily built
-            // default, so null never comes back unless the factory returns it.
-            get { return _monthSlot ?? _lazyMonthSlot.Value; }
-            set { _monthSlot = value; }
+            // A handler-set element wins, null included; otherwise the getter returns the lazily
+            // built default.
+            get { return _isMonthSlotSet ? _monthSlot : _lazyMonthSlot.Value; }
+            set { _monthSlot = value; _isMonthSlotSet = true; }
         }
 
     }
