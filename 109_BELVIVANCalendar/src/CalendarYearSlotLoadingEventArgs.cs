@@ -49,10 +49,10 @@ namespace BELVIVAN.Calendar
         /// </remarks>
         public FrameworkElement YearSlot
         {
-            // A handler's element takes precedence; setting null reverts the next read to the lazy
-            // default rather than yielding null.
+            // A handler's element takes precedence; setting null makes later reads yield null
+            // so the year slot is hidden.
             get { return _yearSlot ?? _lazyYearSlot.Value; }
-            set { _yearSlot = value; }
+            set { _yearSlot = value; _lazyYearSlot = new Lazy<FrameworkElement>(() => value); }
         }
     }
 }
