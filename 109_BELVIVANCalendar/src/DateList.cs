@@ -67,7 +67,7 @@ namespace BELVIVAN.Calendar
 		internal bool IsFullWeek(DayOfWeek firstDayOfWeek)
         {
             // try to find exact count of weeks
-            if (Count % 7 != 0)
+            if (Count == 0 || Count % 7 != 0)
                 return false;
 
             // check whether the list starts at the first day of the week
