@@ -108,11 +108,11 @@ namespace BELVIVAN.Calendar
                 }
             }
 
-            // A Gregorian option found on the given culture is applied to a copy of the thread's
-            // current culture, not the given one; with no option the invariant culture is used.
+            // A Gregorian option found on the given culture is applied to a copy of that
+            // culture; with no option the invariant culture is used.
             CultureInfo copy = gregorian == null
                                    ? new CultureInfo(CultureInfo.InvariantCulture.Name)
-                                   : new CultureInfo(CultureInfo.CurrentCulture.Name);
+                                   : new CultureInfo(culture.Name);
 
             // The copy is a new writable CultureInfo, so setting its calendar does not change the
             // original culture.
