@@ -468,10 +468,15 @@ namespace C1.Win.Command
                     {
                         if (crtemp.Bounds.Contains(r))
                         {
-                            if (crtemp.Bounds.Left == r.Left)
+                            if (Horz && crtemp.Bounds.Left == r.Left)
                             {
                                 crtemp.Bounds.X = crtemp.Bounds.X + r.Width;
                                 crtemp.Bounds.Width = crtemp.Bounds.Width - r.Width;
+                            }
+                            else if (!Horz && crtemp.Bounds.Top == r.Top)
+                            {
+                                crtemp.Bounds.Y = crtemp.Bounds.Y + r.Height;
+                                crtemp.Bounds.Height = crtemp.Bounds.Height - r.Height;
                             }
                         }
                         else if (crtemp.Bounds.IntersectsWith(r))
@@ -701,7 +706,10 @@ namespace C1.Win.Command
                     }
                     else if (i == CtrlRects.Count - 1)
                     {
-                        FitLast();
+                        if (!FitLast())
+                        {
+                            return false;
+                        }
                     }
                     f = r.Right;
                 }
