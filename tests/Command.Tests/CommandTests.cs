@@ -146,6 +146,24 @@ public class CommandTests
         }
     }
 
+    // Tab and Shift+Tab on a toolbar with nothing to move to leave it as it was.
+    [Fact]
+    public void TabKeysOnToolbarWithoutEnabledLinks()
+    {
+        using (var ui = new Ui())
+        {
+            ui.Open.Enabled = false;
+            ui.Bold.Enabled = false;
+            var addIn = typeof(C1ToolBar).GetProperty("C1.Win.Command.IBarInternal.BarAddIn",
+                System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(ui.ToolBar);
+            foreach (var name in new[] { "NavigateKeyTab", "NavigateKeyShiftTab" })
+            {
+                addIn.GetType().GetMethod(name).Invoke(addIn, null);
+                Assert.False((bool)addIn.GetType().GetProperty("ChangingActiveState").GetValue(addIn));
+            }
+        }
+    }
+
     [Fact]
     public void DockingTabSelectsPage()
     {

@@ -644,7 +644,10 @@ namespace C1.Win.Command
 
             // Nothing further to focus, so the current item is left as it is.
             if (cl == null)
+            {
+                _changingActiveState = cas;
                 return;
+            }
 
             CurrentCL = cl;
             // The bar's control becomes the active control before the link is told it received
@@ -678,6 +681,12 @@ namespace C1.Win.Command
                     cc.Control.Focus();
                     break;
                 }
+            }
+
+            if (cl == null)
+            {
+                _changingActiveState = cas;
+                return;
             }
 
             CurrentCL = cl;
