@@ -467,7 +467,7 @@ namespace C1.Win.Command
 						if (evData != null)
 						{
 							//this is the internal component for the ToolTip control
-							Component toolTipInternal = (Component)(evData.Event.Target);
+							Component toolTipInternal = evData.Event.Target as Component;
 
 							if (toolTipInternal != null)
 							{
