@@ -109,8 +109,7 @@ public class ElbeLioExportTests
         var doc = new ElbeLioDocument();
         doc.Add(Paragraph("Text"));
         var stream = new MemoryStream();
-        using (var written = new C1.Zip.C1ZipFile(stream, true))
-            new OpenXmlWriter(doc).Save(written);
+        doc.Save(stream, FileFormat.OpenXml);
         var zip = new C1.Zip.C1ZipFile(new MemoryStream(stream.ToArray()));
         using (var reader = new StreamReader(zip.Entries["word/fontTable.xml"].OpenReader()))
         {

@@ -172,7 +172,8 @@ namespace C1.ElbeLio
             {
                 case FileFormat.OpenXml:
                     Inner.BeforeWrite(this);
-                    new OpenXmlWriter(this).Save(new C1ZipFile(stream, true));
+                    using (var zip = new C1ZipFile(stream, true))
+                        new OpenXmlWriter(this).Save(zip);
                     break;
                 case FileFormat.Text:
                     SaveToText(stream);
