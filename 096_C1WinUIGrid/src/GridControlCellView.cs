@@ -239,7 +239,7 @@ namespace C1.WinUI.Grid
         {
             // Reads the brush from the Style's setter for SelectedBrushProperty; any other value type
             // comes back as null.
-            return style.Setters.OfType<Setter>().LastOrDefault(s => s.Property == GridControlCellView.SelectedBrushProperty)?.Value as Microsoft.UI.Xaml.Media.Brush;
+            return StyleEx.GetValue(style, GridControlCellView.SelectedBrushProperty) as Microsoft.UI.Xaml.Media.Brush;
         }
         public static void SetSelectedBackground(this Microsoft.UI.Xaml.Style style, Microsoft.UI.Xaml.Media.Brush brush)
         {

@@ -45,14 +45,9 @@ namespace C1.Win.RulesManager
             Expression = prototype.Expression;
             StopIfTrue = prototype.StopIfTrue;
             Enabled = prototype.Enabled;
-            // Replaces the collection created by this(), moving the ListChanged handler to the
-            // new collection so edits to the clone's ranges raise an AppliesTo notification.
-            if (prototype.AppliesTo != null)
-            {
-                AppliesTo.ListChanged -= new ListChangedEventHandler(OnRangeChanged);
-                AppliesTo = (ItemRangeCollection)prototype.AppliesTo.Clone();
-                AppliesTo.ListChanged += new ListChangedEventHandler(OnRangeChanged);
-            }
+            // Replaces the collection created by this(); the setter moves the ListChanged handler
+            // to the new collection so edits to the clone's ranges raise an AppliesTo notification.
+            if (prototype.AppliesTo != null) { AppliesTo = (ItemRangeCollection)prototype.AppliesTo.Clone(); }
             // The cast requires the style to implement ICloneable; a null style yields null
             // through ?.
             Style = (IItemStyleEx)((ICloneable)prototype.Style)?.Clone();
@@ -68,9 +63,6 @@ namespace C1.Win.RulesManager
         public Rule()
         {
             AppliesTo = new ItemRangeCollection();
-            // Turns any add, remove or change inside the collection into an AppliesTo
-            // property-changed notification.
-            AppliesTo.ListChanged += new ListChangedEventHandler(OnRangeChanged);
         }
 
         #region API
@@ -104,7 +96,11 @@ namespace C1.Win.RulesManager
             }
             private set
             {
+                // Turns any add, remove or change inside the collection into an AppliesTo
+                // property-changed notification; a replaced collection no longer does.
+                if (_appliesTo != null) { _appliesTo.ListChanged -= new ListChangedEventHandler(OnRangeChanged); }
                 SetProperty<ItemRangeCollection>(ref _appliesTo, value, "AppliesTo");
+                if (_appliesTo != null) { _appliesTo.ListChanged += new ListChangedEventHandler(OnRangeChanged); }
             }
         }
 

@@ -484,23 +484,6 @@ namespace C1.Win.C1Chart3D
 			C1Chart3DPoint p3 = s.getPoint(i + stepx, j + stepy);
 			C1Chart3DPoint p4 = s.getPoint(i, j + stepy);
 			
-			// Handle Saddle points here
-			if (group.Contour.ContourMethod == ContourMethodEnum.MarchingSquares)
-			{
-				// A saddle cell has both diagonal corners (p1 and p3) above both other corners, or
-				// both below them. For example, Z values p1=3, p2=1, p3=2, p4=0 form a saddle.
-				// Such a cell is split into quarters instead of two triangles, and the normal
-				// split is skipped.
-				if (i + stepx <= endx && j + stepy <= endy && !s.IsHole(p2.Z) && !s.IsHole(p4.Z) && !s.IsHole(p3.Z) &&
-					p2.D != float.MaxValue && p4.D != float.MaxValue && p3.D != float.MaxValue &&
-					((p1.Z > p2.Z && p1.Z > p4.Z && p3.Z > p2.Z && p3.Z > p4.Z) 
-					|| (p1.Z < p2.Z && p1.Z < p4.Z && p3.Z < p2.Z && p3.Z < p4.Z)))
-				{
-					HandleSaddlePoints(n, p1, p2, p3, p4);
-					return;
-				}
-			}
-
 			bool rotated = false;
 			if (group.Contour.ContourMethod == ContourMethodEnum.Quads)
 			{
@@ -523,6 +506,19 @@ namespace C1.Win.C1Chart3D
 				p4.D != float.MaxValue &&
 				p3.D != float.MaxValue)
 			{
+				// Handle Saddle points here (MarchingSquares leaves the points unrotated).
+				// A saddle cell has both diagonal corners (p1 and p3) above both other corners, or
+				// both below them. For example, Z values p1=3, p2=1, p3=2, p4=0 form a saddle.
+				// Such a cell is split into quarters instead of two triangles, and the normal
+				// split is skipped.
+				if (group.Contour.ContourMethod == ContourMethodEnum.MarchingSquares
+					&& ((p1.Z > p2.Z && p1.Z > p4.Z && p3.Z > p2.Z && p3.Z > p4.Z) 
+					|| (p1.Z < p2.Z && p1.Z < p4.Z && p3.Z < p2.Z && p3.Z < p4.Z)))
+				{
+					HandleSaddlePoints(n, p1, p2, p3, p4);
+					return;
+				}
+
 				double A, B, C, z, z1;
 		
 				A = calcNormA(p1, p2, p3);

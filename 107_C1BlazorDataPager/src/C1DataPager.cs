@@ -226,7 +226,7 @@ namespace C1.Blazor.DataPager
 
                 // Only the button whose target equals the current page is highlighted. When no
                 // custom style, or only an empty one, is set, the bold default is used.
-                if (index == Source?.GetCurrentPage())
+                if (index == currentIndex)
                 {
                     if (CurrentButtonStyle != null && !CurrentButtonStyle.IsEmpty) { style.Merge(CurrentButtonStyle); }
                     else { style.Merge(DEFAULT_CURRENT_BUTTON_STYLE); }

@@ -51,8 +51,8 @@ namespace BELVIVAN.Calendar
         {
             // A handler's element takes precedence; setting null makes later reads yield null
             // so the year slot is hidden.
-            get { return _yearSlot ?? _lazyYearSlot.Value; }
-            set { _yearSlot = value; _lazyYearSlot = new Lazy<FrameworkElement>(() => value); }
+            get { return _lazyYearSlot != null ? _lazyYearSlot.Value : _yearSlot; }
+            set { _yearSlot = value; _lazyYearSlot = null; }
         }
     }
 }

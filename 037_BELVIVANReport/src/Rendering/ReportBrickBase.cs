@@ -290,8 +290,6 @@ namespace BELVIVAN.Report.Rendering
                 splitContext.AddKeepTogether(RenderObject);
                 return false;
             }
-            if (FC.LEQ(splitPosition, nearOffset))
-                return false;
             if (FC.GEQ(splitPosition, size - farOffset))
             {
                 if (rsp.Break != null)
@@ -299,9 +297,9 @@ namespace BELVIVAN.Report.Rendering
                 // A plain split past the content is pulled back c_MinSplitDelta before the far
                 // offset so the first part keeps that much content.
                 splitPosition = size - farOffset - c_MinSplitDelta;
-                if (FC.LEQ(splitPosition, nearOffset))
-                    return false;
             }
+            if (FC.LEQ(splitPosition, nearOffset))
+                return false;
             // On a forced break, when the far border and padding are larger than the space after
             // the break, the brick is not split.
             if (rsp.Break != null && bordersSplitMode != 0 && FC.G(farOffset, rsp.AfterPosition))

@@ -133,9 +133,6 @@ namespace C1.Win.FlexReport.Rendering
                 return false;
             }
 
-            if (FC.LEQ(splitPosition, nearOffset))
-                return false;
-
             if (FC.GEQ(splitPosition, size - farOffset))
             {
                 // A forced break inside the far border area is not honored by this brick.
@@ -143,9 +140,10 @@ namespace C1.Win.FlexReport.Rendering
                     return false;
 
                 splitPosition = size - farOffset - c_MinSplitDelta;
-                if (FC.LEQ(splitPosition, nearOffset))
-                    return false;
             }
+
+            if (FC.LEQ(splitPosition, nearOffset))
+                return false;
 
             if (rsp.Break != null && bordersSplitMode != C1.Win.Document.BordersSplitMode.Rollback && FC.G(farOffset, rsp.AfterPosition))
                 return false;

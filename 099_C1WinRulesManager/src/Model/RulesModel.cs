@@ -243,72 +243,44 @@ namespace C1.Win.RulesManager.Model
                 var boundary = source.GetBoundaries(ruleIndex);
 
                 if (main.Gradient == null)
-                {
                     main.Gradient = new GradientSettings();
-                    main.Gradient.HistogramColor = other.Gradient.HistogramColor;
-                    main.Gradient.IsGradientHistogram = other.Gradient.IsGradientHistogram;
-                    main.Gradient.IconList = other.Gradient.IconList;
 
-                    if (other.Gradient.BackgroundPoints != null)
+                // Background points are taken from other only when main has none of its own.
+                if (main.Gradient.BackgroundPoints == null || (main.Gradient.BackgroundPoints.Length == 0))
+                {
+                    if (other.Gradient.BackgroundPoints != null && other.Gradient.BackgroundPoints.Length != 0)
                     {
                         main.Gradient.BackgroundPoints = new GradientPoint[other.Gradient.BackgroundPoints.Length];
                         for (var i = 0; i < other.Gradient.BackgroundPoints.Length; i++)
                             main.Gradient.BackgroundPoints[i] = UpdateActualValue(other.Gradient.BackgroundPoints[i], boundary);
                     }
+                }
 
-                    if (other.Gradient.HistogramPoints != null)
+                // Histogram color, mode and points move together, and only when main has no
+                // histogram color.
+                if (main.Gradient.HistogramColor.IsEmpty)
+                {
+                    main.Gradient.HistogramColor = other.Gradient.HistogramColor;
+                    main.Gradient.IsGradientHistogram = other.Gradient.IsGradientHistogram;
+
+                    if (other.Gradient.HistogramPoints != null && other.Gradient.HistogramPoints.Length != 0)
                     {
                         main.Gradient.HistogramPoints = new GradientPoint[other.Gradient.HistogramPoints.Length];
                         for (var i = 0; i < other.Gradient.HistogramPoints.Length; i++)
                             main.Gradient.HistogramPoints[i] = UpdateActualValue(other.Gradient.HistogramPoints[i], boundary);
                     }
+                }
 
-                    if (other.Gradient.IconPoints != null)
+                // The icon set and its points are taken only when main has no icon list.
+                if (main.Gradient.IconList == IconListKey.None)
+                {
+                    main.Gradient.IconList = other.Gradient.IconList;
+
+                    if (other.Gradient.IconPoints != null && other.Gradient.IconPoints.Length != 0)
                     {
                         main.Gradient.IconPoints = new GradientPoint[other.Gradient.IconPoints.Length];
                         for (var i = 0; i < other.Gradient.IconPoints.Length; i++)
                             main.Gradient.IconPoints[i] = UpdateActualValue(other.Gradient.IconPoints[i], boundary);
-                    }
-                }
-                else
-                {
-                    // Background points are taken from other only when main has none of its own.
-                    if (main.Gradient.BackgroundPoints == null || (main.Gradient.BackgroundPoints.Length == 0))
-                    {
-                        if (other.Gradient.BackgroundPoints != null && other.Gradient.BackgroundPoints.Length != 0)
-                        {
-                            main.Gradient.BackgroundPoints = new GradientPoint[other.Gradient.BackgroundPoints.Length];
-                            for (var i = 0; i < other.Gradient.BackgroundPoints.Length; i++)
-                                main.Gradient.BackgroundPoints[i] = UpdateActualValue(other.Gradient.BackgroundPoints[i], boundary);
-                        }
-                    }
-
-                    // Histogram color, mode and points move together, and only when main has no
-                    // histogram color.
-                    if (main.Gradient.HistogramColor.IsEmpty)
-                    {
-                        main.Gradient.HistogramColor = other.Gradient.HistogramColor;
-                        main.Gradient.IsGradientHistogram = other.Gradient.IsGradientHistogram;
-
-                        if (other.Gradient.HistogramPoints != null && other.Gradient.HistogramPoints.Length != 0)
-                        {
-                            main.Gradient.HistogramPoints = new GradientPoint[other.Gradient.HistogramPoints.Length];
-                            for (var i = 0; i < other.Gradient.HistogramPoints.Length; i++)
-                                main.Gradient.HistogramPoints[i] = UpdateActualValue(other.Gradient.HistogramPoints[i], boundary);
-                        }
-                    }
-
-                    // The icon set and its points are taken only when main has no icon list.
-                    if (main.Gradient.IconList == IconListKey.None)
-                    {
-                        main.Gradient.IconList = other.Gradient.IconList;
-
-                        if (other.Gradient.IconPoints != null && other.Gradient.IconPoints.Length != 0)
-                        {
-                            main.Gradient.IconPoints = new GradientPoint[other.Gradient.IconPoints.Length];
-                            for (var i = 0; i < other.Gradient.IconPoints.Length; i++)
-                                main.Gradient.IconPoints[i] = UpdateActualValue(other.Gradient.IconPoints[i], boundary);
-                        }
                     }
                 }
             }

@@ -51,12 +51,6 @@ namespace C1.Win.FlexReport.Rendering
 				return false;
 			}
 
-			// A split inside the near border or padding would leave an empty first part.
-			if (FC.LEQ(splitPosition, nearOffset))
-			{
-				return false;
-			}
-
 			if (FC.GEQ(splitPosition, size - farOffset))
 			{
 				if (rsp.Break != null)
@@ -67,10 +61,12 @@ namespace C1.Win.FlexReport.Rendering
 				// With no forced break, a split too close to the far edge is pulled back by
 				// c_MinSplitDelta so the second part gets some content.
 				splitPosition = size - farOffset - c_MinSplitDelta;
-				if (FC.LEQ(splitPosition, nearOffset))
-				{
-					return false;
-				}
+			}
+
+			// A split inside the near border or padding would leave an empty first part.
+			if (FC.LEQ(splitPosition, nearOffset))
+			{
+				return false;
 			}
 
 			if (rsp.Break != null && bordersSplitMode != BordersSplitMode.None && FC.G(farOffset, rsp.AfterPosition))

@@ -116,7 +116,7 @@ namespace BELVIVAN.Document.Export
         public override bool CanExportRange(OutputRangeType rangeType)
         {
             // When the export is paginated every range type is accepted; otherwise only All is.
-            return IsPaginated() || rangeType == OutputRangeType.All;
+            return IsPaginated() || base.CanExportRange(rangeType);
         }
     }
 }

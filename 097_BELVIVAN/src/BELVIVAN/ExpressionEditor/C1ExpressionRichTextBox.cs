@@ -455,9 +455,10 @@ namespace BELVIVAN.ExpressionEditor
             return textDecorationCollection;
         }
 
-        private TextPointer GetPositionAtCharIndex(int index)
+        // The search may start at an earlier result (from), as positions before it lie before index too.
+        private TextPointer GetPositionAtCharIndex(int index, TextPointer from = null)
         {
-            var pointer = Document.ContentStart.GetInsertionPosition(LogicalDirection.Forward);
+            var pointer = from ?? Document.ContentStart.GetInsertionPosition(LogicalDirection.Forward);
             while (pointer != null && new TextRange(Document.ContentStart, pointer).Text.Length < index)
             {
                 pointer = pointer.GetNextInsertionPosition(LogicalDirection.Forward);
@@ -483,18 +484,14 @@ namespace BELVIVAN.ExpressionEditor
                 var errors = _model.GetErrors();
                 foreach (var error in errors)
                 {
-                    var range = new TextRange(Document.ContentStart, Document.ContentEnd);
-                    if (range != null)
+                    // Error Position and Length are used as character indices into the
+                    // document text. Offsets past the end yield null and
+                    // that error is skipped.
+                    var start = GetPositionAtCharIndex(error.Position);
+                    var end = start == null ? null : GetPositionAtCharIndex(error.Position + error.Length, start);
+                    if (start != null && end != null)
                     {
-                        // Error Position and Length are used as character indices into the
-                        // document text. Offsets past the end yield null and
-                        // that error is skipped.
-                        var start = GetPositionAtCharIndex(error.Position);
-                        var end = GetPositionAtCharIndex(error.Position + error.Length);
-                        if (start != null && end != null)
-                        {
-                            new TextRange(start, end)?.ApplyPropertyValue(Inline.TextDecorationsProperty, GetErrorTextDecorations());
-                        }
+                        new TextRange(start, end)?.ApplyPropertyValue(Inline.TextDecorationsProperty, GetErrorTextDecorations());
                     }
                 }
             }

@@ -16,8 +16,8 @@ namespace C1.Win.Document.Serialization
     {
         /// <summary>
         /// Maps a runtime type to the alias stored with the value and the writer method that emits
-        /// it. WriteObject looks up the exact type, falling back to the Image entry for any image,
-        /// so any other unlisted type gets no entry.
+        /// it. WriteObject looks up the Image entry for any image and the exact type for anything
+        /// else, so any other unlisted type gets no entry.
         /// </summary>
         private static Dictionary<Type, SysType> s_SysTypes = new Dictionary<Type, SysType>();
 
@@ -175,7 +175,7 @@ namespace C1.Win.Document.Serialization
                 }
                 else
                 {
-                    if (s_SysTypes.TryGetValue(type, out var sysType) || (v is Image && s_SysTypes.TryGetValue(typeof(Image), out sysType)))
+                    if (s_SysTypes.TryGetValue(v is Image ? typeof(Image) : type, out var sysType))
                     {
                         // The alias identifies the type, so no type name is written here.
                         WriteStartProp(name, false, sysType.Alias, null, C1TypeNameEncodingMode.None, canBeReferenced ? Serializer.GetRefId(v) : 0);

@@ -719,8 +719,6 @@ namespace C1.Win.Document.Util
             _glyphIndices.CheckLength(count);
             _glyphProps.CheckLength(count);
 
-            var pGlyphIndices = (short*)_glyphIndices.Ptr;
-
             var glyphStart = 0;
             for (int ri = 0; ri < _ranges.Count; ri++)
             {
@@ -736,7 +734,7 @@ namespace C1.Win.Document.Util
                 r.GlyphStart = glyphStart;
                 int actualGlyphCount;
                 GetGlyphs(r, ts, r.TextLength, glyphStart, ff, ref count, out actualGlyphCount);
-                pGlyphIndices = (short*)_glyphIndices.Ptr;
+                var pGlyphIndices = (short*)_glyphIndices.Ptr;
 
                 // Glyph 0 is the missing glyph. A range needs fallback if any of its glyphs is 0,
                 // but control-only ranges are never resolved.
