@@ -613,10 +613,9 @@ namespace C1.Win.Command
                         int themeValue = tp.GetInt(propPath);
                         // A geometry value the user changed after the last theme pass differs from
                         // the value that pass recorded, so the user's value is kept and the
-                        // theme's value is ignored. With the -1 starting marker, the first theme
-                        // pass keeps any value that differs from -1, which means every value the
-                        // property setters accept.
-                        if (currentValue != oldThemedValue) return currentValue;
+                        // theme's value is ignored. The -1 starting marker means no theme pass has
+                        // run yet, so the first theme pass applies the theme's value.
+                        if (oldThemedValue != -1 && currentValue != oldThemedValue) return currentValue;
                         return themeValue;
                     }
                     return currentValue;
