@@ -161,7 +161,7 @@ namespace C1.Win.Command
                 {
                     m_windowsList.Items.Add(new WindowItem(f));
                     // Every form must have a non-null MdiParent, or this throws.
-                    if ( f.MdiParent.ActiveMdiChild == f )
+                    if ( f != null && f.MdiParent.ActiveMdiChild == f )
                     {
                         _selectedForm = f;
                         // Setting SelectedIndex also raises SelectedIndexChanged, which stores the
