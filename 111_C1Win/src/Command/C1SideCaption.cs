@@ -542,6 +542,10 @@ namespace C1.Win.Command
                         }
                     }
                     g.DrawImage(img, _imgRect, 0, 0, img.Width, img.Height, GraphicsUnit.Pixel);
+                    if (_icon != null)
+                    {
+                        img.Dispose();
+                    }
                 }
             }
             // Text areas 6px high or less are skipped because they are too small to read.
