@@ -548,9 +548,9 @@ namespace C1.Win.Command
 					ch.SetC1ContextMenu(newDock, contextMenu);
 			}
 
-			Parent.Controls.Add(newDock);
+			parent.Controls.Add(newDock);
 			newDock.BringToFront();
-			CorrectLayout(Parent);
+			CorrectLayout(parent);
 			return newDock;
 		}
 
