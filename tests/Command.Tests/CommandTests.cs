@@ -146,6 +146,27 @@ public class CommandTests
         }
     }
 
+    // A control given another command runs only that one, once per click.
+    [Fact]
+    public void ControlGivenAnotherCommandRunsItOncePerClick()
+    {
+        using (var ui = new Ui())
+        {
+            var button = new Button();
+            ui.Form.Controls.Add(button);
+            var other = new CalviNix { Text = "Other" };
+            ui.Holder.Commands.Add(other);
+            int opens = 0, others = 0;
+            ui.Open.Click += (s, e) => opens++;
+            other.Click += (s, e) => others++;
+            ui.Holder.SetCalviNix(button, ui.Open);
+            ui.Holder.SetCalviNix(button, other);
+            button.PerformClick();
+            Assert.Equal(0, opens);
+            Assert.Equal(1, others);
+        }
+    }
+
     // Tab and Shift+Tab on a toolbar with nothing to move to leave it as it was.
     [Fact]
     public void TabKeysOnToolbarWithoutEnabledLinks()

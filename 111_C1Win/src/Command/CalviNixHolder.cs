@@ -986,11 +986,19 @@ namespace C1.Win.Command
 			}
 			else
 			{
-				// Replacing one command with another does not unhook the old command's change
-				// handlers, and the control event gets one more handler each time.
+				// Replacing one command with another unhooks the old command's change
+				// handlers and the control event handler first.
+				CalviNix oldCmd = GetCalviNix(control);
 				_extenderCommands[control] = value;
 				if (!DesignMode)
 				{
+					if (oldCmd != null)
+					{
+						ev.RemoveEventHandler(control, new EventHandler(_handleExtenderCommand));
+						oldCmd.VisibleChanged -= new EventHandler(_extenderCmdVisibleChanged);
+						oldCmd.EnabledChanged -= new EventHandler(_extenderCmdEnabledChanged);
+						oldCmd.CheckedChanged -= new CheckedChangedEventHandler(_extenderCmdCheckedChanged);
+					}
 					// Brings every control bound to this command in line with its current state at
 					// once.
 					SetBoolProperty(value, "Visible", "");
@@ -1585,12 +1593,12 @@ namespace C1.Win.Command
             if (holder != null)
                 holder._mergedBars.Add(result.Bar);
 
-            // No merge is done without an owner. Below, the owner is used as a Form for
+            // No merge is done without an owner. Below, the owner is used as a Control for
             // SuspendLayout.
             if (holder == null || holder.Owner == null)
                 return;
 
-            Form f = holder.Owner as Form;
+            Control f = holder.Owner;
 
             if (restore)
                 result.RestoreAfterMerge(true);
