@@ -53,4 +53,32 @@ public class ToolBarOverflowTests
             Assert.True(dark > 5, "overflow arrow drawn after the last link that fits");
         }
     }
+
+    // A button with image and text on a toolbar's default layout (text on the right) shows the image
+    // and then the whole text.
+    [Fact]
+    public void ButtonShowsImageAndWholeText()
+    {
+        using (var form = new Form { ClientSize = new Size(400, 200) })
+        using (var image = new Bitmap(16, 16))
+        {
+            var holder = Create(() => new CalviNixHolder());
+            holder.Owner = form;
+            var toolBar = Create(() => new C1ToolBar());
+            toolBar.CommandHolder = holder;
+            toolBar.ButtonLookHorz = ButtonLookFlags.TextAndImage;
+            var command = new CalviNix { Text = "Command", Image = image };
+            holder.Commands.Add(command);
+            var link = new CalviNixLink(command);
+            toolBar.CommandLinks.Add(link);
+            var dock = new CalviNixDock { Dock = DockStyle.Top };
+            dock.Controls.Add(toolBar);
+            form.Controls.Add(dock);
+            form.Show();
+            Application.DoEvents();
+
+            int textWidth = (int)typeof(CalviNixLink).GetField("_textWidth", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(link);
+            Assert.True(link.ImageRect.Right <= link.TextRect.Left && link.TextRect.Width >= textWidth);
+        }
+    }
 }

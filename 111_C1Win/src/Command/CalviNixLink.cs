@@ -1737,11 +1737,11 @@ namespace C1.Win.Command
 
 			if (_canShowImage)
 			{
-				if (tl == ButtonLayoutEnum.TextOnLeft || tl == ButtonLayoutEnum.TextAbove)
+				if (tl == ButtonLayoutEnum.TextOnLeft || tl == ButtonLayoutEnum.TextOnRight)
 				{
-					// When the image precedes the text in reading order (text on the left or
-					// above), tw is the combined width. Otherwise the text and the image overlap
-					// in width, so tw is the wider of the two.
+					// When the text sits beside the image (text on the left or right), tw is
+					// the combined width. Otherwise the text and the image overlap in width,
+					// so tw is the wider of the two.
 					tw += rm + paddingH;
 				}
 				else
