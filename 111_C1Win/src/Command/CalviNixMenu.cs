@@ -87,14 +87,14 @@ namespace C1.Win.Command
         }
 
         /// <summary>
-        /// Builds a menu from another menu through the base constructor, then clears _mergeMenu, so
-        /// every OnXXX forwarding branch that tests _mergeMenu is skipped for instances made here.
+        /// Builds a menu from another menu through the base constructor, then stores it in _mergeMenu, so
+        /// every OnXXX forwarding branch that tests _mergeMenu forwards to it for instances made here.
         /// </summary>
         internal CalviNixMenu(CalviNixMenu mergeMenu)
             : base(mergeMenu)
         {
             this.Initialize();
-            this._mergeMenu = null;
+            this._mergeMenu = mergeMenu;
         }
 
         private void Initialize()
@@ -453,7 +453,7 @@ namespace C1.Win.Command
         #region OnXXXXX methods
         /// <summary>
         /// Forwards to the merge menu before raising its own event. _mergeMenu is readonly and
-        /// always null in the constructors shown, so the forward does not run for these instances.
+        /// set only by the merge constructor, so the forward runs only for merged instances.
         /// </summary>
         protected virtual void OnPopup(EventArgs e)
         {
