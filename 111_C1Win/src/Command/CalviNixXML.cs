@@ -540,7 +540,7 @@ namespace C1.Win.Command
 						{
 							if (! b.Restored)
 							{
-								if (b.Movable)
+								if (b.Movable && ! b.Floating)
 								{
 									b.VisibleLinks.CommandControlsClearParent(true);
 									b.Dispose();
@@ -774,6 +774,8 @@ namespace C1.Win.Command
 							
 							if (parent1A is FloatingForm)
 							{
+								((FloatingForm)parent1A).StopMouseOp();
+								CalviNixDock.FloatingForms.RemoveFloatingForm((FloatingForm)parent1A);
 								((FloatingForm)parent1A).Close();
 								parent1A.Dispose();
 							}
