@@ -167,6 +167,23 @@ public class CommandTests
         }
     }
 
+    // Commands set over others release them, and a range holding one already there still adds the rest.
+    [Fact]
+    public void CommandRangesKeepOwnersInStep()
+    {
+        using (var ui = new Ui())
+        {
+            var a = new CalviNix { Text = "A" };
+            var b = new CalviNix { Text = "B" };
+            ui.Holder.Commands.SetRange(0, new[] { a });
+            Assert.Null(ui.Open.Owner);
+            Assert.Same(a, ui.Holder.Commands[0]);
+            ui.Holder.Commands.AddRange(new[] { a, b });
+            Assert.Same(ui.Holder, b.Owner);
+            Assert.True(ui.Holder.Commands.Contains(b));
+        }
+    }
+
     // Tab and Shift+Tab on a toolbar with nothing to move to leave it as it was.
     [Fact]
     public void TabKeysOnToolbarWithoutEnabledLinks()

@@ -138,12 +138,10 @@ namespace C1.Win.Command
 		/// <inheritdoc />
 		public override void AddRange(ICollection c)
 		{
-			// Ownership is set item by item; on the first one already present the method returns,
-			// so earlier items get the new owner while none of the range is stored.
+			// Ownership is set item by item; an item already present is skipped.
 			foreach(object o in c)
-				if(!SetOwner(o))
-					return;
-			base.AddRange(c);
+				if(SetOwner(o))
+					base.Add(o);
 		}
 
 		/// <inheritdoc />
@@ -157,9 +155,8 @@ namespace C1.Win.Command
 		public override void InsertRange(int index, ICollection c)
 		{
 			foreach(object o in c)
-				if(!SetOwner(o))
-					return;
-			base.InsertRange(index, c);
+				if(SetOwner(o))
+					base.Insert(index++, o);
 		}
 
 		/// <inheritdoc />
@@ -182,10 +179,16 @@ namespace C1.Win.Command
 		/// <inheritdoc />
 		public override void SetRange(int index, ICollection c)
 		{
+			int i = index;
 			foreach(object o in c)
-				if(!SetOwner(o))
-					return;
-			base.SetRange(index, c);
+			{
+				if(SetOwner(o))
+				{
+					ClearOwner(base[i]);
+					base[i] = o;
+				}
+				i++;
+			}
 		}
 	}
 }
