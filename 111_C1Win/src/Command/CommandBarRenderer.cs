@@ -685,7 +685,7 @@ namespace C1.Win.Command
 			}
 			if (buttonPopped)
 			{
-				brush = v.CreateBrush(vsd.TopDownColors, vsd.TopDownPositions, r);
+				brush = Brushes.Transparent;
 				DrawThemedBox(g, r, brush, vsd.Border, 0);
 			}
 		}
