@@ -1301,7 +1301,7 @@ namespace C1.Win.Command
 				// The region is replaced only when it differs from the last one applied. Otherwise
 				// the new region is disposed, which avoids flicker from resetting an identical
 				// region on every mouse move.
-				if (!rgn.Equals(_oldRegion, g))
+				if (_oldRegion == null || !rgn.Equals(_oldRegion, g))
 				{
 					_oldRegion = rgn;
 					Region = rgn;
