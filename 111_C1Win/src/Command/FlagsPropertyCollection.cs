@@ -102,7 +102,7 @@ namespace C1.Win.Command
 
                 // forced records which bits the child has set explicitly; its default state is 0,
                 // or the mask when invertOnSet is true.
-                if (childPd.forced == (childPd.invertOnSet ? 0 : mask))
+                if (childPd.forced == (childPd.invertOnSet ? mask : 0))
                 {
                     if ((ModifierFlags.Default == (childPd.flags & (ModifierFlags.ValueOne | ModifierFlags.ValueZero))) ?
                         (baseNewValue is bool ? (bool)baseNewValue : (int)baseNewValue != mask) :	// sets non-default value
@@ -126,7 +126,7 @@ namespace C1.Win.Command
                             if ((defValue is int && (int)defValue != (int)baseNewValue) || (defValue is bool && (bool)defValue != (bool)baseNewValue))
                             {
                                 ok = false;
-                                res = res & (bool)defValue == (bool)true;
+                                res = res & (defValue is bool ? (bool)defValue : (int)defValue != 0);
                             }
                         }
                         if (ok)
@@ -170,7 +170,7 @@ namespace C1.Win.Command
                     else
                     {
                         // this falls through - else nothing to do since value is non-default.
-                        if ((bool)baseNewValue != (bool)baseCompValue)
+                        if (!object.Equals(baseNewValue, baseCompValue))
                         {
                             // neither forced nor default value
                             CalviNix cm = parentInstance as CalviNix;
@@ -180,7 +180,7 @@ namespace C1.Win.Command
                                 if ((defValue is int && (int)defValue != (int)baseNewValue) || (defValue is bool && (bool)defValue != (bool)baseNewValue))
                                 {
                                     ok = false;
-                                    res = res & (bool)defValue == (bool)true;
+                                    res = res & (defValue is bool ? (bool)defValue : (int)defValue != 0);
                                 }
                             }
                             if (ok)
