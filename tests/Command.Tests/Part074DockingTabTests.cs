@@ -43,4 +43,23 @@ public class Part074DockingTabTests
             }
         }
     }
+
+    // A caption glyph asked for first with an empty area is still drawn later, and each later call
+    // gets the area fitted to the glyph.
+    [Fact]
+    public void CaptionGlyphIsFittedOnEveryCall()
+    {
+        var getImage = typeof(CalviNix).Assembly.GetType("C1.Win.Command.ImageStore").GetMethod("GetImage");
+        using (var glyph = new Bitmap(16, 16))
+        {
+            var args = new object[] { glyph, Color.Empty, Color.Red, Rectangle.Empty };
+            Assert.Null(getImage.Invoke(null, args));
+            for (int i = 0; i < 2; i++)
+            {
+                args[3] = new Rectangle(0, 0, 20, 20);
+                Assert.NotNull(getImage.Invoke(null, args));
+                Assert.Equal(new Rectangle(2, 2, 16, 16), args[3]);
+            }
+        }
+    }
 }

@@ -179,21 +179,30 @@ namespace C1.Win.Command
 
 		public static Image GetImage(Image image, Color transparentColor, Color foreColor, ref Rectangle rect)
 		{
-			// The key uses the source image hash and both colours but not the rectangle, so a
-			// cached entry keeps the first call's sizing and rect is not adjusted on a hit.
+			// The key uses the source image hash and both colours but not the rectangle, so rect
+			// is shrunk and centred to the cached image size on a hit.
 			string key = string.Format("{0}:{1}:{2}", image.GetHashCode(), transparentColor.ToString(), foreColor.ToString());
 
 			Image ret = null;
 			if (!ImageDisctionary.ContainsKey(key))
 			{
 				ret = PrepareImageNoScale(image, transparentColor, foreColor, ref rect);
-				// A null result for an empty rectangle is cached as well, and later calls with
-				// that key return null.
-				ImageDisctionary.Add(key, ret);
+				// A null result for an empty rectangle is not cached.
+				if (ret != null)
+					ImageDisctionary.Add(key, ret);
 			}
 			else
 			{
+				if (rect == Rectangle.Empty)
+				{
+					return null;
+				}
 				ret = ImageDisctionary[key];
+				int newWidth = Math.Min(rect.Width, ret.Width);
+				int newHeight = Math.Min(rect.Height, ret.Height);
+				rect.Offset((rect.Width - newWidth) / 2, (rect.Height - newHeight) / 2);
+				rect.Width = newWidth;
+				rect.Height = newHeight;
 			}
 
 			return ret;
