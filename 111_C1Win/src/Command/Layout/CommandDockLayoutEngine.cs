@@ -542,7 +542,7 @@ namespace C1.Win.Command.Layout
                     }
 
                     // control to the left of bottom tab
-                    if(ctrl.Bounds.Right.Equals(c.Bounds.Bottom) &&
+                    if(ctrl.Bounds.Bottom.Equals(c.Bounds.Bottom) &&
                         ctrl.Bounds.Left.Equals(c.Bounds.Left) )
                     {
                        switch(Dock)
