@@ -18,7 +18,7 @@ namespace C1.Win.Command.Layout {
 
 					for (int i = 0; i < this.Count; i++) {
 						Rectangle r = base[i].Bounds;
-						overlap = overlap || Bounds.Contains(r);
+						overlap = overlap || !Bounds.Contains(r);
 						totalControlBounds += r.Width * r.Height;
 						for (int j = i + 1; j < this.Count; j++) {
 							overlap = overlap || r.IntersectsWith((base[j].Bounds));
