@@ -337,7 +337,7 @@ namespace C1.Win.Command
                         {
                             pt.X = _paddingH;
                             pt.Y = _itemSize + lastLink.Bounds.Top;
-                            _menuWraps.Push(idx);
+                            _menuWraps.Push(_testLinks.Count);
                         }
                     }
                     else
