@@ -555,6 +555,11 @@ namespace C1.Win.Command
 
 				
 			}
+			else
+			{
+				_showUp = false;
+				_showDown = false;
+			}
 			sz.Width += this._arrowBarWidth - _paddingH;
 			
 			CalviNixMenu mnu = (CalviNixMenu) this._bar;
@@ -675,9 +680,9 @@ namespace C1.Win.Command
 			{
 				// Hosted controls are detached before Close so they are not disposed along with
 				// the popup form.
-				foreach(Control ctrl in _popup.Controls)
+				for(int ci = _popup.Controls.Count-1 ; ci >= 0 ; ci--)
 				{
-					ctrl.Parent = null;
+					_popup.Controls[ci].Parent = null;
 				}
 
 				_popup.Close();
