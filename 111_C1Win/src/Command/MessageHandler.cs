@@ -196,7 +196,7 @@ namespace C1.Win.Command
                                 // Alt+F10 or Ctrl+F10 is treated only as a possible shortcut.
                                 if (alt || ctrl)
                                 {
-                                    HandleKeystroke(m);
+                                    handled = HandleKeystroke(m);
                                 }
                                 else if (shift)
                                 {
@@ -212,7 +212,7 @@ namespace C1.Win.Command
                                     // key up.
                                     CalviNix cmd = FindCommandByShortcut(m);
                                     if (cmd != null)
-                                        HandleKeystroke(cmd);
+                                        handled = HandleKeystroke(cmd);
                                     else
                                         s_sysKeyDown = true;
                                 }
