@@ -67,6 +67,38 @@ public class RadialMenuTests
         }
     }
 
+    // A click that opens a submenu leaves the pointer over the submenu's item there: a second click
+    // in the same place, without a move between, chooses that item.
+    [Fact]
+    public void SecondClickInPlaceChoosesSubmenuItem()
+    {
+        using (var form = new Form { ClientSize = new Size(500, 500) })
+        {
+            C1RadialMenu menu;
+            try { menu = new C1RadialMenu(); }
+            catch (LicenseException) { menu = new C1RadialMenu(); }
+            menu.UseAnimation = false;
+            var sub = new RadialMenuItem[4];
+            for (int i = 0; i < 4; i++)
+                menu.Items.Add(new RadialMenuItem { Text = "Item " + i });
+            for (int i = 0; i < 4; i++)
+                ((RadialMenuItem)menu.Items[1]).Items.Add(sub[i] = new RadialMenuItem { Text = "Sub " + i });
+            int clicks = 0;
+            sub[1].Click += (s, e) => clicks++;
+            form.Show();
+            Application.DoEvents();
+
+            var center = form.PointToScreen(new Point(250, 250));
+            menu.ShowMenu(form, center, expand: true);
+            var onSecond = new Point(center.X + 110, center.Y);
+            Mouse(menu, onSecond, WM_MOUSEMOVE);
+            foreach (int msg in new[] { WM_LBUTTONDOWN, WM_LBUTTONUP, WM_LBUTTONDOWN, WM_LBUTTONUP })
+                Mouse(menu, onSecond, msg);
+            Assert.Equal(1, clicks);
+            menu.HideMenu();
+        }
+    }
+
     // The menu is shown on screen by a window that paints it and takes the mouse through its own message
     // handling: on Mono, where layered windows are absent, a plain popup control.
     [Fact]

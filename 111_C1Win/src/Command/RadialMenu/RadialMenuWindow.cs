@@ -1271,6 +1271,7 @@ namespace C1.Win.Command.RadialMenu
             // cursor.
             _hover = HitTest(me.Location, out var w, out var i);
             _hoverWindowPart = w;
+            _hoverSectorIndex = i;
         }
 
         protected override void OnMouseMove(MouseEventArgs me)
