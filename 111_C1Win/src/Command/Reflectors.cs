@@ -52,9 +52,15 @@ namespace C1.Win.Command
 				foreach(C1DockingTab tab in stack)
 				{
 					// Unnamed tabs get a generated name here because restore finds tabs only by
-					// name. The number is the tab's position in this filtered list.
+					// name. The number is the tab's position in this filtered list, or the next one
+					// not yet taken on the form.
 					if (tab.Name == "")
-						tab.Name = "RuntimeDockingTab_"+i.ToString();
+					{
+						int n = i;
+						while (FindNamedControl(_form, "RuntimeDockingTab_"+n.ToString(), typeof(C1DockingTab)) != null)
+							n++;
+						tab.Name = "RuntimeDockingTab_"+n.ToString();
+					}
 
 					// Each reflector keeps a live reference to the tab, so its properties are read
 					// from the control at the moment of serialization.
@@ -359,7 +365,12 @@ namespace C1.Win.Command
 				foreach(C1DockingTab tab in stack)
 				{
 					if (tab.Name == "")
-						tab.Name = "RuntimeDockingTab_"+i.ToString();
+					{
+						int n = i;
+						while (AllDockingTabs.FindNamedControl(MiscHelper.MasterParent(_dock), "RuntimeDockingTab_"+n.ToString(), typeof(C1DockingTab)) != null)
+							n++;
+						tab.Name = "RuntimeDockingTab_"+n.ToString();
+					}
 					_docktabRef[i++] = new C1DockingTabReflector(tab, pageProperties);
 				}
 			}
@@ -547,14 +558,16 @@ namespace C1.Win.Command
 			foreach (string s in pageProperties)
 			{
 				// Only public properties found by name are saved. Null values are skipped, and
-				// every saved value is stored as its ToString text.
+				// every saved value is stored as its ToString text, or a color as its ARGB value.
 				System.Reflection.PropertyInfo pi = type.GetProperty(s);
 				if (pi != null)
 				{
 					object value = pi.GetValue(_owner, null);
 					// The value is also kept when it is a string at run time, even if the declared
 					// property type is not in the supported list.
-					if (value != null && (IsSerializableType(pi.PropertyType) || value is string))
+					if (value is System.Drawing.Color)
+						props.Add(new SerializableProperty(s, ((System.Drawing.Color)value).ToArgb().ToString()));
+					else if (value != null && (IsSerializableType(pi.PropertyType) || value is string))
 						props.Add(new SerializableProperty(s, value.ToString()));
 				}
 			}
@@ -745,7 +758,12 @@ namespace C1.Win.Command
 				{
 					// Name the page if necessary
 					if (page.Name == "")
-						page.Name = "RuntimeTabPage_"+i.ToString();
+					{
+						int n = i;
+						while (AllDockingTabs.FindNamedControl(MiscHelper.MasterParent(_owner), "RuntimeTabPage_"+n.ToString(), typeof(C1DockingTabPage)) != null)
+							n++;
+						page.Name = "RuntimeTabPage_"+n.ToString();
+					}
 
 					// Create the reflector
 					_pageRef[i++] = new C1DockingTabPageReflector(page, pageProperties);
