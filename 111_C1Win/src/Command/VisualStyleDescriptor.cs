@@ -354,13 +354,16 @@ namespace C1.Win.Command
         }
 
         /// <summary>
-        /// Two stops at positions 0 and 1 give the same ends as a plain two-color gradient. It goes
-        /// through the array cache, though, and the key uses the new arrays' identity hashes, so
-        /// each call adds a new entry.
+        /// Two stops at positions 0 and 1 give the same ends as a plain two-color gradient, so it
+        /// goes through the two-color cache.
         /// </summary>
         public System.Drawing.Brush CreateBrush2(Color c1, Color c2, Rectangle r, bool gradHorz)
         {
-            return this.FindBrush(new Color[] { c1, c2 }, new float[] { 0f, 1f }, r, gradHorz);
+            if (r.Height == 0 || r.Width == 0)
+            {
+                return new SolidBrush(c1);
+            }
+            return this.FindBrush(c1, c2, r, gradHorz);
         }
         public System.Drawing.Brush CreateBrush(Color[] c, float[] koef, Rectangle r, bool gradHorz = false)
         {
@@ -554,7 +557,7 @@ namespace C1.Win.Command
 
         private System.Drawing.Brush FindBrush(Color c1, Color c2, Rectangle r, bool hz)
         {
-            int key = c1.GetHashCode() ^ c2.GetHashCode() ^ r.GetHashCode() ^ hz.GetHashCode();
+            int key = c1.GetHashCode() ^ (c2.GetHashCode() << 1) ^ r.GetHashCode() ^ hz.GetHashCode();
             Brush b = _brushes[key] as Brush;
             if (b == null)
             {
@@ -569,7 +572,7 @@ namespace C1.Win.Command
         {
             // Arrays hash by reference, so a hit needs the very same array instances, as with the
             // tables in BtnColors. Any other entry under this key that is not a
-            // LinearGradientBrush is missed, and the following Add throws.
+            // LinearGradientBrush is missed and replaced by the new brush.
             int key = c.GetHashCode() ^ koef.GetHashCode() ^ r.GetHashCode() ^ hz.GetHashCode();
             LinearGradientBrush b = _brushes[key] as LinearGradientBrush;
             if (b == null)
@@ -592,7 +595,7 @@ namespace C1.Win.Command
                 // runs left to right and 90 degrees runs top to bottom.
                 b = new LinearGradientBrush(r, Color.Empty, Color.Empty, hz ? 0f : 90f);
                 b.InterpolationColors = colorsBlend;
-                _brushes.Add(key, b);
+                _brushes[key] = b;
 
             }
             return b;
