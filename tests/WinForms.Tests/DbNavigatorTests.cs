@@ -130,4 +130,24 @@ public class DbNavigatorTests
             nav.DrawToBitmap(bmp, new Rectangle(0, 0, 600, 30));
         Assert.False(Item(nav, "Refresh").State.HasFlag(AccessibleStates.Offscreen));
     }
+
+    // Clearing the image clears the icon built from it; a list index replaces an image that a list icon left behind;
+    // an empty list does not throw.
+    [Fact]
+    public void ItemIconFollowsImageChanges()
+    {
+        var item = new C1.Win.Input.DbNavigator.Items.NavButton();
+        item.Image = new Bitmap(8, 8);
+        item.Image = null;
+        Assert.Null(item.Icon);
+
+        var list = new ImageList();
+        list.Images.Add(new Bitmap(8, 8));
+        list.Images.Add(new Bitmap(8, 8));
+        item.Icon = new C1.Framework.C1BitmapIcon { ImageList = list, ImageIndex = 0 };
+        item.ImageIndex = 1;
+        Assert.Equal(1, ((C1.Framework.C1BitmapIcon)item.Icon).ImageIndex);
+
+        new C1.Win.Input.DbNavigator.Items.NavButton().ImageList = new ImageList();
+    }
 }

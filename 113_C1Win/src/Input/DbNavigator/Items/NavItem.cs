@@ -665,7 +665,12 @@ namespace C1.Win.Input.DbNavigator.Items
       {
         // An explicit Image wins over ImageList, and within the list ImageIndex wins over
         // ImageKey. Since _imageIndex starts at 0, assigning only an ImageList takes its first
-        // image.
+        // image. An image that a list-based Icon left behind is dropped when a list property is set.
+        if ((propertyName == nameof(ImageIndex) || propertyName == nameof(ImageKey) || propertyName == nameof(ImageList))
+          && !(_icon is C1BitmapIcon shown && shown.Source == _image))
+        {
+          _image = null;
+        }
         if (Image != null)
         {
           this._icon = new C1BitmapIcon { Source = _image, Size = _image.Size };
@@ -674,7 +679,7 @@ namespace C1.Win.Input.DbNavigator.Items
         {
           var imageList = ImageList;
 
-          if (ImageIndex > -1)
+          if (ImageIndex > -1 && ImageIndex < imageList.Images.Count)
           {
             this._icon = new C1BitmapIcon { ImageList = imageList, ImageIndex = ImageIndex, Source = imageList.Images[ImageIndex], Size = imageList.ImageSize };
           }
@@ -682,6 +687,14 @@ namespace C1.Win.Input.DbNavigator.Items
           {
             this._icon = new C1BitmapIcon { ImageList = imageList, ImageKey = ImageKey, Source = imageList.Images[ImageKey], Size = imageList.ImageSize };
           }
+          else
+          {
+            this._icon = null;
+          }
+        }
+        else
+        {
+          this._icon = null;
         }
       }
     }
