@@ -150,4 +150,19 @@ public class DbNavigatorTests
 
         new C1.Win.Input.DbNavigator.Items.NavButton().ImageList = new ImageList();
     }
+
+    // A source left behind keeps no handler: disposing it later does not unbind the navigator from its successor.
+    [Fact]
+    public void DisposingAReplacedSourceKeepsTheNewOneBound()
+    {
+        var nav = Controls.Create(() => new C1DbNavigator());
+        var old = Table();
+        nav.DataSource = old;
+        nav.DataMember = "Name";
+        var current = Table();
+        nav.DataSource = current;
+        old.Dispose();
+        Assert.Same(current, nav.DataSource);
+        Assert.Equal(3, nav.RecordCount);
+    }
 }

@@ -62,6 +62,7 @@ namespace C1.Win.Input.DbNavigator.Model
             if (_dataSource == null)
                 _bindingMember = new BindingMemberInfo(String.Empty);
 
+            Unsubscribe(_dataSource as IComponent);
             Subscribe(_dataSource as IComponent);
             // Only subscribes when the source is still initializing; once Initialized fires, this
             // method runs again to pick up the finished data.
