@@ -165,4 +165,24 @@ public class DbNavigatorTests
         Assert.Same(current, nav.DataSource);
         Assert.Equal(3, nav.RecordCount);
     }
+
+    // The position editor keeps its digits-only pattern for typed characters, but Backspace and the clipboard
+    // shortcuts reach the text box.
+    [Fact]
+    public void PositionEditorLetsEditingKeysThrough()
+    {
+        var nav = Controls.Create(() => new C1DbNavigator());
+        nav.DataSource = Table();
+        nav.Size = new Size(400, 30);
+        using (var bmp = new Bitmap(400, 30))
+            nav.DrawToBitmap(bmp, new Rectangle(0, 0, 400, 30));
+        var box = nav.Controls.OfType<TextBox>().Single();
+        var press = typeof(Control).GetMethod("OnKeyPress", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+        foreach (var key in new[] { '\b', '\u0003', '\u0016', '5', 'x', '\r' })
+        {
+            var e = new KeyPressEventArgs(key);
+            press.Invoke(box, new object[] { e });
+            Assert.Equal(key == 'x' || key == '\r', e.Handled);
+        }
+    }
 }

@@ -30,8 +30,9 @@ namespace C1.Win.Input.DbNavigator.View
             public override void OnKeyPress(KeyPressEventArgs e)
             {
                 // Each typed character is tested alone, so the pattern must match one character,
-                // e.g. "[0-9]" passes digits only. Marking a key handled drops it.
-                if (Regex != null && !Regex.IsMatch(e.KeyChar.ToString()))
+                // e.g. "[0-9]" passes digits only. Marking a key handled drops it. Editing keys such
+                // as Backspace and the clipboard shortcuts pass; line breaks still face the pattern.
+                if (Regex != null && (!char.IsControl(e.KeyChar) || e.KeyChar == '\r' || e.KeyChar == '\n') && !Regex.IsMatch(e.KeyChar.ToString()))
                     e.Handled = true;
 
                 base.OnKeyPress(e);
