@@ -391,9 +391,9 @@ namespace C1.Win.Input.DbNavigator.View
                 if (_autoSize != value)
                 {
                     _autoSize = value;
-                    // Existing children are only updated while a batch is open; otherwise the next
-                    // Update creates new elements with the new value.
-                    if (_update != 0)
+                    // Existing children are updated here when no batch is open; inside a batch the
+                    // Update at EndUpdate creates new elements with the new value.
+                    if (_update == 0)
                     {
                         foreach (NavElement view in _panel.Children)
                         {
