@@ -667,7 +667,7 @@ namespace C1.Pdf {
         /// <summary>
         /// Allow rich text format in the field.
         /// </summary>
-        RichText = 1 << 27
+        RichText = 1 << 25
     }
 
     /// <summary>
