@@ -82,7 +82,8 @@ namespace C1.Pdf
 				mf = new Metafile(hdc, rcBmp, MetafileFrameUnit.Pixel, EmfType.EmfOnly);
 				using (Graphics gMf = Graphics.FromImage(mf))
 				{
-					gMf.IntersectClip(rcBmp);
+					// The frame keeps the band's full height; only the lines above frameBottom are drawn.
+					gMf.IntersectClip(new Rectangle(0, 0, sz.Width, sz.Height));
 					Rectangle rcElem = new Rectangle(0, -offset, sz.Width, sz.Height + offset);
 					_e.Render(gMf, rcElem);
 				}
