@@ -791,8 +791,8 @@ namespace C1.Pdf
 		#endregion
 
 		/// <summary>
-		/// Wraps a drawing call in "q"/clip/"Q" when a clip region is active. The "Q" is only
-		/// written if the clip was fully written.
+		/// Wraps a drawing call in "q"/clip/"Q" when a clip region is active. The "Q" is
+		/// written whenever the "q" was written.
 		/// </summary>
 		internal class Clipper : IDisposable
 		{
@@ -810,6 +810,7 @@ namespace C1.Pdf
 				C1PdfDocument doc = owner._doc;
 
 				doc.Write("q\r\n");
+				_doc = doc;
 
 				if (rcClip == RectangleF.Empty)
 				{
@@ -819,7 +820,11 @@ namespace C1.Pdf
 						PointF p = doc.ConvertCoordinates(points[i]);
 						//ignore wrong values
 						if (Math.Abs(p.X) > 14400 || Math.Abs(p.Y) > 14400)
+						{
+							if (i > 0)
+								doc.Write("n\r\n");
 							return;
+						}
 
 						doc.Write("{0} {1} {2}\r\n", doc.FmtDouble(p.X), doc.FmtDouble(p.Y), i == 0 ? 'm' : 'l');
 					}
@@ -833,8 +838,7 @@ namespace C1.Pdf
 						Math.Abs(rc.Width) > 14400 || Math.Abs(rc.Height) > 14400)
 						return;
 
-					// A rectangle starting left of or above -1 is also skipped, with the same
-					// unbalanced "q".
+					// A rectangle starting left of or above -1 is also skipped.
 					if (rc.Left < -1 || rc.Top < -1)
 						return;
 
