@@ -229,7 +229,7 @@ namespace C1.Pdf
       doc.Write(new string(' ', 62 - s.Length));
       doc.Write("\r\n");
       // PPKLite signs the raw bytes before the Contents as detached data; other handlers sign a
-      // SHA-512 digest of those bytes.
+      // SHA-1 digest of those bytes.
       byte[] buffer = Sign(GetData(doc, 0, begin, Handler == SignatureHandler.PPKLite), _certificate, Handler == SignatureHandler.PPKLite);
       // The real signature length is kept so the next pass reserves a gap that matches it.
       BufferLength = buffer.Length;
@@ -308,7 +308,7 @@ namespace C1.Pdf
 
       int bytesRemaining = (int)(Math.Max(position, oldPosition) - begin);
       if (!detached)
-        sha512 = SHA512.Create();
+        sha512 = SHA1.Create();
       using (sha512)
       using (MemoryStream detachedData = new MemoryStream())
       {

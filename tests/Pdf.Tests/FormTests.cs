@@ -119,11 +119,13 @@ namespace Pdf.Tests
             Assert.Equal(3, items.Count);
         }
 
-        [Fact]
-        public void SignsTheFileWithACertificateOverItsByteRange()
+        [Theory]
+        [InlineData(SignatureHandler.PPKLite)]
+        [InlineData(SignatureHandler.PPKMS)]
+        public void SignsTheFileWithACertificateOverItsByteRange(SignatureHandler handler)
         {
             var doc = new C1PdfDocument();
-            doc.AddField(new PdfSignature { Certificate = SelfSignedCertificate(), Handler = SignatureHandler.PPKLite, Reason = "Approved" }, RectangleF.Empty);
+            doc.AddField(new PdfSignature { Certificate = SelfSignedCertificate(), Handler = handler, Reason = "Approved" }, RectangleF.Empty);
             byte[] file = Save(doc);
             PdfParser parser = Parse(file);
             PdfObject field = Fields(parser).Single();
@@ -140,9 +142,12 @@ namespace Pdf.Tests
             string hex = System.Text.Encoding.ASCII.GetString(file, range[1] + 1, range[2] - range[1] - 2);
             byte[] contents = Enumerable.Range(0, hex.Length / 2).Select(i => Convert.ToByte(hex.Substring(2 * i, 2), 16)).ToArray();
 
-            var cms = new SignedCms(new ContentInfo(signed), true);
+            // PPKLite signs the bytes detached; PPKMS (/adbe.pkcs7.sha1) signs their SHA-1 digest.
+            var cms = handler == SignatureHandler.PPKLite ? new SignedCms(new ContentInfo(signed), true) : new SignedCms();
             cms.Decode(contents);
             cms.CheckSignature(true);
+            if (handler == SignatureHandler.PPKMS)
+                Assert.Equal(SHA1.Create().ComputeHash(signed), cms.ContentInfo.Content);
             Assert.Equal("CN=Form Signer", cms.SignerInfos[0].Certificate.Subject);
         }
 
