@@ -143,6 +143,20 @@ namespace Pdf.Tests
         }
 
         [Fact]
+        public void ReadsCompactCMapSyntax()
+        {
+            // Names run straight into the next token, as in compact ToUnicode CMaps.
+            var reader = new AdobeStreamReader(new MemoryStream(Encoding.ASCII.GetBytes("<</Registry(Adobe)/Ordering/UCS/Empty<<>>/List[]/Flag true>>[/A/B]")));
+            var dict = (System.Collections.Generic.Dictionary<string, object>)reader.Read();
+            Assert.Equal("Adobe", Encoding.ASCII.GetString((byte[])dict["/Registry"]));
+            Assert.Equal("/UCS", dict["/Ordering"]);
+            Assert.Empty((System.Collections.IDictionary)dict["/Empty"]);
+            Assert.Empty((System.Collections.IList)dict["/List"]);
+            Assert.Equal("true", dict["/Flag"]);
+            Assert.Equal(new object[] { "/A", "/B" }, ((System.Collections.Generic.List<object>)reader.Read()).ToArray());
+        }
+
+        [Fact]
         public void DecodesAsciiAndRunLengthFilters()
         {
             Assert.Equal("Hello", Encoding.ASCII.GetString(PdfDecoder.ASCIIHexDecode(Encoding.ASCII.GetBytes("48 65 6C6C 6F>"))));

@@ -34,6 +34,11 @@ namespace C1.Pdf.Reader
       return (c >= 48 && c <= 57) || (c >= 97 && c <= 102) || (c >= 65 && c <= 70);
     }
 
+    private bool IsDelimiter(int c)
+    {
+      return c == '(' || c == ')' || c == '<' || c == '>' || c == '[' || c == ']' || c == '{' || c == '}' || c == '/' || c == '%';
+    }
+
     private int GetHex(int hex1, int hex2)
     {
       // Converts one hex digit of either case to its value; for example 'a' gives 10 and 'F' gives
@@ -78,7 +83,7 @@ namespace C1.Pdf.Reader
       while (_lastChar > 32)
       {
         _lastChar = _stream.ReadByte();
-        if (_lastChar <= 32) // Exit
+        if (_lastChar <= 32 || IsDelimiter(_lastChar)) // Exit
           break;
 
         if (_lastChar == 35) // '#'
@@ -244,7 +249,9 @@ namespace C1.Pdf.Reader
         throw new AdobeReaderException("Expected end of array.");
       
       List<object> array = new List<object>();
-      do
+      if (_lastChar <= 32)
+        SkipWhiteSpaceChars();
+      while (_lastChar != 93)
       {
         object obj = Read();
         if (_lastChar < 0)
@@ -255,7 +262,7 @@ namespace C1.Pdf.Reader
         // is skipped before the loop checks for the end.
         if (_lastChar <= 32)
           SkipWhiteSpaceChars();
-      } while (_lastChar != 93);
+      }
 
       _lastChar = _stream.ReadByte();
       return array;
@@ -268,7 +275,9 @@ namespace C1.Pdf.Reader
         throw new AdobeReaderException("Expected end of dictionary.");
 
       Dictionary<string, object> dict = new Dictionary<string, object>();
-      do
+      if (_lastChar <= 32)
+        SkipWhiteSpaceChars();
+      while (_lastChar != '>')
       {
         string key = Read() as string;
         if (_lastChar < 0)
@@ -283,7 +292,7 @@ namespace C1.Pdf.Reader
         dict.Add(key, value);
         if (_lastChar <= 32)
           SkipWhiteSpaceChars();
-      } while (_lastChar != '>');
+      }
       // A dictionary must close with ">>"; a lone ">" throws.
       _lastChar = _stream.ReadByte();
       if (_lastChar != '>')
@@ -323,7 +332,7 @@ namespace C1.Pdf.Reader
       while (true)
       {
         _lastChar = _stream.ReadByte();
-        if (_lastChar <= 32)
+        if (_lastChar <= 32 || IsDelimiter(_lastChar))
           break;
 
         ident.Append((char)_lastChar);
