@@ -151,9 +151,9 @@ namespace C1.Pdf.Reader
                     }
                 }
 
-                float cv = cyan < 0 ? 1f : palette[index * ColorComponentCount + cyan] / 255f;
-                float mv = magenta < 0 ? 1f : palette[index * ColorComponentCount + magenta] / 255f;
-                float yv = yellow < 0 ? 1f : palette[index * ColorComponentCount + yellow] / 255f;
+                float cv = cyan < 0 ? 0 : palette[index * ColorComponentCount + cyan] / 255f;
+                float mv = magenta < 0 ? 0 : palette[index * ColorComponentCount + magenta] / 255f;
+                float yv = yellow < 0 ? 0 : palette[index * ColorComponentCount + yellow] / 255f;
                 float kv = black < 0 ? 0 : palette[index * ColorComponentCount + black] / 255f;
 
                 byte r = (byte)((1.0 - (cv * (1.0 - kv) + kv)) * 255.0 + 0.50);
