@@ -68,7 +68,7 @@ namespace C1.Pdf.Reader.Font
     {
         private StandardEncoding()
         {
-            Register(179, "adblgrave");
+            Register(179, "daggerdbl");
             Register(100, "d");
             Register(101, "e");
             Register(102, "f");
