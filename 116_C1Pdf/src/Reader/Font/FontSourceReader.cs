@@ -178,7 +178,7 @@ namespace C1.Pdf.Reader.Font
 
         public float GetFixed()
         {
-            return GetShort() + (GetUShort() / 65536);
+            return GetShort() + (GetUShort() / 65536f);
         }
         public float GetFloat()
         {
@@ -341,7 +341,7 @@ namespace C1.Pdf.Reader.Font
                 int molecular = (b1 << 8) | b2;
                 int den = (b3 << 8) | b4;
 
-                return molecular / den;
+                return (short)molecular + den / 65536.0;
             }
             return null;
         }
