@@ -205,7 +205,7 @@ namespace C1.Pdf.Reader.Font.OpenType {
     internal class Div : ArithmeticOperator {
         public override void Read(CharString charString) {
             double numberR = charString.Operands.GetLastAsDouble();
-            double numberL = charString.Operands.GetFirstAsDouble();
+            double numberL = charString.Operands.GetLastAsDouble();
             charString.Operands.AddLast(numberL / numberR);
         }
     }
