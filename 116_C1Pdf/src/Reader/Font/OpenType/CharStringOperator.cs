@@ -83,11 +83,9 @@ namespace C1.Pdf.Reader.Font.OpenType
             }
             else
             {
-                 // Return only discards leftover operands; control flow back to the caller is
-                 // handled outside this method.
-                 if (type == CharStringOperatorType.Return)
-                    charString.Operands.Clear();
-                else if (type != CharStringOperatorType.EndChar)
+                 // Return keeps leftover operands for the caller's next operator; control flow back
+                 // to the caller is handled outside this method.
+                if (type != CharStringOperatorType.Return && type != CharStringOperatorType.EndChar)
                 {
                     // EndChar is deliberately skipped here, even though CreateInstance builds one,
                     // so its width logic never runs from this path.
@@ -443,7 +441,7 @@ namespace C1.Pdf.Reader.Font.OpenType
 
     /// <summary>
     /// The last coordinate d6 goes on the axis with the larger total travel. For example, deltas
-    /// summing to x=40, y=10 make d6 a dx and leave dy6 at 0.
+    /// summing to x=40, y=10 make d6 a dx and set dy6 to -10, back to the starting y.
     /// </summary>
     internal class Flex1 : CharStringOperator
     {
@@ -466,9 +464,15 @@ namespace C1.Pdf.Reader.Font.OpenType
             int dx6 = 0;
             int dy6 = 0;
             if (Math.Abs(allDeltaX) > Math.Abs(allDeltaY))
+            {
                 dx6 = d6;
+                dy6 = -allDeltaY;
+            }
             else
+            {
                 dy6 = d6;
+                dx6 = -allDeltaX;
+            }
             charString.Operands.Clear();
             CurveTo(charString, dx1, dy1, dx2, dy2, dx3, dy3);
             CurveTo(charString, dx4, dy4, dx5, dy5, dx6, dy6);
@@ -477,7 +481,7 @@ namespace C1.Pdf.Reader.Font.OpenType
 
     /// <summary>
     /// Both curves stay at the starting height except for dy2 in the first curve. The second curve
-    /// keeps a y delta of 0 and does not apply -dy2.
+    /// applies -dy2 to return to the starting height.
     /// </summary>
     internal class HFlex : CharStringOperator
     {
@@ -493,7 +497,7 @@ namespace C1.Pdf.Reader.Font.OpenType
 
             charString.Operands.Clear();
             CurveTo(charString, dx1, 0, dx2, dy2, dx3, 0);
-            CurveTo(charString, dx4, 0, dx5, 0, dx6, 0);
+            CurveTo(charString, dx4, 0, dx5, -dy2, dx6, 0);
         }
     }
     
@@ -512,7 +516,7 @@ namespace C1.Pdf.Reader.Font.OpenType
             int d6 = charString.Operands.GetFirstAsInt();
             charString.Operands.Clear();
             CurveTo(charString, dx1, dy1, dx2, dy2, dx3, 0);
-            CurveTo(charString, dx4, 0, dx5, dy5, d6, 0);
+            CurveTo(charString, dx4, 0, dx5, dy5, d6, -(dy1 + dy2 + dy5));
         }
     }
 
