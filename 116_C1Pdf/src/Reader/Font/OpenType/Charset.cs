@@ -164,8 +164,8 @@ namespace C1.Pdf.Reader.Font.OpenType
 
 		internal string GetGlyphName(ushort id)
 		{
-			// This throws if id is outside the names array.
-			return names[id];
+			// Names are stored from glyph 1; glyph 0 is always .notdef.
+			return id == 0 ? ".notdef" : names[id - 1];
 		}
 		#endregion
 	}
