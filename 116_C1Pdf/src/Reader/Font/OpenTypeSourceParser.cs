@@ -329,7 +329,7 @@ namespace C1.Pdf.Reader.Font
         /// </summary>
         public override C1PathGeometry GetGlyphOutlines(ushort glyphIndex, double fontsize)
         {
-            var glyph = GlyfTable.GetGlyf(glyphIndex);
+            var glyph = GlyfTable != null ? GlyfTable.GetGlyf(glyphIndex) : null;
 
             if (glyph != null)
             {
