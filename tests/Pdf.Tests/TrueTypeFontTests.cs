@@ -70,6 +70,22 @@ namespace Pdf.Tests
         }
 
         [Fact]
+        public void StartsAContourThatBeginsOffTheCurveAtItsLastOnCurvePoint()
+        {
+            var contour = new[]
+            {
+                new C1.Pdf.Reader.Font.OpenType.PointRec { Point = new C1.Win.Interop.Point(0, 10) },
+                new C1.Pdf.Reader.Font.OpenType.PointRec { Point = new C1.Win.Interop.Point(10, 10), OnCurve = true },
+                new C1.Pdf.Reader.Font.OpenType.PointRec { Point = new C1.Win.Interop.Point(10, 0), OnCurve = true },
+            };
+            // At size 1000 of 1000 units one unit is one pixel, y turned down.
+            var figure = PathHelper.ContoursToPathData(new List<C1.Pdf.Reader.Font.OpenType.PointRec[]> { contour }, 1000, 1000, C1.Pdf.Reader.Font.Shape.C1FillRule.Nonzero).Figures[0];
+            Assert.Equal(new[] { 10.0, 0.0 }, new[] { figure.StartPoint.X, figure.StartPoint.Y });
+            var curve = Assert.IsType<C1.Pdf.Reader.Font.Shape.C1QuadraticBezierSegment>(figure.Segments[0]);
+            Assert.Equal(new[] { 0.0, -10.0, 10.0, -10.0 }, new[] { curve.Point1.X, curve.Point1.Y, curve.Point2.X, curve.Point2.Y });
+        }
+
+        [Fact]
         public void WritesTrueTypeFontsWithoutTheirFileUnlessEmbeddedAndStandardFontsAsBefore()
         {
             var doc = new C1PdfDocument { FontType = PdfFontType.TrueType };

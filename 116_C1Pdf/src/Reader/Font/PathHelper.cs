@@ -72,10 +72,24 @@ namespace C1.Pdf.Reader.Font
             var figure = new C1PathFigure();
 
             // Start point
-            figure.StartPoint = FUnitsOutlinePointToPixels(points[0].Point, fontSize, unitsPerEm);
+            int first = 1, count = points.Length;
+            var lastRec = points[points.Length - 1];
+            if (points[0].OnCurve)
+                figure.StartPoint = FUnitsOutlinePointToPixels(points[0].Point, fontSize, unitsPerEm);
+            else
+            {
+                // An off-curve first point is a control point; the figure starts at the
+                // previous on-curve point or at the implied midpoint.
+                first = 0;
+                if (lastRec.OnCurve)
+                    count--;
+                figure.StartPoint = FUnitsOutlinePointToPixels(
+                    lastRec.OnCurve ? lastRec.Point : GetMidPoint(lastRec.Point, points[0].Point),
+                    fontSize, unitsPerEm);
+            }
 
 
-            for (int i = 1; i < points.Length; i++)
+            for (int i = first; i < count; i++)
             {
                 if (points[i].OnCurve)
                 {
