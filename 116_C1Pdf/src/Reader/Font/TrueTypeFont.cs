@@ -88,13 +88,12 @@ namespace C1.Pdf.Reader.Font
 
                 if (cmap != null)
                 {
-                    // Glyph names are looked up by raw code. A null name here would throw in
-                    // TryGetValue.
+                    // Glyph names are looked up by raw code. A null name skips the table.
                     string glyphName = Encoding.CodeToGlyphName[c];
                     byte b;
                     ushort unicode;
 
-                    if (s_MacOSRomanEncoding.TryGetValue(glyphName, out b))
+                    if (glyphName != null && s_MacOSRomanEncoding.TryGetValue(glyphName, out b))
                     {
                         unicode = b;
                     }
