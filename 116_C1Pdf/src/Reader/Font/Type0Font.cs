@@ -218,8 +218,8 @@ namespace C1.Pdf.Reader.Font
 
                 GetPdfCodeInfo(pdfCode, out cid, out cidWidth, out cidVerticalMetrics, out glyphId);
 
-                // Only a one-byte code whose CID is 0x20 counts as a space.
-                if (position - lastPosition == 1 && cid == 0x20)
+                // Only a one-byte code 32 counts as a space.
+                if (position - lastPosition == 1 && pdfCode == 0x20)
                 {
                     spaceCount++;
                 }
