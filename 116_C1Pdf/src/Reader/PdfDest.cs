@@ -116,10 +116,10 @@ namespace C1.Pdf.Reader
                     r2.Top = GetDouble(l, 5);
                     break;
                 case "/FitBH":
-                    r2.Top = GetDouble(l, 3);
+                    r2.Top = GetDouble(l, 2);
                     break;
                 case "/FitBV":
-                    r2.Left = GetDouble(l, 3);
+                    r2.Left = GetDouble(l, 2);
                     break;
             }
 
