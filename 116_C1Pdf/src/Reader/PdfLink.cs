@@ -19,19 +19,20 @@ namespace C1.Pdf.Reader
         Array dest = this.PdfObject.GetArray("/Dest");
         if (dest != null && dest.Length > 1)
         {
-          // The second element of /Dest is treated as a URL when it is a string, or as a
-          // zero-based page index stored one-based when it is an int.
-          if (dest.GetValue(1).GetType() == typeof(string))
+          // The second element of /Dest is treated as a URL when it is a string that is not a
+          // name, or as a zero-based page index stored one-based when it is an int.
+          if (dest.GetValue(1).GetType() == typeof(string) && !dest.GetValue(1).ToString().StartsWith("/"))
             _surl = dest.GetValue(1).ToString();
           else if (dest.GetValue(1).GetType() == typeof(int))
             _page = (int)dest.GetValue(1) + 1;
 
-          // X and Y are taken from elements 3 and 5, which must be doubles; any other type throws
-          // InvalidCastException.
-          if (dest.Length > 5)
+          // X and Y are taken from elements 2 and 3 when they are numbers.
+          if (dest.Length > 3)
           {
-            _destPoint.X = (int)(double)dest.GetValue(3);
-            _destPoint.Y = (int)(double)dest.GetValue(5);
+            if (dest.GetValue(2) is double || dest.GetValue(2) is int)
+              _destPoint.X = (int)Convert.ToDouble(dest.GetValue(2));
+            if (dest.GetValue(3) is double || dest.GetValue(3) is int)
+              _destPoint.Y = (int)Convert.ToDouble(dest.GetValue(3));
           }
         }
       }
