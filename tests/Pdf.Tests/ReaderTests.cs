@@ -157,6 +157,18 @@ namespace Pdf.Tests
         }
 
         [Fact]
+        public void PlacesAPageRotatedBy270OnTheDevice()
+        {
+            var page = Open("hello.pdf").Pages[1];
+            page.Rotate = 270;
+            var m = PdfPageParserBase.GetPageMatrix(page, 72, 72);
+            double w = page.PageRectangle.Width, h = page.PageRectangle.Height;
+            // The bottom left corner goes to the bottom right of the turned page, the top right to the origin.
+            Assert.Equal(new[] { h, w }, new[] { m.OffsetX, m.OffsetY });
+            Assert.Equal(new[] { 0.0, 0.0 }, new[] { w * m.M11 + h * m.M21 + m.OffsetX, w * m.M12 + h * m.M22 + m.OffsetY });
+        }
+
+        [Fact]
         public void DecodesAsciiAndRunLengthFilters()
         {
             Assert.Equal("Hello", Encoding.ASCII.GetString(PdfDecoder.ASCIIHexDecode(Encoding.ASCII.GetBytes("48 65 6C6C 6F>"))));

@@ -65,6 +65,15 @@ namespace Pdf.Tests
         }
 
         [Fact]
+        public void EndsAYCurveAtItsSecondControlPoint()
+        {
+            var doc = new C1PdfDocument();
+            doc.Write("0 0 m 10 20 30 40 y S\r\n");
+            var curve = (PdfBezierSubPathSegment)Collect(doc).Paths.Single().Key.SubPaths.Single().Segments.Single();
+            Assert.Equal(new[] { 10.0, 20.0, 30.0, 40.0, 30.0, 40.0 }, new[] { curve.X1, curve.Y1, curve.X2, curve.Y2, curve.X3, curve.Y3 });
+        }
+
+        [Fact]
         public void FillsAPathByItsFillMode()
         {
             var doc = new C1PdfDocument();

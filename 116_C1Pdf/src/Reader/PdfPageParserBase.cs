@@ -80,7 +80,7 @@ namespace C1.Pdf.Reader
                 double x2 = p.PopDouble();
                 p.PC_AppendBezier2(x2, y2, x3, y3);
             });
-            // PC_AppendBezier3 goes on to AppendBezier2, the same path call that "v" uses.
+            // PC_AppendBezier3 goes on to AppendBezier1 with the end point as second control point.
             Operators.Add("y", delegate(PdfPageParserBase p)
             {
                 double y3 = p.PopDouble();
@@ -204,10 +204,10 @@ namespace C1.Pdf.Reader
                 string name = p.PopString();
                 p.C_SetColorSpace(name, false, ref p.GraphicsState.FillColor);
             });
-            Operators.Add("SC", delegate(PdfPageParserBase p) { p.C_SetColor(ref p.GraphicsState.StrokeColor); });
-            Operators.Add("SCN", delegate(PdfPageParserBase p) { p.C_SetColor(ref p.GraphicsState.StrokeColor); });
-            Operators.Add("sc", delegate(PdfPageParserBase p) { p.C_SetColor(ref p.GraphicsState.FillColor); });
-            Operators.Add("scn", delegate(PdfPageParserBase p) { p.C_SetColor(ref p.GraphicsState.FillColor); });
+            Operators.Add("SC", delegate(PdfPageParserBase p) { p._colorSpace = p._strokeColorSpace; p.C_SetColor(ref p.GraphicsState.StrokeColor); });
+            Operators.Add("SCN", delegate(PdfPageParserBase p) { p._colorSpace = p._strokeColorSpace; p.C_SetColor(ref p.GraphicsState.StrokeColor); });
+            Operators.Add("sc", delegate(PdfPageParserBase p) { p._colorSpace = p._fillColorSpace; p.C_SetColor(ref p.GraphicsState.FillColor); });
+            Operators.Add("scn", delegate(PdfPageParserBase p) { p._colorSpace = p._fillColorSpace; p.C_SetColor(ref p.GraphicsState.FillColor); });
             Operators.Add("G", delegate(PdfPageParserBase p) { p.C_SetColorGray(ref p.GraphicsState.StrokeColor); });
             Operators.Add("g", delegate(PdfPageParserBase p) { p.C_SetColorGray(ref p.GraphicsState.FillColor); });
             Operators.Add("RG", delegate(PdfPageParserBase p) { p.C_SetColorRGB(ref p.GraphicsState.StrokeColor); });
@@ -426,8 +426,8 @@ namespace C1.Pdf.Reader
                     return ColorSpace.Pattern;
                 case "/Separation":
                     // The chosen Separation/DeviceN space is kept in _colorSpace, which PopColor
-                    // uses next. This is shared state, so the stroke and fill colours use
-                    // whichever space was set last.
+                    // uses next. C_SetColorSpace then keeps it for the stroke or fill colour it
+                    // was set for.
                     if (!_colorSpaces.TryGetValue(name, out _colorSpace))
                     {
                         _colorSpace = ColorSpaceBase.Create(obj);
@@ -449,6 +449,8 @@ namespace C1.Pdf.Reader
         }
 
         private ColorSpaceBase _colorSpace;
+        private ColorSpaceBase _strokeColorSpace;
+        private ColorSpaceBase _fillColorSpace;
 
         /// <summary>
         /// Pops the operands of a colour and returns an ARGB colour with the given alpha. When
@@ -509,8 +511,7 @@ namespace C1.Pdf.Reader
                 case ColorSpace.Separation:
                 case ColorSpace.DeviceN:
                     // Reads as many operands as the colour space has components. The first value
-                    // popped goes into comp[0], so the components are in reverse of their stream
-                    // order.
+                    // popped goes into the last slot, so the components keep their stream order.
                     var count = _colorSpace.ColorComponentCount;
                     var comp = new double[count];
                     var success = true;
@@ -519,7 +520,7 @@ namespace C1.Pdf.Reader
                         double d;
                         if (TryPopDouble(out d))
                         {
-                            comp[i] = d;
+                            comp[count - 1 - i] = d;
                         }
                         else
                         {
@@ -770,7 +771,7 @@ namespace C1.Pdf.Reader
 
         protected virtual void PC_AppendBezier3(double x1, double y1, double x3, double y3)
         {
-            this.m_CurrentPath.AppendBezier2(x1, y1, x3, y3);
+            this.m_CurrentPath.AppendBezier1(x1, y1, x3, y3, x3, y3);
         }
 
         protected virtual void PC_CloseSubPath()
@@ -1011,6 +1012,7 @@ namespace C1.Pdf.Reader
         protected virtual void C_SetColorSpace(string name, bool stroke, ref PdfColor pc)
         {
             pc.ColorSpace = this.GetColorSpace(name);
+            if (stroke) _strokeColorSpace = _colorSpace; else _fillColorSpace = _colorSpace;
             switch (pc.ColorSpace)
             {
                 case ColorSpace.Gray:
@@ -1300,7 +1302,7 @@ namespace C1.Pdf.Reader
 
             // Glyph widths are in thousandths of the font size; character spacing is added for
             // each character and word spacing for each space.
-            return (totalWidth / 1000.0) + charCount * this.GraphicsState.TextState.Tc + spaceCount * this.GraphicsState.TextState.Tw;
+            return (totalWidth / 1000.0) * this.GraphicsState.TextState.Tfs + charCount * this.GraphicsState.TextState.Tc + spaceCount * this.GraphicsState.TextState.Tw;
         }
 
         /// <summary>
@@ -1382,7 +1384,7 @@ namespace C1.Pdf.Reader
                 case 180:
                     return new Win.Interop.Matrix(-scaleX, 0.0, 0.0, scaleY, rect.Width * scaleX, 0.0);
                 case 270:
-                    return new Win.Interop.Matrix(0.0, -scaleX, -scaleY, 0.0, rect.Width * scaleX, rect.Height * scaleY);
+                    return new Win.Interop.Matrix(0.0, -scaleX, -scaleY, 0.0, rect.Height * scaleY, rect.Width * scaleX);
                 default:
                     // Unrotated: y is flipped and shifted by the page height. At 96 dpi scaleY is
                     // 96/72 = 1.333, so for an 800-point-high page, y = 0 maps to 1066.7 and y =
