@@ -65,6 +65,18 @@ namespace Pdf.Tests
         }
 
         [Fact]
+        public void StartsANewSubpathAtTheStartOfAClosedOne()
+        {
+            var doc = new C1PdfDocument();
+            // A line after h, with no m before it.
+            doc.Write("10 20 m 100 20 l 100 100 l h 50 50 l S\r\n");
+            var subPaths = Collect(doc).Paths.Single().Key.SubPaths;
+            Assert.Equal(2, subPaths.Count);
+            Assert.Equal(new[] { 10.0, 20.0 }, new[] { subPaths[1].X, subPaths[1].Y });
+            Assert.Single(subPaths[1].Segments);
+        }
+
+        [Fact]
         public void EndsAYCurveAtItsSecondControlPoint()
         {
             var doc = new C1PdfDocument();

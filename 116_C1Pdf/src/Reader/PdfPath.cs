@@ -84,9 +84,9 @@ namespace C1.Pdf.Reader
         /// <param name="y">The y coordinate of the endpoint of the straight line.</param>
         public void AppendLine(double x, double y)
         {
-            // With no open subpath (none begun, or the last one closed), the segment and the
-            // current point change are both dropped.
-            var subPath = CurrentSubPath;
+            // With no subpath begun, the segment and the current point change are both dropped;
+            // after a closed subpath a new one starts at the current point.
+            var subPath = OpenSubPath();
             if (subPath != null)
             {
                 subPath.Segments.Add(new PdfLineSubPathSegment { X = x, Y = y });
@@ -109,9 +109,9 @@ namespace C1.Pdf.Reader
         /// <param name="y3">The y coordinate of the endpoint of the curve.</param>
         public void AppendBezier1(double x1, double y1, double x2, double y2, double x3, double y3)
         {
-            // Without an open subpath the curve is ignored and the current point stays where it
+            // Without any subpath begun the curve is ignored and the current point stays where it
             // was.
-            var subPath = CurrentSubPath;
+            var subPath = OpenSubPath();
             if (subPath != null)
             {
                 subPath.Segments.Add(new PdfBezierSubPathSegment { X1 = x1, Y1 = y1, X2 = x2, Y2 = y2, X3 = x3, Y3 = y3 });
@@ -163,7 +163,25 @@ namespace C1.Pdf.Reader
             // edge back to (X, Y) themselves.
             var subPath = CurrentSubPath;
             if (subPath != null)
+            {
                 subPath.Closed = true;
+                _cx = subPath.X;
+                _cy = subPath.Y;
+            }
+        }
+
+        /// <summary>
+        /// Returns the current subpath, starting a new one at the current point if the last one is closed.
+        /// </summary>
+        private PdfSubPath OpenSubPath()
+        {
+            var subPath = CurrentSubPath;
+            if (subPath == null && SubPaths.Count > 0)
+            {
+                subPath = new PdfSubPath { X = _cx, Y = _cy };
+                SubPaths.Add(subPath);
+            }
+            return subPath;
         }
 
         /// <summary>
@@ -183,8 +201,8 @@ namespace C1.Pdf.Reader
             AppendLine(x + width, y);
             AppendLine(x + width, y + height);
             AppendLine(x, y + height);
-            // Closing makes CurrentSubPath null, so any later segment is dropped until
-            // BeginSubPath starts a new subpath.
+            // Closing makes CurrentSubPath null, so any later segment starts a new subpath at
+            // (x, y).
             CloseSubPath();
         }
 
@@ -195,11 +213,11 @@ namespace C1.Pdf.Reader
         {
             get
             {
-                // Null here means segments cannot be appended until BeginSubPath runs.
+                // Null here means no open subpath exists to append segments to.
                 if (SubPaths.Count <= 0)
                     return null;
                 var subPath = SubPaths[SubPaths.Count - 1];
-                // A closed subpath is never reopened; only BeginSubPath can add the next one.
+                // A closed subpath is never reopened; the next segment or BeginSubPath adds a new one.
                 if (subPath.Closed)
                     return null;
                 return subPath;
