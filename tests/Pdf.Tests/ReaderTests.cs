@@ -169,6 +169,14 @@ namespace Pdf.Tests
         }
 
         [Fact]
+        public void DecodesPaethRowsOfOneBitImages()
+        {
+            // Each byte adds the byte to its left.
+            var parms = new System.Collections.Generic.Dictionary<string, object> { { "/Predictor", 15 }, { "/Columns", 16 }, { "/BitsPerComponent", 1 } };
+            Assert.Equal(new byte[] { 1, 3 }, Predictor.Decode(new byte[] { 4, 1, 2 }, parms));
+        }
+
+        [Fact]
         public void DecodesAsciiAndRunLengthFilters()
         {
             Assert.Equal("Hello", Encoding.ASCII.GetString(PdfDecoder.ASCIIHexDecode(Encoding.ASCII.GetBytes("48 65 6C6C 6F>"))));

@@ -136,7 +136,7 @@ namespace C1.Pdf.Reader
 
         internal static void doPaethLine(byte[] curLine, byte[] prevLine, int bitsPerComponent, int colors, int rowSize)
         {
-            int bytesPerPixel = colors * bitsPerComponent / 8;
+            int bytesPerPixel = (int)Math.Ceiling(bitsPerComponent * colors / 8.0);
 
             if (prevLine != null)
                 for (var i = 0; i < bytesPerPixel; i++)
