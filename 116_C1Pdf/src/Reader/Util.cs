@@ -227,11 +227,11 @@ namespace C1.Pdf.Reader
         public static double ParseDouble(string inputstring)
         {
             double res = default(double);
-            // The current culture is tried first; the invariant culture with NumberStyles.Any is
+            // The invariant culture with NumberStyles.Any is tried first; the current culture is
             // the fallback, and 0 is returned if both fail.
-            if (!double.TryParse(inputstring, out res))
+            if (!double.TryParse(inputstring, NumberStyles.Any, CultureInfo.InvariantCulture, out res))
             {
-                double.TryParse(inputstring, NumberStyles.Any, CultureInfo.InvariantCulture, out res);
+                double.TryParse(inputstring, out res);
             }
             return res;
         }
@@ -338,9 +338,11 @@ namespace C1.Pdf.Reader
         /// <returns></returns>
         public static double LinePointDist(Point a, Point b, Point c, bool isSegment)
         {
-            // If a equals b, this divides by zero. For segments the dot tests below usually return
-            // before that result is used.
-            var dist = cross(a, b, c) / distance(a, b);
+            // If a equals b, the distance from c to that single point is returned.
+            var len = distance(a, b);
+            if (len == 0)
+                return distance(a, c);
+            var dist = cross(a, b, c) / len;
             if (isSegment)
             {
                 // A positive dot product means c lies beyond b, so the nearest point is the
