@@ -87,8 +87,8 @@ namespace C1.Pdf
 
 		public override int GetHashCode()
 		{
-			// Adds the base hash, so two equal states usually hash differently.
-			return base.GetHashCode() + (int)BlendMode + (int)(100 * ForeOpacity) + (int)(100 * BackOpacity);
+			// Built from the compared fields only, so equal states hash alike.
+			return (int)BlendMode + (int)(100 * ForeOpacity) + (int)(100 * BackOpacity);
 		}
 
 		public override bool Equals(object value)
