@@ -96,7 +96,8 @@ namespace C1.Pdf
 				doc.BeginDict();
 				doc.AddDictEntry("Type", "/XObject");
 				doc.AddDictEntry("Subtype", "/Image");
-				doc.AddDictEntry("Filter", "/FlateDecode");
+				if (doc.IsCompressed)
+					doc.AddDictEntry("Filter", "/FlateDecode");
 				doc.AddDictEntry("Length", doc.Security.GetStreamLength(imgData));
 				doc.AddDictEntry("Width", img.Width);
 				doc.AddDictEntry("Height", img.Height);
@@ -555,13 +556,14 @@ namespace C1.Pdf
 
 				// RGBQUAD structure consists of 4 BYTEs which is (Blue, Green, Red and reserved)
 				_colors = new DrawingColor[nc];
+				DrawingColor[] palEntries = bmp.Palette.Entries;
 				for (int i = 0; i < nc; i++)
 				{
 					byte b = rdr.ReadByte();
 					byte g = rdr.ReadByte();
 					byte r = rdr.ReadByte();
-					byte a = rdr.ReadByte();
-					_colors[i] = DrawingColor.FromArgb(a, r, g, b);
+					rdr.ReadByte();
+					_colors[i] = DrawingColor.FromArgb(i < palEntries.Length ? palEntries[i].A : 255, r, g, b);
 				}
 				// memorize buffers and settings calculated
 				_bmp = bmp;

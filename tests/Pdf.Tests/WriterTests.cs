@@ -1,4 +1,5 @@
 using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using C1.Pdf;
@@ -105,6 +106,23 @@ namespace Pdf.Tests
             Assert.Equal(Color.FromArgb(0, 0, 255).ToArgb(), pixels[1, 0].ToArgb());
         }
     
+        [Fact]
+        public void StoresBlackAndWhiteImagesUncompressed()
+        {
+            var doc = new C1PdfDocument { Compression = CompressionLevel.NoCompression };
+            using (var mono = new Bitmap(8, 1, PixelFormat.Format1bppIndexed))
+            {
+                // Black, white, black, ... with the palette black, white.
+                var data = mono.LockBits(new Rectangle(0, 0, 8, 1), ImageLockMode.WriteOnly, mono.PixelFormat);
+                System.Runtime.InteropServices.Marshal.WriteByte(data.Scan0, 0x55);
+                mono.UnlockBits(data);
+                doc.DrawImage(mono, new RectangleF(72, 72, 80, 10));
+            }
+            var collector = new ImageCollector(Reread(doc).Pages[0]);
+            collector.Execute();
+            Assert.Equal(new[] { 0, 255, 0, 255 }, Enumerable.Range(0, 4).Select(x => (int)collector.Images.Single().Colors[x, 0].R).ToArray());
+        }
+
         [Fact]
         public void WritesTransparentColorsAsGraphicsStates()
         {
