@@ -24,6 +24,7 @@ namespace C1.DataCollection.SignalR.Client
         private bool _canRemove;
         private bool _canReplace;
         private bool _canMove;
+        private IDisposable _collectionChangedRegistration;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="C1ProxyDataCollection{T}"/> class.
@@ -76,14 +77,18 @@ namespace C1.DataCollection.SignalR.Client
             {
                 await Connection.StartAsync(cancellationToken);
             }
-            // Handlers are attached every time a connection is made, so connecting more than once
-            // adds them again.
+            // Handlers are attached every time a connection is made; earlier ones are detached
+            // first, so connecting more than once does not add them again.
+            Connection.Closed -= OnClosed;
+            Connection.Reconnecting -= OnReconnecting;
+            Connection.Reconnected -= OnReconnected;
             Connection.Closed += OnClosed;
             Connection.Reconnecting += OnReconnecting;
             Connection.Reconnected += OnReconnected;
             // Registered before InitializeAsync, so notifications sent during initialization are
             // already routed to the handler.
-            Connection.On<Guid, NotifyCollectionChangedEventArgs<T>>("OnCollectionChanged", OnSourceCollectionChanged);
+            _collectionChangedRegistration?.Dispose();
+            _collectionChangedRegistration = Connection.On<Guid, NotifyCollectionChangedEventArgs<T>>("OnCollectionChanged", OnSourceCollectionChanged);
             var result = await Connection.InvokeAsync<InitializationResult>("InitializeAsync", cancellationToken);
             ETag = result.ETag;
             _canSort = result.CanSort;

@@ -92,5 +92,30 @@ namespace DataCollection.Tests
             Assert.DoesNotContain(store.Items, p => p.Id == 99);
             Assert.True(await reset.Task.WaitAsync(TimeSpan.FromSeconds(10)));
         }
+
+        // A client that connects again handles each change notice once, not once per connection made: one
+        // replacement on the server refreshes its list once.
+        [Fact]
+        public async Task ReconnectedClientAppliesEachChangeOnce()
+        {
+            var (app, url, store) = await StartServerAsync();
+            await using var _ = app;
+            await using var client = new C1ProxyDataCollection<Product>(url);
+            await client.ConnectAsync();
+            await client.DisconnectAsync();
+            await client.ConnectAsync();
+            int resets = 0;
+            var replaced = new TaskCompletionSource<bool>();
+            client.CollectionChanged += (s, e) =>
+            {
+                if (e.Action == NotifyCollectionChangedAction.Reset) resets++;
+                else if (e.Action == NotifyCollectionChangedAction.Replace) replaced.TrySetResult(true);
+            };
+
+            store.Items[3] = new Product { Id = 1000, Name = "Renamed", Price = 1 };
+            Assert.True(await replaced.Task.WaitAsync(TimeSpan.FromSeconds(10)));
+            await Task.Delay(500);
+            Assert.Equal(1, resets);
+        }
     }
 }
