@@ -242,7 +242,13 @@ namespace C1.Win.Ribbon
 				if (_systemTheme == SystemTheme.XP)
 					return false;
 			}
-			else if (_systemTheme == SystemTheme.Basic)
+			else if (designMode || !C1.Util.Win.Win32.DwmIsCompositionEnabled()
+				|| (((int)Application.VisualStyleState & 0x3) != 0x3))
+			{
+				if (_systemTheme == SystemTheme.Basic)
+					return false;
+			}
+			else if (_systemTheme == SystemTheme.Aero)
 				return false;
 
 			return true;
@@ -460,9 +466,8 @@ namespace C1.Win.Ribbon
 				else
 					topMarginOriginal = _dpiApi.LogicalToDeviceUnits(20);
 
-				// topMarginOriginal is already in device units and is scaled a second time here,
-				// then the frame border width is added.
-				TopMargin = _dpiApi.LogicalToDeviceUnits(topMarginOriginal) + FrameBorderWidth;
+				// topMarginOriginal is already in device units; the frame border width is added.
+				TopMargin = topMarginOriginal + FrameBorderWidth;
 				// In this branch the margins and border come from the system frame width, not from
 				// fixed logical sizes.
 				TopRibbonMargin = 0;
