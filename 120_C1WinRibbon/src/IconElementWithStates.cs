@@ -499,7 +499,6 @@ namespace C1.Win.Ribbon
                     g.TextRenderingHint = System.Drawing.Text.TextRenderingHint.ClearTypeGridFit;
 
                     this.RenderContent(g, new Rectangle(Point.Empty, _currentIcon.Size));
-                    g.DrawImage(bmp, Point.Empty);
                     return bmp;
                 }
             }
