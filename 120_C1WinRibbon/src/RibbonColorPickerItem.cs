@@ -274,7 +274,7 @@ namespace C1.Win.Ribbon
 			if (index == -1)
 			{
 				index = XRibbonColorPickerElement.ColorPickerElement.GetColorIndex(color);
-				if (ItemOwner.RibbonControl.Rtl)
+				if (index != -1 && ItemOwner.RibbonControl.Rtl)
 					index = Palette.Count - index - 1;
 			}
 
