@@ -265,12 +265,11 @@ namespace C1.Win.Ribbon
                 Text = selectedSubGrouptText;
             else
                 Text = Strings.MiscStrings.GalleryFilterAll;
-            // Buttons are only set pressed here, none cleared; the pane is rebuilt on every
-            // drop-down so earlier states do not carry over.
+            // Each button is pressed only when its tag matches the selected group name, so the
+            // others are cleared.
             foreach (FilterButton element in _pane.Items)
             {
-                if (element.Tag?.ToString() == selectedSubGrouptText)
-                    element.Pressed = true;
+                element.Pressed = element.Tag?.ToString() == selectedSubGrouptText;
             }
         }
     }
