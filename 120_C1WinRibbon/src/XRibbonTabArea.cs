@@ -196,11 +196,12 @@ namespace C1.Win.Ribbon
         /// <param name="e">A <see cref="MouseEventArgs"/> that contains the event data.</param>
         public override void OnMouseUp(MouseEventArgs e)
         {
-            // The first release seen while the area is not hot only makes it hot and is swallowed,
-            // so that release does not open the menu.
+            // The first release seen while the area is not hot only makes it hot, cancels any armed
+            // right click and is swallowed, so that release does not open the menu.
             if (!IsHot)
             {
                 IsHot = true;
+                _readyForRightClick = false;
                 return;
             }
 

@@ -898,6 +898,7 @@ namespace C1.Win.C1Ribbon {
 			if (!this.IsHot)
 			{
 				this.IsHot = true;
+				this._readyForRightClick = false;
 			}
 			else
 			{
