@@ -699,7 +699,7 @@ namespace C1.Win.Ribbon
 		protected override void RescaleConstantsForDpi(int deviceDpiOld, int deviceDpiNew)
 		{
 			base.RescaleConstantsForDpi(deviceDpiOld, deviceDpiNew);
-			if (BarWidth > -1)
+			if (_barWidth > -1)
 			{
 				// Uses the stored logical width, not the current device width, so repeated DPI
 				// changes do not add up rounding errors.
