@@ -1,6 +1,8 @@
 using System;
 using System.ComponentModel;
 using System.IO;
+using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using C1.Win.FlexReport;
 using C1.Win.FlexReport.Chart;
@@ -50,6 +52,38 @@ public class ChartFieldDesignerTests
             Application.DoEvents();
 
             Assert.IsType<FlexChartFieldDesigner>(designer.ObjectDesigners[field]);
+        }
+    }
+    // Three category groups give 4 x 2 x 2 sample categories, each nested branch labelled from "A" again.
+    [Fact]
+    public void Designer_FlexChartField_ThreeCategoryGroups_LabelsEachBranchFromA()
+    {
+        var report = Licensed(() => new C1FlexReport());
+        report.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sales.flxr"), "SalesByCategory");
+        Section header = report.Sections.Header;
+        header.Visible = true;
+        header.Height = 3000;
+        var field = new FlexChartField { Name = "SalesChart", Left = 0, Top = 0, Width = 6000, Height = 2800 };
+        foreach (var g in new[] { "Category", "Region", "Year" })
+            field.CategoryGroups.Add(new DataGroup { Name = "By" + g, GroupExpression = g });
+        field.Series.Add(new Series { Name = "Amounts", YExpression = "Sum(Amount)" });
+        header.Fields.Add(field);
+
+        using (var form = new Form())
+        using (var designer = Licensed(() => new C1FlexReportDesigner()))
+        {
+            designer.Dock = DockStyle.Fill;
+            form.Controls.Add(designer);
+            designer.Report = report;
+            form.Show();
+            Application.DoEvents();
+
+            var fd = designer.ObjectDesigners[field];
+            var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(FlexChartFieldBaseDesigner).GetMethod("BuildChart", flags).Invoke(fd, null);
+            var xItems = ((C1.Win.Document.FlexChart.Chart)typeof(FlexChartFieldBaseDesigner).GetField("m_Chart", flags).GetValue(fd)).XItems;
+            Assert.Equal(16, xItems.Distinct().Count());
+            Assert.Equal("D - B - B", xItems[15]);
         }
     }
     [Fact]

@@ -176,8 +176,8 @@ namespace C1.Win.FlexReport.FlexDesigner
                 return;
             }
 
-            // Deeper positions are reset so each branch starts again at the first label.
-            for (int i = groupIndex + 1; i < indexes.Length; i++)
+            // This and deeper positions are reset so each branch starts again at the first label.
+            for (int i = groupIndex; i < indexes.Length; i++)
             {
                 indexes[i] = 0;
             }
@@ -255,7 +255,7 @@ namespace C1.Win.FlexReport.FlexDesigner
                 return;
             }
 
-            for (int i = seriesGroupIndex + 1; i < indexes.Length; i++)
+            for (int i = seriesGroupIndex; i < indexes.Length; i++)
             {
                 indexes[i] = 0;
             }

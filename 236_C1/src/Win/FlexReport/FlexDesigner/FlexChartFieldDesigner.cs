@@ -175,9 +175,9 @@ namespace C1.Win.FlexReport.FlexDesigner
 			}
 			else
 			{
-				// Lower-level counters are reset before this level's loop, so each branch counts
-				// from "A" again.
-				for (int i = groupIndex + 1; i < indexes.Length; i++)
+				// This and lower-level counters are reset before this level's loop, so each branch
+				// counts from "A" again.
+				for (int i = groupIndex; i < indexes.Length; i++)
 				{
 					indexes[i] = 0;
 				}
@@ -250,7 +250,7 @@ namespace C1.Win.FlexReport.FlexDesigner
 			}
 			else
 			{
-				for (int i = seriesGroupIndex + 1; i < indexes.Length; i++)
+				for (int i = seriesGroupIndex; i < indexes.Length; i++)
 				{
 					indexes[i] = 0;
 				}
