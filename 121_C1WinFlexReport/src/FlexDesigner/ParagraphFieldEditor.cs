@@ -546,9 +546,8 @@ namespace C1.Win.FlexReport.FlexDesigner
 			if (string.IsNullOrEmpty(text))
 				return;
 			// The control stores soft line breaks as \v; they are saved as normal newlines. The
-			// replacement keeps the string length only when Environment.NewLine is one character,
-			// otherwise the indexes used below drift from the control's.
-			text = text.Replace("\v", Environment.NewLine);
+			// replacement keeps the string length, so the indexes used below match the control's.
+			text = text.Replace("\v", "\n");
 
 			_selectionChangedCounter++;
 

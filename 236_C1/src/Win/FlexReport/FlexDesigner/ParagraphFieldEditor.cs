@@ -509,10 +509,10 @@ namespace C1.Win.FlexReport.FlexDesigner
 			if (string.IsNullOrEmpty(str))
 				return;
 
-			// The control reports soft line breaks as "\v". They are changed to NewLine so the
-			// stored text keeps them. This can change the string length, so indices into str can
-			// drift from control indices when "\v" is present.
-			str = str.Replace("\v", Environment.NewLine);
+			// The control reports soft line breaks as "\v". They are changed to "\n" so the
+			// stored text keeps them; the string length is kept, so indices into str match the
+			// control's.
+			str = str.Replace("\v", "\n");
 			_selectionChangedCounter++;
 			Win32.SendMessage(Handle, Win32.WM_SETREDRAW, 0, 0);
 			field.ParentReport.BeginUpdate();
