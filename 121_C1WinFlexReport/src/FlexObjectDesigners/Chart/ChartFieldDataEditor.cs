@@ -261,8 +261,8 @@ namespace C1.Win.FlexReport.FlexObjectDesigners.Chart
 			// 200-pixel-wide panel at 96 DPI renders as 3000 twips.
 			var pw = panelPreview.Width * 1440.0 / e.Graphics.DpiX;
 			var ph = panelPreview.Height * 1440.0 / e.Graphics.DpiY;
-			var img = ChartRenderer.RenderDesignTimeImage(_fieldSample, pw, ph);
-			e.Graphics.DrawImageUnscaled(img, Point.Empty);
+			using (var img = ChartRenderer.RenderDesignTimeImage(_fieldSample, pw, ph))
+				e.Graphics.DrawImageUnscaled(img, Point.Empty);
 		}
 
 		class CustomTabControl : TabControl

@@ -283,9 +283,9 @@ namespace C1.Win.FlexReport.FlexObjectDesigners.Chart
             // twips.
             var width = this.panelPreview.Width * 1440.0 / e.Graphics.DpiX;
             var height = this.panelPreview.Height * 1440.0 / e.Graphics.DpiY;
-            var image = ChartRenderer.RenderDesignTimeImage(this._fieldSample, width, height);
             // The image is drawn unscaled at the panel's top-left.
-            e.Graphics.DrawImageUnscaled(image, Point.Empty);
+            using (var image = ChartRenderer.RenderDesignTimeImage(this._fieldSample, width, height))
+                e.Graphics.DrawImageUnscaled(image, Point.Empty);
         }
 
         protected override void Dispose(bool disposing)
