@@ -639,9 +639,9 @@ namespace C1.Win.FlexReport.FlexObjectDesigners.Chart
                         new Point(rsize, offset),
                         new Point(-rsize, offset)
                     };
-                    // The extent is apex-to-base height. When inverted, offset is negative, so
-                    // this value comes out negative.
-                    _actualSize = 3 * offset + AsInt(_pen.Width / 2f);
+                    // The extent is apex-to-base height. The absolute offset is used, so the
+                    // inverted variants get the same extent.
+                    _actualSize = 3 * Math.Abs(offset) + AsInt(_pen.Width / 2f);
                 }
 
                 // Draw symbol based on absolute coordinates

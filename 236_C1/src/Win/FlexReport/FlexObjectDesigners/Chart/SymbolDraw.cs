@@ -620,8 +620,7 @@ namespace C1.Win.FlexReport.FlexObjectDesigners.Chart
 
 					if (inverted)
 					{
-						// Inverting flips the vertical offsets. The triangle then points down, and
-						// ActualSize below becomes negative.
+						// Inverting flips the vertical offsets. The triangle then points down.
 						plusone = -plusone;
 					}
 
@@ -634,7 +633,7 @@ namespace C1.Win.FlexReport.FlexObjectDesigners.Chart
 					// The offsets are cached with the first inverted value. A later call with the
 					// other orientation reuses them until Size, Type or Transform resets the
 					// cache.
-					_actualSize = (3 * plusone) + AsInt(_pen.Width / 2);
+					_actualSize = (3 * Math.Abs(plusone)) + AsInt(_pen.Width / 2);
 				}
 
 				Point[] adjusted = GetAdjustedPoints(p);
