@@ -91,6 +91,7 @@ namespace C1.Win.FlexReport.FlexObjectDesigners.Chart
 
         void cmbExpression_DrawItem(object sender, DrawItemEventArgs e)
         {
+            if (e.Index < 0) return;
             IScriptValueListItem li = cmbExpression.Items[e.Index] as IScriptValueListItem;
             if (li == null) return;
 
