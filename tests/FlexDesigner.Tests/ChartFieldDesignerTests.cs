@@ -139,4 +139,28 @@ public class ChartFieldDesignerTests
             Assert.True(bitmap.GetPixel(50, 1).R > 200 && bitmap.GetPixel(50, 48).B > 200);
         }
     }
+    // The series style page is one control shown for each series in turn: a hatch-filled series shown after a
+    // gradient-filled one keeps its hatch when its fill is applied.
+    [Fact]
+    public void ChartEditor_SeriesStylePage_HatchSeriesAfterGradientSeries_KeepsItsHatch()
+    {
+        var field = new ChartField();
+        Chart2DGroup group = field.ChartGroups2D.Group0;
+        group.ChartType = Chart2DType.Bar;
+        var gradient = group.ChartData.SeriesValues.AddNewSeries();
+        gradient.FillStyle.FillType = ChartFillType.Gradient;
+        gradient.FillStyle.GradientStyle = ChartGradientStyle.Horizontal;
+        var hatch = group.ChartData.SeriesValues.AddNewSeries();
+        hatch.FillStyle.FillType = ChartFillType.Hatch;
+        hatch.FillStyle.HatchStyle = C1.Win.C1Chart.HatchStyleEnum.Cross;
+        using (var page = new C1.Win.FlexReport.FlexObjectDesigners.Chart.ChartSeriesStyleEditorControl())
+        {
+            var flags = BindingFlags.NonPublic | BindingFlags.Instance;
+            typeof(C1.Win.FlexReport.FlexObjectDesigners.Chart.ChartEditorControl).GetField("_field", flags).SetValue(page, field);
+            page.SetSeries(group, gradient, System.Drawing.Color.Black);
+            page.SetSeries(group, hatch, System.Drawing.Color.Black);
+            page.GetType().GetMethod("InternalApplyChanges", flags).Invoke(page, new[] { page.GetType().GetField("btnFill", flags).GetValue(page) });
+            Assert.Equal(ChartFillType.Hatch, hatch.FillStyle.FillType);
+        }
+    }
 }

@@ -126,6 +126,7 @@ namespace C1.Win.FlexReport.FlexObjectDesigners.Chart
 						btnFill.GradientStyle = _series.FillStyle.GradientStyle;
 						break;
 					case ChartFillType.Hatch:
+						btnFill.GradientStyle = ChartGradientStyle.None;
 						btnFill.HatchStyle = _series.FillStyle.HatchStyle;
 						break;
 					// Clearing both styles makes ApplyChanges map the button back to FillType

@@ -109,6 +109,7 @@ namespace C1.Win.FlexReport.FlexObjectDesigners.Chart
                         btnFill.GradientStyle = _series.FillStyle.GradientStyle;
                         break;
                     case ChartFillType.Hatch:
+                        btnFill.GradientStyle = ChartGradientStyle.None;
                         btnFill.HatchStyle = _series.FillStyle.HatchStyle;
                         break;
                     // Both styles are reset to None for any other fill type. ApplyChanges infers
