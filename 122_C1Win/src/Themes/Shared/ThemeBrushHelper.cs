@@ -83,6 +83,7 @@ namespace C1.Win.Themes.Shared
 			// rectangle changed.
 			if (_brushValid && (_themeBrush == null || !_themeBrush.DependOnRect() || _brushRect == brushRect))
 				return _brush;
+			DisposeBrush();
 			if (_themeBrush == null)
 				_brush = null;
 			else
