@@ -67,8 +67,8 @@ namespace C1.Win.TreeView
             if (attrs.Contains("ReadOnly"))
             {
                 // The ReadOnly attribute is written through reflection to a property named
-                // TreeModel, if the control has one. Controls without that property ignore it.
-                PropertyInfo treeModel = Control.GetType().GetProperty("TreeModel", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
+                // ReadOnly, if the control has one. Controls without that property ignore it.
+                PropertyInfo treeModel = Control.GetType().GetProperty("ReadOnly", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
                 if (treeModel != null)
                     treeModel.SetValue(Control, attrs["ReadOnly"], null);
             }
