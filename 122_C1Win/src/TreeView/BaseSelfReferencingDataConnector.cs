@@ -34,9 +34,9 @@ namespace C1.Win.TreeView
 				foreach (var itemParent in dataCollection)
 				{
 					var KeyValue = GetKeyValue(itemParent, KeyField);
-					// GetKeyValue may return null when the column is absent, and calling Equals on
-					// null throws, so ParentKeyField must exist in every row.
-					if (parentKeyValue.Equals(KeyValue))
+					// GetKeyValue may return null when the column is absent or the value is empty,
+					// so the comparison goes through the static Equals.
+					if (object.Equals(parentKeyValue, KeyValue))
 					{
 						isParent = true;
 					}
@@ -70,7 +70,8 @@ namespace C1.Win.TreeView
 				return TypeDescriptor.GetProperties(data.GetType().GetGenericArguments()[0]);
 			}
 
-			return TypeDescriptor.GetProperties(data.GetType().GetProperty(dataMember));
+			var property = data.GetType().GetProperty(dataMember);
+			return property != null ? TypeDescriptor.GetProperties(property.PropertyType) : PropertyDescriptorCollection.Empty;
 		}
 
 		private int GetIndexByPropertyName(PropertyDescriptor descr, int level)
@@ -97,7 +98,7 @@ namespace C1.Win.TreeView
 				var KeyvalueNode = GetKeyValue(node.GetValue(), KeyField);
 				foreach (var item in dataCollection)
 				{
-					if (GetKeyValue(item, ParentKeyField).Equals(KeyvalueNode))
+					if (object.Equals(GetKeyValue(item, ParentKeyField), KeyvalueNode))
 					{
 						ChangeTreeLock = true;
 						node.Nodes.Add(item);
