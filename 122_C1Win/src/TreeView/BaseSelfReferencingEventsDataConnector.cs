@@ -98,15 +98,17 @@ namespace C1.Win.TreeView
 						{
 							newIndex--;
 							object data = GetDataByIndex(currentSourse, e.OldIndex);
-							for (; !(nodes[newIndex].GetValue() == data) && newIndex >= 0; newIndex--) { }
-							nodes.Move(index, newIndex);
+							for (; newIndex >= 0 && !(nodes[newIndex].GetValue() == data); newIndex--) { }
+							if (newIndex >= 0)
+								nodes.Move(index, newIndex);
 						}
 						if (e.OldIndex < e.NewIndex)
 						{
 							newIndex++;
 							object data = GetDataByIndex(currentSourse, e.OldIndex);
-							for (; !(nodes[newIndex].GetValue() == data) && newIndex < nodes.Count; newIndex++) { }
-							nodes.Move(index, newIndex);
+							for (; newIndex < nodes.Count && !(nodes[newIndex].GetValue() == data); newIndex++) { }
+							if (newIndex < nodes.Count)
+								nodes.Move(index, newIndex);
 						}
 					}
 					break;
