@@ -225,11 +225,11 @@ namespace C1.Win.TreeView
             {
                 return this.IndexOf(item);
             }
-            // A plain value is compared with object ==, which means reference equality. A boxed
-            // number or a separately created equal string does not match. The first match wins.
+            // A plain value is compared with object.Equals, so a boxed number or an equal string
+            // matches by value. The first match wins.
             for (var i = 0; i < this.Count; i++)
             {
-                if (this[i].Value == value)
+                if (object.Equals(this[i].Value, value))
                 {
                     return i;
                 }
