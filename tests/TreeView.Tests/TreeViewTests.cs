@@ -154,4 +154,18 @@ public class TreeViewTests
         Assert.Single(tree.Nodes);
         Assert.Single(tree.Nodes[0].Nodes);
     }
+
+    [Fact]
+    public void CheckListItemsAreFoundAndRemovedByValue()
+    {
+        // Values were compared by reference, so an equal boxed number matched no item; removing an unselected one threw.
+        var list = Controls.Create(() => new C1CheckList());
+        list.Items.Add(new C1CheckListItem(1));
+        list.Items.Add(new C1CheckListItem(2));
+        Assert.Equal(1, list.Items.IndexOf((object)2));
+        list.Items[0].Selected = true;
+        list.SelectedItems.Remove((object)2);
+        list.SelectedItems.Remove((object)1);
+        Assert.Empty(list.SelectedItems);
+    }
 }

@@ -280,7 +280,7 @@ namespace C1.Win.TreeView
 
             for (var i = 0; i < Count; i++)
             {
-                if (this[i].Value == value)
+                if (Equals(this[i].Value, value))
                 {
                     return i;
                 }
@@ -355,9 +355,12 @@ namespace C1.Win.TreeView
             }
             else
             {
-                // A value that matches no selected item gives -1 here, and the List indexer then
-                // throws ArgumentOutOfRangeException.
-                RemoveAt(IndexOf(value));
+                // A value that matches no selected item gives -1 here, and nothing is removed.
+                var index = IndexOf(value);
+                if (index != -1)
+                {
+                    RemoveAt(index);
+                }
             }
         }
 
