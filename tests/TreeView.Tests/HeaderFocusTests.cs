@@ -72,4 +72,24 @@ public class HeaderFocusTests
             Assert.Null(Record.Exception(() => Press(inner, Keys.Down)));
         }
     }
+
+    [Fact]
+    public void ADateCellOfAComboColumnOpensItsEditor()
+    {
+        // The date editor replaced the column's cached combo editor, which was then cast to a combo box.
+        using (var form = new Form { ClientSize = new Size(240, 200) })
+        {
+            var tree = Controls.Create(() => new C1TreeView { Dock = DockStyle.Fill, AllowEditing = true });
+            tree.Columns[0].EditorType = C1TreeViewEditorType.ComboBox;
+            tree.Nodes.Add(new C1TreeNode(new DateTime(2024, 1, 2)));
+            form.Controls.Add(tree);
+            form.Show();
+            Application.DoEvents();
+
+            tree.Focus();
+            Press(tree, Keys.Down);
+            Assert.Null(Record.Exception(() => tree.BeginEdit()));
+            tree.EndEdit(true);
+        }
+    }
 }

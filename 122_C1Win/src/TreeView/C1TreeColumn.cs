@@ -791,7 +791,7 @@ namespace C1.Win.TreeView
         internal IInputEditor GetDefaultEditor(C1TreeViewEditorType type)
         {
             // A cached editor is reused only for the current EditorType. Any other type builds a
-            // new editor, and that editor replaces the cache.
+            // new editor, and the cache is left as it is.
             if (EditorType == type && _defaultEditor != null)
             {
                 return _defaultEditor;
@@ -816,13 +816,16 @@ namespace C1.Win.TreeView
                     // Unknown editor types return null and leave the cached editor unchanged.
                     return null;
             }
-            _defaultEditor = defEditor;
-            // The data map and theme come after the cache is set because ApplyDataMap reads
-            // _defaultEditor.
-            ApplyDataMap();
+            if (EditorType == type)
+            {
+                _defaultEditor = defEditor;
+                // The data map and theme come after the cache is set because ApplyDataMap reads
+                // _defaultEditor.
+                ApplyDataMap();
+            }
             if (Parent != null && Parent.TreeModel != null && Parent.TreeModel.UseTheme)
             {
-                Parent.TreeModel.ApplyThemeToEditor(_defaultEditor);
+                Parent.TreeModel.ApplyThemeToEditor(defEditor);
             }
             return defEditor;
         }
