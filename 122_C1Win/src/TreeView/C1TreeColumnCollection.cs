@@ -119,9 +119,10 @@ namespace C1.Win.TreeView
 			column.Name = name;
 			column.HeaderText = headerText;
 			column.DisplayFieldName = displayFieldName;
-            // This runs before the null check on TreeModel, so this overload throws when the
-            // collection has no model, while Add(C1TreeColumn) tolerates that case.
-            column.SetParentStyleProvider(TreeModel.TreeStyleProvider);
+            // The style provider is only taken from the model when the collection has one,
+            // as in Add(C1TreeColumn).
+            if (TreeModel != null)
+                column.SetParentStyleProvider(TreeModel.TreeStyleProvider);
 			column.Parent = this;
 			_items.Add(column);
 			if (TreeModel != null)
