@@ -168,4 +168,15 @@ public class TreeViewTests
         list.SelectedItems.Remove((object)1);
         Assert.Empty(list.SelectedItems);
     }
+
+    [Fact]
+    public void AValueWrittenToAnEmptyNodeIsKept()
+    {
+        // An unbound node without a value looked for the column's field on null and threw.
+        var tree = Tree();
+        var node = new C1TreeNode(null);
+        tree.Nodes.Add(node);
+        node.SetValue("C", 0);
+        Assert.Equal("C", node.GetValue(0));
+    }
 }

@@ -529,11 +529,11 @@ namespace C1.Win.TreeView
 
         public void SetValue(object value, int columnIndex)
         {
-            if (!IsReadOnly(columnIndex))
+            if (!IsReadOnly(columnIndex) && _value != null)
             {
                 string displayFieldName = TreeModel.Columns[columnIndex].GetDisplayFieldByLevel(Level);
-                // Reaching this line with a null value throws. IsReadOnly returns false for a null
-                // value in unbound mode.
+                // A null value never reaches this line. IsReadOnly returns false for a null value
+                // in unbound mode, and that case is handled by the adopt-first-value branch below.
                 PropertyInfo propInfo = _value.GetType().GetProperty(displayFieldName);
                 if (propInfo != null)
                 { 
