@@ -179,4 +179,14 @@ public class TreeViewTests
         node.SetValue("C", 0);
         Assert.Equal("C", node.GetValue(0));
     }
+
+    [Fact]
+    public void AddRangeMovesTheChildrenOfAnotherNode()
+    {
+        // The first pass emptied the collection passed in, so the nodes left their parent and arrived nowhere.
+        var tree = Tree();
+        tree.Nodes[1].Nodes.AddRange(tree.Nodes[0].Nodes);
+        Assert.Empty(tree.Nodes[0].Nodes);
+        Assert.Equal(new object[] { "B1", "B2", "A1", "A2" }, tree.Nodes[1].Nodes.Select(n => n.GetValue()).ToArray());
+    }
 }

@@ -135,6 +135,7 @@ namespace C1.Win.TreeView
         {
             // ToList fixes the set of nodes before removing them from their old owners, so
             // removing them does not disturb the sequence being enumerated.
+            collection = collection.ToList();
             collection
                 .Where(x => x.ParentCollection != null)
                 .ToList()
@@ -165,8 +166,7 @@ namespace C1.Win.TreeView
                 }
             }
 
-            // The batch is reported as an IList, so the argument passed in must be a list or an
-            // array.
+            // The batch is reported as an IList, using the list materialized above.
             OnCollectionChanged(new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, (IList)collection, insertIndex));
         }
 
