@@ -189,4 +189,29 @@ public class TreeViewTests
         Assert.Empty(tree.Nodes[0].Nodes);
         Assert.Equal(new object[] { "B1", "B2", "A1", "A2" }, tree.Nodes[1].Nodes.Select(n => n.GetValue()).ToArray());
     }
+
+    [Fact]
+    public void ANodeAddedToABoundTableTreeAddsItsRow()
+    {
+        // The row was passed as the first field of a new row: adding the node threw.
+        foreach (var selfReferencing in new[] { true, false })
+        {
+            var table = new DataTable("Items");
+            table.Columns.Add("Id", typeof(int));
+            table.Columns.Add("ParentId", typeof(int));
+            table.Rows.Add(1, null);
+            var tree = Controls.Create(() => new C1TreeView());
+            if (selfReferencing)
+            {
+                tree.KeyField = "Id";
+                tree.ParentKeyField = "ParentId";
+            }
+            tree.BindingInfo.BindingMode = BindingMode.TwoWay;
+            tree.DataSource = table;
+            var row = table.NewRow();
+            row["Id"] = 2;
+            tree.Nodes.Add(row);
+            Assert.Equal(new[] { 1, 2 }, table.Rows.Cast<DataRow>().Select(r => (int)r["Id"]).ToArray());
+        }
+    }
 }

@@ -206,7 +206,7 @@ namespace C1.Win.TreeView
 				EventsLook = true;
 				// Root rows go into the table behind the bound view, and child rows go into the
 				// table named for the node's level.
-				SourceDataView.Table.Rows.Add(value);
+				SourceDataView.Table.Rows.Add((DataRow)value);
 				EventsLook = false;
 				foreach (var item in node.Nodes)
 				{
@@ -220,7 +220,7 @@ namespace C1.Win.TreeView
 					&& SourceDataView.DataViewManager.DataSet != null && SourceDataView.DataViewManager.DataSet.Tables.Contains(member))
 				{
 					EventsLook = true;
-					SourceDataView.DataViewManager.DataSet.Tables[member].Rows.Add(value);
+					SourceDataView.DataViewManager.DataSet.Tables[member].Rows.Add((DataRow)value);
 					EventsLook = false;
 					foreach (var item in node.Nodes)
 					{
@@ -273,7 +273,7 @@ namespace C1.Win.TreeView
 					else
 					{
 						EventsLook = true;
-						SourceDataView.DataViewManager.DataSet.Tables[member].Rows.Add(value);
+						SourceDataView.DataViewManager.DataSet.Tables[member].Rows.Add((DataRow)value);
 						EventsLook = false;
 					}
 					foreach (var item in node.Nodes)
@@ -333,9 +333,9 @@ namespace C1.Win.TreeView
 			}
 			else
 			{
-				// The table is looked up at parent.Level - 1, a different level from the one
-				// RemoveNode uses for each child.
-				string member = this.TreeModel.GetDataMemberByLevel(parent.Level - 1);
+				// The table is looked up at parent.Level + 1, the same level that RemoveNode
+				// uses for each child.
+				string member = this.TreeModel.GetDataMemberByLevel(parent.Level + 1);
 				if (SourceDataView.DataViewManager != null
 					&& SourceDataView.DataViewManager.DataSet != null && SourceDataView.DataViewManager.DataSet.Tables.Contains(member))
 				{
