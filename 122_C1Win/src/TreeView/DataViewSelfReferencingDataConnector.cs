@@ -106,7 +106,7 @@ namespace C1.Win.TreeView
 		{
 			// Each direct write sets EventsLook so the resulting ListChanged event is ignored.
 			EventsLook = true;
-			SourceDataView.Table.Rows.Add(data);
+			SourceDataView.Table.Rows.Add((DataRow)data);
 			EventsLook = false;
 		}
 
