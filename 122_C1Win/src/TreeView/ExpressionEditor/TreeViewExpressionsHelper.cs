@@ -236,7 +236,7 @@ namespace C1.Win.TreeView.ExpressionEditor
                         {
                             string expression = GetLevelEditors(level)?.OpenForm(columnName, p);
                             // Update and the change event run only when the text actually differs.
-                            if (column.ExpressionInfo.Expressions[level] != expression)
+                            if (expression != null && column.ExpressionInfo.Expressions[level] != expression)
                             {
                                 column.ExpressionInfo.Expressions[level] = expression;
                                 UpdateExpression(column);
