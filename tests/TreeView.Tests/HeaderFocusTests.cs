@@ -92,4 +92,24 @@ public class HeaderFocusTests
             tree.EndEdit(true);
         }
     }
+
+    [Fact]
+    public void UpFromTheSecondRowSkipsADisabledFirstRow()
+    {
+        // The walk back stopped at the first row without asking whether it could be selected.
+        using (var form = new Form { ClientSize = new Size(240, 200) })
+        {
+            var tree = Controls.Create(() => new C1TreeView { Dock = DockStyle.Fill });
+            tree.Nodes.Add(new C1TreeNode("A") { Enabled = false });
+            tree.Nodes.Add(new C1TreeNode("B"));
+            form.Controls.Add(tree);
+            form.Show();
+            Application.DoEvents();
+
+            tree.Focus();
+            foreach (var key in new[] { Keys.Down, Keys.Up })
+                Press(tree, key);
+            Assert.Equal(new[] { tree.Nodes[1] }, tree.SelectedNodes);
+        }
+    }
 }

@@ -814,6 +814,9 @@ namespace C1.Win.TreeView
                             case C1TreeViewBorderStyle.ColumnsLineOnly:
                                 c.Style.Border = new Thickness(firstColumnIndex != colIndex ? border : 0, 0, isLast && showLastLine ? border : 0, 0);
                                 break;
+                            case C1TreeViewBorderStyle.RowsLineOnly:
+                                c.Style.Border = new Thickness(0, isFirst ? border : 0, 0, border);
+                                break;
                             case C1TreeViewBorderStyle.Full:
                                 var doubleBorders = false;
                                 // When leaving a deeper subtree, the previous row's bottom line is
@@ -1116,12 +1119,12 @@ namespace C1.Win.TreeView
         {
             var node = GetLastVisibleNode();
             var index = Rows.IndexOf(node);
-            // Stops at row 1, so a row index of 0 means there are no node rows.
+            // Stops at row 1, so a row index below 1 means there are no node rows.
             while (index > 1 && !NodeCanBeSelected(Rows[index] as NodePresenter))
             {
                 index--;
             }
-            if (index == 0)
+            if (index < 1)
                 return null;
             return Rows[index] as NodePresenter;
         }
@@ -1149,7 +1152,7 @@ namespace C1.Win.TreeView
             index--;
             // Index 1 is the first node row; if nothing earlier is selectable, currentNode is
             // returned.
-            while (index > 1 && !NodeCanBeSelected(Rows[index] as NodePresenter))
+            while (index >= 1 && !NodeCanBeSelected(Rows[index] as NodePresenter))
             {
                 index--;
             }
@@ -1216,7 +1219,7 @@ namespace C1.Win.TreeView
             {
                 var prevNode = node.Parent[prevIndex - 1];
                 int index = 0;
-                if (_treeHash.ContainsKey(prevNode))
+                if (_treeHash.ContainsKey(prevNode) && _treeHash[prevNode] < Rows.Count && (Rows[_treeHash[prevNode]] as NodePresenter)?.Node == prevNode)
                 {
                     index = _treeHash[prevNode] + 1;
                 }
