@@ -88,10 +88,9 @@ namespace BELVIVAN.Data
                 if ((int)viewRange.Row2 >= (int)viewRange.Row)
                 {
                     first = (int)viewRange.Row;
-                    // Row2 is subtracted from Row without adding one, so a range of rows 10
-                    // through 14 reports count 4. A single-row range (Row equal to Row2) reports
-                    // count 0 but still returns true.
-                    count = (int)viewRange.Row2 - first;
+                    // Row2 is inclusive, so a range of rows 10 through 14 reports count 5.
+                    // A single-row range (Row equal to Row2) reports count 1.
+                    count = (int)viewRange.Row2 - first + 1;
                     return true;
                 }
             }
