@@ -42,6 +42,10 @@ namespace BELVIVAN.Data
             // Copies the column's own settings but skips those declared on the DataGridColumn
             // base.
             Misc.CopyProperties(col, comboCol, exclude: typeof(DataGridColumn));
+            comboCol.Header = col.Header;
+            comboCol.Width = col.Width;
+            comboCol.Visibility = col.Visibility;
+            comboCol.IsReadOnly = col.IsReadOnly;
             comboCol.DisplayMemberPath = lookupInfo.DisplayPath;
             NotifyCollectionChangedEventHandler onItemsChanged = (s, e) =>
             {
