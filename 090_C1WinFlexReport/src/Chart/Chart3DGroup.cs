@@ -39,12 +39,10 @@ namespace C1.Win.FlexReport.Chart
 
     #region ** Ctors/Init
 
-    /// <summary>
-    /// The name argument is never stored, so Name always stays empty for groups built here.
-    /// </summary>
     internal Chart3DGroup(Chart3DGroups groups, string name)
     {
       _groups = groups;
+      _name = name;
       Init();
     }
 

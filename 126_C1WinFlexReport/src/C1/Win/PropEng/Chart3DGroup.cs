@@ -47,6 +47,7 @@ namespace C1.Win.FlexReport.Chart
 		internal Chart3DGroup(Chart3DGroups groups, string name)
 		{
 			_groups = groups;
+			_name = name;
 			Init();
 		}
 
