@@ -146,7 +146,8 @@ namespace BELVIVAN.Report
 				// example, with recPerPage 3 the break follows records 3, 6 and so on.
 				if (recPerPage > 0 && itemCounter == recPerPage)
 				{
-					brickToForcePageBreakAfter.ForcePageBreak |= ForcePageBreakEnum.After;
+					if (brickToForcePageBreakAfter != null)
+						brickToForcePageBreakAfter.ForcePageBreak |= ForcePageBreakEnum.After;
 					itemCounter = 0;
 				}
 

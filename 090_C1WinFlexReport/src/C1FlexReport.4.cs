@@ -344,7 +344,8 @@ namespace C1.Win.FlexReport
         // brick. The check comes before rendering, so no break is added after the final record.
         if (recordsPerPage > 0 && recordCount == recordsPerPage)
         {
-          currentBrick.ForcePageBreak |= ForcePageBreakEnum.After;
+          if (currentBrick != null)
+            currentBrick.ForcePageBreak |= ForcePageBreakEnum.After;
           recordCount = 0;
         }
 

@@ -352,10 +352,11 @@ namespace C1.Win.FlexReport
 			while (!dataHandler.EOF())
 			{
 				// After every RecordsPerPage detail rows, the previous detail is forced to break
-				// the page; max is only positive here, so lastDetailBrick is set by then.
+				// the page, when that detail produced a brick.
 				if (max > 0 && count == max)
 				{
-					lastDetailBrick.ForcePageBreak |= ForcePageBreakEnum.After;
+					if (lastDetailBrick != null)
+						lastDetailBrick.ForcePageBreak |= ForcePageBreakEnum.After;
 					count = 0;
 				}
 				lastDetailBrick = RenderSectionSubreport(detail, renderContext);
