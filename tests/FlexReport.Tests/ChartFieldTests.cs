@@ -136,4 +136,14 @@ public class ChartFieldTests
         Assert.Equal("Amounts", axisY.Title);
         Assert.Equal("Series", legend.Title);
     }
+
+    [Fact]
+    public void DataLabel_Clone_CopiesTheLabelForTheSameField()
+    {
+        var field = new FlexChartField();
+        field.DataLabel.Content = "{y}";
+        var copy = (DataLabel)field.DataLabel.Clone();
+        Assert.Equal("{y}", copy.Content);
+        Assert.Same(field, copy.Field);
+    }
 }

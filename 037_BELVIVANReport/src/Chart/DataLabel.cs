@@ -58,9 +58,8 @@ namespace BELVIVAN.Report.Chart
 		/// <inheritdoc/>
 		public override object CreateSame()
 		{
-			// Created with no owner, while the base constructor reads owner.Font, so this copy
-			// path depends on that constructor accepting null.
-			return new DataLabel(null);
+			// Passes this label's owner, since the base constructor reads owner.Font.
+			return new DataLabel((FlexChartField)Field);
 		}
 
 		/// <inheritdoc />

@@ -93,9 +93,8 @@ namespace C1.Win.FlexReport.FlexChart
         /// <returns>A separate, but equal copy of this object.</returns>
         public override object CreateSame()
         {
-            // Built with no owner; the base constructor reads the owner's font, so it must
-            // tolerate a null owner for this to succeed.
-            return new DataLabel(null);
+            // Passes this label's owner, since the base constructor reads owner.Font.
+            return new DataLabel((FlexChartField)Field);
         }
         /// <summary>
         /// Copies to <see cref="DataLabelBase"/>.

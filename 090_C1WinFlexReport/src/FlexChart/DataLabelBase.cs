@@ -225,7 +225,7 @@ namespace C1.Win.FlexReport.FlexChart
         /// </summary>
         public override FlexChartFieldBase Field
         {
-            // Returns the owner passed at construction, which CreateSame leaves null.
+            // Returns the owner passed at construction.
             get { return (FlexChartFieldBase)base.Owner; }
         }
         #endregion Overrides

@@ -293,7 +293,7 @@ namespace C1.Win.FlexReport.FlexChart
 
         public override object CreateSame()
         {
-            return new DataLabel(null);
+            return new DataLabel((FlexChartField)this.Field);
         }
 
         [EditorBrowsable(EditorBrowsableState.Never)]
@@ -351,8 +351,8 @@ namespace C1.Win.FlexReport.FlexChart
         
         internal DataLabelBase(FlexChartFieldBase owner)
         {
-            // CreateSame passes a null owner, so this line throws a NullReferenceException when it
-            // reads owner.Font. A DataLabel made by CreateSame cannot be constructed this way.
+            // The owner must not be null, because the styles below read owner.Font. CreateSame
+            // passes the field of the label being copied.
             base.Owner = owner;
             // Both styles start from the owner's font. They are created once here and kept for the
             // object's lifetime; the getters have no setters.
