@@ -158,6 +158,8 @@ namespace BELVIVAN.Report.Rendering
             {
                 // The content is cloned so the copy never shares child bricks with the source.
                 ContentBrick = src.ContentBrick == null ? null : (SubreportContentBrick)src.ContentBrick.Clone();
+                if (ContentBrick != null)
+                    ContentBrick.Parent = this;
             }
         }
 

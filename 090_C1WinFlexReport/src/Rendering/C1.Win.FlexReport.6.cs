@@ -655,6 +655,8 @@ namespace C1.Win.FlexReport.Rendering
             {
                 // The content brick is cloned, so the copy and the source do not share it.
                 ContentBrick = brick.ContentBrick == null ? null : (SubreportContentBrick)brick.ContentBrick.Clone();
+                if (ContentBrick != null)
+                    ContentBrick.Parent = this;
             }
         }
 

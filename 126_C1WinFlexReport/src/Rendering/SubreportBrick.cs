@@ -145,6 +145,8 @@ namespace C1.Win.FlexReport.Rendering
 			{
 				// Cloned, so the copy does not share content, or its parent link, with the source.
 				ContentBrick = (s.ContentBrick == null) ? null : (SubreportContentBrick)s.ContentBrick.Clone();
+				if (ContentBrick != null)
+					ContentBrick.Parent = this;
 			}
 		}
 
