@@ -40,5 +40,14 @@ namespace FlexReport.Tests
             report.Execute("Report.Sections.Detail.BackColor = 2164195328");
             Assert.Equal(Color.FromArgb(0x80, 0, 0, 0xFF).ToArgb(), report.Sections.Detail.BackColor.ToArgb());
         }
+
+        [Fact]
+        public void ForLoopGoesOnFromTheCounterTheBodySets()
+        {
+            var report = NewReport();
+            // The body sets the counter to the limit at 3 to end the loop: 3 passes, not 10.
+            report.Execute("n = 0\r\nFor i = 1 To 10\r\nn = n + 1\r\nIf i = 3 Then i = 10\r\nNext\r\nReport.ReportName = n");
+            Assert.Equal("3", report.ReportName);
+        }
     }
 }

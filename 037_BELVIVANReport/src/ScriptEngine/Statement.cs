@@ -76,7 +76,7 @@ namespace BELVIVAN.Report.ScriptEngine
 				double d = scriptEngine.ToDbl(_for._lValue.Evaluate());
 				if (step > 0 && d > to || step < 0 && d < to) break;
 				_body.Execute(scriptEngine);
-				_for._lValue.SetObjectValue(d + step);
+				_for._lValue.SetObjectValue(scriptEngine.ToDbl(_for._lValue.Evaluate()) + step);
 			}
 			base.Execute(scriptEngine);
 		}

@@ -109,7 +109,7 @@ namespace C1.Win.FlexReport.ScriptEngine
                 if (stepValue > 0 && val > dblTo || stepValue < 0 && val < dblTo)
                     break;
                 _body.Execute(scriptEngine);
-                _for._lValue.SetObjectValue(val + stepValue);
+                _for._lValue.SetObjectValue(scriptEngine.ToDbl(_for._lValue.Evaluate()) + stepValue);
             }
             base.Execute(scriptEngine);
         }
