@@ -300,11 +300,11 @@ namespace C1.Win.FlexReport.ScriptEngine
 
         public static int Weekday(DateTime DateValue, CultureInfo culture, FirstDayOfWeek DayOfWeek = FirstDayOfWeek.Sunday)
         {
-            // The System choice reads the current thread's culture, not the culture argument.
+            // The System choice reads the culture argument.
             // Other values outside Sunday to Saturday throw.
             if (DayOfWeek == FirstDayOfWeek.System)
             {
-                DayOfWeek = (FirstDayOfWeek)(DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek + 1);
+                DayOfWeek = (FirstDayOfWeek)(culture.DateTimeFormat.FirstDayOfWeek + 1);
             }
             else if (DayOfWeek < FirstDayOfWeek.Sunday || DayOfWeek > FirstDayOfWeek.Saturday)
             {

@@ -372,14 +372,14 @@ namespace C1.Win.FlexReport.ScriptEngine
 			return DatePart(GetDateInterval(interval), Conversions.ToDate(dateValue, culture), culture, dayOfWeek, weekOfYear);
 		}
 		/// <summary>
-		/// Returns 1..7 counted from DayOfWeek. System is resolved from the current thread culture,
-		/// not from culture.
+		/// Returns 1..7 counted from DayOfWeek. System is resolved from culture, not from the
+		/// current thread culture.
 		/// </summary>
 		public static int Weekday(DateTime DateValue, CultureInfo culture, FirstDayOfWeek DayOfWeek = FirstDayOfWeek.Sunday)
 		{
 			if (DayOfWeek == FirstDayOfWeek.System)
 			{
-				DayOfWeek = (FirstDayOfWeek)(((int)DateTimeFormatInfo.CurrentInfo.FirstDayOfWeek) + 1);
+				DayOfWeek = (FirstDayOfWeek)(((int)culture.DateTimeFormat.FirstDayOfWeek) + 1);
 			}
 			else if ((int)DayOfWeek < 1 || (int)DayOfWeek > 7)
 			{
