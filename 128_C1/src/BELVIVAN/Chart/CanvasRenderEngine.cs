@@ -200,6 +200,7 @@ namespace BELVIVAN.Chart
                 {
                     var bi = new System.Windows.Media.Imaging.BitmapImage();
                     bi.BeginInit();
+                    bi.CacheOption = System.Windows.Media.Imaging.BitmapCacheOption.OnLoad;
                     bi.StreamSource = st;
                     bi.EndInit();
                     image.Source = bi;
