@@ -947,10 +947,10 @@ namespace C1.Win.Chart
             var axsr = new List<IAxis>() {AxisX, AxisY};
             bool anyGroupSeries = false;
             foreach (var ser in Series){
-                if (ser.AxisX != null){
+                if (ser.AxisX != null && !axsr.Contains(ser.AxisX)){
                     axsr.Add(ser.AxisX);
                 }
-                if (ser.AxisY != null){
+                if (ser.AxisY != null && !axsr.Contains(ser.AxisY)){
                     axsr.Add(ser.AxisY);
                 }
             }

@@ -814,9 +814,9 @@ namespace BELVIVAN.Chart
             if (itemsSource != null && !string.IsNullOrEmpty(binding))
             {
                 xitems = new List<object>();
-                // Values are always read from the chart's ItemsSource, even when itemsSource above
-                // came from the series' group data.
-                var items = this.ItemsSource as System.Collections.IEnumerable;
+                // Values are read from itemsSource above, which is the series' group data when
+                // the series has it.
+                var items = itemsSource as System.Collections.IEnumerable;
                 if (items != null)
                 {
                     foreach (var pt in items)
@@ -1105,14 +1105,14 @@ namespace BELVIVAN.Chart
                 HandleLegendToggle(pt);
             }
 
-            // Series axes are added without removing duplicates, so a shared axis can be
-            // hit-tested, and its level toggled, more than once per click.
+            // Series axes are added only once, so a shared axis is hit-tested, and its level
+            // toggled, once per click.
             List<IAxis> axes = new List<IAxis> { AxisX, AxisY };
             foreach (var series in this.Series)
             {
-                if (series.AxisX != null)
+                if (series.AxisX != null && !axes.Contains(series.AxisX))
                     axes.Add(series.AxisX);
-                if (series.AxisY != null)
+                if (series.AxisY != null && !axes.Contains(series.AxisY))
                     axes.Add(series.AxisY);
             }
 
@@ -1146,9 +1146,9 @@ namespace BELVIVAN.Chart
                     }
                     else  if (level < 0)
                     {
-                        // A negative level stores the depth as -L, with the same rule. For
-                        // example, L=-2: clicking index 2 gives -3. Clicking index 1 decrements to
-                        // -3 rather than moving toward zero.
+                        // A negative level stores the depth as -L and mirrors the rule: buttons
+                        // stand on levels 1..L. For example, L=-2: clicking index 0 gives -1,
+                        // clicking index 1 gives -3.
                         if (idx < -level)
                         {
                             level = -idx;
