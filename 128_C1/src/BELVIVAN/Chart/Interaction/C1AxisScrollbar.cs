@@ -82,9 +82,15 @@ namespace BELVIVAN.Chart.Interaction
                     // never listed in two charts.
                     if (ParentChart != null)
                     {
+                        ParentChart.SizeChanged -= OnParentChartSizeChanged;
                         ParentChart.RemoveScrollbar(this);
                     }
                     _parentAxis = value;
+                    if (IsLoaded && ParentChart != null)
+                    {
+                        ParentChart.SizeChanged -= OnParentChartSizeChanged;
+                        ParentChart.SizeChanged += OnParentChartSizeChanged;
+                    }
                     InitializeAxisScrollbar();
                 }
             }
