@@ -65,22 +65,21 @@ namespace BELVIVAN.Chart
         /// </summary>
         public static readonly DependencyProperty WidthProperty =
             DependencyProperty.Register("Width", typeof(GridLength), typeof(PlotArea),
-                new PropertyMetadata(null));
+                new PropertyMetadata(default(GridLength)));
 
         /// <summary>
         /// Identifies the <see cref="Height"/> dependency property.
         /// </summary>
         public static readonly DependencyProperty HeightProperty =
             DependencyProperty.Register("Height", typeof(GridLength), typeof(PlotArea),
-                new PropertyMetadata(null));
+                new PropertyMetadata(default(GridLength)));
 
         /// <summary>
         /// Gets or sets the width of the element in the grid.
         /// </summary>
         public GridLength Width
         {
-            // The metadata default is null, and unboxing null as GridLength throws, so read this
-            // only once a value has been set.
+            // The metadata default is default(GridLength), so this can be read before a value is set.
             get { return (GridLength)GetValue(WidthProperty); }
             set { SetValue(WidthProperty, value); }
         }
