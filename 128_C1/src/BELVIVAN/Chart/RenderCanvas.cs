@@ -98,11 +98,14 @@ namespace BELVIVAN.Chart
         }
         private void RenderCanvas_Unloaded(object sender, RoutedEventArgs e)
         {
-            // Unsubscribes and disposes on the first unload only. A reload reuses the disposed
-            // helper unless RenderMode changes.
+            // Unsubscribes and disposes on the first unload only. A reload redraws on the next
+            // arrange with the same helper, which rebuilds what Dispose released.
             Unloaded -= RenderCanvas_Unloaded;
             if (renderHelper != null)
+            {
                 renderHelper.Dispose();
+                last = Size.Empty;
+            }
         }
     }
 }
