@@ -177,7 +177,7 @@ namespace BELVIVAN.Chart
                 {
                     _boundSeriesArray = new BoundSeriesArrays(MemberPaths, itemsSource, () => { HandleItemsSourceChanged(); });
                 }
-                else if (_boundSeriesArray.ItemsSource != itemsSource || _boundSeriesArray.IsCollectionChanged)
+                else if (_boundSeriesArray.ItemsSource != itemsSource || _boundSeriesArray.IsCollectionChanged || _boundSeriesArray.MemberPaths.Length != MemberPaths.Length)
                 {
                     _boundSeriesArray.ResetAll();
 
@@ -917,6 +917,11 @@ namespace BELVIVAN.Chart
             // the chart's DataContext as a last resort.
             if (ItemsSource == null)
             {
+                if (ActualChart == null)
+                {
+                    return null;
+                }
+
                 // For performance, do the get here instead of use of MainBindingExpression
                 var itemsSourceBindingExpression = ReadLocalValue(ItemsSourceProperty) as BindingExpression;
                 if (itemsSourceBindingExpression != null)
