@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
+using System.Threading.Tasks;
 using C1.Chart;
 using C1.Win.Chart;
 using Xunit;
@@ -93,5 +94,31 @@ public class ChartTests
         Draw(chart);
         Assert.True(chart.AxisX.Convert(0) > left);
         Assert.True(chart.AxisY.Convert(80) < bottom);
+    }
+
+    public class Quote
+    {
+        public DateTime Date { get; set; }
+        public double High { get; set; }
+        public double Low { get; set; }
+    }
+
+    [Fact]
+    public void DateAxisWithTimeUnitDraws()
+    {
+        var chart = Chart(ChartType.Line);
+        chart.Series.Clear();
+        chart.DataSource = new List<Quote> { new Quote { Date = new DateTime(2024, 1, 30), High = 1 }, new Quote { Date = new DateTime(2024, 2, 3), High = 2 } };
+        chart.BindingX = "Date";
+        chart.Series.Add(new Series { Binding = "High" });
+        // One month tick in range, with minor ticks between the majors.
+        chart.AxisX.TimeUnit = TimeUnits.Month;
+        chart.AxisX.MajorUnit = 1;
+        chart.AxisX.MinorTickMarks = TickMark.Outside;
+        Draw(chart);
+        // A half-day step rounds to whole days.
+        chart.AxisX.TimeUnit = TimeUnits.Day;
+        chart.AxisX.MajorUnit = 0.5;
+        Assert.True(Task.Run(() => Draw(chart)).Wait(20000));
     }
 }

@@ -1270,9 +1270,9 @@ namespace C1.Chart
 			}
 			else
 			{
-				// Vertical axes are measured from the right only when Position is None; all other
-				// positions place the button from the left edge.
-				var left = ax.Position == Position.None ? _axrect.Right - biz - (height + size.Width) / 2 :
+				// Vertical axes are measured from the right unless Position is Right, which places
+				// the button from the left edge, matching how the group rows are drawn.
+				var left = ax.Position != Position.Right ? _axrect.Right - biz - (height + size.Width) / 2 :
 						(_axrect.Left + biz + (height - size.Width) / 2);
 				rect = new _Rect(left, ax.Rect.Top - size.Height - 3, size.Width, size.Height);
 			}
@@ -2870,8 +2870,8 @@ namespace C1.Chart
 			while (dt <= endDate)
 			{
 				dates.Add(dt);
-				// Fractional major units are rounded to whole calendar units.
-				dt = GetTimeUnit(mtu, dt, (int)Math.Round(majorUnit), ref unit);
+				// Fractional major units are rounded to whole calendar units, at least one.
+				dt = GetTimeUnit(mtu, dt, Math.Max(1, (int)Math.Round(majorUnit)), ref unit);
 			}
 		}
 		private void CreateTimeLabels(double start, int len, List<double> vals, List<string> lbls)
@@ -3099,6 +3099,10 @@ namespace C1.Chart
 						// For calendar time units, minors fall at midpoints between majors plus
 						// one extrapolated midpoint at each end within the limits. This needs at
 						// least two majors after the added ones.
+						if (vals.Count < added + 2)
+						{
+							return;
+						}
 						double delta = (vals[added + 1] - vals[added]) / 2;
 
 						if (vals[added] - delta > _actualMin)
