@@ -62,8 +62,8 @@ namespace C1.Chart
 				case Position.Top:
 					legendSize.Height = Math.Min(legendSize.Height, MAX_LEGEND_SIZE * h);  // Don't allow legend to be covered larger than a set percent (MAX_LEGEND_SIZE) 
 					h -= legendSize.Height;
-					// Top and Bottom centre the legend horizontally from zero, not from rect.Left.
-					legendPoint = new _Point(0.5 * (w - legendSize.Width), rect.Top);
+					// Top and Bottom centre the legend horizontally from rect.Left.
+					legendPoint = new _Point(rect.Left + 0.5 * (w - legendSize.Width), rect.Top);
 
 					rect.Top += legendSize.Height;  // Shift rect to the bottom to avoid being drawn over the legend
 					break;
@@ -72,7 +72,7 @@ namespace C1.Chart
 					h -= legendSize.Height;
 					// The bottom legend sits below the shrunken area, so rect.Top stays put and
 					// only the height shrinks.
-					legendPoint = new _Point(0.5 * (w - legendSize.Width), rect.Top + h);
+					legendPoint = new _Point(rect.Left + 0.5 * (w - legendSize.Width), rect.Top + h);
 					break;
 			}
 
