@@ -121,4 +121,19 @@ public class ChartTests
         chart.AxisX.MajorUnit = 0.5;
         Assert.True(Task.Run(() => Draw(chart)).Wait(20000));
     }
+
+    [Fact]
+    public void CandlesticksSetTheValueRange()
+    {
+        var chart = Chart(ChartType.Candlestick);
+        chart.Series.Clear();
+        // The first candle has the lowest low.
+        chart.DataSource = new List<Quote> { new Quote { High = 110, Low = 50 }, new Quote { High = 120, Low = 95 }, new Quote { High = 125, Low = 100 } };
+        chart.BindingX = null;
+        // A series axis of its own takes its range from the series' data rect.
+        var axis = new Axis { Position = Position.Right };
+        chart.Series.Add(new Series { Binding = "High,Low,Low,High", AxisY = axis });
+        Draw(chart);
+        Assert.True(axis.ActualMin <= 50);
+    }
 }

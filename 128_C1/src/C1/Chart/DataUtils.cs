@@ -53,7 +53,7 @@ namespace C1.Chart
 			{
 				vy = ser.GetValues(2);
 				// Index 2 supplies lows only when its length matches, which keeps vy[i] in range.
-				hl = vy != null && vx.Length == vy.Length;
+				hl = vx != null && vy != null && vx.Length == vy.Length;
 			}
 
 			// get binding maxmin values to be used as a default in case no x values are bound (specifically for parametric function plots)
@@ -75,6 +75,8 @@ namespace C1.Chart
 						if (double.IsNaN(ymin))
 						{
 							ymin = ymax = x;
+							if (hl && vy[i] < ymin)
+								ymin = vy[i];
 						}
 						else if (hl)
 						{
