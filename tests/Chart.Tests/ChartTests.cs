@@ -136,4 +136,21 @@ public class ChartTests
         Draw(chart);
         Assert.True(axis.ActualMin <= 50);
     }
+
+    [Fact]
+    public void StandardDeviationErrorBarsDraw()
+    {
+        var chart = Chart(ChartType.Line);
+        chart.Series.Clear();
+        chart.BindingX = null;
+        // A single value, then values with a missing one.
+        chart.Series.Add(new ErrorBar { Binding = "High", ErrorAmount = ErrorAmount.StandardDeviation });
+        chart.DataSource = new List<Quote> { new Quote { High = 120 } };
+        Draw(chart);
+        chart.Series.Clear();
+        chart.Series.Add(new ErrorBar { Binding = "High", ErrorAmount = ErrorAmount.StandardDeviation });
+        chart.DataSource = new List<Quote> { new Quote { High = 120 }, new Quote { High = double.NaN }, new Quote { High = 140 } };
+        Draw(chart);
+        Assert.True(chart.AxisY.ActualMin > 50);
+    }
 }

@@ -74,12 +74,12 @@ namespace C1.Chart
         }
 
         /// <summary>
-        /// The divisor counts every entry, invalid ones included, while the deviation counts only
-        /// valid ones. For values 2, 4 and 6 the result is 2 / sqrt(3), about 1.155.
+        /// The divisor counts only valid entries, as the deviation does. For values 2, 4 and 6 the
+        /// result is 2 / sqrt(3), about 1.155.
         /// </summary>
         private double CalculateStandardError(double[] values)
         {
-            return CalculateStandardDeviation(values) / Math.Sqrt(values.Length);
+            return CalculateStandardDeviation(values) / Math.Sqrt(values.Count(v => DataUtils.IsValid(v)));
         }
 
         /// <summary>
@@ -132,10 +132,10 @@ namespace C1.Chart
             if (_errorBar.Direction == ErrorBarDirection.Both || _errorBar.Direction == ErrorBarDirection.Plus)
             {
                 var plusValues = GetErrorValues(ErrorValueType.Plus);
-                if (plusValues != null && plusValues.Length > 0)
+                if (plusValues != null && plusValues.Any(v => DataUtils.IsValid(v)))
                 {
-                    // These calls still throw if every entry is NaN or zero-filled as invalid; a
-                    // non-empty array is checked but not a valid entry.
+                    // Only arrays holding at least one valid entry are read, so these calls never
+                    // see an empty sequence.
                     double plusMax = plusValues.Where(v => DataUtils.IsValid(v)).Max();
                     double plusMin = plusValues.Where(v => DataUtils.IsValid(v)).Min();
                     if (plusMin < minValue)
@@ -147,7 +147,7 @@ namespace C1.Chart
             if (_errorBar.Direction == ErrorBarDirection.Both || _errorBar.Direction == ErrorBarDirection.Minus)
             {
                 var minusValues = GetErrorValues(ErrorValueType.Minus);
-                if (minusValues != null && minusValues.Length > 0)
+                if (minusValues != null && minusValues.Any(v => DataUtils.IsValid(v)))
                 {
                     double minusMin = minusValues.Where(v => DataUtils.IsValid(v)).Min();
                     double minusMax = minusValues.Where(v => DataUtils.IsValid(v)).Max();
@@ -214,14 +214,13 @@ namespace C1.Chart
                 {
                     var mean = yValues.Where(v => DataUtils.IsValid(v)).Average();
                     var stdv = CalculateStandardDeviation(yValues);
-                    // Entries for invalid inputs stay 0 here instead of NaN, unlike the other
-                    // branches. All valid entries share the same mean plus or minus one deviation;
+                    // Entries for invalid inputs are NaN, as in the other branches. All valid
+                    // entries share the same mean plus or minus one deviation;
                     // with mean 4 and deviation 2 the ends are 6 and 2.
                     values = new double[yValues.Length];
                     for (int i = 0; i < yValues.Length; i++)
                     {
-                        if (DataUtils.IsValid(yValues[i]))
-                            values[i] = mean + stdv * factory;
+                        values[i] = DataUtils.IsValid(yValues[i]) ? mean + stdv * factory : double.NaN;
                     }
                 }
                 else if (_errorBar.ErrorAmount == ErrorAmount.StandardError)
