@@ -131,14 +131,14 @@ namespace C1.Chart
                 // targets derived from their anchor. Anchors get target 0.
                 sim.setForce("x", new forceX(null)
                     .strength((l, i, ls) => -50d * _options.XForce / w)
-                    .x((l, i, ls) => i > npts ? nodes[i - npts].fx - 0.5 * w : 0)
+                    .x((l, i, ls) => i >= npts ? nodes[i - npts].fx - 0.5 * w : 0)
                 );
             }
             if (_options.YForce != 0)
             {
                 sim.setForce("y", new forceY(null)
                     .strength((l, i, ls) => -50d * _options.YForce / h)
-                    .y((l, i, ls) => i > npts ? nodes[i - npts].fy - 0.5 * h : 0)
+                    .y((l, i, ls) => i >= npts ? nodes[i - npts].fy - 0.5 * h : 0)
                 );
             }
             return sim;
