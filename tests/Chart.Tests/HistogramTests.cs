@@ -13,6 +13,12 @@ public class HistogramTests
         public double Value { get; set; }
     }
 
+    public class Named
+    {
+        public string Name { get; set; }
+        public double? Value { get; set; }
+    }
+
     // Bins of width 1 from 0: counts 0, 1, 2, 3, 1, 0.
     static FlexChart Chart(HistogramAppearance appearance, bool rotated)
     {
@@ -49,5 +55,18 @@ public class HistogramTests
         hti = Hit(chart, 3, 3.5);
         Assert.Equal(3, hti.PointIndex);
         Assert.Equal(0, hti.Distance);
+    }
+
+    [Fact]
+    public void MissingValueDropsItsNameToo()
+    {
+        FlexChart chart;
+        try { chart = new FlexChart(); }
+        catch (LicenseException) { chart = new FlexChart(); }
+        chart.DataSource = new[] { new Named { Name = "a", Value = 1 }, new Named { Name = "b" }, new Named { Name = "a", Value = 2 }, new Named { Name = "c", Value = 4 } };
+        var ranged = new RangedHistogram { BindingX = "Name", Binding = "Value" };
+        chart.Series.Add(ranged);
+        // b has no value, so it drops out; a sums 1 + 2.
+        Assert.Equal(new[] { 3.0, 4 }, ((ISeries)ranged).GetValues(0));
     }
 }

@@ -276,17 +276,24 @@ namespace C1.Chart
       
       if (xvals!= null && yvals!= null)
       {
-        // NaN values are removed from each array separately. After that, x and y may no longer
-        // pair by index.
-        xvals = xvals.Where(v => !double.IsNaN(v)).ToArray();
-        yvals = yvals.Where(v => !double.IsNaN(v)).ToArray();
+        // A point whose x or y is NaN is removed from both arrays, and from names, so they keep
+        // pairing by index.
+        double[] xs = xvals, ys = yvals;
+        int total = Math.Max(xs.Length, ys.Length);
+        int[] keep = Enumerable.Range(0, total).Where(i => (i >= xs.Length || !double.IsNaN(xs[i])) && (i >= ys.Length || !double.IsNaN(ys[i]))).ToArray();
+        xvals = keep.Where(i => i < xs.Length).Select(i => xs[i]).ToArray();
+        yvals = keep.Where(i => i < ys.Length).Select(i => ys[i]).ToArray();
+        if (names != null && keep.Length < total)
+        {
+          List<string> ns = names;
+          names = keep.Where(i => i < ns.Count).Select(i => ns[i]).ToList();
+        }
 
         if(!type.HasValue ||RenderUtils.IsHistogram(type))
         {
           CalculateClassicHistogram(xvals, yvals);
-          // Totals are accumulated only once per cache. YVals must be non-empty here, or indexing
-          // [0] throws.
-          if (_cumulativeMode &&_cumulaiveVals == null)
+          // Totals are accumulated only once per cache, and only when bins were built.
+          if (_cumulativeMode &&_cumulaiveVals == null && YVals != null && YVals.Length > 0)
           {
             _cumulaiveVals = new double[YVals.Length];
             _cumulaiveVals[0] = YVals[0];
