@@ -104,7 +104,7 @@ namespace C1.Chart
                         {
                             var vals = mp.GetValues(_ht.GroupIndex);
                             var sum = DataUtils.GetAbsSum(vals);
-                            if (_ht.PointIndex < vals.Length && sum != 0)
+                            if (_ht.PointIndex >= 0 && _ht.PointIndex < vals.Length && sum != 0)
                             {
                                 // Example: values 10, 30, 60 with point index 1 give 100 * 30 /
                                 // 100 = 30.
@@ -125,7 +125,7 @@ namespace C1.Chart
                         {
                             var vals = (_ht.Chart as IPieChart).GetValues();
                             var sum = (_ht.Chart as IPieChart).GetSum();
-                            if (_ht.PointIndex < vals.Length && sum != 0)
+                            if (_ht.PointIndex >= 0 && _ht.PointIndex < vals.Length && sum != 0)
                             {
                                 val = 100 * vals[_ht.PointIndex] / sum;
                             }
