@@ -243,14 +243,14 @@ namespace C1.Chart
                 {
                     object ret = null;
                     var vals = multi.GetValues(GroupIndex);
-                    if (vals != null && PointIndex < vals.Length)
+                    if (vals != null && PointIndex >= 0 && PointIndex < vals.Length)
                         ret = vals[PointIndex];
                     return ret;
                 }
                 else
                 {
                     double[] vals = pieChart.GetValues();
-                    if (vals != null && PointIndex < vals.Length)
+                    if (vals != null && PointIndex >= 0 && PointIndex < vals.Length)
                         return vals[PointIndex];
                 }
                 return null;
