@@ -54,4 +54,26 @@ public class FlexPieBindingTests
         pie.BindingName = "Code";
         Assert.Equal(new[] { "7", "9" }, ((IPieChart)pie).GetNames());
     }
+
+    [Fact]
+    public void HitTestFindsTheSliceAcrossTheLeftAndAMissHasNoValue()
+    {
+        var pie = Pie();
+        pie.DataSource = new List<Part> { new Part { Code = 1, Share = 1 }, new Part { Code = 2, Share = 1 }, new Part { Code = 3, Share = 1 } };
+        pie.Binding = "Share";
+        pie.BindingName = "Code";
+        pie.Legend.Position = Position.None;
+        pie.StartAngle = 90;
+        using (var bmp = new Bitmap(pie.Width, pie.Height))
+            pie.DrawToBitmap(bmp, new Rectangle(0, 0, pie.Width, pie.Height));
+        // Just above and just below the centre's left: one slice spans the -180/180 degree line there.
+        var above = pie.HitTest(new Point(150, 141));
+        var below = pie.HitTest(new Point(150, 159));
+        Assert.Equal((0.0, 0.0), (above.Distance, below.Distance));
+        Assert.Equal(above.PointIndex, below.PointIndex);
+
+        var miss = pie.HitTest(new Point(2, 2));
+        Assert.Equal(-1, miss.PointIndex);
+        Assert.Null(miss.Y);
+    }
 }

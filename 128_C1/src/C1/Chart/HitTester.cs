@@ -247,9 +247,9 @@ namespace C1.Chart
             if (dp <= _radius2)
             {
                 var a = Math.Atan2(dy, dx) * 180.0 / Math.PI;
-                // The gap is compared after clamping each angle separately, so a slice spanning
-                // the clamp boundary matches only on one side of it.
-                var err = Math.Abs(MathUtils.ClampAngle(_angle) - MathUtils.ClampAngle(a));
+                // The difference is clamped once, so a slice spanning the clamp boundary
+                // matches on both sides of it.
+                var err = Math.Abs(MathUtils.ClampAngle(_angle - a));
                 if (_isFull || (err <= _sweep))
                     return true;
             }
@@ -264,7 +264,7 @@ namespace C1.Chart
             var dy = pt.Y - _center.Y;
             var d = dx * dx + dy * dy;
             var a = Math.Atan2(dy, dx) * 180.0 / Math.PI;
-            var err = MathUtils.ClampAngle(_angle) - MathUtils.ClampAngle(a);
+            var err = MathUtils.ClampAngle(_angle - a);
             // Within the slice's angle but outside: the gap to the arc is the distance from the
             // centre minus the radius.
             if (_isFull || (Math.Abs(err) <= _sweep))
@@ -329,7 +329,7 @@ namespace C1.Chart
             if (dp >= _iradius2 && dp <= _radius2)
             {
                 var a = Math.Atan2(dy, dx) * 180.0 / Math.PI;
-                // Here the difference is clamped once, unlike the pie test.
+                // The difference is clamped once, as in the pie test.
                 var err = MathUtils.ClampAngle(_angle - a);
                 if (_isFull || (Math.Abs(err) <= _sweep))
                     return true;
@@ -345,7 +345,7 @@ namespace C1.Chart
             var dy = pt.Y - _center.Y;
             var d = dx * dx + dy * dy;
             var a = Math.Atan2(dy, dx) * 180.0 / Math.PI;
-            var err = MathUtils.ClampAngle(_angle) - MathUtils.ClampAngle(a);
+            var err = MathUtils.ClampAngle(_angle - a);
             // Within the angle, the gap is measured radially to the outer or inner arc.
             if (_isFull || (Math.Abs(err) <= _sweep))
             {
