@@ -24,7 +24,8 @@ namespace C1.Chart
         else
         {
           basis[ip, 0] = 1.0;
-          basis[ip, 1] = x[ip];
+          if (nt > 1)
+            basis[ip, 1] = x[ip];
         }
         // Each higher power is built from the previous column, so column it is x^(it+1) when zero
         // is set and x^it otherwise.
@@ -175,7 +176,7 @@ namespace C1.Chart
 
       // Linear is always a straight line, whatever nt the caller passed.
       if (fit == FitType.Linear)
-        nt = 2;
+        nt = zero ? 1 : 2;
 
       switch (fit)
       {
@@ -476,7 +477,7 @@ namespace C1.Chart
 
       // With zero, solution[0] supplies the fixed intercept. One fewer term is solved, and the
       // result is shifted up afterwards.
-      if (zero && (fit==FitType.Polynom))
+      if (zero && (fit==FitType.Polynom || fit==FitType.Linear))
       {
         factor = solution[0];
         nt--;
@@ -514,6 +515,7 @@ namespace C1.Chart
           // k = e.
           solution[1] = factor * Math.Exp(solution[1] / solution[0]);
           break;
+        case FitType.Linear:
         case FitType.Polynom:
           if (zero)
           {
