@@ -478,6 +478,7 @@ namespace C1.Chart
                     selSlice = new Slice
                     {
                         I = i,
+                        Igr = igr,
                         CX = tcx,
                         CY = tcy,
                         R = r,
@@ -538,7 +539,7 @@ namespace C1.Chart
 
         protected void RenderSelectedSlice(IRenderEngine2 engine, Slice selSlice)
         {
-            this.DrawSlice(engine, selSlice.I, selSlice.CX, selSlice.CY, selSlice.R, selSlice.RI, selSlice.Angle, selSlice.Sweep);
+            this.DrawSlice(engine, selSlice.I, selSlice.CX, selSlice.CY, selSlice.R, selSlice.RI, selSlice.Angle, selSlice.Sweep, selSlice.Igr);
         }
 
         private void DrawSlice(IRenderEngine2 engine, int i, double cx, double cy, double r, double irad, double angle, double sweep, int igr = 0)
@@ -703,6 +704,7 @@ namespace C1.Chart
         protected class Slice
         {
             public int I;
+            public int Igr;
             public double CX;
             public double CY;
             public double R;
