@@ -828,6 +828,14 @@ namespace C1.Chart.Plotters
                                 subxvals.Add(v);
                             }
                         }
+                        else if (stacked)
+                        {
+                            subxvals0.Reverse();
+                            subyvals0.Reverse();
+
+                            subxvals.AddRange(subxvals0);
+                            subyvals.AddRange(subyvals0);
+                        }
                         else
                         {
                             // add closure points
@@ -847,6 +855,14 @@ namespace C1.Chart.Plotters
                                 subxvals.Add(subxvals[j]);
                                 subyvals.Add(v);
                             }
+                        }
+                        else if (stacked)
+                        {
+                            subxvals0.Reverse();
+                            subyvals0.Reverse();
+
+                            subxvals.AddRange(subxvals0);
+                            subyvals.AddRange(subyvals0);
                         }
                         else
                         {
