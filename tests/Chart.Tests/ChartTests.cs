@@ -153,4 +153,22 @@ public class ChartTests
         Draw(chart);
         Assert.True(chart.AxisY.ActualMin > 50);
     }
+
+    [Fact]
+    public void AltStyleSymbolsDrawWithAGapAndOnARadar()
+    {
+        var chart = Chart(ChartType.LineSymbols);
+        ((List<Sale>)chart.DataSource)[1].Sales = double.NaN;
+        chart.Series[0].AltStyle = new ChartStyle { FillColor = Color.Red };
+        Draw(chart);
+
+        FlexRadar radar;
+        try { radar = new FlexRadar(); }
+        catch (LicenseException) { radar = new FlexRadar(); }
+        radar.Size = new Size(400, 300);
+        radar.DataSource = chart.DataSource;
+        radar.ChartType = RadarChartType.LineSymbols;
+        radar.Series.Add(new Series { Binding = "Costs", AltStyle = new ChartStyle { FillColor = Color.Red } });
+        Draw(radar);
+    }
 }

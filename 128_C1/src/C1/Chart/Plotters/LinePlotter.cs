@@ -185,6 +185,10 @@ namespace C1.Chart.Plotters
                     {
                         xs.Add(double.NaN);
                         ys.Add(double.NaN);
+                        if (neg != null)
+                        {
+                            neg.Add(false);
+                        }
                     }
 
                     continue;
@@ -274,6 +278,10 @@ namespace C1.Chart.Plotters
                     {
                         xs.Add(double.NaN);
                         ys.Add(double.NaN);
+                        if (neg != null)
+                        {
+                            neg.Add(false);
+                        }
                     }
                     else
                     {
@@ -315,11 +323,11 @@ namespace C1.Chart.Plotters
                     }
                     if (xs2.Count > 1)
                     {
-                        if (isRadar)
+                        if (isRadar && !double.IsNaN(xs[0]))
                         {
                             // connect by adding first point to the end
-                            xs.Add(xs[0]);
-                            ys.Add(ys[0]);
+                            xs2.Add(xs[0]);
+                            ys2.Add(ys[0]);
                         }
                         DrawLines(engine, xs2, ys2);
                         HitTester.Add(new LinesArea(xs2, ys2), si);
@@ -328,11 +336,15 @@ namespace C1.Chart.Plotters
                 else
                 {
                     // one continuous line
-                    if (isRadar)
+                    if (isRadar && xs.Count > 0)
                     {
                         // connect by adding first point to the end
                         xs.Add(xs[0]);
                         ys.Add(ys[0]);
+                        if (neg != null)
+                        {
+                            neg.Add(neg[0]);
+                        }
                     }
                     DrawLines(engine, xs, ys);
                     HitTester.Add(new LinesArea(xs, ys), si);
@@ -392,7 +404,7 @@ namespace C1.Chart.Plotters
                         if (drawSym2)
                         {
                             bool selectedSymbol = selSymSty != null && (selIndex == j || selected);
-                            bool altStyle = neg != null && neg[j];
+                            bool altStyle = neg != null && neg[i];
 
                             if (selectedSymbol)
                             {
