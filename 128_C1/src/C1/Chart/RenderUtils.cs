@@ -128,13 +128,13 @@ namespace C1.Chart
 					engine.SetStrokeThickness(bdrStyle.StrokeThickness);
 
 					engine.DrawRect(labelBounds.Left, labelBounds.Top, labelBounds.Width + 2 * ins, labelBounds.Height + 2 * ins);
+				}
 
-					if (style != null)
-					{
-						engine.SetFill(style.Stroke);
-						engine.SetStrokeThickness(style.StrokeThickness);
-						engine.SetStroke(style.Stroke);
-					}
+				if (style != null)
+				{
+					engine.SetFill(style.Stroke);
+					engine.SetStrokeThickness(style.StrokeThickness);
+					engine.SetStroke(style.Stroke);
 				}
 
 				engine.DrawString(text, new _Rect(x, y, area.Width, area.Height), textWrapping);
@@ -419,7 +419,7 @@ namespace C1.Chart
 					sbLine.Append(word);
 				if (engine.MeasureString(sbLine.ToString()).Width > w)
 				{
-					if (old.Length > 0)
+					if (old.Length > 0 && engine.MeasureString(word).Width <= w)
 					{
 						lines.Add(old);
 						sbLine.Clear();
