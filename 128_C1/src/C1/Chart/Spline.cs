@@ -65,13 +65,13 @@ namespace C1.Chart
 
 				//finding direction of each axis;
 				/// -1:the values decreases, 0:the values stay the same, 1:the values increases
-				if (i > 0)
+				if (i + 1 < _len)
 				{
 					// Direction starts as null, takes the sign of the first nonzero step, and
 					// drops to 0 on any disagreement or flat step. Once it is 0 it stays 0.
 					if (incX != 0)
 					{
-						var sgn = Math.Sign(x[i] - x[i - 1]);
+						var sgn = Math.Sign(x[i + 1] - x[i]);
 						if (incX == null && sgn != 0)
 							incX = sgn;
 						else if (incX != sgn)
@@ -80,7 +80,7 @@ namespace C1.Chart
 
 					if (incY != 0)
 					{
-						var sgn = Math.Sign(y[i] - y[i - 1]);
+						var sgn = Math.Sign(y[i + 1] - y[i]);
 						if (incY == null && sgn != 0)
 							incY = sgn;
 						else if (incY != sgn)
