@@ -245,7 +245,7 @@ namespace C1.Chart
         {
             double val = 0;
             var parentItem = item.ParentItem;
-            if (parentItem != null)
+            if (parentItem != null && !this._processedData.Contains(item))
             {
                 foreach (TreeItem v in parentItem.Items)
                 {
@@ -340,8 +340,8 @@ namespace C1.Chart
         }
 
         /// <summary>
-        /// The setter recomputes values, but _values, _names and _maps are not cleared, so the
-        /// index counter keeps running and appends to them.
+        /// The setter clears _values, _names, _maps and the counters, then recomputes values
+        /// for the new items.
         /// </summary>
         internal List<TreeItem> CurrentItems
         {
@@ -350,6 +350,13 @@ namespace C1.Chart
             {
                 this._processedData = value;
                 this._legendLabels.Clear();
+                this._values.Clear();
+                this._names.Clear();
+                this._maps.Clear();
+                this._parents.Clear();
+                this._index = 0;
+                this._rootIndex = 0;
+                this._level = 1;
                 this._sum = CalculateValueAndLevel(_processedData, 1);
             }
         }
