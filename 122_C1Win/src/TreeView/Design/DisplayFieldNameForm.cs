@@ -229,7 +229,7 @@ namespace C1.Win.TreeView.Design
                     var type1 = type.GetGenericArguments()[0];
                     if (level > 0)
                     {
-                        for (int i = 1; i < level; i++)
+                        for (int i = 1; i <= level; i++)
                         {
                             string path = GetValueByLevel(_ownerTree.BindingInfo.DataMember, i);
                             if (path != member)

@@ -231,7 +231,7 @@ namespace C1.Win.TreeView.Design
 					Type elemenType = type.GetGenericArguments()[0];
 					if (level > 0)
 					{
-						for (int i = 1; i < level; i++)
+						for (int i = 1; i <= level; i++)
 						{
 							var itemMember = this.GetValueByLevel(this._ownerTree.BindingInfo.DataMember, i);
 							if (itemMember != member)
