@@ -669,7 +669,7 @@ namespace C1.Win.FlexReport
 									_lastPageGlobalBookmark = _mainDataHandler.GetBookmark();
 								}
 								RenderSectionBrickTopToBottomSub(sectionBrick, _topPosition, _pageRow.EstimateBottomPosition);
-								break;
+								return;
 							}
 							else
 							{
@@ -690,7 +690,7 @@ namespace C1.Win.FlexReport
 						_lastPageGlobalBookmark = _mainDataHandler.GetBookmark();
 					}
 					RenderSectionBrickTopToBottomSub(sectionBrick, _topPosition, _pageRow.EstimateBottomPosition);
-					break;
+					return;
 				}
 				position = sectionBrick.VFindSplitPosition(new RequestedSplitPosition(restHeight, 0), context);
 				if (position != null)
