@@ -2103,9 +2103,8 @@ namespace BELVIVAN.Report
 			qrcode.Mask = Legacy.Utils.ReadEnum<QRCodeMask>(node, "Mask", qrcode.Mask);
 			qrcode.Connection = Legacy.Utils.ReadBool(node, "Connection", qrcode.Connection);
 			qrcode.ConnectionNumber = Legacy.Utils.ReadInt(node, "ConnectionNumber", qrcode.ConnectionNumber);
-			// The code page is read from the ConnectionNumber attribute, and it falls back to the
-			// current encoding's code page when that attribute is absent.
-			int codePage = Legacy.Utils.ReadInt(node, "ConnectionNumber", qrcode.Encoding.CodePage);
+			// The current encoding's code page is kept.
+			int codePage = qrcode.Encoding.CodePage;
 			qrcode.Encoding = System.Text.Encoding.GetEncoding(codePage);
 		}
 
@@ -2265,10 +2264,10 @@ namespace BELVIVAN.Report
 			}
 
 			XmlNodeWrapperBase barcodeOptionsNode = node.SelectSingleNode("BarcodeOptions");
-			if (barcodeOptionsNode != null)
+			if (barcodeOptionsNode != null && BarcodeOptions != null)
 			{
 				// Reading BarcodeOptions here creates the options only when BarCode is already
-				// set, so that case still passes null. BarCode is read earlier in this method.
+				// set, so a non-barcode field skips this import. BarCode is read earlier in this method.
 				ImportBarcodeOptions(barcodeOptionsNode, BarcodeOptions);
 			}
 		}

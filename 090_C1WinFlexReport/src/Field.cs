@@ -2728,9 +2728,8 @@ namespace C1.Win.FlexReport
             qrcode.Mask = Legacy.Utils.ReadEnum<BarCode156::C1.BarCode.QRCodeMask>(node, "Mask", qrcode.Mask);
             qrcode.Connection = Legacy.Utils.ReadBool(node, "Connection", qrcode.Connection);
             qrcode.ConnectionNumber = Legacy.Utils.ReadInt(node, "ConnectionNumber", qrcode.ConnectionNumber);
-            // The code page is read from the ConnectionNumber element, the same one read for
-            // ConnectionNumber just above.
-            var codePage = Legacy.Utils.ReadInt(node, "ConnectionNumber", qrcode.Encoding.CodePage);
+            // The current encoding's code page is kept.
+            var codePage = qrcode.Encoding.CodePage;
             // Encoding.GetEncoding throws for a code page number it does not recognise.
             qrcode.Encoding = Encoding.GetEncoding(codePage);
         }
@@ -2925,10 +2924,10 @@ namespace C1.Win.FlexReport
 
             // BarcodeOptions
             var bn = node.SelectSingleNode("BarcodeOptions");
-            if (bn != null)
+            if (bn != null && this.BarcodeOptions != null)
             {
-                // Reading BarcodeOptions creates the options only if BarCode is already set.
-                // Otherwise it returns null, which ImportBarcodeOptions does not accept.
+                // Reading BarcodeOptions creates the options only if BarCode is already set;
+                // a non-barcode field skips this import.
                 ImportBarcodeOptions(bn, this.BarcodeOptions);
             }
         }

@@ -2367,9 +2367,8 @@ namespace C1.Win.FlexReport
 			qrcode.Mask = Legacy.Utils.ReadEnum<QRCodeMask>(node, "Mask", qrcode.Mask);
 			qrcode.Connection = Legacy.Utils.ReadBool(node, "Connection", qrcode.Connection);
 			qrcode.ConnectionNumber = Legacy.Utils.ReadInt(node, "ConnectionNumber", qrcode.ConnectionNumber);
-			// Reads the key "ConnectionNumber" again and uses it as a code page. If the key is
-			// absent, the current encoding's code page is kept.
-			int code = Legacy.Utils.ReadInt(node, "ConnectionNumber", qrcode.Encoding.CodePage);
+			// The current encoding's code page is kept.
+			int code = qrcode.Encoding.CodePage;
 			qrcode.Encoding = Encoding.GetEncoding(code);
 		}
 
@@ -2533,10 +2532,10 @@ namespace C1.Win.FlexReport
 			}
 
 			XmlNodeWrapperBase bco = node.SelectSingleNode("BarcodeOptions");
-			if (bco != null)
+			if (bco != null && BarcodeOptions != null)
 			{
 				// The getter creates options only when BarCode is set, so a non-barcode field
-				// passes null here.
+				// skips this import.
 				ImportBarcodeOptions(bco, BarcodeOptions);
 			}
 		}
