@@ -39,7 +39,7 @@ namespace C1.Win.FlexReport.Rendering
 		{
 			splitPosition = rsp.Position;
 			contentSplitPosition = splitPosition;
-			if (splitBehavior == SplitBehavior.Split)
+			if (splitBehavior == SplitBehavior.Never)
 			{
 				return false;
 			}
