@@ -816,7 +816,7 @@ namespace BELVIVAN.Report
             }
 
             // Zero records with recordsPerPage 3 gives 3 padding rows.
-            if (recordsPerPage > 0 && recordCount < recordsPerPage)
+            if (recordsPerPage > 0 && recordCount <= recordsPerPage)
             {
                 for (int i = recordCount; i < recordsPerPage; i++)
                 {

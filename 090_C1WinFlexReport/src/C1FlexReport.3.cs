@@ -745,7 +745,7 @@ namespace C1.Win.FlexReport
 			}
 			PopCurrentGroupPageInfo();
 			_scriptContext.PopDataScope();
-			// Only a top-level group that rendered padded records, and is not the last group,
+			// Only a top-level group that filled or padded its last page, and is not the last group,
 			// forces a new page after itself.
 			if (renderedRecords && !lastGroup && groupIndex <= 0)
 			{
@@ -778,9 +778,9 @@ namespace C1.Win.FlexReport
 				context.LongOperationThrowIfCancelled(0.1 + 0.8 * renderContext.ProcessedRecordCount / renderContext.RecordCount);
 				dataHandler.MoveNext();
 			}
-			// Pad with extra detail sections up to RecordsPerPage. Returning true reports that
-			// padding happened.
-			if (recordsPerPageSum > 0 && recordsPerPageCount < recordsPerPageSum)
+			// Pad with extra detail sections up to RecordsPerPage. Returning true reports a page
+			// that is full or padded.
+			if (recordsPerPageSum > 0 && recordsPerPageCount <= recordsPerPageSum)
 			{
 				for (int i = recordsPerPageCount; i < recordsPerPageSum; i++)
 				{

@@ -747,7 +747,7 @@ namespace C1.Win.FlexReport
             }
             // Pads the last page of a group with blank detail sections up to RecordsPerPage. It
             // then returns true, which tells RenderGroup to break the page.
-            if (recordsPerPage > 0 && recordCount < recordsPerPage)
+            if (recordsPerPage > 0 && recordCount <= recordsPerPage)
             {
                 for (int index = recordCount; index < recordsPerPage; index++)
                     RenderSection(section, renderContext, dataHandler);

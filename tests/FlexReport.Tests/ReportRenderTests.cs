@@ -114,6 +114,15 @@ public class ReportRenderTests
     }
 
     [Fact]
+    public void Render_CategoriesOfExactlyRecordsPerPage_StartEachOnAPage()
+    {
+        C1FlexReport report = LoadSales();
+        report.RecordsPerPage = 4;
+        report.Render();
+        Assert.Equal(3, report.PageCount);
+    }
+
+    [Fact]
     public void Render_ExpressionThatFails_IsReportedThroughReportErrorWithItsText()
     {
         C1FlexReport report = LoadSales();
