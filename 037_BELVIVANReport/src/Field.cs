@@ -2103,9 +2103,6 @@ namespace BELVIVAN.Report
 			qrcode.Mask = Legacy.Utils.ReadEnum<QRCodeMask>(node, "Mask", qrcode.Mask);
 			qrcode.Connection = Legacy.Utils.ReadBool(node, "Connection", qrcode.Connection);
 			qrcode.ConnectionNumber = Legacy.Utils.ReadInt(node, "ConnectionNumber", qrcode.ConnectionNumber);
-			// The current encoding's code page is kept.
-			int codePage = qrcode.Encoding.CodePage;
-			qrcode.Encoding = System.Text.Encoding.GetEncoding(codePage);
 		}
 
 		private void ImportBarcodeRssExpandedStacked(XmlNodeWrapperBase node, RssExpandedStackedOptions rssExpandedStacked)

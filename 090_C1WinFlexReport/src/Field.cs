@@ -2728,10 +2728,6 @@ namespace C1.Win.FlexReport
             qrcode.Mask = Legacy.Utils.ReadEnum<BarCode156::C1.BarCode.QRCodeMask>(node, "Mask", qrcode.Mask);
             qrcode.Connection = Legacy.Utils.ReadBool(node, "Connection", qrcode.Connection);
             qrcode.ConnectionNumber = Legacy.Utils.ReadInt(node, "ConnectionNumber", qrcode.ConnectionNumber);
-            // The current encoding's code page is kept.
-            var codePage = qrcode.Encoding.CodePage;
-            // Encoding.GetEncoding throws for a code page number it does not recognise.
-            qrcode.Encoding = Encoding.GetEncoding(codePage);
         }
 
         private void ImportBarcodeRssExpandedStacked(C1.Win.Document.Serialization.XmlNodeWrapperBase node, RssExpandedStackedOptions rssExpandedStacked)

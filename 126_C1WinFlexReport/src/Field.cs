@@ -2367,9 +2367,6 @@ namespace C1.Win.FlexReport
 			qrcode.Mask = Legacy.Utils.ReadEnum<QRCodeMask>(node, "Mask", qrcode.Mask);
 			qrcode.Connection = Legacy.Utils.ReadBool(node, "Connection", qrcode.Connection);
 			qrcode.ConnectionNumber = Legacy.Utils.ReadInt(node, "ConnectionNumber", qrcode.ConnectionNumber);
-			// The current encoding's code page is kept.
-			int code = qrcode.Encoding.CodePage;
-			qrcode.Encoding = Encoding.GetEncoding(code);
 		}
 
 		private void ImportBarcodeRssExpandedStacked(XmlNodeWrapperBase node, RssExpandedStackedOptions rssExpandedStacked)

@@ -55,12 +55,7 @@ namespace C1.Win.Command
 					// name. The number is the tab's position in this filtered list, or the next one
 					// not yet taken on the form.
 					if (tab.Name == "")
-					{
-						int n = i;
-						while (FindNamedControl(_form, "RuntimeDockingTab_"+n.ToString(), typeof(C1DockingTab)) != null)
-							n++;
-						tab.Name = "RuntimeDockingTab_"+n.ToString();
-					}
+						tab.Name = FreeName(_form, "RuntimeDockingTab_", i, typeof(C1DockingTab));
 
 					// Each reflector keeps a live reference to the tab, so its properties are read
 					// from the control at the moment of serialization.
@@ -253,6 +248,17 @@ namespace C1.Win.Command
 		}
 
 		/// <summary>
+		/// Returns prefix + n for the first n from the given one that no control of the type under
+		/// parent is named yet.
+		/// </summary>
+		internal static string FreeName(System.Windows.Forms.Control parent, string prefix, int n, System.Type type)
+		{
+			while (FindNamedControl(parent, prefix+n.ToString(), type) != null)
+				n++;
+			return prefix+n.ToString();
+		}
+
+		/// <summary>
 		/// This method is used to find a named control
 		/// </summary>
 		/// <param name="text"></param>
@@ -365,12 +371,7 @@ namespace C1.Win.Command
 				foreach(C1DockingTab tab in stack)
 				{
 					if (tab.Name == "")
-					{
-						int n = i;
-						while (AllDockingTabs.FindNamedControl(MiscHelper.MasterParent(_dock), "RuntimeDockingTab_"+n.ToString(), typeof(C1DockingTab)) != null)
-							n++;
-						tab.Name = "RuntimeDockingTab_"+n.ToString();
-					}
+						tab.Name = AllDockingTabs.FreeName(MiscHelper.MasterParent(_dock), "RuntimeDockingTab_", i, typeof(C1DockingTab));
 					_docktabRef[i++] = new C1DockingTabReflector(tab, pageProperties);
 				}
 			}
@@ -758,12 +759,7 @@ namespace C1.Win.Command
 				{
 					// Name the page if necessary
 					if (page.Name == "")
-					{
-						int n = i;
-						while (AllDockingTabs.FindNamedControl(MiscHelper.MasterParent(_owner), "RuntimeTabPage_"+n.ToString(), typeof(C1DockingTabPage)) != null)
-							n++;
-						page.Name = "RuntimeTabPage_"+n.ToString();
-					}
+						page.Name = AllDockingTabs.FreeName(MiscHelper.MasterParent(_owner), "RuntimeTabPage_", i, typeof(C1DockingTabPage));
 
 					// Create the reflector
 					_pageRef[i++] = new C1DockingTabPageReflector(page, pageProperties);
