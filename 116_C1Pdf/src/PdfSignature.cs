@@ -297,7 +297,7 @@ namespace C1.Pdf
     private byte[] GetData(C1PdfDocumentBase doc, long begin, long position, bool detached)
     {
       int count = 0;
-      HashAlgorithm sha512 = null;
+      HashAlgorithm sha1 = null;
       long oldFileLen = doc._pass.FileLength;
       // Flushes first so the underlying stream holds every byte written so far before it is read
       // back.
@@ -308,8 +308,8 @@ namespace C1.Pdf
 
       int bytesRemaining = (int)(Math.Max(position, oldPosition) - begin);
       if (!detached)
-        sha512 = SHA1.Create();
-      using (sha512)
+        sha1 = SHA1.Create();
+      using (sha1)
       using (MemoryStream detachedData = new MemoryStream())
       {
         byte[] buffer = new byte[8192];
@@ -318,7 +318,7 @@ namespace C1.Pdf
           if (detached)
             detachedData.Write(buffer, 0, count);
           else
-            sha512.TransformBlock(buffer, 0, count, buffer, 0);
+            sha1.TransformBlock(buffer, 0, count, buffer, 0);
 
           bytesRemaining -= count;
         }
@@ -336,7 +336,7 @@ namespace C1.Pdf
             if (detached)
               detachedData.Write(buffer, 0, count);
             else
-              sha512.TransformBlock(buffer, 0, count, buffer, 0);
+              sha1.TransformBlock(buffer, 0, count, buffer, 0);
             bytesRemaining -= count;
           }
         }
@@ -344,8 +344,8 @@ namespace C1.Pdf
         stream.Position = oldPosition;
         if (!detached)
         {
-          sha512.TransformFinalBlock(buffer, 0, 0);
-          return sha512.Hash;
+          sha1.TransformFinalBlock(buffer, 0, 0);
+          return sha1.Hash;
         }
         else
           return detachedData.ToArray();

@@ -68,9 +68,9 @@ namespace C1.Win.TreeView
             {
                 // The ReadOnly attribute is written through reflection to a property named
                 // ReadOnly, if the control has one. Controls without that property ignore it.
-                PropertyInfo treeModel = Control.GetType().GetProperty("ReadOnly", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
-                if (treeModel != null)
-                    treeModel.SetValue(Control, attrs["ReadOnly"], null);
+                PropertyInfo readOnly = Control.GetType().GetProperty("ReadOnly", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public);
+                if (readOnly != null)
+                    readOnly.SetValue(Control, attrs["ReadOnly"], null);
             }
         }
 
