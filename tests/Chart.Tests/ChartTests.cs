@@ -171,4 +171,13 @@ public class ChartTests
         radar.Series.Add(new Series { Binding = "Costs", AltStyle = new ChartStyle { FillColor = Color.Red } });
         Draw(radar);
     }
+
+    [Fact]
+    public void TrendLineMinYFitIsAFlatLineAtTheLowestValue()
+    {
+        var calc = new TrendLineCalculator { FitType = FitType.MinY };
+        Assert.True(calc.Calculate(new[] { 0d, 1, 2 }, new[] { 3d, 1, 5 }));
+        Assert.Equal(new[] { 0d, 2 }, calc.XVals);
+        Assert.Equal(new[] { 1d, 1 }, calc.YVals);
+    }
 }

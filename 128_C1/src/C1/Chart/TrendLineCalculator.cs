@@ -191,9 +191,8 @@ namespace C1.Chart
 					|| fitType == FitType.MinX || fitType == FitType.MinY
 					|| fitType == FitType.MaxX || fitType == FitType.MaxY)
 				{
-					// The simple fits fill the result arrays here, but execution still falls
-					// through to the least squares pass below, which overwrites them.
-					this.CalculateSimple(xvals, yvals);
+					// The simple fits fill the result arrays here and skip the least squares pass.
+					return this.CalculateSimple(xvals, yvals);
 				}
 				// Only the shorter of the two arrays is read, so surplus values in the longer one
 				// are ignored.
