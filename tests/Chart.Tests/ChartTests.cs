@@ -180,4 +180,14 @@ public class ChartTests
         Assert.Equal(new[] { 0d, 2 }, calc.XVals);
         Assert.Equal(new[] { 1d, 1 }, calc.YVals);
     }
+
+    [Fact]
+    public void WaterfallIntermediateTotalPastTheDataIsAppended()
+    {
+        var chart = Chart(ChartType.Column);
+        chart.Series.Clear();
+        var waterfall = new Waterfall { Binding = "Sales", ShowIntermediateTotal = true, IntermediateTotalPositions = new List<int> { 5 } };
+        chart.Series.Add(waterfall);
+        Assert.Equal(new[] { 120d, 150, 90, 90 }, waterfall.GetValues(0));
+    }
 }

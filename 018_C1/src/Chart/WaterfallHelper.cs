@@ -76,7 +76,7 @@ namespace C1.Chart
               if (itp == 0)
                 intTotal = tmp[itp];
               else
-                intTotal = tmp[itp - 1];
+                intTotal = tmp[Math.Min(itp, tmp.Count) - 1];
               if (tmp.Count > itp)
               {
                 tmp.Insert(itp, intTotal);

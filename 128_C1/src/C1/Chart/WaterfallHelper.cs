@@ -69,7 +69,7 @@ namespace C1.Chart
                         for (int i = count - 1; i >= 0; i--)
                         {
                             int p = pos[i];
-                            double val = p == 0 ? yVals[p] : yVals[p - 1];
+                            double val = p == 0 ? yVals[p] : yVals[Math.Min(p, yVals.Count) - 1];
                             if (yVals.Count > p)
                             {
                                 yVals.Insert(p, val);
