@@ -98,8 +98,8 @@ namespace C1.Win.OblaRex
 
         protected override string GetStringFieldRangeValueExpression(string rangeValueExpression)
         {
-            // For abc this gives 'abc'; quotes inside the value are left as they are.
-            return "'" + rangeValueExpression + "'";
+            // For abc this gives 'abc'; quotes inside the value are doubled.
+            return "'" + rangeValueExpression.Replace("'", "''") + "'";
         }
 
         protected override string GetDateTimeFieldRangeValueExpression(string rangeValueExpression)
