@@ -541,9 +541,11 @@ namespace C1.Win.OblaRex
 
             // init tableLinkStatus
             ConnectionInfo connInfo1 = crDatabase.Tables[0].ConnectionInfo;
+            tableLinkStatus.Add(crDatabase.Tables[0].Name, false);
+            _tableAlias.Add(crDatabase.Tables[0].Alias, crDatabase.Tables[0].Name);
             // Starts at 1 because table 0 supplies the reference connection that every other table
-            // is compared against. As a result, tableLinkStatus and _tableAlias only receive
-            // entries for tables 1 and up.
+            // is compared against. Table 0 is registered in tableLinkStatus and _tableAlias
+            // before the loop.
             for (int i = 1; i < crDatabase.Tables.Count; i++)
             {
                 ISCRTable crTable = crDatabase.Tables[i];
@@ -669,10 +671,12 @@ from {1}{2}", selectVariableDef, fromVariableDef, orderByClause
                 }
                 else if (leftLinkTables == null && rightLinkTables != null)
                 {
-                    if (!GenerateLinkTable(new StringBuilder("[" + leftTableName + "]"), rightLinkTables, crTableLink, crDatabase))
+                    StringBuilder leftBuilder = new StringBuilder("[" + leftTableName + "]");
+                    if (!GenerateLinkTable(leftBuilder, rightLinkTables, crTableLink, crDatabase))
                     {
                         return;
                     }
+                    rightLinkTables.Clear().Append(leftBuilder.ToString());
                     tableLinkList[rightTableIndex].Add(leftTableName, rightLinkTables);
                 }
                 else if (leftLinkTables == null)
@@ -694,6 +698,10 @@ from {1}{2}", selectVariableDef, fromVariableDef, orderByClause
                     if (!GenerateLinkTable(leftLinkTables, rightLinkTables, crTableLink, crDatabase))
                     {
                         return;
+                    }
+                    foreach (string key in tableLinkList[rightTableIndex].Keys)
+                    {
+                        tableLinkList[leftTableIndex][key] = leftLinkTables;
                     }
                     tableLinkList.RemoveAt(rightTableIndex);
                 }

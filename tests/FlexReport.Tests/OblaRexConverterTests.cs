@@ -166,6 +166,34 @@ public class OblaRexConverterTests
     }
 
     [Fact]
+    public void DoImport_LinkedTables_JoinsEveryTableInTheQuery()
+    {
+        string folder = NewFolder();
+        string definition = Path.Combine(folder, "Orders.def"), converted = Path.Combine(folder, "Orders.flxr");
+        var document = new ReportDocument();
+        ISCRDatabase database = document.ReportClientDocument.Database;
+        // The first table takes part in no link; Details links to Orders once Orders is joined to Customers.
+        foreach (string name in new[] { "Notes", "Orders", "Customers", "Details" })
+        {
+            var table = new ISCRTable { Name = name, Alias = name };
+            table.DataFields.Add(new DBField(name, "ID", CrFieldValueTypeEnum.crFieldValueTypeInt32sField) { UseCount = 1 });
+            database.Tables.Add(table);
+        }
+        foreach (var link in new[] { new[] { "Orders", "Customers" }, new[] { "Details", "Orders" } })
+            database.TableLinks.Add(new TableLink { JoinType = CrTableJoinTypeEnum.crTableJoinTypeEqualJoin, SourceTableAlias = link[0], TargetTableAlias = link[1],
+                SourceFieldNames = { "ID" }, TargetFieldNames = { "ID" } });
+        document.SaveAs(definition);
+        NewReport();
+        Assert.Equal(ImportErrorCode.Success, CrystalFilter.DoImport(definition, converted, null));
+
+        C1FlexReport report = NewReport();
+        report.Load(converted, "Orders");
+        string from = report.DataSource.RecordSource.Substring(report.DataSource.RecordSource.IndexOf("from"));
+        Assert.Contains("[Details]", from);
+        Assert.Contains("[Notes]", from);
+    }
+
+    [Fact]
     public void DoImport_ReportFileOfTheRuntime_AnswersGeneralErrorAndLogsWhy()
     {
         string folder = NewFolder();
