@@ -30,6 +30,14 @@ namespace C1.Win.OblaRex
         protected abstract string GetDateTimeFieldRangeValueExpression(string rangeValueExpression);
 
         /// <summary>
+        /// Put between the values of a list, so values 1 and 2 give "1, 2".
+        /// </summary>
+        protected virtual string ValueListSeparator
+        {
+            get { return ", "; }
+        }
+
+        /// <summary>
         /// Operations listed here have no format string of their own, so their items fall back to
         /// the item's own computed text instead of a rebuilt expression.
         /// </summary>
@@ -164,9 +172,9 @@ namespace C1.Win.OblaRex
             else
             {
                 // Single-value operators also use this path; for one value "5" the list is just
-                // "5", and for values 1, 2, 3 it is "1, 2, 3", which fills the brackets of the "in
-                // [...]" forms.
-                string valueExpression = string.Join(", ", values);
+                // "5", and for values 1, 2, 3 it is "1, 2, 3" (joined by ValueListSeparator), which
+                // fills the brackets of the "in [...]" forms.
+                string valueExpression = string.Join(ValueListSeparator, values);
                 rangeExpression = string.Format(formatString, fieldRefExpression, valueExpression);
             }
 

@@ -53,63 +53,73 @@ namespace C1.Win.OblaRex
                 case CrSelectionOperationEnum.crSelectionOperationNotEqual:
                     return "\"{0} <> \" & {1}";
                 case CrSelectionOperationEnum.crSelectionOperationLessThan:
-                    return inclusive ? "\"{0} <= \"{1}" : "\"{0} < \"{1}";
+                    return inclusive ? "\"{0} <= \" & {1}" : "\"{0} < \" & {1}";
                 case CrSelectionOperationEnum.crSelectionOperationGreaterThan:
-                    return inclusive ? "\"{0} >= \"{1}" : "\"{0} > \"{1}";
+                    return inclusive ? "\"{0} >= \" & {1}" : "\"{0} > \" & {1}";
                 case CrSelectionOperationEnum.crSelectionOperationLessThanOrEqualTo:
-                    return "\"{0} <= \"{1}";
+                    return "\"{0} <= \" & {1}";
                 case CrSelectionOperationEnum.crSelectionOperationGreaterThanOrEqualTo:
-                    return "\"{0} >= \"{1}";
+                    return "\"{0} >= \" & {1}";
                 case CrSelectionOperationEnum.crSelectionOperationBetween:
                     // The field reference is repeated in a new literal for each bound, so both
                     // comparisons name the field in the final text.
-                    return inclusive ? "\"{0} >= \"{1} AND \"{0} <= \"{2}" : "\"{0} > \"{1} AND \"{0} < \"{2}";
+                    return inclusive ? "\"{0} >= \" & {1} & \" AND {0} <= \" & {2}" : "\"{0} > \" & {1} & \" AND {0} < \" & {2}";
                 case CrSelectionOperationEnum.crSelectionOperationNotBetween:
-                    return inclusive ? "\"{0}<= \"{1} OR \"{0} >= \"{2}" : "\"{0} < \"{1} OR \"{0} > \"{2}";
+                    return inclusive ? "\"{0} <= \" & {1} & \" OR {0} >= \" & {2}" : "\"{0} < \" & {1} & \" OR {0} > \" & {2}";
                 case CrSelectionOperationEnum.crSelectionOperationOneOf:
-                    return "\"{0} \" in [{1}]";
+                    return "\"{0} in [\" & {1} & \"]\"";
                 case CrSelectionOperationEnum.crSelectionOperationNotOneOf:
-                    return "NOT (\"{0} \" in [{1}])";
+                    return "\"NOT ({0} in [\" & {1} & \"])\"";
                 case CrSelectionOperationEnum.crSelectionOperationInRange:
-                    return inclusive ? "\"{0} >= \"{1} AND \"{0} <= \"{2}" : "\"{0} > \"{1} AND \"{0} < \"{2}";
+                    return inclusive ? "\"{0} >= \" & {1} & \" AND {0} <= \" & {2}" : "\"{0} > \" & {1} & \" AND {0} < \" & {2}";
                 case CrSelectionOperationEnum.crSelectionOperationNotInRange:
-                    return inclusive ? "\"{0} <= \"{1} OR \"{0} >= \"{2}" : "\"{0} < \"{1} OR \"{0} > \"{2}";
+                    return inclusive ? "\"{0} <= \" & {1} & \" OR {0} >= \" & {2}" : "\"{0} < \" & {1} & \" OR {0} > \" & {2}";
                 case CrSelectionOperationEnum.crSelectionOperationTrue:
-                    return "\"{0} = \" TRUE";
+                    return "\"{0} = TRUE\"";
                 case CrSelectionOperationEnum.crSelectionOperationFalse:
-                    return "\"{0} = \" FALSE";
+                    return "\"{0} = FALSE\"";
                 case CrSelectionOperationEnum.crSelectionOperationLike:
-                    return "\"{0} \" LIKE {1}";
+                    return "\"{0} LIKE \" & {1}";
                 case CrSelectionOperationEnum.crSelectionOperationNotLike:
-                    return "NOT (\"{0} \" LIKE {1})";
+                    return "\"NOT ({0} LIKE \" & {1} & \")\"";
                 case CrSelectionOperationEnum.crSelectionOperationOneOfLike:
-                    return "\"{0} \" LIKE [{1}]";
+                    return "\"{0} LIKE [\" & {1} & \"]\"";
                 case CrSelectionOperationEnum.crSelectionOperationNotOneOfLike:
-                    return "NOT (\"{0} \" LIKE [{1}])";
+                    return "\"NOT ({0} LIKE [\" & {1} & \"])\"";
                 case CrSelectionOperationEnum.crSelectionOperationStartsWith:
-                    return "\"{0} \" STARTSWITH {1}";
+                    return "\"{0} STARTSWITH \" & {1}";
                 case CrSelectionOperationEnum.crSelectionOperationNotStartsWith:
-                    return "NOT (\"{0} \" STARTSWITH {1})";
+                    return "\"NOT ({0} STARTSWITH \" & {1} & \")\"";
                 case CrSelectionOperationEnum.crSelectionOperationOneOfStartsWith:
-                    return "\"{0} \" STARTSWITH [{1}]";
+                    return "\"{0} STARTSWITH [\" & {1} & \"]\"";
                 case CrSelectionOperationEnum.crSelectionOperationNotOneOfStartsWith:
-                    return "NOT(\"{0} \" STARTSWITH [{1}])";
+                    return "\"NOT({0} STARTSWITH [\" & {1} & \"])\"";
                 case CrSelectionOperationEnum.crSelectionOperationIsNull:
-                    return "\"{0} \" is Nothing";
+                    return "\"{0} is Nothing\"";
                 case CrSelectionOperationEnum.crSelectionOperationNotIsNull:
-                    return "NOT (\"{0} \" is Nothing)";
+                    return "\"NOT ({0} is Nothing)\"";
                 default:
                     return "{0}";
             }
         }
 
         /// <summary>
+        /// The ", " between list values is a quoted literal too, so values X and Y give X &amp; ", "
+        /// &amp; Y.
+        /// </summary>
+        protected override string ValueListSeparator
+        {
+            get { return " & \", \" & "; }
+        }
+
+        /// <summary>
         /// Wraps the value expression in quote-building parts; for value X the result is "'" &amp;
-        /// X &amp; "'", which produces 'abc' once X evaluates to abc.
+        /// Replace(X, "'", "''") &amp; "'", which produces 'abc' once X evaluates to abc, and
+        /// doubles quotes inside the value.
         /// </summary>
         protected override string GetStringFieldRangeValueExpression(string rangeValueExpression)
         {
-            return "\"'\" & " + rangeValueExpression + " & \"'\"";
+            return "\"'\" & Replace(" + rangeValueExpression + ", \"'\", \"''\") & \"'\"";
         }
 
         protected override string GetDateTimeFieldRangeValueExpression(string rangeValueExpression)
