@@ -61,8 +61,8 @@ namespace C1.Win.ExpressionEditor.Design.Server.Designers
             public override DesignerActionItemCollection GetSortedActionItems() {
                 if (_actions == null) {
                     _actions = new DesignerActionItemCollection();
-                    _actions.Add(new DesignerActionMethodItem(this, nameof(DataSource), nameof(DataSource), string.Empty, DesignStrings.DataSource, true));
-                    _actions.Add(new DesignerActionMethodItem(this, nameof(DataMember), nameof(DataMember), string.Empty, DesignStrings.DataMember, true));
+                    _actions.Add(new DesignerActionPropertyItem(nameof(DataSource), nameof(DataSource), string.Empty, DesignStrings.DataSource));
+                    _actions.Add(new DesignerActionPropertyItem(nameof(DataMember), nameof(DataMember), string.Empty, DesignStrings.DataMember));
                 }
                 return _actions;
             }
