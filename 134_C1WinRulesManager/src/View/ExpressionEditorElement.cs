@@ -175,17 +175,18 @@ namespace C1.Win.RulesManager.View
 		#region ** event handlers
 
 		/// <summary>
-		/// Marks the dialog as open so Text writes are blocked meanwhile. The flag is cleared only
-		/// when the dialog returns OK; that is also when the picked value is written back.
+		/// Marks the dialog as open so Text writes are blocked meanwhile. The flag is cleared when
+		/// the dialog closes; the picked value is written back only when it returns OK.
 		/// </summary>
 		private void OnButtonClick(object sender, EventArgs e)
 		{
 			_isDroppedDown = true;
 
 			string val = Text;
-			if (_model.ShowDialog(ref val) == DialogResult.OK)
+			DialogResult result = _model.ShowDialog(ref val);
+			_isDroppedDown = false;
+			if (result == DialogResult.OK)
 			{
-				_isDroppedDown = false;
 				Text = val;
 			}
 		}
