@@ -423,7 +423,7 @@ namespace BELVIVAN.DataCollection
         /// <summary>
         /// Gets the data item at the current position.
         /// </summary>
-        public object CurrentItem => CurrentPosition >= 0 && CurrentPosition < Items?.Count ? Items?[CurrentPosition] : null;
+        public object CurrentItem => CurrentPosition - DataOffset >= 0 && CurrentPosition - DataOffset < Items?.Count ? Items?[CurrentPosition - DataOffset] : null;
 
         /// <summary>
         /// Gets a zero-based index of the current item in the view.
@@ -883,7 +883,7 @@ namespace BELVIVAN.DataCollection
         private int IndexOf(object item)
         {
             // The pending new item reports the view index at which AddNewItem announced it.
-            if (item == _addingItem)
+            if (IsAddingNew && item == _addingItem)
             {
                 return NewItemPlaceholderPosition == NewItemPlaceholderPosition.AtBeginning ? 1 : this.DataCollection.Count;
             }
