@@ -154,6 +154,8 @@ namespace BELVIVAN.PropertyGrid
 		{
 			// The window is dropped on close so a new one is built, and the current Editor placed
 			// in it, on the next open.
+			if (_elementWindow != null)
+				_elementWindow.Content = null;
 			_elementWindow = null;
 		}
 
