@@ -612,6 +612,7 @@ namespace BELVIVAN.PropertyGrid
                 // targets below.
                 _propertyBoxesToLoad = 0;
                 _methodBoxesToLoad = 0;
+                _tempDesiredLabelWidth = 0;
             }
 
             RefreshProperties(recreate);
@@ -809,9 +810,9 @@ namespace BELVIVAN.PropertyGrid
                 // helper can tell which members are shared by all of them.
                 var groups = PropertyGroupHelper.CreateGroupsbyProperties(props, SelectedObjects.Count);
 
-                // pBox_Loaded counts down from this total. Cancelled boxes never load, so the
-                // counter does not reach zero in that case.
-                _propertyBoxesToLoad = groups.Length;
+                // pBox_Loaded counts down from the number of boxes added below. Cancelled and
+                // reused boxes do not load again, so they are not counted.
+                _propertyBoxesToLoad = 0;
                 foreach (var group in groups)
                 {
                     PropertyBox pBox = null;
@@ -845,6 +846,7 @@ namespace BELVIVAN.PropertyGrid
                                 _elementProperties.Items.Add(pBox);
                             }
                             PropertyBoxes.Add(pBox);
+                            _propertyBoxesToLoad++;
                         }
                     }
                     else
@@ -869,6 +871,11 @@ namespace BELVIVAN.PropertyGrid
                         pBox.BorderThickness = PropertyBorderThickness;
                     }
                     group.PropertyBox = pBox;
+                }
+                if (_propertyBoxesToLoad == 0)
+                {
+                    CurrentLabelWidth = _tempDesiredLabelWidth;
+                    OnPropertyBoxesLoaded();
                 }
             }
         }
@@ -1165,7 +1172,7 @@ namespace BELVIVAN.PropertyGrid
         /// <summary>
         /// Tracks the widest wanted label across newly loaded boxes. When the last one loads, that
         /// width becomes CurrentLabelWidth and PropertyBoxesLoaded fires. _tempDesiredLabelWidth is
-        /// never reset, so it only grows.
+        /// reset when the boxes are recreated.
         /// </summary>
         private void pBox_Loaded(object sender, RoutedEventArgs e)
         {
