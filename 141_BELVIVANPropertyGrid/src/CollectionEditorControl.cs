@@ -103,7 +103,7 @@ namespace BELVIVAN.PropertyGrid
         public static readonly DependencyProperty CanUserAddItemsProperty =
             DependencyPropertyEx.Register<CollectionEditorControl, bool>(nameof(CanUserAddItems), true,
                   null,
-                  (c, o, n) => { });
+                  (c, o, n) => { c.DisableEditorParts(); });
 
         [C1.CodeGeneration.C1DependencyProperty]
         private bool _canUserAddItems = true;
@@ -114,7 +114,7 @@ namespace BELVIVAN.PropertyGrid
         public static readonly DependencyProperty CanUserRemoveItemsProperty =
             DependencyPropertyEx.Register<CollectionEditorControl, bool>(nameof(CanUserRemoveItems), true,
                   null,
-                  (c, o, n) => { });
+                  (c, o, n) => { c.DisableEditorParts(); });
 
         [C1.CodeGeneration.C1DependencyProperty]
         private bool _canUserRemoveItems = true;
@@ -125,7 +125,7 @@ namespace BELVIVAN.PropertyGrid
         public static readonly DependencyProperty CanUserSortItemsProperty =
             DependencyPropertyEx.Register<CollectionEditorControl, bool>(nameof(CanUserSortItems), true,
                   null,
-                  (c, o, n) => { });
+                  (c, o, n) => { c.DisableEditorParts(); });
 
         [C1.CodeGeneration.C1DependencyProperty]
         private bool _canUserSortItems = true;
@@ -253,12 +253,12 @@ namespace BELVIVAN.PropertyGrid
             // Copies the attribute sets into the inner grid instead of sharing the collection
             // instances. Changes made to these lists after the template is applied are not seen.
             _elementItemsEditor.MethodAttributes.Clear();
-            foreach(var item in MethodAttributes) {
+            foreach(var item in MethodAttributes ?? Enumerable.Empty<MethodAttribute>()) {
                 _elementItemsEditor.MethodAttributes.Add(item);
             }
 
             _elementItemsEditor.PropertyAttributes.Clear();
-            foreach(var item in PropertyAttributes) {
+            foreach(var item in PropertyAttributes ?? Enumerable.Empty<PropertyAttribute>()) {
                 _elementItemsEditor.PropertyAttributes.Add(item);
             }
 
@@ -323,7 +323,7 @@ namespace BELVIVAN.PropertyGrid
                     var content = item as ContentControl;
                     // Non-ContentControl items show their type name. For example, a list of three
                     // ints shows "Int32" three times.
-                    _showList.Add(new ListBoxItem() { Content = content == null ? item.GetType().Name : content.Content });
+                    _showList.Add(new ListBoxItem() { Content = content == null ? item?.GetType().Name : content.Content });
                 }
             }
 
@@ -537,7 +537,10 @@ namespace BELVIVAN.PropertyGrid
                     this._elementAddButton.IsEnabled = canModify;
                     this._elementItemsEditor.IsEnabled = canModify;
                 } else {
-                    this._elementAddButton.IsEnabled = this.CreateDataItem() != null;
+                    this._elementAddButton.IsEnabled = this.CanUserAddItems && this.CreateDataItem() != null;
+                    this._elementRemoveButton.IsEnabled = this.CanUserRemoveItems;
+                    this._elementUpButton.IsEnabled = this.CanUserSortItems;
+                    this._elementDownButton.IsEnabled = this.CanUserSortItems;
                 }
             }
         }
