@@ -68,6 +68,7 @@ namespace BELVIVAN.PropertyGrid
             BindingHelper.BindEditor(this, _valuePropertyName, C1ColorPicker.SelectedBrushProperty, group, null);
             // Change notification hangs on SelectedColorChanged, so a brush change that leaves the
             // colour the same raises no ValueChanged.
+            SelectedColorChanged -= BrushEditor_SelectedColorChanged;
             SelectedColorChanged += BrushEditor_SelectedColorChanged;
         }
 
@@ -76,7 +77,6 @@ namespace BELVIVAN.PropertyGrid
         /// </summary>
         public virtual void Detach(PropertyAttribute property)
         {
-            // This must be paired with Attach, which adds the handler again on each call.
             SelectedColorChanged -= BrushEditor_SelectedColorChanged;
         }
 

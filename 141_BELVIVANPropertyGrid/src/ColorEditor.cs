@@ -57,6 +57,7 @@ namespace BELVIVAN.PropertyGrid {
             // default.
             SetDefaultValue();
             BindingHelper.BindEditor(this, _valuePropertyName, C1ColorPicker.SelectedColorProperty, group);
+            this.SelectedColorChanged -= ColorEditor_SelectedColorChanged;
             this.SelectedColorChanged += ColorEditor_SelectedColorChanged;
         }
         /// <summary>

@@ -73,8 +73,9 @@ namespace BELVIVAN.PropertyGrid
             // The converter's constructor reads _selectedGroup.Properties[0], so the group must be
             // stored before binding and must hold at least one property.
             BindingHelper.BindEditor(this, _valuePropertyName, System.Windows.Controls.Primitives.Selector.SelectedItemProperty, group, new ColorPaletteConverter(this));
-            // Attach adds this handler again on every call without removing it first; if Attach
-            // runs twice without Detach, each change raises ValueChanged twice.
+            // Attach removes this handler before adding it, so repeated calls keep a single
+            // subscription.
+            this.SelectionChanged -= OnSelectionChanged;
             this.SelectionChanged += OnSelectionChanged;
         }
 

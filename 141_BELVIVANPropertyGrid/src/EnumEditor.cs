@@ -77,8 +77,9 @@ namespace BELVIVAN.PropertyGrid
             // The converter's constructor reads _selectedGroup.Properties[0], so the group must be
             // stored first.
             BindingHelper.BindEditor(this, _valuePropertyName, C1ComboBox.SelectedItemProperty, group, new EnumValueConverter(this));
-            // Attach adds this handler again on every call without removing it first; if Attach
-            // runs twice without Detach, each change raises ValueChanged twice.
+            // Attach removes this handler before adding it, so repeated calls keep a single
+            // subscription.
+            this.SelectionChanged -= OnSelectionChanged;
             this.SelectionChanged += OnSelectionChanged;
 
         }

@@ -59,8 +59,9 @@ namespace BELVIVAN.PropertyGrid
             // The editor binds the Text property, and ImageSourceValueConverter handles the
             // conversion between text and ImageSource.
             BindingHelper.BindEditor(this, _valuePropertyName, TextBox.TextProperty, group, new ImageSourceValueConverter());
-            // Attach adds this handler again on every call without removing it first; if Attach
-            // runs twice without Detach, each change raises ValueChanged twice.
+            // Attach removes this handler before adding it, so repeated calls keep a single
+            // subscription.
+            this.TextChanged -= ImageSourceEditor_TextChanged;
             this.TextChanged += ImageSourceEditor_TextChanged;
 
         }

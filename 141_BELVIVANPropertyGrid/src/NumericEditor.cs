@@ -60,6 +60,7 @@ namespace BELVIVAN.PropertyGrid
             // them already applied.
             SetFormat();
             BindingHelper.BindEditor(this, _valuePropertyName, C1NumericBox.ValueProperty, _selectedGroup, new NumericValueConverter());
+            base.ValueChanged -= this.NumericEditor_ValueChanged;
             base.ValueChanged += this.NumericEditor_ValueChanged;
         }
 

@@ -47,6 +47,7 @@ namespace BELVIVAN.PropertyGrid
         public void Attach(PropertyGroup group)
         {
             _selectedGroup = group;
+            this.TextChanged -= StringEditor_TextChanged;
             // Supports accepts only string, so the Thickness and CornerRadius branches run only
             // when a group is attached directly through this overload.
             if (_selectedGroup.Properties[0].PropertyInfo.PropertyType == typeof(Thickness))

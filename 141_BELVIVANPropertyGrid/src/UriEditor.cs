@@ -60,8 +60,9 @@ namespace BELVIVAN.PropertyGrid
             // The editor binds the Text property, and UriValueConverter handles the conversion
             // between text and Uri.
             BindingHelper.BindEditor(this, _valuePropertyName, TextBox.TextProperty, group, new UriValueConverter());
-            // Attach adds this handler again on every call without removing it first; if Attach
-            // runs twice without Detach, each change raises ValueChanged twice.
+            // Attach removes this handler before adding it, so repeated calls keep a single
+            // subscription.
+            this.TextChanged -= UriEditor_TextChanged;
             this.TextChanged += UriEditor_TextChanged;
         }
 
