@@ -275,12 +275,19 @@ namespace C1.Silverlight.PropertyGrid
       {
         return new System.Windows.Media.Imaging.BitmapImage(Extensions.GetAbsoluteUri(obj as string));
       }
-      else if (property.PropertyType.Name == "Double")
+      else if (TypeEx.GetNonNullableType(property.PropertyType) == typeof(double))
       {
         if (TypeEx.IsNullableType(property.PropertyType) && Double.IsNaN((double)obj))
           return null;
         else
           return obj;
+      }
+      else if (TypeEx.GetNonNullableType(property.PropertyType) == typeof(int))
+      {
+        if (TypeEx.IsNullableType(property.PropertyType) && obj is double && Double.IsNaN((double)obj))
+          return null;
+        else
+          return Convert.ToInt32(obj);
       }
       else if (property.PropertyType == typeof(Thickness))
       {
