@@ -573,8 +573,8 @@ namespace BELVIVAN.PropertyGrid
 			var propertyGrid = Parents.FirstOrDefault(e => e is C1PropertyGrid) as C1PropertyGrid;
 			var group = Parents.FirstOrDefault(e => e is C1Expander) as C1Expander;
 			// The group's value takes precedence over the grid's. When there is no grid,
-			// GetDesiredLabelWidth is called on null and throws.
-			double desiredLabelWidth = GetDesiredLabelWidth(propertyGrid);
+			// the grid's value counts as 0.
+			double desiredLabelWidth = propertyGrid != null ? GetDesiredLabelWidth(propertyGrid) : 0;
 			if (group != null)
 			{
 				desiredLabelWidth = GetDesiredLabelWidth(group);
