@@ -88,9 +88,12 @@ namespace C1.Framework.Drawing.Gdi
 			UnsafeNativeMethods.GetObject(font.Handle, Marshal.SizeOf(typeof(NativeMethods.LOGFONT)), ref logFont);
 			if((style & FontStyle.Bold) != 0)
 			{
-				// Only sets bold. A source font that is already bold stays bold even when the Bold
-				// flag is absent from style.
+				// Sets bold; without the Bold flag the weight is reset to normal.
 				logFont.lfWeight = (int)FontWeight.Bold;
+			}
+			else
+			{
+				logFont.lfWeight = (int)FontWeight.Normal;
 			}
 			if ((style & FontStyle.Italic) != 0)
 			{
@@ -141,8 +144,8 @@ namespace C1.Framework.Drawing.Gdi
 			NativeMethods.LOGFONT logFont = new NativeMethods.LOGFONT();
 			UnsafeNativeMethods.GetObject(font.Handle, Marshal.SizeOf(typeof(NativeMethods.LOGFONT)), ref logFont);
 			// Converts points to pixels, e.g. size 9 at 96 DPI: (int)(9*96)=864, /72 = 12. The
-			// result is a positive height and truncates toward zero.
-			logFont.lfHeight = (int)(size * DPIs) / 72;
+			// result is negated to select by character height and truncates toward zero.
+			logFont.lfHeight = -((int)(size * DPIs) / 72);
 			IntPtr hFont = UnsafeNativeMethods.CreateFontIndirect(ref logFont);
 			if(hFont == IntPtr.Zero)
 			{
@@ -496,7 +499,7 @@ namespace C1.Framework.Drawing.Gdi
 					fontSize = fontSize * 75f;
 					break;
 				case GraphicsUnit.Pixel:
-					fontSize = fontSize * 99f;
+					fontSize = fontSize * DPIs;
 					break;
 				case GraphicsUnit.World:
 					fontSize = fontSize * 99f;
