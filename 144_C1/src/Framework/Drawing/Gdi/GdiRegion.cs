@@ -151,12 +151,18 @@ namespace C1.Framework.Drawing.Gdi
 
 		public void Complement(Rectangle rectangle)
 		{
-			CombineRegion(rectangle, RegionCombineModeComplement);
+			using (Region region = new Region(rectangle))
+			{
+				Complement(region);
+			}
 		}
 
 		public void Complement(Region region)
 		{
-			CombineRegion(region.Handle, RegionCombineModeComplement);
+			if (C1.Framework.Platform.UnsafeNativeMethods.CombineRgn(this.Handle, region.Handle, this.Handle, RegionCombineModeExclude) == 0)
+			{
+				throw new SystemErrorException();
+			}
 		}
 
 		public void Intersect(Rectangle rectangle)
@@ -266,6 +272,8 @@ namespace C1.Framework.Drawing.Gdi
 					{
 						//save
 						IntPtr handleSaved = base.Handle;
+						TransformMatrix matrix = _matrix;
+						_matrix = null;
 						
 						//scan
 						Rectangle[] rects = Scan(this);
@@ -288,7 +296,7 @@ namespace C1.Framework.Drawing.Gdi
 								Coordinate point = (Coordinate)points[i];
 								// Each corner goes through the inverse of the matrix. A matrix
 								// whose determinant is zero gives non-finite coordinates here.
-								points[i] = (Point )_matrix.InverseTransform(point);
+								points[i] = (Point )matrix.InverseTransform(point);
 							}
 							using (Region region = CreatePolygonRegion(points))
 							{
@@ -503,7 +511,7 @@ namespace C1.Framework.Drawing.Gdi
 			// sweep wraps around and adds every corner.
 			if (begin == end)
 			{
-				if (sweepAngle < (float)Math.PI)
+				if (Math.Abs(sweepAngle) < (float)Math.PI)
 				{
 					if (begin % 2 != 0)
 					{
