@@ -31,6 +31,8 @@ namespace C1.Framework.Drawing.Gdi
         ExpandTabs = 0x20,
         /// <summary>Vertical text.</summary>
         Vertical = 0x40,
+        /// <summary>Text is read from right to left.</summary>
+        DirectionRightToLeft = 0x80,
     }
 
     /// <summary>How ampersand prefixes are shown.</summary>

@@ -47,6 +47,8 @@ namespace C1.Framework.Drawing.Gdi
 		private float _pageScale;
 		private Size _windowExtent;
 		private Size _viewportExtent;
+		private Size _baseWindowExtent;
+		private Size _baseViewportExtent;
 		private MappingMode _mappingMode;
 		private GraphicsUnit _pageUnit = GraphicsUnit.Pixel;
 
@@ -65,6 +67,8 @@ namespace C1.Framework.Drawing.Gdi
 			// changed afterwards.
 			_windowExtent = deviceContext.WindowExtent;
 			_viewportExtent = deviceContext.ViewportExtent;
+			_baseWindowExtent = _windowExtent;
+			_baseViewportExtent = _viewportExtent;
 			_mappingMode = deviceContext.MappingMode;
 		}
 
@@ -567,8 +571,8 @@ namespace C1.Framework.Drawing.Gdi
 			var pageScale = (Fraction<int>)_pageScale;
 
 			var verticalScale = pageScale;
-			var viewportToWindowRatioWidth = new Fraction<int>(_viewportExtent.Width, _windowExtent.Width);
-			var viewportToWindowRatioHeight = new Fraction<int>(_viewportExtent.Height, _windowExtent.Height);
+			var viewportToWindowRatioWidth = new Fraction<int>(_baseViewportExtent.Width, _baseWindowExtent.Width);
+			var viewportToWindowRatioHeight = new Fraction<int>(_baseViewportExtent.Height, _baseWindowExtent.Height);
 			Fraction<int> nextExtentWidth, nextExtentHeight;
 			switch (_pageUnit)
 			{
@@ -614,8 +618,8 @@ namespace C1.Framework.Drawing.Gdi
 					throw new NotSupportedException();
 			}
 			// The numerator goes to the viewport extent and the denominator to the window extent.
-			// Example: Inch, scale 1, DpiX 96, prior ratio 1/1 gives viewport 96 and window 1, so
-			// one unit spans 96 pixels.
+			// Example: Inch, scale 1, DpiX 96, ratio 1/1 at construction gives viewport 96 and
+			// window 1, so one unit spans 96 pixels.
 			nextExtentWidth = pageScale * viewportToWindowRatioWidth;
 			nextExtentWidth.Simplify();
 			nextExtentHeight = verticalScale * viewportToWindowRatioHeight;
@@ -851,7 +855,7 @@ namespace C1.Framework.Drawing.Gdi
 				else
 					throw new NotSupportedException();
 			}
-			if ((format.FormatFlags & StringFormatFlags.ExpandTabs) != 0)
+			if ((format.FormatFlags & StringFormatFlags.DirectionRightToLeft) != 0)
 				textFormat |= TextFormat.RightToLeft;
 			// Show adds no flag, so ampersands are processed as prefixes.
 			switch (format.HotkeyPrefix)
