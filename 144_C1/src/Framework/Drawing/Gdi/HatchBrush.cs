@@ -111,9 +111,8 @@ namespace C1.Framework.Drawing.Gdi
 			{
 				deviceContext.BackgroundMode = mode;
 			}
-			// This test is also true for Transparent, so in that case the background color is set
-			// back to Empty, which was never read from the device context.
-			if (this.BackgroundColor != Color.Empty)
+			// Otherwise the background color read from the device context above is put back.
+			else if (this.BackgroundColor != Color.Empty)
 			{
 				deviceContext.BackgroundColor = oldColor;
 			}
@@ -137,7 +136,7 @@ namespace C1.Framework.Drawing.Gdi
 			{
 				deviceContext.BackgroundMode = mode;
 			}
-			if (this.BackgroundColor != Color.Empty)
+			else if (this.BackgroundColor != Color.Empty)
 			{
 				deviceContext.BackgroundColor = oldColor;
 			}
@@ -161,7 +160,7 @@ namespace C1.Framework.Drawing.Gdi
 			{
 				deviceContext.BackgroundMode = mode;
 			}
-			if (this.BackgroundColor != Color.Empty)
+			else if (this.BackgroundColor != Color.Empty)
 			{
 				deviceContext.BackgroundColor = oldColor;
 			}
@@ -185,7 +184,7 @@ namespace C1.Framework.Drawing.Gdi
 			{
 				deviceContext.BackgroundMode = mode;
 			}
-			if (this.BackgroundColor != Color.Empty)
+			else if (this.BackgroundColor != Color.Empty)
 			{
 				deviceContext.BackgroundColor = oldColor;
 			}
@@ -209,7 +208,7 @@ namespace C1.Framework.Drawing.Gdi
 			{
 				deviceContext.BackgroundMode = mode;
 			}
-			if (this.BackgroundColor != Color.Empty)
+			else if (this.BackgroundColor != Color.Empty)
 			{
 				deviceContext.BackgroundColor = oldColor;
 			}
