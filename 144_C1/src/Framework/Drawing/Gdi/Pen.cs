@@ -60,7 +60,7 @@ namespace C1.Framework.Drawing.Gdi
 		{
 			IntPtr previousPen = deviceContext.SelectObject(this.Handle);
 			Point center = new Point(rectangle.Left + rectangle.Width / 2, rectangle.Top + rectangle.Height / 2);
-			uint radius = (uint)(rectangle.Width > rectangle.Height ? rectangle.Width : rectangle.Height);
+			uint radius = (uint)((rectangle.Width > rectangle.Height ? rectangle.Width : rectangle.Height) / 2);
 			deviceContext.DrawArc(center, radius, startAngle, sweepAngle);
 			deviceContext.SelectObject(previousPen);
 		}
