@@ -157,7 +157,7 @@ namespace C1.Framework.Drawing.Gdi
 
 		public void Shear(float shearX, float shearY, TransformOrder order)
 		{
-			var matrix = new TransformMatrix(0, shearY, shearX, 0);
+			var matrix = new TransformMatrix(1, shearY, shearX, 1);
 			if (order == TransformOrder.Prepend)
 			{
 				LeftMultiply(matrix);
