@@ -453,8 +453,8 @@ namespace C1.Framework.Text.Lexicons
 						}
 					}
 				}
-				// The dependency scan returns true whether or not a dependency is found, so
-				// dependencies never reject an item here.
+				// An item with dependencies is accepted only if an earlier match carries one of
+				// the required IDs.
 				object[] deps = _owner.Dependency.To(new object[]{id});
 				if (deps.Length != 0)
 				{
@@ -465,6 +465,7 @@ namespace C1.Framework.Text.Lexicons
 							return true;
 						}
 					}
+					return false;
 				}
 				return true;
 			}
