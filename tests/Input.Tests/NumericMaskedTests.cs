@@ -45,8 +45,13 @@ public class NumericMaskedTests
             Application.DoEvents();
             num.SelectAll();
             Type(num, "1234.5");
+            // Read while editing, the value is the typed one, and ending the edit still reports it.
+            Assert.Equal(1234.5m, num.Value);
+            int changes = 0;
+            num.ValueChanged += (s, e) => changes++;
             Assert.True(num.UpdateValueWithCurrentText());
             Assert.Equal(1234.5m, num.Value);
+            Assert.Equal(1, changes);
             // Leaving the editor ends editing: the value is shown in the display format.
             var next = new Button();
             form.Controls.Add(next);

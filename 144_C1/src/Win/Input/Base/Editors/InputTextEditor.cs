@@ -289,9 +289,10 @@ namespace C1.Win.Input.Base.Editors
     }
 
     /// <summary>
-    /// In edit mode with unparsed edits, reading Value re-parses Text, but only when the text
-    /// differs from the last successful parse. The _validation flag stops re-entry if parsing reads
-    /// Value again. On a parse failure, _value keeps the old value unless the error action is
+    /// In edit mode with unparsed edits, reading Value re-parses Text when the text differs from
+    /// the one last set from the value, and returns the parsed value without storing it, so ending
+    /// the edit still sets and reports it. The _validation flag stops re-entry if parsing reads
+    /// Value again. On a parse failure the old value is returned unless the error action is
     /// ThrowException.
     /// </summary>
     public virtual object Value
@@ -314,11 +315,10 @@ namespace C1.Win.Input.Base.Editors
               var reason = ParseContent(out parsedValue, errorInfo);
               if (reason == ErrorReason.None)
               {
-                _lastParsedText = txt;
-
                 // Special handling for null.
                 if (Utils.Util.IsObjectDbNull(parsedValue) && !Utils.Util.IsObjectDbNull(ValueBeforeEdit))
                   _lastValueBeforeNull = ValueBeforeEdit;
+                return parsedValue;
               }
               else
               {
