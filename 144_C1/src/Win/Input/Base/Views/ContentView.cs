@@ -248,10 +248,10 @@ namespace C1.Win.Input.Base.Views
                     else
                     {
                         // Mixed alignments use the even split computed above. Y is set from
-                        // iconHeight alone, so this assumes the content area starts at Y = 0.
+                        // iconHeight, offset by the top of the content area.
                         iconBounds.Height = iconHeight;
                         textBounds.Height = textHeight;
-                        textBounds.Y = iconHeight + contentSpacing;
+                        textBounds.Y = contentBounds.Y + iconHeight + contentSpacing;
                     }
 
                     break;
@@ -273,7 +273,7 @@ namespace C1.Win.Input.Base.Views
                     else
                     {
                         iconBounds.Height = iconHeight;
-                        iconBounds.Y = textHeight + contentSpacing;
+                        iconBounds.Y = contentBounds.Y + textHeight + contentSpacing;
                         textBounds.Height = textHeight;
                     }
 
@@ -297,7 +297,7 @@ namespace C1.Win.Input.Base.Views
                     {
                         iconBounds.Width = iconWidth;
                         textBounds.Width = textWidth;
-                        textBounds.X = iconWidth + contentSpacing;
+                        textBounds.X = contentBounds.X + iconWidth + contentSpacing;
                     }
 
                     break;
@@ -320,7 +320,7 @@ namespace C1.Win.Input.Base.Views
                     {
                         iconBounds.Width = iconWidth;
                         textBounds.Width = textWidth;
-                        iconBounds.X = textWidth + contentSpacing;
+                        iconBounds.X = contentBounds.X + textWidth + contentSpacing;
                     }
 
                     break;
