@@ -651,8 +651,7 @@ namespace C1.Win.Input.Base.Views
         }
 
         /// <summary>
-        /// Names other than TextBox return null here rather than the base result, so callers must
-        /// handle null.
+        /// Names other than TextBox fall back to the base result.
         /// </summary>
         protected override Style GetActualStyle(string name)
         {
@@ -684,7 +683,7 @@ namespace C1.Win.Input.Base.Views
                 }
                 return style;
             }
-            return null;
+            return base.GetActualStyle(name);
         }
 
         protected override bool UpdateStyle(DynamicStyle ds, Element targetElement)
