@@ -991,8 +991,7 @@ namespace C1.Win.Input
 
 		private PropertyDescriptor _memberDescriptor;
 		/// <summary>
-		/// The descriptor is resolved once and cached; a later change of binding keeps the first
-		/// one found.
+		/// The descriptor is resolved once and cached until the Value binding changes.
 		/// </summary>
 		private PropertyDescriptor MemberDescriptor
 		{
@@ -1026,6 +1025,7 @@ namespace C1.Win.Input
 
 				_dataSource = b.DataSource;
 				_dataMember = b.BindingMemberInfo.BindingMember;
+				_memberDescriptor = null;
 
 				// In the designer, DataType follows the bound field's property type. If converting
 				// the current value to that type fails, the value is cleared first so the type
