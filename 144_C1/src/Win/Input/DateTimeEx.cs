@@ -31,9 +31,9 @@ namespace C1.Win.Input
             {
                 // find matching rule for value.Year
                 var year = DateTimeCultureHelper.GetYear(value, calendar);
-                // The rule is picked by year, with a start year that is strict and an end year
-                // that is inclusive, using the calendar's year for the value.
-                var rule = TimeZoneInfo.Local.GetAdjustmentRules().FirstOrDefault(x => year > x.DateStart.Year && year <= x.DateEnd.Year);
+                // The rule is picked by year, with a start year and an end year that are both
+                // inclusive, using the calendar's year for the value.
+                var rule = TimeZoneInfo.Local.GetAdjustmentRules().FirstOrDefault(x => year >= x.DateStart.Year && year <= x.DateEnd.Year);
 
                 // Inside the rule's date range the offset is only advanced; outside the range with
                 // a rule present it is only set back. Any other combination returns gmtOffset as
