@@ -128,7 +128,7 @@ namespace C1.Win.Input.DropDownForms
             else if(_combobox.MaxDropDownItems > 0)
             {
                 var maxHieght = XViewEx.InflateBorderHeight(XView, _view.Style.InflateHeight(_view.GetItemHeight() * _combobox.MaxDropDownItems));
-                height = Math.Min(maxHieght, desktopAreaHeight);
+                height = Math.Min(Math.Min(maxHieght, height), desktopAreaHeight);
             }
             // In right-to-left mode the vertical scroll bar takes width from the content when the
             // list is shorter than its content, so the item view is narrowed to the scrollable
