@@ -374,7 +374,7 @@ namespace C1.Win.Input.DropDownForms
         var item = (ISplitButtonItemView) sender;
         // The selected item lost hover: clear the selection. A newly hot item becomes selected and
         // restarts the hover timer.
-        if (item == _selectedItem && !item.IsHot)
+        if (item.GetItem() == _selectedItem && !item.IsHot)
         {
           InSelectItem = true;
           DeselectCurrentItem();
