@@ -185,7 +185,7 @@ namespace C1.Win.Input.Formating
                 OnFilterChar(e);
                 if (!e.Handled)
                 {
-                    chars[len++] = ch;
+                    chars[len++] = e.KeyChar;
                 }
             }
 
