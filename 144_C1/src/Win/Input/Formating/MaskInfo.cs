@@ -800,7 +800,7 @@ namespace C1.Win.Input.Formating
 				if (_showLiterals != value)
 				{
 					if (_maskString != null && !TextErroneous && 
-						RegexpMaskType != RegexpMaskType.RegexpMask)
+						!IsRegexInputMode)
 					{
 						// While unsuppressed, the text is re-rendered under the new mode. Content
 						// is parsed under the old mode, because FreeFormatEntry text has no blank
