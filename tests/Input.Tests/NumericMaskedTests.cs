@@ -62,6 +62,24 @@ public class NumericMaskedTests
     }
 
     [Fact]
+    public void NumericEdit_SeparatorTypedAmidGroupedDigits_SplitsAtTheCaret()
+    {
+        var num = Controls.Create(() => new C1NumericEdit());
+        num.EditFormat.FormatType = FormatType.StandardNumber;
+        using (var form = Show(num))
+        {
+            num.SelectAll();
+            Type(num, "12345");
+            Assert.Equal("12,345", num.Text);
+            // The caret stands after "12,3": the two digits to its right become the decimals.
+            num.Select(4, 0);
+            Type(num, ".");
+            Assert.True(num.UpdateValueWithCurrentText());
+            Assert.Equal(123.45m, num.Value);
+        }
+    }
+
+    [Fact]
     public void NumericEdit_SpinButtonsStepTheValue()
     {
         using (var num = Controls.Create(() => new C1NumericEdit()))

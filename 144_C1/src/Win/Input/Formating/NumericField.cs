@@ -973,9 +973,14 @@ namespace C1.Win.Input.Formating
 					_decPartVisible = true;
 					// Digits to the right of the caret move into the new decimal part. For
 					// example, "1234" with the caret after "12" becomes 12.34.
-					if (selStart < _number._digitCount)
+					int diff = 0;
+					for (int i = selStart; i < _formatStr.Length; i++)
 					{
-						int diff = _number._digitCount - selStart;
+						if (_formatStr[i] == nfIntegerPartDigit)
+							diff++;
+					}
+					if (diff > 0)
+					{
 						string intDigits = _number._intDigits.Substring(0, _number._intDigits.Length - diff);
 						string decDigits = _number._intDigits.Substring(_number._intDigits.Length - diff, diff);
 
