@@ -281,7 +281,14 @@ namespace C1.Win.Input.Formating
 				// stored than are kept.
 				_digitCount = _scale + _scaleShift - pos;
 				if (_digits[_digitCount] < 5)
+				{
+					if (_digitCount == 0)
+					{
+						_isZero = true;
+						_isNegative = false;
+					}
 					return;
+				}
 				for (int i = _digitCount - 1; i >= 0; i--)
 				{
 					_digits[i]++;
