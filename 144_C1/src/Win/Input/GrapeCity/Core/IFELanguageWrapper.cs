@@ -46,6 +46,7 @@ namespace C1.Win.Input.GrapeCity.Core
 				if (C1.Win.Input.GrapeCity.Platform.UnsafeNativeMethods.CoCreateInstance(rclsid, null, NativeMethods.CLSCTX.CLSCTX_SERVER, new Guid(IID_IFELANGUAGE), out pUnkOuter) == 0)
 				{
 					ifeLanguage = (Marshal.GetObjectForIUnknown(pUnkOuter) as IFELanguage);
+					Marshal.Release(pUnkOuter);
 				}
 			}
 			catch (Exception)
@@ -83,16 +84,18 @@ namespace C1.Win.Input.GrapeCity.Core
 				{
 					ifelanguage.Open();
 					IntPtr ptr;
+					IntPtr bstr = Marshal.StringToBSTR(strInput);
 					// The first call passes the input. Each later call passes zero length and a
 					// null string to fetch the next result, until a nonzero HRESULT ends the list.
 					// The result block is freed with FreeCoTaskMem on every pass.
-					for (int hresult = ifelanguage.GetJMorphResult((int)request, (int)mode, strInput.Length, Marshal.StringToBSTR(strInput), IntPtr.Zero, out ptr); hresult == 0; hresult = ifelanguage.GetJMorphResult((int)request, (int)mode, 0, IntPtr.Zero, IntPtr.Zero, out ptr))
+					for (int hresult = ifelanguage.GetJMorphResult((int)request, (int)mode, strInput.Length, bstr, IntPtr.Zero, out ptr); hresult == 0; hresult = ifelanguage.GetJMorphResult((int)request, (int)mode, 0, IntPtr.Zero, IntPtr.Zero, out ptr))
 					{
 						NativeMethods.MORRSLT structure = (NativeMethods.MORRSLT)Marshal.PtrToStructure(ptr, typeof(NativeMethods.MORRSLT));
 						list.Add(Marshal.PtrToStringAuto(structure.pwchOutput).Substring(0, (int)structure.cchOutput));
 						Marshal.FreeCoTaskMem(ptr);
 						ptr = IntPtr.Zero;
 					}
+					Marshal.FreeBSTR(bstr);
 					ifelanguage.Close();
 				}
 				finally
@@ -209,7 +212,8 @@ namespace C1.Win.Input.GrapeCity.Core
 				{
 					ifelanguage.Open();
 					IntPtr ptr;
-					for (int hresult = ifelanguage.GetJMorphResult((int)request, (int)mode, strInput.Length, Marshal.StringToBSTR(strInput), IntPtr.Zero, out ptr); hresult == 0; hresult = ifelanguage.GetJMorphResult((int)request, (int)mode, 0, IntPtr.Zero, IntPtr.Zero, out ptr))
+					IntPtr bstr = Marshal.StringToBSTR(strInput);
+					for (int hresult = ifelanguage.GetJMorphResult((int)request, (int)mode, strInput.Length, bstr, IntPtr.Zero, out ptr); hresult == 0; hresult = ifelanguage.GetJMorphResult((int)request, (int)mode, 0, IntPtr.Zero, IntPtr.Zero, out ptr))
 					{
 						NativeMethods.MORRSLT morrslt = (NativeMethods.MORRSLT)Marshal.PtrToStructure(ptr, typeof(NativeMethods.MORRSLT));
 						string text = Marshal.PtrToStringAuto(morrslt.pwchOutput).Substring(0, (int)morrslt.cchOutput);
@@ -274,6 +278,7 @@ namespace C1.Win.Input.GrapeCity.Core
 						list.Add(sentenceDescriptor);
 						ptr = IntPtr.Zero;
 					}
+					Marshal.FreeBSTR(bstr);
 					ifelanguage.Close();
 				}
 				finally
