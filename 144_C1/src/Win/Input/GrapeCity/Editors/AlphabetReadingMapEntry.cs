@@ -54,7 +54,7 @@ namespace C1.Win.Input.GrapeCity.Editors
                     // The first part goes through the char converter, which accepts a single
                     // character.
                     char alphabet = (char)(TypeDescriptor.GetConverter(typeof(char)).ConvertFromString(context, culture, textParts[0]));
-                    string reading = textParts[1];
+                    string reading = textParts[1].TrimStart();
 
                     return new AlphabetReadingMapEntry(alphabet, reading);
                 }
@@ -82,6 +82,9 @@ namespace C1.Win.Input.GrapeCity.Editors
 
                 // A space follows the separator; with a comma separator the entry ('A', "ei")
                 // becomes "A, ei".
+                if (culture == null)
+                    culture = CultureInfo.CurrentCulture;
+
                 string cultureSeparator = culture.TextInfo.ListSeparator + " ";
                 string[] parts = new string[] { TypeDescriptor.GetConverter(typeof(char)).ConvertToString(context, culture, entry.Alphabet), entry.Reading };
 
