@@ -1534,11 +1534,17 @@ namespace C1.Win.Input.GrapeCity.Editors
         {
             Control targetControl = sender as Control;
             // Once the target is disposed, the output keeps its mode but loses its target. This
-            // goes through SetReadingStringOutput on the sender itself.
+            // goes through SetReadingStringOutput on each source control that targets the sender.
             targetControl.Disposed -= new EventHandler(TargetControl_Disposed);
-            SetReadingStringOutput(targetControl,
-                new ReadingStringOutput(null,
-                GetReadingStringOutput(targetControl).OutputMode));
+            Control[] sourceControls = new Control[_data.Keys.Count];
+            _data.Keys.CopyTo(sourceControls, 0);
+            foreach(Control sourceControl in sourceControls)
+            {
+                if(_data.ContainsKey(sourceControl) && GetReadingStringOutput(sourceControl).TargetControl == targetControl)
+                    SetReadingStringOutput(sourceControl,
+                        new ReadingStringOutput(null,
+                        GetReadingStringOutput(sourceControl).OutputMode));
+            }
         }
 
         private void OnAlphabetReadingMappingCollectionChanged(object sender, CollectionChangeEventArgs e)
@@ -1715,7 +1721,7 @@ namespace C1.Win.Input.GrapeCity.Editors
                     return currentTable[
                         (conversionMode & Ime.ImeConversionMode.FullShape) != Ime.ImeConversionMode.Alphanumeric ?
                         ImeModeConversion.ImeNativeFullHiragana :
-                        ImeModeConversion.ImeNativeInput];
+                        ImeModeConversion.ImeNativeHalfHiragana];
                 }
             }
             else
