@@ -77,7 +77,7 @@ namespace C1.Win.Input.GrapeCity.Framework.Input
 			// nothing is filtered.
 			if (m.HWnd == ((IWin32Window)this).Handle)
 			{
-				foreach (var processor in _processors)
+				foreach (var processor in _processors.ToArray())
 				{
 					// The first processor that returns true consumes the message: later processors
 					// never see it and Windows Forms does not dispatch it.
