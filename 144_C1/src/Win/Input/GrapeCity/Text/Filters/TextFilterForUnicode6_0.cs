@@ -26,11 +26,12 @@ namespace C1.Win.Input.GrapeCity.Text.Filters
 		private bool _onlyNewAddedKeywords;
 
 		/// <summary>
-		/// Only the IVS symbol is registered as a keyword, so the emoji symbol is not kept out of
+		/// The emoji and IVS symbols are registered as keywords, so they are kept out of
 		/// the literal list by this class.
 		/// </summary>
 		static TextFilterForUnicode6_0()
 		{
+			_keywordChars.Add(SYMBOL_Emoji);	//Ｅ
 			_keywordChars.Add(SYMBOL_IVS);	//Ｖ
 		}
 
