@@ -164,14 +164,15 @@ namespace C1.Win.Input.GrapeCity.Views
 				// replace or delete, update left charslength
 				int startChars = 0;// left chars count that not changed
 				// The prefix scan covers only characters before the earliest caret or earlier
-				// change position, and it counts matches instead of stopping at the first
-				// mismatch.
+				// change position, and it stops at the first mismatch.
 				int changedPosition = Math.Min(_lastTextChangedInfo.SelectionStart, textChangedInfo.SelectionStart);
 				int _changedPosition = (this._changedPosition == -1) ? changedPosition : Math.Min(this._changedPosition, changedPosition);
 				for (int i = 0; i < _changedPosition; i++)
 				{
 					if (oldText[i] == newText[i])
 						startChars++;
+					else
+						break;
 				}
 
 				// insert or delete, update right charslength
@@ -184,6 +185,8 @@ namespace C1.Win.Input.GrapeCity.Views
 				{
 					if (oldText[oldText.Length - 1 - i] == newText[newText.Length - 1 - i])
 						endChars++;
+					else
+						break;
 				}
 
 				// Both values are measured against the original text, not the previous snapshot,
