@@ -161,4 +161,27 @@ public class SplitButtonTests
             Assert.Equal(1, closed);
         }
     }
+
+    [Fact]
+    public void SplitButton_SubListOfAnItemOpensAndCloses()
+    {
+        using (var form = new Form { ShowInTaskbar = false })
+        {
+            var button = Controls.Create(() => new C1SplitButton());
+            var export = new SplitButtonItem { Text = "Export" };
+            export.Items.Add(new SplitButtonItem { Text = "PDF" });
+            button.Items.Add(export);
+            form.Controls.Add(button);
+            form.Show();
+            int closed = 0;
+            export.DropDownClosed += (s, e) => closed++;
+
+            button.DroppedDown = true;
+            export.DroppedDown = true;
+            Assert.True(export.DroppedDown);
+            export.DroppedDown = false;
+            Assert.False(export.DroppedDown);
+            Assert.Equal(1, closed);
+        }
+    }
 }

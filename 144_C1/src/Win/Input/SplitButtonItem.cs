@@ -178,7 +178,7 @@ namespace C1.Win.Input
 
         void IDropDownOwner.CloseForm()
         {
-            DroppedDown = false;
+            _form?.CloseForm();
         }
 
         Control IDropDownOwner.GetFocusableControl()
@@ -437,6 +437,9 @@ namespace C1.Win.Input
                 {
                     _button = value;
 
+                    if (_icon == null && (_imageIndex >= 0 || !string.IsNullOrEmpty(_imageKey)))
+                        _view.Icon = new C1BitmapIcon(_imageKey, Consts.SplitButtonItem_IconSize, Color.Transparent, ImageList, ImageIndex);
+
                     // A new Button spreads down the whole subtree, so items nested at any depth
                     // stay pointed at the same root; the equality check stops the walk where
                     // nothing changes.
@@ -495,8 +498,8 @@ namespace C1.Win.Input
                 }
                 else
                 {
-                    // Closing goes through the owner interface, which sets this property back to
-                    // false; the IsClosing check keeps that loop from running more than once.
+                    // Closing goes through the owner interface, which closes the form; the
+                    // IsClosing check skips it while the form is already closing.
                     if (_dropDownOwner != null && !_dropDownOwner.IsClosing)
                     {
                         _dropDownOwner.CloseForm();
