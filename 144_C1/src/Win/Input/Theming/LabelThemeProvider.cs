@@ -27,7 +27,7 @@ namespace C1.Win.Input.Theming
             style.ForeColor = SystemColors.ControlText;
             style.BorderColor = SystemColors.ActiveBorder;
 
-            styles.Disabled.ForeColor = SystemColors.Control;
+            styles.Disabled.ForeColor = SystemColors.GrayText;
 
             return styles;
         }
