@@ -299,9 +299,9 @@ namespace C1.Win.Input.Utils
             else
             {
                 //The Backspace
-                if (key == (char)8 && !noneRemove && text.Length > 0)
+                if (key == (char)8 && !noneRemove && text.Length > 0 && _holder.SelectionStart > 0)
                 {
-                    text = text.Remove(text.Length - 1);
+                    text = text.Remove(_holder.SelectionStart - 1, 1);
                 }
             }
             return text;
