@@ -88,4 +88,18 @@ public class InputTests
             Assert.Equal(2, changes);
         }
     }
+
+    [Fact]
+    public void CheckBox_BoolValueFollowsAnInvertedTranslation()
+    {
+        using (var check = Controls.Create(() => new C1CheckBox()))
+        {
+            check.TranslateValues.Checked = false;
+            check.TranslateValues.Unchecked = true;
+            check.Value = true;
+            Assert.Equal(CheckState.Unchecked, check.CheckState);
+            check.Value = false;
+            Assert.Equal(CheckState.Checked, check.CheckState);
+        }
+    }
 }

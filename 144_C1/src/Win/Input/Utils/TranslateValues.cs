@@ -129,22 +129,18 @@ namespace C1.Win.Input.Utils
                 }
                 else if (dataType == typeof(bool))
                 {
-                    if (Convert.ToBoolean(value) &&
-                        (Checked == null ||
-                        Checked.GetType() != typeof(bool) ||
-                        Checked.GetType() != typeof(string) ||
-                        (Checked.GetType() == typeof(bool) ||
-                        Checked.GetType() == typeof(string)) &&
-                        Convert.ToBoolean(Checked)))
+                    var boolValue = Convert.ToBoolean(value);
+                    if ((Checked == null ||
+                        Checked.GetType() != typeof(bool) &&
+                        Checked.GetType() != typeof(string)) ? boolValue :
+                        boolValue == Convert.ToBoolean(Checked))
                     {
                         state = CheckState.Checked;
                     }
-                    else if (Unchecked == null ||
-                        Unchecked.GetType() != typeof(bool) ||
-                        Unchecked.GetType() != typeof(string) ||
-                        (Unchecked.GetType() == typeof(bool) ||
-                        Unchecked.GetType() == typeof(string)) &&
-                        Convert.ToBoolean(Unchecked))
+                    else if ((Unchecked == null ||
+                        Unchecked.GetType() != typeof(bool) &&
+                        Unchecked.GetType() != typeof(string)) ? !boolValue :
+                        boolValue == Convert.ToBoolean(Unchecked))
                     {
                         state = CheckState.Unchecked;
                     }
