@@ -276,9 +276,8 @@ namespace C1.Win.Input.Validation
 
         internal ErrorInfo Clone()
         {
-            // DataType is listed last, but the ValueOnError setter still runs while the new
-            // instance's DataType is string, so values of other types get converted into string
-            // first.
+            // The fallback is copied into the field directly, so it keeps its value and type
+            // without passing through the ValueOnError setter's conversion.
             return new ErrorInfo(_control)
             {
                 BeepOnError = this.BeepOnError,
@@ -287,7 +286,7 @@ namespace C1.Win.Input.Validation
                 ErrorMessageCaption = this._errorMessageCaption,
                 ErrorAction = this.ErrorAction,
                 CanLoseFocus = this.CanLoseFocus,
-                ValueOnError = this._valueOnError,
+                _valueOnError = this._valueOnError,
                 ErrorProvider = this.ErrorProvider,
                 DataType = this.DataType
             };
