@@ -321,7 +321,7 @@ namespace C1.Win.Input.Validation
 						}
 						catch
 						{
-							Intervals = _intervalsHash[itemType] as ValueIntervalCollection;
+							Intervals = _intervalsHash.ContainsKey(itemType) ? _intervalsHash[itemType] as ValueIntervalCollection : null;
 						}
 					}
 					else
