@@ -185,3 +185,19 @@ public class SplitButtonTests
         }
     }
 }
+
+public class ComboBoxItemViewTests
+{
+    [Fact]
+    public void ItemView_IconTakenFromItsImageListByKey_IsRenewedWhenTheViewIsReused()
+    {
+        using (var images = new ImageList())
+        {
+            images.Images.Add("star", new System.Drawing.Bitmap(16, 16));
+            var icon = new C1.Framework.C1BitmapIcon { ImageList = images, ImageKey = "star" };
+            var view = new C1.Win.Input.Views.ComboBoxItemView(new ComboBoxItem { Icon = icon });
+            view.UpdateContent();
+            Assert.Equal(16, icon.Source.Width);
+        }
+    }
+}

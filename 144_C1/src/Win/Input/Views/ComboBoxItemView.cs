@@ -325,11 +325,11 @@ namespace C1.Win.Input.Views
                     var imageList = icon.ImageList as ImageList;
                     if (imageList != null)
                     {
-                        if (_owner.ImageIndex > -1 && _owner.ImageList.Images.Count < _owner.ImageIndex)
+                        if (icon.ImageIndex > -1 && imageList.Images.Count > icon.ImageIndex)
                         {
                             icon.Source = imageList.Images[icon.ImageIndex];
                         }
-                        else if (string.IsNullOrEmpty(_owner.ImageKey) && _owner.ImageList.Images.ContainsKey(_owner.ImageKey))
+                        else if (!string.IsNullOrEmpty(icon.ImageKey) && imageList.Images.ContainsKey(icon.ImageKey))
                         {
                             icon.Source = imageList.Images[icon.ImageKey];
                         }
