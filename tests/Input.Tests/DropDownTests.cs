@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Windows.Forms;
 using C1.Win.Input;
 using Xunit;
@@ -198,6 +199,33 @@ public class ComboBoxItemViewTests
             var view = new C1.Win.Input.Views.ComboBoxItemView(new ComboBoxItem { Icon = icon });
             view.UpdateContent();
             Assert.Equal(16, icon.Source.Width);
+        }
+    }
+
+    [Fact]
+    public void ItemViewFactory_ListsTheCurrentItems_AfterTheyAreReorderedOrReplaced()
+    {
+        using (var combo = Controls.Create(() => new C1ComboBox()))
+        using (var factory = new C1.Win.Input.Views.ItemViewFactory(combo))
+        {
+            var a = new ComboBoxItem { DisplayText = "A" };
+            var b = new ComboBoxItem { DisplayText = "B" };
+            combo.Items.Add(a);
+            combo.Items.Add(b);
+            factory.CreateViews().ToList();
+
+            combo.Items.Clear();
+            combo.Items.Add(b);
+            combo.Items.Add(a);
+            factory.CreateViews().ToList();
+            Assert.Equal(new[] { "A", "B" }, factory.GetItems().Select(i => i.DisplayText).OrderBy(t => t));
+
+            combo.Items.Clear();
+            combo.Items.Add(new ComboBoxItem { DisplayText = "C" });
+            combo.Items.Add(new ComboBoxItem { DisplayText = "D" });
+            factory.CreateViews().ToList();
+            Assert.Equal(new[] { "C", "D" }, factory.GetItems().Select(i => i.DisplayText).OrderBy(t => t));
+            Assert.Null(factory.GetView(a));
         }
     }
 }

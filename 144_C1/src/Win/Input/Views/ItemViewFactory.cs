@@ -111,6 +111,8 @@ namespace C1.Win.Input.Views
                     else
                     {
                         // The replaced view is disposed before its slot is overwritten.
+                        if (_cachedItems.TryGetValue(_caсhedViews[i].GetItem(), out var oldView) && oldView == _caсhedViews[i])
+                            _cachedItems.Remove(_caсhedViews[i].GetItem());
                         _caсhedViews[i].Dispose();
                         _caсhedViews[i] = view;
                     }
@@ -202,7 +204,7 @@ namespace C1.Win.Input.Views
                 result = new Dictionary<string, Image>();
                 foreach (string imageKey in imageList.Images.Keys)
                 {
-                    result.Add(imageKey, imageList.Images[imageKey]);
+                    result[imageKey] = imageList.Images[imageKey];
                 }
             }
             return result;
