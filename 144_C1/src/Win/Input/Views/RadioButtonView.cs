@@ -15,9 +15,9 @@ namespace C1.Win.Input.Views
 
         public RadioButtonView()
         {
-            // Starts with the checked glyph, although _checked stays false until SetChecked is
+            // Starts with the unchecked glyph, matching _checked, which stays false until SetChecked is
             // called.
-            C1Icon glyph = Glyphs.CheckedRadio;
+            C1Icon glyph = Glyphs.UncheckedRadio;
             glyph.Size = Utils.Consts.CheckBox_GlyphSize;
             SetIcon(glyph);
         }
