@@ -102,4 +102,24 @@ public class InputTests
             Assert.Equal(CheckState.Checked, check.CheckState);
         }
     }
+
+    [Fact]
+    public void RangeSlider_NewMinimumOrMaximumPullsBothValuesIntoTheRange()
+    {
+        using (var slider = Controls.Create(() => new C1RangeSlider()))
+        {
+            slider.LowerValue = 10;
+            slider.UpperValue = 20;
+            slider.Minimum = 50;
+            Assert.Equal(50, slider.LowerValue);
+            Assert.Equal(50, slider.UpperValue);
+
+            slider.Minimum = 0;
+            slider.UpperValue = 90;
+            slider.LowerValue = 80;
+            slider.Maximum = 60;
+            Assert.Equal(60, slider.LowerValue);
+            Assert.Equal(60, slider.UpperValue);
+        }
+    }
 }

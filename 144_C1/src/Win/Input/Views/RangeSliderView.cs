@@ -124,12 +124,12 @@ namespace C1.Win.Input.Views
                     // If the requested minimum is above the maximum, both bounds become equal. For
                     // example, max 100 and value 150 gives min 100.
                     _min = _max < value ? _max : value;
-                    // Lower is raised before upper. UpperValue refuses to go below LowerValue, so
+                    // Upper is raised before lower. LowerValue refuses to go above UpperValue, so
                     // both end at the new minimum when the whole range falls below it.
-                    if (LowerValue < _min)
-                        LowerValue = _min;
                     if (UpperValue < _min)
                         UpperValue = _min;
+                    if (LowerValue < _min)
+                        LowerValue = _min;
                     if (oldValue != value)
                     {
                         UpdateThumbPosition(_thumbLower);
@@ -140,8 +140,8 @@ namespace C1.Win.Input.Views
         }
 
         /// <summary>
-        /// The mirror of MinValue. The maximum is never set below the minimum, and upper is clamped
-        /// before lower.
+        /// The mirror of MinValue. The maximum is never set below the minimum, and lower is clamped
+        /// before upper.
         /// </summary>
         public double MaxValue
         {
@@ -152,10 +152,10 @@ namespace C1.Win.Input.Views
                 {
                     var oldValue = _max;
                     _max = _min > value ? _min : value;
-                    if (UpperValue > _max)
-                        UpperValue = _max;
                     if (LowerValue > _max)
                         LowerValue = _max;
+                    if (UpperValue > _max)
+                        UpperValue = _max;
                     if (oldValue != value)
                     {
                         UpdateThumbPosition(_thumbLower);
@@ -437,11 +437,12 @@ namespace C1.Win.Input.Views
                 // Offsets by one thumb width to match the track origin that RangeWidth leaves on
                 // each side.
                 var pos = (Orientation == Orientation.Horizontal) ? e.X - bounds.X - ThumbWidth : e.Y - bounds.Y - ThumbWidth;
-                // The XOR inverts both comparisons on vertical sliders, where positions run
+                // The XOR inverts both comparisons on sliders whose positions run
                 // opposite to values. A press strictly between the thumbs begins a range drag;
                 // anything else is treated as a track click.
-                if ((pos > _thumbLower.Position ^ Orientation == Orientation.Vertical)
-                    && (pos < _thumbUpper.Position ^ Orientation == Orientation.Vertical))
+                var isReversed = IsPositionReversed();
+                if ((pos > _thumbLower.Position ^ isReversed)
+                    && (pos < _thumbUpper.Position ^ isReversed))
                 {
                     _lastMouseClickPos = pos;
                     _mouseClickLowerOffset = pos - _thumbLower.Position;
@@ -500,9 +501,9 @@ namespace C1.Win.Input.Views
                         var dif = pos - _lastMouseClickPos.Value;
 
                         // The leading thumb is moved first so that it hits the range end before
-                        // the other thumb follows. Which thumb leads depends on orientation,
-                        // because vertical positions run backward.
-                        if (Orientation == Orientation.Horizontal)
+                        // the other thumb follows. Which thumb leads depends on the pixel direction,
+                        // because reversed positions run backward.
+                        if (!IsPositionReversed())
                         {
                             if (dif > 0)
                             {
@@ -669,6 +670,27 @@ namespace C1.Win.Input.Views
             // The keyboard and step sign ignore the vertical inversion, because values already
             // increase in the same sense as the step.
             return (Orientation == Orientation.Horizontal) ? IsDirectionReversed ^ RightToLeft : IsDirectionReversed;
+        }
+
+        private bool IsPositionReversed()
+        {
+            return (Orientation == Orientation.Vertical ^ IsDirectionReversed) ^ (Orientation == Orientation.Horizontal && RightToLeft);
+        }
+
+        private void ShiftRange(double value)
+        {
+            value = CheckDirectionReversed() ? value * -1.0 : value;
+
+            if (value > 0)
+            {
+                UpperValue += value;
+                LowerValue += value;
+            }
+            else
+            {
+                LowerValue += value;
+                UpperValue += value;
+            }
         }
 
         /// <summary>
@@ -855,18 +877,16 @@ namespace C1.Win.Input.Views
                         if (pos < _thumbLower.Position ^ Orientation == Orientation.Vertical)
                         {
                             // In RangeStep mode a click outside the span shifts the whole span by
-                            // LargeChange. Upper is changed first when moving down and lower first
-                            // when moving up, so the clamps against each other don't block the
+                            // LargeChange. The thumb leading in the direction of the move is
+                            // changed first, so the clamps against each other don't block the
                             // move.
-                            DecreaseValue(LargeChange, _thumbUpper);
-                            DecreaseValue(LargeChange, _thumbLower);
+                            ShiftRange(-LargeChange);
                             ActiveThumb = _thumbLower;
                         }
                         else
                             if (pos > _thumbUpper.Position ^ Orientation == Orientation.Vertical)
                             {
-                                IncreaseValue(LargeChange, _thumbLower);
-                                IncreaseValue(LargeChange, _thumbUpper);
+                                ShiftRange(LargeChange);
                                 ActiveThumb = _thumbUpper;
                             }
                             else
@@ -888,7 +908,7 @@ namespace C1.Win.Input.Views
 
                             // Moves the other thumb by the same value delta so the span width is
                             // kept, subject to clamping at the ends.
-                            IncreaseValue(_thumbLower.Value - oldValue, _thumbUpper);
+                            UpperValue += _thumbLower.Value - oldValue;
                             ActiveThumb = _thumbLower;
                         }
                         else
@@ -896,7 +916,7 @@ namespace C1.Win.Input.Views
                             var oldValue = _thumbUpper.Value;
                             MoveThumb(pos, _thumbUpper);
 
-                            IncreaseValue(_thumbUpper.Value - oldValue, _thumbLower);
+                            LowerValue += _thumbUpper.Value - oldValue;
                             ActiveThumb = _thumbUpper;
                         }
                         break;
