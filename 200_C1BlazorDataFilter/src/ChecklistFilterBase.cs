@@ -593,7 +593,7 @@ namespace C1.Blazor.DataFilter
                     {
                         valueMemberInfo = item.GetType().GetProperty(ValueMemberPath);
                     }
-                    var value = valueMemberInfo != null ? valueMemberInfo.GetValue(item) : item;
+                    var value = valueMemberInfo != null && item != null ? valueMemberInfo.GetValue(item) : item;
 
                     if (displayMemberInfo == null && !string.IsNullOrEmpty(DisplayMemberPath) && item != null)
                     {
@@ -601,7 +601,7 @@ namespace C1.Blazor.DataFilter
                     }
                     // Display text falls back to the value's ToString. A null result becomes an
                     // empty string.
-                    string displayValue = displayMemberInfo != null ? displayMemberInfo.GetValue(item)?.ToString() : value != null ? value.ToString() : null;
+                    string displayValue = displayMemberInfo != null && item != null ? displayMemberInfo.GetValue(item)?.ToString() : value != null ? value.ToString() : null;
 
                     if (displayValue == null)
                         displayValue = string.Empty;

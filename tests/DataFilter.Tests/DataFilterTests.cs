@@ -108,6 +108,15 @@ public class DataFilterTests
         Assert.Equal(2, df.View.Count);
     }
 
+    // A null element after a value in a source read through ValueMemberPath gives an empty entry.
+    [Fact]
+    public void ChecklistSourceWithANullElementListsItsValues()
+    {
+        var color = new ChecklistFilter("Color") { ValueMemberPath = "Color" };
+        color.ItemsSource = new[] { Products()[0], null };
+        Assert.Equal(new object[] { "Red", null }, color.Items.Select(i => i.Value));
+    }
+
     [Fact]
     public void SavedExpressionsLoadIntoAnotherFilter()
     {

@@ -495,7 +495,7 @@ namespace C1.DataFilter
                     }
 
                     // Without a usable ValueMemberPath, the element itself is the value.
-                    var id = nameProperty != null ? nameProperty.GetValue(d, null) : d;
+                    var id = nameProperty != null && d != null ? nameProperty.GetValue(d, null) : d;
 
                     if (idProperty == null && !string.IsNullOrEmpty(DisplayMemberPath) && d != null)
                     {
@@ -503,7 +503,7 @@ namespace C1.DataFilter
                     }
 
                     // The display text falls back to the value's text, then to an empty string.
-                    string description = idProperty != null ? idProperty.GetValue(d, null)?.ToString() : id != null ? id.ToString() : null;
+                    string description = idProperty != null && d != null ? idProperty.GetValue(d, null)?.ToString() : id != null ? id.ToString() : null;
                     description ??= string.Empty;
 
                     // A value already in the list is not added again, so repeated source values
