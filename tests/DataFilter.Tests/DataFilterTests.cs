@@ -117,6 +117,19 @@ public class DataFilterTests
         Assert.Equal(new object[] { "Red", null }, color.Items.Select(i => i.Value));
     }
 
+    // A designer may set DataMember before DataSource: the member then names the set's table.
+    [Fact]
+    public void DataMemberSetBeforeADataSetSourcePicksItsTable()
+    {
+        var set = new DataSet();
+        set.Tables.Add("Cities").Columns.Add("City", typeof(string));
+        set.Tables[0].Rows.Add("Oslo");
+        var df = Filter(null);
+        df.DataMember = "Cities";
+        df.DataSource = set;
+        Assert.Equal(new[] { "City" }, df.Filters.Select(f => f.PropertyName));
+    }
+
     [Fact]
     public void SavedExpressionsLoadIntoAnotherFilter()
     {

@@ -53,6 +53,11 @@ namespace C1.Win.DataFilter
                 {
                     _dataSource = value;
                     SetItemSource(_dataSource);
+
+                    // Re-apply the current member to the new source.
+                    var member = _dataMember;
+                    _dataMember = null;
+                    DataMember = member;
                 }
             }
         }
