@@ -111,7 +111,7 @@ namespace C1.Win.DataFilter
                     // Each removal uses the index after earlier removals have shifted the rest.
                     for (int i = 0; i < e.OldItems.Count; i++)
                     {
-                        _view.RemoveFilter(e.OldStartingIndex + i);
+                        _view.RemoveFilter(e.OldStartingIndex);
                     }
                     break;
 
@@ -120,7 +120,7 @@ namespace C1.Win.DataFilter
                     // keeping view positions equal to collection positions.
                     for (int i = 0; i < e.OldItems.Count; i++)
                     {
-                        _view.RemoveFilter(e.OldStartingIndex + i);
+                        _view.RemoveFilter(e.OldStartingIndex);
                     }
                     for (int i = 0; i < e.NewItems.Count; i++)
                     {
