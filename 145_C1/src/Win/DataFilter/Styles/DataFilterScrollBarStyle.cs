@@ -76,7 +76,7 @@ namespace C1.Win.DataFilter.Styles
 		/// Gets style containing display attributes that determine the general appearance of the scrollbar buttons on the screen.
 		/// </summary>
 		[C1.Win.DataFilter.Localization.C1Description("DataFilterScrollBarStyle.Buttons", "Gets style containing display attributes that determine the general appearance of the scrollbar buttons on the screen.")]
-		[System.ComponentModel.DesignerSerializationVisibility(System.ComponentModel.DesignerSerializationVisibility.Visible)]
+		[System.ComponentModel.DesignerSerializationVisibility(System.ComponentModel.DesignerSerializationVisibility.Content)]
 		public DataFilterScrollButtonsStyle Buttons
 		{
 			get
@@ -110,7 +110,7 @@ namespace C1.Win.DataFilter.Styles
 		/// Gets style containing display attributes that determine the general appearance of the scrollbar thumb on the screen.
 		/// </summary>
 		[C1.Win.DataFilter.Localization.C1Description("DataFilterScrollBarStyle.Thumb", "Gets style containing display attributes that determine the general appearance of the scrollbar thumb on the screen.")]
-		[System.ComponentModel.DesignerSerializationVisibility(System.ComponentModel.DesignerSerializationVisibility.Visible)]
+		[System.ComponentModel.DesignerSerializationVisibility(System.ComponentModel.DesignerSerializationVisibility.Content)]
 		public DataFilterScrollThumbStyle Thumb
 		{
 			get
