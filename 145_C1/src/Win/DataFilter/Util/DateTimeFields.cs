@@ -254,9 +254,9 @@ namespace C1.Win.DataFilter.Util
                         // "yyy" is treated as two-digit year; four y gives the full year.
                         if (repeat == 3)
                         {
-                            repeat = 2;
+                            field = new YearField(false, true);
                         }
-                        if (repeat < 4)
+                        else if (repeat < 4)
                         {
                             field = new YearField(false, (repeat > 1));
                         }
