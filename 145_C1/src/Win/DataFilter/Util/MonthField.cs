@@ -116,8 +116,8 @@ namespace C1.Win.DataFilter.Util
                         // year within the range.
                         for (var y = DateInfo.Year + 1; y - DateInfo.Year < 4; y++)
                         {
-                            daysInMonth = DateInfo.Calendar.GetDaysInMonth(y, _month);
-                            if (DateInfo.Day <= daysInMonth)
+                            var daysInYearMonth = DateInfo.Calendar.GetDaysInMonth(y, _month);
+                            if (DateInfo.Day <= daysInYearMonth)
                             {
                                 DateInfo.Year = y;
                                 newDate = true;
