@@ -231,9 +231,9 @@ internal class HeaderTextElement : TextElement, IToolTipElement
                 view.RaiseBeforeTooltipShow(args);
                 // A cancelled tooltip and a filter with no tooltip both yield an empty string.
                 if (args.Cancel) return string.Empty;
-                // The filter's own tooltip is returned, so changes a handler makes to args.ToolTip
-                // are not shown.
-                return accordion.Filter.ToolTip;
+                // The tooltip from the event args is returned, so changes a handler makes to
+                // args.ToolTip are shown.
+                return args.ToolTip;
             }
             return string.Empty;
         }
