@@ -80,7 +80,7 @@ namespace C1.Win.DataFilter.View.DatePicker
             _dropDownOpened = false;
             // After the calendar's own drop-down closes, this one also closes if focus has left
             // it.
-            if (!Focused)
+            if (!ContainsFocus)
             {
                 Close(ToolStripDropDownCloseReason.AppFocusChange);
             }
