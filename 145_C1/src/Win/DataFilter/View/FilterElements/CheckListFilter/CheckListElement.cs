@@ -310,7 +310,7 @@ namespace C1.Win.DataFilter.RT.View.FilterElements.CheckListFilter
                 }
                 else
                 {
-                    location.X += rect.Width;
+                    location.X += rect.Width - maxItemWidth;
                     int minX = location.X;
                     foreach (Element child in Children)
                     {
