@@ -165,7 +165,7 @@ internal static class ExcelCellFormatter
                     // 0.125 shows as 12.5%.
                     numericFormat = percentDecimalDigits > 0
                         ? $"#{percentGroupSeparator}##0{percentDecimalSeparator}{new string('0', percentDecimalDigits)}{percentSymbol}"
-                        : "#" + percentGroupSeparator + "##0";
+                        : "#" + percentGroupSeparator + "##0" + percentSymbol;
                 }
                 break;
             }
@@ -179,7 +179,7 @@ internal static class ExcelCellFormatter
                 {
                     // Decimal values without a known specifier keep up to five optional decimal
                     // places.
-                    numericFormat = "#####" + numberDecimalSeparator + "#####";
+                    numericFormat = isZero ? "0" : "#####" + numberDecimalSeparator + "#####";
                 }
                 break;
             }

@@ -236,8 +236,7 @@ namespace C1.Blazor.Grid
                         }
                         else
                         {
-                            // Without decimal digits the percent symbol is left out, so zero shows
-                            // as "0" and "P0" gives "#,##0".
+                            // Without decimal digits zero shows as "0"; "P0" gives "#,##0%".
                             formatString = "0";
                         }
                     }
@@ -252,7 +251,7 @@ namespace C1.Blazor.Grid
                         }
                         else
                         {
-                            formatString = "#" + percentGroupSeparator + "##0";
+                            formatString = "#" + percentGroupSeparator + "##0" + percentSymbol;
                         }
                     }
 
@@ -274,7 +273,7 @@ namespace C1.Blazor.Grid
                     {
                         // Unknown or missing formats give at most five shown decimals and no group
                         // separator. For example, 1234.5 shows as "1234.5".
-                        formatString = "#####" + numberDecimalSeparator + "#####"; // Just like the "precision" format for this method.
+                        formatString = isZero ? "0" : "#####" + numberDecimalSeparator + "#####"; // Just like the "precision" format for this method.
                     }
                     break;
             }

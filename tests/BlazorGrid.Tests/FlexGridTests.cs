@@ -44,6 +44,8 @@ namespace BlazorGrid.Tests
                 sheet.Cells[0, 1].NumberFormat = ExcelCellFormatter.FormatCell(order.Price, "C2");
                 sheet.Cells[0, 2].Value = 0;
                 sheet.Cells[0, 2].NumberFormat = ExcelCellFormatter.FormatCell(0, "C2");
+                sheet.Cells[0, 3].Value = 0.125;
+                sheet.Cells[0, 3].NumberFormat = ExcelCellFormatter.FormatCell(0.125, "P0");
                 using var stream = new MemoryStream();
                 book.Save(stream, SaveFileFormat.Xlsx);
 
@@ -54,6 +56,7 @@ namespace BlazorGrid.Tests
                 Assert.Equal(23.25, row.Cell(2).GetDouble());
                 Assert.Equal("$#,##0.00", row.Cell(2).Style.NumberFormat.Format);
                 Assert.Equal("$0", row.Cell(3).Style.NumberFormat.Format);
+                Assert.Equal("#,##0%", row.Cell(4).Style.NumberFormat.Format);
             }
             finally
             {
