@@ -264,11 +264,10 @@ namespace BELVIVAN.Grid
                     var sheetCol = saveRowHeaders ? _grid.RowHeaders.Columns.Count : 0;
                     foreach (var col in _grid.ColumnHeaders.Columns)
                     {
-                        // Visibility is not filtered here (false), so hidden columns are still
-                        // written and then marked Hidden below. The data rows use the visibleCols
-                        // option, so the two can place columns differently when VisibleOnly is
-                        // set.
-                        if (ShouldSkipCol(col, false, excludeCols, colRange, selectedCols, selectionCol1, selectionCol2)) { continue; }
+                        // Visibility is filtered with the same visibleCols option as the data
+                        // rows, so headers and data place columns alike. Hidden columns that are
+                        // still written are marked Hidden below.
+                        if (ShouldSkipCol(col, visibleCols, excludeCols, colRange, selectedCols, selectionCol1, selectionCol2)) { continue; }
 
                         var currCol = sheet.Columns[sheetCol];
                         currCol.Hidden = !col.IsVisible;
@@ -1417,15 +1416,16 @@ namespace BELVIVAN.Grid
             using (MemoryStream ms = new MemoryStream())
             {
                 var bitmap = BitmapImage2Bitmap(img);
-                // The picture type is taken from the decoded bitmap's format, while the stream
-                // bytes are written by the JPEG encoder at quality 75.
-                var format = bitmap.RawFormat;
+                // The stream bytes are written by the JPEG encoder at quality 75, so the picture
+                // type is JPEG.
+                var format = System.Drawing.Imaging.ImageFormat.Jpeg;
                 var jpgEncoder = GetEncoderInfo("image/jpeg");
                 System.Drawing.Imaging.Encoder myEncoder = System.Drawing.Imaging.Encoder.Quality;
                 EncoderParameters myEncoderParameters = new EncoderParameters(1);
                 EncoderParameter myEncoderParameter = new EncoderParameter(myEncoder, 75L);
                 myEncoderParameters.Param[0] = myEncoderParameter;
                 bitmap.Save(ms, jpgEncoder, myEncoderParameters);
+                ms.Position = 0;
 
                 Drawing.ImageType type = Drawing.ImageType.Png;
                 if (object.Equals(format, System.Drawing.Imaging.ImageFormat.Bmp) ||
@@ -1705,10 +1705,10 @@ namespace BELVIVAN.Grid
 
         private void PaintGradient(GradientBrush gradient, IRange range, bool renderGradients)
         {
-            if (renderGradients)
+            if (renderGradients && gradient is LinearGradientBrush)
             {
-                // The gradient is cast to LinearGradientBrush, so any other gradient brush type
-                // throws here.
+                // Only a LinearGradientBrush is written as a gradient; other gradient brush types
+                // fall back to a solid fill below.
                 range.Interior.Pattern = Pattern.LinearGradient;
                 gradient.GradientStops.ForEach(gr => ((range.Interior.Gradient as ILinearGradient).ColorStops.Add(gr.Offset)).Color = System.Drawing.Color.FromArgb(gr.Color.ToArgb()));
                 var linearGr = (LinearGradientBrush)gradient;

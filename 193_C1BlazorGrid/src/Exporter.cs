@@ -260,7 +260,7 @@ namespace C1.Blazor.Grid
                         var sheetCol = saveRowHeaders ? _grid.RowHeaders.Columns.Count : 0;
                         foreach (var col in _grid.ColumnHeaders.Columns)
                         {
-                            if (!ShouldSkipCol(col, false, excludeColsRange, colRange, selectedCols, selectionCol1, selectionCol2))
+                            if (!ShouldSkipCol(col, visibleCols, excludeColsRange, colRange, selectedCols, selectionCol1, selectionCol2))
                             {
                                 IRange sheetColumnRange = sheet.Columns[sheetCol];
                                 sheetColumnRange.Hidden = !col.IsVisible;
@@ -1442,7 +1442,8 @@ namespace C1.Blazor.Grid
 
             using (MemoryStream imageStream = new MemoryStream())
             {
-                var imageFormat = image.RawFormat;
+                // The bytes are written as jpeg, so the picture type is jpeg.
+                var imageFormat = ImageFormat.Jpeg;
                 // Convert to jpeg with a sensible compression
                 ImageCodecInfo jpgEncoder = GetEncoderInfo("image/jpeg");
                 // Create an Encoder object based on the GUID
@@ -1456,6 +1457,7 @@ namespace C1.Blazor.Grid
                 EncoderParameter qualityParam = new EncoderParameter(encoder, 75L);
                 encoderParams.Param[0] = qualityParam;
                 image.Save(imageStream, jpgEncoder, encoderParams);
+                imageStream.Position = 0;
 
                 // Determine the file type to know how to insert it into the sheet
                 
