@@ -22,11 +22,11 @@ namespace C1.DataEngine
                 (right != null && right.FilterCombination == ex.FilterCombination))
             {
                 System.Collections.Generic.List<FilterExpression> expressions = new System.Collections.Generic.List<FilterExpression>();
-                if (left != null)
+                if (left != null && left.FilterCombination == ex.FilterCombination)
                     expressions.AddRange(left.Expressions);
                 else
                     expressions.Add(leftExpression);
-                if (right != null)
+                if (right != null && right.FilterCombination == ex.FilterCombination)
                     expressions.AddRange(right.Expressions);
                 else
                     expressions.Add(rightExpression);

@@ -93,6 +93,15 @@ namespace DataEngine.Tests
                 new FilterOperationExpression("Qty", FilterOperation.LessThan, 3L));
             Assert.False(_collection.CanFilter(acrossColumns));
             await Assert.ThrowsAsync<NotSupportedException>(() => _collection.FilterAsync(acrossColumns));
+            // An And holding an Or (here beside an And) is refused, not read as one And.
+            var orInAnd = new FilterBinaryExpression(FilterCombination.And,
+                FilterExpression.Combine(FilterCombination.Or,
+                    new FilterOperationExpression("Price", FilterOperation.GreaterThan, 8.0),
+                    new FilterOperationExpression("Price", FilterOperation.LessThan, 3.0)),
+                new FilterBinaryExpression(FilterCombination.And,
+                    new FilterOperationExpression("Country", FilterOperation.StartsWith, "G"),
+                    new FilterOperationExpression("Qty", FilterOperation.LessThan, 3L)));
+            Assert.False(_collection.CanFilter(orInAnd));
             Assert.False(_collection.CanSort(null));
             Assert.False(_collection.CanSort(new SortDescription("Price", SortDirection.Ascending), new SortDescription("Qty", SortDirection.Ascending)));
         }
