@@ -29,7 +29,7 @@ namespace BELVIVAN.Input.DesignTools
             base.Initialize();
 
             base.AddGroup(new ActionGroup(Token_Group_Behaviour,
-                new PropertyAction(Token_Property_Items, "Items"),
+                new PropertyAction(Token_Property_Items, "ItemsSource"),
                 new PropertyAction(Token_Property_SelectedItem, "SelectedItem"),
                 new PropertyAction(Token_Property_SelectedItems, "SelectedItems")
             ));
