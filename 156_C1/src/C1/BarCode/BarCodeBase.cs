@@ -148,8 +148,8 @@ namespace C1.BarCode
 
             Size ret = m_BarCode.CalculateSize();
             // A width of zero from the engine is replaced by the requested width. With an empty
-            // request, that is Size.Empty's width.
-            if (ret.Width == 0)
+            // request, the width stays zero.
+            if (ret.Width == 0 && !desiredSize.IsEmpty)
             {
                 ret.Width = desiredSize.Width;
             }
@@ -186,9 +186,8 @@ namespace C1.BarCode
                 return;
             }
 
-            // Cleared before rebuilding. If creation or ConvertCode throws, the partly built
-            // engine stays in m_BarCode and is not retried until the next change.
-            m_IsDirty = false;
+            // Cleared only after rebuilding. If creation or ConvertCode throws, the state stays
+            // dirty and the engine is rebuilt on the next call.
 
             // A fresh engine every time, so no state from an earlier value or earlier options
             // carries over.
@@ -200,6 +199,7 @@ namespace C1.BarCode
             m_BarCode.Value = m_Value;
             m_BarCode.CheckDigit = m_CheckDigit;
             m_BarCode.ConvertCode();
+            m_IsDirty = false;
         }
 
         /// <summary>
