@@ -384,14 +384,14 @@ namespace C1.BarCode
             }
             i = c - 1;
             // High zero chunks are trimmed so the product length matches what Comp expects.
-            while (i >= 0 && res.m_Vals[i] == 0)
+            while (i > 0 && res.m_Vals[i] == 0)
             {
                 i--;
                 c--;
             }
             if (res.m_Vals.Count != c)
                 res.m_Vals.RemoveRange(c, res.m_Vals.Count - c);
-            res.m_Signed = !(a.m_Signed == b.m_Signed);
+            res.m_Signed = !(a.m_Signed == b.m_Signed) && res.m_Vals.Count > 0 && res.m_Vals[res.m_Vals.Count - 1] != 0;
             return res;
         }
         public static Integer operator /(Integer a, string b)
@@ -781,8 +781,8 @@ namespace C1.BarCode
             }
             i = m - 1;
             // High zero chunks are trimmed so Comp can rank values by chunk count; an exact zero
-            // result ends up with no chunks.
-            while (i >= 0 && c.m_Vals[i] == 0)
+            // result keeps a single 0 chunk.
+            while (i > 0 && c.m_Vals[i] == 0)
             {
                 i--;
                 m--;
@@ -838,7 +838,16 @@ namespace C1.BarCode
                 // in the remainder.
                 while (Comp(rem, prod = tmpInt * b, false) < 0)
                 {
-                    tmpInt--;
+                    if (rlft > blft && rtop == 1)
+                    {
+                        rtop = MaxDigits;
+                        rlft--;
+                    }
+                    rtop--;
+                    if (rlft > blft)
+                        tmpInt = new Integer(rtop.ToString() + new String('0', (rlft - blft) * 4));
+                    else
+                        tmpInt = new Integer(rtop);
                 }
 
                 rem = Subtract(rem, prod);
@@ -846,8 +855,8 @@ namespace C1.BarCode
             }
             Integer	ret = flg ? res : rem;
             // The remainder is given the sign a XOR b, the same as the quotient, rather than the
-            // sign of a.
-            ret.m_Signed = !(a.m_Signed == b.m_Signed);
+            // sign of a. A zero result stays unsigned.
+            ret.m_Signed = !(a.m_Signed == b.m_Signed) && ret.m_Vals[ret.m_Vals.Count - 1] != 0;
             return ret;
         }
 
