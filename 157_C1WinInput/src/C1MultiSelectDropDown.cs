@@ -218,11 +218,9 @@ namespace C1.Win.Input
                     {
                         var buttonBounds = buttonElement.Bounds;
                         // The button bounds are relative to the owner control; offsetting by its
-                        // Location gives coordinates in the parent's client space, compared with
-                        // the click translated into the form's client space. This assumes the
-                        // owner sits directly on the form.
-                        buttonBounds.Offset(_ownerControl.Location);
-                        overidedButton = buttonBounds.Contains(formOwner.PointToClient(pos));
+                        // screen origin gives screen coordinates, compared with the click.
+                        buttonBounds.Offset(_ownerControl.PointToScreen(Point.Empty));
+                        overidedButton = buttonBounds.Contains(pos);
                     }
 
                     // Clicks on the owner's drop-down button are excluded so the button's own
