@@ -5,7 +5,7 @@ namespace C1.Blazor.Core
     /// <summary>
     /// Defines the base class for behaviors.
     /// </summary>
-    public abstract class C1Behavior<T> : ComponentBase where T : ComponentBase
+    public abstract class C1Behavior<T> : ComponentBase, System.IDisposable where T : ComponentBase
     {
         /// <summary>
         /// Attaches the behavior to the its view.
