@@ -36,6 +36,8 @@ namespace C1.Blazor.Core
 
         private C1CheckBoxRefererence ComponentReference { get; set; }
 
+        private DotNetObjectReference<C1CheckBoxRefererence> ComponentDotNetReference { get; set; }
+
         private ElementReference CheckBoxReference { get; set; }
 
         /// <summary>
@@ -141,7 +143,8 @@ namespace C1.Blazor.Core
 
             // IsThreeState and IsReadOnly reach JS only here; this class does not send later
             // changes to them.
-            await Js.InvokeAsync<object>("C1CheckBox.init", CheckBoxReference, DotNetObjectReference.Create(ComponentReference), IsChecked, IsThreeState, IsReadOnly);
+            ComponentDotNetReference = DotNetObjectReference.Create(ComponentReference);
+            await Js.InvokeAsync<object>("C1CheckBox.init", CheckBoxReference, ComponentDotNetReference, IsChecked, IsThreeState, IsReadOnly);
         }
         #endregion // Init
 
@@ -234,6 +237,8 @@ namespace C1.Blazor.Core
                 return;
             }
             base.Dispose(disposing);
+
+            if (disposing) ComponentDotNetReference?.Dispose();
 
             if (disposing && IsUIInitialized)
             {
