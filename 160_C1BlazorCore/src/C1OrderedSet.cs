@@ -350,8 +350,8 @@ namespace C1.Blazor.Core
           // Then, we check to see if it overlaps with rowIndex, in which case we split it into two.
           if (selectedRange.LowerBound < range.LowerBound)
           {
-            // A range that ends at from is cut just below it, which drops from itself.
-            if (selectedRange.UpperBound <= range.LowerBound)
+            // A range that ends inside from..to is cut just below from, which drops the removed part.
+            if (selectedRange.UpperBound <= range.UpperBound)
             {
               bufferArray = new Range<int>[] {new Range<int>(selectedRange.LowerBound, range.LowerBound - 1)};
             }
