@@ -20,8 +20,8 @@ namespace C1.Blazor.Core
                     return null;
                 }
                 // Example: points (0,0) and (4,2) give "M0,0 4,2z". Coordinates are joined with a
-                // space, use the invariant culture and always end with z, which closes the shape.
-                return "M" + string.Join(" ", Points.Select(p => p.X.ToString(CultureInfo.InvariantCulture) + "," + p.Y.ToString(CultureInfo.InvariantCulture))) + "z";
+                // space, use the invariant culture and end with z, which closes the shape, when IsClosed is set.
+                return "M" + string.Join(" ", Points.Select(p => p.X.ToString(CultureInfo.InvariantCulture) + "," + p.Y.ToString(CultureInfo.InvariantCulture))) + (IsClosed ? "z" : "");
             }
         }
     }
