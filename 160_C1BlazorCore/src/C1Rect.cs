@@ -267,6 +267,11 @@ namespace C1.Blazor.Core
             // The static overload works on a copy of this, so overwriting fields below does not
             // disturb the values it read.
             C1Rect value = Union(this, rect);
+            // The union of Empty with Empty stays Empty, whose Right and Bottom are NaN.
+            if (value.IsEmpty)
+            {
+                return;
+            }
             X = value.Left;
             Y = value.Top;
             Width = value.Right - value.Left;
@@ -349,7 +354,15 @@ namespace C1.Blazor.Core
         public static C1Rect Union(C1Rect rect1, C1Rect rect2)
         {
             // This is the smallest box covering both: (0,0,10,10) with (5,5,10,10) gives
-            // (0,0,15,15). Empty inputs are not treated specially.
+            // (0,0,15,15). If either input is Empty, the other is returned.
+            if (rect1.IsEmpty)
+            {
+                return rect2;
+            }
+            if (rect2.IsEmpty)
+            {
+                return rect1;
+            }
             double left = Math.Min(rect1.X, rect2.X);
             double top = Math.Min(rect1.Y, rect2.Y);
             double right = Math.Max(rect1.Right, rect2.Right);
