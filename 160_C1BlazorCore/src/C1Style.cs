@@ -937,7 +937,10 @@ namespace C1.Blazor.Core
         /// </returns>
         public override int GetHashCode()
         {
-            return _attributes.GetHashCode();
+            int hash = 0;
+            foreach (var key in _attributes.Keys)
+                hash ^= key.GetHashCode();
+            return hash;
         }
 
         /// <summary>
@@ -978,7 +981,7 @@ namespace C1.Blazor.Core
             var pairs = style.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
             foreach (var pair in pairs)
             {
-                var parts = pair.Split(':');
+                var parts = pair.Split(new char[] { ':' }, 2);
                 if (parts.Length == 2)
                     styles[parts[0].Trim().ToLower()] = parts[1].Trim();
             }

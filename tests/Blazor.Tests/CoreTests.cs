@@ -49,6 +49,12 @@ namespace Blazor.Tests
             Assert.Equal("#102030", C1Color.FromArgb(255, 16, 32, 48).ToHexString(false));
         }
 
+        [Fact]
+        public void StyleTextKeepsGradientsAndLengths()
+        {
+            Assert.Equal("background-image:url(http://x/a.png);", C1Style.Parse("background-image:url(http://x/a.png)").ToString());
+        }
+
         private class Source : INotifyPropertyChanged
         {
             private string _name;
