@@ -203,7 +203,7 @@ namespace C1.Blazor.Core
                 {
                     offset = length;
                 }
-                if (C1Color.TryParse(gradientStopParameters[0], out var color))
+                if (gradientStopParameters.Length > 0 && C1Color.TryParse(gradientStopParameters[0], out var color))
                 {
                     gradientStops.Add(new C1StyleGradientStop(offset, color));
                 }
