@@ -177,7 +177,7 @@ namespace C1.Blazor.Core
             double value;
             // The prefix can still be rejected here even though every character passed the scan,
             // for example "1-2" or "..".
-            if (double.TryParse(valueString, out value))
+            if (double.TryParse(valueString, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value))
             {
                 C1StyleLengthUnit unit;
                 if (C1StyleLengthUnitEx.TryParse(unitString, out unit))
@@ -1274,6 +1274,15 @@ namespace C1.Blazor.Core
             {
                 case "medium":
                     fontSizeKind = C1StyleFontSizeKind.Medium;
+                    return true;
+                case "small":
+                    fontSizeKind = C1StyleFontSizeKind.Small;
+                    return true;
+                case "x-small":
+                    fontSizeKind = C1StyleFontSizeKind.XSmall;
+                    return true;
+                case "xx-small":
+                    fontSizeKind = C1StyleFontSizeKind.XXSmall;
                     return true;
                 case "large":
                     fontSizeKind = C1StyleFontSizeKind.Large;

@@ -1,4 +1,5 @@
 using System.ComponentModel;
+using System.Globalization;
 using System.Linq;
 using Bunit;
 using C1.Blazor.Core;
@@ -53,6 +54,17 @@ namespace Blazor.Tests
         public void StyleTextKeepsGradientsAndLengths()
         {
             Assert.Equal("background-image:url(http://x/a.png);", C1Style.Parse("background-image:url(http://x/a.png)").ToString());
+
+            var culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE");
+            try
+            {
+                Assert.Equal("1.5em", C1StyleLength.Parse("1.5em").ToString());
+            }
+            finally
+            {
+                CultureInfo.CurrentCulture = culture;
+            }
         }
 
         private class Source : INotifyPropertyChanged
