@@ -27,7 +27,7 @@ namespace C1.Blazor.Core
 
         public override string ToString()
         {
-            var directionString = this.Direction == null ? "" : $"{this.Direction},";
+            var directionString = $"{this.Direction},";
             // Stops are joined by commas without spaces. A stop with an offset prints as its
             // color, a space and the offset.
             var gradientStops = string.Join(",", GradientStops.Select(gs => gs.Offset == null ? $"{gs.Color}" : $"{gs.Color} {gs.Offset}").ToArray());

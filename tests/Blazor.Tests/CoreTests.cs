@@ -54,6 +54,7 @@ namespace Blazor.Tests
         public void StyleTextKeepsGradientsAndLengths()
         {
             Assert.Equal("background-image:url(http://x/a.png);", C1Style.Parse("background-image:url(http://x/a.png)").ToString());
+            Assert.Equal("linear-gradient(to top,#FF0000,#0000FF)", C1StyleBackgroundImage.Parse("linear-gradient(to top, #f00, #00f)").ToString());
 
             var culture = CultureInfo.CurrentCulture;
             CultureInfo.CurrentCulture = new CultureInfo("de-DE");
