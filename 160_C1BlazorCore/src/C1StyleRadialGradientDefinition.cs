@@ -13,10 +13,9 @@ namespace C1.Blazor.Core
         /// <summary>
         /// Every part is optional and the pattern is anchored at both ends. The text may hold only
         /// these lowercase keywords, in this order: shape, size, then an optional "at" clause. The
-        /// position is either "center" or two \w* tokens separated by exactly one space. A token
-        /// containing anything other than letters, digits or underscore makes the whole match fail.
+        /// position is either "center" or two non-whitespace tokens separated by exactly one space.
         /// </summary>
-        private static Regex RADIAL_DEFINITION_REGEX = new Regex("^\\s*(?<shape>circle|ellipse)?\\s*(?<size>farthest-corner|closest-side|closest-corner|farthest-side)?\\s*(at (?<position>center|(?<positionx>\\w*) (?<positiony>\\w*)))?$", RegexOptions.Compiled);
+        private static Regex RADIAL_DEFINITION_REGEX = new Regex("^\\s*(?<shape>circle|ellipse)?\\s*(?<size>farthest-corner|closest-side|closest-corner|farthest-side)?\\s*(at (?<position>center|(?<positionx>\\S*) (?<positiony>\\S*)))?$", RegexOptions.Compiled);
 
         /// <summary>
         /// Initializes a new instance of the <see cref="C1StyleRadialGradientDefinition" /> structure.
@@ -131,8 +130,8 @@ namespace C1.Blazor.Core
                         break;
                 }
 
-                C1StyleLength posX = (string)null;
-                C1StyleLength posY = (string)null;
+                C1StyleLength? posX = null;
+                C1StyleLength? posY = null;
                 var posGroup = match.Groups["position"];
                 if (posGroup.Success)
                 {
@@ -145,24 +144,34 @@ namespace C1.Blazor.Core
                     }
                     else
                     {
-                        var posXGroup = match.Groups["positionx"];
+                        // Side keywords may come in either order, as in "top left".
+                        var swap = match.Groups["positionx"].Value is "top" or "bottom" || match.Groups["positiony"].Value is "left" or "right";
+                        var posXGroup = match.Groups[swap ? "positiony" : "positionx"];
                         if (posXGroup.Success)
                         {
-                          // The success flag is ignored; whatever the out value holds after a
-                          // failed parse is stored.
-                          C1StyleLength.TryParse(posXGroup.Value, out var x);
+                          // A position token that is neither a side keyword nor a valid length
+                          // makes the parse fail.
+                          if (!TryParsePosition(posXGroup.Value, "left", "right", out var x))
+                          {
+                              definition = default;
+                              return false;
+                          }
                             posX = x;
                         }
-                        var posYGroup = match.Groups["positiony"];
+                        var posYGroup = match.Groups[swap ? "positionx" : "positiony"];
                         if (posYGroup.Success)
                         {
-                            C1StyleLength.TryParse(posYGroup.Value, out var y);
+                            if (!TryParsePosition(posYGroup.Value, "top", "bottom", out var y))
+                            {
+                                definition = default;
+                                return false;
+                            }
                             posY = y;
                         }
                     }
                 }
 
-                // Any match counts as success; for example "circle" gives Shape Circle with Size
+                // Any match with valid positions counts as success; for example "circle" gives Shape Circle with Size
                 // null.
                 definition = new C1StyleRadialGradientDefinition(shape, size, posX, posY);
                 return true;
@@ -170,6 +179,20 @@ namespace C1.Blazor.Core
 
             definition = default;
             return false;
+        }
+
+        /// <summary>
+        /// The side keywords of the axis and "center" give 0%, 100% and 50%; any other token must
+        /// be a length.
+        /// </summary>
+        private static bool TryParsePosition(string text, string start, string end, out C1StyleLength length)
+        {
+            if (text == start || text == "center" || text == end)
+            {
+                length = new C1StyleLength(text == start ? 0 : text == end ? 100 : 50, C1StyleLengthUnit.PERCENTAGE);
+                return true;
+            }
+            return C1StyleLength.TryParse(text, out length);
         }
 
         /// <summary>
@@ -191,16 +214,11 @@ namespace C1.Blazor.Core
         /// <returns>Boolean value indicating if the radial gradient definitions are equal</returns>
         public static bool operator ==(C1StyleRadialGradientDefinition c1, C1StyleRadialGradientDefinition c2)
         {
-            if (c1 == null && c2 == null)
-                return true;
-
-            if (c1 == null || c2 == null)
-                return false;
-
-            // Only Shape and Size take part in equality, so two definitions that differ only in
-            // position compare equal.
+            // Shape, Size and both position axes take part in equality.
             return c1.Shape == c2.Shape
-                && c1.Size == c2.Size;
+                && c1.Size == c2.Size
+                && Equals(c1.PositionX, c2.PositionX)
+                && Equals(c1.PositionY, c2.PositionY);
         }
 
         /// <summary>
@@ -223,7 +241,9 @@ namespace C1.Blazor.Core
             {
                 return
                     other.Shape == this.Shape &&
-                    other.Size == this.Size;
+                    other.Size == this.Size &&
+                    Equals(other.PositionX, this.PositionX) &&
+                    Equals(other.PositionY, this.PositionY);
             }
             return false;            
         }
@@ -234,7 +254,7 @@ namespace C1.Blazor.Core
         /// <returns>Combined Hasde Code of the struct's properties used in the Equals method</returns>
         public override int GetHashCode()
         {
-            // Hashes the same two fields that equality compares.
+            // Hashes Shape and Size, two of the fields that equality compares.
             return Shape.GetHashCode() ^ Size.GetHashCode();
         }
 

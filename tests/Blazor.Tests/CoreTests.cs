@@ -55,6 +55,9 @@ namespace Blazor.Tests
         {
             Assert.Equal("background-image:url(http://x/a.png);", C1Style.Parse("background-image:url(http://x/a.png)").ToString());
             Assert.Equal("linear-gradient(to top,#FF0000,#0000FF)", C1StyleBackgroundImage.Parse("linear-gradient(to top, #f00, #00f)").ToString());
+            Assert.Equal("radial-gradient(at 25% 1.5em,#FF0000,#0000FF)", C1StyleBackgroundImage.Parse("radial-gradient(at 25% 1.5em, #f00, #00f)").ToString());
+            Assert.Equal("radial-gradient(circle at 100% 0,#FF0000,#0000FF)", C1StyleBackgroundImage.Parse("radial-gradient(circle at top right, #f00, #00f)").ToString());
+            Assert.Equal("radial-gradient(circle,#FF0000,#0000FF)", C1StyleBackgroundImage.Parse("radial-gradient(circle, #f00, #00f)").ToString());
 
             var culture = CultureInfo.CurrentCulture;
             CultureInfo.CurrentCulture = new CultureInfo("de-DE");
