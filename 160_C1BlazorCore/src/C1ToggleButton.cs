@@ -177,9 +177,9 @@ namespace C1.Blazor.Core
             // leave IsChecked unchanged.
             if (IsEnable)
             {
-                // The lifted ! operator keeps null as null. True and false swap, but an
-                // indeterminate button stays indeterminate on click or Enter.
-                IsChecked = !IsChecked;
+                // Null is treated as false, so an indeterminate button becomes checked on click
+                // or Enter. True and false swap.
+                IsChecked = !IsChecked.GetValueOrDefault();
                 // The callback task is not awaited, so OnClick returns before IsCheckedChanged
                 // handlers finish.
                 IsCheckedChanged.InvokeAsync(IsChecked);
