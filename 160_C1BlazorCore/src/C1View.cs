@@ -408,10 +408,19 @@ namespace C1.Blazor.Core
         {
             if (async)
             {
-                SyncUtil.Current.ScheduleRender(StateHasChanged);
+                ScheduleRender();
                 return;
             }
             base.StateHasChanged();
+        }
+
+        /// <summary>
+        /// Queues the render. A failure of the queued flush is raised on the current
+        /// synchronization context.
+        /// </summary>
+        private async void ScheduleRender()
+        {
+            await SyncUtil.Current.ScheduleRender(StateHasChanged);
         }
 
         /// <summary>
@@ -550,7 +559,14 @@ namespace C1.Blazor.Core
                 else
                 {
                     // make sure to have a RendererSynchronizer
-                    throw new InvalidOperationException("No <RenderSynchronizer> found in component hierarchy.");
+                    var error = new InvalidOperationException("No <RenderSynchronizer> found in component hierarchy.");
+                    var tcs = listeners.ToList();
+                    listeners.Clear();
+                    foreach (var listener in tcs)
+                    {
+                        listener.TrySetException(error);
+                    }
+                    throw error;
                 }
             }
 
