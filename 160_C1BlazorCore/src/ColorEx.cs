@@ -110,16 +110,16 @@ namespace C1.Blazor.Core
 
             if (opR < 1.0 && bgR < 1.0)
             {
-                // Both are translucent. For example, opR 0.5 and bgR 0.5 give a = 0.125, stored as
-                // alpha 32 after rounding 31.875.
-                var a = (opR * (1 - opR)) * bgR;
+                // Both are translucent. For example, opR 0.5 and bgR 0.5 give a = 0.75, stored as
+                // alpha 191 after rounding 191.25.
+                var a = opR + (1 - opR) * bgR;
                 var oneMinOpRTimesBgR = (1 - opR) * bgR;
 
                 var r = (opR * lg) + (oneMinOpRTimesBgR * bg);
                 var g = (opR * lb) + (oneMinOpRTimesBgR * bb);
                 var b = (opR * la) + (oneMinOpRTimesBgR * ba);
 
-                return ColorEx.FromArgb((byte)Math.Round(a * 255), (byte)Math.Round(r), (byte)Math.Round(g), (byte)Math.Round(b));
+                return ColorEx.FromArgb((byte)Math.Round(a * 255), (byte)Math.Round(r / a), (byte)Math.Round(g / a), (byte)Math.Round(b / a));
             }
 
             // This is reached when the foreground is opaque (opR == 1), so it wins unchanged.
@@ -342,14 +342,14 @@ namespace C1.Blazor.Core
                     if (items.Length > 2) // rgb[a](255,0,0[,1])
                     {
                         // The byte casts wrap out-of-range values: 256 becomes 0 and -1 becomes
-                        // 255. Alpha is read as an integer byte, so "1" gives alpha 1, and "0.5"
-                        // throws.
+                        // 255. Alpha is a 0..1 fraction scaled to a byte and rounded, so "1" gives
+                        // 255 and "0.498", as ToString writes alpha 127, gives 127 again.
                         r = (byte)int.Parse(items[0], System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                         g = (byte)int.Parse(items[1], System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                         b = (byte)int.Parse(items[2], System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                         a = (byte)(
                             items.Length > 3 // has alpha
-                            ? int.Parse(items[3], CultureInfo.InvariantCulture.NumberFormat)
+                            ? Math.Round(double.Parse(items[3], CultureInfo.InvariantCulture.NumberFormat) * 255)
                             // default is 1 - 255 byte value
                             :
                             (byte)0xFF);

@@ -48,6 +48,8 @@ namespace Blazor.Tests
             Assert.Equal("rgba(255,0,0,0.502)", C1Color.Parse("#80ff0000").ToString());
             Assert.Equal(C1Color.FromArgb(0, 0, 0, 0), C1Color.Parse("no colour"));
             Assert.Equal("#102030", C1Color.FromArgb(255, 16, 32, 48).ToHexString(false));
+            Assert.Equal(C1Color.FromArgb(127, 255, 0, 0), C1Color.Parse(C1Color.FromArgb(127, 255, 0, 0).ToString()));
+            Assert.Equal(C1Color.FromArgb(192, 255, 0, 0), C1Color.FromArgb(128, 255, 0, 0).BlendWithAlpha(C1Color.FromArgb(128, 255, 0, 0)));
         }
 
         [Fact]
