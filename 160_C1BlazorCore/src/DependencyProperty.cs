@@ -76,6 +76,7 @@ namespace C1.Blazor.Core
                     }
                     else
                     {
+                        DettachNotifications(binding);
                         _bindings.Remove(o);
                     }
                 }
@@ -147,6 +148,11 @@ namespace C1.Blazor.Core
 
         internal void SetBinding(IDependencyObject target, Binding binding)
         {
+            if (_bindings.TryGetValue(target, out var oldBinding))
+            {
+                DettachNotifications(oldBinding);
+            }
+
             AttachNotifications(target, binding);
 
             _bindings.Remove(target);

@@ -106,6 +106,16 @@ namespace Blazor.Tests
             target.ClearValue(Target.TextProperty);
             source.Name = "d";
             Assert.Equal("none", target.GetValue(Target.TextProperty));
+
+            // One-way: a new binding replaces the old one, and a local value ends it.
+            var other = new Source { Name = "x" };
+            target.SetBinding(Target.TextProperty, source, s => s.Name);
+            target.SetBinding(Target.TextProperty, other, s => s.Name);
+            source.Name = "e";
+            Assert.Equal("x", target.GetValue(Target.TextProperty));
+            target.SetValue(Target.TextProperty, "local");
+            other.Name = "y";
+            Assert.Equal("local", target.GetValue(Target.TextProperty));
         }
     }
 }
