@@ -72,6 +72,11 @@ namespace C1.Blazor.Core
         {
             context = context ?? ApplicationContext;
 
+            if (context == null)
+            {
+                return ApplicationTheme;
+            }
+
             if (_themes.TryGetValue(context, out ThemeEx theme))
             {
                 return theme;
