@@ -141,10 +141,10 @@ namespace C1.WinUI.Grid.Automation
             bool includeRowHeader = this.Panel.CellType == GridCellType.RowHeader || this.Panel.CellType == GridCellType.TopLeft;
             bool includeColumnHeader = this.Panel.CellType == GridCellType.ColumnHeader || this.Panel.CellType == GridCellType.TopLeft;
 
-            // One row high. Header panels start at column 0. The width is the row-header column
+            // One row high. Row-header and top-left panels start at column 0. The width is the row-header column
             // count for row-header and top-left panels, and the data column count otherwise.
             var range = new GridControlRange(factory.ConvertToGlobalRow(includeColumnHeader, this._row.Index),
-                this.IsHeader ? 0 : factory.RowHeaderColumnsCount,
+                includeRowHeader ? 0 : factory.RowHeaderColumnsCount,
                 1,
                 includeRowHeader ? factory.RowHeaderColumnsCount : factory.CellsColumnsCount);
 
