@@ -297,7 +297,7 @@ namespace C1.WinUI.Grid
             // Line ends are normalized so both "\r\n" and a bare "\n" split into rows. One
             // trailing line end is dropped first, so "a\tb\r\n" gives one row rather than a second
             // empty row that would clear cells.
-            text = text.Replace("\r\n", "\r");
+            text = text.Replace("\r\n", "\r").Replace('\n', '\r');
             if (text.EndsWith("\r"))
                 text = text.Substring(0, text.Length - 1);
             var rows = text.Split(new[] { '\r', '\n' });
@@ -631,7 +631,7 @@ namespace C1.WinUI.Grid
                     continue;
                 // A separator goes before every value except the first in the line. The row-header
                 // part and the cell part share one builder, so they join with a separator.
-                if (sb.Length > 0)
+                if (count > 0 || sb.Length > 0)
                     sb.Append(parms[0]);
                 string text = GetCellText(p, row, col, formatted);
                 text = text.Replace(parms[1], parms[2]);

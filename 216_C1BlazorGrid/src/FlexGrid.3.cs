@@ -132,9 +132,9 @@ namespace C1.Blazor.Grid
         }
         private void SetClipString(string text, GridCellRange rng)
         {
-            // Clipboard text may end rows with CRLF, CR or LF; CRLF becomes a single CR first so
-            // that the split below yields no empty rows between lines.
-            text = text.Replace("\r\n", "\r");
+            // Clipboard text may end rows with CRLF, CR or LF; CRLF and LF become a single CR first
+            // so that the split below yields no empty rows between lines.
+            text = text.Replace("\r\n", "\r").Replace('\n', '\r');
             // A single trailing line break is dropped so that copied text ending in a newline does
             // not count as one more empty row. Only one is removed: "a\r\r" still gives rows "a"
             // and "".
@@ -476,10 +476,9 @@ namespace C1.Blazor.Grid
             for (int i = 0; i < p.Columns.Count; i++)
             {
                 if (visCols && p.Columns[i].ActualWidth == 0) continue;
-                // The separator is placed by checking whether the builder already has text.
-                // Because of that, a row-header part and the cell part join without a second
-                // separator.
-                if (sb.Length > 0) sb.Append(parms[0]);
+                // A separator goes before every value except the first in the line. The row-header
+                // part and the cell part share one builder, so they join with a separator.
+                if (cnt > 0 || sb.Length > 0) sb.Append(parms[0]);
                 string s = GetCellText(p, row, i, formatted);
                 s = s.Replace(parms[1], parms[2]);
                 sb.AppendFormat(parms[3], s);
