@@ -784,7 +784,7 @@ namespace C1.WinUI.Grid
             sb.AppendLine($"font-family:{fontFamily};");
             // Device-independent pixels are converted to points at 96 per inch, so 15 becomes
             // 11.25pt.
-            sb.AppendLine($"font-size:{fontSize / 96 * 72:0.##}pt;");
+            sb.AppendLine(FormattableString.Invariant($"font-size:{fontSize / 96 * 72:0.##}pt;"));
             sb.AppendLine("width:100%;");
             sb.AppendLine("border-spacing:0px;");
             sb.AppendLine("table-layout: fixed;");

@@ -59,7 +59,7 @@ namespace C1.WinUI.Grid
                 // points are 72 per inch, so the size is scaled by 72/96. For example, 16 becomes
                 // 12pt and 14 becomes 10.5pt. The "0.##" format keeps at most two decimals.
                 double dFtSize = (wPFtSize / 96.0) * 72.0;
-                sb.AppendLine($"font-size:{dFtSize:0.##}pt;");
+                sb.AppendLine(FormattableString.Invariant($"font-size:{dFtSize:0.##}pt;"));
             }
 
             if (!string.IsNullOrWhiteSpace(fontWeight))
@@ -494,14 +494,19 @@ namespace C1.WinUI.Grid
         /// </summary>
         public void Dispose()
         {
+            if (IsDisposed)
+            {
+                return;
+            }
             // Clearing the flag means a template applied after Dispose would validate again.
             if (IsUIInitialized)
             {
                 IsUIInitialized = false;
             }
             // FinalizeModel nulls the collections and panels and then calls Dispose on them. A
-            // second Dispose call would therefore throw, because IsDisposed is never set here.
+            // second Dispose call therefore returns early, because IsDisposed is set here.
             FinalizeModel();
+            IsDisposed = true;
             // The event is raised after the model has been torn down, so handlers must not touch
             // Rows, Columns or the panels.
             Disposed?.Invoke(this, new EventArgs());

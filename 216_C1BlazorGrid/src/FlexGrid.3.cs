@@ -616,7 +616,7 @@ namespace C1.Blazor.Grid
             sb.AppendLine("table {");
             sb.AppendLine("font-family:" + fontFamily + ";");
             // Pixels are converted to points at 96 px per inch: 15px gives 11.25pt.
-            sb.AppendLine($"font-size:{fontSize / 96 * 72:0.##}pt;");
+            sb.AppendLine(FormattableString.Invariant($"font-size:{fontSize / 96 * 72:0.##}pt;"));
             sb.AppendLine("width:100%;");
             sb.AppendLine("border-spacing:0px;");
             sb.AppendLine("table-layout: fixed;");
