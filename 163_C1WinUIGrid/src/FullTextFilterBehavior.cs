@@ -15,6 +15,7 @@ using Microsoft.UI.Xaml.Controls;
 using Microsoft.UI.Xaml.Documents;
 using Microsoft.UI.Xaml.Input;
 using Microsoft.UI.Xaml.Media;
+using Windows.System;
 using Windows.UI.Text;
 
 
@@ -201,9 +202,9 @@ namespace C1.WinUI.Grid
         {
             try
             {
-                // Any key press in this mode runs the filter, not only Enter. Exceptions are
+                // In this mode only the Enter key runs the filter. Exceptions are
                 // swallowed because an async void handler would otherwise crash the app.
-                if (Mode == FullTextFilterMode.WhenCompleted && Grid != null)
+                if (Mode == FullTextFilterMode.WhenCompleted && Grid != null && e.Key == VirtualKey.Enter)
                 {
                     await FilterBy(Grid.DataCollection, FilterEntry.GetText());
                 }
