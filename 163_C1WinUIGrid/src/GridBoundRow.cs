@@ -80,6 +80,7 @@ namespace C1.WinUI.Grid
         {
             if (_dataItem is INotifyPropertyChanged inp)
             {
+                inp.PropertyChanged -= OnDataItemPropertyChanged;
                 inp.PropertyChanged += OnDataItemPropertyChanged;
             }
         }

@@ -64,6 +64,7 @@ namespace C1.Blazor.Grid
         {
             if (_dataItem is INotifyPropertyChanged notifyPropertyChanged)
             {
+                notifyPropertyChanged.PropertyChanged -= OnDataItemPropertyChanged;
                 notifyPropertyChanged.PropertyChanged += OnDataItemPropertyChanged;
             }
         }
