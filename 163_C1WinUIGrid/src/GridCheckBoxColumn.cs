@@ -28,7 +28,7 @@ namespace C1.WinUI.Grid
       if (cellType == GridCellType.ColumnHeader)
       {
         // The header checkbox spans every column header row, from row 0 down.
-        return new GridCellRange(0, range.Column, Grid!.CellFactory.ColumnHeaderRowsCount, range.Column2);
+        return new GridCellRange(0, range.Column, Grid!.CellFactory.ColumnHeaderRowsCount - 1, range.Column2);
       }
 
       return base.GetMergedRange(cellType, range, row);

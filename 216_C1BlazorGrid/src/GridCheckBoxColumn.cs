@@ -39,10 +39,10 @@ namespace C1.Blazor.Grid
         protected internal override GridCellRange GetMergedRange(GridCellType cellType, GridCellRange range, GridRow row)
         {
             // The header cell merges down through all column-header rows, from row 0 to
-            // ColumnHeaderRowsCount.
+            // ColumnHeaderRowsCount - 1.
             if (cellType == GridCellType.ColumnHeader)
                 // stretch header cell to the whole column
-                return new GridCellRange(0, range.Column, this.Grid.CellFactory.ColumnHeaderRowsCount, range.Column2);
+                return new GridCellRange(0, range.Column, this.Grid.CellFactory.ColumnHeaderRowsCount - 1, range.Column2);
 
             return base.GetMergedRange(cellType, range, row);
         }
