@@ -52,7 +52,7 @@ namespace C1.WinUI.Grid
         /// </summary>
         public object GetDisplayValue(object value)
         {
-            if (value != null)
+            if (value != null && DataCollection != null)
             {
                 // Returns the display member of the first item whose key equals the value, so with
                 // duplicate keys only the first match is used. A null value, or no match, gives
@@ -70,7 +70,7 @@ namespace C1.WinUI.Grid
         /// </summary>
         public object GetKeyValue(object value)
         {
-            if (value != null)
+            if (value != null && DataCollection != null)
             {
                 // The reverse lookup also takes the first match, so two items with the same
                 // display text always map back to the first one's key.

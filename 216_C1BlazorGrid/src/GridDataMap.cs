@@ -116,7 +116,7 @@ namespace C1.Blazor.Grid
         public object? GetDisplayValue(object? value)
         {
             // A null value never matches, even if an item's key is null.
-            if (value != null)
+            if (value != null && DataCollection != null)
             {
                 // Linear scan with object.Equals, so a key of a different boxed type (int 1
                 // against long 1) does not match. The first match wins when keys repeat.
@@ -136,7 +136,7 @@ namespace C1.Blazor.Grid
         /// provided value.</param>
         public object? GetKeyValue(object? value)
         {
-            if (value != null)
+            if (value != null && DataCollection != null)
             {
                 var item = DataCollection!.FirstOrDefault(i => i != null && Equals(i!.GetPropertyValue<object>(DisplayMemberPath), value));
                 if (item != null)
