@@ -67,7 +67,7 @@ namespace C1.WinUI.Grid
 
         private void CacheContentBindingFunction()
         {
-            if (_contentBindingFunction != null)
+            if (_contentBindingFunction != null || ContentBinding == null)
                 return;
 
             // With no data collection or item type, nothing is cached and the next call tries
