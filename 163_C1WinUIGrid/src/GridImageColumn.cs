@@ -97,15 +97,19 @@ namespace C1.WinUI.Grid
                     if (imageView != null && item != null)
                     {
                         var value = GetCellValue(cellType, row);
-                        // Strings must be well-formed URIs; other values, including null, do not
-                        // start a load and leave whatever Source the recycled Image already had.
+                        // Strings must be well-formed URIs; other values, including null, show the
+                        // placeholder instead of whatever Source the recycled Image already had.
                         if (value is string && Uri.IsWellFormedUriString(value as string, UriKind.RelativeOrAbsolute))
                         {
-                            LoadImageInBackground(imageView, new Uri(value as string));
+                            LoadImageInBackground(imageView, new Uri(value as string, UriKind.RelativeOrAbsolute));
                         }
                         else if (value is Uri)
                         {
                             LoadImageInBackground(imageView, value as Uri);
+                        }
+                        else
+                        {
+                            LoadImageInBackground(imageView, null);
                         }
                     }
                     break;
@@ -131,9 +135,10 @@ namespace C1.WinUI.Grid
 
         private async void LoadImageInBackground(Image imageView, Uri url)
         {
-            // An absent address shows the placeholder immediately without touching the cache.
-            if (url == null || string.IsNullOrWhiteSpace(url.AbsoluteUri))
+            // An absent or relative address shows the placeholder immediately without touching the cache.
+            if (url == null || !url.IsAbsoluteUri || string.IsNullOrWhiteSpace(url.AbsoluteUri))
             {
+                imageView.Tag = null;
                 imageView.Source = Placeholder;
                 return;
             }
@@ -167,7 +172,7 @@ namespace C1.WinUI.Grid
                 catch { }
             }
             // The image view may have been rebound to another url meanwhile.
-            if (((int)(imageView.Tag)) != url.GetHashCode())
+            if (!(imageView.Tag is int) || ((int)(imageView.Tag)) != url.GetHashCode())
                 return;
 
             // Setting Source only on success keeps the placeholder in place after a failed load.
