@@ -151,10 +151,12 @@ namespace C1.WinUI.Grid
                 try
                 {
                     // Reset in finally so the cell leaves its loading state even if loading fails;
-                    // that exception still reaches the async void handler.
+                    // load exceptions are discarded, as in the parameterless variant.
                     incrementalLoadingCell.SetLoading(true);
                     await Grid.DataCollection.LoadMoreItemsAsync();
                 }
+                catch
+                { }
                 finally
                 {
                     incrementalLoadingCell.SetLoading(false);
