@@ -174,8 +174,8 @@ namespace C1.WinUI.Grid
         {
             get
             {
-                // Only the data-cell panel has frozen rows and columns; header panels report zero.
-                return CellType == GridCellType.Cell ? Grid.ActualFrozenColumns : 0;
+                // Panels sharing the data-area columns (or rows) report the grid's frozen count; others report zero.
+                return CellType == GridCellType.Cell || CellType == GridCellType.ColumnHeader ? Grid.ActualFrozenColumns : 0;
             }
         }
 
@@ -186,7 +186,7 @@ namespace C1.WinUI.Grid
         {
             get
             {
-                return CellType == GridCellType.Cell ? Grid.ActualFrozenRows : 0;
+                return CellType == GridCellType.Cell || CellType == GridCellType.RowHeader ? Grid.ActualFrozenRows : 0;
             }
         }
     }

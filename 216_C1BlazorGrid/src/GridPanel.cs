@@ -148,8 +148,8 @@ namespace C1.Blazor.Grid
         {
             get
             {
-                // Only the data cell area has frozen rows and columns; other panels report zero.
-                if (CellType != GridCellType.Cell)
+                // Panels sharing the data-area columns (or rows) report the grid's frozen count; others report zero.
+                if (CellType != GridCellType.Cell && CellType != GridCellType.ColumnHeader)
                 {
                     return 0;
                 }
@@ -161,7 +161,7 @@ namespace C1.Blazor.Grid
         {
             get
             {
-                if (CellType != GridCellType.Cell)
+                if (CellType != GridCellType.Cell && CellType != GridCellType.RowHeader)
                 {
                     return 0;
                 }
