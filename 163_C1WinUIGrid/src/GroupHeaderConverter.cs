@@ -16,9 +16,9 @@ namespace C1.WinUI.Grid
     {
         /// <summary>
         /// Matches tokens such as {count} or {value:N2}; the optional part holds the colon plus
-        /// word characters only.
+        /// the format specifier up to the closing brace.
         /// </summary>
-        private static Regex regex = new("{(?<name>name|value|level|count)(?<format>:\\w*)?\\}");
+        private static Regex regex = new("{(?<name>name|value|level|count)(?<format>:[^{}]*)?\\}");
         private static List<string> values = "name|value|level|count".Split('|').ToList();
 
         /// <summary>

@@ -60,9 +60,9 @@ namespace C1.Blazor.Grid
     {
         /// <summary>
         /// Only the four known names are rewritten; the optional format suffix keeps its leading
-        /// colon and holds word characters only.
+        /// colon and holds the format specifier up to the closing brace.
         /// </summary>
-        private static Regex regex = new Regex(@"{(?<name>name|value|level|count)(?<format>:\w*)?\}");
+        private static Regex regex = new Regex(@"{(?<name>name|value|level|count)(?<format>:[^{}]*)?\}");
         private static List<string> values = "name|value|level|count".Split('|').ToList();
 
         public GroupHeaderConverter(FlexGrid grid)
