@@ -69,6 +69,7 @@ namespace C1.WinUI.Grid
     void IDetailsProviderCollection.SetCreateDetails(Func<GridRow, GridRow>? createDetails)
     {
       _createDetails = createDetails;
+      _detailRows = new C1DynamicList<GridRow>(((IReadOnlyList<GridBoundRow>)Source).Count, 1000);
       // Every index changes meaning when details are toggled, so listeners must rebuild from
       // scratch.
       OnCollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));

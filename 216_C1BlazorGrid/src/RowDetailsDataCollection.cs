@@ -88,6 +88,7 @@ namespace C1.Blazor.Grid
         void IDetailsProviderCollection.SetCreateDetails(System.Func<GridRow, GridRow> createDetails)
         {
             _createDetails = createDetails;
+            _detailRows = new C1DynamicList<GridRow>(System.Linq.Enumerable.Count(System.Linq.Enumerable.Cast<object>(this.Source)), 1000);
             // Setting or clearing the factory changes the count and every index, so listeners must
             // rebuild fully.
             OnCollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
