@@ -23,6 +23,7 @@ namespace C1.WinUI.Grid
             decimal _max = 0;
             decimal _min = 0;
             decimal _count = 0;
+            decimal _rows = 0;
             bool hasValue = false;
 
             bool calcStd = false;
@@ -56,6 +57,7 @@ namespace C1.WinUI.Grid
                     if (val < _min) _min = val;
                     if (val > _max) _max = val;
                     _sum += val;
+                    _count++;
 
                     // accumulate sum2
                     if (calcStd)
@@ -64,8 +66,8 @@ namespace C1.WinUI.Grid
                     }
                 }
 
-                // accumulate count for all aggregates
-                _count++;
+                // accumulate row count for the Count aggregate
+                _rows++;
             }
 
             // default result if no match (cannot return NaN with 'decimal' data type)
@@ -77,7 +79,7 @@ namespace C1.WinUI.Grid
                 case GridAggregate.Average:
                     return avg;
                 case GridAggregate.Count:
-                    return _count;
+                    return _rows;
                 case GridAggregate.Maximum:
                     return _max;
                 case GridAggregate.Minimum:

@@ -372,14 +372,15 @@ namespace C1.Blazor.Grid
     internal static class Tally
     {
         /// <summary>
-        /// Computes one aggregate over the rows; values that cannot be read as numbers still raise
-        /// the count, lowering the average.
+        /// Computes one aggregate over the rows; values that cannot be read as numbers count only
+        /// for Count.
         /// </summary>
         internal static decimal GetValue(GridColumn c, IEnumerable<GridRow> rows)
         {
             var aggregate = c.Aggregate;
 
             decimal count = 0,
+                rowCount = 0,
                 min = 0,
                 max = 0,
                 sum = 0,
@@ -418,11 +419,12 @@ namespace C1.Blazor.Grid
                     if (val > max) max = val;
                     sum += val;
                     if (doSquares) sum2 += val * val;
+                    count++;
                 }
-                count++;
+                rowCount++;
             }
 
-            // With no rows the average is 0 instead of a division by zero.
+            // With no numbers the average is 0 instead of a division by zero.
             var avg = count == 0 ? 0 : sum / count;
 
             switch (aggregate)
@@ -430,7 +432,7 @@ namespace C1.Blazor.Grid
                 case GridAggregate.Average:
                     return avg;
                 case GridAggregate.Count:
-                    return count;
+                    return rowCount;
                 case GridAggregate.Maximum:
                     return max;
                 case GridAggregate.Minimum:
