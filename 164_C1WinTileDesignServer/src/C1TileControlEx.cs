@@ -11,7 +11,7 @@ namespace C1.Win.Tile.Design.Server
     {
         /// <summary>
         /// MethodInfo values are cached after the first lookup and then reused for every tile
-        /// instance, so they assume a single control type.
+        /// instance; they are looked up on C1TileControl, so any subclass instance can be passed.
         /// </summary>
         private static MethodInfo _miOnMouseDown;
         private static MethodInfo _miOnMouseDoubleClick;
@@ -25,9 +25,10 @@ namespace C1.Win.Tile.Design.Server
         {
             if (_miOnMouseDown == null)
             {
-                // Looked up on the runtime type, so a protected override in a subclass is found.
+                // Looked up on the base control type; Invoke dispatches virtually, so a protected
+                // override in a subclass still runs.
                 // If no match exists the call is silently skipped.
-                _miOnMouseDown = tile.GetType().GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance);
+                _miOnMouseDown = typeof(C1TileControl).GetMethod("OnMouseDown", BindingFlags.NonPublic | BindingFlags.Instance);
             }
             _miOnMouseDown?.Invoke(tile, new object[] { e });
         }
@@ -36,7 +37,7 @@ namespace C1.Win.Tile.Design.Server
         {
             if (_miOnMouseDoubleClick == null)
             {
-                _miOnMouseDoubleClick = tile.GetType().GetMethod("OnMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance);
+                _miOnMouseDoubleClick = typeof(C1TileControl).GetMethod("OnMouseDoubleClick", BindingFlags.NonPublic | BindingFlags.Instance);
             }
             _miOnMouseDoubleClick?.Invoke(tile, new object[] { e });
         }
@@ -45,7 +46,7 @@ namespace C1.Win.Tile.Design.Server
         {
             if (_miOnMouseEnter == null)
             {
-                _miOnMouseEnter = tile.GetType().GetMethod("OnMouseEnter", BindingFlags.NonPublic | BindingFlags.Instance);
+                _miOnMouseEnter = typeof(C1TileControl).GetMethod("OnMouseEnter", BindingFlags.NonPublic | BindingFlags.Instance);
             }
             // The Enter, Hover and Leave handlers take plain EventArgs, so EventArgs.Empty is
             // passed.
@@ -56,7 +57,7 @@ namespace C1.Win.Tile.Design.Server
         {
             if (_miOnMouseHover == null)
             {
-                _miOnMouseHover = tile.GetType().GetMethod("OnMouseHover", BindingFlags.NonPublic | BindingFlags.Instance);
+                _miOnMouseHover = typeof(C1TileControl).GetMethod("OnMouseHover", BindingFlags.NonPublic | BindingFlags.Instance);
             }
             _miOnMouseHover?.Invoke(tile, new object[] { EventArgs.Empty });
         }
@@ -65,7 +66,7 @@ namespace C1.Win.Tile.Design.Server
         {
             if (_miOnMouseLeave == null)
             {
-                _miOnMouseLeave = tile.GetType().GetMethod("OnMouseLeave", BindingFlags.NonPublic | BindingFlags.Instance);
+                _miOnMouseLeave = typeof(C1TileControl).GetMethod("OnMouseLeave", BindingFlags.NonPublic | BindingFlags.Instance);
             }
             _miOnMouseLeave?.Invoke(tile, new object[] { EventArgs.Empty });
         }
@@ -74,7 +75,7 @@ namespace C1.Win.Tile.Design.Server
         {
             if (_miOnMouseMove == null)
             {
-                _miOnMouseMove = tile.GetType().GetMethod("OnMouseMove", BindingFlags.NonPublic | BindingFlags.Instance);
+                _miOnMouseMove = typeof(C1TileControl).GetMethod("OnMouseMove", BindingFlags.NonPublic | BindingFlags.Instance);
             }
             _miOnMouseMove?.Invoke(tile, new object[] { e });
         }
@@ -83,7 +84,7 @@ namespace C1.Win.Tile.Design.Server
         {
             if (_miOnMouseUp == null)
             {
-                _miOnMouseUp = tile.GetType().GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance);
+                _miOnMouseUp = typeof(C1TileControl).GetMethod("OnMouseUp", BindingFlags.NonPublic | BindingFlags.Instance);
             }
             _miOnMouseUp?.Invoke(tile, new object[] { e });
         }

@@ -5,6 +5,7 @@ using System.Linq;
 using System.Windows.Forms;
 using C1.Win.Design.Protocol.Endpoints.Tile;
 using C1.Win.Tile;
+using C1.Win.Tile.Design.Server;
 using C1.Win.Tile.Design.Server.Designers;
 using Microsoft.DotNet.DesignTools.Designers;
 using Microsoft.DotNet.DesignTools.Editors;
@@ -63,5 +64,34 @@ public class TileDesignerTests
         Assert.True(host.SendRequest<GetIsCanceledStateResponse>("Tile/GetIsCanceledState", new GetIsCanceledStateRequest(viewModel)).IsCanceled);
         host.SendRequest<DestroyPrevItemsResponse>("Tile/DestroyPrevItems", new DestroyPrevItemsRequest(viewModel, template.Elements));
         Assert.False(host.SendRequest<GetIsCanceledStateResponse>("Tile/GetIsCanceledState", new GetIsCanceledStateRequest(viewModel)).IsCanceled);
+    }
+
+    class CountingTileControl : C1TileControl
+    {
+        public int DoubleClicks;
+
+        protected override void OnMouseDoubleClick(MouseEventArgs e)
+        {
+            DoubleClicks++;
+            base.OnMouseDoubleClick(e);
+        }
+    }
+
+    // The designer passes its mouse events on to the tile control it serves: a derived tile control served first
+    // and a plain one after it each get theirs.
+    [Fact]
+    public void MouseEventsReachTileControlsOfEveryType()
+    {
+        var derived = new CountingTileControl();
+        var plain = new C1TileControl();
+        int plainClicks = 0;
+        plain.MouseDoubleClick += (s, e) => plainClicks++;
+        var args = new MouseEventArgs(MouseButtons.Left, 2, 5, 5, 0);
+
+        C1TileControlEx.RaiseMouseDoubleClick(derived, args);
+        C1TileControlEx.RaiseMouseDoubleClick(plain, args);
+
+        Assert.Equal(1, derived.DoubleClicks);
+        Assert.Equal(1, plainClicks);
     }
 }
