@@ -19,8 +19,8 @@ namespace BELVIVAN.Extended.Design
         /// <returns></returns>
         protected override object FindSelectedItem(System.Windows.Controls.ItemsControl itemControl)
         {
-            Type itemControlType = ((object)new TypeIdentifier("BELVIVAN.Extended.C1Accordion")).GetType();
-            if (itemControl.GetType() != itemControlType)
+            Type itemControlType = itemControl.GetType();
+            if (itemControlType.FullName != "BELVIVAN.Extended.C1Accordion")
             {
                 return null;
             }
