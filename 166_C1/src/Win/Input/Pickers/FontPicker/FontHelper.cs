@@ -250,7 +250,28 @@ namespace C1.Win.Input.Pickers.FontPicker
             public FontInfo(string fontFamilyName, float fontSize)
             {
                 Name = fontFamilyName;
-                Font = new Font(fontFamilyName, fontSize);
+                Font = new Font(fontFamilyName, fontSize, GetAvailableStyle(fontFamilyName));
+            }
+
+            private static FontStyle GetAvailableStyle(string fontFamilyName)
+            {
+                try
+                {
+                    using (var family = new FontFamily(fontFamilyName))
+                    {
+                        foreach (FontStyle style in new[] { FontStyle.Regular, FontStyle.Bold, FontStyle.Italic, FontStyle.Bold | FontStyle.Italic })
+                        {
+                            if (family.IsStyleAvailable(style))
+                            {
+                                return style;
+                            }
+                        }
+                    }
+                }
+                catch (ArgumentException)
+                {
+                }
+                return FontStyle.Regular;
             }
         }
     }
