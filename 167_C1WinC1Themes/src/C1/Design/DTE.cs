@@ -333,7 +333,7 @@ namespace C1.Design
 
                             if (project.Object != null)
                             {
-                                break;
+                                continue;
                             }
                         }
                     }
@@ -388,7 +388,7 @@ namespace C1.Design
         private static MethodInfo s_CheckOutItemMI;
         private static MethodInfo s_IsItemCheckedOut;
         private static MethodInfo s_IsItemUnderSCC;
-        private static object _obj;
+        private object _obj;
 
         public SourceControl(object obj)
         {
