@@ -247,7 +247,30 @@ namespace C1.Win.C1Themes.Design
 
 		private ProjectItem FindAppConfig(Project project)
 		{
-			return FindAppConfig(project.ProjectItems);
+			var appConfigItem = FindConfigItemByName(project.ProjectItems, c_AppConfig);
+			return appConfigItem.IsValid ? appConfigItem : FindAppConfig(project.ProjectItems);
+		}
+
+		private static ProjectItem FindConfigItemByName(ProjectItems items, string name)
+		{
+			int count = items.Count;
+			for (int i = 1; i <= count; i++)
+			{
+				var item = items[i];
+				if (item.BuildAction == ProjectItem.BuildActionType.None &&
+					string.Compare(item.Name, name, true) == 0)
+				{
+					return item;
+				}
+				var subItems = item.ProjectItems;
+				if (subItems.IsValid)
+				{
+					var subResult = FindConfigItemByName(subItems, name);
+					if (subResult.IsValid)
+						return subResult;
+				}
+			}
+			return ProjectItem.Empty;
 		}
 
 		internal SourceControl GetSourceControl()
