@@ -301,9 +301,9 @@ namespace C1.Win.C1Themes.Design
 
         private void dgvControls_CellContentClick(object sender, DataGridViewCellEventArgs e)
         {
-            ObjInfo oi = _objects[e.RowIndex];
-            if (e.ColumnIndex == 3)
+            if (e.ColumnIndex == 3 && e.RowIndex >= 0)
             {
+                ObjInfo oi = _objects[e.RowIndex];
                 OpenSettingsDialog(oi);
             }
         }
