@@ -142,9 +142,9 @@ namespace C1.Win.C1Themes.Serialization
             s_TypeInfoTable.Register(typeof(C1FilterEditorCommonStylePropBag), "C1FilterEditorCommonStyle", () => { return new C1FilterEditorCommonStylePropBag(); });
             s_TypeInfoTable.Register(typeof(C1FilterEditorCombinationNodeStylePropBag), "C1FilterEditorCombinationNodeStyle", () => { return new C1FilterEditorCombinationNodeStylePropBag(); });
             s_TypeInfoTable.Register(typeof(C1FilterEditorOperationNodeStylePropBag), "C1FilterEditorOperationNodeStyle", () => { return new C1FilterEditorOperationNodeStylePropBag(); });
-            // The "C1FilterEditorTextStyle" factory creates a C1FilterEditorTextBoxStylePropBag,
-            // not the registered type.
-            s_TypeInfoTable.Register(typeof(C1FilterEditorTextStylePropBag), "C1FilterEditorTextStyle", () => { return new C1FilterEditorTextBoxStylePropBag(); });
+            // The "C1FilterEditorTextStyle" factory creates the registered
+            // C1FilterEditorTextStylePropBag type.
+            s_TypeInfoTable.Register(typeof(C1FilterEditorTextStylePropBag), "C1FilterEditorTextStyle", () => { return new C1FilterEditorTextStylePropBag(); });
             s_TypeInfoTable.Register(typeof(C1FilterEditorTextBoxStylePropBag), "C1FilterEditorTextBoxStyle", () => { return new C1FilterEditorTextBoxStylePropBag(); });
             s_TypeInfoTable.Register(typeof(C1FilterEditorDropDownListStylePropBag), "C1FilterEditorDropDownListStyle", () => { return new C1FilterEditorDropDownListStylePropBag(); });
             s_TypeInfoTable.Register(typeof(C1FilterEditorDropDownItemStylePropBag), "C1FilterEditorDropDownItemStyle", () => { return new C1FilterEditorDropDownItemStylePropBag(); });
@@ -695,9 +695,9 @@ namespace C1.Win.C1Themes.Serialization
                 ThemeColorBlend cb;
                 if (interpolationColorsProp.TryGetValue(out cb) && cb != null && cb.Valid)
                 {
-                    // When there is no BackColor, the last interpolation color becomes the solid
+                    // When there is no BackColor, the first interpolation color becomes the solid
                     // color. Returns null and logs when neither source has a value.
-                    c = cb[cb.Count - 1].Color.Value;
+                    c = cb[0].Color.Value;
                     return new ThemeSolidBackground(c);
                 }
 
@@ -1073,7 +1073,7 @@ namespace C1.Win.C1Themes.Serialization
                     // Image sub-properties were copied to the parent of the BackgroundProp by
                     // ConvertImageProp, so the reference moves to that sibling, but only when it
                     // is visible there.
-                    ThemePropBase brthp = ti.Ref.Parent.Children.GetItemByPath(ti.Ref.Name) as ThemePropBase;
+                    ThemePropBase brthp = ti.Ref.Parent.Parent.Children.GetItemByPath(ti.Ref.Name) as ThemePropBase;
                     if (brthp != null && !brthp.Hidden)
                     {
                         ti.Ref = brthp;
