@@ -80,9 +80,8 @@ namespace C1.Win.C1Themes
         /// <returns>Native <see cref="Image"/> object.</returns>
         public static implicit operator Image(ThemeImage value)
         {
-            // This throws NullReferenceException when value is null, because the Image member is
-            // read without a check.
-            return value.Image;
+            // A null value yields a null image.
+            return value == null ? null : value.Image;
         }
 
         /// <summary>
