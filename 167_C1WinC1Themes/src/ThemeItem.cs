@@ -363,13 +363,20 @@ namespace C1.Win.C1Themes
 			if (cntVisible == Children.Count)
 				return; // all children visible - don't store
 
-			// If no child is visible, the list stays empty. Because SerializeWrite skips empty
-			// strings, nothing is saved in that case.
+			// If no child is visible, the visible list is cleared and every child is stored in the
+			// hidden list instead.
 			_visibleChildren = string.Empty; // list always stored if at least one child is not visible
 
 			if (cntVisible == 0)
 			{
 				serializer.AddLog("Warnings", FullName, "All children are hidden");
+				_visibleChildren = null;
+				_hiddenChildren = string.Empty;
+				foreach (ThemeItem child in Children)
+				{
+					_hiddenChildren += child.Name + ",";
+				}
+				_hiddenChildren = _hiddenChildren.Substring(0, _hiddenChildren.Length - 1); // remove last comma
 				return; // all children are hidden! (optimization)
 			}
 
