@@ -110,6 +110,12 @@ namespace C1.Win.C1Themes
 				}
 			}
 
+			// remove ownership
+			foreach (ThemeItem item in Items)
+			{
+				item.Owner = null;
+			}
+
 			base.ClearItems();
 		}
 
@@ -177,7 +183,17 @@ namespace C1.Win.C1Themes
 
 			// The name check runs against the item that is being replaced, so the new item may
 			// take the old item's name.
-			CheckItemName(this[index], item.Name);
+			ThemeItem oldItem = this[index];
+			oldItem.Owner = null;
+			try
+			{
+				CheckItemName(oldItem, item.Name);
+			}
+			catch
+			{
+				oldItem.Owner = this;
+				throw;
+			}
 
 			// remove ownership from current item
 			this[index].Owner = null;
