@@ -153,10 +153,12 @@ namespace C1.Win.C1Themes
         }
 
         /// <summary>
-        /// Does not call base, so a non-default Center is not written from this path.
+        /// Calls base first, so a non-default Center is written as well.
         /// </summary>
         protected override void SerializeWrite(Serializer serializer)
         {
+            base.SerializeWrite(serializer);
+
             if (_centerColor != c_DefCenterColor)
             {
                 serializer.WriteColorProp(c_propCenterColor, _centerColor);
@@ -314,10 +316,12 @@ namespace C1.Win.C1Themes
         }
 
         /// <summary>
-        /// Does not call base, so a non-default Center is not written from this path.
+        /// Calls base first, so a non-default Center is written as well.
         /// </summary>
         protected override void SerializeWrite(Serializer serializer)
         {
+            base.SerializeWrite(serializer);
+
             if (_interpolationColors != null)
             {
                 serializer.WriteColorBlendProp(c_propInterpolationColors, _interpolationColors);

@@ -118,6 +118,22 @@ public class ThemeTests
         }
     }
 
+    static T RoundTrip<T>(T brush) where T : ThemeBrushBase, new()
+    {
+        var saved = new MemoryStream();
+        new ThemeSerializer().Write("Brush", brush, saved);
+        var back = new T();
+        new ThemeSerializer().Read(back, new MemoryStream(saved.ToArray()));
+        return back;
+    }
+
+    [Fact]
+    public void RadialBrushesKeepTheirCenterThroughSaveAndLoad()
+    {
+        Assert.Equal(new Point(10, 20), RoundTrip(new ThemeTwoColorRadialBrush { Center = new Point(10, 20), CenterColor = Color.Red }).Center);
+        Assert.Equal(new Point(10, 20), RoundTrip(new ThemeMultiColorRadialBrush { Center = new Point(10, 20) }).Center);
+    }
+
     [Fact]
     public void BadThemeXmlIsRefused()
     {
