@@ -169,12 +169,15 @@ namespace BELVIVAN.Chart.Finance
                 }
                 // Lines the source index up with the computed arrays, which end at the last
                 // original point. Example: with originalLength 100 and count 81, index 99 maps to
-                // 80 and index 19 maps to 0. Lower indexes give a negative i, and that throws on
-                // access.
+                // 80 and index 19 maps to 0. Lower indexes give a negative i and get no band
+                // values.
                 var i = index + count - originalLength;
-                item.Upper = upperYVals[i];
-                item.Middle = middleYVals[i];
-                item.Lower = lowerYVals[i];
+                if (i >= 0)
+                {
+                    item.Upper = upperYVals[i];
+                    item.Middle = middleYVals[i];
+                    item.Lower = lowerYVals[i];
+                }
             }
 
             return item;

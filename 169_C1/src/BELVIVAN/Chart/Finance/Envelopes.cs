@@ -148,10 +148,13 @@ namespace BELVIVAN.Chart.Finance
                 }
                 // Maps the source index onto the computed arrays, which end at the last original
                 // point. Example: with originalLength 50 and count 31, index 49 maps to 30.
-                // Indexes inside the warm-up stretch give a negative i and throw.
+                // Indexes inside the warm-up stretch give a negative i and get no band values.
                 var i = index + count - originalLength;
-                item.Upper = upperYVals[i];
-                item.Lower = lowerYVals[i];
+                if (i >= 0)
+                {
+                    item.Upper = upperYVals[i];
+                    item.Lower = lowerYVals[i];
+                }
             }
 
             return item;

@@ -115,11 +115,15 @@ namespace C1.Win.Chart.Finance
         dictionary.Add(prop.Name, val);
       }
       // The band arrays are aligned to the end of the source series. For example, with n = 20 and
-      // len = 15, item 19 reads band index 14 and item 5 reads index 0.
+      // len = 15, item 19 reads band index 14 and item 5 reads index 0. Earlier items get no band
+      // values.
       int i = index + len - n;
-      result.Upper = uppers[i];
-      result.Middle = middles[i];
-      result.Lower = lowers[i];
+      if (i >= 0)
+      {
+        result.Upper = uppers[i];
+        result.Middle = middles[i];
+        result.Lower = lowers[i];
+      }
       return result;
     }
   }

@@ -96,10 +96,14 @@ namespace C1.Win.Chart.Finance
         dictionary.Add(prop.Name, val);
       }
       // The envelope arrays are aligned to the end of the source series. For example, with n = 30
-      // and len = 21, item 29 reads index 20 and item 9 reads index 0.
+      // and len = 21, item 29 reads index 20 and item 9 reads index 0. Earlier items get no band
+      // values.
       int i = index + len - n;
-      result.Upper = uppers[i];
-      result.Lower = lowers[i];
+      if (i >= 0)
+      {
+        result.Upper = uppers[i];
+        result.Lower = lowers[i];
+      }
       return result;
     }
   }
