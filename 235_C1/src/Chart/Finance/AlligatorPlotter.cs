@@ -59,10 +59,12 @@ namespace C1.Chart.Finance
                 // index back to the source row. With 100 source values and 80 drawn points, i = 0
                 // maps to row 20.
                 var originalIndex = valuesCount - count + i;
-                x.Add(ax.Convert(xVals[i]));
+                // Without X values, the point index is used as the X value.
+                double xv = xVals != null ? xVals[i] : originalIndex;
+                x.Add(ax.Convert(xv));
                 jawY.Add(ay.Convert(jaw[i]));
                 C1.Chart._Point p = new C1.Chart._Point(x[i], jawY[i]);
-                var dp = new DataPoint(seriesIndex, originalIndex, xVals[i], jaw[i]);
+                var dp = new DataPoint(seriesIndex, originalIndex, xv, jaw[i]);
                 // Each hit circle's radius is half the line thickness, so it matches the stroke
                 // width.
                 var ha = new CircleArea(p, 0.5 * thickness);
@@ -70,13 +72,13 @@ namespace C1.Chart.Finance
                 HitTester.Add(ha, seriesIndex);
                 teethY.Add(ay.Convert(teeth[i]));
                 p = new C1.Chart._Point(x[i], teethY[i]);
-                dp = new DataPoint(seriesIndex, originalIndex, xVals[i], teeth[i]);
+                dp = new DataPoint(seriesIndex, originalIndex, xv, teeth[i]);
                 ha = new CircleArea(p, 0.5 * thickness);
                 ha.Tag = dp;
                 HitTester.Add(ha, seriesIndex);
                 lipsY.Add(ay.Convert(lips[i]));
                 p = new C1.Chart._Point(x[i], lipsY[i]);
-                dp = new DataPoint(seriesIndex, originalIndex, xVals[i], lips[i]);
+                dp = new DataPoint(seriesIndex, originalIndex, xv, lips[i]);
                 ha = new CircleArea(p, 0.5 * thickness);
                 ha.Tag = dp;
                 HitTester.Add(ha, seriesIndex);

@@ -70,10 +70,12 @@ namespace C1.Chart.Finance
                 // The reported point index is aligned to the end of the source data. With
                 // OriginalLength 100 and 48 computed points, i = 0 maps to index 52.
                 int index = originalLength - dataCount + i;
+                // Without X values, the point index is used as the X value.
+                double xv = xValues != null ? xValues[i] : index;
 
-                xsList.Add(x.Convert(xValues[i]));
+                xsList.Add(x.Convert(xv));
                 jawList.Add(y.Convert(jaw[i]));
-                DataPoint p = new DataPoint(si, index, xValues[i], jaw[i]);
+                DataPoint p = new DataPoint(si, index, xv, jaw[i]);
                 // The hit circle's radius is half the stroke thickness, so a thickness of 2 gives
                 // a radius of 1.
                 IHitArea area = new CircleArea(new _Point(xsList[i], jawList[i]), 0.5 * strokeThickness);
@@ -81,13 +83,13 @@ namespace C1.Chart.Finance
                 HitTester.Add(area, si);
 
                 teethList.Add(y.Convert(teeth[i]));
-                p = new DataPoint(si, index, xValues[i], teeth[i]);
+                p = new DataPoint(si, index, xv, teeth[i]);
                 area = new CircleArea(new _Point(xsList[i], teethList[i]), 0.5 * strokeThickness);
                 area.Tag = p;
                 HitTester.Add(area, si);
 
                 lipsList.Add(y.Convert(lips[i]));
-                p = new DataPoint(si, index, xValues[i], lips[i]);
+                p = new DataPoint(si, index, xv, lips[i]);
                 area = new CircleArea(new _Point(xsList[i], lipsList[i]), 0.5 * strokeThickness);
                 area.Tag = p;
                 HitTester.Add(area, si);
