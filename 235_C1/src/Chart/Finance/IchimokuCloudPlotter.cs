@@ -68,6 +68,7 @@ namespace C1.Chart.Finance
             DataPoint dp;
             IHitArea hitArea;
             int k;
+            int firstVisible = -1;
             // 26 points at the start of the leading spans are treated as having no data yet. They
             // are skipped when drawing the spans and the cloud, but still get hit areas.
             int LeadingSpanNoDelay = 26;
@@ -95,6 +96,7 @@ namespace C1.Chart.Finance
                 if (x > axxMax)
                     break;
 
+                if (firstVisible < 0) firstVisible = iSrc;
                 xs.Add(x);
 
                 if (iSrc < countConversion)
@@ -162,36 +164,37 @@ namespace C1.Chart.Finance
             _Style style = ((IStyleProvider)ser).GetStyle("ConversionLineStyle");
             engine.SetStroke(style.Stroke == null ? defaultColor : style.Stroke);
             engine.SetStrokeThickness(style.StrokeThickness);
-            // xs is trimmed to the conversion count so both arrays match when more leading-span
-            // points are present.
-            engine.DrawLines(xs.Take(countConversion).ToArray(), ys1.ToArray());
+            // xs is trimmed to the visible conversion count so both arrays match when more
+            // leading-span points are present.
+            engine.DrawLines(xs.Take(ys1.Count).ToArray(), ys1.ToArray());
 
             // Kijun-sen (Base Line)
             style = ((IStyleProvider)ser).GetStyle("BaseLineStyle");
             engine.SetStroke(style.Stroke == null ? defaultColor : style.Stroke);
             engine.SetStrokeThickness(style.StrokeThickness);
-            engine.DrawLines(xs.Take(countConversion).ToArray(), ys2.ToArray());
+            engine.DrawLines(xs.Take(ys2.Count).ToArray(), ys2.ToArray());
 
             // Senkou Span A (Leading Span A)
             style = ((IStyleProvider)ser).GetStyle("LeadingSpanALineStyle");
             engine.SetStroke(style.Stroke == null ? defaultColor : style.Stroke);
             engine.SetStrokeThickness(style.StrokeThickness);
-            // Skips the lead points in step with their x values, so both arrays stay aligned.
-            engine.DrawLines(xs.Skip(LeadingSpanNoDelay).ToArray(), ys3.Skip(LeadingSpanNoDelay).ToArray());
+            // Skips the lead points still visible in step with their x values, so both arrays stay
+            // aligned.
+            int leadSkip = Math.Max(0, LeadingSpanNoDelay - firstVisible);
+            engine.DrawLines(xs.Skip(leadSkip).ToArray(), ys3.Skip(leadSkip).ToArray());
 
             // Senkou Span B (Leading Span B)
             style = ((IStyleProvider)ser).GetStyle("LeadingSpanBLineStyle");
             engine.SetStroke(style.Stroke == null ? defaultColor : style.Stroke);
             engine.SetStrokeThickness(style.StrokeThickness);
-            engine.DrawLines(xs.Skip(LeadingSpanNoDelay).ToArray(), ys4.Skip(LeadingSpanNoDelay).ToArray());
+            engine.DrawLines(xs.Skip(leadSkip).ToArray(), ys4.Skip(leadSkip).ToArray());
 
             // Chikou Span (Lagging Span)
             style = ((IStyleProvider)ser).GetStyle("LaggingLineStyle");
             engine.SetStroke(style.Stroke == null ? defaultColor : style.Stroke);
             engine.SetStrokeThickness(style.StrokeThickness);
-            // The lagging x list is one shorter than ys5, so the number of points passed differs
-            // by one between the arrays.
-            engine.DrawLines(xs.Take(ys5.Count - 1).ToArray(), ys5.ToArray());
+            // The lagging span pairs its values with as many x values as it has points.
+            engine.DrawLines(xs.Take(ys5.Count).ToArray(), ys5.ToArray());
             engine.SetClipRect(null);
         }
 

@@ -54,6 +54,7 @@ namespace C1.Chart.Finance
             DataPoint dp;
             IHitArea ha;
             int idx;
+            int firstVisible = -1;
             // The number of periods the leading spans are shifted forward. Their first 26 points
             // are not drawn as lines.
             int displacement = 26;
@@ -82,6 +83,7 @@ namespace C1.Chart.Finance
                 if (pxs_i < min) continue;
                 if (pxs_i > max) break;
                 //plot start
+                if (firstVisible < 0) firstVisible = i;
                 cl_pxs.Add(pxs_i);
                 if (i < l1_2_length)
                 {
@@ -152,32 +154,33 @@ namespace C1.Chart.Finance
             var ss = ((IStyleProvider)ichimokuSeries).GetStyle("ConversionLineStyle");
             engine.SetStroke((ss.Stroke == null) ? plotColor : ss.Stroke);
             engine.SetStrokeThickness(ss.StrokeThickness);
-            // Only the first l1_2_length x values are paired with the conversion and base lines,
+            // Only the first visible x values are paired with the conversion and base lines,
             // matching how many y values were collected.
-            engine.DrawLines(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Take(cl_pxs, l1_2_length)), cl_ys.ToArray());
+            engine.DrawLines(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Take(cl_pxs, cl_ys.Count)), cl_ys.ToArray());
 
             ss = ((IStyleProvider)ichimokuSeries).GetStyle("BaseLineStyle");
             engine.SetStroke((ss.Stroke == null) ? plotColor : ss.Stroke);
             engine.SetStrokeThickness(ss.StrokeThickness);
-            engine.DrawLines(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Take(cl_pxs, l1_2_length)), bl_ys.ToArray());
+            engine.DrawLines(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Take(cl_pxs, bl_ys.Count)), bl_ys.ToArray());
 
             ss = ((IStyleProvider)ichimokuSeries).GetStyle("LeadingSpanALineStyle");
             engine.SetStroke((ss.Stroke == null) ? plotColor : ss.Stroke);
             engine.SetStrokeThickness(ss.StrokeThickness);
             // Leading spans start after the displacement. The x and y lists are skipped by the
             // same amount so they stay paired.
-            engine.DrawLines(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(cl_pxs, displacement)), System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(l1_ys, displacement)));
+            int leadSkip = Math.Max(0, displacement - firstVisible);
+            engine.DrawLines(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(cl_pxs, leadSkip)), System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(l1_ys, leadSkip)));
 
             ss = ((IStyleProvider)ichimokuSeries).GetStyle("LeadingSpanBLineStyle");
             engine.SetStroke((ss.Stroke == null) ? plotColor : ss.Stroke);
             engine.SetStrokeThickness(ss.StrokeThickness);
-            engine.DrawLines(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(cl_pxs, displacement)), System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(l2_ys, displacement)));
+            engine.DrawLines(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(cl_pxs, leadSkip)), System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(l2_ys, leadSkip)));
 
             ss = ((IStyleProvider)ichimokuSeries).GetStyle("LaggingLineStyle");
             engine.SetStroke((ss.Stroke == null) ? plotColor : ss.Stroke);
             engine.SetStrokeThickness(ss.StrokeThickness);
-            // The lagging span pairs its values with one fewer x than it has points.
-            engine.DrawLines(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Take(cl_pxs, cs_ys.Count - 1)), cs_ys.ToArray());
+            // The lagging span pairs its values with as many x values as it has points.
+            engine.DrawLines(System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Take(cl_pxs, cs_ys.Count)), cs_ys.ToArray());
             engine.SetClipRect(null);
         }
 
