@@ -69,10 +69,11 @@ namespace C1.Chart.Finance
             for (int iSrc = 0; iSrc < len; iSrc++)
             {
                 // Each segment is drawn at its index, not at its data x, so the axis is expected
-                // to be in index units.
+                // to be in index units. Segments before the visible range are drawn too (the clip
+                // hides them), so they carry the thickness state and the last high/low forward.
                 int x = iSrc;
 
-                if (DataUtils.IsValid(x) && (minX <= x && x <= maxX))
+                if (DataUtils.IsValid(x) && x <= maxX)
                 {
                     double open = _rangeValues[iSrc].Open, close = _rangeValues[iSrc].Close;
                     // The first segment sets the starting extremes. A falling first segment uses
@@ -154,11 +155,14 @@ namespace C1.Chart.Finance
                     }
 
                     var p = new CircleArea(new _Point(axX.Convert(x), axY.Convert(close)), 0.5 * strokeThickness);
-                    // Each segment adds its open and close to the hit-test polyline.
-                    xs.Add(axX.Convert(x));
-                    ys.Add(axY.Convert(open));
-                    xs.Add(axX.Convert(x));
-                    ys.Add(axY.Convert(close));
+                    // Each visible segment adds its open and close to the hit-test polyline.
+                    if (minX <= x)
+                    {
+                        xs.Add(axX.Convert(x));
+                        ys.Add(axY.Convert(open));
+                        xs.Add(axX.Convert(x));
+                        ys.Add(axY.Convert(close));
+                    }
                 }
             }
 

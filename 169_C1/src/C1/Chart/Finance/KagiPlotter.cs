@@ -68,9 +68,10 @@ namespace C1.Chart.Finance
             for (int i = 0; i < count; i++)
             {
                 // Columns are plotted at their index, not their X value, so the x-axis is expected
-                // to be index-based.
+                // to be index-based. Columns before the visible range are drawn too (the clip hides
+                // them), so they carry the thickness state and the last high/low forward.
                 int x = i;
-                if (DataUtils.IsValid(x) && xMin <= x && x <= xMax)
+                if (DataUtils.IsValid(x) && x <= xMax)
                 {
                     double open = _rangeValues[i].Open;
                     double close = _rangeValues[i].Close;
@@ -151,11 +152,14 @@ namespace C1.Chart.Finance
                         engine.DrawLine(axisX.Convert(x) - 0.5 * currThickness, axisY.Convert(close), axisX.Convert(x + 1) + 0.5 * currThickness, axisY.Convert(close));
                     }
 
-                    // Each column adds its open and close to one polyline hit area.
-                    hitXs.Add(axisX.Convert(x));
-                    hitYs.Add(axisY.Convert(open));
-                    hitXs.Add(axisX.Convert(x));
-                    hitYs.Add(axisY.Convert(close));
+                    // Each visible column adds its open and close to one polyline hit area.
+                    if (xMin <= x)
+                    {
+                        hitXs.Add(axisX.Convert(x));
+                        hitYs.Add(axisY.Convert(open));
+                        hitXs.Add(axisX.Convert(x));
+                        hitYs.Add(axisY.Convert(close));
+                    }
                 }
             }
             engine.SetClipRect(null);
