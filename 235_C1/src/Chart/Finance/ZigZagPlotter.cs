@@ -25,8 +25,8 @@ namespace C1.Chart.Finance
 
             var xVals = ss.XValues;
             var highLow = ss.HighLow;
-            // A null HighLow array draws nothing. A null XValues array is not checked here and
-            // fails on first use in the loop.
+            // A null HighLow array draws nothing. Without X values, the point index is used as
+            // the X value.
             if (highLow == null)
                 return;
             int count = highLow.Length;
@@ -44,12 +44,13 @@ namespace C1.Chart.Finance
             List<double> x = new List<double>(), y = new List<double>();
             for (int i = 0; i < count; i++)
             {
-                x.Add(ax.Convert(xVals[i]));
+                double xv = xVals != null ? xVals[i] : i;
+                x.Add(ax.Convert(xv));
                 y.Add(ay.Convert(highLow[i]));
                 C1.Chart._Point p = new C1.Chart._Point(x[i], y[i]);
                 // The point index is the drawn index itself, with no mapping to source rows as in
                 // the alligator plotter.
-                var dp = new DataPoint(seriesIndex, i, xVals[i], highLow[i]);
+                var dp = new DataPoint(seriesIndex, i, xv, highLow[i]);
                 var ha = new CircleArea(p, 0.5 * thickness);
                 ha.Tag = dp;
                 HitTester.Add(ha, seriesIndex);

@@ -61,11 +61,12 @@ namespace C1.Chart.Finance
 
             for (int i = 0; i < dataCount; i++)
             {
-                xsList.Add(x.Convert(xValues[i]));
+                double xv = xValues != null ? xValues[i] : i;
+                xsList.Add(x.Convert(xv));
                 highLowList.Add(y.Convert(highLow[i]));
                 // Unlike the alligator, the point index here is the loop index, with no offset
                 // from the original length.
-                DataPoint p = new DataPoint(si, i, xValues[i], highLow[i]);
+                DataPoint p = new DataPoint(si, i, xv, highLow[i]);
                 // The hit radius is half the stroke thickness, for example 1 for a thickness of 2.
                 IHitArea area = new CircleArea(new _Point(xsList[i], highLowList[i]), 0.5 * strokeThickness);
                 area.Tag = p;
