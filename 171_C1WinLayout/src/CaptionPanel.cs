@@ -63,7 +63,7 @@ namespace C1.Win.Layout
                     {
                         // The loop walks a copied array so extra caption panels can be detached
                         // during enumeration.
-                        captionPanel.Remove();
+                        (child as CaptionPanel).Remove();
                     }
                 }
             }

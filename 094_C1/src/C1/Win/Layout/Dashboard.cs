@@ -514,7 +514,7 @@ namespace C1.Win.Layout
                     if (panel == null)
                         panel = child as CaptionPanel;
                     else
-                        panel.Remove();
+                        (child as CaptionPanel).Remove();
                 }
             }
 
