@@ -215,6 +215,8 @@ namespace C1.Win.Layout
                 Restore();
             if (e.Control == SelectedItemContainer)
                 SelectedItemContainer = null;
+            if (e.Control == _selectedItemContainer)
+                _selectedItemContainer = null;
             if (id != null)
             {
                 // Notify

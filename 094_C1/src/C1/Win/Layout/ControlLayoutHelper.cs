@@ -205,6 +205,11 @@ namespace C1.Win.Layout
                 SelectedItemContainer = null;
             }
 
+            if (e.Control == _selectedItemContainer)
+            {
+                _selectedItemContainer = null;
+            }
+
             if (id != null)
             {
                 _remove(_layout, id);
