@@ -110,6 +110,11 @@ namespace C1.Win.Layout
       // Deletion from old container should be performed in separate BeginUpdate/EndUpdate block
       if (oldParent.Panels.Contains(newPanel))
       {
+        // Removing an earlier panel from the same container shifts the target's index down by one.
+        if (oldParent == origin.SplitContainer && oldParent.Panels.IndexOf(newPanel) < existingIndex)
+        {
+          existingIndex--;
+        }
         oldParent.Panels.BeginUpdate();
         oldParent.Panels.Remove(newPanel);
         oldParent.Panels.EndUpdate();

@@ -118,6 +118,18 @@ public class LayoutTests
         Assert.Equal("IdNotFoundException", Assert.ThrowsAny<Exception>(() => layout.Items.MoveAfter("zz", layout.Items["a"])).GetType().Name);
     }
 
+    // A panel moved within its split container lands next to the given item, also when it sat before it.
+    [Fact]
+    public void SplitMovesAnItemNextToALaterOne()
+    {
+        var layout = Dashboard(LayoutType.Split);
+        Func<string[]> panels = () => layout.SplitLayoutControl.Panels.Select(p => layout.Items.First(i => i.ItemContainer == p).Id).ToArray();
+        layout.Items.MoveBefore("c", layout.Items["a"]);
+        Assert.Equal(new[] { "b", "a", "c" }, panels());
+        layout.Items.MoveAfter("c", layout.Items["b"]);
+        Assert.Equal(new[] { "a", "c", "b" }, panels());
+    }
+
     [Fact]
     public void SavedLayoutIsRestored()
     {

@@ -99,6 +99,11 @@ namespace C1.Win.Layout
             C1SplitContainer container = panel.SplitContainer;
             if (container.Panels.Contains(panel))
             {
+                // Removing an earlier panel from the same container shifts the target's index down by one.
+                if (container == original.SplitContainer && container.Panels.IndexOf(panel) < index)
+                {
+                    index--;
+                }
                 container.Panels.BeginUpdate();
                 container.Panels.Remove(panel);
                 container.Panels.EndUpdate();
