@@ -26,6 +26,10 @@ namespace C1.Win.Layout.Styles
     internal void SetBackBrush(BackgroundBrushProvider bbp)
     {
       // Copies into the existing provider rather than sharing the passed instance.
+      if (BackBrushProvider == null)
+      {
+        BackBrushProvider = new BackgroundBrushProvider();
+      }
       BackBrushProvider.Copy(bbp);
     }
 
