@@ -83,6 +83,10 @@ namespace C1.Win.Layout.Styles
     internal void SetBackBrush(Framework.BackgroundBrushProvider bbp)
     {
       // Copies into the existing provider rather than sharing the passed instance.
+      if (BackBrushProvider == null)
+      {
+        BackBrushProvider = new Framework.BackgroundBrushProvider();
+      }
       BackBrushProvider.Copy(bbp);
     }
 
