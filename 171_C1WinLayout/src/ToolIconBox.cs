@@ -1,3 +1,4 @@
+using System.Linq;
 using System.Windows.Forms;
 using System.Drawing;
 using C1.Win.C1Themes.Shared;
@@ -51,7 +52,7 @@ namespace C1.Win.Layout
             if (itemTheme.ToolIcon != null && options.ToolIconAppearance != ToolIconAppearance.None)
             {
                 Control box = null;
-                foreach (Control child in parent.Controls)
+                foreach (Control child in parent.Controls.Cast<Control>().ToList())
                 {
                     if (child is ToolIconBox)
                     {
@@ -61,8 +62,8 @@ namespace C1.Win.Layout
                             box = child;
                         else
                         {
-                            box.Parent = null;
-                            box.Dispose();
+                            child.Parent = null;
+                            child.Dispose();
                         }
                     }
                 }

@@ -383,7 +383,7 @@ namespace C1.Win.Layout
             if (properties.ToolIcon != null && options.ToolIconAppearance != ToolIconAppearance.None)
             {
                 Control box = null;
-                foreach (Control control in parent.Controls)
+                foreach (Control control in parent.Controls.Cast<Control>().ToList())
                 {
                     if (control is ToolIconBox)
                     {
@@ -393,8 +393,8 @@ namespace C1.Win.Layout
                         }
                         else
                         {
-                            box.Parent = null;
-                            box.Dispose();
+                            control.Parent = null;
+                            control.Dispose();
                         }
                     }
                 }
