@@ -1782,9 +1782,9 @@ namespace C1.Win.InputPanel
                 }
                 s = _xInputPanel.ContentElement.Bounds.Size;
                 s.Width += _xInputPanel.Style.Margins.Width + _xInputPanel.Style.Padding.Width + Padding.Size.Width;
-                // The height adds the horizontal sums (Width) of margins, style padding and panel
-                // padding, not their vertical sums, so it matches the width extra.
-                s.Height += _xInputPanel.Style.Margins.Width + _xInputPanel.Style.Padding.Width + Padding.Size.Width;
+                // The height adds the vertical sums (Height) of margins, style padding and panel
+                // padding.
+                s.Height += _xInputPanel.Style.Margins.Height + _xInputPanel.Style.Padding.Height + Padding.Size.Height;
                 width = s.Width;
                 height = s.Height;
             }
