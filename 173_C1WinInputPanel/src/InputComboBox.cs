@@ -722,7 +722,7 @@ namespace C1.Win.InputPanel
 								// For a primitive array the manager is still kept, so items fall
 								// back to the raw elements.
 								if (usePropertiesIfNoBDL)
-									_manager = null;
+									dataManager = null;
 							} 
 							else 
 							{
