@@ -269,9 +269,9 @@ namespace C1.Win.InputPanel
 		{
 			base.OnStateChanged(oldFlags);
 
-			// Compares IsHot with the old Focused bit, so the owner is told whenever these two
+			// Compares IsHot with the old Hot bit, so the owner is told whenever these two
 			// disagree.
-			if (IsHot != ((oldFlags & ElementFlags.Focused) == ElementFlags.Focused))
+			if (IsHot != ((oldFlags & ElementFlags.Hot) == ElementFlags.Hot))
 				_owner.OnHotChanged();
 		}
 
