@@ -824,6 +824,7 @@ namespace C1.Win.InputPanel
                     // Jumps to the closing '>' of the tag, and the loop increment then steps past
                     // it.
                     i = text.IndexOf('>', i);
+                    if (i < 0) break;
                 }
                 else if (char.IsLetterOrDigit(ch) && char.IsUpper(ch) && !used.ContainsKey(ch))
                 {
@@ -838,6 +839,7 @@ namespace C1.Win.InputPanel
                 if (html && ch == '<')
                 {
                     i = text.IndexOf('>', i);
+                    if (i < 0) break;
                 }
                 else if (char.IsLetterOrDigit(ch))
                 {
@@ -855,6 +857,7 @@ namespace C1.Win.InputPanel
                 if (html && ch == '<')
                 {
                     i = text.IndexOf('>', i);
+                    if (i < 0) break;
                 }
                 else if (char.IsLetter(ch) && !used.ContainsKey(ch))
                 {
