@@ -574,7 +574,7 @@ namespace C1.Win.InputPanel
 			// The null check skips calls made before Initialize has built the elements.
 			if (_textBoxElement != null) // Not during initialization
 			{
-				if (Enabled != ((oldFlags & Element.ElementFlags.Disabled) != 0))
+				if (Enabled == ((oldFlags & Element.ElementFlags.Disabled) != 0))
 					Invalidate();
 			}
 		}
