@@ -42,9 +42,11 @@ namespace C1.Win.InputPanel
 
         internal void ReapplyTheme()
         {
-            // Uses the panel's current style set; it assumes the owner's component is already
-            // attached to a panel.
+            // Uses the panel's current style set; nothing is applied while the owner's component
+            // is not yet attached to a panel.
             GaldaZoPanel panel = _ownerDropDown.InputComponent.InputPanel;
+            if (panel == null)
+                return;
             ApplyStyleSet(panel.XStyleSet);
         }
 
