@@ -1244,6 +1244,7 @@ namespace C1.Win.InputPanel
 				{
 					// The flow panel is laid out once at its final width to learn its natural
 					// height, then again after resizing.
+					_flowPanel.Width = width;
 					_flowPanel.Layout( g );
 					height = _flowPanel.Height;
 					//it doesn't look sensitively in case of only one item
