@@ -228,12 +228,12 @@ namespace C1.Win.InputPanel
 			if (_panel.InputPanel.AutoSize)
 			{
 				Size newSize = Size;
-				// The height also adds the Width values of margins and padding, so it matches the
-				// width growth on both axes.
+				// The width adds the horizontal margins and padding, and the height adds the
+				// vertical ones.
 				newSize.Width += this._panel.Style.Margins.Width + this._panel.Style.Padding.Width +
 					_panel.InputPanel.Padding.Size.Width;
-				newSize.Height += this._panel.Style.Margins.Width + this._panel.Style.Padding.Width +
-					_panel.InputPanel.Padding.Size.Width;
+				newSize.Height += this._panel.Style.Margins.Height + this._panel.Style.Padding.Height +
+					_panel.InputPanel.Padding.Size.Height;
 
 				if (newSize != _panel.InputPanel.Size)
 				{
