@@ -792,8 +792,8 @@ namespace C1.Win.InputPanel
         protected override void OnStateChanged(ElementFlags oldFlags)
         {
             // Repaints only when the enabled state really flips, i.e. when Enabled differs from
-            // whether the old flags had Disabled set.
-            if (_textBoxElement != null && Enabled ^ (oldFlags & ElementFlags.Disabled) == ElementFlags.Disabled)
+            // whether the old flags lacked Disabled.
+            if (_textBoxElement != null && Enabled ^ ((oldFlags & ElementFlags.Disabled) != ElementFlags.Disabled))
             {
                 Invalidate();
             }
