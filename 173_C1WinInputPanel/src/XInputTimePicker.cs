@@ -1253,9 +1253,9 @@ namespace C1.Win.InputPanel
 		{
 			if (this._textBoxElement != null)
 			{
-				// Redraws only when the enabled state really changed. The XOR compares the current
-				// state with the old Disabled flag.
-				if (this.Enabled ^ ((oldFlags & ElementFlags.Disabled) == ElementFlags.Disabled))
+				// Redraws only when the enabled state really changed. The equality compares the
+				// current state with the old Disabled flag.
+				if (this.Enabled == ((oldFlags & ElementFlags.Disabled) == ElementFlags.Disabled))
 				{
 					this.Invalidate();
 				}
