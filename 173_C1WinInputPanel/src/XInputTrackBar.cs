@@ -580,8 +580,8 @@ namespace C1.Win.InputPanel
 			if (panel == null)	
 				return;
 
-			// range is 0 when Minimum equals Maximum, so the divisions below then yield NaN or
-			// Infinity before the int cast.
+			// range is 0 when Minimum equals Maximum, so the thumb padding below is then left at
+			// zero instead of dividing by it.
 			double range = _maximum - _minimum;
 			int width;
 			double length;
@@ -594,7 +594,7 @@ namespace C1.Win.InputPanel
 
 				// The thumb is positioned by left padding on the slider. With length 100, Minimum
 				// 0, Maximum 10 and Value 3, that padding is 30.
-				width = (int)((_value - _minimum) * length / range);
+				width = range > 0 ? (int)((_value - _minimum) * length / range) : 0;
 				margin = new Thickness(width, 0, 0, 0);
 			}
 			else
@@ -604,7 +604,7 @@ namespace C1.Win.InputPanel
 					_minusButton.Height - _plusButton.Height - width;
 
 				// Vertical bars measure from the top, so the maximum sits at zero padding.
-				width = (int)((_maximum - _value) * length / range);
+				width = range > 0 ? (int)((_maximum - _value) * length / range) : 0;
 				margin = new Thickness(0, width, 0, 0);
 			}
 
