@@ -150,4 +150,22 @@ public class LocalizationTests
             C1.Util.Localization.C1Localizer.ResetLocalizations();
         }
     }
+
+    [Fact]
+    public void UserTranslations_WithoutFormsSection_LoadAndLocalizeAForm()
+    {
+        string xml = "<?xml version=\"1.0\" encoding=\"utf-8\"?><C1ChartLocalization><Strings>" +
+            "<C1ChartTranslation><KeyStr>Invalid index specified</KeyStr><Trans>Indice non valido</Trans></C1ChartTranslation>" +
+            "</Strings></C1ChartLocalization>";
+        Assert.True(new C1Chart().LoadLocalizations(new MemoryStream(System.Text.Encoding.UTF8.GetBytes(xml))));
+        try
+        {
+            using (var form = new System.Windows.Forms.Form { Name = "PropertiesForm" })
+                C1.Util.Localization.C1Localizer.LocalizeForm(form, null);
+        }
+        finally
+        {
+            C1.Util.Localization.C1Localizer.ResetLocalizations();
+        }
+    }
 }

@@ -71,7 +71,8 @@ namespace C1.Util.Localization
         public static Hashtable LoadHashtableFromFormLocArray(C1ChartFormLocalization[] formLocArray)
         {
             var ht = new Hashtable();
-            foreach (C1ChartFormLocalization fl in formLocArray)
+            // A file without a Forms section gives an empty table.
+            foreach (C1ChartFormLocalization fl in formLocArray ?? new C1ChartFormLocalization[0])
             {
                 // A form with no translations maps to a null table, not an empty one.
                 ht.Add(fl.FormName, C1ChartTranslation.LoadHashtableFromTransArray(fl.Translations));

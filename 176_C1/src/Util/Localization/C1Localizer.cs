@@ -255,7 +255,7 @@ namespace C1.Util.Localization
                 if (localization != null)
                 {
                     // Replaces all user tables at once. Sections missing from the file become null
-                    // tables, meaning no overrides.
+                    // tables (Forms an empty one), meaning no overrides.
                     userLocalizationTables = new Dictionary<string, Hashtable>();
                     userLocalizationTables.Add(cDescriptions, C1ChartTranslation.LoadHashtableFromTransArray(localization.Descriptions));
                     userLocalizationTables.Add(cStrings, C1ChartTranslation.LoadHashtableFromTransArray(localization.Strings));
