@@ -126,7 +126,7 @@ namespace C1.Util.Styles.Borders
         {
             UpdateRadiuses();
             m_Outer.Render(g,r);
-            m_Inner.Render(g,r);
+            m_Inner.Render(g, m_Outer.InnerRectInternal(r));
         }
         internal void UpdateRadiuses()
         {

@@ -149,7 +149,7 @@ namespace C1.Win.FlexReport.FlexObjectDesigners.Chart
 			// because only this object holds them.
 			UpdateRadiuses();
 			_outer.Render(g, r);
-			_inner.Render(g, r);
+			_inner.Render(g, _outer.InnerRectInternal(r));
 		}
 		internal void UpdateRadiuses()
 		{
