@@ -1328,8 +1328,7 @@ namespace C1.Util.VisualEffects
 				default:
 					break;
 			}
-			// LightShape.None and unknown values return null; DrawPath's using block accepts null,
-			// but FillPath with a null brush throws.
+			// LightShape.None and unknown values return null, and the caller then draws no light.
 			return null;
 		}
 
@@ -1774,7 +1773,8 @@ namespace C1.Util.VisualEffects
 				// An empty lr falls back to the path bounds for placing the highlight.
 				using (Brush lightBrush = CreateLightBrush(lr.IsEmpty ? bounds : lr))
 				{
-					g.FillPath(lightBrush, path);
+					if (lightBrush != null)
+						g.FillPath(lightBrush, path);
 				}
 			}
 			if (EdgeSizeInternal > 0f)
