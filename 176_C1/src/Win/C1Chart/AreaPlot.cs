@@ -735,9 +735,8 @@ namespace C1.Win.C1Chart
 									DrawDataSeriesEventArgs de = null;
 									if (dosomething)
 									{
-										// This pass reuses colorIndex from the first loop, so
-										// every series is given the last series' index.
-										de = new DrawDataSeriesEventArgs(this.m_groupIndex, colorIndex, m_plotrect);
+										// Each series is reported under its own index.
+										de = new DrawDataSeriesEventArgs(this.m_groupIndex, j, m_plotrect);
 										_chart.OnDrawDataSeries(chdata[j], de);
 										if (de.Brush != null)
 											areaBr = de.Brush;
@@ -782,7 +781,7 @@ namespace C1.Win.C1Chart
 												path2D.CloseFigure();
 											}
 
-											cache.pathPointsList.Add(new noCache.pathPoints(colorIndex,path2D.PathPoints));
+											cache.pathPointsList.Add(new noCache.pathPoints(j,path2D.PathPoints));
 
 											if (spCollection != null)
 											{
