@@ -40,6 +40,16 @@ public class ChartTests
     }
 
     [Fact]
+    public void AutomaticHistogramIntervals_CoverAllNegativeData()
+    {
+        C1Chart chart = NewChart(new double[] { 1, 2, 3, 4 }, new double[] { -8, -6, -4, -2 });
+        ChartHistogram h = Series(chart).Histogram;
+        double start, width;
+        h.calculateAutomaticIntervals(out start, out width);
+        Assert.True(start + width * h.IntervalNumber >= -2, "top " + (start + width * h.IntervalNumber));
+    }
+
+    [Fact]
     public void TemplateLoad_ThatFails_KeepsTheSeriesData()
     {
         C1Chart chart = NewChart(new double[] { 1, 2, 3 }, new double[] { 10, 20, 15 });

@@ -264,9 +264,10 @@ namespace C1.Win.C1Chart
 			{
 				// When the 3.5-sigma bound is above the data maximum, the top is pulled down to
 				// the maximum plus one interval's share, never lower than the 3.5-sigma value. For
-				// a negative or zero maximum this limit is not above the maximum.
+				// a negative or zero maximum this limit is not above the maximum, so the top is left
+				// at the 3.5-sigma value.
 				double limit = dataMax * (double)(_intervalNumber + 1) / (double)_intervalNumber;
-				if (limit < high)
+				if (limit < high && limit > dataMax)
 				{
 					high = limit;
 				}
