@@ -77,9 +77,9 @@ namespace C1.Win.C1Chart
       this.m_attachData.fromOther(other.m_attachData);
       this.m_connected = other.m_connected;
       this.m_offset = other.m_offset;
-      // The connector array is shared with the other label, not copied. AutoPosition writes into
-      // its elements, so both labels end up seeing the same connector points.
-      this.m_pointConnect = other.m_pointConnect;
+      // The connector array is copied, not shared. AutoPosition writes into its elements, so each
+      // label keeps its own connector points.
+      this.m_pointConnect = (Point[]) other.m_pointConnect.Clone();
       this.m_valid = other.m_valid;
       this.m_lcompass = other.m_lcompass;
       this.m_name = other.m_name;
