@@ -86,6 +86,18 @@ public class ChartTests
     }
 
     [Fact]
+    public void PolarStart_SetInTheOtherUnit_IsConverted()
+    {
+        Polar polar = new C1Chart().ChartGroups[0].Polar;
+        polar.Degrees = false;
+        polar.SetStartDegrees(90);
+        Assert.Equal(90, polar.GetStartDegrees(), 6);
+        polar.Degrees = true;
+        polar.SetStartRadians(Math.PI);
+        Assert.Equal(180, polar.Start, 6);
+    }
+
+    [Fact]
     public void Render_DrawsTheSeriesLineIntoThePng()
     {
         C1Chart chart = NewChart(new double[] { 0, 10 }, new double[] { 0, 10 });

@@ -699,8 +699,8 @@ namespace C1.Win.C1Chart {
 		/// </summary>
 		internal double _toDegrees(double val) { if(!m_degrees) val*=toDegrees; return val; }
 		internal double _toRadians(double val) { if(m_degrees) val *= toRadians; return val; }
-		internal double _fromDegrees(double val) { if(m_degrees) return val; else return _toRadians(val); }
-		internal double _fromRadians(double val) { if(m_degrees) return _toDegrees(val); else return val; }
+		internal double _fromDegrees(double val) { if(m_degrees) return val; else return _radiansFromDegrees(val); }
+		internal double _fromRadians(double val) { if(m_degrees) return _degreesFromRadians(val); else return val; }
 		internal double _radiansFromDegrees(double degrees) { return degrees*toRadians; }
 		internal double _degreesFromRadians(double radians) { return radians*toDegrees; }
 
