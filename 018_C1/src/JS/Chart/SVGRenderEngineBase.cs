@@ -397,7 +397,7 @@ namespace C1.Chart
             string pathScript = string.Empty;
             if (sweep >= 2 * Math.PI)
             {
-                pathScript = string.Format(CultureInfo.InvariantCulture, "M{0} {1} A{2} {3} 0 {4} 1 {5} {6} Z", start.X, start.Y, radius, radius, large, start.X, start.Y + 0.1);
+                pathScript = string.Format(CultureInfo.InvariantCulture, "M{0} {1} A{2} {3} 0 {4} 1 {5} {6} Z", start.X, start.Y, radius, radius, large, Round(start.X + 0.1 * Math.Sin(angle)), Round(start.Y - 0.1 * Math.Cos(angle)));
             }
             else
             {
@@ -446,7 +446,7 @@ namespace C1.Chart
             if (sweep >= 2 * Math.PI)
             {
                 end1 = new _Point(cx + innerRadius, cy);
-                pathScript = string.Format(CultureInfo.InvariantCulture, "M{0} {1}  A{2} {3} 0 {4} 1 {5} {6}z M{7} {8}  A{9} {10} 0 {11} 0 {12} {13} Z", start.X, start.Y, radius, radius, large, start.X, start.Y + 0.1, end1.X, end1.Y, innerRadius, innerRadius, large, end1.X, end1.Y + 0.1);
+                pathScript = string.Format(CultureInfo.InvariantCulture, "M{0} {1}  A{2} {3} 0 {4} 1 {5} {6}z M{7} {8}  A{9} {10} 0 {11} 0 {12} {13} Z", start.X, start.Y, radius, radius, large, Round(start.X + 0.1 * Math.Sin(angle)), Round(start.Y - 0.1 * Math.Cos(angle)), end1.X, end1.Y, innerRadius, innerRadius, large, end1.X, end1.Y + 0.1);
             }
             else
             {

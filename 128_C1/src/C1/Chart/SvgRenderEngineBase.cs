@@ -387,12 +387,13 @@ namespace C1.Chart
             // take the short way round.
             int large = (sweep > Math.PI) ? 1 : 0;
             string data = string.Empty;
-            // An arc whose end equals its start draws nothing, so a full circle ends 0.1 below the
-            // start point to make the arc nearly closed.
+            // An arc whose end equals its start draws nothing, so a full circle ends 0.1 back along
+            // the circle from the start point to make the arc nearly closed.
             if (sweep >= Math.PI * 2)
             {
                 data = string.Format(CultureInfo.InvariantCulture,
-                    "M{0} {1} A{2} {3} 0 {4} 1 {5} {6} Z", start.X, start.Y, radius, radius, large, start.X, start.Y + 0.1);
+                    "M{0} {1} A{2} {3} 0 {4} 1 {5} {6} Z", start.X, start.Y, radius, radius, large,
+                    Round(start.X + 0.1 * Math.Sin(angle)), Round(start.Y - 0.1 * Math.Cos(angle)));
             }
             else
             {
@@ -433,7 +434,8 @@ namespace C1.Chart
                      " A{2} {3} 0 {4} 1 {5} {6}z" +
                      " M{7} {8} " +
                      " A{9} {10} 0 {11} 0 {12} {13} Z",
-                     outerStart.X, outerStart.Y, radius, radius, large, outerStart.X, outerStart.Y + 0.1,
+                     outerStart.X, outerStart.Y, radius, radius, large,
+                     Round(outerStart.X + 0.1 * Math.Sin(angle)), Round(outerStart.Y - 0.1 * Math.Cos(angle)),
                      innerEnd.X, innerEnd.Y, innerRadius, innerRadius, large, innerEnd.X, innerEnd.Y + 0.1);
             }
             else
