@@ -82,8 +82,8 @@ namespace C1.Win.Themes
 
 		public override int GetHashCode()
 		{
-			// The ColorBlend hashes by reference, while Equals compares its contents.
-			return (GammaCorrection ? 1 : 0) ^ (int)Angle ^ (_interpolationColors != null ? _interpolationColors.GetHashCode() : 0);
+			// The ColorBlend is left out, because Equals compares its contents, not the instance.
+			return (GammaCorrection ? 1 : 0) ^ (int)Angle;
 		}
 
 		public override bool Equals(object obj)

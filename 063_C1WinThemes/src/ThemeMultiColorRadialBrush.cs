@@ -88,8 +88,8 @@ namespace C1.Win.Themes
 
 		public override int GetHashCode()
 		{
-			// The ColorBlend hashes by reference, while Equals compares its contents.
-			return Center.X ^ Center.Y ^ (_interpolationColors != null ? _interpolationColors.GetHashCode() : 0);
+			// The ColorBlend is left out, because Equals compares its contents, not the instance.
+			return Center.X ^ Center.Y;
 		}
 
 		public ColorBlend InterpolationColors

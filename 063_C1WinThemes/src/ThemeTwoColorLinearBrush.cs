@@ -122,8 +122,7 @@ namespace C1.Win.Themes
 		{
 			// The angle is truncated for hashing. For example, 10.2 and 10.9 both hash as 10,
 			// which stays consistent with Equals.
-			return (int)Angle ^ (GammaCorrection ? 1 : 0) ^ _startColor.GetHashCode() ^
-				_endColor.GetHashCode() ^ (_blend != null ? _blend.GetHashCode() : 0);
+			return (int)Angle ^ (GammaCorrection ? 1 : 0) ^ _startColor.ToArgb() ^ _endColor.ToArgb();
 		}
 
 		public override bool Equals(object obj)

@@ -130,8 +130,7 @@ namespace C1.Win.Themes
 		{
 			// Center X and Y are XORed, so (3, 5) and (5, 3) hash the same. This is harmless for
 			// equality.
-			return Center.X ^ Center.Y ^ _centerColor.GetHashCode() ^
-				_surroundColor.GetHashCode() ^ (_blend != null ? _blend.GetHashCode() : 0);
+			return Center.X ^ Center.Y ^ _centerColor.ToArgb() ^ _surroundColor.ToArgb();
 		}
 
 		public Color CenterColor

@@ -176,10 +176,12 @@ namespace C1.Win.C1Themes
         }
 
         /// <summary>
-        /// Does not call base, so non-default gamma and angle are not written from this path.
+        /// Calls base first, so non-default gamma and angle are written as well.
         /// </summary>
         protected override void SerializeWrite(Serializer serializer)
         {
+            base.SerializeWrite(serializer);
+
             if (_startColor != c_DefStartColor)
             {
                 serializer.WriteColorProp(c_propStartColor, _startColor);
@@ -273,7 +275,7 @@ namespace C1.Win.C1Themes
         {
             // The angle is truncated, so 10.2 and 10.7 hash alike, which is allowed because Equals
             // still tells them apart.
-            return (int)this.Angle ^ (this.GammaCorrection ? 1 : 0) ^ _startColor.GetHashCode() ^ _endColor.GetHashCode() ^ (_blend == null ? 0 : _blend.GetHashCode());
+            return (int)this.Angle ^ (this.GammaCorrection ? 1 : 0) ^ _startColor.ToArgb() ^ _endColor.ToArgb();
         }
 
         public override bool Equals(object obj)
@@ -337,10 +339,12 @@ namespace C1.Win.C1Themes
         }
 
         /// <summary>
-        /// Does not call base, so gamma and angle are not written from this path.
+        /// Calls base first, so non-default gamma and angle are written as well.
         /// </summary>
         protected override void SerializeWrite(Serializer serializer)
         {
+            base.SerializeWrite(serializer);
+
             if (_interpolationColors != null)
             {
                 serializer.WriteColorBlendProp(c_propInterpolationColors, _interpolationColors);
@@ -402,7 +406,7 @@ namespace C1.Win.C1Themes
 
         public override int GetHashCode()
         {
-            return (this.GammaCorrection ? 1 : 0) ^ (int)this.Angle ^ (_interpolationColors == null ? 0 : _interpolationColors.GetHashCode());
+            return (this.GammaCorrection ? 1 : 0) ^ (int)this.Angle;
         }
 
         public override bool Equals(object obj)

@@ -265,7 +265,7 @@ namespace C1.Win.C1Themes
 
         public override int GetHashCode()
         {
-            return this.Center.X ^ this.Center.Y ^ _centerColor.GetHashCode() ^ _surroundColor.GetHashCode() ^ (_blend == null ? 0 : _blend.GetHashCode());
+            return this.Center.X ^ this.Center.Y ^ _centerColor.ToArgb() ^ _surroundColor.ToArgb();
         }
 
         public Color CenterColor
@@ -392,7 +392,7 @@ namespace C1.Win.C1Themes
 
         public override int GetHashCode()
         {
-            return this.Center.X ^ this.Center.Y ^ (_interpolationColors == null ? 0 : _interpolationColors.GetHashCode());
+            return this.Center.X ^ this.Center.Y;
         }
 
         public ColorBlend InterpolationColors

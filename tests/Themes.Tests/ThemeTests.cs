@@ -128,8 +128,10 @@ public class ThemeTests
     }
 
     [Fact]
-    public void RadialBrushesKeepTheirCenterThroughSaveAndLoad()
+    public void BrushesKeepAngleAndCenterThroughSaveAndLoad()
     {
+        Assert.Equal(45f, RoundTrip(new ThemeTwoColorLinearBrush { Angle = 45, StartColor = Color.Red }).Angle);
+        Assert.Equal(45f, RoundTrip(new ThemeMultiColorLinearBrush { Angle = 45 }).Angle);
         Assert.Equal(new Point(10, 20), RoundTrip(new ThemeTwoColorRadialBrush { Center = new Point(10, 20), CenterColor = Color.Red }).Center);
         Assert.Equal(new Point(10, 20), RoundTrip(new ThemeMultiColorRadialBrush { Center = new Point(10, 20) }).Center);
     }
