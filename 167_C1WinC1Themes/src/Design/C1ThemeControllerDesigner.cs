@@ -218,16 +218,17 @@ namespace C1.Win.C1Themes.Design
 		/// <summary>
 		/// This is a depth-first search that returns the first item whose build action is None and
 		/// whose name ends in ".config", ignoring case. The comparison is lower-case, so
-		/// "App.Config" also matches. If nothing matches, it returns ProjectItem.Empty, never null.
+		/// "App.Config" also matches. Given a name, it matches that name instead, ignoring case. If
+		/// nothing matches, it returns ProjectItem.Empty, never null.
 		/// </summary>
-		private ProjectItem FindAppConfig(ProjectItems items)
+		private ProjectItem FindAppConfig(ProjectItems items, string name = null)
 		{
 			int count = items.Count;
 			for (int i = 1; i <= count; i++)
 			{
 				var item = items[i];
 				if (item.BuildAction == ProjectItem.BuildActionType.None &&
-					item.Name.ToLower().EndsWith(".config"))
+					(name == null ? item.Name.ToLower().EndsWith(".config") : string.Compare(item.Name, name, true) == 0))
 				{
 					return item;
 				}
@@ -236,7 +237,7 @@ namespace C1.Win.C1Themes.Design
 					var subItems = item.ProjectItems;
 					if (subItems.IsValid)
 					{
-						var subResult = FindAppConfig(subItems);
+						var subResult = FindAppConfig(subItems, name);
 						if (subResult.IsValid)
 							return subResult;
 					}
@@ -247,30 +248,8 @@ namespace C1.Win.C1Themes.Design
 
 		private ProjectItem FindAppConfig(Project project)
 		{
-			var appConfigItem = FindConfigItemByName(project.ProjectItems, c_AppConfig);
+			var appConfigItem = FindAppConfig(project.ProjectItems, c_AppConfig);
 			return appConfigItem.IsValid ? appConfigItem : FindAppConfig(project.ProjectItems);
-		}
-
-		private static ProjectItem FindConfigItemByName(ProjectItems items, string name)
-		{
-			int count = items.Count;
-			for (int i = 1; i <= count; i++)
-			{
-				var item = items[i];
-				if (item.BuildAction == ProjectItem.BuildActionType.None &&
-					string.Compare(item.Name, name, true) == 0)
-				{
-					return item;
-				}
-				var subItems = item.ProjectItems;
-				if (subItems.IsValid)
-				{
-					var subResult = FindConfigItemByName(subItems, name);
-					if (subResult.IsValid)
-						return subResult;
-				}
-			}
-			return ProjectItem.Empty;
 		}
 
 		internal SourceControl GetSourceControl()
