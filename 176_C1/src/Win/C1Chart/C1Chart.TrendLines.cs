@@ -262,6 +262,7 @@ namespace C1.Win.C1Chart
                     if (lpts[i - 1].Equals(lpts[i]))
                     {
                         allpts.Add(lpts[i + 1]);
+                        continue;
                     }
                     else
                     {
