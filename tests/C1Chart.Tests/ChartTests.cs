@@ -50,6 +50,17 @@ public class ChartTests
     }
 
     [Fact]
+    public void HistogramData_WithBoundaries_FillsTheResultArrays()
+    {
+        double[] bounds = null, counts = null, outside = null;
+        Assert.True(C1Chart.GenerateHistogramData(new double[] { -1, 1, 2, 3, 3, 5 }, new double[] { 0, 2, 4 }, 0,
+            ref bounds, ref counts, ref outside));
+        Assert.Equal(new double[] { 0, 2, 4 }, bounds);
+        Assert.Equal(new double[] { 1, 3 }, counts);
+        Assert.Equal(new double[] { 1, 1 }, outside);
+    }
+
+    [Fact]
     public void TemplateLoad_ThatFails_KeepsTheSeriesData()
     {
         C1Chart chart = NewChart(new double[] { 1, 2, 3 }, new double[] { 10, 20, 15 });

@@ -998,13 +998,13 @@ namespace C1.Win.C1Chart
 			{
 				throw new System.ArgumentException("RawData", C1.Util.Localization.C1Localizer.GetString("Array is too short to be meaningful."));
 			}
-			if (IntervalBounds == null)
+			if (Boundaries == null)
 			{
-				throw new System.ArgumentNullException("IntervalBounds");
+				throw new System.ArgumentNullException("Boundaries");
 			}
-			if (IntervalBounds.Length < 2)
+			if (Boundaries.Length < 2)
 			{
-				throw new System.ArgumentException("IntervalBounds", C1.Util.Localization.C1Localizer.GetString("Array is too short to be meaningful."));
+				throw new System.ArgumentException("Boundaries", C1.Util.Localization.C1Localizer.GetString("Array is too short to be meaningful."));
 			}
 			// The result arrays are ordered counts, bounds, boundary intervals. The out values are
 			// copied from those indexes, and they are left unchanged when false is returned.
@@ -1516,7 +1516,7 @@ namespace C1.Win.C1Chart
 			int datacount = cd.SeriesList.Count;
 			for (int i = 0; i < numClr; i++)
 			{
-				if (i <= datacount)
+				if (i < datacount)
 				{
 					ChartDataSeries cdsr = cd[i];
 					cdsr.LineStyle.Color = lineClr[i];
