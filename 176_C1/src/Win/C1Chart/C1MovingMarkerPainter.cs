@@ -216,6 +216,9 @@ namespace C1.Win.C1Chart
         private static extern bool DeleteObject(IntPtr target);
 
         [DllImport("gdi32.dll")]
+        private static extern bool DeleteDC(IntPtr hdc);
+
+        [DllImport("gdi32.dll")]
         public static extern int SetGraphicsMode(IntPtr hdc, int iMode);
 
         /// <summary>
@@ -232,7 +235,7 @@ namespace C1.Win.C1Chart
             // Lines are drawn into a GDI copy of bmp. Each array is drawn as a polyline: MoveToEx
             // to its first point, then LineTo through the rest.
             IntPtr hBitmap = bmp.GetHbitmap();
-            SelectObject(c_hdc, hBitmap);
+            IntPtr hOldBitmap = SelectObject(c_hdc, hBitmap);
 
             int savedMode = SetROP2(c_hdc, 10); // not XOR
 
@@ -264,8 +267,9 @@ namespace C1.Win.C1Chart
             graphics.Clear(Color.Transparent);
             graphics.DrawImage(bmpResult, 0, 0);
 
+            SelectObject(c_hdc, hOldBitmap);
             DeleteObject(hBitmap);
-            DeleteObject(c_hdc);
+            DeleteDC(c_hdc);
         }
 
     }
