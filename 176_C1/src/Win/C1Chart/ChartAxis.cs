@@ -4296,7 +4296,7 @@ namespace C1.Win.C1Chart
 						DrawStraightRadarGridLines(g, axisPen, p0, circStart, rad);
 					}
 				}
-				else if (_isPolar)
+				else if (_isCircular)
 				{
 					double radians = _circular.GetStartRadians();
 					int width = m_axisRect.Width / 2;
