@@ -114,7 +114,7 @@ namespace C1.Win.C1Chart
 
         // Growing pads only m_xData with the hole value and returns early. Shrinking trims both
         // arrays.
-        if (value > m_xData.Length)
+        if (m_xData != null && value > m_xData.Length)
         {
           ar = extendArrayLength(m_xData, value, _hole);
           m_xData = ar;
@@ -221,11 +221,13 @@ namespace C1.Win.C1Chart
       // its end leaves the array short.
       if (index >= m_xData.Length && !m_holder.IsHole(pnt.X))
         m_xData = extendArrayLength(m_xData, numitems, hole);
-      m_xData[index] = pnt.X;
+      if (index < m_xData.Length)
+        m_xData[index] = pnt.X;
 
-      if (index >= m_yData.Length && !m_holder.IsHole(pnt.Y))
-        m_yData = extendArrayLength(m_yData, numitems, hole);
-      m_yData[index] = pnt.Y;
+      if ((m_yData == null || index >= m_yData.Length) && !m_holder.IsHole(pnt.Y))
+        m_yData = createExtendedArray(m_yData, numitems, hole);
+      if (m_yData != null && index < m_yData.Length)
+        m_yData[index] = pnt.Y;
     }
 
     internal Type _getIndexedDataType(_arrayIndexEnum arrayIndex)
@@ -444,13 +446,17 @@ namespace C1.Win.C1Chart
         double hole = _hole;
 
         // A hole written past the end of an array is not stored by extending it, as in setPoint.
+        if (m_xData == null)
+          m_xData = createdEnumeratedArray(numitems);
         if (index >= m_xData.Length && !m_holder.IsHole(value[0]))
           m_xData = extendArrayLength(m_xData, numitems, hole);
-        m_xData[index] = value[0];
+        if (index < m_xData.Length)
+          m_xData[index] = value[0];
 
-        if (index >= m_yData.Length && !m_holder.IsHole(value[1]))
-          m_yData = extendArrayLength(m_yData, numitems, hole);
-        m_yData[index] = value[1];
+        if ((m_yData == null || index >= m_yData.Length) && !m_holder.IsHole(value[1]))
+          m_yData = createExtendedArray(m_yData, numitems, hole);
+        if (m_yData != null && index < m_yData.Length)
+          m_yData[index] = value[1];
       }
     }
 
