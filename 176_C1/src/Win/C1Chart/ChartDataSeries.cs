@@ -273,10 +273,11 @@ namespace C1.Win.C1Chart
         /// <param name="Series">The data series to insert.</param>
         public void Insert(int index, ChartDataSeries Series)
         {
-            // Insert writes to InnerList directly and does not call NotifyChanges, unlike Add.
+            // Insert writes to InnerList directly and calls NotifyChanges itself, like Add.
             this._initSeries(Series);
 
             this.InnerList.Insert(index, Series);
+            this.NotifyChanges();
         }
 
         /// <summary>
