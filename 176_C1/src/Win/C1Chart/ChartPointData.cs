@@ -217,7 +217,7 @@ namespace C1.Win.C1Chart
                 double[] d = null;
                 // Growing pads only X with holes; shrinking trims every array, including Y1..Y3
                 // that the chart type may not use.
-                if (value > m_xData.Length)
+                if (m_xData != null && value > m_xData.Length)
                 {
                     d = extendArrayLength(m_xData, value, _hole);
                     m_xData = d;
@@ -340,20 +340,26 @@ namespace C1.Win.C1Chart
                 // others.
                 m_xData = createdEnumeratedArray(cnt);
             }
-            // Setting a hole past the array end does not grow the array, so the assignment below
-            // then goes out of range.
+            // Setting a hole past the array end does not grow the array; that position already
+            // reads as a hole, so it is not written.
             extend = (index >= m_xData.Length) && (!m_series.IsHole(pnt.X));
             if (extend)
             {
                 m_xData = extendArrayLength(m_xData, cnt, hole);
             }
-            m_xData[index] = pnt.X;
-            extend = (index >= m_yData.Length) && (!m_series.IsHole(pnt.Y));
+            if (index < m_xData.Length)
+            {
+                m_xData[index] = pnt.X;
+            }
+            extend = (m_yData == null || index >= m_yData.Length) && (!m_series.IsHole(pnt.Y));
             if (extend)
             {
-                m_yData = extendArrayLength(m_yData, cnt, hole);
+                m_yData = createExtendedArray(m_yData, cnt, hole);
             }
-            m_yData[index] = pnt.Y;
+            if (m_yData != null && index < m_yData.Length)
+            {
+                m_yData[index] = pnt.Y;
+            }
         }
         #endregion ArrayList management
 
@@ -526,9 +532,9 @@ namespace C1.Win.C1Chart
                     d = createExtendedArray(d, elementIndex + 1, _hole);
                 }
                 d[elementIndex] = value;
-                // Store only when a new array was made; in-place writes already reach the field,
-                // except for the unstored enumerated X.
-                if (d != od)
+                // Store when a new array was made, and always for X, whose enumerated values may
+                // not be stored yet; other in-place writes already reach the field.
+                if (d != od || arrayIndex == _arrayIndexEnum.X)
                 {
                     _setIndexedArray(arrayIndex, d);
                 }
@@ -639,33 +645,38 @@ namespace C1.Win.C1Chart
                 {
                     m_xData = extendArrayLength(m_xData, cnt, hole);
                 }
-                m_xData[index] = value[0];
-                if (index >= m_yData.Length && !m_series.IsHole(value[1]))
+                if (index < m_xData.Length)
+                    m_xData[index] = value[0];
+                if ((m_yData == null || index >= m_yData.Length) && !m_series.IsHole(value[1]))
                 {
-                    m_yData = extendArrayLength(m_yData, cnt, hole);
+                    m_yData = createExtendedArray(m_yData, cnt, hole);
                 }
-                m_yData[index] = value[1];
+                if (m_yData != null && index < m_yData.Length)
+                    m_yData[index] = value[1];
                 if (sc > 1)
                 {
-                    if(index >= m_y1Data.Length && !m_series.IsHole(value[2]))
+                    if((m_y1Data == null || index >= m_y1Data.Length) && !m_series.IsHole(value[2]))
                     {
-                        m_y1Data = extendArrayLength(m_y1Data, cnt, hole);
+                        m_y1Data = createExtendedArray(m_y1Data, cnt, hole);
                     }
-                    m_y1Data[index] = value[2];
+                    if (m_y1Data != null && index < m_y1Data.Length)
+                        m_y1Data[index] = value[2];
                     if (sc > 2)
                     {
-                        if(index >= m_y2Data.Length && !m_series.IsHole(value[3]))
+                        if((m_y2Data == null || index >= m_y2Data.Length) && !m_series.IsHole(value[3]))
                         {
-                            m_y2Data = extendArrayLength(m_y2Data, cnt, hole);
+                            m_y2Data = createExtendedArray(m_y2Data, cnt, hole);
                         }
-                        m_y2Data[index] = value[3];
+                        if (m_y2Data != null && index < m_y2Data.Length)
+                            m_y2Data[index] = value[3];
                         if (sc > 3)
                         {
-                            if(index >= m_y3Data.Length && !m_series.IsHole(value[4]))
+                            if((m_y3Data == null || index >= m_y3Data.Length) && !m_series.IsHole(value[4]))
                             {
-                                m_y3Data = extendArrayLength(m_y3Data, cnt, hole);
+                                m_y3Data = createExtendedArray(m_y3Data, cnt, hole);
                             }
-                            m_y3Data[index] = value[4];
+                            if (m_y3Data != null && index < m_y3Data.Length)
+                                m_y3Data[index] = value[4];
                         }
                     }
                 }
@@ -879,8 +890,8 @@ namespace C1.Win.C1Chart
             {
                 x = ChartPointData.createdEnumeratedArray(Count);
             }
-            // x.Length throws when X is null on a series that is not enumerated.
-            int cnt = x.Length;
+            // Missing X on a series that is not enumerated gives a count of 0.
+            int cnt = (x == null) ? 0 : x.Length;
                 if (cnt>0)
                 {
                     // Order of point indexes by X ascending; equal X keep their original order.
