@@ -326,9 +326,12 @@ namespace C1.Win.C1Chart
 		}
 		void ShowTooltip(object sender, string s)
 		{
-			// Null or empty text leaves the current tooltip as it is instead of clearing it.
+			// Null or empty text clears the current tooltip.
 			if(String.IsNullOrEmpty(s))
+			{
+				ClearTooltip();
 				return;
+			}
             ShowTooltipEventArgs shae = new ShowTooltipEventArgs(s);
             // Handlers of the chart's tooltip event may replace the text, so the tooltip shows the
             // event's text rather than s.
@@ -380,12 +383,12 @@ namespace C1.Win.C1Chart
 			{
 				bool revDraw = _chart.ChartGroups.ReversedDraw;
 				// Groups are tested in the order they are drawn: with reversed drawing, group 1 is
-				// on top and is tested first, but the index passed on is still 0 for cg1.
+				// on top and is tested first, and the index passed on is the group's own index.
 				ChartGroup cg1 = _chart.ChartGroups[revDraw ? 1 : 0];
 				ChartGroup cg2 = _chart.ChartGroups[revDraw ? 0 : 1];
 				// The second group is only tested when the first has no hit; with no hit in
 				// either, the cached indexes are reset so the next hit always shows.
-				if(!ProcessGroup(cg1, 0, x, y) && !ProcessGroup(cg2, 1, x, y))
+				if(!ProcessGroup(cg1, revDraw ? 1 : 0, x, y) && !ProcessGroup(cg2, revDraw ? 0 : 1, x, y))
 				{
 					ClearTooltip();
 					_gi = -1; _si = -1; _pi = -1;
