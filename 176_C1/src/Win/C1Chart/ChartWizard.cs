@@ -642,7 +642,11 @@ namespace C1.Win.C1Chart
         /// </summary>
         private void SetApplyState()
         {
-            if (wizard_mode) btnApply.Enabled = true;
+            if (wizard_mode)
+            {
+                btnApply.Enabled = true;
+                return;
+            }
 
             updateProps();
 
