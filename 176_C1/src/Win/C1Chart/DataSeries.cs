@@ -1081,7 +1081,7 @@ public class ChartDataSeries : iNotifyChanges, ICloneable, ILegendEntry
 				_al.Add(pt);
 				for (int i = start + 1; i <= end; i++)
 				{
-					if (!IsHole(xa[start]) && !IsHole(ya[start]))
+					if (!IsHole(xa[i]) && !IsHole(ya[i]))
 					{
 						px1 = (int)Math.Round(xscale * ya[i] + xtrans);
 						py1 = (int)Math.Round(yscale * xa[i] + ytrans);
@@ -1110,7 +1110,7 @@ public class ChartDataSeries : iNotifyChanges, ICloneable, ILegendEntry
 				_al.Add(pt);
 				for (int i = start + 1; i <= end; i++)
 				{
-					if (!IsHole(xa[start]) && !IsHole(ya[start]))
+					if (!IsHole(xa[i]) && !IsHole(ya[i]))
 					{
 						px1 = (int)Math.Round(xscale * xa[i] + xtrans);
 						py1 = (int)Math.Round(yscale * ya[i] + ytrans);
