@@ -129,6 +129,7 @@ namespace C1.Win.C1Chart
           if (_yintercept!=0)
           {
             //recalculate data to have a zero yintercept
+            _ydata = (double[])yData.Clone();
             for(int i=0; i<_ydata.Length; i++)
               _ydata[i] -= _yintercept;
           }
