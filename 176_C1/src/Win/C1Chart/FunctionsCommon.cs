@@ -896,7 +896,7 @@ namespace C1.Win.C1Chart
 			{
 				if (value != _automin)
 				{
-					if (value)
+					if (!value)
 						_min = Min;
 					_automin = value;
 					NotifyChanges();
