@@ -23,7 +23,8 @@ namespace C1.Win.C1Chart
 				else
 				{
 					basis[i, 0] = 1.0;
-					basis[i, 1] = x[i];
+					if (nt > 1)
+						basis[i, 1] = x[i];
 				}
 				// Each column is x times the previous one. Without the intercept, column j is x^j.
 				// With zero set, column j is x^(j+1) and the constant column is absent.
