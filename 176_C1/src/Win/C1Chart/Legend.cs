@@ -161,13 +161,13 @@ namespace C1.Win.C1Chart
 
 		public Rectangle RectFromSeries(int GroupIndex, int SeriesIndex)
 		{
-			// Returns Rectangle.Empty when no entry has this group and series index, or when the
-			// entry has not been laid out yet.
+			// Returns Rectangle.Empty when no data series entry has this group and series index,
+			// or when the entry has not been laid out yet.
 			Rectangle r = Rectangle.Empty;
 			c1SeriesList cgSeries = getSeriesList();
 			foreach(c1SeriesList.serInfo se in cgSeries)
 			{
-				if(GroupIndex == se.groupIndex && SeriesIndex == se.seriesIndex)
+				if(GroupIndex == se.groupIndex && SeriesIndex == se.seriesIndex && se.LegendEntry is ChartDataSeries)
 				{
 					r = se.rect;
 					break;
