@@ -128,8 +128,9 @@ namespace C1.Win.C1Chart
 			this.AcceptButton=b;
 			this.ShowInTaskbar = false;
 			// The snapshot is taken after every handler is attached. It is the state Cancel
-			// restores. sptr is dereferenced here without a null check.
-			_saved = sptr.SaveToString();
+			// restores. It is taken only when the control exposes a painter.
+			if (sptr != null)
+				_saved = sptr.SaveToString();
 		}
 
 		protected override void OnClosed(EventArgs e)
