@@ -413,7 +413,9 @@ namespace C1.Win.C1Chart
 				if (ca.Length == pgb.SurroundColors.Length + 1)
 				{
 					pgb.CenterColor = ca[0];
-					Array.Copy(ca, 1, pgb.SurroundColors, 0, ca.Length - 1);
+					Color[] sc = new Color[ca.Length - 1];
+					Array.Copy(ca, 1, sc, 0, ca.Length - 1);
+					pgb.SurroundColors = sc;
 				}
 			}
 		}
@@ -470,7 +472,9 @@ namespace C1.Win.C1Chart
 					if (pgb.SurroundColors.Length + 1 == clrs.Length)
 					{
 						pgb.CenterColor = clrs[0];
-						Array.Copy(clrs, 1, pgb.SurroundColors, 0, clrs.Length - 1);
+						Color[] sc = new Color[clrs.Length - 1];
+						Array.Copy(clrs, 1, sc, 0, clrs.Length - 1);
+						pgb.SurroundColors = sc;
 					}
 				}
 			}
