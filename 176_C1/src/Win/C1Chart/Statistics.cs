@@ -292,6 +292,7 @@ namespace C1.Win.C1Chart
             double res = 0;
             int len = vals.Length;
             double diff = 0;
+            int cnt = 0;
             for (int i = 0; i < len; i++)
             {
                 // Values equal to hole add nothing to the sum of squares.
@@ -300,10 +301,11 @@ namespace C1.Win.C1Chart
                     if (fits != null) fit = fits[i];
                     diff = fit - vals[i];
                     res += diff * diff;
+                    cnt++;
                 }
             }
-            // len still counts the hole values here.
-            res /= (len - 1);
+            // Only the values that differ from hole are counted in the divisor.
+            res /= (cnt - 1);
             return res;
         }
 
