@@ -619,6 +619,7 @@ namespace C1.Win.C1Chart
 				dataLabelStyleNames = new System.Collections.Generic.List<string>();
                 _cdsc = (ChartDataSeriesCollection)value;
 				var sc = _cdsc._parent._chart.m_ctrlStyle.utilStyle().GetContext();
+				ss = new string[0];
 				if (_cdsc.Count > 0) 
 				{
 					ss = new string[_cdsc.Count];
