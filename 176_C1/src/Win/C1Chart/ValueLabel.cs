@@ -462,9 +462,10 @@ namespace C1.Win.C1Chart
 			set
 			{
 				C1ChartDataConverter cdc = new C1ChartDataConverter((object)value);
-				// Only m_value is stored here. No owner notification and no ValueChanged are
+				// Only m_value is stored here and the owner is notified. No ValueChanged is
 				// raised.
 				m_value = cdc.DoubleVal;
+				NotifyChanges();
 			}
 		}
 
