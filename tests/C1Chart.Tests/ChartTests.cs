@@ -159,6 +159,17 @@ public class ChartTests
         Assert.Equal(Color.FromArgb(0x4F, 0x81, 0xBD).ToArgb(), list[0].LineStyle.Color.ToArgb());
         Assert.Equal(Color.FromArgb(0xC0, 0x50, 0x4D).ToArgb(), list[1].LineStyle.Color.ToArgb());
     }
+
+    [Fact]
+    public void ValueLabels_WithAnEmptyTextAmongEqualValues_GiveNoExtraLabel()
+    {
+        C1Chart chart = NewChart(null, null);
+        ValueLabelsCollection labels = chart.ChartArea.AxisX.ValueLabels;
+        labels.Add(5.0, "a");
+        labels.Add(5.0, "");
+        labels.Add(5.0, "b");
+        Assert.Equal(new double[] { 5 }, labels.getSortedDataValues(0, 10));
+    }
 }
 
 public class LocalizationTests

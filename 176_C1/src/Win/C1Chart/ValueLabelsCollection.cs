@@ -98,8 +98,8 @@ namespace C1.Win.C1Chart
 			}
 			if(darr>0)
 			{
-				// darr now becomes the upper bound on the kept count; the trailing slots may stay
-				// unused.
+				// darr now becomes the upper bound on the kept count; the arrays are trimmed to the
+				// kept count below.
 				darr = arrsz - darr;
 				double[] darr2 = (double[])Array.CreateInstance(typeof(double), darr);
 				string[] labs2 = (string[])Array.CreateInstance(typeof(string), darr);
@@ -129,8 +129,10 @@ namespace C1.Win.C1Chart
 						labs2[darr] = labs[i];
 					}
 				}
-				dvals = darr2;
-				labs = labs2;
+				dvals = (double[])Array.CreateInstance(typeof(double), darr + 1);
+				labs = (string[])Array.CreateInstance(typeof(string), darr + 1);
+				Array.Copy(darr2, dvals, darr + 1);
+				Array.Copy(labs2, labs, darr + 1);
 			}
 			m_labs = labs;
 			return dvals;
@@ -384,6 +386,25 @@ namespace C1.Win.C1Chart
 				// Clearing the owner lets the removed label be inserted into another collection.
 				val.m_owner = null;
 			}
+			NotifyChanges();
+		}
+
+		/// <summary>
+		/// OnClear implementation
+		/// </summary>
+		protected override void OnClear()
+		{
+			ChartAxis iAxis = m_owner as ChartAxis;
+			foreach (object o in InnerList)
+			{
+				ValueLabel val = o as ValueLabel;
+				if (val == null)
+					continue;
+				if (val.Moveable && iAxis != null)
+					iAxis.NumLiveLabels --;
+				val.m_owner = null;
+			}
+			base.OnClear();
 		}
 
 		/// <summary>
