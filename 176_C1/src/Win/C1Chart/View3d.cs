@@ -492,7 +492,7 @@ namespace C1.Win.C1Chart
                     centralprojb = new Matrix(rb, new PointF[]{
                         new PointF(rb.X, rb.Y),
                         new PointF(rb.Right, rb.Y),
-                        new PointF(rb.Left + m_dx, rb.Bottom)});
+                        new PointF(rb.Left + dx, rb.Bottom)});
                     centralMatr.Translate(0, rf.Height);
                     startAngle = 90f;
                     break;
