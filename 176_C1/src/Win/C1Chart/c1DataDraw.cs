@@ -976,9 +976,9 @@ namespace C1.Win.C1Chart
                 }
                 g.FillPolygon(br, poly);
                 Color ccp = pen.Color;
-                // sbr is used without a null check here, so callers pass a SolidBrush whenever br
-                // is set.
-                pen.Color = sbr.Color;
+                // The outline takes the shaded colour only when a solid brush is passed.
+                if (sbr != null)
+                    pen.Color = sbr.Color;
                 g.DrawPolygon(pen, poly);
                 pen.Color = ccp;
             }
