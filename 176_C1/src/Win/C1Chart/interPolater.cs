@@ -294,7 +294,7 @@ namespace C1.Win.C1Chart
 					return m_baseVal[m_lo].Y;
 		
 				int ptx = m_lo;
-				if (ptx >= maxPts - 1)
+				if (x > m_baseVal[maxPts - 1].X)
 				{
 					// Past the last point, 0 is returned unless extrapolation extends the final
 					// segment.
@@ -372,8 +372,8 @@ namespace C1.Win.C1Chart
 					m_lo++;
 				}
 				
-				// The last two intervals are evaluated linearly, not by the spline.
-				if (m_lo >= maxPts - 2)
+				// At or past the last knot, evaluation is linear, not by the spline.
+				if (m_lo >= maxPts - 1)
 					return getLinearYofX(x);
 
 				int ptx0 = m_lo;
