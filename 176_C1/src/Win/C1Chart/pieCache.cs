@@ -341,10 +341,9 @@ namespace C1.Win.C1Chart
 					if (m_pointXRadius == null || m_pointYRadius == null)
 						return index;
 					double angle = Math.Atan2(x - c.X, y - c.Y);
-					// Swaps the measured axis when the ellipse is taller than wide, because Atan2
-					// gets its arguments as (dx, dy).
-					if (m_pointYRadius[0] > m_pointXRadius[0])
-							angle = Math.PI / 2 - angle;
+					// Converts to the angle from the X axis, because Atan2 gets its arguments as
+					// (dx, dy).
+					angle = Math.PI / 2 - angle;
 					for (int p = m_points - 1;
 							 p >= 0;
 							 --p)
@@ -613,6 +612,12 @@ namespace C1.Win.C1Chart
 				
 			double start = dirFactor(-slice.Width);
 			double end = dirFactor(-(slice.Width + slice.Height));
+
+			if (start < 0)
+			{
+				start += 360;
+				end += 360;
+			}
 
 			if (angle >= start && angle <= end || end >= 360 && angle + 360 <= end)
 			{		// radial line intersects with the slice
