@@ -707,7 +707,7 @@ namespace C1.Win.C1Chart
 			{
 				// The first original point with the same x as the chosen stacked entry gives the
 				// point index.
-				if (cd_al[i].X == stkp.X && inPlotRange(stkp.X, stkp.Y))
+				if (cd_al[i].X == stkp.X && inPlotRangeLog(stkp.X, stkp.Y))
 				{
 					pointIndex = i;
 					break;
