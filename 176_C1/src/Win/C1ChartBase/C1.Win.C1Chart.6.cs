@@ -556,7 +556,7 @@ namespace C1.Win.C1ChartBase {
         Rectangle rc = new Rectangle(m_location, m_size);
         if (rc.IntersectsWith(r))
         {
-          m_ChartStyle.Draw(g, rc, m_text, null);
+          m_ChartStyle.Draw(g, rc, m_text, m_ChartStyle.Image);
           IChartSeriesInfo si = GetSeriesInfo();
           if (si != null && si.Count > 0)
           {
