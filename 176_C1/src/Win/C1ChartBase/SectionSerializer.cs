@@ -48,7 +48,7 @@ namespace C1.Win.C1ChartBase
             {
                 try
                 {
-                    IntPtr hEnf = (img as Metafile).GetHenhmetafile();
+                    IntPtr hEnf = ((Metafile)img.Clone()).GetHenhmetafile();
                     // The first call, with a null buffer, only returns the size needed; the second
                     // call fills the buffer.
                     UInt32 size = GetEnhMetaFileBits(hEnf, 0, null);
@@ -291,11 +291,10 @@ namespace C1.Win.C1ChartBase
                             if (Char.IsWhiteSpace(chr) || chr == '>')
                                 strresult = xmlData.Substring(pos, end - pos);
                         }
-                        // Moves on to the next header; if no '?>' or '<' follows, pos is not
-                        // moved.
-                        pos = end;
                     }
                 }
+                // Moves on to the next header.
+                pos = end;
             } while (strresult == null && pos < xmlData.Length);
 
             return strresult;
