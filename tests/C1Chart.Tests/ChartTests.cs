@@ -150,6 +150,18 @@ public class ChartTests
     }
 
     [Fact]
+    public void SavedChart_WithAnUnknownEmptyElement_LoadsTheMembersAfterIt()
+    {
+        C1Chart chart = NewChart(new double[] { 1, 2, 3 }, new double[] { 5, 7, 9 });
+        chart.Header.Text = "Saved";
+        string xml = chart.SaveChartToString().Replace("<Header ", "<NoSuchSetting /><Header ");
+
+        C1Chart copy = NewChart(null, null);
+        copy.LoadChartFromString(xml);
+        Assert.Equal("Saved", copy.Header.Text);
+    }
+
+    [Fact]
     public void ColorGeneration_GivesSeriesTheThemeAccentsInTurn()
     {
         C1Chart chart = NewChart(new double[] { 1, 2 }, new double[] { 1, 2 });

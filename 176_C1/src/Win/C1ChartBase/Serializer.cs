@@ -72,8 +72,8 @@ namespace C1.Win.C1ChartBase
 			ms.Write(byteImage, 0, byteImage.Length);
 			ms.Flush();
 			ms.Seek(0, System.IO.SeekOrigin.Begin);
+			// The stream stays open for the lifetime of the image, as GDI+ reads from it later.
 			System.Drawing.Image img = System.Drawing.Image.FromStream(ms);
-			ms.Close();
 			return img;
 		}
 		// serializer properties
@@ -846,15 +846,18 @@ namespace C1.Win.C1ChartBase
 								{
 									// elNums counts element depth, so the whole unknown subtree is
 									// consumed up to its matching end tag.
-									int elNums = 1;
+									int elNums = reader.IsEmptyElement ? 0 : 1;
 									// unknown element - skip it
-									while (reader.Read())
+									while (elNums > 0 && reader.Read())
 									{
 										switch (reader.NodeType)
 										{
 											case XmlNodeType.Element:
 												{
-													elNums++;
+													if (!reader.IsEmptyElement)
+													{
+														elNums++;
+													}
 													break;
 												}
 											case XmlNodeType.EndElement:
