@@ -228,6 +228,7 @@ namespace C1.Win.C1ChartBase
             switch (af)
             {
 
+                case AnnotationFormatEnum.Default:
 				case AnnotationFormatEnum.NumericManual:
                 case AnnotationFormatEnum.NumericCurrency:
                 case AnnotationFormatEnum.NumericGeneral:
@@ -346,8 +347,8 @@ namespace C1.Win.C1ChartBase
             {
                 if (m_annoRotation >= 0)
                 {
-                    ret.X -= ide3 / 2;
-                    ret.Y -= ide2 / 2;
+                    ret.X += Math.Min(0f, ide0) - Math.Abs(ide3) / 2;
+                    ret.Y += Math.Min(0f, ide1) - Math.Abs(ide2) / 2;
                 }
                 else
                 {
@@ -359,8 +360,8 @@ namespace C1.Win.C1ChartBase
             {
                 if (m_annoRotation >= 0)
                 {
-                    ret.X -= ide0 + ide3 / 2;
-                    ret.Y -= ide1 + ide2 / 2;
+                    ret.X += Math.Min(-ide0, 0f) - Math.Abs(ide3) / 2;
+                    ret.Y += Math.Min(-ide1, 0f) - Math.Abs(ide2) / 2;
                 }
                 else
                 {
