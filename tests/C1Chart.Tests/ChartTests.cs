@@ -182,6 +182,15 @@ public class ChartTests
         labels.Add(5.0, "b");
         Assert.Equal(new double[] { 5 }, labels.getSortedDataValues(0, 10));
     }
+
+    [Fact]
+    public void TickValues_OnANegativeMinimum_StayInsideTheAxis()
+    {
+        double[] ticks = C1.Win.C1ChartBase.baseChartUtils.getTickValues(2.0, -2.5, 1.0, 0);
+        Assert.Equal(new double[] { -2, -1, 0, 1, 2 }, ticks);
+        ticks = C1.Win.C1ChartBase.baseChartUtils.getTickValues(0.3, -0.3, 0.1, 1);
+        Assert.Equal(-0.3, ticks[0], 10);
+    }
 }
 
 public class LocalizationTests

@@ -338,7 +338,7 @@ namespace C1.Win.C1ChartBase
                     {
                         // This drops a first tick below smin and a last tick above smax. Time
                         // ticks keep their count.
-                        if (minval * unit < smin)
+                        if (minval < Math.Round(sminorg / unit, 5))
                         {
                             n--;
                             smin += unit;
