@@ -137,7 +137,15 @@ namespace C1.Win.C1ChartBase
             {
                 // The outline pen is updated in place rather than recreated, so it keeps its
                 // current alignment and caps.
-                if (!m_color2.Equals(value) && (m_pen2 != null)) m_pen2.Color = value;
+                if (!m_color2.Equals(value) && (m_pen2 != null))
+                {
+                    if (value.IsEmpty)
+                    {
+                        m_pen2.Dispose();
+                        m_pen2 = null;
+                    }
+                    else m_pen2.Color = value;
+                }
                 m_color2 = value;
             }
         }
