@@ -153,8 +153,8 @@ namespace C1.Win.TouchToolKit
 						// sqrt(450000*4/3)=775 and sqrt(450000*3/4)≈581.
 						int x = pos.cx-_borderWidth;
 						int y = pos.cy - _borderHeight;
-						pos.cx = (int) Math.Round(Math.Sqrt((float)(x*y*_RatioSize.Width)/_RatioSize.Height),MidpointRounding.AwayFromZero) + _borderWidth ;
-						pos.cy = (int) Math.Round(Math.Sqrt((float)(x*y*_RatioSize.Height)/_RatioSize.Width),MidpointRounding.AwayFromZero)+_borderHeight;
+						pos.cx = (int) Math.Round(Math.Sqrt((float)((double)x*y*_RatioSize.Width)/_RatioSize.Height),MidpointRounding.AwayFromZero) + _borderWidth ;
+						pos.cy = (int) Math.Round(Math.Sqrt((float)((double)x*y*_RatioSize.Height)/_RatioSize.Width),MidpointRounding.AwayFromZero)+_borderHeight;
 					}
 
 					//place the new message value

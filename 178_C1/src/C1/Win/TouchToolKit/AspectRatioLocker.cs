@@ -100,8 +100,8 @@ namespace C1.Win.TouchToolKit
             var newWidth = position.cx - _horzMarginWidth;
             var newHeight = position.cy - _vertMarginWidth;
 
-            position.cx = (int)SysMath.Round(SysMath.Sqrt((double)((float)(newWidth * newHeight * _aspectRatioWindowBoundsDelatSize.Width) / (float)_aspectRatioWindowBoundsDelatSize.Height)), MidpointRounding.AwayFromZero) + _horzMarginWidth;
-            position.cy = (int)SysMath.Round(SysMath.Sqrt((double)((float)(newWidth * newHeight * _aspectRatioWindowBoundsDelatSize.Height) / (float)_aspectRatioWindowBoundsDelatSize.Width)), MidpointRounding.AwayFromZero) + _vertMarginWidth;
+            position.cx = (int)SysMath.Round(SysMath.Sqrt((double)((float)((double)newWidth * newHeight * _aspectRatioWindowBoundsDelatSize.Width) / (float)_aspectRatioWindowBoundsDelatSize.Height)), MidpointRounding.AwayFromZero) + _horzMarginWidth;
+            position.cy = (int)SysMath.Round(SysMath.Sqrt((double)((float)((double)newWidth * newHeight * _aspectRatioWindowBoundsDelatSize.Height) / (float)_aspectRatioWindowBoundsDelatSize.Width)), MidpointRounding.AwayFromZero) + _vertMarginWidth;
           }
 
           // Writes the adjusted size back into the message so Windows uses it.
