@@ -183,9 +183,9 @@ namespace C1.Win.TouchToolKit
             if (_previewPanel.Visible)
             {
                 _previewPanel.BackColor = BCColor;
-                // The preview reuses the same bitmap instance, drawn at the origin with no layout
+                // The preview gets its own copy of the bitmap, drawn at the origin with no layout
                 // scaling, so it lines up with this panel's painting.
-                _previewPanel.BackgroundImage = _bcBitmap;
+                _previewPanel.BackgroundImage = _bcBitmap == null ? null : new Bitmap(_bcBitmap);
                 _previewPanel.BackgroundImageLayout = ImageLayout.None;
             }
         }

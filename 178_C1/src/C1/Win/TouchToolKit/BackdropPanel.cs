@@ -163,9 +163,9 @@ namespace C1.Win.TouchToolKit
             if (this.innerPanel.Visible)
             {
                 this.innerPanel.BackColor = this.BackdropColor;
-                // The view is handed the cached bitmap itself; rebuilding the cache disposes that
-                // bitmap while the view may still hold it.
-                this.innerPanel.BackgroundImage = this._background;
+                // The view is handed its own copy of the cached bitmap, so rebuilding the cache
+                // leaves the bitmap the view holds intact.
+                this.innerPanel.BackgroundImage = this._background == null ? null : new Bitmap(this._background);
                 this.innerPanel.BackgroundImageLayout = ImageLayout.None;
             }
         }
