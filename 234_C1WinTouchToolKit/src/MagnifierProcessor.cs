@@ -71,6 +71,9 @@ namespace C1.Win.TouchToolKit
 
     protected void Dispose(bool disposing)
     {
+      if (!disposing)
+        return;
+
       TouchEventsProcessor.DettachEventsProcessor(_owner, this);
       CloseMagnifier(false);
       // Clearing the static id drops the finger for every instance, not just this one.

@@ -98,8 +98,8 @@ namespace C1.Win.TouchToolKit
         #region ** finalize
         ~MagnifierController()
         {
-            // The finalizer path still detaches and disposes the form and renderer; only
-            // TryStopAnimation is left to Dispose.
+            // The finalizer path touches no UI objects; detaching and disposing the form and
+            // renderer, like TryStopAnimation, are left to Dispose.
             ReleaseResources(false);
         }
 
@@ -112,6 +112,9 @@ namespace C1.Win.TouchToolKit
 
         protected void ReleaseResources(bool disposing)
         {
+            if (!disposing)
+                return;
+
             TouchInputRouter.Detach(_targetControl, this);
 
             ResetHolding(false);
