@@ -182,10 +182,11 @@ namespace C1.Win.TouchToolKit
                 else
                 {
                     // If the keyboard moves or resizes while shown, the layout is reset. The flag
-                    // stays set, so no new shift happens until the keyboard hides and shows again.
+                    // is cleared, so the next tick shifts again for the new keyboard bounds.
                     if (TouchKeyboardHelper.GetBounds() != _keyboardShowBounds)
                     {
                         ResetPosition();
+                        _showFlag = false;
                     }
                 }
             }

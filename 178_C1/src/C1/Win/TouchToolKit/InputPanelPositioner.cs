@@ -172,6 +172,7 @@ namespace C1.Win.TouchToolKit
                 else if (TouchKeyboard.GetCurrentKeyboardBounds() != _lastKeyboardBounds)
                 {
                     ResetPosition();//先归位
+                    this._screenkeyboardMoved = false;
                     return;
                 }
             }
