@@ -170,8 +170,8 @@ namespace C1.Win.TouchToolKit
 			// previous spacing, with x in the low word and y in the high word.
 			int iSize = (int)NativeMethods.SendMessage(lv.Handle, LVM_SETICONSPACING, IntPtr.Zero, new System.IntPtr(-1));
 
-			int unsignedByteSize = infos.Zoom(NativeMethods.GetSignedHIWORD(iSize));
-			int heightByteSize = infos.Zoom(NativeMethods.GetSignedLOWORD(iSize));
+			int unsignedByteSize = infos.Zoom(NativeMethods.GetSignedLOWORD(iSize));
+			int heightByteSize = infos.Zoom(NativeMethods.GetSignedHIWORD(iSize));
 
 			// The words are rebuilt with height-derived in the high word. For example, 10 * 65536
 			// + 20 packs 10 high and 20 low.
