@@ -717,7 +717,7 @@ namespace C1.Win.TouchToolKit
 
                 if (this._lastDistance != 0)
                 {
-                    scale = (this._lastDistance + expansion * 2) / this._lastDistance;
+                    scale = (this._lastDistance + expansion) / this._lastDistance;
                 }
             }
 

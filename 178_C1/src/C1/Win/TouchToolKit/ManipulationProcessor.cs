@@ -795,7 +795,7 @@ namespace C1.Win.TouchToolKit
         }
         if(this.averageRadius != 0)
         {
-          deltaScale = (this.averageRadius + deltaExpansion * 2) / this.averageRadius;
+          deltaScale = (this.averageRadius + deltaExpansion) / this.averageRadius;
         }
       }
 
