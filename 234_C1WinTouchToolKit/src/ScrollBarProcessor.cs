@@ -261,6 +261,7 @@ namespace C1.Win.TouchToolKit
             if (_previewPanel != null)
             {
                 this._previewPanel.ImageBoundsLocationChanged -= _previewPanel_ImageBoundsLocationChanged;
+                this._previewPanel.VisibleChanged -= _previewPanel_VisibleChanged;
                 _previewPanel = null;
             }
 
@@ -442,8 +443,11 @@ namespace C1.Win.TouchToolKit
                 if (this._previewPanel.UseAlternativeContent)
                 {
                     // These fields can be null if ShowScrollIndicator found no form.
-                    _hScrollIndicator.Opacity = 0;
-                    _vScrollIndicator.Opacity = 0;
+                    if (_hScrollIndicator != null && _vScrollIndicator != null)
+                    {
+                        _hScrollIndicator.Opacity = 0;
+                        _vScrollIndicator.Opacity = 0;
+                    }
 
                     if (_hScrollBar != null && _vScrollBar != null && _spacePanel != null)
                     {

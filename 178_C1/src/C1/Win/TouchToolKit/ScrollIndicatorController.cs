@@ -209,6 +209,7 @@ namespace C1.Win.TouchToolKit
             if (_overlayControl != null)
             {
                 _overlayControl.BoundsChanged -= ScaleChanged;
+                _overlayControl.VisibleChanged -= OverlayControlVisibleChanged;
                 _overlayControl = null;
             }
 
@@ -385,8 +386,11 @@ namespace C1.Win.TouchToolKit
             {
                 // While the percentage overlay shows, the indicators and scroll bars are hidden so
                 // they do not sit over the overlay text.
-                _verticalIndicator.Opacity = 0;
-                _horizontalIndicator.Opacity = 0;
+                if (_verticalIndicator != null && _horizontalIndicator != null)
+                {
+                    _verticalIndicator.Opacity = 0;
+                    _horizontalIndicator.Opacity = 0;
+                }
 
                 if (_hScrollBar != null && _vScrollBar != null && _cornerPanel != null)
                 {
