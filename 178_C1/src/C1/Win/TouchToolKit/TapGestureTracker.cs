@@ -83,6 +83,7 @@ namespace C1.Win.TouchToolKit
                 else if (_tapCount > 1)
                 {   // DoubleTap
                     _tapCount = 0;
+                    _tappedEventArgs = null;
                     _parent.RaiseRoutedEvent(GestureKind2.DoubleTapped,
                         new DoubleTappedEventArgs(_firstTapPosition.Value, deviceType));
                     // Cleared so a third quick tap starts a new sequence.
