@@ -483,7 +483,7 @@ namespace C1.Win.TouchToolKit {
             }
 
             if (!_eventProviderManager.OriginalSource.IsDisposed &&
-                !_eventProviderManager.PointerTargetControl.IsDisposed) {
+                (_eventProviderManager.PointerTargetControl == null || !_eventProviderManager.PointerTargetControl.IsDisposed)) {
                 // Clearing the targets makes the cancel route from the cached pointer target, as
                 // on a first dispatch.
                 args.TargetControl = null;

@@ -596,7 +596,7 @@ namespace C1.Win.TouchToolKit
 			{
 				return;
 			}
-			if (!_trackedControlsRegistry.GetRootControl().IsDisposed && !_trackedControlsRegistry.GetGestureControl().IsDisposed)
+			if (!_trackedControlsRegistry.GetRootControl().IsDisposed && (_trackedControlsRegistry.GetGestureControl() == null || !_trackedControlsRegistry.GetGestureControl().IsDisposed))
 			{
 				args.TargetControl = null;
 				args.OriginalSource = null;
