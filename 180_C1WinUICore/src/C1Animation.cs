@@ -101,7 +101,8 @@ namespace C1.WinUI.Core
                         // infinity or NaN; once the delay has passed, a positive elapsed time
                         // yields 1 and the animation finishes on the first tick. Example: 250 ms
                         // into a 1 s duration gives 0.25.
-                        progress = Math.Max(0, Math.Min(1, (double)(timeStamp.Ticks - firstTimeStamp.Ticks) / duration.Ticks));
+                        var ratio = (double)(timeStamp.Ticks - firstTimeStamp.Ticks) / duration.Ticks;
+                        progress = double.IsNaN(ratio) ? 1 : Math.Max(0, Math.Min(1, ratio));
                         action(easing != null ? easing.Ease(progress) : progress);
                     }
                 }
