@@ -43,13 +43,13 @@ namespace C1.WinUI.Core
         /// <summary>
         /// Runs from both property callbacks and from InitializeUI, so it returns early until the
         /// template part exists; InitializeUI calls it again to apply values set before the
-        /// template. Only a BitmapImage source is forwarded, by its UriSource.
+        /// template. Only a BitmapImage source is forwarded, by its UriSource; any other clears it.
         /// </summary>
         private void UpdateBitmap()
         {
-            if (_bitmapContent != null && Source is BitmapImage bitmap)
+            if (_bitmapContent != null)
             {
-                _bitmapContent.UriSource = bitmap.UriSource;
+                _bitmapContent.UriSource = (Source as BitmapImage)?.UriSource;
                 _bitmapContent.ShowAsMonochrome = ShowAsMonochrome;
             }
         }
