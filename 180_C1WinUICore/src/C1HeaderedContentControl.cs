@@ -448,6 +448,10 @@ namespace C1.WinUI.Core
         /// </summary>
         public void Dispose()
         {
+            if (IsDisposed)
+            {
+                return;
+            }
             // FinalizeUI runs only if a template was applied, so the presenter releases the
             // header. Clearing the flag means the next apply validates the licence again.
             if (IsUIInitialized)
@@ -455,6 +459,7 @@ namespace C1.WinUI.Core
                 FinalizeUI();
                 IsUIInitialized = false;
             }
+            IsDisposed = true;
             Disposed?.Invoke(this, new EventArgs());
         }
         #endregion
