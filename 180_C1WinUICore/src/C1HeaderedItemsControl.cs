@@ -223,10 +223,15 @@ namespace C1.WinUI.Core
             // This hides the base Dispose. A call through a C1ItemsControl or IDisposable
             // reference that binds to the base method resets only the base flag and raises only
             // the base Disposed event.
+            if (IsDisposed)
+            {
+                return;
+            }
             if (IsUIInitialized)
             {
                 IsUIInitialized = false;
             }
+            IsDisposed = true;
             Disposed?.Invoke(this, new EventArgs());
         }
 

@@ -257,13 +257,17 @@ namespace C1.WinUI.Core
         /// </summary>
         public void Dispose()
         {
-            // Dispose only resets the initialization flag, so the next template apply validates
-            // the licence again. It does not set IsDisposed, and a second call raises Disposed
-            // again.
+            // Dispose resets the initialization flag, so the next template apply validates
+            // the licence again.
+            if (IsDisposed)
+            {
+                return;
+            }
             if (IsUIInitialized)
             {
                 IsUIInitialized = false;
             }
+            IsDisposed = true;
             Disposed?.Invoke(this, new EventArgs());
         }
 
