@@ -34,7 +34,7 @@ namespace C1.WinUI.Core
 
         /// <summary>
         /// OnChangedNeedsValues asks for a change callback that receives the old and new values,
-        /// but the registered ItemsSourceProperty callback below does nothing with them.
+        /// and the registered ItemsSourceProperty callback below passes the new value to the base.
         /// </summary>
         [C1DependencyProperty(OnChangedNeedsValues = true)]
         private IEnumerable _itemsSource;
@@ -71,7 +71,7 @@ namespace C1.WinUI.Core
         /// </summary>
         public static readonly new DependencyProperty ItemsSourceProperty =
             DependencyPropertyEx.Register<C1ItemsControl, IEnumerable>(nameof(ItemsSource), null, null,
-                (c, o, n) => { }, false);
+                (c, o, n) => { ((ItemsControl)c).ItemsSource = n; }, false);
 
         /// <summary>
         /// Identifies the <see cref="DisplayMemberPath"/> dependency property.
