@@ -78,8 +78,13 @@ namespace C1.WinUI.Core
         /// </summary>
         public void Dispose()
         {
-            // This does not set IsDisposed.
+            if (this.IsDisposed)
+            {
+                return;
+            }
+
             this.IsUIInitialized = false;
+            this.IsDisposed = true;
             Disposed?.Invoke(this, EventArgs.Empty);
         }
 

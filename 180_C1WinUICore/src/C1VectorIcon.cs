@@ -73,12 +73,18 @@ namespace C1.WinUI.Core
         /// </summary>
         public void Dispose()
         {
+            if (this.IsDisposed)
+            {
+                return;
+            }
+
             if (this.IsUIInitialized)
             {
                 this.FinalizeUI();
                 this.IsUIInitialized = false;
             }
 
+            this.IsDisposed = true;
             Disposed?.Invoke(this, EventArgs.Empty);
         }
 
