@@ -63,6 +63,11 @@ namespace C1.WinUI.Core
         /// </summary>
         public void Dispose()
         {
+            if (IsDisposed)
+            {
+                return;
+            }
+            IsDisposed = true;
             if (IsUIInitialized)
             {
                 FinalizeUI();

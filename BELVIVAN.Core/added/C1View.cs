@@ -64,6 +64,11 @@ namespace BELVIVAN.Core
 
         public void Dispose()
         {
+            if (IsDisposed)
+            {
+                return;
+            }
+            IsDisposed = true;
             if (IsUIInitialized)
             {
                 FinalizeUIOverride();
