@@ -290,8 +290,7 @@ namespace C1.Blazor.Core
             if (TryParse(text, out a, out r, out g, out b))
                 return C1Color.FromArgb(a, r, g, b);
 
-            // Unrecognised text gives all-zero ARGB. Malformed digits such as "#ggg" still throw
-            // from byte.Parse inside TryParse.
+            // Unrecognised text, or malformed digits such as "#ggg", gives all-zero ARGB.
             return C1Color.FromArgb(0, 0, 0, 0);
         }
         public static bool TryParse(string c, out byte a, out byte r, out byte g, out byte b)
@@ -299,7 +298,7 @@ namespace C1.Blazor.Core
             // A null argument throws here. Lowercasing uses the current culture and lets "RGB("
             // and "#FFF" match.
             c = c.ToLower();
-            if (c.IndexOf("#") == 0)
+            if (c.IndexOf("#") == 0 && c.Skip(1).All(Uri.IsHexDigit))
             {
                 // Each digit is doubled, so "#f80" becomes ff, 88, 00.
                 if (c.Length == 4) // #RGB
@@ -339,7 +338,7 @@ namespace C1.Blazor.Core
                     var items = c.Substring(p1 + 1, p2 - (p1 + 1)).Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries);
                     // Fewer than three components fall through to return false. int.Parse accepts
                     // spaces around each item.
-                    if (items.Length > 2) // rgb[a](255,0,0[,1])
+                    if (items.Length > 2 && items.Take(3).All(x => int.TryParse(x, NumberStyles.Integer, CultureInfo.InvariantCulture.NumberFormat, out _)) && (items.Length < 4 || double.TryParse(items[3], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture.NumberFormat, out _))) // rgb[a](255,0,0[,1])
                     {
                         // The byte casts wrap out-of-range values: 256 becomes 0 and -1 becomes
                         // 255. Alpha is a 0..1 fraction scaled to a byte and rounded, so "1" gives

@@ -173,13 +173,13 @@ namespace C1.WinUI.Core
 
             if (tA < 1 && tBA < 1)
             {
-                double oa = tA * (1 - tA) * tBA;
                 double ca = (1 - tA) * tBA;
-                double rA = tA * cR + ca * bR;
-                double rG = tA * cG + ca * bG;
-                double rB = tA * cB + ca * bB;
+                double oa = tA + ca;
+                double rA = (tA * cR + ca * bR) / oa;
+                double rG = (tA * cG + ca * bG) / oa;
+                double rB = (tA * cB + ca * bB) / oa;
 
-                ColorEx.FromArgb(
+                return ColorEx.FromArgb(
                     (byte)Math.Round(oa * 255),
                     (byte)Math.Round(rA),
                     (byte)Math.Round(rG),
@@ -266,10 +266,10 @@ namespace C1.WinUI.Core
             var q = v * (1 - s * f);
             var t = v * (1 - s * (1 - f));
 
-            // Hue 360 gives sector 6, which falls to the default branch and is treated like sector
-            // 5.
+            // Hue 360 gives sector 6, which is treated like sector 0.
             switch (i)
             {
+                case 6:
                 case 0:
                     r = v;
                     g = t;
@@ -405,7 +405,7 @@ namespace C1.WinUI.Core
             // Lower-casing lets the prefixes match regardless of case; hex digits parse either
             // way.
             c = c.ToLower();
-            if (c.IndexOf("#") == 0)
+            if (c.IndexOf("#") == 0 && c.Skip(1).All(Uri.IsHexDigit))
             {
                 // Short form repeats each digit, so #f80 becomes ff, 88, 00.
                 if (c.Length == "#FFF".Length)
@@ -443,7 +443,7 @@ namespace C1.WinUI.Core
                     var rgba = colorString.Split(new string[] { "," }, System.StringSplitOptions.RemoveEmptyEntries);
                     // Fewer than three components fall through to the failure path; values above
                     // 255 wrap because of the byte cast.
-                    if (rgba.Length > 2)
+                    if (rgba.Length > 2 && rgba.All(x => int.TryParse(x, System.Globalization.NumberStyles.Integer, System.Globalization.CultureInfo.InvariantCulture.NumberFormat, out _)))
                     {
                         r = (byte)int.Parse(rgba[0], System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
                         g = (byte)int.Parse(rgba[1], System.Globalization.CultureInfo.InvariantCulture.NumberFormat);

@@ -53,6 +53,13 @@ namespace Blazor.Tests
         }
 
         [Fact]
+        public void MalformedColorTextIsNoColor()
+        {
+            Assert.Equal(C1Color.FromArgb(0, 0, 0, 0), C1Color.Parse("#ggg"));
+            Assert.False(C1Color.TryParse("rgb(red,0,0)", out _));
+        }
+
+        [Fact]
         public void StyleTextKeepsGradientsAndLengths()
         {
             Assert.Equal("background-image:url(http://x/a.png);", C1Style.Parse("background-image:url(http://x/a.png)").ToString());
