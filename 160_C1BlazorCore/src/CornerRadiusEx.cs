@@ -26,7 +26,7 @@ namespace C1.Blazor.Core
         }
 
         /// <summary>
-        /// Splits on commas and spaces, parses with the current culture and skips tokens that are
+        /// Splits on commas and spaces, parses with the invariant culture and skips tokens that are
         /// not numbers. Exactly one value sets all four corners, and exactly four set them
         /// clockwise from the top left. For example, "1,2 3 4" gives top left 1, top right 2,
         /// bottom right 3, bottom left 4. Any other count, or null, returns false with a zero
@@ -41,7 +41,7 @@ namespace C1.Blazor.Core
                 double value;
                 foreach (var token in tokens)
                 {
-                    if (double.TryParse(token, out value))
+                    if (double.TryParse(token, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value))
                     {
                         values.Add(value);
                     }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 
 namespace C1.WinUI.Core
 {
@@ -36,7 +37,7 @@ namespace C1.WinUI.Core
                 var numbers = new List<double>();
                 foreach (var value in values)
                 {
-                    if (double.TryParse(value, out var d))
+                    if (double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out var d))
                     {
                         numbers.Add(d);
                     }
