@@ -6,7 +6,7 @@ using Windows.System.Profile;
 namespace C1.WinUI.Core
 {
     /// <summary>
-    /// The context element is stored but none of the members shown read it.
+    /// The context element is stored; only ScreenPPI reads it.
     /// </summary>
     internal class DeviceEx
     {
@@ -69,8 +69,8 @@ namespace C1.WinUI.Core
         {
             get
             {
-                var appView = Windows.UI.ViewManagement.ApplicationView.GetForCurrentView();
-                if (appView.Orientation == Windows.UI.ViewManagement.ApplicationViewOrientation.Landscape)
+                var bounds = Microsoft.UI.Windowing.DisplayArea.Primary.OuterBounds;
+                if (bounds.Width > bounds.Height)
                 {
                     return DeviceOrientation.Landscape;
                 }
@@ -96,8 +96,8 @@ namespace C1.WinUI.Core
         {
             get
             {
-                // Logical DPI of the current view, e.g. 96 at 100% scaling.
-                return DisplayInformation.GetForCurrentView().LogicalDpi;
+                // Logical DPI of the context element's view, e.g. 96 at 100% scaling.
+                return (float)((_context?.XamlRoot?.RasterizationScale ?? 1.0) * 96);
             }
         }
     }
