@@ -102,7 +102,7 @@ namespace C1.WinUI.Core
             bool isMatchCase = false, bool isMatchWholeWord = false)
         {
             string originalText = GetText(label);
-            var matches = GetHighLightMatches(originalText, highlightingStrings, highLightMode, isMatchCase, isMatchWholeWord).ToArray();
+            var matches = GetHighLightMatches(originalText, highlightingStrings, highLightMode, isMatchCase, isMatchWholeWord).OrderBy(m => m.Item2).ToArray();
             if (matches.Length == 0)
             {
                 return;
