@@ -24,10 +24,10 @@ namespace C1.Blazor.Core
         private Lazy<C1Color> _secondBackgroundBrush;
 
         /// <summary>
-        /// Shared by every caller and keyed by the context object. An entry is never removed once
-        /// added.
+        /// Shared by every caller and keyed by the context object. The entries are weak, so each
+        /// goes with its context.
         /// </summary>
-        private static Dictionary<object, ThemeEx> _themes = new Dictionary<object, ThemeEx>();
+        private static System.Runtime.CompilerServices.ConditionalWeakTable<object, ThemeEx> _themes = new System.Runtime.CompilerServices.ConditionalWeakTable<object, ThemeEx>();
 
         /// <summary>
         /// Built with the public constructor, so its own context is null and Context reports
@@ -83,7 +83,7 @@ namespace C1.Blazor.Core
             }
 
             theme = new ThemeEx(context);
-            _themes[context] = theme;
+            _themes.Add(context, theme);
 
             return theme;
         }

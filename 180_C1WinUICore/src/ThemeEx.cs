@@ -42,9 +42,9 @@ namespace C1.WinUI.Core
         /// </summary>
         internal static ThemeEx ApplicationTheme { get; private set; } = new ThemeEx();
         /// <summary>
-        /// One instance per element; ForContext adds entries and nothing here removes them.
+        /// One instance per element; the entries are weak, so each goes with its element.
         /// </summary>
-        private static Dictionary<FrameworkElement, ThemeEx> _themes = new();
+        private static System.Runtime.CompilerServices.ConditionalWeakTable<FrameworkElement, ThemeEx> _themes = new();
 
         /// <summary>
         /// Get the context to use to look up theme resources. Defaults to application context if not applicable.
@@ -99,7 +99,7 @@ namespace C1.WinUI.Core
             else
             {
                 themeEx = new ThemeEx(context);
-                _themes[context] = themeEx;
+                _themes.Add(context, themeEx);
 
                 return themeEx;
             }
@@ -233,13 +233,13 @@ namespace C1.WinUI.Core
 
         private Brush? GetSecondBackgroundBrush()
         {
-            return GetResource("SystemBaseLowColor") as Brush;
+            return GetResource("SystemBaseLowColor") is Windows.UI.Color color ? new SolidColorBrush(color) : null;
         }
 
 
         private object GetResource(string resourceKey)
         {
-            return Application.Current.Resources.ThemeDictionaries[resourceKey];
+            return Application.Current.Resources[resourceKey];
         }
     }
 }

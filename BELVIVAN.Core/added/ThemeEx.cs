@@ -15,7 +15,7 @@ namespace BELVIVAN.Core
 
         internal static ThemeEx ApplicationTheme { get; private set; } = new ThemeEx();
 
-        private static Dictionary<FrameworkElement, ThemeEx> _themes = new Dictionary<FrameworkElement, ThemeEx>();
+        private static System.Runtime.CompilerServices.ConditionalWeakTable<FrameworkElement, ThemeEx> _themes = new System.Runtime.CompilerServices.ConditionalWeakTable<FrameworkElement, ThemeEx>();
 
         public ThemeEx()
         {
@@ -63,7 +63,7 @@ namespace BELVIVAN.Core
             if (!_themes.TryGetValue(context, out themeEx))
             {
                 themeEx = new ThemeEx(context);
-                _themes[context] = themeEx;
+                _themes.Add(context, themeEx);
             }
             return themeEx;
         }
