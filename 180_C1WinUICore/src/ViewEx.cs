@@ -62,6 +62,12 @@ namespace C1.WinUI.Core
         /// </summary>
         internal static void SetClipToBounds(this FrameworkElement view, bool clipToBounds)
         {
+            if (!clipToBounds)
+            {
+                view.Clip = null;
+                return;
+            }
+
             Action<FrameworkElement> updateClip = element =>
             {
                 element.Clip = new RectangleGeometry { Rect = new Rect(0, 0, element.ActualWidth, element.ActualHeight) };
@@ -71,7 +77,10 @@ namespace C1.WinUI.Core
             // bounds.
             view.SizeChanged += (s, e) =>
             {
-                updateClip(s as FrameworkElement);
+                if (s is FrameworkElement element && element.Clip != null)
+                {
+                    updateClip(element);
+                }
             };
 
             // Applies the clip at once rather than waiting for the next size change.
