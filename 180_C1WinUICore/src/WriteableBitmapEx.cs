@@ -21,11 +21,11 @@ namespace C1.WinUI.Core
                 var bitmapEncoder = await BitmapEncoder.CreateAsync(BitmapEncoder.PngEncoderId, stream);
 
                 var pixelStream = writeableBitmap.PixelBuffer.ToArray();
-                // Pixels are passed as 8-bit BGRA with straight alpha at 96 DPI; a 10x10 bitmap
+                // Pixels are passed as 8-bit BGRA with premultiplied alpha at 96 DPI; a 10x10 bitmap
                 // supplies 400 bytes.
                 bitmapEncoder.SetPixelData(
                     BitmapPixelFormat.Bgra8,
-                    BitmapAlphaMode.Straight,
+                    BitmapAlphaMode.Premultiplied,
                     (uint)writeableBitmap.PixelWidth,
                     (uint)writeableBitmap.PixelHeight,
                     96,
