@@ -26,6 +26,18 @@ namespace DataCollection.Tests
         }
 
         [Fact]
+        public async Task NullFilterOnNumberColumnMatchesNoEmptyCells()
+        {
+            using var context = new ShopContext(Db.Create(20));
+            var collection = new C1EntityFrameworkCoreVirtualDataCollection<Product>(context, maxParallelRequests: 1) { PageSize = 40 };
+            await collection.ConnectAsync();
+            await collection.FilterAsync(new FilterOperationExpression("Price", FilterOperation.NotEqual, null));
+            Assert.Equal(20, collection.Count);
+            await collection.FilterAsync(new FilterOperationExpression("Price", FilterOperation.Equal, null));
+            Assert.Equal(0, collection.Count);
+        }
+
+        [Fact]
         public async Task CursorCollectionPagesToTheEnd()
         {
             using var context = new ShopContext(Db.Create(120));

@@ -216,7 +216,14 @@ namespace C1.DataCollection.EntityFrameworkCore
                     // Constant and property types must match for the Expression comparison
                     // builders, e.g. an int value against a long? column is changed to long and
                     // then converted to long?.
-                    if (sourceType != propertyAccess.Type)
+                    if (sourceType != propertyAccess.Type && value == null)
+                    {
+                        // A null value against a non-nullable value type: lift the property so it
+                        // can be compared with a typed null.
+                        propertyAccess = Expression.Convert(propertyAccess, typeof(Nullable<>).MakeGenericType(propertyAccess.Type));
+                        sourceValueExpression = Expression.Constant(null, propertyAccess.Type);
+                    }
+                    else if (sourceType != propertyAccess.Type)
                     {
                         var nonNullableType = propertyAccess.Type.GetNonNullableType();
                         if (sourceType.GetNonNullableType() != nonNullableType)
