@@ -866,7 +866,7 @@ namespace C1.Win.FlexGrid
 				case TextDirectionEnum.Down:
 					// Only the Up and Down directions are mapped. Any other direction keeps the
 					// sheet's default orientation.
-					cell.Orientation = 180;
+					cell.Orientation = -90;
 					break;
 			}
 
@@ -1279,9 +1279,9 @@ namespace C1.Win.FlexGrid
 			for (int c = colStart; c < colCount; c++)
 			{
 				object value = _grid.GetData(row, c);
-                // Non-string values don't count as content here. Only non-empty text, an image or
-                // a checkbox keeps the row.
-                if (value is string && ((string)value).Length != 0) return false;
+                // Null, DBNull and empty text don't count as content here. Any other value, an
+                // image or a checkbox keeps the row.
+                if (value != null && !(value is DBNull) && !(value is string && ((string)value).Length == 0)) return false;
 				if (_grid.GetCellImage(row, c) != null) return false;
                 if (_grid.IsCellCheckBox(row, c)) return false;
             }

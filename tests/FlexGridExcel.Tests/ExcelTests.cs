@@ -81,6 +81,33 @@ public class ExcelTests
     }
 
     [Fact]
+    public void ExcludeEmptyRowsKeepsRowsOfNumbers()
+    {
+        string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xlsx");
+        try
+        {
+            var table = new DataTable();
+            table.Columns.Add("Price", typeof(decimal));
+            table.Rows.Add(18m);
+            table.Rows.Add(DBNull.Value);
+            table.Rows.Add(10m);
+            var grid = Controls.Create(() => new C1FlexGrid());
+            grid.DataSource = table;
+            grid.SaveExcel(file, FileFlags.ExcludeEmptyRows);
+
+            // Only the row without a value is left out.
+            var loaded = Controls.Create(() => new C1FlexGrid());
+            loaded.LoadExcel(file);
+            Assert.Equal(3, loaded.Rows.Count);
+            Assert.Equal(new object[] { 18.0, 10.0 }, new[] { loaded[1, 1], loaded[2, 1] });
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+    }
+
+    [Fact]
     public void SavesCellImagesBesideMergedRanges()
     {
         string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xlsx");
