@@ -163,7 +163,7 @@ namespace C1.Win.FlexGrid
         case "D":
         case "d":
           // Zero places still yields one digit, so "D0" gives "0", not an empty format.
-          if (!isStandard) return new string('0', Math.Max(1, maxPlaces)); // Excel!
+          if (!isStandard) return new string('0', match.Success ? Math.Max(1, maxPlaces) : 1); // Excel!
             break;
         // fixed-point
         case "f":

@@ -108,6 +108,33 @@ public class ExcelTests
     }
 
     [Fact]
+    public void PlainIntegerFormatKeepsOneDigit()
+    {
+        string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xlsx");
+        var culture = System.Threading.Thread.CurrentThread.CurrentCulture;
+        try
+        {
+            System.Threading.Thread.CurrentThread.CurrentCulture = System.Globalization.CultureInfo.InvariantCulture;
+            var table = new DataTable();
+            table.Columns.Add("Qty", typeof(int));
+            table.Rows.Add(5);
+            var grid = Controls.Create(() => new C1FlexGrid());
+            grid.DataSource = table;
+            grid.Cols["Qty"].Format = "D";
+            grid.SaveExcel(file);
+
+            // "D" shows 5 as "5", so the sheet gets "0", not the culture's two places ("00").
+            using (var book = new ClosedXML.Excel.XLWorkbook(file))
+                Assert.Equal("0", book.Worksheet(1).Cell(1, 1).Style.NumberFormat.Format);
+        }
+        finally
+        {
+            System.Threading.Thread.CurrentThread.CurrentCulture = culture;
+            File.Delete(file);
+        }
+    }
+
+    [Fact]
     public void SavesCellImagesBesideMergedRanges()
     {
         string file = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".xlsx");
