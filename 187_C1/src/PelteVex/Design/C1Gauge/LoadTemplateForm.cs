@@ -649,6 +649,7 @@ namespace PelteVex.Design.C1Gauge
 								{
 									document.Load(path);
 								}
+								radialGauge.Visible = true;
 								radialGauge.Load(document);
 								this._document = document;
 							}
@@ -679,6 +680,7 @@ namespace PelteVex.Design.C1Gauge
 								{
 									document.Load(path);
 								}
+								linearGauge.Visible = true;
 								linearGauge.Load(document);
 								this._document = document;
 							}
