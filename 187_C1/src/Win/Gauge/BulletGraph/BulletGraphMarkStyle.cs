@@ -104,7 +104,7 @@ namespace C1.Win.Gauge.BulletGraph
         {
             // These reset values must match the ones the constructor sets, or the default checks
             // will disagree.
-            ResetProperty("Thickness", 1);
+            ResetProperty("Thickness", 1.0);
         }
 
         protected bool ShouldSerializeWidth()
@@ -114,7 +114,7 @@ namespace C1.Win.Gauge.BulletGraph
 
         protected void ResetWidth()
         {
-            ResetProperty("Width", 6);
+            ResetProperty("Width", 6.0);
         }
 
         #endregion
