@@ -468,7 +468,7 @@ namespace C1.Win.Gauge.BulletGraph
 		{
 			// Must match the width set in the constructor, or Reset and ShouldSerialize would
 			// disagree on the default.
-			ResetProperty("Width", 40);
+			ResetProperty("Width", 40.0);
 		}
 
 		#endregion
