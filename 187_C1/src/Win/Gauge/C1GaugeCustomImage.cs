@@ -548,6 +548,7 @@ namespace C1.Win.Gauge
         /// </summary>
         void UpdateInnerImage()
         {
+            this.ReleaseInnerImage();
             this._dirty = false;
             if (this._sourceImage == null)
             {
