@@ -1131,7 +1131,7 @@ namespace C1.Win.Gauge
 					// perpendicular to the radius, with the base angle turned by 180 instead of
 					// 90.
 					if ((textAngle == 90.0 && AllowFlip && angle > 90.0 && angle < 270.0) ||
-						(textAngle == 270.0 && (!AllowFlip || angle >= 90.0 && angle <= 270.0)))
+						(textAngle == 270.0 && (!AllowFlip || angle <= 90.0 || angle >= 270.0)))
 					{
 						// to upper half
 						angle = GaugeUtil.Mod360(angle - 180.0);

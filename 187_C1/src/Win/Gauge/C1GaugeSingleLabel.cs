@@ -1029,11 +1029,11 @@ namespace C1.Win.Gauge {
 				// tangential case.
 				angle = GaugeUtil.Mod360(angle + 180d);
 
-				// The boundary check differs from the tangential branch: with TextAngle 270 the
-				// range is inclusive (90 to 270), so exactly 90 and 270 also take the turned
-				// layout.
+				// The flip rule matches the tangential branch: with TextAngle 270 the text is
+				// turned unless AllowFlip is set and the rotation is strictly between 90 and
+				// 270.
 				if (textAngle == 90 && AllowFlip && angle > 90 && angle < 270
-					|| textAngle == 270 && (!AllowFlip || angle >= 90 && angle <= 270)) {
+					|| textAngle == 270 && (!AllowFlip || angle <= 90 || angle >= 270)) {
 
 					angle = GaugeUtil.Mod360(angle - 180);
 
