@@ -130,11 +130,14 @@ namespace C1.Win.Gauge
         public bool ScaleStartRadius
         {
             get { return _scaleStartRadius; }
-            // Unlike the numeric setters, this setter never calls Redraw. Toggling the flag alone
-            // does not repaint the gauge.
+            // Like the numeric setters, this setter calls Redraw when the flag changes.
             set
             {
-                _scaleStartRadius = value;
+                if (_scaleStartRadius != value)
+                {
+                    _scaleStartRadius = value;
+                    Redraw();
+                }
             }
         }
         /// <summary>
@@ -146,10 +149,14 @@ namespace C1.Win.Gauge
         public bool ScaleEndRadius
         {
             get { return _scaleEndRadius; }
-            // Like ScaleStartRadius, this setter has no change check and no Redraw call.
+            // Like ScaleStartRadius, this setter calls Redraw when the flag changes.
             set
             {
-                _scaleEndRadius = value;
+                if (_scaleEndRadius != value)
+                {
+                    _scaleEndRadius = value;
+                    Redraw();
+                }
             }
         }
         /// <summary>
