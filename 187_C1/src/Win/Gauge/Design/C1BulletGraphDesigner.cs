@@ -57,8 +57,15 @@ namespace C1.Win.Gauge.Design
             if ((_graph != null) && (_graph.Site != null)
                 && (_graph.Site.GetService(typeof(IComponentChangeService)) != null))
             {
-                // Reports only whether a change service is reachable; it does not raise
-                // OnComponentChanging itself.
+                // Raises OnComponentChanging before the value is set, so the host records the
+                // old state of the whole component.
+                try{
+                    ((IComponentChangeService)_graph.Site.GetService(typeof(IComponentChangeService))).OnComponentChanging(_graph, null);
+                }
+                catch(Exception ex) {
+                    MessageBox.Show(ex.Message, "Microsoft Visual Studio");
+                    return false;
+                }
                 return true;
             }
             return false;
@@ -78,10 +85,8 @@ namespace C1.Win.Gauge.Design
                     
                     // Notify the change service that the change was completed.
                     try{
-                        // Changing and Changed are raised together after the value is already set,
-                        // with null member and values, so the host records a change to the whole
-                        // component.
-                        changeService.OnComponentChanging(_graph,null);
+                        // Changed is raised after the value is set, with null member and values,
+                        // so the host records a change to the whole component.
                         changeService.OnComponentChanged(_graph, null, null, null);
                     }
                     catch(Exception ex) {
