@@ -2203,7 +2203,7 @@ namespace C1.Win.Gauge
                     break;
 
                 // None: a part at most the size of the target is drawn, 1:1, from the image's
-                // top-left. The source origin used is x, y.
+                // top-left. The source origin used is 0, 0.
                 case C1GaugeImageLayout.None:
                     w = backgroundImage.Width;
                     h = backgroundImage.Height;
@@ -2215,7 +2215,7 @@ namespace C1.Win.Gauge
                         destRect.Height = h;
                     else
                         h = destRect.Height;
-                    g.DrawImage(backgroundImage, destRect, x, y, w, h, GraphicsUnit.Pixel);
+                    g.DrawImage(backgroundImage, destRect, 0, 0, w, h, GraphicsUnit.Pixel);
                     break;
 
                 case C1GaugeImageLayout.Center:
