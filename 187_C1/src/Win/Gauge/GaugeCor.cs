@@ -777,7 +777,7 @@ namespace C1.Win.Gauge
             _hypers[0] = 0;
             for (int i = 1; i < 500; i++)
             {            
-                _hypers[i] = (float)(Math.Sin(Math.PI / 500 * i) * 0.5);                
+                _hypers[i] = (float)(Math.Sin(Math.PI / 1000 * i) * 0.5);                
             }
             for (int i = 500; i < 1000; i++)
             {
