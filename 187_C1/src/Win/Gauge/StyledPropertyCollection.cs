@@ -221,14 +221,16 @@ namespace C1.Win.Gauge
 
 			// suppress notifications
 			_update++;
-
-			// no value initialized at any level
-			object def = OnGetUninitializedProperty(name);
-
-			// restore notifications
-			_update--;
-
-			return def;
+			try
+			{
+				// no value initialized at any level
+				return OnGetUninitializedProperty(name);
+			}
+			finally
+			{
+				// restore notifications
+				_update--;
+			}
 		}
 
 		/// <summary>
