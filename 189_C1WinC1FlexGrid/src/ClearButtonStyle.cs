@@ -89,15 +89,15 @@ namespace C1.Win.C1FlexGrid
         [DoNotObfuscate]
         internal bool ShouldSerializeCorners()
         {
-            // DefaultClearButtonStyle is null when no ThemeProvider is set, so this and the other
-            // default comparisons throw in that case.
-            return (!Corners.Equals(DefaultClearButtonStyle.Corners));
+            // DefaultClearButtonStyle is null when no ThemeProvider is set; the value is then
+            // always serialized.
+            return DefaultClearButtonStyle == null || (!Corners.Equals(DefaultClearButtonStyle.Corners));
         }
         [Obfuscation(Exclude = true)]
         [DoNotObfuscate]
         internal void ResetCorners()
         {
-            Corners = DefaultClearButtonStyle.Corners;
+            if (DefaultClearButtonStyle != null) Corners = DefaultClearButtonStyle.Corners;
         }
 
         /// <summary>
@@ -139,13 +139,13 @@ namespace C1.Win.C1FlexGrid
         [DoNotObfuscate]
         internal bool ShouldSerializePadding()
         {
-            return (!Padding.Equals(DefaultClearButtonStyle.Padding));
+            return DefaultClearButtonStyle == null || (!Padding.Equals(DefaultClearButtonStyle.Padding));
         }
         [Obfuscation(Exclude = true)]
         [DoNotObfuscate]
         internal void ResetPadding()
         {
-            Padding = DefaultClearButtonStyle.Padding;
+            if (DefaultClearButtonStyle != null) Padding = DefaultClearButtonStyle.Padding;
         }
 
         /// <summary>
@@ -162,13 +162,13 @@ namespace C1.Win.C1FlexGrid
         [DoNotObfuscate]
         internal bool ShouldSerializeMargins()
         {
-            return (!Margins.Equals(DefaultClearButtonStyle.Margins));
+            return DefaultClearButtonStyle == null || (!Margins.Equals(DefaultClearButtonStyle.Margins));
         }
         [Obfuscation(Exclude = true)]
         [DoNotObfuscate]
         internal void ResetMargins()
         {
-            Margins = DefaultClearButtonStyle.Margins;
+            if (DefaultClearButtonStyle != null) Margins = DefaultClearButtonStyle.Margins;
         }
 
         /// <summary>
