@@ -709,7 +709,8 @@ namespace C1.Win.C1FlexGrid
         {
           _controlFont = value;
           DefaultTheme.SetFont(_controlFont);
-          CurrentTheme.SetFont(_controlFont);
+          if (CurrentTheme != null)
+            CurrentTheme.SetFont(_controlFont);
         }
       }
     }
