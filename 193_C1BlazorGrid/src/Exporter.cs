@@ -1431,10 +1431,9 @@ namespace C1.Blazor.Grid
                 else {
                     using (WebClient webClient = new WebClient())
                     {
-                        using (MemoryStream mStream = new MemoryStream(webClient.DownloadData(imageValue)))
-                        {
-                            image = Image.FromStream(mStream);
-                        }
+                        // The stream must stay open for the lifetime of the image
+                        MemoryStream mStream = new MemoryStream(webClient.DownloadData(imageValue));
+                        image = Image.FromStream(mStream);
                     }
                 }
                 imagesDownloaded.Add(imageValue, image);
