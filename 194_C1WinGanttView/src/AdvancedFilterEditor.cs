@@ -167,7 +167,7 @@ namespace C1.Win.GanttView
                     {
                         // The overwrite prompt appears only when renaming. Keeping the same name
                         // never asks about the filter itself.
-                        if (_filter.Name != name && !CanOverwrite(name))
+                        if (string.Compare(_filter.Name, name, true) != 0 && !CanOverwrite(name))
                             return false;
 
                         new ChangeAdvancedFilterCommand(_ganttView, _filter, name, conditions).Execute();
