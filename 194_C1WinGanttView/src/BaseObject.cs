@@ -110,9 +110,8 @@ namespace C1.Win.GanttView
                         {
                             writer.WriteStartElement("fieldValue");
                             XmlUtil.Write(writer, "key", p.Key, string.Empty);
-                            // type.ToString() is not assembly-qualified, so on load Type.GetType
-                            // finds only types in the calling assembly or the core library; others
-                            // are dropped.
+                            // type.ToString() is not assembly-qualified; on load the type is
+                            // looked up in the loaded assemblies when Type.GetType misses it.
                             writer.WriteAttributeString("valueType", type.ToString());
                             // The invariant string keeps saved values independent of the current
                             // culture.
@@ -148,6 +147,10 @@ namespace C1.Win.GanttView
                 if (type.Length > 0)
                 {
                     Type t = Type.GetType(type);
+                    if (t == null)
+                        foreach (var a in AppDomain.CurrentDomain.GetAssemblies())
+                            if ((t = a.GetType(type)) != null)
+                                break;
                     if (t != null)
                     {
                         var converter = TypeDescriptor.GetConverter(t);

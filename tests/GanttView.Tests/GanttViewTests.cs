@@ -221,4 +221,24 @@ public class GanttViewTests
         }
         finally { p.Form.Dispose(); File.Delete(file); }
     }
+
+    // A custom field holding a colour comes back from XML.
+    [Fact]
+    public void ColorFieldValueSurvivesXml()
+    {
+        var p = CreateProject();
+        string file = Path.Combine(Path.GetTempPath(), "gantt-tests-field.xml");
+        try
+        {
+            p.Build.SetFieldValue("Tint", Color.Red);
+            p.View.SaveXml(file);
+            var copy = CreateView();
+            using (copy)
+            {
+                copy.LoadXml(file);
+                Assert.Equal(Color.Red, copy.Tasks.Single(t => t.Name == "Build").GetFieldValue("Tint", null));
+            }
+        }
+        finally { p.Form.Dispose(); File.Delete(file); }
+    }
 }

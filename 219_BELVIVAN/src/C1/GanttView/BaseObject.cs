@@ -143,6 +143,10 @@ namespace C1.GanttView
                             }
                         }
                     }
+                    if (type == null)
+                        foreach (var assembly in AppDomain.CurrentDomain.GetAssemblies())
+                            if ((type = assembly.GetType(typeString)) != null)
+                                break;
 
                     if (type != null)
                     {
