@@ -1157,11 +1157,12 @@ namespace C1.Win.GanttView
 			ScheduleFrom scheduleFrom = Project.ScheduleFrom;
 			if (scheduleFrom == ScheduleFrom.ProjectStartDate)
 				GridStart = state.GridStart;
-			// In Auto mode only Duration is restored and PercentComplete is left as it is, because
-			// the method returns early.
+			// In Auto mode only Duration and PercentComplete are restored before the method
+			// returns early.
 			if (Mode == TaskMode.Auto)
 			{
 				Duration = state.Duration;
+				PercentComplete = state.PercentComplete;
 				return;
 			}
 			else
@@ -1190,7 +1191,7 @@ namespace C1.Win.GanttView
 				GridFinish = finish;
 
 			if (Mode == TaskMode.Auto)
-				Duration = Util.GetDuration(Calendar, view.Schedule, DurationUnits, start, finish);
+				Duration = Util.GetDuration(Calendar, view.Schedule, DurationUnits, start, finish) - SuspensionDuration;
 			else
 			{
 				Start = start;

@@ -969,7 +969,7 @@ namespace C1.GanttView
 			if (Mode == TaskMode.Automatic)
 			{
 				Duration =
-					Util.GetDuration(Calendar, view.Schedule, DurationUnits, start, finish);
+					Util.GetDuration(Calendar, view.Schedule, DurationUnits, start, finish) - SuspensionDuration;
 			}
 			else
 			{
