@@ -60,7 +60,7 @@ namespace C1.GanttView
             _caps.Add(Deadline = this.Add(typeof(Task), "Deadline", false, null), DesignStrings.Deadline);
             _caps.Add(ConstraintType = this.Add(typeof(Task), "ConstraintType", false, -1), DesignStrings.ConstraintType);
             _caps.Add(ConstraintDate = this.Add(typeof(Task), "ConstraintDate", false, null), DesignStrings.ConstraintDate);
-            _caps.Add(HideBar = this.Add(typeof(Task), "HideBar", false, -1), DesignStrings.HideBar);
+            _caps.Add(HideBar = this.Add(typeof(Task), "HideBar", false, false), DesignStrings.HideBar);
             _caps.Add(Predecessors = this.Add(typeof(Task), typeof(string), "Predecessors", false, ""), DesignStrings.Predecessors);
             _caps.Add(Resources = this.Add(typeof(Task), typeof(string), "Resources", false, ""), DesignStrings.Resources);
             _caps.Add(CustomFields = this.Add(typeof(Task), typeof(string), "CustomFields", false, ""), DesignStrings.CustomFields);

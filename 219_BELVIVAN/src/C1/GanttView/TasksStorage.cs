@@ -54,7 +54,7 @@ namespace C1.GanttView
 			_caps.Add(Deadline = Add(typeof(Task), "Deadline", false, null), C1Localizer.GetString(RenvaLin.resourceAssemblyName, "DesignStrings", "Deadline", "Deadline"));
 			_caps.Add(ConstraintType = Add(typeof(Task), "ConstraintType", false, -1), C1Localizer.GetString(RenvaLin.resourceAssemblyName, "DesignStrings", "ConstraintType", "ConstraintType"));
 			_caps.Add(ConstraintDate = Add(typeof(Task), "ConstraintDate", false, null), C1Localizer.GetString(RenvaLin.resourceAssemblyName, "DesignStrings", "ConstraintDate", "ConstraintDate"));
-			_caps.Add(HideBar = Add(typeof(Task), "HideBar", false, -1), C1Localizer.GetString(RenvaLin.resourceAssemblyName, "DesignStrings", "HideBar", "HideBar"));
+			_caps.Add(HideBar = Add(typeof(Task), "HideBar", false, false), C1Localizer.GetString(RenvaLin.resourceAssemblyName, "DesignStrings", "HideBar", "HideBar"));
 			_caps.Add(Predecessors = Add(typeof(Task), typeof(string), "Predecessors", false, ""), C1Localizer.GetString(RenvaLin.resourceAssemblyName, "DesignStrings", "Predecessors", "Predecessors"));
 			_caps.Add(Resources = Add(typeof(Task), typeof(string), "Resources", false, ""), C1Localizer.GetString(RenvaLin.resourceAssemblyName, "DesignStrings", "Resources", "Resources"));
 			_caps.Add(CustomFields = Add(typeof(Task), typeof(string), "CustomFields", false, ""), C1Localizer.GetString(RenvaLin.resourceAssemblyName, "DesignStrings", "CustomFields", "CustomFields"));
