@@ -388,6 +388,7 @@ namespace C1.Win.GanttView
         {
             XmlUtil.WriteEnum<TaskProperty>(writer, "property", Property, TaskProperty.None);
             base.SaveAttributes(writer);
+            XmlUtil.Write(writer, "format", Format, string.Empty);
         }
 
         internal override void LoadAttributes(XmlNode node)
@@ -397,6 +398,7 @@ namespace C1.Win.GanttView
             // values.
             Property = XmlUtil.ReadEnum<TaskProperty>(node, "property", TaskProperty.None);
             base.LoadAttributes(node);
+            Format = XmlUtil.Read(node, "format", string.Empty);
         }
 
         #endregion

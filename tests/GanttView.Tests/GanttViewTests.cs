@@ -241,4 +241,24 @@ public class GanttViewTests
         }
         finally { p.Form.Dispose(); File.Delete(file); }
     }
+
+    // A task column's format comes back from XML.
+    [Fact]
+    public void TaskColumnFormatSurvivesXml()
+    {
+        var p = CreateProject();
+        string file = Path.Combine(Path.GetTempPath(), "gantt-tests-format.xml");
+        try
+        {
+            p.View.Columns.OfType<TaskPropertyColumn>().Single(c => c.Property == TaskProperty.Start).Format = "yyyy-MM-dd";
+            p.View.SaveXml(file);
+            var copy = CreateView();
+            using (copy)
+            {
+                copy.LoadXml(file);
+                Assert.Equal("yyyy-MM-dd", copy.Columns.OfType<TaskPropertyColumn>().Single(c => c.Property == TaskProperty.Start).Format);
+            }
+        }
+        finally { p.Form.Dispose(); File.Delete(file); }
+    }
 }

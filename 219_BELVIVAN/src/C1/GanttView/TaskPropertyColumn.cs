@@ -74,6 +74,7 @@ namespace C1.GanttView
             // None is the default and is not written. Loading treats a missing attribute as None.
             XmlUtil.WriteEnum<TaskProperty>(writer, "property", Property, TaskProperty.None);
             base.SaveAttributes(writer);
+            XmlUtil.Write(writer, "format", Format, string.Empty);
         }
 
         internal override void LoadAttributes(XmlNode node)
@@ -82,6 +83,7 @@ namespace C1.GanttView
             // is applied after any caption or alignment InitColumn sets here.
             Property = XmlUtil.ReadEnum<TaskProperty>(node, "property", TaskProperty.None);
             base.LoadAttributes(node);
+            Format = XmlUtil.Read(node, "format", string.Empty);
         }
 
         #endregion ** Persistence
