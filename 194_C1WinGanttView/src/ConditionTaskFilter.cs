@@ -859,8 +859,8 @@ namespace C1.Win.GanttView
 				System.IComparable comparable2 = target as System.IComparable;
 				if ((comparable != null) && (comparable2 != null))
 				{
-					// This relies on CompareTo returning exactly 1 for "greater".
-					return (comparable.CompareTo(comparable2) == 1);
+					// CompareTo signals "greater" by any positive value.
+					return (comparable.CompareTo(comparable2) > 0);
 				}
 			}
 			return false;
@@ -950,8 +950,8 @@ namespace C1.Win.GanttView
 				System.IComparable comparable2 = target as System.IComparable;
 				if ((comparable != null) && (comparable2 != null))
 				{
-					// This relies on CompareTo returning exactly -1 for "less".
-					return (comparable.CompareTo(comparable2) == -1);
+					// CompareTo signals "less" by any negative value.
+					return (comparable.CompareTo(comparable2) < 0);
 				}
 			}
 			return false;
