@@ -160,7 +160,12 @@ namespace C1.Win.GanttView
 			}
 			set
 			{
-				_name = (value == null) ? String.Empty : value;
+				string newName = (value == null) ? String.Empty : value;
+				if (_name != newName)
+				{
+					_name = newName;
+					RaisePropertyChanged("Name");
+				}
 			}
 		}
 

@@ -122,7 +122,15 @@ namespace C1.GanttView
         {
             get { return _name; }
             // Null is stored as empty so ToString and GetHashCode never see null.
-            set { _name = value != null ? value : string.Empty; }
+            set
+            {
+                string newName = value != null ? value : string.Empty;
+                if (_name != newName)
+                {
+                    _name = newName;
+                    RaisePropertyChanged("Name");
+                }
+            }
         }
 
         /// <c1 group="Data" summary="Indicates if the default calendar exceptions should be taken into account."/>
