@@ -172,9 +172,15 @@ namespace C1.Win.GanttView
 
         private void SaveXml(XmlWriter writer)
         {
-            // An empty collection writes no element at all, so a file saved from an empty
-            // collection has no root and cannot be loaded back by LoadXml.
-            Save(writer, "customCalendars");
+            // Save writes no element for an empty collection, so an empty root element is
+            // written here to keep the saved document loadable by LoadXml.
+            if (Count > 0)
+                Save(writer, "customCalendars");
+            else
+            {
+                writer.WriteStartElement("customCalendars");
+                writer.WriteEndElement();
+            }
         }
 
         internal void Save(XmlWriter writer, string elementName)

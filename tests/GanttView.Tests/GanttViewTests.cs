@@ -261,4 +261,20 @@ public class GanttViewTests
         }
         finally { p.Form.Dispose(); File.Delete(file); }
     }
+
+    // Custom calendars saved while there are none load back as none.
+    [Fact]
+    public void EmptyCustomCalendarsSaveAndLoad()
+    {
+        var p = CreateProject();
+        string file = Path.Combine(Path.GetTempPath(), "gantt-tests-calendars.xml");
+        try
+        {
+            Assert.Empty(p.View.CustomCalendars);
+            p.View.CustomCalendars.SaveXml(file);
+            p.View.CustomCalendars.LoadXml(file);
+            Assert.Empty(p.View.CustomCalendars);
+        }
+        finally { p.Form.Dispose(); File.Delete(file); }
+    }
 }

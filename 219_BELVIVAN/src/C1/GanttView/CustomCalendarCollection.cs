@@ -176,15 +176,21 @@ namespace C1.GanttView
         private void SaveXml(XmlWriter writer)
         {
             // The root element name here must stay in step with the name LoadXml(XmlDocument)
-            // selects.
-            Save(writer, "customCalendars");
+            // selects. Save writes nothing for an empty collection, so an empty root element is
+            // written here to keep the saved document loadable by LoadXml.
+            if (Count > 0)
+                Save(writer, "customCalendars");
+            else
+            {
+                writer.WriteStartElement("customCalendars");
+                writer.WriteEndElement();
+            }
         }
 
         internal void Save(XmlWriter writer, string elementName)
         {
-            // An empty collection writes nothing at all, not even the root element. Saving an
-            // empty collection to a file therefore gives a document with no root. That file cannot
-            // be loaded back with LoadXml(string).
+            // An empty collection writes nothing at all, not even the root element; SaveXml
+            // writes an empty root itself.
             if (Count > 0)
             {
                 writer.WriteStartElement(elementName);
