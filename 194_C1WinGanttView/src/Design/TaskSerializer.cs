@@ -1,4 +1,5 @@
 using System.CodeDom;
+using System.Globalization;
 using System.ComponentModel.Design.Serialization;
 using System.Linq;
 using System.Reflection;
@@ -36,8 +37,9 @@ namespace C1.Win.GanttView.Design
             if (kvp.Value is decimal)
             {
               var m = new CodeMethodReferenceExpression(new CodeTypeReferenceExpression(typeof(decimal)), "Parse");
-              var p = new CodePrimitiveExpression(kvp.Value.ToString());
-              codeVal = new CodeMethodInvokeExpression(m, new[] { p });
+              var p = new CodePrimitiveExpression(((decimal)kvp.Value).ToString(CultureInfo.InvariantCulture));
+              var ci = new CodePropertyReferenceExpression(new CodeTypeReferenceExpression(typeof(CultureInfo)), "InvariantCulture");
+              codeVal = new CodeMethodInvokeExpression(m, new CodeExpression[] { p, ci });
             }
             else
             {
