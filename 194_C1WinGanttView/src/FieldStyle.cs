@@ -181,9 +181,9 @@ namespace C1.Win.GanttView
 			}
 			set
 			{
-				// Compared with the locally stored brush, not the inherited value. Setting the
-				// colour MergeFrom already copied in leaves it inherited and raises no event.
-				if (GetColor("BackColor") != value)
+				// Compared with the locally stored brush, not the inherited value. While inherited,
+				// any assignment marks the colour as own.
+				if (_useParentBackColor || GetColor("BackColor") != value)
 				{
 					SetColor("BackColor", value);
 					_useParentBackColor = false;
@@ -215,7 +215,7 @@ namespace C1.Win.GanttView
 			}
 			set
 			{
-				if (GetColor("ForeColor") != value)
+				if (_useParentForeColor || GetColor("ForeColor") != value)
 				{
 					SetColor("ForeColor", value);
 					_useParentForeColor = false;
