@@ -69,6 +69,7 @@ namespace C1.Win.GanttView
 				if (_currentFilterID != value)
 				{
 					_currentFilterID = value;
+					_currentFilter = null;
 				}
 			}
 		}
@@ -100,7 +101,10 @@ namespace C1.Win.GanttView
 					// Items.Add ignores an instance already in the list and may give the filter a
 					// new ID.
 					if (filter != null)
+					{
 						_ganttView.FilterDefinition.Items.Add(filter);
+						_currentFilterID = filter.ID;
+					}
 				}
 			}
 		}

@@ -47,6 +47,7 @@ namespace C1.GanttView
                 if (_currentFilterID != value)
                 {
                     _currentFilterID = value;
+                    _currentFilter = null;
                 }
             }
         }
@@ -78,6 +79,7 @@ namespace C1.GanttView
                     if (newFilter != null)
                     {
                         _ganttView.FilterDefinition.Items.Add(newFilter);
+                        _currentFilterID = newFilter.ID;
                     }
                 }
             }
