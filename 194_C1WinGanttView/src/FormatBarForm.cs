@@ -651,7 +651,7 @@ namespace C1.Win.GanttView
 			}
 			if (_currentTaskItem != null)
 			{
-				_currentTaskItem.Dirty = _barStyleChanged;
+				_currentTaskItem.Dirty |= _barStyleChanged;
 			}
 			_currentTaskItem = cbTask.SelectedItem as TaskItem;
 
@@ -930,12 +930,13 @@ namespace C1.Win.GanttView
 			ComboBox cb = (ComboBox)sender;
 			int n = cb.SelectedIndex;
 			int id = 0;
-			int natID = 1;
+			int natID = 0;
 
 			if (n > 0)
 			{
 				BaseColumn bc = (BaseColumn)cb.Items[n];
 				id = bc.ID;
+				natID = id;
 
 				// A task property column is compared by its negated property value as well,
 				// because styles may store that encoding instead of the column ID.
@@ -1054,7 +1055,7 @@ namespace C1.Win.GanttView
 			{
 				if (_currentTaskItem != null)
 				{
-					_currentTaskItem.Dirty = _barStyleChanged;
+					_currentTaskItem.Dirty |= _barStyleChanged;
 				}
 
 				BarStylesState origState = new BarStylesState(_view);
