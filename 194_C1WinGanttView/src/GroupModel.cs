@@ -230,7 +230,7 @@ namespace C1.Win.GanttView
         private string GetPercentString(BaseTask task)
         {
             int percent = GetCompleteStatus(task);
-            // Bucket 0 is labelled "0%" even though it also covers progress up to 0.1.
+            // Bucket 0 is labelled "0%" and covers tasks with no progress.
             if (percent == 1)
                 return "1% - 99%";
             else if (percent == 0)
@@ -240,14 +240,13 @@ namespace C1.Win.GanttView
         }
 
         /// <summary>
-        /// Maps progress to three buckets: 0 for up to 0.1, 1 below 1, and 2 at 1 or more. For
-        /// example 0.05 gives 0, 0.5 gives 1 and 1.0 gives 2, so a task 10% done falls in the same
-        /// bucket as one not started.
+        /// Maps progress to three buckets: 0 for no progress, 1 below 1, and 2 at 1 or more. For
+        /// example 0 gives 0, 0.05 gives 1, 0.5 gives 1 and 1.0 gives 2.
         /// </summary>
         private int GetCompleteStatus(BaseTask task)
         {
             double percent = task.PercentComplete;
-            if (percent <= 0.1)
+            if (percent <= 0)
                 return 0;
             else if (percent < 1)
                 return 1;

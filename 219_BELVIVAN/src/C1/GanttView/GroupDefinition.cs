@@ -245,7 +245,7 @@ namespace C1.GanttView
             // PercentComplete is compared against 1 as the complete value, so it is a fraction.
             // For example, 0.5 falls in bucket 1 and 1.0 in bucket 2.
             double percentage = task.PercentComplete;
-            if (percentage <= 0.1) return 0; // 0 percent complete
+            if (percentage <= 0) return 0; // 0 percent complete
             else if (percentage < 1) return 1; // 1% - 99% complete
             else return 2; // 100% complete
         }
