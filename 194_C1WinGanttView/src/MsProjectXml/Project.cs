@@ -1860,7 +1860,7 @@ namespace MsProjectXml {
                 }                
             }
             System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(Project));
-            var xw = System.Xml.XmlWriter.Create(fileName + "1");
+            var xw = System.Xml.XmlWriter.Create(System.IO.Stream.Null);
             serializer.Serialize(xw, Msproject);
             xw.Close();
             view.EndUpdate();
@@ -2193,7 +2193,8 @@ namespace MsProjectXml {
             }
             pa.Work = prTask.Duration;
             pa.RemainingWork = prTask.RemainingWork;
-            pa.Units = 1.0f;
+            if (resRef == null || resRef.Resource!.ResourceType == ResourceType.Cost)
+                pa.Units = 1.0f;
             pa.PercentWorkComplete = prTask.PercentWorkComplete;
             return pa;
         }
