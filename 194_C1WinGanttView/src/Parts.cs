@@ -62,6 +62,7 @@ namespace C1.Win.GanttView
 							if (index > 0)
 								_parts[index - 1] += duration;
 						}
+						_task.Duration = WorkDuration;
 						// One part left means the task is no longer split.
 						if (_parts.Count == 1)
 							_task.Parts = null;
@@ -180,7 +181,7 @@ namespace C1.Win.GanttView
 					partDates[partDates.Count - 1] = finish.Value;
 			}
 			else
-				partDates.Add(finish.Value);
+				partDates.Add(finish ?? _task.Finish ?? start.Value);
 			_partDates = new PartDates(partDates, _task);
 			return partDates[partDates.Count - 1];
 		}

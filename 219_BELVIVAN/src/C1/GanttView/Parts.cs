@@ -68,6 +68,7 @@ namespace C1.GanttView
                                 this._parts[index - 1] += nextDuration;
                             }
                         }
+                        _task.Duration = WorkDuration;
 
                         // With one part left the task is no longer split, so its part list is
                         // cleared.
@@ -206,9 +207,9 @@ namespace C1.GanttView
             }
             else
             {
-                // With no project to consult, only start and finish are recorded. Here finish must
-                // not be null.
-                dates.Add(finish.Value);
+                // With no project to consult, only start and finish are recorded; a null finish
+                // falls back to the task's finish, or to start.
+                dates.Add(finish ?? _task.Finish ?? start.Value);
             }
 
             this._partDates = new PartDates(dates, _task);
