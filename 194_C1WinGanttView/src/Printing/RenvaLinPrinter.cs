@@ -450,11 +450,13 @@ namespace C1.Win.GanttView.Printing
         {                        
             // Each hash is written in hex and the results are joined without separators. The
             // background image counts only when it is shown; otherwise it adds 0.
-            return string.Format(CultureInfo.InvariantCulture, "{0:X}{1:X}{2:X}{3:X}{4:X}{5:X}{6:X}{7:X}{8:X}{9:X}{10:X}{11:X}{12:X}",
+            return string.Format(CultureInfo.InvariantCulture, "{0:X}{1:X}{2:X}{3:X}{4:X}{5:X}{6:X}{7:X}{8:X}{9:X}{10:X}{11:X}{12:X}{13:X}{14:X}{15:X}{16:X}",
                 cs.Display.GetHashCode(), cs.Font.GetHashCode(), cs.BackColor.GetHashCode(), cs.ForeColor.GetHashCode(),
                 cs.TextAlign.GetHashCode(), cs.TextDirection.GetHashCode(), cs.ImageAlign.GetHashCode(),
                 cs.WordWrap.GetHashCode(), cs.Border.Color.GetHashCode(), cs.Border.Direction.GetHashCode(),
-                cs.Border.Width.GetHashCode(), cs.BackgroundImage != null && cs.BackgroundImageLayout != ImageAlignEnum.Hide ? cs.BackgroundImage.GetHashCode() : 0, cs.BackgroundImageLayout.GetHashCode());
+                cs.Border.Width.GetHashCode(), cs.BackgroundImage != null && cs.BackgroundImageLayout != ImageAlignEnum.Hide ? cs.BackgroundImage.GetHashCode() : 0, cs.BackgroundImageLayout.GetHashCode(),
+                dataType != null ? dataType.GetHashCode() : 0, (int)edges,
+                borderLeft != null ? borderLeft.GetHashCode() : 0, borderTop != null ? borderTop.GetHashCode() : 0);
         }
 
         /// <summary>
@@ -463,7 +465,7 @@ namespace C1.Win.GanttView.Printing
         /// </summary>
         private object StyleFromGridStyle(CellStyle cellStyle, object styles, string value, EdgeEnum edges, object borderLeft, object borderTop, bool printBorders)
         {
-            var key = BuildCellStyleKey(cellStyle, cellStyle.DataType, edges, borderLeft, borderTop);
+            var key = BuildCellStyleKey(cellStyle, cellStyle.DataType, edges, borderLeft, borderTop) + (printBorders ? "B" : "N");
             // Search style in internal cache
             if (_styles.ContainsKey(key))
             {
@@ -1110,6 +1112,7 @@ namespace C1.Win.GanttView.Printing
             { ImageAlignEnum.Stretch, new ImageAlignInfo(ImageAlignHorzEnum.Center, ImageAlignVertEnum.Center) },
             { ImageAlignEnum.Tile, new ImageAlignInfo(ImageAlignHorzEnum.Center, ImageAlignVertEnum.Center) },
             { ImageAlignEnum.TileStretch, new ImageAlignInfo(ImageAlignHorzEnum.Center, ImageAlignVertEnum.Center) },
+            { ImageAlignEnum.Hide, new ImageAlignInfo(ImageAlignHorzEnum.Center, ImageAlignVertEnum.Center) },
         };
     }
 }
