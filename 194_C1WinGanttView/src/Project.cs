@@ -105,7 +105,7 @@ namespace C1.Win.GanttView
 
             BarStyles.Save(writer, "barStyles");
             Resources.Save(writer, "resources");
-            _projectSummary.Save(writer, "projectSummary");
+            ProjectSummary.Save(writer, "projectSummary");
             Tasks.Save(writer, "tasks");
             writer.WriteEndElement();
         }

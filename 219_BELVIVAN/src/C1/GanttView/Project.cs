@@ -123,7 +123,7 @@ namespace C1.GanttView
 			Resources.Save(writer, "resources");
 
 			// projectSummary
-			_projectSummary.Save(writer, "projectSummary");
+			ProjectSummary.Save(writer, "projectSummary");
 
 			// tasks
 			Tasks.Save(writer, "tasks");
