@@ -224,7 +224,8 @@ namespace C1.Win.GanttView
             {
                 IComparable xComparable = _prop.GetValue(x) as IComparable;
                 IComparable yComparable = _prop.GetValue(y) as IComparable;
-                int c = xComparable.CompareTo(yComparable);
+                int c = xComparable == null ? (yComparable == null ? 0 : -1)
+                    : (yComparable == null ? 1 : xComparable.CompareTo(yComparable));
                 if (_dir == ListSortDirection.Descending)
                 {
                     // Negating reverses the order, so 1 becomes -1.

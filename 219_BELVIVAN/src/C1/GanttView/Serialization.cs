@@ -566,14 +566,15 @@ namespace C1.GanttView
             }
 
             /// <summary>
-            /// Values of the sort property must implement IComparable, and the value for x must not
-            /// be null. Descending simply negates the ascending result.
+            /// Values of the sort property must implement IComparable; a null value sorts first.
+            /// Descending simply negates the ascending result.
             /// </summary>
             public int Compare(Resource x, Resource y)
             {
                 IComparable xval = this._prop.GetValue(x) as IComparable;
                 IComparable yval = this._prop.GetValue(y) as IComparable;
-                int res = xval.CompareTo(yval);
+                int res = xval == null ? (yval == null ? 0 : -1)
+                    : (yval == null ? 1 : xval.CompareTo(yval));
                 if (this._dir == ListSortDirection.Descending)
                     res = -res;
                 return res;
