@@ -176,15 +176,14 @@ namespace C1.Win.GanttView
             CustomTaskPropertyDescriptor propertyDescriptor = item.PropertyDescriptor as CustomTaskPropertyDescriptor;
             if (propertyDescriptor != null)
             {
-                int index = 0;
                 string itemName = propertyDescriptor.Name;
-                // FindString matches item text that starts with the given name, ignoring case, and
-                // searches the items after the given index.
-                while ((index = cbFirstComparer.FindString(itemName, index)) >= 0)
+                // Only a custom field item whose text equals the given name exactly is matched.
+                for (int index = 0; index < cbFirstComparer.Items.Count; index++)
                 {
-                    if ((propertyDescriptor = ((cbFirstComparer.Items[index] as ComboBoxItem).PropertyDescriptor
-                        as CustomTaskPropertyDescriptor)) != null)
-                        return propertyDescriptor;
+                    ComboBoxItem comboItem = cbFirstComparer.Items[index] as ComboBoxItem;
+                    CustomTaskPropertyDescriptor found = comboItem.PropertyDescriptor as CustomTaskPropertyDescriptor;
+                    if (found != null && string.Equals(comboItem.Name, itemName, StringComparison.Ordinal))
+                        return found;
                 }
                 return propertyDescriptor;
             }
