@@ -2731,7 +2731,7 @@ namespace C1.Win.GanttView
                     while (!t.Initialized && pos > 1)
                     {
                         pos--;
-                        t = tasks[pos - 1];
+                        t = tasks.OriginalList[pos - 1];
                     }
                     // Indenting is allowed only if this task is not already deeper than the row
                     // above it.

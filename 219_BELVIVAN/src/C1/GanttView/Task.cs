@@ -2510,7 +2510,7 @@ namespace C1.GanttView
           while (!previousTask.Initialized && ix2 > 1)
           {
             ix2--;
-            previousTask = tasks[ix2 - 1];
+            previousTask = tasks.OriginalList[ix2 - 1];
           }
 
           if (previousSibling != null && previousTask.Initialized && OutlineLevel <= previousTask.OutlineLevel)
