@@ -808,9 +808,9 @@ namespace C1.Win.GanttView
                 {
                     ts.PercentComplete = Convert.ToDouble(numPercent.Value) * 0.01;
                 }
-                else if (!Double.IsNaN(realDur) && !Double.IsNaN(t.Duration) && t.Duration > 0.0)
+                else if (!Double.IsNaN(realDur) && !Double.IsNaN(ts.Duration) && ts.Duration > 0.0)
                 {
-                    ts.PercentComplete = realDur / t.Duration;
+                    ts.PercentComplete = realDur / ts.Duration;
                 }
 
 				ts.ReflectOnSummary = chkReflectOnSummary.Checked;
