@@ -447,7 +447,7 @@ namespace C1.Win.GanttView
 
         /// <summary>
         /// Places the task before the first sibling wrapper whose task comes later in the source
-        /// collection. Otherwise it goes after the parent and its direct children count.
+        /// collection. Otherwise it goes after the parent's whole subtree.
         /// </summary>
         private int GetIndexToInsertNewChild(BaseTask parent, Task regularTask)
         {
@@ -466,7 +466,18 @@ namespace C1.Win.GanttView
                 }
             }
 
-            return IndexOf(parent) + outlineChildren.Count + 1;
+            return GetIndexToInsertNewChild(parent);
+        }
+
+        private int IndexOfWrapperOrEnd(Task task)
+        {
+            for (int i = 0; i < Count; i++)
+            {
+                TaskWrapper taskWrapper = this[i] as TaskWrapper;
+                if (taskWrapper != null && taskWrapper.WrappedTask == task)
+                    return i;
+            }
+            return Count;
         }
 
         #endregion
@@ -607,7 +618,11 @@ namespace C1.Win.GanttView
             // Places the new row before the row of the task that follows it in the collection, or
             // at the end when the task was appended.
             if (e.Index < _items.Count - 1)
+            {
                 index = IndexOf(_items[e.Index + 1]);
+                if (index < 0)
+                    index = IndexOfWrapperOrEnd(_items[e.Index + 1]);
+            }
             
             if (GroupDefinition.Items.Count == 0)
                 Insert(index, task);

@@ -456,8 +456,7 @@ namespace C1.GanttView
         private int GetIndexToInsertNewChild(BaseTask parent, Task regularTask)
         {
             // Returns the row of the first wrapped sibling that comes later in the task
-            // collection; if none does, the task goes after the parent plus all its direct
-            // children.
+            // collection; if none does, the task goes after the parent's whole subtree.
             int desiredIndex = _items.IndexOf(regularTask);
             OutlineChildren children = parent.OutlineChildren;
             for (int i = 0; i < children.Count; i++)
@@ -470,9 +469,18 @@ namespace C1.GanttView
                         return this.IndexOf(child);
                 }
             }
-            // Counts direct children only, so it assumes those children have no rows of their own
-            // beneath them.
-            return this.IndexOf(parent) + children.Count + 1;
+            return GetIndexToInsertNewChild(parent);
+        }
+
+        private int IndexOfWrapperOrEnd(Task task)
+        {
+            for (int i = 0; i < this.Count; i++)
+            {
+                TaskWrapper taskWrapper = this[i] as TaskWrapper;
+                if (taskWrapper != null && taskWrapper.WrappedTask == task)
+                    return i;
+            }
+            return this.Count;
         }
         #endregion
 
@@ -610,6 +618,8 @@ namespace C1.GanttView
             if (e.Index < _items.Count - 1)
             {
                 index = this.IndexOf(_items[e.Index + 1]);
+                if (index < 0)
+                    index = IndexOfWrapperOrEnd(_items[e.Index + 1]);
             }
 
             if (this.GroupDefinition.Items.Count == 0)
