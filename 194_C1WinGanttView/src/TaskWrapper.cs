@@ -247,16 +247,16 @@ namespace C1.Win.GanttView
             }
             set
             {
-                // The check compares IDs only, so assigning a different task that has the current
-                // parent's ID is ignored.
+                // The check compares both the ID and the reference, so assigning a task whose ID
+                // is already stored still sets the parent reference.
                 int id = value == null ? -1 : value.ID;
-                if (id != _outlineParentID)
+                if (id != _outlineParentID || value != _outlineParent)
                 {
-                    // This must run before the field is assigned because the ID setter clears
-                    // _outlineParent. If the order were reversed, the new parent would be lost.
-                    // The change event is raised before the reference is set.
-                    OutlineParentID = id; // sets _outlineParentID & raises PropertyChanged
+                    // Both fields are stored before the change event is raised, so listeners
+                    // read the new parent during the event.
+                    _outlineParentID = id;
                     _outlineParent = value;
+                    RaisePropertyChanged("OutlineParent");
                 }
             }
         }

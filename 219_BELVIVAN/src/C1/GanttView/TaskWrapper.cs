@@ -324,14 +324,16 @@ namespace C1.GanttView
       get { return _outlineParent; }
       set
       {
-        // OutlineParentID is assigned before the object is stored, because that setter clears
-        // _outlineParent. Reversing the two steps would lose the parent.
+        // Both fields are stored before the change event is raised, so listeners read the new
+        // parent during the event.
         int id = value == null ? -1 : value.ID;
-        // The parent is compared by ID only, so a different task with the same ID is ignored.
-        if (id != _outlineParentID)
+        // The parent is compared by ID and by reference, so a task whose ID is already stored
+        // still sets the parent reference.
+        if (id != _outlineParentID || value != _outlineParent)
         {
-          OutlineParentID = id;
+          _outlineParentID = id;
           _outlineParent = value;
+          RaisePropertyChanged("OutlineParent");
         }
       }
     }
