@@ -555,7 +555,7 @@ namespace C1.Win.GanttView
 
         fmts = new List<FormatItem>();
         _formats[(int)TimescaleUnits.Days] = fmts;
-        fmts.Add(new FormatItem(dt, ci, "'yy, n, d, w"));
+        fmts.Add(new FormatItem(dt, ci, "\\'yy, n, d, w"));
         fmts.Add(new FormatItem(dt, ci, "nnnn d'日' (www)"));
         fmts.Add(new FormatItem(dt, ci, "n d w"));
         fmts.Add(new FormatItem(dt, ci, "n d wwww"));
@@ -857,12 +857,18 @@ namespace C1.Win.GanttView
     }
 
     /// <summary>
-    /// Zoom-factor notifications stay suspended while the dialog is open. btnOK_Click resumes them.
+    /// Zoom-factor notifications stay suspended while the dialog is open. OnFormClosed resumes them.
     /// </summary>
     protected override void OnShown(EventArgs e)
     {
       base.OnShown(e);
       _view.SuspendZoomFactorChanged();
+    }
+
+    protected override void OnFormClosed(FormClosedEventArgs e)
+    {
+      _view.ResumeZoomFactorChanged();
+      base.OnFormClosed(e);
     }
 
     #endregion
@@ -988,9 +994,8 @@ namespace C1.Win.GanttView
         new ChangeTimescaleCommand(_view, oldState, newState).Execute();
       }
 
-      // Reached after a successful apply and also when nothing changed. It balances the suspend in
-      // OnShown.
-      _view.ResumeZoomFactorChanged();
+      // Reached after a successful apply and also when nothing changed. OnFormClosed balances the
+      // suspend in OnShown.
       this.Close();
     }
 

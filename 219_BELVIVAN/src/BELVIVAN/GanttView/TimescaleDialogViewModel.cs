@@ -484,7 +484,7 @@ namespace BELVIVAN.GanttView
             Dictionary<string, string> dctDays = new Dictionary<string, string>();
             if (ci.Name.StartsWith("ja"))
             {
-                dctDays["'yy, n, d, w"] = GetSample("'yy, n, d, w");
+                dctDays["\\'yy, n, d, w"] = GetSample("\\'yy, n, d, w");
                 dctDays["nnnn d'日' (www)"] = GetSample("nnnn d'日' (www)");
                 dctDays["n d w"] = GetSample("n d w");
                 dctDays["n d wwww"] = GetSample("n d wwww");
