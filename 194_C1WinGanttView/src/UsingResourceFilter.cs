@@ -46,6 +46,8 @@ namespace C1.Win.GanttView
 					// Keeps the ID in step with the object, since only the ID is saved.
 					if (_resource != null)
 						_resourceID = _resource.ID;
+					else
+						_resourceID = -1;
 				}
 			}
 		}
@@ -95,7 +97,7 @@ namespace C1.Win.GanttView
 		public UsingResourceFilter(RenvaLin ganttView, Resource resource)
 			: this(ganttView)
 		{
-			_resource = resource;
+			Resource = resource;
 		}
 		#endregion
 

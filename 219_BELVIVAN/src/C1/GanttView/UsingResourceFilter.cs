@@ -35,7 +35,7 @@ namespace C1.GanttView
 
                 return _resource;
             }
-            // Setting null keeps the old ID, so a later get can find that resource again.
+            // Setting null clears the ID too, so the filter no longer names a resource.
             set
             {
                 if (_resource != value)
@@ -44,6 +44,10 @@ namespace C1.GanttView
                     if (_resource != null)
                     {
                         _resourceID = _resource.ID;
+                    }
+                    else
+                    {
+                        _resourceID = -1;
                     }
                 }
             }
@@ -77,7 +81,7 @@ namespace C1.GanttView
         public UsingResourceFilter(RenvaLin ganttView, Resource resource)
             : this(ganttView)
         {
-            this._resource = resource;
+            this.Resource = resource;
         }
 
         public override object Clone()
