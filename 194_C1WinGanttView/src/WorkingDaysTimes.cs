@@ -547,8 +547,8 @@ namespace C1.Win.GanttView
             // take into account date range
             if (_startDate > dt0)
                 dt0 = _startDate;
-            if (_finishDate < dt1)
-                dt1 = _finishDate;
+            if (_finishDate.AddDays(1) < dt1)
+                dt1 = _finishDate.AddDays(1);
             if (dt0 >= dt1)
                 return true;
             return base.IsWorkingDay(dow, dt0, dt1);

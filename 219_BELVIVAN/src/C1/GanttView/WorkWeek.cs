@@ -201,8 +201,8 @@ namespace C1.GanttView
             // 5/8 and a query from 4/30 to 5/2, the query becomes 5/1 to 5/2.
             if (_startDate > dt0)
                 dt0 = _startDate;
-            if (_finishDate < dt1)
-                dt1 = _finishDate;
+            if (_finishDate.AddDays(1) < dt1)
+                dt1 = _finishDate.AddDays(1);
             // If clipping leaves no interval (start not before end), the result is true without
             // consulting the day times.
             return !(dt0 < dt1) || base.IsWorkingDay(dow, dt0, dt1);
