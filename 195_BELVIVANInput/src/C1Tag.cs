@@ -275,6 +275,10 @@ namespace BELVIVAN.Input
         }
         private void OnLostFocus(object sender, System.Windows.RoutedEventArgs e)
         {
+            if (!IsInEditMode)
+            {
+                return;
+            }
             TagEditFinishing(false);
         }
 
