@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.IO;
 using System.Linq;
+using System.Threading.Tasks;
 using C1.Data;
 using C1.Data.DataSource;
 using C1.Data.Entities;
@@ -94,6 +95,35 @@ namespace C1Data.Tests
                 pages.PageIndex = 1;
                 Assert.Equal(new[] { "Pencil" }, pages.Select(p => p.Name));
             }
+        }
+
+        [Fact]
+        public void DeletedRowComesBackOnItsPageWhenTheDeleteIsUndone()
+        {
+            // Runs on a thread with no synchronization context, so the cache takes the context's
+            // changes at once; a restore that never ends fails the test instead of hanging it.
+            var run = Task.Run(() =>
+            {
+                using (var context = new ShopContext(_file))
+                using (var cache = new EntityClientCache(context))
+                using (var scope = cache.CreateScope())
+                {
+                    var first = scope.GetItems<Product>().Paging(p => p.Name, 2);
+                    first.Load();
+                    var second = scope.GetItems<Product>().Paging(p => p.Name, 2);
+                    second.PageIndex = 1;
+                    second.Load();
+                    Assert.Equal(new[] { "Notebook", "Pencil" }, second.Select(p => p.Name));
+
+                    var pencil = second.Single(p => p.Name == "Pencil");
+                    context.Products.Remove(pencil);
+                    Assert.Equal(new[] { "Notebook" }, second.Select(p => p.Name));
+
+                    context.Entry(pencil).State = System.Data.Entity.EntityState.Unchanged;
+                    Assert.Equal(new[] { "Notebook", "Pencil" }, second.Select(p => p.Name));
+                }
+            });
+            Assert.True(run.Wait(TimeSpan.FromSeconds(30)));
         }
 
         [Fact]

@@ -225,7 +225,7 @@ namespace C1.Data.ClientDb {
                         }
                         r = m;
                     }
-                    else l = m;
+                    else l = m + 1;
                 }
                 if (pageIndex == -1) return false;
 
@@ -713,9 +713,9 @@ namespace C1.Data.ClientDb {
 
             internal void OnEntityModified(T entity, string[] modifiedProps) {
                 foreach (var node in _filters) {
-                    // Only filters that depend on no property other than the modified ones as
-                    // direct properties are updated.
-                    if (node.DependencyTopPropertiesNames.IsSupersetOf(modifiedProps)) {
+                    // Only filters that depend directly on at least one of the modified
+                    // properties are updated; no property name means any may have changed.
+                    if (modifiedProps.Length == 0 || node.DependencyTopPropertiesNames.Overlaps(modifiedProps)) {
                         node.OnEntityModified(entity);
                     }
                 }
