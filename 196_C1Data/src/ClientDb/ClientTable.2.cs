@@ -78,9 +78,9 @@ namespace C1.Data.ClientDb {
         internal void OnEntityModified(T entity, string[] modifiedProps) {
             // Entities not loaded into this table have no cached results to update.
             if (!_currentEntities.Contains(entity)) return;
-            // SingleOrDefault gives a property name only when exactly one property changed, null
-            // when none did, and throws when several did.
-            _currentEntities.TriggerModified(entity, modifiedProps.SingleOrDefault());
+            // A property name is given only when exactly one property changed, null when none or
+            // several did.
+            _currentEntities.TriggerModified(entity, modifiedProps.Length == 1 ? modifiedProps[0] : null);
             _queryTree.OnEntityModified(entity, modifiedProps);
         }
 
