@@ -82,7 +82,11 @@ namespace C1.Data.ClientViews
 		[SmartAssembly.Attributes.DoNotObfuscate]
 		internal bool PassesFilter(object value)
 		{
-			return ClientViewSourceHelper.ApplyFilterOperator(Operator, IsCaseSensitive, value, FilterKey);
+			var key = GetCoercedFilterKey();
+			if (key is UnfilteredKey)
+				return true;
+
+			return ClientViewSourceHelper.ApplyFilterOperator(Operator, IsCaseSensitive, value, key);
 		}
 
 		/// <summary>
@@ -235,9 +239,13 @@ namespace C1.Data.ClientViews
 
 		protected override LiveLinq.LiveViews.ViewImpl<T> Clone(LiveLinq.LiveViews.ViewImpl<T> baseOp)
 		{
-			// A clone gets its own key container, so it starts with no key value and no binding
+			// A clone gets its own key container, so it copies the key value but no binding
 			// from this view.
-			return new FilteredViewOp<T>(Source, baseOp, _keySelector, _keySelectorFunc, new FilterKeyContainer());
+			var clone = new FilteredViewOp<T>(Source, baseOp, _keySelector, _keySelectorFunc, new FilterKeyContainer());
+			clone.Operator = Operator;
+			clone.IsCaseSensitive = IsCaseSensitive;
+			clone.FilterKey = FilterKey;
+			return clone;
 		}
 
 		public static readonly object Unfiltered = new UnfilteredKey();
