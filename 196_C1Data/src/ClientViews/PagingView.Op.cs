@@ -96,10 +96,10 @@ namespace C1.Data.ClientViews
 
 				_pageSize = value;
 
-				OnQueryChanged();
 				// Cached pages were cut with the old size and no longer match the new page
 				// boundaries.
 				_preloadedPages.Clear();
+				OnQueryChanged();
 
 				OnPropertyChanged("PageSize");
 				OnPropertyChanged("PageCount");
@@ -413,6 +413,7 @@ namespace C1.Data.ClientViews
 				_paging.Table.AddEntity(item);
 
 				output.Cancel = () => {
+					_paging._currentPageContent.Remove(item);
 					_paging.Table.DeleteEntity(item);
 				};
 				var synced = new Synced();
