@@ -125,6 +125,12 @@ namespace C1.Data.ClientViews
 					}
 					else
 					{
+						if (deferredMaintenanceDuringLoading != null)
+						{
+							deferredMaintenanceDuringLoading.Dispose();
+							deferredMaintenanceDuringLoading = null;
+						}
+
 						IQueryResult<T> result2;
 						if (result.State != QueryResultState.Success)
 							result2 = result;
