@@ -234,6 +234,7 @@ namespace C1.Data.DataSource
                     {
                         s1 = s1.ToLower();
                         s2 = s2.ToLower();
+                        b = b is string ? s2 : b;
                         a1 = a1?.Select(x => new { x, str = x as string }).Select(g => g.str == null ? g.x :
                             g.str.ToLower());
                     }
@@ -257,7 +258,8 @@ namespace C1.Data.DataSource
                     var tmp = a;
                     a = b;
                     b = tmp;
-                    goto case FilterOperator.StartsWith;
+                    op = FilterOperator.Contains;
+                    goto case FilterOperator.Contains;
                 }
             }
 
