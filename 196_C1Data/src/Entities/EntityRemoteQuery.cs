@@ -67,7 +67,19 @@ namespace C1.Data.Entities
                     // Without a non-paged query there was no Skip/Take, so the loaded rows are the
                     // whole set; e.g. 37 rows loaded gives a total of 37.
                     if (_nonPagedQuery != null)
-                        totalCount = _nonPagedQuery.Count();
+                    {
+                        try
+                        {
+                            totalCount = _nonPagedQuery.Count();
+                        }
+                        catch (Exception ex)
+                        {
+                            if (callback == null)
+                                throw;
+                            callback(QueryResult.CreateFailed<T>(ex));
+                            return;
+                        }
+                    }
                     else
                         totalCount = result.Count;
                 }
