@@ -62,7 +62,8 @@ namespace C1.Data.Entities
                     _entries.Add(CreateEntry(objEntry));
                     break;
                 case CollectionChangeAction.Refresh:
-                    // A Refresh adds every current entry again without clearing the list first.
+                    // A Refresh clears the list and then adds every current entry again.
+                    _entries.Clear();
                     Rebuild();
                     break;
                 case CollectionChangeAction.Remove:
