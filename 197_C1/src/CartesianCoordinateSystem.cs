@@ -130,8 +130,8 @@ namespace BELVIVAN
             {
                 var boundsOffset = this.ActualLimitBounds;
                 return new DPIAwarePoint(
-                    Math.Abs(longLat.X - boundsOffset.X) / boundsOffset.Width,
-                    Math.Abs(longLat.Y - boundsOffset.Y) / boundsOffset.Height);
+                    (longLat.X - boundsOffset.X) / boundsOffset.Width,
+                    (longLat.Y - boundsOffset.Y) / boundsOffset.Height);
             }
 
             public DPIAwarePoint Unproject(DPIAwarePoint point)
