@@ -593,7 +593,7 @@ namespace C1.FlexMap
             {
                 newZoom = MaxZoom;
             }
-            _zoom = newZoom;
+            Zoom = newZoom;
         }
 
         /// <summary>
