@@ -172,4 +172,80 @@ public class MapTests
         var line = Assert.IsType<GeoLineString>(records[1].Geometry);
         Assert.Equal(3, line.Points.Count());
     }
+
+    static void BigEndian(BinaryWriter w, int value)
+    {
+        w.Write(new[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value });
+    }
+
+    // A shapefile of the given type whose records are given as their content (shape type included).
+    static MemoryStream Shapefile(int shapeType, params byte[][] records)
+    {
+        var ms = new MemoryStream();
+        var w = new BinaryWriter(ms);
+        BigEndian(w, 9994);
+        w.Write(new byte[20]);
+        BigEndian(w, (100 + records.Sum(r => 8 + r.Length)) / 2);
+        w.Write(1000);
+        w.Write(shapeType);
+        w.Write(new byte[64]);
+        for (int i = 0; i < records.Length; i++)
+        {
+            BigEndian(w, i + 1);
+            BigEndian(w, records[i].Length / 2);
+            w.Write(records[i]);
+        }
+        ms.Position = 0;
+        return ms;
+    }
+
+    static byte[] Content(params object[] values)
+    {
+        var ms = new MemoryStream();
+        var w = new BinaryWriter(ms);
+        foreach (var v in values)
+        {
+            if (v is int) w.Write((int)v);
+            else w.Write(Convert.ToDouble(v));
+        }
+        return ms.ToArray();
+    }
+
+    // A dBase table with a character field NAME and a numeric field POP; each row is { name, pop }.
+    static MemoryStream Dbf(params string[][] rows)
+    {
+        var ms = new MemoryStream();
+        var w = new BinaryWriter(ms);
+        w.Write((byte)3);
+        w.Write(new byte[3]);
+        w.Write(rows.Length);
+        w.Write((short)(32 + 2 * 32 + 1));
+        w.Write((short)(1 + 10 + 8));
+        w.Write(new byte[20]);
+        foreach (var f in new[] { Tuple.Create("NAME", 'C', 10), Tuple.Create("POP", 'N', 8) })
+        {
+            var name = new byte[11];
+            Encoding.ASCII.GetBytes(f.Item1).CopyTo(name, 0);
+            w.Write(name);
+            w.Write((byte)f.Item2);
+            w.Write(0);
+            w.Write((byte)f.Item3);
+            w.Write(new byte[15]);
+        }
+        w.Write((byte)0x0D);
+        foreach (var row in rows)
+            w.Write(Encoding.ASCII.GetBytes(" " + row[0].PadRight(10) + row[1].PadLeft(8)));
+        w.Write((byte)0x1A);
+        ms.Position = 0;
+        return ms;
+    }
+
+    [Fact]
+    public void ReadsBlankNumericAttributeAsNull()
+    {
+        var shp = Shapefile(1, Content(1, 1.5, 2.5), Content(1, 3.5, 4.5));
+        var records = ShapeReader.Read(shp, Dbf(new[] { "a", "" }, new[] { "b", "42" })).ToList();
+        Assert.Equal(DBNull.Value, records[0].Data["POP"]);
+        Assert.Equal(42m, records[1].Data["POP"]);
+    }
 }

@@ -231,7 +231,7 @@ namespace C1.FlexMap
                     case DbfType.Float:
                         try
                         {
-                            var str = GetString(index);
+                            var str = GetString(index).Trim();
                             // An empty value or one ending in '?' is returned as DBNull.
                             return str.Length == 0 || str[str.Length - 1] == DbfConsts.NumericDbNull ?
                                 DBNull.Value : (object)double.Parse(str, NumberStyles.Float, CultureInfo.InvariantCulture);
@@ -243,9 +243,9 @@ namespace C1.FlexMap
                     case DbfType.Numeric:
                         try
                         {
-                            var str = GetString(index);
+                            var str = GetString(index).Trim();
                             return str.Length == 0 || str[str.Length - 1] == DbfConsts.NumericDbNull ?
-                                DBNull.Value : (object)decimal.Parse(GetString(index), NumberStyles.Float, CultureInfo.InvariantCulture);
+                                DBNull.Value : (object)decimal.Parse(str, NumberStyles.Float, CultureInfo.InvariantCulture);
                         }
                         catch (FormatException ex)
                         {
