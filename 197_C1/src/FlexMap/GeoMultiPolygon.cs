@@ -19,11 +19,11 @@ namespace C1.FlexMap
 
         private Rect? _bounds;
         /// <summary>
-        /// Only exterior rings are used, since holes lie inside them. A polygon without rings would
-        /// throw here, because ExteriorRing is null.
+        /// Only exterior rings are used, since holes lie inside them. Polygons without rings are
+        /// skipped.
         /// </summary>
         public override Rect Bounds => _bounds
-                ?? (_bounds = GetPointsBounds(Polygons.SelectMany(x => x.ExteriorRing.Points))).Value;
+                ?? (_bounds = GetPointsBounds(Polygons.Where(x => x.ExteriorRing != null).SelectMany(x => x.ExteriorRing.Points))).Value;
 
         private Point? _center;
 

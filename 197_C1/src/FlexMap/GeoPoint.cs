@@ -148,10 +148,10 @@ namespace C1.FlexMap
 
         private Rect? _bounds;
         /// <summary>
-        /// A polygon without an exterior ring makes this throw a NullReferenceException.
+        /// Polygons without an exterior ring are skipped.
         /// </summary>
         public override Rect Bounds => _bounds
-                ?? (_bounds = GetPointsBounds(Polygons.SelectMany(x => x.ExteriorRing.Points))).Value;
+                ?? (_bounds = GetPointsBounds(Polygons.Where(x => x.ExteriorRing != null).SelectMany(x => x.ExteriorRing.Points))).Value;
     }
 
     public class GeoPolygon : GeoSurface
