@@ -172,10 +172,9 @@ namespace C1.FlexMap
 
             if (!string.IsNullOrEmpty(s))
             {
-                // Splitting on both space and comma without removing empty entries means "45.5,
-                // -122.6" yields an empty middle item, and double.Parse then throws a
-                // FormatException.
-                var items = s.Split(new char[] { ' ', ',' });
+                // Splitting on whitespace and comma while removing empty entries means "45.5,
+                // -122.6" yields just the two numbers.
+                var items = s.Split(new char[] { ' ', ',', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries);
                 if (items.Length >= 2)
                 {
                     // GeoRSS text lists latitude first, then longitude; GeoPoint takes longitude
