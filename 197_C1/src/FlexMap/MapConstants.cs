@@ -25,7 +25,7 @@ namespace C1.FlexMap
     public const float MetersPerMeter = 1.0F;
     public const float InchesPerMile = 63360.0F;
     public const float FeetPerMile = 5280.0F;
-    public const float FathsPerMile = 3520.0F;
+    public const float FathsPerMile = 880.0F;
     public const float YardsPerMile = 1760.0F;
     public const float FurlongsPerMile = 8.0F;
     public const float MilesPerMile = 1.0F;
