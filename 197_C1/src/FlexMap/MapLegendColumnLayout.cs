@@ -61,7 +61,7 @@ namespace C1.FlexMap
       double[] columnWidths = this.Measure(device, constraints);
       isFit = true;
       Size remainingSize = constraints;
-      double width = Math.Min(columnWidths.Sum(), constraints.Width);
+      double width = Math.Min(columnWidths == null ? 0 : columnWidths.Sum(), constraints.Width);
       double height = 0;
       foreach (var rowHeight in this.LegendRows.Select(item => item.MeasuredSize.Height))
       {
