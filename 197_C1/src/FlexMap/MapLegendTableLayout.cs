@@ -76,6 +76,9 @@ namespace C1.FlexMap {
 
             foreach (var row in Rows) {
                 row.IsHidden = isHidden;
+                if (isHidden) {
+                    isFit = false;
+                }
                 if (!isHidden) {
                     double arrangeX = x, arrangeY = y, actualY = row.MeasuredSize.Height, actualX = 0;
                     foreach (var item in row.Cells.Select((c, i) => new { Item = c, Index = i })) {
@@ -97,7 +100,6 @@ namespace C1.FlexMap {
                         if (currentColumnIndex + 1 < layoutInfo.Columns.Count) {
                             currentColumnInfo = layoutInfo.Columns[++currentColumnIndex];
                         } else {
-                            isFit = false;
                             isHidden = true;
                         }
                     }
