@@ -38,7 +38,7 @@ namespace C1.FlexMap {
                 if (Legend.EquallySpacedItems) {
                     // With equal spacing, growing this row's width also widens every earlier
                     // column. That extra width is taken off what is available.
-                    usedWidth -= (currentColumn.Width - rowWidth) * (columns.Count - 1);
+                    usedWidth -= (rowWidth - currentColumn.Width) * (columns.Count - 1);
                 }
 
                 if (currentColumn.Height + rowHeight <= constraints.Height && rowWidth <= usedWidth) {
