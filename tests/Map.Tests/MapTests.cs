@@ -241,6 +241,21 @@ public class MapTests
     }
 
     [Fact]
+    public void ReadsShapefileWithNullRecordAndZValues()
+    {
+        // A PolyLineZ file: a null record, then a line (1,2)-(3,4) with Z 10 and 20 and M 0 and 5.
+        var shp = Shapefile(13, Content(0),
+            Content(13, 1.0, 2.0, 3.0, 4.0, 1, 2, 0, 1.0, 2.0, 3.0, 4.0, 10.0, 20.0, 10.0, 20.0, 0.0, 5.0, 0.0, 5.0));
+        var records = ShapeReader.Read(shp, Dbf(new[] { "first", "1" }, new[] { "second", "2" })).ToList();
+        var record = Assert.Single(records);
+        Assert.Equal("second", record.Data["NAME"]);
+        var points = Assert.IsType<GeoLineString>(record.Geometry).Points.ToList();
+        Assert.Equal(2, points.Count);
+        Assert.Equal(3, points[1].X);
+        Assert.Equal(4, points[1].Y);
+    }
+
+    [Fact]
     public void ReadsBlankNumericAttributeAsNull()
     {
         var shp = Shapefile(1, Content(1, 1.5, 2.5), Content(1, 3.5, 4.5));

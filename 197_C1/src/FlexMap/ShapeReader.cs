@@ -50,7 +50,7 @@ namespace C1.FlexMap
 
 			if (dbfStream == null)
 			{
-				return spatialData.Select(x => new GeoGeometryRecord(x, null));
+				return spatialData.Where(x => x != null).Select(x => new GeoGeometryRecord(x, null));
 			}
 
 			IList<IDbfRecord> dbfRecords;
@@ -71,7 +71,7 @@ namespace C1.FlexMap
 			{
 				// If the attribute table cannot be read, the geometries are still returned,
 				// without data.
-				return spatialData.Select(x => new GeoGeometryRecord(x, null));
+				return spatialData.Where(x => x != null).Select(x => new GeoGeometryRecord(x, null));
 			}
 
 			// Geometries and attribute records are paired by position. Geometries beyond the last
@@ -80,8 +80,8 @@ namespace C1.FlexMap
 			return spatialData.Select((s, i) =>
 			{
 				var dbf = i <= dbfRecords.Count - 1 ? new DbfRecordData(dbfRecords[i]) : null;
-				return new GeoGeometryRecord(s, dbf);
-			});
+				return s != null ? new GeoGeometryRecord(s, dbf) : null;
+			}).Where(x => x != null);
 		}
 		#endregion
 
@@ -122,8 +122,9 @@ namespace C1.FlexMap
 				}
 			}
 
-			// Null and MultiPatch records convert to null, and those entries are skipped here.
-			return records.Select(x => x.ToGeoGeometry()).Where(x => x != null);
+			// Null and MultiPatch records convert to null. Those entries are kept here so that
+			// positions still match the DBF rows.
+			return records.Select(x => x.ToGeoGeometry());
 		}
 
 		private static double ReadDouble(byte[] bytes, ref int position, ByteOrder byteOrder)
@@ -162,6 +163,43 @@ namespace C1.FlexMap
 			{
 				throw new Exception("Shapefile has invalid content.");
 			}
+		}
+
+		private static List<EsriPointRecord> ReadPoints(byte[] data, ref int position, int numPoints, EsriShapeType pointType, int contentEnd)
+		{
+			// X,Y pairs come first. A Z type then stores the Z range and the Z array. The M range
+			// and the M array follow when the record content is long enough to hold them.
+			var xy = position;
+			var z = xy + numPoints * 2 * DoubleSize + 2 * DoubleSize;
+			var m = pointType == EsriShapeType.PointZ ? z + numPoints * DoubleSize + 2 * DoubleSize : z;
+			var hasM = pointType != EsriShapeType.Point && m + numPoints * DoubleSize <= contentEnd;
+			var type = pointType == EsriShapeType.PointM && !hasM ? EsriShapeType.Point : pointType;
+			var points = new List<EsriPointRecord>(numPoints);
+			for (int i = 0; i < numPoints; i++)
+			{
+				// Each vertex is assembled into a bare point of the matching dimension.
+				var buffer = new byte[4 * DoubleSize];
+				var offset = 2 * DoubleSize;
+				Array.Copy(data, xy + i * 2 * DoubleSize, buffer, 0, offset);
+				if (pointType == EsriShapeType.PointZ)
+				{
+					Array.Copy(data, z + i * DoubleSize, buffer, offset, DoubleSize);
+					offset += DoubleSize;
+				}
+
+				if (hasM)
+				{
+					Array.Copy(data, m + i * DoubleSize, buffer, offset, DoubleSize);
+				}
+
+				var bufferPosition = 0;
+				var point = new EsriPointRecord(type);
+				point.DecodeContent(buffer, ref bufferPosition);
+				points.Add(point);
+			}
+
+			position = hasM ? m + numPoints * DoubleSize : pointType == EsriShapeType.PointZ ? m - 2 * DoubleSize : z - 2 * DoubleSize;
+			return points;
 		}
 
 		private static byte[] ToBytes(Stream stream)
@@ -429,7 +467,7 @@ namespace C1.FlexMap
 
 			public override void DecodeContent(byte[] data, ref int position)
 			{
-				position += 4;
+				// The content is only the shape type, which Decode has already read.
 			}
 		}
 
@@ -519,6 +557,7 @@ namespace C1.FlexMap
 
 			public override void DecodeContent(byte[] data, ref int position)
 			{
+				var contentEnd = position - IntSize + this.ContentLength * 2;
 				base.DecodeContent(data, ref position);
 
 				this.NumParts = ReadInt(data, ref position, ByteOrder.LittleEndian);
@@ -537,18 +576,7 @@ namespace C1.FlexMap
 
 				this.Parts = parts;
 
-				var points = new List<EsriPointRecord>(this.NumPoints);
-
-				for (int i = 0; i < this.NumPoints; i++)
-				{
-					// Each vertex is read as a bare point of the matching dimension, with no
-					// record header of its own.
-					var point = new EsriPointRecord(ToPointType(this.Type));
-					point.DecodeContent(data, ref position);
-					points.Add(point);
-				}
-
-				this.Points = points;
+				this.Points = ReadPoints(data, ref position, this.NumPoints, ToPointType(this.Type), contentEnd);
 			}
 
 			private static EsriShapeType ToPointType(EsriShapeType type)
@@ -605,19 +633,13 @@ namespace C1.FlexMap
 
 			public override void DecodeContent(byte[] data, ref int position)
 			{
+				var contentEnd = position - IntSize + this.ContentLength * 2;
 				base.DecodeContent(data, ref position);
 
 				var numPoints = ReadInt(data, ref position, ByteOrder.LittleEndian);
 				EnsureAvailable(data, position, numPoints, 2 * DoubleSize);
-				this.Points = new List<EsriPointRecord>(numPoints);
-				for (int i = 0; i < numPoints; i++)
-				{
-					var point = Decode(data, ref position) as EsriPointRecord;
-					if (point != null)
-					{
-						this.Points.Add(point);
-					}
-				}
+				var pointType = this.Type == EsriShapeType.MultiPointZ ? EsriShapeType.PointZ : this.Type == EsriShapeType.MultiPointM ? EsriShapeType.PointM : EsriShapeType.Point;
+				this.Points = ReadPoints(data, ref position, numPoints, pointType, contentEnd);
 			}
 
 			#endregion
