@@ -90,7 +90,7 @@ namespace C1.FlexMap
         {
             var pts = MapUtils.GetPlacemarkPoints(this.Geometry);
             var sc = MapUtils.ConvertPoints(pts, map);
-            var rc = MapUtils.GetBounds(pts);
+            var rc = MapUtils.GetBounds(sc);
 
             // Clipping only runs when the unclipped bounds are wider or taller than the clip area;
             // smaller shapes keep their raw screen points.
@@ -110,9 +110,8 @@ namespace C1.FlexMap
             // calculate points occupied by the shape and, optionally, the label
             if (this.Label != null)
             {
-                // Marker must be set whenever Label is non-null, because its size is read here
-                // with no null check.
-                var msize = _marker.Size;
+                // Without a marker the marker size is treated as empty.
+                var msize = _marker != null ? _marker.Size : default(Win.Interop.Size);
                 var lsize = device.GetPlacemarkLabelSize(this);
 
                 for (int i = 0; i < _points.Length; i++)
