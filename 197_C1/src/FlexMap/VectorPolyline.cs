@@ -26,9 +26,8 @@ namespace C1.FlexMap
             var lines = MapUtils.GetPolylinePoints(this.Geometry);
             _lines = ConvertPoints(lines, map);
 
-            // Bounds come from the geographic points of all lines, including those that
-            // ConvertPoints drops as too short.
-            var rc = MapUtils.GetBounds(lines.SelectMany(line => line));
+            // Bounds come from the screen points of the lines that ConvertPoints keeps.
+            var rc = MapUtils.GetBounds(_lines.SelectMany(line => line));
 
             if (rc.Width > map.ActualClipBounds.Width || rc.Height > map.ActualClipBounds.Height)
             {
