@@ -173,6 +173,23 @@ public class MapTests
         Assert.Equal(3, line.Points.Count());
     }
 
+    [Fact]
+    public void SetZoomCenterAfterLayerChangeMovesMap()
+    {
+        var map = NewMap();
+        using (var form = new Form { ClientSize = map.Size })
+        {
+            form.Controls.Add(map);
+            form.Show();
+            map.Refresh();
+            // Adding a layer drops the renderer until the next paint; the call must still take effect.
+            map.Layers.Add(new C1.Win.Map.VectorLayer());
+            map.SetZoomCenter(6, new GeoPointI(5, 5));
+            Assert.Equal(6, map.Viewport.Zoom);
+            Assert.Equal(5, map.Viewport.Center.X, 6);
+        }
+    }
+
     static void BigEndian(BinaryWriter w, int value)
     {
         w.Write(new[] { (byte)(value >> 24), (byte)(value >> 16), (byte)(value >> 8), (byte)value });

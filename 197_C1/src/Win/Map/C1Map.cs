@@ -1367,9 +1367,9 @@ namespace C1.Win.Map
 		{
 			if (_renderer == null)
 			{
-				if (_rendered)
-					return;
-				throw new InvalidOperationException(Strings.ValidAfterRender);
+				if (!_rendered)
+					throw new InvalidOperationException(Strings.ValidAfterRender);
+				EnsureRender();
 			}
 
 			// Zoom is set before Center, matching the order used everywhere else in this class;
@@ -1647,9 +1647,9 @@ namespace C1.Win.Map
 
 		/// <summary>
 		/// Shared by OnPaint and asynchronous export, so it always renders through the cached
-		/// _context and its NormalMapDevice. Setting _rendered first makes Translate, CenterTo,
-		/// ZoomAt and SetZoomCenter return quietly instead of throwing once any paint has been
-		/// attempted, even if the renderer has since been dropped by NotifyChanges.
+		/// _context and its NormalMapDevice. Setting _rendered first makes Translate, CenterTo and
+		/// ZoomAt return quietly, and SetZoomCenter rebuild the renderer, instead of throwing once
+		/// any paint has been attempted, even if the renderer has since been dropped by NotifyChanges.
 		/// </summary>
 		private void RenderToGraphic(Graphics g, RectangleF rect, bool mergeTiles)
 		{
