@@ -178,10 +178,10 @@ namespace C1.Win.Map
 		{
 			// The bytes are in alpha, blue, green, red order. Opaque red (A=255, R=255) gives
 			// ff0000ff. An alpha of 128 or more overflows int into a negative value, and "x" then
-			// prints its two's-complement form, still eight hex digits. Leading zeros are not
-			// padded.
+			// prints its two's-complement form, still eight hex digits. Leading zeros are
+			// padded to eight digits.
 			int val = (clr.A << 24) + (clr.B << 16) + (clr.G << 8) + (clr.R);
-			return val.ToString("x", CultureInfo.InvariantCulture);
+			return val.ToString("x8", CultureInfo.InvariantCulture);
 		}
 
 		private static XElement CreatePolyline(IEnumerable<C1.FlexMap.GeoPoint> pts, XNamespace ns)
