@@ -188,8 +188,10 @@ namespace C1.Win.Map.Rendering
                     {
                         // The brush is sized to the path bounds so that gradient brushes span the
                         // whole shape.
-                        System.Drawing.Brush brush = RenderingUtils.CreateBrush(style, path.GetBounds(), flexPolygon.Opacity);
-                        _g.FillPath(brush, path);
+                        using (System.Drawing.Brush brush = RenderingUtils.CreateBrush(style, path.GetBounds(), flexPolygon.Opacity))
+                        {
+                            _g.FillPath(brush, path);
+                        }
                     }
                     using (System.Drawing.Pen pen = RenderingUtils.CreatePen(style, flexPolygon.Opacity))
                     {
