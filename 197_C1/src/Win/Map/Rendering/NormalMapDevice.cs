@@ -97,6 +97,7 @@ namespace C1.Win.Map.Rendering
             Rectangle destRect = RenderingUtils.RoundRect(tile.Bounds);
             Rectangle srcRect = new Rectangle(0, 0, 256, 256);
             Image img;
+            Stream stream = null;
             bool fetchFromServer = false;
             if (_tileManager.TryGetImage(tile, out img) && img != null)
             {
@@ -124,7 +125,7 @@ namespace C1.Win.Map.Rendering
                 }
                 else
                 {
-                    Stream stream = GetType().Assembly.GetManifestResourceStream("C1.Win.Map.BlankImage.png");
+                    stream = GetType().Assembly.GetManifestResourceStream("C1.Win.Map.BlankImage.png");
                     if (stream != null)
                     {
                         img = Image.FromStream(stream);
@@ -135,6 +136,14 @@ namespace C1.Win.Map.Rendering
             if (img != null)
             {
                 g.DrawImage(img, destRect, srcRect, GraphicsUnit.Pixel);
+            }
+            if (stream != null)
+            {
+                if (img != null)
+                {
+                    img.Dispose();
+                }
+                stream.Dispose();
             }
             return fetchFromServer;
         }
