@@ -47,7 +47,7 @@ namespace C1.Win.Map
         {
           return;
         }
-        if (_timeout <= 0)
+        if (value <= 0)
         {
           throw new ArgumentOutOfRangeException("value", Strings.TimeoutShouldBePositive);
         }
