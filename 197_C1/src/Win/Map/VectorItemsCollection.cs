@@ -59,7 +59,7 @@ namespace C1.Win.Map
 				{
 					var vp = ((VectorPlacemark)item);
 					var ls = vp.LabelStyle;
-					if (ls.GetParent() == null)
+					if (ls != null && ls.GetParent() == null)
 					{
 						ls.SetParent(Layer.LabelStyle);
 					}
@@ -82,7 +82,7 @@ namespace C1.Win.Map
 				if (item.Type == VectorType.Placemark)
 				{
 					var vp = ((VectorPlacemark)item);
-					if (vp.LabelStyle.GetParent() == Layer.LabelStyle)
+					if (vp.LabelStyle != null && vp.LabelStyle.GetParent() == Layer.LabelStyle)
 					{
 						vp.LabelStyle.SetParent(null);
 					}
