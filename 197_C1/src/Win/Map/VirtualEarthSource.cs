@@ -333,6 +333,14 @@ namespace C1.Win.Map
             GetResetImageryMetadata(buffer);
           }
         }
+        catch (System.Net.Http.HttpRequestException)
+        {
+          // A failed request leaves the metadata unset, so UriFormat keeps returning "".
+        }
+        catch (System.Threading.Tasks.TaskCanceledException)
+        {
+          // A request that times out is treated the same way.
+        }
         finally
         {
           NotifyChanges();
@@ -346,7 +354,12 @@ namespace C1.Win.Map
       {
         var result = new DataContractJsonSerializer(typeof(ResponseSummary)).ReadObject(stream) as ResponseSummary;
         // Only the first resource of the first resource set is used.
-        _imageryMetadataResult = result.ResourceSets[0].Resources[0];
+        var resourceSets = result == null ? null : result.ResourceSets;
+        if (resourceSets != null && resourceSets.Length > 0 && resourceSets[0] != null
+            && resourceSets[0].Resources != null && resourceSets[0].Resources.Length > 0)
+        {
+          _imageryMetadataResult = resourceSets[0].Resources[0];
+        }
       }
     }
 
