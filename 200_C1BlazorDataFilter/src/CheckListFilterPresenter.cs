@@ -247,9 +247,9 @@ namespace C1.Blazor.DataFilter
                     {
                         C1CheckBox checkBox = sender as C1CheckBox;
                         // The three-state box reports null after a click past the checked state.
-                        // Null is mapped to true, so the cycle selects all rather than showing
+                        // Null is mapped to false, so the cycle clears all rather than showing
                         // mixed.
-                        if (!TryChangeSelectAllState(!checkBox.IsChecked.HasValue || (bool)checkBox.IsChecked))
+                        if (!TryChangeSelectAllState(checkBox.IsChecked.HasValue && (bool)checkBox.IsChecked))
                         {
                             // Nothing changed, so the re-render is skipped.
                             return;
@@ -467,7 +467,20 @@ namespace C1.Blazor.DataFilter
 
                 case nameof(ChecklistFilter.ShowSelectAll):
                 case nameof(ChecklistFilter.ShowSearchBox):
+                    Invalidate();
+                    break;
+
                 case nameof(ChecklistFilter.Items):
+                    foreach (ChecklistItem item in Filter.Items)
+                    {
+                        item.PropertyChanged -= FilterItemPropertyChanged;
+                        item.PropertyChanged += FilterItemPropertyChanged;
+                    }
+                    _visibleChecklistItems = GetFilteredChecklistItems(_searchText?.ToLower(CultureInfo.CurrentCulture));
+                    if (Filter.SelectionMode == SelectionMode.Extended)
+                    {
+                        InvalidateSelectAllFlag();
+                    }
                     Invalidate();
                     break;
 
