@@ -77,6 +77,10 @@ namespace C1.Blazor.DataFilter
                 Items.Clear();
                 foreach (DataRow row in dataTable.Rows)
                 {
+                    if (row.RowState == DataRowState.Deleted)
+                    {
+                        continue;
+                    }
                     AddItemFromDataRow(row);
                 }
                 EndItemsUpdate();

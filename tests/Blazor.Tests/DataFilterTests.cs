@@ -47,5 +47,19 @@ namespace Blazor.Tests
             model.ApplyFilter();
             Assert.Equal(new[] { "Chai", "Chang" }, model.View.Cast<Product>().Select(p => p.Name));
         }
+
+        // A row of the bound table is deleted (not yet accepted): the checklist rebuilds its items without that row.
+        [Fact]
+        public void ChecklistOverATableDropsADeletedRow()
+        {
+            var table = new System.Data.DataTable();
+            table.Columns.Add("City", typeof(string));
+            table.Rows.Add("Oslo");
+            table.Rows.Add("Bergen");
+            table.AcceptChanges();
+            var city = new ChecklistFilter("City") { ValueMemberPath = "City", ItemsSource = table.DefaultView };
+            table.Rows[0].Delete();
+            Assert.Equal(new object[] { "Bergen" }, city.Items.Select(i => i.Value));
+        }
     }
 }

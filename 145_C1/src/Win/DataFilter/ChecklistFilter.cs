@@ -95,6 +95,11 @@ namespace C1.Win.DataFilter
 
                 foreach (DataRow row in table.Rows)
                 {
+                    if (row.RowState == DataRowState.Deleted)
+                    {
+                        continue;
+                    }
+
                     object path = row[ValueMemberPath];
 
                     if (!string.IsNullOrEmpty(DisplayMemberPath) && table.Columns.Contains(DisplayMemberPath))
