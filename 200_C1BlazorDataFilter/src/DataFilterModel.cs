@@ -131,8 +131,8 @@ namespace C1.Blazor.DataFilter
         {
             if (IsVirtualizing)
             {
-                // This DateFilter gets no property name here.
-                return new DateFilter();
+                // This DateFilter gets the property name here.
+                return new DateFilter() { PropertyName = property.Name };
             }
             var filter = new DateRangeFilter(property.Name, true);
             foreach (Attribute attribute in property.Attributes)
@@ -153,8 +153,8 @@ namespace C1.Blazor.DataFilter
         {
             if (IsVirtualizing)
             {
-                // This NumericFilter gets no property name here.
-                return new NumericFilter();
+                // This NumericFilter gets the property name here.
+                return new NumericFilter() { PropertyName = property.Name };
             }
             var filter = new RangeFilter(property.Name, true);
             foreach (Attribute attribute in property.Attributes)
