@@ -205,7 +205,7 @@ namespace C1.Blazor.DataFilter
                 {
                     if (LowerValue != null && v > LowerValue)
                     {
-                        LowerValue = value;
+                        LowerValue = v;
                     }
                 }
             }
@@ -299,10 +299,12 @@ namespace C1.Blazor.DataFilter
                     if (upperExpressions != null && lowerExpressions != null)
                     {
                         // Upper is applied before lower, so the incoming upper is first clamped
-                        // against the current LowerValue. Convert.ToDateTime parses strings with
-                        // the current culture and throws if they cannot be parsed.
+                        // against the current LowerValue; it is applied again once lower is set.
+                        // Convert.ToDateTime parses strings with the current culture and throws if
+                        // they cannot be parsed.
                         UpperValue = Convert.ToDateTime(upperExpressions.Value, CultureInfo.CurrentCulture);
                         LowerValue = Convert.ToDateTime(lowerExpressions.Value, CultureInfo.CurrentCulture);
+                        UpperValue = Convert.ToDateTime(upperExpressions.Value, CultureInfo.CurrentCulture);
                     }
                     else
                     {
