@@ -61,5 +61,22 @@ namespace Blazor.Tests
             table.Rows[0].Delete();
             Assert.Equal(new object[] { "Bergen" }, city.Items.Select(i => i.Value));
         }
+
+        // A Count summary without its own property name counts by the filter's property.
+        [Fact]
+        public void CountSummaryDefaultsToTheFilterProperty()
+        {
+            var products = new List<Product>
+            {
+                new Product { Name = "Chai", Category = "Beverages", Price = 18 },
+                new Product { Name = "Chang", Category = "Beverages", Price = 19 },
+                new Product { Name = "Tofu", Category = "Produce", Price = 23.25 },
+            };
+            using var model = new DataFilterModel { AutoGenerateFilters = true, ItemSources = products };
+            var category = (ChecklistFilter)model.Filters.Single(f => f.PropertyName == "Category");
+            category.FilterSummary.AggregateType = AggregateType.Count;
+            Assert.True(category.HasSummary);
+            Assert.Equal(new object[] { 2, 1 }, category.Items.Select(i => i.SummaryValue));
+        }
     }
 }

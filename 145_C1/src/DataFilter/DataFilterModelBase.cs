@@ -346,7 +346,7 @@ namespace C1.DataFilter
             // Nullable item types are unwrapped before the property lookup.
             var type = _dataCollection.GetItemType().GetUnderlyingOrOriginType();
             var pi = type.GetProperty(filter.PropertyName);
-            var piSummary = type.GetProperty(filter.FilterSummary.PropertyName);
+            var piSummary = type.GetProperty(string.IsNullOrEmpty(filter.FilterSummary.PropertyName) ? filter.PropertyName : filter.FilterSummary.PropertyName);
 
             if (pi != null && piSummary != null)
             {
