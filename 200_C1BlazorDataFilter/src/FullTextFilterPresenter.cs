@@ -399,7 +399,22 @@ namespace C1.Blazor.DataFilter
         /// <summary>Idenitifies the <see cref="Filter"/> dependency property.</summary>
         public static readonly DependencyProperty FilterProperty =
             DependencyPropertyEx.Register<FullTextFilterPresenter, FullTextFilter>(nameof(Filter),
-                null, null, (c, o, n) => { }, false);
+                null, null, (c, o, n) => { ((FullTextFilterPresenter)c).OnFilterChanged(o, n); }, false);
+
+        private void OnFilterChanged(object oldValue, object newValue)
+        {
+            if (!IsUIInitialized) return;
+            if (oldValue is FullTextFilter oldFilter)
+            {
+                oldFilter.AttachedStateChanged -= FilterOnAttachedStateChanged;
+                oldFilter.PropertyChanged -= FilterOnPropertyChanged;
+            }
+            if (newValue is FullTextFilter newFilter)
+            {
+                newFilter.AttachedStateChanged += FilterOnAttachedStateChanged;
+                newFilter.PropertyChanged += FilterOnPropertyChanged;
+            }
+        }
 
         /// <summary>Idenitifies the <see cref="Text"/> dependency property.</summary>
         public static readonly DependencyProperty TextProperty =
