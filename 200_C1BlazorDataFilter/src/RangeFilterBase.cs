@@ -137,16 +137,15 @@ namespace C1.Blazor.DataFilter
                     d = Minimum;
                 }
 
-                // Once the maximum changes, a set UpperValue is re-assigned the new Maximum and
-                // then clamped. For example, raising Maximum from 100 to 150 with UpperValue 80
-                // moves UpperValue to 150.
+                // Once the maximum changes, a set UpperValue is kept and re-clamped. For example,
+                // raising Maximum from 100 to 150 with UpperValue 80 keeps UpperValue at 80.
                 if (SetField<double>(ref _maximum, d, "Maximum"))
                 {
                     // If the upper value is set we need to trigger
                     // a refresh of the associated TwoHandedNumericSlider.
                     if (!double.IsNaN(UpperValue))
                     {
-                        UpperValue = value;
+                        UpperValue = UpperValue;
                     }
                 }
             }
@@ -172,15 +171,15 @@ namespace C1.Blazor.DataFilter
                     d = Maximum;
                 }
 
-                // Once the minimum changes, a set LowerValue is re-assigned the new Minimum and
-                // then clamped, in the same way as UpperValue follows Maximum.
+                // Once the minimum changes, a set LowerValue is kept and re-clamped, in the same
+                // way as UpperValue follows Maximum.
                 if (SetField<double>(ref _minimum, d, "Minimum"))
                 {
                     // If the lower value is set we need to trigger
                     // a refresh of the associated TwoHandedNumericSlider.
                     if (!double.IsNaN(LowerValue))
                     {
-                        LowerValue = value;
+                        LowerValue = LowerValue;
                     }
                 }
             }
@@ -289,12 +288,22 @@ namespace C1.Blazor.DataFilter
                     var lowerExpressions = ce.Expressions.OfType<OperationExpression>().FirstOrDefault(x => x.FilterOperation == FilterOperation.GreaterOrEqualThan);
                     if (upperExpressions != null && lowerExpressions != null)
                     {
-                        // Upper is applied first, so it is clamped against the current LowerValue.
-                        // With a current lower of 60, an incoming upper of 40 and lower of 30, the
-                        // result is lower 30 and upper 60. Strings are parsed with the current
-                        // culture.
-                        UpperValue = Convert.ToDouble(upperExpressions.Value, CultureInfo.CurrentCulture);
-                        LowerValue = Convert.ToDouble(lowerExpressions.Value, CultureInfo.CurrentCulture);
+                        // The side applied first is chosen so that neither is clamped against a
+                        // stale value. With a current lower of 60, an incoming upper of 40 and lower
+                        // of 30, the result is lower 30 and upper 40. Strings are parsed with the
+                        // current culture.
+                        double upper = Convert.ToDouble(upperExpressions.Value, CultureInfo.CurrentCulture);
+                        double lower = Convert.ToDouble(lowerExpressions.Value, CultureInfo.CurrentCulture);
+                        if (upper < LowerValue)
+                        {
+                            LowerValue = lower;
+                            UpperValue = upper;
+                        }
+                        else
+                        {
+                            UpperValue = upper;
+                            LowerValue = lower;
+                        }
                     }
                     else
                     {

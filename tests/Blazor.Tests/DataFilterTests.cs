@@ -62,6 +62,17 @@ namespace Blazor.Tests
             Assert.Equal(new object[] { "Bergen" }, city.Items.Select(i => i.Value));
         }
 
+        // A saved range that lies below the current lower value is restored as given.
+        [Fact]
+        public void RangeExpressionBelowTheCurrentLowerIsRestoredAsGiven()
+        {
+            var saved = new RangeFilter("Price") { LowerValue = 30, UpperValue = 40 }.Expression;
+            var price = new RangeFilter("Price") { LowerValue = 60, UpperValue = 80 };
+            price.Expression = saved;
+            Assert.Equal(30, price.LowerValue);
+            Assert.Equal(40, price.UpperValue);
+        }
+
         // A Count summary without its own property name counts by the filter's property.
         [Fact]
         public void CountSummaryDefaultsToTheFilterProperty()
