@@ -168,8 +168,8 @@ namespace C1.Win.C1Ribbon
 
 		protected override void WndProc(ref Message m)
 		{
-			// Hit-test messages never reach the base handler. Over the caption panel the result is
-			// -1 (transparent), so the mouse falls through to the window below.
+			// Hit-test messages go to the base handler, except over the caption panel, where the
+			// result is -1 (transparent), so the mouse falls through to the window below.
 			if (m.Msg == WM_NCHITTEST)
 			{
 				int x = Win32.GET_X_LPARAM(m.LParam);
@@ -180,6 +180,7 @@ namespace C1.Win.C1Ribbon
 					m.Result = new IntPtr(-1);
 					return;
 				}
+				base.WndProc(ref m);
 				return;
 			}
 
@@ -511,7 +512,7 @@ namespace C1.Win.C1Ribbon
 			else newSelectedItemIndex %= _bottomPaneCount;
 
 			if (newSelectedItemIndex >= 0)
-				SelectedItem = _appMenuPane.BottomPane.Children[newSelectedItemIndex];
+				SelectedItem = _items[_leftPaneCount + _rightPaneCount + newSelectedItemIndex];
 		}
 
 		private void SelectItemInRightPane(Element el, bool checkChildren)
