@@ -3950,6 +3950,7 @@ namespace C1.Win.C1Ribbon
 
 		private delegate IntPtr WndProcDelegate(IntPtr hWnd, int msg, IntPtr wParam, IntPtr lParam);
 		private static Dictionary<IntPtr, IntPtr> _hooks = new Dictionary<IntPtr, IntPtr>();
+		private static WndProcDelegate _messageReceivedProc = new WndProcDelegate(MessageReceived);
 
 		/// <summary>
 		/// A window procedure for the parent windows subclassed by EnumerateParentsForSubclassing.
@@ -3992,8 +3993,8 @@ namespace C1.Win.C1Ribbon
 			{
 				RibbonUtil.E(2);
 				// The delegate passed to GetFunctionPointerForDelegate must not be collected while
-				// the native pointer is installed. Here nothing else holds a reference to it.
-				IntPtr newProc = Marshal.GetFunctionPointerForDelegate(new WndProcDelegate(MessageReceived));
+				// the native pointer is installed. A static field holds a reference to it.
+				IntPtr newProc = Marshal.GetFunctionPointerForDelegate(_messageReceivedProc);
 				Control c = Parent;
 				while (c != null && c != _ribbonForm)
 				{
