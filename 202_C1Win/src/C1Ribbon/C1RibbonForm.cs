@@ -4339,8 +4339,17 @@ namespace C1.Win.C1Ribbon
 		{
 			var s = _formTitle.WindowCaption;
 			var l = s.Length;
-			// The caller's buffer is assumed to hold the whole caption plus a terminator. The
-			// buffer size in wParam is not checked.
+			// The caption is cut to fit the buffer size in wParam, terminator included.
+			var max = m.WParam.ToInt64();
+			if (max <= 0)
+			{
+				m.Result = IntPtr.Zero;
+				return;
+			}
+			if (l > max - 1)
+			{
+				l = (int)(max - 1);
+			}
 			if (Marshal.SystemDefaultCharSize == 2)
 			{
 				// It's unicode
@@ -4473,9 +4482,10 @@ namespace C1.Win.C1Ribbon
 					{
 						if (_statusBar.SizingGripBounds.Contains(mousePositionX, mousePositionY))
 						{
-							// The status bar's size grip returns HTBOTTOMLEFT. This holds in both
-							// the glass path and the non-glass path below.
-							m.Result = new IntPtr(Win32.HTBOTTOMLEFT);
+							// The status bar's size grip returns HTBOTTOMRIGHT, or HTBOTTOMLEFT in
+							// right-to-left layout. This holds in both the glass path and the
+							// non-glass path below.
+							m.Result = new IntPtr(Rtl ? Win32.HTBOTTOMLEFT : Win32.HTBOTTOMRIGHT);
 							setDefaultHitResult = false;
 						}
 					}
@@ -4670,7 +4680,7 @@ namespace C1.Win.C1Ribbon
 				{
 					if (_statusBar.SizingGripBounds.Contains(mousePositionX, mousePositionY))
 					{
-						zone = Win32.HTBOTTOMLEFT;
+						zone = Rtl ? Win32.HTBOTTOMLEFT : Win32.HTBOTTOMRIGHT;
 					}
 				}
 			}
