@@ -138,7 +138,10 @@ namespace C1.Win.C1Ribbon.Design
 		{
 			if(!_internalChange)
             {
-                SetValue(_ribbonMode ? "VisualStyle" : "Color", (VisualStyle)cbRibbonStyle.SelectedIndex);
+                if (_ribbonMode)
+                    SetValue("VisualStyle", (VisualStyle)cbRibbonStyle.SelectedIndex);
+                else
+                    SetValue("Color", Enum.ToObject(TypeDescriptor.GetProperties(_component)["Color"].PropertyType, cbRibbonStyle.SelectedIndex));
 			}
 		}
 
