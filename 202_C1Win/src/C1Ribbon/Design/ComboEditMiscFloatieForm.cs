@@ -95,8 +95,8 @@ namespace C1.Win.C1Ribbon.Design
                     break;
             }
 
-            // The length control allows 0 to 32767; an item value above that throws here.
-            this.numMaxLength.Value = (int)_pdMaxLength.GetValue(_item);
+            // The length control allows 0 to 32767; an item value above that is shown as the maximum.
+            this.numMaxLength.Value = Math.Min((int)_pdMaxLength.GetValue(_item), this.numMaxLength.Maximum);
 
             if (_pdDropDownStyle != null)
             {
