@@ -61,8 +61,8 @@ namespace C1.Win.C1Ribbon.Design
 	    /// <summary>
 	    /// Raises component-change notifications on every ancestor item whose Items (or
 	    /// LeftPaneItems) list holds the edited item, so the designer records the edit against the
-	    /// whole chain. Falls back to a plain base SetItems when no chain is found or when
-	    /// notification is cancelled.
+	    /// whole chain. Falls back to a plain base SetItems when no chain is found; a cancelled
+	    /// notification leaves the items as they are.
 	    /// </summary>
 	    private object SetItemsInner(object editValue, object[] value)
         {
@@ -126,6 +126,7 @@ namespace C1.Win.C1Ribbon.Design
                             catch
                             {
                                 canceled = true;
+                                result = editValue;
                             }
                         }
 
@@ -143,8 +144,8 @@ namespace C1.Win.C1Ribbon.Design
                     }
                 }
             }
-            // Also reached after a cancelled notification, so the items are still set even when
-            // OnComponentChanging threw.
+            // Reached when no ancestor chain is found, so the items are set directly. A cancelled
+            // notification set result to the unchanged value, so it is not reached then.
             if (result == null)
             {
                 result = base.SetItems(editValue, value);
