@@ -108,6 +108,11 @@ namespace C1.Win.C1Ribbon.Design
             return instance;
         }
 
+        protected override object CreateInstance(Type itemType)
+        {
+            return this.CreateInstanceInternal(itemType);
+        }
+
         /// <summary>
         /// Returns null for a null instance, so a cancelled control-host dialog adds nothing.
         /// </summary>
