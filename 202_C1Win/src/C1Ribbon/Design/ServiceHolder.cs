@@ -1152,7 +1152,10 @@ namespace C1.Win.C1Ribbon.Design
       }
       
       PropertyDescriptor pd = TypeDescriptor.GetProperties(group).Find("Items", false);
-      Changing(group, pd);
+      if (!Changing(group, pd))
+      {
+        return;
+      }
       group.Items.ClearAndDisposeItemsDirect();
       Changed(group, pd);
     }
