@@ -434,7 +434,9 @@ namespace C1.Win.C1Ribbon
 							e.Handled = true;
 							return;
 						}
-						// Enter on a drop-down item opens it, the same as Right.
+						// Enter on a drop-down item opens it, the same as Right (Left in right-to-left mode).
+						if (rtl)
+							goto case Keys.Left;
 						goto case Keys.Right;
 					case Keys.Escape:
 						if (IsOpenComboBox())

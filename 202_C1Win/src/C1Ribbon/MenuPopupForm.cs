@@ -416,7 +416,9 @@ namespace C1.Win.C1Ribbon
 							!(_selectedItem is XRibbonComboBox))
 						{
 							// Items that are not plain buttons or combo boxes open their submenu
-							// on Enter, the same way the Right key does.
+							// on Enter, the same way the Right key does (Left in right-to-left mode).
+							if (rtl)
+								goto case Keys.Left;
 							goto case Keys.Right;
 						}
 						_selectedItem.DoClick();
