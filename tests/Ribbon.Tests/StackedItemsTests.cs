@@ -1,4 +1,6 @@
 using System;
+using System.Collections.Generic;
+using System.Linq;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
@@ -68,6 +70,27 @@ public class StackedItemsTests
             Click(ribbon, items[0]);
             Click(ribbon, items[1]);
             Assert.Equal("Paste Copy ", clicked);
+        }
+    }
+
+    // Sorting the tool bar's item links puts its items in the same order, so removing a link by index removes its own
+    // item.
+    [Fact]
+    public void SortedQatLinksKeepTheirItemsInStep()
+    {
+        using (var form = new Form { ClientSize = new Size(640, 300) })
+        {
+            var ribbon = CreateRibbon(form, out _, out RibbonButton paste, out RibbonButton copy, out _);
+            ribbon.Qat.ItemLinks.Add(paste);
+            ribbon.Qat.ItemLinks.Add(copy);
+            form.Show();
+            Application.DoEvents();
+
+            ribbon.Qat.ItemLinks.Sort(Comparer<object>.Create((a, b) => string.Compare(((RibbonButton)a).Text, ((RibbonButton)b).Text)));
+            Assert.Equal(new[] { "Copy", "Paste" }, ribbon.Qat.Items.Cast<RibbonButton>().Select(i => i.Text));
+            ribbon.Qat.ItemLinks.RemoveAt(0);
+            Assert.Equal(new[] { "Paste" }, ribbon.Qat.Items.Cast<RibbonButton>().Select(i => i.Text));
+            Assert.Equal(1, ribbon.Qat.XRibbonQat.Children.Count);
         }
     }
 
