@@ -282,7 +282,7 @@ namespace C1.Win.C1Ribbon
             // The first 16 bytes must equal _formatGuidBytes. The same buffer is then reused to
             // read each 4-byte colour.
             byte[] sizeBytes = new byte[16];
-            stream.Read(sizeBytes, 0, 16);
+            ReadFully(stream, sizeBytes, 16);
             // Check for the format GUID, and throw if not matched.
             for (int i = 0; i < 16; i++)
             {
@@ -317,7 +317,7 @@ namespace C1.Win.C1Ribbon
             int colorCount = Enum.GetNames(typeof(ThemeBrushColor)).Length;
             for (int i = 0; i < colorCount; i++)
             {
-                stream.Read(sizeBytes, 0, 4);
+                ReadFully(stream, sizeBytes, 4);
                 // Each colour is stored as 4 bytes in little-endian ARGB order: byte 3 is alpha,
                 // byte 2 red, byte 1 green, byte 0 blue. For example, the bytes 10 20 30 FF give
                 // alpha 255, red 48, green 32, blue 16. The colours are written into the shared
@@ -473,14 +473,14 @@ namespace C1.Win.C1Ribbon
         {
             // Read the image length
             byte[] sizeBytes = new byte[4];
-            stream.Read(sizeBytes, 0, 4);
+            ReadFully(stream, sizeBytes, 4);
             // The image length is a little-endian 32-bit integer. For example, the bytes 10 27 00
             // 00 give 0x2710, which is 10000 bytes.
             int imageLength = ((sizeBytes[3] << 8 | sizeBytes[2]) << 8 | sizeBytes[1]) << 8 | sizeBytes[0];
 
             // Read the image
             sizeBytes = new byte[imageLength];
-            stream.Read(sizeBytes, 0, imageLength);
+            ReadFully(stream, sizeBytes, imageLength);
             // The MemoryStream wraps exactly the bytes of this image, so the Bitmap decodes only
             // this entry.
             MemoryStream imageStream = new MemoryStream(sizeBytes, 0, imageLength);
@@ -575,20 +575,35 @@ namespace C1.Win.C1Ribbon
         {
             // Read the image length
             byte[] sizeBytes = new byte[4];
-            stream.Read(sizeBytes, 0, 4);
+            ReadFully(stream, sizeBytes, 4);
             // The length uses the same little-endian layout as in LoadOldStyleQat. For example,
             // the bytes 00 01 00 00 give 256.
             int imageLength = ((sizeBytes[3] << 8 | sizeBytes[2]) << 8 | sizeBytes[1]) << 8 | sizeBytes[0];
 
             // Read the image
             sizeBytes = new byte[imageLength];
-            stream.Read(sizeBytes, 0, imageLength);
+            ReadFully(stream, sizeBytes, imageLength);
             MemoryStream imageStream = new MemoryStream(sizeBytes, 0, imageLength);
             Bitmap bmp = new Bitmap(imageStream);
             imageStream.Close();
 
             // Replace the cache
             _images[imageKey] = bmp;
+        }
+
+        /// <summary>
+        /// Reads count bytes into buffer, calling Read until they are all read or the stream ends.
+        /// </summary>
+        private static void ReadFully(Stream stream, byte[] buffer, int count)
+        {
+            int offset = 0;
+            while (offset < count)
+            {
+                int read = stream.Read(buffer, offset, count - offset);
+                if (read <= 0)
+                    break;
+                offset += read;
+            }
         }
         #endregion  // Loading from stream
 
