@@ -83,7 +83,10 @@ namespace C1.Win.C1Ribbon
       // An empty or hidden toolbar is marked ignored so it takes no height; otherwise one scaled
       // item height plus a scaled 2-pixel margin.
       if (ShouldReserveSpace)
+      {
+        SetFlags(ElementFlags.Ignored, false, false);
         Height = Util.Scale(22) + Util.Scale(2);
+      }
       else
         SetFlags(ElementFlags.Ignored, true, false);
       base.ApplyTheme(theme);
