@@ -68,20 +68,13 @@ namespace C1.Win.C1Ribbon
 		public void Sort(IComparer comparer)
 		{
 			InnerList.Sort(comparer);
-			// The items are rebuilt in the new order, cleared and inserted as OnClear and
-			// OnInsertComplete mirror them, so both lists stay parallel.
-			RibbonQatItemCollection items = _itemsLocked ? null : GetItems();
-			if (items != null)
+			// The items are rebuilt in the new order through OnClear and OnInsertComplete, the
+			// way they mirror any other edit, so both lists stay parallel.
+			if (!_itemsLocked && GetItems() != null)
 			{
-				bool lock2 = items.LinksLocked;
-				bool ignoreItemHolder = items.IgnoreItemHolder;
-				items.LinksLocked = true;
-				items.IgnoreItemHolder = true;
-				((IList)items).Clear();
-				items.IgnoreItemHolder = ignoreItemHolder;
-				foreach (object value in InnerList)
-					((IList)items).Add(value is RibbonGroup ? new RibbonQatGroupButton((RibbonGroup)value) : value);
-				items.LinksLocked = lock2;
+				OnClear();
+				for (int i = 0; i < InnerList.Count; i++)
+					OnInsertComplete(i, InnerList[i]);
 			}
 		}
 

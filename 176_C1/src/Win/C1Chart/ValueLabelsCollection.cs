@@ -129,10 +129,10 @@ namespace C1.Win.C1Chart
 						labs2[darr] = labs[i];
 					}
 				}
-				dvals = (double[])Array.CreateInstance(typeof(double), darr + 1);
-				labs = (string[])Array.CreateInstance(typeof(string), darr + 1);
-				Array.Copy(darr2, dvals, darr + 1);
-				Array.Copy(labs2, labs, darr + 1);
+				Array.Resize(ref darr2, darr + 1);
+				Array.Resize(ref labs2, darr + 1);
+				dvals = darr2;
+				labs = labs2;
 			}
 			m_labs = labs;
 			return dvals;
@@ -372,7 +372,23 @@ namespace C1.Win.C1Chart
 		protected override void OnRemoveComplete(int index, object value) 
 		{
 			base.OnRemoveComplete (index, value);
-			ValueLabel val = value as ValueLabel;
+			releaseLabel(value as ValueLabel);
+			NotifyChanges();
+		}
+
+		/// <summary>
+		/// OnClear implementation
+		/// </summary>
+		protected override void OnClear()
+		{
+			foreach (object o in InnerList)
+				releaseLabel(o as ValueLabel);
+			base.OnClear();
+		}
+
+		// A label that leaves the collection no longer counts as live on the axis.
+		private void releaseLabel(ValueLabel val)
+		{
 			if (val != null)
 			{
 				if (val.Moveable)
@@ -386,25 +402,6 @@ namespace C1.Win.C1Chart
 				// Clearing the owner lets the removed label be inserted into another collection.
 				val.m_owner = null;
 			}
-			NotifyChanges();
-		}
-
-		/// <summary>
-		/// OnClear implementation
-		/// </summary>
-		protected override void OnClear()
-		{
-			ChartAxis iAxis = m_owner as ChartAxis;
-			foreach (object o in InnerList)
-			{
-				ValueLabel val = o as ValueLabel;
-				if (val == null)
-					continue;
-				if (val.Moveable && iAxis != null)
-					iAxis.NumLiveLabels --;
-				val.m_owner = null;
-			}
-			base.OnClear();
 		}
 
 		/// <summary>
