@@ -491,9 +491,10 @@ namespace C1.Win.C1Ribbon
             }
             set
             {
-                // The baseline is marked null even when value is false, so an assignment of false
-                // still takes part in the next commit comparison.
-                _prevValueIsNull = true;
+                // The baseline is marked null only when value is true, so an assignment of false
+                // leaves the baseline as it was.
+                if (value)
+                    _prevValueIsNull = true;
 
                 if (value && !this.ValueIsNull)
                 {
