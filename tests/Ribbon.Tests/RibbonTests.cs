@@ -93,4 +93,32 @@ public class RibbonTests
             Assert.Equal(statusBar.ClientSize.Width, statusBar.Element.Width);
         }
     }
+
+    // Under a theme (no custom style), disabling a progress bar gives its bar the theme's disabled style, and enabling
+    // it again the normal one.
+    [Fact]
+    public void ThemedProgressBarFollowsItsEnabledState()
+    {
+        using (var form = new Form { ClientSize = new Size(640, 300) })
+        {
+            var ribbon = Create(() => new C1Ribbon());
+            ribbon.VisualStyle = VisualStyle.Office2010Blue;
+            var home = new RibbonTab("Home");
+            var group = new RibbonGroup("Progress");
+            var progress = new RibbonProgressBar();
+            group.Items.Add(progress);
+            home.Groups.Add(group);
+            ribbon.Tabs.Add(home);
+            form.Controls.Add(ribbon);
+            form.Show();
+            Application.DoEvents();
+
+            var bar = (Element)typeof(XRibbonProgressBar).GetField("_progressBar", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(progress._xElement);
+            Style normal = bar.Style;
+            progress.Enabled = false;
+            Assert.Same(normal.Disabled, bar.Style);
+            progress.Enabled = true;
+            Assert.Same(normal, bar.Style);
+        }
+    }
 }

@@ -203,10 +203,10 @@ namespace C1.Win.C1Ribbon
                 if (IsHot ^ ((oldFlags & ElementFlags.Hot) == ElementFlags.Hot))
                     OnHotChanged();
 
-                // Enabled is compared with the old Disabled flag: XOR is true when the element was
-                // and is enabled, or was and is disabled. The theme is reapplied only when the
+                // Enabled is compared with the old Disabled flag: they are equal only when the
+                // enabled state flipped. The theme is reapplied only when the
                 // control has no custom style.
-                if (Enabled ^ ((oldFlags & ElementFlags.Disabled) == ElementFlags.Disabled))
+                if (Enabled == ((oldFlags & ElementFlags.Disabled) == ElementFlags.Disabled))
                 {
                     IRibbonControl control = this.RibbonItem.RibbonControl;
                     if (control != null && !control.CustomStyle)
