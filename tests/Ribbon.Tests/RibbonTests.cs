@@ -121,4 +121,27 @@ public class RibbonTests
             Assert.Same(normal, bar.Style);
         }
     }
+
+    // A tab that is neither selected nor hovered draws its text in the style's tab text colour, not the hot one.
+    [Fact]
+    public void IdleTabTextTakesTheTabTextColour()
+    {
+        using (var form = new Form { ClientSize = new Size(640, 300) })
+        {
+            var ribbon = Create(() => new C1Ribbon());
+            ribbon.VisualStyle = VisualStyle.Custom;
+            var home = new RibbonTab("Home");
+            home.Groups.Add(new RibbonGroup("Clipboard"));
+            var view = new RibbonTab("View");
+            view.Groups.Add(new RibbonGroup("Zoom"));
+            ribbon.Tabs.Add(home);
+            ribbon.Tabs.Add(view);
+            form.Controls.Add(ribbon);
+            form.Show();
+            Application.DoEvents();
+
+            DynamicStyle ds = view.XRibbonTab.TextElement.GetDynamicStyle();
+            Assert.Equal(((XStyleSet)ds.Owner).RibbonStyle.ColorSet[StyleColor.TabText], ds.ForeColor);
+        }
+    }
 }

@@ -714,7 +714,7 @@ namespace C1.Win.C1Ribbon
                         if (!selected)
                         {
                             if (!IsHot)
-                                ds.ForeColor = colors[place != null ? StyleColor.ContextualTabGroupText : StyleColor.HotTabText];
+                                ds.ForeColor = colors[place != null ? StyleColor.ContextualTabGroupText : StyleColor.TabText];
                             else
                             {
                                 Color color = colors[StyleColor.HotTabText];
