@@ -1,6 +1,9 @@
 using System;
+using System.ComponentModel;
 using System.Drawing;
+using System.Globalization;
 using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using C1.Framework;
 using C1.Win.C1Ribbon;
@@ -142,6 +145,36 @@ public class RibbonTests
 
             DynamicStyle ds = view.XRibbonTab.TextElement.GetDynamicStyle();
             Assert.Equal(((XStyleSet)ds.Owner).RibbonStyle.ColorSet[StyleColor.TabText], ds.ForeColor);
+        }
+    }
+
+    // A time picker made before the culture changed takes the new culture's time pattern when its ribbon's
+    // initialization ends (as designer code does).
+    [Fact]
+    public void TimePickerTakesTheCultureCurrentAtEndInit()
+    {
+        var old = Thread.CurrentThread.CurrentCulture;
+        try
+        {
+            Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
+            using (var ribbon = Create(() => new C1Ribbon()))
+            {
+                var picker = new RibbonTimePicker();
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+                ((ISupportInitialize)ribbon).BeginInit();
+                var home = new RibbonTab("Home");
+                var group = new RibbonGroup("Time");
+                group.Items.Add(picker);
+                home.Groups.Add(group);
+                ribbon.Tabs.Add(home);
+                ((ISupportInitialize)ribbon).EndInit();
+
+                Assert.Equal(new CultureInfo("de-DE").DateTimeFormat.ShortTimePattern, picker.TimeFormat.ShortTimePattern);
+            }
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = old;
         }
     }
 }

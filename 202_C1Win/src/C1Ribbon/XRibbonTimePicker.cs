@@ -2026,6 +2026,7 @@ namespace C1.Win.C1Ribbon
         {
             bool textUpdating = this.TextUpdating;
             this.TextUpdating = true;
+            _timeInfo.UpdateCulture(CultureInfo.CurrentCulture);
             this.UpdateFormat();
             this.TextUpdating = textUpdating;
         }
