@@ -390,9 +390,15 @@ namespace BELVIVAN.Pivot
             // update raw data grid
             if (_elementRawDataGrid != null)
             {
+                // Without a data engine, the grid keeps its DataSource binding and a data source it already
+                // shows: setting it again would regenerate the columns FlexPivotEngine_Updated renamed.
                 if (!FlexPivotPanel.C1PivotEngine.IsDataEngineConnected)
                 {
-                    _elementRawDataGrid.ItemsSource = FlexPivotPanel.C1PivotEngine.DataSource;
+                    if (_elementRawDataGrid.GetBindingExpression(FlexGrid.ItemsSourceProperty) == null
+                        && (object)_elementRawDataGrid.ItemsSource != FlexPivotPanel.C1PivotEngine.DataSource)
+                    {
+                        _elementRawDataGrid.ItemsSource = FlexPivotPanel.C1PivotEngine.DataSource;
+                    }
                 }
                 else
                 {

@@ -111,9 +111,11 @@ namespace BELVIVAN.Olap
 			{
 				this.Updated(this, e);
 			}
-			// The raw data grid is pointed at the engine's data source after every update, which
-			// replaces the earlier DataSource binding on it.
-			if (_elementRawDataGrid != null)
+			// When the raw data grid has no DataSource binding and does not already show the
+			// engine's data source, it is pointed at that data source after an update.
+			if (_elementRawDataGrid != null
+				&& _elementRawDataGrid.GetBindingExpression(C1FlexGrid.ItemsSourceProperty) == null
+				&& (object)_elementRawDataGrid.ItemsSource != this.OlapPanel.OlapEngine.DataSource)
 			{
 				_elementRawDataGrid.ItemsSource = this.OlapPanel.OlapEngine.DataSource;
 			}
