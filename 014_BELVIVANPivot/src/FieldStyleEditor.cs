@@ -51,11 +51,8 @@ namespace BELVIVAN.Pivot
                 _elementForegroundPicker.SelectedColor = style.ForeColor != null
                     ? System.Windows.Media.Color.FromArgb(style.ForeColor.Value.A, style.ForeColor.Value.R, style.ForeColor.Value.G, style.ForeColor.Value.B)
                     : System.Windows.Media.Colors.Transparent;
-                // When FontBold is null the checkbox keeps its current state.
-                if (style.FontBold != null)
-                {
-                    _elementBoldCheckBox.IsChecked = style.FontBold != null && style.FontBold.Value;
-                }
+                // A null FontBold is shown as an unchecked box.
+                _elementBoldCheckBox.IsChecked = style.FontBold != null && style.FontBold.Value;
             }
             // Stored so that InitializeUI can replay it once the template exists.
             _style = style;

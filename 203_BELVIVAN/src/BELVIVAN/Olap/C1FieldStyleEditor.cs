@@ -85,10 +85,14 @@ namespace BELVIVAN.Olap
                 // null, so Transparent can never be stored as an explicit colour.
                 _elementBackgroundPicker.SelectedColor = style.BackColor ?? Colors.Transparent;
                 _elementForegroundPicker.SelectedColor = style.ForeColor ?? Colors.Transparent;
-                // A null FontBold leaves the check box as it was.
+                // A null FontBold is shown as an unchecked box.
                 if (style.FontBold != null)
                 {
                     _elementBoldCheckBox.IsChecked = style.FontBold == true;
+                }
+                else
+                {
+                    _elementBoldCheckBox.IsChecked = false;
                 }
             }
             _style = style;
