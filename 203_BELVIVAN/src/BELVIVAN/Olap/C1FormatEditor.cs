@@ -155,9 +155,9 @@ namespace BELVIVAN.Olap
                         // Indexes 0 to 4 must match the cases in UpdateNumericFormat and the
                         // custom index 4 in _lstFormats_SelectionChanged.
                         case 'n':
-                            _elementListFormats.SelectedIndex = 0;
                             _elementChkThousand.IsChecked = true;
                             _elementNumDec.Value = nn;
+                            _elementListFormats.SelectedIndex = 0;
                             break;
                         case 'f':
                             _elementListFormats.SelectedIndex = 0;
@@ -295,7 +295,7 @@ namespace BELVIVAN.Olap
                     _elementPCustom.Visibility = Visibility.Collapsed;
                 }
             }
-            else if (this.TypeCode == TypeCode.DateTime)
+            else if (this.TypeCode == TypeCode.DateTime && _elementListFormats.SelectedIndex > -1)
             {
                 _elementPDecimals.Visibility = Visibility.Collapsed;
                 _elementChkThousand.Visibility = Visibility.Collapsed;
