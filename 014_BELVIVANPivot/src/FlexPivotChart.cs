@@ -768,6 +768,10 @@ namespace BELVIVAN.Pivot
 						UpdateBinding(ShowGridLinesProperty, nameof(ShowGridLines), XmlHelper.GetBoolAttribute(xr, "ShowGridLines", true));
 						UpdateBinding(StackedProperty, nameof(Stacked), XmlHelper.GetBoolAttribute(xr, "Stacked", true));
 						UpdateBinding(ChartTotalsProperty, nameof(ChartTotals), XmlHelper.GetBoolAttribute(xr, "ChartTotals", false));
+						if (xr.IsEmptyElement)
+						{
+							break;
+						}
 					}
 				}
 				else

@@ -466,6 +466,8 @@ namespace BELVIVAN.Olap
                     this.UpdateBinding(StackedProperty, "Stacked", XmlHelper.GetBoolAttribute(xr, "Stacked", true));
                     this.UpdateBinding(ChartTotalsProperty, "ChartTotals", XmlHelper.GetBoolAttribute(xr, "ChartTotals", false));
                     done = true;
+                    if (xr.IsEmptyElement)
+                        break;
                 }
                 if (xr.NodeType == XmlNodeType.EndElement && xr.Name == "C1OlapChart")
                 {
