@@ -30,9 +30,8 @@ namespace C1.Olap
             _olap = olap;
             _view = olap.OlapTable.DefaultView;
             Refresh();
-            // Each change in the engine's table view rebuilds the whole list and re-sorts it. Any
-            // change that is not a reset is reported as an Add with an empty item list instead of
-            // a reset.
+            // Each change in the engine's table view rebuilds the whole list and re-sorts it. Every
+            // change, reset or not, is reported as a reset.
             _view.ListChanged += (s, e) => { Refresh(e); };
             ((INotifyCollectionChanged)_sdc).CollectionChanged += SortDescriptors_CollectionChanged;
         }
@@ -140,7 +139,7 @@ namespace C1.Olap
         public bool MoveCurrentToNext()
         {
             CurrentPosition++;
-            return true;
+            return _current >= 0 && _current < _list.Count;
         }
         public bool MoveCurrentToPosition(int position)
         {
@@ -188,10 +187,7 @@ namespace C1.Olap
                 }
                 ApplySort();
                 if (CollectionChanged != null)
-                    if(e.ListChangedType == System.ComponentModel.ListChangedType.Reset)
-                        CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
-                    else
-                        CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Add, new List<object>()));
+                    CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
             }
         }
 
