@@ -378,7 +378,7 @@ namespace C1.Olap
                 if (xr.NodeType == XmlNodeType.EndElement && xr.Name == "Field")
                 {
                     done = true;
-                    continue;
+                    break;
                 }
 
                 // Child elements are ignored until the Field start tag is seen, so stray elements
@@ -406,6 +406,10 @@ namespace C1.Olap
                     if (xr.MoveToAttribute("subtotal"))
                         Subtotal = (Subtotal)Enum.Parse(typeof(Subtotal), xr.Value, true);
 
+                    // A Field element written without filter or styles is empty: it has no end tag.
+                    xr.MoveToElement();
+                    if (xr.IsEmptyElement)
+                        break;
                     continue;
                 }
 
