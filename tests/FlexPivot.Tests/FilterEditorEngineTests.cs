@@ -56,6 +56,22 @@ namespace FlexPivot.Tests
         }
 
         [Fact]
+        public void ConditionWithAnIntegerParameterComparesDoubleValuesAsNumbers()
+        {
+            var engine = SalesView();
+            var filter = engine.Fields["Amount"].Filter;
+            Sales.UpdateAndWait(engine, () =>
+            {
+                engine.BeginUpdate();
+                filter.Condition1.Operator = ConditionOperator.GreaterThan;
+                filter.Condition1.Parameter = 150;
+                engine.EndUpdate();
+            });
+            // Only South's 200 is above 150.
+            Assert.Equal(new[] { "South" }, Regions(engine));
+        }
+
+        [Fact]
         public void ListBoxValuesAreTheFieldsDistinctFormattedValuesCheckedByShowValues()
         {
             var engine = SalesView();

@@ -747,15 +747,13 @@ namespace C1.Olap
                 // When the item is a string, the parameter is compared as text whatever its type.
                 return string.Compare(s1, v2.ToString(), strCmp);
             }
-            // Decimal and other numeric types cannot be compared directly, so the decimal side is
+            // Numeric values of different types cannot be compared directly, so both sides are
             // converted to double.
-            if (v1 is decimal && !(v2 is decimal))
+            if (v1 != null && v2 != null && v1.GetType() != v2.GetType() && !(v1 is Enum) && !(v2 is Enum) &&
+                Types.IsNumeric(v1.GetType()) && Types.IsNumeric(v2.GetType()))
             {
-                v1 = Convert.ChangeType(v1, typeof(double), CultureInfo.InvariantCulture);
-            }
-            else if (v2 is decimal && !(v1 is decimal))
-            {
-                v2 = Convert.ChangeType(v2, typeof(double), CultureInfo.InvariantCulture);
+                v1 = Convert.ToDouble(v1, CultureInfo.InvariantCulture);
+                v2 = Convert.ToDouble(v2, CultureInfo.InvariantCulture);
             }
             try
             {
