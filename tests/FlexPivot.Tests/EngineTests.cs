@@ -81,6 +81,30 @@ namespace FlexPivot.Tests
         }
 
         [Fact]
+        public void PercentFormattedRowFieldWithAnEmptyValueSortsItsKeys()
+        {
+            var table = new DataTable();
+            table.Columns.Add("Rate", typeof(double));
+            table.Columns.Add("Amount", typeof(double));
+            table.Rows.Add(0.5, 10.0);
+            table.Rows.Add(System.DBNull.Value, 20.0);
+            table.Rows.Add(0.25, 30.0);
+            var engine = new C1PivotEngine();
+            Sales.UpdateAndWait(engine, () =>
+            {
+                engine.BeginUpdate();
+                engine.DataSource = table.DefaultView;
+                engine.RowFields.Add("Rate");
+                engine.Fields["Rate"].Format = "p0";
+                engine.ValueFields.Add("Amount");
+                engine.EndUpdate();
+            });
+            var rates = engine.PivotTable.Rows.Cast<DataRow>().Select(r => engine.GetPivotKey(r))
+                .Where(k => k != null && k.Values.Length == 1).Select(k => k.Values[0]).ToArray();
+            Assert.Equal(new object[] { System.DBNull.Value, 0.25, 0.5 }, rates);
+        }
+
+        [Fact]
         public void HighStyleOfPercentOfDifferenceTakesTheColumnRangeAsMaxThenMin()
         {
             var engine = SalesView(Sales.Table());

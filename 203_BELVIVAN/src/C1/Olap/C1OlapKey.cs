@@ -237,8 +237,8 @@ namespace C1.Olap
                             if (format.StartsWith("p", StringComparison.OrdinalIgnoreCase))
                             {
                                 // strip "%" sign from formatted values
-                                stringX = stringX.Substring(0, stringX.Length - 1);
-                                stringY = stringY.Substring(0, stringY.Length - 1);
+                                stringX = stringX.Length > 0 ? stringX.Substring(0, stringX.Length - 1) : stringX;
+                                stringY = stringY.Length > 0 ? stringY.Substring(0, stringY.Length - 1) : stringY;
                             }
                             if (decimal.TryParse(stringX, NumberStyles.Any , null, out decX) &&
                                 decimal.TryParse(stringY, NumberStyles.Any , null, out decY))
