@@ -41,6 +41,25 @@ namespace FlexPivot.Tests
         }
 
         [Fact]
+        public void TopNWithoutValueFieldsRanksByTheCountOfRows()
+        {
+            var table = Sales.Table();
+            table.Rows.Add("West", "Pears", new System.DateTime(2024, 3, 30), 5.0);
+            var engine = new C1PivotEngine();
+            Sales.UpdateAndWait(engine, () =>
+            {
+                engine.BeginUpdate();
+                engine.DataSource = table.DefaultView;
+                engine.RowFields.Add("Region");
+                engine.Fields["Region"].Filter.TopN = 1;
+                engine.EndUpdate();
+            });
+            // West has five rows, North and South four.
+            var filter = engine.Fields["Region"].Filter;
+            Assert.Equal(new[] { "West" }, new[] { "North", "South", "West" }.Where(r => filter.Apply(r)));
+        }
+
+        [Fact]
         public void TopNRanksOnlyTheItemsThatPassTheOtherFilters()
         {
             var engine = RegionView();

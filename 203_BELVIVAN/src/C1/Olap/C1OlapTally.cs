@@ -26,23 +26,12 @@ namespace C1.Olap
         }
 
         /// <summary>
-        /// This overload resets the tally to hold a single value instead of adding to it; this is
+        /// This overload adds a single value with a weight of 1; this is
         /// the unweighted entry point.
         /// </summary>
         internal void AddValue(object value)
         {
-            if (value == null || value == System.DBNull.Value)
-            {
-                return;
-            }
-            var d = CoerceDouble(value);
-            _sum = d;
-            _sum2 = d;
-            _max = d;
-            _min = d;
-            _first = d;
-            _last = d;
-            _cnt = _cntAll = 1;
+            AddValue(value, 1.0);
         }
         /// <summary>
         /// Null and DBNull are skipped entirely. Non-numeric values are counted in _cntAll but left
@@ -98,13 +87,18 @@ namespace C1.Olap
             if (_cnt == 0)
             {
                 _first = value._first;
+                _max = value._max;
+                _min = value._min;
+            }
+            // Min and max only combine when both tallies hold counted values.
+            else if (value._cnt > 0)
+            {
+                _max = Math.Max(_max, value._max);
+                _min = Math.Min(_min, value._min);
             }
             _last = value._last;
             _sum += value._sum;
             _sum2 += value._sum2;
-            // Combining with an empty tally mixes in its 0 default for min and max.
-            _max = Math.Max(_max, value._max);
-            _min = Math.Min(_min, value._min);
             _cnt += value._cnt;
             _cntAll += value._cntAll;
         }
