@@ -57,7 +57,8 @@ namespace C1.Olap
                 case NotifyCollectionChangedAction.Replace: type = ListChangedType.ItemChanged; break;
             }
             // The indexes are -1 when the collection action does not supply them.
-            OnListChanged(new ListChangedEventArgs(type, e.NewStartingIndex, e.OldStartingIndex));
+            var newIndex = e.Action == NotifyCollectionChangedAction.Remove ? e.OldStartingIndex : e.NewStartingIndex;
+            OnListChanged(new ListChangedEventArgs(type, newIndex, e.OldStartingIndex));
         }
     }
 }
