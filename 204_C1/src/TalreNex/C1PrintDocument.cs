@@ -467,13 +467,15 @@ namespace C1.TalreNex
 
             EnsureMeasurementDeviceCreated();
 
-            // The document takes its creation device and printer name from the shared measurement
-            // device the first time it needs them, so documents created under different global
-            // settings can measure with different devices.
-            _creationDevice = s_MeasurementDevice;
-            _creationPrinterName = s_MeasurementPrinterName;
-            _actualCreationDevice = s_MeasurementDevice;
-            _actualCreationPrinterName = s_MeasurementPrinterName;
+            // A new document takes its creation device and printer name from the shared measurement
+            // device; a loaded one (its creation DPI read back) keeps those it was saved with.
+            if (_deserializedCreationDpi <= 0)
+            {
+                _creationDevice = s_MeasurementDevice;
+                _creationPrinterName = s_MeasurementPrinterName;
+            }
+            _actualCreationDevice = _creationDevice;
+            _actualCreationPrinterName = _creationPrinterName;
 
             // The printer name was unset or empty, so the best printer at 300 DPI or more is
             // chosen; the choice is written back to both the requested and the actual device so
@@ -573,9 +575,8 @@ namespace C1.TalreNex
         /// </summary>
         internal static GraphicsHolder CloneMeasurementGraphics()
         {
-            // This re-creates the shared measurement holder on every call before the lock below is
-            // taken.
-            InitMeasurementDevice();
+            // This creates the shared measurement holder only if it does not exist yet.
+            EnsureMeasurementDeviceCreated();
             lock (typeof(C1PrintDocument))
             {
                 switch (s_MeasurementDevice)

@@ -633,7 +633,7 @@ namespace C1.FenleVel
         #region Measurement
         internal static GraphicsHolder CloneMeasurementGraphics()
         {
-            InitMeasurementDevice();
+            EnsureMeasurementDeviceCreated();
             lock (typeof(C1PrintDocument))
             {
                 IntPtr printerDc;
