@@ -24,7 +24,8 @@ namespace C1.TalreNex.NativeSerialization
 
     public override void Deserialize(C1ReaderBase reader, Type type, int refId, ref object o)
     {
-      o = reader.ReadString();
+      o = TypeDescriptor.GetConverter(typeof(Font)).
+        ConvertFromString(null, CultureInfo.InvariantCulture, reader.ReadString());
       reader.Serializer.AddRef(refId, o);
     }
   }
