@@ -34,7 +34,7 @@ namespace C1.TalreNex.NativeSerialization
     public override void Deserialize(C1ReaderBase reader, Type type, int refId, ref object o)
     {
       var pgb = new PathGradientBrush(new PointF[] { });
-      pgb.Blend = (Blend)reader.ReadObject(null, ColorBlendSerializer.Instance, typeof(Blend));
+      pgb.Blend = (Blend)reader.ReadObject(null, BlendSerializer.Instance, typeof(Blend));
       pgb.CenterColor = reader.ReadColor();
       pgb.CenterPoint = reader.ReadPointF();
       pgb.FocusScales = reader.ReadPointF();
