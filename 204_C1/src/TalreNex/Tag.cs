@@ -81,7 +81,8 @@ namespace C1.TalreNex
     {
       base.NS_Serialize(writer);
       
-      writer.WriteObjectPropIfNotNull(c_pidValue, _value, false);
+      if (SerializeValue)
+        writer.WriteObjectPropIfNotNull(c_pidValue, _value, false);
       writer.WriteStringPropIfNotEmpty(c_pidDescription, _description);
       // Written only when the flags differ from the default value, so a tag with default flags
       // stores nothing here.
