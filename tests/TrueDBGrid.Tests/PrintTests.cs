@@ -56,6 +56,17 @@ public class PrintTests : IDisposable
     }
 
     [Fact]
+    public void CopiedTagGetsItsOwnInputParams()
+    {
+        var source = new Tag("Customer", "Alice") { InputParams = new TagStringInputParams(20) };
+        var copy = new Tag("Copy");
+        copy.AssignFrom(source);
+        var input = Assert.IsType<TagStringInputParams>(copy.InputParams);
+        Assert.NotSame(source.InputParams, input);
+        Assert.Equal(20, input.MaxLength);
+    }
+
+    [Fact]
     public void PrintToStreamSavesTheDocument()
     {
         using (var xml = new StreamReader(_grid.C1PrintableGetTree()))

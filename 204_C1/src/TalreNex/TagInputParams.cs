@@ -63,7 +63,7 @@ namespace C1.TalreNex
     {
       // Needs a public parameterless constructor on the concrete type; without one this call
       // fails.
-      TagInputParams result = (TagInputParams) GetType().GetConstructor(null).Invoke(null);
+      TagInputParams result = (TagInputParams) GetType().GetConstructor(Type.EmptyTypes).Invoke(null);
       // Copies state through the virtual AssignFrom, so each subclass must copy its own fields
       // there.
       result.AssignFrom(this);
