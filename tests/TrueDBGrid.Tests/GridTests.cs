@@ -149,6 +149,37 @@ public class GridTests : IDisposable
         Assert.Equal("Carol", _orders.Rows[0]["Customer"]);
     }
 
+    // A saved filter definition holds its values in the invariant culture and reads back the same under a
+    // culture with a decimal comma; a condition text with braces is saved as it is.
+    [Fact]
+    public void FilterDefinitionReadsBackUnderADecimalCommaCulture()
+    {
+        var prices = new DataTable("Prices");
+        prices.Columns.Add("Price", typeof(double));
+        prices.Columns.Add("Note", typeof(string));
+        prices.Rows.Add(1.5, "a");
+        prices.Rows.Add(3.5, "b");
+        _grid.DataSource = prices;
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+        try
+        {
+            _grid.Splits[0].FilterDefinition = "<ColumnFilters>"
+                + "<ColumnFilter ColumnIndex=\"0\"><ConditionFilter AndConditions=\"True\">"
+                + "<Condition Operator=\"GreaterThan\" Parameter=\"2.5\" ParameterText=\"2.5\" /></ConditionFilter></ColumnFilter>"
+                + "<ColumnFilter ColumnIndex=\"1\"><ConditionFilter AndConditions=\"True\">"
+                + "<Condition Operator=\"Contains\" Parameter=\"{b}\" ParameterText=\"{b}\" /></ConditionFilter></ColumnFilter>"
+                + "</ColumnFilters>";
+            string saved = _grid.Splits[0].FilterDefinition;
+            Assert.Contains("Parameter=\"2.5\"", saved);
+            Assert.Contains("ParameterText=\"{b}\"", saved);
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
+    }
+
     [Fact]
     public void FilterBarSelectsRows()
     {

@@ -180,7 +180,7 @@ namespace C1.Win.TrueDBGrid
 				xw.WriteStartElement("Condition");
 				xw.WriteAttributeString("Operator", c.Operator.ToString());
 				xw.WriteAttributeString("Parameter", EncodeValue(c.Parameter));
-				xw.WriteAttributeString("ParameterText", string.Format(CultureInfo.InvariantCulture, c.ParameterText ?? c.Parameter?.ToString()));
+				xw.WriteAttributeString("ParameterText", string.Format(CultureInfo.InvariantCulture, "{0}", c.ParameterText ?? c.Parameter?.ToString()));
 				xw.WriteEndElement();
 			}
 		}
@@ -386,7 +386,7 @@ namespace C1.Win.TrueDBGrid
 			if (type == typeof(double))
 			{
 				double d = 0;
-				double.TryParse(text, out d);
+				double.TryParse(text, NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out d);
 				return d;
 			}
 
