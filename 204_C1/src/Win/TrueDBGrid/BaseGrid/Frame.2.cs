@@ -720,6 +720,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 						&& h == m_views.CurrentView.m_editor.control.Handle)
 					{
 						m.Result = IntPtr.Zero;
+						return;
 					}
 					break;
 				case 0x0286: //WM_IME_CHAR
