@@ -116,9 +116,12 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 					{
 						cm = null;
 						// A failing binding outside initialization returns early, leaving
-						// _settingDataSource true and the old manager in place.
+						// the old manager in place.
 						if(!Initializing)
+						{
+							_settingDataSource = false;
 							return;
+						}
 					}
 
 					if(cm != null)
@@ -1006,7 +1009,10 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 						if (IsDirty()) 
 						{
 							if (!this._endCurrentEdit())
+							{
+								this._ignorePositionChanged = false;
 								return false;
+							}
 
 							m_hashDirtyCols.Clear();
 						}
@@ -1139,7 +1145,11 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 					ret = true;
 
 				if (ret)
+				{
 					ret = SetCurrentRow(rows[0]);
+					if (!ret)
+						return false;
+				}
 			}
 			else if (level == 0)
 				ret = true;
@@ -1265,12 +1275,14 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 				int count = m_currencyManager.Count;
 				IList il = m_currencyManager.List;
 				// Reuses the row parameter as the loop index, so the requested index is discarded
-				// and the row holding the saved object wins. For a non-DataRow list, obj stays the
-				// item at the requested index and is not re-read per row.
+				// and the row holding the saved object wins. For a non-DataRow list, obj is the
+				// item itself, read per row.
 				for (row = 0; row < count; row++)
 				{
 					if (isDataRow)
 						obj = ((System.Data.DataRowView)il[row]).Row;
+					else
+						obj = il[row];
 				
 					// changed from ReferenceEquals(c1_currentRow_Object, obj), this doesn't work
 					// when the underlying object has implemented an Equals method
