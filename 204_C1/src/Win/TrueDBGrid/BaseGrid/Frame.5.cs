@@ -122,11 +122,10 @@ namespace C1.Win.TrueDBGrid.BaseGrid
         /// </summary>
         internal void SortData(ListSortDescriptionCollection coll)
         {
+            if (_sortingData)
+                return;
             try
             {
-                if (_sortingData)
-                    return;
-
                 _sortingData = true;
                 IBindingListView blv = _getBindingListView();
                 if (blv != null && blv.SupportsAdvancedSorting)
@@ -996,7 +995,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
                                 }
                             }
                             //remove rows from the UnboundCalcData
-                            if (UnboundCalcData != null)
+                            if (UnboundCalcData != null && level == 0)
                             {
                                 // The entries of rows are used as indexes into UnboundCalcData.
                                 // Each RemoveAt shifts the rows after it down by one.
