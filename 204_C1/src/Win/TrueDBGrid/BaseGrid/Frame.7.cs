@@ -29,7 +29,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
                     {
                         IDataErrorInfo info = list[rows[level]] as IDataErrorInfo;
                         if (info != null)
-                            return info.Error;
+                            return info.Error ?? string.Empty;
                     }
                 }
                 catch (Exception) { }
@@ -56,7 +56,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
                         {
                             IDataErrorInfo info = list[rows[dc.Level]] as IDataErrorInfo;
                             if (info != null)
-                                return info[dc.DataField];
+                                return info[dc.DataField] ?? string.Empty;
                         }
                     }
                 }
@@ -66,8 +66,8 @@ namespace C1.Win.TrueDBGrid.BaseGrid
         }
 
         /// <summary>
-        /// True only for a non-empty error text; a null Error from the item would throw here, since
-        /// rowError passes it through unchanged.
+        /// True only for a non-empty error text; a null Error from the item is returned by rowError
+        /// as an empty string.
         /// </summary>
         internal bool hasRowError(int[] rows, int level)
         {
