@@ -968,8 +968,8 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 		private void ShowCellTips(object sender, EventArgs e)
 		{
 			// _canDisplayTips set to true means a tip was already shown or hidden for this point.
-			// Tips are also suppressed unless the grid has focus.
-			if(_canDisplayTips || !this.ContainsFocus)
+			// Tips are shown on hover whether or not the grid has focus.
+			if(_canDisplayTips)
 				return;
 
 			var p = Control.MousePosition;
