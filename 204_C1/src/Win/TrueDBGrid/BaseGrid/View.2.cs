@@ -1280,7 +1280,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 
 			if (m_colFooters == true && VisibleCols > 0)
 			{
-				r = GetRecordSelectorRect(-2);
+				r = GetRecordSelectorRect(-3);
 				if (e.ClipRectangle.IntersectsWith(r))
 				{
 					Image img = m_owner.Glyphs[GlyphType.FooterRow];

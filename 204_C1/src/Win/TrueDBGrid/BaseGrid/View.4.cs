@@ -989,7 +989,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 
                 if (m_colFooters)
                 {
-                    Rectangle r = GetRecordSelectorRect(-2);
+                    Rectangle r = GetRecordSelectorRect(-3);
                     Invalidate(r);
                 }
             }
