@@ -1070,7 +1070,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
         {
             int offset;
 
-            offset = m_dataRect.Width + m_columns[col].Left + m_columns[col].Width;
+            offset = m_columns[col].Left + m_columns[col].Width - m_dataRect.Width;
 
             if (offset > 0)
             {
