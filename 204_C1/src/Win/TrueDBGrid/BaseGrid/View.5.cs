@@ -735,7 +735,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 
                         if (dir == -1)
                         {
-                            if (p.X < m_clientRect.Left)
+                            if (p.X < m_clientRect.Left || p.X > m_clientRect.Right)
                             {
                                 // check if the two columns are partial
                                 int col = GetLeftCol(false);
