@@ -617,6 +617,11 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 
 			int nextVis = NextVisibleRow(m_currentRow + 1);
 
+			if (nextVis < 0)
+			{
+				return false;
+			}
+
 			if (eval)
 			{
 				m_owner.m_destProps.Set(m_owner.m_splits.IndexOf(this),
