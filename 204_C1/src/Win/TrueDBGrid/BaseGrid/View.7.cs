@@ -1058,8 +1058,8 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 				}
 				else if (dc.ValueItems.Presentation == PresentationEnum.RadioButton)
 				{
-					Style s1 = GetCellStyle(m_currentRow, m_currentColumn, "", false);
-					Rectangle r1 = CellTextRect(m_currentRow, m_currentColumn);
+					Style s1 = GetCellStyle(row, col, "", false);
+					Rectangle r1 = CellTextRect(row, col);
 					Graphics gr = m_owner.CreateGraphics();
 
 					ValueItem vi = dc.ValueItems.getHitTarget(p.X, p.Y, r1, gr, s1);
