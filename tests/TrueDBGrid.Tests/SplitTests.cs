@@ -43,4 +43,18 @@ public class SplitTests : IDisposable
         Assert.Equal(40, _grid.Splits[1].Rows.Count);
         Assert.True(_grid.Splits[0].GetCellBounds(0, 0).Bottom <= _grid.Splits[1].GetCellBounds(0, 0).Top);
     }
+
+    [Fact]
+    public void GridWithTheFilterBarSplitsAndPaintsBothFilterBars()
+    {
+        _grid.FilterBar = true;
+        Application.DoEvents();
+        int x = _grid.ClientSize.Width - _grid.Splits[0].VScrollBar.Width / 2;
+        _grid.Drag(new Point(x, 2), new Point(x, 120));
+        Application.DoEvents();
+
+        Assert.Equal(2, _grid.Splits.Count);
+        using (var image = new Bitmap(_grid.Width, _grid.Height))
+            _grid.DrawToBitmap(image, new Rectangle(Point.Empty, _grid.Size));
+    }
 }

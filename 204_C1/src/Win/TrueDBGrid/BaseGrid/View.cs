@@ -628,6 +628,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
             m_styleRowSelector =new Style(other.m_styleRowSelector);
             m_styleColumnSelector = new Style(other.m_styleColumnSelector);
             m_styleHeadingHot = new Style(other.m_styleHeadingHot);
+            m_styleFilterBar = new Style(other.m_styleFilterBar);
 
             // Heading and record selector copies are reset right after copying, so they do not
             // keep the source's settings.
