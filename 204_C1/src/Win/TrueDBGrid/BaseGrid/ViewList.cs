@@ -486,6 +486,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 						rtClient.Offset (-rtClient.Width - hoffset, 0);
 				}
 				rtClient.X = frameRect.X;
+				rtClient.Width = frameRect.Width;
 				rtClient.Offset (0, rtClient.Height + vlen);
 			}
 		}
