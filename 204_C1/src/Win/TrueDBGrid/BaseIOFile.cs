@@ -874,6 +874,7 @@ namespace C1.Win.TrueDBGrid
 			}
 			//设置Reader指针到起始处
 			this._baseIOStreamReader.BaseStream.Seek(0, SeekOrigin.Begin);
+			this._baseIOStreamReader.DiscardBufferedData();
 			// Returns null for an empty file.
 			return this._baseIOStreamReader.ReadLine();
 		}
@@ -1181,10 +1182,10 @@ namespace C1.Win.TrueDBGrid
 		{
 			// The first close already shuts the shared FileStream; the calls that follow only
 			// dispose objects that wrap a closed stream.
-			this.CloseStreamReader();
-			this.CloseBinaryReader();
 			this.CloseStreamWriter();
 			this.CloseBinaryWriter();
+			this.CloseStreamReader();
+			this.CloseBinaryReader();
 			if (this._baseIOFileStream != null)
 			{
 				this._baseIOFileStream.Close();
