@@ -72,12 +72,12 @@ namespace C1.Win.TrueDBGrid {
 		private void _C1TextBoxSetValues(object value) {
 			PropertyInfo pi = (_editor.GetType()).GetProperty("TextDetached");
 			if (pi != null) {
-				// TextDetached is set true around the value reset and Text assignment, then set
-				// false before Value is written. This lets Text and Value be set separately.
+				// TextDetached is set true around the value reset, Text assignment and Value write,
+				// then set false. This lets Text and Value be set separately.
 				pi.SetValue(_editor, true, null);
 				C1EditorSetValue(null);
                 _editor.Text = (value != null ? value.ToString() : string.Empty);
-				pi.SetValue(_editor, false, null);
+				pi.SetValue(_editor, true, null);
 
 				PropertyInfo pi2 = (_editor.GetType()).GetProperty("Value");
 				if (pi2 != null) {
