@@ -814,8 +814,14 @@ namespace C1.Win.TrueDBGrid
             // The flag is raised only around this update. Delete brackets its removal the same
             // way.
             m_throwException = true;
-            updateCurrentRow(true);
-            m_throwException = false;
+            try
+            {
+                updateCurrentRow(true);
+            }
+            finally
+            {
+                m_throwException = false;
+            }
         }
         [C1Description("C1TrueDBGrid.MoveRelative", "Moves to the row specified by the given row and offset")]
         public virtual void MoveRelative(int offset)
