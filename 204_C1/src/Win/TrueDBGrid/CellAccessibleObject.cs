@@ -97,7 +97,7 @@ namespace C1.Win.TrueDBGrid
                         && _row == View.m_currentRow
                         && _col == View.m_currentColumn)
                     {
-                        state |= AccessibleStates.Selected;
+                        state |= AccessibleStates.Focused;
                     }
                     return state;
                 }
