@@ -200,4 +200,36 @@ public class GridTests : IDisposable
             Thread.CurrentThread.CurrentUICulture = ui;
         }
     }
+
+    DataTable Placed()
+    {
+        var placed = new DataTable("Orders");
+        placed.Columns.Add("Placed", typeof(DateTime));
+        placed.Rows.Add(new DateTime(2024, 3, 15, 10, 30, 0));
+        placed.Rows.Add(new DateTime(2024, 3, 16, 9, 0, 0));
+        return placed;
+    }
+
+    // In a column that shows times too, a date typed without a time selects the whole day: the "15" of
+    // "15 Mar 2024" is not read as a time of 15 days.
+    [Fact]
+    public void DateFilterWithoutTimeSelectsTheWholeDay()
+    {
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+        try
+        {
+            _grid.DataSource = Placed();
+            _grid.Columns["Placed"].NumberFormat = "General Date";
+            _grid.FilterBar = true;
+            _grid.Columns["Placed"].FilterText = "15 Mar 2024";
+            Application.DoEvents();
+            Assert.Equal(1, _grid.Splits[0].Rows.Count);
+            Assert.Equal(new DateTime(2024, 3, 15, 10, 30, 0), _grid[0, 0]);
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
+    }
 }

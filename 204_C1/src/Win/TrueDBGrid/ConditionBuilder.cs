@@ -701,7 +701,7 @@ namespace C1.Win.TrueDBGrid
 			foreach (var s in filt.Split(' '))
 			{
 				TimeSpan ts;
-				if (TimeSpan.TryParse(s, CultureInfo.InvariantCulture, out ts))
+				if (s.Contains(":") && TimeSpan.TryParse(s, CultureInfo.InvariantCulture, out ts))
 					return true;
 			}
 			foreach (var s in filt.Split('T'))
