@@ -765,7 +765,8 @@ namespace C1.Win.TrueDBGrid
 
 		private void CallRepaintHandler()
 		{
-			this.m_owner.OnChanged();
+			if (this.m_owner != null)
+				this.m_owner.OnChanged();
 		}
 
 		/// <summary>
@@ -1039,6 +1040,7 @@ namespace C1.Win.TrueDBGrid
 		/// <param name="vi">ValueItem to insert</param>
 		public void Insert(int index, ValueItem vi)
 		{
+			vi.m_owner = m_owner;
 			InnerList.Insert(index, vi);
 		}
 
