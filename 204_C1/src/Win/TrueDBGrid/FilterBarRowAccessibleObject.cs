@@ -70,7 +70,7 @@ namespace C1.Win.TrueDBGrid
                 // child 0 is then the selector cell.
                 return GetChild(col + (View.m_recordSelectorVisible ? 1 : 0));
             }
-            else if (View.m_recordSelectorVisible && x >= 0 && x < View.m_recordSelectorWidth)
+            else if (View.m_recordSelectorVisible && pt.X >= 0 && pt.X < View.m_recordSelectorWidth)
             {
                 return GetChild(0);
             }
