@@ -67,7 +67,7 @@ namespace C1.Win.TrueDBGrid
                 // Add one for the record selector so the column lands on the right child index.
                 return GetChild(col + (View.m_recordSelectorVisible ? 1 : 0));
             }
-            else if (View.m_recordSelectorVisible && x >= 0 && x < View.m_recordSelectorWidth)
+            else if (View.m_recordSelectorVisible && pt.X >= 0 && pt.X < View.m_recordSelectorWidth)
             {
 
                 return GetChild(0);
