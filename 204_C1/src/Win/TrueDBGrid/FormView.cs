@@ -502,6 +502,15 @@ namespace C1.Win.TrueDBGrid
                     var bottom = this.GetBottomRow();
                     for (int row = this.GetTopRow(); row >= 0 && row <= bottom; row++)
                     {
+                        for (int col = 0; col <= this.FrozenIndex; col++)
+                        {
+                            C1DisplayColumn c = (C1DisplayColumn)m_columns[col];
+                            if (c.HitTestExpressionGlyph(p))
+                            {
+                                m_owner.OpenExpressionEditorForm(c.DataColumn);
+                                return;
+                            }
+                        }
                         for (int col = this.GetLeftCol(false); col <= this.GetRightCol(false); col++)
                         {
                             C1DisplayColumn c = (C1DisplayColumn)m_columns[col];
