@@ -453,11 +453,15 @@ namespace C1.Win.TrueDBGrid
                         if (HasColFooters)
                             return new FooterRowAccessibleObject(this, -3);
             }
-            // Cases where only some of the header, filter bar and footer are shown are not handled
-            // here. Those indexes drop through to the data-row lookup below.
+            // Indexes past the header, filter bar and footer drop through to the data-row lookup
+            // below.
             if (index == 1 && HasColHeaders && HasFilterBar)
             {
                 return new FilterBarRowAccessibleObject(this, -2);
+            }
+            if (index == 1 && HasColFooters && (HasColHeaders != HasFilterBar))
+            {
+                return new FooterRowAccessibleObject(this, -3);
             }
             if (index == 2 && HasColHeaders && HasFilterBar && HasColFooters)
             {
