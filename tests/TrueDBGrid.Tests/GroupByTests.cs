@@ -59,4 +59,22 @@ public class GroupByTests : IDisposable
         _grid.Splits[0].CollapseGroupRow(0);
         Assert.Equal(2, VisibleRows());
     }
+
+    [Fact]
+    public void DateSpanGroupsDatesMonthsBackAsOlder()
+    {
+        var orders = new DataTable("Orders");
+        orders.Columns.Add("OrderID", typeof(int));
+        orders.Columns.Add("Placed", typeof(DateTime));
+        orders.Rows.Add(1, DateTime.Today.AddMonths(-6));
+        _grid.DataSource = orders;
+        _grid.Columns["Placed"].GroupInfo.Interval = GroupIntervalEnum.DateSpan;
+        Application.DoEvents();
+        Rectangle cell = _grid.Splits[0].GetCellBounds(0, 1);
+        _grid.Drag(new Point(cell.X + 10, cell.Y - 8), new Point(cell.X + 10, 8));
+        Application.DoEvents();
+
+        Assert.Same(_grid.Columns["Placed"], _grid.GroupedColumns[0]);
+        Assert.Equal("Older", ((GroupRow)_grid.Splits[0].Rows[0]).GroupedText);
+    }
 }

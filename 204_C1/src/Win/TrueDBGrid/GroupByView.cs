@@ -931,10 +931,10 @@ namespace C1.Win.TrueDBGrid
         {
             int x = today.Day;
             DateTime tModify = today.AddDays(-(x - 1));
-            // Covers two months back from the first of this month, so it only matches dates that
+            // Covers every date before the first of this month, so it only matches dates that
             // lastMonth did not already claim, given the order in getDateSpan.
             DateTime old = tModify.AddMonths(-2);
-            if (dt < tModify && dt >= old)
+            if (dt < tModify)
             {
                 return true;
             }
@@ -1875,6 +1875,10 @@ namespace C1.Win.TrueDBGrid
                         {
                             // ignore Toggling other splits here - that code is at the bottom of toggleRow
                             ToggleRow(i);
+                            if (!grow.Opened)
+                            {
+                                return;
+                            }
                             SetCurrentRowIndex(row, keepOffest);
                             return;
                         }
