@@ -55,8 +55,9 @@ namespace C1.Win.TrueDBGrid
             this.m_endRow = other.m_endRow;
             this.m_data = other.m_data;
             this.m_level = other.m_level;
-            // The copy gets a new list built from the source's rows; _rowType, _aggregates and
-            // _custom are not copied.
+            this._rowType = other._rowType;
+            this._aggregates = new Hashtable(other._aggregates);
+            // The copy gets a new list built from the source's rows; _custom is not copied.
             m_rows = new ViewRowList(null, other.m_rows);
             this._opened = other.Opened;
         }
