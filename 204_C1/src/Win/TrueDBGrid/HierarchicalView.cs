@@ -1222,7 +1222,7 @@ namespace C1.Win.TrueDBGrid
                 // If relation and we modified the child data we need to force other views to repaint
                 if (b && dc.m_dataCol.RelationState == RelationState.Parent)
                 {
-                    ResetChildRows(new BindingNode(cr, dc.m_dataCol.Level));
+                    ResetChildRows(new BindingNode(cr, dc.m_dataCol.Level + 1));
                 }
 
                 return b;
@@ -1929,7 +1929,7 @@ namespace C1.Win.TrueDBGrid
             }
             _ignoreRowStateChange = false;
             // the filtering scenario can reduce the size of the data grid, which may cause m_currentRow undefined exception thus this correction check
-            if (m_currentRow > this.Rows.Count)
+            if (m_currentRow >= this.Rows.Count)
                 m_currentRow = 0;
             InvalidateAll();
         }
