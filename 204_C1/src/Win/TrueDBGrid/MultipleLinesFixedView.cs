@@ -197,7 +197,7 @@ namespace C1.Win.TrueDBGrid
 				// sublines read as contiguous runs of columns.
 				for (int j = finalLines.Length - 1; j >= 0; j--)
 				{
-					if (finalLines[j] <= i)
+					if (finalLines[j] <= i && (j == 0 || finalLines[j] > 0))
 					{
 						col.SubLine = j;
 						break;
@@ -688,7 +688,7 @@ namespace C1.Win.TrueDBGrid
 			{
 				// Converts the total record height back to one line's height; if that result is
 				// not positive, the total is kept so the row height is always greater than zero.
-				int onerowheight = height / LinesPerRow - (LinesPerRow - 1) * RowDivider.Width;
+				int onerowheight = (height - (LinesPerRow - 1) * RowDivider.Width) / LinesPerRow;
 				this.m_owner._rowHeight = onerowheight <= 0 ? height : onerowheight;
 			}
 			else
