@@ -618,7 +618,7 @@ namespace C1.Win.TrueDBGrid
 		internal override System.Drawing.Rectangle GetColumnFooterRect(int col)
 		{
 			System.Drawing.Rectangle r = m_headerRect;
-			r.Height = m_colHeaderHeight;
+			r.Height = m_colFooterHeight;
 			
 			C1DisplayColumn dc = m_columns[col];
 			r.X =  m_clientRect.Left + StatusWidth + dc.Left - m_colOffset;
