@@ -107,11 +107,12 @@ namespace C1.Win.TrueDBGrid
         {
             PrintForm previewForm = null;
 
-            // With no class name the default form is created, but Grid is not set and Init is not
-            // called on this path, so the caller has to do both.
+            // With no class name the default form is created, with Grid set and Init called.
             if (formClassName == null || formClassName.Length == 0)
             {
                 previewForm = Activator.CreateInstance(GetDefaultPreviewFormType()) as PrintForm;
+                previewForm.Grid = grid;
+                previewForm.Init();
             }
             else
             {
