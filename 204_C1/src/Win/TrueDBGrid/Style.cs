@@ -845,7 +845,7 @@ namespace C1.Win.TrueDBGrid
 		{
 			// The themed header path is taken only when the grid uses system flat mode and visual
 			// styles are available; every other case falls through to the plain render at the end.
-			if(m_owner.m_flatMode == FlatModeEnum.System && C1XpTheme.Available)
+			if(m_owner != null && m_owner.m_flatMode == FlatModeEnum.System && C1XpTheme.Available)
 			{
 				// In design mode the hot state is suppressed, so only pressed or normal headers
 				// are drawn there.
