@@ -462,8 +462,8 @@ namespace C1.Win.TrueDBGrid.Util.BaseControls
             }
 			_caretTestPos = startPosition;
 			SelectionStart = startPosition;
-			// The whole mask length is selected after a replace.
-			SelectionLength = _maskprovider.Length;
+			// Nothing is selected after a replace.
+			SelectionLength = 0;
 		}
 
 		public override string Text 
