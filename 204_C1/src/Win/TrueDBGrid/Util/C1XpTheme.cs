@@ -31,6 +31,8 @@ namespace C1.Win.TrueDBGrid.Util
 
 		internal static bool Create(Control control, ref C1XpTheme theme)
 		{
+			if (!Available)
+				return false;
 			theme = new C1XpTheme(control);
 			return true;
 		}
@@ -147,7 +149,7 @@ namespace C1.Win.TrueDBGrid.Util
 					rc1.Height ++;
 					using (Region newClip = new Region(rc))
 					{
-						newClip.Intersect(rc);
+						newClip.Intersect(saveClip);
 						newClip.Exclude(new Rectangle(rc.Left, rc.Bottom, rc.Width, 1));
 						g.Clip = newClip;
 					}
