@@ -232,4 +232,21 @@ public class GridTests : IDisposable
             Thread.CurrentThread.CurrentCulture = culture;
         }
     }
+
+    [Fact]
+    public void MediumTimeShowsHoursAndMinutes()
+    {
+        CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+        Thread.CurrentThread.CurrentCulture = CultureInfo.InvariantCulture;
+        try
+        {
+            _grid.DataSource = Placed();
+            _grid.Columns["Placed"].NumberFormat = "Medium Time";
+            Assert.Equal("10:30 AM", _grid.Columns["Placed"].CellText(0));
+        }
+        finally
+        {
+            Thread.CurrentThread.CurrentCulture = culture;
+        }
+    }
 }

@@ -146,7 +146,7 @@ namespace C1.Win.TrueDBGrid.Util
 					format = "T";
 					break;
 				case "Medium Time":
-					format = "hh/mm tt";
+					format = "hh:mm tt";
 					break;
 				case "Short Time":
 					format = "t";
@@ -242,7 +242,7 @@ namespace C1.Win.TrueDBGrid.Util
 						case NumberFormatOptions.FormatEnum.LongTime :
 							return((System.DateTime)System.Convert.ToDateTime(dataValue)).ToString("T");
 						case NumberFormatOptions.FormatEnum.MediumTime : 
-							return((System.DateTime)System.Convert.ToDateTime(dataValue)).ToString("hh/mm tt");
+							return((System.DateTime)System.Convert.ToDateTime(dataValue)).ToString("hh:mm tt");
 						case NumberFormatOptions.FormatEnum.ShortTime : 
 							return((System.DateTime)System.Convert.ToDateTime(dataValue)).ToString("t");
 						case NumberFormatOptions.FormatEnum.ZeroPercent :
