@@ -42,13 +42,14 @@ namespace C1.Win.TrueDBGrid.Util
             {
                 // The cast assumes value is a string when the target is TimeSpan; any other type
                 // throws InvalidCastException. A string with no '.', such as "14:30", is parsed as
-                // a DateTime and only its time of day is kept. A string with a '.' falls through
-                // to Convert.ChangeType.
+                // a DateTime and only its time of day is kept. A string with a '.' is parsed
+                // as a TimeSpan.
                 if (!((string)value).Contains("."))
                 {
                     var dateTime = (DateTime)Convert.ChangeType(value, typeof(DateTime), provider);
                     return dateTime.TimeOfDay;
                 }
+                return TimeSpan.Parse((string)value);
             }
 
             return Convert.ChangeType(value, conversionType, provider);
