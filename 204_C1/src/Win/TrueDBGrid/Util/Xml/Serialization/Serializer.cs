@@ -108,7 +108,9 @@ namespace C1.Win.TrueDBGrid.Util.Xml.Serialization
             ms.Write(buffer, 0, buffer.Length);
             ms.Flush();
             ms.Seek(0, System.IO.SeekOrigin.Begin);
-            Image img = Image.FromStream(ms);
+            Image src = Image.FromStream(ms);
+            Image img = new Bitmap(src);
+            src.Dispose();
             ms.Close();
             return img;
         }
