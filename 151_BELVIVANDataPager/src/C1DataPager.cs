@@ -42,12 +42,16 @@ namespace BELVIVAN.DataPager
 
         /// <summary>
         /// Rebuilds every button from scratch, so it runs on each source change and each collection
-        /// change. It does nothing until the template has supplied Root and a Source is set.
+        /// change. It builds nothing until the template has supplied Root and a Source is set; a
+        /// Source set to null clears the old buttons.
         /// </summary>
         private void UpdateButtons()
         {
             if (Root == null || Source == null)
+            {
+                Root?.ClearChildren();
                 return;
+            }
 
             Root.ClearChildren();
             // With zero pages the loop below adds no numbered buttons, and only the two disabled

@@ -68,7 +68,10 @@ namespace C1.WinUI.DataPager
             // OnApplyTemplate and source changes call this, so whichever comes last builds the
             // bar.
             if (Root == null || Source == null)
+            {
+                Root?.ClearChildren();
                 return;
+            }
 
             // Every source change rebuilds all buttons from scratch. Old buttons and their click
             // handlers are dropped along with the children.
