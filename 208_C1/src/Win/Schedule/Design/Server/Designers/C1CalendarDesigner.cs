@@ -400,7 +400,7 @@ namespace C1.Win.Schedule.Design.Server.Designers
                 // refreshed.
                 C1.Win.Schedule.UI.CalendarTheme.ClearThemes();
                 Calendar.ResetVisualStyle();
-                _designerActionUIService?.Refresh(Schedule);
+                _designerActionUIService?.Refresh(Calendar);
             }
 
             #endregion
