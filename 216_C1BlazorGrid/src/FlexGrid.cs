@@ -230,17 +230,19 @@ namespace C1.Blazor.Grid
             get { return _mergeManager; }
             set
             {
-                // The previous manager is detached only when one exists; the grid refreshes before
-                // the old manager loses its Grid reference.
-                if (_mergeManager != null)
+                // The previous manager is detached only when one exists; the grid refreshes after
+                // the new manager is attached.
+                bool replacing = _mergeManager != null;
+                if (replacing)
                 {
-                    Refresh();
                     _mergeManager.Grid = null;
                 }
 
                 // Attach to grid
                 _mergeManager = value != null ? value : new GridMergeManager();
                 _mergeManager.Grid = this;
+                if (replacing)
+                    Refresh();
             }
         }
 
