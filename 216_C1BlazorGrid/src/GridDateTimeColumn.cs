@@ -58,7 +58,7 @@ namespace C1.Blazor.Grid
                 // These formats match what HTML date and time inputs exchange, for example
                 // "2024-03-05" and "14:30".
                 b.AddAttribute(3, nameof(C1TextBox.Text), 
-                    Mode == GridDateTimeColumnMode.Date ? value?.ToString("yyyy-MM-dd") ?? "" : value?.ToString("HH:mm") ?? "");
+                    Mode == GridDateTimeColumnMode.Date ? value?.ToString("yyyy-MM-dd", CultureInfo.InvariantCulture) ?? "" : value?.ToString("HH:mm", CultureInfo.InvariantCulture) ?? "");
                 b.AddComponentReferenceCapture(4, r => editorCreated(r as ComponentBase));
                 b.CloseComponent();
             };
