@@ -53,7 +53,8 @@ namespace C1.Blazor.Grid
                     else if (value is Uri)
                     {
                         // AbsoluteUri throws for a relative Uri.
-                        link = (value as Uri)!.AbsoluteUri;
+                        var uri = (value as Uri)!;
+                        link = uri.IsAbsoluteUri ? uri.AbsoluteUri : uri.OriginalString;
                     }
                     b.OpenElement(0, "img");
                     // The image height fits the cell and the width follows the image's aspect

@@ -63,5 +63,15 @@ namespace BlazorGrid.Tests
                 CultureInfo.CurrentCulture = culture;
             }
         }
+
+        // An image cell whose value is a relative Uri shows that image path rather than failing the render.
+        [Fact]
+        public void ImageCellTakesRelativeUri()
+        {
+            using var ctx = new BunitContext();
+            var row = new GridBoundRow(new Uri("images/apple.png", UriKind.Relative));
+            var cut = ctx.Render(new GridImageColumn().GetCellContentRenderFragment(GridCellType.Cell, row));
+            Assert.Equal("images/apple.png", cut.Find("img").GetAttribute("src"));
+        }
     }
 }
