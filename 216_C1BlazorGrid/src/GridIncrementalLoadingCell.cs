@@ -138,6 +138,11 @@ namespace C1.Blazor.Grid
             {
                 IsUIInitialized = true;
             }
+
+            if (_bound && !_loading)
+            {
+                OnLoadMoreItems();
+            }
         }
 
         /// <summary>
