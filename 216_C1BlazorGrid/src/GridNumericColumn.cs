@@ -3,6 +3,7 @@ using C1.Blazor.Input;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Rendering;
 using System;
+using System.Globalization;
 using System.Reflection;
 
 namespace C1.Blazor.Grid
@@ -62,9 +63,9 @@ namespace C1.Blazor.Grid
                     Padding = Grid.CellPadding,
                     TextAlign = HorizontalAlignment.ToTextAlignment()
                 });
-                // The value's ToString uses the current culture, which may not match what a number
+                // The value is formatted with the invariant culture, which is what a number
                 // input accepts.
-                builder.AddAttribute(2, nameof(C1TextBox.Text), Grid[row, this]?.ToString() ?? "");
+                builder.AddAttribute(2, nameof(C1TextBox.Text), Convert.ToString(Grid[row, this], CultureInfo.InvariantCulture) ?? "");
                 builder.AddAttribute(3, nameof(C1TextBox.Type), TextBoxType.Number);
                 // Step, Min and Max are emitted only when set, so the browser defaults apply
                 // otherwise.
