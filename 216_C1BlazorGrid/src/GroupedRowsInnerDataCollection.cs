@@ -128,11 +128,11 @@ namespace C1.Blazor.Grid
 
         void IDetailsProviderCollection.SetCreateDetails(System.Func<GridRow, GridRow> createDetails)
         {
-            // Forwards to the inner rows at index 1. When the header is below the data, the cast
-            // yields null and the group is skipped.
+            // Forwards to the inner rows, which are at index 0 when the header is below the data
+            // and at index 1 otherwise.
             foreach (C1SequenceDataCollection<GridRow> seq in InternalCollections)
             {
-                var grouped = seq.Collections[1] as IDetailsProviderCollection;
+                var grouped = seq.Collections[_groupRowPosition == GridGroupRowPosition.BelowData ? 0 : 1] as IDetailsProviderCollection;
                 if (grouped != null)
                 {
                     grouped.SetCreateDetails(createDetails);

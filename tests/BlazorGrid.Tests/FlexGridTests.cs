@@ -6,6 +6,7 @@ using BlazorHost;
 using BlazorHost.Components.Pages;
 using Bunit;
 using C1.Blazor.Grid;
+using C1.DataCollection;
 using ClosedXML.Excel;
 using GrapeCity.Documents.Excel;
 using Xunit;
@@ -73,5 +74,23 @@ namespace BlazorGrid.Tests
             var cut = ctx.Render(new GridImageColumn().GetCellContentRenderFragment(GridCellType.Cell, row));
             Assert.Equal("images/apple.png", cut.Find("img").GetAttribute("src"));
         }
+
+        private record Product(string Category, string Name);
+
+        // With group rows below the data, each group's rows are its data then its header: a details factory set
+        // afterwards still reaches the data rows, so each product gets its details row.
+        [Fact]
+        public async System.Threading.Tasks.Task DetailsReachGroupsWithHeaderBelowData()
+        {
+            var source = new C1DataCollection<object>(new[] { new Product("Fruit", "Apple"), new Product("Veg", "Leek") });
+            await source.GroupAsync("Category");
+            var rows = new GroupedRowsInnerDataCollection(1, null, GridGroupRowPosition.BelowData, source, null);
+            Assert.Equal(4, rows.Count);
+            ((IDetailsProviderCollection)rows).SetCreateDetails(row => new GridRow());
+            Assert.Equal(6, rows.Count);
+            Assert.IsType<GridBoundRow>(rows[0]);
+            Assert.IsType<GridGroupRow>(rows[2]);
+        }
+
     }
 }
