@@ -114,5 +114,18 @@ namespace FenleVel.Tests
             Assert.Same(c, merged[1]);
             Assert.Null(merged.Add(0, 0, 0, 3));
         }
+
+        [Fact]
+        public void MergeInsertedFirstReplacesALaterMergeItCovers()
+        {
+            var book = new C1XLBook();
+            var merged = book.Sheets[0].MergedCells;
+            var a = merged.Add(0, 0, 2, 2);   // rows 0-1
+            merged.Add(4, 0, 2, 2);           // rows 4-5, covered by c
+            var c = merged.Insert(0, new XLCellRange(4, 6, 0, 1));
+            Assert.Equal(2, merged.Count);
+            Assert.Same(c, merged[0]);
+            Assert.Same(a, merged[1]);
+        }
     }
 }

@@ -118,7 +118,7 @@ namespace C1.C1Excel
             // e.g. row 2 with 3 rows spans rows 2 to 4.
             if (rowCount <= 0 || colCount <= 0) return null;
             XLCellRange cr = new XLCellRange(rowIndex, rowIndex + rowCount - 1, colIndex, colIndex + colCount - 1);
-            int sheetIndex = Book.Sheets.IndexOf((Sheet));
+            int sheetIndex = Book != null ? Book.Sheets.IndexOf((Sheet)) : -1;
             cr.SheetFrom = cr.SheetTo = sheetIndex;
             cr.Book = this.Book;
             return Add(cr);
@@ -187,8 +187,10 @@ namespace C1.C1Excel
                 }
                 foreach (XLCellRange r in removed)
                 {
+                    int ri = this._list.IndexOf(r);
                     this._list.Remove(r);
-                    index--;
+                    if (ri >= 0 && ri < index)
+                        index--;
                 }
             }
             // Touching the bottom-right cell on each covered sheet makes it exist, so the sheet
