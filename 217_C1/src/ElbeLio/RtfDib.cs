@@ -64,7 +64,7 @@ namespace C1.ElbeLio {
         }
 
         public override int GetHashCode() {
-            return _data.GetHashCode();
+            return _offBmiSrc ^ (_cbBmiSrc << 8) ^ (_offBitsSrc << 16) ^ _cbBitsSrc;
         }
 
         public override bool Equals(object value) {
@@ -165,16 +165,33 @@ namespace C1.ElbeLio {
                 return;
             int height = Math.Min(bmp.Height, Size.Height);
             int bpr = BytesPerRow;
-            int cbl = _bmi.biBitCount == 24 ? 3 : 4;
+            int cbl = _bmi.biBitCount / 8;
+            int width = Math.Min(bmp.Width, _bmi.biWidth);
             for (int y = 0; y < height; y++) {
-                for (int x = 0; x < _bmi.biWidth; x++) {
+                for (int x = 0; x < width; x++) {
                     int yy = height - y - 1;
                     int xx = x;
                     int i = yy * bpr + xx * cbl;
                     byte a = _bmi.biBitCount == 32 ? _data[_offBitsSrc + i + 3] : (byte)255;
-                    byte r = _data[_offBitsSrc + i + 2];
-                    byte g = _data[_offBitsSrc + i + 1];
-                    byte b = _data[_offBitsSrc + i];
+                    byte r, g, b;
+                    if (_bmi.biBitCount >= 24) {
+                        r = _data[_offBitsSrc + i + 2];
+                        g = _data[_offBitsSrc + i + 1];
+                        b = _data[_offBitsSrc + i];
+                    } else if (_bmi.biBitCount == 16) {
+                        int v = _data[_offBitsSrc + i] | (_data[_offBitsSrc + i + 1] << 8);
+                        r = (byte)(((v >> 10) & 31) * 255 / 31);
+                        g = (byte)(((v >> 5) & 31) * 255 / 31);
+                        b = (byte)((v & 31) * 255 / 31);
+                    } else {
+                        int bit = xx * _bmi.biBitCount;
+                        int v = _data[_offBitsSrc + yy * bpr + bit / 8];
+                        int idx = (v >> (8 - _bmi.biBitCount - bit % 8)) & ((1 << _bmi.biBitCount) - 1);
+                        int c = _bmi.bmiColors[idx];
+                        r = (byte)(c >> 16);
+                        g = (byte)(c >> 8);
+                        b = (byte)c;
+                    }
                     bmp.SetPixel(x, y, Color.FromArgb(a, r, g, b));
                 }
             }
