@@ -69,8 +69,8 @@ namespace C1.ElbeLio
 				case EmfPlusRecordType.EmfBeginPath:
 					_closeFigure = false;
 					m_clipRect = RectangleF.Empty;
-					// The cast assumes the current brush is a SolidBrush at path start.
-					_document.BeginPath(m_pen, ((SolidBrush)m_brush).Color);
+					// A non-solid brush at path start gives an empty colour.
+					_document.BeginPath(m_pen, m_brush is SolidBrush ? ((SolidBrush)m_brush).Color : Color.Empty);
 					break;
 				case EmfPlusRecordType.EmfEndPath:
 					_document.EndPath(_closeFigure);
@@ -194,9 +194,8 @@ namespace C1.ElbeLio
 			RtfObject obj = par;
 
 			// A pending hyperlink from a GDI comment wraps the paragraph; bookmark comments reset
-			// it to null, which this Length check requires to have been set again before the next
-			// text.
-			if (_document.Hyperlink.Length > 0)
+			// it to null, which leaves the text unlinked until a link is set again.
+			if (!string.IsNullOrEmpty(_document.Hyperlink))
 				obj = new RtfHyperlink(_document.Hyperlink) { par };
 			_document.AddTextShape(dest, obj, false);
 
@@ -344,7 +343,7 @@ namespace C1.ElbeLio
 			{
 				RtfDib.BitmapInfo bmi = rtfDib._bmi;
 				int width = bmi.biWidth;
-				int height = bmi.biHeight;
+				int height = Math.Abs(bmi.biHeight);
 
 				if (bmi.biBitCount == 1)
 				{
@@ -424,7 +423,7 @@ namespace C1.ElbeLio
 						Win32.SetStretchBltMode(hdc, m_stretchBltMode);
 						Win32.StretchDIBits(hdc, 0, 0,
 							width - imgClipEndX - imgClipStartX, height - imgClipEndY - imgClipStartY,
-							imgClipStartX, (imgClipStartY + imgClipEndY + imgClipStartY),
+							imgClipStartX, imgClipEndY,
 							width - imgClipEndX - imgClipStartX, height - imgClipEndY - imgClipStartY,
 							(IntPtr)(data.ToInt64() + offBitsSrc - 8), (IntPtr)(data.ToInt64() + offBmiSrc - 8),
 							0, dwRop);
