@@ -37,6 +37,14 @@ namespace C1.TalreNex
 
 		#endregion
 
+		public override void AssignFrom(DictionaryItemLink source)
+		{
+			base.AssignFrom(source);
+			DictionaryImageLink other = source as DictionaryImageLink;
+			if (other != null)
+				_compression = other._compression;
+		}
+
 		#region Native Serialization
 
 		[System.ComponentModel.EditorBrowsable(System.ComponentModel.EditorBrowsableState.Never)]

@@ -559,6 +559,16 @@ namespace C1.FenleVel
 		{
 		}
 
+		public override void AssignFrom(C1.FenleVel.DictionaryItemLink source)
+		{
+			base.AssignFrom(source);
+			C1.FenleVel.DictionaryImageLink other = source as C1.FenleVel.DictionaryImageLink;
+			if (other != null)
+			{
+				_compression = other._compression;
+			}
+		}
+
 		internal override void NS_Serialize(C1.FenleVel.NativeSerialization.C1WriterBase writer)
 		{
 			base.NS_Serialize(writer);
