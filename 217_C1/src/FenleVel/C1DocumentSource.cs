@@ -745,7 +745,7 @@ namespace C1.FenleVel
         /// <summary>
         /// The 1x1 bitmap only supplies a Graphics to run the enumeration on; nothing is drawn to
         /// it. The fields are cleared afterwards so later calls do not add to stale collections.
-        /// _state is not reset here.
+        /// _state is reset here as well.
         /// </summary>
         public void GetHyperlinksAndAnchors(Metafile metafile, int pageIndex, C1HyperlinkInfoCollection hyperlinks, C1AnchorInfoCollection anchors, float dpiX, float dpiY)
         {
@@ -764,6 +764,9 @@ namespace C1.FenleVel
                 _anchors = null;
                 _metafile = null;
                 _hyperlinkInfo = null;
+                _anchorInfo = null;
+                _areaSpecified = false;
+                _state = EnumMetafileStateEnum.None;
             }
         }
 
