@@ -89,7 +89,10 @@ namespace C1.FenleVel
         [EditorBrowsable(EditorBrowsableState.Never)]
         public override void OnEndPrint(PrintDocument document, PrintEventArgs e)
         {
-            Win32.DeleteDC(_refDC);
+            if (Win32.ReleaseDC(IntPtr.Zero, _refDC) == 0)
+            {
+                Win32.DeleteDC(_refDC);
+            }
             _refDC = IntPtr.Zero;
             base.OnEndPrint(document, e);
         }
@@ -194,11 +197,17 @@ namespace C1.FenleVel
             var _adjustForPrinterPhysicalOffset = doc is System.ComponentModel.IBindingList;
             PrintController printController = new C1PrintController(pages, _adjustForPrinterPhysicalOffset);
             PrintController prevController = doc.PrintController;
-            // The document's own controller is swapped out only for the duration of Print; an
-            // exception from Print leaves the capturing controller in place.
+            // The document's own controller is swapped out only for the duration of Print; it is
+            // restored even if Print throws.
             doc.PrintController = printController;
-            doc.Print();
-            doc.PrintController = prevController;
+            try
+            {
+                doc.Print();
+            }
+            finally
+            {
+                doc.PrintController = prevController;
+            }
 
             return pages;
         }
