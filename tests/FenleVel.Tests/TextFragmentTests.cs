@@ -27,6 +27,21 @@ namespace FenleVel.Tests
             Assert.Equal(TabAlignmentEnum.Right, tab.Alignment);
             Assert.Equal('.', tab.FillChar);
         }
+
+        [Fact]
+        public void TocItemWithoutAHyperlinkShowsNoPageNumber()
+        {
+            var doc = new C1PrintDocument();
+            var toc = new RenderToc(doc);
+            RenderTocItem item = toc.AddItem("Results", 1);
+            doc.Body.Children.Add(toc);
+            Assert.Equal(1, doc.Pages.Count);
+
+            var c1Text = new C1TextBase();
+            new RenderTocItemFragment(item).InternalBuildC1Text(c1Text, true);
+
+            Assert.Equal("Results\t???", c1Text.Text);
+        }
     }
 }
 

@@ -118,12 +118,12 @@ namespace C1.FenleVel
         if (LinksOnPageNumbersOnly)
         {
           c1Text.AddText(Document, GetPageNumberDelimiter(), RenderObject.Style, null, int.MinValue, null, null, drawing);
-          c1Text.AddText(Document, GetPageNumberText(), RenderObject.Style, null, int.MinValue, RenderObject.Hyperlink, RenderObject.Hyperlink.LinkTarget, drawing);
+          c1Text.AddText(Document, GetPageNumberText(), RenderObject.Style, null, int.MinValue, RenderObject.Hyperlink, RenderObject.Hyperlink != null ? RenderObject.Hyperlink.LinkTarget : null, drawing);
         }
         else
         {
           c1Text.AddText(Document, GetPageNumberDelimiter() + GetPageNumberText() ,
-            RenderObject.Style, null, int.MinValue, RenderObject.Hyperlink, RenderObject.Hyperlink.LinkTarget, drawing);
+            RenderObject.Style, null, int.MinValue, RenderObject.Hyperlink, RenderObject.Hyperlink != null ? RenderObject.Hyperlink.LinkTarget : null, drawing);
         }
       }
     }
