@@ -490,6 +490,7 @@ namespace C1.FenleVel
                 clippedGraphics.PageUnit = GraphicsUnit.Pixel;
                 clippedGraphics.DrawImage(bm, new RectangleF(0, 0, source.Width, source.Height), source, GraphicsUnit.Pixel);
             }
+            bm.Dispose();
             return clipped;
         }
     }
