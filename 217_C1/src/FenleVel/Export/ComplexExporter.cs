@@ -209,8 +209,8 @@ namespace C1.FenleVel.Export
                 // An object with a first fragment but no last one is treated as lying on its first
                 // page only; this check also keeps the range test below from reading a null
                 // LastFragment.
-                if (ro.LastFragment == null && this._pageIndex != ro.FirstFragment.PageIndex)
-                    return false;
+                if (ro.LastFragment == null)
+                    return this._pageIndex == ro.FirstFragment.PageIndex;
 
                 if (this._pageIndex < ro.FirstFragment.PageIndex ||
                     this._pageIndex > ro.LastFragment.PageIndex)
