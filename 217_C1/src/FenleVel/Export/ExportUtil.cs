@@ -219,7 +219,13 @@ namespace C1.FenleVel.Export
         {
             if (Utils.IsC1Document(document))
             {
-                return Utils.AsC1Document(document).PageCount;
+                IC1Document doc = Utils.AsC1Document(document);
+                int maxC1 = 0;
+                for (int n = 0; n < doc.PageCount; ++n)
+                {
+                    maxC1 = Math.Max(maxC1, doc.GetPageNo(n));
+                }
+                return maxC1;
             }
             else if (document is PrintDocument)
             {
