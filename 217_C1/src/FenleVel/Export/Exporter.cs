@@ -359,7 +359,7 @@ namespace C1.FenleVel.Export
             // page is exported first.
             IC1Document objDoc = Utils.AsC1Document(_document);
             
-            // Cancel is read but not checked here, so a cancel request does not stop this loop.
+            // Cancel is checked after each page is written, so a cancel request stops this loop.
             bool cancel;
             if (objDoc != null)
             {
@@ -379,6 +379,10 @@ namespace C1.FenleVel.Export
                         using (Metafile pageMetafile = ExportUtil.GetPageMetafile(objDoc, n, pdp))
                         {
                             ExportPage(pageMetafile, objDoc.GetPageNo(n), pageCount, n == 0, out cancel);
+                            if (cancel)
+                            {
+                                break;
+                            }
                         }
                     }
                 }
@@ -389,6 +393,10 @@ namespace C1.FenleVel.Export
                         using (Metafile pageMetafile = ExportUtil.GetPageMetafile(objDoc, n, pdp))
                         {
                             ExportPage(pageMetafile, objDoc.GetPageNo(n), pageCount, n == pageCount - 1, out cancel);
+                            if (cancel)
+                            {
+                                break;
+                            }
                         }
                     }
                 }
