@@ -405,7 +405,7 @@ namespace C1.FenleVel.Export
                         
                             if (((C1HyperlinkTextAttrs)attrs).Underline && !str2.Font.Underline)
                             {
-                                str2.Font = new Font(str2.Font, FontStyle.Underline);
+                                str2.Font = new Font(str2.Font, (FontStyle)str2.Font.Style | FontStyle.Underline);
                             }
                         }
                     }
@@ -464,7 +464,7 @@ namespace C1.FenleVel.Export
 
                         if (((C1HyperlinkTextAttrs)attrs).Underline && !str2.Font.Underline)
                         {
-                            str2.Font = new Font(str2.Font, FontStyle.Underline);
+                            str2.Font = new Font(str2.Font, (FontStyle)str2.Font.Style | FontStyle.Underline);
                         }
                     }
                 }
@@ -639,7 +639,7 @@ namespace C1.FenleVel.Export
 
                     if (((C1HyperlinkTextAttrs)attrs).Underline && !par.Font.Underline)
                     {
-                        par.Font = new Font(par.Font, FontStyle.Underline);
+                        par.Font = new Font(par.Font, (FontStyle)par.Font.Style | FontStyle.Underline);
                     }
                 }
             }
