@@ -64,13 +64,31 @@ namespace C1.FenleVel.FontProcessing
 			Dispose();
 		}
 
+		private float GetSizeInPoints()
+		{
+			switch (_fontUnit)
+			{
+				case GraphicsUnit.Pixel:
+					return _fontSize * 72 / GraphicsUtils.ScreenDpiY;
+				case GraphicsUnit.Inch:
+					return _fontSize * 72;
+				case GraphicsUnit.Document:
+					return _fontSize * 72 / 300;
+				case GraphicsUnit.Millimeter:
+					return _fontSize * 72 / 25.4f;
+				default:
+					// Points, and the engine's world-unit fonts, whose size is in points.
+					return _fontSize;
+			}
+		}
+
 		public Win32.LOGFONT CreateLogFont(bool forceUnderline)
 		{
 			Win32.LOGFONT logFont = new Win32.LOGFONT();
 			// Converts points to pixels at screen DPI; a negative height selects fonts by
 			// character height. For example, 12 pt at 96 dpi gives -16. The value is then rescaled
 			// to the target dpiY below.
-			logFont.lfHeight = - Utils.Round(_fontSize * GraphicsUtils.ScreenDpiY / 72);
+			logFont.lfHeight = - Utils.Round(GetSizeInPoints() * GraphicsUtils.ScreenDpiY / 72);
 			logFont.lfWidth = 0;
 			float normalizedAngle = Utils.NormalizeAngle(_fontAngle);
 			// GDI angles are in tenths of a degree, so 45 becomes 450. Escapement and orientation
