@@ -61,6 +61,7 @@ namespace C1.FenleVel.Forms
             _printerSettings = null;
             _defaultPageSettings = null;
             _cancel = false;
+            _firstShow = true;
         }
 
         /// <summary>
