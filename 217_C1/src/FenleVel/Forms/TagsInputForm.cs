@@ -233,7 +233,8 @@ namespace C1.FenleVel.Forms
 		{
 			_document = document;
 			BuildForm();
-			ActiveControl = _tags[0].Control;
+			if (_tags.Count > 0)
+				ActiveControl = _tags[0].Control;
 			return ShowDialog() == DialogResult.OK;
 		}
 
