@@ -1065,10 +1065,11 @@ namespace C1.FenleVel
 
             /// <summary>
             /// The finalizer goes through the same Dispose. An undisposed wrapper created from a
-            /// Graphics still returns its HDC when collected.
+            /// Graphics leaves its HDC to that Graphics, which may already be finalized.
             /// </summary>
             ~GdiDc()
             {
+                _graphics = null;
                 Dispose();
             }
 
