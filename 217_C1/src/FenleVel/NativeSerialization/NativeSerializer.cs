@@ -509,6 +509,20 @@ namespace C1.FenleVel.NativeSerialization
 			throw new Exception(string.Format(Strings.NativeSerializer.NoParameterlessConstructor, type.Name));
 		}
 
+		private static bool IsKnownType(Type type)
+		{
+			// Every self-serializing object is written with its type name (C1BinaryWriter.WriteObject).
+			if (typeof(IC1NativeSerializable).IsAssignableFrom(type))
+				return true;
+			lock (_objectByType)
+			{
+				foreach (Type known in _objectByType.Keys)
+					if (known.IsAssignableFrom(type))
+						return true;
+			}
+			return false;
+		}
+
 		public object CreateObject(string typeName, int typeId)
 		{
 			ObjectInfo o;
@@ -522,6 +536,8 @@ namespace C1.FenleVel.NativeSerialization
 						{
 							Type type = GetTypeByName(typeName);
 							if (type == null)
+								throw new Exception(string.Format(Strings.NativeSerializer.UnknownType, typeName));
+							if (!IsKnownType(type))
 								throw new Exception(string.Format(Strings.NativeSerializer.UnknownType, typeName));
 							o = new ObjectInfo();
 							o.ConstructorInfo = type.GetConstructor(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, Utils.EmptyTypeArray, null);
