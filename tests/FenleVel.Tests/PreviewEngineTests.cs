@@ -129,6 +129,18 @@ namespace FenleVel.Tests
         }
 
         [Fact]
+        public void ScaledPageCentredOnThePaperStaysInsideThePrintableArea()
+        {
+            // A square page on letter paper is centred lower down; the printer cannot print the last 1.75 inches.
+            var area = new RectangleF(25, 25, 800, 900);
+            PrintingUtil.LayoutPrintPage(new SizeF(850, 1100), area, 90, new SizeF(850, 850), new RectangleF(0, 0, 850, 850),
+                new C1PrintOptions { PageScaling = PageScalingEnum.Auto, AutoRotate = false },
+                out PointF location, out double zoom, out bool rotate);
+            Assert.True(location.Y + 850 * zoom <= area.Bottom + 0.01, (location.Y + 850 * zoom).ToString());
+            Assert.True(location.X >= area.Left - 0.01);
+        }
+
+        [Fact]
         public void PercentOfParentHeightTakesThatShareOfTheBody()
         {
             var doc = new C1PrintDocument();

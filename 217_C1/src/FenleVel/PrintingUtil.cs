@@ -163,9 +163,10 @@ namespace C1.FenleVel
             if (printOptions.PageScaling == PageScalingEnum.ReduceToPaper)
                 pageZoom = Math.Min(pageZoom, 1.0);
             pageSize = DrawingUtil.ZoomSize(pageSize, pageZoom);
-            // pageContent keeps its page-relative origin. The tests below use it as if the page
-            // sat at the paper's top-left corner.
+            // pageContent is moved so that the page is centred on the paper, as the tests below
+            // expect.
             pageContent = DrawingUtil.ZoomRect(pageContent, pageZoom);
+            pageContent.Offset((paperSize.Width - pageSize.Width) / 2.0f, (paperSize.Height - pageSize.Height) / 2.0f);
 
             // ** make sure that the page is contained within printable area.
 
