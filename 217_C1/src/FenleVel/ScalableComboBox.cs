@@ -533,6 +533,7 @@ namespace C1.FenleVel
 
 				protected override void OnMouseUp(MouseEventArgs e)
 				{
+					ComboBox.UpdateValue();
 					ComboBox.CloseDropDownForm();
 					base.OnMouseUp(e);
 				}
