@@ -268,14 +268,19 @@ namespace C1.FenleVel
 						{
 							if ((state & ControlStateEnum.Focused) == 0)
 								DrawText(dc.Dc, textBounds, s, f, foreColor, Win32.DT_VCENTER, CLASSES.EDIT, Win32.EP_EDITTEXT, (int)ControlStateToEditState(state), state);
-							// The content area, text included, is clipped out so the themed border
-							// draws only around the custom fill.
-							dc.SetClipRegion(contentBounds, THGdi.RegionCombineMode.Diff);
 						}
+						// The content area, text included, is clipped out so the themed border
+						// draws only around the custom fill.
+						dc.SetClipRegion(contentBounds, THGdi.RegionCombineMode.Diff);
 						_xpTheme.DrawBackground(CLASSES.EDIT, dc.Dc, Win32.EP_EDITTEXT, editState, bounds);
 					}
 				}
-				else if (!Utils.IsColorEmpty(backColor)) dc.FillRect(bounds, backColor);
+				else
+				{
+					if (!Utils.IsColorEmpty(backColor)) dc.FillRect(bounds, backColor);
+					if (drawText && (state & ControlStateEnum.Focused) == 0)
+						DrawText(dc.Dc, textBounds, s, f, foreColor, Win32.DT_VCENTER, CLASSES.EDIT, Win32.EP_EDITTEXT, (int)ControlStateToEditState(state), state);
+				}
 			}
 			else base.DrawComboBox(controlHandle, dc, bounds, state, backColor, foreColor, s, f, textBounds, drawText, borderVisible);
 		}
