@@ -440,7 +440,8 @@ namespace C1.Util
 				}
 				else
 				{
-					Replace(rect);
+					_region = new Region();
+					_region.Exclude(rect);
 				}
 			}
 
@@ -1876,7 +1877,7 @@ namespace C1.Util
 
 		protected Pen CreatePen(int color, float width, int style, float[] pattern)
 		{
-			Pen newPen = new Pen(style == PS_NULL ? Color.Transparent :
+			Pen newPen = new Pen((style & PS_STYLE_MASK) == PS_NULL ? Color.Transparent :
 				ColorTranslator.FromWin32(color), width);
 			int type = style & PS_STYLE_MASK;
 			switch (type)
@@ -3091,7 +3092,10 @@ namespace C1.Util
 					pts.Add(ReadPointF(br));
 				}
 			}
-			pts.Add(m_currPoint);
+			if (pts.Count > 0)
+			{
+				pts.Add(pts[0]);
+			}
 			var p = pts.ToArray();
 			if (tension == 0 || pts.Count < 4 || pts.Count % 3 != 1)
 			{
@@ -3138,7 +3142,7 @@ namespace C1.Util
 			for (var i = offset; i < count; i++)
 			{
 				pts2.Add(pts[i]);
-				if ((pts2.Count + 1) >= numSegments)
+				if (pts2.Count > numSegments)
 					break;
 			}
 			var p = pts2.ToArray();
@@ -3405,7 +3409,7 @@ namespace C1.Util
 			{
 				if (bDiff)
 				{
-					points.Add(PointF.Add(m_currPoint, ReadSizeByte(br)));
+					points.Add(PointF.Add(points.Count > 0 ? points[points.Count - 1] : m_currPoint, ReadSizeByte(br)));
 				}
 				else if (compressed)
 				{
@@ -4123,11 +4127,13 @@ namespace C1.Util
 				}
 				byte lastType = 0;
 				List<PointF> pts = new List<PointF>();
-				for (int i = 0; i < points.Length; i++)
+				for (int i = 0; i <= points.Length; i++)
 				{
-					if (lastType == tp[i])
+					// A figure's closing point (its type with 0x80) joins the group before it.
+					if (i < points.Length && (lastType == tp[i] || (lastType | 0x80) == tp[i]))
 					{
 						pts.Add(points[i]);
+						lastType = tp[i];
 					}
 					else
 					{
@@ -4147,10 +4153,14 @@ namespace C1.Util
 								pts.Clear();
 								break;
 							case 0x83:
-								path.AddLines(pts.ToArray());
+								path.AddBeziers(pts.ToArray());
 								path.CloseFigure();
 								pts.Clear();
 								break;
+						}
+						if (i == points.Length)
+						{
+							break;
 						}
 						lastType = tp[i];
 						pts.Add(points[i]);
@@ -4354,7 +4364,7 @@ namespace C1.Util
 
 				if (compressed)
 				{
-					using (MemoryStream ms = new MemoryStream(buf))
+					MemoryStream ms = new MemoryStream(buf);
 					{
 						img = Image.FromStream(ms);
 					}
@@ -4369,7 +4379,10 @@ namespace C1.Util
 					GCHandle h = GCHandle.Alloc(buf, GCHandleType.Pinned);
 					try
 					{
-						img = new Bitmap(width, height, stride, pf, h.AddrOfPinnedObject());
+						using (Bitmap tmp = new Bitmap(width, height, stride, pf, h.AddrOfPinnedObject()))
+						{
+							img = new Bitmap(tmp);
+						}
 					}
 					finally
 					{
@@ -4382,7 +4395,7 @@ namespace C1.Util
 				/*int signature =*/ br.ReadInt32();
 				int size = br.ReadInt32();
 
-				using (MemoryStream ms = new MemoryStream(br.ReadBytes(size)))
+				MemoryStream ms = new MemoryStream(br.ReadBytes(size));
 				{
 						try
 						{
@@ -4547,7 +4560,7 @@ namespace C1.Util
 		void EmfPlusSave(int flags, BinaryReader br)
 		{
 			/*int ind =*/ br.ReadInt32();
-			_transformStack.Push(_transform);
+			_transformStack.Push(_transform != null ? _transform.Clone() : null);
 		}
 		
 		void EmfPlusBeginContainer(BinaryReader br)
@@ -4624,7 +4637,15 @@ namespace C1.Util
 			float m22 = br.ReadSingle();
 			float dx = br.ReadSingle();
 			float dy = br.ReadSingle();
-			_transform = new Matrix(m11, m12, m21, m22, dx, dy);
+			Matrix m = new Matrix(m11, m12, m21, m22, dx, dy);
+			if (_transform == null)
+			{
+				_transform = m;
+			}
+			else
+			{
+				_transform.Multiply(m, (flags & 0x2000) != 0 ? MatrixOrder.Append : MatrixOrder.Prepend);
+			}
 		}
 
 		void EmfPlusResetWorldTransform()
