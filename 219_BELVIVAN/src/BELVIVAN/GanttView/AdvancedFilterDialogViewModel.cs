@@ -26,6 +26,7 @@ namespace BELVIVAN.GanttView
         private List<ConditionTaskFilter> verityConditions;
         private BindingList<ConditionTaskFilter> conditions;
         private bool saveEnable;
+        private string filterName;
         #endregion
         #region properties
         public GanttViewCommand ClearCommand
@@ -81,10 +82,10 @@ namespace BELVIVAN.GanttView
 
         public string FilterName
         {
-            get { return filter.Name; }
+            get { return filterName; }
             set
             {
-                filter.Name = value;
+                filterName = value;
                 this.RaisePropertyChanged("FilterName");
             }
         }
@@ -119,6 +120,7 @@ namespace BELVIVAN.GanttView
         #region methods
         private void InitializeViewModel()
         {
+            filterName = filter.Name;
             conditions=new BindingList<ConditionTaskFilter>();
             conditions.ListChanged+=OnConditionsListChanged;
             foreach (ConditionTaskFilter condition in filter.Conditions)
