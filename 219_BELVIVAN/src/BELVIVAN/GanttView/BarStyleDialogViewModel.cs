@@ -76,12 +76,12 @@ namespace BELVIVAN.GanttView
       {
         if (currentTask != value)
         {
-          // An unmodified style is removed from the task it was shown for, so browsing tasks
-          // leaves no untouched copies behind. The default item (ID -1) is exempt, so its styles
-          // stay in place.
-          if (!isCurrentStyleModified && currentBarStyle != null && currentTask != null && currentTask.ID != -1)
+          // An edited style is stored in the task it was shown for before the selection moves on,
+          // so it is never added to the newly selected task.
+          if (currentTask != null)
           {
-            currentTask.Styles.Remove(currentBarStyle);
+            AddCurrentStyle();
+            isCurrentStyleModified = false;
           }
           currentTask = value;
           if (currentTask != null)
@@ -650,9 +650,10 @@ namespace BELVIVAN.GanttView
       System.Drawing.Bitmap b = currentBarStyle.DrawBarStyle(130, (int)currentBarStyle.BarHeight);
       BitmapImage imageSource = new BitmapImage();
       MemoryStream stream = new MemoryStream();
-      // The stream is left open and at its end. BitmapImage reads it during EndInit, and the
+      // The stream is rewound and left open. BitmapImage reads it during EndInit, and the
       // WriteableBitmap copy makes the image independent of it.
       b.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+      stream.Position = 0;
       imageSource.BeginInit();
       imageSource.StreamSource = stream;
       imageSource.EndInit();
@@ -844,6 +845,7 @@ namespace BELVIVAN.GanttView
         {
           ((BarStyle)defaultStyle).SetView(this.view);
         }
+        isCurrentStyleModified = false;
         this.CurrentBarStyle = defaultStyle;
       }
     }

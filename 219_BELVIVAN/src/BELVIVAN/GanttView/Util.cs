@@ -706,6 +706,7 @@ namespace BELVIVAN.GanttView
                 {
                     BitmapImage bi = new BitmapImage();
                     tmp.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                    stream.Position = 0;
                     bi.BeginInit();
                     bi.CacheOption = BitmapCacheOption.OnLoad;
                     bi.StreamSource = stream;
@@ -756,6 +757,7 @@ namespace BELVIVAN.GanttView
                     BitmapImage bi = new BitmapImage();
                     bitmap.MakeTransparent(System.Drawing.Color.Magenta);
                     bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                    stream.Position = 0;
                     bi.BeginInit();
                     bi.CacheOption = BitmapCacheOption.OnLoad;
                     bi.StreamSource = stream;
@@ -810,6 +812,7 @@ namespace BELVIVAN.GanttView
             BitmapImage bi = new BitmapImage();
             MemoryStream stream = new MemoryStream();
             patternImage.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+            stream.Position = 0;
             bi.BeginInit();
             bi.StreamSource = stream;
             bi.EndInit();
