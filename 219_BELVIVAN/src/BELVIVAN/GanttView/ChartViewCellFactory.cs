@@ -56,6 +56,7 @@ namespace BELVIVAN.GanttView
                         VerticalAlignment = VerticalAlignment.Bottom
                     };
                 }
+                panel.Children.Clear();
                 if (scale.TopTier.Visible)
                 {
                     var p = new StackPanel()
