@@ -101,9 +101,15 @@ namespace BELVIVAN.GanttView
         public DateRangeFilterDialogViewModel(RenvaLin ganttView)
             : base(ganttView)
         {
-            // The view's current date range filter object is reused and edited in place; any other
-            // current filter type starts a new, empty range filter.
-            this.filter = view.FilterDefinition.CurrentFilter is DateRangeFilter ? view.FilterDefinition.CurrentFilter as DateRangeFilter : new DateRangeFilter();
+            // The view's current date range is copied into a new filter that is edited until applied;
+            // any other current filter type starts a new, empty range filter.
+            var current = view.FilterDefinition.CurrentFilter as DateRangeFilter;
+            this.filter = new DateRangeFilter();
+            if (current != null)
+            {
+                this.filter.StartRange = current.StartRange;
+                this.filter.EndRange = current.EndRange;
+            }
         }
 
         internal override void ExcuteApplyCommand(object dialog)
