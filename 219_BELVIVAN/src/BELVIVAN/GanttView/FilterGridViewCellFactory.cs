@@ -132,7 +132,7 @@ namespace BELVIVAN.GanttView
                     // to edit, and OnEditEnded skips the base commit for this cell.
                     if (rng.Row == 0)
                         return new FrameworkElement();
-                    this.Grid.Columns[0].DataMap = new GridDataMap() { ItemsSource = _dctCombinationOperators, SelectedValuePath = "Value", DisplayMemberPath = "Value" };
+                    this.Grid.Columns[0].DataMap = new GridDataMap() { ItemsSource = _dctCombinationOperators, SelectedValuePath = "Key", DisplayMemberPath = "Value" };
                     break;
 
                 case 1:
@@ -286,7 +286,7 @@ namespace BELVIVAN.GanttView
                                 break;
                         }
                         if(src != null)
-                            this.Grid.Columns[3].DataMap = new GridDataMap() { ItemsSource = src, SelectedValuePath = "Value", DisplayMemberPath = (src is IDictionary) ? "Value" : "Name" };
+                            this.Grid.Columns[3].DataMap = new GridDataMap() { ItemsSource = src, SelectedValuePath = (src is IDictionary) ? "Key" : "Value", DisplayMemberPath = (src is IDictionary) ? "Value" : "Name" };
                     }
                     break;
             }
