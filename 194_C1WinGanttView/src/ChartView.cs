@@ -70,7 +70,7 @@ namespace C1.Win.GanttView
 		}
 		internal DateTime RightDate
 		{
-			get { return _baseDate.AddDays((ClientSize.Width - ScrollPosition.X) / _dayWidth); }
+			get { return _baseDate.AddDays((_xOffset + ClientSize.Width - ScrollPosition.X) / _dayWidth); }
 		}
 		internal DateTime? ChartStartDate { get; set; }
 		internal DateTime? ChartFinishDate { get; set; }

@@ -174,6 +174,23 @@ public class GanttViewTests
     }
 
     [Fact]
+    public void ChartRightDateIsOneClientWidthAfterLeftDate()
+    {
+        var p = CreateProject();
+        try
+        {
+            // A chart start at noon lies after the day the days tier aligns the base date to, so
+            // both edges carry the x offset.
+            p.View.ChartStartDate = p.Start.AddHours(12);
+            Application.DoEvents();
+            var chart = p.View.Chart;
+            Assert.NotEqual(0d, chart.XOffset);
+            Assert.Equal(chart.ClientSize.Width / chart.DayWidth, (chart.RightDate - chart.LeftDate).TotalDays, 6);
+        }
+        finally { p.Form.Dispose(); }
+    }
+
+    [Fact]
     public void SavedProjectLoadsIntoSecondView()
     {
         var p = CreateProject();

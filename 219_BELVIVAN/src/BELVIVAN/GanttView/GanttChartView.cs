@@ -111,7 +111,7 @@ namespace BELVIVAN.GanttView
         /// <summary>
         /// Gets the date at the right edge of the chart.
         /// </summary>
-        public DateTime RightDate => _baseDate.AddDays((ClientSize.Width - ScrollPosition.X) /DayWidth);
+        public DateTime RightDate => _baseDate.AddDays((_xOffset + ClientSize.Width - ScrollPosition.X) /DayWidth);
 
         /// <summary>
         /// Gets the visible size of the chart.
