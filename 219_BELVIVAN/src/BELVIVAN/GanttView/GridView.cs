@@ -229,7 +229,7 @@ namespace BELVIVAN.GanttView
                     UpdateGridStyles();
                     if (selection != null) 
                     {
-                        if ( RenvaLin.RangeIsValid(selection) || selection.Row > -1 && selection.Row2 > -1 || selection.Column > -1 || selection.Column2 > -1)
+                        if (RenvaLin.RangeIsValid(selection) && selection.Row < Rows.Count && selection.Column < Columns.Count)
                         {
                             Select(selection.Row, selection.Column,false,false);
                             SetCursor(selection.Row, selection.Column);
