@@ -89,9 +89,9 @@ namespace BELVIVAN.GanttView
 
         private void GroupView_BeginningEdit(object sender, GridCellEditEventArgs e)
         {
-            // Only the field-name column takes direct editing. The type and order columns are
-            // presumably edited through the cell factory's editors instead.
-            if (e.CellRange.Column != 1)
+            // The type and order columns are edited through their data maps. The field-name
+            // column is edited only on rows of the custom-field type.
+            if (e.CellRange.Column == 1 && !GroupType.CustomField.Equals(GroupView[e.CellRange.Row, 0]))
             {
                 e.Cancel = true;
             }
