@@ -115,12 +115,11 @@ namespace BELVIVAN.GanttView
 
             var command = new ChangeTaskCommand(view, task, taskState);
 
-            // The command runs only when AdjustByPredecessors returns a non-null result; with
-            // null, the new task state is not applied.
-            var adjust = task.AdjustByPredecessors();
-            if (adjust != null)
+            // The new task state is always applied; a manual task is then moved to fit its
+            // changed links.
+            if (command.Execute(true))
             {
-                command.Execute(true);
+                task.AdjustByPredecessors();
             }
         }
 
@@ -136,9 +135,8 @@ namespace BELVIVAN.GanttView
         /// </summary>
         internal override bool CanBeClosed(UserControl dialog)
         {
-            var tInfo = dialog as TaskInfoOptions;
-            // The dialog is cast with "as", so a dialog that is not a TaskInfoOptions gives null
-            // here and the next call dereferences it.
+            var tInfo = dialog;
+            // The dialog's own children are searched for open drop-downs.
             var combo = tInfo.GetChildren<C1ComboBox>().Where(comBox => comBox.IsDropDownOpen);
 
             foreach (var item in combo)
