@@ -131,8 +131,8 @@ namespace BELVIVAN.GanttView
 			add = new GanttViewCommand(ExcuteAddCommand);
 			remove = new GanttViewCommand(ExcuteRemoveCommand);
 
-			// Indexing item 0 assumes the incoming collection holds at least one calendar.
-			this.SelectedCalendar = calendarItems[0];
+			// Item 0 is selected when the incoming collection holds at least one calendar.
+			this.SelectedCalendar = calendarItems.Count > 0 ? calendarItems[0] : null;
 			this.SelectedIndex = 0;
 		}
 
@@ -167,6 +167,10 @@ namespace BELVIVAN.GanttView
 		{
 			// After a removal, selection moves to the previous item, or to item 0 when the first
 			// item was removed; for example, removing index 2 selects the new index 1.
+			if (calendarItems.Count == 0)
+			{
+				return;
+			}
 			int selectIndex = selectedIndex - 1 < 0 ? 0 : selectedIndex - 1;
 			calendarItems.RemoveAt(selectedIndex);
 			(listbox as System.Windows.Controls.ListBox).SelectedItem = calendarItems.Count > 0 ? calendarItems[selectIndex] : null;
