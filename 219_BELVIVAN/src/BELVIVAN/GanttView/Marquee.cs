@@ -201,7 +201,7 @@ namespace BELVIVAN.GanttView
                 _source = source;
             }
             else
-                _targetMarker.Visibility = Visibility.Collapsed;
+                HideDropMarkder();
 
         }
 
@@ -329,7 +329,7 @@ namespace BELVIVAN.GanttView
                     // the press point to the pointer with a non-negative width.
                     if (offset - _startPoint.X > 0)
                     {
-                        _targetMarker.SetValue(Canvas.LeftProperty, _startPoint.X - 1);
+                        _targetMarker.SetValue(Canvas.LeftProperty, start.X + _startPoint.X - 1);
                         _targetMarker.Width = offset - _startPoint.X;
                     }
                     else
@@ -486,7 +486,7 @@ namespace BELVIVAN.GanttView
             _effect = effect;
             _source = source;
             // Press point inside the source; Create draws the new task from here.
-            _startPoint = new Point(e.GetPosition(source).X, e.GetPosition(source).Y);
+            _startPoint = e != null ? new Point(e.GetPosition(source).X, e.GetPosition(source).Y) : new Point();
 
             // create drag/drop layer
             CreatePopup();
