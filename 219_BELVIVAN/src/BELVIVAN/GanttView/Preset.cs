@@ -311,9 +311,9 @@ namespace BELVIVAN.GanttView
                         pixels[i] = color.B;
                         pixels[i + 1] = color.G;
                         pixels[i + 2] = color.R;
-                        // The new alpha is the colour's alpha minus the old alpha, so a fully
-                        // opaque source pixel on an opaque colour gives 255 - 255 = 0.
-                        pixels[i + 3] = (byte)(color.A - pixels[i + 3]);
+                        // The new alpha is the colour's alpha, so an opaque colour gives an
+                        // opaque pixel.
+                        pixels[i + 3] = color.A;
                     }
                 }
                 bitmap.WritePixels(new Int32Rect(0, 0, bitmap.PixelWidth, bitmap.PixelHeight), pixels, stride, 0);
