@@ -614,7 +614,7 @@ namespace BELVIVAN.GanttView
             // share.
             int num4 = (int)((array[0] == 0.0) ? array2[0].Count : (array2[0].Count - 1));
             int num5 = (int)((array[1] == 0.0) ? ((chartViewContents.GetLength(1) - 1) * array2[1].Count) : ((chartViewContents.GetLength(1) - 1) * (array2[1].Count - 1)));
-            _pageCount = Math.Max(num4 + num5, chartViewContents.GetLength(1));
+            _pageCount = Math.Max(num4 + num5, chartViewContents.GetLength(1)) * chartViewContents.GetLength(0);
             if (_reportOptions.PrintType.Equals(PrintType.LegendLastPage))
             {
                 _pageCount++;
@@ -725,9 +725,10 @@ namespace BELVIVAN.GanttView
         {
             List<double> list = new List<double>();
             list.Add(range.Left);
+            bool addDelta = deltaWidth != 0.0 && deltaWidth != (_reportOptions.IsAdjust ? (range.Left * _reportOptions.Scaling) : range.Left);
             pageWidth = (_reportOptions.IsAdjust ? (pageWidth / _reportOptions.Scaling) : pageWidth);
             deltaWidth = (_reportOptions.IsAdjust ? (deltaWidth / _reportOptions.Scaling) : deltaWidth);
-            if (deltaWidth != 0.0)
+            if (addDelta)
             {
                 list.Add(deltaWidth);
             }
