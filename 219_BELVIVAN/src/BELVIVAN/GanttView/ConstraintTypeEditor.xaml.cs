@@ -60,9 +60,11 @@ namespace BELVIVAN.GanttView
             get { return _howToResolve == ResolveConflict.Cancel; }
             set
             {
-                // Either radio setter selects its own option whatever value arrives, and both
-                // flags are re-announced so the pair stays exclusive.
-                _howToResolve = ResolveConflict.Cancel;
+                // Either radio setter selects its own option when set to true; a radio button
+                // unchecking (false) changes nothing. Both flags are re-announced so the pair
+                // stays exclusive.
+                if (value)
+                    _howToResolve = ResolveConflict.Cancel;
                 RaisePropertyChanged("IsContinue");
                 RaisePropertyChanged("IsCancel");
             }
@@ -73,7 +75,8 @@ namespace BELVIVAN.GanttView
             get { return _howToResolve == ResolveConflict.Continue; }
             set
             {
-                _howToResolve = ResolveConflict.Continue;
+                if (value)
+                    _howToResolve = ResolveConflict.Continue;
                 RaisePropertyChanged("IsContinue");
                 RaisePropertyChanged("IsCancel");
             }

@@ -57,9 +57,8 @@ namespace BELVIVAN.GanttView
         }
 
         /// <summary>
-        /// Setting either IsCancel or IsContinue selects that choice whatever value is assigned, so
-        /// a radio button unchecking (false) also switches the choice; both names are raised so the
-        /// pair stays consistent.
+        /// Setting IsCancel or IsContinue to true selects that choice; a radio button unchecking
+        /// (false) changes nothing. Both names are raised so the pair stays consistent.
         /// </summary>
         public bool IsCancel
         {
@@ -69,7 +68,8 @@ namespace BELVIVAN.GanttView
             }
             set
             {
-                _howToResolve = ResolveConflict.Cancel;
+                if (value)
+                    _howToResolve = ResolveConflict.Cancel;
                 RaisePropertyChanged("IsContinue");
                 RaisePropertyChanged("IsCancel");
             }
@@ -83,7 +83,8 @@ namespace BELVIVAN.GanttView
             }
             set
             {
-                _howToResolve = ResolveConflict.Continue;
+                if (value)
+                    _howToResolve = ResolveConflict.Continue;
                 RaisePropertyChanged("IsContinue");
                 RaisePropertyChanged("IsCancel");
             }
