@@ -494,19 +494,19 @@ namespace BELVIVAN.GanttView
                 writer.WriteAttributeString("todayLineColor", Util.FormatColor(TodayLineColor));
             if (ShouldSerializeMarqueeColor())
                 writer.WriteAttributeString("marqueeColor", Util.FormatColor(MarqueeColor));
-            // The brush is cast to SolidColorBrush, so a local brush of any other type gives a
-            // null Color access here.
-            if (ShouldSerializeGridForeColor())
+            // Only a local SolidColorBrush is written, since the file stores a single color. A
+            // local brush of any other type is not saved.
+            if (ShouldSerializeGridForeColor() && GridForeColor is SolidColorBrush)
                 writer.WriteAttributeString("gridForeColor", Util.FormatColor((GridForeColor as SolidColorBrush).Color));
-            if (ShouldSerializeHighlightBackColor())
+            if (ShouldSerializeHighlightBackColor() && HighlightBackColor is SolidColorBrush)
                 writer.WriteAttributeString("hightlightBackColor", Util.FormatColor((HighlightBackColor as SolidColorBrush).Color));
-            if (ShouldSerializeHighlightForeColor())
+            if (ShouldSerializeHighlightForeColor() && HighlightForeColor is SolidColorBrush)
                 writer.WriteAttributeString("hightlightForeColor", Util.FormatColor((HighlightForeColor as SolidColorBrush).Color));
-            if (ShouldSerializeSplitterColor())
+            if (ShouldSerializeSplitterColor() && SplitterColor is SolidColorBrush)
                 writer.WriteAttributeString("splitterColor", Util.FormatColor((SplitterColor as SolidColorBrush).Color));
-            if (ShouldSerializeToolbarBackColor())
+            if (ShouldSerializeToolbarBackColor() && ToolbarBackColor is SolidColorBrush)
                 writer.WriteAttributeString("toolbarBackColor", Util.FormatColor((ToolbarBackColor as SolidColorBrush).Color));
-            if (ShouldSerializeBarTextForeColor())
+            if (ShouldSerializeBarTextForeColor() && BarTextForeColor is SolidColorBrush)
                 writer.WriteAttributeString("barTextForeColor", Util.FormatColor((BarTextForeColor as SolidColorBrush).Color));
 
             XmlUtil.Write(writer, "barTextFontSize", BarTextFontSize, 12.0);
@@ -524,7 +524,7 @@ namespace BELVIVAN.GanttView
             XmlUtil.Write(writer, "summaryFontFamily", SummaryFontFamily.Source, "Segoe UI");
             XmlUtil.Write(writer, "summaryFontWeight", SummaryFontWeight.ToOpenTypeWeight(), FontWeights.Normal.ToOpenTypeWeight());
 
-            if (this.ShouldSerializeGroupBackColor())
+            if (this.ShouldSerializeGroupBackColor() && GroupBackColor is SolidColorBrush)
                 writer.WriteAttributeString("groupBackColor", Util.FormatColor((GroupBackColor as SolidColorBrush).Color));
 
             // This writes "barHeight" in addition to "barheight" above. The two attribute names
