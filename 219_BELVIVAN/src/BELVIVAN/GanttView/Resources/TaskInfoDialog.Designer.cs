@@ -164,7 +164,7 @@ namespace BELVIVAN.GanttView.Resources {
         /// </summary>
         internal static string Text_Cost {
             get {
-                return ResourceManager.GetString("Text_Cast", resourceCulture);
+                return ResourceManager.GetString("Text_Cost", resourceCulture);
             }
         }
         
