@@ -222,6 +222,10 @@ namespace BELVIVAN.GanttView
         }
         private void ExcuteRemoveResouceCommand()
         {
+            if (selectedResource == null)
+            {
+                return;
+            }
             // The ID is recorded before removal so Apply can detach tasks from this resource.
             removeResourceID.Add(selectedResource.ID);
             var index = resourceItems.IndexOf(selectedResource);
@@ -244,6 +248,8 @@ namespace BELVIVAN.GanttView
             index = up ? index - 1 : index + 1;
             resourceItems.Insert(index, tmp);
             SelectedResource = tmp;
+            moveUpResource.CanExecute = resourceItems.IndexOf(selectedResource) > 0;
+            moveDownResource.CanExecute = resourceItems.IndexOf(selectedResource) < resourceItems.Count - 1;
             RaisePropertyChanged("TaskResourceItemsSource");
         }
         private void ExcuteMoveUpResourceCommand()
