@@ -214,7 +214,8 @@ namespace BELVIVAN.GanttView
             {
                 this.Cursor = Preset.CreateTaskCursor;
                 effect = DragDropEffect.Create;
-                _ddMgr.RegisterDragSource(this.Children[ht.RowIndex] as FrameworkElement, effect, 0, true);
+                _dragElement = this.Children[ht.RowIndex] as FrameworkElement;
+                _ddMgr.RegisterDragSource(_dragElement, effect, 0, true);
 
             }
 
@@ -680,13 +681,14 @@ namespace BELVIVAN.GanttView
                 _ddMgr.DragEnter -= _ddMgr_DragEnter;
                 _ddMgr.DragLeave -= _ddMgr_DragLeave;
                 _ddMgr.Canvas.LostMouseCapture -= Canvas_LostMouseCapture;
-                // The drag source is unregistered the same way it was registered: the bar element
-                // if one was pressed, otherwise the panel.
+                // The drag source is unregistered the same way it was registered: the pressed bar
+                // or row element, otherwise the panel.
                 _ddMgr.RegisterDropTarget(this, false);
                 if (_dragElement != null)
                     _ddMgr.UnregisterDragSource(_dragElement);
                 else
                     _ddMgr.UnregisterDragSource(this);
+                _dragElement = null;
             }            
         }
     }
