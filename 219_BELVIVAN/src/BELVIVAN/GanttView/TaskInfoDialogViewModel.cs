@@ -1040,6 +1040,7 @@ namespace BELVIVAN.GanttView
                 selectedTaskResource.Remove(selectedResourceItem);
                 // After removal, the same position stays selected, or the new last row if the
                 // removed row was the last. An empty list gives -1.
+                SelectedResourceIndex = -1;
                 SelectedResourceIndex = index < selectedTaskResource.Count - 1 ? index : selectedTaskResource.Count - 1;
             }
         }
@@ -1057,6 +1058,7 @@ namespace BELVIVAN.GanttView
             {
                 int index = currentProjectPredecessors.IndexOf(selectedPredecessor);
                 currentProjectPredecessors.Remove(selectedPredecessor);
+                SelectedPredecessorIndex = -1;
                 SelectedPredecessorIndex = index < currentProjectPredecessors.Count - 1 ? index : currentProjectPredecessors.Count - 1;
             }
         }
