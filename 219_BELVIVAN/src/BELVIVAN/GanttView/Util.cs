@@ -65,7 +65,7 @@ namespace BELVIVAN.GanttView
             int n = 1;
             do
             {
-                utility = string.Format("NeedLocaizedinWPF", n);
+                utility = string.Format("NeedLocaizedinWPF{0}", n);
                 bfind = false;
                 foreach (BaseColumn item in coll)
                 {
@@ -425,14 +425,14 @@ namespace BELVIVAN.GanttView
         #endregion
 
         /// <summary>
-        /// Climbs the visual tree from e itself. A match means the element's runtime type can take
-        /// a value of the given type. Non-FrameworkElement parents stop the search.
+        /// Climbs the visual tree from e itself. A match means the element is an instance of the
+        /// given type. Non-FrameworkElement parents stop the search.
         /// </summary>
         public static object GetParentOfType(FrameworkElement e, Type type)
         {
             while (e != null)
             {
-                if (e.GetType().IsAssignableFrom(type))
+                if (type.IsAssignableFrom(e.GetType()))
                     return e;
                 e = VisualTreeHelper.GetParent(e) as FrameworkElement;
             }
@@ -493,7 +493,7 @@ namespace BELVIVAN.GanttView
 
         internal static Color InvertColor(Color c)
         {
-            return Color.FromArgb(c.A, c.R, c.G, c.B);
+            return Color.FromArgb(c.A, (byte)(0xff - c.R), (byte)(0xff - c.G), (byte)(0xff - c.B));
         }
 
         /// <summary>
