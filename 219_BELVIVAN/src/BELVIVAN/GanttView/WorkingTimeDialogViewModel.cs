@@ -801,6 +801,7 @@ namespace BELVIVAN.GanttView
             // Reading this list has a side effect: it selects Sunday as the current day, or clears
             // the current day when no week is selected. Bindings that read it again will reset the
             // day being edited.
+            _currentDayWorkingTimesIndex = 0;
             CurrentDayWorkingTimes = _selectedWorkWeek != null ? items[0].Value as DayWorkingTimes : null;
             return items;
         }
