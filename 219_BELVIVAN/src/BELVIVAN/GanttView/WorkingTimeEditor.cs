@@ -198,6 +198,7 @@ namespace BELVIVAN.GanttView
 			for(int i = 0; i < 5; i ++)
 			{
 				isEmptyArray[i] = true;
+				SetCheckBox(i + 1, isEmptyArray[i]);
 				valueFromHours[i] = 24;
 				valueFromMinutes[i] = 60;
 				valueToHours[i] = 24;
@@ -318,6 +319,10 @@ namespace BELVIVAN.GanttView
 		private void UpdateEmpty(int index, bool isChecked)
 		{
 			isEmptyArray[index - 1] = !isChecked;
+			if(currentWorkingTimes == null)
+			{
+				return;
+			}
 			switch (index)
 			{
 				case 1:
@@ -339,6 +344,10 @@ namespace BELVIVAN.GanttView
 		}
 		private void UpdateTimeInterval(TimeInterval interval, int index)
 		{
+			if(interval == null)
+			{
+				return;
+			}
 			if(isEmptyArray[index])
 			{
 				interval.From = Util.EmptyDate;
@@ -387,9 +396,9 @@ namespace BELVIVAN.GanttView
 		private void OnToHourChanged(object sender, PropertyChangedEventArgs<double> e)
 		{
 			var row = System.Windows.Controls.Grid.GetRow(sender as C1NumericBox);
-			if(e.NewValue > 23)
+			if(e.NewValue > 24)
 			{
-				e.NewValue = 23;
+				e.NewValue = 24;
 			}
 			if(valueToHours[row - 1] != 24 - e.NewValue)
 			{
