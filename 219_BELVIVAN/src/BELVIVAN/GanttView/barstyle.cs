@@ -1046,9 +1046,9 @@ namespace BELVIVAN.GanttView
 						}
 						else
 						{
-							// With no bar body this draws the start image with the start offset;
-							// _startImage is null here when no start marker is set.
-							g.DrawImage(_startImage, -(int)Math.Round((double)_startImage.Width / 2, MidpointRounding.AwayFromZero) + 2, 0);
+							// With no bar body the bitmap is as wide as the end image, so it is
+							// drawn at the left edge.
+							g.DrawImage(_endImage, 0, 0);
 						}
 					}
 					else
