@@ -94,6 +94,12 @@ namespace BELVIVAN.Grid
 		public void SetSource(ICollection values, bool exclusive)
 		{
 			// With no dictionary set, Lookup checks this list only when exclusive is true.
+			if (_ncc != null)
+			{
+				_ncc.CollectionChanged -= ncc_CollectionChanged;
+				_ncc = null;
+			}
+			_dct = null;
 			_values = values;
 			_exclusive = exclusive;
 		}
@@ -149,7 +155,10 @@ namespace BELVIVAN.Grid
 						var value = pi1.GetValue(item, null);
 						var display = pi2.GetValue(item, null);
 						// A repeated value keeps the last item's display text.
-						dct[value] = display.ToString();
+						if (value != null)
+						{
+							dct[value] = display?.ToString();
+						}
 					}
 				}
 
