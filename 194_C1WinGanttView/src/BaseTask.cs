@@ -636,7 +636,7 @@ namespace C1.Win.GanttView
 					int maxIndex = -1;
 					foreach (BaseTask t in ocs)
 					{
-						var lastChild = t.GetFurthestChild();
+						var lastChild = t.GetFurthestChild() ?? t;
 						if (lastChild == null)
 							continue;
 						maxIndex = Math.Max(model.IndexOf(lastChild), maxIndex);

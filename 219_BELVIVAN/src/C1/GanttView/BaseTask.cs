@@ -309,7 +309,7 @@ namespace C1.GanttView
 					var lastIndex = -1;
 					foreach (var child in children)
 					{
-						var last_child = child.GetFurthestChild();
+						var last_child = child.GetFurthestChild() ?? child;
 						if (last_child != null)
 						{
 							lastIndex = Math.Max(model.IndexOf(last_child), lastIndex);
