@@ -56,9 +56,8 @@ namespace C1.GanttView
 			DefaultValueAttribute attr = (DefaultValueAttribute)Attributes[typeof(DefaultValueAttribute)];
 			if (attr == null)
 				return false;
-			// This is true only when the current value already equals the default; a null default
-			// would throw here.
-			return attr.Value.Equals(GetValue(component));
+			// This is true only when the current value differs from the default.
+			return !Object.Equals(attr.Value, GetValue(component));
 		}
 
 		/// <summary>
