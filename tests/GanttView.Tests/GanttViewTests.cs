@@ -217,6 +217,27 @@ public class GanttViewTests
         finally { p.Form.Dispose(); File.Delete(file); }
     }
 
+    // While the tasks are sorted, adding and removing a task keep the store order's NextID links
+    // (the added task was linked after the task last in view, which cut Test out of the chain).
+    [Fact]
+    public void SortedTasksKeepStoreOrderLinks()
+    {
+        var p = CreateProject();
+        try
+        {
+            var tasks = p.View.Tasks;
+            tasks.ApplySort(TypeDescriptor.GetProperties(typeof(Task))["Name"], ListSortDirection.Descending);
+            Assert.Equal(p.Build, tasks[tasks.Count - 1]);
+            var deploy = new Task { Name = "Deploy", Mode = TaskMode.Automatic, Duration = 1 };
+            tasks.Add(deploy);
+            Assert.Equal(p.Test.ID, p.Build.NextID);
+            Assert.Equal(deploy.ID, p.Test.NextID);
+            tasks.Remove(p.Build);
+            Assert.Equal(p.Test.ID, p.Design.NextID);
+        }
+        finally { p.Form.Dispose(); }
+    }
+
     // An empty working-time interval stays empty through XML (it was saved as a non-empty
     // 0:00-24:00 interval, which made every hour of a loaded project working time).
     [Fact]

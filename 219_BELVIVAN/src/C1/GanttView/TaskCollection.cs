@@ -388,8 +388,8 @@ namespace C1.GanttView
 				else
 					if (index > Count - 1)
 					{
-						if (Count > 0)
-							previousTask = this[Count - 1];
+						if (_originalList.Count > 0)
+							previousTask = _originalList[_originalList.Count - 1];
 						nextTaskID = -1;
 					}
 
@@ -553,6 +553,7 @@ namespace C1.GanttView
 			if (!_sorting)
 			{
 				Updating = true;
+				int originalIndex = _originalList.IndexOf(item);
 				_originalList.Remove(item);
 				int count = _originalList.Count;
 
@@ -560,10 +561,10 @@ namespace C1.GanttView
 
 				Updating = false;
 
-				// Links the predecessor to the removed task's successor. This uses the view index,
-				// which matches store order only when no sort is active.
-				if (count > 0 && index > 0)
-					_originalList[index - 1].NextID = item.NextID;
+				// Links the predecessor to the removed task's successor. This uses the store-order
+				// index, so it holds while a sort is active.
+				if (count > 0 && originalIndex > 0)
+					_originalList[originalIndex - 1].NextID = item.NextID;
 			}
 
 			item.PropertyChanged -= item_PropertyChanged;
@@ -593,6 +594,7 @@ namespace C1.GanttView
 				// tree must stay intact.
 				if (!_sorting && _project != null && !_project.View.IsDesignMode)
 					RemoveFromTree(array[i]);
+				array[i].PropertyChanged -= item_PropertyChanged;
 				ClearTaskProject(array[i]);
 				if (_disposing)
 					array[i].Dispose();
