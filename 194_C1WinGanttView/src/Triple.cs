@@ -16,9 +16,11 @@ namespace C1.Win.GanttView
 
 		public override bool Equals(object obj)
 		{
-			// Equality compares hash codes only, so two different triples with colliding hashes
-			// count as equal.
-			return obj != null && GetHashCode() == obj.GetHashCode();
+			// Triples are equal when Field and Type match, and for custom fields also Name.
+			Triple other = obj as Triple;
+			if (other == null || Field != other.Field || Type != other.Type)
+				return false;
+			return Field != FilterField.Custom || Name == other.Name;
 		}
 
 		public override int GetHashCode()

@@ -13,9 +13,11 @@ namespace C1.GanttView
 
         public override bool Equals(object obj)
         {
-            // Equality compares hash codes only, so two different keys whose hashes collide count
-            // as equal; a null obj throws.
-            return GetHashCode() == obj.GetHashCode();
+            // Keys are equal when Field and Type match, and for custom fields also Name.
+            var other = obj as Triple;
+            if (other == null || Field != other.Field || Type != other.Type)
+                return false;
+            return Field != FilterField.Custom || Name == other.Name;
         }
 
         public override int GetHashCode()
