@@ -267,11 +267,11 @@ namespace C1.Win.GanttView
 					i--;
 					continue;
 				}
-				// On a partial overlap both bounds move to the entry's edges, and the range is
-				// added below only if it is still non-empty.
-				if (toCur > fromUpd)
+				// On a partial overlap the bound inside the entry moves to the entry's edge, and the
+				// range is added below only if it is still non-empty.
+				if (fromCur < fromUpd)
 					fromUpd = toCur;
-				if (fromCur < toUpd)
+				else if (fromCur < toUpd)
 					toUpd = fromCur;
 			}
 

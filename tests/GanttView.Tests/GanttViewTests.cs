@@ -149,6 +149,17 @@ public class GanttViewTests
         }
     }
 
+    // Working-time intervals that partly overlap count their shared hours once (both ends of the
+    // later one were trimmed, so it counted not at all).
+    [Fact]
+    public void OverlappingWorkingTimeIntervalsCountOnce()
+    {
+        var times = new WorkingTimes();
+        SetInterval(times.Interval_1, 8, 12);
+        SetInterval(times.Interval_2, 10, 14);
+        Assert.Equal(6 * 60, times.GetWorkingMinutes(0, 24 * 60));
+    }
+
     [Fact]
     public void ResourceAndProgressShow()
     {

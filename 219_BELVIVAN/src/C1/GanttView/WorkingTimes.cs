@@ -251,11 +251,11 @@ namespace C1.GanttView
                     continue;
                 }
                 // Partial intersection.
-                if (minutesTo > from)
+                if (minutesFrom < from)
                 {
                     from = minutesTo;
                 }
-                if (minutesFrom < to)
+                else if (minutesFrom < to)
                 {
                     to = minutesFrom;
                 }
