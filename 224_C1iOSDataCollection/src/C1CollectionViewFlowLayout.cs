@@ -12,7 +12,7 @@ namespace C1.iOS.DataCollection
     /// </summary>
     public class C1CollectionViewFlowLayout : UICollectionViewFlowLayout
     {
-        NSString ActivityIndicatorIdentifier;
+        NSString ActivityIndicatorIdentifier = new NSString("C1ActivityIndicatorCell");
         C1ActivityIndicatorLayoutAttributes _activityIndicatorAttributes;
         nfloat ActivityIndicatorHeight = 40;
 
