@@ -68,8 +68,7 @@ namespace C1.iOS.DataCollection
             get => _itemsSource;
             // Handlers are detached from the old collection before the new one is attached.
             // Otherwise events from a replaced collection would still update this view. Setting
-            // null leaves DataCollection and the group list in place, but they are no longer
-            // subscribed to.
+            // null clears DataCollection and the group list.
             set
             {
                 if (_itemsSource != value)
@@ -110,6 +109,11 @@ namespace C1.iOS.DataCollection
                         AttachToGroupItemChanges();
 
                         UpdateHeaderSize();
+                    }
+                    else
+                    {
+                        this.DataCollection = null;
+                        this._groups = new List<IDataCollectionGroup<object, object>>();
                     }
 
                     Refresh();
@@ -166,9 +170,9 @@ namespace C1.iOS.DataCollection
 
         public T GetItem(NSIndexPath indexPath)
         {
-            // Treats the data as grouped only when there is exactly one group description. The
-            // data source methods instead use any count above zero.
-            if (this.DataCollection is ISupportGrouping isg && isg.GroupDescriptions.Count == 1)
+            // Treats the data as grouped when there is any group description, like the data
+            // source methods.
+            if (this.DataCollection is ISupportGrouping isg && isg.GroupDescriptions.Count > 0)
             {
                 return (this.DataCollection[indexPath.Section] as IDataCollectionGroup<object, object>)[indexPath.Row] as T;
             }
@@ -192,15 +196,24 @@ namespace C1.iOS.DataCollection
 
         private async void OnRefresh(object sender, System.EventArgs e)
         {
-            // A collection that cannot refresh leaves the control spinning. EndRefreshing is never
-            // called in that case.
-            if (this.DataCollection.CanRefresh<object>())
+            // The control is always stopped, even when the collection cannot refresh or the
+            // refresh fails.
+            try
             {
-                this.RefreshControl.BeginRefreshing();
+                if (this.DataCollection != null && this.DataCollection.CanRefresh<object>())
+                {
+                    this.RefreshControl.BeginRefreshing();
 
-                await this.DataCollection.RefreshAsync<object>();
-
-                this.RefreshControl.EndRefreshing();
+                    await this.DataCollection.RefreshAsync<object>();
+                }
+            }
+            catch
+            {
+                this.CollectionView.ReloadData();
+            }
+            finally
+            {
+                (sender as UIRefreshControl)?.EndRefreshing();
             }
         }
 

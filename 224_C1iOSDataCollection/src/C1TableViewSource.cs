@@ -166,9 +166,9 @@ namespace C1.iOS.DataCollection
         public T GetItem(NSIndexPath indexPath)
         {
             T item;
-            // Rows are read from inside a group only when there is exactly one grouping level.
-            // With one level, each top-level item is a group, and the section picks the group.
-            if (DataCollection is ISupportGrouping grouping && grouping.GroupDescriptions.Count == 1)
+            // Rows are read from inside a group when there is any group description, like the
+            // data source methods. Each top-level item is a group, and the section picks the group.
+            if (DataCollection is ISupportGrouping grouping && grouping.GroupDescriptions.Count > 0)
                 item = (DataCollection[indexPath.Section] as IDataCollectionGroup<object, object>)[indexPath.Row] as T;
             else
                 item = DataCollection[indexPath.Row] as T;
