@@ -24,6 +24,7 @@ namespace C1.iOS.DataCollection
         private const string DefaultIdentifier = "Default";
         private IEnumerable _itemsSource;
         private UIRefreshControl _refreshControl;
+        private bool _loadMoreFailed;
         /// <summary>
         /// Snapshot of the top-level groups, in section order. A group's index in this list is
         /// taken as its section number when its own items change.
@@ -74,6 +75,8 @@ namespace C1.iOS.DataCollection
                     }
 
                     DettachFromGroupItemChanges();
+                    DataCollection = null;
+                    _groups.Clear();
                 }
 
                 if (value != null)
@@ -179,6 +182,7 @@ namespace C1.iOS.DataCollection
         {
             // The table is reloaded before the first load so it shows the current count at once.
             // The empty message is updated only after loading, so it reflects the loaded items.
+            _loadMoreFailed = false;
             TableView.ReloadData();
             await LoadMoreItems();
             UpdateEmptyMessage();
@@ -187,11 +191,25 @@ namespace C1.iOS.DataCollection
         private async void OnRefresh(object sender, System.EventArgs e)
         {
             // Pull-to-refresh does anything only when the collection supports refreshing.
-            if (DataCollection.CanRefresh())
+            if (DataCollection != null && DataCollection.CanRefresh())
             {
                 RefreshControl.BeginRefreshing();
-                await DataCollection.RefreshAsync();
-                RefreshControl.EndRefreshing();
+                try
+                {
+                    _loadMoreFailed = false;
+                    await DataCollection.RefreshAsync();
+                }
+                catch
+                {
+                }
+                finally
+                {
+                    RefreshControl?.EndRefreshing();
+                }
+            }
+            else
+            {
+                RefreshControl?.EndRefreshing();
             }
         }
         /// <summary>
@@ -219,7 +237,7 @@ namespace C1.iOS.DataCollection
             }
             // When more items can be loaded, one extra row is added for the spinner. For example,
             // 20 loaded items with more available give 21 rows, and row 20 is the spinner.
-            return DataCollection.Count + (DataCollection.CanLoadMoreItems() ? 1 : 0);
+            return DataCollection.Count + (DataCollection.CanLoadMoreItems() && !_loadMoreFailed ? 1 : 0);
         }
 
         /// <summary>
@@ -309,7 +327,8 @@ namespace C1.iOS.DataCollection
                 {
                     // On a failed load, the reload brings the rows back in line with whatever the
                     // collection now holds.
-                    TableView.ReloadData();
+                    _loadMoreFailed = true;
+                    TableView?.ReloadData();
                 }
             }
         }
