@@ -28,7 +28,7 @@ namespace C1.Win.ExpressionEditor.UI
         {
             if (_editorHost.Control != null)
             {
-                _editorHost.Control = null;
+                Editor = null;
             }                
         }
 
