@@ -123,9 +123,9 @@ namespace C1.Win.ExpressionEditor.UI
 
         private void Splitter_Dragging(object sender, DraggingEventArgs e)
         {
-            // The sign is reversed in right-to-left mode.
+            // The horizontal sign is reversed in right-to-left mode.
             int delta = RightToLeft == true ? -1 : 1;
-            _deltaSplitter = new Point(_deltaSplitter.X + delta * e.Delta.X, _deltaSplitter.Y + delta * e.Delta.Y);
+            _deltaSplitter = new Point(_deltaSplitter.X + delta * e.Delta.X, _deltaSplitter.Y + e.Delta.Y);
             this.SetDirty();
         }
         private void _themeProvider_PropertyChanged(object sender, PropertyChangedEventArgs e)
