@@ -162,6 +162,28 @@ namespace ExpressionEditor.Tests
             }
         }
 
+        // With a function's argument hint shown, Left pressed with the caret at the start of the
+        // text hides the hint and does not throw.
+        [Fact]
+        public void LeftAtTheStartHidesTheArgumentHint()
+        {
+            using (var form = new Form())
+            using (var editor = Create(out var box))
+            {
+                form.Controls.Add(editor);
+                form.Show();
+                box.Text = "Abs";
+                box.SelectionStart = 3;
+                Raise(box, "OnKeyPress", new KeyPressEventArgs('('));
+                box.SelectedText = "(";
+                var hint = Field(editor, "_intelliDescription");
+                Assert.True((bool)Field(hint, "_argumentsToolTipShown"));
+                box.SelectionStart = 0;
+                Raise(box, "OnKeyDown", new KeyEventArgs(Keys.Left));
+                Assert.False((bool)Field(hint, "_argumentsToolTipShown"));
+            }
+        }
+
         // The editors' collection: renaming a column to a name it already holds is refused, and
         // both columns keep their editors.
         [Fact]

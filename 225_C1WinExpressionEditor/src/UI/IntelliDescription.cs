@@ -99,6 +99,11 @@ namespace C1.Win.ExpressionEditor.UI
             // Scans left from index to the nearest '('. A ')' found first means the caret is
             // outside any open call, so the hint is hidden.
             index = index >= text.Length ? text.Length - 1 : index;
+            if (index < 0)
+            {
+                HiseDescription();
+                return;
+            }
             int end = index;
             while (index > 0)
             {
