@@ -418,8 +418,8 @@ namespace C1.Win.ExpressionEditor.UI
             }
         }
         /// <summary>
-        /// Joins the items as \bitem1\b|\bitem2\b; an empty list gives an empty pattern. Items go
-        /// in unescaped, so regex characters in them act as regex syntax.
+        /// Joins the items as \bitem1\b|\bitem2\b; an empty list gives an empty pattern. Items are
+        /// escaped, so regex characters in them match literally.
         /// </summary>
         private string Compile(SyntaxList list)
         {
@@ -429,7 +429,7 @@ namespace C1.Win.ExpressionEditor.UI
             foreach (string str in list.Items)
             {
                 currentCount++;
-                strRegex += (currentCount == totalCount) ? @"\b" + str + @"\b" : @"\b" + str + @"\b" + "|";
+                strRegex += (currentCount == totalCount) ? @"\b" + Regex.Escape(str) + @"\b" : @"\b" + Regex.Escape(str) + @"\b" + "|";
             }
             return strRegex;
         }
