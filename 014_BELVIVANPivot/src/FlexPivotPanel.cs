@@ -593,7 +593,7 @@ namespace BELVIVAN.Pivot
             // check if drop inside fields and do not remove
             if (list == _fpEngine.Fields)
             {
-                if (!ContainsElement(_elementFields, e.DragSource))
+                if (!ContainsElement(_elementFields, e.DragSource) && !ContainsElement(_elementCubeFields, e.DragSource))
                 {
                     field.IsActive = false;
                 }

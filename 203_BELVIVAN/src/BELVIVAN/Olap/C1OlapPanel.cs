@@ -119,7 +119,8 @@ namespace BELVIVAN.Olap
 			this._dd.AutoScroll = false;
 			// handle defer updates checkbox
 			var chkDeferUpdates = GetTemplateChild("_chkDeferUpdates") as CheckBox;
-			chkDeferUpdates.Click += new RoutedEventHandler(_chkDeferUpdates_Click);
+			if (chkDeferUpdates != null)
+				chkDeferUpdates.Click += new RoutedEventHandler(_chkDeferUpdates_Click);
 		}
 		public DataTable OlapTable
 		{
@@ -537,7 +538,8 @@ namespace BELVIVAN.Olap
 			{
 				// A field dragged into the master list from any other list is deactivated. Drags
 				// inside the master list, and drags between it and the cube tree, change nothing.
-				if (!this.ContainsElement(this._elementFields, e.DragSource))
+				if (!this.ContainsElement(this._elementFields, e.DragSource) &&
+					!this.ContainsElement(this._elementCubeFields, e.DragSource))
 				{
 					drg.IsActive = false;
 					// ignore move between cube fields and all fields listbox
