@@ -282,8 +282,7 @@ namespace BELVIVAN.Pivot {
         }
         /// <summary>
         /// This parameterless constructor also runs first for the ReportOptions overload; if
-        /// created this way, _reportOptions stays null, and Initialize, run from OnApplyTemplate,
-        /// would dereference it.
+        /// created this way, _reportOptions stays null, and OnApplyTemplate skips Initialize.
         /// </summary>
         public PivotReportOptions(){
             Theme = ThemeEx.ForContext(this);
@@ -355,8 +354,11 @@ namespace BELVIVAN.Pivot {
             _elementBtnOk.Click += _elementBtnOk_Click;
             // Properties are loaded after the handlers are attached, so the buttons are live
             // before the values are filled in; nothing happens between these steps that could
-            // trigger a click.
-            Initialize();
+            // trigger a click. A control made with the parameterless constructor has no options
+            // to load.
+            if (_reportOptions != null){
+                Initialize();
+            }
         }
         private void FinalizeUI(){
             // This uses the same button fields that were set by the template, so it must run

@@ -91,10 +91,10 @@ namespace BELVIVAN.Pivot {
             _reportOptions.RawDataScale = RawScale;
         }
         private void _elementBtnOk_Click(object sender, RoutedEventArgs e) {
-            // Close runs before Update, so the window is already closing when the values are
-            // copied back; any exception in Update happens after the dialog is gone.
-            Close();
+            // The values are copied back before the window closes, so code handling its close
+            // sees the updated options.
             Update();
+            Close();
         }
         private void _elementBtnCancel_Click(object sender, RoutedEventArgs e) {
             Close();

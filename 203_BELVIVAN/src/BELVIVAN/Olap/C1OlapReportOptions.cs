@@ -495,8 +495,12 @@ namespace BELVIVAN.Olap
             _elementBtnCancel.Click += _elementBtnCancel_Click;
             _elementBtnOk.Click += _elementBtnOk_Click;
             // This loads the options a second time, so the controls show the stored values even if
-            // they were changed before the template was applied.
-            Initialize();
+            // they were changed before the template was applied. A control made with the
+            // parameterless constructor has no options to load.
+            if (_reportOptions != null)
+            {
+                Initialize();
+            }
         }
 
         private void Initialize()
@@ -555,10 +559,10 @@ namespace BELVIVAN.Olap
 
         private void _elementBtnOk_Click(object sender, RoutedEventArgs e)
         {
-            // The dialog is closed before the edited values are written back. Update then runs,
-            // which needs the control's properties to be readable after the window closes.
-            Close();
+            // The edited values are written back before the dialog is closed, so code handling
+            // the window's close sees the updated options.
             Update();
+            Close();
         }
 
         private void _elementBtnCancel_Click(object sender, RoutedEventArgs e)
