@@ -17,8 +17,7 @@ namespace BELVIVAN.Olap
 		/// </summary>
 		ReportOptions _reportOptions;
 		/// <summary>
-		/// Built once per manager; later Print calls reuse these pages even if options or data
-		/// changed.
+		/// Rebuilt on every Print call from the current options and data.
 		/// </summary>
 		List<PrintPageTemplate> _pages;
 		C1OlapPage _olapPage;
@@ -27,8 +26,8 @@ namespace BELVIVAN.Olap
 		C1OlapChart _olapChart;
         BELVIVAN.FlexGrid.C1FlexGrid _rawDataGrid;
 		/// <summary>
-		/// Page counter read by GetHeaderFooter while headers are stamped; it is never reset when
-		/// pages are reused.
+		/// Page counter read by GetHeaderFooter while headers are stamped; it is reset whenever
+		/// the pages are built.
 		/// </summary>
 		int _currentPage;
 		Thickness _margin;
@@ -69,9 +68,6 @@ namespace BELVIVAN.Olap
 			{
 				// get size avail to print
 				var pageSize = new Size(dlg.PrintableAreaWidth, dlg.PrintableAreaHeight);
-				// Example: printable 816 x 1056 with margins 35/65 gives 746 x 926 for the
-				// paginator.
-				var availableSize = new Size(pageSize.Width - (_margin.Left + _margin.Right), pageSize.Height - (_margin.Top + _margin.Bottom));
 
 				_pages = null;
 				if(_pages == null)
@@ -105,8 +101,9 @@ namespace BELVIVAN.Olap
 				// print the report
 				if(_pages.Count > 0)
 				{
-					// The paginator arranges each page to the size inside the margins.
-					dlg.PrintDocument(new OlapPagePaginator(availableSize, _pages), "C1Olap");
+					// The paginator arranges each page to the full printable size; the templates
+					// apply the margins.
+					dlg.PrintDocument(new OlapPagePaginator(pageSize, _pages), "C1Olap");
 				}
 			}
 		}
