@@ -366,8 +366,8 @@ namespace C1.WinUI.Grid
         }
 
         /// <summary>
-        /// Clears every editable cell in the range to null through its merged range. Unlike copy,
-        /// hidden rows and columns are not skipped. rowIndex and colIndex are counted but never
+        /// Clears every editable cell in the range to null through its merged range. As in copy,
+        /// hidden rows and columns are skipped. rowIndex and colIndex are counted but never
         /// read.
         /// </summary>
         private void CutGridContent(GridCellRange rng)
@@ -379,7 +379,7 @@ namespace C1.WinUI.Grid
                 foreach (var c in Enumerable.Range(rng.Column, rng.Column2 - rng.Column + 1))
                 {
                     var cellRange = new GridCellRange(r, c);
-                    if (CellFactory.AllowEditing(cellRange))
+                    if (Rows[r].IsVisible && Columns[c].IsVisible && CellFactory.AllowEditing(cellRange))
                     {
                         try
                         {

@@ -223,8 +223,8 @@ namespace C1.Blazor.Grid
                 {
                     var cellKey = new GridCellRange(ir, ic);
                     // Only editable cells are cleared; read-only cells keep their values even
-                    // though their text was copied.
-                    if (CellFactory.AllowEditing(cellKey))
+                    // though their text was copied. Hidden cells were not copied and keep theirs.
+                    if (Rows[ir].IsVisible && Columns[ic].IsVisible && CellFactory.AllowEditing(cellKey))
                     {
                         try
                         {
@@ -497,7 +497,7 @@ namespace C1.Blazor.Grid
         private void SaveHtml(StreamWriter sw, GridSaveOptions options)
         {
             // For right-to-left grids, dir is set on the html element.
-            sw.WriteLine("<html " + (IsRTL() ? "dir=\"rtl\">" : ""));
+            sw.WriteLine("<html" + (IsRTL() ? " dir=\"rtl\"" : "") + ">");
             sw.WriteLine("<head>");
             sw.WriteLine("<style type='text/css'>");
             sw.WriteLine(GetCss(options));
