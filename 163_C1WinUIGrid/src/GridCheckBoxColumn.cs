@@ -174,6 +174,8 @@ namespace C1.WinUI.Grid
 
     private IEnumerable<object>? GetDataItems(IDataCollection<object> collection)
     {
+      if (collection == null)
+        return null;
       return GetDataItems(collection, IDataCollectionEx.GetGroupDescriptions(collection).Count, 0);
     }
 

@@ -186,6 +186,8 @@ namespace C1.Blazor.Grid
         {
             // Descends one level per group description, so only the leaf items are yielded and
             // group objects are never included.
+            if (collection == null)
+                return null;
             return GetDataItems(collection, collection.GetGroupDescriptions().Count, 0);
         }
 
