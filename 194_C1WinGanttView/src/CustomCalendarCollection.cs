@@ -164,9 +164,11 @@ namespace C1.Win.GanttView
         /// <param name="doc">The document to contain the custom calendars information.</param>
         public void LoadXml(XmlDocument doc)
         {
-            // Only a root element named exactly "customCalendars" is accepted; if it is absent
-            // SelectSingleNode returns null and Load then fails on node.ChildNodes.
+            // Only a root element named exactly "customCalendars" is accepted; without it LoadXml
+            // throws and leaves the collection as it is.
             XmlNode calendars = doc.SelectSingleNode("customCalendars");
+            if (calendars == null)
+                throw new XmlException("The document has no customCalendars root element.");
             Load(calendars);
         }
 

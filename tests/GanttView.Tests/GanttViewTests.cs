@@ -326,4 +326,21 @@ public class GanttViewTests
         }
         finally { p.Form.Dispose(); File.Delete(file); }
     }
+
+    // A document that holds no custom calendars (here a saved project) is refused and leaves the
+    // calendars as they were (they were cleared before a null reference was thrown).
+    [Fact]
+    public void LoadingAnotherDocumentKeepsCustomCalendars()
+    {
+        var p = CreateProject();
+        string file = Path.Combine(Path.GetTempPath(), "gantt-tests-project.xml");
+        try
+        {
+            p.View.CustomCalendars.Add(new CustomCalendar { Name = "Night shift" });
+            p.View.SaveXml(file);
+            Assert.Throws<System.Xml.XmlException>(() => p.View.CustomCalendars.LoadXml(file));
+            Assert.Equal("Night shift", p.View.CustomCalendars.Single().Name);
+        }
+        finally { p.Form.Dispose(); File.Delete(file); }
+    }
 }

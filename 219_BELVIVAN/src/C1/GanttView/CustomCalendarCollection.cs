@@ -168,6 +168,8 @@ namespace C1.GanttView
             // The root must be named "customCalendars". This matches the element name written by
             // SaveXml(XmlWriter).
             XmlNode node = doc.SelectSingleNode("customCalendars");
+            if (node == null)
+                throw new XmlException("The document has no customCalendars root element.");
             // Load clears the collection first, so a successful load replaces the calendars rather
             // than merging them.
             Load(node);
