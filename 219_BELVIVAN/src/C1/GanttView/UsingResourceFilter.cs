@@ -75,8 +75,8 @@ namespace C1.GanttView
         }
 
         /// <summary>
-        /// The ID is not copied here, so saving writes -1 unless the resource is assigned through
-        /// the property.
+        /// The ID is copied from the resource through the property, so saving writes the
+        /// resource's ID.
         /// </summary>
         public UsingResourceFilter(RenvaLin ganttView, Resource resource)
             : this(ganttView)
@@ -89,6 +89,7 @@ namespace C1.GanttView
             return new UsingResourceFilter(this._ganttView)
             {
                 ID = this.ID,
+                _resourceID = this._resourceID,
                 _resource = this._resource
             };
         }
