@@ -637,8 +637,6 @@ namespace C1.Win.GanttView
 					foreach (BaseTask t in ocs)
 					{
 						var lastChild = t.GetFurthestChild() ?? t;
-						if (lastChild == null)
-							continue;
 						maxIndex = Math.Max(model.IndexOf(lastChild), maxIndex);
 					}
 					if (maxIndex != -1)

@@ -86,14 +86,7 @@ namespace BELVIVAN.Olap
                 _elementBackgroundPicker.SelectedColor = style.BackColor ?? Colors.Transparent;
                 _elementForegroundPicker.SelectedColor = style.ForeColor ?? Colors.Transparent;
                 // A null FontBold is shown as an unchecked box.
-                if (style.FontBold != null)
-                {
-                    _elementBoldCheckBox.IsChecked = style.FontBold == true;
-                }
-                else
-                {
-                    _elementBoldCheckBox.IsChecked = false;
-                }
+                _elementBoldCheckBox.IsChecked = style.FontBold == true;
             }
             _style = style;
         }

@@ -77,7 +77,6 @@ namespace C1.Win.TrueDBGrid {
 				pi.SetValue(_editor, true, null);
 				C1EditorSetValue(null);
                 _editor.Text = (value != null ? value.ToString() : string.Empty);
-				pi.SetValue(_editor, true, null);
 
 				PropertyInfo pi2 = (_editor.GetType()).GetProperty("Value");
 				if (pi2 != null) {

@@ -933,7 +933,6 @@ namespace C1.Win.TrueDBGrid
             DateTime tModify = today.AddDays(-(x - 1));
             // Covers every date before the first of this month, so it only matches dates that
             // lastMonth did not already claim, given the order in getDateSpan.
-            DateTime old = tModify.AddMonths(-2);
             if (dt < tModify)
             {
                 return true;

@@ -135,9 +135,8 @@ namespace BELVIVAN.GanttView
         /// </summary>
         internal override bool CanBeClosed(UserControl dialog)
         {
-            var tInfo = dialog;
             // The dialog's own children are searched for open drop-downs.
-            var combo = tInfo.GetChildren<C1ComboBox>().Where(comBox => comBox.IsDropDownOpen);
+            var combo = dialog.GetChildren<C1ComboBox>().Where(comBox => comBox.IsDropDownOpen);
 
             foreach (var item in combo)
             {

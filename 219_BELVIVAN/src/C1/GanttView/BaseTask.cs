@@ -310,10 +310,7 @@ namespace C1.GanttView
 					foreach (var child in children)
 					{
 						var last_child = child.GetFurthestChild() ?? child;
-						if (last_child != null)
-						{
-							lastIndex = Math.Max(model.IndexOf(last_child), lastIndex);
-						}
+						lastIndex = Math.Max(model.IndexOf(last_child), lastIndex);
 					}
 					if (lastIndex != -1)
 					{
