@@ -1416,9 +1416,6 @@ namespace BELVIVAN.Grid
             using (MemoryStream ms = new MemoryStream())
             {
                 var bitmap = BitmapImage2Bitmap(img);
-                // The stream bytes are written by the JPEG encoder at quality 75, so the picture
-                // type is JPEG.
-                var format = System.Drawing.Imaging.ImageFormat.Jpeg;
                 var jpgEncoder = GetEncoderInfo("image/jpeg");
                 System.Drawing.Imaging.Encoder myEncoder = System.Drawing.Imaging.Encoder.Quality;
                 EncoderParameters myEncoderParameters = new EncoderParameters(1);
@@ -1427,31 +1424,9 @@ namespace BELVIVAN.Grid
                 bitmap.Save(ms, jpgEncoder, myEncoderParameters);
                 ms.Position = 0;
 
-                Drawing.ImageType type = Drawing.ImageType.Png;
-                if (object.Equals(format, System.Drawing.Imaging.ImageFormat.Bmp) ||
-                    object.Equals(format, System.Drawing.Imaging.ImageFormat.MemoryBmp) ||
-                    object.Equals(format, System.Drawing.Imaging.ImageFormat.Tiff))
-                {
-                    type = Drawing.ImageType.Bmp;
-                }
-                else if (object.Equals(format, System.Drawing.Imaging.ImageFormat.Jpeg) ||
-                         object.Equals(format, System.Drawing.Imaging.ImageFormat.Exif))
-                {
-                    type = Drawing.ImageType.Jpeg;
-                }
-                else if (object.Equals(format, System.Drawing.Imaging.ImageFormat.Gif))
-                {
-                    type = Drawing.ImageType.Gif;
-                }
-                else if (object.Equals(format, System.Drawing.Imaging.ImageFormat.Png) ||
-                        object.Equals(format, System.Drawing.Imaging.ImageFormat.Icon))
-                {
-                    type = Drawing.ImageType.Png;
-                }
-                else if (object.Equals(format, System.Drawing.Imaging.ImageFormat.Wmf))
-                {
-                    type = Drawing.ImageType.Wmf;
-                }
+                // The stream bytes are written by the JPEG encoder at quality 75, so the picture
+                // type is JPEG.
+                Drawing.ImageType type = Drawing.ImageType.Jpeg;
                 // Sized to the cell height and centred across the cell width.
                 var imageRect = GetImageSize(cellRect, bitmap);
                 sheet.Shapes.AddPictureInPixel(ms, type, imageRect.X, imageRect.Y, imageRect.Width, imageRect.Height);

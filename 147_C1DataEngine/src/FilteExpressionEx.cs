@@ -18,15 +18,16 @@ namespace C1.DataEngine
             FilterNaryExpression right = rightExpression as FilterNaryExpression;
             // Merging happens when either reduced side is already an n-ary expression using this
             // node's combination.
-            if ((left != null && left.FilterCombination == ex.FilterCombination) ||
-                (right != null && right.FilterCombination == ex.FilterCombination))
+            bool mergeLeft = left != null && left.FilterCombination == ex.FilterCombination;
+            bool mergeRight = right != null && right.FilterCombination == ex.FilterCombination;
+            if (mergeLeft || mergeRight)
             {
                 System.Collections.Generic.List<FilterExpression> expressions = new System.Collections.Generic.List<FilterExpression>();
-                if (left != null && left.FilterCombination == ex.FilterCombination)
+                if (mergeLeft)
                     expressions.AddRange(left.Expressions);
                 else
                     expressions.Add(leftExpression);
-                if (right != null && right.FilterCombination == ex.FilterCombination)
+                if (mergeRight)
                     expressions.AddRange(right.Expressions);
                 else
                     expressions.Add(rightExpression);

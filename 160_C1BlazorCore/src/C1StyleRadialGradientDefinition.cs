@@ -237,15 +237,7 @@ namespace C1.Blazor.Core
         /// <returns>Boolean value indicating if the radial gradient definitions are equal</returns>
         public override bool Equals(object obj)
         {
-            if (obj is C1StyleRadialGradientDefinition other)
-            {
-                return
-                    other.Shape == this.Shape &&
-                    other.Size == this.Size &&
-                    Equals(other.PositionX, this.PositionX) &&
-                    Equals(other.PositionY, this.PositionY);
-            }
-            return false;            
+            return obj is C1StyleRadialGradientDefinition other && this == other;
         }
 
         /// <summary>

@@ -77,15 +77,7 @@ namespace C1.Blazor.Core
                 return ApplicationTheme;
             }
 
-            if (_themes.TryGetValue(context, out ThemeEx theme))
-            {
-                return theme;
-            }
-
-            theme = new ThemeEx(context);
-            _themes.Add(context, theme);
-
-            return theme;
+            return _themes.GetValue(context, c => new ThemeEx(c));
         }
 
         public ThemeEx()

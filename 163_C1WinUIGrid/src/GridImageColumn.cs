@@ -103,13 +103,9 @@ namespace C1.WinUI.Grid
                         {
                             LoadImageInBackground(imageView, new Uri(value as string, UriKind.RelativeOrAbsolute));
                         }
-                        else if (value is Uri)
-                        {
-                            LoadImageInBackground(imageView, value as Uri);
-                        }
                         else
                         {
-                            LoadImageInBackground(imageView, null);
+                            LoadImageInBackground(imageView, value as Uri);
                         }
                     }
                     break;

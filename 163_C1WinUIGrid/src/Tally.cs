@@ -24,7 +24,6 @@ namespace C1.WinUI.Grid
             decimal _min = 0;
             decimal _count = 0;
             decimal _rows = 0;
-            bool hasValue = false;
 
             bool calcStd = false;
             if (agg == GridAggregate.VarPop || agg == GridAggregate.StdPop ||
@@ -47,10 +46,9 @@ namespace C1.WinUI.Grid
                     var val = (decimal)v;
 
                     // if it's the first value, initialize max and min values
-                    if (!hasValue)
+                    if (_count == 0)
                     {
                         _min = _max = val;
-                        hasValue = true;
                     }
 
                     // accumulate sum, count max and min

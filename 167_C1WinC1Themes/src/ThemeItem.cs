@@ -363,14 +363,11 @@ namespace C1.Win.C1Themes
 			if (cntVisible == Children.Count)
 				return; // all children visible - don't store
 
-			// If no child is visible, the visible list is cleared and every child is stored in the
+			// If no child is visible, the visible list stays null and every child is stored in the
 			// hidden list instead.
-			_visibleChildren = string.Empty; // list always stored if at least one child is not visible
-
 			if (cntVisible == 0)
 			{
 				serializer.AddLog("Warnings", FullName, "All children are hidden");
-				_visibleChildren = null;
 				_hiddenChildren = string.Empty;
 				foreach (ThemeItem child in Children)
 				{
@@ -379,6 +376,8 @@ namespace C1.Win.C1Themes
 				_hiddenChildren = _hiddenChildren.Substring(0, _hiddenChildren.Length - 1); // remove last comma
 				return; // all children are hidden! (optimization)
 			}
+
+			_visibleChildren = string.Empty; // list always stored if at least one child is not visible
 
 			// store visible children
 			foreach (ThemeItem child in Children)

@@ -195,9 +195,6 @@ namespace C1.Win.C1Themes
 				throw;
 			}
 
-			// remove ownership from current item
-			this[index].Owner = null;
-
 			// add ownership
 			item.Owner = this;
 

@@ -92,17 +92,7 @@ namespace C1.WinUI.Core
                 return ThemeEx.ApplicationTheme;
             }
 
-            if (_themes.TryGetValue(context, out ThemeEx? themeEx))
-            {
-                return themeEx;
-            }
-            else
-            {
-                themeEx = new ThemeEx(context);
-                _themes.Add(context, themeEx);
-
-                return themeEx;
-            }
+            return _themes.GetValue(context, c => new ThemeEx(c));
         }
 
         public ThemeEx()

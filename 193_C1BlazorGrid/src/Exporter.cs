@@ -1441,8 +1441,6 @@ namespace C1.Blazor.Grid
 
             using (MemoryStream imageStream = new MemoryStream())
             {
-                // The bytes are written as jpeg, so the picture type is jpeg.
-                var imageFormat = ImageFormat.Jpeg;
                 // Convert to jpeg with a sensible compression
                 ImageCodecInfo jpgEncoder = GetEncoderInfo("image/jpeg");
                 // Create an Encoder object based on the GUID
@@ -1458,29 +1456,8 @@ namespace C1.Blazor.Grid
                 image.Save(imageStream, jpgEncoder, encoderParams);
                 imageStream.Position = 0;
 
-                // Determine the file type to know how to insert it into the sheet
-                
-                ImageType pictureType = ImageType.PNG;
-                if (imageFormat.Equals(ImageFormat.Bmp) || imageFormat.Equals(ImageFormat.MemoryBmp) || imageFormat.Equals(ImageFormat.Tiff))
-                {
-                    pictureType = ImageType.BMP;
-                }
-                else if (imageFormat.Equals(ImageFormat.Jpeg) || imageFormat.Equals(ImageFormat.Exif))
-                {
-                    pictureType = ImageType.JPG;
-                }
-                else if (imageFormat.Equals(ImageFormat.Gif))
-                {
-                    pictureType = ImageType.GIF;
-                }
-                else if (imageFormat.Equals(ImageFormat.Png) || imageFormat.Equals(ImageFormat.Icon))
-                {
-                    pictureType = ImageType.PNG;
-                }
-                else if (imageFormat.Equals(ImageFormat.Wmf))
-                {
-                    pictureType = ImageType.WMF;
-                }
+                // The bytes are written as jpeg, so the picture type is jpeg.
+                ImageType pictureType = ImageType.JPG;
                 
                 Rectangle imageSize = GetImageSize(rectangle, image);
 

@@ -1155,13 +1155,11 @@ namespace C1.Win.GanttView
 			ScheduleFrom scheduleFrom = Project.ScheduleFrom;
 			if (scheduleFrom == ScheduleFrom.ProjectStartDate)
 				GridStart = state.GridStart;
-			// In Auto mode only Duration and PercentComplete are restored before the method
-			// returns early.
+			// In Auto mode only Duration is restored here; PercentComplete is restored below in
+			// both modes.
 			if (Mode == TaskMode.Auto)
 			{
 				Duration = state.Duration;
-				PercentComplete = state.PercentComplete;
-				return;
 			}
 			else
 			{

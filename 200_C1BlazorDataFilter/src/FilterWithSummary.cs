@@ -32,7 +32,7 @@ namespace C1.Blazor.DataFilter
             {
                 // if the column does not have an aggregate type or a property name
                 // then it does not have usefull summary information.
-                return FilterSummary.AggregateType != AggregateType.None && !string.IsNullOrEmpty(string.IsNullOrEmpty(FilterSummary.PropertyName) ? PropertyName : FilterSummary.PropertyName);
+                return FilterSummary.AggregateType != AggregateType.None && (!string.IsNullOrEmpty(FilterSummary.PropertyName) || !string.IsNullOrEmpty(PropertyName));
             }
         }
 

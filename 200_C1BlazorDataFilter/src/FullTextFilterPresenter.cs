@@ -45,16 +45,16 @@ namespace C1.Blazor.DataFilter
 
         #region Filter Events
 
-        private void SubscribeFilterEvents()
+        private void SubscribeFilterEvents(FullTextFilter filter)
         {
-            Filter.AttachedStateChanged += FilterOnAttachedStateChanged;
-            Filter.PropertyChanged += FilterOnPropertyChanged;
+            filter.AttachedStateChanged += FilterOnAttachedStateChanged;
+            filter.PropertyChanged += FilterOnPropertyChanged;
         }
 
-        private void UnsubscribeFilterEvents()
+        private void UnsubscribeFilterEvents(FullTextFilter filter)
         {
-            Filter.AttachedStateChanged -= FilterOnAttachedStateChanged;
-            Filter.PropertyChanged -= FilterOnPropertyChanged;
+            filter.AttachedStateChanged -= FilterOnAttachedStateChanged;
+            filter.PropertyChanged -= FilterOnPropertyChanged;
         }
 
         #endregion //Filter Events
@@ -77,7 +77,7 @@ namespace C1.Blazor.DataFilter
         private void FilterOnAttachedStateChanged(object sender, AttachedFilterState e)
         {
             if (e != AttachedFilterState.Detached) return;
-            UnsubscribeFilterEvents();
+            UnsubscribeFilterEvents(Filter);
         }
 
         /// <summary>
@@ -328,12 +328,12 @@ namespace C1.Blazor.DataFilter
 
         private void InitializeUI()
         {
-            SubscribeFilterEvents();
+            SubscribeFilterEvents(Filter);
         }
 
         private void FinalizeUI()
         {
-            UnsubscribeFilterEvents();
+            UnsubscribeFilterEvents(Filter);
         }
 
     }
@@ -405,15 +405,9 @@ namespace C1.Blazor.DataFilter
         {
             if (!IsUIInitialized) return;
             if (oldValue is FullTextFilter oldFilter)
-            {
-                oldFilter.AttachedStateChanged -= FilterOnAttachedStateChanged;
-                oldFilter.PropertyChanged -= FilterOnPropertyChanged;
-            }
+                UnsubscribeFilterEvents(oldFilter);
             if (newValue is FullTextFilter newFilter)
-            {
-                newFilter.AttachedStateChanged += FilterOnAttachedStateChanged;
-                newFilter.PropertyChanged += FilterOnPropertyChanged;
-            }
+                SubscribeFilterEvents(newFilter);
         }
 
         /// <summary>Idenitifies the <see cref="Text"/> dependency property.</summary>

@@ -59,13 +59,7 @@ namespace BELVIVAN.Core
             {
                 return ApplicationTheme;
             }
-            ThemeEx themeEx;
-            if (!_themes.TryGetValue(context, out themeEx))
-            {
-                themeEx = new ThemeEx(context);
-                _themes.Add(context, themeEx);
-            }
-            return themeEx;
+            return _themes.GetValue(context, c => new ThemeEx(c));
         }
     }
 }

@@ -54,7 +54,7 @@ namespace C1.Win.OblaRex.Converters
 		/// </summary>
 		private static bool ContainsSingleParameterOnly(string formula)
 		{
-			return (formula.StartsWith("{?") && formula.EndsWith("}") && formula.IndexOf('}') == formula.Length - 1);
+			return (formula.StartsWith("{?") && formula.IndexOf('}') == formula.Length - 1);
 		}
 
 		/// <summary>

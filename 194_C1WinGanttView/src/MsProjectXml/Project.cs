@@ -1859,10 +1859,6 @@ namespace MsProjectXml {
                     }
                 }                
             }
-            System.Xml.Serialization.XmlSerializer serializer = new System.Xml.Serialization.XmlSerializer(typeof(Project));
-            var xw = System.Xml.XmlWriter.Create(System.IO.Stream.Null);
-            serializer.Serialize(xw, Msproject);
-            xw.Close();
             view.EndUpdate();
             view.TaskModel.ResumeTaskModel();
             view.RefreshTaskModel();

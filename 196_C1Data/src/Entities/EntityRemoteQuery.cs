@@ -49,6 +49,18 @@ namespace C1.Data.Entities
                     _query.MergeOption = MergeOption.PreserveChanges;
 
                     result = _query.ToList();
+
+                    // -1 means no total count was requested.
+                    totalCount = -1;
+                    if (IncludeTotalCount)
+                    {
+                        // Without a non-paged query there was no Skip/Take, so the loaded rows are the
+                        // whole set; e.g. 37 rows loaded gives a total of 37.
+                        if (_nonPagedQuery != null)
+                            totalCount = _nonPagedQuery.Count();
+                        else
+                            totalCount = result.Count;
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -58,30 +70,6 @@ namespace C1.Data.Entities
                         throw;
                     callback(QueryResult.CreateFailed<T>(ex));
                     return;
-                }
-
-                // -1 means no total count was requested.
-                totalCount = -1;
-                if (IncludeTotalCount)
-                {
-                    // Without a non-paged query there was no Skip/Take, so the loaded rows are the
-                    // whole set; e.g. 37 rows loaded gives a total of 37.
-                    if (_nonPagedQuery != null)
-                    {
-                        try
-                        {
-                            totalCount = _nonPagedQuery.Count();
-                        }
-                        catch (Exception ex)
-                        {
-                            if (callback == null)
-                                throw;
-                            callback(QueryResult.CreateFailed<T>(ex));
-                            return;
-                        }
-                    }
-                    else
-                        totalCount = result.Count;
                 }
 
                 if (callback != null)

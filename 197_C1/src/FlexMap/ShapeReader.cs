@@ -579,7 +579,7 @@ namespace C1.FlexMap
 				this.Points = ReadPoints(data, ref position, this.NumPoints, ToPointType(this.Type), contentEnd);
 			}
 
-			private static EsriShapeType ToPointType(EsriShapeType type)
+			internal static EsriShapeType ToPointType(EsriShapeType type)
 			{
 				switch (type)
 				{
@@ -638,8 +638,7 @@ namespace C1.FlexMap
 
 				var numPoints = ReadInt(data, ref position, ByteOrder.LittleEndian);
 				EnsureAvailable(data, position, numPoints, 2 * DoubleSize);
-				var pointType = this.Type == EsriShapeType.MultiPointZ ? EsriShapeType.PointZ : this.Type == EsriShapeType.MultiPointM ? EsriShapeType.PointM : EsriShapeType.Point;
-				this.Points = ReadPoints(data, ref position, numPoints, pointType, contentEnd);
+				this.Points = ReadPoints(data, ref position, numPoints, EsriCompositeRecord.ToPointType(this.Type), contentEnd);
 			}
 
 			#endregion

@@ -330,11 +330,6 @@ namespace C1.Design
                                     return project;
                                 }
                             }
-
-                            if (project.Object != null)
-                            {
-                                continue;
-                            }
                         }
                     }
                 }

@@ -439,24 +439,9 @@ namespace C1.Win.C1Chart
 
       set
       {
-        int numitems = Count;
-        if (index < 0 || index >= numitems)
-          throw new ArgumentOutOfRangeException();
-
-        double hole = _hole;
-
-        // A hole written past the end of an array is not stored by extending it, as in setPoint.
-        if (m_xData == null)
-          m_xData = createdEnumeratedArray(numitems);
-        if (index >= m_xData.Length && !m_holder.IsHole(value[0]))
-          m_xData = extendArrayLength(m_xData, numitems, hole);
-        if (index < m_xData.Length)
-          m_xData[index] = value[0];
-
-        if ((m_yData == null || index >= m_yData.Length) && !m_holder.IsHole(value[1]))
-          m_yData = createExtendedArray(m_yData, numitems, hole);
-        if (m_yData != null && index < m_yData.Length)
-          m_yData[index] = value[1];
+        // The same as setPoint: a hole written past the end of an array is not stored by
+        // extending it.
+        setPoint(new PointD(value[0], value[1]), index);
       }
     }
 

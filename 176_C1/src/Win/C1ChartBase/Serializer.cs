@@ -866,10 +866,6 @@ namespace C1.Win.C1ChartBase
 													break;
 												}
 										}
-										if (elNums == 0)
-										{
-											break;
-										}
 									}
 								}
 							}

@@ -141,7 +141,7 @@ namespace C1.Win.C1Ribbon.Design
                 if (_ribbonMode)
                     SetValue("VisualStyle", (VisualStyle)cbRibbonStyle.SelectedIndex);
                 else
-                    SetValue("Color", Enum.ToObject(TypeDescriptor.GetProperties(_component)["Color"].PropertyType, cbRibbonStyle.SelectedIndex));
+                    SetValue("Color", (ContextualTabColor)cbRibbonStyle.SelectedIndex);
 			}
 		}
 

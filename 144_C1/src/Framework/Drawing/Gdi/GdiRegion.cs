@@ -40,7 +40,6 @@ namespace C1.Framework.Drawing.Gdi
 		private const int RegionCombineModeXor = 3;
 		private const int RegionCombineModeExclude = 4;
 		private const int RegionCombineModeCopy = 5;
-		private const int RegionCombineModeComplement = 5;
 
 		private TransformMatrix				_matrix;
 

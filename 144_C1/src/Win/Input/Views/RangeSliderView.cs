@@ -310,12 +310,7 @@ namespace C1.Win.Input.Views
 
             // Vertical sliders grow upward, so vertical counts as reversed. An explicit reverse
             // flips it back, and right-to-left flips horizontal sliders again.
-            var isReversed = ((Orientation == Orientation.Vertical) ^ IsDirectionReversed);
-
-            if (Orientation == Orientation.Horizontal)
-            {
-                isReversed ^= RightToLeft;
-            }
+            var isReversed = IsPositionReversed();
 
             if (!thumb.IsUpper)
             {
@@ -719,12 +714,7 @@ namespace C1.Win.Input.Views
 
         private void UpdateThumbPosition(ThumbElement thumb)
         {
-            var isReversed = Orientation == Orientation.Vertical ^ IsDirectionReversed;
-
-            if (Orientation == Orientation.Horizontal)
-            {
-                isReversed ^= RightToLeft;
-            }
+            var isReversed = IsPositionReversed();
 
             // A zero span uses coefficient 0, so both thumbs sit at the start instead of dividing
             // by zero.

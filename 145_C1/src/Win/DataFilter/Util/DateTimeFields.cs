@@ -252,11 +252,7 @@ namespace C1.Win.DataFilter.Util
                             repeat++;
                         }
                         // "yyy" is treated as two-digit year; four y gives the full year.
-                        if (repeat == 3)
-                        {
-                            field = new YearField(false, true);
-                        }
-                        else if (repeat < 4)
+                        if (repeat < 4)
                         {
                             field = new YearField(false, (repeat > 1));
                         }

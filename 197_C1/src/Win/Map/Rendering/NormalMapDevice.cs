@@ -139,10 +139,7 @@ namespace C1.Win.Map.Rendering
             }
             if (stream != null)
             {
-                if (img != null)
-                {
-                    img.Dispose();
-                }
+                img.Dispose();
                 stream.Dispose();
             }
             return fetchFromServer;
