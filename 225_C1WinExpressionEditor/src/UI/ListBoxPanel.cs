@@ -107,8 +107,8 @@ namespace C1.Win.ExpressionEditor.UI
                 }
                 else
                 {
-                    // First() throws if the new list is empty and something had been selected.
-                    SelectedItem = items.First();
+                    // Falls back to the first item, or to no selection if the new list is empty.
+                    SelectedItem = items.FirstOrDefault();
                 }
             }
         }
