@@ -210,7 +210,7 @@ namespace C1.Win.ExpressionEditor.UI
                 _mainForm.SizeChanged += new EventHandler(MainForm_SizeChanged);
             }
 
-            ShowInactiveTopmost(parent);
+            ShowInactiveTopmost(this);
         }
 
         public void UpdateSize()
@@ -261,9 +261,8 @@ namespace C1.Win.ExpressionEditor.UI
 
                 var p = _editor.GetBottomCharPosition(pos);                
 
-                // GetBottomCharPosition is taken relative to the editor's parent, so the editor
-                // location is added before converting to screen coordinates.
-                p.Offset(_editor.Location.X, _editor.Location.Y);
+                // GetBottomCharPosition is taken relative to the editor, so the editor's own
+                // conversion gives screen coordinates.
                 p = _editor.PointToScreen(p);
 
                 UpdateSize(p);
