@@ -261,11 +261,14 @@ namespace C1.Win.ExpressionEditor.UI
 
                 var halfWidth = width / 2;
                 var deltaX = halfWidth + _deltaSplitter.X;
-                // The tree pane is capped at the full width; a large left drag can still make it
-                // negative.
+                // The tree pane is kept between zero and the full width.
                 if (deltaX > width)
                 {
                     deltaX = width;
+                }
+                else if (deltaX < 0)
+                {
+                    deltaX = 0;
                 }
 
                 var opPanel =  _scrlTreeElement.ContentElement as IOperandPanel;
