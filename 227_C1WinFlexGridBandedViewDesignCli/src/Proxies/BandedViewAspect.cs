@@ -60,9 +60,8 @@ namespace C1.Win.FlexGrid.BandedView.Design.Client.Proxies
         /// </summary>
         public void SetBands(object[] bands)
         {
-            // The request type is used as the response type here, unlike the other calls, which
-            // expect a matching response type.
-            Client.SendRequest<SetBandsRequest>(new SetBandsRequest(Proxy, bands));
+            // As with the other calls, the matching response type is expected.
+            Client.SendRequest<SetBandsResponse>(new SetBandsRequest(Proxy, bands));
         }
 
         [ExportProxyAspectFactory]
