@@ -34,8 +34,8 @@ namespace C1.Chart
             // When Max equals Min, the division by zero gives infinity or NaN.
             var pos = (colors.Count - 1) * (value - Min) / (Max - Min);
             var p0 = (int)pos;
-            // Below Min, or far enough past Max, the result is color 0.
-            if (p0 < 0 || p0 > colors.Count - 1)
+            // Below Min, or past Max, the result is color 0.
+            if (p0 < 0 || p0 > colors.Count - 1 || pos < 0 || pos > len - 1)
             {
                 return 0;
             }
