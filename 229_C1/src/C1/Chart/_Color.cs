@@ -10,9 +10,9 @@ namespace C1.Chart
         public _Color() { }
 
         /// <summary>
-        /// The default alpha of 1 out of 255 is nearly transparent.
+        /// The default alpha of 255 is fully opaque.
         /// </summary>
-        public _Color(byte r, byte g, byte b, byte a = 1)
+        public _Color(byte r, byte g, byte b, byte a = 255)
         {
             R = r;
             G = g;
