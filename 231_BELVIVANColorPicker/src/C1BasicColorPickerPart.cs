@@ -182,11 +182,13 @@ namespace BELVIVAN.ColorPicker
                     // Left and Right wrap within the columns of the current row only, because rows
                     // can have different widths; for example, the recent row may hold fewer
                     // buttons than the theme rows.
-                    y = (y + cols + 1) % cols;
+                    if (cols > 0)
+                        y = (y + cols + 1) % cols;
                     e.Handled = true;
                     break;
                 case Key.Left:
-                    y = (y + cols - 1) % cols;
+                    if (cols > 0)
+                        y = (y + cols - 1) % cols;
                     e.Handled = true;
                     break;
                 case Key.Home:
@@ -200,11 +202,15 @@ namespace BELVIVAN.ColorPicker
                     e.Handled = true;
                     break;
                 case Key.Enter:
-                    // Reads the button at the current location through the dictionary indexer, so
-                    // the location must refer to an existing button.
-                    SelectedColor = this._buttons[CurrentSelection].Color;
-                    e.Handled = true;
-                    this.RaiseColorPicked();
+                    // Reads the button at the current location, if any; a location without a
+                    // button selects nothing.
+                    C1ColorButton button;
+                    if (this._buttons.TryGetValue(CurrentSelection, out button))
+                    {
+                        SelectedColor = button.Color;
+                        e.Handled = true;
+                        this.RaiseColorPicked();
+                    }
                     break;
                 case Key.PageUp:
                     break;
