@@ -57,52 +57,58 @@ namespace BELVIVAN.ColorPicker
             }
             UpdateTabs();
 
-            // Focusing the part when it loads sends F4 and Escape to Handle_KeyDown from inside
-            // the popup.
-            _elementBasic.Loaded += (s, e) =>
+            if (_elementBasic != null)
             {
-                _elementBasic.Focus();
-            };
-            // The binding is two-way, so a colour chosen in the part writes SelectedColor
-            // directly.
-            _elementBasic.SetBinding(C1BasicColorPickerPart.SelectedColorProperty, BindingEx.From(new Binding()
-            {
-                Mode = BindingMode.TwoWay
-            }, this, x => x.SelectedColor, null));
-            // After a pick, the drop-down closes and focus returns to the control, but only when a
-            // drop-down button exists.
-            _elementBasic.ColorPicked += (s, e) =>
-            {
-                if (_elementDropDown != null)
+                // Focusing the part when it loads sends F4 and Escape to Handle_KeyDown from inside
+                // the popup.
+                _elementBasic.Loaded += (s, e) =>
                 {
-                    _elementDropDown.IsDropDownOpen = false;
-                    this.Focus();
-                }
-            };
-            _elementBasic.SetBinding(C1BasicColorPickerPart.PaletteProperty, BindingEx.From(new Binding(),
-                this, x => x.Palette, null));
-            _elementBasic.SetBinding(C1BasicColorPickerPart.ShowRecentColorsProperty, BindingEx.From(new Binding(),
-                this, x => x.ShowRecentColors, null));
-            _elementBasic.SetBinding(C1BasicColorPickerPart.ShowTransparentColorProperty, BindingEx.From(new Binding(),
-                this, x => x.ShowTransparentColor, null));
-            _elementAdvanced.Loaded += (s, e) =>
-            {
-                _elementAdvanced.Focus();
-            };
-            _elementAdvanced.SetBinding(C1AdvancedColorPickerPart.SelectedColorProperty, BindingEx.From(new Binding()
-            {
-                Mode = BindingMode.TwoWay
-            }, this, x => x.SelectedColor, null));
-            _elementAdvanced.ColorPicked += (s, e) =>
-            {
-                if (_elementDropDown != null)
+                    _elementBasic.Focus();
+                };
+                // The binding is two-way, so a colour chosen in the part writes SelectedColor
+                // directly.
+                _elementBasic.SetBinding(C1BasicColorPickerPart.SelectedColorProperty, BindingEx.From(new Binding()
                 {
-                    _elementDropDown.IsDropDownOpen = false;
-                    this.Focus();
-                }
-            };
-            _elementAdvanced.SetBinding(C1AdvancedColorPickerPart.ShowAlphaChannelProperty, BindingEx.From(new Binding(),
-                this, x => x.ShowAlphaChannel, null));
+                    Mode = BindingMode.TwoWay
+                }, this, x => x.SelectedColor, null));
+                // After a pick, the drop-down closes and focus returns to the control, but only when a
+                // drop-down button exists.
+                _elementBasic.ColorPicked += (s, e) =>
+                {
+                    if (_elementDropDown != null)
+                    {
+                        _elementDropDown.IsDropDownOpen = false;
+                        this.Focus();
+                    }
+                };
+                _elementBasic.SetBinding(C1BasicColorPickerPart.PaletteProperty, BindingEx.From(new Binding(),
+                    this, x => x.Palette, null));
+                _elementBasic.SetBinding(C1BasicColorPickerPart.ShowRecentColorsProperty, BindingEx.From(new Binding(),
+                    this, x => x.ShowRecentColors, null));
+                _elementBasic.SetBinding(C1BasicColorPickerPart.ShowTransparentColorProperty, BindingEx.From(new Binding(),
+                    this, x => x.ShowTransparentColor, null));
+            }
+            if (_elementAdvanced != null)
+            {
+                _elementAdvanced.Loaded += (s, e) =>
+                {
+                    _elementAdvanced.Focus();
+                };
+                _elementAdvanced.SetBinding(C1AdvancedColorPickerPart.SelectedColorProperty, BindingEx.From(new Binding()
+                {
+                    Mode = BindingMode.TwoWay
+                }, this, x => x.SelectedColor, null));
+                _elementAdvanced.ColorPicked += (s, e) =>
+                {
+                    if (_elementDropDown != null)
+                    {
+                        _elementDropDown.IsDropDownOpen = false;
+                        this.Focus();
+                    }
+                };
+                _elementAdvanced.SetBinding(C1AdvancedColorPickerPart.ShowAlphaChannelProperty, BindingEx.From(new Binding(),
+                    this, x => x.ShowAlphaChannel, null));
+            }
 
             _elementValidationDecorator?.SetBinding(C1View.CornerRadiusProperty, this, nameof(CornerRadius), BindingMode.Default);
             _elementValidationDecorator?.SetBinding(Control.BorderThicknessProperty, this, nameof(BorderThickness), BindingMode.Default);
