@@ -331,7 +331,10 @@ namespace BELVIVAN.ColorPicker
             // Focus is forwarded to the drop-down button, which has Handle_KeyDown attached, so F4
             // and Escape work once the control gets focus. Before the template is applied there is
             // no button and focus stays here.
-            _elementDropDown?.Focus();
+            if (e.OriginalSource == this)
+            {
+                _elementDropDown?.Focus();
+            }
         }
 
         /// <summary>
