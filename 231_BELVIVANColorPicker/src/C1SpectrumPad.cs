@@ -176,9 +176,8 @@ namespace BELVIVAN.ColorPicker
 
             dragHelper.DragDelta += (s, e) =>
             {
-                // Drag positions come relative to the control, and tap positions relative to the
-                // canvas.
-                SetLumSatFromPoint(e.GetPosition(this));
+                // Drag and tap positions are both taken relative to the canvas.
+                SetLumSatFromPoint(e.GetPosition(_elementPadCanvas));
 
                 base.Focus();
             };
@@ -193,7 +192,7 @@ namespace BELVIVAN.ColorPicker
             this.KeyDown += (s, e) =>
             {
                 // Arrow keys move the indicator by one pixel within the canvas; other keys
-                // re-apply the same point and are also marked handled.
+                // are left unhandled.
                 double left = Canvas.GetLeft(this._elementIndicator);
                 double top = Canvas.GetTop(this._elementIndicator);
 
@@ -214,6 +213,9 @@ namespace BELVIVAN.ColorPicker
                     case Key.Up:
                         top = Math.Max(top - 1, 0);
                         break;
+
+                    default:
+                        return;
                 }
 
                 SetLumSatFromPoint(new Point(left, top));
