@@ -22,12 +22,12 @@ namespace C1.Win.TouchToolKit
 
     public partial class C1ZoomCommandProvider
     {
-        /// <summary>A linked button's click runs the zoom command set for it.</summary>
+        /// <summary>A linked button's click runs the zoom command set for it, when the bar's owner form has a zoom.</summary>
         private void OnExecute(object sender, EventArgs e)
         {
             IButtonControl button = sender as IButtonControl;
             ZoomCommands command;
-            if (button != null && _dicControlCommandConnection.TryGetValue(button, out command))
+            if (button != null && OwnerGcZoom != null && _dicControlCommandConnection.TryGetValue(button, out command))
                 OnExecute(command);
         }
     }

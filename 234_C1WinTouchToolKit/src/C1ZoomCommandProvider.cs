@@ -111,8 +111,9 @@ namespace C1.Win.TouchToolKit
             else
             {
                 // The indexer overwrites an existing entry instead of throwing on a duplicate key.
+                bool attached = _supportControls.ContainsKey(control);
                 _supportControls[control] = value;
-                if (control != null)
+                if (control != null && !attached)
                 {
                     (control as Control).Click += ButtonControl_Click;
                 }
@@ -220,7 +221,7 @@ namespace C1.Win.TouchToolKit
             {
                 // The bar form never takes activation, so the main window is brought to the front
                 // first. SendKeys goes to the active window, so Tab must land in the zoomed form.
-                if (User32.GetForegroundWindow() != OwnerForm.Handle)
+                if (OwnerForm != null && User32.GetForegroundWindow() != OwnerForm.Handle)
                 {
                     User32.SetForegroundWindow(OwnerForm.Handle);
                 }

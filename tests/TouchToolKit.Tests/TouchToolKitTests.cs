@@ -143,6 +143,22 @@ public class TouchToolKitTests
     }
 
     [Fact]
+    public void CommandButtonOnAFormWithNoOwnerDoesNothing()
+    {
+        var bar = new UserControl();
+        var button = new BarButton();
+        bar.Controls.Add(button);
+        var form = new Form();
+        form.Controls.Add(bar);
+        var commands = Create(() => new C1ZoomCommandProvider());
+        commands.Target = bar;
+        commands.SetZoomCommands(button, ZoomCommands.ZoomIn);
+
+        button.Press();
+        form.Dispose();
+    }
+
+    [Fact]
     public void ApplicationZoomAttachesAZoomToOpenForms()
     {
         var app = Create(() => new C1ApplicationZoom());
