@@ -264,9 +264,9 @@ namespace C1.Win.TouchToolKit
 		/// </summary>
 		public bool IsCanceled
 		{
-			// For touch, a pointer counts as canceled when the in-contact flag is clear; pen
+			// For touch, a pointer counts as canceled when the system canceled flag (0x8000) is set; pen
 			// always returns false.
-			get { return Owner.DeviceType == PointerDeviceType.Touch ? (_info.pointerFlags & User32.PointerFlags.POINTER_FLAG_INCONTACT) == 0 : false; }
+			get { return Owner.DeviceType == PointerDeviceType.Touch ? (_info.pointerFlags & (User32.PointerFlags)0x8000) != 0 : false; }
 		}
 
 		/// <summary>
