@@ -165,7 +165,7 @@ namespace C1.Win.TouchToolKit
                                 {
                                     string ns1 = form.GetType().Namespace;
                                     string ns2 = form.GetType().BaseType.Namespace;
-                                    if ((!String.IsNullOrEmpty(ns1) && ns2.StartsWith("GrapeCity.Framework", StringComparison.OrdinalIgnoreCase))
+                                    if ((!String.IsNullOrEmpty(ns2) && ns2.StartsWith("GrapeCity.Framework", StringComparison.OrdinalIgnoreCase))
                                         || form.GetType().Name.Contains("License") || form.GetType().BaseType.Name.Contains("License")
                                         || (!String.IsNullOrEmpty(ns1) && ns1.Contains("License")) || (!String.IsNullOrEmpty(ns2) && ns2.Contains("License")))
                                     {
@@ -245,7 +245,7 @@ namespace C1.Win.TouchToolKit
                 form.BeginInvoke((Action<object>)delegate (object o)
                 {
                     gcZoom.Target = null;
-                });
+                }, new object[] { form });
             }
         }
 
