@@ -267,8 +267,11 @@ namespace C1.Win.TouchToolKit
 				return;
 			if (control != null)
 			{
-				control.HandleCreated -= control_HandleCreated;
-				control.HandleDestroyed -= control_HandleDestroyed;
+				if (!control.RecreatingHandle)
+				{
+					control.HandleCreated -= control_HandleCreated;
+					control.HandleDestroyed -= control_HandleDestroyed;
+				}
 				hookers.Remove(control);
 			}
 			if (hookers.Count == 0)
@@ -481,6 +484,7 @@ namespace C1.Win.TouchToolKit
 				if (_nativeWindowCatches.TryGetValue(pID, out nWindow))
 				{
 					nWindow.DetachHandle();
+					_nativeWindowCatches.Remove(pID);
 				}
 			}
 			private void RemoveHandle(PointerID pID)

@@ -444,8 +444,11 @@ namespace C1.Win.TouchToolKit
 			}
 			if (control != null)
 			{
-				control.HandleCreated -= OnControlHandleCreated;
-				control.HandleDestroyed -= OnControlHandleDestroyed;
+				if (!control.RecreatingHandle)
+				{
+					control.HandleCreated -= OnControlHandleCreated;
+					control.HandleDestroyed -= OnControlHandleDestroyed;
+				}
 				controls.Remove(control);
 			}
 			if (controls.Count == 0)
@@ -619,6 +622,7 @@ namespace C1.Win.TouchToolKit
 				if (trackers.TryGetValue(key, out HandleTracker tracker))
 				{
 					tracker.BeginWaitForHandle();
+					trackers.Remove(key);
 				}
 			}
 
