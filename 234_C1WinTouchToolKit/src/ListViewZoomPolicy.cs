@@ -212,9 +212,10 @@ namespace C1.Win.TouchToolKit
             Int32 height = infos.Zoom(imageList.ImageSize.Height);
             ImageList imageListNew = new ImageList();
             imageListNew.ImageSize = new Size(width, height);
-            foreach (Image image in imageList.Images)
+            for (int i = 0; i < imageList.Images.Count; i++)
             {
-                imageListNew.Images.Add(image);
+                imageListNew.Images.Add(imageList.Images[i]);
+                imageListNew.Images.SetKeyName(i, imageList.Images.Keys[i]);
             }
             return imageListNew;
         }

@@ -228,4 +228,22 @@ public class TouchToolKitTests
         Assert.Same(original, picture.Image);
         Assert.Throws<ArgumentOutOfRangeException>(() => new ImageItem(x2, 1f));
     }
+
+    [Fact]
+    public void ZoomedListViewKeepsTheImagesOfKeyedItems()
+    {
+        var zoom = Create(() => new C1Zoom());
+        var (form, _) = ZoomedForm(zoom);
+        var images = new ImageList();
+        images.Images.Add("a", new Bitmap(16, 16));
+        images.Images.Add("b", new Bitmap(16, 16));
+        var list = new ListView { View = View.LargeIcon, LargeImageList = images, Size = new Size(200, 100) };
+        list.Items.Add("second", "b");
+        zoom.Controls.Add(list);
+
+        zoom.ZoomFactor = 2f;
+        Assert.NotSame(images, list.LargeImageList);
+        Assert.Equal(1, list.LargeImageList.Images.IndexOfKey("b"));
+        form.Close();
+    }
 }

@@ -157,9 +157,10 @@ namespace C1.Win.TouchToolKit
 			int width = infos.Zoom(imageList.ImageSize.Width);
 			int height = infos.Zoom(imageList.ImageSize.Height);
 			ImageList il = new ImageList() { ImageSize = new Size(width, height) };
-			foreach (Image image in imageList.Images)
+			for (int i = 0; i < imageList.Images.Count; i++)
 			{
-				il.Images.Add(image);
+				il.Images.Add(imageList.Images[i]);
+				il.Images.SetKeyName(i, imageList.Images.Keys[i]);
 			}
 			return il;
 		}
