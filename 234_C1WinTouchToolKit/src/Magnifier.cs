@@ -226,7 +226,10 @@ namespace C1.Win.TouchToolKit
         /// </summary>
         protected void Dispose(bool disposing)
         {
-            _magnifierForm.Resize -= OnMagnifierFormResize;
+            if (_magnifierForm != null)
+            {
+                _magnifierForm.Resize -= OnMagnifierFormResize;
+            }
 
             this.DestroyMagnifier();
 
