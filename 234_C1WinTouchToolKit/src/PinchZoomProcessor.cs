@@ -331,15 +331,15 @@ namespace C1.Win.TouchToolKit
         }
 
         /// <summary>
-        /// Recomputes the mode during a running gesture. The XOR toggles the rotate and scale flags
-        /// in the fresh mode before that mode is merged into orgMode.
+        /// Recomputes the mode during a running gesture. The rotate and scale flags are cleared
+        /// from the fresh mode before that mode is merged into orgMode.
         /// </summary>
         public ManipulationModes GetManipulationModeWhileManipulatting(Control originalSource, ManipulationModes? orgMode)
         {
             ManipulationModes modes = this.GetManipulationModeCore(originalSource, true);
             if (orgMode != null)
             {
-                modes ^= ManipulationModes.Rotate | ManipulationModes.Scale | ManipulationModes.RotateInertia | ManipulationModes.ScaleInertia;
+                modes &= ~(ManipulationModes.Rotate | ManipulationModes.Scale | ManipulationModes.RotateInertia | ManipulationModes.ScaleInertia);
                 return orgMode.Value|modes;
             }
             return modes;
@@ -1211,8 +1211,10 @@ namespace C1.Win.TouchToolKit
             _ownerControl = null;
             if (_zoomPanel != null)
             {
-                // Resets zoom to the pre-attach value before the panel releases the controls.
-                this.ZoomFactor = _zoomFactorBeforeAttach;
+                // Resets zoom to the pre-attach value before the panel releases the controls,
+                // unless they are disposed.
+                if (!disposed && !_zoomPanel.IsDisposed)
+                    _zoomPanel.ZoomControls(_zoomFactorBeforeAttach);
                 _zoomPanel.DetachParent(disposed);               
                 if (disposed)
                 {

@@ -344,10 +344,9 @@ namespace C1.Win.TouchToolKit
 			ManipulationModes manipulationModes = GetManipulationModesCore(control, true);
 			if (requestedModes.HasValue)
 			{
-				// Core modes never contain Rotate or RotateInertia, so this XOR always sets both
-				// and flips Scale and ScaleInertia: they are cleared if zoom was allowed and set
-				// if it was not. The caller's requested modes are then ORed on top.
-				manipulationModes ^= ManipulationModes.Rotate | ManipulationModes.Scale | ManipulationModes.RotateInertia | ManipulationModes.ScaleInertia;
+				// The rotate and scale flags are cleared from the core modes. The caller's
+				// requested modes are then ORed on top.
+				manipulationModes &= ~(ManipulationModes.Rotate | ManipulationModes.Scale | ManipulationModes.RotateInertia | ManipulationModes.ScaleInertia);
 				return requestedModes.Value | manipulationModes;
 			}
 			return manipulationModes;
@@ -1078,8 +1077,9 @@ namespace C1.Win.TouchToolKit
 			hostControl = null;
 			if (zoomContent != null)
 			{
-				// The content is set to pendingZoom before it is released.
-				SetZoom(pendingZoom);
+				// The content is set to pendingZoom before it is released, unless it is disposed.
+				if (!disposeContent && !zoomContent.IsDisposed)
+					zoomContent.e(pendingZoom, Point.Empty);
 				zoomContent.e(disposeContent);
 				if (disposeContent)
 				{
