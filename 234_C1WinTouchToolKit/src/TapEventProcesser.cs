@@ -122,11 +122,13 @@ namespace C1.Win.TouchToolKit
 		}
 
 		/// <summary>
-		/// Clears only the sequence anchor; _pointerCount and any queued event stay as they are.
+		/// Clears the sequence anchor and drops the cancelled pointer from _pointerCount; any queued event stays as it is.
 		/// </summary>
 		internal void PointerCancel()
 		{
 			_firstDownPosition = null;
+			if (_pointerCount > 0)
+				_pointerCount--;
 		}
 	}
 

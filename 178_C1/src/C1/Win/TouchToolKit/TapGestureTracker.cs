@@ -101,6 +101,8 @@ namespace C1.Win.TouchToolKit
         internal void ResetTapSequence()
         {
             _firstTapPosition = null;
+            if (_extraTapCount > 0)
+                _extraTapCount--;
         }
     }
 }
