@@ -538,7 +538,7 @@ namespace C1.Win.TouchToolKit
                     dgv.ColumnHeadersHeight = infos.Zoom(dgv.ColumnHeadersHeight);
                 if (dgv.AutoSizeRowsMode == DataGridViewAutoSizeRowsMode.None)
                 {
-                    if (ReflectionFailed)
+                    if (ReflectionFailed || ThicknessFieldInfo == null)
                     {
                         var rowC = dgv.Rows.Count;
                         for (int i = 0; i < rowC; i++)

@@ -246,4 +246,20 @@ public class TouchToolKitTests
         Assert.Equal(1, list.LargeImageList.Images.IndexOfKey("b"));
         form.Close();
     }
+
+    [Fact]
+    public void ZoomedGridScalesItsRowHeights()
+    {
+        var zoom = Create(() => new C1Zoom());
+        var (form, _) = ZoomedForm(zoom);
+        var grid = new DataGridView { Size = new Size(200, 100), AllowUserToAddRows = false };
+        grid.Columns.Add("name", "Name");
+        grid.Rows.Add("one");
+        grid.Rows[0].Height = 30;
+        zoom.Controls.Add(grid);
+
+        zoom.ZoomFactor = 2f;
+        Assert.Equal(60, grid.Rows[0].Height);
+        form.Close();
+    }
 }

@@ -70,8 +70,8 @@ namespace C1.Win.TouchToolKit
 		}
 
 		/// <summary>
-		/// If reflection throws, unusable is set and the slower loop over rows is used. If a member
-		/// is simply not found, the lookup returns null and each use below checks for that instead.
+		/// If reflection throws, unusable is set and the slower loop over rows is used, as it is when
+		/// the thickness field is not found; a missing invalidate method is checked where it is used.
 		/// </summary>
 		static DataGridViewZoomPolicy()
 		{
@@ -171,7 +171,7 @@ namespace C1.Win.TouchToolKit
 					dgv.ColumnHeadersHeight = infos.Zoom(dgv.ColumnHeadersHeight);
 				if (dgv.AutoSizeRowsMode == DataGridViewAutoSizeRowsMode.None)
 				{
-					if (unusable)
+					if (unusable || thicknessField == null)
 					{
 						int rowCount = dgv.Rows.Count;
 						for (int i = 0; i < rowCount; i++)
