@@ -53,10 +53,11 @@ namespace C1.Chart.Finance
                 // have no value. The offset maps band point i back to its index in the source
                 // series. For example, with 20 source points and 16 band points, i=0 maps to 4.
                 var index = orignalLen - len + i;
-                x.Add(ax.Convert(xvals[i]));
+                double xv = xvals != null ? xvals[i] : index;
+                x.Add(ax.Convert(xv));
                 // prepare Upper band render data
                 y1.Add(ay.Convert(yvals1[i]));
-                var pt = new DataPoint(si, index, xvals[i], yvals1[i]);
+                var pt = new DataPoint(si, index, xv, yvals1[i]);
                 // The hit radius is half the stroke thickness, so a point is picked only on the
                 // line itself.
                 IHitArea area = new CircleArea(new _Point(x[i], y1[i]), 0.5*strokeThickness);
@@ -65,14 +66,14 @@ namespace C1.Chart.Finance
 
                 // prepare Middle band render data
                 y2.Add(ay.Convert(yvals2[i]));
-                pt = new DataPoint(si, index, xvals[i], yvals2[i]);
+                pt = new DataPoint(si, index, xv, yvals2[i]);
                 area = new CircleArea(new _Point(x[i], y2[i]), 0.5*strokeThickness);
                 area.Tag = pt;
                 HitTester.Add(area, si);
 
                 // prepare Lower band render data
                 y3.Add(ay.Convert(yvals3[i]));
-                pt = new DataPoint(si, index, xvals[i], yvals3[i]);
+                pt = new DataPoint(si, index, xv, yvals3[i]);
                 area = new CircleArea(new _Point(x[i], y3[i]), 0.5*strokeThickness);
                 area.Tag = pt;
                 HitTester.Add(area, si);
