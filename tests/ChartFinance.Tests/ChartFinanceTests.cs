@@ -108,6 +108,18 @@ public class ChartFinanceTests
     }
 
     [Fact]
+    public void MacdXValuesEndOnTheLastDay()
+    {
+        var chart = Chart(FinancialChartType.Candlestick);
+        var macd = new Macd { Name = "MACD", Binding = "Close", FastPeriod = 2, SlowPeriod = 3, SmoothingPeriod = 2 };
+        chart.Series.Add(macd);
+        Draw(chart);
+        // The slow EMA (3 days) starts on day 2, the signal (2-day EMA of the MACD line) on day 3.
+        Assert.Equal(new[] { 2d, 3, 4, 5, 6, 7, 8, 9 }, macd.MacdXVals);
+        Assert.Equal(new[] { 3d, 4, 5, 6, 7, 8, 9 }, macd.SignalXVals);
+    }
+
+    [Fact]
     public void YAxisCoversTheLows()
     {
         // The lowest high is 11 (day 0), the lowest low 8.

@@ -96,11 +96,11 @@ namespace C1.Chart.Finance
             _histogramVals = macdItem.Histograms;
 
             // The indicator arrays are shorter than the input, so x values are taken from the
-            // tail. Skip uses the output length, not the warm-up length; Take(n) keeps at most the
-            // available remainder.
-            _macdXVals = xvals != null ? xvals.Skip(_macdVals.Length).Take(n).ToArray() : MathUtils.Range(n - _macdVals.Length, n - 1, 1);
-            _signalXVals = xvals != null ? xvals.Skip(_signalVals.Length).Take(n).ToArray() : MathUtils.Range(n - _signalVals.Length, n - 1, 1);
-            _histogramXVals = xvals != null ? xvals.Skip(_histogramVals.Length).Take(n).ToArray() : MathUtils.Range(n - _histogramVals.Length, n - 1, 1);
+            // tail. Skip uses the warm-up length (input length minus output length); Take(n) keeps
+            // at most the available remainder.
+            _macdXVals = xvals != null ? xvals.Skip(n - _macdVals.Length).Take(n).ToArray() : MathUtils.Range(n - _macdVals.Length, n - 1, 1);
+            _signalXVals = xvals != null ? xvals.Skip(n - _signalVals.Length).Take(n).ToArray() : MathUtils.Range(n - _signalVals.Length, n - 1, 1);
+            _histogramXVals = xvals != null ? xvals.Skip(n - _histogramVals.Length).Take(n).ToArray() : MathUtils.Range(n - _histogramVals.Length, n - 1, 1);
 
             ResetValues();
         }
