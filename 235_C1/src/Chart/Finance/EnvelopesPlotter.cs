@@ -46,10 +46,11 @@ namespace C1.Chart.Finance
                 // This maps the shortened envelope arrays back to source indices. For example,
                 // with 30 source points and 25 envelope points, i=0 maps to index 5.
                 var index = orignalLen - len + i;
-                x.Add(ax.Convert(xvals[i]));
+                double xv = xvals != null ? xvals[i] : index;
+                x.Add(ax.Convert(xv));
                 // prepare Upper band render data
                 y1.Add(ay.Convert(yvals1[i]));
-                DataPoint pt = new DataPoint(si, index, xvals[i], yvals1[i]);
+                DataPoint pt = new DataPoint(si, index, xv, yvals1[i]);
                 // The hit radius here is the full stroke thickness, twice the radius the Bollinger
                 // plotter uses.
                 IHitArea area = new CircleArea(new _Point(x[i], y1[i]), strokeThickness);
@@ -58,7 +59,7 @@ namespace C1.Chart.Finance
 
                 // prepare Lower band render data
                 y2.Add(ay.Convert(yvals2[i]));
-                pt = new DataPoint(si, index, xvals[i], yvals2[i]);
+                pt = new DataPoint(si, index, xv, yvals2[i]);
                 area = new CircleArea(new _Point(x[i], y2[i]), strokeThickness);
                 area.Tag = pt;
                 HitTester.Add(area, si);
