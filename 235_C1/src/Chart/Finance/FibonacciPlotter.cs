@@ -277,7 +277,7 @@ namespace C1.Chart.Finance
             double r, cx, cy, ln;
             foreach (_Point pt in new _Point[] { new _Point(x2, y2) })
             {
-                for (var i = 0; i < fib.Levels.Length; i++)
+                for (var i = 0; fib.Levels != null && i < fib.Levels.Length; i++)
                 {
                     ln = fib.Levels[i]*0.01;
                     // For example, a trend line 200 pixels long at level 61.8 gives an arc radius
