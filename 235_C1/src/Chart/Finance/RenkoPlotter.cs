@@ -20,8 +20,8 @@ namespace C1.Chart.Finance
         
         protected override void Calculate(ISeries series)
         {
-            // The x values are read from the same values(0) array as the highs.
-            var xs = series.GetValues(0);
+            // The x values are read from the values(1) array.
+            var xs = series.GetValues(1);
             var closes = series.GetValues(4);
             var opens = series.GetValues(3);
             var lows = series.GetValues(2);
