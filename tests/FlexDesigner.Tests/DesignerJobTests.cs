@@ -70,4 +70,26 @@ public class DesignerJobTests
             }
         }
     }
+
+    [Fact]
+    public void DeletingAddedSubSectionsSelectsTheRightSection()
+    {
+        var report = Licensed(() => new C1FlexReport());
+        report.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sales.flxr"), "SalesByCategory");
+        using (var designer = Licensed(() => new C1FlexReportDesigner()))
+        {
+            designer.Report = report;
+            Section footer = designer.Report.Sections.Cast<Section>().First(s => s.Name == "Footer");
+            Section pageHeader = designer.Report.Sections.Cast<Section>().First(s => s.Name == "PageHeader");
+            designer.DoAddSubSection(footer, 300);
+            designer.DoAddSubSection(pageHeader, 300);
+            // The footer's new sub-section (the last band) first, then the page header's, which lies before it.
+            Assert.True(designer.SelectSubSection(footer.SubSections[1], true, true));
+            Assert.True(designer.SelectSubSection(pageHeader.SubSections[1], false, false));
+            designer.DoDeleteSelection();
+            Assert.Equal(1, footer.SubSections.Count);
+            Assert.Equal(1, pageHeader.SubSections.Count);
+            Assert.Equal("Footer", designer.SelectedSections.Single().Name);
+        }
+    }
 }

@@ -258,6 +258,10 @@ namespace C1.Win.FlexReport
         /// </summary>
         public void UndoRedo()
         {
+            // The single-line editor has no redo call available here, so report-level redo waits
+            // until it closes.
+            if (_fieldEditor.IsEditing)
+                return;
             // paragraph first
             if (_paragraphFieldEditor.IsEditing)
             {
@@ -717,6 +721,10 @@ namespace C1.Win.FlexReport
                             // so selection falls back to the section band.
                             if (band_idx == firstBandIdx)
                                 firstBandIdx = -1;
+                            else if (band_idx < firstBandIdx)
+                                firstBandIdx--;
+                            if (band_idx < selSecIdx)
+                                selSecIdx--;
                         }
                     }
                 }
