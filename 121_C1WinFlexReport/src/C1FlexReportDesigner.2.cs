@@ -568,10 +568,10 @@ namespace C1.Win.FlexReport
             {
                 if (_owner.Selector.SelectedItemsCount == 0)
                     return false;
-                // A sub-section that is the only one in its section blocks deletion, because a
+                // A selection that covers every sub-section of a section blocks deletion, because a
                 // section must keep at least one sub-section.
                 foreach (SubSection item in _owner.SelectedSubSections)
-                    if (item.ParentSection.SubSections.Count == 1)
+                    if (_owner.SelectedSubSections.Distinct().Count(x => x.ParentSection == item.ParentSection) >= item.ParentSection.SubSections.Count)
                         return false;
                 return true;
             }

@@ -895,8 +895,9 @@ namespace C1.Win.FlexReport
             }
 
             // When locked, nothing is saved or deleted because of the early return above.
-            if (_clipboardHandler.CanDelete)
-                UndoSaveState();
+            if (!_clipboardHandler.CanDelete)
+                return;
+            UndoSaveState();
             DeleteSelection();
         }
         #endregion Clipboard Handling

@@ -56,8 +56,8 @@ namespace C1.Win.FlexReport
 				foreach (var s in _owner.SelectedSubSections)
 				{
 					// A section must keep at least one sub-section, so deleting is refused when
-					// any selected sub-section is the only one in its section.
-					if (s.ParentSection.SubSections.Count == 1)
+					// the selection covers every sub-section of its section.
+					if (_owner.SelectedSubSections.Distinct().Count(x => x.ParentSection == s.ParentSection) >= s.ParentSection.SubSections.Count)
 						return false;
 				}
 				return true;
