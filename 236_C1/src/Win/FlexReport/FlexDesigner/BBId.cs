@@ -295,6 +295,7 @@ namespace C1.Win.FlexReport.FlexDesigner
         public void SetBrick(int brickIdx, BBId brickId)
         {
             BrickIdx = brickIdx;
+            Id = brickId;
         }
 
         /// <summary>
