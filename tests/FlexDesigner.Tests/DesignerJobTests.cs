@@ -92,4 +92,12 @@ public class DesignerJobTests
             Assert.Equal("Footer", designer.SelectedSections.Single().Name);
         }
     }
+
+    [Fact]
+    public void LighteningPureRedKeepsItsHue()
+    {
+        // Pure red's hue is the end of the hue circle, which is its start again.
+        var red = C1.Win.FlexReport.FlexDesigner.Koler.KoLighten(C1.Util.DX.ColorF.FromArgb(255, 255, 0, 0), 1.0);
+        Assert.Equal(System.Drawing.Color.Red.ToArgb(), red.ToColor().ToArgb());
+    }
 }

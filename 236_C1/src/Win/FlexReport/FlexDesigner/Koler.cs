@@ -198,7 +198,7 @@ namespace C1.Win.FlexReport.FlexDesigner
 			else
 				h = (r == m ? 3.0 + g2 : 5.0 - r2);
 			// h before this step lies in 0..6, one unit per sextant, and is scaled back to 0..1.
-			h /= 6.0;
+			h = (h % 6.0) / 6.0;
 		}
 	}
 }
