@@ -94,6 +94,21 @@ public class DesignerJobTests
     }
 
     [Fact]
+    public void SelectingASelectedSectionAgainListsItOnce()
+    {
+        var report = Licensed(() => new C1FlexReport());
+        report.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sales.flxr"), "SalesByCategory");
+        using (var designer = Licensed(() => new C1FlexReportDesigner()))
+        {
+            designer.Report = report;
+            Section detail = designer.Report.Sections.Cast<Section>().First(s => s.Name == "Detail");
+            Assert.True(designer.SelectSection(detail, true, true));
+            Assert.True(designer.SelectSection(detail, false, true));
+            Assert.Single(designer.SelectedSections);
+        }
+    }
+
+    [Fact]
     public void LighteningPureRedKeepsItsHue()
     {
         // Pure red's hue is the end of the hue circle, which is its start again.

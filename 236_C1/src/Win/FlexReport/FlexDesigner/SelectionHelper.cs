@@ -150,6 +150,7 @@ namespace C1.Win.FlexReport.FlexDesigner
 				_selectedItems.Remove(band.Id);
 			}
 			var sectionBand = _owner.Bands[index].GetSectionBand(_owner);
+			_selectedSections.Remove(sectionBand.Id);
 			if (primary)
 				_selectedSections.Insert(0, sectionBand.Id);
 			else
