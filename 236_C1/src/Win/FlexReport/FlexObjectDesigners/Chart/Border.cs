@@ -152,10 +152,15 @@ namespace C1.Win.FlexReport.FlexObjectDesigners.Chart
 				// Insets are scaled by the ratio of new to old thickness, so uneven sides keep
 				// their proportions. Example: insets (2,0,2,0) at thickness 2 set to 3 become
 				// (3,0,3,0). Integer division truncates, so repeated changes can drift.
-				_insets.Left = IntDiv(_insets.Left * value, _thickness);
-				_insets.Right = IntDiv(_insets.Right * value, _thickness);
-				_insets.Top = IntDiv(_insets.Top * value, _thickness);
-				_insets.Bottom = IntDiv(_insets.Bottom * value, _thickness);
+				if (_thickness == 0)
+					_insets = new Margins(value, value, value, value);
+				else
+				{
+					_insets.Left = IntDiv(_insets.Left * value, _thickness);
+					_insets.Right = IntDiv(_insets.Right * value, _thickness);
+					_insets.Top = IntDiv(_insets.Top * value, _thickness);
+					_insets.Bottom = IntDiv(_insets.Bottom * value, _thickness);
+				}
 
 				// Must be assigned after the scaling above, which divides by the old value.
 				_thickness = value;
