@@ -244,7 +244,7 @@ namespace C1.Win.FlexReport.FlexObjectDesigners.Chart
 			{
 				if (_showLine)
 				{
-					series.LineStyle.Color = btnLine.Color;
+					series.LineStyle.Color = btnLine.LineColor;
 					series.LineStyle.Pattern = btnLine.LinePattern;
 					series.LineStyle.Thickness = Utils.TwipsFromPixels(btnLine.LineWidth);
 				}
