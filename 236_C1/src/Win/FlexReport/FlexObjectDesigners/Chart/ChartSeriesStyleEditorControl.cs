@@ -153,7 +153,7 @@ namespace C1.Win.FlexReport.FlexObjectDesigners.Chart
             {
                 if (_showLineStyle)
                 {
-                    _series.LineStyle.Color = btnLine.Color;
+                    _series.LineStyle.Color = btnLine.LineColor;
                     _series.LineStyle.Pattern = btnLine.LinePattern;
                     _series.LineStyle.Thickness = Utils.TwipsFromPixels(btnLine.LineWidth);
                 }
