@@ -153,12 +153,17 @@ namespace C1.Win.FlexReport.FlexObjectDesigners.Chart
 		public Color Color2
 		{
 			get { return _color2; }
-			// Unlike Color, an existing outline pen is recolored in place rather than recreated.
-			// Setting Color.Empty later does not remove a pen that already exists.
+			// Unlike Color, an existing outline pen is recolored in place rather than recreated;
+			// Color.Empty removes it.
 			set { 
                 if (!_color2.Equals(value))
                 {
-                    if (_pen2 != null) _pen2.Color = value;
+                    if (_pen2 != null && value.IsEmpty)
+                    {
+                        _pen2.Dispose();
+                        _pen2 = null;
+                    }
+                    else if (_pen2 != null) _pen2.Color = value;
 				}
 				_color2 = value; 
 			}

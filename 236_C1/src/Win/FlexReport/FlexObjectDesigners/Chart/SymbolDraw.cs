@@ -145,7 +145,15 @@ namespace C1.Win.FlexReport.FlexObjectDesigners.Chart
 					// and colour are its only state.
 					if (_pen2 != null)
 					{
-						_pen2.Color = value;
+						if (value.IsEmpty)
+						{
+							_pen2.Dispose();
+							_pen2 = null;
+						}
+						else
+						{
+							_pen2.Color = value;
+						}
 					}
 				}
 
