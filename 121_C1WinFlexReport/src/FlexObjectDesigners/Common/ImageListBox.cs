@@ -68,8 +68,12 @@ namespace C1.Win.FlexReport.FlexObjectDesigners.Common
             // collection may be shorter.
             if (_imageList != null && _imageList.Images.Count > 0 && e.Index >= 0 && e.Index < _imageList.Images.Count)
             {
-                Rectangle r2 = new Rectangle(e.Bounds.X + _margin.Width, e.Bounds.Y + _margin.Height, _imageList.Images[e.Index].Width, _imageList.Images[e.Index].Height);
-                e.Graphics.DrawImage(_imageList.Images[e.Index], r2);
+                Rectangle r2;
+                using (Image img = _imageList.Images[e.Index])
+                {
+                    r2 = new Rectangle(e.Bounds.X + _margin.Width, e.Bounds.Y + _margin.Height, img.Width, img.Height);
+                    e.Graphics.DrawImage(img, r2);
+                }
                 // Text starts a margin to the right of the image. Its width leaves out the image
                 // and two margins; if nothing is left, the text is not drawn.
                 r = new Rectangle(r2.Right + _margin.Width, e.Bounds.Y, e.Bounds.Width - r2.Width - (_margin.Width * 2), e.Bounds.Height);

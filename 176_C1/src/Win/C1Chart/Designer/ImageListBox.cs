@@ -64,11 +64,14 @@ namespace C1.Win.C1Chart.Designer
                 if (_il != null && _il.Images.Count > 0 &&
                     e.Index >= 0 && e.Index < _il.Images.Count)
                 {
-                    rcImg = new Rectangle(
-                        e.Bounds.X + _marg.Width,
-                        e.Bounds.Y + _marg.Height,
-                        _il.Images[e.Index].Width, _il.Images[e.Index].Height);
-                    e.Graphics.DrawImage(_il.Images[e.Index], rcImg);
+                    using (Image img = _il.Images[e.Index])
+                    {
+                        rcImg = new Rectangle(
+                            e.Bounds.X + _marg.Width,
+                            e.Bounds.Y + _marg.Height,
+                            img.Width, img.Height);
+                        e.Graphics.DrawImage(img, rcImg);
+                    }
                     // Text starts after the image and the margins on both sides. For example, a
                     // 200 px row with a 16 px image gives text at X+24 and 176 px wide.
                     rcText = new Rectangle(

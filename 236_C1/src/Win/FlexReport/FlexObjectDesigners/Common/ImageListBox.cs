@@ -74,8 +74,12 @@ namespace C1.Win.FlexReport.FlexObjectDesigners.Common
 				e.Index >= 0 && e.Index < _imageList.Images.Count)
 			{
                 // draw image			
-                Rectangle r = new Rectangle(e.Bounds.X + _margin.Width, e.Bounds.Y + _margin.Height, _imageList.Images[e.Index].Width, _imageList.Images[e.Index].Height);
-				e.Graphics.DrawImage(_imageList.Images[e.Index], r);	
+                Rectangle r;
+                using (Image img = _imageList.Images[e.Index])
+                {
+                    r = new Rectangle(e.Bounds.X + _margin.Width, e.Bounds.Y + _margin.Height, img.Width, img.Height);
+                    e.Graphics.DrawImage(img, r);
+                }
 				
 				// save rectangle to draw text
 				textBounds = new Rectangle(r.Right + _margin.Width, e.Bounds.Y, e.Bounds.Width - r.Width - (_margin.Width*2), e.Bounds.Height);
