@@ -138,6 +138,20 @@ public class CalendarTests
         Assert.True(days[1].Style.Font?.Bold ?? false);
     }
 
+    // Dates given with a time of day are kept as their days: selected and shown bold.
+    [Fact]
+    public void TakesDatesWithATimeOfDayAsDays()
+    {
+        var cal = Calendar(new DateTime(2027, 2, 10));
+        cal.BoldedDates = new[] { new DateTime(2027, 2, 12, 9, 30, 0) };
+        cal.SelectedDates = new[] { new DateTime(2027, 2, 15, 18, 0, 0) };
+        Draw(cal).Dispose();
+        Assert.Equal(new[] { new DateTime(2027, 2, 15) }, cal.SelectedDates);
+        var days = Texts(((XView)cal.Controls[0]).Element).Where(t => t.Text == "11" || t.Text == "12").Take(2).ToArray();
+        Assert.False(days[0].Style.Font?.Bold ?? false);
+        Assert.True(days[1].Style.Font?.Bold ?? false);
+    }
+
     [Fact]
     public void FramesTodayInTheMonthGrid()
     {

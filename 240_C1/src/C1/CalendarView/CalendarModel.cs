@@ -482,13 +482,13 @@ namespace C1.CalendarView {
 			var dates = this._annuallyBoldedDates;
 
 			if (start.Year == end.Year) {
-				return dates.Where((DayOfYear item) => item.Month >= start.Month && item.Month <= end.Month)
+				return dates.Where((DayOfYear item) => item.Month >= start.Month && item.Month <= end.Month && item.Day <= DateTime.DaysInMonth(start.Year, item.Month))
 					.Select((DayOfYear item) => new DateTime(start.Year, item.Month, item.Day))
 					.ToArray();
 			} else {
-				var tail = dates.Where((DayOfYear item) => item.Month >= start.Month)
+				var tail = dates.Where((DayOfYear item) => item.Month >= start.Month && item.Day <= DateTime.DaysInMonth(start.Year, item.Month))
 					.Select((DayOfYear item) => new DateTime(start.Year, item.Month, item.Day));
-				var head = dates.Where((DayOfYear item) => item.Month <= end.Month)
+				var head = dates.Where((DayOfYear item) => item.Month <= end.Month && item.Day <= DateTime.DaysInMonth(end.Year, item.Month))
 					.Select((DayOfYear item) => new DateTime(end.Year, item.Month, item.Day));
 				return tail.Concat(head).ToArray();
 			}
@@ -507,8 +507,8 @@ namespace C1.CalendarView {
 				// SetUniqueSequence caps the rest at MaxSelectionCount. A null value leaves the
 				// selection unchanged.
 				sequence = value.Select((DateTime date) => new { day = date, date = date.Date }).Where((b) =>
-					(b.day >= this.MinDate) && (b.day <= this.MaxDate) && !DisabledDates.Contains(b.day)
-				).Select((b) => b.day);
+					(b.day >= this.MinDate) && (b.day <= this.MaxDate) && !DisabledDates.Contains(b.date)
+				).Select((b) => b.date);
 				if (keepDay && sequence.Count() == 0 && value.Count() > 0) {
 					sequence = new DateTime[] { this.AdjustDate(value.First()) };
 				}
@@ -530,7 +530,7 @@ namespace C1.CalendarView {
 			IEnumerable<DateTime> dates = null;
 			if (value != null) {
 				// Out-of-range dates are dropped, not clamped. Null input stays null.
-				dates = value.Select((DateTime date) => new { day = date, date = date.Date }).Where((b) => (b.day >= this.MinDate) && (b.day <= this.MaxDate)).Select((b) => b.day);
+				dates = value.Select((DateTime date) => new { day = date, date = date.Date }).Where((b) => (b.day >= this.MinDate) && (b.day <= this.MaxDate)).Select((b) => b.date);
 			}
 			return (dates == null) ? null : dates.ToArray();
 		}
