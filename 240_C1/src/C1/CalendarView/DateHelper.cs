@@ -273,7 +273,11 @@ namespace C1.CalendarView {
 				if (parsed) {
 					return ToDateTime(year, parsedDate.Month, parsedDate.Day, parsedDate.Era);
 				} else {
-					DateTime nearestEraEndTime = PriorNearestEra(date).EndTime;
+					EraInfo priorEra = PriorNearestEra(date);
+					if (priorEra == null) {
+						return result;
+					}
+					DateTime nearestEraEndTime = priorEra.EndTime;
 					nearestEraEndTime = nearestEraEndTime.AddDays(1);
 					// Years count from the day after the prior era ended. For example, an era
 					// ending on the last day of 1988 and year 3 give 1991.
@@ -298,7 +302,10 @@ namespace C1.CalendarView {
 				if (parsed) {
 					return ToDateTime(parsedDate.Year, parsedDate.Month, parsedDate.Day, era);
 				} else {
-					return ChangeEra(date, PriorNearestEra(date).Era);
+					if (PriorNearestEra(date) == null) {
+						return result;
+					}
+					return ToDateTime(GetUnknownYear(date), date.Month, date.Day, era);
 				}
 			}
 			return result;
