@@ -169,7 +169,7 @@ namespace C1.CalendarView
         {
             foreach (IWeek week in weeks)
             {
-                if (week != null)
+                if (week != null && !week.IsEmpty)
                 {
                     return week;
                 }
