@@ -152,6 +152,16 @@ public class CalendarTests
         Assert.True(days[1].Style.Font?.Bold ?? false);
     }
 
+    // MinimumSize is a floor: the control grows past it.
+    [Fact]
+    public void GrowsPastItsMinimumSize()
+    {
+        var cal = Calendar(new DateTime(2026, 12, 14));
+        cal.MinimumSize = new Size(100, 100);
+        cal.Size = new Size(900, 600);
+        Assert.Equal(new Size(900, 600), cal.Size);
+    }
+
     [Fact]
     public void FramesTodayInTheMonthGrid()
     {

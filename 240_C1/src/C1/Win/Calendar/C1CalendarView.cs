@@ -1586,8 +1586,8 @@ namespace C1.Win.Calendar
 		#region Private methods
 
 		/// <summary>
-		/// Clamps a requested height. A positive MinimumSize.Height acts as an upper cap here
-		/// (Math.Min), not a floor. Once initialized, or when the request is zero, the result is
+		/// Clamps a requested height. A positive MinimumSize.Height acts as a floor here
+		/// (Math.Max), not an upper cap. Once initialized, or when the request is zero, the result is
 		/// raised to DefaultSize.Height. A positive MaximumSize.Height is applied last. Example: a
 		/// request of 50 with MinimumSize.Height 0, a DefaultSize.Height of 180 and no maximum
 		/// gives 180 once Initialized is true.
@@ -1595,7 +1595,7 @@ namespace C1.Win.Calendar
 		private int GetPreferredHeight(int height)
 		{
 			if (this.MinimumSize.Height > 0)
-				height = Math.Min(height, this.MinimumSize.Height);
+				height = Math.Max(height, this.MinimumSize.Height);
 
 			// Before PostInitialize has run, a nonzero height passes through unchanged, so
 			// designer-serialized sizes are not inflated while the control is still loading.
@@ -1614,13 +1614,13 @@ namespace C1.Win.Calendar
 
 		/// <summary>
 		/// Width counterpart of GetPreferredHeight, with the same order: a positive
-		/// MinimumSize.Width caps the value, DefaultSize.Width is the floor once initialized or
+		/// MinimumSize.Width floors the value, DefaultSize.Width is the floor once initialized or
 		/// when the request is zero, and a positive MaximumSize.Width is applied last.
 		/// </summary>
 		private int GetPreferredWidth(int width)
 		{
 			if (this.MinimumSize.Width > 0)
-				width = Math.Min(width, this.MinimumSize.Width);
+				width = Math.Max(width, this.MinimumSize.Width);
 
 			if (Initialized || 0 == width)
 				width = Math.Max(width, DefaultSize.Width);
