@@ -487,6 +487,7 @@ namespace C1.Win.Calendar
             if (this.Focused)
             {
                 this.OnUpDownButtonClick(e);
+                return;
             }
             if (e.Handled)
                 return;
@@ -518,6 +519,7 @@ namespace C1.Win.Calendar
             if (this.Focused)
             {
                 this.OnUpDownButtonClick(e);
+                return;
             }
             if (e.Handled)
                 return;
@@ -547,6 +549,7 @@ namespace C1.Win.Calendar
             if (this.Focused)
             {
                 this.OnUpDownButtonClick(e);
+                return;
             }
             if (e.Handled)
                 return;
@@ -578,6 +581,7 @@ namespace C1.Win.Calendar
             if (this.Focused)
             {
                 this.OnUpDownButtonClick(e);
+                return;
             }
             if (e.Handled)
                 return;
