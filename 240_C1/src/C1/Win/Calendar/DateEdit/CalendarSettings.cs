@@ -114,11 +114,13 @@ namespace C1.Win.Calendar.DateEdit
         [Obfuscation(Exclude = true)]
         internal bool ShouldSerializeWorkDays()
         {
-            // Persisted only when Monday through Friday is not all on. Saturday and Sunday are not
-            // checked, so a change to only those days is not written.
+            // Persisted when any day differs from a newly created WorkDays object.
+            WorkDays defaults = new WorkDays();
             return (!WorkDays.Monday || !WorkDays.Tuesday ||
                     !WorkDays.Wednesday || !WorkDays.Thursday ||
-                    !WorkDays.Friday);
+                    !WorkDays.Friday ||
+                    WorkDays.Saturday != defaults.Saturday ||
+                    WorkDays.Sunday != defaults.Sunday);
         }
 
         /// <summary>
