@@ -82,9 +82,9 @@ namespace C1.Win.Calendar.DateEdit
 
 		private bool InitializeField(DateTimeField goToField)
 		{
-			// With Automatic, keeps the current field or moves to the owner's initial field; if
-			// that fails, or a specific field was asked for, falls back to the day field.
-			if (goToField == DateTimeField.Automatic && (this._helper.IsFieldSelected || this._helper.GoToField(this._owner.InitialField, false)))
+			// With Automatic, keeps the current field or moves to the owner's initial field;
+			// otherwise moves to the requested field. If that fails, falls back to the day field.
+			if (goToField == DateTimeField.Automatic ? (this._helper.IsFieldSelected || this._helper.GoToField(this._owner.InitialField, false)) : this._helper.GoToField(goToField, false))
 			{
 				return true;
 			}
