@@ -2700,11 +2700,11 @@ namespace C1.Win.Calendar.DateEdit
 
             internal override void Inc()
             {
-                // When WrapDateTimeFields is false, the hours simply cycle from 0 to 23 with the
+                // When WrapDateTimeFields is true, the hours simply cycle from 0 to 23 with the
                 // sign unchanged. In the other branches the whole signed offset moves up. For
                 // example, -02 goes to -01 and then to +00, and +23 changes sign instead of going
                 // higher.
-                if (!this.DTI.WrapDateTimeFields)
+                if (this.DTI.WrapDateTimeFields)
                 {
                     if (this._zoneHours < 23)
                     {
@@ -3285,7 +3285,7 @@ namespace C1.Win.Calendar.DateEdit
                     break;
                 case Keys.Delete:
                     string text = this._owner.Text;
-                    if (text != null && this._owner.SelectionLength == 0 && text.Length == this._owner.SelectionLength)
+                    if (text != null && text.Length == this._owner.SelectionLength)
                     {
                         if (this._item != null)
                         {
