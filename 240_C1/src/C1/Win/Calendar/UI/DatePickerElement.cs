@@ -273,7 +273,7 @@ namespace C1.Win.Calendar.UI
             DateTime month = CurrentMonth;
             // Moves by the difference between the picked month and the current month. With the
             // current month 3 and index 6 picked (July), this adds 4 months.
-            return Owner.ViewModel.AddMonths(month, SelectedIndex + 1 - month.Month);
+            return Owner.ViewModel.AddMonths(month, SelectedIndex + 1 - Owner.Model.DateHelper.GetMonth(month));
         }
 
         public override void SetCurrentMonth(DateTime month)
