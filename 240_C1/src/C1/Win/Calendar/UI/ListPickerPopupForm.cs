@@ -159,7 +159,7 @@ namespace C1.Win.Calendar.UI
       if (disposing)
       {
         if (_topForm == this)
-          _topForm = null;
+          DetachMessageFilter();
         if (_xView != null && _xView.Element != null)
           _xView.Element = null; //IMPORTANT!
       }
