@@ -300,8 +300,8 @@ namespace C1.Win.Calendar.UI
         }
 
         /// <summary>
-        /// Fills only the empty cells whose day has become visible; cells already holding an
-        /// element stay as they are.
+        /// Fills the cells whose day has become visible and that hold no day element yet; cells
+        /// already showing a day stay as they are.
         /// </summary>
         private void UpdateVisibleDaysPositionTopBottom()
         {
@@ -338,7 +338,7 @@ namespace C1.Win.Calendar.UI
                 for (int j = weekColumnStart; j < weekColumnEnd; j++)
                 {
                     IDay day = week[j - weekColumnStart];
-                    if (this[i, j].Element == null && day.IsVisible)
+                    if (!(this[i, j].Element is DayElement) && day != null && day.IsVisible)
                     {
                         this[i, j].Element = GetDay(day);
                     }
@@ -383,7 +383,7 @@ namespace C1.Win.Calendar.UI
                 for (int j = weekRowStart; j < weekRowEndTmp; j++)
                 {
                     IDay day = week[j - weekRowStart];
-                    if (this[j, i].Element == null && day.IsVisible)
+                    if (!(this[j, i].Element is DayElement) && day != null && day.IsVisible)
                     {
                         this[j, i].Element = GetDay(day);
                     }
