@@ -490,10 +490,10 @@ namespace C1.Win.Calendar.UI
 
         public void FinishEdit(bool cancel)
         {
-            // The editor's value is read before a cancel restores the old year. The text, Value
-            // and EndEdit change only on a confirmed, different year.
+            // The editor's value is read only on a confirm; a cancel restores the old year. The
+            // text, Value and EndEdit change only on a confirmed, different year.
             if (!IsEditing) return;
-            int resValue = _numericElement.Value;
+            int resValue = cancel ? Value : _numericElement.Value;
             if (!cancel)
                 _textElement.Text = resValue.ToString();
             else

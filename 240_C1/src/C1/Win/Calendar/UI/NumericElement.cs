@@ -151,8 +151,20 @@ namespace C1.Win.Calendar.UI
             }
         }
 
+        private bool IsTextReadable()
+        {
+            int val;
+            string text = this._textBoxElement.TextBox.Text;
+            return string.IsNullOrEmpty(text) || int.TryParse(text, out val);
+        }
+
         private void spinUpButton_Click(object sender, EventArgs e)
         {
+            if (!this.IsTextReadable())
+            {
+                this.FinishEdit(true);
+                return;
+            }
             // The step is clamped here, so the buttons never go past the bounds. A typed value
             // that is already out of range is left as it is.
             if (this.Value < this._maxValue)
@@ -163,6 +175,11 @@ namespace C1.Win.Calendar.UI
 
         private void spinDownButton_Click(object sender, EventArgs e)
         {
+            if (!this.IsTextReadable())
+            {
+                this.FinishEdit(true);
+                return;
+            }
             if (this.Value > this._minValue)
             {
                 this.Value--;
@@ -175,6 +192,11 @@ namespace C1.Win.Calendar.UI
         /// </summary>
         public void FinishEdit(bool cancel)
         {
+            if (!this.IsTextReadable())
+            {
+                this.OnFinishedEdit(new CancelEventArgs { Cancel = true });
+                return;
+            }
             int val = this.Value;
             if (val < this._minValue || val > this._maxValue)
             {
