@@ -30,8 +30,8 @@ namespace C1.LiveLinq
       _array = array;
       _start = start;
       _count = count;
-      // -1 puts the cursor before the first item, so the first MoveNext lands on index 0.
-      _index = -1;
+      // _start - 1 puts the cursor before the first item, so the first MoveNext lands on _start.
+      _index = _start - 1;
     }
 
     /// <summary>
@@ -49,8 +49,8 @@ namespace C1.LiveLinq
 
     public bool MoveNext()
     {
-      // The index starts at -1 and counts up from there, so a nonzero start is not honoured: a
-      // window of 5 starting at 2 yields indices 0 through 6.
+      // The index starts just before _start and counts up from there, so a
+      // window of 5 starting at 2 yields indices 2 through 6.
       _index++;
 
 
@@ -72,7 +72,7 @@ namespace C1.LiveLinq
 
     public void Reset()
     {
-      _index = -1;
+      _index = _start - 1;
       _current = default(T);
     }
 
