@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using System.Data;
@@ -60,6 +61,22 @@ public class LiveViewTests
 
         Assert.Equal(expected, indexed);
         Assert.Equal(27, indexed.Count);
+    }
+
+    [Fact]
+    public void LivePageAndOrderedSyncFollowInserts()
+    {
+        var source = new ObservableCollection<int>(Enumerable.Range(0, 10));
+        var page = C1.CollectionExtensions.LivePage<int>(source, 3, 1);
+        var copy = new List<int>();
+        C1.CollectionExtensions.SyncOneWay<int>(source, copy, null, false);
+
+        source.Insert(0, 100);
+        Assert.Equal(new[] { 2, 3, 4 }, page);
+        source.Insert(4, 200);
+        Assert.Equal(new[] { 2, 200, 3 }, page);
+        source[0] = 7;
+        Assert.Equal(source, copy);
     }
 
     [Fact]

@@ -407,15 +407,6 @@ namespace C1
                     case NotifyCollectionChangedAction.Remove:
                     case NotifyCollectionChangedAction.Replace:
                     {
-                        if (e.NewItems != null)
-                        {
-                            // Math.Max puts new items at NewStartingIndex or later, and at least
-                            // at the current end of target. So in practice they are always
-                            // appended.
-                            var index = Math.Max(e.NewStartingIndex, target.Count);
-                            foreach (T item in e.NewItems)
-                                if (!syncAsSet || !target.Contains(item)) target.Insert(index++, item);
-                        }
                         if (e.OldItems != null)
                         {
                             if (syncAsSet)
@@ -423,6 +414,16 @@ namespace C1
                             else
                                 for (var i = 0; i < e.OldItems.Count; i++)
                                     target.RemoveAt(e.OldStartingIndex);
+                        }
+                        if (e.NewItems != null)
+                        {
+                            // In order, new items go at NewStartingIndex, kept within the end of
+                            // target. As a set, or without a starting index, they are appended.
+                            var index = syncAsSet || e.NewStartingIndex < 0
+                                ? target.Count
+                                : Math.Min(e.NewStartingIndex, target.Count);
+                            foreach (T item in e.NewItems)
+                                if (!syncAsSet || !target.Contains(item)) target.Insert(index++, item);
                         }
                         break;
                     }
@@ -525,7 +526,8 @@ namespace C1
                                                   if (startingIdx < 0)
                                                       startingIdx = 0;
 
-                                                  items.RemoveAt(startingIdx);
+                                                  if (startingIdx < items.Count)
+                                                      items.RemoveAt(startingIdx);
                                               }
                                               if (e.NewItems != null && e.NewStartingIndex < pageEnd)
                                               {
@@ -535,11 +537,13 @@ namespace C1
                                                       // newItems fall into this page
                                                       items.Insert(e.NewStartingIndex - pageStart, (T) e.NewItems[0]);
                                                   }
-                                                  else
+                                                  else if (pageStart < sourceList.Count)
                                                   {
                                                       // When an item is added before the page, an item is shifted in at the front
-                                                      items.Insert(0, (T) sourceList[pageStart - 1]);
+                                                      items.Insert(0, (T) sourceList[pageStart]);
                                                   }
+                                                  while (items.Count > pageSize)
+                                                      items.RemoveAt(items.Count - 1);
                                               }
                                               // Fill the page up from the source while it has fewer than pageSize items
                                               while (items.Count < pageSize && pageStart + items.Count < sourceList.Count)
