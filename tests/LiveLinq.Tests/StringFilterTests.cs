@@ -29,6 +29,8 @@ public class StringFilterTests
         var filter = new StringFilter((item, prop) => ((Product)item).Name) { Filter = "Name Like '*ar'" };
         Assert.True(filter.PassesFilter(new Product { Name = "Pear" }));
         Assert.False(filter.PassesFilter(new Product { Name = "Pearl" }));
+        filter.Filter = "Name Like '*ab'";
+        Assert.True(filter.PassesFilter(new Product { Name = "abab" }));
 
         filter.Filter = "Name <> Null Or Name = 'x'";
         Assert.False(filter.PassesFilter(new Product { Name = null }));

@@ -537,9 +537,8 @@ namespace C1.Silverlight.Data
             }
             if (fLeft)
             {
-                // A suffix match uses the first occurrence, so 'abab' Like '*ab' is false because
-                // IndexOf finds position 0.
-                return rc == s1.Length - s2.Length;
+                // A suffix match checks the end of the value, wherever else the text occurs.
+                return s1.EndsWith(s2, ignoreCase ? StringComparison.InvariantCultureIgnoreCase : StringComparison.InvariantCulture);
             }
             if (fRight)
             {
@@ -597,6 +596,7 @@ namespace C1.Silverlight.Data
                     catch
                     {
                         o1 = o1.ToString();
+                        o2 = o2.ToString();
                     }
                 }
                 else if (t2 == typeof(DateTime))
@@ -607,6 +607,7 @@ namespace C1.Silverlight.Data
                     }
                     catch
                     {
+                        o1 = o1.ToString();
                         o2 = o2.ToString();
                     }
                 }
