@@ -66,10 +66,9 @@ namespace C1.LiveLinq
 					return new ListChangedEvent(
 						e.Action, toIList(e.NewItems), e.NewStartingIndex);
 				case NotifyCollectionChangedAction.Move:
-					// The Move constructor takes a single item, so the mapped sequence is passed
-					// as one object, not a list.
+					// The mapped items are passed as a list to the Move constructor.
 					return new ListChangedEvent(
-						e.Action, toItems(e.NewItems), e.NewStartingIndex, e.OldStartingIndex);
+						e.Action, toIList(e.NewItems), e.NewStartingIndex, e.OldStartingIndex);
 				case NotifyCollectionChangedAction.Remove:
 					return new ListChangedEvent(
 						e.Action, toIList(e.OldItems), e.OldStartingIndex);
