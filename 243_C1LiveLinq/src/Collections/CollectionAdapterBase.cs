@@ -114,7 +114,10 @@ namespace C1.LiveLinq.Collections
 
             // Items are refilled from the source, and a single Reset change is raised.
             foreach (T item in BaseList)
+            {
                 Items.Add(item);
+                ItemPropertyChangeListener.StartListening(item);
+            }
             
             OnChanged(SourceChangeEventArgs<T>.Reset);
         }
