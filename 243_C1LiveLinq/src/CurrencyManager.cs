@@ -97,10 +97,10 @@ namespace C1.LiveLinq
 					if (CurrentPosition >= moveFrom && CurrentPosition <= moveTo)
 						CurrentPosition += e.NewStartingIndex - e.OldStartingIndex;
 					// whole moved area crossed currency and moved items are moved over it
-					else if (moveTo < CurrentPosition && shift > CurrentPosition)
+					else if (moveTo < CurrentPosition && shift > CurrentPosition - oldItems.Count)
 						CurrentPosition -= oldItems.Count;
 					// whole moved area crossed currency and moved items are moved under it
-					else if (moveTo > CurrentPosition && shift < CurrentPosition)
+					else if (moveTo > CurrentPosition && shift <= CurrentPosition)
 						CurrentPosition += oldItems.Count;
 					break;
 				case NotifyCollectionChangedAction.Reset:
