@@ -55,7 +55,8 @@ namespace C1.LiveLinq.DataStructures
 
 		public bool ContainsKey(TKey1 key1, TKey2 key2)
 		{
-			return SafeGetInnerDictionary(key1).ContainsKey(key2);
+			Dictionary<TKey2, TValue> dictionary;
+			return TryGetValue(key1, out dictionary) && dictionary.ContainsKey(key2);
 		}
 
 		public bool Remove(TKey1 key1, TKey2 key2)
