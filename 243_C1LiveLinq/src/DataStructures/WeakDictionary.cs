@@ -55,8 +55,10 @@ namespace C1.LiveLinq.DataStructures
 
             public bool Equals(KeyEntry x, KeyEntry y)
             {
-                // An entry whose key was collected equals nothing, so lookups can no longer find
+                // An entry whose key was collected equals only itself, so lookups can no longer find
                 // it.
+                if (ReferenceEquals(x, y))
+                    return true;
                 return x.IsAlive && y.IsAlive && _keyComparer.Equals(x.Key, y.Key);
             }
 
