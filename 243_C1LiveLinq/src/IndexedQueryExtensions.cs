@@ -426,10 +426,10 @@ namespace C1.LiveLinq
             // parameter.
             var groupParam = Expression.Parameter(typeof(IGrouping<TKey, TElement>), "g");
             var groupKey = Expression.Property(groupParam, "Key");
-            // Every parameter node is replaced: the first selector parameter becomes g.Key and any
-            // other, meaning the element collection, becomes g itself, which works because
+            // Only the selector's own parameters are replaced: the first becomes g.Key and the
+            // second, meaning the element collection, becomes g itself, which works because
             // IGrouping is an IEnumerable of its elements.
-            var resultFunc = new Function<IGrouping<TKey, TElement>, TResult>(resultSelector.Body.Replace(x => x.NodeType == ExpressionType.Parameter,
+            var resultFunc = new Function<IGrouping<TKey, TElement>, TResult>(resultSelector.Body.Replace(x => x == resultSelector.Parameters[0] || x == resultSelector.Parameters[1],
                                                                                                           x => x == resultSelector.Parameters[0] ? groupKey : groupParam),
                                                                               groupParam);
 

@@ -80,6 +80,18 @@ public class LiveViewTests
     }
 
     [Fact]
+    public void IndexedGroupByResultMayHoldALambda()
+    {
+        var orders = new IndexedCollection<Order>();
+        for (int i = 0; i < 10; i++)
+            orders.Add(new Order { Id = i, CustomerId = i % 3, Amount = i });
+
+        var big = orders.GroupBy(o => o.CustomerId, o => o.Amount, (c, amounts) => new { c, n = amounts.Count(a => a > 4) });
+
+        Assert.Equal(new[] { 2, 1, 2 }, big.AsEnumerable().OrderBy(g => g.c).Select(g => g.n));
+    }
+
+    [Fact]
     public void LiveViewFollowsAddChangeAndRemove()
     {
         var orders = new ObservableCollection<Order>();
