@@ -9,6 +9,8 @@ using BELVIVAN.LiveLinq;
 using C1.LiveLinq;
 using C1.LiveLinq.AdoNet;
 using C1.LiveLinq.Collections;
+using C1.LiveLinq.Indexing;
+using C1.LiveLinq.Indexing.Search;
 using C1.LiveLinq.LiveViews;
 using C1.LiveLinq.LiveViews.Xml;
 using Xunit;
@@ -89,6 +91,20 @@ public class LiveViewTests
         var big = orders.GroupBy(o => o.CustomerId, o => o.Amount, (c, amounts) => new { c, n = amounts.Count(a => a > 4) });
 
         Assert.Equal(new[] { 2, 1, 2 }, big.AsEnumerable().OrderBy(g => g.c).Select(g => g.n));
+    }
+
+    [Fact]
+    public void UntypedIndexJoinConvertsKeys()
+    {
+        var orders = new IndexedCollection<Order>();
+        for (int i = 0; i < 5; i++)
+            orders.Add(new Order { Id = i, CustomerId = i });
+        var byId = (Index<Order>)orders.Indexes.Add(o => o.Id);
+        var byCustomer = (Index<Order>)orders.Indexes.Add(o => (int?)o.CustomerId);
+
+        // Long keys meet an int index; int keys still meet an int? index.
+        Assert.Equal(new[] { 1, 3 }, byId.Join(new long[] { 1, 3 }, k => (object)k, (o, k) => o.Id, JoinOperator.Equal).OrderBy(id => id));
+        Assert.Equal(new[] { 1, 3 }, byCustomer.Join(new[] { 1, 3 }, k => (object)k, (o, k) => o.Id, JoinOperator.Equal).OrderBy(id => id));
     }
 
     [Fact]

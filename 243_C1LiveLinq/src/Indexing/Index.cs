@@ -155,9 +155,14 @@ namespace C1.LiveLinq.Indexing
 
 		private static Func<T2, TKey> CastKeySelector<T2>(Func<T2, object> keySelector)
 		{
-			// The cast runs lazily, once per source element. A key of another type throws
-			// InvalidCastException during enumeration, not when the join is set up.
-			return x => (TKey)keySelector(x);
+			// The conversion runs lazily, once per source element. A key that already is a TKey (or
+			// null) is cast as before, so nullable keys work; any other goes through CastKey like the
+			// find paths. A key that cannot be converted fails during enumeration, not at setup.
+			return x =>
+			{
+				var key = keySelector(x);
+				return key == null || key is TKey ? (TKey)key : CastKey(key);
+			};
 		}
 
 		internal sealed override IEnumerable<TResult> JoinCore<T2, TResult>(IEnumerable<T2> source, Func<T2, object> keySelector, Func<T, T2, TResult> resultSelector, JoinOperator op)
