@@ -106,6 +106,12 @@ namespace C1.LiveLinq.Indexing
 					break;
 
 				case SourceChangeType.Modify:
+					int modIndex = _index.BinarySearch(e.Ordinal);
+					bool modMatches = _predicate(e.Item);
+					if (modMatches && modIndex < 0)
+						_index.Insert(~modIndex, e.Ordinal);
+					else if (!modMatches && modIndex >= 0)
+						_index.RemoveAt(modIndex);
 					break;
 
 				default:
