@@ -108,6 +108,17 @@ public class LiveViewTests
     }
 
     [Fact]
+    public void IndexJoinsByRange()
+    {
+        var orders = new IndexedCollection<Order>();
+        for (int i = 0; i < 5; i++)
+            orders.Add(new Order { Id = i });
+        var byId = (Index<Order, int>)orders.Indexes.Add(o => o.Id);
+
+        Assert.Equal(new[] { 0, 1 }, byId.Join(new[] { 2 }, k => k, (o, k) => o.Id, JoinOperator.Less).OrderBy(id => id));
+    }
+
+    [Fact]
     public void LiveViewFollowsAddChangeAndRemove()
     {
         var orders = new ObservableCollection<Order>();

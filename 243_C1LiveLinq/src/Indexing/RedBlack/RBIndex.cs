@@ -1431,8 +1431,8 @@ namespace C1.LiveLinq.Indexing.RedBlack
 
         public RangeJoinQuery(TreeBase<TKey> index, IEnumerable<T2> source, Func<T2, TKey> keySelector, JoinOptions<T, T2, TResult> options)
         {
-          // This check reads the field before the constructor assigns it.
-          if (_options.KeyOrder != C1.LiveLinq.Order.Unordered)
+          // Range joins produce no key order, so only unordered output is accepted.
+          if (options.KeyOrder != C1.LiveLinq.Order.Unordered)
             throw new NotSupportedException(EMIndexing.RangeJoin_OrderingNotSupported);
 
           _index = index;
@@ -1727,7 +1727,7 @@ namespace C1.LiveLinq.Indexing.RedBlack
           {
             // Case-insensitive comparison only marks the range bounds. Membership uses the
             // locale's case-sensitive IsPrefix and then the optional predicate.
-            if (compareInfo.IsPrefix(nav.Current.Key, value) && (predicate == null || predicate(nav.Current.Key)))
+            if (nav.Current.Key != null && compareInfo.IsPrefix(nav.Current.Key, value) && (predicate == null || predicate(nav.Current.Key)))
               yield return nav.Current;
 
             cmp = ComparePrefix(compareInfo, nav.Current, value);
@@ -1809,6 +1809,9 @@ namespace C1.LiveLinq.Indexing.RedBlack
       {
         // A zero result for a case-insensitive prefix match keeps every case variant of the prefix
         // in the search range. Other keys fall back to the locale's order.
+        if (node.Key == null)
+          return -1;
+
         if (compareInfo.IsPrefix(node.Key, value, CompareOptions.IgnoreCase))
           return 0;
 
