@@ -295,7 +295,7 @@ namespace C1.LiveLinq.Indexing.Search
             // Each source key selector takes an IndexedGroup<TKey, T>. It is rewritten to take an
             // untyped group parameter g, cast back to the typed group, so the same ordering keys
             // apply to boxed groups.
-            ParameterExpression groupParam = Expression.Parameter(typeof(IndexedGroup<object, T>), "g");
+            ParameterExpression groupParam = Expression.Parameter(typeof(IndexedGroup<T>), "g");
             UnaryExpression groupCast = Expression.Convert(groupParam, typeof(IndexedGroup<TKey, T>));
             
             for (int i = 0; i < newSrcKeys.Length; i++)
