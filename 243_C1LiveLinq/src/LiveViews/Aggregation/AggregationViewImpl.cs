@@ -62,7 +62,7 @@ namespace C1.LiveLinq.LiveViews.Aggregation
       // source rows.
       if (args.IsUpdateTarget)
         throw new InvalidOperationException(EMLiveViews.AggregationView_CantBeUpdateTarget);
-      return Clone(args);
+      return Clone(args.Source);
     }
 
     protected abstract UnaryView<TSource,TResult> Clone(ViewArgument<TSource> newSource);
