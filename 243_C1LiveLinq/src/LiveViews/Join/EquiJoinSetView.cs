@@ -599,7 +599,7 @@ namespace C1.LiveLinq.LiveViews.Join
 						Trace.WriteLineIf(Tracing, "Matching another item: {0}", innerRow);
 
 						if (_outer.View.IsDeletedStateAvailable && editBeforeChange != null)
-							_transformation.UpdateRowAfterOuterEdit(pair, -1, !editBeforeChange.IsModification);
+							_transformation.UpdateRowAfterOuterEdit(pair, -1, editBeforeChange.IsModification);
 
 						_innerController.RemovePair(innerRow, outRow);
 					}
