@@ -123,10 +123,10 @@ namespace C1.LiveLinq.LiveViews.Join
 			_transformation = transformation;
 			_transformation.Owner = this;
 
-			// If the inner key selector keeps a reference to its argument and the result uses the
+			// If the outer key selector keeps a reference to its argument and the result uses the
 			// inner group, the result is treated as linked to the outer argument, so outer edits
 			// always raise a replace.
-			if (Inner.DoesKeySelectorPreserveRefToArg() && _transformation.Function.Expression.DependsOnParameter(1))
+			if (Outer.DoesKeySelectorPreserveRefToArg() && _transformation.Function.Expression.DependsOnParameter(1))
 				_transformation.PreservesRefToOuterArg = true;
 		}
 		#endregion
