@@ -56,9 +56,8 @@ namespace C1.LiveLinq.LiveViews
 
 		IEnumerator IEnumerable.GetEnumerator()
 		{
-			// The untyped enumeration goes straight to the view, not through the typed
-			// GetEnumerator.
-			return ((IEnumerable)_view).GetEnumerator();
+			// The untyped enumeration goes through the typed GetEnumerator.
+			return GetEnumerator();
 		}
 	}
 
