@@ -222,7 +222,7 @@ namespace C1.LiveLinq.LiveViews.SelectMany
         {
             var availableResultCount = Sequence.ActualCount(this);
             // Checks that the incremental count matches an actual enumeration of the view.
-            Ensure.AreEqual(_resultCount, availableResultCount);
+            Ensure.AreEqual(_resultCount + _tempNewRows.Count, availableResultCount);
 
             _tempNewRows.ValidateAnyway();
             base.ValidateAnyway(suppressItemValidation);
