@@ -31,8 +31,8 @@ namespace C1.LiveLinq.LiveViews.SelectMany
         /// </summary>
         internal bool _maintainingInnerViews;
         /// <summary>
-        /// Nesting depth of MaintainFromLogs. Only nested calls maintain the inner views when the
-        /// source reports no changes.
+        /// Nesting depth of MaintainFromLogs. Only the outermost call maintains the inner views when
+        /// the source reports no changes.
         /// </summary>
         private int _maintaining;
 
@@ -333,9 +333,9 @@ namespace C1.LiveLinq.LiveViews.SelectMany
                 var changes = Source.GetChanges(Order == ViewOrder.Preserved);
                 if (changes == null)
                 {
-                    // Only nested calls refresh the inner views when there is no outer change. The
-                    // outermost call leaves the inner views to their own maintenance.
-                    if (!outer)
+                    // Only the outermost call refreshes the inner views when there is no outer change.
+                    // Nested calls leave the inner views to the outermost call's maintenance.
+                    if (outer)
                         MaintainInnerViews(null);
                     return false;
                 }
