@@ -142,9 +142,9 @@ namespace C1.LiveLinq.LiveViews.Union
                     ProcessRemoved(row, oldItem);
                     break;
                 case RowChangeType.Modify:
-                    // Throws if the item has no entry. A Modify on a queued duplicate is not
-                    // visible, so it is dropped.
-                    if (row == GetExistingEntry(row.Item).Row)
+                    // A Modify on a queued duplicate, or on a row with no entry, is not
+                    // visible here, so it is dropped.
+                    if (TryFindEntry(row.Item)?.Row == row)
                         OnChanged(row, RowChangeType.Modify);
                     break;
                 case RowChangeType.Replace:
@@ -252,7 +252,7 @@ namespace C1.LiveLinq.LiveViews.Union
                 case RowChangeType.Remove:
                     if (change.Row.IsPinned)
                     {
-                        _pinnedRows.Add(change.Row, change.Row.Item);
+                        _pinnedRows.Add(change.Row, change.AlternativeItem);
                         return;
                     }
                     break;
