@@ -193,7 +193,7 @@ namespace C1.LiveLinq.LiveViews {
               // a target of length 1 and an item path of length 3, the last two steps are appended
               // to the source path.
               if (itemProperty.Length > propertyBinding.TargetProperty.Length) {
-                var cutProp = itemProperty.RemoveFirst(itemProperty.Length - propertyBinding.TargetProperty.Length);
+                var cutProp = itemProperty.RemoveFirst(propertyBinding.TargetProperty.Length);
                 sourceProp = sourceProp.AddLast(cutProp);
               }
               if (sourceProp.Length != 0) {
@@ -647,10 +647,12 @@ namespace C1.LiveLinq.LiveViews {
 
     public virtual int IndexOf(T item) {
       var comparer = EqualityComparer<T>.Default;
-      for (int i = 0; i < Count; i++) {
-        if (comparer.Equals(item, this[i].Item)) {
+      var i = 0;
+      foreach (var row in this) {
+        if (comparer.Equals(item, row.Item)) {
           return i;
         }
+        i++;
       }
       return -1;
     }
