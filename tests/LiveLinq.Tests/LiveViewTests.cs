@@ -170,4 +170,22 @@ public class LiveViewTests
         Assert.Equal(2, view.Count);
         Assert.Equal(new[] { 2, 3 }, view.Select(r => r.Field<int>("Id")).OrderBy(i => i).ToArray());
     }
+
+    public class OrderInfo
+    {
+        public virtual int Id { get; set; }
+        public virtual decimal Amount { get; set; }
+    }
+
+    [Fact]
+    public void LiveViewItemOfANewClassDescribesItsProperties()
+    {
+        var orders = new ObservableCollection<Order> { new Order { Id = 1, Amount = 5 } };
+        var item = orders.AsLive().Select(o => new OrderInfo { Id = o.Id, Amount = o.Amount }).First();
+
+        var properties = TypeDescriptor.GetProperties(item);
+
+        Assert.Equal(1, properties["Id"].GetValue(item));
+        Assert.Equal(5m, properties["Amount"].GetValue(item));
+    }
 }

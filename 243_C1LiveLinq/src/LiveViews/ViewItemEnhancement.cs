@@ -194,7 +194,7 @@ namespace C1.LiveLinq.LiveViews
             // name are accepted; the Count check keeps the index lookup in range.
             if (nex.Type.Name.StartsWith("VB$AnonymousType")
                 && nex.Members != null
-                && nex.Members.Count > lambda.Parameters.Count)
+                && nex.Members.Count >= lambda.Parameters.Count)
             {
                 if (lambda.Parameters.Select((p, i) => nex.Arguments[i] == p && nex.Members[i].Name == p.Name).All(x => x))
                     return false;
@@ -624,8 +624,8 @@ namespace C1.LiveLinq.LiveViews
                     });
                 type.SetCustomAttribute(customAttrBuilder);
 
-                type.AddInterfaceImplementation(typeof(ICustomAttributeProvider));
-                var methods = typeof(ICustomAttributeProvider).GetMethods();
+                type.AddInterfaceImplementation(typeof(ICustomTypeDescriptor));
+                var methods = typeof(ICustomTypeDescriptor).GetMethods();
                 foreach (var mi in methods)
                 {
                     var parms = mi.GetParameters();
@@ -639,7 +639,7 @@ namespace C1.LiveLinq.LiveViews
                     il.Emit(OpCodes.Call, helper);
                     for (int i = 0; i < parms.Length; i++)
                         il.Emit(OpCodes.Ldarg, i + 1);
-                    il.Emit(OpCodes.Call, mi);
+                    il.Emit(OpCodes.Callvirt, mi);
                     il.Emit(OpCodes.Ret);
 
                     type.DefineMethodOverride(method, mi);
