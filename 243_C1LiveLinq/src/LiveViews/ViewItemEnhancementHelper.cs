@@ -237,9 +237,9 @@ namespace C1.LiveLinq.LiveViews
 
 		object ICustomTypeDescriptor.GetPropertyOwner( PropertyDescriptor pd )
 		{			
-			// The helper is returned as owner, so descriptors receive the helper rather than the
-			// item itself.
-			return this;
+			// The item is returned as owner, so descriptors receive the item itself rather than
+			// the helper.
+			return _item;
 		}
 
 		PropertyChangedEventHandler _propertyChanged;
