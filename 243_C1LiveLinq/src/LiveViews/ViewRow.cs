@@ -225,7 +225,7 @@ namespace C1.LiveLinq.LiveViews
 		private void BeginEdit(bool allowExceptions)
 		{
 			if (this.UpdateAttempt(this.Owner.CanEdit, allowExceptions))
-				_state.BeginEdit(true);
+				_state.BeginEdit(allowExceptions);
 		}
 
 		public virtual void EndEdit()
