@@ -196,12 +196,18 @@ namespace C1.LiveLinq.LiveViews.Xml
       {
         // Adding and then removing nets to nothing, so the entry is dropped.
         case ChangeTypeEx.Add:
-        case ChangeTypeEx.Move:
           _changes.Remove(change.ChangedNode);
+          break;
+        // A moved node that is removed again keeps only its original removal.
+        case ChangeTypeEx.Move:
+          entry.SecondChange = null;
+          entry.Type = ChangeTypeEx.Remove;
           break;
         case ChangeTypeEx.Value:
         case ChangeTypeEx.Name:
         case ChangeTypeEx.NameAndValue:
+          entry.Change = change;
+          entry.SecondChange = null;
           entry.Type = ChangeTypeEx.Remove;
           break;
         // A repeated removal is ignored.
