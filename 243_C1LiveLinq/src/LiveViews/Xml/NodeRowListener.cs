@@ -39,7 +39,12 @@ namespace C1.LiveLinq.LiveViews.Xml
             if (_handlers == null)
                 return;
 
-            // This forgets the row without unsubscribing its handler from the node's ChangeEvents.
+            RowHandlers handlers;
+            if (!_handlers.TryGetValue(row, out handlers))
+                return;
+
+            // This unsubscribes the row's handler from the node's ChangeEvents and forgets the row.
+            handlers.Annotation.ChangeEvents.Remove(handlers.Handlers);
             _handlers.Remove(row);
         }
 
@@ -48,9 +53,10 @@ namespace C1.LiveLinq.LiveViews.Xml
             if (_handlers == null)
                 return;
 
-            // Handlers are unsubscribed here, but the dictionary entries are kept.
+            // Handlers are unsubscribed here, and the dictionary entries are removed.
             foreach(var handlers in _handlers.Values)
                 handlers.Annotation.ChangeEvents.Remove(handlers.Handlers);
+            _handlers.Clear();
         }
 
         private struct RowHandlers
