@@ -188,4 +188,16 @@ public class LiveViewTests
         Assert.Equal(1, properties["Id"].GetValue(item));
         Assert.Equal(5m, properties["Amount"].GetValue(item));
     }
+
+    [Fact]
+    public void XmlLiveViewDropsAnElementRenamedOutOfItsFilter()
+    {
+        var doc = XDocument.Parse("<orders><order id='1'/><order id='2'/></orders>");
+        var view = doc.AsLive().Elements("orders").Elements("order");
+        Assert.Equal(2, view.Count);
+
+        doc.Root.Elements().First().Name = "cancelled";
+
+        Assert.Equal(new[] { "2" }, view.Select(e => (string)e.Attribute("id")).ToArray());
+    }
 }

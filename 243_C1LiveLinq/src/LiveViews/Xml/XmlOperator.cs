@@ -63,7 +63,7 @@ namespace C1.LiveLinq.LiveViews.Xml
                 case 0: return;
                 case 1:
                     var resultNode = change.ChangedNode as TResult;
-                    if (resultNode != null && ValidateResult(resultNode))
+                    if (resultNode != null)
                         ProcessResultNodeChange(sourceRow, change);
                     break;
                 default:
