@@ -84,7 +84,10 @@ namespace C1.LiveLinq
 			_items.Clear();
 			foreach (TSource sourceItem in _source)
 			{
-				_items.Add(sourceItem, _resultCreator(sourceItem));
+				if (!_items.ContainsKey(sourceItem))
+				{
+					_items.Add(sourceItem, _resultCreator(sourceItem));
+				}
 			}
 		}
 
