@@ -68,9 +68,9 @@ namespace C1.LiveLinq.Metadata
 		{
 			if (value != null)
 			{
-				// Writes always go through Convert.ChangeType to the destination type, not through
+				// Writes always go through Convert.ChangeType to the source type, not through
 				// _convertTo.
-				value = Convert.ChangeType(value, _destType, CultureInfo.CurrentCulture);
+				value = Convert.ChangeType(value, _baseProperty.PropertyType, CultureInfo.CurrentCulture);
 			}
 			base.SetValueCore(component, value);
 		}
