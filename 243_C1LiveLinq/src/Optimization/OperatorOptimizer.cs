@@ -215,7 +215,7 @@ namespace C1.LiveLinq.Optimization
         {
             // An identity projection changes nothing, so it is removed.
             if (projection.Selector.IsIdentityFunction())
-                return projection.Source;
+                return Visit(projection.Source, removeOrder);
             return VisitUnary(projection, removeOrder);
         }
         protected override IOperator VisitExpansion(IExpansion expansion, bool removeOrder)
@@ -552,7 +552,7 @@ namespace C1.LiveLinq.Optimization
                         // before the sort and the sort keys are offered as its preferred order.
                         if (selection!.SupportsPreferredOrder)
                         {
-                            var source = ((IOperator?)selection.ApplyOrder(
+                            var source = ((IOperator?)selection.Clone(ordering.Source, selection.Predicate).ApplyOrder(
                                 new PreferredOrder(ordering.Keys)))!.Optimize();
                             return ordering.Clone(source);
                         }
