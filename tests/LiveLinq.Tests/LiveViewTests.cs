@@ -200,4 +200,18 @@ public class LiveViewTests
 
         Assert.Equal(new[] { "2" }, view.Select(e => (string)e.Attribute("id")).ToArray());
     }
+
+    [Fact]
+    public void IndexedUnionOfContainsListsReadsBothLists()
+    {
+        var orders = new IndexedCollection<Order>();
+        for (int i = 0; i < 100; i++)
+            orders.Add(new Order { Id = i, CustomerId = i % 10 });
+        orders.Indexes.Add(o => o.CustomerId);
+
+        var repeated = new[] { 1, 1, 1 };
+        var some = new[] { 1, 2 };
+        var either = orders.Where(o => repeated.Contains(o.CustomerId) || some.Contains(o.CustomerId)).Select(o => o.Id).OrderBy(id => id).ToList();
+        Assert.Equal(orders.AsEnumerable().Where(o => o.CustomerId == 1 || o.CustomerId == 2).Select(o => o.Id).OrderBy(id => id), either);
+    }
 }

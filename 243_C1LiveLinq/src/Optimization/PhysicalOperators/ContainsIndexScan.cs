@@ -84,8 +84,10 @@ namespace C1.LiveLinq.Optimization.PhysicalOperators
             int count = copy.Count;
             int addedCount = 0;
             int otherCount = 0;
+            var seen = new HashSet<TKey>();
             foreach (var value in other.Values.Eval())
             {
+                if (!seen.Add(value)) continue;
                 otherCount++;
                 // HashSet.Add returns false for a value already present, so addedCount counts the
                 // other list's values that this list also holds.
