@@ -214,4 +214,21 @@ public class LiveViewTests
         var either = orders.Where(o => repeated.Contains(o.CustomerId) || some.Contains(o.CustomerId)).Select(o => o.Id).OrderBy(id => id).ToList();
         Assert.Equal(orders.AsEnumerable().Where(o => o.CustomerId == 1 || o.CustomerId == 2).Select(o => o.Id).OrderBy(id => id), either);
     }
+
+    [Fact]
+    public void IndexedQueriesKeepTheIndexesTheyFind()
+    {
+        var orders = new IndexedCollection<Order>();
+        for (int i = 0; i < 100; i++)
+            orders.Add(new Order { Id = i, CustomerId = i % 10, Amount = i % 7 });
+        orders.Indexes.Add(o => o.CustomerId);
+        orders.Indexes.Add(o => o.Amount);
+
+        var expected = orders.AsEnumerable().Where(o => o.CustomerId == 3 && o.Amount == 3m).Select(o => o.Id).ToList();
+        Assert.Equal(expected, orders.Where(o => o.CustomerId == 3 && o.Amount == 3m).Select(o => o.Id).ToList());
+        Assert.Equal(expected, orders.Where(o => o.CustomerId.Indexed(IndexingHintAction.Mandatory) == 3
+            && o.Amount.Indexed(IndexingHintAction.Mandatory) == 3m).Select(o => o.Id).ToList());
+        // The queries leave the indexes they found in place.
+        Assert.Equal(2, orders.Indexes.Count);
+    }
 }

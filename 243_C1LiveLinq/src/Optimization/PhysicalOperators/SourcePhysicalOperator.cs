@@ -28,10 +28,10 @@ namespace C1.LiveLinq.Optimization.PhysicalOperators
 
 		protected override IndexSource<T> FindIndexCore(LambdaExpression keySelector, bool shouldBe)
 		{
-			// Marks whether the caller demanded an index. An index created here can then be told
-			// apart and freed later.
-			var useExisting = shouldBe;
 			var index = _source.Indexes.Find(keySelector);
+			// Marks whether the index already existed. An index created here can then be told
+			// apart and freed later.
+			var useExisting = index != null;
 			// An index is created only on demand and only when the source's index collection
 			// allows additions.
 			if (index == null && shouldBe && _source.Indexes.CanAdd)
@@ -46,7 +46,7 @@ namespace C1.LiveLinq.Optimization.PhysicalOperators
 			{
 				// When no index exists and none can be added, the empty index source tells callers
 				// to scan instead.
-				return new IndexSource<T>(() => index, index.Definition, _source, useExisting, _source.Indexes);
+				return new IndexSource<T>(() => index, index.Definition, _source, !useExisting, _source.Indexes);
 			}
 		}
 	}
