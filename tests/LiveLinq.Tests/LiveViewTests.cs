@@ -231,4 +231,21 @@ public class LiveViewTests
         // The queries leave the indexes they found in place.
         Assert.Equal(2, orders.Indexes.Count);
     }
+
+    [Fact]
+    public void CompiledQueryCallsKeepTheirOwnParameters()
+    {
+        var orders = new IndexedCollection<Order>();
+        for (int i = 0; i < 10; i++)
+            orders.Add(new Order { Id = i, CustomerId = i % 3 });
+        var byCustomer = CompiledQuery.Compile((int customer) => orders.Where(o => o.CustomerId == customer));
+
+        // The first query is run to its end, so the pool holds it free for the next calls.
+        Assert.Equal(4, byCustomer(0).Count());
+        var first = byCustomer(1);
+        var second = byCustomer(2);
+
+        Assert.Equal(new[] { 1, 4, 7 }, first.Select(o => o.Id).ToArray());
+        Assert.Equal(new[] { 2, 5, 8 }, second.Select(o => o.Id).ToArray());
+    }
 }

@@ -30,7 +30,11 @@ namespace C1.LiveLinq.Threading
 			lock (_freeItems)
 			{
 				if (_freeItems.Count > 0)
-					return _freeItems.Last();
+				{
+					var freeItem = _freeItems[_freeItems.Count - 1];
+					_freeItems.RemoveAt(_freeItems.Count - 1);
+					return freeItem;
+				}
 			}
 			// New items are subscribed so they are tracked again once they report being free.
 			var item = _factory();
@@ -56,7 +60,8 @@ namespace C1.LiveLinq.Threading
 				else
 				{
 					var index = _freeItems.LastIndexOf(item);
-					_freeItems.RemoveAt(index);
+					if (index >= 0)
+						_freeItems.RemoveAt(index);
 				}
 		}
 	}
