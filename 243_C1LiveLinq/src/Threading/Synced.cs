@@ -37,9 +37,9 @@ namespace C1.LiveLinq.Threading
         timer.Tick += (s, e) => action();
         timer.Start();
       } else if (_ctx is System.Windows.Forms.WindowsFormsSynchronizationContext) {
-        // The interval is cut to whole milliseconds, for example 1.9 ms becomes 1.
+        // The interval is cut to whole milliseconds, for example 1.9 ms becomes 1, and is at least 1.
         var timer = new System.Windows.Forms.Timer {
-          Interval = (int)interval.TotalMilliseconds
+          Interval = Math.Max(1, (int)interval.TotalMilliseconds)
         };
         stop = timer.Stop;
         timer.Tick += (s, e) => action();
