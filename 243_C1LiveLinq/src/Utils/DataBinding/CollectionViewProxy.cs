@@ -26,7 +26,7 @@ namespace C1.LiveLinq.Utils.DataBinding
         private CollectionViewBindingList _bindingList;
 
         public CollectionViewProxy(ICollectionView @base)
-            : base(new ListAdapter<object>((IList)@base))
+            : base(new ListAdapter<object>(@base as IList ?? new CollectionViewList(@base)))
         {
             _base = @base;
             // _inNotification stays true while the change is re-raised, and the finally resets it
