@@ -41,6 +41,7 @@ namespace C1.LiveLinq.Utils.DataBinding
             // columns can still be sorted.
             IComparer<T> comparer = prop.CreateItemComparer<T>(direction == ListSortDirection.Ascending, PropertyDescriptorExtensions.DifferentTypeComparison.CompareTypeNames);
             Algorithms.QuickSort(Items, comparer);
+            OnListChanged(new ListChangedEventArgs(ListChangedType.Reset, -1));
         }
 
         protected override void RemoveSortCore()
