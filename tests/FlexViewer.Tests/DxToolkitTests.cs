@@ -56,6 +56,32 @@ namespace FlexViewer.Tests
         }
 
         [Fact]
+        public void ClearedColumnsAndRowsAreLaidOutAgain()
+        {
+            using (var host = new BitmapHost(100, 50))
+            {
+                var root = new DxRootElement(host);
+                var panel = new DxGridPanel();
+                var child = new DxElement { TargetWidth = 20, TargetHeight = 10 };
+                panel.AddElement(child, 0, 0);
+                panel.SetColumnWidth(0, 60);
+                panel.SetRowHeight(0, 30);
+                root.Content = panel;
+                host.Root = root;
+                host.Draw();
+                float width = child.PixelWidth, height = child.PixelHeight;
+
+                panel.ClearColumns();
+                panel.ClearRows();
+                // The host lays out again the elements marked dirty.
+                panel.Layout(1f);
+
+                Assert.NotEqual(width, child.PixelWidth);
+                Assert.NotEqual(height, child.PixelHeight);
+            }
+        }
+
+        [Fact]
         public void SharedResourceRemovedByBothHoldersIsNotHandedOutTwice()
         {
             var resources = new DxResources(null);

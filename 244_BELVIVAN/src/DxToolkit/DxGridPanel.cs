@@ -160,6 +160,7 @@ namespace BELVIVAN.DxToolkit
             _colWidth.Clear();
             _colMinWidth.Clear();
             _colMaxWidth.Clear();
+            SetDirty();
         }
 
         public void SetRowHeight(int rowIndex, float rowHeight)
@@ -187,6 +188,7 @@ namespace BELVIVAN.DxToolkit
         public void ClearRows()
         {
             _rowHeight.Clear();
+            SetDirty();
         }
 
         /// <summary>

@@ -198,14 +198,12 @@ namespace C1.Win.DxToolkit
             }
         }
 
-        /// <summary>
-        /// Unlike the setters, this does not mark the layout dirty.
-        /// </summary>
         public void ClearColumns()
         {
             _colWidth.Clear();
             _colMinWidth.Clear();
             _colMaxWidth.Clear();
+            SetDirty();
         }
 
         public void SetRowHeight(int rowIndex, float rowHeight)
@@ -237,6 +235,7 @@ namespace C1.Win.DxToolkit
         public void ClearRows()
         {
             _rowHeight.Clear();
+            SetDirty();
         }
 
         internal override void Layout(ref float width, ref float height, float k)
