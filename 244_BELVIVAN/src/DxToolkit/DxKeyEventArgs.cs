@@ -53,24 +53,24 @@ namespace BELVIVAN.DxToolkit
 
     public static bool IsInsertLocked()
     {
-      // Compares for equality with Toggled, so it is false while the key is also held down,
-      // because the state then includes Down as well.
-      return Keyboard.GetKeyStates(InputKey.Insert) == KeyStates.Toggled;
+      // Tests only the Toggled flag, so it stays true while the key is also held down,
+      // when the state includes Down as well.
+      return (Keyboard.GetKeyStates(InputKey.Insert) & KeyStates.Toggled) != 0;
     }
 
     public static bool IsNumLocked() 
     {
-      return Keyboard.GetKeyStates(InputKey.NumLock) == KeyStates.Toggled;
+      return (Keyboard.GetKeyStates(InputKey.NumLock) & KeyStates.Toggled) != 0;
     }
 
     public static bool IsCapsLocked()
     {
-      return Keyboard.GetKeyStates(InputKey.CapsLock) == KeyStates.Toggled;
+      return (Keyboard.GetKeyStates(InputKey.CapsLock) & KeyStates.Toggled) != 0;
     }
 
     public static bool IsScrollLocked()
     {
-      return Keyboard.GetKeyStates(InputKey.Scroll) == KeyStates.Toggled;
+      return (Keyboard.GetKeyStates(InputKey.Scroll) & KeyStates.Toggled) != 0;
     }
     #region Properties
 
