@@ -27,30 +27,30 @@ namespace BELVIVAN.DxToolkit
       if (DisposingItems)
       {
         Panel.RemoveFromKeys(Items[index]);
+        base.RemoveItem(index);
       }
       else
       {
+        base.RemoveItem(index);
         Panel.CheckOrphanedKeys();
       }
-
-      base.RemoveItem(index);
     }
 
     /// <summary>
-    /// The key table is handled before base.ClearItems while the items are still in the list.
+    /// When disposing, the key table is cleared before base.ClearItems; otherwise orphaned keys are checked after it.
     /// </summary>
     protected override void ClearItems()
     {
       if (DisposingItems)
       {
         Panel.ClearKeys();
+        base.ClearItems();
       }
       else
       {
+        base.ClearItems();
         Panel.CheckOrphanedKeys();
       }
-
-      base.ClearItems();
     }
 
   }
