@@ -1398,10 +1398,19 @@ namespace BELVIVAN.DxToolkit
 					_ip.InitialVelocityX = vx;
 					_ip.InitialVelocityY = vy;
 				}
+				else
+				{
+					_ip.InitialVelocityX = 0;
+					_ip.InitialVelocityY = 0;
+				}
 
 				if (_supportRotation)
 				{
 					_ip.InitialAngularVelocity = vangle;
+				}
+				else
+				{
+					_ip.InitialAngularVelocity = 0;
 				}
 
 				TouchProcessor.SubscribeToTimer(this);

@@ -140,10 +140,19 @@ namespace C1.Win.Touch
 					_ip.InitialVelocityX = vx;
 					_ip.InitialVelocityY = vy;
 				}
+				else
+				{
+					_ip.InitialVelocityX = 0;
+					_ip.InitialVelocityY = 0;
+				}
 
 				if (_mp.Rotate)
 				{
 					_ip.InitialAngularVelocity = _mp.GetAngularVelocity();
+				}
+				else
+				{
+					_ip.InitialAngularVelocity = 0;
 				}
 
 				this.TouchProcessor.SubscribeToTimer(this);
