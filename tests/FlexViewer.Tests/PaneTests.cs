@@ -2,7 +2,10 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.Net;
+using System.Reflection;
+using System.Threading;
 using System.Windows.Forms;
 using C1.Win.Document;
 using C1.Win.Document.Export;
@@ -50,6 +53,27 @@ namespace FlexViewer.Tests
                 Pump(() => { LayOut(pane); return pane.PageIndex == 1; });
 
                 Assert.Equal(1, pane.PageIndex);
+            }
+        }
+
+        [Fact]
+        public void MultiValueFloatLineTakesDottedDecimalUnderCommaCulture()
+        {
+            var ui = Thread.CurrentThread.CurrentUICulture;
+            Thread.CurrentThread.CurrentUICulture = new CultureInfo("de-DE");
+            try
+            {
+                var parse = typeof(MultiValueParamSection).GetMethod("TryStringToDouble", BindingFlags.Instance | BindingFlags.NonPublic);
+                foreach (var line in new[] { "1,5", "1.5" })
+                {
+                    var args = new object[] { line, null };
+                    Assert.True((bool)parse.Invoke(new MultiValueParamSection(), args));
+                    Assert.Equal(1.5, args[1]);
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentUICulture = ui;
             }
         }
 

@@ -341,8 +341,8 @@ namespace BELVIVAN.Viewer
                 case ParameterType.Time:
                     DateTimeOffset d;
                     // Date, time and date-time all parse into DateTimeOffset, using
-                    // CurrentCulture, not the UI culture used elsewhere.
-                    if (DateTimeOffset.TryParse(s, CultureInfo.CurrentCulture, DateTimeStyles.None, out d))
+                    // the UI culture used elsewhere.
+                    if (DateTimeOffset.TryParse(s, this.Locale, DateTimeStyles.None, out d))
                     {
                         v = d;
                         return null;
@@ -381,7 +381,7 @@ namespace BELVIVAN.Viewer
         /// </summary>
         internal bool TryStringToDouble(string s, out double value)
         {
-            if (double.TryParse(s, NumberStyles.Any, this.Locale, out value))
+            if (double.TryParse(s, NumberStyles.Any & ~NumberStyles.AllowThousands, this.Locale, out value))
             {
                 return true;
             }
@@ -390,11 +390,11 @@ namespace BELVIVAN.Viewer
 
         internal bool TryStringToInt32(string s, out int value)
         {
-            if (int.TryParse(s, NumberStyles.Any, this.Locale, out value))
+            if (int.TryParse(s, NumberStyles.Any & ~NumberStyles.AllowThousands, this.Locale, out value))
             {
                 return true;
             }
-            return int.TryParse(s, NumberStyles.Any, CultureInfo.InvariantCulture, out value);
+            return int.TryParse(s, NumberStyles.Any & ~NumberStyles.AllowThousands, CultureInfo.InvariantCulture, out value);
         }
 
         /// <summary>

@@ -254,9 +254,10 @@ namespace C1.Win.FlexViewer
 
         private bool TryStringToDouble(string s, out double value)
         {
-            // NumberStyles.Any also accepts currency symbols, group separators, exponents and
-            // parentheses. The invariant culture is tried only when the UI-culture parse fails.
-            if (double.TryParse(s, NumberStyles.Any, CultureInfo.CurrentUICulture, out value))
+            // NumberStyles.Any also accepts currency symbols, exponents and parentheses; group
+            // separators only in the invariant culture, which is tried only when the UI-culture
+            // parse fails.
+            if (double.TryParse(s, NumberStyles.Any & ~NumberStyles.AllowThousands, CultureInfo.CurrentUICulture, out value))
                 return true;
             return double.TryParse(s, NumberStyles.Any, CultureInfo.InvariantCulture, out value);
         }
