@@ -827,6 +827,10 @@ namespace BELVIVAN.Viewer
 
         private void SelbeVex_Loaded(object sender, RoutedEventArgs e)
         {
+            _flowDirectionPropertyDescriptor.RemoveValueChanged(this, OnFlowDirectionChanged);
+            _flowDirectionPropertyDescriptor.AddValueChanged(this, OnFlowDirectionChanged);
+            OnFlowDirectionChanged(this, EventArgs.Empty);
+            CheckViewboxHost();
             if (!_initialized)
             {
                 Init();
@@ -861,11 +865,12 @@ namespace BELVIVAN.Viewer
         /// </summary>
         private void SelbeVex_Unloaded(object sender, RoutedEventArgs e)
         {
+            _flowDirectionPropertyDescriptor.RemoveValueChanged(this, OnFlowDirectionChanged);
             if (_initialized)
             {
                 _initialized = false;
                 // The Viewbox link is dropped here as well, because the control may be reparented
-                // while unloaded. OnVisualParentChanged will look for a Viewbox again.
+                // while unloaded. OnVisualParentChanged or the next Loaded will look for a Viewbox again.
                 if (_vb != null)
                 {
                     _vb.SizeChanged -= ViewboxSizeChanged;
