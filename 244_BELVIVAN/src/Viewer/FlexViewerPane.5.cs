@@ -819,6 +819,8 @@ namespace BELVIVAN.Viewer
 			int maxX = 0;
 
 			int oldPageCount = _viewPageCount;
+			int oldMinPage = _viewMinPage;
+			int oldMaxPage = _viewMaxPage;
 			_viewPageCount = 0;
 			if (_continuous)
 			{
@@ -886,9 +888,9 @@ namespace BELVIVAN.Viewer
 			}
 
 			DxElementCollection elements = _pagePanel.Elements;
-			// A change in the number of visible pages forces a rebuild. Each page's row is shifted
+			// A change in the number or range of visible pages forces a rebuild. Each page's row is shifted
 			// by rowOff so that the band starts at row 0 of the panel.
-			if (forceReflow || elements.Count == 0 || _viewPageCount != oldPageCount)
+			if (forceReflow || elements.Count == 0 || _viewPageCount != oldPageCount || _viewMinPage != oldMinPage || _viewMaxPage != oldMaxPage)
 			{
 				elements.Clear(true);
 				_pagePanel.ClearColumns();

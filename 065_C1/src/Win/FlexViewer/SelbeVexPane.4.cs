@@ -1027,6 +1027,8 @@ namespace C1.Win.FlexViewer
 			int pageset = 0;
 			int max = 0;
 			int oldCount = _viewPageCount;
+			int oldMin = _viewMinPage;
+			int oldMax = _viewMaxPage;
 			_viewPageCount = 0;
 			if (_continuous)
 			{
@@ -1087,9 +1089,8 @@ namespace C1.Win.FlexViewer
 			// generate and lay out page frame elements filling the grid.
 			var grid = _pagePanel;
 			var gridCells = grid.Elements;
-			// The page count seen is used as a cheap change test, since the range alone does not
-			// show which cells exist.
-			if (forceReflow || gridCells.Count == 0 || _viewPageCount != oldCount)
+			// A change in the number or range of the pages seen forces a rebuild.
+			if (forceReflow || gridCells.Count == 0 || _viewPageCount != oldCount || _viewMinPage != oldMin || _viewMaxPage != oldMax)
 			{
 				gridCells.Clear(true);
 				grid.ClearColumns();
