@@ -1008,7 +1008,7 @@ namespace BELVIVAN.Viewer
             StatusText = string.Empty;
             var options = new C1PrintOptions()
             {
-                OutputRange = new OutputRange(_printPageTo, _printPageFrom, _printPageDelta < 0),
+                OutputRange = new OutputRange(_printPageFrom, _printPageTo, _printPageDelta < 0),
                 PageScaling = _docSource.DefaultPrintOptions.PageScaling,
                 ImagesScaleFactor = _docSource.DefaultPrintOptions.ImagesScaleFactor,
                 PrintJobName = GetPrintJobName(),
