@@ -65,9 +65,9 @@ namespace BELVIVAN.Viewer
             }
             else if (!_p.Nullable)
             {
-                // An empty non-nullable value sets a message but r stays true, so it does not fail
-                // the check.
+                // An empty non-nullable value fails the check.
                 errMsg = Resources.Resources.EmptyNotValid;
+                r = false;
             }
 
             return r;

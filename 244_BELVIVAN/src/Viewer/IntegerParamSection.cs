@@ -64,8 +64,9 @@ namespace BELVIVAN.Viewer
             }
             else if (!_p.Nullable)
             {
-                // Only a message is set here; the result stays true for empty non-nullable input.
+                // Empty non-nullable input fails validation.
                 errMsg = Resources.Resources.EmptyNotValid;
+                r = false;
             }
 
             return r;

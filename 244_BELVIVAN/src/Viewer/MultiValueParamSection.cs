@@ -85,12 +85,11 @@ namespace BELVIVAN.Viewer
         {
             string text = this.TextBox.Text;
 
-            // Empty text for a required parameter shows the error but still returns true;
-            // CopyValueToParameter then leaves the value unchanged.
+            // Empty text for a required parameter shows the error and fails the check.
             if (!this._p.Nullable && string.IsNullOrEmpty(text))
             {
                 errMsg = Resources.Resources.EmptyNotValid;
-                return true;
+                return false;
             }
 
             object obj;

@@ -111,9 +111,9 @@ namespace BELVIVAN.Viewer
             //allow empty strings if allowblank
             if (!_p.Nullable && !_p.AllowBlank && string.IsNullOrEmpty(TextBox.Text))
             {
-                // The message is set but the method still returns true, so this never fails
-                // validation.
+                // The message is set and the empty entry fails validation.
                 errMsg = Resources.Resources.EmptyNotValid;
+                return false;
             }
 
             return true;
