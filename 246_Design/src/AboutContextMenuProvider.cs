@@ -13,7 +13,8 @@ internal class AboutContextMenuProvider : PrimarySelectionContextMenuProvider
         {
             // Runs each time the menu is refreshed, so the label always names the currently
             // selected control's type.
-            title.DisplayName = string.Format("About {0}...", e.Selection.PrimarySelection.ItemType.Name);
+            if (e.Selection != null && e.Selection.PrimarySelection != null)
+                title.DisplayName = string.Format("About {0}...", e.Selection.PrimarySelection.ItemType.Name);
         };
     }
 

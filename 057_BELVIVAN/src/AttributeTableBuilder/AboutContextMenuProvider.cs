@@ -16,7 +16,8 @@ using Microsoft.VisualStudio.DesignTools.Extensibility.Metadata;
             // currently selected.
             UpdateItemStatus += delegate(object s, MenuActionEventArgs e)
             {
-                aboutAction.DisplayName = string.Format("About {0}...", ((TypeIdentifier)e.Selection.PrimarySelection.ItemType).Name);
+                if (e.Selection != null && e.Selection.PrimarySelection != null)
+                    aboutAction.DisplayName = string.Format("About {0}...", ((TypeIdentifier)e.Selection.PrimarySelection.ItemType).Name);
             };
         }
 

@@ -14,7 +14,7 @@ namespace BELVIVAN.Controls.Design
             MenuAction action = new MenuAction("About");
             action.Execute += ShowAboutBox;
             // The event handler passed to UpdateItemStatus will be executed every time you click the design surface.
-            this.UpdateItemStatus += (s, e) => { action.DisplayName = string.Format("About {0}...", e.Selection.PrimarySelection.ItemType.Name); };
+            this.UpdateItemStatus += (s, e) => { if (e.Selection != null && e.Selection.PrimarySelection != null) action.DisplayName = string.Format("About {0}...", e.Selection.PrimarySelection.ItemType.Name); };
             this.Items.Add(action);
         }
 
