@@ -263,7 +263,10 @@ namespace C1.Blazor.DateTimeEditors
         {
             StopTyping();
             ChangeDate(dateValue);
-            _rollBackValue = dateValue;
+            if (dateValue == null || !(MaxDate != null && dateValue > MaxDate || MinDate != null && dateValue < MinDate))
+            {
+                _rollBackValue = dateValue;
+            }
         }
 
         /// <summary>
