@@ -34,6 +34,25 @@ namespace Blazor.Tests
             Assert.Equal(new DateTime(2027, 1, 5), cut.Instance.Value);
         }
 
+        // A range built with the public constructor keeps its dates when given to the picker, and a range typed
+        // into the picker is reported as its new value.
+        [Fact]
+        public void DateRangePickerTakesBuiltAndTypedRanges()
+        {
+            using var ctx = new BunitContext();
+            DateRange? changed = null;
+            var range = new DateRange { Start = new DateTime(2026, 12, 1), End = new DateTime(2026, 12, 24) };
+            var cut = ctx.Render<C1DateRangePicker>(p => p
+                .Add(c => c.Format, "yyyy-MM-dd")
+                .Add(c => c.Value, range)
+                .Add(c => c.OnValueChanged, (s, e) => changed = e.Value));
+            Assert.Equal("2026-12-01 - 2026-12-24", cut.Find("input").GetAttribute("value"));
+
+            cut.Find("input").Input("2027-01-05 - 2027-01-09");
+            cut.WaitForAssertion(() => Assert.Equal(new DateTime(2027, 1, 9), changed?.End));
+            Assert.Equal(new DateTime(2027, 1, 5), changed!.Start);
+        }
+
         // The drop-down button opens the calendar, which refuses its licence; the host page shows the refusal.
         [Fact]
         public void OpeningTheCalendarShowsLicenceMessage()

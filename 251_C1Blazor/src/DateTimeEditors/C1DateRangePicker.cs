@@ -381,9 +381,9 @@ namespace C1.Blazor.DateTimeEditors
         public DateTime? Start
         {
             get => _startDate;
-            // Assignments pass through the picker's clamp. Without a picker the conditional call
-            // yields null, so any value assigned is stored as null.
-            set => _startDate = _picker?.ClampDateValue(value);
+            // Assignments pass through the picker's clamp. Without a picker the value is stored
+            // as given.
+            set => _startDate = _picker != null ? _picker.ClampDateValue(value) : value;
         }
 
         /// <summary>
@@ -392,7 +392,7 @@ namespace C1.Blazor.DateTimeEditors
         public DateTime? End
         {
             get => _endDate;
-            set => _endDate = _picker?.ClampDateValue(value);
+            set => _endDate = _picker != null ? _picker.ClampDateValue(value) : value;
         }
 
         /// <summary>
@@ -401,9 +401,9 @@ namespace C1.Blazor.DateTimeEditors
         /// <param name="value"></param>
         internal bool ReadFromString(string value)
         {
+            var result = false;
             try
             {
-                var result = false;
                 // Splitting on the separator makes "a - b" a full range and "a" a start-only
                 // range. Text that splits into more than two parts returns false and leaves the
                 // range unchanged.
@@ -437,6 +437,11 @@ namespace C1.Blazor.DateTimeEditors
                 // Runs even after a partial parse, so Start is never later than End once this
                 // method returns.
                 SwapIfNeeded();
+
+                if (result)
+                {
+                    _picker!.NotifyChange();
+                }
             }
 
             // Blank or unparsable parts become null rather than failing the whole read. "x -
