@@ -34,6 +34,27 @@ namespace Blazor.Tests
             Assert.Equal(new DateTime(2027, 1, 5), cut.Instance.Value);
         }
 
+        // A typed date past MaxDate is refused; text that doesn't parse after it brings back the last date
+        // accepted before it (the refused date is no date to go back to).
+        [Fact]
+        public void TextAfterRefusedDateBringsBackLastAcceptedDate()
+        {
+            using var ctx = new BunitContext();
+            Check(ctx.Render<C1DatePicker>(p => p.Add(c => c.Format, "yyyy-MM-dd").Add(c => c.MaxDate, new DateTime(2026, 12, 31))));
+            Check(ctx.Render<C1DateTimePicker>(p => p.Add(c => c.Format, "yyyy-MM-dd").Add(c => c.MaxDate, new DateTime(2026, 12, 31))));
+
+            static void Check<T>(IRenderedComponent<T> cut) where T : C1DateTimeBase<DateTime?>
+            {
+                foreach (var text in new[] { "2026-12-20", "2027-01-05", "no date" })
+                {
+                    cut.Find("input").Input(text);
+                    cut.Find("input").Change(text);
+                }
+                cut.WaitForAssertion(() => Assert.Equal("2026-12-20", cut.Find("input").GetAttribute("value")));
+                Assert.Equal(new DateTime(2026, 12, 20), cut.Instance.Value);
+            }
+        }
+
         // A range built with the public constructor keeps its dates when given to the picker, and a range typed
         // into the picker is reported as its new value.
         [Fact]

@@ -537,7 +537,10 @@ namespace C1.Blazor.DateTimeEditors
         {
             StopTyping();
             ChangeDate(dateValue);
-            _rollBackValue = dateValue;
+            if (dateValue == null || ((!MaxDate.HasValue || dateValue <= MaxDate) && (!MinDate.HasValue || dateValue >= MinDate)))
+            {
+                _rollBackValue = dateValue;
+            }
         }
 
         private void StopTyping()
