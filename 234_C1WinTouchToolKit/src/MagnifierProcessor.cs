@@ -278,10 +278,14 @@ namespace C1.Win.TouchToolKit
       {
         if (_fingerId != null)//is showing
         {
+          bool shown = _showedFlag;
           this.CloseMagnifier(false);
           _fingerId = null;
-          this.TargetControlHandle = IntPtr.Zero;
-          this.DetachChildNativeWindow();
+          if (!shown)
+          {
+            this.TargetControlHandle = IntPtr.Zero;
+            this.DetachChildNativeWindow();
+          }
         }
       }
       else if (_fingerId == null)
