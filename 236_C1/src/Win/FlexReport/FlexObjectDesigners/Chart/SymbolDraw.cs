@@ -142,7 +142,7 @@ namespace C1.Win.FlexReport.FlexObjectDesigners.Chart
 				if (!(_color2.Equals(value)))
 				{
 					// The outline pen is updated in place rather than recreated, because its width
-					// and colour are its only state.
+					// and colour are its only state; Color.Empty removes it.
 					if (_pen2 != null)
 					{
 						if (value.IsEmpty)
