@@ -443,6 +443,8 @@ namespace C1.Win.TouchToolKit
             {
                 InvalidateCachedRowsHeightsMethodInfo = typeof(System.Windows.Forms.DataGridViewRowCollection).GetMethod("InvalidateCachedRowsHeights", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
                 ThicknessFieldInfo = typeof(System.Windows.Forms.DataGridViewBand).GetField("thickness", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+                if (ThicknessFieldInfo == null)
+                    ReflectionFailed = true;
             }
             catch
             {
@@ -538,7 +540,7 @@ namespace C1.Win.TouchToolKit
                     dgv.ColumnHeadersHeight = infos.Zoom(dgv.ColumnHeadersHeight);
                 if (dgv.AutoSizeRowsMode == DataGridViewAutoSizeRowsMode.None)
                 {
-                    if (ReflectionFailed || ThicknessFieldInfo == null)
+                    if (ReflectionFailed)
                     {
                         var rowC = dgv.Rows.Count;
                         for (int i = 0; i < rowC; i++)
@@ -553,25 +555,20 @@ namespace C1.Win.TouchToolKit
                             Dictionary<DataGridViewRow, int> cache = new Dictionary<DataGridViewRow, int>();
                             var rowC = dgv.Rows.Count;
 
-                            var info = ThicknessFieldInfo;
-
-                            if (info != null)
+                            for (int i = 0; i < rowC; i++)
                             {
-                                for (int i = 0; i < rowC; i++)
+                                DataGridViewRow row = dgv.Rows.SharedRow(i);
+                                // Unshared rows (with an index other than -1) are always
+                                // scaled. Shared rows are scaled once each.
+                                if (row.Index != -1 || !cache.ContainsKey(row))
                                 {
-                                    DataGridViewRow row = dgv.Rows.SharedRow(i);
-                                    // Unshared rows (with an index other than -1) are always
-                                    // scaled. Shared rows are scaled once each.
-                                    if (row.Index != -1 || !cache.ContainsKey(row))
-                                    {
-                                        // Writes the private thickness field directly, which
-                                        // avoids unsharing the row and raising height events. The
-                                        // cached heights are then invalidated so the layout sees
-                                        // the new values.
-                                        info.SetValue(row, infos.Zoom(row.Height));
-                                        if (row.Index == -1)
-                                            cache.Add(row, 0);
-                                    }
+                                    // Writes the private thickness field directly, which
+                                    // avoids unsharing the row and raising height events. The
+                                    // cached heights are then invalidated so the layout sees
+                                    // the new values.
+                                    ThicknessFieldInfo.SetValue(row, infos.Zoom(row.Height));
+                                    if (row.Index == -1)
+                                        cache.Add(row, 0);
                                 }
                             }
 

@@ -96,25 +96,14 @@ namespace C1.Win.TouchToolKit
         #endregion
 
         #region ** finalize
-        ~MagnifierController()
-        {
-            // The finalizer path touches no UI objects; detaching and disposing the form and
-            // renderer, like TryStopAnimation, are left to Dispose.
-            ReleaseResources(false);
-        }
-
         public void Dispose()
         {
             TryStopAnimation();
-            ReleaseResources(true);
-            GC.SuppressFinalize(this);
+            ReleaseResources();
         }
 
-        protected void ReleaseResources(bool disposing)
+        protected void ReleaseResources()
         {
-            if (!disposing)
-                return;
-
             TouchInputRouter.Detach(_targetControl, this);
 
             ResetHolding(false);

@@ -70,8 +70,8 @@ namespace C1.Win.TouchToolKit
 		}
 
 		/// <summary>
-		/// If reflection throws, unusable is set and the slower loop over rows is used, as it is when
-		/// the thickness field is not found; a missing invalidate method is checked where it is used.
+		/// If reflection throws or the thickness field is not found, unusable is set and the slower
+		/// loop over rows is used; a missing invalidate method is checked where it is used.
 		/// </summary>
 		static DataGridViewZoomPolicy()
 		{
@@ -79,6 +79,7 @@ namespace C1.Win.TouchToolKit
 			{
 				invalidateMethod = typeof(DataGridViewRowCollection).GetMethod("InvalidateCachedRowsHeights", BindingFlags.NonPublic | BindingFlags.Instance);
 				thicknessField = typeof(DataGridViewBand).GetField("thickness", BindingFlags.NonPublic | BindingFlags.Instance);
+				unusable = thicknessField == null;
 			}
 			catch
 			{
@@ -171,7 +172,7 @@ namespace C1.Win.TouchToolKit
 					dgv.ColumnHeadersHeight = infos.Zoom(dgv.ColumnHeadersHeight);
 				if (dgv.AutoSizeRowsMode == DataGridViewAutoSizeRowsMode.None)
 				{
-					if (unusable || thicknessField == null)
+					if (unusable)
 					{
 						int rowCount = dgv.Rows.Count;
 						for (int i = 0; i < rowCount; i++)
@@ -185,24 +186,20 @@ namespace C1.Win.TouchToolKit
 						{
 							Dictionary<DataGridViewRow, int> zoomedRows = new Dictionary<DataGridViewRow, int>();
 							int rowCount = dgv.Rows.Count;
-							FieldInfo fieldThickness = thicknessField; 
-							if (fieldThickness != null)
+							for (int i = 0; i < rowCount; i++)
 							{
-								for (int i = 0; i < rowCount; i++)
+								DataGridViewRow row = dgv.Rows.SharedRow(i);
+								// Unshared rows have a real Index and are always zoomed.
+								// Shared rows have Index -1 and are zoomed only once, for the
+								// same reason as with fonts.
+								if (row.Index != -1 || !zoomedRows.ContainsKey(row))
 								{
-									DataGridViewRow row = dgv.Rows.SharedRow(i);
-									// Unshared rows have a real Index and are always zoomed.
-									// Shared rows have Index -1 and are zoomed only once, for the
-									// same reason as with fonts.
-									if (row.Index != -1 || !zoomedRows.ContainsKey(row))
-									{
-										// Writing the field directly skips the per-row Height
-										// setter. The cached heights are then invalidated below so
-										// the grid picks up the new values.
-										fieldThickness.SetValue(row, infos.Zoom(row.Height));
-										if (row.Index == -1)
-											zoomedRows.Add(row, 0);
-									}
+									// Writing the field directly skips the per-row Height
+									// setter. The cached heights are then invalidated below so
+									// the grid picks up the new values.
+									thicknessField.SetValue(row, infos.Zoom(row.Height));
+									if (row.Index == -1)
+										zoomedRows.Add(row, 0);
 								}
 							}
 							MethodInfo method = invalidateMethod;

@@ -172,14 +172,12 @@ namespace C1.Win.TouchToolKit
                 else if (TouchKeyboard.GetCurrentKeyboardBounds() != _lastKeyboardBounds)
                 {
                     ResetPosition();//先归位
-                    this._screenkeyboardMoved = false;
                     return;
                 }
             }
             else if (this._screenkeyboardMoved)
             {
                 this.ResetPosition();
-                this._screenkeyboardMoved = false;
             }
         }
 
@@ -304,7 +302,7 @@ namespace C1.Win.TouchToolKit
 
         /// <summary>
         /// Clears the saved keyboard bounds so the next keyboard check measures afresh, then moves
-        /// the editor to its layout-mode position.
+        /// the editor to its layout-mode position and clears the moved flag.
         /// </summary>
         private void ResetPosition()
         {
@@ -313,6 +311,7 @@ namespace C1.Win.TouchToolKit
             Point newLocation = ZoomLayoutHelper.CalculateLocation(this._editor.Bounds, this._container.ClientSize, this.LayoutMode);
             if (this._editor.Location != newLocation && this._cursorListener.BeginControlAnimation(this._editor as ZoomContent, newLocation))
                 this._editor.Location = newLocation;
+            this._screenkeyboardMoved = false;
         }
 
         /// <summary>
