@@ -523,7 +523,6 @@ namespace C1.Win.C1Chart
         public bool setArrayElementValue(_arrayIndexEnum arrayIndex, int elementIndex, double value)
         {
             double[] d = _getIndexedArray(arrayIndex);
-            double[] od = d;
             if (elementIndex >= 0 && (elementIndex < Count || elementIndex < d.Length))
             {
                 // Grows the array only up to elementIndex+1, not to Count, with holes in between.
@@ -532,12 +531,9 @@ namespace C1.Win.C1Chart
                     d = createExtendedArray(d, elementIndex + 1, _hole);
                 }
                 d[elementIndex] = value;
-                // Store when a new array was made, and always for X, whose enumerated values may
-                // not be stored yet; other in-place writes already reach the field.
-                if (d != od || arrayIndex == _arrayIndexEnum.X)
-                {
-                    _setIndexedArray(arrayIndex, d);
-                }
+                // X may be a fresh enumerated array and a grown array is new, so the array is
+                // always stored.
+                _setIndexedArray(arrayIndex, d);
                 return true;
             }
             return false;

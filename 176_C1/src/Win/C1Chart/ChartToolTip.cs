@@ -381,14 +381,12 @@ namespace C1.Win.C1Chart
 			}
 			else if(cr == ChartRegionEnum.PlotArea)
 			{
-				bool revDraw = _chart.ChartGroups.ReversedDraw;
 				// Groups are tested in the order they are drawn: with reversed drawing, group 1 is
 				// on top and is tested first, and the index passed on is the group's own index.
-				ChartGroup cg1 = _chart.ChartGroups[revDraw ? 1 : 0];
-				ChartGroup cg2 = _chart.ChartGroups[revDraw ? 0 : 1];
+				int first = _chart.ChartGroups.ReversedDraw ? 1 : 0;
 				// The second group is only tested when the first has no hit; with no hit in
 				// either, the cached indexes are reset so the next hit always shows.
-				if(!ProcessGroup(cg1, revDraw ? 1 : 0, x, y) && !ProcessGroup(cg2, revDraw ? 0 : 1, x, y))
+				if(!ProcessGroup(_chart.ChartGroups[first], first, x, y) && !ProcessGroup(_chart.ChartGroups[1 - first], 1 - first, x, y))
 				{
 					ClearTooltip();
 					_gi = -1; _si = -1; _pi = -1;

@@ -619,15 +619,11 @@ namespace C1.Win.C1Chart
 				dataLabelStyleNames = new System.Collections.Generic.List<string>();
                 _cdsc = (ChartDataSeriesCollection)value;
 				var sc = _cdsc._parent._chart.m_ctrlStyle.utilStyle().GetContext();
-				ss = new string[0];
-				if (_cdsc.Count > 0) 
+				ss = new string[_cdsc.Count];
+				for (int i=0; i < _cdsc.Count; i++) 
 				{
-					ss = new string[_cdsc.Count];
-					for (int i=0; i < _cdsc.Count; i++) 
-					{
-						ss[i] = _cdsc[i].SaveToString();
-						dataLabelStyleNames.Add(_cdsc[i].m_dlabel.StyleName);
-					}
+					ss[i] = _cdsc[i].SaveToString();
+					dataLabelStyleNames.Add(_cdsc[i].m_dlabel.StyleName);
 				}
 				C1.Win.C1ChartBase.baseChart ch = _cdsc._parent._chart;
 				if(!ch.m_isWeb)

@@ -461,11 +461,9 @@ namespace C1.Win.C1Chart
 			}
 			set
 			{
-				C1ChartDataConverter cdc = new C1ChartDataConverter((object)value);
 				// Only m_value is stored here and the owner is notified. No ValueChanged is
 				// raised.
-				m_value = cdc.DoubleVal;
-				NotifyChanges();
+				NumericValue = new C1ChartDataConverter((object)value).DoubleVal;
 			}
 		}
 

@@ -430,20 +430,8 @@ namespace C1.Win.C1Chart
 				double dx = x - slice.X;
 				double dy = y - slice.Y;
 				double pr = dx*dx + dy*dy;
-				double angle = Math.Atan2(dirFactor(-dy), dx) * 180 / Math.PI % 360;
-				if (angle < 0)
-					angle += 360;
-				
-				double start = dirFactor(-slice.Width);
-				double end = dirFactor(-(slice.Width + slice.Height));
-
-				// Shifts both ends by 360, so the range stays ordered after dirFactor makes it
-				// negative.
-				if (start < 0)
-				{
-					start += 360;
-					end += 360;
-				}
+				double angle, start, end;
+				sliceAngles(slice, dx, dy, out angle, out start, out end);
 
 				// The second test covers a slice that wraps past 360°: with end 400°, an angle of
 				// 20° is treated as 380°.
@@ -580,6 +568,28 @@ namespace C1.Win.C1Chart
 		}
 
 		/// <summary>
+		/// The angle of the offset (dx, dy) from the slice center and the slice's start and end
+		/// angles, all in degrees.
+		/// </summary>
+		private void sliceAngles(RectangleF slice, double dx, double dy, out double angle, out double start, out double end)
+		{
+			angle = Math.Atan2(dirFactor(-dy), dx) * 180 / Math.PI % 360;
+			if (angle < 0)
+				angle += 360;
+
+			start = dirFactor(-slice.Width);
+			end = dirFactor(-(slice.Width + slice.Height));
+
+			// Shifts both ends by 360, so the range stays ordered after dirFactor makes it
+			// negative.
+			if (start < 0)
+			{
+				start += 360;
+				end += 360;
+			}
+		}
+
+		/// <summary>
 		/// Distance from a position to one slice. With useCenter the pie's center is used and the
 		/// radius is enlarged by 10%.
 		/// </summary>
@@ -606,18 +616,8 @@ namespace C1.Win.C1Chart
 			double dx = x - slice.X;
 			double dy = y - slice.Y;
 			double pr = dx*dx + dy*dy;
-			double angle = Math.Atan2(dirFactor(-dy), dx) * 180 / Math.PI % 360;
-			if (angle < 0)
-				angle += 360;
-				
-			double start = dirFactor(-slice.Width);
-			double end = dirFactor(-(slice.Width + slice.Height));
-
-			if (start < 0)
-			{
-				start += 360;
-				end += 360;
-			}
+			double angle, start, end;
+			sliceAngles(slice, dx, dy, out angle, out start, out end);
 
 			if (angle >= start && angle <= end || end >= 360 && angle + 360 <= end)
 			{		// radial line intersects with the slice
