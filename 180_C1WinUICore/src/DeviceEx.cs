@@ -1,6 +1,5 @@
 using System;
 using Microsoft.UI.Xaml;
-using Windows.Graphics.Display;
 using Windows.System.Profile;
 
 namespace C1.WinUI.Core

@@ -544,12 +544,11 @@ namespace C1.Win.Gauge
 
         /// <summary>
         /// Rebuilds the cached display image from the source image and the current settings.
-        /// Clearing _dirty first means the rebuild runs once even if it returns early.
+        /// ReleaseInnerImage clears _dirty first, so the rebuild runs once even if it returns early.
         /// </summary>
         void UpdateInnerImage()
         {
             this.ReleaseInnerImage();
-            this._dirty = false;
             if (this._sourceImage == null)
             {
                 return;

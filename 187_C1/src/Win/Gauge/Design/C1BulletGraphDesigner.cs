@@ -54,19 +54,22 @@ namespace C1.Win.Gauge.Design
         internal bool OnChanging()
         {
             // Get the IComponentChangeService
-            if ((_graph != null) && (_graph.Site != null)
-                && (_graph.Site.GetService(typeof(IComponentChangeService)) != null))
+            if ((_graph != null) && (_graph.Site != null))
             {
-                // Raises OnComponentChanging before the value is set, so the host records the
-                // old state of the whole component.
-                try{
-                    ((IComponentChangeService)_graph.Site.GetService(typeof(IComponentChangeService))).OnComponentChanging(_graph, null);
+                object changeService = _graph.Site.GetService(typeof(IComponentChangeService));
+                if (changeService != null)
+                {
+                    // Raises OnComponentChanging before the value is set, so the host records the
+                    // old state of the whole component.
+                    try{
+                        ((IComponentChangeService)changeService).OnComponentChanging(_graph, null);
+                    }
+                    catch(Exception ex) {
+                        MessageBox.Show(ex.Message, "Microsoft Visual Studio");
+                        return false;
+                    }
+                    return true;
                 }
-                catch(Exception ex) {
-                    MessageBox.Show(ex.Message, "Microsoft Visual Studio");
-                    return false;
-                }
-                return true;
             }
             return false;
         }
