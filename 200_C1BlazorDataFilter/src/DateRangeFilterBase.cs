@@ -302,9 +302,10 @@ namespace C1.Blazor.DataFilter
                         // against the current LowerValue; it is applied again once lower is set.
                         // Convert.ToDateTime parses strings with the current culture and throws if
                         // they cannot be parsed.
-                        UpperValue = Convert.ToDateTime(upperExpressions.Value, CultureInfo.CurrentCulture);
+                        var upper = Convert.ToDateTime(upperExpressions.Value, CultureInfo.CurrentCulture);
+                        UpperValue = upper;
                         LowerValue = Convert.ToDateTime(lowerExpressions.Value, CultureInfo.CurrentCulture);
-                        UpperValue = Convert.ToDateTime(upperExpressions.Value, CultureInfo.CurrentCulture);
+                        UpperValue = upper;
                     }
                     else
                     {

@@ -50,7 +50,7 @@ namespace C1.FlexMap
 
 			if (dbfStream == null)
 			{
-				return spatialData.Where(x => x != null).Select(x => new GeoGeometryRecord(x, null));
+				return Pair(spatialData, Array.Empty<IDbfRecord>());
 			}
 
 			IList<IDbfRecord> dbfRecords;
@@ -71,21 +71,23 @@ namespace C1.FlexMap
 			{
 				// If the attribute table cannot be read, the geometries are still returned,
 				// without data.
-				return spatialData.Where(x => x != null).Select(x => new GeoGeometryRecord(x, null));
+				return Pair(spatialData, Array.Empty<IDbfRecord>());
 			}
 
 			// Geometries and attribute records are paired by position. Geometries beyond the last
 			// DBF record get null data. ToGeoGeometry runs only when the result is enumerated, so
 			// exceptions it throws reach the caller, not the catch blocks here.
-			return spatialData.Select((s, i) =>
-			{
-				var dbf = i <= dbfRecords.Count - 1 ? new DbfRecordData(dbfRecords[i]) : null;
-				return s != null ? new GeoGeometryRecord(s, dbf) : null;
-			}).Where(x => x != null);
+			return Pair(spatialData, dbfRecords);
 		}
 		#endregion
 
 		#region Implementation
+		private static IEnumerable<GeoGeometryRecord> Pair(IEnumerable<GeoGeometry> spatialData, IList<IDbfRecord> dbfRecords)
+		{
+			// Pairs by position and skips null geometries.
+			return spatialData.Select((s, i) => s == null ? null : new GeoGeometryRecord(s, i < dbfRecords.Count ? new DbfRecordData(dbfRecords[i]) : null)).Where(x => x != null);
+		}
+
 		private static IEnumerable<GeoGeometry> DecodeSpatial(Stream stream)
 		{
 			return DecodeSpatial(ToBytes(stream));
@@ -175,10 +177,10 @@ namespace C1.FlexMap
 			var hasM = pointType != EsriShapeType.Point && m + numPoints * DoubleSize <= contentEnd;
 			var type = pointType == EsriShapeType.PointM && !hasM ? EsriShapeType.Point : pointType;
 			var points = new List<EsriPointRecord>(numPoints);
+			// Each vertex is assembled into this buffer as a bare point of the matching dimension.
+			var buffer = new byte[4 * DoubleSize];
 			for (int i = 0; i < numPoints; i++)
 			{
-				// Each vertex is assembled into a bare point of the matching dimension.
-				var buffer = new byte[4 * DoubleSize];
 				var offset = 2 * DoubleSize;
 				Array.Copy(data, xy + i * 2 * DoubleSize, buffer, 0, offset);
 				if (pointType == EsriShapeType.PointZ)

@@ -180,8 +180,6 @@ namespace C1.Win.C1Ribbon
 					m.Result = new IntPtr(-1);
 					return;
 				}
-				base.WndProc(ref m);
-				return;
 			}
 
 			base.WndProc(ref m);
