@@ -542,7 +542,6 @@ namespace BELVIVAN.Olap
 					!this.ContainsElement(this._elementCubeFields, e.DragSource))
 				{
 					drg.IsActive = false;
-					// ignore move between cube fields and all fields listbox
 				}
 				return;
 			}

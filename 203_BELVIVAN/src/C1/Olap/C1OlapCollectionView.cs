@@ -32,7 +32,7 @@ namespace C1.Olap
             Refresh();
             // Each change in the engine's table view rebuilds the whole list and re-sorts it. Every
             // change, reset or not, is reported as a reset.
-            _view.ListChanged += (s, e) => { Refresh(e); };
+            _view.ListChanged += (s, e) => { Refresh(); };
             ((INotifyCollectionChanged)_sdc).CollectionChanged += SortDescriptors_CollectionChanged;
         }
 
@@ -166,20 +166,6 @@ namespace C1.Olap
             {
                 // The list is rebuilt from the DataView on every refresh, so row order here always
                 // comes from the sort descriptions applied over the view's own order.
-                _list.Clear();
-                foreach (DataRowView drv in _view)
-                {
-                    _list.Add(drv);
-                }
-                ApplySort();
-                if (CollectionChanged != null)
-                    CollectionChanged(this, new NotifyCollectionChangedEventArgs(NotifyCollectionChangedAction.Reset));
-            }
-        }
-        public void Refresh(System.ComponentModel.ListChangedEventArgs e)
-        {
-            if (_updating <= 0)
-            {
                 _list.Clear();
                 foreach (DataRowView drv in _view)
                 {

@@ -180,7 +180,7 @@ namespace C1.Win.TrueDBGrid
 				xw.WriteStartElement("Condition");
 				xw.WriteAttributeString("Operator", c.Operator.ToString());
 				xw.WriteAttributeString("Parameter", EncodeValue(c.Parameter));
-				xw.WriteAttributeString("ParameterText", string.Format(CultureInfo.InvariantCulture, "{0}", c.ParameterText ?? c.Parameter?.ToString()));
+				xw.WriteAttributeString("ParameterText", c.ParameterText ?? c.Parameter?.ToString() ?? string.Empty);
 				xw.WriteEndElement();
 			}
 		}

@@ -765,8 +765,7 @@ namespace C1.Win.TrueDBGrid
 
 		private void CallRepaintHandler()
 		{
-			if (this.m_owner != null)
-				this.m_owner.OnChanged();
+			OnChanged();
 		}
 
 		/// <summary>

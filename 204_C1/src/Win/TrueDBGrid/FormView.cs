@@ -503,26 +503,26 @@ namespace C1.Win.TrueDBGrid
                     for (int row = this.GetTopRow(); row >= 0 && row <= bottom; row++)
                     {
                         for (int col = 0; col <= this.FrozenIndex; col++)
-                        {
-                            C1DisplayColumn c = (C1DisplayColumn)m_columns[col];
-                            if (c.HitTestExpressionGlyph(p))
-                            {
-                                m_owner.OpenExpressionEditorForm(c.DataColumn);
+                            if (OpenExpressionEditorAt(col, p))
                                 return;
-                            }
-                        }
                         for (int col = this.GetLeftCol(false); col <= this.GetRightCol(false); col++)
-                        {
-                            C1DisplayColumn c = (C1DisplayColumn)m_columns[col];
-                            if (c.HitTestExpressionGlyph(p))
-                            {
-                                m_owner.OpenExpressionEditorForm(c.DataColumn);
+                            if (OpenExpressionEditorAt(col, p))
                                 return;
-                            }
-                        }
                     }
                 }
             }
+        }
+
+        // Opens the expression editor when p is on the expression glyph of column col.
+        private bool OpenExpressionEditorAt(int col, Point p)
+        {
+            C1DisplayColumn c = (C1DisplayColumn)m_columns[col];
+            if (c.HitTestExpressionGlyph(p))
+            {
+                m_owner.OpenExpressionEditorForm(c.DataColumn);
+                return true;
+            }
+            return false;
         }
 
         internal override void endHorizontalResizing()

@@ -442,38 +442,24 @@ namespace C1.Win.TrueDBGrid
         public override AccessibleObject GetChild(int index)
         {
             // The children come in this order: header, filter bar, footer, then the data rows.
-            if (index == 0) // order of elements
-            {
-                if (HasColHeaders)
-                    return new HeaderRowAccessibleObject(this, -1);
-                else
-                    if (HasFilterBar)
-                        return new FilterBarRowAccessibleObject(this, -2);
-                    else
-                        if (HasColFooters)
-                            return new FooterRowAccessibleObject(this, -3);
-            }
-            // Indexes past the header, filter bar and footer drop through to the data-row lookup
-            // below.
-            if (index == 1 && HasColHeaders && HasFilterBar)
-            {
-                return new FilterBarRowAccessibleObject(this, -2);
-            }
-            if (index == 1 && HasColFooters && (HasColHeaders != HasFilterBar))
-            {
-                return new FooterRowAccessibleObject(this, -3);
-            }
-            if (index == 2 && HasColHeaders && HasFilterBar && HasColFooters)
-            {
-                return new FooterRowAccessibleObject(this, -3);
-            }
-
             if (HasColHeaders)
+            {
+                if (index == 0)
+                    return new HeaderRowAccessibleObject(this, -1);
                 index--;
+            }
             if (HasFilterBar)
+            {
+                if (index == 0)
+                    return new FilterBarRowAccessibleObject(this, -2);
                 index--;
+            }
             if (HasColFooters)
+            {
+                if (index == 0)
+                    return new FooterRowAccessibleObject(this, -3);
                 index--;
+            }
 
             if (index >= 0 && index < View.m_rows.Count)
             {

@@ -111,8 +111,6 @@ namespace C1.Win.TrueDBGrid
             if (formClassName == null || formClassName.Length == 0)
             {
                 previewForm = Activator.CreateInstance(GetDefaultPreviewFormType()) as PrintForm;
-                previewForm.Grid = grid;
-                previewForm.Init();
             }
             else
             {
@@ -135,12 +133,13 @@ namespace C1.Win.TrueDBGrid
                     {
                         throw new ArgumentException("Could not create preview form of type " + type.FullName + ".");
                     }
-                    // Grid must be set before Init, since Init reads all its settings from
-                    // Grid.PreviewInfo.
-                    previewForm.Grid = grid;
-                    previewForm.Init();
                 }
             }
+
+            // Grid must be set before Init, since Init reads all its settings from
+            // Grid.PreviewInfo.
+            previewForm.Grid = grid;
+            previewForm.Init();
 
             return previewForm;
         }
