@@ -47,13 +47,12 @@ namespace BELVIVAN.DataPager
         /// </summary>
         private void UpdateButtons()
         {
+            Root?.ClearChildren();
             if (Root == null || Source == null)
             {
-                Root?.ClearChildren();
                 return;
             }
 
-            Root.ClearChildren();
             // With zero pages the loop below adds no numbered buttons, and only the two disabled
             // arrows remain.
             int total = Source.GetPagesCount();

@@ -336,19 +336,20 @@ namespace C1.Blazor.Core
                 if (p1 > -1 && p2 > -1)
                 {
                     var items = c.Substring(p1 + 1, p2 - (p1 + 1)).Split(new[] { "," }, StringSplitOptions.RemoveEmptyEntries);
-                    // Fewer than three components fall through to return false. int.Parse accepts
+                    // Fewer than three components fall through to return false. int.TryParse accepts
                     // spaces around each item.
-                    if (items.Length > 2 && items.Take(3).All(x => int.TryParse(x, NumberStyles.Integer, CultureInfo.InvariantCulture.NumberFormat, out _)) && (items.Length < 4 || double.TryParse(items[3], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture.NumberFormat, out _))) // rgb[a](255,0,0[,1])
+                    double alpha = 0;
+                    if (items.Length > 2 && int.TryParse(items[0], NumberStyles.Integer, CultureInfo.InvariantCulture.NumberFormat, out var ri) && int.TryParse(items[1], NumberStyles.Integer, CultureInfo.InvariantCulture.NumberFormat, out var gi) && int.TryParse(items[2], NumberStyles.Integer, CultureInfo.InvariantCulture.NumberFormat, out var bi) && (items.Length < 4 || double.TryParse(items[3], NumberStyles.Float | NumberStyles.AllowThousands, CultureInfo.InvariantCulture.NumberFormat, out alpha))) // rgb[a](255,0,0[,1])
                     {
                         // The byte casts wrap out-of-range values: 256 becomes 0 and -1 becomes
                         // 255. Alpha is a 0..1 fraction scaled to a byte and rounded, so "1" gives
                         // 255 and "0.498", as ToString writes alpha 127, gives 127 again.
-                        r = (byte)int.Parse(items[0], System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
-                        g = (byte)int.Parse(items[1], System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
-                        b = (byte)int.Parse(items[2], System.Globalization.CultureInfo.InvariantCulture.NumberFormat);
+                        r = (byte)ri;
+                        g = (byte)gi;
+                        b = (byte)bi;
                         a = (byte)(
                             items.Length > 3 // has alpha
-                            ? Math.Round(double.Parse(items[3], CultureInfo.InvariantCulture.NumberFormat) * 255)
+                            ? Math.Round(alpha * 255)
                             // default is 1 - 255 byte value
                             :
                             (byte)0xFF);

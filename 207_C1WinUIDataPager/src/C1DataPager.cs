@@ -64,18 +64,16 @@ namespace C1.WinUI.DataPager
 
         private void UpdateButtons()
         {
+            // Every source change rebuilds all buttons from scratch. Old buttons and their click
+            // handlers are dropped along with the children.
+            Root?.ClearChildren();
             // Nothing can be built until the template supplies Root and a source is assigned. Both
             // OnApplyTemplate and source changes call this, so whichever comes last builds the
             // bar.
             if (Root == null || Source == null)
             {
-                Root?.ClearChildren();
                 return;
             }
-
-            // Every source change rebuilds all buttons from scratch. Old buttons and their click
-            // handlers are dropped along with the children.
-            Root.ClearChildren();
 
             var pagesCount = Source.GetPagesCount();
             var prev = PrevIconTemplate.CreateContent<C1Icon>();

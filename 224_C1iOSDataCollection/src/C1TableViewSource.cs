@@ -202,15 +202,8 @@ namespace C1.iOS.DataCollection
                 catch
                 {
                 }
-                finally
-                {
-                    RefreshControl?.EndRefreshing();
-                }
             }
-            else
-            {
-                RefreshControl?.EndRefreshing();
-            }
+            RefreshControl?.EndRefreshing();
         }
         /// <summary>
         /// called to determine if it is grouping or not.

@@ -188,9 +188,12 @@ namespace C1.C1Excel
                 foreach (XLCellRange r in removed)
                 {
                     int ri = this._list.IndexOf(r);
-                    this._list.Remove(r);
-                    if (ri >= 0 && ri < index)
-                        index--;
+                    if (ri >= 0)
+                    {
+                        this._list.RemoveAt(ri);
+                        if (ri < index)
+                            index--;
+                    }
                 }
             }
             // Touching the bottom-right cell on each covered sheet makes it exist, so the sheet

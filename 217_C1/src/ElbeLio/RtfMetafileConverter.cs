@@ -364,7 +364,7 @@ namespace C1.ElbeLio
 				// negative height only marks top-down row order.
 				long bitsSize = (bmi.biBitCount == 4 || bmi.biBitCount == 8) && bmi.biSizeImage != 0
 					? (long)bmi.biSizeImage
-					: stride * Math.Abs((long)height);
+					: stride * (long)height;
 				// Gives up when the declared pixel data would run past the bytes the record
 				// supplies.
 				if (stride < 0 || bitsSize > cbBitsSrc)

@@ -264,11 +264,8 @@ namespace C1.FenleVel
 					{
 						Rectangle contentBounds = _xpTheme.GetBackgroundContentRect(CLASSES.EDIT, dc.Dc, Win32.EP_EDITTEXT, editState, bounds);
 						dc.FillRect(contentBounds, backColor);
-						if (drawText)
-						{
-							if ((state & ControlStateEnum.Focused) == 0)
-								DrawText(dc.Dc, textBounds, s, f, foreColor, Win32.DT_VCENTER, CLASSES.EDIT, Win32.EP_EDITTEXT, (int)ControlStateToEditState(state), state);
-						}
+						if (drawText && (state & ControlStateEnum.Focused) == 0)
+							DrawText(dc.Dc, textBounds, s, f, foreColor, Win32.DT_VCENTER, CLASSES.EDIT, Win32.EP_EDITTEXT, (int)ControlStateToEditState(state), state);
 						// The content area, text included, is clipped out so the themed border
 						// draws only around the custom fill.
 						dc.SetClipRegion(contentBounds, THGdi.RegionCombineMode.Diff);

@@ -434,15 +434,11 @@ namespace C1.Util
 			/// </summary>
 			public void Exclude(RectangleF rect)
 			{
-				if (_region != null)
-				{
-					_region.Exclude(rect);
-				}
-				else
+				if (_region == null)
 				{
 					_region = new Region();
-					_region.Exclude(rect);
 				}
+				_region.Exclude(rect);
 			}
 
 			/// <summary>
@@ -4365,9 +4361,7 @@ namespace C1.Util
 				if (compressed)
 				{
 					MemoryStream ms = new MemoryStream(buf);
-					{
-						img = Image.FromStream(ms);
-					}
+					img = Image.FromStream(ms);
 				}
 				else
 				{
@@ -4396,15 +4390,13 @@ namespace C1.Util
 				int size = br.ReadInt32();
 
 				MemoryStream ms = new MemoryStream(br.ReadBytes(size));
+				try
 				{
-						try
-						{
-							img = Image.FromStream(ms);
-						}
-						catch(Exception)
-						{
-							img = null;
-						}
+					img = Image.FromStream(ms);
+				}
+				catch(Exception)
+				{
+					img = null;
 				}
 			}
 			return img;
