@@ -271,7 +271,7 @@ namespace C1.Win.GanttView
 				// range is added below only if it is still non-empty.
 				if (fromCur < fromUpd)
 					fromUpd = toCur;
-				else if (fromCur < toUpd)
+				else
 					toUpd = fromCur;
 			}
 

@@ -26,10 +26,7 @@ namespace C1.Win.ExpressionEditor.UI
         /// </summary>
         public void Dispose()
         {
-            if (_editorHost.Control != null)
-            {
-                Editor = null;
-            }                
+            Editor = null;
         }
 
         public bool ShowErrorBox

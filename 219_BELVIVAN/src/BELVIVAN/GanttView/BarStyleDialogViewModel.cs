@@ -592,7 +592,7 @@ namespace BELVIVAN.GanttView
       }
 
       // currentTask and currentBarType are set through their fields, not their setters, to skip
-      // the removal and redraw logic. UpdateBarType then loads the matching style once.
+      // the edited-style storing and redraw logic. UpdateBarType then loads the matching style once.
       Task selectedTask = this.view.SelectedTask;
       int selectedTaskId = selectedTask != null && selectedTask.Initialized && !(selectedTask is GroupTask) && !(selectedTask is AliasTask) ? selectedTask.ID : -1;
       this.currentTask = GetSelectTaskItem(selectedTaskId);

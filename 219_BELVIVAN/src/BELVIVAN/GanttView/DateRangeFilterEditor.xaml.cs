@@ -104,12 +104,7 @@ namespace BELVIVAN.GanttView
             // The view's current date range is copied into a new filter that is edited until applied;
             // any other current filter type starts a new, empty range filter.
             var current = view.FilterDefinition.CurrentFilter as DateRangeFilter;
-            this.filter = new DateRangeFilter();
-            if (current != null)
-            {
-                this.filter.StartRange = current.StartRange;
-                this.filter.EndRange = current.EndRange;
-            }
+            this.filter = current != null ? new DateRangeFilter(current.StartRange, current.EndRange) : new DateRangeFilter();
         }
 
         internal override void ExcuteApplyCommand(object dialog)

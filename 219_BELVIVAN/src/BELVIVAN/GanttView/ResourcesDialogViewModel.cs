@@ -58,8 +58,7 @@ namespace BELVIVAN.GanttView
                     selectedResource = value;
                     // IndexOf returns -1 for a null selection, so move up is disabled then, while
                     // move down stays enabled unless the list is empty.
-                    moveUpResource.CanExecute = resourceItems.IndexOf(selectedResource) > 0;
-                    moveDownResource.CanExecute = resourceItems.IndexOf(selectedResource) < resourceItems.Count - 1;
+                    UpdateMoveCommands();
                     // Every property derived from the selection is raised, so all editors refresh
                     // together when the selection changes.
                     RaisePropertyChanged("ResourceUnitOfMeasure");
@@ -167,8 +166,7 @@ namespace BELVIVAN.GanttView
 
             moveDownResource = new GanttViewCommand(ExcuteMoveDownResourceCommand);
 
-            moveUpResource.CanExecute = resourceItems.IndexOf(selectedResource) > 0;
-            moveDownResource.CanExecute = resourceItems.IndexOf(selectedResource) < resourceItems.Count - 1;
+            UpdateMoveCommands();
         }
         private List<GanttViewEnumItem> CreateResourceTypeItems()
         {
@@ -248,9 +246,13 @@ namespace BELVIVAN.GanttView
             index = up ? index - 1 : index + 1;
             resourceItems.Insert(index, tmp);
             SelectedResource = tmp;
+            UpdateMoveCommands();
+            RaisePropertyChanged("TaskResourceItemsSource");
+        }
+        private void UpdateMoveCommands()
+        {
             moveUpResource.CanExecute = resourceItems.IndexOf(selectedResource) > 0;
             moveDownResource.CanExecute = resourceItems.IndexOf(selectedResource) < resourceItems.Count - 1;
-            RaisePropertyChanged("TaskResourceItemsSource");
         }
         private void ExcuteMoveUpResourceCommand()
         {

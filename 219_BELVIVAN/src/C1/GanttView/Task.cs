@@ -2503,27 +2503,18 @@ namespace C1.GanttView
         BaseTask previousSibling = parent == null ? _outlineParent.OutlineChildren[ix - 1] : parent;
         TaskCollection tasks = Project.Tasks;
         int ix2 = tasks.InnerListIndexOf(this);
+        Task previousTask = tasks.FindNearestInitializedTask(ix2);
 
-        if (ix2 > 0)
+        if (previousSibling != null && previousTask != null && OutlineLevel <= previousTask.OutlineLevel)
         {
-          Task previousTask = tasks.OriginalList[ix2 - 1];
-          while (!previousTask.Initialized && ix2 > 1)
-          {
-            ix2--;
-            previousTask = tasks.OriginalList[ix2 - 1];
-          }
+          OutlineParent.RejectChild(this);
+          previousSibling.AdoptChild(this);
 
-          if (previousSibling != null && previousTask.Initialized && OutlineLevel <= previousTask.OutlineLevel)
-          {
-            OutlineParent.RejectChild(this);
-            previousSibling.AdoptChild(this);
+          if (AncestorIsCollapsed)
+            ExpandTree();
 
-            if (AncestorIsCollapsed)
-              ExpandTree();
-
-            OutlineParent.SetInactiveFromChildren();
-            return previousSibling;
-          }
+          OutlineParent.SetInactiveFromChildren();
+          return previousSibling;
         }
       }
       return null;

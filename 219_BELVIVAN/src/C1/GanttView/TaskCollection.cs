@@ -554,8 +554,8 @@ namespace C1.GanttView
 			{
 				Updating = true;
 				int originalIndex = _originalList.IndexOf(item);
-				_originalList.Remove(item);
-				int count = _originalList.Count;
+				if (originalIndex >= 0)
+					_originalList.RemoveAt(originalIndex);
 
 				RemoveFromTree(item);
 
@@ -563,7 +563,7 @@ namespace C1.GanttView
 
 				// Links the predecessor to the removed task's successor. This uses the store-order
 				// index, so it holds while a sort is active.
-				if (count > 0 && originalIndex > 0)
+				if (originalIndex > 0)
 					_originalList[originalIndex - 1].NextID = item.NextID;
 			}
 
@@ -1012,7 +1012,7 @@ namespace C1.GanttView
 			return outlineParent;
 		}
 
-		private Task FindNearestInitializedTask(int index)
+		internal Task FindNearestInitializedTask(int index)
 		{
 			for (int i = index - 1; i >= 0; i--)
 			{

@@ -255,7 +255,7 @@ namespace C1.GanttView
                 {
                     from = minutesTo;
                 }
-                else if (minutesFrom < to)
+                else
                 {
                     to = minutesFrom;
                 }

@@ -35,7 +35,7 @@ namespace C1.Chart
             var pos = (colors.Count - 1) * (value - Min) / (Max - Min);
             var p0 = (int)pos;
             // Below Min, or past Max, the result is color 0.
-            if (p0 < 0 || p0 > colors.Count - 1 || pos < 0 || pos > len - 1)
+            if (p0 < 0 || pos < 0 || pos > len - 1)
             {
                 return 0;
             }
