@@ -570,8 +570,9 @@ namespace C1.Win.FlexReport
                     return false;
                 // A selection that covers every sub-section of a section blocks deletion, because a
                 // section must keep at least one sub-section.
-                foreach (SubSection item in _owner.SelectedSubSections)
-                    if (_owner.SelectedSubSections.Distinct().Count(x => x.ParentSection == item.ParentSection) >= item.ParentSection.SubSections.Count)
+                var selected = _owner.SelectedSubSections.Distinct().ToList();
+                foreach (SubSection item in selected)
+                    if (selected.Count(x => x.ParentSection == item.ParentSection) >= item.ParentSection.SubSections.Count)
                         return false;
                 return true;
             }

@@ -53,11 +53,12 @@ namespace C1.Win.FlexReport
 					return false;
 
 				// if one of the selected section contains all subsections, we need to prevent deletion.
-				foreach (var s in _owner.SelectedSubSections)
+				var selected = _owner.SelectedSubSections.Distinct().ToList();
+				foreach (var s in selected)
 				{
 					// A section must keep at least one sub-section, so deleting is refused when
 					// the selection covers every sub-section of its section.
-					if (_owner.SelectedSubSections.Distinct().Count(x => x.ParentSection == s.ParentSection) >= s.ParentSection.SubSections.Count)
+					if (selected.Count(x => x.ParentSection == s.ParentSection) >= s.ParentSection.SubSections.Count)
 						return false;
 				}
 				return true;
