@@ -302,10 +302,11 @@ namespace C1.CalendarView {
 				if (parsed) {
 					return ToDateTime(parsedDate.Year, parsedDate.Month, parsedDate.Day, era);
 				} else {
-					if (PriorNearestEra(date) == null) {
+					int year = GetUnknownYear(date);
+					if (year < 0) {
 						return result;
 					}
-					return ToDateTime(GetUnknownYear(date), date.Month, date.Day, era);
+					return ToDateTime(year, date.Month, date.Day, era);
 				}
 			}
 			return result;

@@ -489,8 +489,6 @@ namespace C1.Win.Calendar
                 this.OnUpDownButtonClick(e);
                 return;
             }
-            if (e.Handled)
-                return;
 
             base.OnUpDownButtonClick(e);
             if(e.Handled)
@@ -521,8 +519,6 @@ namespace C1.Win.Calendar
                 this.OnUpDownButtonClick(e);
                 return;
             }
-            if (e.Handled)
-                return;
 
             base.OnUpDownButtonClick(e);
             if(e.Handled)
@@ -551,8 +547,6 @@ namespace C1.Win.Calendar
                 this.OnUpDownButtonClick(e);
                 return;
             }
-            if (e.Handled)
-                return;
 
             base.OnUpDownButtonClick(e);
             if(e.Handled)
@@ -583,8 +577,6 @@ namespace C1.Win.Calendar
                 this.OnUpDownButtonClick(e);
                 return;
             }
-            if (e.Handled)
-                return;
 
             base.OnUpDownButtonClick(e);
             if(e.Handled)

@@ -114,13 +114,11 @@ namespace C1.Win.Calendar.DateEdit
         [Obfuscation(Exclude = true)]
         internal bool ShouldSerializeWorkDays()
         {
-            // Persisted when any day differs from a newly created WorkDays object.
-            WorkDays defaults = new WorkDays();
+            // Persisted when any day differs from the Monday-to-Friday default.
             return (!WorkDays.Monday || !WorkDays.Tuesday ||
                     !WorkDays.Wednesday || !WorkDays.Thursday ||
                     !WorkDays.Friday ||
-                    WorkDays.Saturday != defaults.Saturday ||
-                    WorkDays.Sunday != defaults.Sunday);
+                    WorkDays.Saturday || WorkDays.Sunday);
         }
 
         /// <summary>
