@@ -262,8 +262,7 @@ namespace C1.Blazor.DateTimeEditors
         private void SubmitChange(DateTime? dateValue)
         {
             StopTyping();
-            ChangeDate(dateValue);
-            if (dateValue == null || !(MaxDate != null && dateValue > MaxDate || MinDate != null && dateValue < MinDate))
+            if (ChangeDate(dateValue))
             {
                 _rollBackValue = dateValue;
             }
@@ -291,7 +290,7 @@ namespace C1.Blazor.DateTimeEditors
         /// A date outside MinDate or MaxDate is not clamped here. It is treated like unparsable
         /// input and rolled back. A null value resets the calendar to today with no selection.
         /// </summary>
-        private void ChangeDate(DateTime? dateValue)
+        private bool ChangeDate(DateTime? dateValue)
         {
             if (dateValue != null)
             {
@@ -299,7 +298,7 @@ namespace C1.Blazor.DateTimeEditors
                 if (MaxDate != null && dateValue > MaxDate || MinDate != null && dateValue < MinDate)
                 {
                     DiscardChange();
-                    return;
+                    return false;
                 }
 
                 C1Calendar?.Select(dateValue.Value, false, false, false);
@@ -311,6 +310,7 @@ namespace C1.Blazor.DateTimeEditors
             }
 
             Value = dateValue;
+            return true;
         }
 
         /// <summary>

@@ -536,8 +536,7 @@ namespace C1.Blazor.DateTimeEditors
         private void SubmitChange(DateTime? dateValue)
         {
             StopTyping();
-            ChangeDate(dateValue);
-            if (dateValue == null || ((!MaxDate.HasValue || dateValue <= MaxDate) && (!MinDate.HasValue || dateValue >= MinDate)))
+            if (ChangeDate(dateValue))
             {
                 _rollBackValue = dateValue;
             }
@@ -579,20 +578,20 @@ namespace C1.Blazor.DateTimeEditors
         /// reaches the calendar, the ValueChanged callback or Value. DiscardChange brings back the
         /// last accepted value instead.
         /// </summary>
-        private void ChangeDate(DateTime? dateValue)
+        private bool ChangeDate(DateTime? dateValue)
         {
             if (dateValue.HasValue)
             {
                 if (MaxDate.HasValue && dateValue > MaxDate)
                 {
                     DiscardChange();
-                    return;
+                    return false;
                 }
 
                 if (MinDate.HasValue && dateValue < MinDate)
                 {
                     DiscardChange();
-                    return;
+                    return false;
                 }
 
                 C1Calendar?.Select(dateValue.Value, false, false, false);
@@ -612,6 +611,7 @@ namespace C1.Blazor.DateTimeEditors
             // setter clamps it again, so Value stays inside the configured limits even when it is
             // set from outside this method.
             Value = dateValue;
+            return true;
         }
 
         /// <summary>
