@@ -1,5 +1,5 @@
 // The toolkit's pointer-input, window and DPI calls, written from their callers. The calls go through the
-// shared C1.Util.Win.Win32 (C1.Framework/src/Win32.Part234.cs), which takes a managed path on Mono where
+// shared C1.Util.Win.Win32 (C1.Framework/src/Win32.Touch.cs), which takes a managed path on Mono where
 // user32/uxtheme are absent; pointer (WM_POINTER) calls are reached only from messages Windows sends.
 using System;
 using System.Drawing;

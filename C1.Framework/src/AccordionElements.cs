@@ -301,7 +301,7 @@ namespace C1.Framework
 
         public override void OnClick(EventArgs e)
         {
-            // A button that overrides the parameterless OnClick (Part099.Elements.cs) gets the view's click there.
+            // A button that overrides the parameterless OnClick (ButtonElement.ParameterlessClick.cs) gets the view's click there.
             if (RouteClick())
                 return;
             ClicksRaised++;
@@ -363,13 +363,13 @@ namespace C1.Framework
             set
             {
                 if (Element == null) return;
-                FitScrollableRoot(); // a scrolled root takes its content's current size first (Part010.Scrolling.cs)
+                FitScrollableRoot(); // a scrolled root takes its content's current size first (XView.ScrollablePanelRoot.cs)
                 var p = new Point(Math.Min(0, Math.Max(value.X, ClientSize.Width - Element.Width)),
                     Math.Min(0, Math.Max(value.Y, ClientSize.Height - Element.Height)));
                 if (p == _scrollPosition) return;
                 ScrollBars sb = p.X != _scrollPosition.X ? (p.Y != _scrollPosition.Y ? ScrollBars.Both : ScrollBars.Horizontal) : ScrollBars.Vertical;
                 _scrollPosition = p;
-                SyncScrollSizeBars(); // the window's bars of a set ScrollSize follow (Part081.Layout.cs)
+                SyncScrollSizeBars(); // the window's bars of a set ScrollSize follow (XView.Layout.cs)
                 OnScroll(sb);
             }
         }

@@ -126,7 +126,7 @@ namespace C1.Framework
 
         /// <summary>
         /// Called on the element and its descendants when the element joins or leaves a view or is
-        /// shown or hidden; an element hosting a control moves or hides it (Part089.XViewHost.cs).
+        /// shown or hidden; an element hosting a control moves or hides it (XViewHost.cs).
         /// </summary>
         internal virtual void OnShownChanged()
         {

@@ -64,7 +64,7 @@ namespace C1.Framework
             s.Pressed = Pressed?.Clone();
             s.HotPressed = HotPressed?.Clone();
             s.Disabled = Disabled?.Clone();
-            s.BorderEdges = BorderEdges?.Clone(); // edge colours are changed in place (Part240.Elements.cs)
+            s.BorderEdges = BorderEdges?.Clone(); // edge colours are changed in place (ControlHostAndBorderEdges.cs)
             return s;
         }
 

@@ -2,7 +2,7 @@
 // scroll bars, so a window whose bar gets a range larger than its page is given one here: the bar
 // takes its room from the client area (WM_NCCALCSIZE), is drawn in the frame (WM_NCPAINT), and a
 // click or a thumb drag on it sends the window the WM_VSCROLL / WM_HSCROLL messages that Windows
-// sends. The ranges and positions are the ones Win32.Part028.cs keeps per window.
+// sends. The ranges and positions are the ones Win32.ScrollBars.cs keeps per window.
 using System;
 using System.Collections.Generic;
 using System.Drawing;

@@ -76,7 +76,7 @@ namespace C1.Framework
                 if (_focused == value)
                     return;
                 var old = _focused;
-                if (old != null && !ValidateElement(old)) // Part173.Elements.cs: a cancelled validation keeps the focus
+                if (old != null && !ValidateElement(old)) // BrushProvidersAndFrozenStyles.cs: a cancelled validation keeps the focus
                     return;
                 _focused = value;
                 old?.OnLostFocus(EventArgs.Empty);
@@ -124,7 +124,7 @@ namespace C1.Framework
                 FitElement();
             if (_element.IsDirty)
                 _element.Layout(e.Graphics);
-            RenderRootElement(e.Graphics); // the part above a scrolled root's scroll origin stays in place (Part081.Layout.cs)
+            RenderRootElement(e.Graphics); // the part above a scrolled root's scroll origin stays in place (XView.Layout.cs)
         }
 
         protected override void OnPaintBackground(PaintEventArgs e)
@@ -237,7 +237,7 @@ namespace C1.Framework
             bool clickFirst = ClicksBeforeRelease && !(pressed is ButtonElement);
             if (!clickFirst)
                 pressed.OnMouseUp(e);
-            // A button that raised its click in its own OnMouseUp (Part099.Elements.cs) is not clicked again; a button clicks on
+            // A button that raised its click in its own OnMouseUp (ButtonElement.ParameterlessClick.cs) is not clicked again; a button clicks on
             // the left button only (a ribbon button's right one opens its context menu), other elements on any but, as on a
             // control, not on the release that ends a double-click (a button clicks twice, as a Button control does).
             if (pressed.IsEnabled && HitTest(e.Location) == pressed && ButtonElement.ClicksRaised == clicks

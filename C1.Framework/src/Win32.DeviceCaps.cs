@@ -28,7 +28,7 @@ namespace C1.Util.Win
                 return NativeGetDeviceCaps(hdc, index);
             using (var bmp = new Bitmap(1, 1))
             using (var g = Graphics.FromImage(bmp))
-                return index == (int)DeviceCap.LOGPIXELSY ? (int)g.DpiY : index == (int)DeviceCap.LOGPIXELSX ? (int)g.DpiX : MonoScreenDeviceCaps(g, index); // the screen's sizes: Win32.Part217.Gdi.cs
+                return index == (int)DeviceCap.LOGPIXELSY ? (int)g.DpiY : index == (int)DeviceCap.LOGPIXELSX ? (int)g.DpiX : MonoScreenDeviceCaps(g, index); // the screen's sizes: Win32.Gdi.cs
         }
 
         [DllImport("gdi32.dll", EntryPoint = "CreateIC", CharSet = CharSet.Auto)]

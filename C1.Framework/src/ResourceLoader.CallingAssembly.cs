@@ -1,4 +1,4 @@
-// What the Gantt view (part 194) asks of ResourceLoader besides Part081's: a resource of the calling
+// What the Gantt view (part 194) asks of ResourceLoader besides ResourceLoader.cs: a resource of the calling
 // assembly found by the end of its name (a print style's source).
 using System.IO;
 using System.Reflection;

@@ -64,7 +64,7 @@ namespace C1.Framework
             }
             _timer.Interval = Delay > 0 ? Delay : (SystemInformation.KeyboardDelay + 1) * 250;
             _timer.Start();
-            // Through the view's entry, which runs an override of the parameterless OnClick once (Part099.Elements.cs).
+            // Through the view's entry, which runs an override of the parameterless OnClick once (ButtonElement.ParameterlessClick.cs).
             OnClick(EventArgs.Empty);
         }
 

@@ -28,7 +28,7 @@ namespace C1.Framework
         /// <summary>Asks the ancestors, nearest first, for this element's dynamic style.</summary>
         internal DynamicStyle GetDynamicStyle()
         {
-            // A frozen style (Part173.Elements.cs) starts from its own dynamic style and owner.
+            // A frozen style (BrushProvidersAndFrozenStyles.cs) starts from its own dynamic style and owner.
             var frozen = Style?.FrozenDynamicStyle;
             var ds = DynamicStyle.For(this);
             // An element whose style belongs to a style set (173) is asked first itself (its UpdateStyle styles it too).
@@ -458,7 +458,7 @@ namespace C1.Framework
 
         public bool IsUpdating => _updateCount > 0;
 
-        /// <summary>True while the view is setting its scroll bars to its content (see Part010.Scrolling.cs).</summary>
+        /// <summary>True while the view is setting its scroll bars to its content (see XView.ScrollablePanelRoot.cs).</summary>
         protected bool SettingScrollSize => _settingScrollBars;
 
         /// <summary>Moves the focus to the element; null takes it off every element.</summary>

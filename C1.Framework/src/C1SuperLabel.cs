@@ -1,9 +1,9 @@
 // The super label (the theme designer's description line, part 080's ThemeTreeControl), written from its
 // callers: a label whose Text holds the super tooltip's marks (<b>, <i>, <u>, <br>, <font color>, ...) laid
-// out and drawn as the tip's formatted text (C1.Framework.Html.HtmlElement, Part082.SuperTooltip.cs), with
+// out and drawn as the tip's formatted text (C1.Framework.Html.HtmlElement, C1SuperTooltipBase.FormattedText.cs), with
 // <a href="..">text</a> links drawn underlined in the link colour; clicking a link raises LinkClicked
-// (its event arguments are 173's, Part173.Elements.cs). The text is the word-wrapping form of the element
-// (Part225.Panel.cs), whose placed words tell where the links stand.
+// (its event arguments are 173's, BrushProvidersAndFrozenStyles.cs). The text is the word-wrapping form of the element
+// (HtmlElement.cs), whose placed words tell where the links stand.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;

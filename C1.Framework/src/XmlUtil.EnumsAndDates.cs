@@ -1,4 +1,4 @@
-// What the Gantt view (part 194) reads and writes besides Part187's XmlUtil: enums by name, dates
+// What the Gantt view (part 194) reads and writes besides XmlUtil.cs: enums by name, dates
 // (optional or not) as invariant round-trip text, decimals, and doubles where NaN means "not set".
 using System;
 using System.Globalization;

@@ -79,7 +79,7 @@ namespace C1.Framework
             Thumb = new ScrollBarThumb(this);
             foreach (var b in new ButtonElement[] { PageUpButton, PageDownButton, LineUpButton, LineDownButton, Thumb })
                 Children.Add(b);
-            // A bar of no panel (Part081.Elements.cs) moves its own Value: by SmallChange a line, by its length a page.
+            // A bar of no panel (ElementSpansAndScrollBars.cs) moves its own Value: by SmallChange a line, by its length a page.
             LineUpButton.Click += (s, e) => ScrollBy(-LineStep, -SmallChange);
             LineDownButton.Click += (s, e) => ScrollBy(LineStep, SmallChange);
             PageUpButton.Click += (s, e) => ScrollBy(-ViewLength, -ViewLength);

@@ -21,7 +21,7 @@ namespace C1.Framework
         {
             var panel = Element as ScrollablePanel;
             if (panel == null)
-                return FitScrollSize(); // a root given a ScrollSize keeps it (Part081.Layout.cs)
+                return FitScrollSize(); // a root given a ScrollSize keeps it (XView.Layout.cs)
             if (_settingScrollBars)
                 return true;
             _settingScrollBars = true;
@@ -83,7 +83,7 @@ namespace C1.Framework
         {
             // The element under the pointer takes the wheel first, then its parents, until one uses it; a wheel none
             // used raises the MouseWheel event, then a scrolled root (a ScrollablePanel, or one given a ScrollSize,
-            // Part081.Layout.cs) scrolls the view. The pointer is found on the screen: Mono passes a focused child's
+            // XView.Layout.cs) scrolls the view. The pointer is found on the screen: Mono passes a focused child's
             // wheel on to the view at the child's point.
             for (Element element = HitTest(); element != null; element = element.Parent)
                 if (element.IsEnabled && element.OnMouseWheel(e))
@@ -108,7 +108,7 @@ namespace C1.Framework
                 OnScrollBar(m);
                 return;
             }
-            if (m.Msg == Win32.WM_VSCROLL || m.Msg == Win32.WM_HSCROLL) { HandleScrollMessage(m); return; } // other roots: Part081.XView.cs
+            if (m.Msg == Win32.WM_VSCROLL || m.Msg == Win32.WM_HSCROLL) { HandleScrollMessage(m); return; } // other roots: XView.ScrollMessages.cs
             base.WndProc(ref m);
         }
 

@@ -1,5 +1,5 @@
 // The font enumeration constants the theme designer's font list (074/080's FontInfo) reads, next to the
-// enumeration itself (Win32.Part166.cs); values as wingdi.h gives them.
+// enumeration itself (Win32.FontEnumeration.cs); values as wingdi.h gives them.
 namespace C1.Util.Win
 {
     internal static partial class Win32

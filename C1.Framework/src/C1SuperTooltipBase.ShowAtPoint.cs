@@ -7,7 +7,7 @@ namespace C1.Win.SuperTooltip
     public partial class C1SuperTooltipBase
     {
         private Control _shownOn;
-        private string _shownText; // the text Show pops up with (the formatted drawing lays it out, Part082.SuperTooltip.cs)
+        private string _shownText; // the text Show pops up with (the formatted drawing lays it out, C1SuperTooltipBase.FormattedText.cs)
 
         /// <summary>Gets whether the tool tip is shown.</summary>
         public bool Active { get => _shownOn != null; set { if (!value) Hide(); } } // setting false hides the tip (the input panel, 173)

@@ -69,7 +69,7 @@ namespace C1.Util.Win
         public const int COLOR_3DDKSHADOW = 21;
         public const int COLOR_3DLIGHT = 22;
 
-        // DrawText (the rest are in Win32.Part074.cs)
+        // DrawText (the rest are in Win32.FontListDrawing.cs)
         public const int DT_TOP = 0x0;
         public const int DT_CENTER = 0x1;
         public const int DT_RIGHT = 0x2;

@@ -14,7 +14,7 @@ namespace C1.Framework
         public virtual Size ScrollSize
         {
             get => Element?.Size ?? ClientSize;
-            set => SetScrollSize(value); // kept for this root (or the next while there is none), with scroll bars (Part081.Layout.cs)
+            set => SetScrollSize(value); // kept for this root (or the next while there is none), with scroll bars (XView.Layout.cs)
         }
 
         /// <summary>The part of the client area the content scrolls in; the view draws no scroll bars of its own, so all of it.</summary>

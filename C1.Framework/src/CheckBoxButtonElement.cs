@@ -128,7 +128,7 @@ namespace C1.Framework
             get => Offset;
             set
             {
-                if (_owner == null) { SetStandaloneValue(value); return; } // a bar of no panel (Part081.Elements.cs)
+                if (_owner == null) { SetStandaloneValue(value); return; } // a bar of no panel (ElementSpansAndScrollBars.cs)
                 Point p = _owner.ScrollablePanel.ScrollPosition;
                 _owner.ScrollablePanel.ScrollPosition = _vertical ? new Point(p.X, -value) : new Point(-value, p.Y);
                 _owner.SetDirty();
