@@ -1,6 +1,6 @@
 // WPF edition of the core's tap and drag helpers (180's follow WinUI's pointer and manipulation events, which
 // WPF has not in that form): a tap is a left-button press and release that stays within a small distance, a
-// drag is a left-button move beyond it, with the mouse captured until the release (or a touch manipulation, Part128).
+// drag is a left-button move beyond it, with the mouse captured until the release (or a touch manipulation, C1DragHelper.Touch.cs).
 using System;
 using System.ComponentModel;
 using System.Windows;
