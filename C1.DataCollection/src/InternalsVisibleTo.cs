@@ -1,4 +1,4 @@
-// The grids that keep their row and column sizes in the sparse lists (Part216.C1DynamicList.cs).
+// The grids that keep their row and column sizes in the sparse lists (C1DynamicList.cs).
 using System.Runtime.CompilerServices;
 
 [assembly: InternalsVisibleTo("C1.Blazor.Grid")]
