@@ -1,7 +1,7 @@
 namespace C1.PivotEngine
 {
     /// <summary>
-    /// How a field's values are grouped into ranges (<see cref="RangeInfo"/>, in Part014.RangeInfo.cs).
+    /// How a field's values are grouped into ranges (<see cref="RangeInfo"/>, in RangeGrouping.cs).
     /// </summary>
     public enum RangeType
     {
