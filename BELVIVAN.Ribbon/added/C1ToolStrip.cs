@@ -1,7 +1,7 @@
 // Written from the callers in part 219 (the Gantt view): the tool bar of the Gantt view's template ("MainToolBar") and its toggle
 // tools, which the view finds by name and checks. No part holds the WPF ribbon's tool strip; WPF's ToolBar and
 // ToggleButton give what the view calls (DataContext, IsEnabled, FindName; IsChecked). In BELVIVAN.Ribbon, with the
-// tools the pivot page (014) calls (Part014.Tools.cs).
+// tools the pivot page (014) calls (ButtonAndMenuTools.cs).
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
 
