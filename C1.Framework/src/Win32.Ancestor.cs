@@ -8,8 +8,7 @@ namespace C1.Util.Win
 {
     internal static partial class Win32
     {
-        private const uint GA_ROOT_240 = 2;
-        private const int GWL_EXSTYLE_240 = -20;
+        private const uint GA_ROOT = 2;
 
         /// <summary>The window's ancestor; on Mono the top-level control (GA_ROOT) or the parent.</summary>
         public static IntPtr GetAncestor(IntPtr hWnd, uint flags)
@@ -19,7 +18,7 @@ namespace C1.Util.Win
             Control c = Control.FromHandle(hWnd);
             if (c == null)
                 return IntPtr.Zero;
-            Control a = flags == GA_ROOT_240 ? (c.TopLevelControl ?? c) : c.Parent;
+            Control a = flags == GA_ROOT ? (c.TopLevelControl ?? c) : c.Parent;
             return a != null ? a.Handle : IntPtr.Zero;
         }
 
@@ -30,7 +29,7 @@ namespace C1.Util.Win
                 return NativeGetWindowLong(hWnd, index);
             if (index == GWL_STYLE)
                 return MonoScrollStyle(hWnd); // the frame scroll bars shown (Win32.MonoScrollBars.cs)
-            if (index != GWL_EXSTYLE_240 || !(Control.FromHandle(hWnd) is Form f))
+            if (index != GWL_EXSTYLE || !(Control.FromHandle(hWnd) is Form f))
                 return 0;
             int style = f.TopMost ? 0x8 : 0; // WS_EX_TOPMOST
             if (f.FormBorderStyle == FormBorderStyle.FixedToolWindow || f.FormBorderStyle == FormBorderStyle.SizableToolWindow)
