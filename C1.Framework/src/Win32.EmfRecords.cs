@@ -1,5 +1,5 @@
-// The EMF records the preview's page map (026's src/FenleVel/EmfPageMap.cs) reads while a page metafile is enumerated
-// (issue 22, V9). They are laid out as GDI+'s metafile enumeration hands a record over: the record's data after its
+// The EMF records the preview's page map (026's src/FenleVel/EmfPageMap.cs) reads while a page metafile is enumerated.
+// They are laid out as GDI+'s metafile enumeration hands a record over: the record's data after its
 // type and size (the EMR header), so each starts with the record's first own field.
 using System.Runtime.InteropServices;
 
