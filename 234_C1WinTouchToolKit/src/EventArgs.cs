@@ -87,9 +87,9 @@ namespace C1.Win.TouchToolKit
 			{
 				// Any pointer type other than Pen is reported as Touch, so this getter never
 				// returns another device type.
-				User32.PointorType result;
+				User32.PointerType result;
 				User32.GetPointerType(ID, out result);
-				if (result == User32.PointorType.Pen)
+				if (result == User32.PointerType.Pen)
 					return PointerDeviceType.Pen;
 				else
 					return PointerDeviceType.Touch;

@@ -40,7 +40,7 @@ namespace C1.Util.Win
         public enum MouseActivateFlags { MA_NOACTIVATE = 3 }
         public enum MA { MA_NOACTIVATE = 3 }
         public enum POINTER_INPUT_TYPE { PT_NONE = 0, PT_POINTER = 1, PT_TOUCH = 2, PT_PEN = 3, PT_MOUSE = 4 }
-        public enum PointorType { Pointer = 1, Touch = 2, Pen = 3, Mouse = 4 }
+        public enum PointerType { Pointer = 1, Touch = 2, Pen = 3, Mouse = 4 }
         [Flags] public enum PointerFlags : uint { None = 0, POINTER_FLAG_INRANGE = 0x02, POINTER_FLAG_INCONTACT = 0x04, POINTER_FLAG_PRIMARY = 0x2000, POINTER_FLAG_CONFIDENCE = 0x4000, POINTER_FLAG_CAPTURECHANGED = 0x200000 }
         [Flags] public enum PEN_FLAGS : uint { PEN_FLAG_NONE = 0, PEN_FLAG_BARREL = 1, PEN_FLAG_INVERTED = 2, PEN_FLAG_ERASER = 4 }
 
@@ -256,7 +256,7 @@ namespace C1.Util.Win
         [DllImport("user32.dll")] public static extern bool GetPointerInfo(uint pointerId, out POINTER_INFO info);
         [DllImport("user32.dll")] public static extern bool GetPointerTouchInfo(uint pointerId, out POINTER_TOUCH_INFO info);
         [DllImport("user32.dll")] public static extern bool GetPointerPenInfo(uint pointerId, out POINTER_PEN_INFO info);
-        [DllImport("user32.dll")] public static extern bool GetPointerType(uint pointerId, out PointorType type);
+        [DllImport("user32.dll")] public static extern bool GetPointerType(uint pointerId, out PointerType type);
         [DllImport("uxtheme.dll")] public static extern bool BeginPanningFeedback(IntPtr hwnd);
         [DllImport("uxtheme.dll")] public static extern bool UpdatePanningFeedback(IntPtr hwnd, int lTotalOverpanOffsetX, int lTotalOverpanOffsetY, bool fInInertia);
         [DllImport("uxtheme.dll")] public static extern bool EndPanningFeedback(IntPtr hwnd, bool fAnimateBack);
