@@ -31,9 +31,9 @@ namespace C1.Util.Win
                 return MonoScrollStyle(hWnd); // the frame scroll bars shown (Win32.MonoScrollBars.cs)
             if (index != GWL_EXSTYLE || !(Control.FromHandle(hWnd) is Form f))
                 return 0;
-            int style = f.TopMost ? 0x8 : 0; // WS_EX_TOPMOST
+            int style = f.TopMost ? WS_EX_TOPMOST : 0;
             if (f.FormBorderStyle == FormBorderStyle.FixedToolWindow || f.FormBorderStyle == FormBorderStyle.SizableToolWindow)
-                style |= 0x80; // WS_EX_TOOLWINDOW
+                style |= WS_EX_TOOLWINDOW;
             return style;
         }
 

@@ -187,8 +187,7 @@ namespace C1.Util.Win
         /// <summary>Recomputes the frame (border, scroll bars) after a style change.</summary>
         public static void FrameChanged(IntPtr hWnd)
         {
-            // SWP_FRAMECHANGED | SWP_NOMOVE | SWP_NOSIZE | SWP_NOZORDER | SWP_NOACTIVATE
-            SetWindowPos(hWnd, IntPtr.Zero, 0, 0, 0, 0, 0x0020 | 0x0002 | 0x0001 | 0x0004 | 0x0010);
+            SetWindowPos(hWnd, IntPtr.Zero, 0, 0, 0, 0, SWP_FRAMECHANGED | SWP_NOMOVE | SWP_NOSIZE | SWP_NOZORDER | SWP_NOACTIVATE);
         }
 
         /// <summary>Repaints the frame; on Mono the control (Mono draws no frame of its own for it).</summary>

@@ -57,20 +57,20 @@ namespace C1.Util.Win
             Control c = Control.FromHandle(hWnd);
             if (c == null)
                 return false;
-            if ((flags & 0x0002) == 0) // SWP_NOMOVE
+            if ((flags & SWP_NOMOVE) == 0)
                 c.Location = new Point(x, y);
-            if ((flags & 0x0001) == 0) // SWP_NOSIZE
+            if ((flags & SWP_NOSIZE) == 0)
                 c.Size = new Size(cx, cy);
-            if ((flags & 0x0004) == 0) // SWP_NOZORDER
+            if ((flags & SWP_NOZORDER) == 0)
             {
-                if (c is Form f && (hWndInsertAfter == new IntPtr(-1) || hWndInsertAfter == new IntPtr(-2)))
-                    f.TopMost = hWndInsertAfter == new IntPtr(-1); // HWND_TOPMOST / HWND_NOTOPMOST
+                if (c is Form f && (hWndInsertAfter == SWP_HWND.HWND_TOPMOST || hWndInsertAfter == new IntPtr(-2)))
+                    f.TopMost = hWndInsertAfter == SWP_HWND.HWND_TOPMOST; // HWND_TOPMOST / HWND_NOTOPMOST
                 else if (hWndInsertAfter == IntPtr.Zero)
                     c.BringToFront(); // HWND_TOP
             }
-            if ((flags & 0x0040) != 0) // SWP_SHOWWINDOW
+            if ((flags & SWP_SHOWWINDOW) != 0)
                 c.Visible = true;
-            else if ((flags & 0x0080) != 0) // SWP_HIDEWINDOW
+            else if ((flags & SWP_HIDEWINDOW) != 0)
                 c.Visible = false;
             return true;
         }
