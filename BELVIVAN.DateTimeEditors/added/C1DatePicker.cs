@@ -1,7 +1,7 @@
 // Written from the callers in part 219 (the date editor of the Gantt view's dialogs and filter row) and part 244 (the
 // viewer's date parameter section). No WPF part holds a date picker (BELVIVAN.Input and BELVIVAN.Calendar have none);
 // WPF's DatePicker gives what the callers use (SelectedDate, SelectedDateProperty, SelectedDateChanged,
-// IsDropDownOpen). Moved here from 219_BELVIVAN/added/Part219.DatePicker.cs so that one class serves both parts.
+// IsDropDownOpen). One class serves both parts.
 using System;
 using System.Windows;
 using System.Windows.Controls;
