@@ -5,7 +5,7 @@ using Xunit;
 
 namespace FenleVel.Tests
 {
-    /// <summary>217's own page areas (C1PrintDocument.3.cs) and DebugUtils over the generated pages.</summary>
+    /// <summary>217's own page areas (C1PrintDocument.PageAreas.cs) and DebugUtils over the generated pages.</summary>
     public class PageAreaTests
     {
         private static C1PrintDocument MakeDocument()

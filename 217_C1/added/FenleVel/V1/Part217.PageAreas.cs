@@ -6,7 +6,7 @@ using C1.FenleVel.NativeSerialization;
 namespace C1.FenleVel
 {
     // The page areas of a generated page (issue 22, V1), which 217's PageAreaBase, PageArea, ChildPageArea and
-    // PageResolvedInfo (src/FenleVel/C1PrintDocument.3.cs) are written over, and which no part held: the resolved page
+    // PageResolvedInfo (src/FenleVel/C1PrintDocument.PageAreas.cs) are written over, and which no part held: the resolved page
     // as the root area of a page, its header, body (with its columns) and footer, the double-precision size and
     // offsets the page's resolved info answers with, and the rectangle members they read. This engine lays every page
     // out in points, in one column, with the page header at the top and the page footer at the bottom of the page

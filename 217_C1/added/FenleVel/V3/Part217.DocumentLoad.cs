@@ -1,5 +1,5 @@
 // Loading a saved document (issue 22, V3), written from the callers of the built engine (the preview pane's file
-// actions, users' programs) as src/FenleVel/C1PrintDocument.2.cs loads, which stays out with the full engine's
+// actions, users' programs) as src/FenleVel/C1PrintDocument.PublicMembers.cs loads, which stays out with the full engine's
 // partials: the document is cleared, read by the format's serializer (a .c1db through 204's NativeSerializer and
 // C1BinaryReader) and cleared again when reading fails; its pages are laid out again on next use. The .c1d (XML) form is
 // not read by this edition's serializer, so loading one fails with its NotSupportedException.
