@@ -85,7 +85,7 @@ namespace C1.TalreNex
 	#endregion
 
 	#region contracts
-	/// <summary>A place in a document a link can go to (a render object, a paragraph run); 217 adds its page index and rectangle (added/Preview/V10).</summary>
+	/// <summary>A place in a document a link can go to (a render object, a paragraph run); 217 adds its page index and rectangle (added/Preview/DocumentLocations.cs).</summary>
 	internal partial interface IDocumentLocation
 	{
 		/// <summary>The number of the first page the location is on (0 when the pages show it nowhere).</summary>

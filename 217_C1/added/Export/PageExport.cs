@@ -1,7 +1,7 @@
 // The export of a generated document's pages (issue 22). 217's own PDF and RTF exporters (PDF.cs, RtfExporter.cs) draw
 // each page as a metafile made by the full engine's GDI layer and convert it (PDF through the PDF library's metafile
 // converter, RTF through the ElbeLio RTF model); the RTF one is not in this build (its RTF and XLS exporters,
-// Part217.Providers.cs, write through the writers here), the PDF one is, and hands its pages on to the PDF writer here
+// Providers.cs, write through the writers here), the PDF one is, and hands its pages on to the PDF writer here
 // where page metafiles record nothing (Mono, W9).
 // Here the pages of the engine (204's layout, read under this
 // namespace; its classes read as partial in this edition, see C1.FenleVel.csproj) are walked piece by piece the way
@@ -220,7 +220,7 @@ namespace C1.FenleVel
 		/// <summary>
 		/// Exports the document's pages to a file, in the format its extension names (".pdf", ".rtf" or ".xls"); PDF is
 		/// written by the library's own PDF exporter (src/FenleVel/Export/PDF.cs), and the RTF and XLS exporters of
-		/// Part217.Providers.cs write a page range through ExportPages too.
+		/// Providers.cs write a page range through ExportPages too.
 		/// </summary>
 		internal void Export(string fileName)
 		{

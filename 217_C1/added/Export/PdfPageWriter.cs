@@ -1,7 +1,7 @@
 // The PDF drawing of a generated document's page from its layout, on the PDF library's C1PdfDocument (116): the text
 // lines, rectangles, lines and images the page holds, on the current page of the document 217's own PdfExporter
 // (src/FenleVel/Export/PDF.cs) writes. That exporter draws each page's metafile; where page metafiles record nothing
-// (libgdiplus, Mono) it hands the page on to this writer instead (W9/Part217.PdfLayoutPages.cs).
+// (libgdiplus, Mono) it hands the page on to this writer instead (PdfLayoutPages.cs).
 using System.Drawing;
 using C1.Pdf;
 

@@ -17,7 +17,7 @@ namespace C1
 namespace C1.FenleVel
 {
     // What the preview pane (026) calls on the engine and the built engine lacks (issue 22), written from its callers:
-    // a document made with a module's information (loading a saved document is in added/FenleVel/V3), an outline node's
+    // a document made with a module's information (loading a saved document is in added/FenleVel/DocumentLoad.cs), an outline node's
     // link target and the page a link target leads to (the input-form classes the pane's events name are 217's own:
     // src/FenleVel/InputAction.cs, ActionHandlerBase.cs, RenderInputBase.cs).
 

@@ -1,7 +1,7 @@
 // The XLS exporter of the print documents (in no part; 217's XlsExportProvider creates it), written from the callers
 // of what it shares with 062's XlsMetaBook: reading a cell text in the current culture into its invariant form for
 // number and date detection, and the spreadsheet currency format of a culture. Its exporter half (public, on the
-// library's ComplexExporter) is in ../Part217.Providers.cs.
+// library's ComplexExporter) is in ../Providers.cs.
 using System;
 using System.Globalization;
 using System.Text;

@@ -2,7 +2,7 @@
 // calls; compiled with it: a page image's size in a unit (pixels at the image's own
 // resolution), a length from one unit to another at one resolution, a document's length between units (pixels at its
 // creation resolution), the smallest page number of the pages, and the full document's compatibility options (their
-// field and class are V1b's, added/FenleVel/V1b).
+// field and class are in added/FenleVel/DocumentOptions.cs).
 using System.Drawing;
 
 namespace C1.FenleVel

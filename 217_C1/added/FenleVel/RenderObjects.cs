@@ -426,7 +426,7 @@ namespace C1.FenleVel
 		}
 	}
 
-	/// <summary>The body area of a page (its columns in PageAreaBody, added/FenleVel/V1): made empty before it is read.</summary>
+	/// <summary>The body area of a page (its columns in PageAreaBody, added/FenleVel/PageAreas.cs): made empty before it is read.</summary>
 	public partial class PageAreaBody
 	{
 		internal PageAreaBody()

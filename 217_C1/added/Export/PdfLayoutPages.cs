@@ -2,7 +2,7 @@
 // draws each page's metafile into the PDF document with 116's DrawMetafile, and libgdiplus (Mono) records nothing drawn
 // into a metafile (and cannot play one back through GDI), so there the exporter hands the page on to the PDF page writer
 // of added/Export, which draws the print document's page from its layout. Whether metafiles keep what is drawn into
-// them is found once (added/Gdi/Part217.MetafileRecording.cs), as for the preview's pages.
+// them is found once (added/Gdi/MetafileRecording.cs), as for the preview's pages.
 using System;
 using C1.Pdf;
 

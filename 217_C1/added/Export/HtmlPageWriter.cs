@@ -1,4 +1,4 @@
-// The HTML export of a generated document's pages, for the HtmlExporter of Part217.Providers.cs (217's own HTML exporter
+// The HTML export of a generated document's pages, for the HtmlExporter of Providers.cs (217's own HTML exporter
 // is in no part): one HTML file, each page a box of its size (in points) one under the other, its content placed where
 // the page holds it: text lines as absolutely placed spans in their font, filled and stroked rectangles as boxes, lines
 // as inline SVG, images as PNG data URIs. The document's title is the page title.
