@@ -1,5 +1,5 @@
-// The page-layout members the design-time page layout editor and page settings form (036's C1.FenleVel.Design) call
-// (issue 22, U8), which the engine built from 204 lacks: copying page settings (Clone/AssignFrom), taking the paper from
+// The page-layout members the design-time page layout editor and page settings form (036's C1.FenleVel.Design) call,
+// which the engine built from 204 lacks: copying page settings (Clone/AssignFrom), taking the paper from
 // the printer (UsePrinterPaperSize), the layout the settings are edited for (SetPageLayout), whether a layout has
 // columns, copying a column and the defaults of a new one, a column collection of its own and a length parsed without
 // throwing. 217's build step reads PageLayout.cs and Length.cs as partial.

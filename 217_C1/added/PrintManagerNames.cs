@@ -1,5 +1,5 @@
 // Names 217's own print manager (src/FenleVel/C1PrintManager.cs, built with -p:OwnPrintManagerTrial=true) calls and no
-// built file holds (issue 22), written from its callers: the document's usage information (when and on which printer it
+// built file holds, written from its callers: the document's usage information (when and on which printer it
 // was last printed; the full document keeps it from its constructor and serializes it), a multi-document's resolved
 // page, and the print manager's texts.
 using System;

@@ -1,5 +1,5 @@
 // Engine members the library's own exporters (src/FenleVel/Export: Exporter, ExportUtil, EmfExporter, ImageExporter)
-// call and the engine (204's, read under this namespace) lacks (issue 22), written from those callers: whether the
+// call and the engine (204's, read under this namespace) lacks, written from those callers: whether the
 // process has a user to show forms to, whether a page has been laid out, a page as a metafile, rounding (the metafile
 // conversions and writes of the EMF exporter are 217's own GraphicsUtils', src/FenleVel).
 using System;

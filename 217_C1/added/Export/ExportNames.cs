@@ -1,5 +1,5 @@
 // Names the library's own exporters (src/FenleVel/Export: Exporter, ExportUtil, the providers and options forms) call
-// and no part holds (issue 22), written from those callers: the document information fields a format keeps, the
+// and no part holds, written from those callers: the document information fields a format keeps, the
 // parameters a page is drawn with, the information read from a page's drawing, the document kinds a page export reads.
 using System;
 using System.Drawing;

@@ -1,4 +1,4 @@
-// The options forms the library's own export files name and no part of this edition holds (issue 22), written from
+// The options forms the library's own export files name and no part of this edition holds, written from
 // their callers: RTF's options form (the base of DocxOptionsForm; the RTF exporter's own options are in RtfExporter.cs,
 // which is out), and the document information form of the options form base (ExportOptionsFormBase's "Document info").
 using System;

@@ -1,8 +1,8 @@
-// The export of a generated document's pages (issue 22). 217's own PDF and RTF exporters (PDF.cs, RtfExporter.cs) draw
+// The export of a generated document's pages. 217's own PDF and RTF exporters (PDF.cs, RtfExporter.cs) draw
 // each page as a metafile made by the full engine's GDI layer and convert it (PDF through the PDF library's metafile
 // converter, RTF through the ElbeLio RTF model); the RTF one is not in this build (its RTF and XLS exporters,
 // Providers.cs, write through the writers here), the PDF one is, and hands its pages on to the PDF writer here
-// where page metafiles record nothing (Mono, W9).
+// where page metafiles record nothing (Mono).
 // Here the pages of the engine (204's layout, read under this
 // namespace; its classes read as partial in this edition, see C1.FenleVel.csproj) are walked piece by piece the way
 // Page.Draw draws them, and each piece goes to an IPageCanvas (text lines, filled and stroked rectangles, lines,
@@ -241,7 +241,7 @@ namespace C1.FenleVel
 			string format = (extension ?? string.Empty).TrimStart('.').ToLowerInvariant();
 			if (format == "pdf" || format == "rtf")
 			{
-				// The library's own PDF or RTF exporter (src/FenleVel/Export/PDF.cs, RtfExporter.cs: Y2), all pages, no options dialog.
+				// The library's own PDF or RTF exporter (src/FenleVel/Export/PDF.cs, RtfExporter.cs), all pages, no options dialog.
 				C1.FenleVel.Export.Exporter exporter = format == "pdf" ? (C1.FenleVel.Export.Exporter)new C1.FenleVel.Export.PdfExporter() : new C1.FenleVel.Export.RtfExporter();
 				exporter.Document = this;
 				exporter.ShowOptions = false;

@@ -1,4 +1,4 @@
-// The engine members 062's PDF export helpers (src/PdfExportUtils.cs) read and no part holds (V4), written from their
+// The engine members 062's PDF export helpers (src/PdfExportUtils.cs) read and no part holds, written from their
 // calls: a hyperlink's target as the URL of a PDF link (a file's name, "#" and an anchor's name in this document, or a
 // document's file name, "#" and the anchor's name in it; empty for targets a URL cannot name), and the location a
 // document-location target resolves to in its own document.

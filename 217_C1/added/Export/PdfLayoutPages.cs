@@ -1,4 +1,4 @@
-// A platform adaptation of 217's own PdfExporter (src/FenleVel/Export/PDF.cs, issue 22, W9), in no part: the exporter
+// A platform adaptation of 217's own PdfExporter (src/FenleVel/Export/PDF.cs), in no part: the exporter
 // draws each page's metafile into the PDF document with 116's DrawMetafile, and libgdiplus (Mono) records nothing drawn
 // into a metafile (and cannot play one back through GDI), so there the exporter hands the page on to the PDF page writer
 // of added/Export, which draws the print document's page from its layout. Whether metafiles keep what is drawn into

@@ -1,9 +1,9 @@
 // The export providers and exporters the library's own provider registry (src/FenleVel/Export/ExportProviders.cs) and
-// provider files name and no built file holds (issue 22), written from those callers. 217's own RtfExporter.cs (on
-// 095's ElbeLio RTF model) builds (Y2), the XPS writer (WPF) is not run, and no part
+// provider files name and no built file holds, written from those callers. 217's own RtfExporter.cs (on
+// 095's ElbeLio RTF model) builds, the XPS writer (WPF) is not run, and no part
 // holds the image, HTML, C1dx/C1mdx providers or the HTML exporter. Pages are written by the page writers of
 // added/Export (RTF, XLS, HTML): the XLS and HTML exporters route their output there, and so does the own RTF exporter
-// where page metafiles record nothing (its drawing canvas needs the full GDI layer; Y2; PDF.cs's own PDF exporter, W9).
+// where page metafiles record nothing (its drawing canvas needs the full GDI layer; PDF.cs's own PDF exporter).
 using System;
 using System.Collections.Generic;
 using System.Drawing.Imaging;
@@ -35,7 +35,7 @@ namespace C1.FenleVel.Export
 
 	/// <summary>
 	/// Exports a print document to an Excel 97 workbook through the XLS page writer (XLSX is not written here). On 217's
-	/// ComplexExporter (W1): its options form's pagination, positioning and Open XML choices reach it.
+	/// ComplexExporter: its options form's pagination, positioning and Open XML choices reach it.
 	/// </summary>
 	public partial class XlsExporter : ComplexExporter
 	{
@@ -65,7 +65,7 @@ namespace C1.FenleVel.Export
 	}
 
 	/// <summary>
-	/// Exports a print document's pages to one HTML file through the HTML page writer. On 217's ComplexExporter (W1): its
+	/// Exports a print document's pages to one HTML file through the HTML page writer. On 217's ComplexExporter: its
 	/// options form's pagination, positioning and Open XML choices reach it (the page writer writes every page as a box).
 	/// </summary>
 	public class HtmlExporter : ComplexExporter

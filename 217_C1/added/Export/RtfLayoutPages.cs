@@ -1,4 +1,4 @@
-// A platform adaptation of 217's own RtfExporter (src/FenleVel/Export/RtfExporter.cs, issue 22, Y2), in no part: the
+// A platform adaptation of 217's own RtfExporter (src/FenleVel/Export/RtfExporter.cs), in no part: the
 // exporter draws the document's objects on a drawing canvas through the page metafiles' converter, which needs GDI
 // metafiles; libgdiplus (Mono) records nothing drawn into a metafile (found once, MetafileRecording), so there the
 // exporter hands the document on to the RTF page writer of added/Export, which writes the pages from their layout.

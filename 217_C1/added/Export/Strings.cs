@@ -1,4 +1,4 @@
-// The texts the library's own export files show (issue 22), in no part: they name them as C1.FenleVel.Localization.Strings
+// The texts the library's own export files show, in no part: they name them as C1.FenleVel.Localization.Strings
 // (the options forms localize themselves through it) and, in the engine's namespace, as the engine's Strings (204's
 // Strings.cs, read as partial), whose groups here derive from these so that one text stands in one place.
 namespace C1.FenleVel.Localization

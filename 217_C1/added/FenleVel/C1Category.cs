@@ -1,4 +1,4 @@
-// The category attribute of the engine's members (issue 22, V1b), named by 217's full document partials as
+// The category attribute of the engine's members, named by 217's full document partials as
 // [C1Category("C1PrintDocument")]: as the description attribute beside it (added/Preview/PrintOptions.cs), the
 // engine's strings hold no localized categories, so the key is the category.
 using System;

@@ -1,5 +1,5 @@
 // The data binding classes 217's NativeSerializer (src/FenleVel/NativeSerialization/NativeSerializer.cs) registers and
-// no part held (issue 22, W3). This engine binds no data (the document's data schema, V1b's C1DataSchema, holds no data
+// no part held. This engine binds no data (the document's data schema, the C1DataSchema of DocumentOptions.cs, holds no data
 // source), so they hold what their names tell and bind nothing; none of them is written into a document here.
 using System.Collections.Generic;
 

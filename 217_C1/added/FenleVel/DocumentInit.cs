@@ -1,4 +1,4 @@
-// The document's design-time initialization and XML object hooks (issue 22, V1b), which 217's full document partials
+// The document's design-time initialization and XML object hooks, which 217's full document partials
 // (src/FenleVel/C1PrintDocument.cs) declare as interfaces and no part holds: between BeginInit and EndInit the creation
 // device and printer are only recorded (the CreationDevice/CreationPrinterName setters read _designTimeInitializing);
 // EndInit sets the measurement graphics up for them. After an XML read the creation graphics are set up as after a

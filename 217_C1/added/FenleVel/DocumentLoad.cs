@@ -1,4 +1,4 @@
-// Loading a saved document (issue 22, V3), written from the callers of the built engine (the preview pane's file
+// Loading a saved document, written from the callers of the built engine (the preview pane's file
 // actions, users' programs) as src/FenleVel/C1PrintDocument.PublicMembers.cs loads, which stays out with the full engine's
 // partials: the document is cleared, read by the format's serializer (a .c1db through 204's NativeSerializer and
 // C1BinaryReader) and cleared again when reading fails; its pages are laid out again on next use. The .c1d (XML) form is

@@ -1,4 +1,4 @@
-// Namespaces 217's full document partials (src/FenleVel/C1PrintDocument.cs, .PublicMembers.cs) import (issue 22, V1b) that no
+// Namespaces 217's full document partials (src/FenleVel/C1PrintDocument.cs, .PublicMembers.cs) import that no
 // file of this build declares: the full engine's data binding, design-time editors, rendering, compatibility
 // options and property bags, the serializers' bags, the library's event arguments and barcode namespaces.
 namespace C1.FenleVel.DataBinding

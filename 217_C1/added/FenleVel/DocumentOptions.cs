@@ -1,4 +1,4 @@
-// The scripting and compatibility options (the latter in the engine's namespace, where .2.cs names it) and the data schema of 217's full print document (issue 22, V1b), which its
+// The scripting and compatibility options (the latter in the engine's namespace, where .PublicMembers.cs names it) and the data schema of 217's full print document, which its
 // partials make, reset and save, and no part holds in this assembly. ScriptingOptions was written for 036 (the design
 // assembly's code serializer and 194's printing name it) in 036_C1/added/ScriptingOptions.cs: the full document holds
 // it, so it is here with those members (036 leaves its copy out under FullDocumentTrial), plus the document's reset and

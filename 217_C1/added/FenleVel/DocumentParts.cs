@@ -1,4 +1,4 @@
-// Parts of 217's full print document (issue 22, V1b) that its InitDocument makes and no part holds, written from
+// Parts of 217's full print document that its InitDocument makes and no part holds, written from
 // that caller: the document-wide header, footer, overlay and watermark (each of the document, of the document; the page layouts' own header/footer/overlay/watermark are what the layout draws), the system tags,
 // the fonts the document names (saved with it), and its saved pages. This edition lays the pages out from the body
 // (C1PrintDocument.Pages, 204's layout): the saved page collection stays empty, and a loaded document is laid out again.

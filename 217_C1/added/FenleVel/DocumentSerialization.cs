@@ -1,4 +1,4 @@
-// What 217's full print document (issue 22, V1b; src/FenleVel/C1PrintDocument.cs, .PublicMembers.cs) calls to save and read itself
+// What 217's full print document (src/FenleVel/C1PrintDocument.cs, .PublicMembers.cs) calls to save and read itself
 // and no part holds: the writer's shorter overloads, the serializer of the pages' fragments, the usage information's
 // file name and reset in the binary form, the float comparer of resolved sizes and the document's texts.
 using System;

@@ -1,4 +1,4 @@
-// The state of 217's full print document (issue 22, V1b) that its partials (src/FenleVel/C1PrintDocument.cs, .PublicMembers.cs)
+// The state of 217's full print document that its partials (src/FenleVel/C1PrintDocument.cs, .PublicMembers.cs)
 // read and no part holds: the fields InitDocument sets up and Clear resets, the script and flag hooks they call, the
 // property ids of its binary form and the keyboard actions of its input fields.
 // This engine runs no document scripts: the scripts are held (and saved) as text, no script engine is made.

@@ -1,4 +1,4 @@
-// A font embedded in a document (issue 22, U13b), in no part: written from its callers (EmbeddedFontCollection,
+// A font embedded in a document, in no part: written from its callers (EmbeddedFontCollection,
 // FontInstalling, NativeSerializer): the face's name, character set and style, the font file's data, and the family
 // made from that data for drawing. With the texts the collection and the installing show.
 using System;

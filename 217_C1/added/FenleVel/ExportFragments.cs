@@ -1,4 +1,4 @@
-// The fragment model 217's own ComplexExporter (src/FenleVel/Export/ComplexExporter.cs) reads (issue 22, W1), in no part:
+// The fragment model 217's own ComplexExporter (src/FenleVel/Export/ComplexExporter.cs) reads, in no part:
 // an object's fragments with the page each is on, the topmost fragment and the document of a fragment, a table
 // fragment's rows and columns, a cell's last row and column, a page's page count. The engine built here (204's
 // LayoutEngine) builds one fragment per object and places it on the pages as pieces: an object's fragments are those the

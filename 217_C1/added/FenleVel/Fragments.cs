@@ -1,6 +1,6 @@
-// The fragments 217's NativeSerializer (src/FenleVel/NativeSerialization/NativeSerializer.cs) registers (issue 22, W3):
+// The fragments 217's NativeSerializer (src/FenleVel/NativeSerialization/NativeSerializer.cs) registers:
 // the serializer makes each by a parameterless constructor, so the fragments 204's layout (added/TalreNex/Layout.cs),
-// V1's and V2's files hold get one, and those of render objects this layout lays out as a plain box (lines, rectangles,
+// ResolvedInfo.cs and RenderInputFragment.cs hold get one, and those of render objects this layout lays out as a plain box (lines, rectangles,
 // graphics, rich text, barcodes, printable controls, paragraphs), which no part held, are written here: each is its
 // object's box (RenderFragment's measure and draw). The saved pages hold no fragments in this edition (a loaded
 // document is laid out again), so none is read from a document.

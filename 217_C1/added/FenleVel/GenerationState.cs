@@ -1,10 +1,10 @@
 // The generation state 217's own page actions (src/FenleVel/PageActions.cs: a new page or column, a new line of inline
-// flow, the page layout of a render object restored or mixed in) read and call, which no part holds (issue 22, W7).
+// flow, the page layout of a render object restored or mixed in) read and call, which no part holds.
 // The state is 204's layout engine's (added/TalreNex/Layout.cs) while the document generates (C1PrintDocument.
 // Generating): its current page and the current place in the body's column; a new page or column is the page break
 // that engine makes (one column per page, no pages side by side, so a horizontal page is a new page too). The engine
 // starts every object of the body on its own line, at the column's left, so a new line moves nothing. The page layouts
-// of render objects are kept on the document's stack (its fields of V1b); the engine lays all pages out with the
+// of render objects are kept on the document's stack (its fields in DocumentState.cs); the engine lays all pages out with the
 // document's default page layout.
 using System;
 using System.Collections;

@@ -1,4 +1,4 @@
-// The hyperlink attributes of the styles (issue 22, W1), which no part holds, written from 217's own ComplexExporter
+// The hyperlink attributes of the styles, which no part holds, written from 217's own ComplexExporter
 // (src/FenleVel/Export/ComplexExporter.cs: GetHyperlinkAttrs by the link's state) and RtfExporter (which reads the
 // text attributes, C1HyperlinkTextAttrs of 204's engine, as the attributes of a state).
 using C1.FenleVel.Scripting;

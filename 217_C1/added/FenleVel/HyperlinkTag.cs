@@ -1,4 +1,4 @@
-// A hyperlink as the text of a metafile comment record (issue 22, V3), in no part, written from its callers: the
+// A hyperlink as the text of a metafile comment record, in no part, written from its callers: the
 // metafile hyperlink helpers (src/FenleVel/C1DocumentSource.cs) write a link's start with ToMetafileTag and read it
 // back with FromMetafileTag (as 062's PDF export does). The tag is the hyperlink (its status text, state and the link
 // target given) in the binary document form, as Base64 text after a "C1Hyperlink|" prefix; its user data, which may

@@ -1,5 +1,5 @@
 // The input fields 217's NativeSerializer (src/FenleVel/NativeSerialization/NativeSerializer.cs) registers and no part
-// held (issue 22, W3): a check box, a radio button, a text box and a combo box with its items, on 217's RenderInputBase
+// held: a check box, a radio button, a text box and a combo box with its items, on 217's RenderInputBase
 // like its RenderInputButton. Each keeps its value (checked state, text, items), serializes it in the native form,
 // measures itself by its scalable control's auto size and names its PDF form field's type.
 using System;

@@ -1,5 +1,5 @@
 // Engine members 217's own input classes (RenderInputBase and its button, InputActionCollection, ActionHandlerBase)
-// call and the engine (204's, read under this namespace) lacks (issue 22, V2), written from those callers: the
+// call and the engine (204's, read under this namespace) lacks, written from those callers: the
 // document's look of its input controls and its notice of a changed input value, a style's font and colours as a
 // control takes them, the engine's colour from a colour of the shared (WPF-capable) style code, a file link's target
 // as a PDF link, and the reading of an object from the string form SerializeToString writes.

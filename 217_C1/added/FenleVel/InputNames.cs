@@ -1,5 +1,5 @@
-// What 217's own input classes (InputAction, ActionHandlerBase, RenderInputBase) name and the engine lacks (issue 22,
-// U13b), written from their callers: a class marked for partial serialization (its attribute without the serializable
+// What 217's own input classes (InputAction, ActionHandlerBase, RenderInputBase) name and the engine lacks,
+// written from their callers: a class marked for partial serialization (its attribute without the serializable
 // flag: such a class is serializable).
 namespace C1.FenleVel.Serialization
 {

@@ -1,5 +1,5 @@
 // What 217's own LineDef (src/FenleVel/LineDef.cs, with its Borders) calls and the engine (204's, read under this
-// namespace) lacks (issue 22, V2), written from those callers: the borders' interface, the colour and float-array
+// namespace) lacks, written from those callers: the borders' interface, the colour and float-array
 // string forms of its "width;color;backColor;dashStyle;pattern" text, the absolute-length parse that reports failure,
 // and the writer's colour and float-array properties.
 using System;

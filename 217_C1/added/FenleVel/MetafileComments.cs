@@ -1,4 +1,4 @@
-// The metafile comment records of links, anchors and outlines (issue 22, V3), in no part, written from their callers
+// The metafile comment records of links, anchors and outlines, in no part, written from their callers
 // (src/FenleVel/C1DocumentSource.cs: MetafileHyperlinksHelper reads the records its HyperlinksHelper writes) and from
 // the record layouts the tree's writers and readers of those comments share (C1DocumentSource's encoders,
 // MetafileConverterBase.EmfGdiComment, 062's PdfExportUtils, 116's PdfMetafileConverter): after a uint mark,

@@ -1,5 +1,5 @@
 // What the metafile hyperlink reader (MetafileHyperlinksHelper, src/FenleVel/C1DocumentSource.cs) makes of the marks it
-// finds on a page metafile and the preview's link classes (added/Preview/PreviewLinks.cs) lacked (issue 22, V3),
+// finds on a page metafile and the preview's link classes (added/Preview/PreviewLinks.cs) lacked,
 // written from its calls: links, anchors and outline entries placed in the page's pixels at the resolution it is read
 // for, the integer rectangles and points of the metafile records taken as double-precision ones.
 using System.Drawing;

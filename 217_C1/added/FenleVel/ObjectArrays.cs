@@ -1,4 +1,4 @@
-// Object arrays in the native serialization (issue 22, U13b): CalculatedValuesHashtable writes its values by hand
+// Object arrays in the native serialization: CalculatedValuesHashtable writes its values by hand
 // as an array of objects. Written from its calls: a count (-1 for null) and each item as an object with its type.
 using System;
 

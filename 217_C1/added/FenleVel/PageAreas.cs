@@ -5,7 +5,7 @@ using C1.FenleVel.NativeSerialization;
 
 namespace C1.FenleVel
 {
-    // The page areas of a generated page (issue 22, V1), which 217's PageAreaBase, PageArea, ChildPageArea and
+    // The page areas of a generated page, which 217's PageAreaBase, PageArea, ChildPageArea and
     // PageResolvedInfo (src/FenleVel/C1PrintDocument.PageAreas.cs) are written over, and which no part held: the resolved page
     // as the root area of a page, its header, body (with its columns) and footer, the double-precision size and
     // offsets the page's resolved info answers with, and the rectangle members they read. This engine lays every page

@@ -1,6 +1,6 @@
 // The older PDF library's form-field names (namespace C1.C1Pdf and the C1PdfAcrofield* enums) that the input classes
 // (ActionHandlerBase.ToPdfAction, RenderInputBase's AcrofieldInfo* members) answer with, joined by name to the form
-// fields of this build's PDF library (116's C1.Pdf, added/Fields) (issue 22, V2).
+// fields of this build's PDF library (116's C1.Pdf, added/Fields).
 global using C1PdfAcrofieldType = C1.Pdf.PdfFieldType;
 
 namespace C1.C1Pdf

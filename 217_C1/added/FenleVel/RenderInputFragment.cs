@@ -1,5 +1,5 @@
 // The fragment of an input field on a page (RenderInputBase.InternalBuildFragment builds it; the preview pane's SetFocus
-// takes it), which no part holds, written from those callers (issue 22, V2): an input field whose width or height is
+// takes it), which no part holds, written from those callers: an input field whose width or height is
 // auto takes the size its control asks for (RenderInputBase.GetAutoSize, in screen pixels). The control itself is drawn
 // by the input painters over the GDI layer (nothing on Mono).
 using System;

@@ -1,5 +1,5 @@
 // The render objects and their parts that 217's NativeSerializer (src/FenleVel/NativeSerialization/NativeSerializer.cs)
-// registers and no part held (issue 22, W3), written from their names and the serializer's calls (each is made by a
+// registers and no part held, written from their names and the serializer's calls (each is made by a
 // parameterless constructor): a barcode, a printable control's image, an alphabetical index with its entries, vertical
 // text and paragraphs, the arc/pie/round-rectangle shape properties, tab position and user cell group collections, a
 // document font, a list of render objects, a document location, the body area of a page and a script's calculated anchors. This engine's

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace C1.FenleVel
 {
     // What 217's own RenderArea (src/FenleVel/RenderArea.cs) and DebugUtils (src/FenleVel/Debug) call on the engine's
-    // render objects and fragments and no part held (issue 22, V1): the qualities an object's default flags add, its
+    // render objects and fragments and no part held: the qualities an object's default flags add, its
     // resolved info (made by CreateResolvedInfo, an area's kind for a RenderArea), the data-binding hook of its
     // children, an area's own fragment, and the page area a laid-out fragment is placed in. The engine built here
     // (204's LayoutEngine) builds one fragment per object and places it on the pages as page items.

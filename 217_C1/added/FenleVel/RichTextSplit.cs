@@ -1,5 +1,5 @@
 // The split parameters and rich-text fragment interfaces 062's RichTextUtils (062_C1FenleVel/src/RichTextUtils.cs: the
-// measuring, drawing and splitting of a rich text fragment over C1RichText) names (issue 22, W1), in no part, written
+// measuring, drawing and splitting of a rich text fragment over C1RichText) names, in no part, written
 // from its calls with only the members it calls. The engine built here (204's LayoutEngine) splits a fragment between
 // pages by its own breaks, not through split parameters, and no fragment of it is a rich text fragment of these
 // interfaces.

@@ -1,5 +1,5 @@
 // The members 217's own RTF exporter (src/FenleVel/Export/RtfExporter.cs) calls to draw the fragments Word content
-// cannot hold into a canvas metafile, and its one-argument unit conversion (Y1, issue 22), written from its calls: a
+// cannot hold into a canvas metafile, and its one-argument unit conversion, written from its calls: a
 // rectangle of the resolved layout in pixels, as the canvas is sized (its caller's fallback, without a document,
 // truncates to whole pixels: the flag asks for rounding instead), and a fragment drawn into a pixel rectangle of a Graphics (its caller
 // passes whole objects of the page, so children, background and borders are drawn; an empty clip clips nothing).

@@ -1,5 +1,5 @@
 // The engine members 217's own RTF exporter (src/FenleVel/Export/RtfExporter.cs) reads
-// and this engine lacks (X2, issue 22), written from its calls: the full engine's per-side style values, read here from
+// and this engine lacks, written from its calls: the full engine's per-side style values, read here from
 // this engine's style keys (one Borders line, key 21, and one GridLines line, key 27, for the four sides; one Padding
 // for the four sides; no spacing, brush or background image); fragments as the context style values are read in (the
 // document runs no scripts); the cell ranges, cell styles and column groups of a table; the stacking, visibility,

@@ -1,5 +1,5 @@
-// The namespaces 217's RTF exporter (src/FenleVel/Export/RtfExporter.cs) imports and uses none of the classes of (W2,
-// issue 22): the older report engine's and the engine's chart namespace, neither built with this library.
+// The namespaces 217's RTF exporter (src/FenleVel/Export/RtfExporter.cs) imports and uses none of the classes of:
+// the older report engine's and the engine's chart namespace, neither built with this library.
 namespace C1.C1Report
 {
 }

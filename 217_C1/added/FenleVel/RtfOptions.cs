@@ -1,5 +1,5 @@
-// The RTF options form's two options the RTF exporter (src/FenleVel/Export/RtfExporter.cs) copies to and from it (X2,
-// issue 22): whether shapes go into a drawing canvas and whether they are kept Word 2007 compatible, each a check box
+// The RTF options form's two options the RTF exporter (src/FenleVel/Export/RtfExporter.cs) copies to and from it:
+// whether shapes go into a drawing canvas and whether they are kept Word 2007 compatible, each a check box
 // beside the Open XML and preview boxes.
 using System.Windows.Forms;
 

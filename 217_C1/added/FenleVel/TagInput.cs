@@ -1,5 +1,5 @@
 // What 217's own tags dialog (src/FenleVel/Forms/TagsInputForm.cs, TagsInputFormBase.cs) calls on the engine's tags and
-// their input parameters (204's, read under this namespace as partial) and no part holds (issue 22, U13), written from
+// their input parameters (204's, read under this namespace as partial) and no part holds, written from
 // that caller: the parameters a tag is asked by, its label, and for each kind of parameters the control that asks
 // (a text box, a list or combo box of the items, a date picker, a check box labelled with the tag, a number box in the
 // parameters' range and step), the tag's value shown in it, the check of the value

@@ -1,5 +1,5 @@
 // The fragment, render object and link members 217's own text fragments (src/FenleVel/C1PrintDocument.Fragments.cs:
-// the table of contents item's and the vertical text's) override and call, which no part holds (issue 22, W7). A
+// the table of contents item's and the vertical text's) override and call, which no part holds. A
 // fragment builds its text (C1TextBase) from its object's layout text; its hyperlinks cover the area its object takes
 // on the generated page (this engine keeps no places of single characters). Sizes are in the document's ResolvedUnit.
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // The text model 217's own fragments of a table of contents item and of vertical text (src/FenleVel/
-// C1PrintDocument.Fragments.cs) build their text in, which no part holds (issue 22, W7): a fragment's text as runs of
+// C1PrintDocument.Fragments.cs) build their text in, which no part holds: a fragment's text as runs of
 // text, each with its style and hyperlink, the tab positions the text is laid out by and whether it runs vertically;
 // the fragment members those fragments override and call (the build of the text, the hyperlink areas of its runs),
 // and the table of contents' page number options. This engine lays its text out as plain lines (204's

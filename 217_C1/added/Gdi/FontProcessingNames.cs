@@ -1,5 +1,5 @@
 // The enums 217's own FontProcessingOptions (src/FenleVel/FontProcessingOptions.cs) declares its settings with and no
-// part holds (issue 22), written from that caller with the values it names.
+// part holds, written from that caller with the values it names.
 namespace C1.FenleVel
 {
 	/// <summary>How the fonts of a document are embedded or substituted when it is rendered to PDF.</summary>

@@ -1,5 +1,5 @@
 // Engine members 217's own GraphicsUtils (src/FenleVel/GraphicsUtils.cs, the GDI layer) calls and the engine (204's,
-// read under this namespace) lacks (issue 22), written from those callers (with the flags FontProcessingOptions keeps in
+// read under this namespace) lacks, written from those callers (with the flags FontProcessingOptions keeps in
 // an int and the font handles' angle, FontHandleCache): whether a colour fills anything, the engine's unit of a GDI+
 // graphics unit, a style's background image (this engine's styles hold none) and image alignment, the default image
 // alignment, and a measuring graphics on a bitmap.

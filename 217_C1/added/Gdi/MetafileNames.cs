@@ -1,5 +1,5 @@
 // The image and metafile names 217's own GraphicsUtils (src/FenleVel/GraphicsUtils.cs, the GDI layer) declares its
-// members with and no part holds (issue 22), written from its callers: what is known of a metafile (its resolution,
+// members with and no part holds, written from its callers: what is known of a metafile (its resolution,
 // size, the device it was drawn against and who made it), the alignment an image is drawn with, and the painter of
 // metafiles drawn into an aligned image's place.
 using System.Drawing;

@@ -1,4 +1,4 @@
-// Whether a metafile keeps what is drawn into it, found once (issue 22): libgdiplus (Mono) records nothing, so where it
+// Whether a metafile keeps what is drawn into it, found once: libgdiplus (Mono) records nothing, so where it
 // doesn't, the preview's pages (026) are drawn as bitmaps and the PDF and RTF exporters write the pages from the layout.
 using System;
 using System.Drawing;

@@ -1,6 +1,6 @@
 // The names the library's input-control painters and scalable controls (src/FenleVel/PainterBase*.cs,
 // StandardPainter.cs, WinXpPainter.cs, Scalable*.cs) and the input fields over them (RenderInputBase) declare their
-// members with and no part holds (issue 22), written from those callers: the look of the input controls, the state a
+// members with and no part holds, written from those callers: the look of the input controls, the state a
 // control is drawn in, the mark of a checked box, the value of an input control, and a control that takes the
 // document's look.
 using System;

@@ -5,7 +5,7 @@ using System.Text;
 
 namespace C1.FenleVel.Export
 {
-    // The HTML the preview pane puts on the clipboard beside the plain text of a selection (issue 22), in no part:
+    // The HTML the preview pane puts on the clipboard beside the plain text of a selection, in no part:
     // written from its caller (FenleVelPane.CopySelectionToClipboard: the selected lines of each page to an HTML
     // stream, then the HTML wrapped in the clipboard's HTML format).
 

@@ -1,4 +1,4 @@
-// Where a place of a document is on its pages (issue 22, V10), in no part: written from the preview's multi-document
+// Where a place of a document is on its pages, in no part: written from the preview's multi-document
 // handler (026's src/BELVIVAN/C1Viewer/DocumentHandlerMultiDoc.cs: a location's page index and rectangle with its unit
 // and resolution, the multi-document's page hyperlinks and anchors, a length of a resolved page in other units). The
 // areas of a page's render objects are found by walking its pieces as its export walks them (added/Export; a table's

@@ -4,7 +4,7 @@ using System.Drawing;
 namespace C1.FenleVel
 {
     /// <summary>
-    /// Geometry helpers of the preview pane and thumbnails and of 217's PrintingUtil (issue 22, in no part; written
+    /// Geometry helpers of the preview pane and thumbnails and of 217's PrintingUtil (in no part; written
     /// from their callers).
     /// </summary>
     internal static class DrawingUtil

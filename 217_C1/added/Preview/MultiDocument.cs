@@ -6,8 +6,8 @@ using C1.Util.Licensing;
 
 namespace C1.FenleVel
 {
-    // The multi-document (issue 22), in no part: written from the preview pane's callers (026's file actions, outline
-    // view, NewC1MultiDocument, and the multi-document handler of src/BELVIVAN/C1Viewer, V10): several documents shown as
+    // The multi-document, in no part: written from the preview pane's callers (026's file actions, outline
+    // view, NewC1MultiDocument, and the multi-document handler of src/BELVIVAN/C1Viewer): several documents shown as
     // one, one after another (items, each with its document); their outlines made into one tree; busy while any of them
     // is or while it generates; its pages announced as they are generated (PagesClear, then PagesAdded for each item);
     // saved and loaded as its items' documents in the engine's binary form (.c1db), one after another in one stream.

@@ -1,6 +1,6 @@
-// The item of a multi-document (issue 22), in no part: written from its callers (217's own MultiDocumentGenerator.cs,
+// The item of a multi-document, in no part: written from its callers (217's own MultiDocumentGenerator.cs,
 // the generation data and item event arguments, which carry it; the multi-document of added/Preview/MultiDocument.cs;
-// 026's multi-document handler, which asks an item for a document of its own and disposes it, V10).
+// 026's multi-document handler, which asks an item for a document of its own and disposes it).
 using System.IO;
 
 namespace C1.FenleVel

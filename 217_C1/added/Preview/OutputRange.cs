@@ -5,7 +5,7 @@ using System.Text;
 
 namespace C1.FenleVel
 {
-    // The pages a print or an export goes through (issue 22), in no part: written from its callers, 217's own
+    // The pages a print or an export goes through, in no part: written from its callers, 217's own
     // C1PrintManager.cs (GetFirstPage, GetNextPage until 0, PageCount) and the preview pane's print (all pages, the
     // selected pages, a from-to range as the print dialog gives them), and the export's callers (src/FenleVel/Export's
     // Exporter and options form base, Forms/OutputRangeForm: the kind of range, its bounds or list, the list as text and

@@ -1,4 +1,4 @@
-// The hyperlinks and anchors of a C1PrintDocument's generated pages as the preview finds them (issue 22, Z12), in no
+// The hyperlinks and anchors of a C1PrintDocument's generated pages as the preview finds them, in no
 // part: written from the preview's document handlers (026's src/BELVIVAN/C1Viewer/DocumentHandlerMultiDoc.cs and
 // added/Viewer/DocumentHandlerC1Doc.cs: a page's hyperlinks map, an anchor by name). The multi-document
 // (added/Preview/MultiDocument.cs) finds its items' links and anchors through these, with its pages' offsets.

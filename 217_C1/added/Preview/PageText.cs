@@ -4,7 +4,7 @@ using C1.FenleVel.Export;
 
 namespace C1.FenleVel
 {
-    // The text of a generated page with the place of each line (issue 22): the preview's selection and text search
+    // The text of a generated page with the place of each line: the preview's selection and text search
     // (C1.Win.FenleVel) find and mark text by it. The page is walked as its export walks it (added/Export), and the
     // lines are kept instead of written.
 

@@ -4,7 +4,7 @@ using C1.Util.Licensing;
 
 namespace C1
 {
-    // The engine's module information (issue 22), in no part: the preview pane (026) makes its documents with
+    // The engine's module information, in no part: the preview pane (026) makes its documents with
     // ProviderInfo.GetModuleInfoForPane(C1.FenleVelInfo.ModuleInfo). It carries no licence.
 
     /// <summary>This engine's module.</summary>
@@ -16,7 +16,7 @@ namespace C1
 
 namespace C1.FenleVel
 {
-    // What the preview pane (026) calls on the engine and the built engine lacks (issue 22), written from its callers:
+    // What the preview pane (026) calls on the engine and the built engine lacks, written from its callers:
     // a document made with a module's information (loading a saved document is in added/FenleVel/DocumentLoad.cs), an outline node's
     // link target and the page a link target leads to (the input-form classes the pane's events name are 217's own:
     // src/FenleVel/InputAction.cs, ActionHandlerBase.cs, RenderInputBase.cs).

@@ -2,7 +2,7 @@ using System.Windows.Forms;
 
 namespace C1.FenleVel
 {
-    // The engine's strings the preview pane (026) and the print progress form show (issue 22), in no part: the engine's
+    // The engine's strings the preview pane (026) and the print progress form show, in no part: the engine's
     // Strings (204's Strings.cs, read as partial) lacks them; texts from the callers' use.
     public sealed partial class Strings
     {

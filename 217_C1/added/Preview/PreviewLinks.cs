@@ -5,7 +5,7 @@ using System.Drawing;
 namespace C1.FenleVel
 {
     // Engine classes the preview (C1.Win.FenleVel, part 026) names for the links, anchors and outlines of the pages
-    // it shows, in no part (issue 22): written from the preview pane's, its document handlers' and outline view's
+    // it shows, in no part: written from the preview pane's, its document handlers' and outline view's
     // callers. A hyperlink's areas and an anchor's place are in the units of the pane's page image (pixels at the
     // pane's resolution) unless their DocumentLocation says otherwise.
 

@@ -2,7 +2,7 @@ using System;
 
 namespace C1.FenleVel
 {
-    // Engine classes the preview (C1.Win.FenleVel, part 026) names that the built engine lacks (issue 22), in no part:
+    // Engine classes the preview (C1.Win.FenleVel, part 026) names that the built engine lacks, in no part:
     // written from the preview pane's callers, 217's own InputAction.cs and 062's PdfExportUtils.cs (C1HyperlinkStateEnum is the
     // engine's, in 204's Misc.cs). The text search's arguments and matches are the preview's own (026's
     // added/FenleVel/TextSearch.cs): its search panel and tools integrator name them without importing the engine.
@@ -12,7 +12,7 @@ namespace C1.FenleVel
     {
         /// <summary>A click on the object.</summary>
         Click,
-        /// <summary>The object gets the input focus (V4: the actions 062's PDF export turns into push button actions).</summary>
+        /// <summary>The object gets the input focus (the actions 062's PDF export turns into push button actions).</summary>
         Enter,
         /// <summary>The object loses the input focus.</summary>
         Leave,

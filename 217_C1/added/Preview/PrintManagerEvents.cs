@@ -2,7 +2,7 @@ using System.Drawing.Printing;
 
 namespace C1.FenleVel
 {
-    // The delegates of 217's own C1PrintManager's events (issue 22), in no part: written from its event declarations; the
+    // The delegates of 217's own C1PrintManager's events, in no part: written from its event declarations; the
     // preview pane passes the events on to its own handlers. AdjustPrintPageEventArgs is the print manager's (PrintManager.cs
     // here, or src/FenleVel/C1PrintManager.cs with -p:OwnExportTrial=true).
 

@@ -3,7 +3,7 @@ using System.ComponentModel;
 
 namespace C1.FenleVel
 {
-    // What 217's own C1PrintOptions.cs (src/FenleVel, built with these) names and no part holds (issue 22): the page
+    // What 217's own C1PrintOptions.cs (src/FenleVel, built with these) names and no part holds: the page
     // scaling modes it and PrintingUtil test, and the description attribute of its properties.
 
     /// <summary>How a page is scaled to the paper when the document prints.</summary>

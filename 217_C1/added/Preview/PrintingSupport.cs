@@ -5,7 +5,7 @@ using System.Drawing.Printing;
 namespace C1.FenleVel
 {
     // What 217's own PrintingUtil.cs (src/FenleVel, built with this) and the preview pane (026) call on the engine and
-    // the built engine lacks (issue 22), written from their callers: a generated page's resolved view (its page
+    // the built engine lacks, written from their callers: a generated page's resolved view (its page
     // settings and document), unit conversion of lengths, paper size comparison and the page settings made from and
     // compared with System.Drawing's.
 

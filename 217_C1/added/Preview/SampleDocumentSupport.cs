@@ -5,7 +5,7 @@ using System.Reflection;
 namespace C1.FenleVel
 {
     // What the preview's design-time sample document (026's Design/SampleC1PrintDocument.cs) calls on the engine and the
-    // built engine lacks (issue 22), written from its calls: the runtime-key constructor (the key goes through the
+    // built engine lacks, written from its calls: the runtime-key constructor (the key goes through the
     // licensing's runtime-key check, which answers for this key and caller as it does for any control), outline nodes
     // with an icon, and the document's starting hook.
 

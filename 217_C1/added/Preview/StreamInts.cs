@@ -1,4 +1,4 @@
-// Reading back the whole numbers Utils.WriteInt writes (issue 22, V9), in no part, written from its callers: the page
+// Reading back the whole numbers Utils.WriteInt writes, in no part, written from its callers: the page
 // images' storage of the preview's view history (026's src/BELVIVAN/C1Viewer/DocumentHandlerPageList.cs reads each saved
 // page's kind and byte count with it).
 using System;

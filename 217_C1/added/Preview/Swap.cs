@@ -1,4 +1,4 @@
-// Exchanging two values (issue 22, V9), in no part, written from its caller: the preview's page map (026's
+// Exchanging two values, in no part, written from its caller: the preview's page map (026's
 // src/FenleVel/EmfPageMap.cs) puts the ends of an interval in order with it.
 namespace C1.FenleVel
 {

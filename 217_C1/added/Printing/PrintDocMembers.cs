@@ -1,5 +1,5 @@
 // Engine members 217's own PrintDoc and PrintDocumentBase (src/FenleVel: System.Drawing.Printing's PrintDocument over a
-// C1PrintDocument) call and the engine (204's, read under this namespace) lacks (issue 22, U13), written from those
+// C1PrintDocument) call and the engine (204's, read under this namespace) lacks, written from those
 // callers: whether the document is laid out again for new page settings, the page settings as System.Drawing's and
 // taken from them, and a page recorded into a metafile against the printer's graphics (drawn as an image when raster).
 using System.Drawing;

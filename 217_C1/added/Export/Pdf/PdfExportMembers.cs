@@ -1,4 +1,4 @@
-// The engine members 217's PDF exporter (src/FenleVel/Export/PDF.cs) calls and no part holds (V4), written from its
+// The engine members 217's PDF exporter (src/FenleVel/Export/PDF.cs) calls and no part holds, written from its
 // calls; compiled with it: a page image's size in a unit (pixels at the image's own
 // resolution), a length from one unit to another at one resolution, a document's length between units (pixels at its
 // creation resolution), the smallest page number of the pages, and the full document's compatibility options (their

@@ -1,4 +1,4 @@
-// The texts 217's PDF options form (src/FenleVel/Export/PdfOptionsForm.cs) shows, in no part (V4): compiled with it.
+// The texts 217's PDF options form (src/FenleVel/Export/PdfOptionsForm.cs) shows, in no part: compiled with it.
 namespace C1.FenleVel.Localization
 {
 	public partial class Strings

@@ -1,4 +1,4 @@
-// PdfViewerPreferencesForm (in no part, V4), written from its callers: 217's PDF options form, which creates it (of
+// PdfViewerPreferencesForm (in no part), written from its callers: 217's PDF options form, which creates it (of
 // the exporter's custom class, if any) to edit the exported document's viewer preferences, and the PDF exporter, which
 // checks that a custom class derives from it. Compiled with them. One control per
 // preference of PDF.cs's PdfViewerPreferences: the page layout and page mode, and the four window flags.
