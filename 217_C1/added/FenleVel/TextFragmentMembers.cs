@@ -25,7 +25,7 @@ namespace C1.FenleVel
         }
 
         /// <summary>The hyperlink of the text the fragment adds (from <paramref name="pos"/>) at <paramref name="pt"/>; none in the base.</summary>
-        internal virtual C1HyperlinkInfo FindAdditionaHyperlink(PointD pt, ref C1TextBase c1Text, int pos)
+        internal virtual C1HyperlinkInfo FindAdditionalHyperlink(PointD pt, ref C1TextBase c1Text, int pos)
         {
             return null;
         }

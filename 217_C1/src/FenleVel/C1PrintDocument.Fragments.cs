@@ -114,7 +114,7 @@ namespace C1.FenleVel
       if (ShowPageNumbers)
       {
         // The delimiter is added without a link, so only the page number is clickable. This
-        // matches the pos + 1 offset in GetAdditionalHyperlinks and FindAdditionaHyperlink.
+        // matches the pos + 1 offset in GetAdditionalHyperlinks and FindAdditionalHyperlink.
         if (LinksOnPageNumbersOnly)
         {
           c1Text.AddText(Document, GetPageNumberDelimiter(), RenderObject.Style, null, int.MinValue, null, null, drawing);
@@ -145,7 +145,7 @@ namespace C1.FenleVel
       }
     }
 
-    internal override C1HyperlinkInfo FindAdditionaHyperlink(PointD pt, ref C1TextBase c1Text, int pos)
+    internal override C1HyperlinkInfo FindAdditionalHyperlink(PointD pt, ref C1TextBase c1Text, int pos)
     {
       if (ShowPageNumbers && RenderObject.Hyperlink != null)
       {

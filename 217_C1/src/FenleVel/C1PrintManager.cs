@@ -436,10 +436,10 @@ namespace C1.FenleVel
                 }
                 else
                 {
-                    RectangleF targer = new RectangleF(0, 0, _currPrintableArea.Width, _currPrintableArea.Height);
+                    RectangleF target = new RectangleF(0, 0, _currPrintableArea.Width, _currPrintableArea.Height);
                     using (Image clippedImage = ScaleClipMetafile(e.Graphics))
                     {
-                        e.Graphics.DrawImage(clippedImage, targer);
+                        e.Graphics.DrawImage(clippedImage, target);
                     }
                 }
             }

@@ -34,7 +34,7 @@ namespace C1.FenleVel
 			}
 		}
 
-		protected void GetRectangles(out Rectangle textBoxBouns, out Rectangle buttonBounds)
+		protected void GetRectangles(out Rectangle textBoxBounds, out Rectangle buttonBounds)
 		{
 			Rectangle bounds;
 			if (BorderVisible)
@@ -53,8 +53,8 @@ namespace C1.FenleVel
 			buttonBounds.Height = bounds.Height;
 			buttonBounds.X = bounds.Right - buttonBounds.Width;
 			buttonBounds.Y = bounds.Top;
-			textBoxBouns = bounds;
-			textBoxBouns.Width -= buttonBounds.Width;
+			textBoxBounds = bounds;
+			textBoxBounds.Width -= buttonBounds.Width;
 		}
 		
 		protected override void Init()

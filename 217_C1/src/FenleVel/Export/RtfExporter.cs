@@ -2579,7 +2579,7 @@ namespace C1.FenleVel.Export
                         // Overlays and objects not representable as Word content always go to the
                         // canvas; in canvas mode fixed-position or fixed-height objects and
                         // vertical text do too.
-                        if (IsOverlay(f) || RtfCompotible(ro) == false)
+                        if (IsOverlay(f) || RtfCompatible(ro) == false)
                         {
                             _alCanvas.Add(f);
                         }
@@ -2791,7 +2791,7 @@ namespace C1.FenleVel.Export
             this.AddPageBookmark(e.Content, this.PageIndex);
         }
 
-        internal static bool RtfCompotible(RenderObject ro)
+        internal static bool RtfCompatible(RenderObject ro)
         {
             if (ro is RenderArea || ro is RenderImage || ro is RenderParagraph || ro is RenderRichText || ro is RenderTable || ro is RenderText)
             {
