@@ -159,8 +159,7 @@ namespace C1.FenleVel
         /// <summary>A copy of the range.</summary>
         public object Clone()
         {
-            OutputRange result = (OutputRange)MemberwiseClone();
-            return result;
+            return MemberwiseClone();
         }
 
         /// <summary>The range as the text its page list is typed in ("2, 4-6"); empty for all pages.</summary>
