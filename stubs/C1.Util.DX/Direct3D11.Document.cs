@@ -1,7 +1,7 @@
 // Stand-in for the Direct3D 11 part of the maker's C1.Util.DX wrapper and the DirectWrite font face, as the
 // document engine (095) and the toolkit hosts (065, 244) call them. There is no Direct3D hardware here: CreateDevice
 // makes a device that stands for the renderer; what is drawn for it is drawn with GDI+ (the Direct2D context of
-// this stand-in), and its DXGI side (Part065.Dxgi.cs) makes the GDI+ swap chain of Dxgi.cs.
+// this stand-in), and its DXGI side (Dxgi.Adapter.cs) makes the GDI+ swap chain of Dxgi.cs.
 using System;
 
 namespace C1.Util.DX

@@ -1,7 +1,7 @@
 // The installed fonts, by family name and style (stand-in for the system's font lookup): a font is a face of a .ttf,
 // .otf or .ttc file of the system's font folder, /usr/share/fonts, /usr/local/share/fonts, ~/.fonts or
 // ~/.local/share/fonts, known by the family name and style its name, OS/2 and head tables give. DirectWrite's font tables
-// (Part095.FontTables.cs) read a face's tables from it; 116's PDF writer compiles this file too, to find the file of a
+// (DirectWrite.FontTables.cs) read a face's tables from it; 116's PDF writer compiles this file too, to find the file of a
 // System.Drawing font it embeds.
 using System;
 using System.Collections.Generic;

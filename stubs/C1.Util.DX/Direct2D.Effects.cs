@@ -12,7 +12,7 @@ using SDI = System.Drawing.Imaging;
 // C1.Util.DX and C1.Util.DX.Direct2D a file imports (095's callers pass ref and take the instance method).
 namespace C1
 {
-    public static class Part065BitmapExtensions
+    public static class BitmapDpiExtensions
     {
         /// <summary>The bitmap's resolution in dots per inch; none recorded is Direct2D's default, 96.</summary>
         public static void GetDpi(this C1.Util.DX.Direct2D.Bitmap bitmap, out float dpiX, out float dpiY)

@@ -89,7 +89,7 @@ namespace C1.Util.DX.WIC
         }
     }
 
-    public static class Part065BitmapSourceExtensions
+    public static class BitmapSourceResolutionExtensions
     {
         /// <summary>The resolution in dots per inch, as out parameters.</summary>
         public static void GetResolution(this BitmapSource source, out double dpiX, out double dpiY)
