@@ -40,7 +40,7 @@ namespace GrapeCity.Documents.Excel
     {
         None,
         Solid,
-        // Named by the Blazor grid's export (193); stored as a solid fill (see Part193.Sheets.cs).
+        // Named by the Blazor grid's export (193); stored as a solid fill (see Sheets.cs).
         LinearGradient,
     }
 

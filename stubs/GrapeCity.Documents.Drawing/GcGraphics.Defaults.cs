@@ -1,6 +1,6 @@
 // Plain stand-in of the maker's graphics surface API (GcGraphics): the shorter forms the WPF edition's GcPdf back end
 // (075's C1GcGraphics) calls, each the full form with its default (a solid line, a plain pen of the colour, full
-// opacity). Drawing throws NotSupportedException, as in Part095.GcGraphics.cs.
+// opacity). Drawing throws NotSupportedException, as in GcGraphics.cs.
 using System.Drawing;
 
 namespace GrapeCity.Documents.Drawing
