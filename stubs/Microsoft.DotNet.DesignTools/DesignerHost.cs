@@ -354,7 +354,7 @@ namespace Microsoft.DotNet.DesignTools.Services
             }
             if (editor == null) return false;
             var name = editor.EditorTypeName.Split(',')[0].Trim();
-            // A client editor that is no collection editor opens as a modal editor of the client (Part227.cs).
+            // A client editor that is no collection editor opens as a modal editor of the client (Client.cs).
             if (_clientEditors.TryGetValue(name, out var modalEditor) && !typeof(Client.Editors.CollectionEditor).IsAssignableFrom(modalEditor))
                 return EditInClient(modalEditor, instance, property);
             // A client editor rerouted from the [Editor] name asks the server for the editor of its own name.
