@@ -9,7 +9,7 @@ using Xunit;
 
 // The newer edition's ribbon form (part 120) as the C1.Win.Themes theme designer's main form (part 074) uses it: its ribbon
 // made by designer code keeps the default style, Office 2007 blue.
-public class Part074RibbonFormTests
+public class RibbonFormDefaultStyleTests
 {
     static T Create<T>(Func<T> create)
     {

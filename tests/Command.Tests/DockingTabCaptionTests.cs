@@ -7,7 +7,7 @@ using C1.Win.Command;
 using Xunit;
 
 // A docking tab with a caption, as the theme designer's main form (part 074) docks its theme tree.
-public class Part074DockingTabTests
+public class DockingTabCaptionTests
 {
     static T Create<T>(Func<T> create)
     {

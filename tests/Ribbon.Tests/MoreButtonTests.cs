@@ -5,7 +5,7 @@ using C1.Win.Ribbon;
 using Xunit;
 
 // The simplified view's "more" button and full/simplified switch of the newer edition's ribbon (part 120, C1.Win.Ribbon).
-public class Part120MoreButtonTests
+public class MoreButtonTests
 {
     static T Create<T>(Func<T> create)
     {

@@ -5,7 +5,7 @@ using C1.Win.Ribbon;
 using Xunit;
 
 // The simplified view of the newer edition's ribbon (part 120, C1.Win.Ribbon: C1Ribbon.ViewMode).
-public class Part120SimplifiedViewTests
+public class SimplifiedViewTests
 {
     static T Create<T>(Func<T> create)
     {

@@ -6,7 +6,7 @@ using C1.Win.C1Ribbon;
 using Xunit;
 
 // The separator's hidden mode, which the theme designer's main form sets (part 080).
-public class Part080SeparatorTests
+public class SeparatorHiddenModeTests
 {
     static T Create<T>(Func<T> create)
     {

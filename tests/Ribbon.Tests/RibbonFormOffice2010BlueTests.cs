@@ -8,7 +8,7 @@ using C1.Win.C1Ribbon;
 using Xunit;
 
 // The ribbon form on Mono, as the theme designer's main form (part 080) uses it: with an Office 2010 blue ribbon.
-public class Part080RibbonFormTests
+public class RibbonFormOffice2010BlueTests
 {
     static T Create<T>(Func<T> create)
     {

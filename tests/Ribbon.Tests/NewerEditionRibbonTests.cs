@@ -6,7 +6,7 @@ using C1.Win.Ribbon;
 using Xunit;
 
 // The ribbon of the newer edition (part 120, C1.Win.Ribbon).
-public class Ribbon120Tests
+public class NewerEditionRibbonTests
 {
     static T Create<T>(Func<T> create)
     {

@@ -5,7 +5,7 @@ using C1.Win.Ribbon;
 using Xunit;
 
 // The enlarged view of a gallery item of the newer edition's ribbon (part 120, C1.Win.Ribbon: XRibbonGalleryZoomItem).
-public class Part120GalleryZoomTests
+public class GalleryZoomTests
 {
     static T Create<T>(Func<T> create)
     {

@@ -7,7 +7,7 @@ using C1.Win.Ribbon;
 using Xunit;
 
 // The context menu of the newer edition's ribbon (part 120, C1.Win.Ribbon: its own XRibbonContextMenuHolder).
-public class Part120ContextMenuTests
+public class RibbonContextMenuTests
 {
     static T Create<T>(Func<T> create)
     {
