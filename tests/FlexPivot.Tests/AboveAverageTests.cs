@@ -5,7 +5,7 @@ using Xunit;
 namespace FlexPivot.Tests
 {
     /// <summary>The conditional styles' above-average condition (part 014's grid passes the column's average).</summary>
-    public class AboveAverage014Tests
+    public class AboveAverageTests
     {
         [Fact]
         public void HighStyleTakesValuesAboveTheAverageAndLowStyleValuesBelow()

@@ -13,7 +13,7 @@ namespace FenleVel.Tests
     /// property grid drops it down: the user's changes in the drop-down (and in its page settings dialog) reach the
     /// document's layout when OK is pressed.
     /// </summary>
-    public class PageLayoutEditor036Tests
+    public class PageLayoutEditorTests
     {
         /// <summary>The property grid's drop-down service: shows the control on a form and lets the "user" act on it.</summary>
         private sealed class DropDownService : IWindowsFormsEditorService, IServiceProvider
