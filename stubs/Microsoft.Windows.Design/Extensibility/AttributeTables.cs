@@ -1,5 +1,5 @@
 // Stand-in for the Visual Studio designer host API (Microsoft.VisualStudio.DesignTools.Extensibility.*):
-// members called by the batch-2 design parts (issue 5).
+// members called by the design parts.
 using System;
 
 namespace Microsoft.VisualStudio.DesignTools.Extensibility.Metadata

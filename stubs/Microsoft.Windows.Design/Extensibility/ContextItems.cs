@@ -1,5 +1,5 @@
 // Stand-in for the Visual Studio designer host API (Microsoft.VisualStudio.DesignTools.Extensibility.*):
-// members called by the batch-3 design parts (issue 6): context items and assembly references,
+// members called by the design parts: context items and assembly references,
 // the typed view of a model item's properties, and selection task providers.
 using System;
 using System.Collections.Generic;
