@@ -5,7 +5,7 @@ using System.Text;
 using C1.Win.Document;
 using C1.Win.Document.Export;
 
-// The document jobs (issue 21): a document made in code (a heading, an image, a paragraph that wraps onto a second
+// The document jobs: a document made in code (a heading, an image, a paragraph that wraps onto a second
 // page, a table of three rows) laid out into pages by C1DocumentLayout.
 //   --pages             prints the page count and where the table stands
 //   --export FILE       exports it by the file's extension: .pdf, .rtf, or .png (page 1)

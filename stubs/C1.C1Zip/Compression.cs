@@ -1,4 +1,4 @@
-// Names of the zip library that 217's full print document (src/FenleVel/C1PrintDocument.PublicMembers.cs, issue 22, V1b) reads:
+// Names of the zip library that 217's full print document (src/FenleVel/C1PrintDocument.PublicMembers.cs) reads:
 // the compression levels of its cached images (the levels of a deflate stream, as 204's C1.Zip stand-in has them) and
 // the exception a damaged zip archive gives while it is read.
 using System;

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace FenleVel.Tests
 {
-    /// <summary>217's full document class (C1PrintDocument.cs, .PublicMembers.cs; issue 22, V1b): its options, loading and init.</summary>
+    /// <summary>217's full document class (C1PrintDocument.cs, .PublicMembers.cs): its options, loading and init.</summary>
     public class FullDocumentTests
     {
         [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace FenleVel.Tests
 {
-    /// <summary>217's own text fragments (C1PrintDocument.Fragments.cs) building their text (W7).</summary>
+    /// <summary>217's own text fragments (C1PrintDocument.Fragments.cs) building their text.</summary>
     public class TextFragmentTests
     {
         [Fact]
@@ -47,7 +47,7 @@ namespace FenleVel.Tests
 
 namespace FenleVel.Tests
 {
-    /// <summary>217's own page actions (PageActions.cs) on the layout's generation state (W7).</summary>
+    /// <summary>217's own page actions (PageActions.cs) on the layout's generation state.</summary>
     public class PageActionTests
     {
         /// <summary>A text that runs the new-column action on the body as it is laid out.</summary>

@@ -10,7 +10,7 @@ using Xunit;
 namespace FlexViewer.Tests
 {
     /// <summary>
-    /// The viewer's Export to HTML (issue 58): the report's HTML provider writes its pages with the export's style sheets
+    /// The viewer's Export to HTML: the report's HTML provider writes its pages with the export's style sheets
     /// and scripts (embedded resources of C1.Win.Document), here paged, with the page navigator and the table of contents
     /// of the outline its group headers give.
     /// </summary>
