@@ -41,13 +41,13 @@ namespace C1.Blazor.TreeView
 			[JSInvokable]
 			public Task<bool> OnDragOverAsync(string targetDragId, string targetDragTreeId, string targetDropId, string targetDropTreeId)
 			{
-				return DragDropManager.OnDragOverHanlderAsync(targetDragId, targetDragTreeId, targetDropId, targetDropTreeId);
+				return DragDropManager.OnDragOverHandlerAsync(targetDragId, targetDragTreeId, targetDropId, targetDropTreeId);
 			}
 
 			[JSInvokable]
 			public Task<bool> OnDragStartAsync(string targetDragId, string targetDragTreeId)
 			{
-				return DragDropManager.OnDragStartHanlderAsync(targetDragId, targetDragTreeId);
+				return DragDropManager.OnDragStartHandlerAsync(targetDragId, targetDragTreeId);
 			}
 
 			[JSInvokable]

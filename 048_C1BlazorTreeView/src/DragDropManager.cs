@@ -100,7 +100,7 @@ namespace C1.Blazor.TreeView
         /// Returns false when the item is not found or the handler cancels, telling the client not
         /// to start the drag.
         /// </summary>
-        public static Task<bool> OnDragStartHanlderAsync(string targetDragId
+        public static Task<bool> OnDragStartHandlerAsync(string targetDragId
             , string targetDragTreeId)
         {
             var DragTree = GetTree(targetDragTreeId);
@@ -119,7 +119,7 @@ namespace C1.Blazor.TreeView
         /// <summary>
         /// Returns whether the pointer's current target may accept the drop.
         /// </summary>
-        public static Task<bool> OnDragOverHanlderAsync(string targetDragId
+        public static Task<bool> OnDragOverHandlerAsync(string targetDragId
             , string targetDragTreeId, string targetDropId, string targetDropTreeId)
         {
             var DragTree = GetTree(targetDragTreeId);

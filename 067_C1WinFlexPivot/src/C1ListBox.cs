@@ -782,7 +782,7 @@ namespace C1.Win.FlexPivot
 		private const string c_BorderColor = "BaseThemeProperties\\Styles\\Clickable\\Default\\BorderColor";
 		private const string c_HighlightBackground = "BaseThemeProperties\\Styles\\Highlight\\Background";
 		private const string c_HighlightForeColor = "BaseThemeProperties\\Styles\\Highlight\\ForeColor";
-		private const string c_HighlighttBorderColor = "BaseThemeProperties\\Styles\\Highlight\\BorderColor";
+		private const string c_HighlightBorderColor = "BaseThemeProperties\\Styles\\Highlight\\BorderColor";
 
 		[EditorBrowsable(EditorBrowsableState.Never)]
 		public virtual void ThemeChanged(object newTheme)
@@ -825,7 +825,7 @@ namespace C1.Win.FlexPivot
 				try { _itemBorderColor = ct.GetColor(c_BorderColor, SystemColors.ControlDark); } catch { }
 				try { _highlightItemBackBrush = ct.GetBrush(c_HighlightBackground, null); } catch { }
 				try { _highlightItemForeColor = ct.GetColor(c_HighlightForeColor, SystemColors.HighlightText); } catch { }
-				try { _highlightItemBorderColor = ct.GetColor(c_HighlighttBorderColor, SystemColors.ControlDark); } catch { }
+				try { _highlightItemBorderColor = ct.GetColor(c_HighlightBorderColor, SystemColors.ControlDark); } catch { }
 			}
 
 			Invalidate();

@@ -2882,7 +2882,7 @@ namespace C1.WinUI.Grid
                 var newRange = _startingSelection;
                 if (topAdorner || bottomAdorner)
                 {
-                    var point = GetClosestVortex(GetPointerPositionInModelCoordinates(e));
+                    var point = GetClosestVertex(GetPointerPositionInModelCoordinates(e));
                     if (topAdorner)
                     {
                         // The top handle moves the start of the range but always keeps at least
@@ -3377,7 +3377,7 @@ namespace C1.WinUI.Grid
         /// line whose row or column is less than half passed. Past the end it returns the row or
         /// column count.
         /// </summary>
-        private Point GetClosestVortex(Point position)
+        private Point GetClosestVertex(Point position)
         {
             int row = 0;
             for (; row < Adapter.RowsCount; row++)

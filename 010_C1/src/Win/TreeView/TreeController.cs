@@ -428,8 +428,8 @@ namespace C1.Win.TreeView
             }
             else
             {
-                int columndIndex = GetColumnIndexByLocation(e.Location);
-                if (CanChangeColumnSize(columndIndex))
+                int columnIndex = GetColumnIndexByLocation(e.Location);
+                if (CanChangeColumnSize(columnIndex))
                 {
                     if (XView.Cursor != Cursors.SizeWE)
                     {

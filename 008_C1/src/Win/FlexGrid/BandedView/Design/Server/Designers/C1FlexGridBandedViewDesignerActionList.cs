@@ -40,7 +40,7 @@ namespace C1.Win.FlexGrid.BandedView.Design.Server.Designers
             _view = Component as C1FlexGridBandedView;
         }
 
-        #region -- proeprties --
+        #region -- properties --
 
         /// <summary>
         /// C1FlexGrid object.
@@ -61,7 +61,7 @@ namespace C1.Win.FlexGrid.BandedView.Design.Server.Designers
         [Obfuscation(Exclude = true)]
         public void EditBands() => _owner.EditBands(null, EventArgs.Empty);
 
-        #endregion -- proeprties --
+        #endregion -- properties --
 
 
         /// <summary>
