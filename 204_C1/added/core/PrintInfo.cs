@@ -1,6 +1,6 @@
 // PrintInfo: the grid's print settings (page header/footer and their styles, the column headers repeated on every
 // page, the preview form) and its entry to the print engine; no part of the tree holds it. Members are the ones the
-// grid, its layout blob and the preview (PrintForm.2.cs) call. The grid is laid out as a print document
+// grid, its layout blob and the preview (PrintForm.Preview.cs) call. The grid is laid out as a print document
 // (C1PrintTrueDBGridNew) that the engine (src/TalreNex) generates into pages and saves as a stream.
 using System;
 using System.ComponentModel;

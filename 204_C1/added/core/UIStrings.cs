@@ -1,5 +1,5 @@
 // UIStrings: the user interface strings of the grid's print preview window (PrintPreviewWinSettings.UIStrings in
-// src/Win/TrueDBGrid/PrintForm.2.cs), which no part holds, written from its callers: a table of strings by key, each with
+// src/Win/TrueDBGrid/PrintForm.Preview.cs), which no part holds, written from its callers: a table of strings by key, each with
 // its default and description; it is stored only when a string differs from its default (ShouldSerialize) and Reset
 // restores the defaults. A change raises ItemChanged with UIStringsItemEventArgs (src/Win/TrueDBGrid).
 using System;
