@@ -1,6 +1,6 @@
 namespace C1.Blazor.Grid
 {
-    // FlexGrid's header-visibility callbacks, named by its HeadersVisibility dependency property (FlexGrid.6.cs).
+    // FlexGrid's header-visibility callbacks, named by its HeadersVisibility dependency property (FlexGrid.DependencyProperties.cs).
     public partial class FlexGrid
     {
         /// <summary>
