@@ -1,16 +1,29 @@
-using C1.Win.RulesManager.Localization;
-
 namespace C1.Win.RulesManager
 {
-	[Localizable(true)]
-	public enum GradientPointType
-	{
-		/// <summary>
-		/// MinValue and MaxValue take their actual value from the data range, and only Numeric uses
-		/// its own Value.
-		/// </summary>
-		MinValue = 0,
-		Numeric = 1,
-		MaxValue = 2
-	}
+    /// <summary>
+    /// Defines possible types of the gradient start and end points: unspecified, minimum and maximum values, specific value and percentage range.
+    /// </summary>
+    public enum GradientPointType
+    {
+        /// <summary>
+        /// The value for the gradient start or end point is not specified.
+        /// </summary>
+        NotSelected,
+        /// <summary>
+        /// Use the minimum value as the gradient start or end point.
+        /// </summary>
+        MinValue,
+        /// <summary>
+        /// Use the maximum value as the gradient start or end point.
+        /// </summary>
+        MaxValue,
+        /// <summary>
+        /// Use a specific value as the gradient start or end point.
+        /// </summary>
+        Numeric,
+        /// <summary>
+        /// Use a specified percentage range as the gradient start or end point.
+        /// </summary>
+        Percent,
+    }
 }

@@ -1,18 +1,25 @@
-using System;
-using C1.Win.RulesManager.Localization;
-
 namespace C1.Win.RulesManager
 {
 	/// <summary>
-	/// Values combine as flags; All is Solid | Gradient.
+	/// Specifies the types of rules that are allowed.
 	/// </summary>
-	[Localizable(true)]
-	[Flags]
 	public enum RuleTypes
 	{
-		None = 0x00,
-		Solid = 0x01,
-		Gradient = 0x02,
-		All = 0x03,
+		/// <summary>
+		/// Disables rules of all types
+		/// </summary>
+		None = 0x0,
+		/// <summary>
+		/// Enables solid style rules.
+		/// </summary>
+		Solid = 0x1,
+		/// <summary>
+		/// Enables gradient style rules.
+		/// </summary>
+		Gradient = 0x2,
+		/// <summary>
+		/// Enables rules of all types.
+		/// </summary>
+		All = 0xFFFF
 	}
 }

@@ -1,81 +1,98 @@
 using System;
-using C1.Win.Themes.Shared;
-using C1.Win.RulesManager.Model;
 using C1.Win.RulesManager.Styles;
+using C1.Win.RulesManager.Model;
+using System.ComponentModel;
 
 namespace C1.Win.RulesManager.View
 {
-	/// <summary>
-	/// Represents a class that apply styles to UI (C1RulesManager control).
-	/// </summary>
-	internal class RulesPresenter : IDisposable
-	{
-		#region fields
-		private readonly RulesModel _model;
-		private readonly IRulesView _view;
-		private readonly RulesThemeProvider _themeProvider;
-		#endregion
+    /// <summary>
+    /// Links model, view and theme. Theme changes restyle the view, model changes refresh it, and
+    /// tooltip requests from the view go to the model.
+    /// </summary>
+    internal class RulesPresenter : IDisposable
+    {
+        private IRulesModel _model;
+        private IRulesView _view;
+        private RulesThemeProvider _themeProvider;
 
-		#region ctor
-		/// <summary>
-		/// Initializes a new instance of RulesPresenter class.
-		/// </summary>
-		/// <param name="model">The model.</param>
-		/// <param name="view">The view.</param>
-		/// <param name="provider">The theme provider with styles to apply.</param>
-		public RulesPresenter(RulesModel model, IRulesView view, RulesThemeProvider provider)
-		{
-			_model = model;
-			_view = view;
-			_themeProvider = provider;
-            
-			// Applies the current styles at once, then follows later style changes.
-			Init();
-		}
-		#endregion
-		#region fuctional
-
-		private void Init()
-		{
-			ApplyStyles();
-			_themeProvider.StylesChanged += OnStylesChanged;
-		}
-
-		private void ApplyStyles()
-		{
-			if (_themeProvider == null)
-				return;
-
-			RulesManagerStyles style = _themeProvider.CurrentTheme as RulesManagerStyles;
-
-			if (style != null)
-			{
-                // Replaces the default rule with a fresh one taking the theme's default color as
-                // background.
-                _model.DefaultRule = new Rule() { Style = new StyleSettings() { Background = style.DefaultColor } };
-            }
-		}
-
-		#endregion
-		#region event handlers
-
-		private void OnStylesChanged(object sender, EventArgs e)
-		{
-			ApplyStyles();
-		}
-
-        #endregion
-
-        #region Dispose
-        public void Dispose()
+        public RulesPresenter(IRulesModel model, IRulesView view, RulesThemeProvider themeProvider)
         {
-            if (_themeProvider != null)
+            _model = model;
+            _view = view;
+            _themeProvider = themeProvider;
+            // The current theme is applied before subscribing, so the view is styled before any
+            // notification arrives.
+            ApplyStyle();
+            _model.PropertyChanged += OnModelChanged;
+            _view.BeforeTooltipShow += OnBeforeTooltipShow;
+            _themeProvider.PropertyChanged += OnThemeChanged;
+        }
+
+        private void ApplyStyle()
+        {
+            // A current theme that is not a RulesManagerStyles throws InvalidCastException here.
+            _view.ApplyStyle((RulesManagerStyles)_themeProvider.CurrentTheme);
+        }
+
+        private void OnThemeChanged(object sender, PropertyChangedEventArgs e)
+        {
+            ApplyStyle();
+        }
+
+        private void OnBeforeTooltipShow(object sender, BeforeTooltipShowEventArgs e)
+        {
+            _model?.RaiseBeforeTooltipShow(e);
+        }
+
+        private void OnModelChanged(object sender, PropertyChangedEventArgs e)
+        {
+            // "Sources" refreshes data sources only, and any other named property refreshes
+            // visuals only. A null or empty name means everything changed, so both run.
+            if (e.PropertyName == "Sources")
             {
-                // The provider is disposed here, and the control's own Dispose disposes it again.
-                _themeProvider.Dispose();
-                _themeProvider.StylesChanged -= OnStylesChanged;
+                _view.UpdateData();
+            }
+            else
+            {
+                if (string.IsNullOrEmpty(e.PropertyName))
+                {
+                    _view.UpdateData();
+                }
+
+                _view.Update();
             }
         }
-        #endregion
+
+        #region IDisposable
+
+        public void Dispose()
+        {
+            Dispose(true);
+            GC.SuppressFinalize(this);
+        }
+
+        protected virtual void Dispose(bool disposing)
+        {
+            if (disposing)
+            {
+                // dispose managed state (managed objects).
+                if (_model?.Rules != null)
+                {
+                    _model.PropertyChanged -= OnModelChanged;
+                }
+
+                if (_view != null)
+                {
+                    _view.BeforeTooltipShow -= OnBeforeTooltipShow;
+                }
+
+                if (_themeProvider != null)
+                {
+                    _themeProvider.PropertyChanged -= OnThemeChanged;
+                }
+            }
+        }
+
+        #endregion IDisposable
     }
 }
