@@ -1,224 +1,206 @@
 using System;
+using System.Globalization;
+using System.Collections;
 using System.ComponentModel;
-using System.Windows.Forms;
-using System.Windows.Forms.Design;
-using System.Reflection;
-using System.Drawing.Design;
-using C1.Win.Command.Localization;
 
 namespace C1.Win.Command
 {
-    internal class FlagsPropertyCollection : IFlagsUpdateValidator
-    {
-        internal PropertyDescriptorCollection pdc;
-        internal object[,] valueInfo;
-        internal bool initialized;
-        private IFlagsUpdateValidatorHost parentCollection;
+	/// <summary>
+	/// Builds one FlagPropertyDescriptor per enum member and can filter and reorder them using
+	/// valueInfo.
+	/// </summary>
+	internal class FlagsPropertyCollection : IFlagsUpdateValidator
+	{
+		internal bool initialized;
+		internal PropertyDescriptorCollection pdc;
+		internal object[,] valueInfo;
+		internal bool checkIsNeeded;
+		internal object prevValue;
+		private PropertyDescriptor _hostProperty;
+		private object _instance;
 
-        internal FlagsPropertyCollection(IFlagsUpdateValidatorHost fphost, PropertyDescriptor pd)
-        {
-            Type t = pd.PropertyType;
-            TypeDescriptionProvider tdp = TypeDescriptor.GetProvider(t);
-            ICustomTypeDescriptor ctd = tdp.GetTypeDescriptor(t);
-            // Only sub-properties carrying FlagsAttribute are taken from the enum's type
-            // descriptor.
-            pdc = ctd.GetProperties(new Attribute[] { new FlagsAttribute() });
-            parentCollection = fphost;
-            // Registering here lets GetValidator find this collection by property name.
-            parentCollection.SetValidator(pd.Name, this);
-        }
+		internal FlagsPropertyCollection(object instance, PropertyDescriptor hostProperty)
+		{
+			_hostProperty = hostProperty;
+			_instance = instance;
 
-        internal void CleanUpPropertyCollection()
-        {
-            for (int i = 0; i < pdc.Count; i++ )
-            {
-                PropertyDescriptor pd = pdc[i];
-                FlagsPropertyDescriptor fpd = (FlagsPropertyDescriptor)pd;
-                FlagsItem r = fpd.flagsItem;
-                ((System.Collections.IList)pdc)[i] = new EditorPropertyDescriptor(pd, fpd.item, fpd.invertOnSet);
-                if (r == FlagsItem.Expandable || r == FlagsItem.ExpandableList)
-                {
-                    // With neither read-only flag set, the ReadOnlyAttribute decides; otherwise
-                    // the explicit ReadOnly flag does.
-                    bool rdonly = ((fpd.flags & (ModifierFlags.NotReadOnly | ModifierFlags.ReadOnly)) == ModifierFlags.Default) ? ((fpd.attributes[typeof(ReadOnlyAttribute)] as ReadOnlyAttribute).IsReadOnly) : ((fpd.flags & ModifierFlags.ReadOnly) == ModifierFlags.ReadOnly);
-                    for (int j = 0; j < valueInfo.GetLength(0); j++)
-                    {
-                        object value = valueInfo[j, 0];
-                        if (fpd.item.Equals(value))
-                        {
-                            FlagsItem item = (FlagsItem)valueInfo[j, 1];
-                            switch (item)
-                            {
-                                case FlagsItem.NoItem:
-                                case FlagsItem.DropDownList:
-                                    // The replacement applies only when the descriptor's own
-                                    // FlagsItem ranks at least as high as the item in value info.
-                                    if ((int)r >= (int)item)
-                                    {
-                                        ((System.Collections.IList)pdc)[i] = C1Localizer.GetExpandablePropertyDescriptor(item.ToString(), new StringConverter(), new StandardValuesEditor(), value);
-                                    }
-                                    break;
-                                case FlagsItem.SubItems:
-                                case FlagsItem.ExpandableList:
-                                    if ((int)r >= (int)item)
-                                    {
-                                        ((System.Collections.IList)pdc)[i] = C1Localizer.GetExpandablePropertyDescriptor(item.ToString(), new ExpandableObjectConverter(), (rdonly ? null : new TypeDescriptorEditor()), value);
-                                    }
-                                    break;
-                            }
-                            break;
-                        }
-                    }
-                }
-            }
-        }
+			// Get Type of Enum
+			Type enumType = hostProperty.PropertyType;
 
-        bool IFlagsUpdateValidator.Validate(PropertyDescriptor parentPd, object parentInstance, FlagsPropertyDescriptor childPd, ref object childValue)
-        {
-            object value = parentPd.GetValue(parentInstance);
-            bool res = true;
+			// Get host attributes to have equal behavior as for (totally) enum props
+			Attribute[] attrs;
+			object defaultValue = null;
 
-            // get value from base descriptor
-            object baseCompValue = (childPd.baseDescriptor == null ? childPd.GetValue(value) : childPd.baseDescriptor.GetValue(value));
-            object baseNewValue = childValue;
+			ArrayList list = new ArrayList();
+			foreach (Attribute attr in hostProperty.Attributes)
+			{
+				if (attr is BrowsableAttribute || attr is CategoryAttribute || attr is CLSCompliantAttribute || attr is MergablePropertyAttribute)
+				{
+					list.Add(attr);
+					continue;
+				}
+				if (attr is DefaultValueAttribute)
+				{
+					DefaultValueAttribute defValAttr = (DefaultValueAttribute)attr;
+					// A default is used only when its type is exactly the enum type; otherwise no
+					// flag has a default.
+					if (defValAttr.Value != null && defValAttr.Value.GetType() == enumType)
+					{
+						defaultValue = defValAttr.Value;
+					}
+				}
+			}
+			// Adding 'refresh' attribute causes updating Property Grid if any flag is changed
+			list.Add(new RefreshPropertiesAttribute(RefreshProperties.Repaint));
 
-            // The required mode comes from the explicit read-only flags, or from the child's own
-            // IsReadOnly when neither flag is set.
-            ModifierFlags required = ((ModifierFlags.Default == (childPd.flags & (ModifierFlags.NotReadOnly | ModifierFlags.ReadOnly))) ?
-                (childPd.IsReadOnly ? ModifierFlags.ReadOnly : ModifierFlags.NotReadOnly) : (childPd.flags & (ModifierFlags.NotReadOnly | ModifierFlags.ReadOnly)));
-            if ((ModifierFlags.NotReadOnly & required) == ModifierFlags.NotReadOnly)
-                if (parentPd.IsReadOnly)
-                    return false;		// can't modify if read-only
+			// Prepare array for property descriptors creation
+			attrs = new Attribute[list.Count];
+			list.CopyTo(attrs, 0);
 
-            // Editor descriptors update only when the value really changes; other parents always
-            // update.
-            if (((parentPd is EditorPropertyDescriptor) && baseCompValue != baseNewValue) || (!(parentPd is EditorPropertyDescriptor)))
-            {
-                int intval = (int)parentPd.GetValue(parentInstance);
-                // The mask is the child's enum value as an int, which selects its bit or bits in
-                // the parent value.
-                int mask = (int)Convert.ChangeType(childPd.item, childPd.PropertyType);
-                bool ok = true;	// Set forced non-default.
+			// Get descriptors content
+			string[] names = Enum.GetNames(enumType);
+			Array values = Enum.GetValues(enumType);
 
-                // forced records which bits the child has set explicitly; its default state is 0,
-                // or the mask when invertOnSet is true.
-                if (childPd.forced == (childPd.invertOnSet ? mask : 0))
-                {
-                    if ((ModifierFlags.Default == (childPd.flags & (ModifierFlags.ValueOne | ModifierFlags.ValueZero))) ?
-                        (baseNewValue is bool ? (bool)baseNewValue : (int)baseNewValue != mask) :	// sets non-default value
-                        (childPd.IsValueOne))
-                    {
-                        childPd.forced = childPd.invertOnSet ? mask : 0;
-                        intval = (childPd.invertOnSet ? intval | mask : intval & ~mask);
-                    }
-                    else if (
-                        (parentPd is EditorPropertyDescriptor) ||
-                        (baseNewValue is bool ? (bool)baseNewValue != (bool)baseCompValue : (int)baseNewValue != (int)Convert.ChangeType(childPd.item, childPd.PropertyType)))
-                    {
-                        // this falls through - else nothing to do since value is non-default.
-                        CalviNix cm = parentInstance as CalviNix;
-                        if (cm != null)
-                        {
-                            object defValue = childPd.Definition;
-                            // On a CalviNix, a value that differs from the child's Definition is
-                            // refused and the bit cleared; res then reports whether that
-                            // definition is true.
-                            if ((defValue is int && (int)defValue != (int)baseNewValue) || (defValue is bool && (bool)defValue != (bool)baseNewValue))
-                            {
-                                ok = false;
-                                res = res & (defValue is bool ? (bool)defValue : (int)defValue != 0);
-                            }
-                        }
-                        if (ok)
-                        {
-                            if (baseNewValue is bool)
-                            {
-                                if ((bool)baseNewValue == (!childPd.invertOnSet))
-                                {
-                                    // Assigning forced inside the expression records the mask as
-                                    // forced before the bit is set.
-                                    intval |= childPd.forced = mask;
-                                }
-                                else // false
-                                {
-                                    intval &= ~(childPd.forced = mask);
-                                }
-                            }
-                            else
-                            {
-                                // Non-bool values replace the previously forced bits with the
-                                // child's current value, limited to the mask.
-                                intval = (intval & ~childPd.forced) | ((childPd.forced = (int)childPd.GetValue(value)) & mask);
-                            }
-                        }
-                        else
-                        {
-                            intval = intval & ~mask;
-                            childPd.forced = 0;
-                        }
-                    }
-                }
-                else
-                {
-                    if (((childPd.flags & (ModifierFlags.ValueOne | ModifierFlags.ValueZero)) == ModifierFlags.Default) ?
-                        (baseNewValue is bool ? (bool)baseNewValue : (int)baseNewValue != (int)Convert.ChangeType(childPd.item, childPd.PropertyType)) :
-                        (childPd.IsValueOne))
-                    {
-                        // Clears the bits previously forced and records the mask as forced.
-                        intval &= ~childPd.forced | (childPd.forced = mask);	// Set forced unset opposite (non-default).
-                    }
-                    else
-                    {
-                        // this falls through - else nothing to do since value is non-default.
-                        if (!object.Equals(baseNewValue, baseCompValue))
-                        {
-                            // neither forced nor default value
-                            CalviNix cm = parentInstance as CalviNix;
-                            if (cm != null)
-                            {
-                                object defValue = childPd.Definition;
-                                if ((defValue is int && (int)defValue != (int)baseNewValue) || (defValue is bool && (bool)defValue != (bool)baseNewValue))
-                                {
-                                    ok = false;
-                                    res = res & (defValue is bool ? (bool)defValue : (int)defValue != 0);
-                                }
-                            }
-                            if (ok)
-                            {
-                                if (baseNewValue is bool)
-                                {
-                                    if ((bool)baseNewValue == (!childPd.invertOnSet))
-                                    {
-                                        intval |= childPd.forced = mask;
-                                    }
-                                    else // false
-                                    {
-                                        intval &= ~(childPd.forced = mask);
-                                    }
-                                }
-                                else
-                                {
-                                    intval = (intval & ~childPd.forced) | ((childPd.forced = (int)childPd.GetValue(value)) & mask);
-                                }
-                            }
-                            else
-                            {
-                                intval = intval & ~mask;
-                                childPd.forced = 0;
-                            }
-                        }
-                    }
-                }
-                if (ok)
-                {
-                    // The parent gets an int back when it holds an int, otherwise a bool that is
-                    // true when any bit remains set.
-                    parentPd.SetValue(parentInstance, (value is int? (object)intval : (int)intval != 0) ); // update parent
-                    return true;
-                }
-                return res; // failed return as is
-            }
-            return res;
-        }
-    }
+			// Create PD-s
+			PropertyDescriptor[] pds = new PropertyDescriptor[values.Length];
+			for (int i = 0; i < values.Length; ++i)
+			{
+				pds[i] = new FlagPropertyDescriptor(instance, hostProperty, names[i], values.GetValue(i), defaultValue, attrs, this);
+			}
+
+			// Output collection
+			pdc = new PropertyDescriptorCollection(pds);
+		}
+
+		/// <summary>
+		/// valueInfo rows are [value, FlagsItem, emphasized bool, description, optional
+		/// FlagsSpecial]; this must run after valueInfo is set.
+		/// </summary>
+		internal void CleanUpPropertyCollection()
+		{
+			// Remove flags in correspondence with value info
+			// If value info contains both DropDownList and Hide items for same value the item is removed
+			int origCount = pdc.Count;
+			ArrayList newPDs = new ArrayList(origCount);
+			bool[] emphasizedFlag = new bool[origCount];
+			int[] valInfoIdx = new int[origCount];
+			int valInfoCount = valueInfo.GetLength(0);
+			for (int i = 0; i < pdc.Count; ++i)
+			{
+				bool isNeeded = true;
+				int idx = newPDs.Count;
+				// Members without a valueInfo row get 1000 + index, so they sort after listed ones
+				// and keep their enum order, assuming fewer than 1000 rows.
+				valInfoIdx[idx] = 1000 + i;
+				emphasizedFlag[idx] = false;
+				FlagPropertyDescriptor fpd = (FlagPropertyDescriptor)pdc[i];
+				for (int j = 0; j < valInfoCount; ++j)
+				{
+					if (fpd._value.Equals(valueInfo[j, 0]))
+					{
+						FlagsItem fi = (FlagsItem)valueInfo[j, 1];
+						// DropDownList or Hide in the first matching row drops the flag from the
+						// grid.
+						if (fi == FlagsItem.DropDownList || fi == FlagsItem.Hide)
+						{
+							isNeeded = false;
+							break;
+						}
+						// save index in order to be able to sort elements
+						valInfoIdx[idx] = j;
+						// check whether flag has to be emphasized
+						if ((bool)valueInfo[j, 2])
+						{
+							emphasizedFlag[idx] = true;
+							fpd._displayName = String.Format(CultureInfo.InvariantCulture, "({0})", fpd._name);
+						}
+						// set description
+						fpd._description = (string)valueInfo[j, 3];
+						// set complement
+						if (GetFlagsSpecial(j) == FlagsSpecial.IsNone)
+						{
+							for (int k = 0; k < valInfoCount; ++k) // find inverted element
+							{
+								if (GetFlagsSpecial(k) == FlagsSpecial.IsAll)
+								{
+									fpd._complement = valueInfo[k, 0];
+									break;
+								}
+							}
+						}
+						break; // first value info matched current property
+					}
+				}
+				if (isNeeded)
+				{
+					newPDs.Add(fpd);
+				}
+			}
+
+			// Sort: emphasized first, then in value info order
+			origCount = newPDs.Count;
+			PropertyDescriptor[] pdesc = new PropertyDescriptor[origCount];
+			newPDs.CopyTo(pdesc);
+			string[] names = new string[origCount];
+			for (int i = 0; i < origCount; ++i)
+			{
+				names[i] = pdesc[i].Name;
+			}
+			// Shell-like pass with decreasing gaps: emphasized flags first, then ascending
+			// valueInfo index; only the names array is reordered and it drives the final Sort.
+			for (int step = origCount >> 1; step > 0; step--)
+			{
+				// 1. Group objects against steps
+				int obj1 = 0;
+				for (int j = step; j < origCount; ++j)
+				{
+					// 2. Comparing objects inside each 'stepCount' group
+					// NOTE: the method is as safe for clusters > 2 as for clusters == 2
+					// NOTE: but the method is NOT CORRECT when steps are insufficient with respect to number of elements...
+					int obj2 = j;
+					if ( (!emphasizedFlag[obj1] && emphasizedFlag[obj2]) ||
+						(emphasizedFlag[obj1] == emphasizedFlag[obj2] && valInfoIdx[obj1] > valInfoIdx[obj2]) )
+					{
+						bool tf = emphasizedFlag[obj1];
+						int ti = valInfoIdx[obj1];
+						string ts = names[obj1];
+						emphasizedFlag[obj1] = emphasizedFlag[obj2];
+						valInfoIdx[obj1] = valInfoIdx[obj2];
+						names[obj1] = names[obj2];
+						emphasizedFlag[obj2] = tf;
+						valInfoIdx[obj2] = ti;
+						names[obj2] = ts;
+					}
+					++obj1;
+				}
+			}
+			// Make sorted collection
+			pdc = new PropertyDescriptorCollection(pdesc).Sort(names);
+		}
+
+		bool IFlagsUpdateValidator.NeedsUpdate(object oldValue, object newValue)
+		{
+			bool ret = true;
+			// Suppresses one update when the new value equals the one just written by a flag
+			// descriptor; the flag is cleared after every call, so only the next check is
+			// affected.
+			if (newValue == oldValue || (checkIsNeeded && newValue.Equals(prevValue)))
+			{
+				ret = false;
+			}
+			checkIsNeeded = false;
+			return ret;
+		}
+
+		private FlagsSpecial GetFlagsSpecial(int idx)
+		{
+			// The fifth column is optional, so a two-dimensional array with four columns is
+			// accepted.
+			if (valueInfo.GetLength(1) > 4 && valueInfo[idx, 4] != null)
+			{
+				return (FlagsSpecial)valueInfo[idx, 4];
+			}
+			return FlagsSpecial.None;
+		}
+	}
 }
