@@ -410,7 +410,7 @@ namespace C1.Win.C1Ribbon
 
             // Each StyleGlyph value except None is loaded from the embedded resource named after
             // it, so adding a member to the enum needs a matching image resource (or a drawing: the
-            // simplified view's Tab* glyphs, added/Part120.TabGlyphs.cs). For example, a
+            // simplified view's Tab* glyphs, added/RibbonStyle.TabGlyphs.cs). For example, a
             // member named Close is read from "Office2013.Close.png".
             foreach (StyleGlyph glyphName in Enum.GetValues(typeof(StyleGlyph)))
             {

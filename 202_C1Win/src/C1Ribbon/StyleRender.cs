@@ -176,7 +176,7 @@ namespace C1.Win.C1Ribbon
 		PrevYearArrowColored = PrevYearArrow,
 		NextYearArrowColored = NextYearArrow,
 		// The newer edition's simplified-view glyphs (its "more" button and full/simplified switch), numbered on from
-		// SubmenuArrow as the aliases above would restart the count; drawn in added/Part120.TabGlyphs.cs.
+		// SubmenuArrow as the aliases above would restart the count; drawn in added/RibbonStyle.TabGlyphs.cs.
 		/// <summary>
 		/// More button of the simplified view.
 		/// </summary>

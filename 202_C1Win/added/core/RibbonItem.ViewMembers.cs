@@ -1,5 +1,5 @@
 // Members the views read on RibbonItem itself, which the part implements only explicitly for IRibbonItem;
-// written from those callers (XRibbon.2, XmlQat).
+// written from those callers (XRibbonHelperElements, XmlQat).
 namespace C1.Win.C1Ribbon
 {
     partial class RibbonItem
