@@ -3854,7 +3854,7 @@ namespace C1.Win.C1Ribbon
 		private void WmEnterSizeMode(ref Message m)
 		{
 			// We should always exit maximized state when window resize happens, but
-			// this is not possible because of issues in .NET (10795, 10715, 14215) and VSLM (044).
+			// this is not possible because of issues in .NET and VSLM.
 			// So, we handle it here.
 			_inSizeMode = true;
 			_windowRestored = false;
