@@ -479,7 +479,7 @@ namespace C1.Win.FlexGrid
 		#region ** helpers
 
 		// get the check box rectangle given a bounding box
-		internal Rectangle GetCheckBoxRectangle(Rectangle bounds, bool includeMargins, bool considerHorizontalScrollBarrPosition = false)
+		internal Rectangle GetCheckBoxRectangle(Rectangle bounds, bool includeMargins, bool considerHorizontalScrollBarPosition = false)
 		{
 			Rectangle rc = new Rectangle(Point.Empty, GetCheckSize());
 			// The rectangle grows by CHECKBOX_MARGIN on each side, e.g. a 13x13 glyph gives 19x19,
@@ -490,7 +490,7 @@ namespace C1.Win.FlexGrid
 			rc.X = bounds.X;
 
 			// adjust left for horizontal scrollbar position
-			if (considerHorizontalScrollBarrPosition && IsHandleCreated)
+			if (considerHorizontalScrollBarPosition && IsHandleCreated)
 			{
 				var si = Win32.GetScrollPositionMinimumMaximum(this.Handle, (uint)Orientation.Horizontal);
 				double b = Convert.ToDouble(bounds.Width);

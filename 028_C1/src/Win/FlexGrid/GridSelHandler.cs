@@ -263,7 +263,7 @@ namespace C1.Win.FlexGrid
                 // _range.
                 _newRange.r1 = _newRange.r2 = row;
                 grid.NotifyViews(GridChangedTypeEnum.BeforeSelChange);
-                if (FinishRowsSelectionChnages(rows)) return;
+                if (FinishRowsSelectionChanges(rows)) return;
 
                 grid.NotifyViews(GridChangedTypeEnum.RepaintRange, _range);
                 _range.r1 = _range.r2 = row;
@@ -280,7 +280,7 @@ namespace C1.Win.FlexGrid
                 _oldRange = _newRange = _range;
                 _newRange.r2 = row;
                 grid.NotifyViews(GridChangedTypeEnum.BeforeSelChange);
-                if (FinishRowsSelectionChnages(rows))
+                if (FinishRowsSelectionChanges(rows))
                     return;
                 // clear rows that are not in the range and not selected in the listbox
                 for (int r = _range.TopRow; r <= _range.BottomRow; r++)
@@ -317,7 +317,7 @@ namespace C1.Win.FlexGrid
             }
         }
 
-        private bool FinishRowsSelectionChnages(RowCollection rows)
+        private bool FinishRowsSelectionChanges(RowCollection rows)
         {
             if (_selCancel)
             {

@@ -945,7 +945,7 @@ namespace C1.Win.FlexGrid
                     }
                 }
             }
-            MultiRowHelper.DataIndexIncrementer datsInc = new MultiRowHelper.DataIndexIncrementer(MultiRow, startRow - 1, prevDataRowIndex);
+            MultiRowHelper.DataIndexIncrementer dataInc = new MultiRowHelper.DataIndexIncrementer(MultiRow, startRow - 1, prevDataRowIndex);
             for (int i = startRow; i <= lastRow; i++)
             {
                 Row r = (Row)List[i];
@@ -995,9 +995,9 @@ namespace C1.Win.FlexGrid
                         // A detail row takes the data index of its parent, not the next one.
                         if (!(r is DetailRow))
                         {
-                            datsInc.NextRow();
+                            dataInc.NextRow();
                         }
-                        r._dataIndex = datsInc.DataIndex;
+                        r._dataIndex = dataInc.DataIndex;
                     }
                 }
             }
