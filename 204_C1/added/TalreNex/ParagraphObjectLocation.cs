@@ -1,6 +1,6 @@
 namespace C1.TalreNex
 {
-	// A paragraph's run as a place in the document (issue 22): the preview pane (026) names the page of a link's target
+	// A paragraph's run as a place in the document: the preview pane (026) names the page of a link's target
 	// through IDocumentLocation.PageNo.
 	internal abstract partial class ParagraphObject
 	{

@@ -356,7 +356,7 @@ namespace C1.Win.TrueDBGrid
 		protected override void OnKeyDown(KeyEventArgs e)
 		{
 			// this seems to solve the .NET issue where the ctrl-up/down
-			// combinations create multiple selections (TFS 92126)
+			// combinations create multiple selections
 
 			if (ShowCheckBoxes && e.Modifiers == Keys.Control)
 			{

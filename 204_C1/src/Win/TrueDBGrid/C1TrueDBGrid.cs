@@ -623,7 +623,7 @@ namespace C1.Win.TrueDBGrid
 
                 Rectangle rect = GetGroupColumnHeadingRect(insCol);
 
-                // Issue 23965 - flipping indicator position if view is RTL
+                // flipping indicator position if view is RTL
                 int x1 = (IsRTL ? rect.Right : rect.Left);
                 Point ptInsert = new Point(x1, rect.Bottom);
                 if (!IsRTL && pt.X > rect.Right)
@@ -1244,7 +1244,7 @@ namespace C1.Win.TrueDBGrid
             return o;
         }
 
-        // Issue 135964 - get data for grouping and new Hierarchical view
+        // get data for grouping and new Hierarchical view
         internal override object GetData(int row, C1DataColumn dc, int originalRow = -1)
         {
             // Hierarchical child rows are read through their ordinals array; other rows and

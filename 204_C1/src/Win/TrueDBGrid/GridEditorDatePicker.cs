@@ -117,7 +117,7 @@ namespace C1.Win.TrueDBGrid
         public void C1EditorUpdateBounds(Rectangle rc)
         {
             // sometimes cp is (0,0,0,0), this is invalid since SetWindowPos will fail,
-            // only try resizing in case cp is different from current size. (TFS 10654)
+            // only try resizing in case cp is different from current size.
             if (rc.Width > 0 && rc.Height > 0)
             {
                 // Grows the rectangle by 2 pixels on each side, e.g. 100x20 becomes 104x24 at an

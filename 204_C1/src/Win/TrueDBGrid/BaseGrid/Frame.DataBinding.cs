@@ -100,7 +100,6 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 					{
 						cm = (CurrencyManager)bindingContext[(object)datasource, newDisplayMember.BindingMember];
 						//If the datasource is already Disposed here, it will result into an error. In that case, we should handle it particularly
-						//BUG 2816 Fixed.
 						try
 						{
 							// A disposed source can yield a manager that throws on
@@ -261,7 +260,6 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 
 					if (m_initbindingContext)
 					{
-						//BUG 3238 Fixed.
 						NotifyDataSourceChanged(EventArgs.Empty);
 						_wrongCols.Clear();
 					}
@@ -286,7 +284,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 			// Only subscribed when m_data is a BindingSource, so the cast is non-null whenever
 			// this runs.
 			BindingSource bindingSource = m_data as BindingSource;
-			// BUG #30875 : no data source and DataMember='fdgbvsbfv'
+			// no data source and DataMember='fdgbvsbfv'
 			if (bindingSource.DataSource == null || String.IsNullOrEmpty(bindingSource.DataMember))
 			{
 				SetDataSource(this.m_data, this.m_displayBindingMember, true);
@@ -444,14 +442,14 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 				}
 				else 
 				{
-					// BUG #30580 : Exception after calling IDataEditor.Close within PositionChanged
+					// Exception after calling IDataEditor.Close within PositionChanged
 					bool yes = (e.Index == m_views.CurrentView.m_currentRow);
 					if (yes && !m_updating)
 						m_views.CurrentView.CancelEdit();
 
 					// show new value in a cell
 					m_views.RefreshRow(e.Index);
-					// Bug #31462: Resource Leak in TDBGrid
+					// Resource Leak in TDBGrid
 					// don't show editor back
 					if (yes && !_ignorePositionChanged)
 						m_views.CurrentView.MaybeShowEditor(false);
@@ -1265,7 +1263,6 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 
 				//If the new object to be positioned is equal to the last position
 				//just set the row
-				//BUG 3790 Fixed
 				if(_syncPos._currentRowObj.Equals(obj))
 				{
 					m_currencyManager.Position = row;
@@ -1306,7 +1303,6 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 		
 		virtual internal bool IsFilterActive()
 		{
-			//BUG 3594 Fixed
 			return false;
 		}
 

@@ -778,7 +778,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 				C1DataColumn dcTemp = m_gridColumns[i2];
 
 				if (dcTemp.ButtonPicture != null) m_propImages.Add(dcTemp.ButtonPicture);
-				if (dcTemp.FilterButtonPicture != null) m_propImages.Add(dcTemp.FilterButtonPicture); //TFS 40193
+				if (dcTemp.FilterButtonPicture != null) m_propImages.Add(dcTemp.FilterButtonPicture);
 
 				if (dcTemp.ValueItems.Values.Count > 0)
 				{
@@ -895,7 +895,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 			View v = m_splits[0, m_viewIndex];
 			int width = m_pointSizing.X - v.ClientRect.Left;
 			int width2 = 0;
-			int minWidth = SystemInformation.VerticalScrollBarWidth * 2;  //minWidth is now related to system vertical scrollbar width (TFS 41135)
+			int minWidth = SystemInformation.VerticalScrollBarWidth * 2;  //minWidth is now related to system vertical scrollbar width
 			var viewIndex = IsRTL ? m_viewIndex - 1 : m_viewIndex + 1;
 			if (m_insertingSplit)
 			{

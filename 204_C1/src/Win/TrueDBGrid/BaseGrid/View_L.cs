@@ -1118,7 +1118,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
                         if (!partial || top == viewScollGroup.GetBottomRow())
                         {
                             // if the row is partially displayed, then move it off only if moving down
-                            // #70907 - But only if we are moving down. Move down can be checked by
+                            // But only if we are moving down. Move down can be checked by
                             // if the row is equal to bottom row.
                             top = viewScollGroup.NextRow(top, -_scrollLines);
 
