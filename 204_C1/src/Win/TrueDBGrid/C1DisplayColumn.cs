@@ -201,12 +201,12 @@ namespace C1.Win.TrueDBGrid
 			this.m_dataCol = g; // save the pointer to the column data 
 
             // set default column width
-            int deftColWidth = m_owner.m_owner.m_defColWidth;
+            int defColWidth = m_owner.m_owner.m_defColWidth;
             // A default width of zero means none is configured, and the width then stays at its
             // initial 100.
-            if (deftColWidth != 0)
+            if (defColWidth != 0)
             {
-                this.m_size.Width = deftColWidth;
+                this.m_size.Width = defColWidth;
             }
             // FIX defect#24230
             if (g.m_desc != null && g.m_desc.IsReadOnly)

@@ -300,7 +300,7 @@ namespace C1.Win.TrueDBGrid.BaseGrid
 		internal virtual void columnMoving(object sender, MouseEventArgs e)
 		{
 		}
-		internal virtual void columnMoving(C1DisplayColumn dipscol)
+		internal virtual void columnMoving(C1DisplayColumn dispcol)
 		{
 		}
 		internal virtual void columnDropped(object sender, MouseEventArgs e)

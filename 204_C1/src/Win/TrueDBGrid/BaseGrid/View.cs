@@ -894,8 +894,8 @@ namespace C1.Win.TrueDBGrid.BaseGrid
                         if (sty._childs.Count == 0 && sty.m_Parent != null)
                         {
                             string baseStyleName = sty.GetName();
-                            string pareName = sty.m_Parent.GetName();
-                            if (pareName == parent.Name)
+                            string parentName = sty.m_Parent.GetName();
+                            if (parentName == parent.Name)
                             {
                                 break;
                             }
