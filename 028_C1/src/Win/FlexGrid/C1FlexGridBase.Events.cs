@@ -1291,7 +1291,6 @@ namespace C1.Win.FlexGrid
                 // BeforeSelChange can also veto the move through e.Cancel.
                 SelHandler._selCancel = e.Cancel;
 
-                // [TFS 157866]
                 if (!SelHandler._selCancel && this is C1FlexGrid myGrid)
                 {
                     var inAllowMerging = myGrid.AllowMerging != AllowMergingEnum.None && myGrid.AllowMerging != AllowMergingEnum.Default;

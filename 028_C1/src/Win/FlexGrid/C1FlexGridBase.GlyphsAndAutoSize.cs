@@ -1016,7 +1016,7 @@ namespace C1.Win.FlexGrid
         /// <para>If you are using any owner-drawn cells or formatted rows, you should use <see cref="C1FlexGridBase.AutoSizeCols(int, int, int, int, int, AutoSizeFlags)"/> instead.</para>
         /// <para>Values of rows and columns index must be in interval 0..Rows.Count - 1 and Cols.Count - 1.
         /// That is because sometimes (e.g. during form loading) Rows.Count or Cols.Count may return value less then the max row or col index
-        /// passed and it leads to the exception (see issues 44280, 44770). This is actual for all Autosize routines</para>
+        /// passed and it leads to the exception. This is actual for all Autosize routines</para>
         /// </remarks>
         /// <param name="col1">An integer that defines the left column of the range to resize.</param>
         /// <param name="row1">An integer that defines the top row of the range to resize.</param>

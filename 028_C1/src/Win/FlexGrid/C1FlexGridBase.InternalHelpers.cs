@@ -1051,7 +1051,7 @@ namespace C1.Win.FlexGrid
                 // end up on the wrong rows.
                 FinishEditing(); // must leave edit mode now to avoid problems with pending changes
                 GridDataSource ds = _gridModel.DataSource;
-                ds.OnLostFocus(); // end editing, push pending new rows, etc (bug #5761)
+                ds.OnLostFocus(); // end editing, push pending new rows, etc
                 ds.Sort(SortFlags.UseColSort, _sortColumnIndexes.ToList());
             }
             else
@@ -1061,7 +1061,7 @@ namespace C1.Win.FlexGrid
                 Sort(SortFlags.UseColSort, Rows.Fixed, this.Rows.Count - 1, _sortColumnIndexes.ToList(), true);
             }
 
-            // Bug 4711: also need to reset current cell so it stays visible
+            // also need to reset current cell so it stays visible
             ShowCell(this.Row, -1);
 
             OnAfterSort(e);

@@ -282,7 +282,7 @@ namespace C1.Win.FlexGrid
 		/// <returns>A reference to the new style.</returns>
 		public CellStyle Add(string name, CellStyle basedOn)
 		{
-			// bug#38491: allow created & unnamed styles
+			// allow created & unnamed styles
 			if (name == null || name.Length == 0)
 				return new CellStyle(AddInternal());
 

@@ -478,7 +478,7 @@ namespace C1.Win.FlexGrid
 			}
 			else
 			{
-				// handle multiple column sorting with DataView sort property (TFS 10633)
+				// handle multiple column sorting with DataView sort property
 				DataView dv = _bindingList as DataView;
 				// A DataView without advanced sorting takes a Sort string such as "Name, [Unit
 				// Price] DESC"; names with spaces are bracketed.
@@ -586,7 +586,7 @@ namespace C1.Win.FlexGrid
 		private void DataSourceDisposed(object sender, EventArgs e)
 		{
 			// Forcing the rebind clears the grid even if the source and member appear unchanged.
-			SetDataSource(null, new BindingMemberInfo(string.Empty), true);	//TFS 77656
+			SetDataSource(null, new BindingMemberInfo(string.Empty), true);
 		}
 
 		private void BindingListChanged(object sender, ListChangedEventArgs e)
@@ -719,7 +719,7 @@ namespace C1.Win.FlexGrid
 
 					_editing = false;
 
-					_view.ResetMouseOperation(); //TFS 76957
+					_view.ResetMouseOperation();
 
 					try
 					{
@@ -897,7 +897,7 @@ namespace C1.Win.FlexGrid
 			int pos = _currencyManager.Position;
 			if (pos < 0)
 			{
-				_view.Row = -1; // TFS 73640
+				_view.Row = -1;
 				return;
 			}
 			int row = GridRowIndex(pos);
@@ -945,7 +945,7 @@ namespace C1.Win.FlexGrid
 					// After a failed move the grid is put back on the data source's current record
 					// before the error is reported.
 					PositionChanged(this, null);
-					_view.ResetMouseOperation(); //TFS 75292  //TFS 76957
+					_view.ResetMouseOperation();
 					_view.OnGridError(_view.Row, _view.Col, x, true);
 					CancelEditOnConstraintException(edt, x);
 				}

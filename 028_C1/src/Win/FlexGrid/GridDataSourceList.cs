@@ -33,7 +33,7 @@ namespace C1.Win.FlexGrid
 			// Change checks are made before the reentrancy guard, and the guard drops nested calls
 			// raised by the work below.
 			bool changeDS = !object.ReferenceEquals(ds, _dataSource);
-			bool changeBM = !_bindingMember.Equals(bm);		//TFS 78391
+			bool changeBM = !_bindingMember.Equals(bm);
 			if (_settingDataSource)
 				return;
 			_settingDataSource = true;
@@ -238,7 +238,7 @@ namespace C1.Win.FlexGrid
 
 			// C1FlexGrid4 compatibility: these types are not visible by default:
 			if (col.DataType == typeof(byte[]) || typeof(IList).IsAssignableFrom(col.DataType))
-				col.Visible = col.AllowEditing = false; //TFS 83265 - auto-generated ArrayOf charts should not be editable
+				col.Visible = col.AllowEditing = false; //auto-generated ArrayOf charts should not be editable
 			if (typeof(System.Drawing.Image).IsAssignableFrom(col.DataType))
 				col.AllowEditing = false;
 

@@ -950,7 +950,7 @@ namespace C1.Win.FlexGrid
 			{
 				case Keys.Tab:
 				case Keys.Enter:
-					// fixed #44211 (when pasting/entering a string) and [TFS 73352] (paste from clipboard resulted in to wrong edit cell)
+					// fixed (when pasting/entering a string) and (paste from clipboard resulted in to wrong edit cell)
 					ctl.ShowUpDown = !ctl.ShowUpDown;
 					ctl.ShowUpDown = !ctl.ShowUpDown;
 					return true;
@@ -990,7 +990,7 @@ namespace C1.Win.FlexGrid
 			base.OnCloseUp (e);
 			_view.OnComboCloseUp(new RowColEventArgs(_row, _col));
 
-			// bug #2816: don't close editing under the mouse...
+			// don't close editing under the mouse...
 			if (((int)Control.MouseButtons & (int)MouseButtons.Left) != 0)
 			{
 				Point pt = PointToClient(Control.MousePosition);
