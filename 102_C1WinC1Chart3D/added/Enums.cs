@@ -1,7 +1,7 @@
 // Enumerations, interface and delegate of the 3D chart that its files use and no file holds; the members
 // are the ones the code names. Enums cast to the chart base's or the styles' enums keep those enums' order.
 // The alignment, gradient and hatch enums of the 3D chart are compiled from 176's added/Util/Styles/Enums.cs, its
-// FormatEnum and LinePatternEnum from 176's added/Z1/ChartFormatEnums.cs (EnumCopy, 176_C1/EnumCopies.targets).
+// FormatEnum and LinePatternEnum from 176's added/Win/C1Chart/ChartFormatEnums.cs (EnumCopy, 176_C1/EnumCopies.targets).
 using System;
 
 namespace C1.Win.C1Chart3D

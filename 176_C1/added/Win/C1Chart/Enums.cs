@@ -1,7 +1,7 @@
 // Enumerations the files use and no file holds; members are the ones the code names. The chart's alignment, gradient
 // and hatch enums are compiled here from added/Util/Styles/Enums.cs, and its compass, symbol shape, legend orientation,
 // print scale and label arrangement enums from added/Win/C1ChartBase/Enums.cs (EnumCopy, 176_C1/EnumCopies.targets);
-// its FormatEnum and LinePatternEnum, which the 3D chart also has, are in added/Z1/ChartFormatEnums.cs.
+// its FormatEnum and LinePatternEnum, which the 3D chart also has, are in added/Win/C1Chart/ChartFormatEnums.cs.
 using System;
 
 namespace C1.Win.C1Chart
