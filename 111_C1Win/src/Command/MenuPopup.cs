@@ -27,7 +27,7 @@ namespace C1.Win.Command
 		{
 			// No accessibility object is built once closing has begun, so nothing can force a
 			// handle or reach the bar while the popup is being torn down.
-			if (_closing) return null; // #109491
+			if (_closing) return null;
 			return new CommandMenuAccessibleObject(this, this._barAddIn.Bar);
 		}
 
@@ -188,7 +188,7 @@ namespace C1.Win.Command
 				// The opening item on a main menu or toolbar is repainted so it leaves the open
 				// state it was painted with.
 				if ((_parentCommandLink.Bar is C1MainMenu) != false || (_parentCommandLink.Bar is C1ToolBar) != false)
-					_parentCommandLink.Bar.Invalidate(_parentCommandLink.Bounds);	// Issue 9036
+					_parentCommandLink.Bar.Invalidate(_parentCommandLink.Bounds);
 			}
 			base.OnClosed (e);
 		}

@@ -399,7 +399,7 @@ namespace C1.Win.Command.Layout
             {
                 if (Horizontal)
                 {
-                    // design-time, empty, no-autosize, docking TabDock panel #27291
+                    // design-time, empty, no-autosize, docking TabDock panel
                     if (zmax == 0 && DesignMode)
                         zmax = ClientSize.Height;
 
@@ -438,7 +438,7 @@ namespace C1.Win.Command.Layout
 
                 else
                 {
-                    // design-time, empty, no-autosize, docking TabDock panel #27291
+                    // design-time, empty, no-autosize, docking TabDock panel
                     if (zmax == 0 && DesignMode)
                         zmax = ClientSize.Width;
 
@@ -845,7 +845,6 @@ namespace C1.Win.Command.Layout
                         {
                             C1ToolBar tb = control as C1ToolBar;
                             Size ps = tb.MaxPossibleSize();
-                            // #20392
                             if (tb.Size.Height > ps.Height)
                             {
                                 ps = tb.Size;
@@ -861,12 +860,10 @@ namespace C1.Win.Command.Layout
                             }
                         }
 
-                        // #20058
                         if (control is C1ToolBar && Rearrange && !_owner.DesignMode )
                         {
                             C1ToolBar tb = control as C1ToolBar;
                             Size ps = tb.MaxPossibleSize();
-                            // #20392
                             if (tb.Size.Height > ps.Height)
                             {
                                 ps = tb.Size;
