@@ -3520,15 +3520,15 @@ namespace C1.Win.C1Chart
 					 return null;
 			}
 
-			int gickSpacing = m_tickGauge;
+			int tickSpacing = m_tickGauge;
 			// The spacing is capped at half the minor steps per major step and then lowered until
 			// it divides them evenly. For example, with 10 minors per major and TickGauge 4, it
 			// becomes 5, then stays 5 because 10 % 5 == 0.
-			if (m_tickGauge == 1 || gickSpacing > divMajMin / 2)
-				gickSpacing = divMajMin / 2; //> issue #92988  reduce number of gauges
-			while (gickSpacing > 1 && divMajMin % gickSpacing != 0)
-				gickSpacing--;
-			if (gickSpacing < 2)
+			if (m_tickGauge == 1 || tickSpacing > divMajMin / 2)
+				tickSpacing = divMajMin / 2; //> reduce number of gauges
+			while (tickSpacing > 1 && divMajMin % tickSpacing != 0)
+				tickSpacing--;
+			if (tickSpacing < 2)
 				return null;
 
 			int firstMajorStep = 0;
@@ -3545,7 +3545,7 @@ namespace C1.Win.C1Chart
 
 			// This is the number of minor steps between gauge marks. For example, 10 minors per
 			// major with a gauge spacing of 5 gives a gauge on every 2nd minor tick.
-			int divisor = divMajMin / gickSpacing; //>How many tick marks need gauge tick marks.
+			int divisor = divMajMin / tickSpacing; //>How many tick marks need gauge tick marks.
 			//>Begin gaugeTickArray block
 			bool[] gaugeTickArray = new bool[minorTickValues.Length];
 			// This walks backwards from the first major tick so that minor ticks before it also
