@@ -170,7 +170,7 @@ namespace C1.Win.FlexReport
         _bands.Take(count).Aggregate(0f, ((s, b) => s += b.GetTotalHeight(ZoomFactor)));
     }
 
-    internal float GetBandsBobyHeight(int count = -1)
+    internal float GetBandsBodyHeight(int count = -1)
     {
       if (count == -1)
       {
@@ -209,7 +209,7 @@ namespace C1.Win.FlexReport
       {
         case VerticalRulerResetMode.None:
           // Without reset the ruler counts body heights of all bands above, excluding captions.
-          return GetBandsBobyHeight(bandIdx);
+          return GetBandsBodyHeight(bandIdx);
         case VerticalRulerResetMode.Section:
           {
             int sectionBandIdx = _bands[bandIdx].GetSectionBandIdx(this);
@@ -221,7 +221,7 @@ namespace C1.Win.FlexReport
             {
               // Measures from the band that starts this section, e.g. bodies 50, 30, 40 and
               // section band 1 give 30 for band 2.
-              return GetBandsBobyHeight(bandIdx) - GetBandsBobyHeight(sectionBandIdx);
+              return GetBandsBodyHeight(bandIdx) - GetBandsBodyHeight(sectionBandIdx);
             }
           }
         case VerticalRulerResetMode.SubSection:

@@ -813,10 +813,10 @@ namespace C1.Win.FlexReport
                             // then follows the drag to give it its size.
                             Brick brick = NewDummyBrick(_mouseHTI.BandIdx, new RectF(cp.X, cp.Y, 1f, 1f), null);
                             _selector.SelectBb(brick.Id, true, true);
-                            int bricdIdx;
+                            int brickIdx;
                             int n2;
-                            _selector.PrimarySelection.FindBandBrick(this, out n2, out bricdIdx);
-                            _mouseHTI.SetBrick(bricdIdx, _selector.PrimarySelection);
+                            _selector.PrimarySelection.FindBandBrick(this, out n2, out brickIdx);
+                            _mouseHTI.SetBrick(brickIdx, _selector.PrimarySelection);
                             _currentMouseOp = new MouseOpSelectionResize(this, _mouseHTI, MouseMoveAction.ResizeBottomRight, true);
                             Cursor = Cursors.Cross;
                         }

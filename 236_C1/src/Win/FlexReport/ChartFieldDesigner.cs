@@ -724,20 +724,20 @@ namespace C1.Win.FlexReport
 
                 if (isUnboundGroup)
                 {
-                    var unbundSeriesCount = des.ChartData.UnboundSeriesList.Count;
+                    var unboundSeriesCount = des.ChartData.UnboundSeriesList.Count;
                     var c = src.ChartData.SeriesList.Count;
                     // Copy series list into UnboundSeriesList
                     for (var i = 0; i < c; i++)
                     {
                         // Existing unbound series are updated in place, and new ones are appended
                         // until the counts match the chart.
-                        var des2 = i < unbundSeriesCount ? des.ChartData.UnboundSeriesList[i] : des.ChartData.UnboundSeriesList.AddNewSeries();
+                        var des2 = i < unboundSeriesCount ? des.ChartData.UnboundSeriesList[i] : des.ChartData.UnboundSeriesList.AddNewSeries();
                         ApplyUnboundSeries(src.ChartData.SeriesList[i], des2);
                     }
 
                     // Surplus unbound series are removed from the end backwards, so the indices
                     // being removed stay valid.
-                    for (var i = unbundSeriesCount - 1; i >= c; i--)
+                    for (var i = unboundSeriesCount - 1; i >= c; i--)
                     {
                         des.ChartData.UnboundSeriesList.RemoveAt(i);
                     }
