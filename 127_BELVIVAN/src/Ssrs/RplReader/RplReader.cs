@@ -60,7 +60,7 @@ namespace BELVIVAN.Ssrs.RplReader
 
 		private List<long> _pageContentOffsets;
 
-		private bool _allPagesReaden;
+		private bool _allPagesRead;
 
 		#endregion ** fields
 
@@ -245,7 +245,7 @@ namespace BELVIVAN.Ssrs.RplReader
 		/// </summary>
 		public Recs.PageContentBase ReadPage()
 		{
-			if (_allPagesReaden)
+			if (_allPagesRead)
 			{
 				return null;
 			}
@@ -299,7 +299,7 @@ namespace BELVIVAN.Ssrs.RplReader
 			}
 			else if (type == c_OffsetsArrayElement)
 			{
-				_allPagesReaden = true;
+				_allPagesRead = true;
 				return null;
 			}
 			else
