@@ -514,7 +514,7 @@ namespace C1.LiveLinq.Collections
             // untouched.
             if (EqualityComparer<T>.Default.Equals(oldItem, newItem))
             {
-                // work around DataGrid bug (TFS 20007)
+                // work around DataGrid bug
                 return;
             }
 
