@@ -1,110 +1,84 @@
 using System;
-using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using System.Xml;
-using System.Xml.Schema;
+using System.ComponentModel;
+using C1.Win.RulesManager.Localization;
 using System.Xml.Serialization;
-using C1.Win.RulesManager.Model;
-using SmartAssembly.Attributes;
+using System.Xml.Schema;
 
 namespace C1.Win.RulesManager
 {
     /// <summary>
-    /// Provides data for the CustomItemRange RulesManager method.
+    /// Range for cells.
     /// </summary>
-    public class CustomItemRange : BaseNotifyPropertyChanged, IItemRange
+    public class ItemRange :
+        Model.BaseNotifyPropertyChanged,
+        IItemRange,
+        IEquatable<IItemRange>,
+        ICloneable,
+        IXmlSerializable
     {
-        private int _first;
-        private int _last;
-        private HashSet<string> _fields;
+        /// <summary>
+        /// Both bounds start at zero, so a default range covers only item 0 until set.
+        /// </summary>
+        int _first;
+        int _last;
 
-        public CustomItemRange()
+        /// <summary>
+        /// Creates a new instance of the <see cref="ItemRange"/> class.
+        /// </summary>
+        public ItemRange()
         {
-            _fields = new HashSet<string>();
-        }
-        public CustomItemRange(CustomItemRange prototype)
-            :this(prototype.FirstItem, prototype.LastItem, prototype.Fields)
-        {
-
-        }
-        public CustomItemRange(int first, int last, IEnumerable<string> fields)
-            :this()
-        {
-            FirstItem = first;
-            LastItem = last;
-            SetFields(fields);
-        }
-        public CustomItemRange(int first, int last, params string[] fields)
-            :this()
-        {
-            FirstItem = first;
-            LastItem = last;
-            SetFields(fields);
-        }
-        public CustomItemRange(string range)
-            :this()
-        {
-            if (!string.IsNullOrEmpty(range))
-            {
-                // The expected form is "first:last:[a],[b]", as written by ToString; fewer than
-                // three parts leave the range empty, and numbers that do not parse stay 0.
-                string[] arr = range.Split(':');
-                if (arr.Length >= 3)
-                {
-                    // Writing to the fields directly skips the setters, so negative numbers are
-                    // kept here although the setters would refuse them.
-                    int.TryParse(arr[0], out _first);
-                    int.TryParse(arr[1], out _last);
-                    foreach (var item in arr[2].Split(','))
-                    {
-                        string colName = StringToColumn(item);
-                        if (!string.IsNullOrEmpty(colName))
-                        {
-                            _fields.Add(colName);
-                        }
-                    }
-                }
-            }
-        }
-
-        private string StringToColumn(string str)
-        {
-            // Only the text between the first "[" and the first "]" is kept; an entry without
-            // brackets, or with an empty name, is dropped.
-            int start = str.IndexOf('[') + 1;
-            int end = str.IndexOf(']');
-            if (start > 0 && end > start)
-            {
-                return str.Substring(start, end - start);
-            }
-            return null;
-        }
-
-        private void SetFields(IEnumerable<string> fields)
-        {
-            // Replaces the set; null and empty names are skipped and duplicates collapse into one
-            // entry.
-            _fields.Clear();
-            if (fields != null)
-            {
-                foreach (string item in fields)
-                {
-                    if (!string.IsNullOrEmpty(item))
-                    {
-                        _fields.Add(item);
-                    }
-                }
-            }
-        }
-
-        public override string ToString()
-        {
-            return string.Format("{0}:{1}:{2}", _first, _last, string.Join(",", _fields.Select(x =>"[" + x + "]")));
         }
 
         /// <summary>
-        /// Gets or sets first item index.
+        /// Creates a new instance of the <see cref="ItemRange"/> class.
+        /// </summary>
+        /// <param name="prototype">The item range to be cloned.</param>
+        public ItemRange(ItemRange prototype)
+            : this(prototype.FirstItem, prototype.LastItem)
+        {
+        }
+
+        /// <summary>
+        /// Creates a new instance of the <see cref="ItemRange"/> class.
+        /// </summary>
+        /// <param name="first">Index of the first item in the range.</param>
+        /// <param name="last">Index of the last item in the range.</param>
+        public ItemRange(int first, int last)
+        {
+            // Negative arguments are ignored by the property setters, so the field keeps its
+            // previous value (zero for a new instance).
+            FirstItem = first;
+            LastItem = last;
+        }
+
+        /// <summary>
+        /// Creates a new instance of the <see cref="ItemRange"/> class.
+        /// </summary>
+        /// <param name="range">The string representation of the range.</param>
+        public ItemRange(string range)
+            : this() 
+        {
+            // Null or empty input leaves the range at 0:0.
+            if (!string.IsNullOrEmpty(range)) 
+            {
+                // Expects the "first:last" form produced by ToString; any other number of parts
+                // leaves the range at 0:0.
+                var items = range.Split(':');
+                if (items.Length == 2) 
+                {
+                    // Writes the field directly, bypassing the non-negative check and change
+                    // notification, so an unparsable part becomes -1. For example "3:x" yields
+                    // 3:-1.
+                    if (!Int32.TryParse(items[0], out _first)) {_first = -1;}
+                    if (!Int32.TryParse(items[1], out _last)) {_last = -1;}
+                }
+            }
+        }
+
+        /// <summary>
+        /// Index of the first item in the range.
         /// </summary>
         [DefaultValue(0)]
         public int FirstItem
@@ -115,16 +89,14 @@ namespace C1.Win.RulesManager
             }
             set
             {
-                // Negative values are ignored without error, and the previous index is kept.
-                if (value >= 0)
-                {
-                    SetProperty<int>(ref _first, value, "FirstItem");
-                }
+                // Negative values are silently dropped, keeping the old index and raising no
+                // change notification.
+                if (value >= 0)SetProperty<int>(ref _first, value, "FirstItem");
             }
         }
 
         /// <summary>
-        /// Gets or sets last item index.
+        /// Index of the last item in the range.
         /// </summary>
         [DefaultValue(0)]
         public int LastItem
@@ -135,111 +107,98 @@ namespace C1.Win.RulesManager
             }
             set
             {
-                if (value >= 0)
-                {
-                    SetProperty<int>(ref _last, value, "LastItem");
-                }
+                // Same rule as FirstItem: only non-negative values are stored.
+                if (value >= 0)SetProperty<int>(ref _last, value, "LastItem");
             }
         }
 
         /// <summary>
-        /// Gets array of fields.
+        /// Sets the range using the first and last item and fields for which the range is applied.
         /// </summary>
-        [DefaultValue(null)]
-        public string[] Fields
-        {
-            get
-            {
-                // An empty set comes back as null, not as an empty array, and each call returns a
-                // new copy in hash-set order.
-                if (_fields.Count == 0)
-                {
-                    return null;
-                }
-                string[] arr = new string[_fields.Count];
-                _fields.CopyTo(arr);
-                return arr;
-            }
-            set
-            {
-                SetFields(value);
-                OnPropertyChanged("Fields");
-            }
-        }
-
+        /// <param name="firstItem">Index of the first item in the range.</param>
+        /// <param name="lastItem">Index of the last item in the range.</param>
+        /// <param name="fields">The fields in range applied to.</param>
         public void SetRange(int firstItem, int lastItem, params string[] fields)
         {
-            this.FirstItem = firstItem;
-            this.LastItem = lastItem;
-            SetFields(fields);
+            // The fields argument is not used; only the item bounds change.
+            FirstItem = firstItem;
+            LastItem = lastItem;
         }
 
         /// <summary>
-        /// Returns true, if current field is in fields list and index is in range [FirstItem, LastItem]
+        /// Determines whether the item is within the range.
         /// </summary>
-        /// <param name="item">current item index</param>
-        /// <param name="field">current field</param>
-        /// <returns>True, if current field is in Fields and item is in range [FirstItem, LastItem], else false.</returns>
+        /// <param name="item">The index of the item.</param>
+        /// <param name="field">The field of the item.</param>
+        /// <returns>Whether the row is in the range.</returns>
         public bool IsInRange(int item, string field)
         {
-            if (!_fields.Contains(field))
-            {
-                return false;
-            }
-            // First and last may be given in either order; the range covers both ends.
-            int first = Math.Min(this.FirstItem, this.LastItem);
-            int last = Math.Max(this.FirstItem, this.LastItem);
-            return item >= first && item <= last;
+            // The bounds may be stored in either order, so 5:2 and 2:5 both match items 2 through
+            // 5 inclusive. The field argument plays no part in the test.
+            int min = Math.Min(FirstItem, LastItem);
+            int max = Math.Max(FirstItem, LastItem);
+            return item >= min && item <= max;
         }
-
-        #region ICloneable
-
-        public object Clone()
-        {
-            return new CustomItemRange(this);
-        }
-
-        #endregion
-
-        #region IEquatable
 
         /// <summary>
-        /// Field order does not matter; equal counts plus the subset test mean the two sets are the
-        /// same.
+        /// Overrides the <see cref="ToString"/> method.
         /// </summary>
-        public bool Equals(IItemRange other)
+        /// <returns>The object's string representation.</returns>
+        public override string ToString()
         {
-            var range = other as CustomItemRange;
-            if (range != null)
-            {
-                var fields = range.Fields;
-                if (fields == null)
-                {
-                    return _fields.Count == 0 && range.FirstItem == this.FirstItem && range.LastItem == this.LastItem;
-                }
-                else if (fields.Length == _fields.Count)
-                {
-                    return _fields.IsSubsetOf(range.Fields) && range.FirstItem == this.FirstItem && range.LastItem == this.LastItem;
-                }
-            }
-            return false;
+            // Writes the raw fields, so a -1 set by the string constructor round-trips through
+            // this format.
+            return string.Format("{0}:{1}", _first, _last);
         }
 
+        /// <summary>
+        /// Clones the object along with the referenced objects.
+        /// </summary>
+        /// <returns>Returns a copy of the current item range.</returns>
+        public object Clone()
+        {
+            // The copy goes through the string form, so a -1 bound in the source is kept in the
+            // clone.
+            return new ItemRange(ToString());
+        }
+
+        /// <summary>
+        /// Determines whether the specified item range is equal to the current one.
+        /// </summary>
+        /// <param name="other">The item range to compare to the current one.</param>
+        /// <returns>true if parameters are equal; otherwise, false.</returns>
+        public bool Equals(IItemRange other)
+        {
+            // Only ItemRange instances can be equal; any other IItemRange implementation compares
+            // unequal even with the same bounds.
+            var range = other as ItemRange;
+            return range != null &&
+                   range.FirstItem == FirstItem &&
+                   range.LastItem == LastItem;
+        }
+
+        /// <summary>
+        /// Determines whether the specified object range is equal to the current one.
+        /// </summary>
+        /// <param name="other">The object to compare to the current object.</param>
+        /// <returns>true if parameters are equal; otherwise, false.</returns>
         public override bool Equals(object other)
         {
             return Equals(other as IItemRange);
         }
 
+        /// <summary>
+        /// Gets the hash code for the item range.
+        /// </summary>
+        /// <returns>The hash code of the item range.</returns>
         public override int GetHashCode()
         {
-            // This uses the reference hash, so instances that are Equals can still hash
-            // differently in hashed collections.
+            // Uses the base hash rather than the bounds, so two ranges that are Equal can still
+            // hash differently.
             return base.GetHashCode();
         }
 
-        #endregion
-
-        #region IXmlSerializable
+        #region IXmlSerializable Members
 
         XmlSchema IXmlSerializable.GetSchema()
         {
@@ -247,286 +206,39 @@ namespace C1.Win.RulesManager
         }
 
         /// <summary>
-        /// Deserializes CustomItemRange from XML using the specified reader.
+        /// Generates an object from its XML representation.
         /// </summary>
-        /// <param name="reader">The XML reader.</param>
+        /// <param name="reader">The <see cref="System.Xml.XmlReader" /> stream from which the object is deserialized. </param>
         public void ReadXml(XmlReader reader)
         {
-            string root = GetType().Name;
-            if (reader.Name != root)
-            {
-                return;
-            }
+            var typeName = GetType().Name;
+            // Returns without consuming anything if the reader is not on this type's element.
+            if (reader.Name != typeName) { return; }
             if (reader.MoveToAttribute("FirstItem"))
             {
-                FirstItem = int.Parse(reader.GetAttribute("FirstItem"));
+                // int.Parse throws on a malformed attribute; a negative value is kept as written.
+                SetProperty<int>(ref _first, int.Parse(reader.GetAttribute("FirstItem")), "FirstItem");
             }
             if (reader.MoveToAttribute("LastItem"))
             {
-                LastItem = int.Parse(reader.GetAttribute("LastItem"));
+                SetProperty<int>(ref _last, int.Parse(reader.GetAttribute("LastItem")), "LastItem");
             }
-            
-            // A self-closing range element has no content and no end tag.
-            reader.MoveToElement();
-            if (reader.IsEmptyElement)
-            {
-                reader.Read();
-                return;
-            }
-            reader.ReadStartElement(root);
-            if (reader.IsStartElement("Fields"))
-            {
-                reader.ReadStartElement("Fields");
-                XmlSerializer xmlSerializer = new XmlSerializer(typeof(string[]));
-                Fields = (string[])xmlSerializer.Deserialize(reader);
-                if (reader.NodeType == XmlNodeType.EndElement)
-                {
-                    reader.ReadEndElement();
-                }
-            }
-            if (reader.NodeType == XmlNodeType.EndElement)
-            {
-                reader.ReadEndElement();
-            }
+            // Consumes the start tag only after the attributes are read, because moving past the
+            // element would make them unreachable.
+            reader.ReadStartElement(typeName);
         }
 
         /// <summary>
-        /// Serializes CustomItemRange to XML using the specified writer.
+        /// Converts an object into its XML representation.
         /// </summary>
-        /// <param name="writer">The XML writer.</param>
+        /// <param name="writer">The <see cref="System.Xml.XmlWriter" /> stream to which the object is serialized. </param>
         public void WriteXml(XmlWriter writer)
         {
-            // The two indices are passed with 0 as their default value.
+            // Each bound is passed with 0 as the last argument, matching the DefaultValue(0)
+            // attributes on the properties.
             C1.Framework.XmlUtil.Write(writer, "FirstItem", FirstItem, 0);
             C1.Framework.XmlUtil.Write(writer, "LastItem", LastItem, 0);
-            if (Fields != null)
-            {
-                writer.WriteStartElement("Fields");
-                XmlSerializer xmlSerializer = new XmlSerializer(typeof(string[]));
-                xmlSerializer.Serialize(writer, Fields);
-                writer.WriteEndElement();
-            }
         }
-
-        #endregion
-    }
-
-    /// <summary>
-    /// Provides data for the FieldRange RulesManager method.
-    /// </summary>
-    public class FieldRange : BaseNotifyPropertyChanged, IItemRange
-    {
-        private HashSet<string> _fields;
-
-        public FieldRange()
-        {
-            _fields = new HashSet<string>();
-        }
-        public FieldRange(FieldRange prototype)
-            : this(prototype.Fields)
-        {
-
-        }
-        public FieldRange(params string[] fields)
-            : this()
-        {
-            SetFields(fields);
-        }
-        public FieldRange(IEnumerable<string> fields)
-            : this()
-        {
-            SetFields(fields);
-        }
-        public FieldRange(string range)
-            : this()
-        {
-            if (!string.IsNullOrEmpty(range))
-            {
-                string[] arr = range.Split(',');
-                foreach (var item in arr)
-                {
-                    string colName = StringToColumn(item);
-                    if (!string.IsNullOrEmpty(colName))
-                    {
-                        _fields.Add(colName);
-                    }
-                }
-            }
-        }
-
-        /// <summary>
-        /// Gets array of items.
-        /// </summary>
-        [DefaultValue(null)]
-        public string[] Fields
-        {
-            get
-            {
-                if (_fields.Count == 0)
-                {
-                    return null;
-                }
-                string[] arr = new string[_fields.Count];
-                _fields.CopyTo(arr);
-                return arr;
-            }
-            set
-            {
-                SetFields(value);
-                OnPropertyChanged("Fields");
-            }
-        }
-
-        /// <summary>
-        /// The item indices are ignored because a field range covers every item of the listed
-        /// fields.
-        /// </summary>
-        public void SetRange(int firstItem, int lastItem, params string[] fields)
-        {
-            this.Fields = fields;
-        }
-
-        /// <summary>
-        /// Returns true, if current field is in fields list
-        /// </summary>
-        /// <param name="item">current item index</param>
-        /// <param name="field">current field</param>
-        /// <returns>True, if current field is in Fields, else false.</returns>
-        public bool IsInRange(int item, string field)
-        {
-            // The item index does not matter; only whether the field is listed.
-            return _fields.Contains(field);
-        }
-
-        public override string ToString()
-        {
-            return string.Join(",", _fields.Select(x => "[" + x + "]"));
-        }
-
-        private string StringToColumn(string str)
-        {
-            int start = str.IndexOf('[') + 1;
-            int end = str.IndexOf(']');
-            if (start > 0 && end > start)
-            {
-                return str.Substring(start, end - start);
-            }
-            return null;
-        }
-
-        private void SetFields(IEnumerable<string> fields)
-        {
-            _fields.Clear();
-            if (fields != null)
-            {
-                foreach (string item in fields)
-                {
-                    if (!string.IsNullOrEmpty(item))
-                    {
-                        _fields.Add(item);
-                    }
-                }
-            }
-        }
-
-        #region ICloneable
-
-        public object Clone()
-        {
-            return new FieldRange(this);
-        }
-
-        #endregion
-
-        #region IEquatable
-
-        public bool Equals(IItemRange other)
-        {
-            var range = other as FieldRange;
-            if (range != null)
-            {
-                var fields = range.Fields;
-                if (fields == null)
-                {
-                    // Two empty ranges are equal.
-                    return _fields.Count == 0;
-                }
-                else if (fields.Length == _fields.Count)
-                {
-                    return _fields.IsSubsetOf(fields);
-                }
-            }
-            return false;
-        }
-
-        public override bool Equals(object other)
-        {
-            return Equals(other as IItemRange);
-        }
-
-        public override int GetHashCode()
-        {
-            return base.GetHashCode();
-        }
-
-        #endregion
-
-        #region IXmlSerializable
-
-        XmlSchema IXmlSerializable.GetSchema()
-        {
-            return null;
-        }
-
-        /// <summary>
-        /// Deserializes FieldRange from XML using the specified reader.
-        /// </summary>
-        /// <param name="reader">The XML reader.</param>
-        public void ReadXml(XmlReader reader)
-        {
-            string root = GetType().Name;
-            if (reader.Name != root)
-            {
-                return;
-            }
-            if (reader.IsEmptyElement)
-            {
-                reader.Read();
-                return;
-            }
-            
-            reader.ReadStartElement(root);
-            if (reader.IsStartElement("Fields"))
-            {
-                reader.ReadStartElement("Fields");
-                XmlSerializer xmlSerializer = new XmlSerializer(typeof(string[]));
-                Fields = (string[])xmlSerializer.Deserialize(reader);
-                if (reader.NodeType == XmlNodeType.EndElement)
-                {
-                    reader.ReadEndElement();
-                }
-            }
-            if (reader.NodeType == XmlNodeType.EndElement)
-            {
-                reader.ReadEndElement();
-            }
-        }
-
-        /// <summary>
-        /// Serializes FieldRange to XML using the specified writer.
-        /// </summary>
-        /// <param name="writer">The XML writer.</param>
-        public void WriteXml(XmlWriter writer)
-        {
-            if (Fields != null)
-            {
-                writer.WriteStartElement("Fields");
-                XmlSerializer xmlSerializer = new XmlSerializer(typeof(string[]));
-                xmlSerializer.Serialize(writer, Fields);
-                writer.WriteEndElement();
-            }
-        }
-
         #endregion
     }
 }
