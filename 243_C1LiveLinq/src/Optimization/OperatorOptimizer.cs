@@ -470,7 +470,7 @@ namespace C1.LiveLinq.Optimization
                 return true;
             }
 
-            internal static void DistributePredicate(LambdaExpression predicate, LambdaExpression? outerSelector, LambdaExpression? innerSelecter, out LambdaExpression? outerPredicate, out LambdaExpression? innerPredicate, out LambdaExpression? resultPredicate)
+            internal static void DistributePredicate(LambdaExpression predicate, LambdaExpression? outerSelector, LambdaExpression? innerSelector, out LambdaExpression? outerPredicate, out LambdaExpression? innerPredicate, out LambdaExpression? resultPredicate)
             {
                 outerPredicate = null; innerPredicate = null;
 
@@ -485,7 +485,7 @@ namespace C1.LiveLinq.Optimization
                     // A conjunct goes to the outer side if it can be rewritten there, else to the
                     // inner side.
                     if (!InvertAndAddConjunct(lambdacon, outerSelector, ref outerPredicate)
-                        && !InvertAndAddConjunct(lambdacon, innerSelecter, ref innerPredicate))
+                        && !InvertAndAddConjunct(lambdacon, innerSelector, ref innerPredicate))
                     {
                         // The first conjunct that fits neither side stops the split; it and all
                         // later ones stay in the result predicate, so the written order of

@@ -9,7 +9,7 @@ namespace C1.LiveLinq.LiveViews.Aggregation
 		: AggregationViewNoSeed<TSource, TResult, TResult>
 	{
 		internal MinMaxWithSelectorViewImpl(ViewArgument<TSource> source, Function<TResult, TResult, TResult> funcAdd, Function<TSource, TResult> selector)
-			: base(source, funcAdd, g_funcRemove, g_fundRemoveDefined, selector, IdentityFunction<TResult>.Function)
+			: base(source, funcAdd, g_funcRemove, g_funcRemoveDefined, selector, IdentityFunction<TResult>.Function)
 		{}
 
 		protected override UnaryView<TSource, TResult> Clone(ViewArgument<TSource> newSource)
@@ -22,6 +22,6 @@ namespace C1.LiveLinq.LiveViews.Aggregation
 		/// Unlike MinMaxViewImpl, this check has no null guard, so removing a null equal to a null
 		/// accumulator also forces a rebuild.
 		/// </summary>
-		private static readonly Function<TResult, TResult, bool> g_fundRemoveDefined = new Function<TResult, TResult, bool>((a, x) => !EqualityComparer<TResult>.Default.Equals(x, a));
+		private static readonly Function<TResult, TResult, bool> g_funcRemoveDefined = new Function<TResult, TResult, bool>((a, x) => !EqualityComparer<TResult>.Default.Equals(x, a));
 	}
 }

@@ -26,15 +26,15 @@ namespace C1.LiveLinq.LiveViews.Union
 				args.Inner = inner.Clone().ToArg();
 			else
 			{
-				var innerDarg = new UnaryViewArguments<T>
+				var innerArgs = new UnaryViewArguments<T>
 				{
 					Source = inner.ToArg(),
 					IsUpdateTarget = args.Inner.IsUpdateTarget
 				};
 				ViewImpl<T> indyView = inner.Type == ViewType.Set
-					? (ViewImpl<T>) new Projection.ProjectionSetView<T, T>(innerDarg,
+					? (ViewImpl<T>) new Projection.ProjectionSetView<T, T>(innerArgs,
 						LiveViews.Transformation.IdentityUnaryTransformation<T>.Instance)
-					: new Projection.ProjectionListView<T, T>(innerDarg,
+					: new Projection.ProjectionListView<T, T>(innerArgs,
 						LiveViews.Transformation.IdentityUnaryTransformation<T>.Instance,
 						inner.Order);
 				args.Inner = indyView.ToArg();
