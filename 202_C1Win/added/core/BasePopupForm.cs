@@ -353,14 +353,14 @@ namespace C1.Win.C1Ribbon
 				}
 				else
 				{
-					// TFS 62672 - changed to fix bad layout when width is larger than ownerBounds.Width
+					// changed to fix bad layout when width is larger than ownerBounds.Width
 					if (width >= ownerBounds.Width)
 						 x = ownerBounds.X;
 					else
 						 x = ownerBounds.Right - width;
 				}
 			}
-			else // right to left (see TFS 63012)
+			else // right to left
 			{
 				if (stickPopupToSideBorder)
 				{

@@ -1666,7 +1666,7 @@ namespace C1.Win.C1Ribbon
 				{
 					_glow.UpdateWindows(true);
 					_glow.BringToFront();
-					// us/dj38077: Glow form breaks Z Order of owned forms (can now occur since DWM in Windows 8 does not activate minimized forms any longer when clicked on taskbar)
+					// Glow form breaks Z Order of owned forms (can now occur since DWM in Windows 8 does not activate minimized forms any longer when clicked on taskbar)
 					Util.BringFormsToFront(OwnedForms);
 					Invalidate(true);
 				}
@@ -1772,7 +1772,7 @@ namespace C1.Win.C1Ribbon
 			// normal and then maximized again, which rebuilds the position of the system buttons.
 			if (_state == FormWindowState.Maximized && IsHandleCreated && _activeMdiChild.RightToLeftLayout != RightToLeftLayout)
 			{
-				// Bug #2918: Fix misaligned system buttons when showing maximized form with different RightToLeftLayout.
+				// Fix misaligned system buttons when showing maximized form with different RightToLeftLayout.
 				Win32.ShowWindow(Handle, Win32.SW_SHOWNORMAL);
 				Win32.ShowWindow(Handle, Win32.SW_SHOWMAXIMIZED);
 			}
@@ -1952,7 +1952,7 @@ namespace C1.Win.C1Ribbon
 					{
 						UpdateWindowSize(false);
 					}
-					else if (CanAccessParentFields) // us/dj34127: Fix minimized appearance on Windows 8 when restored non-maximized mdichildren.
+					else if (CanAccessParentFields) // Fix minimized appearance on Windows 8 when restored non-maximized mdichildren.
 					{
 						// When the form is shown already maximized or minimized, its restore
 						// bounds were recorded with the margins of the normal state at that time.
@@ -1997,7 +1997,7 @@ namespace C1.Win.C1Ribbon
 				}
 				else
 				{
-					// us/dj38285: Don't issue frame changed message while parent form is being shown non-activated.
+					// Don't issue frame changed message while parent form is being shown non-activated.
 					var parentForm = MdiParent as C1RibbonForm;
 					if (parentForm == null || !parentForm.GetFlags(FLAG_InDetectChanges))
 					{
@@ -2026,7 +2026,7 @@ namespace C1.Win.C1Ribbon
 			if (!pendingShow && _glow.PendingShow && !GetFlags(FLAG_InFormRestore))
 			{
 				_glow.Show(CaptionActive);
-				// us/dj38077: Glow form breaks Z Order of owned forms (can now occur since DWM in Windows 8 does not activate minimized forms any longer when clicked on taskbar)
+				// Glow form breaks Z Order of owned forms (can now occur since DWM in Windows 8 does not activate minimized forms any longer when clicked on taskbar)
 				Util.BringFormsToFront(OwnedForms);
 			}
 		}
@@ -2147,7 +2147,6 @@ namespace C1.Win.C1Ribbon
 				return;
 			}
 
-			// us/dj30591 starts here.
 			// Always use normal window size as base
 			UpdateWindowState();
 			UpdateMargins(true, false);
@@ -2162,7 +2161,6 @@ namespace C1.Win.C1Ribbon
                 BoundsRestored = true;
             }
 			// This will give us the wanted client width and height (if is not forced to some other size by OS)
-			// us/dj30591 ends here.
 
 			// Set client area to the Form
 			base.SetBoundsCore(x, y, width, height, specified);
@@ -2435,7 +2433,7 @@ namespace C1.Win.C1Ribbon
 				var syncContext = System.Threading.SynchronizationContext.Current;
 				if (FormUtil.UpdateSystemThemeInfo(false, designMode))
 				{
-					// us/dj36160: Notify any C1RibbonForms of the theme change to ensure correct non-client area was drawn.
+					// Notify any C1RibbonForms of the theme change to ensure correct non-client area was drawn.
 					var formCollection = Application.OpenForms;
 					// A snapshot is taken first, because the redraws below can change
 					// Application.OpenForms.
@@ -2464,7 +2462,7 @@ namespace C1.Win.C1Ribbon
 							}
 						}
 					}
-					// us/dj36160: Work around a weird Application.OpenForms bug that can remove non-captured forms from the list in this update.
+					// Work around a weird Application.OpenForms bug that can remove non-captured forms from the list in this update.
 					if (!designMode && _forms_AddMethod != null)
 					{
 						for (i = 0; i < formCollection.Count; i++)
@@ -3285,7 +3283,7 @@ namespace C1.Win.C1Ribbon
 						{
 							if (!Util.IsWindows8OrBetter)
 							{
-								topBorder -= 4;	// us/dj35193: This is not needed on Windows 8 any longer.
+								topBorder -= 4;	// This is not needed on Windows 8 any longer.
 							}
 						}
 						// With no ribbon, the glass extension is reset to zero unless the caller
@@ -3496,7 +3494,7 @@ namespace C1.Win.C1Ribbon
 				var sideBorder = _sideMargin;
 				var clipForRgn = false;
 
-				// us/dj36560: Windows 7 maximized window shows 1 px line requiring additional handling to draw properly.
+				// Windows 7 maximized window shows 1 px line requiring additional handling to draw properly.
 				if (_state == FormWindowState.Maximized && FormUtil.IsClassicTheme)
 				{
                     // The classic theme draws a line one pixel wide on maximized windows, so a
@@ -3877,7 +3875,6 @@ namespace C1.Win.C1Ribbon
 
 		private void WmMdiActivate(ref Message m)
 		{
-			// Bug: 10826.
 			if (!ReferenceEquals(RibbonUtil.FormCreatingHandle, this))
 			{
 				var mdiParentForm = MdiParent as C1RibbonForm;
@@ -3914,7 +3911,6 @@ namespace C1.Win.C1Ribbon
 
 		private void WmSysCommand(ref Message m)
 		{
-			// Bug: 47060.
             var sysCommand = m.WParam.ToInt32() & 0xFFF0;
 			if (sysCommand == Win32.SC_MAXIMIZE)
 			{
@@ -4001,7 +3997,7 @@ namespace C1.Win.C1Ribbon
 			if (SetFlags(FLAG_InFormRestore, false) && _glow.PendingShow)
 			{
 				_glow.Show(CaptionActive);
-				// us/dj38077: Glow form breaks Z Order of owned forms (can now occur since DWM in Windows 8 does not activate minimized forms any longer when clicked on taskbar)
+				// Glow form breaks Z Order of owned forms (can now occur since DWM in Windows 8 does not activate minimized forms any longer when clicked on taskbar)
 				Util.BringFormsToFront(OwnedForms);
 			}
 		}
@@ -4213,7 +4209,7 @@ namespace C1.Win.C1Ribbon
 				UpdateWindowState();
 				if ((!FormUtil.IsAeroTheme || isMdiChild) && IsHandleCreated)
 				{
-					// us/dj36163: Hack to work around #682590 and #595053 (NC not painted as inactive when mdi parent is destroyed).
+					// Hack to work around (NC not painted as inactive when mdi parent is destroyed).
 					var frozen = CaptionActiveFrozen;
 					// The caption state is frozen so that the forced repaint keeps the state just
 					// read, instead of reading it again from Windows.
@@ -4261,7 +4257,7 @@ namespace C1.Win.C1Ribbon
 				var mdiChild = ActiveMdiChild;
 				if (mdiChild != null && mdiChild.IsHandleCreated)
 				{
-					// us/dj33950: Ribbon tip dismissal regression bug 17972. WM_NCACTIVATE is not sent to MDI children otherwise when clicking on the MDI parent.
+					// Ribbon tip dismissal regression. WM_NCACTIVATE is not sent to MDI children otherwise when clicking on the MDI parent.
 					Win32.SendMessage(mdiChild.Handle, m.Msg, m.WParam, m.LParam);
 				}
 			}
@@ -4669,7 +4665,6 @@ namespace C1.Win.C1Ribbon
 						}
 					}
 					// Check the ribbon.	
-					// Bug#2365
 					if (_ribbon.CaptionBounds.Contains(mousePositionX, mousePositionY) || _ribbon.InTabFreeArea(mousePositionX, mousePositionY))
 					{
 						zone = Win32.HTCAPTION;
@@ -4774,7 +4769,7 @@ namespace C1.Win.C1Ribbon
 				if (_glow.PendingShow && !GetFlags(FLAG_InFormRestore))
 				{
 					_glow.Show(CaptionActive);
-					// us/dj38077: Glow form breaks Z Order of owned forms (can now occur since DWM in Windows 8 does not activate minimized forms any longer when clicked on taskbar)
+					// Glow form breaks Z Order of owned forms (can now occur since DWM in Windows 8 does not activate minimized forms any longer when clicked on taskbar)
 					Util.BringFormsToFront(OwnedForms);
 				}
 				var hasRibbon = HasRibbon && _state != FormWindowState.Minimized;
@@ -5048,7 +5043,7 @@ namespace C1.Win.C1Ribbon
 			if (newTheme != null)
 			{
 				theme = new C1ThemeProxy(newTheme);
-				// #49978 VS2010
+				// VS2010
 				var vs = theme.GetEnum("C1Ribbon\\VisualStyle", VisualStyle.Custom);
 				if (vs != VisualStyle)
 				{

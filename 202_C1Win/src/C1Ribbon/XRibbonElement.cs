@@ -676,7 +676,6 @@ namespace C1.Win.C1Ribbon
             Focusable = false;
             ShowFocusRectangle = false;
 
-            // #46984
             HitTestable = true;
 
             // 97329
@@ -1233,7 +1232,6 @@ namespace C1.Win.C1Ribbon
 					int height = retImg.Height;
 					int width = retImg.Width;
 
-					// #119463
 					if (rs != null)
 					{
 						// Monochrome may swap retImg for a new image. Its return value records
@@ -1249,7 +1247,6 @@ namespace C1.Win.C1Ribbon
 						Image oldImg = retImg;
 						retImg = ResizeImage(retImg, width, height, newSize, newSize);
 
-						// #117289
 						if (DisposeSmallImage)
 						{
 							oldImg.Dispose();
@@ -1329,7 +1326,6 @@ namespace C1.Win.C1Ribbon
                         res = 96.0f;
                     }
 
-                    // #119463
                     if (rs != null)
 					{
 						DisposeLargeImage = rs.Monochrome(ref retImg, pal, width, height);
@@ -1349,7 +1345,6 @@ namespace C1.Win.C1Ribbon
 						{
 							retImg = ResizeImage(retImg, width, height, newWidth, newHeight);
 
-							// #117289
 							if (DisposeLargeImage)
 							{
 								oldImg.Dispose();
@@ -1366,7 +1361,6 @@ namespace C1.Win.C1Ribbon
 						{
 							retImg = ResizeImage(retImg, width, height, newSize, newSize);
 
-							// #117289
 							if (DisposeLargeImage)
 							{
 								oldImg.Dispose();
@@ -1440,7 +1434,6 @@ namespace C1.Win.C1Ribbon
                         res = 96.0f;
                     }
 
-                    // #119463
                     if (rs != null)
                     {
                         DisposeLargeImage = rs.Monochrome(ref retImg, StyleImagePalette.GalleryItem, width, height);
@@ -1453,7 +1446,6 @@ namespace C1.Win.C1Ribbon
                         Image oldImg = retImg;
                         retImg = ResizeImage(retImg, width, height, newWidth, newHeight);
 
-                        // #117289
                         if (DisposeLargeImage)
                         {
                             oldImg.Dispose();
@@ -1678,7 +1670,6 @@ namespace C1.Win.C1Ribbon
             {
                 ElementList rootChildren = Root.Children;
 
-                // #121936
                 return Root is XStatusBar || (rootChildren != null && rootChildren.Count > 0 && rootChildren[0] is XStatusBar);
             }
         }
@@ -2225,7 +2216,6 @@ namespace C1.Win.C1Ribbon
 			{
 				bool enabled = base.IsEnabled;
 
-				// #116221
                 if (enabled && IsHostedInQAT)
 				{
 					SharedItem si = null;
@@ -2307,7 +2297,6 @@ namespace C1.Win.C1Ribbon
 				pt.Offset(Bounds.X, Bounds.Y);
 			}
 
-            // #46984
             if (!HitTestable)
             {
                 return null;
