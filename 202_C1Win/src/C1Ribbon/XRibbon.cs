@@ -1435,10 +1435,10 @@ namespace C1.Win.C1Ribbon
 		/// <summary>Applies style set to the element.</summary>
 		internal void ApplyStyleSet(XStyleSet xss)
 		{
-			RibbonStyle ribbonSyle = _ribbon.RibbonStyle;
+			RibbonStyle ribbonStyle = _ribbon.RibbonStyle;
 			base.Style = xss[XRibbonStyles.Ribbon];
 
-			_topQatArea.Height = ribbonSyle.ConstSet[StyleConst.FormTitleHeight];
+			_topQatArea.Height = ribbonStyle.ConstSet[StyleConst.FormTitleHeight];
 			_topQatArea.Style = xss[XQatStyles.TopQatArea];
 			_qatRowPanel.Style = xss[XQatStyles.QatRowPanel];
 			_dropDownRowPanel.Style = xss[XQatStyles.QatDropDownRowPanel];
@@ -1451,7 +1451,7 @@ namespace C1.Win.C1Ribbon
 			_systemButtonArea.Width = 0;
 			_systemButtonArea.Visible = false;
 			_topHost.Style = xss[XQatStyles.TopQatArea];
-			_tabPagesArea.Height = _ribbon.TabsVisible ? ribbonSyle.ConstSet[StyleConst.ContentAreaHeight] : 0;
+			_tabPagesArea.Height = _ribbon.TabsVisible ? ribbonStyle.ConstSet[StyleConst.ContentAreaHeight] : 0;
 			_tabPagesArea.Style = xss[XRibbonStyles.TabPagesArea];
 			_ribbonBottomArea.Style = xss[XRibbonStyles.RibbonBottomArea];
 			_ribbonBottomArea.Visible = _qat.Visible && _qat.BelowRibbon || _bottomToolBar.ShouldReserveSpace;

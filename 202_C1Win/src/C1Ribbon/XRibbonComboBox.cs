@@ -1343,8 +1343,8 @@ namespace C1.Win.C1Ribbon
                 Style = xss[XComboEditStyles.ComboEdit];
                 // Update image
                 _imageElement.Style = xss[FlipImageRtl ? XCommonStyles.RightImage : XCommonStyles.LeftImage];
-                int iSizee = Util.Scale(16);
-                _imageElement.Size = _imageElement.Style.Inflate(iSizee, iSizee);
+                int iSize = Util.Scale(16);
+                _imageElement.Size = _imageElement.Style.Inflate(iSize, iSize);
                 // Outer panel
                 _comboOuterPanel.Height = rs.ConstSet[StyleConst.QatItemHeight];
                 _comboOuterPanel.Style = xss[XComboEditStyles.ComboPanel];
