@@ -45,7 +45,7 @@ namespace C1.TalreNex
         internal const int c_flgReflowable = 4;
         internal const int c_flgDisableUserReflow = 16;
         internal const int c_flgClipPage = 32;
-        internal const int c_flgDoEvetns = 64;
+        internal const int c_flgDoEvents = 64;
         internal const int c_flgUseGdiPlusTextRendering = 128;
         internal const int c_flgAddWarningsWhenErrorInScript = 256;
         internal const int c_flgShowTagsInputDialog = 512;
@@ -1575,8 +1575,8 @@ namespace C1.TalreNex
         [XmlAttribute("DoEvents"), DefaultValue(false)]
         public bool DoEvents
         {
-            get { return GetFlag(c_flgDoEvetns); }
-            set { SetFlag(c_flgDoEvetns, value); }
+            get { return GetFlag(c_flgDoEvents); }
+            set { SetFlag(c_flgDoEvents, value); }
         }
 
         [Browsable(false), C1TypeSerialization(C1TypeSerializationEnum.Content), XmlElement("Style"), C1ReferenceDest]
