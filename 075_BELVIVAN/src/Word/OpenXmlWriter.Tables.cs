@@ -53,7 +53,7 @@ namespace BELVIVAN.Word
             if (table.Width >= 0f)
             {
                 writer.WriteStartElement("tblW", BELVIVAN.Word.OpenXmlWriter._nsMain);
-                // PointToTwips, GetPatternText and GetColorText are static (OpenXmlWriter.8); they were called through this.
+                // PointToTwips, GetPatternText and GetColorText are static (OpenXmlWriter.Helpers.cs); they were called through this.
                 writer.WriteAttributeString("w", "w", BELVIVAN.Word.OpenXmlWriter._nsMain, PointToTwips(table.Width));
                 if (table.Width == 0f)
                 {
