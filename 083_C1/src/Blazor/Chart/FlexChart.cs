@@ -1402,7 +1402,7 @@ namespace C1.Blazor.Chart
             {
                 var r = this.PlotRect;
                 var prect = new _Rect(Math.Round(r.X), Math.Round(r.Y), Math.Round(r.Width), Math.Round(r.Height));
-                await this.JSRuntime.InvokeVoidAsync("C1.Blazor.Chart.Utils.initMarkers", Host, this.id, new f<double, double, double, double>(prect.Left, prect.Top, prect.Width, prect.Height), markerids);
+                await this.JSRuntime.InvokeVoidAsync("C1.Blazor.Chart.Utils.initMarkers", Host, this.id, new MarkerRect<double, double, double, double>(prect.Left, prect.Top, prect.Width, prect.Height), markerids);
             }
 
             var sliderids = new List<string>();

@@ -2,9 +2,9 @@
 // width and height), in no part; serialized to the script as { item1, item2, item3, item4 }.
 namespace C1.Blazor.Chart
 {
-    internal class f<T1, T2, T3, T4>
+    internal class MarkerRect<T1, T2, T3, T4>
     {
-        public f(T1 item1, T2 item2, T3 item3, T4 item4)
+        public MarkerRect(T1 item1, T2 item2, T3 item3, T4 item4)
         {
             Item1 = item1;
             Item2 = item2;
