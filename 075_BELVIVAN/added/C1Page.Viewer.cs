@@ -31,7 +31,7 @@ namespace BELVIVAN.Document
     }
 
     /// <summary>The WPF viewer's (244) form of a document range's members.</summary>
-    internal static class Part244DocumentRangeExtensions
+    internal static class DocumentRangeExtensions
     {
         /// <summary>
         /// Gets the start and end of the range into variables passed by reference (the range's own
