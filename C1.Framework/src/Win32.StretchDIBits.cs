@@ -1,5 +1,5 @@
 // Win32 members the PDF library's metafile converter (116_C1Pdf/src/PdfMetafileConverter.cs) and its writer
-// (116_C1Pdf/added/V4) call: a device-independent bitmap stretched onto a bitmap's DC, and the glyph indices of a
+// (116_C1Pdf/added/C1PdfDocument.*.cs) call: a device-independent bitmap stretched onto a bitmap's DC, and the glyph indices of a
 // font's characters. On Mono, where gdi32 is absent, nothing is drawn and no glyph index is found.
 using System;
 using System.Runtime.InteropServices;

@@ -1,7 +1,7 @@
 // Written for the build: the fonts the document engine draws text with. Each System.Drawing font is
 // written as the standard (base-14) PDF font of its kind, in WinAnsiEncoding, measured with the
 // reader's Adobe font metrics, unless the document's FontType asks for TrueType fonts (W4:
-// added/W4/PdfFont.TrueType.cs). No part holds the engine's font class.
+// added/PdfFont.TrueType.cs). No part holds the engine's font class.
 using System;
 using System.Drawing;
 using C1.Pdf.Reader.Font;
