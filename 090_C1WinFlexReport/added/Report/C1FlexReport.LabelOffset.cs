@@ -1,5 +1,5 @@
 // The report's label offset (the label positions left empty before the first label), which the rendering reads
-// (C1FlexReport.3.cs, SkipLabelOffset) and 090 lacks: as the other WinForms edition (126, C1FlexReport.5.cs) has it.
+// (C1FlexReport.GroupsAndDetails.cs, SkipLabelOffset) and 090 lacks: as the other WinForms edition (126, C1FlexReport.PublicMembers.cs) has it.
 using System;
 using System.ComponentModel;
 

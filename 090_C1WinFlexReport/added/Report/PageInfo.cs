@@ -1,4 +1,4 @@
-// PageInfo (in no part), written from its caller: C1FlexReport.AvailableHeight (126's C1FlexReport.4.cs) answers
+// PageInfo (in no part), written from its caller: C1FlexReport.AvailableHeight (126's C1FlexReport.GenerateAndLoad.cs) answers
 // CURRENT_PAGE_NOT_AVAILABLE while the report is not generating, when there is no current page to measure.
 namespace C1.Win.FlexReport
 {
