@@ -185,7 +185,7 @@ namespace C1.Blazor.Chart
       // "Border" selects the border style, and every other name, including null, selects the label
       // style. When a chart is attached, the result is combined with the chart's base style.
       ChartStyle cs = name == "Border" ? _bdrStyle : _style;
-      var fistStyle = new _Style()
+      var firstStyle = new _Style()
       {
         Font = cs.Font,
         Fill = cs.Fill,
@@ -194,11 +194,11 @@ namespace C1.Blazor.Chart
       };
       if (_chart != null)
       {
-        return fistStyle.Combine(((IStyleProvider)_chart).GetStyle(null));
+        return firstStyle.Combine(((IStyleProvider)_chart).GetStyle(null));
       }
       else
       {
-        return fistStyle;
+        return firstStyle;
       }
     }
 

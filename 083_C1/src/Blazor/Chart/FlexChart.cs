@@ -1528,9 +1528,9 @@ namespace C1.Blazor.Chart
         {
             // Only the primary axes are checked. A scrollbar on a secondary axis does not request
             // scrollbar measurement.
-            var hasAxiScorllbar = AxisX.Scrollbar != null || AxisY.Scrollbar != null;
+            var hasAxisScrollbar = AxisX.Scrollbar != null || AxisY.Scrollbar != null;
 
-            return new MeasureElements() { AxisScrollbar = hasAxiScorllbar, Scrollbar = LegendScrollbars == LegendScrollBars.Vertical };
+            return new MeasureElements() { AxisScrollbar = hasAxisScrollbar, Scrollbar = LegendScrollbars == LegendScrollBars.Vertical };
         }
 
         /// <summary>
