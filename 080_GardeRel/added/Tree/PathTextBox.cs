@@ -1,4 +1,4 @@
-// The theme tree's description line (ThemeTreeControl.2.cs, pcDescription), in no part, written from that caller:
+// The theme tree's description line (ThemeTreeControl.Control.cs, pcDescription), in no part, written from that caller:
 // a read-only text box showing the selected item's path ("Parent\Child\Item"). Text keeps the whole path; where
 // it is wider than the box, the box shows its last parts after "...\", dropping parts from the front.
 using System;

@@ -1,5 +1,5 @@
 // The ribbon primitive's handler of its pie-legend check box, which its designer code (this part's
-// C1RibbonPrimitive.Designer.cs) wires and the rest of the class (074's C1RibbonPrimitive.2.cs) lacks; written as its
+// C1RibbonPrimitive.Designer.cs) wires and the rest of the class (074's C1RibbonPrimitive.PropertiesAndHandlers.cs) lacks; written as its
 // flat-chart legend handler.
 using System;
 
