@@ -53,7 +53,7 @@ namespace C1.Win.FlexReport.Chart
             _baseBorder = border;
             // The rounding follows the base border's rounding so each corner can inherit from it
             // too.
-            _rounding.SetBaseRouding(border == null ? null : border.Rounding);
+            _rounding.SetBaseRounding(border == null ? null : border.Rounding);
         }
 
         private void Init()
@@ -337,7 +337,7 @@ namespace C1.Win.FlexReport.Chart
         /// <summary>
         /// A null base makes All fall back to 0 and each corner fall back to All.
         /// </summary>
-        internal void SetBaseRouding(ChartRounding rounding)
+        internal void SetBaseRounding(ChartRounding rounding)
         {
             _baseRounding = rounding;
         }

@@ -212,8 +212,8 @@ namespace C1.Win.FlexReport.Rendering
 		{
 			foreach (var field in fields)
 			{
-				var anchot = dir.GetAnchor(field);
-				switch (anchot)
+				var anchor = dir.GetAnchor(field);
+				switch (anchor)
 				{
 					case AnchorEnum.Bottom:
 						dir.SetNearCoord(field, dir.GetClientSize(field.Parent) - dir.GetMaxAnchorOffset(field) - dir.GetSize(field));
