@@ -338,7 +338,7 @@ namespace C1.Win.OblaRex
             var sortedSubsections = GetFlexReportSubSectionOrderedLists(flexReport);
             foreach (ISCRBoxObject oneCSObject in this._context.CrossSectionObjects)
             {
-                if (CheckCrossSectionOjbectCanBeConverted(oneCSObject, sortedSubsections))
+                if (CheckCrossSectionObjectCanBeConverted(oneCSObject, sortedSubsections))
                 {
                     CreateCrossSectionObjectPieces(oneCSObject, sortedSubsections);
                 }
@@ -350,7 +350,7 @@ namespace C1.Win.OblaRex
         /// directly. Only boxes inside one section, or boxes that run from a group header to the
         /// next section type, are converted.
         /// </summary>
-        private static bool CheckCrossSectionOjbectCanBeConverted(ISCRBoxObject csObject, List<SubSection> orderedSectionList)
+        private static bool CheckCrossSectionObjectCanBeConverted(ISCRBoxObject csObject, List<SubSection> orderedSectionList)
         {
             Section startSection = orderedSectionList.Find(subsection => subsection.Name == csObject.SectionName).ParentSection;
             Section endSection = orderedSectionList.Find(subsection => subsection.Name == csObject.EndSectionName).ParentSection;
