@@ -1151,7 +1151,7 @@ namespace BELVIVAN.Document
 				}
 			}
 
-			private static AlignVertEnum SSRSVertivalAlignToAlignVertEnum(VerticalAlign v)
+			private static AlignVertEnum SSRSVerticalAlignToAlignVertEnum(VerticalAlign v)
 			{
 				switch (v)
 				{
@@ -1471,7 +1471,7 @@ namespace BELVIVAN.Document
 				VerticalAlign va;
 				if (sp.TryGetValue(StyleProps.c_VerticalAlign, out va))
 				{
-					style.TextAlignVert = SSRSVertivalAlignToAlignVertEnum(va);
+					style.TextAlignVert = SSRSVerticalAlignToAlignVertEnum(va);
 				}
 
 				Color c;
