@@ -276,7 +276,7 @@ namespace C1.Win.FlexReport.FlexDesigner
 
             if (Field.CategoryGroups.Count > 0 || Field.SeriesGroups.Count > 0)
             {
-                bool series_with_use_gruops = false;
+                bool series_with_use_groups = false;
                 foreach (var series in Field.Series)
                 {
                     // When groups are defined, at least one series must have neither a data source
@@ -284,12 +284,12 @@ namespace C1.Win.FlexReport.FlexDesigner
                     // the build fails with a message.
                     if (string.IsNullOrEmpty(series.DataSourceName) && string.IsNullOrEmpty(series.XExpression))
                     {
-                        series_with_use_gruops = true;
+                        series_with_use_groups = true;
                         break;
                     }
                 }
 
-                if (!series_with_use_gruops)
+                if (!series_with_use_groups)
                 {
                     return string.Format(Strings.FlexChartField.NoSeriesUseGroups, Field.CategoryGroups.Count, Field.SeriesGroups.Count, Field.GetType().Name);
                 }
@@ -301,7 +301,7 @@ namespace C1.Win.FlexReport.FlexDesigner
             var cht = (Chart) m_Chart;
 
             var dataLabels = new List<object>();
-            var fieldSeris = new List<FieldSeriesData>();
+            var fieldSeries = new List<FieldSeriesData>();
 
             if (Field.CategoryGroups.Count > 0 || Field.SeriesGroups.Count > 0)
             {
@@ -325,7 +325,7 @@ namespace C1.Win.FlexReport.FlexDesigner
                     if (string.IsNullOrEmpty(srs.DataSourceName) && string.IsNullOrEmpty(srs.XExpression))
                     {
                         var fsd = new FieldSeriesData{FieldSeries = srs};
-                        fieldSeris.Add(fsd);
+                        fieldSeries.Add(fsd);
 
                         if (Field.SeriesGroups.Count <= 0)
                         {
@@ -355,7 +355,7 @@ namespace C1.Win.FlexReport.FlexDesigner
                 if (!string.IsNullOrEmpty(srs.DataSourceName) || !string.IsNullOrEmpty(srs.XExpression) || Field.CategoryGroups.Count <= 0)
                 {
                     var fsd = new FieldSeriesData { FieldSeries = srs };
-                    fieldSeris.Add(fsd);
+                    fieldSeries.Add(fsd);
 
                     var ds = new Series();
                     ds.Columns.Add(new SeriesColumn());
@@ -388,7 +388,7 @@ namespace C1.Win.FlexReport.FlexDesigner
             // above.
             foreach(var fcs in Field.Series)
             {
-                var fsd = fieldSeris.Find(item => item.FieldSeries == fcs);
+                var fsd = fieldSeries.Find(item => item.FieldSeries == fcs);
                 if (fsd != null)
                 {
                     foreach (var ds in fsd.ChartSerieses)

@@ -91,13 +91,13 @@ namespace C1.Win.FlexReport.FlexDesigner
         public override void CopyStyleFrom(FieldBase source)
         {
             base.CopyStyleFrom(source);
-            ImageField srcImaegField = source as ImageField;
-            if (srcImaegField != null)
+            ImageField srcImageField = source as ImageField;
+            if (srcImageField != null)
             {
                 // Only alignment and scale are copied; the picture itself stays with the target
                 // field.
-                Field.PictureAlign = srcImaegField.PictureAlign;
-                Field.PictureScale = srcImaegField.PictureScale;
+                Field.PictureAlign = srcImageField.PictureAlign;
+                Field.PictureScale = srcImageField.PictureScale;
             }
         }
         protected override void DrawContent(Util.C1DXGraphics graphics, ref VisualDrawParams vdp)
