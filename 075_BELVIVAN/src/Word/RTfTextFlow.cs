@@ -17,7 +17,7 @@ namespace BELVIVAN.Word {
         /// The bottom to top.
         /// </summary>
         BottomToTop,
-        // Added (issue 21): the export filters' name for a flow not set, the model's default LeftToRight.
+        // Added: the export filters' name for a flow not set, the model's default LeftToRight.
         Undefined = LeftToRight
     }
 }

@@ -58,7 +58,7 @@ namespace BELVIVAN.Word {
         Emboss = 24,
         /// <summary>The engrave.</summary>
         Engrave = 25,
-        // Added (issue 21): the export filters' name for no border, the model's Undefined.
+        // Added: the export filters' name for no border, the model's Undefined.
         None = Undefined
     }
 }

@@ -215,7 +215,7 @@ namespace BELVIVAN.Word {
         /// The percent97 5.
         /// </summary>
         Percent97_5,
-        // Added (issue 21): the export filters' name for no pattern, the model's Automatic.
+        // Added: the export filters' name for no pattern, the model's Automatic.
         Transparent = Automatic,
     }
 }
