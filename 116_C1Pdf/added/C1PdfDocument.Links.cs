@@ -1,4 +1,4 @@
-// Written for the build (V4) from the calls of the metafile converter (src/PdfMetafileConverter.cs), which turns the
+// Written for the build from the calls of the metafile converter (src/PdfMetafileConverter.cs), which turns the
 // marker comments of a metafile into bookmarks, links and named targets, and 217's PDF exporter, which names each page
 // as a target: links over a rectangle of a page (to a target named by AddTarget, "#name", or to a URL), written as
 // link annotations when the document is saved; a target on a given page; the deepest header level that becomes a

@@ -1,4 +1,4 @@
-// Written for the build (V4) from the calls of the metafile converter (src/PdfMetafileConverter.cs): GDI's path
+// Written for the build from the calls of the metafile converter (src/PdfMetafileConverter.cs): GDI's path
 // brackets. Between BeginPath and EndPath the Draw calls add their outlines to the path (C1PdfDocument.Shapes.cs,
 // DrawLine, DrawRectangle) and nothing is painted; the path is kept apart from the page's content (which the converter
 // writes clips into meanwhile) until FillStroke strokes, fills or clips with it, with the pen and brush SetResources

@@ -1,4 +1,4 @@
-// Written for the build (V4) from the calls of the metafile converter (src/PdfMetafileConverter.cs), which draws a
+// Written for the build from the calls of the metafile converter (src/PdfMetafileConverter.cs), which draws a
 // metafile's records with them: rounded rectangles, ellipses, arcs, pies, polygons, polylines, Bezier curves and
 // GDI+ paths, in points from the top-left corner of the page like the rest of the writer. A null pen or brush (a
 // record drawn with GDI's null pen or brush) draws nothing. Angles are in degrees, clockwise on the page, and are

@@ -1,4 +1,4 @@
-// Written for the build (V4) from the calls of the metafile converter (src/PdfMetafileConverter.cs), which draws a
+// Written for the build from the calls of the metafile converter (src/PdfMetafileConverter.cs), which draws a
 // metafile's text records with them: the font selected for a text (the writer has the standard PDF fonts only, so
 // every character of a text is written in the one selected font: one block), text placed at a GDI reference point
 // with an alignment, a rotation, the record's character advances and a width scale, the characters of a glyph-index

@@ -1,4 +1,4 @@
-// Written for the build (W4) from the PDF writer's TrueType font (added/PdfFont.TrueType.cs and src/PdfFontEUDC.cs):
+// Written for the build from the PDF writer's TrueType font (added/PdfFont.TrueType.cs and src/PdfFontEUDC.cs):
 // what a font subset tells of its face for a font descriptor (PostScript name, embedding rights, ascent, descent,
 // box, italic angle, cap height, weight), a subset over a font file on disk, and the font file of a subset of its
 // glyphs (the tables of FontBuilder.s_tableNamesCMap, with the glyphs not kept left empty) that the writer embeds

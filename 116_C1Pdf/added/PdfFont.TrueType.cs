@@ -1,4 +1,4 @@
-// Written for the build (W4) from the EUDC font (src/PdfFontEUDC.cs, which derives from it) and the document's
+// Written for the build from the EUDC font (src/PdfFontEUDC.cs, which derives from it) and the document's
 // FontType: a TrueType font of the writer. It is written as a simple /TrueType font in WinAnsiEncoding (the text's
 // bytes stay those of the standard fonts) with the widths of its codes and a font descriptor; when embedded, the
 // font file of a subset of its glyphs (those of its codes) is its FontFile2. The font's data and metrics are read

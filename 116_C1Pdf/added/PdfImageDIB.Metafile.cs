@@ -1,4 +1,4 @@
-// Written for the build (V4) from the calls of the metafile converter (src/PdfMetafileConverter.cs), which draws a
+// Written for the build from the calls of the metafile converter (src/PdfMetafileConverter.cs), which draws a
 // metafile's StretchDIBits records with it: a device-independent bitmap read from a record (its BITMAPINFOHEADER,
 // colour table and rows), decoded when it is uncompressed at 1, 4, 8 or 24 bits a pixel (otherwise the converter has
 // GDI draw it: SetBitmap copies 32-bit rows), a 1-bit mask applied as the transparency of the picture it masks, a

@@ -783,7 +783,7 @@ namespace C1.Pdf {
         /// Last operation is to perform the building operations.
         /// </summary>
         Building,
-        Constructing = Building, // the metafile converter's name of the state (V4)
+        Constructing = Building, // the metafile converter's name of the state
 
         /// <summary>
         /// Last operation is to perform the end operation.

@@ -1,4 +1,4 @@
-// Written for the build (V4) from the callers of the metafile drawing: 217's PDF exporter (src/FenleVel/Export/PDF.cs),
+// Written for the build from the callers of the metafile drawing: 217's PDF exporter (src/FenleVel/Export/PDF.cs),
 // which draws each page metafile with DrawMetafile and looks at its comment records through CustomCallback, and the
 // metafile converter (src/PdfMetafileConverter.cs), which draws a metafile nested in another the same way and plays
 // records against the document's reference DC. The converter plays the records in points at the metafile's own

@@ -1,5 +1,5 @@
 // ReferenceDC, for the metafile converter's base (217's src/Util/MetafileConverterBase.cs, namespace C1.Util, which
-// imports C1.Win.Parsing for it), compiled here with the base and 116's PdfMetafileConverter (V4): in place of the one
+// imports C1.Win.Parsing for it), compiled here with the base and 116's PdfMetafileConverter: in place of the one
 // written before in 217's added/Export, whose printer search was 217's PrinterUtil, which this library cannot reach. A device
 // context that metafiles are converted against and whose transform the converter sets while it plays records: the
 // screen's DC, or, asked for a printer, an information context of the default printer, falling back to the screen's.

@@ -153,12 +153,12 @@ namespace C1.Pdf
             /// <summary>Gets the action's parameter.</summary>
             public string Parameter { get { return _parameter; } }
 
-            /// <summary>Gets what the action does (the name 217's PDF exporter reads it by; V4).</summary>
+            /// <summary>Gets what the action does (the name 217's PDF exporter reads it by).</summary>
             public ButtonAction ActionType { get { return _type; } }
 
             /// <summary>
             /// Gets or sets the page number (from 1) a GotoPage action goes to, which is its parameter; 0 when the
-            /// parameter is no number (V4: 217's PDF exporter caps it at the page count).
+            /// parameter is no number (217's PDF exporter caps it at the page count).
             /// </summary>
             public int PageNo
             {

@@ -14,7 +14,7 @@ namespace C1.Pdf
 
         /// <summary>
         /// Gets or sets the kind of fonts the text is written with: standard (base-14) fonts, or TrueType fonts
-        /// (embedded with Embedded) for the fonts no standard font stands for (W4: PdfFont.TrueType.cs).
+        /// (embedded with Embedded) for the fonts no standard font stands for (PdfFont.TrueType.cs).
         /// </summary>
         public PdfFontType FontType { get; set; }
 

@@ -202,7 +202,7 @@ namespace C1.Pdf
         /// </summary>
         public void DrawRectangle(Pen pen, RectangleF rc)
         {
-            // In a path under construction the rectangle is added to it (V4: C1PdfDocument.Paths.cs); a null pen draws nothing.
+            // In a path under construction the rectangle is added to it (C1PdfDocument.Paths.cs); a null pen draws nothing.
             if (AddRectangleToPath(rc) || pen == null)
                 return;
             BeginDraw();
@@ -217,7 +217,7 @@ namespace C1.Pdf
         /// </summary>
         public void FillRectangle(Brush brush, RectangleF rc)
         {
-            // In a path under construction a fill adds nothing (V4); a null brush fills nothing.
+            // In a path under construction a fill adds nothing; a null brush fills nothing.
             if (_pathState == PdfPathState.Building || brush == null)
                 return;
             BeginDraw();
@@ -232,7 +232,7 @@ namespace C1.Pdf
         /// </summary>
         public void DrawLine(Pen pen, PointF pt1, PointF pt2)
         {
-            // In a path under construction the line is added to it (V4); a null pen draws nothing.
+            // In a path under construction the line is added to it; a null pen draws nothing.
             if (_pathState == PdfPathState.Building)
             {
                 DrawLines(pen, new[] { pt1, pt2 });
@@ -268,7 +268,7 @@ namespace C1.Pdf
 
         internal PdfFont GetFont(Font font)
         {
-            // With a FontType of TrueType or Embedded, a non-standard font is written as TrueType (W4: PdfFont.TrueType.cs).
+            // With a FontType of TrueType or Embedded, a non-standard font is written as TrueType (PdfFont.TrueType.cs).
             PdfFont trueType = GetTrueTypeFont(font);
             if (trueType != null)
                 return trueType;
@@ -408,7 +408,7 @@ namespace C1.Pdf
             BeginDraw();
             WriteColor(BrushColor(brush), false);
             Write("BT\r\n/F{0} {1} Tf\r\n", FontIndex(pdfFont), FmtDouble(size));
-            // A width scale (V4: DrawString with a width coefficient) stretches the characters.
+            // A width scale (DrawString with a width coefficient) stretches the characters.
             if (_textScale != 100)
                 Write("{0} Tz\r\n", FmtDouble(_textScale));
             // Each line moves relative to the one before (Td), starting at the first baseline.

@@ -1,4 +1,4 @@
-// Written for the build from the print library's callers (217's EmbeddedFontCollection and EmbeddedFont, U13b): the
+// Written for the build from the print library's callers (217's EmbeddedFontCollection and EmbeddedFont): the
 // font subset of a System.Drawing font and the font file's data behind it. GDI gives the data (GetFontData); on Mono
 // there is no gdi32, so only a subset registered for the font's name and style is found there.
 using System;

@@ -1,7 +1,7 @@
 // Written for the build: the fonts the document engine draws text with. Each System.Drawing font is
 // written as the standard (base-14) PDF font of its kind, in WinAnsiEncoding, measured with the
-// reader's Adobe font metrics, unless the document's FontType asks for TrueType fonts (W4:
-// added/PdfFont.TrueType.cs). No part holds the engine's font class.
+// reader's Adobe font metrics, unless the document's FontType asks for TrueType fonts
+// (added/PdfFont.TrueType.cs). No part holds the engine's font class.
 using System;
 using System.Drawing;
 using C1.Pdf.Reader.Font;
@@ -24,7 +24,7 @@ namespace C1.Pdf
 
         /// <summary>
         /// The standard font's PostScript name, e.g. Helvetica-Bold (a TrueType font's with its subset tag, or the
-        /// style its face lacks: W4).
+        /// style its face lacks).
         /// </summary>
         internal string FaceName { get; set; }
 
