@@ -340,11 +340,11 @@ namespace GardeRel.Controls.PreviewPrimitives
 				{
 					// Hiding affects only contextual groups whose Tag is a non-empty string.
 					// Groups without such a Tag stay visible.
-					foreach (RibbonContextualTabGroup contexg in this.rMain.ContextualTabGroups)
+					foreach (RibbonContextualTabGroup contextGroup in this.rMain.ContextualTabGroups)
 					{
-						if (!String.IsNullOrEmpty(contexg.Tag as string))
+						if (!String.IsNullOrEmpty(contextGroup.Tag as string))
 						{
-							contexg.Visible = false;
+							contextGroup.Visible = false;
 						}
 					}
 				}
