@@ -1,4 +1,4 @@
-// Written for the build: the parts of the data rows that FlexGrid's row removal walks (FlexGrid.2.cs), in no file.
+// Written for the build: the parts of the data rows that FlexGrid's row removal walks (FlexGrid.Editing.cs), in no file.
 using System;
 
 namespace C1.WinUI.Grid

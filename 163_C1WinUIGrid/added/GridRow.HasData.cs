@@ -1,4 +1,4 @@
-// Written for the build: the test FlexGrid's row removal (FlexGrid.2.cs) makes of a row, in no file.
+// Written for the build: the test FlexGrid's row removal (FlexGrid.Editing.cs) makes of a row, in no file.
 namespace C1.WinUI.Grid
 {
     public partial class GridRow

@@ -98,7 +98,7 @@ namespace C1.WinUI.Grid
             }
         }
 
-        // A repeat of FlexGrid.3.cs's Paste(), the public one that also reduces a single merged range; left out.
+        // A repeat of FlexGrid.ClipboardAndSave.cs's Paste(), the public one that also reduces a single merged range; left out.
 #if FLEXGRID_ROWS_PASTE
         /// <summary>
         /// Errors from reading the clipboard or applying the text are swallowed, so a failed paste
