@@ -2,7 +2,7 @@ namespace C1.BarCode
 {
     /// <summary>
     /// Engine settings that option objects copy in through UpdateBarEngine (no part holds this class;
-    /// the settings the options write are kept here; what the document engines call is in Part075.BarEngine.cs,
+    /// the settings the options write are kept here; what the document engines call is in BarEngine.Common.cs,
     /// shared with the WinForms edition). This edition's names: the caption above the symbol, the symbologies
     /// only this edition has (Micro QR Code, Intelligent Mail Package, MaxiCode) and the engine's own symbol kinds.
     /// </summary>

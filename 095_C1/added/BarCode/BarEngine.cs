@@ -1,5 +1,5 @@
 // The WinForms edition's part of the barcode engine: the engine itself (settings, symbology families, caption,
-// measuring/drawing on an IDrawingDevice, the encoding through 156's encoders) is 156's added/Part075.BarEngine.cs,
+// measuring/drawing on an IDrawingDevice, the encoding through 156's encoders) is 156's added/BarEngine.Common.cs,
 // read by the shared-source step with this edition's geometry; here are the names this edition spells otherwise
 // (added/BarCode/Enums.cs): the caption above the symbol as Top, the GS1-128 names EAN128_B and GS1_128, and the
 // engine's own symbol kinds as BarStyle's constants.
