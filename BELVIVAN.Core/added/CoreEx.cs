@@ -1,5 +1,5 @@
 // The type, object and list helpers that the Core files compiled from 180 (Converters) and the WPF controls
-// (the property grid, 141) call in the core's namespace, as 180's added/CoreEx.cs and Part163.CoreEx.cs write
+// (the property grid, 141) call in the core's namespace, as 180's added/CoreEx.cs and CoreEx.Grid.cs write
 // them for WinUI: the conversion work is the data-collection core's (C1.Core in C1.DataCollection).
 using System;
 using System.Collections;

@@ -1,6 +1,6 @@
 // Written for the build: the WPF forms of the core helpers the WPF grid (BELVIVAN.Grid, read from the WinUI grid
 // 163/096) calls and the WPF core lacks: property-path expressions (the conversion work is the data-collection core's,
-// as in 180's added/Part163.CoreEx.cs), the default-brush test as an extension, the clipboard's text (WPF's
+// as in 180's added/CoreEx.Grid.cs), the default-brush test as an extension, the clipboard's text (WPF's
 // Clipboard), the resize cursors and the device's platform and screen density.
 using System;
 using System.Linq.Expressions;
