@@ -201,7 +201,7 @@ namespace C1.Win.InputPanel
 			{
 				bool rtl = inputPanel.Rtl;
 				_xView.RightToLeft = rtl ? RightToLeft.Yes : RightToLeft.No;
-				_xView.Element.RightToLeft = rtl; // TFS 157504
+				_xView.Element.RightToLeft = rtl;
 				
 				XStyleSet styleSet = inputPanel.XStyleSet;
 				this.BackColor = InputUtil.MakeOpaque(
@@ -259,14 +259,14 @@ namespace C1.Win.InputPanel
 				}
 				else
 				{
-					// TFS 62672 - changed to fix bad layout when width is larger than ownerBounds.Width
+					// changed to fix bad layout when width is larger than ownerBounds.Width
 					if (width >= ownerBounds.Width)
 						 x = ownerBounds.X;
 					else
 						 x = ownerBounds.Right - width;
 				}
 			}
-			else // right to left (see TFS 63012)
+			else // right to left
 			{
 				if (stickPopupToSideBorder)
 				{

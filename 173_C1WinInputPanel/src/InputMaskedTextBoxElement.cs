@@ -193,7 +193,7 @@ namespace C1.Win.InputPanel
 			{
 				bool enabled = _owner.IsEnabled;
 
-				// Fix issue 16686:  if disable the element and the control has focus,
+				// if disable the element and the control has focus,
 				// take away the focus first
 				if (!enabled && ctrl.Focused)
 				{

@@ -331,7 +331,7 @@ namespace C1.Win.FlexGrid
                 if (rowxl.Height >= 0.0) // -1 means not hidden but auto-sized (here default height)
                 {
                     rowfg.Height = Convert.ToInt32(rowxl.RowHeightInPixel);
-                    // #74741: if style margins are set - adjust height
+                    // if style margins are set - adjust height
                     if (rowfg.Style != null)
                     {
                         Margins m = rowfg.Style.Margins;
@@ -356,7 +356,7 @@ namespace C1.Win.FlexGrid
                 if (colxl.Width >= 0.0) // -1 means not hidden but auto-sized (here default width)
                 {
                     colfg.Width = Convert.ToInt32(colxl.ColumnWidthInPixel);
-                    // #74741: if style margins are set - adjust width
+                    // if style margins are set - adjust width
                     if (colfg.Style != null)
                     {
                         Margins m = colfg.Style.Margins;

@@ -162,7 +162,7 @@ namespace C1.Win.C1FlexGrid
       if (!string.IsNullOrEmpty(groupName))
       {
         IList<GroupDescription> list = GetFlexGridGroupDescriptionsList();
-        // TFS 320546 - Undo+redo adds groups when dragging Group lazyly
+        // Undo+redo adds groups when dragging Group lazyly
         if (previousGroupDescriptions.Count == list.Count - 1)
           list.RemoveAt(list.Count - 1);
         if (CanAddNewGroup(list))

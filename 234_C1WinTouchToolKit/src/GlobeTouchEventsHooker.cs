@@ -86,7 +86,7 @@ namespace C1.Win.TouchToolKit
 					// Pointer messages aimed at a Form itself are never intercepted.
 					if (control is Form)
 					{
-						return false; //issue #47295
+						return false;
 					}
 				}
 				var associated = PointerCaptureControl != null;

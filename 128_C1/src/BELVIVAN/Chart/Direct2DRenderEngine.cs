@@ -226,7 +226,6 @@ namespace BELVIVAN.Chart
         /// </summary>
         public override void SetCanvas(Canvas canvas)
         {
-            // #109319
             if (_isPanelDisposed)
             {
                 foreach (var child in canvas.Children)
@@ -269,7 +268,7 @@ namespace BELVIVAN.Chart
                 // captured in the if above, and it is still set here because the buffer is no
                 // longer available.
                 this.Dispose();
-                _canvas.InvalidateArrange(); // #156660
+                _canvas.InvalidateArrange();
             }
         }
 
@@ -548,7 +547,7 @@ namespace BELVIVAN.Chart
             {
                 var scb = brush as System.Windows.Media.SolidColorBrush;
                 var color = scb.Color;
-                var opacity = scb.Opacity; // #101981: handles the opacity
+                var opacity = scb.Opacity; // handles the opacity
                 // The brush opacity is folded into the alpha. For example, A=200 with opacity 0.5
                 // gives alpha 100.
                 _fill = C1.Util.DX.Direct2D.SolidColorBrush.Create(RenderTarget, ColorF.FromArgb((int)(color.A * opacity), (int)color.R, (int)color.G, (int)color.B));
@@ -656,7 +655,7 @@ namespace BELVIVAN.Chart
         public void DrawPieSegment(double cx, double cy, double radius, double angle, double sweep)
         {
             // Radius of zero or less draws nothing.
-            if (radius <= 0) //#108054 
+            if (radius <= 0)
                 return;
             var rx = radius;
             var ry = radius;
@@ -704,7 +703,7 @@ namespace BELVIVAN.Chart
 
         public void DrawDonutSegment(double cx, double cy, double radius, double innerRadius, double angle, double sweep)
         {
-            if (radius <= 0) //#108054 
+            if (radius <= 0)
                 return;
             // A negative inner radius is clamped to 0, which turns the segment into a pie slice.
             if (innerRadius < 0)
