@@ -1,4 +1,4 @@
-// Written for the build (with the grid, S6): the C1DataFilter control that the grid's column options menu and filter row (216) show;
+// Written for the build (with the grid): the C1DataFilter control that the grid's column options menu and filter row (216) show;
 // no part holds it. Written from those callers on part 200's filters, presenters and filter model
 // (DataFilterModel): the filters given in DataFilters (or generated from the items' properties) are drawn one
 // under another by their presenters and applied to the items' data collection.
