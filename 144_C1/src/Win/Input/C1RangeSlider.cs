@@ -590,7 +590,7 @@ namespace C1.Win.Input
         /// </summary>
         protected override AccessibleObject CreateAccessibilityInstance()
         {
-            return new RandeSliderAccessibleObject(this);
+            return new RangeSliderAccessibleObject(this);
         }
     }
 }

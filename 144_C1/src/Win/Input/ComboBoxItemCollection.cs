@@ -28,7 +28,7 @@ namespace C1.Win.Input
 		/// Every item that enters the collection through insert or replace is given this owner, so
 		/// its ImageList and bound-mode checks follow this control.
 		/// </summary>
-		internal ComboBoxItemCollection(IComboBox ownew) => _owner = ownew;
+		internal ComboBoxItemCollection(IComboBox owner) => _owner = owner;
 
 		/// <summary>
 		/// While set, every change to the collection and to item values throws ArgumentException.

@@ -127,8 +127,8 @@ namespace C1.Win.Input.DropDownForms
             }
             else if(_combobox.MaxDropDownItems > 0)
             {
-                var maxHieght = XViewEx.InflateBorderHeight(XView, _view.Style.InflateHeight(_view.GetItemHeight() * _combobox.MaxDropDownItems));
-                height = Math.Min(Math.Min(maxHieght, height), desktopAreaHeight);
+                var maxHeight = XViewEx.InflateBorderHeight(XView, _view.Style.InflateHeight(_view.GetItemHeight() * _combobox.MaxDropDownItems));
+                height = Math.Min(Math.Min(maxHeight, height), desktopAreaHeight);
             }
             // In right-to-left mode the vertical scroll bar takes width from the content when the
             // list is shorter than its content, so the item view is narrowed to the scrollable

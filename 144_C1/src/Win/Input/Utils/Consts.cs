@@ -99,7 +99,7 @@ namespace C1.Win.Input.Utils
             }
         }
 
-        public const int SplitDropdDown_MinHeight = 72;
+        public const int SplitDropDown_MinHeight = 72;
 
         /// <summary>
         /// 32767 characters.

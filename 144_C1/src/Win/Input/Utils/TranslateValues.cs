@@ -242,14 +242,14 @@ namespace C1.Win.Input.Utils
             // Defaults apply only when the configured value is null. Checked gives true, "True" or
             // 1; Unchecked gives false, "False" or 0; Indeterminate gives true, an empty string or
             // -1.
-            var defBoolVAlue = (checkState != CheckState.Unchecked);
-            var defStringVAlue = (checkState == CheckState.Checked) ?
+            var defBoolValue = (checkState != CheckState.Unchecked);
+            var defStringValue = (checkState == CheckState.Checked) ?
                 System.Boolean.TrueString : (checkState == CheckState.Unchecked) ?
                 System.Boolean.FalseString : string.Empty;
-            var defInteValue = (checkState == CheckState.Checked) ? 1 :
+            var defIntValue = (checkState == CheckState.Checked) ? 1 :
                 (checkState == CheckState.Unchecked) ? 0 : -1;
 
-            return ToValue(translateValue, defBoolVAlue, defStringVAlue, defInteValue, dataType);
+            return ToValue(translateValue, defBoolValue, defStringValue, defIntValue, dataType);
         }
 
         #region INotifyPropertyChanged Members

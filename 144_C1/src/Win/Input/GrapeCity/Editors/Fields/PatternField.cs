@@ -60,7 +60,7 @@ namespace C1.Win.Input.GrapeCity.Editors.Fields
 					flag = true;
 					// Closes the include list and restarts the helper, so later tokens collect
 					// into the exclude list.
-					array = charSubsetParsingHelper.EndParing();
+					array = charSubsetParsingHelper.EndParsing();
 					charSubsetParsingHelper.BeginParsing();
 				}
 				else if (matchCollection[i].ID == MaskFormatLexicons.Keywords.Hyphen)
@@ -98,11 +98,11 @@ namespace C1.Win.Input.GrapeCity.Editors.Fields
 			}
 			if (flag)
 			{
-				array2 = charSubsetParsingHelper.EndParing();
+				array2 = charSubsetParsingHelper.EndParsing();
 			}
 			else
 			{
-				array = charSubsetParsingHelper.EndParing();
+				array = charSubsetParsingHelper.EndParsing();
 				return new IntersectFilter(new CharacterFilter[1] { (array == null) ? new UnionFilter(new CharacterFilter[2]
 				{
 					new FullWidthFilter(),
@@ -319,7 +319,7 @@ namespace C1.Win.Input.GrapeCity.Editors.Fields
 				}
 			}
 
-			public CharacterFilter[] EndParing()
+			public CharacterFilter[] EndParsing()
 			{
 				if (!_isWorking)
 				{

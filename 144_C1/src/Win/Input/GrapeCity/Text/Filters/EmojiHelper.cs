@@ -18,7 +18,7 @@ namespace C1.Win.Input.GrapeCity.Text.Filters
 		/// must stay even.
 		/// </summary>
 		private static int[] _emoji_Range = new int[] { 0x2600, 0x26ff, 0x2700, 0x27bf, 0x2800, 0x28ff, 0x2b00, 0x2bff, 0x4dc0, 0x4dff, 0x10190, 0x101cf, 0x1d000, 0x1d0ff, 0x1d100, 0x1d1ff, 0x1d200, 0x1d24f, 0x1d300, 0x1d35f, 0x1f000, 0x1f02f, 0x1f030, 0x1f09f, 0x1f0a0, 0x1f0ff, 0x1f100, 0x1f1ff, 0x1f200, 0x1f2ff, 0x1f300, 0x1f5ff, 0x1f600, 0x1f64f, 0x1f680, 0x1f6ff, 0x1f700, 0x1f77f };
-		private static List<int> _emoji_UnicodeStardard_Symbols = new List<int>(new int[] { 0x00A9/*©*/,
+		private static List<int> _emoji_UnicodeStandard_Symbols = new List<int>(new int[] { 0x00A9/*©*/,
                                                         0x00AE/*®*/,
                                                         0x2002/*	*/,
                                                         0x2003/*	*/,
@@ -140,7 +140,7 @@ namespace C1.Win.Input.GrapeCity.Text.Filters
 		{
 			int code = Char.ConvertToUtf32(s, index);
 
-			return _emoji_UnicodeStardard_Symbols.Contains(code);
+			return _emoji_UnicodeStandard_Symbols.Contains(code);
 		}
 	}
 }

@@ -6,11 +6,11 @@ namespace C1.Win.Input.Accessibility
     /// <summary>
     /// Range slider exposes its thumbs and track as child elements through the view.
     /// </summary>
-    internal class RandeSliderAccessibleObject : C1ControlAccessibleObject
+    internal class RangeSliderAccessibleObject : C1ControlAccessibleObject
     {
         private readonly IAccessibleElementsHolder _holder;
 
-        public RandeSliderAccessibleObject(C1RangeSlider ownerControl) : base(ownerControl)
+        public RangeSliderAccessibleObject(C1RangeSlider ownerControl) : base(ownerControl)
         {
             _holder = ownerControl.View;
         }
