@@ -57,7 +57,7 @@ namespace C1.Win.TouchToolKit
                         // The substring starts at the opening brace, so the returned length
                         // includes it; "{Percentage}" gives 12.
                         int index = FindMatchBracketPosition(formatString.Substring(start - 1));
-                        result.Append(PraseFormatString(formatString.Substring(start - 1, index), zoomFactor));
+                        result.Append(ParseFormatString(formatString.Substring(start - 1, index), zoomFactor));
                         // The cursor is already one past the brace, so it advances by length minus
                         // one to land just after the closing brace.
                         start += index - 1;
@@ -133,7 +133,7 @@ namespace C1.Win.TouchToolKit
         /// <param name="formatString">The format string.</param>
         /// <param name="zoomFactor">The zoom factor.</param>
         /// <returns>A formated string.</returns>
-        internal static string PraseFormatString(string formatString, float zoomFactor)
+        internal static string ParseFormatString(string formatString, float zoomFactor)
         {
             if (string.IsNullOrEmpty(formatString))
             {

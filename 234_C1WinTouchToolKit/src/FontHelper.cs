@@ -43,7 +43,7 @@ namespace C1.Win.TouchToolKit
 		}
 		#endregion
 
-		static bool Neer(float value, float valueCompare)
+		static bool Near(float value, float valueCompare)
 		{
 			return Math.Abs(value - valueCompare) < 0.00000001f;
 		}

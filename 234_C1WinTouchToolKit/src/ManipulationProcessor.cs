@@ -373,8 +373,8 @@ namespace C1.Win.TouchToolKit
                     new System.Drawing.PointF(currentPoint.X - pivotPoint.X, currentPoint.Y - pivotPoint.Y)//v(b - c2)
                     : new System.Drawing.PointF(currentPoint.X - currentAveragePoint.X, currentPoint.Y - currentAveragePoint.Y);
 
-                var distacneToCenterPres = GetLength(previousPoint, pivotPoint);
-                var distacneToCenterCurr = GetLength(currentPoint, pivotPoint);
+                var distanceToCenterPres = GetLength(previousPoint, pivotPoint);
+                var distanceToCenterCurr = GetLength(currentPoint, pivotPoint);
 
                 // Pointers closer than _minimumScaleRotateRadius (20) to the centroid are left
                 // out. Near the centre, tiny moves would give huge angle and length changes.
@@ -384,7 +384,7 @@ namespace C1.Win.TouchToolKit
                     currentSumOfLength += distanceToCurrent;
                     previousSumOfLength += distanceToPrevious;
 
-                    if ((hasPivot == false || distacneToCenterPres >= this._minimumScaleRotateRadius) && distacneToCenterCurr >= this._minimumScaleRotateRadius)
+                    if ((hasPivot == false || distanceToCenterPres >= this._minimumScaleRotateRadius) && distanceToCenterCurr >= this._minimumScaleRotateRadius)
                     {
                         var angleBetweenVectors = AngleBetween(previousVector, currentVector);
                         rotation += angleBetweenVectors;
@@ -543,7 +543,7 @@ namespace C1.Win.TouchToolKit
             return true;
         }
 
-        public void Complete(bool raisEvent = true)
+        public void Complete(bool raiseEvent = true)
         {
             // Read before the process is reset, because Completed reports whether the gesture
             // ended during inertia.
@@ -557,7 +557,7 @@ namespace C1.Win.TouchToolKit
                 this._inertiaTimer = null;
             }
 
-            if (raisEvent)
+            if (raiseEvent)
             {
                 var completedEvent = new ManipulationCompletedEventArgs(GetCumulative(), isInertia, System.Drawing.Point.Round(this._lastPosition), this._lastDeviceType, new ManipulationVelocities(this._deltaHistory));
 

@@ -343,11 +343,11 @@ namespace C1.Win.TouchToolKit
             UpdatePanWindow(_previewPanel.ImageBounds.Size, _previewPanel.ImageBounds.Location);
         }
 
-        public void UpdatePanWindow(Size zoomdSize, Point scrollLocation)
+        public void UpdatePanWindow(Size zoomedSize, Point scrollLocation)
         {
             if (_ownerControl != null && _zoomPanel != null && _pinchZoomProcessor != null)
             {
-                ZoomedSize = zoomdSize;
+                ZoomedSize = zoomedSize;
                 ScrollLocation = scrollLocation;
                 this.Invalidate();
             }

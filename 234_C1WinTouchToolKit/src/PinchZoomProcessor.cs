@@ -1422,7 +1422,7 @@ namespace C1.Win.TouchToolKit
         /// Ends the preview by applying zoomFactor to the real controls, placing them, disposing
         /// the image, and bouncing back into range.
         /// </summary>
-        internal void EndBitmapPreview(float zoomFactor, Rectangle bounds, bool forseAdjustToVisual = false, bool startAnimation = true)
+        internal void EndBitmapPreview(float zoomFactor, Rectangle bounds, bool forceAdjustToVisual = false, bool startAnimation = true)
         {
             float orgFactor = _zoomPanel.CurrentZoomFactor;
             _zoomPanel.ZoomControls(zoomFactor, _alternativeContentCenter);
@@ -1433,7 +1433,7 @@ namespace C1.Win.TouchToolKit
             {
                 _zoomPanel.Location = bounds.Location;
             }
-            else if (forseAdjustToVisual)
+            else if (forceAdjustToVisual)
             {
                 Point position = VisualFeedBackAlgorithm.GetAdjustedLocation(_zoomPanel.Bounds, _scrollPanel.ClientSize, this.InnerPanelLayoutMode);
                 _zoomPanel.Location = position;

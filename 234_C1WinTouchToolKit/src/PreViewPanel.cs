@@ -86,7 +86,7 @@ namespace C1.Win.TouchToolKit
         /// center fixed, then shifts by offset. In alternative-content mode only the factor and
         /// clamp are stored and a repaint is requested.
         /// </summary>
-        public void Zoom(float zoomFactor, Point? center, Point offset, float maxFactor, bool forseAdjustToVisual = false)
+        public void Zoom(float zoomFactor, Point? center, Point offset, float maxFactor, bool forceAdjustToVisual = false)
         {
             float factor = zoomFactor;
             float oldFactor = this.CurrentFactor;
@@ -127,7 +127,7 @@ namespace C1.Win.TouchToolKit
                 // Pulls the image back so no gap shows at the right or bottom edge when it
                 // overhangs the left or top, and snaps it to 0 when it starts inside but still
                 // reaches the far edge.
-                if (forseAdjustToVisual)
+                if (forceAdjustToVisual)
                 {
                     // The comparison uses this.Bottom and this.Right, which are measured in parent
                     // coordinates, while rect is measured in this control's own coordinates.

@@ -81,7 +81,7 @@ namespace C1.Win.TouchToolKit {
         EventProviderManager _eventProviderManager = new EventProviderManager();
         ActivePointerCollection _activePointers = new ActivePointerCollection();
         ManipulationProcessor _manipulationProcessor;
-        TapEventProcesser _tappedEventProcessor;
+        TapEventProcessor _tappedEventProcessor;
         bool _panningFeedbackStarted;
 #endregion
 
@@ -442,7 +442,7 @@ namespace C1.Win.TouchToolKit {
                 _manipulationProcessor = new ManipulationProcessor(this);
             }
             if (_tappedEventProcessor == null) {
-                _tappedEventProcessor = new TapEventProcesser(this);
+                _tappedEventProcessor = new TapEventProcessor(this);
             }
         }
         static void EnsureProcessor(Control control) {
@@ -757,16 +757,16 @@ namespace C1.Win.TouchToolKit {
                 Point position = GetPosition(msg);
                 // Hold is checked only when a move message arrives. A perfectly still finger that
                 // sends no updates does not start Holding.
-                bool isOutBoud = !TouchHelper.AreClose(_downPoint, position);
+                bool isOutBound = !TouchHelper.AreClose(_downPoint, position);
                 if (_holdingState == HoldingStateInternal.SinglePointerDown) {
-                    if (isOutBoud) {
+                    if (isOutBound) {
                         _holdingState = HoldingStateInternal.None;
                     }
                     else if (DateTime.UtcNow.Ticks - _downTimestamp >= HOLD_START_MIN_DURATION) {
                         RaiseHoddingEvents(HoldingState.Started, deviceType);
                     }
                 }
-                else if (_holdingState == HoldingStateInternal.Started && isOutBoud) {
+                else if (_holdingState == HoldingStateInternal.Started && isOutBound) {
                     RaiseHoddingEvents(HoldingState.Canceled, deviceType);
                 }
             }
@@ -1215,9 +1215,9 @@ namespace C1.Win.TouchToolKit {
             List<IPointerEvents> events;
             if (eventType == PointerEventType.PointerEntered ||
                 eventType == PointerEventType.PointerExited) {
-                IntPtr parendHandle = (args as PointerEventArgs).M.HWnd;
-                _eventProviderManager.GetParentPointerProvider(parendHandle, args.TargetControl, out control, out events);
-                originalSource = Control.FromChildHandle(parendHandle);
+                IntPtr parentHandle = (args as PointerEventArgs).M.HWnd;
+                _eventProviderManager.GetParentPointerProvider(parentHandle, args.TargetControl, out control, out events);
+                originalSource = Control.FromChildHandle(parentHandle);
             }
             else {
                 _eventProviderManager.GetParentPointerProvider(IntPtr.Zero, args.TargetControl, out control, out events);

@@ -22,7 +22,7 @@ namespace C1.Win.TouchToolKit
         /// is done once per name. Entries are never cleared, even when AttachParent switches to
         /// another owner.
         /// </summary>
-        Dictionary<string, MethodInfo> _catchedMethods = new Dictionary<string, MethodInfo>();
+        Dictionary<string, MethodInfo> _cachedMethods = new Dictionary<string, MethodInfo>();
         /// <summary>
         /// Set while a zoom is running, so a nested ZoomControls call triggered by layout during
         /// the zoom is ignored.
@@ -286,12 +286,12 @@ namespace C1.Win.TouchToolKit
         private MethodInfo EnsureMethod(string eventName, Type eventArgsType)
         {
             MethodInfo mi;
-            if (!_catchedMethods.TryGetValue(eventName, out mi))
+            if (!_cachedMethods.TryGetValue(eventName, out mi))
             {
                 // Looks for an instance method on the owner, public or not, with exactly one
                 // parameter of the given event-args type, such as the Control.OnX overrides.
                 mi = _owner.GetType().GetMethod(eventName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, new Type[] { eventArgsType }, new ParameterModifier[] { });
-                _catchedMethods[eventName] = mi;
+                _cachedMethods[eventName] = mi;
             }
             return mi;
         }

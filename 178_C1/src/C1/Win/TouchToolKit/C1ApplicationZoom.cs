@@ -645,7 +645,7 @@ namespace C1.Win.TouchToolKit
 			}
 		}
 
-		private List<ZoomPolicy> zoomPoilcies = new List<ZoomPolicy>();
+		private List<ZoomPolicy> zoomPolicies = new List<ZoomPolicy>();
 		/// <summary>
 		/// 缩放时使用的策略集合。
 		/// </summary>
@@ -658,7 +658,7 @@ namespace C1.Win.TouchToolKit
 		{
 			get
 			{
-				return this.zoomPoilcies;
+				return this.zoomPolicies;
 			}
 		}
 

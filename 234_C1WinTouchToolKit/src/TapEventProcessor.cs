@@ -6,9 +6,9 @@ namespace C1.Win.TouchToolKit
 	/// Tracks down/up timing and position across pointers to decide between tap, double tap and
 	/// right tap.
 	/// </summary>
-	class TapEventProcesser
+	class TapEventProcessor
 	{
-		public TapEventProcesser(IRoutedEventsProvider events)
+		public TapEventProcessor(IRoutedEventsProvider events)
 		{
 			_events = events;
 		}
