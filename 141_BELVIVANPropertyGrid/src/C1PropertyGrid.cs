@@ -693,7 +693,7 @@ namespace BELVIVAN.PropertyGrid
                     dpd = DependencyPropertyDescriptor.FromProperty(pd);
                     if (dpd != null && dpd.IsAttached && !dpd.Name.StartsWith("C1"))
                     {
-                        if (isCustomized || IsTypeEuqals(dpd.DependencyProperty.OwnerType, parent.GetType()))
+                        if (isCustomized || IsTypeEquals(dpd.DependencyProperty.OwnerType, parent.GetType()))
                         {
                             attachedProperties.Add(new AttachedPropertyInfo(pd));
                         }
@@ -712,7 +712,7 @@ namespace BELVIVAN.PropertyGrid
         /// Walks parentType up its base chain. For example, an owner of Panel matches a parent of
         /// Grid.
         /// </summary>
-        private bool IsTypeEuqals(Type ownerType, Type parentType)
+        private bool IsTypeEquals(Type ownerType, Type parentType)
         {
             for (; parentType != null; parentType = parentType.BaseType)
             {
@@ -1079,16 +1079,16 @@ namespace BELVIVAN.PropertyGrid
                     }
                     else // method
                     {
-                        MethodAttribute methodTargete = target as MethodAttribute;
+                        MethodAttribute methodTarget = target as MethodAttribute;
                         MethodAttribute methodCurrent = current as MethodAttribute;
-                        var count1 = methodTargete.Parameters == null ? -1 : methodTargete.Parameters.Length;
+                        var count1 = methodTarget.Parameters == null ? -1 : methodTarget.Parameters.Length;
                         var count2 = methodCurrent.Parameters == null ? -1 : methodCurrent.Parameters.Length;
                         result = count1 == count2;
                         if (result)
                         {
                             for (int i = 0; i < methodCurrent.Parameters.Length; i++)
                             {
-                                result = result && methodCurrent.Parameters[i].Equals(methodTargete.Parameters[i]);
+                                result = result && methodCurrent.Parameters[i].Equals(methodTarget.Parameters[i]);
                             }
                         }
                     }

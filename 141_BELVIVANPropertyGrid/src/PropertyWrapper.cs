@@ -11,14 +11,14 @@ namespace BELVIVAN.PropertyGrid {
     }
 
     public class PropertyWrapper<T>: PropertyWrapper {
-        private T _typedVale;
+        private T _typedValue;
         [System.ComponentModel.DataAnnotations.Display(Name = "Value")]
         public T TypedValue {
-            get { return this._typedVale; }
+            get { return this._typedValue; }
             set { 
                 // Both fields are updated together so that an edit made through the grid reaches
                 // the payload that is committed.
-                this._typedVale = value; 
+                this._typedValue = value; 
                 this.Value = value; 
             }
         }
