@@ -2771,7 +2771,7 @@ namespace C1.Chart
 			}
 		}
 
-		internal IEnumerable<DoubleRange> DateTimeLables { get; set; }
+		internal IEnumerable<DoubleRange> DateTimeLabels { get; set; }
 
 		/// <summary>
 		/// Adds end labels at the limits when LabelMin or LabelMax is set. Both go at the front, so

@@ -120,11 +120,11 @@ namespace C1.Chart
             // This is the usual 1.5×IQR fence. For Q1=2 and Q3=6, values outside [-4, 12] become
             // outliers.
             double iqr = Math.Abs(this.FirstQuartile - this.ThirdQuartile);
-            double rangMin = this.FirstQuartile - 1.5 * iqr;
-            double rangMax = this.ThirdQuartile + 1.5 * iqr;
+            double rangeMin = this.FirstQuartile - 1.5 * iqr;
+            double rangeMax = this.ThirdQuartile + 1.5 * iqr;
             foreach (var value in this.Data)
             {
-                if (value < rangMin || value > rangMax)
+                if (value < rangeMin || value > rangeMax)
                 {
                     this.OutlierPoints.Add(value);
                 }

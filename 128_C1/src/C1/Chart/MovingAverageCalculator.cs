@@ -82,7 +82,7 @@ namespace C1.Chart
 						this.CalculateSimple(xvals, yvals);
 						break;
 					case MovingAverageType.Exponential:
-						this.CalculateExpotential(xvals, yvals);
+						this.CalculateExponential(xvals, yvals);
 						break;
 					case MovingAverageType.Weighted:
 						this.CalculateWeighted(xvals, yvals);
@@ -173,7 +173,7 @@ namespace C1.Chart
 			_yvals = lyvals.ToArray();
 		}
 
-		void CalculateExpotential(double[] ox, double[] oy)
+		void CalculateExponential(double[] ox, double[] oy)
 		{
 			int count = ox.Length;
 			int period = this.Period;

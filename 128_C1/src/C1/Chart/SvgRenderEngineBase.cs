@@ -254,9 +254,9 @@ namespace C1.Chart
 
             // If the derived class gives no pixels the element is dropped, so nothing is drawn;
             // the base GetPixels always returns null.
-            byte[] pixes = GetPixels(source);
-            if (pixes != null) {
-                var base64str = Convert.ToBase64String(pixes);
+            byte[] pixels = GetPixels(source);
+            if (pixels != null) {
+                var base64str = Convert.ToBase64String(pixels);
                 el.SetAttributeValue("href", string.Format("data:image/png;base64,{0}", base64str));
                 _svg.Add(el);
             }
