@@ -260,16 +260,16 @@ namespace C1.Win.Ribbon
 
         internal void UpdateSelectedGroup()
         {
-            string selectedSubGrouptText = ((RibbonGallery)RibbonItem).XRibbonGallery.SelectedGroupName;
-            if (!string.IsNullOrEmpty(selectedSubGrouptText))
-                Text = selectedSubGrouptText;
+            string selectedSubGroupText = ((RibbonGallery)RibbonItem).XRibbonGallery.SelectedGroupName;
+            if (!string.IsNullOrEmpty(selectedSubGroupText))
+                Text = selectedSubGroupText;
             else
                 Text = Strings.MiscStrings.GalleryFilterAll;
             // Each button is pressed only when its tag matches the selected group name, so the
             // others are cleared.
             foreach (FilterButton element in _pane.Items)
             {
-                element.Pressed = element.Tag?.ToString() == selectedSubGrouptText;
+                element.Pressed = element.Tag?.ToString() == selectedSubGroupText;
             }
         }
     }
