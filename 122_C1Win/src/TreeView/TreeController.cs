@@ -451,10 +451,10 @@ namespace C1.Win.TreeView
 
             if (elem is GlyphElement)
             {
-                GlyphElement glypElement = (GlyphElement)elem;
-                if (glypElement.Type == GlyphType.Filter)
+                GlyphElement glyphElement = (GlyphElement)elem;
+                if (glyphElement.Type == GlyphType.Filter)
                 {
-                    _treeModel.Expressions.OpenForm(glypElement.Column);
+                    _treeModel.Expressions.OpenForm(glyphElement.Column);
                 }
             }
         }
