@@ -270,10 +270,10 @@ namespace C1.Win.DataFilter.View.DatePicker
             //if text is incorrect, should revert to previous value
             var dt = _owner.Value;
             var cultureInfo = CultureInfo.CurrentCulture;
-            var dateTimeSyles = DateTimeStyles.None;
+            var dateTimeStyles = DateTimeStyles.None;
             // Text that does not parse in the current culture is replaced by the owner's last
             // value.
-            if (!DateTime.TryParse(Text, cultureInfo, dateTimeSyles, out dt))
+            if (!DateTime.TryParse(Text, cultureInfo, dateTimeStyles, out dt))
             {
                 _owner.UpdateEditor(_owner.Value);
             }
