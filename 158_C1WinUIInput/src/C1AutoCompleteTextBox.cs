@@ -244,10 +244,10 @@ namespace C1.WinUI.Input
             // The overlay viewer follows the content viewer's next offsets so the dimmed
             // suggestion stays lined up with the text while it scrolls.
             var vertical = e.NextView.VerticalOffset;
-            var horizental = e.NextView.HorizontalOffset;
+            var horizontal = e.NextView.HorizontalOffset;
 
             _autoCompleteScrollViewer.ScrollToVerticalOffset(vertical);
-            _autoCompleteScrollViewer.ScrollToHorizontalOffset(horizental);
+            _autoCompleteScrollViewer.ScrollToHorizontalOffset(horizontal);
         }
         #endregion //Properties (Public)
 
