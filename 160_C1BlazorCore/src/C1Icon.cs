@@ -19,8 +19,8 @@ namespace C1.Blazor.Core
         /// Copied during type initialization. Static fields initialize in text order, so these read
         /// 40, and later changes to DEFAULT_WIDTH or DEFAULT_HEIGHT do not reach them.
         /// </summary>
-        private static double DEFAULT_RENER_WIDTH = DEFAULT_WIDTH;
-        private static double DEFAULT_RENER_HEIGHT = DEFAULT_HEIGHT;
+        private static double DEFAULT_RENDER_WIDTH = DEFAULT_WIDTH;
+        private static double DEFAULT_RENDER_HEIGHT = DEFAULT_HEIGHT;
 
         /// <summary>
         /// Writes the size into this icon's own Style.
