@@ -69,8 +69,8 @@ namespace C1.WinUI.Grid
             // The merge manager works in panel coordinates. The range is converted into the panel,
             // merged there, and converted back, so a merge never extends across a panel boundary.
             var (cellType, cellRange) = Grid.CellFactory.ConvertToPanelRange(range);
-            var mergedRnage = Grid.MergeManager.GetMergedRange(cellType.Value, cellRange);
-            return Grid.CellFactory.ConvertToGlobalRange(cellType, mergedRnage);
+            var mergedRange = Grid.MergeManager.GetMergedRange(cellType.Value, cellRange);
+            return Grid.CellFactory.ConvertToGlobalRange(cellType, mergedRange);
         }
 
         /// <inheritdoc/>
