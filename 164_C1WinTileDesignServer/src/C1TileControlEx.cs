@@ -53,7 +53,7 @@ namespace C1.Win.Tile.Design.Server
             _miOnMouseEnter?.Invoke(tile, new object[] { EventArgs.Empty });
         }
 
-        public static void RaiseMouseHove(this C1TileControl tile)
+        public static void RaiseMouseHover(this C1TileControl tile)
         {
             if (_miOnMouseHover == null)
             {

@@ -253,7 +253,7 @@ namespace C1.Win.Tile.Design.Server.Designers
 		protected override void OnMouseHover()
 		{
 			base.OnMouseHover();
-			C1TileControlEx.RaiseMouseHove(TileControl);
+			C1TileControlEx.RaiseMouseHover(TileControl);
 		}
 
 		protected override void OnMouseLeave()
