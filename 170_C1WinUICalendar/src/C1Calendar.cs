@@ -1767,12 +1767,12 @@ namespace C1.WinUI.Calendar
 
         #region Internal members
 
-        internal bool RegistedMonthSlotLoadingEvent()
+        internal bool RegisteredMonthSlotLoadingEvent()
         {
             return MonthSlotLoading != null;
         }
 
-        internal bool RegistedYearSlotLoadingEvent()
+        internal bool RegisteredYearSlotLoadingEvent()
         {
             return YearSlotLoading != null;
         }
