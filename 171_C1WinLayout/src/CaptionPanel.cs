@@ -240,8 +240,8 @@ namespace C1.Win.Layout
             if (Parent == null)
                 return;
 
-            using (var grahpics = CreateGraphics())
-                _textSize = grahpics.MeasureString(_helper.GetItemProperties(Parent)?.Caption, Parent.Font);
+            using (var graphics = CreateGraphics())
+                _textSize = graphics.MeasureString(_helper.GetItemProperties(Parent)?.Caption, Parent.Font);
             // Height is the largest of text, button and header elements, each plus vertical
             // padding; for example 15 px of text with padding 3 gives 21.
             var captionHeight = (int)_textSize.Height + Padding.Top + Padding.Bottom;
