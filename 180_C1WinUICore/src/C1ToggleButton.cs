@@ -80,7 +80,7 @@ namespace C1.WinUI.Core
             UpdateContent();
         }
 
-        private void OnUnckecked(object sender, RoutedEventArgs e)
+        private void OnUnchecked(object sender, RoutedEventArgs e)
         {
             UpdateContent();
         }
@@ -182,7 +182,7 @@ namespace C1.WinUI.Core
         private void InitializeModel()
         {
             Checked += OnChecked;
-            Unchecked += OnUnckecked;
+            Unchecked += OnUnchecked;
             Indeterminate += OnIndeterminate;
         }
 
