@@ -387,7 +387,7 @@ namespace C1.Win.Map.Rendering
 
         protected override SizeF MeasureContent(RenderingContext context, SizeF available)
         {
-            float r = Math.Max(MapPanTool.MinRaius, Math.Min(MapPanTool.BestRaius, Math.Min(available.Width, available.Height) / 2));
+            float r = Math.Max(MapPanTool.MinRadius, Math.Min(MapPanTool.BestRadius, Math.Min(available.Width, available.Height) / 2));
             return new SizeF(2 * r, 2 * r);
         }
 

@@ -12,11 +12,11 @@ namespace C1.Win.Map
     public class MapPanTool : MapSubItem
     {
         /// <summary>
-        /// Preferred radius of the pan control in pixels; MinRaius is the smallest radius it may
+        /// Preferred radius of the pan control in pixels; MinRadius is the smallest radius it may
         /// shrink to.
         /// </summary>
-        internal const float BestRaius = 30f;
-        internal const float MinRaius = 15;
+        internal const float BestRadius = 30f;
+        internal const float MinRadius = 15;
         /// <summary>
         /// Radius in pixels of the marker drawn inside the pan control.
         /// </summary>
