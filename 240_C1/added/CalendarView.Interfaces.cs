@@ -65,7 +65,7 @@ namespace C1.CalendarView
 		DateTime[] BoldedDates { get; set; }
 		DateTime[] AnnuallyBoldedDates { get; set; }
 		System.Globalization.Calendar Calendar { get; set; }
-		bool IsDefaulrCalendar { get; }
+		bool IsDefaultCalendar { get; }
 		CultureInfo CurrentCulture { get; set; }
 		bool IsBusy { get; }
 		DateTime AdjustDate(DateTime date);

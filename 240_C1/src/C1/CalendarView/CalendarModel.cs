@@ -302,7 +302,7 @@ namespace C1.CalendarView {
 		/// <summary>
 		/// The property determines whether calendar is default
 		/// </summary>
-		public bool IsDefaulrCalendar {
+		public bool IsDefaultCalendar {
 			get {
 				return (_calendar == null);
 			}

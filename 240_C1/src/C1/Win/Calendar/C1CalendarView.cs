@@ -795,7 +795,7 @@ namespace C1.Win.Calendar
 			// match.
 			get
 			{
-				if (!_calendarModel.IsDefaulrCalendar)
+				if (!_calendarModel.IsDefaultCalendar)
 				{
 					string calendarType = Calendar.GetType().Name;
 					string culture = this.CurrentCulture.OptionalCalendars[0].GetType().Name;
