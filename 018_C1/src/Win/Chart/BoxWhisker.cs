@@ -192,11 +192,11 @@ namespace C1.Win.Chart
 
                 if (v != null)
                 {
-                    foreach (object asdf in v)
+                    foreach (object item in v)
                     {
                         double y;
                         object x = null;
-                        var drv = asdf as System.Data.DataRowView;
+                        var drv = item as System.Data.DataRowView;
                         if (drv != null)
                         {
                             // An unknown column name throws from the DataRowView indexer. That
@@ -224,16 +224,16 @@ namespace C1.Win.Chart
                             // Other items are read by public property name through reflection. A
                             // missing property leaves the category null or the value NaN rather
                             // than throwing.
-                            var px = asdf.GetType().GetProperty(xbinding);
+                            var px = item.GetType().GetProperty(xbinding);
                             if (px != null)
                             {
-                                x = px.GetValue(asdf, null);
+                                x = px.GetValue(item, null);
                             }
 
-                            var py = asdf.GetType().GetProperty(ybinding);
+                            var py = item.GetType().GetProperty(ybinding);
                             if (py != null)
                             {
-                                var zval = py.GetValue(asdf, null);
+                                var zval = py.GetValue(item, null);
                                 if (zval != null)
                                     y = DataUtils.ToDouble(zval);
                                 else y = double.NaN;
