@@ -80,7 +80,7 @@ namespace BELVIVAN.Chart
 
         public bool IsCollectionChanged => _collectionChanged;
 
-        public double[] GetValus(int dim)
+        public double[] GetValues(int dim)
         {
             if (!BuildCache(dim))
             {

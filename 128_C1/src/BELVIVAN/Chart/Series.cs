@@ -200,7 +200,7 @@ namespace BELVIVAN.Chart
 
                 // This returns null for a dimension whose path is empty, that is out of range, or
                 // whose values are strings.
-                ret = _boundSeriesArray.GetValus(dim);
+                ret = _boundSeriesArray.GetValues(dim);
             }
 
             return ret;

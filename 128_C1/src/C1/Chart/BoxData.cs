@@ -19,7 +19,7 @@ namespace C1.Chart
         /// <summary>
         /// Box category.
         /// </summary>
-        public object Categroy { get; set; }
+        public object Category { get; set; }
 
         /// <summary>
         /// Box define data.
@@ -85,7 +85,7 @@ namespace C1.Chart
         /// <param name="showOutliers">Show outliers, if data of box don't have outlier point,will set false.</param>
         public BoxData(object category, List<double> data, QuartileCalculation calculation, bool showOutliers)
         {
-            Categroy = category;
+            Category = category;
 
             _quartileCalculation = calculation;
             this.InnerPoints = new List<double>();

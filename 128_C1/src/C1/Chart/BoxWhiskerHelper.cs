@@ -26,10 +26,10 @@ namespace C1.Chart
 		private void ParseData()
 		{
 			var g = _sourceData.GroupBy(i => i.Item1)
-				.Select(g => new { Categroy = g.Key, Values = g.Select(i => i.Item2).ToList() });
+				.Select(g => new { Category = g.Key, Values = g.Select(i => i.Item2).ToList() });
 			foreach (var gg in g)
 			{
-				_data.Add(new BoxData(gg.Categroy, gg.Values, _boxWhisker.QuartileCalculation, _boxWhisker.ShowOutliers));
+				_data.Add(new BoxData(gg.Category, gg.Values, _boxWhisker.QuartileCalculation, _boxWhisker.ShowOutliers));
 			}
 		}
 
