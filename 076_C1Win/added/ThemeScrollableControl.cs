@@ -15,7 +15,7 @@ namespace C1.Win.SplitContainer
             {
                 var cp = base.CreateParams;
                 if (_borderStyle == BorderStyle.FixedSingle)
-                    cp.Style |= 0x00800000; // WS_BORDER
+                    cp.Style |= Win32.WS_BORDER;
                 return cp;
             }
         }
