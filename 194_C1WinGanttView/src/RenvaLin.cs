@@ -21,7 +21,7 @@ namespace C1.Win.GanttView
 	/// control, which provides a graphical diagram of a schedule 
 	/// that helps in project management tasks.
 	/// </summary>
-	// The class attributes stand once, in RenvaLin.2.cs (with the constructor).
+	// The class attributes stand once, in RenvaLin.ConstructionAndXml.cs (with the constructor).
 	public partial class RenvaLin : UserControl, ISupportInitialize, ISite, IServiceProvider, IC1ThemeControl
 	{
 		#region Fields
