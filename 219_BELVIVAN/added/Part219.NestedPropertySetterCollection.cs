@@ -1,5 +1,5 @@
 // Written from the callers in this part: the Gantt view creates its collection of nested property setters for
-// itself (RenvaLin.6.cs) and calls nothing else on it yet.
+// itself (RenvaLin.DependencyProperties.cs) and calls nothing else on it yet.
 using System.Windows;
 
 namespace BELVIVAN.GanttView
