@@ -9,7 +9,7 @@ using C1WinBitmap::C1.Win.Bitmap;
 namespace C1.Win.FlexViewer
 {
     /// <summary>Members the pane calls on the document engine's and the bitmap's types, in no part.</summary>
-    internal static class Part065Extensions
+    internal static class DocumentAndBitmapExtensions
     {
         /// <summary>
         /// True when two hit tests found the same thing: the same area of the page, the same fragment and the same
