@@ -8,7 +8,7 @@ using C1.GanttView;
 
 namespace BELVIVAN.GanttView
 {
-    internal static class Part219ViewExtensions
+    internal static class GanttViewExtensions
     {
         internal static DurationUnits TsToDurationUnits(this TimescaleUnits units)
         {
