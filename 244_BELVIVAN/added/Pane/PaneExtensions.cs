@@ -6,7 +6,7 @@ using SolidColorBrush = System.Windows.Media.SolidColorBrush;
 namespace BELVIVAN.Viewer
 {
     /// <summary>Members the pane calls on the core's and the bitmap library's types, in the form the pane calls them.</summary>
-    internal static class Part244Extensions
+    internal static class PaneExtensions
     {
         /// <summary>
         /// The colour of a solid brush (the core's GetSolidColor of any brush answers a nullable colour; a solid

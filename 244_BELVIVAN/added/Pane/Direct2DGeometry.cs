@@ -5,7 +5,7 @@ namespace BELVIVAN.Viewer
     /// the WinForms edition's geometry (RectF.ToRect gives C1.Win.Interop.Rect), this edition's wrapper WPF's. The
     /// build step reads the page holder's "clipRect.ToRect()" as the member below.
     /// </summary>
-    internal static class Part244Direct2D
+    internal static class Direct2DGeometry
     {
         /// <summary>The rectangle as a WPF rectangle.</summary>
         public static System.Windows.Rect ToRect(C1.Util.DX.RectF rect)
