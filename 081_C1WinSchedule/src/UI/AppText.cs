@@ -86,7 +86,7 @@ namespace C1.Win.Schedule.UI
 			}
 		}
 
-		// for asynchronous editing appointment (TFS 45971)
+		// for asynchronous editing appointment
 		private delegate void _editDelegate(Appointment appointment);
 		/// <summary>
 		/// Posted through BeginInvoke so the edit dialog opens after the current input handler has

@@ -1029,8 +1029,8 @@ namespace C1.Win.Schedule.UI
 				{
 					// For some reason some themes are referred multiple times
 					// with different instanced Theme.
-					// if previously defined theme is equals with the given one then exit. #15930
-					// do not overwrite system and default returned themes. #30545
+					// if previously defined theme is equals with the given one then exit.
+					// do not overwrite system and default returned themes.
 					if (_themes[key].Equals(item) || item._themeStyle != VisualStyle.Custom)
 						return;
 
@@ -1381,7 +1381,7 @@ namespace C1.Win.Schedule.UI
 			theme.Today.BackColor = Color.Transparent;
 			theme.Today.BorderColor = Color.FromArgb(0, 120, 212);
 
-			// remove intersection of cell borders #58934
+			// remove intersection of cell borders
 			theme.WeekDayHeader.Border= theme.MonthDayHeader.Border = new Thickness(0, 1, 1, 0);
 			theme.DayViewDayName.Border = new Thickness(1, 1, 1, 0);
 			theme.DayViewDayName.Padding = new Thickness(0, 0, 0, 2);
