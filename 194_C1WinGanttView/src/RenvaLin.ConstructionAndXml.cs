@@ -148,10 +148,8 @@ namespace C1.Win.GanttView
 			ResetHighlightForeColor();
 			ResetEmptyAreaBackColor();
 
-			// TFS 85020
 			RightToLeft = RightToLeft.No;
 
-			// TFS 43785
 			_grid.Tree.Indent = 10;
 			// Initialization ends here. The undo and redo stacks, data storage and tooltip are
 			// created after this point, so nothing above may depend on them.
@@ -291,17 +289,14 @@ namespace C1.Win.GanttView
 			gmMoveUp.Text					= Strings.GanttView.MoveUp;
 			gmMoveDown.Text					= Strings.GanttView.MoveDown;
 
-			// TFS 60406:
 			cmSplitTask.Text				= Strings.GanttView.SplitTask;
 		
 			// Split task related localizations
 			tsbSplitTask.Text				= Strings.GanttView.SplitTask;
 			tsbInactive.Text				= Strings.GanttView.Inactive;
 			
-			// TFS 67040
 			cmLinkInfo.Text				= Strings.GanttView.LinkInformation;
 			
-			// TFS84487:
 			cmLayout.Text				= Strings.GanttView.LayoutFormCaption;
 		}
 
@@ -479,7 +474,6 @@ namespace C1.Win.GanttView
 			if(node == null)
 				throw new XmlException(DesignStrings.GanttViewNotFound);
 
-			// TFS 29064
 			BeginUpdate();
 			_project.TaskModel.SuspendTaskModel();
 			try
@@ -489,7 +483,6 @@ namespace C1.Win.GanttView
 			}
 			finally
 			{
-				// TFS 29064
 				EndUpdate();
 				_project.TaskModel.ResumeTaskModel();
 				RefreshTaskModel();
@@ -519,7 +512,6 @@ namespace C1.Win.GanttView
 			// Show Today
 			XmlUtil.Write(writer, "showToday", ShowToday, true);
 
-			// TFS 65009:
 			// Show Links
 			XmlUtil.Write(writer, "showLinks", ShowLinks, true);
 
@@ -532,13 +524,11 @@ namespace C1.Win.GanttView
 			if (ShouldSerializeMarqueeColor())
 				writer.WriteAttributeString("marqueeColor", Util.FormatColor(MarqueeColor));			
 			
-			// TFS 96154:
 			// Bar Text Color
 			if (ShouldSerializeBarTextForeColor())
 				writer.WriteAttributeString("barTextForeColor", Util.FormatColor(BarTextForeColor));			
 
 			// Font:
-			// TFS 96154:
 			// Bar Text Font
 			if (_barTextFont != null)
 				writer.WriteAttributeString("barTextFont", Util.FormatFont(_barTextFont));			
@@ -613,12 +603,10 @@ namespace C1.Win.GanttView
 				if (str.Length > 0) MarqueeColor = Util.ParseColor(str);
 				else ResetMarqueeColor();
 
-				// TFS 96154:
 				str = XmlUtil.Read(node, "barTextForeColor", string.Empty);
 				if (str.Length > 0) BarTextForeColor = Util.ParseColor(str);
 				else ResetBarTextForeColor();
 
-				// TFS 96154:
 				str = XmlUtil.Read(node, "barTextFont", string.Empty);
 				if (str.Length > 0) BarTextFont = Util.ParseFont(str);
 				else BarTextFont = null;
@@ -664,7 +652,6 @@ namespace C1.Win.GanttView
 			get { return _initializing; }
 		}
 			
-		// TFS 32095
 		internal bool UpdatingSuppressed
 		{
 			// Updates are suppressed while initializing, or while any BeginUpdate is still open.

@@ -123,7 +123,6 @@ namespace C1.Win.GanttView.Printing
 			// make adjustment for table
 			AdjustTable(renderTable, gridColFirst, gridColLast);
 
-			// TFS-184511
 			object rightBorder = C1PrintingHelper.Instance.RenderEmpty_Create();
 			C1PrintingHelper.Instance.RenderObject_SetValueToProperty(ref rightBorder, "Name", "RenvaLin_RightOfGridView");
 			
@@ -201,7 +200,6 @@ namespace C1.Win.GanttView.Printing
 						// is off.
 						var printBorders = gridRow == 0 || gridCol == 0 || _printInfo.PrintBorders;
 
-                        // TFS-144622
 						EdgeEnum edges = CalcEdges(cr, gridRowFirst, gridColFirst, gridRowLast, gridColLast);
 
 						// make cellStyle copy
@@ -221,7 +219,7 @@ namespace C1.Win.GanttView.Printing
 						// equal keys share one style object.
 						C1PrintingHelper.Instance.Style_SetValueToProperty(ref renderCellStyle, "Parents", cellStyleRO);
 
-                        // TFS-172724: If chart content is too long and there's no space enough, GoTo arrows are not fit into page
+                        // If chart content is too long and there's no space enough, GoTo arrows are not fit into page
                         // It's done for this particular column and applied to it only
                         //                        
                         // if chart column
@@ -303,7 +301,6 @@ namespace C1.Win.GanttView.Printing
 							}
                             C1PrintingHelper.Instance.TableCell_SetValueToProperty(ref renderCell, "RenderObject", renderCellContent);
 
-                            // TFS-184511
                             if (renderRowCount == 0 && renderColCount == realGridCOlLast)
                             {
                                 if (renderCellContent != null)
@@ -380,7 +377,6 @@ namespace C1.Win.GanttView.Printing
 
             int curCellCol = 0;
 
-            // TFS-177847 
             double scale = (_printInfo.FitHorizontally || _printInfo.FitVertically) ? 1 : _printInfo.Scale;
             for (int gridCol = gridColFirst; gridCol <= gridColLast; gridCol++)
             {
@@ -769,7 +765,6 @@ namespace C1.Win.GanttView.Printing
 				isError = (err != null);
 			}
 
-            // TFS-176613 
             DisplayEnum cseDisplay = cellStyle.Display;
             if (cseDisplay == DisplayEnum.ImageOnly)
             {
