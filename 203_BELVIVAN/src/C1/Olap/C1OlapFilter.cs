@@ -443,7 +443,7 @@ namespace C1.Olap
 
                 foreach (var item in ShowValues)
                 {
-                    // when item appararance changes , set the value for check correctly - tfs 175276
+                    // when item appararance changes , set the value for check correctly
                     var val = !string.IsNullOrEmpty(format) && item is IFormattable
                             ? ((IFormattable)item).ToString(format, _ci)
                             : item.ToString();

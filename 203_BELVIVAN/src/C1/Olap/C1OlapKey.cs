@@ -264,7 +264,7 @@ namespace C1.Olap
                         // Custom date formats sort by the date parsed back from the formatted
                         // text, which groups values that look the same. Short and long date
                         // patterns compare the raw DateTime values.
-                        if (!string.IsNullOrEmpty(formatStr) && formatStr != "d" && formatStr != "D") // for default and long date patterns - will be compared by DateTimes //TFS 61888
+                        if (!string.IsNullOrEmpty(formatStr) && formatStr != "d" && formatStr != "D") // for default and long date patterns - will be compared by DateTimes
                         {
                             var stringX = GetFormattedValue(i);
                             DateTime dateX, dateY;
