@@ -167,11 +167,11 @@ namespace BELVIVAN.GanttView
             CloneRows(bv.Rows, this.Rows);
             CloneColumns(bv.Columns, this.Columns);
 
-            // hide the scroll-bars to prevent re-layout, patch release issue 134041.2
+            // hide the scroll-bars to prevent re-layout
             bv.VerticalScrollBarVisibility = ScrollBarVisibility.Hidden;
             bv.HorizontalScrollBarVisibility = ScrollBarVisibility.Hidden;
 
-            // selection border not needed, patch release issue 134041.3
+            // selection border not needed
             bv.CursorBackground = null;
             bv.SelectionBackground = null;
             bv.ColumnHeaderSelectedBackground = null;

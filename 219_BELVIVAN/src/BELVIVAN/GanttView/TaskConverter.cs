@@ -38,7 +38,7 @@ namespace BELVIVAN.GanttView
 		#region StandardPropertyDescriptor implementation
 
 		/// <summary>
-		/// PropertyDescriptor that wraps a BaseTask instance PropertyDescriptor and adds corresponding custom field caption. (TFS 87632)
+		/// PropertyDescriptor that wraps a BaseTask instance PropertyDescriptor and adds corresponding custom field caption.
 		/// </summary>
 		[DoNotObfuscateType]
 		private class StandardPropertyDescriptor : System.ComponentModel.TypeConverter.SimplePropertyDescriptor
@@ -214,7 +214,7 @@ namespace BELVIVAN.GanttView
 				// look up column's property descriptors
 				foreach (BaseColumn column in project.View.Columns)
 				{
-					// show only visible with non-zero caption columns (TFS 92877 'TaskPanel - no properties added when column is hidden')
+					// show only visible with non-zero caption columns ('TaskPanel - no properties added when column is hidden')
 					if (column.Visible && column.Caption.Length > 0)
 					{
 						TaskPropertyColumn stdColumn = column as TaskPropertyColumn;
@@ -272,14 +272,14 @@ namespace BELVIVAN.GanttView
 									// wrapper is built from the Find result.
 									string propName = stdColumn.Property.ToString();
 
-									// note: TFS 87632 - added custom column caption to the standard property item too (that's the only difference,
+									// note: added custom column caption to the standard property item too (that's the only difference,
 									// as almost all columns are standard, and not showing custom column captions there might bee an issue)
 									props.Add(new StandardPropertyDescriptor(pdc.Find(propName, false), propName, column.Caption, attrs));
 								}
 
 								// add the "replacement" to the collection, too this might be null (no binding in that case)
 
-								// add TFS 87632 'Custom field captions are not displayed in gantt options when column is hidden' 
+								// add 'Custom field captions are not displayed in gantt options when column is hidden' 
 								if (pd != null)
 									props.Add(new StandardPropertyDescriptor(pd, pd.Name, column.Caption, attrs));
 							}

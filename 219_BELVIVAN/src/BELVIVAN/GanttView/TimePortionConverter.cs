@@ -46,7 +46,7 @@ namespace BELVIVAN.GanttView
 				if (sValue.Length > 0) //return the value from the string
 					// DateTimeStyles.AllowWhiteSpaces works not allow whitespace at the begin of the string, 
 					// so try AllowLeadingWhite | AllowTrailingWhite | AllowInnerWhite manually
-					// and also TFS 65898 TimeOfDay" value converts to empty string. 
+					// and also TimeOfDay" value converts to empty string. 
 					// ok, I must admit that this fix does not make sense to me... When is "ok" DateTime with 
 					// DayTime set to "empty string" supposed to occur..?
 

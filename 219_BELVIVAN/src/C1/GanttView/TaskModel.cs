@@ -269,7 +269,7 @@ namespace C1.GanttView
 
             if (this.GroupDefinition.MaintainHierarchy)
             {
-                //Fill chain of summary tasks. Create aliases when needed (#113245).
+                //Fill chain of summary tasks. Create aliases when needed.
                 AliasTask parentAlias = FindClosestParent(task, sumTask);
 
                 //we need to add parent tasks one by one, so stack will do
