@@ -706,10 +706,10 @@ namespace C1.Win.Schedule.UI
             // With a single month and more than 14 days selected, the view may show the following
             // month instead. It does so when the first day still appears as a leading day of that
             // month's grid, or when the first week runs into the next month.
-            bool leftAlifnment = (this._months.Count == 1 && _selection.Count > 14);
+            bool leftAlignment = (this._months.Count == 1 && _selection.Count > 14);
             if (!_months.Keys.Contains(minMonth))
             {
-                if (leftAlifnment && _months.Keys.Contains(minMonth.AddMonths(1)))
+                if (leftAlignment && _months.Keys.Contains(minMonth.AddMonths(1)))
                 {
                     if (_months[minMonth.AddMonths(1)].GetDayElement(minDate) == null)
                         SetCurrentMonth(minMonth);
@@ -721,7 +721,7 @@ namespace C1.Win.Schedule.UI
             }
             else if (_months.Count == 1)
             {
-                if (leftAlifnment && minDate.AddDays(7).Month != minDate.Month)
+                if (leftAlignment && minDate.AddDays(7).Month != minDate.Month)
                 {
                     SetCurrentMonth(minMonth.AddMonths(1));
                 }

@@ -135,11 +135,11 @@ namespace C1.Win.Schedule.UI
                 var isTopSlot = time.TimeOfDay.Minutes % 60 == 0;
                 // Handlers of BeforeTimeFormat may change WorkTime and Background, so the style is
                 // picked only after the event has run.
-                var areg = new BeforeTimeFormatEventArgs(ScheduleGroup, time, TimeScale, _ci.IsWorkingDay(time) && _ci.IsWorkingInterval(time, time.Add(TimeScale)));
-                _schedule.OnBeforeTimeFormat(areg);
+                var args = new BeforeTimeFormatEventArgs(ScheduleGroup, time, TimeScale, _ci.IsWorkingDay(time) && _ci.IsWorkingInterval(time, time.Add(TimeScale)));
+                _schedule.OnBeforeTimeFormat(args);
 
                 Style s, s1;
-                if (areg.WorkTime)
+                if (args.WorkTime)
                 {
                     s  = isTopSlot ? TopWorkSlot        : WorkSlot;
                     s1 = isTopSlot ? TopWorkSlotSelected : WorkSlotSelected;
@@ -164,7 +164,7 @@ namespace C1.Win.Schedule.UI
                     }
                 }
 
-                var t = TimeSlot.CreateTimeSlot(areg.Background, s, s1, time, TimeScale);
+                var t = TimeSlot.CreateTimeSlot(args.Background, s, s1, time, TimeScale);
                 _slotsGrid[0, i].Element = t;
                 _visibleSlots.Add(time, t);
             }
