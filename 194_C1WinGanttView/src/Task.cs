@@ -3720,7 +3720,7 @@ namespace C1.Win.GanttView
                 }
             }
             int length = children.Count;
-            double epsylon = 0.0001;
+            double epsilon = 0.0001;
             DateTime?[] starts = new DateTime?[length];
             DateTime?[] finishes = new DateTime?[length];
             double[] durs = new double[length];
@@ -3776,7 +3776,7 @@ namespace C1.Win.GanttView
                     }
                 }
                 double process = total / maxDuration;
-                if (Math.Abs(process - demandPercent) < epsylon)
+                if (Math.Abs(process - demandPercent) < epsilon)
                 {
                     for (int i = 0; i < length; i++)
                     {
