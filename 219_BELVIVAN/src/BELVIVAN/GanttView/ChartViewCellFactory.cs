@@ -378,7 +378,7 @@ namespace BELVIVAN.GanttView
             var unit = _chart._minUnit;
             var mX0 = 0d;
 
-            var isPrevMarged = false;
+            var isPrevMerged = false;
             var deltaX0 = mX0;
             // Half a minute is added to today, start and finish so that a step boundary at exactly
             // that instant counts as before it, and the marker lands in the step that begins
@@ -499,7 +499,7 @@ namespace BELVIVAN.GanttView
                             }
                             if (emptyArea)
                             {
-                                isPrevMarged = false;
+                                isPrevMerged = false;
                             }
                             else
                             {
@@ -511,7 +511,7 @@ namespace BELVIVAN.GanttView
                                 // Next to a non-working step already shaded, the new rectangle is
                                 // shifted right one pixel and narrowed by one, so the two
                                 // rectangles do not overlap.
-                                if (isPrevMarged && dayX0 > 0 && unit <= TimescaleUnits.Days && nonWorkingRectangle.Width > 1)
+                                if (isPrevMerged && dayX0 > 0 && unit <= TimescaleUnits.Days && nonWorkingRectangle.Width > 1)
                                 {
                                     if (unit == TimescaleUnits.Days ||
                                         (int)bgnD.AddMinutes(0.5).TimeOfDay.TotalMinutes == 0)
@@ -520,7 +520,7 @@ namespace BELVIVAN.GanttView
                                         nonWorkingRectangle.Width -= 1;
                                     }
                                 }
-                                isPrevMarged = true;
+                                isPrevMerged = true;
                             }
                         }
                         if (_chart.View.ShowToday) 

@@ -444,8 +444,8 @@ namespace BELVIVAN.GanttView
             {
                 if (column is C1.GanttView.CustomFieldColumn)
                 {
-                    C1.GanttView.CustomFieldColumn columnn = column as C1.GanttView.CustomFieldColumn;
-                    styleFieldsItems.Add(new GanttViewEnumItem() { Value = StyleField.CustomField, Name = columnn.Name });
+                    C1.GanttView.CustomFieldColumn customColumn = column as C1.GanttView.CustomFieldColumn;
+                    styleFieldsItems.Add(new GanttViewEnumItem() { Value = StyleField.CustomField, Name = customColumn.Name });
                 }
             }
         }

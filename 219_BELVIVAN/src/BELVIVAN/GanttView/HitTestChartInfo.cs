@@ -83,8 +83,8 @@ namespace BELVIVAN.GanttView
                     BarStyle[] substyle;
                     Rectangle[] subRcs = chart.GetTaskRects(_row, _task, bt, _task.GetStyle(bt), out substyle);
 
-                    bool nonEmtpyTask = (_task.Start != null && _task.Finish != null) || _task.Duration >= 0;
-                    if (nonEmtpyTask)
+                    bool nonEmptyTask = (_task.Start != null && _task.Finish != null) || _task.Duration >= 0;
+                    if (nonEmptyTask)
                     {
                         // The bar rectangle grows 3 pixels wider and taller so clicks on its
                         // border still count.

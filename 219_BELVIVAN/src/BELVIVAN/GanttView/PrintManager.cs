@@ -83,7 +83,7 @@ namespace BELVIVAN.GanttView
         public void Preview(RenvaLin view, ReportOptions reportOptions)
         {
             view._report = reportOptions;
-            InternalPriview(view, reportOptions);
+            InternalPreview(view, reportOptions);
         }
 
         
@@ -98,7 +98,7 @@ namespace BELVIVAN.GanttView
             if (LoadCustomerStyle(reportOptions, fileName))
             {
                 view._report = reportOptions;
-                InternalPriview(view, view._report);
+                InternalPreview(view, view._report);
             }
         }
 
@@ -171,7 +171,7 @@ namespace BELVIVAN.GanttView
             }
         }
 
-        private void InternalPriview(RenvaLin view, ReportOptions reportOptions)
+        private void InternalPreview(RenvaLin view, ReportOptions reportOptions)
         {
             if (!PreparePrint(view, reportOptions))
             {

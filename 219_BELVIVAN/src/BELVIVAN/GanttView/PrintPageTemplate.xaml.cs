@@ -76,7 +76,7 @@ namespace BELVIVAN.GanttView
 
             // Every sample is forced into a 66 x 11 box with Stretch.Fill. A drawing of any size
             // is therefore scaled to the same row height, and its aspect ratio is not kept.
-            Image audoTask = new Image() { Width = 66, Height = 11, Stretch = Stretch.Fill };
+            Image autoTask = new Image() { Width = 66, Height = 11, Stretch = Stretch.Fill };
             Image manualTask = new Image() { Width = 66, Height = 11, Stretch = Stretch.Fill };
             Image progress = new Image() { Width = 66, Height = 11, Stretch = Stretch.Fill };
             Image summaryProgress = new Image() { Width = 66, Height = 11, Stretch = Stretch.Fill };
@@ -93,7 +93,7 @@ namespace BELVIVAN.GanttView
             // The order of assignment does not matter, because each image is independent. It only
             // has to run before the images are added to the visual tree for them to show on the
             // first layout.
-            audoTask.Source = Util.DrawPrintBarStyle(GetBarStyle(view, BarType.AutoTask));
+            autoTask.Source = Util.DrawPrintBarStyle(GetBarStyle(view, BarType.AutoTask));
             manualTask.Source = Util.DrawPrintBarStyle(GetBarStyle(view, BarType.ManualTask));
             progress.Source = Util.DrawPrintBarStyle(GetBarStyle(view, BarType.Progress));
             summaryProgress.Source = Util.DrawPrintBarStyle(GetBarStyle(view, BarType.SummaryProgress));
@@ -107,7 +107,7 @@ namespace BELVIVAN.GanttView
             startOnly.Source = Util.DrawPrintBarStyle(GetBarStyle(view, BarType.StartOnly));
             finishOnly.Source = Util.DrawPrintBarStyle(GetBarStyle(view, BarType.FinishOnly));
 
-            AutoTaskImage.Children.Add(audoTask);
+            AutoTaskImage.Children.Add(autoTask);
             ManualTaskImage.Children.Add(manualTask);
             ProgressImage.Children.Add(progress);
             SummaryProgressImage.Children.Add(summaryProgress);

@@ -293,12 +293,12 @@ namespace BELVIVAN.GanttView
                 Name = C1Localizer.GetString("BELVIVAN.GanttView", "WorkingTimeDialog", "Text_DefaultCalendar", "(Default)"),
                 Value = -1
             });
-            foreach (C1.GanttView.CustomCalendar costomCalendar in view.CustomCalendars)
+            foreach (C1.GanttView.CustomCalendar customCalendar in view.CustomCalendars)
             {
                 use.Add(new GanttViewEnumItem()
                 {
-                    Name = costomCalendar.Name,
-                    Value = costomCalendar.ID
+                    Name = customCalendar.Name,
+                    Value = customCalendar.ID
                 });
             }
             return use;
