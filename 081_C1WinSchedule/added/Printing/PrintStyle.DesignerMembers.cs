@@ -1,6 +1,6 @@
 // The print style members the theme designer's schedule primitive (080_GardeRel) sets on the styles it shows:
 // the name of the style, the document it is loaded from, its preview picture and the context it prints.
-// The document engine that reads them is out of the build (see Part081.PrintInfo.cs); they are held here.
+// The document engine that reads them is out of the build (see PrintInfo.cs); they are held here.
 using System;
 using System.Drawing;
 
