@@ -314,7 +314,7 @@ namespace C1.Schedule
     }
 
     /// <summary>
-    /// The base of the storages of a schedule: a binding source (Part208.Binding.cs) with initialization brackets while the designer code sets them up.
+    /// The base of the storages of a schedule: a binding source (StorageBinding.cs) with initialization brackets while the designer code sets them up.
     /// </summary>
     public abstract class ObjectStorageBase : C1BindingSource, ISupportInitialize
     {

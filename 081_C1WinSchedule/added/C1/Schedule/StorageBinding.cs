@@ -1,5 +1,5 @@
 // The schedule data layer's binding classes (no part holds them), built once here for the schedule's storages
-// (Part208.Storages.cs) and the Gantt view's (194 derives its task, resource and calendar storages from them by
+// (StorageMappings.cs) and the Gantt view's (194 derives its task, resource and calendar storages from them by
 // name): a storage is a binding source over a data source whose rows fill the storage's objects through a
 // collection of mappings (object property <-> data source field), and the objects' edits are written back to
 // their rows. Written from the callers in 208 (the designers set the storages' DataSource), 135 (the WPF

@@ -3,7 +3,7 @@
 // data sources; the WPF designer's binding command (135) maps the appointments' Subject, Body, Location, Start,
 // End, AppointmentProperties and IdMapping; 081's design strings name the Text, Caption and Color mappings of the
 // other objects. Each storage reads its objects from the data source's rows and writes edits back
-// (Part208.Binding.cs).
+// (StorageBinding.cs).
 using System;
 using System.Drawing;
 using System.Globalization;

@@ -1,5 +1,5 @@
 // What the schedule and calendar controls (081) need of the data layer besides the calendar settings and
-// Appointment's members (Part081.CalendarInfo.cs, Part081.Appointment.cs), which no part holds: the number of
+// Appointment's members (CalendarInfo.Settings.cs, Appointment.EditState.cs), which no part holds: the number of
 // available days, a brush's GDI+ brush, the list of selected appointments that follows its collection, the
 // occurrences of one group or one series, and the collection's calendar, storage and recurrence-state
 // notification.
