@@ -93,8 +93,7 @@ namespace C1.Win.Schedule.Forms
                 DateTime typed;
                 if (DateTime.TryParse(Text, _culture, DateTimeStyles.NoCurrentDateDefault, out typed))
                 {
-                    DateTime time = _selectedTime.Date.Add(typed.TimeOfDay);
-                    return time;
+                    return _selectedTime.Date.Add(typed.TimeOfDay);
                 }
                 return _selectedTime;
             }
