@@ -192,8 +192,8 @@ namespace BELVIVAN.GanttView
                 // Shifts the left edge by a quarter of the span lost, which keeps the view's
                 // position roughly in place. Example: shrinking from 40 days to 20 days moves the
                 // start 5 days right.
-                var diddle = TimeSpan.FromMinutes(dif.TotalMinutes / 4);
-                var newStart = date.Add(diddle);
+                var shift = TimeSpan.FromMinutes(dif.TotalMinutes / 4);
+                var newStart = date.Add(shift);
                 _elementGanttChartView.Invalidate();
                 ScrollChartToTime(newStart);
             }
@@ -235,9 +235,9 @@ namespace BELVIVAN.GanttView
                 var dif = newSpan.Subtract(span);
                 // A quarter of the span gained is taken off the start. One extra unit of the
                 // lowest tier is then subtracted as well.
-                var diddle = TimeSpan.FromMinutes(dif.TotalMinutes / 4);
+                var shift = TimeSpan.FromMinutes(dif.TotalMinutes / 4);
                 var size = Util.TsToTimeSpan(scale.Units, scale.Count);
-                var newStart = date.Subtract(diddle);
+                var newStart = date.Subtract(shift);
                 newStart = newStart.Subtract(size);
                 _elementGanttChartView.Invalidate();
                 ScrollChartToTime(newStart);

@@ -834,11 +834,11 @@ namespace C1.GanttView
 			index *= 2;
 			// True when the moved part is the last one, whose finish is the final entry in
 			// PartDates.
-			bool bveryInteresting = index + 1 == Parts.PartDates.Count - 1;
+			bool isLastPart = index + 1 == Parts.PartDates.Count - 1;
 
 			Parts.PartDates[index] = start;
 			// workaround for the last part in a series.. it won't reflect changes
-			if (bveryInteresting)
+			if (isLastPart)
 			{
 				// The last part's end is taken from the task Finish, so setting the part date
 				// alone would not move it.
