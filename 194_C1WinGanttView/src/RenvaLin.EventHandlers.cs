@@ -500,7 +500,7 @@ namespace C1.Win.GanttView
 
         private void Grid_AfterAddDeleteRow(object sender, C1.Win.FlexGrid.RowColEventArgs e)
         {
-            /*By opening ticket 51141 and making threads we notice, that after modification of one flexgrid, we need to update both,
+            /*After modification of one flexgrid, we need to update both,
              *  while one of the grids did not change. So, after instructions we should to update scroll positions.
              * */
             UpdateScrollPosition((C1.Win.FlexGrid.C1FlexGrid)sender);
@@ -583,7 +583,7 @@ namespace C1.Win.GanttView
 
         private void UpdateScrollPosition(C1.Win.FlexGrid.C1FlexGrid grid)
         {
-            /*By opening ticket 51141 and making threads we notice, that after modification of one flexgrid, we need to update both,
+            /*After modification of one flexgrid, we need to update both,
              *  while one of the grids did not change. So, after instructions we should to update scroll positions.
              * */
             // synchronize scrolling nevertheless visible or no

@@ -203,7 +203,7 @@ namespace C1.Win.GanttView.Printing
 						EdgeEnum edges = CalcEdges(cr, gridRowFirst, gridColFirst, gridRowLast, gridColLast);
 
 						// make cellStyle copy
-						var cellStyleRO = StyleFromGridStyle(cellStyle, styles, value, /* TFS-176613 */ edges, GetLeftBorder(_gridOrChart, gridRow, gridCol), colspan[renderColCount], printBorders);
+						var cellStyleRO = StyleFromGridStyle(cellStyle, styles, value, edges, GetLeftBorder(_gridOrChart, gridRow, gridCol), colspan[renderColCount], printBorders);
 						if (renderRowCount != 0 || !_printableGanttView.ShouldPrintChartView)
 							C1PrintingHelper.Instance.Style_SetValueToProperty(ref cellStyleRO, "WordWrap", false);
 
@@ -296,7 +296,7 @@ namespace C1.Win.GanttView.Printing
 								C1PrintingHelper.Instance.IBorders_SetValueToProperty(ref renderCellContentStyleBorders, "Top", cellStyleROBorderBottom);
 								if (gridRow == gridRowLast)
 								{
-									C1PrintingHelper.Instance.IBorders_SetValueToProperty(ref renderCellContentStyleBorders, "Bottom", cellStyleROBorderBottom);	/* TFS-184859 */
+									C1PrintingHelper.Instance.IBorders_SetValueToProperty(ref renderCellContentStyleBorders, "Bottom", cellStyleROBorderBottom);
 								}
 							}
                             C1PrintingHelper.Instance.TableCell_SetValueToProperty(ref renderCell, "RenderObject", renderCellContent);
