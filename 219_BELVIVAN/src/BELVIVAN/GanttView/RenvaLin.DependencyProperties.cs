@@ -409,17 +409,17 @@ namespace BELVIVAN.GanttView
                 }
             };
             _elementGanttChartView.SelectionChanged += Grid_AfterSelChange;
-            // E2026 Timeline can't be edited
+            // Timeline can't be edited
             _elementGanttChartView.BeginningRowEdit += (s, e) => e.Cancel = true;
 
             _elementGridView.SelectionChanged += Grid_AfterSelChange;
             _elementGridView.BeginningEdit += Grid_StartEdit;
 			_elementGridView.CellEditEnded += Grid_LeaveEdit;
 
-            //E2026 Fixed an issue where in-cell-edit was not ended when focus moved to the GanttView panel
+            //Fixed an issue where in-cell-edit was not ended when focus moved to the GanttView panel
             _elementGanttChartView.GotFocus += (s, e) => _elementGridView.FinishEditing(false);
 
-            // E2061 Initialize WeekDays
+            // Initialize WeekDays
             DefaultWorkingTimes.Interval_1.From = new DateTime(1, 1, 1, 9, 0, 0);
             // The default working day is two intervals, 9:00–13:00 and 14:00–18:00, leaving
             // 13:00–14:00 as a break: eight working hours in total. Only the time of day matters;
