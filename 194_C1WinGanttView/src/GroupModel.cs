@@ -782,10 +782,10 @@ namespace C1.Win.GanttView
         internal override string GetGroupName(BaseTask task)
         {
             string fieldName = _fieldName;
-            string seperator = ": ";
+            string separator = ": ";
             // A missing value shows the localized no-value text after the field name and ": ".
             object fieldValue = task.GetFieldValue(_fieldName, null) ?? Strings.Group.NoValue;
-            return fieldName + seperator + fieldValue?.ToString();
+            return fieldName + separator + fieldValue?.ToString();
         }
 
         internal override void LoadAttributes(XmlNode node)

@@ -522,7 +522,7 @@ namespace C1.Win.GanttView
             return index;
         }
 
-        private void ScrollChartToTask(BaseTask task, Row row, bool scrollToBegining)
+        private void ScrollChartToTask(BaseTask task, Row row, bool scrollToBeginning)
         {
             if (_chartVisible && task != null && !task.HideBar)
             {
@@ -540,7 +540,7 @@ namespace C1.Win.GanttView
                 int w = Chart.ClientRectangle.Width;
                 // Bars narrower than the view minus a 40-pixel margin are centred; wider ones
                 // start at a quarter of the width. Math.Min keeps the position at 0 or below.
-                if (scrollToBegining)
+                if (scrollToBeginning)
                     sp.X = -r.X;
                 else if (w > r.Width + 40)
                     sp.X = Math.Min(0, (((w - r.Width) >> 1) - r.X));
