@@ -320,7 +320,7 @@ namespace C1.Win.GanttView
 			}
 			this.EndUpdate();
 			chart.EndUpdate();
-			View.UpdateCollapsStatus();
+			View.UpdateCollapseStatus();
 			// Restores the scroll position saved by RebindGrid, once only, and only if the saved
 			// cell still exists after rebinding.
 			if (_scrollPositionIsBackedUp)
@@ -925,7 +925,7 @@ namespace C1.Win.GanttView
                     }
                     t.IsCollapsed = !t.IsCollapsed;
 
-                    View.UpdateCollapsStatus();
+                    View.UpdateCollapseStatus();
                     View.IgnoreChartScrollingAdjust();
                     View.Chart.InitHeaderInfo();
                 }

@@ -34,7 +34,7 @@ namespace C1.Win.GanttView
 		/// final visibility. Third, any row under a collapsed ancestor is hidden. Row 0 is the
 		/// header and is skipped.
 		/// </summary>
-		internal void UpdateCollapsStatus()
+		internal void UpdateCollapseStatus()
 		{
 			this._grid.BeginUpdate();
 			this._chart.BeginUpdate();

@@ -170,7 +170,7 @@ namespace C1.Win.GanttView
                         ProjectSummary.IsCollapsed = false;
                     // Runs after the hierarchy update so the collapse state is applied to the
                     // rebuilt rows.
-                    UpdateCollapsStatus();
+                    UpdateCollapseStatus();
                     if (oldrow < _grid.Rows.Count)
                         _grid.Row = oldrow;
                 }

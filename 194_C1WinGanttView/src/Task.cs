@@ -2259,7 +2259,7 @@ namespace C1.Win.GanttView
                     // The view refreshes visible rows only outside suppressed updates.
                     if (!UpdatingSuppressed && Project != null)
                     {
-                        Project.View.UpdateCollapsStatus();
+                        Project.View.UpdateCollapseStatus();
                     }
                 }
             }

@@ -467,7 +467,7 @@ namespace BELVIVAN.GanttView
             }
 
             // Collapse state is refreshed after the heights change.
-            View.UpdateCollapsStatus();
+            View.UpdateCollapseStatus();
         }
 
         protected override void OnAutoGeneratingColumn(Grid.GridAutoGeneratingColumnEventArgs e)

@@ -470,7 +470,7 @@ namespace BELVIVAN.GanttView
         {
             (_elementMainToolBar.FindName("MenuShowRelatedSummary") as C1ToggleButtonTool).IsChecked = FilterDefinition.ShowRelatedSummaryRows;
 
-            UpdateCollapsStatus();
+            UpdateCollapseStatus();
             if (UpdatingSuppressed == false)
             {
                 _elementGanttChartView.InitHeaderInfo();
@@ -480,7 +480,7 @@ namespace BELVIVAN.GanttView
         private void Filter_Filtered(object sender, EventArgs e)
         {
             UpdateFilterCheckMark();
-            UpdateCollapsStatus();
+            UpdateCollapseStatus();
 
             GridRowCollection elementGridViewRows = _elementGridView.Rows;
             int nRow = _elementGridView.Row;

@@ -697,7 +697,7 @@ namespace BELVIVAN.GanttView
 		/// their children, then collapsed ancestors. The order matters because each pass reads the
 		/// IsVisible values left by the one before.
 		/// </summary>
-		internal void UpdateCollapsStatus()
+		internal void UpdateCollapseStatus()
 		{
             GridRowCollection rows = _elementGridView.Rows;
 

@@ -2100,7 +2100,7 @@ namespace C1.GanttView
           _isCollapsed = value;
 
           if (!UpdatingSuppressed && Project != null)
-            Project.View.UpdateCollapsStatus();
+            Project.View.UpdateCollapseStatus();
         }
       }
     }
