@@ -81,7 +81,7 @@ namespace BELVIVAN.DxToolkit
                 return;
 
             bool forcedWidth = width > 0;
-            bool forcedHeigth = height > 0;
+            bool forcedHeight = height > 0;
             bool rtl = RightToLeft;
 
             Padding.Read(out float pl, out float pt, out float pr, out float pb, k, rtl);
@@ -90,7 +90,7 @@ namespace BELVIVAN.DxToolkit
 
             if (!forcedWidth)
                 width = spaceH;
-            if (!forcedHeigth)
+            if (!forcedHeight)
                 height = spaceV;
 
             IList<DxElement> children = Elements.InnerList;
@@ -113,7 +113,7 @@ namespace BELVIVAN.DxToolkit
                 bool spreadH = false;
                 // Justify-to-spread only applies when height is forced and vertical alignment is
                 // Spread. Otherwise the gaps fall back to the fixed VerticalSpacing.
-                spread &= forcedHeigth && _alignV == DxAlignment.Spread;
+                spread &= forcedHeight && _alignV == DxAlignment.Spread;
                 if (forcedWidth && alignH == DxAlignment.Spread)
                 {
                     // With forced width and Spread, every child gets the full inner width, and max
@@ -183,7 +183,7 @@ namespace BELVIVAN.DxToolkit
                 // retried at the whole inner height; otherwise the panel stays empty.
                 if (n == 0)
                 {
-                    if (spread || !forcedHeigth || _alignV != DxAlignment.Spread)
+                    if (spread || !forcedHeight || _alignV != DxAlignment.Spread)
                         return;
 
                     for (int i = 0; i <= index; i++)
@@ -252,7 +252,7 @@ namespace BELVIVAN.DxToolkit
                     freeSpaceV = spacingV * (n - 1);
                 }
 
-                if (!forcedHeigth)
+                if (!forcedHeight)
                 {
                     height += (sum + freeSpaceV);
                 }
@@ -338,7 +338,7 @@ namespace BELVIVAN.DxToolkit
                 }
 
                 float top = pt;
-                if (forcedHeigth)
+                if (forcedHeight)
                 {
                     if (_alignV == DxAlignment.Center)
                     {
@@ -397,7 +397,7 @@ namespace BELVIVAN.DxToolkit
                 bool spreadV = false;
                 // Horizontal mirror of the vertical branch: the same steps with the axes swapped.
                 spread &= forcedWidth && alignH == DxAlignment.Spread;
-                if (forcedHeigth && _alignV == DxAlignment.Spread)
+                if (forcedHeight && _alignV == DxAlignment.Spread)
                 {
                     height1 = height - spaceV;
                     max = height1;
