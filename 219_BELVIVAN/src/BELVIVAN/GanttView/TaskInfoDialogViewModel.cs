@@ -24,7 +24,7 @@ namespace BELVIVAN.GanttView
     {
         #region fileds
         private bool cancel;
-        private bool startChecked, finishChecked, durationChecked, constaintDateChecked, deadlineChecked;
+        private bool startChecked, finishChecked, durationChecked, constraintDateChecked, deadlineChecked;
 
         private GanttViewCommand barStyle;
         private int tabIndex;
@@ -83,7 +83,7 @@ namespace BELVIVAN.GanttView
                 startChecked = nextState.Start != null;
                 finishChecked = nextState.Finish != null;
                 deadlineChecked = nextState.Deadline != null;
-                constaintDateChecked = nextState.ConstraintDate != null;
+                constraintDateChecked = nextState.ConstraintDate != null;
                 // A NaN duration means no duration, so the duration box starts unchecked.
                 durationChecked = !double.IsNaN(nextState.Duration);
                 // Entry 0 is the "(Undefined)" placeholder with Value -1. Verification rejects any
@@ -884,10 +884,10 @@ namespace BELVIVAN.GanttView
 
         public bool IsConstaintDateChecked
         {
-            get { return constaintDateChecked; }
+            get { return constraintDateChecked; }
             set
             {
-                constaintDateChecked = value;
+                constraintDateChecked = value;
                 RaisePropertyChanged(nameof(IsConstaintDateChecked));
             }
         }
