@@ -5,7 +5,7 @@ using System.IO;
 namespace C1.Win.FenleVel
 {
     // The documents the preview pane has shown (issue 22), in no part: written from the pane's callers
-    // (FenleVelPane.3.cs) and the document handlers' storages (VisitedDocumentStorageImages, ...MultiDoc).
+    // (FenleVelPane.DocumentAndHistory.cs) and the document handlers' storages (VisitedDocumentStorageImages, ...MultiDoc).
 
     /// <summary>
     /// A document the preview showed, kept so that the view history can go back to it: its caption, the action that

@@ -6,7 +6,7 @@ using System.Drawing.Printing;
 
 namespace C1.FenleVel
 {
-    // The print manager the preview pane (026, FenleVelPane.7) prints with, written from the pane's calls:
+    // The print manager the preview pane (026, FenleVelPane.PrintingAndProperties) prints with, written from the pane's calls:
     // System.Drawing.Printing's PrintDocument over the generated pages (C1PrintDocument, C1MultiDocument) or the pane's
     // page images (an enumerable of images), laid out on the paper with 217's own PrintingUtil and the print options.
     // src/FenleVel/C1PrintManager.cs (the same names) draws the pages' metafiles of the engine's ExportUtil, which this
