@@ -1,6 +1,6 @@
 // Calls 037's files write in the form of another edition, where the class they call is built elsewhere (075, the core)
 // with the same member in another form: C# extension members, so the callers and those classes stay as they are.
-// - GraphicsHolder.FromDevice with the device and printer name actually used passed by ref (FlexReport.5.cs); 075's
+// - GraphicsHolder.FromDevice with the device and printer name actually used passed by ref (FlexReport.LoadAndSave.cs); 075's
 //   takes them as out, and a method may not differ from it by ref/out alone.
 // - ColorEx.TryGetColorByName with the colour as out (Utils.cs); the core's takes it by ref and leaves it as it is
 //   when no colour has the name; here it is then the default colour.

@@ -1,7 +1,7 @@
 namespace BELVIVAN.Report.Rendering
 {
     /// <summary>
-    /// The messages FlexReport.6.cs reads through its alias of this name (custom field types), in no part under this
+    /// The messages FlexReport.ImportAndProperties.cs reads through its alias of this name (custom field types), in no part under this
     /// name: they are the report's own string table's (BELVIVAN.Report.Strings), which this reads.
     /// </summary>
     internal static class Strings

@@ -62,7 +62,7 @@ namespace BELVIVAN.Report
 		Down = 0,
 		Across = 1,
 		Labels = 2,
-		// The name Section.cs and FlexReport.3.cs write for the report's default column order (columns filled down), as
+		// The name Section.cs and FlexReport.ReportRendering.cs write for the report's default column order (columns filled down), as
 		// 090 and 126 test Down at the same places.
 		None = Down,
 	}

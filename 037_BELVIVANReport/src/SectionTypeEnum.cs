@@ -22,7 +22,7 @@ namespace BELVIVAN.Report {
 		GroupFooter3,
 		GroupHeader4,
 		GroupFooter4,
-		// The first group section: section types from here on are group headers and footers (FlexReport.6.cs).
+		// The first group section: section types from here on are group headers and footers (FlexReport.ImportAndProperties.cs).
 		Group = GroupHeader1,
 		// The name the aggregates write (field.Section == FieldSections.Details, ScriptEngine2.cs).
 		Details = Detail,

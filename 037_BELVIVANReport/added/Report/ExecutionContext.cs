@@ -1,4 +1,4 @@
-// The cancellation check the report's generation calls on its execution context (FlexReport.3.cs names every type
+// The cancellation check the report's generation calls on its execution context (FlexReport.ReportRendering.cs names every type
 // in full and imports no namespace, so the document engine's extension, BELVIVAN.Document.IExecutionContextExt, is not
 // in sight there): passed on to that extension. Inside BELVIVAN.Report this class is found first, so files that do
 // import BELVIVAN.Document call the same.
