@@ -1,5 +1,5 @@
 // The text layout of a text fragment as the WPF report engine (037) builds it, without a unit: the fragment's document's
-// unit, or the report's twips while the fragment is not in a document yet (095's added/Model/Part090.RenderObjects.cs,
+// unit, or the report's twips while the fragment is not in a document yet (095's added/Model/RenderObjects.Report.cs,
 // read by the build step, gives the value setting the two report engines share; its layout is always in twips).
 using BELVIVAN.Document.Util;
 

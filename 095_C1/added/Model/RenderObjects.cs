@@ -127,7 +127,7 @@ namespace C1.Win.Document
             set { _value = value; _text = null; }
         }
 
-        /// <summary>The value as text (the text given with SetValue, Part090.RenderObjects.cs, if any).</summary>
+        /// <summary>The value as text (the text given with SetValue, RenderObjects.Report.cs, if any).</summary>
         public string Text
         {
             get { return _text ?? Convert.ToString(_value, System.Globalization.CultureInfo.CurrentCulture) ?? string.Empty; }
