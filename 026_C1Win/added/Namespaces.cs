@@ -1,5 +1,5 @@
-// The namespaces the preview's files (the pane, the preview control, the tools) import and take no type from
-// (issue 22): this edition's resources, forms, export and UI namespaces, and the other libraries the older edition
+// The namespaces the preview's files (the pane, the preview control, the tools) import and take no type from:
+// this edition's resources, forms, export and UI namespaces, and the other libraries the older edition
 // previewed or opened dialogs of (calculator, dialogs, reports). Empty namespaces put
 // nothing into the assembly.
 namespace C1.Win.FenleVel.Resources { }

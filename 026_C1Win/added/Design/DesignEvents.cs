@@ -3,7 +3,7 @@ using System.ComponentModel;
 
 namespace C1.Win.FenleVel.Design
 {
-    // What the preview's controls and their designers share for design-time notices (issue 22), in no part: written
+    // What the preview's controls and their designers share for design-time notices, in no part: written
     // from the pane's, the preview control's and the outline view's callers and from the glyph manager and pane designer.
 
     /// <summary>The design-time notices the pane sends its designer.</summary>

@@ -1,7 +1,7 @@
 namespace C1.Win.FenleVel.Design
 {
-    // The design-time texts of the preview (issue 22), in no part: the sample document's, which the pane names
-    // (SampleC1PrintDocument), and (T18b) those of the designers, glyphs and designer forms, each its name made
+    // The design-time texts of the preview, in no part: the sample document's, which the pane names
+    // (SampleC1PrintDocument), and those of the designers, glyphs and designer forms, each its name made
     // readable ("Fmt" texts take the argument their callers pass).
 
     /// <summary>Texts of the preview's design-time classes.</summary>

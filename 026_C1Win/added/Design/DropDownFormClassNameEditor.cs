@@ -1,4 +1,4 @@
-// The editor of a form class name property (issue 22, T18b), in no part, written from its caller
+// The editor of a form class name property, in no part, written from its caller
 // (ExporterOptionsDialogClassNameDropDownEditor): a drop-down list of the names of the non-abstract form classes
 // that derive from the base form class the derived editor names for the edited instance.
 namespace C1.FenleVel.Design

@@ -1,4 +1,4 @@
-// The designer base of the preview's designers (issue 22, T18b), in no part, written from its callers (the pane's,
+// The designer base of the preview's designers, in no part, written from its callers (the pane's,
 // control's, outline's, thumbnails' and search panel's designers, the glyphs and the designer forms): a parent
 // control designer that owns the glyph manager (the adorner layer of the design surface) and the main floatie (the
 // small tool strip shown beside the selected control), forwards the component-change notices to overridable hooks,

@@ -6,7 +6,7 @@ using System.Windows.Forms.Design;
 
 namespace C1.FenleVel.Design
 {
-    // The property grid's editor of a flags enum (issue 22), in no part: C1PrintPreviewControl.AvailablePreviewActions
+    // The property grid's editor of a flags enum, in no part: C1PrintPreviewControl.AvailablePreviewActions
     // names it. It drops down a list with a check box per flag and gives back the flags checked.
 
     /// <summary>Edits a flags enum value with a check box per flag.</summary>

@@ -1,4 +1,4 @@
-// The glyphs' state flags and the owner of a glyph collection (issue 22, T18b), in no part, written from their
+// The glyphs' state flags and the owner of a glyph collection, in no part, written from their
 // callers (GlyphBase, GlyphManager, GlyphBaseCollection and the glyphs' repaint masks).
 namespace C1.Win.FenleVel.Design
 {

@@ -1,8 +1,8 @@
-// The namespaces the designer files import that hold nothing this assembly uses (issue 22, T18): the engine's
+// The namespaces the designer files import that hold nothing this assembly uses: the engine's
 // localization namespace holds no public type, so it is not seen from here.
 namespace C1.Win.Common.Design { }
 namespace C1.FenleVel.Localization { }
-// The namespaces the designers, glyphs and designer forms import (T18b) that hold nothing this assembly uses.
+// The namespaces the designers, glyphs and designer forms import that hold nothing this assembly uses.
 namespace CompatDesigner { }
 namespace C1.Win.Preview { }
 namespace C1.Win.C1PrintPreview { }

@@ -1,4 +1,4 @@
-// The design-time pickers of the designer forms (issue 22, T18b), in no part, written from their callers (the
+// The design-time pickers of the designer forms, in no part, written from their callers (the
 // appearance, tooltip, toolbar item, behaviour, layout and export forms): combo boxes that show a value and, when
 // opened, edit it with a UITypeEditor (the colour, font and image editors of System.Drawing.Design, the flags
 // editor, or the editor of the property being edited) with the combo box as the editor service; and a text box

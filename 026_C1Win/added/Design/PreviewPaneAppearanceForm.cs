@@ -1,4 +1,4 @@
-// The appearance page of the preview pane (issue 22, T18b), in no part, written from its callers (the pane
+// The appearance page of the preview pane, in no part, written from its callers (the pane
 // designer's and the page gaps glyph's Appearance buttons) after the pane's other pages: the pane's back colour,
 // the pages' fill colour and the padding between pages (with margins shown, and hidden).
 namespace C1.Win.FenleVel.Design

@@ -1,4 +1,4 @@
-// The layout page of a toolbar item (issue 22, T18b), in no part, written from its caller (the toolbar item glyph's
+// The layout page of a toolbar item, in no part, written from its caller (the toolbar item glyph's
 // Layout button, ToolBarItemLayoutForm(itemInfo)) after the item's other pages (ToolBarItemMiscForm): the item's
 // display style, text-image relation, image and text alignment and image scaling, each a list of its enum's values.
 namespace C1.Win.FenleVel.Design

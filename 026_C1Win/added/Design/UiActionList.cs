@@ -1,4 +1,4 @@
-// The smart-tag item of a preview designer's own user interface (issue 22, T18b), in no part, written from its
+// The smart-tag item of a preview designer's own user interface, in no part, written from its
 // callers (the preview control's and the parts' designers add it with the designer): turns the designer's glyphs
 // and floaties (EnableUI) on or off.
 namespace C1.Win.FenleVel.Design

@@ -4,7 +4,7 @@ using C1.FenleVel.Export;
 
 namespace C1.Win.FenleVel
 {
-    // The options of one export format in the preview's ExportOptions (issue 22), in no part: written from its callers
+    // The options of one export format in the preview's ExportOptions, in no part: written from its callers
     // (ExportOptions.cs, FenleVelFileActions.FileSave): whether the format is offered, the options form's class name,
     // whether the options are shown and the file opened after export; serialized only when changed.
 

@@ -1,4 +1,4 @@
-// The print preview dialog (issue 22, T18b), in no part, written from its callers (C1PrintPreviewDialogDesigner,
+// The print preview dialog, in no part, written from its callers (C1PrintPreviewDialogDesigner,
 // the Gantt view's and schedule's preview wrappers, which set its Document): a form filled by a print preview
 // control, whose document it shows.
 namespace C1.Win.FenleVel

@@ -3,7 +3,7 @@ using System.ComponentModel;
 namespace C1.Win.FenleVel
 {
     /// <summary>
-    /// The options of the preview pane that bring back the behaviour of its earlier versions (issue 22, in no part:
+    /// The options of the preview pane that bring back the behaviour of its earlier versions (in no part:
     /// written from the pane's callers, FenleVelPane.CompatibilityOptions). All are off by default.
     /// </summary>
     public class CompatibilityOptions

@@ -5,7 +5,7 @@ using C1.Util.Win;
 
 namespace C1.Win.FenleVel
 {
-	// The page map's reader of text records (issue 22, V9), in no part, written from its caller (EmfPageMap.ScanRecord,
+	// The page map's reader of text records, in no part, written from its caller (EmfPageMap.ScanRecord,
 	// src/FenleVel/EmfPageMap.cs) and from what the map's elements hold (EmfPageMapElem: the record's index, the text's
 	// rectangle in the metafile's units and the offsets of its characters from the rectangle's left, one more than the
 	// characters). An EMR_EXTTEXTOUTW (after its EMR header, as the enumeration hands it over): the bounds (RECTL), the

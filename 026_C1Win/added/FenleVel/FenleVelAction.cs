@@ -5,7 +5,7 @@ using System.Drawing.Drawing2D;
 namespace C1.Win.FenleVel
 {
     /// <summary>
-    /// A preview action as the toolbars and menus show it (issue 22, in no part; written from the tools creator's,
+    /// A preview action as the toolbars and menus show it (in no part; written from the tools creator's,
     /// tools integrator's and pane's callers): the tag that marks a tool strip item with its action
     /// ("FenleVelActionEnum.Print"), its flag, text, tooltip and image.
     /// </summary>

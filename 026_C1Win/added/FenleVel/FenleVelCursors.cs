@@ -3,7 +3,7 @@ using System.Windows.Forms;
 namespace C1.Win.FenleVel
 {
     /// <summary>
-    /// The cursors of the preview pane (issue 22, in no part; written from the pane's callers). The product's own cursor
+    /// The cursors of the preview pane (in no part; written from the pane's callers). The product's own cursor
     /// images are in no part: each cursor is the system cursor of the same meaning (the pan markers are the
     /// system's mouse-wheel pan cursors).
     /// </summary>

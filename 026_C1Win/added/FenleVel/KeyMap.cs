@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace C1.Win.FenleVel
 {
-    // The pane's keyboard maps (issue 22), in no part: written from the pane's (FenleVelPane_Keyboard.cs) and the
+    // The pane's keyboard maps, in no part: written from the pane's (FenleVelPane_Keyboard.cs) and the
     // text search panel's callers.
 
     /// <summary>

@@ -2,7 +2,7 @@ using System.Drawing.Printing;
 
 namespace C1.Win.FenleVel
 {
-    // The delegates of the preview pane's events (issue 22), in no part: written from the pane's event declarations
+    // The delegates of the preview pane's events, in no part: written from the pane's event declarations
     // and the arguments it raises them with.
 
     /// <summary>Handles FenleVelPane.UserAction.</summary>

@@ -6,12 +6,12 @@ using C1.FenleVel;
 
 namespace C1.Win.FenleVel
 {
-	// The page of a document the pane shows as a metafile of the engine's page (issue 22, V9), in no part, written from
+	// The page of a document the pane shows as a metafile of the engine's page, in no part, written from
 	// its caller (PreviewPageMultiDoc in src/BELVIVAN/C1Viewer/DocumentHandlerMultiDoc.cs: made from the document, the
 	// page's index and the smoothing of the pane's compatibility options; MakeMetafile overridden, GetImage and
 	// RefreshImage called through). The metafile is made on first use and kept until RefreshImage. libgdiplus records no
 	// drawing into a metafile (Mono), so where a metafile is found to keep nothing drawn into it the page is drawn into a
-	// bitmap at the screen's resolution instead (V10), as the C1PrintDocument handler's pages are.
+	// bitmap at the screen's resolution instead, as the C1PrintDocument handler's pages are.
 
 	/// <summary>A preview page drawn from a page of a <see cref="C1PrintDocument"/> or <see cref="C1MultiDocument"/>.</summary>
 	public abstract class PreviewPageDocBase : PreviewPageBase

@@ -6,7 +6,7 @@ using C1.FenleVel;
 
 namespace C1.Win.FenleVel
 {
-    // The pages the preview pane shows (issue 22), in no part: written from the pane's, the document handlers' and
+    // The pages the preview pane shows, in no part: written from the pane's, the document handlers' and
     // the thumbnail view's callers (Pages.Add/Insert/Clear/indexer, BeginChanges/EndChanges, PagesChanging/PagesChanged,
     // ClonePageImages; a page's GetImage/RefreshImage).
 

@@ -2,7 +2,7 @@
 namespace C1.Win.FenleVel
 {
     // The delegates of the preview pane's events whose arguments the pane's own files declare (FenleVelPane.NestedTypes.cs), in no
-    // part (issue 22): they build with the pane.
+    // part: they build with the pane.
 
     /// <summary>Handles FenleVelPane.HyperlinkMouseEnter, HyperlinkMouseLeave and UserHyperlinkJump.</summary>
     public delegate void HyperlinkEventHandler(object sender, HyperlinkEventArgs e);

@@ -2,7 +2,7 @@ using System;
 
 namespace C1.Win.FenleVel
 {
-    // The preview pane's enumerations (issue 22), in no part: written from the members the pane, the preview control,
+    // The preview pane's enumerations, in no part: written from the members the pane, the preview control,
     // its toolbars and the tools integrator name.
 
     /// <summary>How the pane chooses its zoom factor.</summary>

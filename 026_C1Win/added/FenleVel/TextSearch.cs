@@ -2,7 +2,7 @@ using System;
 
 namespace C1.Win.FenleVel
 {
-    // The preview's text search arguments and matches (issue 22), in no part: written from the preview pane's, its
+    // The preview's text search arguments and matches, in no part: written from the preview pane's, its
     // text search panel's and tools integrator's callers (which name them in this namespace) and the pane's selection.
 
     /// <summary>The options of a text search in a document's pages.</summary>

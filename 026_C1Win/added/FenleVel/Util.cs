@@ -8,7 +8,7 @@ using System.Windows.Forms;
 namespace C1.Win.FenleVel
 {
     /// <summary>
-    /// Helpers of the preview's controls (issue 22, in no part; written from the pane's, the preview control's, the
+    /// Helpers of the preview's controls (in no part; written from the pane's, the preview control's, the
     /// thumbnail view's and the tools integrator's callers).
     /// </summary>
     internal static partial class Util

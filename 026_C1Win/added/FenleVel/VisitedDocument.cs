@@ -4,7 +4,7 @@ using System.IO;
 
 namespace C1.Win.FenleVel
 {
-    // The documents the preview pane has shown (issue 22), in no part: written from the pane's callers
+    // The documents the preview pane has shown, in no part: written from the pane's callers
     // (FenleVelPane.DocumentAndHistory.cs) and the document handlers' storages (VisitedDocumentStorageImages, ...MultiDoc).
 
     /// <summary>

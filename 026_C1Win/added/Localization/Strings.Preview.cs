@@ -3,7 +3,7 @@ using C1.Win.Localization;
 
 namespace C1.Win.FenleVel
 {
-    // The rest of the preview's strings (issue 22), written from the pane's, control's and tools' callers with
+    // The rest of the preview's strings, written from the pane's, control's and tools' callers with
     // English defaults; looked up like Strings.ShowMessage.
     internal static partial class Strings
     {

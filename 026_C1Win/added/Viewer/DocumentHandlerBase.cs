@@ -7,7 +7,7 @@ using C1.FenleVel;
 
 namespace C1.Win.FenleVel
 {
-    // The viewer core's document handlers (issue 22), in no part: written from the preview pane's callers
+    // The viewer core's document handlers, in no part: written from the preview pane's callers
     // (FenleVelPane*.cs: Document, layout, history, hyperlinks, keyboard) and from the handlers in
     // src/BELVIVAN/C1Viewer, which derive from DocumentHandlerBase.
 

@@ -7,7 +7,7 @@ using C1.FenleVel;
 
 namespace C1.Win.FenleVel
 {
-    // The handler over a C1PrintDocument and the one over the pane's detached pages (issue 22), in no part: written
+    // The handler over a C1PrintDocument and the one over the pane's detached pages, in no part: written
     // from the pane's callers (Document, SetFocus, DetachedPreviewDoc) and the other handlers' pattern. The engine's
     // pages are drawn into bitmaps (Page.ToBitmap): libgdiplus records metafiles empty, so the pages are not metafiles.
 

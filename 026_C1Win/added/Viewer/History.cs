@@ -4,7 +4,7 @@ using System.ComponentModel;
 
 namespace C1.Win.FenleVel
 {
-    // The preview pane's view history (issue 22), in no part: written from the pane's callers (FenleVelPane.DocumentAndHistory.cs:
+    // The preview pane's view history, in no part: written from the pane's callers (FenleVelPane.DocumentAndHistory.cs:
     // AddViewStateToHistory, CurrentHistoryEntry, HistoryOptionsSavedActionsChanged), the tools integrator's history
     // buttons and the pane's behaviour designer form (the defaults it resets to).
 

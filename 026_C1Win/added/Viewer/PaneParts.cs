@@ -4,7 +4,7 @@ using System.Windows.Forms;
 
 namespace C1.Win.FenleVel
 {
-    // Members of the preview pane and its helpers that the pane's files call and no part holds (issue 22), written
+    // Members of the preview pane and its helpers that the pane's files call and no part holds, written
     // from their callers: the view state's store (FenleVelPane.ViewState.cs), the zoom a view state keeps, the context menu's
     // tags (FenleVelPane.cs), the visited documents' pane, the preview control a tool finds itself in, the toolbars'
     // text boxes' disposal (C1PrintPreviewControl.cs) and the older theme namespace's proxy.

@@ -6,7 +6,7 @@ using C1.FenleVel;
 
 namespace C1.Win.FenleVel
 {
-    // The preview pane's text selection and text search (issue 22), in no part: written from the pane's callers
+    // The preview pane's text selection and text search, in no part: written from the pane's callers
     // (FenleVelPane.EventsAndCommands.cs/.ScrollingAndSelection.cs: mouse selection, SelectWord/Page/All, FindText/FindAll, SelectFragment,
     // SelectedRects, copying). The text is the document handler's lines of each page (GetPageTextLines); a position
     // is a page, a line of it and a character of the line.
