@@ -1,4 +1,4 @@
-// The page settings dialog of the page layout editor (issue 22, U8), in no part, written from its caller (036's
+// The page settings dialog of the page layout editor, in no part, written from its caller (036's
 // PageLayoutEditorControl, whose "Customize..." button opens it on a copy of the layout's settings): the paper (a kind
 // the engine knows, or Custom with its width and height), the orientation, the printer's paper and the four margins.
 // OK checks that every length is absolute and writes them into the settings; "Use default" (offered unless the

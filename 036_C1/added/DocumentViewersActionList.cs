@@ -1,4 +1,4 @@
-// The smart-tag list of a multi-document's document viewers (issue 22, U8), in no part, written from its caller (036's
+// The smart-tag list of a multi-document's document viewers, in no part, written from its caller (036's
 // C1MultiDocumentDesigner): the viewers are the other components of the document's container with a writable Document
 // property that takes the document (the preview control, pane and dialog); the list names the viewers showing the
 // document and offers to show it in all of them (each set through its property, so the designer records the change).

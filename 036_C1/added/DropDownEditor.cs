@@ -1,4 +1,4 @@
-// The drop-down property editor and the base of its control (issue 22, U8), in no part, written from their callers
+// The drop-down property editor and the base of its control, in no part, written from their callers
 // (036's PageLayoutEditor and PageLayoutEditorControl): the editor drops down a control made from GetControlType()
 // with the edited value; the control edits a copy under an update lock, closes the drop-down and reports a change
 // to the designer (the component-change notice of the property's context); the value the control holds when the

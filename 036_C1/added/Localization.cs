@@ -1,4 +1,4 @@
-// The design assembly's strings (issue 22, U8), in no part, written from their callers (036's C1MultiDocumentDesigner,
+// The design assembly's strings, in no part, written from their callers (036's C1MultiDocumentDesigner,
 // PageLayoutEditorControl and the page settings form): looked up through C1.Util.Localization's StringsManager in the
 // class's ResourceManager when an application sets one; the English text is the default.
 using System.Globalization;

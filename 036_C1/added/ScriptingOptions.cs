@@ -1,4 +1,4 @@
-// The scripting options of a print document (issue 22, U8), in no part, written from their callers (036's
+// The scripting options of a print document, in no part, written from their callers (036's
 // ScriptingOptionsSerializer, which writes them into the form's code, and the Gantt view's printing (194), which adds
 // an assembly by reflection): the namespaces a document's scripts import and the assemblies they reference. Both lists
 // start empty; a list is serialized when it has entries (the serializer clears it first, so the written Add calls
