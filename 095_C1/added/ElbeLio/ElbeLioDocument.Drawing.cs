@@ -1,5 +1,5 @@
 // The print library's (217) RTF exporter and metafile converter draw on the model with GDI+'s rectangles, points,
-// sizes, images, string formats and fonts (issue 22, X1). The drawing members themselves are 075's, read into this
+// sizes, images, string formats and fonts. The drawing members themselves are 075's, read into this
 // class by the build step (ElbeLioSource Members); these overloads convert 217's GDI+ arguments to the model's geometry
 // (C1.Win.Interop) and font and call them.
 using System;

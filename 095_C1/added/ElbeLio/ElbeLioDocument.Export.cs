@@ -108,7 +108,7 @@ namespace C1.ElbeLio
         /// <summary>Puts the page break a <see cref="PageBreak"/> asked for before the object about to be added.</summary>
         private void BeforeAdd(RtfObject obj)
         {
-            // X1: the first object opens page one, and each page break a new page: RtfPageAdded tells of both.
+            // The first object opens page one, and each page break a new page: RtfPageAdded tells of both.
             bool first = !_pageAdded && !(obj is RtfSection);
             if (first)
                 _pageAdded = true;

@@ -1,4 +1,4 @@
-// A metafile drawn on the model as shapes (issue 22, X1): the print library's (217) RTF exporter draws each page's
+// A metafile drawn on the model as shapes: the print library's (217) RTF exporter draws each page's
 // metafile, or a metafile object of the page, through its RTF metafile converter (217's src/ElbeLio/RtfMetafileConverter.cs,
 // built here), which calls the model's drawing members for each record and asks the
 // document's custom callback first.

@@ -151,7 +151,7 @@ namespace C1.ElbeLio
             {
                 Inner.Add(section);
                 _section = section;
-                // X1: a section that starts with a break starts a new page.
+                // A section that starts with a break starts a new page.
                 if (section.SectionBreak != RtfSectionBreak.None)
                     OnRtfPageAdded(new RtfPageAddedArgs(section));
                 return;

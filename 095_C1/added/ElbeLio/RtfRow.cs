@@ -366,7 +366,7 @@ namespace C1.ElbeLio.Objects
         }
 
         /// <summary>
-        /// Lays out the widths of the cells that have none set (217's RTF exporter, X1): they share equally what the cells
+        /// Lays out the widths of the cells that have none set (217's RTF exporter): they share equally what the cells
         /// with a width leave of the document's client width from the row's left edge; with nothing left they keep theirs.
         /// </summary>
         internal void Calculate(ElbeLioDocument document)

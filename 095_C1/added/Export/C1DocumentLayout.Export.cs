@@ -1,4 +1,4 @@
-// Export of a document laid out by C1DocumentLayout (issue 21): the pages are lent to an export filter as a document
+// Export of a document laid out by C1DocumentLayout: the pages are lent to an export filter as a document
 // source lends its pages (C1PdfDocumentSource.InternalExport), and the filter runs without progress or cancelling.
 // It names the export filters, so it builds with them (the export group of C1.Win.Document.csproj).
 using System.Threading;

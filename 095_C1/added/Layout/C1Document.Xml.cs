@@ -1,4 +1,4 @@
-// The XML form of a document made in code (issue 21), in no part: this edition's serializer (C1Serializer with its
+// The XML form of a document made in code, in no part: this edition's serializer (C1Serializer with its
 // props tables, the XML writer and node reader) writes what the model serializes itself (borders, visual primitives);
 // the document, its sections and render objects and the styles have no serialization of their own here, so each is
 // written through a small IC1Serializable wrapper named by a type alias (Section, Paragraph, Text, Image, Area,

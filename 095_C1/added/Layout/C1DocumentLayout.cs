@@ -1,4 +1,4 @@
-// The page layout of a document made in code (issue 21), which no part holds: in this edition the pages come from
+// The page layout of a document made in code, which no part holds: in this edition the pages come from
 // the document sources (a report engine lays its fields out itself, see 090's bricks), and the WPF edition (075) has no
 // layout of its own either. The fragments that draw the pages stand in 095 (paragraph, image, area, section); this
 // builds them from the document's render objects the way the report engine builds its text bricks: a paragraph is

@@ -1,4 +1,4 @@
-// A table of the document model (issue 21), in no part: rows of cells, each cell an area that holds other render
+// A table of the document model, in no part: rows of cells, each cell an area that holds other render
 // objects. The cells are the table's child objects, row after row, so that the owner chain (styles, the document,
 // FindChildObject) and the exports that walk child objects treat them as areas. C1DocumentLayout lays a table out
 // with its columns sharing the table's width, each row as high as its highest cell, and breaks it between rows.
