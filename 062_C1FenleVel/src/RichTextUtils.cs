@@ -84,7 +84,7 @@ namespace C1.FenleVel
       try
       {
         // One extra pixel of height is added to the drawing rectangle.
-        r.Height += 1; // WI118906
+        r.Height += 1;
         using (C1RichText rtf = xrtf.CreateC1RichText())
         {
           rtf.Draw(dc.Dc, hdc, r, UnitTypeEnum.Pixel, xrtf.FirstCharIndex, xrtf.Length);
