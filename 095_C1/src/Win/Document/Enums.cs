@@ -733,7 +733,7 @@ namespace C1.Win.Document
 		/// Polygon.
 		/// </summary>
 		Polygon = 8,
-		// Added (issue 21): the export filters' name for a frame drawn around an object's bounds (an unfilled rectangle).
+		// Added: the export filters' name for a frame drawn around an object's bounds (an unfilled rectangle).
 		Border = 9,
 		// The report engine's (090) legacy shape kind, a rectangle with rounded corners; no shape of this model has it.
 		RoundRect = 10,

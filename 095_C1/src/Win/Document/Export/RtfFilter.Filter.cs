@@ -309,7 +309,7 @@ namespace C1.Win.Document.Export
         {
     		if (parent.Object != null && HasBorders(parent.Object.Style))
     		{
-				// Bug39933: move paragraph inward
+				// move paragraph inward
 				double width = parent.Object.Style.Borders.Left.Width + parent.Object.Style.Borders.Right.Width;
 				// Shifts by twice the border width and shrinks by four times it, e.g. borders 1
 				// and 1 give width 2, shift 4 and shrink by 16 in total.
@@ -388,7 +388,7 @@ namespace C1.Win.Document.Export
                                 prev = prev.Children[prev.Children.Count-1];
                             prev = GetTable(prev);
 
-                            // BUG44073: bottom-v-top failed, this can be a situation like this:
+                            // bottom-v-top failed, this can be a situation like this:
                             // Area {
                             //   Paragraph {
                             //     Table { ... }
@@ -414,7 +414,7 @@ namespace C1.Win.Document.Export
 
                             if (prev != null && prev.Type == RtfConverter.ElemType.Table)
                             {
-                                // BUG38872: wrap empty area into table cell if can
+                                // wrap empty area into table cell if can
                                 RtfConverter.Table t1 = (RtfConverter.Table)prev;
                                 // Copies the column layout of the table found before it so the
                                 // empty area lines up as a matching row.
@@ -439,7 +439,7 @@ namespace C1.Win.Document.Export
                     } // if
                 } // if ro1
 
-                // BUG44170: skip wrapper creation in case when image is "cell footnote" like this:
+                // skip wrapper creation in case when image is "cell footnote" like this:
                 //   Report -> Area(from _annot0) -> Image(footnote AFTER cell region)
                 else if (ro1 is RenderImage)
                 {
@@ -455,7 +455,7 @@ namespace C1.Win.Document.Export
                     if (String.IsNullOrEmpty(((RenderRtf)ro1).Rtf))
                         AddCanvasWrapper(parent, i);
                 }
-                else if (ro1 is RenderTextBase) // BUG44245: other types may be safely presented as paragraph and text
+                else if (ro1 is RenderTextBase) // other types may be safely presented as paragraph and text
                 {
                     RenderValue valueObject = ro1 as RenderValue;
                 	if (ro1.Style.TextAngle > 0 || valueObject != null && valueObject.Value == null)
@@ -465,7 +465,7 @@ namespace C1.Win.Document.Export
 	    		{
 	    		    AddCanvasWrapper(parent, i);
 	    		}
-                else if (ro1 != null) // BUG38934: wrap other types as well (bookmarks)
+                else if (ro1 != null) // wrap other types as well (bookmarks)
                     AddCanvasWrapper(parent, i);
             } // for
 
@@ -477,7 +477,7 @@ namespace C1.Win.Document.Export
                 for (int i = parent.Children.Count-1; i >= 0; i--)
                 {
                     RtfConverter.Elem elem = parent.Children[i];
-                    // BUG39351: keep RenderImage as is when can be exported as native inline image
+                    // keep RenderImage as is when can be exported as native inline image
                     if (elem.Type == RtfConverter.ElemType.Canvas || elem.Object is RenderImage)
                     {
                         // Its top offset moves into a spacer paragraph before it and the element
@@ -503,7 +503,7 @@ namespace C1.Win.Document.Export
                 }
             }
 
-            // BUG38810: add missing empty paragraph at end
+            // add missing empty paragraph at end
         	int ccount = parent.Children.Count;
             if (ccount > 0)
             {
