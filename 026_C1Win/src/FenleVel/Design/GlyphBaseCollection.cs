@@ -58,7 +58,7 @@ namespace C1.Win.FenleVel.Design
 		#endregion
 
 		#region EventHandlers
-		private void RefreshDesignerGlyps()
+		private void RefreshDesignerGlyphs()
 		{
 			if(Owner != null && Owner.Manager != null)
 			{
@@ -72,7 +72,7 @@ namespace C1.Win.FenleVel.Design
 		protected override void OnInsertComplete(int index, object value)
 		{
 			((GlyphBase)value).Owner = this;
-			RefreshDesignerGlyps();
+			RefreshDesignerGlyphs();
 		    base.OnInsertComplete(index, value);
 		}
 
@@ -80,7 +80,7 @@ namespace C1.Win.FenleVel.Design
 		{
 			((GlyphBase)newValue).Owner = this;
 			((GlyphBase)oldValue).Owner = null;
-			RefreshDesignerGlyps();
+			RefreshDesignerGlyphs();
 			base.OnSetComplete(index, oldValue, newValue);
 		}
 
@@ -88,7 +88,7 @@ namespace C1.Win.FenleVel.Design
 		{
 			((GlyphBase)value).Owner = null;
 			
-			RefreshDesignerGlyps();
+			RefreshDesignerGlyphs();
 			base.OnRemoveComplete(index, value);
 		}
 		#endregion
