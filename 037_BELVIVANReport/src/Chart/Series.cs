@@ -58,7 +58,7 @@ namespace BELVIVAN.Report.Chart
 			};
 		}
 
-		#region Serializable properites
+		#region Serializable properties
 
 		private string[] _yExpressions;
 
@@ -196,7 +196,7 @@ namespace BELVIVAN.Report.Chart
 		private ChartStyle _symbolStyle;
 		private ReportHyperlink _hyperlink;
 
-		#endregion Serializable properites
+		#endregion Serializable properties
 
 		#region Props table
 

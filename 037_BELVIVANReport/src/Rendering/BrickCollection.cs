@@ -12,9 +12,9 @@ namespace BELVIVAN.Report.Rendering {
 		public BrickCollection<TItem> Clone(BrickBase parent) {
 			// The new collection starts empty and AssignFrom fills it, so the clone holds deep
 			// copies whose Parent is the given brick, not this collection's owner.
-			var clonedColleciton = new BrickCollection<TItem>();
-			clonedColleciton.AssignFrom(this, parent);
-			return clonedColleciton;
+			var clonedCollection = new BrickCollection<TItem>();
+			clonedCollection.AssignFrom(this, parent);
+			return clonedCollection;
 		}
 
 		/// <summary>
