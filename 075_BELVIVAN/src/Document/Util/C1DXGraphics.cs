@@ -83,8 +83,8 @@ namespace BELVIVAN.Document.Util
         /// <param name="device"></param>
         /// <param name="factory"></param>
         /// <param name="imagingFactory"></param>
-        /// <param name="dwFactoty"></param>
-        public C1DXGraphics(Direct2D.DeviceContext context, Direct2D.Device device, Direct2D.Factory1 factory, WIC.ImagingFactory2 imagingFactory, DirectWrite.Factory dwFactoty)
+        /// <param name="dwFactory"></param>
+        public C1DXGraphics(Direct2D.DeviceContext context, Direct2D.Device device, Direct2D.Factory1 factory, WIC.ImagingFactory2 imagingFactory, DirectWrite.Factory dwFactory)
         {
             _context = context;
             _device = device;
@@ -94,7 +94,7 @@ namespace BELVIVAN.Document.Util
             // The factories come from the caller and are never disposed here.
             _disposeFactories = false;
             _factory = factory;
-            _dwFactory = dwFactoty;
+            _dwFactory = dwFactory;
             _imagingFactory = imagingFactory;
 
             Init();

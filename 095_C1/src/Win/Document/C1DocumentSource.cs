@@ -642,7 +642,7 @@ namespace C1.Win.Document
         }
         #endregion
 
-        #region ** exceute action
+        #region ** execute action
 
         [Obfuscation(Exclude = true)]
         [SmartAssembly.Attributes.DoNotObfuscate]

@@ -346,7 +346,7 @@ namespace C1.Win.Document
 				return AlignHorzEnum.Near;
 			}
 
-			private static AlignVertEnum SSRSVertivalAlignToAlignVertEnum(rpl.VerticalAlign v)
+			private static AlignVertEnum SSRSVerticalAlignToAlignVertEnum(rpl.VerticalAlign v)
 			{
 				switch (v)
 				{
@@ -640,7 +640,7 @@ namespace C1.Win.Document
 				rpl.VerticalAlign verticalAlign;
 				if (sp.TryGetValue<rpl.VerticalAlign>((byte)rpl.ElementStyle.VerticalAlign, out verticalAlign))
 				{
-					style.TextAlignVert = SSRSVertivalAlignToAlignVertEnum(verticalAlign);
+					style.TextAlignVert = SSRSVerticalAlignToAlignVertEnum(verticalAlign);
 				}
 
 				Color color;

@@ -13,7 +13,7 @@ namespace C1.Win.Document.Export
         [DebuggerDisplay("{Type}")]
         internal class Elem
         {
-            #region Ctro
+            #region Ctor
 
             public Elem()
             {
@@ -171,7 +171,7 @@ namespace C1.Win.Document.Export
 
         internal class Cell : Elem
         {
-            #region Ctro and Properties
+            #region Ctor and Properties
 
             public Cell(int colSpan = 1, int rowSpan = 1)
             {
@@ -192,12 +192,12 @@ namespace C1.Win.Document.Export
                 get { return ColSpan != 1 || RowSpan != 1; }
             }
 
-            #endregion Ctro and Properties
+            #endregion Ctor and Properties
         }
 
         internal class Table : Elem
         {
-            #region Ctro and Properties
+            #region Ctor and Properties
 
             /// <summary>
             /// Cells are created in row-major order, with row i and column j at index i * columns +

@@ -36,7 +36,7 @@ namespace C1.Win.Document.Serialization
             public List<IList> Lists = new List<IList>();
         }
 
-        #region Rumtime
+        #region Runtime
 
         protected virtual Assembly LoadAssembly(string assemblyName)
         {
@@ -234,7 +234,7 @@ namespace C1.Win.Document.Serialization
             }
         }
 
-        #endregion Rumtime
+        #endregion Runtime
 
         #region Public API
 

@@ -1206,8 +1206,8 @@ namespace C1.Win.Document.Util
         /// <param name="device">Direct2D device.</param>
         /// <param name="factory">Direct2D factory.</param>
         /// <param name="imagingFactory">WIC factory.</param>
-        /// <param name="dwFactoty">DirectWrite factory.</param>
-        public C1DXGraphics(DeviceContext context, Device device, Factory1 factory, ImagingFactory2 imagingFactory, C1.Util.DX.DirectWrite.Factory dwFactoty)
+        /// <param name="dwFactory">DirectWrite factory.</param>
+        public C1DXGraphics(DeviceContext context, Device device, Factory1 factory, ImagingFactory2 imagingFactory, C1.Util.DX.DirectWrite.Factory dwFactory)
         {
             _context = context;
             _device = device;
@@ -1215,7 +1215,7 @@ namespace C1.Win.Document.Util
 
             _disposeFactories = false;
             _factory = factory;
-            _dwFactory = dwFactoty;
+            _dwFactory = dwFactory;
             _imagingFactory = imagingFactory;
 
             Init();
