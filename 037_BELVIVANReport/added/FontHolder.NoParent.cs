@@ -4,7 +4,7 @@ namespace BELVIVAN.Report
     public partial class FontHolder
     {
         internal FontHolder()
-            : this((FontHolder)null)
+            : this(null)
         {
         }
     }
