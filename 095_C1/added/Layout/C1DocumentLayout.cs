@@ -205,7 +205,7 @@ namespace C1.Win.Document
             if (position == null)
                 return null;
             double height = ToDocument(position.Height);
-            return height > 0 ? height : (double?)null;
+            return height > 0 ? height : null;
         }
 
         /// <summary>

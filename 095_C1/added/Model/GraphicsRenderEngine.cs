@@ -158,7 +158,7 @@ namespace C1.Win.Document.FlexChart
 
         public void DrawString(string s, _Rect area, TextWrapping textWrapping = TextWrapping.None)
         {
-            var tl = LayOut(s, textWrapping == TextWrapping.None ? (double?)null : area.Width);
+            var tl = LayOut(s, textWrapping == TextWrapping.None ? null : area.Width);
             using (_graphics.SetClip(new C1.Win.Interop.Rect(area.Left, area.Top, Math.Max(0, area.Width), Math.Max(0, area.Height))))
                 tl.Draw(_graphics, area.Left, area.Top);
         }

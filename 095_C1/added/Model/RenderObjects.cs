@@ -316,7 +316,7 @@ namespace C1.Win.Document
             base.AssignFrom(source);
             RenderShape rs = source as RenderShape;
             if (rs != null)
-                _shape = rs._shape == null ? null : (ShapeBase)rs._shape.Clone();
+                _shape = rs._shape == null ? null : rs._shape.Clone();
         }
     }
 
