@@ -2363,7 +2363,7 @@ namespace C1.Win.C1ReportDesigner
             // Page height starts at the bottom of the last cached section body. This requires the
             // cache to be non-empty when a report is set.
             _pageSize.Height += SI(visible - 1).RcBody.Bottom;
-            _pageSize.Width = (int)ToZoomedPixelsX(_report.Layout.Width * _cols);
+            _pageSize.Width = ToZoomedPixelsX(_report.Layout.Width * _cols);
             foreach (Field f in Report.Fields)
             {
                 Rectangle rc = GetFieldRect(f, false);

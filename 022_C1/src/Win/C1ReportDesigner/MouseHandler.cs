@@ -640,9 +640,9 @@ namespace C1.Win.C1ReportDesigner
 						Rectangle rcOld = _owner.GetFieldRect(f, true);
 						Rectangle rcNew = rcOld;
 						if ((ht.HitHandleFlags & HitHandleFlags.Bottom) != 0)
-							rcNew.Height = (int)g.MeasureString(f.Text, (Font)f.Font).Height + 1;
+							rcNew.Height = (int)g.MeasureString(f.Text, f.Font).Height + 1;
 						if ((ht.HitHandleFlags & HitHandleFlags.Right) != 0)
-							rcNew.Width = (int)g.MeasureString(f.Text, (Font)f.Font).Width + 1;
+							rcNew.Width = (int)g.MeasureString(f.Text, f.Font).Width + 1;
 
 						// apply new size
 						if (rcNew != rcOld)

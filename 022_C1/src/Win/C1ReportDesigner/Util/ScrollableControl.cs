@@ -483,10 +483,10 @@ namespace C1.Win.C1ReportDesigner.Util
 				switch (_borderStyle)
 				{ 
 					case BorderStyleEnum.FixedSingle: 
-						cp.Style |= (int)Win32.WS_BORDER;
+						cp.Style |= Win32.WS_BORDER;
 						break;
 					case BorderStyleEnum.Fixed3D: 
-						cp.ExStyle |= (int)Win32.WS_EX_CLIENTEDGE;
+						cp.ExStyle |= Win32.WS_EX_CLIENTEDGE;
 						break;
 					case BorderStyleEnum.Light3D:
 						cp.ExStyle |= (int)Win32.WS_EX_STATICEDGE;
