@@ -105,8 +105,8 @@ namespace BELVIVAN.Report
             brick.RenderObject = new Document.RenderBarCode();
             brick.RenderFragment = new RenderBarCodeFragment(brick.RenderObject);
 
-            ((RenderObject)subSectionBrick.RenderObject).ChildObjects.Add(brick.RenderObject);
-            ((RenderFragment)subSectionBrick.RenderFragment).ChildFragments.Add(brick.RenderFragment);
+            subSectionBrick.RenderObject.ChildObjects.Add(brick.RenderObject);
+            subSectionBrick.RenderFragment.ChildFragments.Add(brick.RenderFragment);
 
             // By now, style and link style can't be resolved (section brcks is not yet assembled),
             // therefore we setting style artifical hights.

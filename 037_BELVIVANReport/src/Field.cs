@@ -683,7 +683,7 @@ namespace BELVIVAN.Report
 
 			// Each brick gets its own copy of the shape. Refresh then copies the current settings
 			// into that copy.
-			brick.RenderObject.Shape = (ShapeBase)Shape.Clone();
+			brick.RenderObject.Shape = Shape.Clone();
 
 			return brick;
 		}

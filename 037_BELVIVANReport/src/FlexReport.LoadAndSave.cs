@@ -75,7 +75,7 @@ namespace BELVIVAN.Report
                     if (string.Compare(nameNode.GetInnerText(), reportName, StringComparison.OrdinalIgnoreCase) == 0)
                     {
                         // The parent of the matching Name element is the Report element itself.
-                        reportNode = (XmlNodeWrapperBase)nameNode.GetParent();
+                        reportNode = nameNode.GetParent();
                         break;
                     }
                 }
@@ -1211,7 +1211,7 @@ namespace BELVIVAN.Report
                 xw.WriteStartElement(c_FormatVersionElementName);
                 // The version element is written before the report, since Load reads it to choose
                 // between the current and legacy formats.
-                xw.WriteString(((C1FormatVersion)FormatVersion).ToString());
+                xw.WriteString(FormatVersion.ToString());
                 xw.WriteEndElement();
                 Save(xw, embedImages, embedSubReports);
                 xw.WriteEndElement();

@@ -881,7 +881,7 @@ namespace BELVIVAN.Report
             _scriptEngine.Reset();
             _scriptContext.Reset();
             _outlinesBuilder = new BELVIVAN.Report.Rendering.ReportOutlinesBuilder();
-            ((BELVIVAN.Report.Rendering.ReportOutlinesBuilder)_outlinesBuilder).Owner = this;
+            _outlinesBuilder.Owner = this;
 
             DoOnStartReport();
 
@@ -931,7 +931,7 @@ namespace BELVIVAN.Report
             // A fresh outline builder is created so that no state from this run survives into the
             // next one.
             _outlinesBuilder = new BELVIVAN.Report.Rendering.ReportOutlinesBuilder();
-            ((BELVIVAN.Report.Rendering.ReportOutlinesBuilder)_outlinesBuilder).Owner = this;
+            _outlinesBuilder.Owner = this;
 
             // call AfterRender methods
             _watermark.AfterRender();

@@ -20,7 +20,7 @@ namespace BELVIVAN.Report
         /// </summary>
         public static double FromTwips(double valueTw, double dpi)
         {
-            return valueTw / (double)1440 * dpi;
+            return valueTw / 1440 * dpi;
         }
 
         /// <summary>

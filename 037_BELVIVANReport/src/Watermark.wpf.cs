@@ -107,7 +107,7 @@ namespace BELVIVAN.Report
         {
             _parentReport = parentReport;
             _foreColor = c_DefForeColor;
-            _font = new FontHolder((FontHolder)null);
+            _font = new FontHolder(null);
             _font.PropertyChanged += new PropertyChangedEventHandler(FontChanged);
         }
 

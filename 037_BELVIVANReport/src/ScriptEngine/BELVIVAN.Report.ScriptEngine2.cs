@@ -1194,7 +1194,7 @@ DoAggregate(context, dataHandler, aggregateExpression1, filterExpression, out va
 // With no convertible records the average is 0.0 rather than a division by zero (NaN).
 if (count != 0)
 {
-return sum / (double)count;
+return sum / count;
 }
 return 0.0;
 }

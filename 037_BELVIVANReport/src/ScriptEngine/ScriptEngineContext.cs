@@ -280,7 +280,7 @@ namespace BELVIVAN.Report.ScriptEngine
                 double d;
                 if (!Document.Utils.TryCastNumber(o, culture, true, out d))
                     return false;
-                value = (double)d;
+                value = d;
             }
             else // some other type...
             {
