@@ -560,10 +560,10 @@ namespace C1.Win.Document
                 return;
 
             // The casts to ILine select the interface-based AssignFrom overload on Line.
-            _left.AssignFrom((ILine)s._left);
-            _top.AssignFrom((ILine)s._top);
-            _right.AssignFrom((ILine)s._right);
-            _bottom.AssignFrom((ILine)s._bottom);
+            _left.AssignFrom(s._left);
+            _top.AssignFrom(s._top);
+            _right.AssignFrom(s._right);
+            _bottom.AssignFrom(s._bottom);
             _cornerRadius = s._cornerRadius;
         }
 

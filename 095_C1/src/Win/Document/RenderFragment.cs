@@ -713,7 +713,7 @@ namespace C1.Win.Document
             get { return _flags & c_DefFlags; }
             // Replaces only the four edge bits and keeps the higher subclass flags. Bits in value
             // above c_DefFlags are not masked, so they would set subclass flags as well.
-            set { _flags = (_flags & ~(int)c_DefFlags) | value; }
+            set { _flags = (_flags & ~c_DefFlags) | value; }
         }
 
         public bool IsLeftEdge

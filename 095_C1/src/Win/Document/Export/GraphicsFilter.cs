@@ -51,7 +51,7 @@ namespace C1.Win.Document.Export
                     
                     // This reports progress as a fraction, so page 3 of 12 gives 0.25. It throws
                     // when the user cancels, which skips ExportFinished.
-                    context.LongOperationThrowIfCancelled((double) n / (double) pageCount);
+                    context.LongOperationThrowIfCancelled((double) n / pageCount);
                     
                     ++n;
                 }

@@ -866,7 +866,7 @@ namespace C1.Win.Document.Export
 		RtfPicture GetRtfPicture(RtfCell cell, C1Image image, IImageAlign ia, RectangleF rc)
 		{
 			// create RTF picture
-			var im = Bitmap.FromStream((Stream)image.GetData());
+			var im = Bitmap.FromStream(image.GetData());
 			var pict = new RtfPicture(_content.Current, im);
 
 			// check for size
@@ -1203,7 +1203,7 @@ namespace C1.Win.Document.Export
 					((FilledShape)shape).Fill.FillType = FillType.Solid;
 					((FilledShape)shape).Fill.Color = sbc;
 					if (sbc.A < 255)
-						((FilledShape)shape).Fill.Opacity = (int)((65536 * sbc.A) / 255);
+						((FilledShape)shape).Fill.Opacity = (65536 * sbc.A) / 255;
 				}
 				if (style.BackgroundImage != null)
 				{
@@ -1324,7 +1324,7 @@ namespace C1.Win.Document.Export
 				shape.Fill.FillType = FillType.Solid;
 				shape.Fill.Color = style.BackColor;
 				if (style.BackColor.A < 255)
-					shape.Fill.Opacity = (int)((65536 * style.BackColor.A) / 255);
+					shape.Fill.Opacity = (65536 * style.BackColor.A) / 255;
 
 				// add
 				_doc.CurrentCanvas.AddShape(shape);
@@ -3469,7 +3469,7 @@ namespace C1.Win.Document.Export
 				shape.Fill.FillType = FillType.Solid;
 				shape.Fill.Color = color;
 				if (color.A < 255)
-					shape.Fill.Opacity = (int)((65536 * color.A) / 255);
+					shape.Fill.Opacity = (65536 * color.A) / 255;
 			}
 		}
 

@@ -622,7 +622,7 @@ namespace C1.Win.Document.Serialization
         /// </summary>
         public void WriteBrush(string name, C1Brush v)
         {
-            WriteObject(name, (IC1Serializable)v, canBeReferenced: false, writeType: true);
+            WriteObject(name, v, canBeReferenced: false, writeType: true);
         }
 
         /// <summary>
