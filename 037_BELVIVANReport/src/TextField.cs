@@ -430,10 +430,10 @@ namespace BELVIVAN.Report
 
             Matrix matrix = new Matrix();
 
-            double sinRot = Math.Cos(angle * Math.PI / 180);
-            double cosRot = Math.Sin(angle * Math.PI / 180);
-            double x0 = rect.X * sinRot - rect.Y * cosRot;
-            double y0 = rect.X * cosRot + rect.Y * sinRot;
+            double cosRot = Math.Cos(angle * Math.PI / 180);
+            double sinRot = Math.Sin(angle * Math.PI / 180);
+            double x0 = rect.X * cosRot - rect.Y * sinRot;
+            double y0 = rect.X * sinRot + rect.Y * cosRot;
 
             matrix.Rotate(angle);
 
