@@ -1,4 +1,4 @@
-// The generic writer the progress line calls beside XmlUtil's typed ones (C1.Framework's Part187/Part194 XmlUtil,
+// The generic writer the progress line calls beside XmlUtil's typed ones (C1.Framework's XmlUtil.cs/XmlUtil.EnumsAndDates.cs,
 // read under this namespace): the value is written as invariant text, and only when it differs from the default.
 using System;
 using System.Collections.Generic;
