@@ -6,7 +6,7 @@ using Xunit;
 namespace FenleVel.Tests
 {
     /// <summary>
-    /// The engine's own files brought in by U13b: the calculated values' table and the embedded fonts' collection.
+    /// The engine's own files: the calculated values' table and the embedded fonts' collection.
     /// </summary>
     public class EngineRestTests
     {
