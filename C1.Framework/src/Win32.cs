@@ -63,8 +63,8 @@ namespace C1.Util.Win
                 c.Size = new Size(cx, cy);
             if ((flags & SWP_NOZORDER) == 0)
             {
-                if (c is Form f && (hWndInsertAfter == SWP_HWND.HWND_TOPMOST || hWndInsertAfter == new IntPtr(-2)))
-                    f.TopMost = hWndInsertAfter == SWP_HWND.HWND_TOPMOST; // HWND_TOPMOST / HWND_NOTOPMOST
+                if (c is Form f && (hWndInsertAfter == HWND_TOPMOST || hWndInsertAfter == new IntPtr(-2)))
+                    f.TopMost = hWndInsertAfter == HWND_TOPMOST; // HWND_TOPMOST / HWND_NOTOPMOST
                 else if (hWndInsertAfter == IntPtr.Zero)
                     c.BringToFront(); // HWND_TOP
             }
