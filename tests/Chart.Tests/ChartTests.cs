@@ -190,4 +190,16 @@ public class ChartTests
         chart.Series.Add(waterfall);
         Assert.Equal(new[] { 120d, 150, 90, 90 }, waterfall.GetValues(0));
     }
+
+    [Fact]
+    public void SeriesListReadInCollectionChangedIsCurrent()
+    {
+        var series = new SeriesCollection { new Series() };
+        Assert.Single(series.List);
+        var counts = new List<int>();
+        series.CollectionChanged += (s, e) => counts.Add(series.List.Count);
+        series.Add(new Series());
+        series.RemoveAt(0);
+        Assert.Equal(new[] { 2, 1 }, counts);
+    }
 }

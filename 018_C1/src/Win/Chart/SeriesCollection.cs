@@ -48,9 +48,9 @@ namespace C1.Win.Chart
 		/// <param name="e">Event arguments that represent the changes on collection.</param>
 		protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
 		{
-			base.OnCollectionChanged(e);
-			// The series list may be changed
+			// The series list may be changed; drop the snapshot before handlers read List
 			_list = null;
+			base.OnCollectionChanged(e);
 		}
 
 		/// <summary>
