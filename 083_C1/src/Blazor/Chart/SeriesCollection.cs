@@ -35,10 +35,10 @@ namespace C1.Blazor.Chart
 
         protected override void OnCollectionChanged(NotifyCollectionChangedEventArgs e)
         {
-            base.OnCollectionChanged(e);
-            // Any change invalidates the cached list, and the next List access builds a new
-            // snapshot.
+            // Any change invalidates the cached list before handlers run, so a handler reading
+            // List gets a new snapshot.
             _list = null;
+            base.OnCollectionChanged(e);
         }
 
         public IList<ISeries> List
