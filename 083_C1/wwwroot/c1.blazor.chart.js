@@ -109,8 +109,8 @@
             return { x: box.x, y: box.y, width: box.width, height: box.height };
         },
 
-        // Sends clicks on the chart to the chart with this id (given to it when it was created).
-        initHost: function (host, id, first) {
+        // Sends clicks on the chart to the chart with this id (given to it when it was created) through its reference.
+        initHost: function (host, id, ref, first) {
             if (!(host instanceof Element)) {
                 return;
             }
@@ -119,7 +119,7 @@
             }
             var onClick = function (e) {
                 var p = hostPoint(host, e);
-                invoke("OnClick", id + " " + p.x + " " + p.y);
+                ref.invokeMethodAsync("OnClick", id + " " + p.x + " " + p.y);
             };
             host.addEventListener("click", onClick);
             host._c1ChartClick = onClick;
@@ -165,7 +165,7 @@
         // Line markers: the lines (lm_vl/lm_hl + id) and the content box (lm_fo + id) follow the mouse inside
         // the plot rectangle (rect: item1..item4 = left, top, width, height); the chart returns the text
         // of the marker at that point.
-        initMarkers: function (host, id, rect, markerids) {
+        initMarkers: function (host, id, rect, markerids, ref) {
             if (!(host instanceof Element)) {
                 return;
             }
@@ -195,7 +195,7 @@
                     }
                     fo.setAttribute("x", p.x);
                     fo.setAttribute("y", p.y);
-                    invoke("OnMarkerMove", id + " " + mid + " " + p.x + " " + p.y).then(function (text) {
+                    ref.invokeMethodAsync("OnMarkerMove", id + " " + mid + " " + p.x + " " + p.y).then(function (text) {
                         var div = fo.firstElementChild;
                         if (div && text != null) {
                             div.textContent = text;
@@ -210,7 +210,7 @@
         // Axis scroll bars and the range selector: a range (data-lower-value..data-upper-value, fractions
         // from 0 to 1) drawn in the slider's box, whose ends and middle can be dragged; the chart gets the
         // new fractions when a drag ends.
-        initSliders: function (host, id, sliderids) {
+        initSliders: function (host, id, sliderids, ref) {
             if (!(host instanceof Element)) {
                 return;
             }
@@ -275,7 +275,7 @@
                         return;
                     }
                     drag = null;
-                    invoke("OnSliderChange", id + " " + sid + " " + lower + " " + upper);
+                    ref.invokeMethodAsync("OnSliderChange", id + " " + sid + " " + lower + " " + upper);
                 });
             });
         },

@@ -1402,7 +1402,7 @@ namespace C1.Blazor.Chart
             {
                 var r = this.PlotRect;
                 var prect = new _Rect(Math.Round(r.X), Math.Round(r.Y), Math.Round(r.Width), Math.Round(r.Height));
-                await this.JSRuntime.InvokeVoidAsync("C1.Blazor.Chart.Utils.initMarkers", Host, this.id, new MarkerRect<double, double, double, double>(prect.Left, prect.Top, prect.Width, prect.Height), markerids);
+                await this.JSRuntime.InvokeVoidAsync("C1.Blazor.Chart.Utils.initMarkers", Host, this.id, new MarkerRect<double, double, double, double>(prect.Left, prect.Top, prect.Width, prect.Height), markerids, objRef);
             }
 
             var sliderids = new List<string>();
@@ -1422,13 +1422,13 @@ namespace C1.Blazor.Chart
 
             if (sliderids.Count > 0)
             {
-                await this.JSRuntime.InvokeVoidAsync("C1.Blazor.Chart.Utils.initSliders", Host, this.id, sliderids);
+                await this.JSRuntime.InvokeVoidAsync("C1.Blazor.Chart.Utils.initSliders", Host, this.id, sliderids, objRef);
             }
         }
 
         [JSInvokable("OnMarkerMove")]
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public static string OnMarkerMove(string pars)
+        public string OnMarkerMove(string pars)
         {
             // Message from script: four space-separated tokens, namely chart index, marker id, x
             // and y in chart pixels. Any other token count, or a token that fails to parse,
@@ -1454,8 +1454,8 @@ namespace C1.Blazor.Chart
                     return null;
                 }
 
-                // The chart is found in the shared FlexChartBase.list by its stored id.
-                var chart = FindChart(chid) as FlexChart;
+                // The chart index must be this chart's own id.
+                var chart = chid == id ? this : null;
                 if (chart != null)
                 {
                     var marker = chart.Markers.Where(m => m.id == lmid).FirstOrDefault();
@@ -1478,7 +1478,7 @@ namespace C1.Blazor.Chart
 
         [JSInvokable("OnSliderChange")]
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public static void OnSilderChange(string pars)
+        public void OnSilderChange(string pars)
         {
             // Same four-token format as OnMarkerMove, except the last two tokens are the new min
             // and max. The id is checked against every axis scrollbar and the range selector, and
@@ -1504,7 +1504,7 @@ namespace C1.Blazor.Chart
                     return;
                 }
 
-                var chart = FindChart(chid) as FlexChart;
+                var chart = chid == id ? this : null;
                 if (chart != null)
                 {
                     foreach (Axis ax in ((IChart)chart).GetAxes())

@@ -51,6 +51,10 @@ namespace C1.Blazor.Chart
         /// </summary>
         private const float SCALE = 0.75f;
         protected int id;
+        /// <summary>
+        /// The reference script calls this chart's own JSInvokable methods through.
+        /// </summary>
+        protected DotNetObjectReference<FlexChartBase> objRef;
         bool rendered;
         private ElementReference host;
         private bool disposedValue;
@@ -318,15 +322,15 @@ namespace C1.Blazor.Chart
                     StateHasChanged();
                 }
 
-                // The id tells the script which entry of the static list to address in OnClick;
-                // the script is registered only after the first draw.
-                await JSRuntime.InvokeVoidAsync("C1.Blazor.Chart.Utils.initHost", host, id);
+                // The script sends clicks through this chart's own reference; it is registered
+                // only after the first draw.
+                await JSRuntime.InvokeVoidAsync("C1.Blazor.Chart.Utils.initHost", host, id, objRef);
             }
             else
             {
                 // Later renders re-bind the host with false, which this code passes as a flag
                 // distinct from the first-render call.
-                await JSRuntime.InvokeVoidAsync("C1.Blazor.Chart.Utils.initHost", host, id, false);
+                await JSRuntime.InvokeVoidAsync("C1.Blazor.Chart.Utils.initHost", host, id, objRef, false);
             }
         }
 
@@ -356,7 +360,7 @@ namespace C1.Blazor.Chart
         /// </summary>
         [JSInvokable("OnClick")]
         [EditorBrowsable(EditorBrowsableState.Never)]
-        public static void OnClick(string pars)
+        public void OnClick(string pars)
         {
             // Expects "<chartIndex> <x> <y>" in invariant culture; any other shape or a value that
             // does not parse is ignored.
@@ -376,8 +380,8 @@ namespace C1.Blazor.Chart
                     return;
                 }
 
-                // The index is matched against each chart's stored id.
-                var chart = FindChart(chartI);
+                // The index must be this chart's own id.
+                var chart = chartI == id ? this : null;
                 if (chart != null)
                 {
                     chart.OnClick(new _Point(x, y));
@@ -416,6 +420,7 @@ namespace C1.Blazor.Chart
             {
                 id = nextId++;
                 list.Add(this);
+                objRef = DotNetObjectReference.Create(this);
             }
         }
 
@@ -488,12 +493,13 @@ namespace C1.Blazor.Chart
             {
                 if (disposing)
                 {
-                    // Removing from the static list stops resize and click dispatch from reaching
-                    // this instance.
+                    // Removing from the static list stops resize dispatch, and disposing the
+                    // reference stops click, marker and slider calls, from reaching this instance.
                     lock (list)
                     {
                         list.Remove(this);
                     }
+                    objRef.Dispose();
                     if (JSRuntime != null)
                     {
                         JSRuntime.InvokeVoidAsync("C1.Blazor.Chart.Utils.dispose", id);
