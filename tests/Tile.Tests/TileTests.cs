@@ -168,6 +168,26 @@ public class TileTests
         Assert.Empty(tc.Groups);
     }
 
+    // A mapping owned by one control is refused by another and is not left in its collection.
+    [Fact]
+    public void MappingOfAnotherControlIsNotAdded()
+    {
+        MappingCollection Mappings(C1TileControl c) => (MappingCollection)System.Activator.CreateInstance(typeof(MappingCollection),
+            System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new object[] { c }, null);
+        var tc = Create();
+        var mappings = Mappings(tc);
+        var other = Mappings(Create());
+        var pm = new PropertyMapping();
+        mappings.Add(pm);
+        Assert.Throws<System.ApplicationException>(() => other.Add(pm));
+        Assert.Empty(other);
+        var kept = new PropertyMapping();
+        other.Add(kept);
+        Assert.Throws<System.ApplicationException>(() => other[other.IndexOf(kept)] = pm);
+        Assert.Equal(new[] { kept }, other);
+        Assert.Same(tc, pm.TileControl);
+    }
+
     [Fact]
     public void SavesAndLoadsGroupsTilesAndTemplatesAsXml()
     {

@@ -117,8 +117,8 @@ namespace C1.Win.Tile
 				throw new ArgumentNullException("pm");
 			}
 
-			base.InsertItem(index, pm);
 			this.InitMapping(pm);
+			base.InsertItem(index, pm);
 		}
 
 		/// <summary>
@@ -134,8 +134,8 @@ namespace C1.Win.Tile
 			}
 
 			// The replaced mapping keeps its control link.
-			base.SetItem(index, pm);
 			this.InitMapping(pm);
+			base.SetItem(index, pm);
 		}
 
 		#endregion
