@@ -58,7 +58,7 @@ namespace BELVIVAN.Pivot
             _cmbTopBottom.SelectionChanged += (s, e) => UpdateFilter();
             _cmbValueField.SelectionChanged += (s, e) => UpdateFilter();
             _txtCount.TextChanged += (s, e) => UpdateFilter();
-            _btnOk.Click += (s, e) => Util.FindAncestorOrSelf<Window>(this)?.Close();
+            _btnOk.Click += (s, e) => { var w = Util.FindAncestorOrSelf<Window>(this); if (w != null) w.DialogResult = true; };
         }
 
         /// <summary>

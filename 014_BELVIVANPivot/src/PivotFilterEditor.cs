@@ -375,7 +375,7 @@ namespace BELVIVAN.Pivot
             }
 
             // The dialogs edit a clone. The edits reach Filter only through Copy in w_Closing,
-            // which runs whenever the dialog window closes.
+            // when the dialog window is closed with OK.
             PivotFilter filter = this.Filter.Clone();
 
             // special cases
@@ -507,7 +507,7 @@ namespace BELVIVAN.Pivot
         }
 
         /// <summary>
-        /// Copies the new filter settings into the filter being edited.
+        /// Copies the new filter settings into the filter being edited when the dialog was confirmed.
         /// </summary>
         /// <param name="sender">The source of the event.</param>
         /// <param name="e"><see cref="System.ComponentModel.CancelEventArgs"/> that contains the event data.</param>
@@ -519,14 +519,16 @@ namespace BELVIVAN.Pivot
             if (this._showingTopNFilter == true)
             {
                 TopNFilterEditor editor = w.Content as TopNFilterEditor;
-                this.Filter.Copy(editor.Filter);
+                if (w.DialogResult == true)
+                    this.Filter.Copy(editor.Filter);
 
                 this._showingTopNFilter = false;
             }
             else
             { // normal filter editor
                 CustomFilterEditor editor = w.Content as CustomFilterEditor;
-                this.Filter.Copy(editor.Filter);
+                if (w.DialogResult == true)
+                    this.Filter.Copy(editor.Filter);
             }
 
             // remove the show value list

@@ -429,8 +429,8 @@ namespace BELVIVAN.Olap
             }
 
             // The dialog edits a clone, so Filter is untouched while the window is open. The
-            // result reaches Filter only in w_Closing, which copies it back whenever the window
-            // closes.
+            // result reaches Filter only in w_Closing, which copies it back when the window is
+            // closed with OK.
             C1OlapFilter clonedFilter = Filter.Clone();
             FilterCondition customFlt1 = clonedFilter.Condition1;
             FilterCondition customFlt2 = clonedFilter.Condition2;
@@ -534,7 +534,8 @@ namespace BELVIVAN.Olap
             // A custom condition and a checked-value list are not kept together. When a condition
             // is active and ShowValues was set, ShowValues is dropped and the checkbox list is
             // rebuilt to match.
-            Filter.Copy(ctrl.Filter);
+            if (cw.DialogResult == MessageBoxResult.OK)
+                Filter.Copy(ctrl.Filter);
             if (Filter.IsCustomFilterActive)
             {
                 if (Filter.ShowValues != null)
