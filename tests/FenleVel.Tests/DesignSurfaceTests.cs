@@ -1,6 +1,9 @@
 using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.Drawing;
+using System.Reflection;
+using System.Runtime.Serialization;
 using System.Windows.Forms;
 using C1.Win.FenleVel;
 using Xunit;
@@ -61,6 +64,29 @@ namespace FenleVel.Tests
                 documentProperty.SetValue(dialog, document);
                 Assert.Same(document, documentProperty.GetValue(dialog));
                 Assert.Same(document, TypeDescriptor.GetProperties(control.PreviewPane)["Document"].GetValue(control.PreviewPane));
+            }
+        }
+
+        [Fact]
+        public void GlyphManagerDisposedWithItsMenuOpenClosesTheMenu()
+        {
+            // The glyph manager is internal and needs a behavior service to be made; it is made bare here with its tooltip.
+            Assembly assembly = typeof(C1PrintPreviewControl).Assembly;
+            Type managerType = assembly.GetType("C1.Win.FenleVel.Design.GlyphManager");
+            BindingFlags fields = BindingFlags.Instance | BindingFlags.NonPublic;
+            object manager = FormatterServices.GetUninitializedObject(managerType);
+            object toolTip = Activator.CreateInstance(assembly.GetType("C1.Win.FenleVel.Design.DesignerToolTip"), manager);
+            managerType.GetField("_toolTip", fields).SetValue(manager, toolTip);
+            using (ContextMenuStrip menu = new ContextMenuStrip())
+            {
+                menu.Items.Add("Item");
+                managerType.GetMethod("ShowMenu").Invoke(manager, new object[] { menu, new Point(10, 10) });
+                // While the menu is open the mouse comes over a glyph.
+                object glyph = FormatterServices.GetUninitializedObject(assembly.GetType("C1.Win.FenleVel.Design.StatusGlyph"));
+                managerType.GetField("_tempGlyphUnderMouse", fields).SetValue(manager, glyph);
+
+                ((IDisposable)manager).Dispose();
+                Assert.False(menu.Visible);
             }
         }
     }

@@ -594,12 +594,6 @@ namespace C1.Win.FenleVel.Design
 		/// </summary>
 		public void Dispose()
 		{
-			if(_toolTip != null)
-			{
-				_toolTip.Dispose();
-				_toolTip = null;
-			}
-
 			if(_adorner != null)
 			{
 				if(this.BehaviorService != null)
@@ -617,6 +611,12 @@ namespace C1.Win.FenleVel.Design
 			{
 				_dropDownMenu.Close();
 				_dropDownMenu = null;
+			}
+
+			if(_toolTip != null)
+			{
+				_toolTip.Dispose();
+				_toolTip = null;
 			}
 			_designer = null;
 			_glyphs = null;
