@@ -133,5 +133,17 @@ namespace FenleVel.Tests
                 }
             }
         }
+
+        [Fact]
+        public void SearchPanelHandlesSearchOnlyInPanelStyle()
+        {
+            using (C1PrintPreviewControl preview = NewPreview())
+            {
+                preview.TextSearchUIStyle = TextSearchUIStyle.ToolBar;
+                Assert.False(preview.PreviewTextSearchPanel.UsePanelForSearch);
+                preview.TextSearchUIStyle = TextSearchUIStyle.Panel;
+                Assert.True(preview.PreviewTextSearchPanel.UsePanelForSearch);
+            }
+        }
     }
 }

@@ -630,10 +630,10 @@ namespace C1.Win.FenleVel
 				if (_textSearchUIStyle != value)
 				{
 					_textSearchUIStyle = value;
-					// Switching to toolbar style hands search to the toolbar, which starts hidden.
-					// Switching to panel style hides the panel and shows the toolbar only at
+					// Switching to panel style hands search to the panel and hides the toolbar.
+					// Switching to toolbar style hides the panel and shows the toolbar only at
 					// design time.
-					if (value == TextSearchUIStyle.ToolBar)
+					if (value == TextSearchUIStyle.Panel)
 					{
 						if (_previewTextSearchPanel != null)
 							_previewTextSearchPanel.UsePanelForSearch = true;
