@@ -89,6 +89,15 @@ public class ReportRenderTests
     }
 
     [Fact]
+    public void Render_WeightedAvgWhereAValueIsNoNumber_LeavesThatRecordsWeightOut()
+    {
+        // Beverages are 10, 40, 70, 100; the 10 is turned into text, so the average is that of the other three.
+        C1FlexReport report = LoadSales();
+        ((TextField)report.Fields["CategoryTotals"]).Text = "=Category & \" avg \" & WeightedAvg(IIf(Amount > 10, Amount, \"x\"), 1)";
+        Assert.Contains("Beverages avg 70", RenderedText(report));
+    }
+
+    [Fact]
     public void Export_SalesOnLetterPaper_WritesLetterSizedPdfPages()
     {
         // The report lays its pages out in twips (Layout.PageSize); the PDF's page box is in points.

@@ -118,14 +118,12 @@ namespace C1.Win.FlexReport.ScriptEngine
                     if (ScriptEngine.TryToDbl(aggregateExpression2.Evaluate(), context.Culture, false, out valueW))
                     {
                         nW = true;
-                        // The weight is added to the sum even when the value does not convert to a
-                        // number, so such records still weigh on the denominator.
-                        sumW += valueW;
                     }
                     if (nX && nW)
                     {
                         count++;
                         sumXW += valueX * valueW;
+                        sumW += valueW;
                     }
                 }
                 dataHandler.MoveNext();
