@@ -16,21 +16,19 @@ namespace BELVIVAN.Report.ScriptEngine
                     bool ok1 = false;
                     bool ok2 = false;
                     double value, w;
-                    // Value and weight convert independently; a record contributes to sum only
-                    // when both convert.
+                    // Value and weight convert independently; a record contributes to sum and
+                    // weight only when both convert.
                     if (ScriptEngine.TryToDbl(aggregateExpression1.Evaluate(), context.Culture, false, out value))
                         ok1 = true;
                     if (ScriptEngine.TryToDbl(aggregateExpression2.Evaluate(), context.Culture, false, out w))
                     {
                         ok2 = true;
-                        // The weight is added whenever it converts, even if the value does not, so
-                        // such records still grow the divisor.
-                        weight += w;
                     }
                     if (ok1 && ok2)
                     {
                         count++;
                         sum += value * w;
+                        weight += w;
                     }
                 }
 
