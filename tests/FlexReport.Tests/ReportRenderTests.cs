@@ -98,6 +98,16 @@ public class ReportRenderTests
     }
 
     [Fact]
+    public void Render_SumOfNumbersAsTextInAGermanReport_ReadsThemWithTheReportsDecimalComma()
+    {
+        // Beverages are 10, 40, 70, 100; each becomes "10,5" and so on, 10.5 with a decimal comma.
+        C1FlexReport report = LoadSales();
+        report.Culture = new System.Globalization.CultureInfo("de-DE");
+        ((TextField)report.Fields["CategoryTotals"]).Text = "=Category & \" sum \" & Sum(Amount & \",5\") & \".\"";
+        Assert.Contains("Beverages sum 222.", RenderedText(report));
+    }
+
+    [Fact]
     public void Export_SalesOnLetterPaper_WritesLetterSizedPdfPages()
     {
         // The report lays its pages out in twips (Layout.PageSize); the PDF's page box is in points.

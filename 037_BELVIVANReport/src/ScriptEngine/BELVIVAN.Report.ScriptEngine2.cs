@@ -943,9 +943,9 @@ while (!dataHandler.EOF())
 // Details fields are reset on every record so that report fields evaluated inside the aggregate
 // expression reflect the current record, not a stale one.
 ResetDetailsReportFields(context);
-// Conversion uses the invariant culture here, while the min, max and two-expression paths use the
-// report culture. Values that fail to convert are skipped and do not count.
-if (ProcessRecord(filterExpression) && ScriptEngine.TryToDbl(aggregateExpression.Evaluate(), CultureInfo.InvariantCulture, nullAsZero: false, out var num))
+// Conversion uses the report culture, as the min, max and two-expression paths do. Values that fail
+// to convert are skipped and do not count.
+if (ProcessRecord(filterExpression) && ScriptEngine.TryToDbl(aggregateExpression.Evaluate(), context.Culture, nullAsZero: false, out var num))
 {
 count++;
 sum += num;

@@ -358,7 +358,7 @@ namespace C1.Win.FlexReport.ScriptEngine
 
 		/// <summary>
 		/// Single-pass sums: the count of numeric values, their sum and the sum of squares, using
-		/// invariant culture. Records whose value is not numeric are skipped. For values 2 and 3:
+		/// the report culture. Records whose value is not numeric are skipped. For values 2 and 3:
 		/// count 2, sum 5, sum2 13.
 		/// </summary>
 		protected void DoAggregate(ReportScriptContextBase context, DataHandler dataHandler, Expression aggregateExpression, Expression filterExpression, out int count, out double sum, out double sum2)
@@ -373,7 +373,7 @@ namespace C1.Win.FlexReport.ScriptEngine
 				ResetDetailsReportFields(context);
 
 				double val;
-				if (ProcessRecord(filterExpression) && ScriptEngine.TryToDbl(aggregateExpression.Evaluate(), CultureInfo.InvariantCulture, false, out val))
+				if (ProcessRecord(filterExpression) && ScriptEngine.TryToDbl(aggregateExpression.Evaluate(), context.Culture, false, out val))
 				{
 					count++;
 					sum += val;
