@@ -11,7 +11,7 @@ using Xunit;
 
 // A legacy chart field (drawn by the 2D chart control) in the report header of the example's Sales report, charting the
 // sum of the amounts by category as bars over the same rows as ChartFieldTests; the same as a 3D bar chart (drawn by the
-// 3D chart control); and such a field saved and loaded back.
+// 3D chart control); and such a field saved and loaded back, also with only its wizard settings changed.
 public class LegacyChartFieldTests
 {
     static C1FlexReport NewReport()
@@ -159,6 +159,30 @@ public class LegacyChartFieldTests
             Assert.Equal(Chart2DType.Bar, againGroup.ChartType);
             Assert.Equal("Category", Assert.Single(againGroup.ChartData.CategoryGroups).GroupExpression);
             Assert.Equal("Sum(Amount)", Assert.Single(Assert.Single(againGroup.ChartData.SeriesValues).DataValues).ValueExpression);
+        }
+        finally
+        {
+            File.Delete(saved);
+        }
+    }
+
+    [Fact]
+    public void SaveAndLoad_LegacyChartWithOnlyItsWizardSettingsChanged_KeepsThem()
+    {
+        C1FlexReport report = NewReport();
+        report.Load(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Sales.flxr"), "SalesByCategory");
+        var field = new ChartField { Name = "WizardChart", Width = 6000, Height = 2800 };
+        field.ChartGroups2D.Group0.WizardProps.Lines = false;
+        report.Sections.Header.Fields.Add(field);
+
+        string saved = Path.Combine(Path.GetTempPath(), "FlexReport.Tests." + Guid.NewGuid().ToString("N") + ".flxr");
+        try
+        {
+            report.Save(saved);
+            C1FlexReport reread = NewReport();
+            reread.Load(saved, "SalesByCategory");
+            var again = Assert.IsType<ChartField>(reread.Fields["WizardChart"]);
+            Assert.False(again.ChartGroups2D.Group0.WizardProps.Lines);
         }
         finally
         {

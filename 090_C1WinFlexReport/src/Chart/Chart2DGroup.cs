@@ -494,6 +494,7 @@ namespace C1.Win.FlexReport.Chart
                     _use3D == c_DefUse3D &&
                     _visible == c_DefVisible &&
                     !ShouldSerializeOutlineColor() &&
+                    !ShouldSerializeWizardProps() &&
                     _chartData.IsDefault &&
                     _pie.IsDefault &&
                     _bar.IsDefault &&
@@ -567,6 +568,16 @@ namespace C1.Win.FlexReport.Chart
                     { w.WriteEnum(c_ChartType, o._chartType, c_DefChartType); },
                     delegate (C1ReaderBase r, Chart2DGroup o)
                     { o._chartType = r.ReadEnum<Chart2DType>(); }
+                    );
+
+                RegisterProp(
+                    c_WizardProps,
+                    delegate (C1WriterBase w, Chart2DGroup o)
+                    {
+                        if (o.ShouldSerializeWizardProps()) w.WriteObject(c_WizardProps, o._wizardProps);
+                    },
+                    delegate (C1ReaderBase r, Chart2DGroup o)
+                    { r.ReadObject(o._wizardProps); }
                     );
 
                 RegisterProp(

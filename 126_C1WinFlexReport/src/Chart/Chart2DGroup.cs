@@ -40,6 +40,17 @@ namespace C1.Win.FlexReport.Chart
                     o._chartType = r.ReadEnum<Chart2DType>();
                 });
 
+                RegisterProp(c_WizardProps, delegate(C1WriterBase w, Chart2DGroup o)
+                {
+                    if (o.ShouldSerializeWizardProps())
+                    {
+                        w.WriteObject(c_WizardProps, o._wizardProps);
+                    }
+                }, delegate(C1ReaderBase r, Chart2DGroup o)
+                {
+                    r.ReadObject(o._wizardProps);
+                });
+
                 RegisterProp(c_AxisXType, delegate(C1WriterBase w, Chart2DGroup o)
                 {
                     w.WriteEnum(c_AxisXType, o._axisXType, ChartAxisType.Auto);
@@ -788,6 +799,7 @@ namespace C1.Win.FlexReport.Chart
                        && _use3D == c_DefUse3D
                        && _visible == c_DefVisible
                        && !ShouldSerializeOutlineColor()
+                       && !ShouldSerializeWizardProps()
                        && _chartData.IsDefault
                        && _pie.IsDefault
                        && _bar.IsDefault
