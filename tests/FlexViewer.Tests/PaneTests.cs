@@ -57,6 +57,32 @@ namespace FlexViewer.Tests
         }
 
         [Fact]
+        public void FlowModeSetBeforeTheSourceAttachesGivesThePageFillBackColor()
+        {
+            try
+            {
+                new SelbeVexPane().Dispose();
+            }
+            catch (LicenseException)
+            {
+            }
+            using (var form = new Form())
+            using (var pane = new SelbeVexPane())
+            using (var source = new PagesSource(1, true))
+            {
+                form.Controls.Add(pane);
+                form.Show();
+                pane.Paginated = false;
+                pane.DocumentSource = source;
+                Pump(() => pane.PageCount == 1);
+
+                Assert.False(source.Paginated);
+                var viewer = typeof(SelbeVexPane).GetField("_pageViewer", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(pane);
+                Assert.Equal(new C1.Util.DX.ColorF(pane.PageFillColor), ((C1.Win.DxToolkit.DxScrollViewer)viewer).BackColor);
+            }
+        }
+
+        [Fact]
         public void MultiValueFloatLineTakesDottedDecimalUnderCommaCulture()
         {
             var ui = Thread.CurrentThread.CurrentUICulture;
@@ -113,9 +139,10 @@ namespace FlexViewer.Tests
             readonly List<C1Page> _pages = new List<C1Page>();
             C1Document _document = new C1Document();
 
-            public PagesSource(int count)
+            public PagesSource(int count, bool flow = false)
             {
                 _count = count;
+                Features = new PageFeatures(flow);
             }
 
             internal override void InternalGenerate(IExecutionContext context)
@@ -162,7 +189,7 @@ namespace FlexViewer.Tests
 
             public override void SetContext(C1DocumentSourceContext context) { }
 
-            public override C1DocumentSourceFeatures Features { get; } = new PageFeatures();
+            public override C1DocumentSourceFeatures Features { get; }
 
             public override string DocumentName => "Pages";
 
@@ -174,8 +201,10 @@ namespace FlexViewer.Tests
 
             sealed class PageFeatures : C1DocumentSourceFeatures
             {
+                readonly bool _flow;
+                public PageFeatures(bool flow) { _flow = flow; }
                 public override bool SupportsPaginated => true;
-                public override bool SupportsNonPaginated => false;
+                public override bool SupportsNonPaginated => _flow;
                 public override bool SupportsTextSearchInPaginatedMode => false;
                 public override bool SupportsTextSelectionInPaginatedMode => false;
                 public override bool SupportsPageSettings => false;

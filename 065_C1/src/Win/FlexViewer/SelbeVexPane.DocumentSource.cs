@@ -495,8 +495,8 @@ namespace C1.Win.FlexViewer
                     }
                     else
                     {
-                        HandlePaginatedChanged();
                         _docSource.Paginated = _paginated;
+                        HandlePaginatedChanged();
                     }
                 }
 
@@ -649,8 +649,8 @@ namespace C1.Win.FlexViewer
                     // An explicit Paginated change that was postponed while the source was busy is
                     // applied here, once it is idle.
                     _paginatedSet = false;
-                    HandlePaginatedChanged();
                     _docSource.Paginated = _paginated;
+                    HandlePaginatedChanged();
                     if (valid)
                     {
                         // Regeneration starts only when the parameters validate. The early return
