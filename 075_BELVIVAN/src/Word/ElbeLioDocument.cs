@@ -2165,12 +2165,16 @@ namespace BELVIVAN.Word
                 text = string.Empty;
 
             // Measurement needs font subset data. The RTF font subset is tried first, then the
-            // XAML one, and only then the line-based MeasureString.
+            // XAML one, and only then WPF's own text measure at the font's size in points.
             BELVIVAN.Document.Util.FontSubSet subSet = RtfFont.GetFontSubSet(font);
             if (subSet == null)
                 subSet = XamlFontSubSet.GetFontSubSet(font);
             if (subSet == null)
-                return MeasureString(text, font);
+            {
+                var formatted = new FormattedText(text, System.Globalization.CultureInfo.CurrentCulture, FlowDirection.LeftToRight,
+                    new Typeface(font.FontFamily, font.Italic ? FontStyles.Italic : FontStyles.Normal, font.Bold ? FontWeights.Bold : FontWeights.Normal, FontStretches.Normal), font.Size, Brushes.Black, 1.0);
+                return new Size(formatted.WidthIncludingTrailingWhitespace, formatted.Height);
+            }
 
             int width, height;
 
