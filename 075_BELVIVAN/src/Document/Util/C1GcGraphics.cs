@@ -1015,7 +1015,9 @@ namespace BELVIVAN.Document.Util
 
             public void Dispose()
             {
-                _gcIPath?.Dispose();
+                // The native path belongs to the PdfPath, which is filled or drawn after its sink
+                // is closed and disposes it itself; the sink only lets go of it.
+                _gcIPath = null;
             }
         }
     }

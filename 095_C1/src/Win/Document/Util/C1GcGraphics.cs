@@ -969,12 +969,9 @@ namespace C1.Win.Document.Util
 
 			public void Dispose()
 			{
-				DGI.IPath gcIPath = this._gcIPath;
-				if (gcIPath == null)
-				{
-					return;
-				}
-				((IDisposable)gcIPath).Dispose();
+				// The native path belongs to the PdfPath, which is filled or drawn after its sink
+				// is closed and disposes it itself; the sink only lets go of it.
+				this._gcIPath = null;
 			}
 
 			private const double RadiansPerDegree = 0.017453292519943295;
