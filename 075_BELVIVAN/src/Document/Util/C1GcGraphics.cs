@@ -381,12 +381,15 @@ namespace BELVIVAN.Document.Util
             }
 
             short[] indices = glyphRun.Indices;
-            float[] advances = glyphRun.Advances;
+            // Glyph space is one em, y up: the advances are given in ems and the transform scales
+            // by the font size, flips y and moves the run to its origin before the current matrix.
+            float[] advances = Array.ConvertAll(glyphRun.Advances, advance => advance / glyphRun.FontSize);
 
-            // The identity matrix is passed as a default (all-zero) matrix rather than identity.
-            System.Numerics.Matrix3x2 transform = _matrix != Matrix3x2.Identity
-                ? new System.Numerics.Matrix3x2(_matrix.M11, _matrix.M12, _matrix.M21, _matrix.M22, _matrix.M31, _matrix.M32)
-                : default(System.Numerics.Matrix3x2);
+            System.Numerics.Matrix3x2 transform = System.Numerics.Matrix3x2.CreateScale(glyphRun.FontSize, -glyphRun.FontSize)
+                * System.Numerics.Matrix3x2.CreateTranslation((float)pt.X, (float)pt.Y)
+                * (_matrix != Matrix3x2.Identity
+                    ? new System.Numerics.Matrix3x2(_matrix.M11, _matrix.M12, _matrix.M21, _matrix.M22, _matrix.M31, _matrix.M32)
+                    : System.Numerics.Matrix3x2.Identity);
 
             var glyphIndices = new List<ushort>();
             // Glyph indices are reinterpreted as unsigned, so negative shorts map to values at or
@@ -396,7 +399,8 @@ namespace BELVIVAN.Document.Util
                 glyphIndices.Add((ushort)index);
             }
 
-            NativeGraphics.DrawGlyphs((GrapeCity.Documents.Text.Font)null, glyphIndices.ToArray(), advances, (string[])null, indices.Length, color.ToDrawingColor(), transform);
+            var font = new GrapeCity.Documents.Text.Font(fontSubSet.FontFamilyName) { FontBold = fontSubSet.FontBold, FontItalic = fontSubSet.FontItalic };
+            NativeGraphics.DrawGlyphs(font, glyphIndices.ToArray(), advances, (string[])null, indices.Length, color.ToDrawingColor(), transform);
         }
 
         public override void FillPath(System.Windows.Media.Color color, IPath path)

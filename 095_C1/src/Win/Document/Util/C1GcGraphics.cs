@@ -355,15 +355,18 @@ namespace C1.Win.Document.Util
 				}
 			}
 			short[] indices = glyphRun.Indices;
-			float[] advances = glyphRun.Advances;
-			System.Numerics.Matrix3x2 transform = ((this._matrix == C1.Util.DX.Matrix3x2.Identity) ? default(System.Numerics.Matrix3x2) : new System.Numerics.Matrix3x2(this._matrix.M11, this._matrix.M12, this._matrix.M21, this._matrix.M22, this._matrix.M31, this._matrix.M32));
+			// Glyph space is one em, y up: the advances are given in ems and the transform scales
+			// by the font size, flips y and moves the run to its origin before the current matrix.
+			float[] advances = Array.ConvertAll(glyphRun.Advances, advance => advance / glyphRun.FontSize);
+			System.Numerics.Matrix3x2 transform = System.Numerics.Matrix3x2.CreateScale(glyphRun.FontSize, -glyphRun.FontSize) * System.Numerics.Matrix3x2.CreateTranslation((float)pt.X, (float)pt.Y) * ((this._matrix == C1.Util.DX.Matrix3x2.Identity) ? System.Numerics.Matrix3x2.Identity : new System.Numerics.Matrix3x2(this._matrix.M11, this._matrix.M12, this._matrix.M21, this._matrix.M22, this._matrix.M31, this._matrix.M32));
 			List<ushort> list = new List<ushort>();
 			foreach (short index in indices)
 			{
 				// Glyph indices are reinterpreted bit for bit as unsigned values.
 				list.Add((ushort)index);
 			}
-			this.NativeGraphics.DrawGlyphs((GDT.Font)null, list.ToArray(), advances, (string[])null, indices.Length, color, transform);
+			GDT.Font font = new GDT.Font(fontSubSet.FontFamilyName) { FontBold = fontSubSet.FontBold, FontItalic = fontSubSet.FontItalic };
+			this.NativeGraphics.DrawGlyphs(font, list.ToArray(), advances, (string[])null, indices.Length, color, transform);
 		}
 
 		public override void FillPath(Color color, IPath path)
