@@ -215,8 +215,8 @@ namespace BELVIVAN.Document
       tl.TextAngle = style.Rotation;
       tl.TextIndent = tmc.ToPixelsX(style.TextIndent, du);
       tl.WritingMode = style.WritingMode;
-      // TextAngle is set twice; this second value replaces the Rotation set above.
-      tl.TextAngle = style.TextAngle;
+      // TextAngle adds to the Rotation set above.
+      tl.TextAngle += style.TextAngle;
       tl.TextFitMode = style.TextFitMode;
 
       // The derived class adds its text only after all layout settings are in place.

@@ -217,7 +217,7 @@ namespace C1.Win.Document
       tl.TextAngle = s.Rotation;
       tl.TextIndent = tmc.ToPixelsX(s.TextIndent, du);
       tl.WritingMode = s.WritingMode;
-      tl.TextAngle = s.TextAngle;
+      tl.TextAngle += s.TextAngle;
       tl.TextFitMode = s.TextFitMode;
       
       // Text is added last, after every layout property is set.
