@@ -456,6 +456,27 @@ namespace BELVIVAN.Document
       _directory = directory;
     }
 
+    /// <summary>
+    /// Compares current <see cref="C1LinkTargetFile"/> object with another one.
+    /// </summary>
+    /// <param name="obj">Object to compare with.</param>
+    /// <returns>True in case if objects are equal, false otherwise.</returns>
+    public override bool Equals(object obj)
+    {
+      C1LinkTargetFile linkTarget = obj as C1LinkTargetFile;
+      return linkTarget != null && base.Equals(linkTarget) && _fileName == linkTarget._fileName
+        && _command == linkTarget._command && _parameters == linkTarget._parameters && _directory == linkTarget._directory;
+    }
+
+    /// <summary>
+    /// Gets the has code for a current document.
+    /// </summary>
+    /// <returns>Hash code for the current <see cref="C1LinkTargetFile"/> object.</returns>
+    public override int GetHashCode()
+    {
+      return base.GetHashCode() ^ (_fileName == null? 0 : _fileName.GetHashCode());
+    }
+
     #region PropsTable
     class PropsTable : C1LinkTargetBase.PropsTable<C1LinkTargetFile>
     {

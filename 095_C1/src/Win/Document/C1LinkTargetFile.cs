@@ -65,6 +65,32 @@ namespace C1.Win.Document
 
         #endregion
 
+        #region equalities
+
+        /// <summary>
+        /// Determines whether the specified <see cref="object"/> instance is equal to the current instance.
+        /// </summary>
+        /// <param name="obj">The other object to be compared with the current instance.</param>
+        /// <returns>True if the specified object is equal to the current instance.
+        /// Otherwise false.</returns>
+        public override bool Equals(object obj)
+        {
+            C1LinkTargetFile other = obj as C1LinkTargetFile;
+            return other != null && base.Equals(other) && _fileName == other._fileName
+                && _command == other._command && _parameters == other._parameters && _directory == other._directory;
+        }
+
+        /// <summary>
+        /// Return the hash code value of the current instance.
+        /// </summary>
+        /// <returns>The hash code as an Int32.</returns>
+        public override int GetHashCode()
+        {
+            return base.GetHashCode() ^ (_fileName == null ? 0 : _fileName.GetHashCode());
+        }
+
+        #endregion
+
         #region Serialization
 
         /// @exclude
