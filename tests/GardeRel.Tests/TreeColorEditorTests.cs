@@ -2,10 +2,12 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using C1.Win.C1Themes;
 using GardeRel;
 using GardeRel.Classes;
+using GardeRel.Controls;
 using GardeRel.Controls.ThemeTree;
 using GardeRel.Controls.ThemeTree.Editors;
 using Xunit;
@@ -63,5 +65,37 @@ public class TreeColorEditorTests
         Assert.Equal(ThemeValueType.Const, info.ValueType);
         Assert.Equal(Color.Crimson.ToArgb(), ((Color)info.Value).ToArgb());
         Assert.True(handler.Modified);
+    }
+
+    // The colour's drop-down opens on the tab of the list that holds the colour: System for a system colour, Web for a web one.
+    [Fact]
+    public void ColourDropDownOpensOnTheTabOfItsColoursList()
+    {
+        ThemeHandler handler = Start();
+        Assert.True(handler.OpenTheme(MainForm.Instance, Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Ocean.c1theme"), false));
+        var prop = (ColorProp)handler.Theme.Children.GetItemByPath(@"WinForms\Containers\BackColor");
+        Create(() => new ColorEditor()).Dispose();
+
+        using (ThemeTreeControl tree = Create(() => new ThemeTreeControl()))
+        {
+            tree.ThemeHandler = handler;
+            tree.RootItem = handler.Theme;
+            tree.SetFocusedItem(prop);
+            using (var host = new Form())
+            {
+                var editor = (ColorEditor)tree.FocusedItemEditor.CreateValueEditor();
+                editor.Link = new ThemeItemEditorLink(tree.FocusedItemEditor);
+                host.Controls.Add(editor);
+                host.Show();
+                foreach (var shown in new[] { Tuple.Create(SystemColors.Window, ShowColors.SystemColors), Tuple.Create(Color.Crimson, ShowColors.Web) })
+                {
+                    editor.Value = shown.Item1;
+                    editor.OpenDropDown();
+                    EditorDockingTab tab = editor.DropDownForm.Controls.OfType<EditorDockingTab>().Single();
+                    Assert.Equal(shown.Item2, ((ColorListBox)tab.SelectedTab.Controls[0]).ShowColors);
+                    editor.CloseDropDown(false);
+                }
+            }
+        }
     }
 }

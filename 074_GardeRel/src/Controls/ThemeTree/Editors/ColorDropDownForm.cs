@@ -121,12 +121,12 @@ namespace GardeRel.Controls.ThemeTree.Editors
 				}
 				else if (clbSystemColors!.SelectedIndex >= 0)
 				{
-					_editorDockingTab.SelectedTab = _editorDockingTab.TabPages[0];
+					_editorDockingTab.SelectedTab = _editorDockingTab.TabPages[1];
 					clbSystemColors.Focus();
 				}
 				else if (clbWebColors!.SelectedIndex >= 0)
 				{
-					_editorDockingTab.SelectedTab = _editorDockingTab.TabPages[1];
+					_editorDockingTab.SelectedTab = _editorDockingTab.TabPages[0];
 					clbWebColors.Focus();
 				}
 				else
