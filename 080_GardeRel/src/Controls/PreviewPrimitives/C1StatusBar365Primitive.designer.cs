@@ -112,6 +112,62 @@ namespace GardeRel.Controls.PreviewPrimitives
             ((System.ComponentModel.ISupportInitialize)(this.sbMain)).BeginInit();
             this.SuspendLayout();
             // 
+            // ilSmall
+            // 
+            this.ilSmall.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("ilSmall.ImageStream")));
+            this.ilSmall.TransparentColor = System.Drawing.Color.Transparent;
+            this.ilSmall.Images.SetKeyName(0, "FileNew.png");
+            this.ilSmall.Images.SetKeyName(1, "DatabaseQueryNew.png");
+            this.ilSmall.Images.SetKeyName(2, "FileOpen.png");
+            this.ilSmall.Images.SetKeyName(3, "FileClose.png");
+            this.ilSmall.Images.SetKeyName(4, "FileSave.png");
+            this.ilSmall.Images.SetKeyName(5, "FileSaveAs.png");
+            this.ilSmall.Images.SetKeyName(6, "FilePrint.png");
+            this.ilSmall.Images.SetKeyName(7, "Undo.png");
+            this.ilSmall.Images.SetKeyName(8, "Redo.png");
+            this.ilSmall.Images.SetKeyName(9, "Cut.png");
+            this.ilSmall.Images.SetKeyName(10, "Copy.png");
+            this.ilSmall.Images.SetKeyName(11, "Paste.png");
+            this.ilSmall.Images.SetKeyName(12, "SlicerDelete.png");
+            this.ilSmall.Images.SetKeyName(13, "FindDialogExcel.png");
+            this.ilSmall.Images.SetKeyName(14, "FontBold.PNG");
+            this.ilSmall.Images.SetKeyName(15, "FontItalic_SmallImage.PNG");
+            this.ilSmall.Images.SetKeyName(16, "FontUnderline_SmallImage.PNG");
+            this.ilSmall.Images.SetKeyName(17, "FontStrikeout_SmallImage.PNG");
+            this.ilSmall.Images.SetKeyName(18, "AlignLeft.png");
+            this.ilSmall.Images.SetKeyName(19, "AlignCenter.png");
+            this.ilSmall.Images.SetKeyName(20, "AlignRight.png");
+            this.ilSmall.Images.SetKeyName(21, "AlignJustify.png");
+            this.ilSmall.Images.SetKeyName(22, "FontDialog.png");
+            this.ilSmall.Images.SetKeyName(23, "FontColorCycle.png");
+            this.ilSmall.Images.SetKeyName(24, "MacroRecord.png");
+            this.ilSmall.Images.SetKeyName(25, "ViewNormalViewExcel.png");
+            this.ilSmall.Images.SetKeyName(26, "ViewDraftView.png");
+            this.ilSmall.Images.SetKeyName(27, "ViewOutlineView.png");
+            this.ilSmall.Images.SetKeyName(28, "Normal.png");
+            this.ilSmall.Images.SetKeyName(29, "Inverted.png");
+            this.ilSmall.Images.SetKeyName(30, "FormView.png");
+            this.ilSmall.Images.SetKeyName(31, "GroupBy.png");
+            this.ilSmall.Images.SetKeyName(32, "Multiline.png");
+            this.ilSmall.Images.SetKeyName(33, "Hierarchical.png");
+            this.ilSmall.Images.SetKeyName(34, "TableInsertGallery.png");
+            this.ilSmall.Images.SetKeyName(35, "tree.png");
+            this.ilSmall.Images.SetKeyName(36, "OutlineSubtotals.png");
+            this.ilSmall.Images.SetKeyName(37, "DailyView.png");
+            this.ilSmall.Images.SetKeyName(38, "WeeklyView.png");
+            this.ilSmall.Images.SetKeyName(39, "WorkWeek.png");
+            this.ilSmall.Images.SetKeyName(40, "MonthlyView.png");
+            this.ilSmall.Images.SetKeyName(41, "BorderBottom.png");
+            this.ilSmall.Images.SetKeyName(42, "BorderTop.png");
+            this.ilSmall.Images.SetKeyName(43, "BorderLeft.png");
+            this.ilSmall.Images.SetKeyName(44, "BorderRight.png");
+            this.ilSmall.Images.SetKeyName(45, "C1TopicBarSmall.png");
+            this.ilSmall.Images.SetKeyName(46, "SlicerSettings.png");
+            this.ilSmall.Images.SetKeyName(47, "TimeScaleMenu.png");
+            this.ilSmall.Images.SetKeyName(48, "Refresh.png");
+            this.ilSmall.Images.SetKeyName(49, "MinimizeRibbon.png");
+            this.ilSmall.Images.SetKeyName(50, "MaximizeRibbon.png");
+            // 
             // sbMain
             // 
             // 
@@ -475,62 +531,6 @@ namespace GardeRel.Controls.PreviewPrimitives
             // ribbonTrackBar1
             // 
             this.ribbonTrackBar1.Name = "ribbonTrackBar1";
-            // 
-            // ilSmall
-            // 
-            this.ilSmall.ImageStream = ((System.Windows.Forms.ImageListStreamer)(resources.GetObject("ilSmall.ImageStream")));
-            this.ilSmall.TransparentColor = System.Drawing.Color.Transparent;
-            this.ilSmall.Images.SetKeyName(0, "FileNew.png");
-            this.ilSmall.Images.SetKeyName(1, "DatabaseQueryNew.png");
-            this.ilSmall.Images.SetKeyName(2, "FileOpen.png");
-            this.ilSmall.Images.SetKeyName(3, "FileClose.png");
-            this.ilSmall.Images.SetKeyName(4, "FileSave.png");
-            this.ilSmall.Images.SetKeyName(5, "FileSaveAs.png");
-            this.ilSmall.Images.SetKeyName(6, "FilePrint.png");
-            this.ilSmall.Images.SetKeyName(7, "Undo.png");
-            this.ilSmall.Images.SetKeyName(8, "Redo.png");
-            this.ilSmall.Images.SetKeyName(9, "Cut.png");
-            this.ilSmall.Images.SetKeyName(10, "Copy.png");
-            this.ilSmall.Images.SetKeyName(11, "Paste.png");
-            this.ilSmall.Images.SetKeyName(12, "SlicerDelete.png");
-            this.ilSmall.Images.SetKeyName(13, "FindDialogExcel.png");
-            this.ilSmall.Images.SetKeyName(14, "FontBold.PNG");
-            this.ilSmall.Images.SetKeyName(15, "FontItalic_SmallImage.PNG");
-            this.ilSmall.Images.SetKeyName(16, "FontUnderline_SmallImage.PNG");
-            this.ilSmall.Images.SetKeyName(17, "FontStrikeout_SmallImage.PNG");
-            this.ilSmall.Images.SetKeyName(18, "AlignLeft.png");
-            this.ilSmall.Images.SetKeyName(19, "AlignCenter.png");
-            this.ilSmall.Images.SetKeyName(20, "AlignRight.png");
-            this.ilSmall.Images.SetKeyName(21, "AlignJustify.png");
-            this.ilSmall.Images.SetKeyName(22, "FontDialog.png");
-            this.ilSmall.Images.SetKeyName(23, "FontColorCycle.png");
-            this.ilSmall.Images.SetKeyName(24, "MacroRecord.png");
-            this.ilSmall.Images.SetKeyName(25, "ViewNormalViewExcel.png");
-            this.ilSmall.Images.SetKeyName(26, "ViewDraftView.png");
-            this.ilSmall.Images.SetKeyName(27, "ViewOutlineView.png");
-            this.ilSmall.Images.SetKeyName(28, "Normal.png");
-            this.ilSmall.Images.SetKeyName(29, "Inverted.png");
-            this.ilSmall.Images.SetKeyName(30, "FormView.png");
-            this.ilSmall.Images.SetKeyName(31, "GroupBy.png");
-            this.ilSmall.Images.SetKeyName(32, "Multiline.png");
-            this.ilSmall.Images.SetKeyName(33, "Hierarchical.png");
-            this.ilSmall.Images.SetKeyName(34, "TableInsertGallery.png");
-            this.ilSmall.Images.SetKeyName(35, "tree.png");
-            this.ilSmall.Images.SetKeyName(36, "OutlineSubtotals.png");
-            this.ilSmall.Images.SetKeyName(37, "DailyView.png");
-            this.ilSmall.Images.SetKeyName(38, "WeeklyView.png");
-            this.ilSmall.Images.SetKeyName(39, "WorkWeek.png");
-            this.ilSmall.Images.SetKeyName(40, "MonthlyView.png");
-            this.ilSmall.Images.SetKeyName(41, "BorderBottom.png");
-            this.ilSmall.Images.SetKeyName(42, "BorderTop.png");
-            this.ilSmall.Images.SetKeyName(43, "BorderLeft.png");
-            this.ilSmall.Images.SetKeyName(44, "BorderRight.png");
-            this.ilSmall.Images.SetKeyName(45, "C1TopicBarSmall.png");
-            this.ilSmall.Images.SetKeyName(46, "SlicerSettings.png");
-            this.ilSmall.Images.SetKeyName(47, "TimeScaleMenu.png");
-            this.ilSmall.Images.SetKeyName(48, "Refresh.png");
-            this.ilSmall.Images.SetKeyName(49, "MinimizeRibbon.png");
-            this.ilSmall.Images.SetKeyName(50, "MaximizeRibbon.png");
             // 
             // C1StatusBarPrimitive
             // 
