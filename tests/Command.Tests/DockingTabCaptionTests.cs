@@ -62,4 +62,42 @@ public class DockingTabCaptionTests
             }
         }
     }
+
+    // A theme without tab backgrounds leaves the tabs filled with their default colours.
+    [Fact]
+    public void ThemeWithoutTabBackgroundsKeepsTabColours()
+    {
+        using (var form = new Form { ClientSize = new Size(300, 200) })
+        {
+            var tab = Create(() => new C1DockingTab());
+            tab.Dock = DockStyle.Fill;
+            for (int i = 0; i < 2; i++)
+                tab.TabPages.Add(new C1DockingTabPage { Text = "Page " + i });
+            form.Controls.Add(tab);
+            form.Show();
+            tab.ThemeChanged(new EmptyTheme());
+            var r = (Rectangle)typeof(C1DockingTabPage).GetProperty("TabRect", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(tab.TabPages[1]);
+            using (var bitmap = new Bitmap(tab.Width, tab.Height))
+            {
+                using (var g = Graphics.FromImage(bitmap))
+                {
+                    g.Clear(Color.Magenta);
+                    var paint = typeof(Control).GetMethod("OnPaint", BindingFlags.Instance | BindingFlags.NonPublic);
+                    paint.Invoke(tab, new object[] { new PaintEventArgs(g, new Rectangle(Point.Empty, tab.Size)) });
+                }
+                Assert.Equal(SystemColors.ButtonFace.ToArgb(), bitmap.GetPixel(r.X + 3, r.Y + r.Height / 2).ToArgb());
+            }
+        }
+    }
+
+    // A theme that holds no values.
+    class EmptyTheme
+    {
+        public bool HasValue(string path) => false;
+        public bool IsHidden(string path) => false;
+        public bool IsTreeEmpty(string path) => true;
+        public bool IsEmpty(string path) => true;
+        public Image GetImage(string path) => null;
+        public Font GetFont(string path, Font font) => font;
+    }
 }

@@ -528,9 +528,8 @@ namespace C1.Win.Command.Docking.Style
             BorderColor2 = themeProxy.GetColor(string.Format("{0}\\BorderColor2", Name), Color.Empty);
             BorderColor3 = themeProxy.GetColor(string.Format("{0}\\BorderColor3", Name), Color.Empty);
 
-            // After a theme load, DefaultBackColor and TabMargin no longer hold the values set by
-            // TabsStyle, whatever the theme contains.
-            DefaultBackColor = Color.Empty;
+            // After a theme load, TabMargin no longer holds the value set by TabsStyle, whatever
+            // the theme contains; DefaultBackColor stays the fill where the theme gives none.
             TabMargin = new Point();
 
             foreach (IBoxStyle b in _button.Values)
