@@ -1,5 +1,6 @@
 using System;
 using System.ComponentModel;
+using System.ComponentModel.Design;
 using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
@@ -99,5 +100,19 @@ public class DockingTabCaptionTests
         public bool IsEmpty(string path) => true;
         public Image GetImage(string path) => null;
         public Font GetFont(string path, Font font) => font;
+    }
+
+    // A manager added in the designer, whose container offers a designer host with a form root,
+    // takes that form as its parent container.
+    [Fact]
+    public void DockingManagerInDesignerTakesTheRootForm()
+    {
+        using (var surface = new DesignSurface())
+        {
+            surface.BeginLoad(typeof(Form));
+            var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+            var manager = new C1DockingManager(host.Container);
+            Assert.Same(host.RootComponent, manager.ParentContainer);
+        }
     }
 }

@@ -42,9 +42,9 @@ namespace C1.Win.Command
         public C1DockingManager(IContainer container)
         {
             // Unlike the parameterless constructor, this one skips ProviderInfo.Validate.
-            container.Add(this);
-
             InitializeComponent();
+
+            container.Add(this);
         }
 
         /// <summary>
