@@ -81,4 +81,32 @@ public class ToolBarOverflowTests
             Assert.True(link.ImageRect.Right <= link.TextRect.Left && link.TextRect.Width >= textWidth);
         }
     }
+
+    // A toolbar the dock's layout has moved takes a later move by the user as its own location again.
+    [Fact]
+    public void ToolBarMovedByLayoutRecordsLaterMoves()
+    {
+        using (var form = new Form { ClientSize = new Size(400, 200) })
+        {
+            var holder = Create(() => new CalviNixHolder());
+            holder.Owner = form;
+            var toolBar = Create(() => new C1ToolBar());
+            toolBar.CommandHolder = holder;
+            var command = new CalviNix { Text = "Command" };
+            holder.Commands.Add(command);
+            toolBar.CommandLinks.Add(new CalviNixLink(command));
+            toolBar.Location = new Point(300, 5);
+            var dock = new CalviNixDock { Dock = DockStyle.Top };
+            dock.Controls.Add(toolBar);
+            form.Controls.Add(dock);
+            form.Show();
+            Application.DoEvents();
+            Assert.Equal(new Point(300, 0), toolBar.Location);
+
+            toolBar.Location = new Point(200, 0);
+            Application.DoEvents();
+            var oldLocation = typeof(C1ToolBar).GetProperty("OldLocation", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic);
+            Assert.Equal(new Point(200, 0), oldLocation.GetValue(toolBar));
+        }
+    }
 }

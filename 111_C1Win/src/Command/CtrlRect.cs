@@ -164,13 +164,13 @@ namespace C1.Win.Command
             // move or layout work.
             if (Control.Location != Bounds.Location)
             {
-                // LocationAutoChanging is called both before and after the move, bracketing the
-                // automatic location change on a toolbar.
+                // LocationAutoChanging and LocationAutoChanged bracket the automatic location
+                // change on a toolbar.
                 if (Control is C1ToolBar)
                     ((C1ToolBar)Control).LocationAutoChanging();
                 Control.Location = Bounds.Location;
                 if (Control is C1ToolBar)
-                    ((C1ToolBar)Control).LocationAutoChanging();
+                    ((C1ToolBar)Control).LocationAutoChanged();
             }
         }
 
