@@ -128,6 +128,43 @@ public class CommandTests
         }
     }
 
+    [System.Runtime.InteropServices.DllImport("libX11")] static extern IntPtr XOpenDisplay(IntPtr name);
+    [System.Runtime.InteropServices.DllImport("libX11")] static extern IntPtr XDefaultRootWindow(IntPtr display);
+    [System.Runtime.InteropServices.DllImport("libX11")] static extern IntPtr XInternAtom(IntPtr display, string name, bool onlyIfExists);
+    [System.Runtime.InteropServices.DllImport("libX11")] static extern int XChangeProperty(IntPtr display, IntPtr window, IntPtr property, IntPtr type, int format, int mode, ref IntPtr data, int count);
+    [System.Runtime.InteropServices.DllImport("libX11")] static extern int XCloseDisplay(IntPtr display);
+
+    // With no menu open, the left button going down on a floating toolbar's button reaches the
+    // toolbar, so the button is clicked.
+    [Fact]
+    public void FloatingToolbarButtonTakesTheClick()
+    {
+        using (var ui = new Ui())
+        {
+            int clicks = 0;
+            ui.Open.Click += (s, e) => clicks++;
+            var dock = (CalviNixDock)ui.ToolBar.Parent;
+            dock.AllowFloat = true;
+            dock.DockOrFloatChild(ui.ToolBar, ui.Form.PointToScreen(new Point(600, 400)));
+            Assert.True(ui.ToolBar.Floating);
+            // The form is made the active window as a window manager would (Form.ActiveForm reads it).
+            var display = XOpenDisplay(IntPtr.Zero);
+            var window = ui.Form.Handle;
+            XChangeProperty(display, XDefaultRootWindow(display), XInternAtom(display, "_NET_ACTIVE_WINDOW", false), (IntPtr)33, 32, 0, ref window, 1);
+            XCloseDisplay(display);
+            Application.DoEvents();
+
+            var r = ui.ToolBar.CommandLinks[0].Bounds;
+            var p = new Point(r.X + r.Width / 2, r.Y + r.Height / 2);
+            Cursor.Position = ui.ToolBar.PointToScreen(p);
+            var handleMessage = typeof(CalviNix).Assembly.GetType("C1.Win.Command.MessageHandler").GetMethod("HandleMessage");
+            var args = new object[] { Message.Create(ui.ToolBar.Handle, 0x201, (IntPtr)1, (IntPtr)(p.Y << 16 | p.X)) };
+            Assert.False((bool)handleMessage.Invoke(null, args));
+            ui.ToolBar.ClickAt(p);
+            Assert.Equal(1, clicks);
+        }
+    }
+
     [Fact]
     public void DisablingAndCheckingCommandUpdatesItsLinks()
     {

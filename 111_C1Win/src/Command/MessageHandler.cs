@@ -287,9 +287,8 @@ namespace C1.Win.Command
                             }
                             break;
                         }
-                        // No menus are open here, so a click on a bar only sets the current link
-                        // and parks the bar when a link was hit. The message is swallowed whenever
-                        // any bar is hit.
+                        // No menus are open here, so a click on a bar sets the current link and
+                        // parks the bar when a link was hit. The message still reaches the bar.
                         IBarInternal hitBar = BarFromPoint(Cursor.Position);
                         if (hitBar == null)
                             break;
@@ -297,7 +296,6 @@ namespace C1.Win.Command
                         hitBar.BarAddIn.CurrentCL = hitLink;
                         if (hitLink != null)
                             hitBar.BarAddIn.ParkOnBar();
-                        handled = true;
                         break;
                     case 0x0204:
                         // Context menu waits for button release, which the right-button timer
