@@ -221,6 +221,19 @@ public class CommandTests
         }
     }
 
+    // A command set over another by index releases the one it replaces.
+    [Fact]
+    public void CommandSetByIndexReleasesTheReplacedOne()
+    {
+        using (var ui = new Ui())
+        {
+            var a = new CalviNix { Text = "A" };
+            ui.Holder.Commands[0] = a;
+            Assert.Null(ui.Open.Owner);
+            Assert.Same(a, ui.Holder.Commands[0]);
+        }
+    }
+
     // Tab and Shift+Tab on a toolbar with nothing to move to leave it as it was.
     [Fact]
     public void TabKeysOnToolbarWithoutEnabledLinks()

@@ -74,7 +74,10 @@ namespace C1.Win.Command
             set
 			{
 				if(SetOwner(value))
+				{
+					ClearOwner(base[idx]);
                     base[idx] = value;
+				}
 			}
 		}
 
