@@ -56,6 +56,19 @@ public class DbNavigatorTests
         Assert.Equal("b", table.Rows[0]["Name"]);
     }
 
+    // Refresh reloads the list; it does not cancel the pending edit of the current row as Cancel does.
+    [Fact]
+    public void RefreshButtonKeepsThePendingEdit()
+    {
+        var nav = Controls.Create(() => new C1DbNavigator());
+        nav.DataSource = Table();
+        var row = (DataRowView)nav.Record;
+        row.BeginEdit();
+        row["Name"] = "x";
+        Item(nav, "Refresh").DoDefaultAction();
+        Assert.Equal("x", row["Name"]);
+    }
+
     [Fact]
     public void DeleteButtonLetsTheMouseGoForItsQuestionAndDrawsColdOnceAnswered()
     {

@@ -36,9 +36,8 @@ namespace C1.Win.Input.DbNavigator.Items
             base.OnMouseUp(e);
             if (!e.Handled && ((e.Button & MouseButtons.Left) == MouseButtons.Left))
             {
-                // Refresh calls Cancel, the same call as the cancel button, so pending edits are
-                // dropped in the same way.
-                e.Navigator.Cancel();
+                // Refresh reloads the data source; pending edits are kept (Cancel drops them).
+                e.Navigator.RefreshDataSource();
             }
         }
     }
