@@ -27,6 +27,18 @@ public class InputTests
     }
 
     [Fact]
+    public void TextBox_IntegerFormatRoundsADecimalValue()
+    {
+        using (var tb = Controls.Create(() => new C1TextBox()))
+        {
+            tb.DataType = typeof(decimal);
+            tb.FormatType = FormatType.Integer;
+            tb.Value = 1234.6m;
+            Assert.Equal("1235", tb.Text);
+        }
+    }
+
+    [Fact]
     public void TextBox_AsEmbeddedEditor_TakesHostValueAndColors()
     {
         using (var tb = Controls.Create(() => new C1TextBox()))

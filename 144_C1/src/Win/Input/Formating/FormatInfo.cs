@@ -722,14 +722,14 @@ namespace C1.Win.Input.Formating
 
 		private string ConvertPerInt64(object value, CultureInfo culture, string format)
 		{
-			if (value is IFormattable)
+			if (value is IFormattable && !(value is double || value is float || value is decimal))
 			{
 				return ((IFormattable)value).ToString(format, culture);
 			}
 			if (value is IConvertible)
 			{
-				// Convert.ToInt64 rounds fractional values to the nearest integer, with ties to
-				// even, so 2.5 becomes "2" for Integer.
+				// Fractional types take no "d" or "X", so they come here: Convert.ToInt64 rounds
+				// them to the nearest integer, with ties to even, so 2.5 becomes "2" for Integer.
 				return Convert.ToInt64(value, culture).ToString(format, culture);
 			}
 			return ConvertToDefaultFormat(value, culture);
