@@ -125,11 +125,11 @@ namespace C1.Win.Input.DbNavigator.Items
 				if (this.Icon != null)
 				{
 					this.IconElement = IconElement.CreateElement(this.Icon);
-					// The icon element shares the icon panel's Style instance, so alignment and
-					// scaling set on the panel also apply to the icon.
-					this.IconElement.Style = this.IconPanel.Style;
 					if (this.IconElement != null)
 					{
+						// The icon element shares the icon panel's Style instance, so alignment and
+						// scaling set on the panel also apply to the icon.
+						this.IconElement.Style = this.IconPanel.Style;
                         this.IconPanel.Children.Add(this.IconElement);
 					}
 				}
