@@ -986,12 +986,12 @@ namespace C1.Win.C1Ribbon
 
 				// Only the clicked popup gets the caller's doPost and element. Each parent then
 				// uses its own AlwaysPostChanges with no element.
-				doPost = form.AlwaysPostChanges;
 				clickedElement = null;
 
 				form = form.GetParentForm() as BasePopupForm;
 				if (form == null) break;
 				form._childForm = null;
+				doPost = form.AlwaysPostChanges;
 				// A parent marked NoHideOnItemClick stays open and is the one reactivated below.
 				if (form.NoHideOnItemClick) break;
 			}
