@@ -70,6 +70,28 @@ namespace Pdf.Tests
         }
 
         [Fact]
+        public void FindsAnAccentedCodeInAMacRomanCmapByItsGlyphName()
+        {
+            byte[] data = File.ReadAllBytes(FontPath);
+            ushort eacute = new OpenTypeSourceParser(data).Cmap.GetCMap(C1.Pdf.Reader.Font.OpenType.PlatformID.Windows, 1).GetGlyphId('\u00E9');
+            // Only the Mac Roman cmap is left: the other records of the cmap table get platform 9.
+            int record = 12;
+            while (data[record] != 'c' || data[record + 1] != 'm' || data[record + 2] != 'a' || data[record + 3] != 'p')
+                record += 16;
+            int cmap = data[record + 9] << 16 | data[record + 10] << 8 | data[record + 11];
+            for (int i = 0; i < data[cmap + 3]; i++)
+                if (data[cmap + 5 + 8 * i] != 1)
+                    data[cmap + 5 + 8 * i] = 9;
+            var parser = ReaderTests.Open("hello.pdf");
+            var file = new C1.Pdf.PdfObject(parser, 2, 0) { Content = new Dictionary<string, object>(), _streamData = data };
+            var descriptor = new Dictionary<string, object> { { "/Flags", "32" }, { "/ItalicAngle", "0" }, { "/FontFile2", file } };
+            var font = new TrueTypeFont(new C1.Pdf.PdfObject(parser, 1, 0) { Content = new Dictionary<string, object> { { "/FontDescriptor", descriptor }, { "/Encoding", "/WinAnsiEncoding" } } });
+
+            // WinAnsi's 0xE9 is eacute, which is 0x8E in Mac Roman.
+            Assert.Equal(eacute, (ushort)font.GetGlyphId(0xE9));
+        }
+
+        [Fact]
         public void StartsAContourThatBeginsOffTheCurveAtItsLastOnCurvePoint()
         {
             var contour = new[]

@@ -62,8 +62,8 @@ namespace C1.Pdf.Reader.Font
 
             CMapTable cmaps = source.Cmap;
 
-            // Non-symbolic fonts with an encoding map codes through Unicode. The Windows Unicode
-            // cmap is tried first, then the Mac Roman one.
+            // Non-symbolic fonts with an encoding map codes through Unicode to the Windows Unicode
+            // cmap, tried first, or through their glyph names to the Mac Roman one.
             if (Encoding != null && (Descriptor.Flags & FontDescriptorFlags.Symbolic) == 0)
             {
                 CMap cmap = cmaps.GetCMap(PlatformID.Windows, 1);
@@ -99,11 +99,10 @@ namespace C1.Pdf.Reader.Font
                     }
                     else
                     {
-                        string unicodeString;
-
-                        if (MacRomanEncoding.Instance.TryGetUnicode(c, out unicodeString) && unicodeString.Length == 1)
+                        // The cmap is keyed by Mac Roman codes: the glyph name gives the code.
+                        if (glyphName != null && MacRomanEncoding.Instance.GlyphNameToCode.TryGetValue(glyphName, out b))
                         {
-                            unicode = unicodeString[0];
+                            unicode = b;
                         }
                         else
                         {
