@@ -132,8 +132,9 @@ namespace C1.Win.Ribbon
             if (color.A != 0)
                 _iconElement.Style.ForeColor = color;
 
-            // The icon is always drawn monochrome, tinted by the palette color set above.
-            _iconElement.ShowAsMonochrome = ShowAsMonochrome.Always;
+            // The icon keeps its colors; it is drawn monochrome, tinted by the palette color set above, only where the
+            // built-in rule asks for it (a dark theme's monochrome icons).
+            _iconElement.ShowAsMonochrome = ShowAsMonochrome.BuiltIn;
             IconSet iconsnew = GetIconSet();
             _iconElement.AllowImageScaling = AllowImageScaling;
             if (iconsnew != null)
