@@ -27,9 +27,8 @@ namespace C1.Win.C1Themes
         /// <returns></returns>
         override public Type GetEnumType()
         {
-            // Reads T from the runtime type, so a class deriving from VcEnum must stay generic
-            // with the enumeration as its first type argument.
-            return GetType().GetGenericArguments()[0];
+            // T itself, so a class deriving from VcEnum for a fixed enumeration gives it too.
+            return typeof(T);
         }
     }
 }

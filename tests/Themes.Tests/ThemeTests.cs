@@ -144,4 +144,13 @@ public class ThemeTests
             "<Color Name=\"BackColor\"><Value>Navy</Value></Color>", "<Nowhere Name=\"BackColor\" />")));
         Assert.ThrowsAny<ArgumentException>(() => Load(ThemeXml.Replace("<Value>LightBlue</Value>", "<Value>NoSuchColour</Value>")));
     }
+
+    // A converter for one enumeration, derived from VcEnum without type parameters of its own, as VcEnum's summary allows.
+    class VcContentAlignment : VcEnum<ContentAlignment> { }
+
+    [Fact]
+    public void EnumConverterOfADerivedClassGivesItsEnumType()
+    {
+        Assert.Equal(typeof(ContentAlignment), new VcContentAlignment().GetEnumType());
+    }
 }
