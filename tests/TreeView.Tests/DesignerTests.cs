@@ -4,6 +4,7 @@ using System.ComponentModel.Design;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
+using System.Windows.Forms.Design;
 using C1.Win.TreeView;
 using C1.Win.TreeView.Design;
 using Xunit;
@@ -44,6 +45,45 @@ public class DesignerTests
 
             Assert.Equal(new object[] { "A", "New node" }, tree.Nodes.Select(n => n.GetValue()).ToArray());
             Assert.Equal("Nodes", changed);
+        }
+    }
+
+    // The check image editor: its image size is set to 20 and OK pressed. The designer hears of the change once the
+    // tree's list holds it, so that undo can record it.
+    [Fact]
+    public void CheckImageEditorReportsTheChangeAfterWritingTheImages()
+    {
+        using (var surface = new DesignSurface(typeof(Form)))
+        {
+            var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
+            var tree = Controls.Create(() => new C1TreeView());
+            host.Container.Add(tree, "treeView1");
+            int sizeWhenChanged = 0;
+            ((IComponentChangeService)host.GetService(typeof(IComponentChangeService))).ComponentChanged +=
+                (s, e) => sizeWhenChanged = tree.CheckImageList.ImageSize.Width;
+            var context = new EditorContext { Host = host, Instance = tree };
+            new CheckImageListEditor().EditValue(context, context, tree.CheckImageList);
+            Assert.Equal(20, tree.CheckImageList.ImageSize.Width);
+            Assert.Equal(20, sizeWhenChanged);
+        }
+    }
+
+    class EditorContext : ITypeDescriptorContext, IWindowsFormsEditorService
+    {
+        public IDesignerHost Host;
+        public object Instance { get; set; }
+        public IContainer Container => Host.Container;
+        public PropertyDescriptor PropertyDescriptor => null;
+        public bool OnComponentChanging() => true;
+        public void OnComponentChanged() { }
+        public object GetService(Type type) => type == typeof(IWindowsFormsEditorService) ? this : Host.GetService(type);
+        public void CloseDropDown() { }
+        public void DropDownControl(Control control) { }
+        public DialogResult ShowDialog(Form dialog)
+        {
+            dialog.Controls.OfType<NumericUpDown>().Single().Value = 20;
+            dialog.Shown += (s, e) => dialog.Controls.OfType<Button>().Single(b => b.DialogResult == DialogResult.OK).PerformClick();
+            return dialog.ShowDialog();
         }
     }
 }

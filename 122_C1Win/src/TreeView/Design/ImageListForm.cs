@@ -829,10 +829,9 @@ namespace C1.Win.TreeView.Design
             {
                 PropertyDescriptor sdesc = TypeDescriptor.GetProperties(this._ownerControl)["CheckImageList"];
                 // The designer is told about the CheckImageList property through the change
-                // service, with the owner's list as the old value and the display list as the new
-                // one, so it can record the change.
+                // service, before and after the list is rewritten, with the owner's list as the old
+                // value and the display list as the new one, so it can record the change.
                 cs.OnComponentChanging(this._ownerControl, sdesc);
-                cs.OnComponentChanged(this._ownerControl, sdesc, this.OwnerTree.CheckImageList, this.DisplayImageList);
 
                 this.OwnerTree.BeginUpdate();
                 // ImageSize is set before the images are re-added so each added image is stored at
@@ -844,6 +843,7 @@ namespace C1.Win.TreeView.Design
                     this.OwnerTree.CheckImageList.Images.Add(key, this.DisplayImageList.Images[(string)key]);
                 }
                 this.OwnerTree.EndUpdate();
+                cs.OnComponentChanged(this._ownerControl, sdesc, this.OwnerTree.CheckImageList, this.DisplayImageList);
             }
         }
 
