@@ -120,6 +120,17 @@ public class ChartFinanceTests
     }
 
     [Fact]
+    public void IchimokuCloudItemIsTheQuoteOfItsDay()
+    {
+        var chart = Chart(FinancialChartType.Candlestick);
+        var cloud = new IchimokuCloud { Name = "Cloud", Binding = "High,Low,Close" };
+        chart.Series.Add(cloud);
+        Draw(chart);
+        // The conversion line has a value for every day, so point 9 is the last quote.
+        Assert.Same(((List<Quote>)chart.DataSource)[9], ((ISeries)cloud).GetItem(9));
+    }
+
+    [Fact]
     public void YAxisCoversTheLows()
     {
         // The lowest high is 11 (day 0), the lowest low 8.

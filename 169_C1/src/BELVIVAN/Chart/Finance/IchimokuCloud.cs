@@ -15,7 +15,7 @@ namespace BELVIVAN.Chart.Finance
     public class IchimokuCloud : IndicatorBase, C1.Chart.Finance.IIchimokuCloud, C1.Chart.Finance.IOverlayIndicator, C1.Chart.Finance.IFinancialSeries, C1.Chart.ISeries, C1.Chart.IStyleProvider
     {
         /// <summary>
-        /// Fixed offset added to every item index in GetItem. Changing LeadingPeriod or the other
+        /// Number of points the leading spans are drawn ahead. Changing LeadingPeriod or the other
         /// periods never changes it.
         /// </summary>
         const int _leadingShift = 26;
@@ -349,9 +349,9 @@ namespace BELVIVAN.Chart.Finance
         /// </summary>
         protected override object GetItem(int index)
         {
-            // Shifts the index by the fixed offset before the base lookup. For example, a request
-            // for item 0 reads base item 26.
-            return base.GetItem(index + _leadingShift);
+            // The conversion line has a value for every source item, so a request for item 0 reads
+            // base item 0; the leading shift moves only the drawn spans.
+            return base.GetItem(index);
         }
 
         /// <summary>

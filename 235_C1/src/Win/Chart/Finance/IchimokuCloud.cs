@@ -14,8 +14,7 @@ namespace C1.Win.Chart.Finance
   {
     private Brush _bearishCloudColor;
 	/// <summary>
-	/// Number of points the leading spans are drawn ahead; GetItem adds it to every index it
-	/// forwards.
+	/// Number of points the leading spans are drawn ahead.
 	/// </summary>
 	private const int _leadingShift = 26; //for Leading Span
     // construction/initialization ----------------------------------------------
@@ -264,12 +263,12 @@ namespace C1.Win.Chart.Finance
     }
 
     /// <summary>
-    /// Items are read 26 positions further on, so index 0 maps to base item 26 and index 10 to item
-    /// 36. Any caller's index range must allow for this offset.
+    /// The conversion line has a value for every source item, so index 0 maps to base item 0 and
+    /// index 10 to item 10; the leading shift moves only the drawn spans.
     /// </summary>
     protected override object GetItem(int index)
     {
-      return base.GetItem(index + _leadingShift);
+      return base.GetItem(index);
     }
     /// <summary>
     /// Per-line names map to the matching ChartStyle; a null style yields null rather than the base
