@@ -134,6 +134,19 @@ public class ChartTests
     }
 
     [Fact]
+    public void FillStyle_Dispose_LeavesTheCallersImageUsable()
+    {
+        using (var bmp = new Bitmap(4, 4))
+        {
+            FillStyle fs = Series(NewChart(new double[] { 1, 2 }, new double[] { 1, 2 })).FillStyle;
+            fs.FillType = FillTypeEnum.Texture;
+            fs.Image = bmp;
+            fs.Dispose();
+            Assert.Equal(4, bmp.Width);
+        }
+    }
+
+    [Fact]
     public void SavedChart_LoadsBackIntoANewChart()
     {
         C1Chart chart = NewChart(new double[] { 1, 2, 3 }, new double[] { 5, 7, 9 });

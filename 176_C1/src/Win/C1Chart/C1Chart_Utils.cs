@@ -143,11 +143,10 @@ namespace C1.Win.C1Chart
 				_gbrush.Dispose();
 				_gbrush = null;
 			}
-            // Dispose also disposes the image, including one assigned from outside or shared via
-            // Copy.
+            // The image is only let go, not disposed: it is assigned from outside or shared via
+            // Copy, so its owner keeps that responsibility.
             if ( _img != null )
             {
-                _img.Dispose();
                 _img = null;
             }
 		}
@@ -180,8 +179,8 @@ namespace C1.Win.C1Chart
 		}
 
 		/// <summary>
-		/// Copies settings but not the parent or cached brushes; the image reference is shared, so
-		/// disposing either fill disposes the image the other still holds.
+		/// Copies settings but not the parent or cached brushes; the image reference is shared, and
+		/// disposing either fill leaves the image to its owner.
 		/// </summary>
 		internal void Copy( FillStyle fs )
 		{
