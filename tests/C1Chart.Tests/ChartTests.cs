@@ -96,6 +96,39 @@ public class ChartTests
         Assert.Equal(0.0, chart.ChartArea.AxisY.Min);
     }
 
+    class DragChart : C1Chart
+    {
+        public void Mouse(bool down, int x, int y)
+        {
+            var e = new System.Windows.Forms.MouseEventArgs(System.Windows.Forms.MouseButtons.Right, 1, x, y, 0);
+            if (down) OnMouseDown(e); else OnMouseMove(e);
+        }
+    }
+
+    [Fact]
+    public void ScaleDrag_KeepsTheAnchorAtItsPlaceInTheAxisSpan()
+    {
+        var chart = new DragChart { Size = new Size(400, 300) };
+        ChartDataSeries s = chart.ChartGroups[0].ChartData.SeriesList.AddNewSeries();
+        s.X.CopyDataIn(new double[] { 0, 10 });
+        s.Y.CopyDataIn(new double[] { 0, 100 });
+        chart.GetImage().Dispose();
+        C1.Win.C1Chart.Action scale = chart.Interaction.Actions["Scale"];
+        scale.Modifier = System.Windows.Forms.Keys.None;
+        scale.MouseButton = System.Windows.Forms.MouseButtons.Right;
+        chart.Interaction.Enabled = true;
+        int px = 0, py = 0;
+        double ax = 0, ay = 0;
+        chart.ChartGroups[0].DataCoordToCoord(7.5, 75, ref px, ref py);
+        chart.ChartGroups[0].CoordToDataCoord(px, py, ref ax, ref ay);
+        Axis x = chart.ChartArea.AxisX;
+        double ratio = (ax - x.Min) / (x.Max - x.Min);
+        chart.Mouse(true, px, py);
+        chart.Mouse(false, px, py + 20);
+        Assert.True(x.Max - x.Min > 10.5, "span " + (x.Max - x.Min));
+        Assert.Equal(ratio, (ax - x.Min) / (x.Max - x.Min), 6);
+    }
+
     [Fact]
     public void PolarStart_SetInTheOtherUnit_IsConverted()
     {

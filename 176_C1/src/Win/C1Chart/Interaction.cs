@@ -691,8 +691,8 @@ namespace C1.Win.C1Chart
 										if (off < m_xmindelta) 
 											off = m_xmindelta;
 	
-										y2 = mx + off;
 										mx = cx - ratio * off;
+										y2 = mx + off;
 										maybeGetPowerValues(m_area.AxisX, ref mx, ref y2);
 										targs.MinX = mx;
 										targs.MaxX = y2;
@@ -711,8 +711,8 @@ namespace C1.Win.C1Chart
 										if (off < m_ymindelta) 
 											off = m_ymindelta;
 	
-										y2 = my + off;
 										my = cy - ratio * off;
+										y2 = my + off;
 										maybeGetPowerValues(m_area.AxisY, ref my, ref y2);
 										targs.MinY = my;
 										targs.MaxY = y2;
@@ -737,8 +737,8 @@ namespace C1.Win.C1Chart
 										if (off < m_xmindelta) 
 											off = m_xmindelta;
 	
-										y2 = mx + off;
 										mx = cx - ratio * off;
+										y2 = mx + off;
 										maybeGetPowerValues(m_area.AxisX, ref mx, ref y2);
 										targs.MinX = mx;
 										targs.MaxX = y2;
@@ -754,8 +754,8 @@ namespace C1.Win.C1Chart
 									if (off < m_y2mindelta) 
 										off = m_y2mindelta;
 	
-									y2 = my + off;
 									my = cy - ratio * off;
+									y2 = my + off;
 									maybeGetPowerValues(m_area.AxisY2, ref my, ref y2);
 									targs.MinY2 = my;
 									targs.MaxY2 = y2;
