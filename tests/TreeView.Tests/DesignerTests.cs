@@ -1,6 +1,7 @@
 using System;
 using System.ComponentModel;
 using System.ComponentModel.Design;
+using System.Drawing.Design;
 using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
@@ -48,22 +49,26 @@ public class DesignerTests
         }
     }
 
-    // The check image editor: its image size is set to 20 and OK pressed. The designer hears of the change once the
-    // tree's list holds it, so that undo can record it.
-    [Fact]
-    public void CheckImageEditorReportsTheChangeAfterWritingTheImages()
+    // The check or button image editor: its image size is set to 20 and OK pressed. The designer hears of the change
+    // once the tree's list holds it, so that undo can record it.
+    [Theory]
+    [InlineData(true)]
+    [InlineData(false)]
+    public void ImageEditorReportsTheChangeAfterWritingTheImages(bool checkImages)
     {
         using (var surface = new DesignSurface(typeof(Form)))
         {
             var host = (IDesignerHost)surface.GetService(typeof(IDesignerHost));
             var tree = Controls.Create(() => new C1TreeView());
             host.Container.Add(tree, "treeView1");
+            Func<ImageList> list = () => checkImages ? tree.CheckImageList : tree.ButtonImageList;
             int sizeWhenChanged = 0;
             ((IComponentChangeService)host.GetService(typeof(IComponentChangeService))).ComponentChanged +=
-                (s, e) => sizeWhenChanged = tree.CheckImageList.ImageSize.Width;
+                (s, e) => sizeWhenChanged = list().ImageSize.Width;
             var context = new EditorContext { Host = host, Instance = tree };
-            new CheckImageListEditor().EditValue(context, context, tree.CheckImageList);
-            Assert.Equal(20, tree.CheckImageList.ImageSize.Width);
+            var editor = checkImages ? new CheckImageListEditor() : TypeDescriptor.GetProperties(tree)["ButtonImageList"].GetEditor(typeof(UITypeEditor));
+            ((UITypeEditor)editor).EditValue(context, context, list());
+            Assert.Equal(20, list().ImageSize.Width);
             Assert.Equal(20, sizeWhenChanged);
         }
     }

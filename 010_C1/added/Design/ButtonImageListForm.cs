@@ -27,7 +27,6 @@ namespace C1.Win.TreeView.Design
             {
                 PropertyDescriptor sdesc = TypeDescriptor.GetProperties(this.OwnerTree)["ButtonImageList"];
                 cs.OnComponentChanging(this.OwnerTree, sdesc);
-                cs.OnComponentChanged(this.OwnerTree, sdesc, this.OwnerTree.ButtonImageList, this.DisplayImageList);
 
                 this.OwnerTree.BeginUpdate();
                 this.OwnerTree.ButtonImageList.ImageSize = this.DisplayImageList.ImageSize;
@@ -37,6 +36,7 @@ namespace C1.Win.TreeView.Design
                     this.OwnerTree.ButtonImageList.Images.Add(key, this.DisplayImageList.Images[key]);
                 }
                 this.OwnerTree.EndUpdate();
+                cs.OnComponentChanged(this.OwnerTree, sdesc, this.OwnerTree.ButtonImageList, this.DisplayImageList);
             }
         }
 
