@@ -14,12 +14,6 @@ namespace BELVIVAN.Chart.Finance
     /// </summary>
     public class IchimokuCloud : IndicatorBase, C1.Chart.Finance.IIchimokuCloud, C1.Chart.Finance.IOverlayIndicator, C1.Chart.Finance.IFinancialSeries, C1.Chart.ISeries, C1.Chart.IStyleProvider
     {
-        /// <summary>
-        /// Number of points the leading spans are drawn ahead. Changing LeadingPeriod or the other
-        /// periods never changes it.
-        /// </summary>
-        const int _leadingShift = 26;
-
         #region Ctors
         #endregion
 
@@ -342,16 +336,6 @@ namespace BELVIVAN.Chart.Finance
             {
                 return (_calc as IchimoluCloudCalculator).OriginalLength;
             }
-        }
-
-        /// <summary>
-        /// Returns dynamic object contatains original prices and indicator values.
-        /// </summary>
-        protected override object GetItem(int index)
-        {
-            // The conversion line has a value for every source item, so a request for item 0 reads
-            // base item 0; the leading shift moves only the drawn spans.
-            return base.GetItem(index);
         }
 
         /// <summary>

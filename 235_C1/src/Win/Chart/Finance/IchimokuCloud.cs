@@ -13,10 +13,6 @@ namespace C1.Win.Chart.Finance
   public class IchimokuCloud : IndicatorBase, IIchimokuCloud
   {
     private Brush _bearishCloudColor;
-	/// <summary>
-	/// Number of points the leading spans are drawn ahead.
-	/// </summary>
-	private const int _leadingShift = 26; //for Leading Span
     // construction/initialization ----------------------------------------------
     // members
 
@@ -262,14 +258,6 @@ namespace C1.Win.Chart.Finance
       get { return (_calc as IchimoluCloudCalculator).OriginalLength;  }
     }
 
-    /// <summary>
-    /// The conversion line has a value for every source item, so index 0 maps to base item 0 and
-    /// index 10 to item 10; the leading shift moves only the drawn spans.
-    /// </summary>
-    protected override object GetItem(int index)
-    {
-      return base.GetItem(index);
-    }
     /// <summary>
     /// Per-line names map to the matching ChartStyle; a null style yields null rather than the base
     /// style. The cloud names wrap the brush as a fill, even a null brush.
