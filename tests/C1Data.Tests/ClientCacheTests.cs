@@ -46,6 +46,25 @@ namespace C1Data.Tests
         }
 
         [Fact]
+        public void EditOfARowTheContextHeldBeforeTheCacheUpdatesTheView()
+        {
+            using (var context = new ShopContext(_file))
+            {
+                var lamp = context.Products.Single(p => p.Name == "Lamp");
+                using (var cache = new EntityClientCache(context))
+                using (var scope = cache.CreateScope())
+                {
+                    var view = scope.GetItems<Product>().AsFiltered(p => p.Price > 3);
+                    view.Load();
+                    Assert.Contains(lamp, view);
+
+                    lamp.Price = 2.5;
+                    Assert.Equal(new[] { "Chair", "Notebook" }, view.Select(p => p.Name).OrderBy(n => n));
+                }
+            }
+        }
+
+        [Fact]
         public void FilterOfAViewIsSentToTheServer()
         {
             using (var context = new ShopContext(_file))

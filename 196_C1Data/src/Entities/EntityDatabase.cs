@@ -51,7 +51,7 @@ namespace C1.Data.Entities
             var element = e.Element;
             var tableGroup = GetTableGroup(element.GetType(), false);
             // Entity types with no table group yet are ignored. CreateTableGroupCore picks up
-            // their Added and Modified entries when the group is first created.
+            // their Unchanged, Added and Modified entries when the group is first created.
             if (tableGroup == null)
             {
                 return;
@@ -162,8 +162,8 @@ namespace C1.Data.Entities
         {
             var group = new EntityTableGroup<T>(this, new EFEntityType(Context, typeof(T), this));
 
-            // We need to simulate adding event so that entities already added are tracked.
-            foreach (var st in Context.ObjectStateManager.GetObjectStateEntries(EntityState.Added | EntityState.Modified))
+            // We need to simulate adding event so that entities the context already tracks are listened to.
+            foreach (var st in Context.ObjectStateManager.GetObjectStateEntries(EntityState.Unchanged | EntityState.Added | EntityState.Modified))
             {
                 if (st.Entity != null && st.Entity is T)
                 {
