@@ -158,6 +158,14 @@ public class MapTests
     }
 
     [Fact]
+    public void GeometryCollectionIsBoundedByItsMembers()
+    {
+        var collection = new GeoGeometryCollection(new GeoGeometry[] { Square(10, 20, 4), new GeoPoint(30, 40) });
+        Assert.Equal(new C1.Win.Interop.Rect(10, 20, 20, 20), collection.Bounds);
+        Assert.Equal(new GeoPointI(20, 30), collection.Center);
+    }
+
+    [Fact]
     public void ReadsKml()
     {
         const string kml = @"<kml xmlns=""http://www.opengis.net/kml/2.2""><Document>

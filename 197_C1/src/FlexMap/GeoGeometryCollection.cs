@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using Rect = C1.Win.Interop.Rect;
 
 namespace C1.FlexMap
 {
@@ -52,6 +53,14 @@ namespace C1.FlexMap
         /// </summary>
         public override int PointsCount => _pointsCount
                 ?? (_pointsCount = _geometries.Sum(s => s.PointsCount)).Value;
+
+        private Rect? _bounds;
+        /// <summary>
+        /// Bounds span the bounds of every non-empty member and are cached after the first read;
+        /// with no such member they are Rect.Empty.
+        /// </summary>
+        public override Rect Bounds => _bounds
+                ?? (_bounds = _geometries.Where(x => !x.IsEmpty).Select(x => x.Bounds).DefaultIfEmpty(Rect.Empty).Aggregate(Rect.Union)).Value;
     }
 
     public class GeoMultiCurve : GeoGeometryCollection
