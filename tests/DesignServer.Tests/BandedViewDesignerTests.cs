@@ -68,4 +68,27 @@ public class BandedViewDesignerTests
         Assert.Equal(new[] { "Last" }, view.Bands.Select(b => b.Name));
         Assert.Equal(1, grid.Rows.Fixed);
     }
+
+    [Fact]
+    public void AddParentBandOnNestedBandAddsItBesideTheSelectedBand()
+    {
+        var host = new DesignerHost(typeof(C1FlexGridBandedViewDesigner).Assembly, typeof(FlexGridBandsEditor).Assembly);
+        var view = host.Drop<C1FlexGridBandedView>();
+        var designer = (ComponentDesigner)host.GetDesigner(view);
+        host.AddService(typeof(IWindowsFormsEditorService), new EditorService(form =>
+        {
+            var tree = Find<TreeViewPrimitive>(form);
+            tree.AddBand();
+            tree.SelectedNode = tree.Nodes[0];
+            tree.AddChildBand();
+            tree.SelectedNode = tree.Nodes[0].Nodes[0];
+            tree.AddParentBand();
+            Assert.Equal(new[] { "Band2", "Band3" }, tree.Nodes[0].Nodes.Cast<TreeNode>().Select(n => n.Name));
+        }));
+        designer.Verbs.Cast<DesignerVerb>().Single(v => v.Text == "Edit Bands...").Invoke();
+
+        // The model holds the band where the tree shows it: beside Band2, under Band1.
+        Assert.Equal(new[] { "Band2", "Band3" }, view.Bands[0].Children.Select(b => b.Name));
+        Assert.Empty(view.Bands[0].Children[0].Children);
+    }
 }

@@ -257,7 +257,7 @@ namespace C1.Win.FlexGrid.BandedView.Design.Client.Editors
 
 		/// <summary>
 		/// A root or missing selection adds at the root; otherwise the new band is created by the
-		/// selected band and placed among its siblings.
+		/// selected band's parent band and placed among the selected band's siblings.
 		/// </summary>
 		public BandAspect AddParentBand()
 		{
@@ -266,7 +266,7 @@ namespace C1.Win.FlexGrid.BandedView.Design.Client.Editors
 			if (SelectedNode?.Parent == null)
 				node = AddNode(Nodes, _aspect.AddBand(name, ""));
 			else
-				node = AddNode(SelectedNode.Parent.Nodes, (SelectedNode.Tag as BandAspect)?.AddBand(name, ""));
+				node = AddNode(SelectedNode.Parent.Nodes, (SelectedNode.Parent.Tag as BandAspect)?.AddBand(name, ""));
 			return node.Tag as BandAspect;
 		}
 
