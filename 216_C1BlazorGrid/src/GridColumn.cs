@@ -533,12 +533,13 @@ namespace C1.Blazor.Grid
                 {
                     // The header text color falls back in order: column header color, then grid
                     // header color, then grid foreground.
-                    C1.Blazor.Core.ColorEx.Cascade(new Func<C1.Blazor.Core.C1Color>[] { () => HeaderForeground,
+                    var foreground = C1.Blazor.Core.ColorEx.Cascade(new Func<C1.Blazor.Core.C1Color>[] { () => HeaderForeground,
                         () => Grid.ColumnHeaderForeground, () => Grid.Foreground });
                     builder.OpenComponent<GridColumnHeaderCell>(0);
                     builder.AddAttribute(1, "Title", Grid.GetCellText(cellType, row, this) ?? "");
                     builder.AddAttribute(2, "TitlePadding", Grid.CellPadding);
                     builder.AddAttribute(3, "TitleAlignment", HeaderHorizontalAlignment);
+                    builder.AddAttribute(4, "Style", new C1.Blazor.Core.C1Style { Color = foreground });
                     builder.AddAttribute(5, "SortState", Grid.ShowSort ? SortDirection : null);
                     builder.AddAttribute(7, "SortAscendingIconTemplate", Grid.SortAscendingIconTemplate);
                     builder.AddAttribute(8, "SortDescendingIconTemplate", Grid.SortDescendingIconTemplate);
