@@ -19,7 +19,7 @@ namespace C1.Blazor.Grid
         }
 
         /// <summary>
-        /// Gets or sets whether to discard changes of the row associated with the event.
+        /// Gets whether to discard changes of the row associated with the event.
         /// </summary>
         public bool CancelEdits { get; private set; }
 
