@@ -201,6 +201,19 @@ public class GridTests : IDisposable
         }
     }
 
+    // Left from a data cell moves to the previous shown column, past a hidden one.
+    [Fact]
+    public void LeftFromACellSkipsAHiddenColumn()
+    {
+        _grid.ColumnFooters = true;
+        _grid.Splits[0].DisplayColumns[1].Visible = false;
+        Application.DoEvents();
+        var view = (ViewAccessibleObject)_grid.AccessibilityObject.GetChild(0);
+        var cells = new CellAccessibleObject[] { view.GetCell(0, 2) };
+        foreach (CellAccessibleObject cell in cells)
+            Assert.Equal(0, ((CellAccessibleObject)cell.Navigate(AccessibleNavigation.Left))._col);
+    }
+
     DataTable Placed()
     {
         var placed = new DataTable("Orders");
