@@ -201,7 +201,7 @@ public class GridTests : IDisposable
         }
     }
 
-    // Left from a data cell moves to the previous shown column, past a hidden one.
+    // Left from a data or footer cell moves to the previous shown column, past a hidden one.
     [Fact]
     public void LeftFromACellSkipsAHiddenColumn()
     {
@@ -209,7 +209,8 @@ public class GridTests : IDisposable
         _grid.Splits[0].DisplayColumns[1].Visible = false;
         Application.DoEvents();
         var view = (ViewAccessibleObject)_grid.AccessibilityObject.GetChild(0);
-        var cells = new CellAccessibleObject[] { view.GetCell(0, 2) };
+        var cells = new CellAccessibleObject[] { view.GetCell(0, 2),
+            new FooterCellAccessibleObject(view.GetRow(-3), -3, 2) };
         foreach (CellAccessibleObject cell in cells)
             Assert.Equal(0, ((CellAccessibleObject)cell.Navigate(AccessibleNavigation.Left))._col);
     }

@@ -116,8 +116,8 @@ namespace C1.Win.TrueDBGrid
                     if (col == -1)
                         return null;
 
-                    col = View.PrevColumn(col);
                     col--;
+                    col = View.PrevColumn(col);
 
                     return _parent._parent.GetCell(row, col);
                 case System.Windows.Forms.AccessibleNavigation.Next:
