@@ -154,10 +154,10 @@ namespace C1.Win.TrueDBGrid
                     if (col == -1)
                         return null;
 
-                    // PrevColumn result is decremented before lookup; GetCell treats any negative
-                    // column as the record selector.
-                    col = View.PrevColumn(col);
+                    // PrevColumn looks back from the column before this one, past hidden columns; GetCell
+                    // treats any negative column as the record selector.
                     col--;
+                    col = View.PrevColumn(col);
 
                     return _parent._parent.GetCell(row, col);
 
