@@ -35,11 +35,14 @@ namespace C1.Win.TrueDBGrid
 		}
 
 		/// <summary>
-		/// A shallow copy, so the clone shares the same two Condition objects with the source.
+		/// A copy with its own two Condition objects, so editing the clone leaves the source as it is.
 		/// </summary>
 		public ConditionFilter Clone()
 		{
-			return (ConditionFilter)this.MemberwiseClone();
+			ConditionFilter clone = (ConditionFilter)this.MemberwiseClone();
+			clone._cond1 = new Condition(clone) { Operator = _cond1.Operator, Parameter = _cond1.Parameter, ParameterText = _cond1.ParameterText };
+			clone._cond2 = new Condition(clone) { Operator = _cond2.Operator, Parameter = _cond2.Parameter, ParameterText = _cond2.ParameterText };
+			return clone;
 		}
 		
 		#region IC1ColumnFilter
