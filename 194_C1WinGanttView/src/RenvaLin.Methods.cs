@@ -80,14 +80,14 @@ namespace C1.Win.GanttView
             {
                 BeginSort();
                 // Keeps the selected task so the selection follows it to its new row after
-                // sorting.
+                // sorting: EndSort moves the grid to the row kept here.
                 int rowIndex = _grid.Row;
                 BaseTask previousSelectedItem = null;
                 if (rowIndex >= 0)
                     previousSelectedItem = _grid.Rows[rowIndex].DataSource as BaseTask;
                 Tasks.Sort(comparer);
                 if (previousSelectedItem != null)
-                    _grid.Row = IndexOfTask(previousSelectedItem);
+                    _selectedIndexBeforeSort = IndexOfTask(previousSelectedItem);
             }
             finally
             {

@@ -249,6 +249,23 @@ public class GanttViewTests
         finally { p.Form.Dispose(); }
     }
 
+    // Sorting with a comparer keeps the selected task selected on its new row (the row it had
+    // before the sort was selected again, so the selection moved to another task).
+    [Fact]
+    public void SortingWithComparerKeepsSelectedTask()
+    {
+        var p = CreateProject();
+        try
+        {
+            p.View.SelectedTaskIndex = 3;
+            Assert.Same(p.Test, p.View.SelectedTask);
+            p.View.SortTasks(new TaskComparer(TypeDescriptor.GetProperties(typeof(Task))["Name"], ListSortDirection.Descending));
+            Assert.Equal(0, p.View.SelectedTaskIndex);
+            Assert.Same(p.Test, p.View.SelectedTask);
+        }
+        finally { p.Form.Dispose(); }
+    }
+
     // An empty working-time interval stays empty through XML (it was saved as a non-empty
     // 0:00-24:00 interval, which made every hour of a loaded project working time).
     [Fact]
