@@ -23,10 +23,10 @@ namespace C1.Win.GanttView
 			BaseTask projectSummaryTask = _ganttView.Project.ProjectSummary;
 			if (applyFilter)
 			{
-				projectSummaryTask.IsFilterd = currentFilter.ApplyFilter(projectSummaryTask);
-				// Runs once, before the task loop, so settings such as custom-field condition
-				// types are ready for every task.
+				// Runs once, before the project summary and the task loop, so settings such as
+				// custom-field condition types are ready for every task.
 				currentFilter.Initialize(_ganttView);
+				projectSummaryTask.IsFilterd = currentFilter.ApplyFilter(projectSummaryTask);
 			}
 			else
 				projectSummaryTask.IsFilterd = true;

@@ -266,6 +266,29 @@ public class GanttViewTests
         finally { p.Form.Dispose(); }
     }
 
+    // A filter on a custom field takes the column's type before it tests the project summary (the
+    // summary's decimal was compared with the filter's text, which threw).
+    [Fact]
+    public void CustomFieldFilterTestsProjectSummaryWithColumnType()
+    {
+        var p = CreateProject();
+        try
+        {
+            p.View.Columns.Add(new CustomFieldColumn { Name = "Cost", DataType = typeof(decimal), Visible = true });
+            p.View.ShowProjectSummary = true;
+            p.View.Project.ProjectSummary.SetFieldValue("Cost", 9m);
+            p.Build.SetFieldValue("Cost", 7m);
+            p.Design.SetFieldValue("Cost", 3m);
+            var filter = new AdvancedFilter();
+            filter.Conditions.Add(new ConditionTaskFilter { FilterField = FilterField.Custom, FilterFieldName = "Cost", TestOperator = new IsGreaterThanOperator(), FilterValue = "5" });
+            p.View.ApplyFilter(filter);
+            Assert.True(p.View.Project.ProjectSummary.IsFilterd);
+            Assert.True(p.Build.IsFilterd);
+            Assert.False(p.Design.IsFilterd);
+        }
+        finally { p.Form.Dispose(); }
+    }
+
     // An empty working-time interval stays empty through XML (it was saved as a non-empty
     // 0:00-24:00 interval, which made every hour of a loaded project working time).
     [Fact]

@@ -27,9 +27,9 @@ namespace C1.GanttView
         }
 
         /// <summary>
-        /// Marks each task visible or hidden. The filter initializes only after it has been applied
-        /// to the project summary, so custom field types affect task rows only. Alias tasks are
-        /// always hidden while a filter is active.
+        /// Marks each task visible or hidden. The filter initializes before it is applied to the
+        /// project summary, so custom field types hold for the summary and the task rows. Alias
+        /// tasks are always hidden while a filter is active.
         /// </summary>
         public void ApplyFilter()
         {
@@ -41,8 +41,8 @@ namespace C1.GanttView
             BaseTask pojectSummary = _ganttView.Project.ProjectSummary;
             if (usingFilter)
             {
-                pojectSummary.IsFilterd = filter.ApplyFilter(pojectSummary);
                 filter.Initialize(this._ganttView);
+                pojectSummary.IsFilterd = filter.ApplyFilter(pojectSummary);
             }
             else
             {
