@@ -201,16 +201,18 @@ public class GridTests : IDisposable
         }
     }
 
-    // Left from a data, header or footer cell moves to the previous shown column, past a hidden one.
+    // Left from a data, header, filter or footer cell moves to the previous shown column, past a hidden one.
     [Fact]
     public void LeftFromACellSkipsAHiddenColumn()
     {
         _grid.ColumnFooters = true;
+        _grid.FilterBar = true;
         _grid.Splits[0].DisplayColumns[1].Visible = false;
         Application.DoEvents();
         var view = (ViewAccessibleObject)_grid.AccessibilityObject.GetChild(0);
         var cells = new CellAccessibleObject[] { view.GetCell(0, 2),
-            new HeaderCellAccessibleObject(view.GetRow(-1), -1, 2), new FooterCellAccessibleObject(view.GetRow(-3), -3, 2) };
+            new HeaderCellAccessibleObject(view.GetRow(-1), -1, 2), new FooterCellAccessibleObject(view.GetRow(-3), -3, 2),
+            new FilterCellAccessibleObject(view.GetRow(-2), -2, 2) };
         foreach (CellAccessibleObject cell in cells)
             Assert.Equal(0, ((CellAccessibleObject)cell.Navigate(AccessibleNavigation.Left))._col);
     }

@@ -195,8 +195,8 @@ namespace C1.Win.TrueDBGrid
 
                     // Unlike the other cells, there is no -1 check here, so moving left from the
                     // selector cell still computes a column.
-                    col = View.PrevColumn(col);
                     col--;
+                    col = View.PrevColumn(col);
 
                     return _parent._parent.GetCell(row, col);
                 case System.Windows.Forms.AccessibleNavigation.Next:
