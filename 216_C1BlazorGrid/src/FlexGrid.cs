@@ -787,9 +787,10 @@ namespace C1.Blazor.Grid
             // finds a panel for an edit range, and throws if it does not.
             var convertedRange = CellFactory.ConvertToPanelRange(e.CellRange);
             GridCellEditEventArgs forwardedArgs = new GridCellEditEventArgs(e.Cancellable, convertedRange.Item1.Value, convertedRange.Item2, e.Editor, e.CancelEdits);
-            // The editor and the cancellation state are passed on by reference, so a handler that
-            // cancels or swaps the editor affects the base operation.
+            // The editor is passed on by reference and the cancellation state is copied back, so a
+            // handler that cancels or swaps the editor affects the base operation.
             BeginningEdit?.Invoke(this, forwardedArgs);
+            e.Cancel = forwardedArgs.Cancel;
         }
 
         protected internal override sealed void OnPrepareCellForEdit(GridControlEditEventArgs e)
@@ -804,6 +805,7 @@ namespace C1.Blazor.Grid
             var convertedRange = CellFactory.ConvertToPanelRange(e.CellRange);
             GridCellEditEventArgs forwardedArgs = new GridCellEditEventArgs(e.Cancellable, convertedRange.Item1.Value, convertedRange.Item2, e.Editor, e.CancelEdits);
             CellEditEnding?.Invoke(this, forwardedArgs);
+            e.Cancel = forwardedArgs.Cancel;
         }
 
         protected internal override sealed void OnCellEditEnded(GridControlEditEventArgs e)
