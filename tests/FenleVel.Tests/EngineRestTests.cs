@@ -36,6 +36,19 @@ namespace FenleVel.Tests
         }
 
         [Fact]
+        public void Key64HasItsOwnFlagsApartFromKey0()
+        {
+            var table = new CalculatedValuesHashtable();
+            table.SetPropValue(0, "fixed", false);
+            table.SetPropValue(64, "from data", true);
+            Assert.False(table.IsDataDependent(0));
+
+            table.DeletePropValue(64);
+            Assert.True(table.IsPropExists(0));
+            Assert.False(table.IsPropExists(64));
+        }
+
+        [Fact]
         public void AFontOfNoEmbeddedFaceIsBuiltFromItsDescription()
         {
             var fonts = new EmbeddedFontCollection();
