@@ -1,3 +1,4 @@
+using System.Drawing;
 using System.IO;
 using C1.FenleVel;
 using Xunit;
@@ -55,6 +56,20 @@ namespace FenleVel.Tests
 
             Assert.Equal(MeasurementDeviceEnum.Screen, doc.CreationDevice);
             Assert.Equal(MeasurementDeviceEnum.Screen, doc.ActualCreationDevice);
+        }
+
+        [Fact]
+        public void FontsOfTheDocumentHoldTheDefaultAndTheStylesFonts()
+        {
+            var doc = new C1PrintDocument();
+            var text = new RenderText("Orders");
+            text.Style.Font = new Font("Arial", 15f);
+            doc.Body.Children.Add(text);
+
+            Font[] fonts = doc.GetFonts();
+
+            Assert.Contains(doc.Style.Font, fonts);
+            Assert.Contains(text.Style.Font, fonts);
         }
     }
 }

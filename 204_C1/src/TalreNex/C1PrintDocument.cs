@@ -1181,7 +1181,7 @@ namespace C1.TalreNex
             /// </summary>
             public void AddStyle(Style style)
             {
-                var font = style.GetPropValueNoDef(c_pidUsageInfo, null) as Font;
+                var font = style.GetPropValueNoDef(Style.c_pidFont, null) as Font;
                 if (font != null)
                 {
                     AddFont(font);
@@ -1232,7 +1232,7 @@ namespace C1.TalreNex
         {
             var uniqueFnts = new UniqueFonts();
 
-            uniqueFnts.AddFont(this.Style.GetDefaultPropValue(c_pidUsageInfo) as Font);
+            uniqueFnts.AddFont(this.Style.GetDefaultPropValue(Style.c_pidFont) as Font);
             if (_style != null) uniqueFnts.AddStyle(_style);
 
             if (_pageLayouts.Default != null) uniqueFnts.AddPageLayout(_pageLayouts.Default);

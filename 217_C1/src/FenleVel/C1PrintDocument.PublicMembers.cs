@@ -530,7 +530,7 @@ namespace C1.FenleVel
         {
             UniqueFonts uniqueFonts = new UniqueFonts();
             // The style default font is added first, even when no style sets it.
-            uniqueFonts.AddFont(this.Style.GetDefaultPropValue(c_pidUsageInfo) as Font);
+            uniqueFonts.AddFont(this.Style.GetDefaultPropValue(Style.c_pidFont) as Font);
             if (_style != null)
                 uniqueFonts.AddStyle(_style);
             if (_pageLayouts.Default != null)
