@@ -5,6 +5,7 @@ using System.Linq;
 using System.Text;
 using C1.FenleVel;
 using C1.FenleVel.Export;
+using C1.FenleVel.Forms;
 using C1.Pdf.Reader;
 using Xunit;
 
@@ -82,6 +83,19 @@ namespace FenleVel.Tests
             range.MaxPageNumber = 3;
             Assert.Equal(new[] { 2, 1 }, range.ToArray());
             Assert.Null(OutputRange.ParseString("2-x"));
+        }
+
+        [Fact]
+        public void RangeDialogTakesPagesPastTheSpinnersFirstMaximum()
+        {
+            var range = new OutputRange(150, 200) { MaxPageNumber = 300 };
+            using (var form = new OutputRangeForm())
+            {
+                form.SetOutputRange(range);
+                OutputRange built = form.BuildOutputRange();
+                Assert.Equal(150, built.FromPage);
+                Assert.Equal(200, built.ToPage);
+            }
         }
     }
 }

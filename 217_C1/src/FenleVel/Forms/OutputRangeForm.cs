@@ -26,6 +26,11 @@ namespace C1.FenleVel.Forms
         /// </summary>
         public virtual void SetOutputRange(OutputRange range)
         {
+            // The maximums are set first: NumericUpDown throws for a value outside
+            // Minimum..Maximum, and the spinners start at its default Maximum of 100.
+            m_numToPageNumber.Maximum = range.MaxPageNumber;
+            m_numFromPageNumber.Maximum = range.MaxPageNumber;
+
             switch (range.Type)
             {
                 case OutputRangeTypeEnum.All:
@@ -37,17 +42,11 @@ namespace C1.FenleVel.Forms
                     break;
                 case OutputRangeTypeEnum.PageRange:
                     m_rbtnPageRange.Checked = true;
-                    // These values are set while the old Maximum still applies, so FromPage and
-                    // ToPage must lie within it. NumericUpDown throws for a value outside
-                    // Minimum..Maximum.
                     m_numFromPageNumber.Value = range.FromPage;
                     m_numToPageNumber.Value = range.ToPage;
                     break;
             }
             m_chkInverted.Checked = range.Inverted;
-
-            m_numToPageNumber.Maximum = range.MaxPageNumber;
-            m_numFromPageNumber.Maximum = range.MaxPageNumber;
         }
 
         /// <summary>
