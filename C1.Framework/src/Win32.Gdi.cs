@@ -68,6 +68,10 @@ namespace C1.Util.Win
 
         public static bool BeginPath(IntPtr hdc) => !IsMono && NativeBeginPath(hdc);
 
+        public static int SaveDC(IntPtr hdc) => IsMono ? 0 : NativeSaveDC(hdc);
+
+        public static bool RestoreDC(IntPtr hdc, int savedDc) => !IsMono && NativeRestoreDC(hdc, savedDc);
+
         public static bool EndPath(IntPtr hdc) => !IsMono && NativeEndPath(hdc);
 
         public static bool CloseFigure(IntPtr hdc) => !IsMono && NativeCloseFigure(hdc);
@@ -124,6 +128,8 @@ namespace C1.Util.Win
         [DllImport("gdi32.dll", EntryPoint = "Ellipse")] private static extern bool NativeEllipse(IntPtr hdc, int left, int top, int right, int bottom);
         [DllImport("gdi32.dll", EntryPoint = "Rectangle")] private static extern bool NativeRectangle(IntPtr hdc, int left, int top, int right, int bottom);
         [DllImport("gdi32.dll", EntryPoint = "BeginPath")] private static extern bool NativeBeginPath(IntPtr hdc);
+        [DllImport("gdi32.dll", EntryPoint = "SaveDC")] private static extern int NativeSaveDC(IntPtr hdc);
+        [DllImport("gdi32.dll", EntryPoint = "RestoreDC")] private static extern bool NativeRestoreDC(IntPtr hdc, int savedDc);
         [DllImport("gdi32.dll", EntryPoint = "EndPath")] private static extern bool NativeEndPath(IntPtr hdc);
         [DllImport("gdi32.dll", EntryPoint = "CloseFigure")] private static extern bool NativeCloseFigure(IntPtr hdc);
         [DllImport("gdi32.dll", EntryPoint = "PathToRegion")] private static extern IntPtr NativePathToRegion(IntPtr hdc);

@@ -426,9 +426,11 @@ namespace C1.FenleVel
 			{
 				IntPtr pen = CreateBackgroundPenGdi(penWidth, backColor, true, true);
 				IntPtr oldPen = Win32.SelectObject(dc.Dc, pen);
-				// StrokePath uses up the DC's current path, so the second StrokePath call below
-				// has no path left to draw.
+				// StrokePath uses up the DC's current path; the DC's saved state gives it back for
+				// the second StrokePath call below.
+				int savedDc = Win32.SaveDC(dc.Dc);
 				Win32.StrokePath(dc.Dc);
+				Win32.RestoreDC(dc.Dc, savedDc);
 				Win32.SelectObject(dc.Dc, oldPen);
 				Win32.DeleteObject(pen);
 			}
@@ -482,7 +484,9 @@ namespace C1.FenleVel
 			{
 				IntPtr pen = CreateBackgroundPenGdi(penWidth, backColor, true, true);
 				IntPtr oldPen = Win32.SelectObject(dc.Dc, pen);
+				int savedDc = Win32.SaveDC(dc.Dc);
 				Win32.StrokePath(dc.Dc);
+				Win32.RestoreDC(dc.Dc, savedDc);
 				Win32.SelectObject(dc.Dc, oldPen);
 				Win32.DeleteObject(pen);
 			}
