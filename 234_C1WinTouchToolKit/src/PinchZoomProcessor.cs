@@ -1707,7 +1707,7 @@ namespace C1.Win.TouchToolKit
                                 _panWindow.Location = this.GetPanWindowLocation(_panWindow.Size, _ownerControl as Form, true);
                             }
                         }
-                        else
+                        else if (formStartPosition != null)
                         {
                             _panWindow.StartPosition = formStartPosition.Value;
                         }

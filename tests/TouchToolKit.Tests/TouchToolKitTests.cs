@@ -262,4 +262,18 @@ public class TouchToolKitTests
         Assert.Equal(60, grid.Rows[0].Height);
         form.Close();
     }
+
+    [Fact]
+    public void PanWindowShownWithASizeAloneTakesThatSize()
+    {
+        var zoom = Create(() => new C1Zoom());
+        var (form, _) = ZoomedForm(zoom);
+        zoom.ZoomFactor = 2f;
+        // C1Zoom's core shows the pan window; its overloads name a start position or a location with a size.
+        object host = typeof(C1Zoom).GetField("_coreImp", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(zoom);
+        var pan = (Form)host.GetType().GetMethod("ShowPopup").Invoke(host, new object[] { null, new Size(120, 90), null });
+        Assert.Equal(new Size(120, 90), pan.Size);
+        zoom.ClosePanWindow();
+        form.Close();
+    }
 }

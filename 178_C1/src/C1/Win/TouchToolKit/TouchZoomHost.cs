@@ -1551,7 +1551,7 @@ namespace C1.Win.TouchToolKit
 								popupForm.Location = GetPopupLocation(popupForm.Size, hostControl as Form, true);
 							}
 						}
-						else
+						else if (startPosition.HasValue)
 						{
 							popupForm.StartPosition = startPosition.Value;
 						}
