@@ -124,22 +124,18 @@ namespace C1.Win.TouchToolKit
         }
 
         /// <summary>
-        /// While preventing, the low word of the WM_ACTIVATE wParam is inverted: inactive becomes 1
-        /// and any active value becomes 0.
+        /// While preventing, a WM_ACTIVATE whose low word is inactive becomes 1 (active); an active
+        /// value passes unchanged.
         /// </summary>
         private void OnActive(Subclass window, ref Message m)
         {
             // If we are preventing deactive message, and something will kill deactive state.
-            // modify the wParam to false
+            // modify the wParam to true
             if (_preventDeactiveMessage)
             {
                 if (User32.LoWord(m.WParam.ToInt32Unsafe()) == 0)
                 {
                     m.WParam = new IntPtr(1);
-                }
-                else
-                {
-                    m.WParam = IntPtr.Zero;
                 }
             }
         }

@@ -276,4 +276,32 @@ public class TouchToolKitTests
         zoom.ClosePanWindow();
         form.Close();
     }
+
+    [Fact]
+    public void ActivationWhileDeactivationIsPreventedStaysActive()
+    {
+        const int WM_ACTIVATE = 0x0006, WA_ACTIVE = 1;
+        var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public;
+        using (var form = new Form())
+        {
+            // The control bars' DeactivationPreventer and the older WindowsActivateManager subclass the form's window;
+            // the registered message turns the prevention on, then the window is activated.
+            foreach (var (type, add, map, id) in new[] {
+                ("C1.Win.TouchToolKit.DeactivationPreventer", "TryAddWindow", "_topLevelWindows", "DeactivateMessageId"),
+                ("C1.Win.TouchToolKit.WindowsActivateManager", "Register", "_managedWindows", "WM_PREVENTDEACTIVATEMESSAGE") })
+            {
+                var t = typeof(C1Zoom).Assembly.GetType(type);
+                object manager = Activator.CreateInstance(t, true);
+                t.GetMethod(add, new[] { typeof(IntPtr) }).Invoke(manager, new object[] { form.Handle });
+                var window = (NativeWindow)((System.Collections.IDictionary)t.GetField(map, flags).GetValue(manager))[form.Handle];
+                var wndProc = window.GetType().GetMethod("WndProc", flags | System.Reflection.BindingFlags.DeclaredOnly);
+                int prevent = (int)window.GetType().GetField(id, flags).GetValue(null);
+                wndProc.Invoke(window, new object[] { Message.Create(form.Handle, prevent, (IntPtr)1, (IntPtr)1) });
+                var args = new object[] { Message.Create(form.Handle, WM_ACTIVATE, (IntPtr)WA_ACTIVE, IntPtr.Zero) };
+                wndProc.Invoke(window, args);
+                ((IDisposable)manager).Dispose();
+                Assert.Equal((IntPtr)WA_ACTIVE, ((Message)args[0]).WParam);
+            }
+        }
+    }
 }

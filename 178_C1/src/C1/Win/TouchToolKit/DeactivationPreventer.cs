@@ -71,14 +71,10 @@ namespace C1.Win.TouchToolKit
 		{
 			if (DisableActionCenterFeatureFlag)
 			{
-				// A deactivation is rewritten as activation, and anything else becomes WParam 0.
+				// A deactivation is rewritten as activation; an activation passes unchanged.
 				if (NativeMethods.LOWORD(IntPtrConverter.ToInt32Safe(m.WParam)) == NativeMethods.WA_INACTIVE)
 				{
 					m.WParam = new IntPtr(NativeMethods.WA_ACTIVE);
-				}
-				else
-				{
-					m.WParam = IntPtr.Zero;
 				}
 			}
 		}
