@@ -17,6 +17,6 @@ namespace C1.Win.Themes
         /// <summary>
         /// The current version of the control themes.
         /// </summary>
-        public static readonly string Current = "1.1 5.0.20141.30";
+        public static readonly string Current = "1.1.1 5.0.20141.30";
     }
 }

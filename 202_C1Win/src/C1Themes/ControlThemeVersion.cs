@@ -11,6 +11,6 @@ namespace C1.Win.C1Themes
 		/// <summary>
 		/// Each string holds two dotted version numbers separated by a space.
 		/// </summary>
-		public static readonly string Current = "1.1 4.5.20141.30";
+		public static readonly string Current = "1.1.1 4.5.20141.30";
 	}
 }

@@ -14,7 +14,7 @@ namespace C1.Win.C1Themes
         /// renaming so names stay stable for reflection.
         /// </summary>
         public static readonly string Min = "1.1.1 5.0.20141.30";
-        public static readonly string Current = "1.1 5.0.20141.30";
+        public static readonly string Current = "1.1.1 5.0.20141.30";
 	}
 
 }
