@@ -855,6 +855,7 @@ namespace C1.Blazor.Grid
             // edit and resize paths do.
             GridCellRangeEventArgs forwardedArgs = new GridCellRangeEventArgs(e.Cancellable, convertedRange.Item1.GetValueOrDefault(), convertedRange.Item2);
             OnSelectionChanging(forwardedArgs);
+            e.Cancel = forwardedArgs.Cancel;
         }
 
         protected internal override sealed void OnSelectionChanged(GridControlRangeEventArgs e)
