@@ -69,9 +69,9 @@ namespace C1.Pdf
                 {
                     nObjs++;
                 }
-                // No earlier radio button with the same name means this field is counted as
-                // writing the group parent.
-                if (!bRadio)
+                // A radio button with no earlier radio button of the same name writes the group
+                // parent; a check box never writes one.
+                if (!bRadio && _field is PdfRadioButton)
                 {
                     nObjs++;
                 }

@@ -92,6 +92,17 @@ namespace Pdf.Tests
         }
 
         [Fact]
+        public void CountsTheObjectsACheckBoxWritesWithoutAGroupParent()
+        {
+            var doc = new C1PdfDocument();
+            doc.AddField(new PdfCheckBox { Name = "agree" }, new RectangleF(72, 72, 14, 14));
+            doc.AddField(new PdfCheckBox { Name = "news" }, new RectangleF(72, 100, 14, 14));
+            Save(doc);
+            // The first check box writes its widget, four views and the shared font: 6 objects, and the next widget follows them.
+            Assert.Equal(doc._acrofields[1]._objID - doc._acrofields[0]._objID, doc._acrofields[0].GetObjectCount(doc));
+        }
+
+        [Fact]
         public void KeepsANameOfUnicodeTextWhole()
         {
             var doc = new C1PdfDocument();
