@@ -142,6 +142,21 @@ public class LiveViewTests
     }
 
     [Fact]
+    public void LiveSumKeepsFollowingAfterANullIsRemoved()
+    {
+        var orders = new ObservableCollection<Order>();
+        for (int i = 0; i < 3; i++)
+            orders.Add(new Order { Id = i, Amount = i });
+        // The order without an amount gives a null item.
+        var sum = orders.AsLive().Select(o => o.Amount == 0 ? (decimal?)null : o.Amount).LiveSum();
+        Assert.Equal(3m, sum.Value);
+
+        orders.RemoveAt(0);
+        orders.Add(new Order { Id = 3, Amount = 4 });
+        Assert.Equal(7m, sum.Value);
+    }
+
+    [Fact]
     public void XmlLiveViewSeesAnAddedElement()
     {
         var doc = XDocument.Parse("<orders><order id='1'/><order id='2'/></orders>");

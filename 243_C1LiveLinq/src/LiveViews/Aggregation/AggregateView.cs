@@ -141,10 +141,11 @@ namespace C1.LiveLinq.LiveViews.Aggregation
 			_empty = true;
 			foreach (var viewRow in Source.View)
 			{
+				// Every row is cached, as an add caches it, so a later remove or modify finds it.
+				AddAccumulatedRow(viewRow);
 				// Add the row if it's not null:
 				if (viewRow.Item != null || CanProcessNulls)
 				{
-					AddAccumulatedRow(viewRow);
 					// The row is cached before it is folded, so the cache and the accumulator stay
 					// in step.
 					AccumulationStep(ref _accumulator, viewRow.Item, ref _empty);
