@@ -374,7 +374,7 @@ namespace C1.Win.C1Chart3D
                         P3 p10c1 = Approximate(p3p11, p3p10, g11, g10, l2);
                         P3 p10c2 = Approximate(p3p00, p3p10, g00, g10, l2);
                         if (avl == '1')
-                            result.Zones.Add(new Zone(new P3[] { p3p00, p01c1, p01c2, p3p11, p10c1, p10c2 }, new int[] { 1, 2, 3, 4 }));
+                            result.Zones.Add(new Zone(new P3[] { p3p00, p01c1, p01c2, p3p11, p10c1, p10c2 }, new int[] { 1, 2, 4, 5 }));
                         else
                         {
                             result.Zones.Add(new Zone(new P3[] { p3p00, p01c1, p10c2 }, new int[] { 1, 2 }));

@@ -165,4 +165,23 @@ public class SurfaceTests
         }
         Assert.Equal(new double[,] { { 1.5, 2.25 }, { -0.75, 3 } }, ((Chart3DDataSetGrid)data.Set).GridData);
     }
+
+    [Fact]
+    public void BandSaddle_WithOffCornersAboveAndCentreInTheBand_DrawsItsLinesBetweenCrossings()
+    {
+        // corners p00, p01, p11, p10 with z 1.2, 2.5, 1.2, 2.5 in the band 1..2: code "1212", mean 1.85 in the band
+        Assembly asm = typeof(C1Chart3D).Assembly;
+        Type point = asm.GetType("C1.Win.C1Chart3D.C1Chart3DPoint");
+        Func<double, double, double, object> corner = (x, y, z) => Activator.CreateInstance(point,
+            BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance, null, new object[] { new Chart3DPoint(x, y, z) }, null);
+        object result = asm.GetType("C1.Win.C1Chart3D.MarchingSquares").GetMethod("CreateIsobands3D", BindingFlags.Public | BindingFlags.Static)
+            .Invoke(null, new object[] { corner(0, 0, 1.2), corner(0, 1, 2.5), corner(1, 1, 1.2), corner(1, 0, 2.5), 1.2, 2.5, 1.2, 2.5, 1.0, 2.0 });
+        var zones = (System.Collections.IList)result.GetType().GetProperty("Zones").GetValue(result);
+        Assert.Equal(1, zones.Count);
+        Array points = (Array)zones[0].GetType().GetProperty("Points").GetValue(zones[0]);
+        int[] lines = (int[])zones[0].GetType().GetProperty("Lines").GetValue(zones[0]);
+        // each contour line runs between two crossings of the upper level, none from a corner
+        foreach (int i in lines)
+            Assert.Equal(2.0, (double)points.GetValue(i).GetType().GetProperty("Z").GetValue(points.GetValue(i)), 6);
+    }
 }
