@@ -64,6 +64,15 @@ namespace BELVIVAN.Viewer
         internal static readonly SolidColorBrush def_ThumbPageNumForeground = new SolidColorBrush(def_ThumbPageNumForeColor);
 
         /// <summary>
+        /// Size and spacing defaults for the thumbnail view. Each dependency property below takes
+        /// its default from one of these, so they are declared ahead of the registrations.
+        /// </summary>
+        internal static readonly Size def_ThumbPagePreviewSize = new Size(150, 250);
+        internal static readonly Size def_ThumbPageNumSize = new Size(40, 40);
+        internal static readonly Thickness def_ThumbAreaPadding = new Thickness(20, 20, 20, 20);
+        internal static readonly Thickness def_ThumbPadding = new Thickness(5, 5, 5, 5);
+
+        /// <summary>
         /// The thumbnail scroller and panel are separate from the page viewer. The _thumbViewActive
         /// and _thumbViewMode flags decide which one is shown.
         /// </summary>
@@ -188,14 +197,6 @@ namespace BELVIVAN.Viewer
         internal const FlexViewerThumbScrollDirection def_ThumbScrollDirection = FlexViewerThumbScrollDirection.Vertical;
         internal const bool def_AllowThumbView = true;
         internal const bool def_ThumbViewMode = false;
-        /// <summary>
-        /// Size and spacing defaults for the thumbnail view. Each dependency property above takes
-        /// its default from one of these.
-        /// </summary>
-        internal static readonly Size def_ThumbPagePreviewSize = new Size(150, 250);
-        internal static readonly Size def_ThumbPageNumSize = new Size(40, 40);
-        internal static readonly Thickness def_ThumbAreaPadding = new Thickness(20, 20, 20, 20);
-        internal static readonly Thickness def_ThumbPadding = new Thickness(5, 5, 5, 5);
 
         #endregion
     }
