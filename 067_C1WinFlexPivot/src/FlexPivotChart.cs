@@ -566,8 +566,8 @@ namespace C1.Win.FlexPivot
         public void ReadXml(XmlReader xr)
         {
             // Suppresses rebuilds while each property setter runs, so restoring six attributes
-            // does not rebuild the chart six times. Note that the flag is cleared without
-            // triggering a rebuild here; the chart stays dirty until the next update request.
+            // does not rebuild the chart six times. Once the flag is cleared, a chart that a
+            // setter marked dirty is rebuilt once.
             _isPivotUpdating = true;
             bool done = false;
             while (!done)
@@ -595,6 +595,10 @@ namespace C1.Win.FlexPivot
                 done = done || !xr.Read();
             }
             _isPivotUpdating = false;
+            if (_dirty)
+            {
+                UpdateChart();
+            }
         }
         #endregion ** Save and load xml
 

@@ -100,5 +100,27 @@ namespace FlexPivot.Tests
                 }
             });
         }
+
+        [Fact]
+        public void ChartSettingsReadFromXmlAreShownByTheVisibleChart()
+        {
+            Controls.OnUiThread(() =>
+            {
+                using (var form = new Form())
+                {
+                    var panel = Controls.SalesPanel(form);
+                    var chart = Controls.Create(() => new FlexPivotChart());
+                    form.Controls.Add(chart);
+                    chart.DataSource = panel;
+                    chart.ChartType = C1.Win.FlexPivot.ChartType.Bar;
+                    Controls.BuildView(panel);
+                    Application.DoEvents();
+
+                    using (var xr = System.Xml.XmlReader.Create(new System.IO.StringReader("<C1FlexPivotChart ChartType=\"Column\" />")))
+                        chart.ReadXml(xr);
+                    Assert.Equal(C1.Chart.ChartType.Column, ((FlexChart)chart.Chart).ChartType);
+                }
+            });
+        }
     }
 }
