@@ -73,8 +73,7 @@ namespace C1.Win.FlexPivot
             // Default properties on construction
             ShowHeader = true;
             // These defaults go through the model after the view is wired up, so the presenter
-            // sees each change. ShowSelectAll is set to true here even though its DefaultValue
-            // attribute says false.
+            // sees each change.
             ShowMultiSelect = true;
             ShowClear = true;
             SortOrder = SortOrder.Ascending;
@@ -258,7 +257,7 @@ namespace C1.Win.FlexPivot
         /// </summary>
         [C1Category("Appearance")]
         [C1Description("C1FlexPivotSlicer.ShowCheckBoxes", "Whether the list of control displays select all node")]
-        [DefaultValue(false)]
+        [DefaultValue(true)]
         public bool ShowSelectAll
         {
             get { return _model.ShowSelectAll; }
