@@ -510,16 +510,15 @@ namespace BELVIVAN.Viewer
             {
                 int number;
 
+                // Page history tracking is switched on only around the PageNumber assignment and
+                // the focus change, so the jump typed with Enter is recorded in navigation history.
+                pane.PageHistoryTracking = true;
                 // Text that does not parse as an int leaves the page unchanged; Enter still moves
                 // focus away. Range checking of the number is left to the pane's PageNumber
                 // setter.
                 if (int.TryParse(_pageNumberTextBox.Text, out number))
                     pane.PageNumber = number;
 
-                // Page history tracking is switched on only around the focus change, so the jump
-                // typed with Enter is recorded in navigation history; the PageNumber assignment
-                // above happens with tracking off.
-                pane.PageHistoryTracking = true;
                 pane.FocusFirstElement(false);
                 pane.PageHistoryTracking = false;
                 e.Handled = true;
