@@ -307,7 +307,7 @@ namespace C1.DataCollection.AdoNet
                     try
                     {
                         var c = Connection.CreateCommand();
-                        c.CommandText = "SELECT SCOPE_IDENTITY()";
+                        c.CommandText = "SELECT @@IDENTITY";
                         using (var dataReader = await c.ExecuteReaderAsync(cancellationToken))
                         {
                             if (await dataReader.ReadAsync(cancellationToken)

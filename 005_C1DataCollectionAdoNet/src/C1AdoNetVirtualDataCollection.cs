@@ -221,7 +221,7 @@ namespace C1.DataCollection.AdoNet
                     try
                     {
                         dbCommand = Connection.CreateCommand();
-                        dbCommand.CommandText = $"SELECT SCOPE_IDENTITY()";
+                        dbCommand.CommandText = $"SELECT @@IDENTITY";
                         using (var dataReader = await dbCommand.ExecuteReaderAsync(cancellationToken))
                         {
                             if (await dataReader.ReadAsync(cancellationToken))
