@@ -132,6 +132,28 @@ namespace Pdf.Tests
         }
 
         [Fact]
+        public void ReadsTheCompressedObjectsOfAHybridReferenceFile()
+        {
+            // The table lists the catalog, the page tree and the object stream; the page (3) is
+            // only in the object stream, which the cross-reference stream that /XRefStm names lists.
+            var pdf = new StringBuilder("%PDF-1.5\n");
+            var offsets = new int[6];
+            Action<int, string> add = (id, body) => { offsets[id] = pdf.Length; pdf.Append(id + " 0 obj\n" + body + "\nendobj\n"); };
+            add(1, "<< /Type /Catalog /Pages 2 0 R >>");
+            add(2, "<< /Type /Pages /Kids [3 0 R] /Count 1 >>");
+            const string page = "3 0 << /Type /Page /Parent 2 0 R /MediaBox [0 0 300 400] >>";
+            add(4, "<< /Type /ObjStm /N 1 /First 4 /Length " + page.Length + " >>\nstream\n" + page + "\nendstream");
+            add(5, "<< /Type /XRef /Size 6 /W [1 2 1] /Index [3 1] /Length 4 >>\nstream\n\x02\x00\x04\x00\nendstream");
+            int xref = pdf.Length;
+            pdf.Append("xref\n0 3\n0000000000 65535 f \n");
+            pdf.AppendFormat("{0:D10} 00000 n \n{1:D10} 00000 n \n4 2\n{2:D10} 00000 n \n{3:D10} 00000 n \n", offsets[1], offsets[2], offsets[4], offsets[5]);
+            pdf.AppendFormat("trailer\n<< /Size 6 /Root 1 0 R /XRefStm {0} >>\nstartxref\n{1}\n%%EOF\n", offsets[5], xref);
+            var parser = new PdfParser();
+            parser.Parse(new MemoryStream(Encoding.GetEncoding(1252).GetBytes(pdf.ToString())));
+            Assert.Equal(300, parser.Pages.Single().PageRectangle.Width);
+        }
+
+        [Fact]
         public void ParsesObjectSyntax()
         {
             var br = new BinaryReader(new MemoryStream(Encoding.ASCII.GetBytes("<< /S (a\\(b\\)\\101 (c)) /H <48 69> /A [1 2.5 /X] /R 3 0 R >>")));

@@ -366,6 +366,12 @@ namespace C1.Pdf.Reader
                             _info = Objects[(obj as PdfObject).ID];
                         }
 
+                        //Hybrid reference file: the objects this table leaves out are in the cross-reference stream /XRefStm names.
+                        if (dct.TryGetValue("/XRefStm", out obj) && int.TryParse(obj.ToString(), out xref))
+                        {
+                            LoadXRefObject(xref, -1);
+                        }
+
                         if (dct.TryGetValue("/Prev", out obj))
                         {
                             if (int.TryParse(obj.ToString(), out xref))
