@@ -154,6 +154,65 @@ namespace Pdf.Tests
         }
 
         [Fact]
+        public void ReadsAnObjectAnUpdateRewroteFromTheUpdate()
+        {
+            // The first version of page 3 is in a compressed object stream with many notes; an
+            // incremental update writes page 3 again, uncompressed, with another width.
+            var file = new MemoryStream();
+            var offsets = new int[7];
+            Action<string> put = text => { byte[] b = Encoding.ASCII.GetBytes(text); file.Write(b, 0, b.Length); };
+            Action<int, string, byte[]> add = (id, dict, data) =>
+            {
+                offsets[id] = (int)file.Length;
+                put(id + " 0 obj\n" + dict + "\n");
+                if (data != null)
+                {
+                    put("stream\n");
+                    file.Write(data, 0, data.Length);
+                    put("\nendstream\n");
+                }
+                put("endobj\n");
+            };
+            // /W [1 2 1]: the type, then 2 bytes of offset (1) or stream number (2), then 1 byte
+            // of generation (1) or index in the stream (2).
+            Func<int[], byte[]> xrefData = entries => entries.SelectMany(e => new[] { (byte)(e >> 24), (byte)(e >> 16), (byte)(e >> 8), (byte)e }).ToArray();
+            Func<int, int, int, int> entry = (type, field, index) => type << 24 | field << 8 | index;
+            put("%PDF-1.5\n");
+            add(1, "<< /Type /Catalog /Pages 2 0 R >>", null);
+            add(2, "<< /Type /Pages /Kids [3 0 R] /Count 1 >>", null);
+            var header = new StringBuilder();
+            var body = new StringBuilder();
+            for (int id = 10; id < 210; id++)
+            {
+                header.Append(id + " " + body.Length + " ");
+                body.Append("<< /Type /Annot /Subtype /Text /Contents (note) >>\n");
+            }
+            header.Append("3 " + body.Length + " ");
+            body.Append("<< /Type /Page /Parent 2 0 R /MediaBox [0 0 300 400] >>");
+            var packed = new MemoryStream();
+            packed.Write(new byte[] { 0x78, 0x9C }, 0, 2);
+            using (var deflate = new System.IO.Compression.DeflateStream(packed, System.IO.Compression.CompressionMode.Compress, true))
+            {
+                byte[] b = Encoding.ASCII.GetBytes(header.ToString() + body);
+                deflate.Write(b, 0, b.Length);
+            }
+            add(4, "<< /Type /ObjStm /N 201 /First " + header.Length + " /Filter /FlateDecode /Length " + packed.Length + " >>", packed.ToArray());
+            offsets[5] = (int)file.Length;
+            byte[] first = xrefData(new[] { entry(0, 0, 0), entry(1, offsets[1], 0), entry(1, offsets[2], 0), entry(2, 4, 200), entry(1, offsets[4], 0), entry(1, offsets[5], 0) });
+            add(5, "<< /Type /XRef /Size 6 /W [1 2 1] /Root 1 0 R /Length " + first.Length + " >>", first);
+            int update = (int)file.Length;
+            add(3, "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 500 400] >>", null);
+            offsets[6] = (int)file.Length;
+            byte[] second = xrefData(new[] { entry(1, offsets[3], 0), entry(1, offsets[6], 0) });
+            add(6, "<< /Type /XRef /Size 7 /W [1 2 1] /Index [3 1 6 1] /Prev " + offsets[5] + " /Root 1 0 R /Length " + second.Length + " >>", second);
+            put("startxref\n" + offsets[6] + "\n%%EOF\n");
+            Assert.True(update < body.Length);
+            var parser = new PdfParser();
+            parser.Parse(new MemoryStream(file.ToArray()));
+            Assert.Equal(500, parser.Pages.Single().PageRectangle.Width);
+        }
+
+        [Fact]
         public void ParsesObjectSyntax()
         {
             var br = new BinaryReader(new MemoryStream(Encoding.ASCII.GetBytes("<< /S (a\\(b\\)\\101 (c)) /H <48 69> /A [1 2.5 /X] /R 3 0 R >>")));

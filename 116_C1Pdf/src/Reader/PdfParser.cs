@@ -650,15 +650,16 @@ namespace C1.Pdf.Reader
                         Objects.Add(objList[i][0], obj);
                     }
 
+                    //An object with an offset already comes from a newer section: this older copy is not read.
                     if (obj.Offset < 0)
                     {
                         //objList[i][1] is obj id's offset.
                         obj.Offset = objList[i][1] + first;
-                    }
 
-                    //Not need Decrypt.
-                    obj.ContentNotEncrypted = true;
-                    obj.Load(br, false);
+                        //Not need Decrypt.
+                        obj.ContentNotEncrypted = true;
+                        obj.Load(br, false);
+                    }
                 }
             }
 
@@ -736,12 +737,12 @@ namespace C1.Pdf.Reader
                                 Objects[id] = obj;
                             }
 
+                            //An object found in the file already keeps that copy.
                             if (obj.Offset < 0)
                             {
                                 obj.Offset = first + offset2;
+                                obj.Load(br2, false);
                             }
-
-                            obj.Load(br2, false);
                         }
                     }
                 }
