@@ -138,6 +138,17 @@ public class CalendarTests
         Assert.True(days[1].Style.Font?.Bold ?? false);
     }
 
+    // The bold font a bolded date was drawn with stays usable when the control's font changes.
+    [Fact]
+    public void DrawsABoldedDateAfterTheFontChanges()
+    {
+        var cal = Calendar(new DateTime(2026, 12, 14));
+        cal.BoldedDates = new[] { new DateTime(2026, 12, 25) };
+        Draw(cal).Dispose();
+        cal.Font = new Font(FontFamily.GenericSansSerif, 11f);
+        Draw(cal).Dispose();
+    }
+
     // Dates given with a time of day are kept as their days: selected and shown bold.
     [Fact]
     public void TakesDatesWithATimeOfDayAsDays()

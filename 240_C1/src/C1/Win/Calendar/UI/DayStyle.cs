@@ -95,11 +95,10 @@ namespace C1.Win.Calendar.UI
 						// create bold font from default ordinary font
 						if (ordinary != null && !ordinary.Bold)
 						{
-							// The previously derived font is disposed before being replaced so
-							// that only one derived font is held at a time.
+							// The previously derived font is not disposed when it is replaced:
+							// day elements' styles may still hold it until they are laid out again.
 							if (_boldFont.HasValue)
 							{
-								_boldFont.Value.Value.Dispose();
 								_boldFont = null;
 							}
 							// Example: a parent font of Segoe UI 9pt regular yields Segoe UI 9pt
