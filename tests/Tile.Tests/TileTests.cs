@@ -168,9 +168,9 @@ public class TileTests
         Assert.Empty(tc.Groups);
     }
 
-    // A mapping owned by one control is refused by another and is not left in its collection.
+    // A mapping or template owned by one control is refused by another and is not left in its collection.
     [Fact]
-    public void MappingOfAnotherControlIsNotAdded()
+    public void MappingOrTemplateOfAnotherControlIsNotAdded()
     {
         MappingCollection Mappings(C1TileControl c) => (MappingCollection)System.Activator.CreateInstance(typeof(MappingCollection),
             System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null, new object[] { c }, null);
@@ -186,6 +186,12 @@ public class TileTests
         Assert.Throws<System.ApplicationException>(() => other[other.IndexOf(kept)] = pm);
         Assert.Equal(new[] { kept }, other);
         Assert.Same(tc, pm.TileControl);
+        // A template of another control is refused the same way.
+        var template = new Template();
+        tc.Templates.Add(template);
+        var otherControl = Create();
+        Assert.Throws<System.ApplicationException>(() => otherControl.Templates.Add(template));
+        Assert.Empty(otherControl.Templates);
     }
 
     [Fact]

@@ -161,8 +161,8 @@ namespace C1.Win.Tile
 				throw new ArgumentNullException("template");
 			}
 
-			base.InsertItem(index, template);
 			this.InitTemplate(template);
+			base.InsertItem(index, template);
 		}
 
 		/// <summary>
@@ -179,8 +179,8 @@ namespace C1.Win.Tile
 
 			// The replaced template keeps its control link and its place in the designer
 			// container.
-			base.SetItem(index, template);
 			this.InitTemplate(template);
+			base.SetItem(index, template);
 		}
 
 		#endregion
