@@ -118,4 +118,23 @@ public class ElbeLioExportTests
             Assert.DoesNotContain("allowPNG", fonts);
         }
     }
+
+    [Fact]
+    public void OpenXml_CentredRow_WritesItsAlignmentInTheRowProperties()
+    {
+        var doc = new ElbeLioDocument();
+        doc.ParseRtfText(@"{\rtf1\ansi\deff0{\fonttbl{\f0\froman Times New Roman;}}" +
+            @"\trowd\trqc\cellx2000\cellx4000\pard\intbl A1\cell B1\cell\row\pard Last\par}");
+        var stream = new MemoryStream();
+        doc.Save(stream, FileFormat.OpenXml);
+        var zip = new C1.Zip.C1ZipFile(new MemoryStream(stream.ToArray()));
+        using (var reader = new StreamReader(zip.Entries["word/document.xml"].OpenReader()))
+        {
+            var xml = System.Xml.Linq.XDocument.Parse(reader.ReadToEnd());
+            System.Xml.Linq.XNamespace w = "http://schemas.openxmlformats.org/wordprocessingml/2006/main";
+            var row = System.Linq.Enumerable.Single(xml.Descendants(w + "tr"));
+            Assert.Null(row.Element(w + "jc"));
+            Assert.Equal("center", (string)row.Element(w + "trPr").Element(w + "jc").Attribute(w + "val"));
+        }
+    }
 }

@@ -199,10 +199,24 @@ namespace BELVIVAN.Word
 
             writer.WriteEndElement();
 
+            string val = string.Empty;
+            switch (row.Alignment)
+            {
+                case ContentAlignment.TopCenter:
+                case ContentAlignment.MiddleCenter:
+                case ContentAlignment.BottomCenter:
+                    val = "center";
+                    break;
+                case ContentAlignment.TopRight:
+                case ContentAlignment.MiddleRight:
+                case ContentAlignment.BottomRight:
+                    val = "right";
+                    break;
+            }
             // Starts as the full table width, i.e. the last grid position; a partial-width row
             // shrinks it by the gridAfter share before the cells are laid out.
             float rows = positions[positions.Count - 1];
-            if (row.Height != 0f || row.WidthPercent != 100)
+            if (row.Height != 0f || row.WidthPercent != 100 || !string.IsNullOrEmpty(val))
             {
                 writer.WriteStartElement("trPr", BELVIVAN.Word.OpenXmlWriter._nsMain);
                 if (row.Height != 0f)
@@ -228,27 +242,12 @@ namespace BELVIVAN.Word
                     writer.WriteAttributeString("w", "type", BELVIVAN.Word.OpenXmlWriter._nsMain, "dxa");
                     writer.WriteEndElement();
                 }
-                writer.WriteEndElement();
-            }
-
-            string val = string.Empty;
-            switch (row.Alignment)
-            {
-                case ContentAlignment.TopCenter:
-                case ContentAlignment.MiddleCenter:
-                case ContentAlignment.BottomCenter:
-                    val = "center";
-                    break;
-                case ContentAlignment.TopRight:
-                case ContentAlignment.MiddleRight:
-                case ContentAlignment.BottomRight:
-                    val = "right";
-                    break;
-            }
-            if (!string.IsNullOrEmpty(val))
-            {
-                writer.WriteStartElement("jc", BELVIVAN.Word.OpenXmlWriter._nsMain);
-                writer.WriteAttributeString("w", "val", BELVIVAN.Word.OpenXmlWriter._nsMain, val);
+                if (!string.IsNullOrEmpty(val))
+                {
+                    writer.WriteStartElement("jc", BELVIVAN.Word.OpenXmlWriter._nsMain);
+                    writer.WriteAttributeString("w", "val", BELVIVAN.Word.OpenXmlWriter._nsMain, val);
+                    writer.WriteEndElement();
+                }
                 writer.WriteEndElement();
             }
 
