@@ -8,7 +8,8 @@ using C1.Win.Document.Export;
 using Xunit;
 using Rect = C1.Win.Interop.Rect;
 
-// Pages exported through the RTF filter (RtfFilter on the Word model), read back with the model's RTF reader.
+// Pages exported through the RTF filter (RtfFilter on the Word model), read back with the model's RTF reader, and through
+// the Word filter (GsWordFilter), read from the document it builds.
 public class ExportRtfTests
 {
     // The execution context of a synchronous export: no progress, no cancelling.
@@ -153,5 +154,20 @@ public class ExportRtfTests
         string rtf = ExportTopLevel(new Rect(96, 96, 288, 96), new Rect(200, 120, 288, 96));
         Assert.Contains("Left text.", rtf);
         Assert.Contains("Right text.", rtf);
+    }
+
+    // The Word filter's paged export: a paragraph with a 1 dip border becomes a text box whose outline is 0.75 pt wide.
+    [Fact]
+    public void GsWordFilter_Paged_BorderedParagraphsOutlineIsInPoints()
+    {
+        var page = NewPage("Bordered text.");
+        page.Document.Body.Sections[0].ChildObjects[0].Style.Borders = new Border(1, Color.Black, C1.Win.Document.DashStyle.Solid);
+        var filter = new GsWordFilter { Document = page.Document, Pages = new List<C1Page> { page }, Paged = true };
+        filter.CoreExport();
+
+        var word = (GrapeCity.Documents.Word.GcWordDocument)typeof(GsWordFilter)
+            .GetField("_doc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(filter);
+        var group = word.Body.Paragraphs.First.GetRange().Runs.First.GetRange().GroupShapes.First;
+        Assert.Equal(0.75f, group.GetRange().Shapes.First.Line.Width);
     }
 }

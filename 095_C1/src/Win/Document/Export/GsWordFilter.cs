@@ -1240,9 +1240,7 @@ namespace C1.Win.Document.Export
             {
                 shape.Line.Fill.SolidFill.RGB = line.Color;
                 shape.Line.DashType = GetDashedLineStyle(line.Style);
-                // Unlike the picture line, this width is converted to twips (points × 20) before
-                // it is stored.
-                shape.Line.Width = (int)Math.Round(20 * (double)GetRtfValue(line.Width, 1));
+                shape.Line.Width = GetRtfValue(line.Width, 1);
 
                 _deltaLeft = (int)(shape.Line.Width / 2);
                 _deltaTop = (int)(shape.Line.Width / 2);
