@@ -70,5 +70,25 @@ namespace BlazorChart.Tests
             var view = new DataView(table) { RowFilter = "Sales < 10", Sort = "Sales DESC" };
             Assert.Equal(new[] { 7.0, 5.0 }, new ReflectedDoubles(2, "Sales").GetDoubleValues(view, 2));
         }
+
+        // Two charts binding at once: each one's value type is the type of its own values, whatever the other read.
+        [Fact]
+        public void EachInstanceReportsItsOwnValueType()
+        {
+            var items = new[] { new Item { T = new DateTime(2000, 1, 1) } };
+            var table = new DataTable();
+            table.Columns.Add("Sales", typeof(int));
+            table.Rows.Add(5);
+            var dates = new ReflectedDoubles(1, "T");
+            var sales = new ReflectedDoubles(1, "Sales");
+            dates.GetDoubleValues(items, 1);
+            sales.GetDoubleValues(table, 1);
+            Assert.Equal(typeof(DateTime), dates.GetValueType());
+            Assert.Equal(typeof(int), sales.GetValueType());
+            // A later read of the same property reports that property's type again.
+            dates = new ReflectedDoubles(1, "T");
+            dates.GetDoubleValues(items, 1);
+            Assert.Equal(typeof(DateTime), dates.GetValueType());
+        }
     }
 }

@@ -18,12 +18,13 @@ namespace C1.Win.Chart
     internal class ReflectedDoubles
     {
         /// <summary>
-        /// Static single-entry cache of the last property resolved, shared by every instance, plus
-        /// a dictionary of earlier ones. These statics have no locking.
+        /// Per-thread single-entry cache of the last property resolved, shared by every instance
+        /// on that thread, plus a dictionary of earlier ones. The value type belongs to each
+        /// instance.
         /// </summary>
-        private static DelegateHolder _lastDH = null;
-        private static PropertyInfo _lastPropInfo;
-        private static Type _lastType;
+        [ThreadStatic] private static DelegateHolder _lastDH;
+        [ThreadStatic] private static PropertyInfo _lastPropInfo;
+        private Type _lastType;
 
         class DelegateHolder
         {
@@ -39,7 +40,7 @@ namespace C1.Win.Chart
         /// <summary>
         /// Holds every holder that was displaced from the last-entry slot, keyed by property.
         /// </summary>
-        static Dictionary<PropertyInfo, DelegateHolder> _delegates;
+        [ThreadStatic] static Dictionary<PropertyInfo, DelegateHolder> _delegates;
 
         /// <summary>
         /// Compiled member getters for dynamic objects, one per runtime type, local to this
@@ -60,7 +61,7 @@ namespace C1.Win.Chart
 
         /// <summary>
         /// Returns null when the type has no public property named by the binding. Holders are
-        /// shared across all bindings and instances through the static cache.
+        /// shared across all bindings and instances on a thread through the static cache.
         /// </summary>
         DelegateHolder getDelegate(Type ty)
         {
@@ -69,7 +70,10 @@ namespace C1.Win.Chart
                 return null;
 
             if (pi == _lastPropInfo)
+            {
+                _lastType = pi.PropertyType;
                 return _lastDH;
+            }
 
             DelegateHolder dh = null;
             if (_delegates != null && _delegates.ContainsKey(pi))

@@ -28,13 +28,13 @@ namespace C1.Blazor.Chart
         }
 
         /// <summary>
-        /// These caches are static, so they are shared by every instance and every thread, keyed
-        /// only by the PropertyInfo.
+        /// These caches are static per thread, so they are shared by every instance on one
+        /// thread, keyed only by the PropertyInfo; the value type belongs to each instance.
         /// </summary>
-        static DelegateHolder _lastDH = null;
-        static PropertyInfo _lastPropInfo = null;
-        static Type _lastType = null;
-        static Dictionary<PropertyInfo, DelegateHolder> _delegates = null;
+        [ThreadStatic] static DelegateHolder _lastDH;
+        [ThreadStatic] static PropertyInfo _lastPropInfo;
+        Type _lastType = null;
+        [ThreadStatic] static Dictionary<PropertyInfo, DelegateHolder> _delegates;
 
         bool _useDelegate = false;
         string _binding;
@@ -60,6 +60,7 @@ namespace C1.Blazor.Chart
             // dictionary lookup.
             if (pi == _lastPropInfo)
             {
+                _lastType = pi.PropertyType;
                 return _lastDH;
             }
 
