@@ -10,6 +10,7 @@ namespace C1.Blazor.Core
     public class C1HtmlButton : C1View
     {
         private C1HtmlButtonReference ComponentReference;
+        private DotNetObjectReference<C1HtmlButtonReference> ComponentDotNetReference;
         #region ** fields
         private ElementReference ButtonReference;
         #endregion ** fields
@@ -42,7 +43,19 @@ namespace C1.Blazor.Core
             // The element reference comes from the capture in BuildRenderTree, so it only points
             // at the button once a render has run; the script uses it and the .NET reference to
             // report clicks back here.
-            await Js.InvokeAsync<object>("C1HtmlButton.init", ButtonReference, DotNetObjectReference.Create(ComponentReference));
+            ComponentDotNetReference = DotNetObjectReference.Create(ComponentReference);
+            await Js.InvokeAsync<object>("C1HtmlButton.init", ButtonReference, ComponentDotNetReference);
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (IsDisposed)
+            {
+                return;
+            }
+            base.Dispose(disposing);
+
+            if (disposing) ComponentDotNetReference?.Dispose();
         }
 
         protected override void OnInitialized()
