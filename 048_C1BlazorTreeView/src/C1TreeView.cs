@@ -134,6 +134,7 @@ namespace C1.Blazor.TreeView
 
 		internal Navigator Navigator { get; set; }
 		internal C1TreeViewReference ComponentReference { get; set; }
+		private DotNetObjectReference<C1TreeViewReference> ComponentDotNetReference { get; set; }
 
 		/// <summary>
 		/// Gets or sets the content of the TreeView.
@@ -271,13 +272,14 @@ namespace C1.Blazor.TreeView
 			// after it, so the tree is registered once the id is set.
 			this.Id = Guid.NewGuid().ToString();
 			this.ComponentReference = new C1TreeViewReference(this);
+			this.ComponentDotNetReference = DotNetObjectReference.Create(this.ComponentReference);
 
 			// init TreeView:
 			return JSRuntimeExtensions.InvokeVoidAsync(Js, "C1TreeView.init", new object[]
 			{
 				ScrollViewer.ScrollableReference,
 				AllowDragDrop,
-				DotNetObjectReference.Create(this.ComponentReference) 
+				this.ComponentDotNetReference
 			}).AsTask();
 		}
 
@@ -1632,6 +1634,7 @@ namespace C1.Blazor.TreeView
 				return;
 			}
 			base.Dispose(disposing);
+			if (disposing) this.ComponentDotNetReference?.Dispose();
 			if (disposing && this.IsUIInitialized)
 			{
 				this.IsUIInitialized = false;
