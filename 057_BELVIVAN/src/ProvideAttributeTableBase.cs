@@ -67,17 +67,16 @@ public abstract class ProvideAttributeTableBase : IProvideAttributeTable
             // we are calling CreateDefaultBuilder more than once on the same assembly.
             try
             {
+                // A fresh builder on every read; attributes added by an earlier read are not
+                // carried over. It is made first, so a failure below still leaves it for the hook.
+                Builder = new AttributeTableBuilder();
                 // Everything is derived from the concrete subclass's assembly, so each design
                 // assembly resolves its own control assembly and its own embedded XML
                 // documentation.
                 var asm = this.GetType().Assembly;
                 c1ControlAssembly = GetC1ControlAssembly(asm);
-                // A fresh builder on every read; attributes added by an earlier read are not
-                // carried over.
-                Builder = new AttributeTableBuilder();
                 // Failures in this block are swallowed, so a failed load or description pass still
-                // lets the hook run. If the builder was never created, the hook and CreateTable
-                // below fail instead.
+                // lets the hook run.
                 ProvideAttributeTableBase.AddDescriptions(asm, Builder);
             }
             catch (Exception)

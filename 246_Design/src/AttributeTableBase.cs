@@ -61,13 +61,13 @@ public abstract class ProvideAttributeTableBase : IProvideAttributeTable {
 	public AttributeTable AttributeTable {
 		get {
 			// Description loading may fail in any way without stopping table creation; the
-			// controls then just show no descriptions. Builder is created inside this block, so a
-			// failure before it is assigned leaves Builder unset for the hook below.
+			// controls then just show no descriptions. Builder is created first in this block, so
+			// a failure after it still leaves Builder set for the hook below.
 			try {
+				Builder = new AttributeTableBuilder();
 				//First load all xml descriptions in assembly
 				var designAssembly = this.GetType().Assembly;
 				this.c1ControlAssembly = GetC1ControlAssembly(designAssembly);
-				Builder = new AttributeTableBuilder();
 				AddDescriptions(designAssembly, Builder);
 			} catch (Exception) {
 				// Do nothing, if something goes wrong,we just do not get description, better than nothing.
