@@ -170,4 +170,22 @@ public class ExportRtfTests
         var group = word.Body.Paragraphs.First.GetRange().Runs.First.GetRange().GroupShapes.First;
         Assert.Equal(0.75f, group.GetRange().Shapes.First.Line.Width);
     }
+
+    // A laid out page with inch margins: its section stands at the margins, so the first paragraph's text box stands at
+    // the content area's corner, 0 pt from the margins.
+    [Fact]
+    public void GsWordFilter_Paged_SectionAtTheMargins_PlacesItsTextAtTheMargins()
+    {
+        var doc = new C1Document();
+        doc.Body.Sections.Add(new RenderSection());
+        doc.Body.Sections[0].ChildObjects.Add(LayoutDocument.Paragraph("Placed text.", 12));
+        var filter = new GsWordFilter { Document = doc, Pages = new List<C1Page>(new C1DocumentLayout(doc).Paginate()), Paged = true };
+        filter.CoreExport();
+
+        var word = (GrapeCity.Documents.Word.GcWordDocument)typeof(GsWordFilter)
+            .GetField("_doc", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(filter);
+        var shape = word.Body.Paragraphs.First.GetRange().Runs.First.GetRange().GroupShapes.First.GetRange().Shapes.First;
+        Assert.Equal(0f, shape.Position.Horizontal.Offset);
+        Assert.Equal(0f, shape.Position.Vertical.Offset);
+    }
 }

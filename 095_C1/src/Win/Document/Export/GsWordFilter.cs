@@ -1528,8 +1528,8 @@ namespace C1.Win.Document.Export
                 if (rf != null)
                 {
                     RectangleF bounds = GetRenderBounds(rf);
-                    _left += (int)Math.Round(20 * bounds.Left);
-                    _top += (int)Math.Round(20 * bounds.Top);
+                    _left += (int)Math.Round(bounds.Left);
+                    _top += (int)Math.Round(bounds.Top);
 
                     // fragments
                     if (rf.ChildFragments != null)
