@@ -1634,7 +1634,11 @@ namespace C1.Blazor.TreeView
 				return;
 			}
 			base.Dispose(disposing);
-			if (disposing) this.ComponentDotNetReference?.Dispose();
+			if (disposing)
+			{
+				this.ComponentDotNetReference?.Dispose();
+				DragDropManager.RemoveTree(this);
+			}
 			if (disposing && this.IsUIInitialized)
 			{
 				this.IsUIInitialized = false;

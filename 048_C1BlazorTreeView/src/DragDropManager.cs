@@ -28,6 +28,14 @@ namespace C1.Blazor.TreeView
         }
 
         /// <summary>
+        /// A disposed tree is taken out again, so the registry no longer keeps it alive.
+        /// </summary>
+        public static void RemoveTree(C1TreeView tree)
+        {
+            TreeViews.Remove(tree);
+        }
+
+        /// <summary>
         /// Moves the dragged item next to or into the drop item; position is "inside", "before" or
         /// any other value, which is treated as after.
         /// </summary>
