@@ -32,6 +32,7 @@ namespace C1.Blazor.Core
         private RenderFragment _indeterminateContent;
 
         private C1ToggleButtonRefererence ComponentReference;
+        private DotNetObjectReference<C1ToggleButtonRefererence> ComponentDotNetReference;
         private ElementReference DivReference;
 
         /// <summary>
@@ -155,7 +156,8 @@ namespace C1.Blazor.Core
             // The browser reports clicks through this reference; InitializeAsync passes it to the
             // script with the captured div.
             ComponentReference = new C1ToggleButtonRefererence(this);
-            await Js.InvokeAsync<object>("C1ToggleButton.init", DivReference, DotNetObjectReference.Create(ComponentReference));
+            ComponentDotNetReference = DotNetObjectReference.Create(ComponentReference);
+            await Js.InvokeAsync<object>("C1ToggleButton.init", DivReference, ComponentDotNetReference);
         }
 
         internal void SetEnable(bool enable)
@@ -236,6 +238,7 @@ namespace C1.Blazor.Core
                 return;
             }
             base.Dispose(disposing);
+            if (disposing) ComponentDotNetReference?.Dispose();
             // FinalizeUI runs only for a disposing call after InitializeUI. Clearing the flag
             // prevents a second run.
             if (disposing && this.IsUIInitialized)
