@@ -97,10 +97,6 @@ namespace C1.Win.Calendar.UI
 						{
 							// The previously derived font is not disposed when it is replaced:
 							// day elements' styles may still hold it until they are laid out again.
-							if (_boldFont.HasValue)
-							{
-								_boldFont = null;
-							}
 							// Example: a parent font of Segoe UI 9pt regular yields Segoe UI 9pt
 							// bold, cached against that parent font object.
 							Font bfont = new Font(ordinary, FontStyle.Bold);
